@@ -1,0 +1,7 @@
+using QuadeLin.Cizim.Semboller;
+using VeriRaporu.Litoloji;
+
+namespace VeriRaporu.Cizim;
+
+/// <summary>Yatay hizalama.</summary>
+public enum YaziHiza { Sol = 0, Orta = 1, Sag = 2 }

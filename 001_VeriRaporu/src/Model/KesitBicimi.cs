@@ -1,0 +1,12 @@
+namespace VeriRaporu.Model;
+
+/// <summary>Genel kesitte tabaka geçişlerinin biçimi.</summary>
+public enum KesitBicimi
+{
+    /// <summary>
+    /// Klasik is the zero value, so an unset KesitBicimi is Klasik.
+    /// </summary>
+    Klasik,
+    YumusakMercek,
+    Organik
+}

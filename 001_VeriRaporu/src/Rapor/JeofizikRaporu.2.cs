@@ -1,0 +1,8 @@
+using VeriRaporu.Metin;
+using VeriRaporu.Model;
+
+namespace VeriRaporu.Rapor;
+
+/// <summary>Jeofizik ölçü raporu.</summary>
+public static class JeofizikRaporu {
+}

@@ -1,0 +1,805 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Messages = Resources.Messages;
+
+namespace Dialogs
+{
+    internal static class SpectrumMatcher
+    {
+        private const double _gCmS2 = 9.807;
+
+            /// <summary>
+            /// Both values must be within their limits; the 1e-12 slack keeps a value equal to its
+            /// limit inside.
+            /// </summary>
+            public static bool IsBelowBounds(double aa, double ab, double ac, double ad) {
+                return aa <= ac + 1e-12 && ab <= ad + 1e-12;
+            }
+
+            public static string FormatPair(bool aa, double ab, double ac, IFormatProvider ad) {
+                return (aa ? Messages.cm() : Messages.cM()) + Messages.cN() + ab.ToString(Messages.cK(), ad) + Messages.cn() + ac.ToString(Messages.cK(), ad) + Messages.cO();
+            }
+
+            public static double Quadruple(double aa) {
+                return 4.0 * aa;
+            }
+
+            /// <summary>
+            /// Log-spaced periods from max(aa, 4·ac) to ab, plus breakpoints strictly inside, all
+            /// rounded to 10 decimals so equal values merge. The count is ceil(decades·max(5, ad))
+            /// + 1, capped at max(10, ae); 0.05 to 4 with ad 10 spans 1.903 decades and gives 21
+            /// points. The grid is empty when ab does not exceed the start.
+            /// </summary>
+            public static List<double> BuildBreakpointGrid(double aa, double ab, double ac, int ad, int ae, IEnumerable<double> kirilmaNoktalari = null) {
+                double num = Math.Max(aa, Quadruple(ac));
+                SortedSet<double> sortedSet = new SortedSet<double>();
+                if (!(ab > num)) {
+                    return sortedSet.ToList();
+                }
+
+                int num2 = Math.Max(5, ad);
+                double num3 = Math.Log10(ab / num);
+                int num4 = Math.Max(2, (int)Math.Ceiling(num3 * num2) + 1);
+                num4 = Math.Min(num4, Math.Max(10, ae));
+                for (int i = 0; i < num4; i++) {
+                    sortedSet.Add(Math.Round(num * Math.Pow(ab / num, (double)i / (double)(num4 - 1)), 10));
+                }
+
+                if (kirilmaNoktalari != null) {
+                    foreach (double item in kirilmaNoktalari) {
+                        if (item > num + 1E-10 && item < ab - 1E-10) {
+                            sortedSet.Add(Math.Round(item, 10));
+                        }
+                    }
+                }
+
+                sortedSet.Add(Math.Round(num, 10));
+                sortedSet.Add(Math.Round(ab, 10));
+                return sortedSet.ToList();
+            }
+
+            /// <summary>
+            /// Periods with natural-log step ad (floored at 0.001) from max(aa, 4·ac) to ab, ends
+            /// included and unrounded. The count is floor(ln ratio / ad) + 1, clamped to 2..max(2,
+            /// ae); 0.05 to 4 with step 0.1 gives 44 points.
+            /// </summary>
+            public static List<double> BuildExponentialGrid(double aa, double ab, double ac, double ad, int ae) {
+                double num = Math.Max(aa, Quadruple(ac));
+                List<double> list = new List<double>();
+                if (!(ab > num)) {
+                    return list;
+                }
+
+                double num2 = Math.Log(ab / num);
+                int num3 = (int)Math.Floor(num2 / Math.Max(0.001, ad)) + 1;
+                num3 = Math.Clamp(num3, 2, Math.Max(2, ae));
+                for (int i = 0; i < num3; i++) {
+                    list.Add(num * Math.Exp(num2 * (double)i / (double)(num3 - 1)));
+                }
+
+                return list;
+            }
+
+            /// <summary>
+            /// aa holds targets and ab computed values, compared over the shorter length. Relative
+            /// errors are percentages, and targets at or below 1e-12 are skipped there but still
+            /// add to SumSquared. Target 0.5 with value 0.55 gives 10. Averages are zero when no
+            /// target counts.
+            /// </summary>
+            public static (double SumSquared, double RmsAbsolute, double RmsRelative, double MeanRelative, double MaxRelative) ComputeErrorMetrics(IReadOnlyList<double> aa, IReadOnlyList<double> ab) {
+                int num = Math.Min(aa.Count, ab.Count);
+                double num2 = 0.0;
+                double num3 = 0.0;
+                double num4 = 0.0;
+                double num5 = 0.0;
+                int num6 = 0;
+                for (int i = 0; i < num; i++) {
+                    double num7 = ab[i] - aa[i];
+                    num2 += num7 * num7;
+                    if (aa[i] > 1E-12) {
+                        double num8 = Math.Abs(num7) / aa[i] * 100.0;
+                        num3 += num8 * num8;
+                        num4 += num8;
+                        num5 = Math.Max(num5, num8);
+                        num6++;
+                    }
+                }
+
+                return (num2, (num6 > 0) ? Math.Sqrt(num2 / (double)num6) : 0.0, (num6 > 0) ? Math.Sqrt(num3 / (double)num6) : 0.0, (num6 > 0) ? (num4 / (double)num6) : 0.0, num5);
+            }
+
+            private static List<double> ComputeSpectrum(double[] aa, double ab, IReadOnlyList<double> ac, double ad) {
+                return ResponseSpectra.ComputeResponseSpectrum(aa, ab, ac, ad);
+            }
+
+            public static OptimizationModel MatchSpectrum(IReadOnlyList<double> aa, double ab, Func<double, double> ac, double ad, double ae, double af, OptimizerSettings ag, IEnumerable<double> hedefKirilmaNoktalari = null, CancellationToken ah = default(CancellationToken)) {
+                // Targets are scaled by ag.InitialStep, and all fit errors are measured against
+                // the scaled values.
+                Func<double, double> evaluateScaled = (double period) => ac(period) * ag.InitialStep;
+                Func<double, double> evaluateClamped = (double period) => ac(Math.Clamp(period, ad, ae)) * ag.InitialStep;
+                if (aa.Count < 2 || !(ab > 0.0)) {
+                    throw new InvalidOperationException(Messages.co());
+                }
+
+                List<double> list = BuildBreakpointGrid(ad, ae, ab, ag.WarmupCount, ag.MaxEvaluations, hedefKirilmaNoktalari);
+                if (list.Count < 2) {
+                    throw new InvalidOperationException(Messages.cP() + Quadruple(ab).ToString(Messages.Cw()) + Messages.cp());
+                }
+
+                // With UseCache, the correction grid reaches beyond [ad, ae] by
+                // exp(Offset·LearningRate) at each end, that is Offset log steps. Offset 2 with
+                // step 0.1 widens by 1.221. evaluateClamped holds the target flat outside the
+                // range.
+                double num2 = (ag.UseCache
+                    ? Math.Exp(ag.Offset * ag.LearningRate)
+                    : 1.0);
+                List<double> list2 = BuildExponentialGrid(ad / num2, ae * num2, ab, ag.LearningRate, ag.PopulationSize);
+                double[] targets = list.Select(evaluateScaled).ToArray();
+                double[] array = list2.Select(evaluateClamped).ToArray();
+                double maxErrorLimit = ag.MaxStep;
+                double meanErrorLimit = ag.MinStep;
+
+                // Being within both limits wins outright; otherwise the lower worst ratio to its
+                // limit wins. Example: max 12 against 10 and mean 4 against 5 score max(1.2, 0.8)
+                // = 1.2. A tie keeps the reference.
+                bool IsBetterThan((double, double, double, double, double) candidate, (double, double, double, double, double) reference) {
+                    bool candidateInside = IsBelowBounds(candidate.Item5, candidate.Item4, maxErrorLimit, meanErrorLimit);
+                    bool referenceInside = IsBelowBounds(reference.Item5, reference.Item4, maxErrorLimit, meanErrorLimit);
+                    if (candidateInside != referenceInside) {
+                        return candidateInside;
+                    }
+
+                    double candidateScore = Math.Max(candidate.Item5 / Math.Max(1E-09, maxErrorLimit), candidate.Item4 / Math.Max(1E-09, meanErrorLimit));
+                    double referenceScore = Math.Max(reference.Item5 / Math.Max(1E-09, maxErrorLimit), reference.Item4 / Math.Max(1E-09, meanErrorLimit));
+                    return candidateScore < referenceScore - 1E-12;
+                }
+
+                double[] V_old = aa.ToArray();
+                Dictionary<long, double> dictionary = new Dictionary<long, double>();
+                double num4 = 0.0;
+                int num5 = 0;
+                int num6 = 0;
+                string item = Messages.cQ();
+                var item2 = ComputeErrorMetrics(targets, ComputeSpectrum(V_old, ab, list, af));
+                var currentFit = item2;
+                int num12 = 0;
+                bool ai = IsBelowBounds(item2.MaxRelative, item2.MeanRelative, maxErrorLimit, meanErrorLimit);
+                // Already within limits, so the loop is skipped.
+                if (ai) {
+                    item = Messages.cq();
+                }
+
+                // Halvings per line search are 2 + BatchSize/4, clamped to 3..8; BatchSize 12
+                // tries steps 1 down to 1/16.
+                int num13 = Math.Clamp(2 + ag.BatchSize / 4, 3, 8);
+                double[] V_old2 = V_old;
+                var bestFit = item2;
+                for (int i = 1; i <= ag.DegenerateLimit && !ai; i++) {
+                    ah.ThrowIfCancellationRequested();
+                    int count = list2.Count;
+                    double[] array2 = new double[count];
+                    double num14 = 0.0;
+                    for (int j = 0; j < count; j++) {
+                        double gamma = list2[j];
+                        double num15 = ComputePeakTime(V_old, ab, gamma, af);
+                        double num16 = 1.0 / gamma;
+                        double num17 = ((ag.BaseIndex == 1)
+                                ? ComputeScaleFactor(num16)
+                                : (1.178 * Math.Pow(num16, -0.93)));
+                        // BaseIndex goes in the top byte and the period in millionths below it, so
+                        // the two wavelet families never share a cached shift. Periods equal to
+                        // six decimals share one entry.
+                        long num18 = ((long)ag.BaseIndex << 56) ^ (long)Math.Round(gamma * 1000000.0);
+                        double value;
+                        if (!dictionary.TryGetValue(num18, out value)) {
+                            value = ((ag.BaseIndex == 1)
+                                ? ComputeShiftForPeriod(gamma, af, ab)
+                                : ComputeBaselineShift(gamma, af, ab));
+                            dictionary[num18] = value;
+                        }
+
+                        // Centres each wavelet so its own response peak falls at the current
+                        // record's peak time for that period.
+                        array2[j] = num15 - value;
+                        // num14 is the largest lead any wavelet needs: four widths minus its
+                        // centre time.
+                        num14 = Math.Max(num14, 4.0 * num17 - array2[j]);
+                    }
+
+                    // Prepends zeros when the earliest wavelet would start before time zero. Total
+                    // padding num4 stays below 30 plus one step. i is stepped back so padding does
+                    // not use up an iteration, and peak times are recomputed on the longer record.
+                    // Example: ab 0.01 and a need of 0.235 add 24 samples and 0.24 to num4.
+                    if (ag.EnableLogging && num14 > ab && num4 < 30.0) {
+                        double num19 = Math.Min(num14, 30.0 - num4);
+                        if (num19 > ab) {
+                            int num20 = (int)Math.Ceiling(num19 / ab);
+                            double[] array3 = new double[num20 + V_old.Length];
+                            Array.Copy(V_old, 0, array3, num20, V_old.Length);
+                            V_old = array3;
+                            num4 += (double)num20 * ab;
+                            i--;
+                            continue;
+                        }
+                    }
+
+                    int num21 = V_old.Length;
+                    double[][] array4 = new double[count][];
+                    for (int k = 0; k < count; k++) {
+                        array4[k] = ((ag.BaseIndex == 1)
+                                ? BuildDampedKernel(num21, ab, list2[k], af, array2[k])
+                                : BuildGaussianKernel(num21, ab, list2[k], af, array2[k]));
+                    }
+
+                    // With UseCache, the fit runs on the breakpoint grid with residuals and
+                    // sensitivities divided by the target. Otherwise it fits absolute residuals on
+                    // the correction grid.
+                    bool flag = ag.UseCache;
+                    IReadOnlyList<double> readOnlyList = ((!flag) ? ((IReadOnlyList<double>)list2) : ((IReadOnlyList<double>)list));
+                    double[] array5 = ((!flag) ? array : targets);
+                    int count2 = readOnlyList.Count;
+                    List<double> list3 = ComputeSpectrum(V_old, ab, readOnlyList, af);
+                    // Nearest fit-grid index in log period for each wavelet. For example, 0.5
+                    // against 0.55 gives |ln 0.909| = 0.095.
+                    int[] array6 = new int[count];
+                    for (int l = 0; l < count; l++) {
+                        double num22 = double.MaxValue;
+                        for (int m = 0; m < count2; m++) {
+                            double num23 = Math.Abs(Math.Log(readOnlyList[m] / list2[l]));
+                            if (num23 < num22) {
+                                num22 = num23;
+                                array6[l] = m;
+                            }
+                        }
+                    }
+
+                    // Sensitivities come from a forward difference: each wavelet is added with
+                    // step num24 and the spectrum change is divided by it. This costs one spectrum
+                    // evaluation per wavelet per iteration. Entries away from the wavelet's
+                    // nearest fit period are scaled by ag.Weight.
+                    double[,] array7 = new double[count2, count];
+                    double num24 = 0.09807;
+                    double[] array8 = new double[num21];
+                    for (int n = 0; n < count; n++) {
+                        double[] array9 = array4[n];
+                        for (int num25 = 0; num25 < num21; num25++) {
+                            array8[num25] = V_old[num25] + num24 * array9[num25];
+                        }
+
+                        List<double> list4 = ComputeSpectrum(array8, ab, readOnlyList, af);
+                        for (int num26 = 0; num26 < count2; num26++) {
+                            double num27 = (list4[num26] - list3[num26]) / num24;
+                            if (num26 != array6[n]) {
+                                num27 *= ag.Weight;
+                            }
+
+                            if (flag) {
+                                num27 /= Math.Max(1E-12, array5[num26]);
+                            }
+
+                            array7[num26, n] = num27;
+                        }
+                    }
+
+                    double[] array10 = new double[count2];
+                    for (int num28 = 0; num28 < count2; num28++) {
+                        array10[num28] = (flag ? ((array5[num28] - list3[num28]) / Math.Max(1E-12, array5[num28])) : (array5[num28] - list3[num28]));
+                    }
+
+                    // num29, the peak absolute value of the record, sets both the coefficient
+                    // clamp and the correction cap.
+                    double num29 = 0.0;
+                    for (int num30 = 0; num30 < num21; num30++) {
+                        num29 = Math.Max(num29, Math.Abs(V_old[num30]));
+                    }
+
+                    int[] all = Enumerable.Range(0, count).ToArray();
+                    List<double> arg = (flag ? ComputeSpectrum(V_old, ab, list2, af) : list3);
+                    // Anchors are ranked by correction-grid misfit. In relative mode list3 is on
+                    // the other grid, so the spectrum is recomputed.
+                    int[] anchors = SelectAnchorIndices(list2, array, arg, Math.Max(3, count / 4));
+                    (int[], double)[] array11 = new (int[], double)[4]
+                    {
+                        (all, ag.ConvergenceTolerance),
+                        (all, Math.Max(1E-06, ag.ConvergenceTolerance * 0.1)),
+                        (all, Math.Min(0.5, ag.ConvergenceTolerance * 10.0)),
+                        (anchors, ag.ConvergenceTolerance)
+                    };
+                    // The four attempts in array11 run in order until one is accepted: all
+                    // wavelets at the base tolerance, a tenfold finer one (floor 1e-6), a tenfold
+                    // coarser one (cap 0.5), then the anchor wavelets alone.
+                    double[] array12 = null;
+                    double[] array13 = null;
+                    var value2 = currentFit;
+                    var value3 = currentFit;
+                    for (int num31 = 0; num31 < array11.Length && array12 == null; num31++) {
+                        if (num31 > 0) {
+                            // Counts attempts after the first; reported as Restarts.
+                            num5++;
+                        }
+
+                        var (array14, num32) = array11[num31];
+                        int num33 = array14.Length;
+                        // In absolute mode rows equal the column set, which relies on the fit grid
+                        // being list2 so that count2 equals count.
+                        int[] array15 = ((!flag) ? array14 : Enumerable.Range(0, count2).ToArray());
+                        double[,] array16 = new double[array15.Length, num33];
+                        double[] arg2 = new double[array15.Length];
+                        for (int num34 = 0; num34 < array15.Length; num34++) {
+                            arg2[num34] = array10[array15[num34]];
+                            for (int num35 = 0; num35 < num33; num35++) {
+                                array16[num34, num35] = array7[array15[num34], array14[num35]];
+                            }
+                        }
+
+                        double[] array17 = SolveRegularizedLeastSquares(array16, arg2, num32);
+                        // Each coefficient is clamped to ±num36. The summed correction is then
+                        // scaled as a whole so its peak stays under num42, which keeps its shape.
+                        double num36 = Math.Max(2.45175, 0.75 * num29);
+                        double[] array18 = new double[num21];
+                        for (int num37 = 0; num37 < num33; num37++) {
+                            double num38 = Math.Clamp(array17[num37], -num36, num36);
+                            if (num38 != 0.0) {
+                                double[] array19 = array4[array14[num37]];
+                                for (int num39 = 0; num39 < num21; num39++) {
+                                    array18[num39] += num38 * array19[num39];
+                                }
+                            }
+                        }
+
+                        double num40 = 0.0;
+                        for (int num41 = 0; num41 < num21; num41++) {
+                            num40 = Math.Max(num40, Math.Abs(array18[num41]));
+                        }
+
+                        double num42 = Math.Max(3.43245, 0.9 * num29);
+                        if (num40 > num42 && num40 > 0.0) {
+                            double num43 = num42 / num40;
+                            for (int num44 = 0; num44 < num21; num44++) {
+                                array18[num44] *= num43;
+                            }
+                        }
+
+                        // Line search from the full step, halving up to num13 times. A step is
+                        // accepted if the max relative error drops by over 1e-6, or if the RMS
+                        // drops by over 1e-6 while the max grows by at most 1e-9.
+                        double num45 = 1.0;
+                        for (int num46 = 0; num46 < num13; num46++) {
+                            double[] array20 = new double[num21];
+                            for (int num47 = 0; num47 < num21; num47++) {
+                                array20[num47] = V_old[num47] + num45 * array18[num47];
+                            }
+
+                            var item3 = ComputeErrorMetrics(targets, ComputeSpectrum(array20, ab, list, af));
+                            bool flag2 = item3.MaxRelative < currentFit.MaxRelative - 1E-06;
+                            bool flag3 = item3.RmsRelative < currentFit.RmsRelative - 1E-06 && item3.MaxRelative <= currentFit.MaxRelative + 1E-09;
+                            if (flag2 || flag3) {
+                                array12 = array20;
+                                value2 = item3;
+                                break;
+                            }
+
+                            // Only in the first attempt, the lowest-RMS step whose max error grows
+                            // by at most ag.Multiplier is kept as a fallback.
+                            if (num31 == 0 && item3.RmsRelative < currentFit.RmsRelative - 1E-06 && item3.MaxRelative <= currentFit.MaxRelative + ag.Multiplier && (array13 == null || item3.RmsRelative < value3.RmsRelative)) {
+                                array13 = array20;
+                                value3 = item3;
+                            }
+
+                            num45 *= 0.5;
+                        }
+                    }
+
+                    // num12 is never reset, so fallbacks are taken at most ag.RetryCount times in
+                    // the whole run.
+                    if (array12 == null && array13 != null && num12 < ag.RetryCount) {
+                        num12++;
+                        array12 = array13;
+                        value2 = value3;
+                    }
+
+                    // With no step accepted, the run stops and V_old keeps the last accepted
+                    // record.
+                    if (array12 == null) {
+                        item = Messages.cR();
+                        break;
+                    }
+
+                    V_old = array12;
+                    currentFit = value2;
+                    // Last iteration with an accepted step; reported as VariableCount.
+                    num6 = i;
+                    // A fallback can raise the max error, so the accepted record is not always the
+                    // best; bestFit follows IsBetterThan instead.
+                    if (IsBetterThan(currentFit, bestFit)) {
+                        V_old2 = V_old;
+                        bestFit = currentFit;
+                    }
+
+                    ai = IsBelowBounds(currentFit.MaxRelative, currentFit.MeanRelative, maxErrorLimit, meanErrorLimit);
+                    if (ai) {
+                        item = Messages.cr();
+                    }
+                }
+
+                if (V_old != V_old2 && IsBetterThan(bestFit, currentFit)) {
+                    V_old = V_old2;
+                }
+
+                // Final metrics are recomputed on the returned record, and Converged reflects that
+                // record.
+                List<double> list5 = ComputeSpectrum(V_old, ab, list, af);
+                var finalFit = ComputeErrorMetrics(targets, list5);
+                ai = IsBelowBounds(finalFit.MaxRelative, finalFit.MeanRelative, maxErrorLimit, meanErrorLimit);
+                var num59 = new OptimizationModel();
+                // Can be longer than aa by the padding, whose total time goes in Target.
+                num59.Coefficients = V_old;
+                num59.VariableCount = num6;
+                num59.Converged = ai;
+                num59.Objective = item2.MaxRelative;
+                num59.LowerBound = item2.MeanRelative;
+                num59.UpperBound = finalFit.MaxRelative;
+                num59.Gap = finalFit.MeanRelative;
+                num59.Penalty = finalFit.RmsRelative;
+                num59.Slack = finalFit.SumSquared;
+                num59.Budget = finalFit.RmsAbsolute;
+                num59.Target = num4;
+                num59.Iterations = list2.Count;
+                num59.Restarts = num5;
+                num59.Label = item;
+                num59.Costs = list;
+                num59.History = targets.ToList();
+                num59.Bounds = list5;
+                return num59;
+            }
+
+            /// <summary>
+            /// Picks up to ad indices with the largest relative misfit, skipping any within 0.12 in
+            /// natural-log period (a ratio of about 1.13) of one already chosen. Targets at or
+            /// below 1e-12 are left out, and the result is ascending.
+            /// </summary>
+            private static int[] SelectAnchorIndices(IReadOnlyList<double> aa, IReadOnlyList<double> ab, IReadOnlyList<double> ac, int ad) {
+                List<int> list = (from index in Enumerable.Range(0, aa.Count)
+                                  where ab[index] > 1E-12
+                                  orderby Math.Abs(ac[index] - ab[index]) / ab[index] descending
+                                  select index).ToList();
+                List<int> list2 = new List<int>();
+                foreach (int item in list) {
+                    if (!list2.Any((int other) => Math.Abs(Math.Log(aa[item] / aa[other])) < 0.12)) {
+                        list2.Add(item);
+                        if (list2.Count >= ad) {
+                            break;
+                        }
+                    }
+                }
+
+                if (list2.Count == 0 && list.Count > 0) {
+                    list2.Add(list[0]);
+                }
+
+                list2.Sort();
+                return list2.ToArray();
+            }
+
+            /// <summary>
+            /// Time of the largest absolute relative displacement of an oscillator with period ac
+            /// and damping ad percent (clamped to 0.01%..99%) under ground acceleration aa sampled
+            /// at ab, starting at rest. Uses Newmark average acceleration (γ 0.5, β 0.25), with
+            /// input interpolated over substeps of at most 0.02·ac; ab 0.01 and ac 0.1 give 5
+            /// substeps of 0.002. A period up to 1e-12 returns the time of the largest |sample|.
+            /// The first of equal peaks wins, and aa needs at least one sample.
+            /// </summary>
+            public static double ComputePeakTime(double[] aa, double ab, double ac, double ad) {
+                if (ac <= 1E-12) {
+                    int num = 0;
+                    double num2 = 0.0;
+                    for (int i = 0; i < aa.Length; i++) {
+                        double num3 = Math.Abs(aa[i]);
+                        if (num3 > num2) {
+                            num2 = num3;
+                            num = i;
+                        }
+                    }
+
+                    return (double)num * ab;
+                }
+
+                double num4 = Math.Clamp(ad / 100.0, 0.0001, 0.99);
+                double num5 = 6.2831853071795862 / ac;
+                double num6 = num5 * num5;
+                double num7 = 2.0 * num4 * num5;
+                int num8 = Math.Max(1, (int)Math.Ceiling(ab / (0.02 * ac)));
+                double num9 = ab / (double)num8;
+                double num10 = 1.0 / (0.25 * num9 * num9);
+                double num11 = 0.5 / (0.25 * num9);
+                double num12 = 1.0 / (0.25 * num9);
+                double num13 = 1.0;
+                double num14 = 1.0;
+                // The Newmark term dt·(γ/2β − 1) is zero for these γ and β.
+                double num15 = num9 * 0.0;
+                double num16 = num6 + num10 + num11 * num7;
+                double num17 = 0.0;
+                double num18 = 0.0;
+                double num19 = 0.0 - aa[0];
+                double num20 = 0.0;
+                double result = 0.0;
+                for (int j = 1; j < aa.Length; j++) {
+                    double num21 = aa[j - 1];
+                    double num22 = aa[j];
+                    for (int k = 1; k <= num8; k++) {
+                        double num23 = (0.0 - (num21 + (num22 - num21) * ((double)k / (double)num8)) + (num10 * num17 + num12 * num18 + num13 * num19) + num7 * (num11 * num17 + num14 * num18 + num15 * num19)) / num16;
+                        double num24 = num10 * (num23 - num17) - num12 * num18 - num13 * num19;
+                        double num25 = num18 + num9 * (0.5 * num19 + 0.5 * num24);
+                        num17 = num23;
+                        num18 = num25;
+                        num19 = num24;
+                        if (Math.Abs(num17) > num20) {
+                            num20 = Math.Abs(num17);
+                            result = (double)(j - 1) * ab + (double)k * num9;
+                        }
+                    }
+                }
+
+                return result;
+            }
+
+            /// <summary>
+            /// Offset from a Gaussian wavelet's centre to its response peak for period aa. The
+            /// wavelet is centred 4.5 widths in, on at least 64 samples covering the centre plus
+            /// 4.5 widths and 3 periods, or 10 periods if longer. Example: period 1 gives width
+            /// 1.178, centre 5.301, length 13.602.
+            /// </summary>
+            public static double ComputeBaselineShift(double aa, double ab, double ac) {
+                double num = 1.0 / aa;
+                double num2 = 1.178 * Math.Pow(num, -0.93);
+                double num3 = 4.5 * num2;
+                double num4 = Math.Max(num3 + 4.5 * num2 + 3.0 * aa, 10.0 * aa);
+                return ComputePeakTime(BuildGaussianKernel(Math.Max(64, (int)Math.Ceiling(num4 / ac) + 1), ac, aa, ab, num3), ac, aa, ab) - num3;
+            }
+
+            /// <summary>
+            /// Cosine at the damped frequency 2πf·√(1−ξ²) times a Gaussian of width 1.178·f^-0.93
+            /// centred at ae, with f = 1/ac; the result is trend-corrected.
+            /// </summary>
+            public static double[] BuildGaussianKernel(int aa, double ab, double ac, double ad, double ae) {
+                double num = 1.0 / ac;
+                double num2 = Math.Clamp(ad / 100.0, 0.0001, 0.99);
+                double num3 = 6.2831853071795862 * num * Math.Sqrt(Math.Max(1E-12, 1.0 - num2 * num2));
+                double num4 = 1.178 * Math.Pow(num, -0.93);
+                double[] array = new double[aa];
+                for (int i = 0; i < aa; i++) {
+                    double num5 = (double)i * ab - ae;
+                    double num6 = num5 / num4;
+                    array[i] = Math.Cos(num3 * num5) * Math.Exp(0.0 - num6 * num6);
+                }
+
+                RemoveLeastSquaresTrend(array, ab, ae, num4);
+                return array;
+            }
+
+            /// <summary>
+            /// aa is a frequency. The coefficient is 1.25 up to 1, falls linearly to 0.25 at 4 and
+            /// stays there, and is divided by the frequency; 2 gives 0.9167/2 = 0.458.
+            /// </summary>
+            public static double ComputeScaleFactor(double aa) {
+                double num = Math.Max(1E-06, aa);
+                double num2 = ((!(num <= 1.0)) ? ((!(num >= 4.0)) ? (1.25 + -1.0 * (num - 1.0) / 3.0) : 0.25) : 1.25);
+                return Math.Max(0.15 / num, num2 / num);
+            }
+
+            /// <summary>
+            /// Same offset as ComputeBaselineShift for the damped wavelet, centred five decay
+            /// constants plus a quarter period in.
+            /// </summary>
+            public static double ComputeShiftForPeriod(double aa, double ab, double ac) {
+                double num = ComputeScaleFactor(1.0 / aa);
+                double num2 = 5.0 * num + 0.25 * aa;
+                double num3 = Math.Max(num2 + 5.0 * num + 3.0 * aa, 10.0 * aa);
+                return ComputePeakTime(BuildDampedKernel(Math.Max(64, (int)Math.Ceiling(num3 / ac) + 1), ac, aa, ab, num2), ac, aa, ab) - num2;
+            }
+
+            /// <summary>
+            /// Two-sided exponential envelope with decay num4. Time is shifted by a quarter period,
+            /// so the envelope peak and the trend correction sit at ae − 0.25·ac.
+            /// </summary>
+            public static double[] BuildDampedKernel(int aa, double ab, double ac, double ad, double ae) {
+                double num = 1.0 / ac;
+                double num2 = Math.Clamp(ad / 100.0, 0.0001, 0.99);
+                double num3 = 6.2831853071795862 * num * Math.Sqrt(Math.Max(1E-12, 1.0 - num2 * num2));
+                double num4 = ComputeScaleFactor(num);
+                double num5 = 0.25 * ac;
+                double[] array = new double[aa];
+                for (int i = 0; i < aa; i++) {
+                    double num6 = (double)i * ab - ae + num5;
+                    array[i] = Math.Cos(num3 * num6) * Math.Exp(0.0 - Math.Abs(num6) / num4);
+                }
+
+                RemoveLeastSquaresTrend(array, ab, ae - num5, num4);
+                return array;
+            }
+
+            /// <summary>
+            /// Subtracts c1·g + c2·(t−ac)·g, where g is a Gaussian of width ad centred at ac. c1
+            /// and c2 make the rectangle-rule sums of aa·ab and (T−t)·aa·ab zero, with T the last
+            /// sample time. These sums are the end velocity and end displacement, so an added
+            /// wavelet leaves neither drift. aa is left unchanged for fewer than 3 samples, a
+            /// non-positive step or width, or a near-singular 2×2 system.
+            /// </summary>
+            public static void RemoveLeastSquaresTrend(double[] aa, double ab, double ac, double ad) {
+                int num = aa.Length;
+                if (num < 3 || ab <= 0.0 || ad <= 0.0) {
+                    return;
+                }
+
+                double num2 = (double)(num - 1) * ab;
+                double num3 = 0.0;
+                double num4 = 0.0;
+                double num5 = 0.0;
+                double num6 = 0.0;
+                double num7 = 0.0;
+                double num8 = 0.0;
+                double[] array = new double[num];
+                double[] array2 = new double[num];
+                for (int i = 0; i < num; i++) {
+                    double num9 = (double)i * ab;
+                    double num10 = num9 - ac;
+                    double num11 = Math.Exp(0.0 - Math.Pow(num10 / ad, 2.0));
+                    array[i] = num11;
+                    array2[i] = num10 * num11;
+                    double num12 = aa[i];
+                    double num13 = num2 - num9;
+                    num3 += num12 * ab;
+                    num4 += num13 * num12 * ab;
+                    num5 += array[i] * ab;
+                    num6 += array2[i] * ab;
+                    num7 += num13 * array[i] * ab;
+                    num8 += num13 * array2[i] * ab;
+                }
+
+                // Cramer's rule on [num5 num6; num7 num8]·(c1, c2) = (num3, num4).
+                double num14 = num5 * num8 - num6 * num7;
+                if (!(Math.Abs(num14) < 1E-14)) {
+                    double num15 = (num3 * num8 - num6 * num4) / num14;
+                    double num16 = (num5 * num4 - num3 * num7) / num14;
+                    for (int j = 0; j < num; j++) {
+                        aa[j] -= num15 * array[j] + num16 * array2[j];
+                    }
+                }
+            }
+
+            /// <summary>
+            /// Solve the normal equations through an eigen-decomposition, dropping
+            /// components whose eigenvalue falls below the relative cutoff.
+            /// </summary>
+
+            public static double[] SolveRegularizedLeastSquares(double[,] aa, double[] ab, double ac) {
+                int length = aa.GetLength(0);
+                int length2 = aa.GetLength(1);
+                // Returns a zero vector for an empty system or a length mismatch, and below when
+                // the normal matrix is all zero.
+                if (length == 0 || length2 == 0 || ab.Length != length) {
+                    return new double[length2];
+                }
+
+                double[,] array = new double[length2, length2];
+                double[] array2 = new double[length2];
+                for (int i = 0; i < length2; i++) {
+                    for (int j = 0; j < length; j++) {
+                        array2[i] += aa[j, i] * ab[j];
+                    }
+
+                    for (int k = 0; k < length2; k++) {
+                        for (int l = 0; l < length; l++) {
+                            array[i, k] += aa[l, i] * aa[l, k];
+                        }
+                    }
+                }
+
+                ComputeEigenDecomposition(array, out var array3, out var array4);
+                double num = array3.Select(Math.Abs).DefaultIfEmpty(0.0).Max();
+                if (num <= 1E-30) {
+                    return new double[length2];
+                }
+
+                // Normal-matrix eigenvalues are squared singular values, so this drops singular
+                // values under ac times the largest. With ac 0.01, eigenvalues above 1e-4 of the
+                // maximum are kept.
+                double num2 = num * Math.Pow(Math.Max(1E-12, ac), 2.0);
+                double[] array5 = new double[length2];
+                for (int m = 0; m < length2; m++) {
+                    double num3 = array3[m];
+                    if (double.IsFinite(num3) && !(num3 <= num2)) {
+                        double num4 = 0.0;
+                        for (int n = 0; n < length2; n++) {
+                            num4 += array4[n, m] * array2[n];
+                        }
+
+                        double num5 = num4 / num3;
+                        for (int num6 = 0; num6 < length2; num6++) {
+                            array5[num6] += num5 * array4[num6, m];
+                        }
+                    }
+                }
+
+                return array5;
+            }
+
+            /// <summary>
+            /// Symmetric matrix eigen-decomposition via Jacobi rotations:
+            /// <c>aa</c> = <c>ac</c> diag(ab) transpose(ac); eigenvalues are clamped at zero.
+            /// </summary>
+
+            public static void ComputeEigenDecomposition(double[,] aa, out double[] ab, out double[,] ac) {
+                int num = aa.GetLength(0);
+                double[,] array = (double[,])aa.Clone();
+                ac = new double[num, num];
+                for (int i = 0; i < num; i++) {
+                    ac[i, i] = 1.0;
+                }
+
+                double num2 = 0.0;
+                for (int j = 0; j < num; j++) {
+                    num2 = Math.Max(num2, Math.Abs(array[j, j]));
+                }
+
+                // Stops when the largest off-diagonal falls under 1e-12 of the largest diagonal
+                // magnitude, or after max(40, 80n²) rotations. Only the upper triangle is
+                // searched, so aa must be symmetric; it is cloned and left as is. Eigenvalues are
+                // unsorted, and the columns of ac are the eigenvectors.
+                double num3 = Math.Max(1E-300, 1E-12 * num2);
+                int num4 = Math.Max(40, 80 * num * num);
+                for (int k = 0; k < num4; k++) {
+                    int num5 = 0;
+                    int num6 = 0;
+                    double num7 = 0.0;
+                    for (int l = 0; l < num; l++) {
+                        for (int m = l + 1; m < num; m++) {
+                            if (Math.Abs(array[l, m]) > num7) {
+                                num7 = Math.Abs(array[l, m]);
+                                num5 = l;
+                                num6 = m;
+                            }
+                        }
+                    }
+
+                    if (num7 < num3) {
+                        break;
+                    }
+
+                    double num8 = 0.5 * Math.Atan2(2.0 * array[num5, num6], array[num6, num6] - array[num5, num5]);
+                    double num9 = Math.Cos(num8);
+                    double num10 = Math.Sin(num8);
+                    double num11 = array[num5, num5];
+                    double num12 = array[num6, num6];
+                    double num13 = array[num5, num6];
+                    array[num5, num5] = num9 * num9 * num11 - 2.0 * num10 * num9 * num13 + num10 * num10 * num12;
+                    array[num6, num6] = num10 * num10 * num11 + 2.0 * num10 * num9 * num13 + num9 * num9 * num12;
+                    double num15 = (array[num5, num6] = (array[num6, num5] = 0.0));
+                    for (int n = 0; n < num; n++) {
+                        if (n != num5 && n != num6) {
+                            double num16 = array[n, num5];
+                            double num17 = array[n, num6];
+                            double num19 = (array[n, num5] = num9 * num16 - num10 * num17);
+                            array[num5, n] = num19;
+                            double num22 = (array[n, num6] = num10 * num16 + num9 * num17);
+                            array[num6, n] = num22;
+                        }
+                    }
+
+                    for (int num23 = 0; num23 < num; num23++) {
+                        double num24 = ac[num23, num5];
+                        double num25 = ac[num23, num6];
+                        ac[num23, num5] = num9 * num24 - num10 * num25;
+                        ac[num23, num6] = num10 * num24 + num9 * num25;
+                    }
+                }
+
+                ab = new double[num];
+                for (int num26 = 0; num26 < num; num26++) {
+                    ab[num26] = Math.Max(0.0, array[num26, num26]);
+                }
+            }
+    }
+}

@@ -1,0 +1,315 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace BrireVio;
+
+public partial class MainForm : Form
+{
+    /// <summary>
+    /// All controls must exist first; handlers attach after initial values, so setup fires no
+    /// events.
+    /// </summary>
+    private void InitializeComponentPart2()
+    {
+        mnuModuleTwoDSettlement.Tag = "2d-settlement";
+        mnuModuleTwoDSettlement.Text = "2B Oturma Yüzeyi";
+        mnuModuleTwoDSettlement.Click += mnuModule_Click;
+
+        mnuHelp.DropDownItems.AddRange(new ToolStripItem[] { mnuHelpDocumentation, mnuHelpVideos, mnuHelpVersion, mnuHelpContact, hesaptanÇıkışYapToolStripMenuItem });
+        mnuHelp.Name = "mnuHelp";
+        mnuHelp.Size = new System.Drawing.Size(56, 20);
+        mnuHelp.Text = "Yardım";
+        mnuHelpDocumentation.Name = "mnuHelpDocumentation";
+        mnuHelpDocumentation.Size = new System.Drawing.Size(205, 22);
+        mnuHelpDocumentation.Tag = "documentation";
+        mnuHelpDocumentation.Text = "Dokümantasyon";
+        mnuHelpDocumentation.Click += mnuHelp_Click;
+        mnuHelpVideos.Name = "mnuHelpVideos";
+        mnuHelpVideos.Size = new System.Drawing.Size(205, 22);
+        mnuHelpVideos.Tag = "videos";
+        mnuHelpVideos.Text = "Eğitim / Yardım Videoları";
+        mnuHelpVideos.Click += mnuHelp_Click;
+        mnuHelpVersion.Name = "mnuHelpVersion";
+        mnuHelpVersion.Size = new System.Drawing.Size(205, 22);
+        mnuHelpVersion.Tag = "version";
+        mnuHelpVersion.Text = "Versiyon Kontrolü";
+        mnuHelpVersion.Click += mnuHelp_Click;
+        mnuHelpContact.Name = "mnuHelpContact";
+        mnuHelpContact.Size = new System.Drawing.Size(205, 22);
+        mnuHelpContact.Tag = "contact";
+        mnuHelpContact.Text = "İletişim";
+        mnuHelpContact.Click += mnuHelp_Click;
+
+        tabMain.Controls.Add(tabSiteBuilding);
+        tabMain.Controls.Add(tabSoil);
+        tabMain.Controls.Add(tabVeriRaporu);
+        tabMain.Controls.Add(tabImprovement);
+        tabMain.Controls.Add(tabSlope);
+        tabMain.Controls.Add(tabPile);
+        tabMain.Controls.Add(tabRetaining);
+        tabMain.Controls.Add(tabShoring);
+        tabMain.Controls.Add(tabSizma);
+        tabMain.Controls.Add(tabDynamics);
+        tabMain.Controls.Add(tabDashBoard);
+        tabMain.Dock = DockStyle.Fill;
+        tabMain.ItemSize = new System.Drawing.Size(176, 40);
+        tabMain.Location = new Point(0, 24);
+        tabMain.Margin = new Padding(3, 2, 3, 2);
+        tabMain.Name = "tabMain";
+        tabMain.SelectedIndex = 0;
+        tabMain.Size = new Size(1400, 628);
+        tabMain.SizeMode = TabSizeMode.Fixed; tabMain.TabIndex = 1; tabMain.DrawItem += tabMain_DrawItem;
+        tabMain.SelectedIndexChanged += tabMain_SelectedIndexChanged;
+
+        tabSiteBuilding.Controls.Add(tabSiteSub);
+        tabSiteBuilding.Location = new Point(4, SekmeEnDarMantiksal);
+        tabSiteBuilding.Margin = new Padding(3, 2, 3, 2);
+        tabSiteBuilding.Name = "tabSiteBuilding";
+        tabSiteBuilding.Size = new Size(1392, 580);
+        tabSiteBuilding.TabIndex = 0;
+        tabSiteBuilding.Text = "Arsa - Yapı Bilgileri";
+
+        tabSiteSub.Controls.Add(tabSiteInfo);
+        tabSiteSub.Controls.Add(tabBuildingInfo);
+        tabSiteSub.Dock = DockStyle.Fill;
+        tabSiteSub.ItemSize = new System.Drawing.Size(150, 30);
+        tabSiteSub.Location = new Point(0, 0);
+        tabSiteSub.Margin = new Padding(3, 2, 3, 2);
+        tabSiteSub.Name = "tabSiteSub";
+        tabSiteSub.SelectedIndex = 0;
+        tabSiteSub.Size = new Size(1392, 580);
+        tabSiteSub.TabIndex = 0;
+
+        tabSiteInfo.Controls.Add(tkgmParselSorgu);
+        tabSiteInfo.Controls.Add(pnlSiteForm);
+        tabSiteInfo.Location = new Point(4, 34);
+        tabSiteInfo.Margin = new Padding(3, 2, 3, 2);
+        tabSiteInfo.Name = "tabSiteInfo";
+        tabSiteInfo.Size = new Size(1384, 542);
+        tabSiteInfo.TabIndex = 0;
+        tabSiteInfo.Text = "Arsa Bilgileri";
+
+        tkgmParselSorgu.Dock = DockStyle.Fill;
+        tkgmParselSorgu.IndirmeSerbest = true;
+        tkgmParselSorgu.Location = new Point(376, 0);
+        tkgmParselSorgu.Margin = new Padding(3, 2, 3, 2);
+        tkgmParselSorgu.Name = "tkgmParselSorgu";
+        tkgmParselSorgu.Size = new Size(1008, 542);
+        tkgmParselSorgu.TabIndex = 1;
+
+        pnlSiteForm.Controls.Add(grpSite);
+        pnlSiteForm.Dock = DockStyle.Left;
+        pnlSiteForm.Location = new Point(0, 0);
+        pnlSiteForm.Margin = new Padding(3, 2, 3, 2);
+        pnlSiteForm.Name = "pnlSiteForm";
+        pnlSiteForm.Padding = new Padding(10, 9, 10, 9);
+        pnlSiteForm.Size = new Size(376, 542);
+        pnlSiteForm.TabIndex = 2;
+
+        grpSite.Controls.Add(txtProjectName);
+        grpSite.Controls.Add(txtCity);
+        grpSite.Controls.Add(txtDistrict);
+        grpSite.Controls.Add(txtNeighborhood);
+        grpSite.Controls.Add(txtSheet);
+        grpSite.Controls.Add(txtBlock);
+        grpSite.Controls.Add(txtParcel);
+        grpSite.Controls.Add(txtArea);
+        grpSite.Controls.Add(txtParcelShortEdge);
+        grpSite.Controls.Add(txtParcelLongEdge);
+        grpSite.Controls.Add(txtLatitude);
+        grpSite.Controls.Add(txtLongitude);
+        grpSite.Controls.Add(cmbSlope);
+        grpSite.Controls.Add(txtZoning);
+        grpSite.Controls.Add(lblSite1);
+        grpSite.Controls.Add(lblSite2);
+        grpSite.Controls.Add(lblSite3);
+        grpSite.Controls.Add(lblSite4);
+        grpSite.Controls.Add(lblSite5);
+        grpSite.Controls.Add(lblSite6);
+        grpSite.Controls.Add(lblSite7);
+        grpSite.Controls.Add(lblSite8);
+        grpSite.Controls.Add(lblSite11);
+        grpSite.Controls.Add(lblSite12);
+        grpSite.Controls.Add(lblSite9);
+        grpSite.Controls.Add(lblSite10);
+        grpSite.Controls.Add(lblCaption1);
+        grpSite.Controls.Add(lblCaption2);
+        grpSite.Dock = DockStyle.Fill;
+        grpSite.Location = new Point(10, 9);
+        grpSite.Margin = new Padding(3, 2, 3, 2);
+        grpSite.Name = "grpSite";
+        grpSite.Padding = new Padding(3, 2, 3, 2);
+        grpSite.Size = new Size(356, 524);
+        grpSite.TabIndex = 0;
+        grpSite.TabStop = false;
+        grpSite.Text = "Arsa / Proje Bilgileri";
+
+        txtProjectName.Location = new Point(136, 26); txtProjectName.Margin = new Padding(3, 2, 3, 2); txtProjectName.Name = "txtProjectName"; txtProjectName.Size = new Size(215, 23); txtProjectName.TabIndex = 0;
+        txtCity.Location = new Point(136, 54); txtCity.Margin = new Padding(3, 2, 3, 2); txtCity.Name = "txtCity"; txtCity.Size = new Size(215, 23); txtCity.TabIndex = 1;
+        txtDistrict.Location = new Point(136, 82); txtDistrict.Margin = new Padding(3, 2, 3, 2); txtDistrict.Name = "txtDistrict"; txtDistrict.Size = new Size(215, 23); txtDistrict.TabIndex = 2;
+        txtNeighborhood.Location = new Point(136, 111); txtNeighborhood.Margin = new Padding(3, 2, 3, 2); txtNeighborhood.Name = "txtNeighborhood"; txtNeighborhood.Size = new Size(215, 23); txtNeighborhood.TabIndex = 3;
+        txtSheet.Location = new Point(136, 140); txtSheet.Margin = new Padding(3, 2, 3, 2); txtSheet.Name = "txtSheet"; txtSheet.Size = new Size(215, 23); txtSheet.TabIndex = 4;
+        txtBlock.Location = new Point(136, 168); txtBlock.Margin = new Padding(3, 2, 3, 2); txtBlock.Name = "txtBlock"; txtBlock.Size = new Size(215, 23); txtBlock.TabIndex = 5;
+        txtParcel.Location = new Point(136, 196); txtParcel.Margin = new Padding(3, 2, 3, 2); txtParcel.Name = "txtParcel"; txtParcel.Size = new Size(215, 23); txtParcel.TabIndex = 6;
+        txtArea.Location = new Point(136, 225); txtArea.Margin = new Padding(3, 2, 3, 2); txtArea.Name = "txtArea"; txtArea.Size = new Size(215, 23); txtArea.TabIndex = 7;
+        txtParcelShortEdge.Location = new Point(136, 254); txtParcelShortEdge.Margin = new Padding(3, 2, 3, 2); txtParcelShortEdge.Name = "txtParcelShortEdge"; txtParcelShortEdge.Size = new Size(215, 23); txtParcelShortEdge.TabIndex = 8;
+        txtParcelLongEdge.Location = new Point(136, 282); txtParcelLongEdge.Margin = new Padding(3, 2, 3, 2); txtParcelLongEdge.Name = "txtParcelLongEdge"; txtParcelLongEdge.Size = new Size(215, 23); txtParcelLongEdge.TabIndex = 9;
+        txtLatitude.Location = new Point(136, 310); txtLatitude.Margin = new Padding(3, 2, 3, 2); txtLatitude.Name = "txtLatitude"; txtLatitude.Size = new Size(215, 23); txtLatitude.TabIndex = 10;
+        txtLongitude.Location = new Point(136, 339); txtLongitude.Margin = new Padding(3, 2, 3, 2); txtLongitude.Name = "txtLongitude"; txtLongitude.Size = new Size(215, 23); txtLongitude.TabIndex = 11;
+        cmbSlope.DropDownStyle = ComboBoxStyle.DropDownList; cmbSlope.Items.AddRange(new object[] { "Düz / %0–5", "Az eğimli / %5–10", "Eğimli / %10–20", "Dik / >%20" }); cmbSlope.Location = new Point(136, 368); cmbSlope.Margin = new Padding(3, 2, 3, 2); cmbSlope.Name = "cmbSlope"; cmbSlope.Size = new Size(215, 23); cmbSlope.TabIndex = 12;
+        txtZoning.Location = new Point(136, 399); txtZoning.Margin = new Padding(3, 2, 3, 2); txtZoning.Multiline = true; txtZoning.Name = "txtZoning"; txtZoning.Size = new Size(215, 76); txtZoning.TabIndex = 13;
+
+        lblSite1.Location = new Point(18, 28); lblSite1.Name = "lblSite1"; lblSite1.Size = new Size(105, 18); lblSite1.TabIndex = 14; lblSite1.Text = "Proje Adı";
+        lblSite2.Location = new Point(18, 56); lblSite2.Name = "lblSite2"; lblSite2.Size = new Size(105, 18); lblSite2.TabIndex = 15; lblSite2.Text = "İl";
+        lblSite3.Location = new Point(18, 85); lblSite3.Name = "lblSite3"; lblSite3.Size = new Size(105, 18); lblSite3.TabIndex = 16; lblSite3.Text = "İlçe";
+        lblSite4.Location = new Point(18, 113); lblSite4.Name = "lblSite4"; lblSite4.Size = new Size(105, 18); lblSite4.TabIndex = 17; lblSite4.Text = "Mahalle";
+        lblSite5.Location = new Point(18, 142); lblSite5.Name = "lblSite5"; lblSite5.Size = new Size(105, 18); lblSite5.TabIndex = 18; lblSite5.Text = "Pafta";
+        lblSite6.Location = new Point(18, 170); lblSite6.Name = "lblSite6"; lblSite6.Size = new Size(105, 18); lblSite6.TabIndex = 19; lblSite6.Text = "Ada";
+        lblSite7.Location = new Point(18, 199); lblSite7.Name = "lblSite7"; lblSite7.Size = new Size(105, 18); lblSite7.TabIndex = 20; lblSite7.Text = "Parsel";
+        lblSite8.Location = new Point(18, 227); lblSite8.Name = "lblSite8"; lblSite8.Size = new Size(105, 18); lblSite8.TabIndex = 21; lblSite8.Text = "Alan (m²)";
+        lblSite11.Location = new Point(18, 256); lblSite11.Name = "lblSite11"; lblSite11.Size = new Size(105, 18); lblSite11.TabIndex = 22; lblSite11.Text = "Parsel kısa kenarı (m)";
+        lblSite12.Location = new Point(18, 284); lblSite12.Name = "lblSite12"; lblSite12.Size = new Size(105, 18); lblSite12.TabIndex = 23; lblSite12.Text = "Parsel uzun kenarı (m)";
+        lblSite9.Location = new Point(18, 313); lblSite9.Name = "lblSite9"; lblSite9.Size = new Size(105, 18); lblSite9.TabIndex = 24; lblSite9.Text = "Enlem";
+        lblSite10.Location = new Point(18, 341); lblSite10.Name = "lblSite10"; lblSite10.Size = new Size(105, 18); lblSite10.TabIndex = 25; lblSite10.Text = "Boylam";
+        lblCaption1.Location = new Point(18, 370); lblCaption1.Name = "lblCaption1"; lblCaption1.Size = new Size(88, 18); lblCaption1.TabIndex = 26; lblCaption1.Text = "Eğim";
+        lblCaption2.Location = new Point(18, 401); lblCaption2.Name = "lblCaption2"; lblCaption2.Size = new Size(88, 18); lblCaption2.TabIndex = 27; lblCaption2.Text = "İmar Bilgisi";
+
+        tabBuildingInfo.Controls.Add(pnlBuildingMap);
+        tabBuildingInfo.Controls.Add(pnlBuildingForm);
+        tabBuildingInfo.Location = new Point(4, 34);
+        tabBuildingInfo.Margin = new Padding(3, 2, 3, 2);
+        tabBuildingInfo.Name = "tabBuildingInfo";
+        tabBuildingInfo.Size = new Size(1384, 542);
+        tabBuildingInfo.TabIndex = 1;
+        tabBuildingInfo.Text = "Yapı Bilgileri";
+
+        pnlBuildingMap.BackColor = System.Drawing.Color.FromArgb(213, 229, 240);
+        pnlBuildingMap.Dock = DockStyle.Fill;
+        pnlBuildingMap.Location = new Point(376, 0);
+        pnlBuildingMap.Margin = new Padding(3, 2, 3, 2);
+        pnlBuildingMap.Name = "pnlBuildingMap";
+        pnlBuildingMap.Size = new Size(1008, 542);
+        pnlBuildingMap.TabIndex = 0;
+        pnlBuildingMap.Paint += pnlMap_Paint;
+
+        pnlBuildingForm.AutoScroll = true;
+        pnlBuildingForm.Controls.Add(grpBuilding);
+        pnlBuildingForm.Dock = DockStyle.Left;
+        pnlBuildingForm.Location = new Point(0, 0);
+        pnlBuildingForm.Margin = new Padding(3, 2, 3, 2);
+        pnlBuildingForm.Name = "pnlBuildingForm";
+        pnlBuildingForm.Padding = new Padding(10, 9, 10, 9);
+        pnlBuildingForm.Size = new Size(376, 542);
+        pnlBuildingForm.TabIndex = 1;
+
+        grpBuilding.Controls.Add(nudShortSide);
+        grpBuilding.Controls.Add(nudLongSide);
+        grpBuilding.Controls.Add(nudFootprint);
+        grpBuilding.Controls.Add(nudBasement);
+        grpBuilding.Controls.Add(nudFloorCount);
+        grpBuilding.Controls.Add(nudFoundationDepth);
+        grpBuilding.Controls.Add(nudMaxExcavation);
+        grpBuilding.Controls.Add(nudFoundationThickness);
+        grpBuilding.Controls.Add(nudBuildingWeight);
+        grpBuilding.Controls.Add(chkAutomaticWeight);
+        grpBuilding.Controls.Add(nudAveragePressure);
+        grpBuilding.Controls.Add(nudMaximumPressure);
+        grpBuilding.Controls.Add(chkAveragePressure);
+        grpBuilding.Controls.Add(chkMaximumPressure);
+        grpBuilding.Controls.Add(cmbFoundationType);
+        grpBuilding.Controls.Add(nudFoundationB);
+        grpBuilding.Controls.Add(nudFoundationL);
+        grpBuilding.Controls.Add(nudFoundationDiameter);
+        grpBuilding.Controls.Add(lblFoundationArea);
+        grpBuilding.Controls.Add(lblBuilding1);
+        grpBuilding.Controls.Add(lblBuilding2);
+        grpBuilding.Controls.Add(lblBuilding3);
+        grpBuilding.Controls.Add(lblBuilding4);
+        grpBuilding.Controls.Add(lblBuilding5);
+        grpBuilding.Controls.Add(lblBuilding6);
+        grpBuilding.Controls.Add(lblBuilding7);
+        grpBuilding.Controls.Add(lblBuilding8);
+        grpBuilding.Controls.Add(lblBuilding9);
+        grpBuilding.Controls.Add(lblBuilding10);
+        grpBuilding.Controls.Add(lblBuilding11);
+        grpBuilding.Controls.Add(lblBuilding12);
+        grpBuilding.Controls.Add(lblBuilding13);
+        grpBuilding.Controls.Add(lblBuilding14);
+        grpBuilding.Controls.Add(lblBuilding15);
+        grpBuilding.Dock = DockStyle.Top;
+        grpBuilding.Location = new Point(10, 9);
+        grpBuilding.Margin = new Padding(3, 2, 3, 2);
+        grpBuilding.Name = "grpBuilding";
+        grpBuilding.Padding = new Padding(3, 2, 3, 2);
+        grpBuilding.Size = new Size(339, 630);
+        grpBuilding.TabIndex = 0;
+        grpBuilding.TabStop = false;
+        grpBuilding.Text = "Yapı Bilgileri / Temel Ön Verileri";
+
+        this.nudShortSide.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle; this.nudShortSide.DecimalPlaces = 2; this.nudShortSide.Increment = new System.Decimal(new int[] { 1, 0, 0, 0 }); this.nudShortSide.Location = new Point(223, 26); this.nudShortSide.Margin = new Padding(3, 2, 3, 2); this.nudShortSide.Maximum = new System.Decimal(new int[] { 10000, 0, 0, 0 }); this.nudShortSide.Minimum = new System.Decimal(new int[] { 0, 0, 0, 0 }); this.nudShortSide.Name = "nudShortSide"; this.nudShortSide.Size = new System.Drawing.Size(127, 23); this.nudShortSide.TabIndex = 0; this.nudShortSide.Text = "10,00"; this.nudShortSide.Value = new System.Decimal(new int[] { 1000, 0, 0, 131072 }); this.nudShortSide.ValueChanged += this.buildingInput_ValueChanged;
+        this.nudLongSide.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle; this.nudLongSide.DecimalPlaces = 2; this.nudLongSide.Increment = new System.Decimal(new int[] { 1, 0, 0, 0 }); this.nudLongSide.Location = new Point(223, 56); this.nudLongSide.Margin = new Padding(3, 2, 3, 2); this.nudLongSide.Maximum = new System.Decimal(new int[] { 10000, 0, 0, 0 }); this.nudLongSide.Minimum = new System.Decimal(new int[] { 0, 0, 0, 0 }); this.nudLongSide.Name = "nudLongSide"; this.nudLongSide.Size = new System.Drawing.Size(127, 23); this.nudLongSide.TabIndex = 1; this.nudLongSide.Text = "20,00"; this.nudLongSide.Value = new System.Decimal(new int[] { 2000, 0, 0, 131072 }); this.nudLongSide.ValueChanged += this.buildingInput_ValueChanged;
+        this.nudFootprint.BackColor = System.Drawing.Color.FromArgb(235, 238, 241); this.nudFootprint.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle; this.nudFootprint.DecimalPlaces = 2; this.nudFootprint.Enabled = false; this.nudFootprint.Increment = new System.Decimal(new int[] { 1, 0, 0, 0 }); this.nudFootprint.Location = new Point(223, 86); this.nudFootprint.Margin = new Padding(3, 2, 3, 2); this.nudFootprint.Maximum = new System.Decimal(new int[] { 1000000, 0, 0, 0 }); this.nudFootprint.Minimum = new System.Decimal(new int[] { 0, 0, 0, 0 }); this.nudFootprint.Name = "nudFootprint"; this.nudFootprint.Size = new System.Drawing.Size(127, 23); this.nudFootprint.TabIndex = 2; this.nudFootprint.Text = "200,00"; this.nudFootprint.Value = new System.Decimal(new int[] { 20000, 0, 0, 131072 }); this.nudFootprint.ValueChanged += this.buildingInput_ValueChanged;
+        this.nudBasement.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle; this.nudBasement.DecimalPlaces = 0; this.nudBasement.Increment = new System.Decimal(new int[] { 1, 0, 0, 0 }); this.nudBasement.Location = new Point(223, 116); this.nudBasement.Margin = new Padding(3, 2, 3, 2); this.nudBasement.Maximum = new System.Decimal(new int[] { 100, 0, 0, 0 }); this.nudBasement.Minimum = new System.Decimal(new int[] { 0, 0, 0, 0 }); this.nudBasement.Name = "nudBasement"; this.nudBasement.Size = new System.Drawing.Size(127, 23); this.nudBasement.TabIndex = 3; this.nudBasement.Text = "1"; this.nudBasement.Value = new System.Decimal(new int[] { 1, 0, 0, 0 }); this.nudBasement.ValueChanged += this.buildingInput_ValueChanged;
+        this.nudFloorCount.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle; this.nudFloorCount.DecimalPlaces = 0; this.nudFloorCount.Increment = new System.Decimal(new int[] { 1, 0, 0, 0 }); this.nudFloorCount.Location = new Point(223, 146); this.nudFloorCount.Margin = new Padding(3, 2, 3, 2); this.nudFloorCount.Maximum = new System.Decimal(new int[] { 500, 0, 0, 0 }); this.nudFloorCount.Minimum = new System.Decimal(new int[] { 0, 0, 0, 0 }); this.nudFloorCount.Name = "nudFloorCount"; this.nudFloorCount.Size = new System.Drawing.Size(127, 23); this.nudFloorCount.TabIndex = 4; this.nudFloorCount.Text = "6"; this.nudFloorCount.Value = new System.Decimal(new int[] { 6, 0, 0, 0 }); this.nudFloorCount.ValueChanged += this.buildingInput_ValueChanged;
+        this.nudFoundationDepth.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle; this.nudFoundationDepth.DecimalPlaces = 2; this.nudFoundationDepth.Increment = new System.Decimal(new int[] { 1, 0, 0, 0 }); this.nudFoundationDepth.Location = new Point(223, 176); this.nudFoundationDepth.Margin = new Padding(3, 2, 3, 2); this.nudFoundationDepth.Maximum = new System.Decimal(new int[] { 1000, 0, 0, 0 }); this.nudFoundationDepth.Minimum = new System.Decimal(new int[] { 0, 0, 0, 0 }); this.nudFoundationDepth.Name = "nudFoundationDepth"; this.nudFoundationDepth.Size = new System.Drawing.Size(127, 23); this.nudFoundationDepth.TabIndex = 5; this.nudFoundationDepth.Text = "2,00"; this.nudFoundationDepth.Value = new System.Decimal(new int[] { 200, 0, 0, 131072 }); this.nudFoundationDepth.ValueChanged += this.buildingInput_ValueChanged;
+        this.nudMaxExcavation.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle; this.nudMaxExcavation.DecimalPlaces = 2; this.nudMaxExcavation.Increment = new System.Decimal(new int[] { 1, 0, 0, 0 }); this.nudMaxExcavation.Location = new Point(223, 206); this.nudMaxExcavation.Margin = new Padding(3, 2, 3, 2); this.nudMaxExcavation.Maximum = new System.Decimal(new int[] { 1000, 0, 0, 0 }); this.nudMaxExcavation.Minimum = new System.Decimal(new int[] { 0, 0, 0, 0 }); this.nudMaxExcavation.Name = "nudMaxExcavation"; this.nudMaxExcavation.Size = new System.Drawing.Size(127, 23); this.nudMaxExcavation.TabIndex = 6; this.nudMaxExcavation.Text = "2,00"; this.nudMaxExcavation.Value = new System.Decimal(new int[] { 200, 0, 0, 131072 }); this.nudMaxExcavation.ValueChanged += this.buildingInput_ValueChanged;
+        this.nudFoundationThickness.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle; this.nudFoundationThickness.DecimalPlaces = 2; this.nudFoundationThickness.Increment = new System.Decimal(new int[] { 1, 0, 0, 0 }); this.nudFoundationThickness.Location = new Point(223, 236); this.nudFoundationThickness.Margin = new Padding(3, 2, 3, 2); this.nudFoundationThickness.Maximum = new System.Decimal(new int[] { 100, 0, 0, 0 }); this.nudFoundationThickness.Minimum = new System.Decimal(new int[] { 0, 0, 0, 0 }); this.nudFoundationThickness.Name = "nudFoundationThickness"; this.nudFoundationThickness.Size = new System.Drawing.Size(127, 23); this.nudFoundationThickness.TabIndex = 7; this.nudFoundationThickness.Text = "0,60"; this.nudFoundationThickness.Value = new System.Decimal(new int[] { 60, 0, 0, 131072 }); this.nudFoundationThickness.ValueChanged += this.buildingInput_ValueChanged;
+        this.nudBuildingWeight.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle; this.nudBuildingWeight.DecimalPlaces = 2; this.nudBuildingWeight.Increment = new System.Decimal(new int[] { 1, 0, 0, 0 }); this.nudBuildingWeight.Location = new Point(223, 266); this.nudBuildingWeight.Margin = new Padding(3, 2, 3, 2); this.nudBuildingWeight.Maximum = new System.Decimal(new int[] { 100000000, 0, 0, 0 }); this.nudBuildingWeight.Minimum = new System.Decimal(new int[] { 0, 0, 0, 0 }); this.nudBuildingWeight.Name = "nudBuildingWeight"; this.nudBuildingWeight.Size = new System.Drawing.Size(127, 23); this.nudBuildingWeight.TabIndex = 8; this.nudBuildingWeight.Text = "2000,00"; this.nudBuildingWeight.Value = new System.Decimal(new int[] { 200000, 0, 0, 131072 }); this.nudBuildingWeight.ValueChanged += this.buildingInput_ValueChanged;
+        this.chkAutomaticWeight.Location = new Point(18, 292); this.chkAutomaticWeight.Margin = new Padding(3, 2, 3, 2); this.chkAutomaticWeight.Name = "chkAutomaticWeight"; this.chkAutomaticWeight.Size = new System.Drawing.Size(332, 19); this.chkAutomaticWeight.TabIndex = 9; this.chkAutomaticWeight.Text = "Yapı ağırlığını otomatik belirle"; this.chkAutomaticWeight.CheckedChanged += this.chkAutomaticWeight_CheckedChanged;
+        this.nudAveragePressure.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle; this.nudAveragePressure.DecimalPlaces = 2; this.nudAveragePressure.Increment = new System.Decimal(new int[] { 1, 0, 0, 0 }); this.nudAveragePressure.Location = new Point(223, 326); this.nudAveragePressure.Margin = new Padding(3, 2, 3, 2); this.nudAveragePressure.Maximum = new System.Decimal(new int[] { 1000000, 0, 0, 0 }); this.nudAveragePressure.Minimum = new System.Decimal(new int[] { 0, 0, 0, 0 }); this.nudAveragePressure.Name = "nudAveragePressure"; this.nudAveragePressure.Size = new System.Drawing.Size(127, 23); this.nudAveragePressure.TabIndex = 10; this.nudAveragePressure.Text = "10,00"; this.nudAveragePressure.Value = new System.Decimal(new int[] { 1000, 0, 0, 131072 }); this.nudAveragePressure.ValueChanged += this.buildingInput_ValueChanged;
+        this.nudMaximumPressure.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle; this.nudMaximumPressure.DecimalPlaces = 2; this.nudMaximumPressure.Increment = new System.Decimal(new int[] { 1, 0, 0, 0 }); this.nudMaximumPressure.Location = new Point(223, 356); this.nudMaximumPressure.Margin = new Padding(3, 2, 3, 2); this.nudMaximumPressure.Maximum = new System.Decimal(new int[] { 1000000, 0, 0, 0 }); this.nudMaximumPressure.Minimum = new System.Decimal(new int[] { 0, 0, 0, 0 }); this.nudMaximumPressure.Name = "nudMaximumPressure"; this.nudMaximumPressure.Size = new System.Drawing.Size(127, 23); this.nudMaximumPressure.TabIndex = 11; this.nudMaximumPressure.Text = "20,00"; this.nudMaximumPressure.Value = new System.Decimal(new int[] { 2000, 0, 0, 131072 }); this.nudMaximumPressure.ValueChanged += this.buildingInput_ValueChanged;
+        this.chkAveragePressure.Location = new Point(18, 392); this.chkAveragePressure.Margin = new Padding(3, 2, 3, 2); this.chkAveragePressure.Name = "chkAveragePressure"; this.chkAveragePressure.Size = new System.Drawing.Size(289, 19); this.chkAveragePressure.TabIndex = 12; this.chkAveragePressure.Text = "Ortalama basınca göre kontrol edilsin";
+        this.chkMaximumPressure.Checked = true; this.chkMaximumPressure.CheckState = System.Windows.Forms.CheckState.Checked; this.chkMaximumPressure.Location = new Point(18, 416); this.chkMaximumPressure.Margin = new Padding(3, 2, 3, 2); this.chkMaximumPressure.Name = "chkMaximumPressure"; this.chkMaximumPressure.Size = new System.Drawing.Size(289, 19); this.chkMaximumPressure.TabIndex = 13; this.chkMaximumPressure.Text = "Maksimum basınca göre kontrol edilsin";
+        this.cmbFoundationType.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList; this.cmbFoundationType.Items.AddRange(new object[] { "Radye", "Tekil", "Sürekli", "Dairesel Tekil", "Kazıklı Radye" }); this.cmbFoundationType.Location = new Point(223, 450); this.cmbFoundationType.Margin = new Padding(3, 2, 3, 2); this.cmbFoundationType.Name = "cmbFoundationType"; this.cmbFoundationType.Size = new System.Drawing.Size(127, 23); this.cmbFoundationType.TabIndex = 14; this.cmbFoundationType.SelectedIndexChanged += this.buildingInput_ValueChanged;
+        this.nudFoundationB.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle; this.nudFoundationB.DecimalPlaces = 2; this.nudFoundationB.Increment = new System.Decimal(new int[] { 1, 0, 0, 0 }); this.nudFoundationB.Location = new Point(223, 482); this.nudFoundationB.Margin = new Padding(3, 2, 3, 2); this.nudFoundationB.Maximum = new System.Decimal(new int[] { 10000, 0, 0, 0 }); this.nudFoundationB.Minimum = new System.Decimal(new int[] { 0, 0, 0, 0 }); this.nudFoundationB.Name = "nudFoundationB"; this.nudFoundationB.Size = new System.Drawing.Size(127, 23); this.nudFoundationB.TabIndex = 15; this.nudFoundationB.Text = "10,00"; this.nudFoundationB.Value = new System.Decimal(new int[] { 1000, 0, 0, 131072 }); this.nudFoundationB.ValueChanged += this.foundationGeometry_ValueChanged;
+        this.nudFoundationL.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle; this.nudFoundationL.DecimalPlaces = 2; this.nudFoundationL.Increment = new System.Decimal(new int[] { 1, 0, 0, 0 }); this.nudFoundationL.Location = new Point(223, 512); this.nudFoundationL.Margin = new Padding(3, 2, 3, 2); this.nudFoundationL.Maximum = new System.Decimal(new int[] { 10000, 0, 0, 0 }); this.nudFoundationL.Minimum = new System.Decimal(new int[] { 0, 0, 0, 0 }); this.nudFoundationL.Name = "nudFoundationL"; this.nudFoundationL.Size = new System.Drawing.Size(127, 23); this.nudFoundationL.TabIndex = 16; this.nudFoundationL.Text = "20,00"; this.nudFoundationL.Value = new System.Decimal(new int[] { 2000, 0, 0, 131072 }); this.nudFoundationL.ValueChanged += this.foundationGeometry_ValueChanged;
+        this.nudFoundationDiameter.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle; this.nudFoundationDiameter.DecimalPlaces = 2; this.nudFoundationDiameter.Increment = new System.Decimal(new int[] { 1, 0, 0, 0 }); this.nudFoundationDiameter.Location = new Point(223, 542); this.nudFoundationDiameter.Margin = new Padding(3, 2, 3, 2); this.nudFoundationDiameter.Maximum = new System.Decimal(new int[] { 10000, 0, 0, 0 }); this.nudFoundationDiameter.Minimum = new System.Decimal(new int[] { 0, 0, 0, 0 }); this.nudFoundationDiameter.Name = "nudFoundationDiameter"; this.nudFoundationDiameter.Size = new System.Drawing.Size(127, 23); this.nudFoundationDiameter.TabIndex = 17; this.nudFoundationDiameter.Text = "1,00"; this.nudFoundationDiameter.Value = new System.Decimal(new int[] { 100, 0, 0, 131072 }); this.nudFoundationDiameter.ValueChanged += this.foundationGeometry_ValueChanged;
+        this.lblFoundationArea.ForeColor = System.Drawing.Color.FromArgb(31, 55, 79); this.lblFoundationArea.Location = new Point(18, 572); this.lblFoundationArea.Name = "lblFoundationArea"; this.lblFoundationArea.Size = new Size(332, 45); this.lblFoundationArea.TabIndex = 18; this.lblFoundationArea.Text = "Temel hesap alanı: —";
+        this.lblBuilding1.Location = new Point(18, 29); this.lblBuilding1.Name = "lblBuilding1"; this.lblBuilding1.Size = new Size(197, 18); this.lblBuilding1.TabIndex = 19; this.lblBuilding1.Text = "B (m) – Yaklaşık yapı kısa kenarı";
+        this.lblBuilding2.Location = new Point(18, 59); this.lblBuilding2.Name = "lblBuilding2"; this.lblBuilding2.Size = new Size(197, 18); this.lblBuilding2.TabIndex = 20; this.lblBuilding2.Text = "L (m) – Yaklaşık yapı uzun kenarı";
+        this.lblBuilding3.Location = new Point(18, 89); this.lblBuilding3.Name = "lblBuilding3"; this.lblBuilding3.Size = new Size(197, 18); this.lblBuilding3.TabIndex = 21; this.lblBuilding3.Text = "A (m²) = B × L";
+        this.lblBuilding4.Location = new Point(18, 119); this.lblBuilding4.Name = "lblBuilding4"; this.lblBuilding4.Size = new Size(197, 18); this.lblBuilding4.TabIndex = 22; this.lblBuilding4.Text = "Bodrum kat adedi";
+        this.lblBuilding5.Location = new Point(18, 149); this.lblBuilding5.Name = "lblBuilding5"; this.lblBuilding5.Size = new Size(197, 18); this.lblBuilding5.TabIndex = 23; this.lblBuilding5.Text = "Toplam kat adedi";
+        this.lblBuilding6.Location = new Point(18, 179); this.lblBuilding6.Name = "lblBuilding6"; this.lblBuilding6.Size = new Size(197, 18); this.lblBuilding6.TabIndex = 24; this.lblBuilding6.Text = "Df (m) – Temel altı derinliği";
+        this.lblBuilding7.Location = new Point(18, 209); this.lblBuilding7.Name = "lblBuilding7"; this.lblBuilding7.Size = new Size(197, 18); this.lblBuilding7.TabIndex = 25; this.lblBuilding7.Text = "Dk (m) – En yüksek kazı derinliği";
+        this.lblBuilding8.Location = new Point(18, 239); this.lblBuilding8.Name = "lblBuilding8"; this.lblBuilding8.Size = new Size(197, 18); this.lblBuilding8.TabIndex = 26; this.lblBuilding8.Text = "Z (m) – Temel kalınlığı";
+        this.lblBuilding9.Location = new Point(18, 269); this.lblBuilding9.Name = "lblBuilding9"; this.lblBuilding9.Size = new Size(197, 18); this.lblBuilding9.TabIndex = 27; this.lblBuilding9.Text = "W (t) – Yapı ağırlığı";
+        this.lblBuilding10.Location = new Point(18, 329); this.lblBuilding10.Name = "lblBuilding10"; this.lblBuilding10.Size = new Size(197, 18); this.lblBuilding10.TabIndex = 28; this.lblBuilding10.Text = "Ortalama taban gerilmesi (t/m²)";
+        this.lblBuilding11.Location = new Point(18, 359); this.lblBuilding11.Name = "lblBuilding11"; this.lblBuilding11.Size = new Size(197, 18); this.lblBuilding11.TabIndex = 29; this.lblBuilding11.Text = "Maksimum taban gerilmesi (t/m²)";
+        this.lblBuilding12.Location = new Point(18, 453); this.lblBuilding12.Name = "lblBuilding12"; this.lblBuilding12.Size = new Size(197, 18); this.lblBuilding12.TabIndex = 30; this.lblBuilding12.Text = "Temel tipi";
+        this.lblBuilding13.Location = new Point(18, 484); this.lblBuilding13.Name = "lblBuilding13"; this.lblBuilding13.Size = new Size(197, 18); this.lblBuilding13.TabIndex = 31; this.lblBuilding13.Text = "Bf (m) – Temel kısa kenarı";
+        this.lblBuilding14.Location = new Point(18, 514); this.lblBuilding14.Name = "lblBuilding14"; this.lblBuilding14.Size = new Size(197, 18); this.lblBuilding14.TabIndex = 32; this.lblBuilding14.Text = "Lf (m) – Temel uzun kenarı";
+        this.lblBuilding15.Location = new Point(18, 544); this.lblBuilding15.Name = "lblBuilding15"; this.lblBuilding15.Size = new Size(197, 18); this.lblBuilding15.TabIndex = 33; this.lblBuilding15.Text = "D (m) – Dairesel temel çapı";
+
+        tabSoil.Controls.Add(layoutSoil);
+        tabSoil.Controls.Add(pnlSoilHeader);
+        tabSoil.Location = new Point(4, SekmeEnDarMantiksal);
+        tabSoil.Margin = new Padding(3, 2, 3, 2);
+        tabSoil.Name = "tabSoil";
+        tabSoil.Size = new Size(1392, 580);
+        tabSoil.TabIndex = 1;
+        tabSoil.Text = "BrireVio";
+
+        layoutSoil.ColumnCount = 3;
+        layoutSoil.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 368F));
+        layoutSoil.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
+        layoutSoil.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 542F));
+        layoutSoil.Controls.Add(pnlSoilLeft, 0, 0);
+        layoutSoil.Controls.Add(tabSoilSections, 1, 0);
+        layoutSoil.Controls.Add(pnlSoilRight, 2, 0);
+        layoutSoil.Dock = DockStyle.Fill;
+        layoutSoil.Location = new Point(0, SekmeEnDarMantiksal);
+        layoutSoil.Margin = new Padding(3, 2, 3, 2);
+        layoutSoil.Name = "layoutSoil";
+        layoutSoil.RowCount = 1;
+        layoutSoil.RowStyles.Add(new RowStyle(SizeType.Percent, 100F));
+        layoutSoil.Size = new Size(1392, 536);
+        layoutSoil.TabIndex = 0;
+
+        pnlSoilLeft.Controls.Add(grpBoreholes);
+        pnlSoilLeft.Controls.Add(grpSoilInputs);
+        pnlSoilLeft.Dock = DockStyle.Fill;
+        pnlSoilLeft.Location = new Point(3, 2);
+    }
+}

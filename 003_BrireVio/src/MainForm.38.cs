@@ -1,0 +1,94 @@
+using System.Collections.Generic;
+using System.Drawing.Drawing2D;
+using System.Runtime.CompilerServices;
+using System.Security.Cryptography;
+using System.Text.Json;
+using System.Windows.Forms;
+using GeoteknikPro;
+using GeoteknikPro.BearingCapacity;
+using QuadeLin.Cpt.Services;
+using GeoteknikPro.Dashboard;
+using GeoteknikPro.Excavation;
+using QuadeLin.Korelasyon.Ui;
+using GeoteknikPro.ModernUI;
+using GeoteknikPro.NPP;
+using GeoteknikPro.Shared.Abstractions.Services;
+using GeoteknikPro.Shared.Components;
+using GeoteknikPro.Shared.Foundation.State;
+using GeoteknikPro.SiteControl;
+using GeoteknikPro.StressLab;
+using GeoteknikPro.Studio;
+using GeoteknikPro.Studio.Labs;
+using GeoteknikPro.Studio.Ui;
+using GeoteknikPro.Ui;
+using BrireVio.Models;
+using BrireVio.Services;
+using BrireVio.Services.Licensing;
+using BrireVio.Services.WebReport;
+using BrireVio.Views.WebReport;
+using IksaStudyo;
+using IksaStudyo.Ui;
+using Garnerex.Plugin;
+
+namespace BrireVio
+{
+    public partial class MainForm : Form
+    {
+        /// <summary>
+        /// The count includes repeats, while the set keeps each placeholder name once, so the count
+        /// can exceed Placeholders.Count. Record equality compares the two sets by reference, not
+        /// by their contents.
+        /// </summary>
+        private sealed record ReportTemplateInspection(
+            int PlaceholderOccurrenceCount,
+            HashSet<string> Placeholders,
+            HashSet<string> ShapeDescriptions);
+
+        private sealed record ReportSectionRule(
+            string Id,
+            string Title,
+            int Level,
+            bool Available);
+
+        /// <summary>
+        /// Each flag is stored on its own, so any mix of them can be true.
+        /// </summary>
+        private sealed record ReportSpecialConditions(
+            bool OrganicOver3m,
+            bool HighPlasticityOver8m,
+            bool SoftClayOver35m,
+            bool SoftHighPiWetOver3m,
+            bool SensitiveClay);
+
+        private sealed record BasementPressurePoint(
+            decimal Depth,
+            decimal StaticSoil,
+            decimal StaticWater,
+            decimal StaticCombined,
+            decimal DynamicSoil,
+            decimal DynamicWater,
+            decimal DynamicCombined);
+
+        /// <summary>
+        /// Points is a mutable list held by reference. A with-copy shares the same list, and
+        /// equality counts as equal only when both snapshots hold that same list instance.
+        /// </summary>
+        private sealed record BasementReportSnapshot(
+            decimal WallHeight,
+            decimal WaterHeight,
+            decimal GammaNatural,
+            decimal Surcharge,
+            decimal DynamicSoil,
+            decimal DynamicWaterResultant,
+            decimal DynamicWaterEffectDepth,
+            string SoilDescription,
+            List<BasementPressurePoint> Points);
+
+        private sealed partial record ReportConsolidationLabSnapshot(
+            SoilLayer Layer,
+            int LayerNumber,
+            decimal EffectiveStressKpa,
+            AnalysisMath.ConsolidationCurveCalculation Calculation,
+            string Mode);
+    }
+}

@@ -1,0 +1,78 @@
+using System.Text.Json.Nodes;
+using QuadeLin.Ortak;
+using Iksa.Core.Domain;
+
+namespace Iksa.Core.Services;
+
+/// <summary>
+/// Analiz ve tasarım sonuçlarının hangi girdilerle üretildiğini gösteren imzalar: kesit ve
+/// proje girdilerinin düğümleri <see cref="OrtakDamga"/> ile tek bir özete indirgenir.
+/// </summary>
+public static class InputSignature
+{
+    // Kesit düğümü için alan listesi.
+    private static readonly string[] KesitAlanlari = new[]
+    {
+        nameof(ShoringSection.Name), nameof(ShoringSection.WallType),
+        nameof(ShoringSection.Excavation), nameof(ShoringSection.Wall),
+        nameof(ShoringSection.CavityFillings), nameof(ShoringSection.DistributionLayer),
+        nameof(ShoringSection.Stages), nameof(ShoringSection.Anchors),
+        nameof(ShoringSection.Struts), nameof(ShoringSection.Surcharges),
+        nameof(ShoringSection.WaterConditions), nameof(ShoringSection.WaterDrawdowns)
+    };
+
+    // Analiz ayarları düğümü için alan listesi.
+    private static readonly string[] AnalizAyarAlanlari = new[]
+    {
+        nameof(AnalysisOptions.Mode), nameof(AnalysisOptions.MinimumDepth),
+        nameof(AnalysisOptions.MaximumDepth), nameof(AnalysisOptions.MeshInterval),
+        nameof(AnalysisOptions.WaterMode), nameof(AnalysisOptions.EarthquakeEnabled),
+        nameof(AnalysisOptions.PgvNorth), nameof(AnalysisOptions.PgvEast),
+        nameof(AnalysisOptions.EarthquakeZeroPeriod), nameof(AnalysisOptions.Vs30),
+        nameof(AnalysisOptions.EarthquakePeriod), nameof(AnalysisOptions.Ss),
+        nameof(AnalysisOptions.S1), nameof(AnalysisOptions.Sds),
+        nameof(AnalysisOptions.Sd1), nameof(AnalysisOptions.EarthquakeReduction),
+        nameof(AnalysisOptions.EarthquakeManualCoefficient),
+        nameof(AnalysisOptions.EarthquakeSource)
+    };
+
+    /// <summary>
+    /// Uses the listed section fields plus project options and materials, but not reinforcement.
+    /// Reinforcement edits therefore leave the analysis signature unchanged.
+    /// </summary>
+    public static string Analysis(ProjectModel project, ShoringSection section)
+    {
+        ArgumentNullException.ThrowIfNull(project);
+        ArgumentNullException.ThrowIfNull(section);
+        return Ozet(Dugum(section, KesitAlanlari), ProjeDugumu(project));
+    }
+
+    /// <summary>
+    /// Adds the reinforcement node after the same two nodes, so a reinforcement change marks only
+    /// design results as stale.
+    /// </summary>
+    public static string Design(ProjectModel project, ShoringSection section)
+    {
+        ArgumentNullException.ThrowIfNull(project);
+        ArgumentNullException.ThrowIfNull(section);
+        return Ozet(Dugum(section, KesitAlanlari), ProjeDugumu(project),
+            Dugum(section.Reinforcement, Array.Empty<string>()));
+    }
+
+    /// <summary>
+    /// Only the options fields in AnalizAyarAlanlari are passed, so changes to other options
+    /// properties are not passed in.
+    /// </summary>
+    private static JsonNode ProjeDugumu(ProjectModel project)
+        => new JsonObject
+        {
+            [nameof(ProjectModel.AnalysisOptions)] = Dugum(project.AnalysisOptions, AnalizAyarAlanlari),
+            [nameof(ProjectModel.Materials)] = Dugum(project.Materials, Array.Empty<string>())
+        };
+
+    private static JsonNode Dugum(object nesne, string[] alanlar)
+        => OrtakDamga.Dugum(nesne, alanlar);
+
+    private static string Ozet(params JsonNode[] dugumler)
+        => OrtakDamga.Ozet(dugumler);
+}

@@ -1,0 +1,297 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Iksa.Core.Domain;
+
+namespace Iksa.Core.Services.Reporting
+{
+    /// <summary>
+    /// Turns the project dossier into the semantic <see cref="ReportContent"/>: cover title,
+    /// identity, the neighbouring structures / road &amp; utility inventory with a mitigation
+    /// remark from the section's own averaged friction angle, and photo figures.
+    /// </summary>
+    public sealed partial class ReportBuilder
+    {
+        private void AddWarning(string o, string p)
+            => A(ReportBlock.Warn(o, p));
+
+        private void AddNote(string o, string p) { }
+
+        private void AddTable(System.Collections.Generic.IReadOnlyList<string> o, System.Collections.Generic.IEnumerable<System.Collections.Generic.IReadOnlyList<string>> p, string q = "")
+            => A(ReportBlock.Table(o, p, q));
+
+        private void AddFigure(ReportImage o)
+        {
+            // A null image adds no block.
+            if (o != null) A(ReportBlock.Figure(o));
+        }
+
+        private void AddMechanismFigure(SemaKimlik o)
+        {
+            // When mechanism figures are turned off, nothing is looked up or drawn.
+            if (!cgk.IncludeMechanismFigures) return;
+            SemaTanim p = MekanizmaSemasi.Al(o);
+            AddFigure(SemaPng.Uret(o));
+            A(aya.bcb.QP(), Dil.C(p.Aciklama) + aya.bcb.Qp() + Dil.C(p.Kaynak) + aya.bcb.GQ());
+        }
+
+        private static System.Collections.Generic.IReadOnlyList<string> Row(params string[] cells) => cells;
+
+        public ReportContent Build()
+        {
+            // Build can run more than once, so the block list and section counter start fresh each
+            // time. Otherwise blocks would pile up and numbering would carry on from the previous
+            // run.
+            cgm.Clear();
+            cgn = 0;
+            ProjectDossier d = cgh.Dossier;
+
+            var content = new ReportContent
+            {
+                Title = string.IsNullOrWhiteSpace(d.ProjectTitle) ? Dil.C(aya.bcb.QQ()) : d.ProjectTitle,
+                Subtitle = BuildSubtitle(),
+            };
+            // WriteIdentitySection and WriteInventorySection take their numbers from cgn in call
+            // order, so moving these calls renumbers them.
+            L();
+            if (cgk.IncludeIdentity) WriteIdentitySection();
+            if (cgk.IncludeInventory) WriteInventorySection();
+            if (cgk.IncludeSoil) K();
+            if (cgk.IncludeAssumptions) k();
+            j();
+            if (cgk.IncludeConcreteDesign) this.C();
+            if (cgk.IncludeTakeoff) c();
+            if (cgk.IncludeMonitoring) g();
+            if (cgk.IncludeAppendix) J();
+            G();
+            // This needs both the report option and the dossier flag.
+            if (cgk.IncludeEk2A && cgh.Dossier.Ek2AIncluded) D();
+            content.Blocks.AddRange(this.cgm);
+            return content;
+        }
+
+        /// <summary>
+        /// Null, empty and whitespace-only values all fall back to the dash or to the given
+        /// default.
+        /// </summary>
+        private static string OrDash(string o, string p = "—") =>
+            string.IsNullOrWhiteSpace(o) ? p : o;
+
+        private string BuildSubtitle() { ProjectDossier d = cgh.Dossier;
+            var bits = new List<string>();
+            if (!string.IsNullOrWhiteSpace(d.Province)) bits.Add(d.Province);
+            if (!string.IsNullOrWhiteSpace(d.District)) bits.Add(d.District);
+            if (!string.IsNullOrWhiteSpace(d.Block)) bits.Add(Dil.C(aya.bcb.Qq(), d.Block));
+            if (!string.IsNullOrWhiteSpace(d.Parcel)) bits.Add(Dil.C(aya.bcb.QR(), d.Parcel));
+            // Only non-blank location parts are joined. If none are present, a fixed fallback text
+            // is used.
+            return bits.Count > 0 ? string.Join(aya.bcb.X(), bits) : Dil.C(aya.bcb.Qr());
+        }
+
+        private void WriteIdentitySection() { ProjectDossier d = cgh.Dossier;
+            int n = ++this.cgn;
+            a(Dil.C(aya.bcb.QS(), n));
+            B(Dil.C(aya.bcb.Qs(), n));
+            AddTable(Row(aya.bcb.QT(), aya.bcb.mQ()),
+                new[]
+                {
+            Row(aya.bcb.Qt(), OrDash(d.Employer, aya.bcb.t())),
+            Row(aya.bcb.Iy(), OrDash(d.ProjectTitle, aya.bcb.t())),
+            Row(aya.bcb.QU(), OrDash(d.Province, aya.bcb.t())),
+            Row(aya.bcb.Qu(), OrDash(d.District, aya.bcb.t())),
+            Row(aya.bcb.QV(), OrDash(d.Neighbourhood, aya.bcb.t())),
+            Row(aya.bcb.Qv(), OrDash(d.Block, aya.bcb.t())),
+            Row(aya.bcb.QW(), OrDash(d.Sheet, aya.bcb.t())),
+            Row(aya.bcb.Qw(), OrDash(d.Parcel, aya.bcb.t())),
+            Row(aya.bcb.QX(), OrDash(d.DesignerName, aya.bcb.t())),
+            Row(aya.bcb.Qx(), OrDash(d.DesignerTitle, aya.bcb.t())),
+            Row(aya.bcb.QY(), OrDash(d.DesignerRegistration, aya.bcb.t())),
+            Row(aya.bcb.Qy(), OrDash(d.CompanyName, aya.bcb.t())),
+            Row(aya.bcb.QZ(), OrDash(d.ReportNumber, aya.bcb.t())),
+            Row(aya.bcb.Qz(), OrDash(d.ReportDate, aya.bcb.t())),
+                },
+                aya.bcb.al());
+
+            B(Dil.C(aya.bcb.qA(), n));
+            NeighbouringBuilding x = d.OwnBuilding;
+            AddTable(Row(aya.bcb.QT(), aya.bcb.mQ()),
+                new[]
+                {
+            Row(aya.bcb.qa(), DossierText.StructuralSystem(x.StructuralSystem)),
+            Row(aya.bcb.qB(), DossierText.Foundation(x.Foundation)),
+            Row(aya.bcb.qb(), x.FloorDescription),
+            Row(aya.bcb.qC(), $"{x.FoundationDepth.ToString(aya.bcb.Ib())}{aya.bcb.T()}"),
+            Row(aya.bcb.qc(), $"{x.FoundationLevel.ToString(aya.bcb.Ib())}{aya.bcb.T()}"),
+            Row(aya.bcb.qD(), $"{x.FoundationArea.ToString(aya.bcb.Ib())}{aya.bcb.qd()}"),
+                },
+                aya.bcb.al());
+            // The owner's building photo is not queued as a figure. Only a text line is written.
+            if (x.Photo.HasImage) { C(aya.bcb.qE()); }
+
+            B(Dil.C(aya.bcb.qe(), n));
+            C(Dil.C(aya.bcb.qF(), cgh.Sections.Count));
+            AddTable(Row(aya.bcb.In(), aya.bcb.qf(), aya.bcb.qG(), aya.bcb.qg(), aya.bcb.qH(), aya.bcb.qh(), aya.bcb.qI()),
+              cgh.Sections.Select(s =>
+                  Row(Dil.C(s.Name), s.Guide.Method.ToDisplayString(), s.Guide.Surcharge.ToDisplayString(), s.Height.ToString("0.00", TrTemel.Kultur), s.Width.ToString("0.00", TrTemel.Kultur), $"{s.Spacing.ToString("0.00", TrTemel.Kultur)} / {s.Guide.RowSpacing.ToString("0.00", TrTemel.Kultur)}", DossierText.Verdict(s.Status))),
+              aya.bcb.al());
+            double totalHeight = cgh.Sections.Sum(s => s.Height);
+            // Max throws on an empty sequence, hence the guard. Sum above already yields 0 when
+            // there are no sections.
+            double maxWidth = cgh.Sections.Count > 0 ? cgh.Sections.Max(s => s.Width) : 0;
+            C(Dil.C(aya.bcb.qi(), totalHeight, maxWidth));
+        }
+
+        private void WriteInventorySection() { ProjectDossier d = cgh.Dossier;
+            int n = ++this.cgn;
+            a(Dil.C(aya.bcb.qJ(), n));
+            // Sub-numbers count only the tables actually written, so with no buildings the roads
+            // become n.1.
+            int sub = 0;
+            C(aya.bcb.qj());
+            // Without an inventory, only the introduction and a warning appear, and no sub-tables
+            // follow.
+            if (!d.HasInventory)
+            {
+                AddWarning(aya.bcb.qK(), aya.bcb.qk());
+                return;
+            }
+            if (d.Buildings.Count > 0)
+            {
+                B(Dil.C(aya.bcb.qL(), n, ++sub));
+                AddTable(Row(aya.bcb.ql(), aya.bcb.qM(), aya.bcb.qm(), aya.bcb.qN(), aya.bcb.qa(), aya.bcb.qn(), aya.bcb.qO(), aya.bcb.In(), aya.bcb.qo()),
+                    d.Buildings.Select(ab => a(ab)),
+                    aya.bcb.al());
+                foreach (NeighbouringBuilding building in d.Buildings)
+                {
+                    // The heading reads section.sub.buildingNumber followed by the building name.
+                    b($"{n}{aya.bcb.x()}{sub}{aya.bcb.x()}{building.Number}{aya.bcb.ab()}{building.Name}");
+                    AddTable(Row(aya.bcb.QT(), aya.bcb.mQ()),
+                        new[]
+                        {
+                            Row(aya.bcb.qP(), OrDash(building.Block, aya.bcb.t()) + aya.bcb.Ia() + OrDash(building.Parcel, aya.bcb.t())),
+                            Row(aya.bcb.qp(), OrDash(building.ConstructionYear, aya.bcb.t())),
+                            Row(aya.bcb.qa(), DossierText.StructuralSystem(building.StructuralSystem)),
+                            Row(aya.bcb.qb(), building.FloorDescription),
+                            Row(aya.bcb.qB(), DossierText.Foundation(building.Foundation)),
+                            Row(aya.bcb.qC(), $"{building.FoundationDepth.ToString(aya.bcb.Ib())}{aya.bcb.T()}"),
+                            Row(aya.bcb.qc(), $"{building.FoundationLevel.ToString(aya.bcb.Ib())}{aya.bcb.T()}"),
+                            Row(aya.bcb.qD(), $"{building.FoundationArea.ToString(aya.bcb.Ib())}{aya.bcb.qd()}"),
+                            Row(aya.bcb.qQ(), SectionName(building.SectionNumber)),
+                            Row(aya.bcb.qq(), $"{building.DistanceToExcavation.ToString(aya.bcb.Ib())}{aya.bcb.T()}")
+                        },
+                        aya.bcb.al());
+                    // Mitigation: the building's foundation against THIS section's own friction angle.
+                    ShoringSection matching = cgh.Sections.FirstOrDefault(s => s.NoktaNo == building.SectionNumber);
+                    // With no section whose NoktaNo matches, no mitigation remark is written. When
+                    // several match, the first one is used.
+                    if (matching != null)
+                    {
+                        double excavationH = matching.Excavation.Height;
+                        // The formula only applies when the foundation is shallower than the
+                        // excavation. Otherwise the limit would be zero or negative, so that case
+                        // gets its own remark instead.
+                        if (building.FoundationDepth < excavationH)
+                        {
+                            double phi = AverageFrictionAngle(matching, excavationH);
+                            // Horizontal reach of the active wedge: the exposed height below the
+                            // foundation divided by tan(45 + φ/2). With a 6 m excavation, a 2 m
+                            // foundation and φ = 30, this is 4 / tan(60°) ≈ 2.31 m, so a building
+                            // 2.0 m away gets a warning and one 3.0 m away gets the reassuring
+                            // remark.
+                            double unsafeLimit = (excavationH - building.FoundationDepth) / Math.Tan((45d + phi / 2d) * Math.PI / 180d);
+                            if (building.DistanceToExcavation < unsafeLimit)
+                                AddWarning(aya.bcb.qR(), Dil.C(aya.bcb.qr(), building.Name, building.DistanceToExcavation, excavationH - building.FoundationDepth) + aya.bcb.qS() + Dil.C(aya.bcb.qs(), unsafeLimit));
+                            else
+                                C(aya.bcb.qT() + Dil.C(aya.bcb.qt(), building.DistanceToExcavation, unsafeLimit));
+                        }
+                        else
+                            C(Dil.C(aya.bcb.qU(), building.FoundationDepth, excavationH));
+                    }
+                    if (building.Photo.HasImage) QueuePhoto(building.Photo, Dil.C(aya.bcb.qu(), building.Name));
+                }
+            }
+            if (d.Roads.Count > 0)
+            {
+                B(Dil.C(aya.bcb.qV(), n, ++sub));
+                AddTable(Row(aya.bcb.ql(), aya.bcb.qv(), aya.bcb.qW(), aya.bcb.Qf(), aya.bcb.qw(), aya.bcb.qX(), aya.bcb.qx(), aya.bcb.qY(), aya.bcb.qy(), aya.bcb.qZ(), aya.bcb.In(), aya.bcb.qo()),
+                    d.Roads.Select(r => A(r)),
+                    aya.bcb.al());
+                // Mitigation: a PASSING connection between a split carriageway and a side ditch.
+                List<NeighbouringRoad> passable = d.Roads.Where(r => r.Carriageway == CarriagewayType.Passing).ToList();
+                if (passable.Count > 0) this.A(aya.bcb.qz(), System.String.Join(aya.bcb.Hy(), passable.Select(r => $"{r.Name} ( {r.Distance:0.0} {aya.bcb.RE()} )")) + aya.bcb.RA());
+                List<NeighbouringRoad> mid = d.Roads.Where(r => r.Carriageway == CarriagewayType.Middle && r.Sidewalk == SidewalkType.MiddleWithStaircase).ToList();
+                if (mid.Count > 0) this.A(aya.bcb.Ra(), System.String.Join(aya.bcb.Hy(), mid.Select(r => $"{r.Name} ( {r.Distance:0.0} {aya.bcb.RE()} )")) + aya.bcb.RB());
+                List<NeighbouringRoad> side = d.Roads.Where(r => r.Carriageway == CarriagewayType.Side && r.Sidewalk == SidewalkType.MiddleWithStaircase).ToList();
+                if (side.Count > 0) this.A(aya.bcb.Rb(), System.String.Join(aya.bcb.Hy(), side.Select(r => $"{r.Name} ( {r.Distance:0.0} {aya.bcb.RE()} )")) + aya.bcb.RC());
+                foreach (NeighbouringRoad r in d.Roads.Where(r => r.HasPhoto)) { this.QueuePhoto(r.Photo, Dil.C(aya.bcb.qu(), r.Name)); }
+                List<NeighbouringRoad> merdiven = d.Roads.Where(r => r.HasPhoto && r.Sidewalk == SidewalkType.MiddleWithStaircase).ToList();
+                if (merdiven.Count > 0) this.A(aya.bcb.Rc(), System.String.Join(aya.bcb.Hy(), merdiven.Select(r => r.Name)) + aya.bcb.RD());
+            }
+            if (d.Utilities.Count > 0)
+            {
+                B(Dil.C(aya.bcb.Rd(), n, ++sub));
+                AddTable(Row(aya.bcb.ql(), aya.bcb.qv(), aya.bcb.RE(), aya.bcb.ob(), aya.bcb.In(), aya.bcb.qo()),
+                    d.Utilities.Select(u => A(u)),
+                    aya.bcb.al());
+                foreach (UtilityLine u in d.Utilities.Where(u => u.HasPhoto)) { this.QueuePhoto(u.Photo, Dil.C(aya.bcb.qu(), u.Name)); }
+                List<UtilityLine> under = d.Utilities.Where(u => a(u)).ToList();
+                if (under.Count > 0) AddWarning(aya.bcb.Re(), System.String.Join(aya.bcb.Hy(), under.Select(u => $"{u.Name} ( {u.Radius:0.0} {aya.bcb.RE()} )")) + aya.bcb.RF());
+            }
+        }
+
+        private void QueuePhoto(SitePhoto o, string p)
+        {
+            // Each photo goes to one of two queues, depending on cgq, and leaves a text line
+            // naming it where it was mentioned.
+            if (this.cgq) { this.cgp.Add((o, p)); this.C(Dil.C(aya.bcb.Rf(), p)); return; }
+            this.cgo.Add((o, p)); this.C(Dil.C(aya.bcb.RG(), p));
+        }
+
+        private void AppendPhotoFigures(System.Collections.Generic.IReadOnlyList<(Iksa.Core.Domain.SitePhoto Photo, string Label)> liste)
+        {
+            foreach ((Iksa.Core.Domain.SitePhoto p, string q) in liste)
+            {
+                // Entries without an image are skipped silently.
+                if (!p.HasImage) continue;
+                try
+                {
+                    // A string that is not valid base64 throws here. The catch below drops that
+                    // one photo and keeps the rest.
+                    byte[] jpeg = System.Convert.FromBase64String(p.Base64Jpeg);
+                    // The caption falls back to the label alone when the photo has no caption of
+                    // its own.
+                    A(ReportBlock.Figure(new ReportImage { Key = q, Caption = string.IsNullOrWhiteSpace(p.Caption) ? q : q + aya.bcb.Rg() + p.Caption, Png = jpeg, Width = 0, Height = 0 }));
+                }
+                catch { /* a bad photo must not take down the whole report */ }
+            }
+        }
+
+        /// <summary>
+        /// An unknown section number shows the placeholder text. With duplicates, the first section
+        /// wins.
+        /// </summary>
+        private string SectionName(int o)
+            => cgh.Sections.FirstOrDefault(s => s.NoktaNo == o)?.Name ?? aya.bcb.t();
+
+        /// <summary>
+        /// Thickness-weighted friction angle over the top p metres of the section's soil, in layer
+        /// order. With layers of 2 m at 25° and 5 m at 35° and p = 6, it is (2·25 + 4·35) / 6 ≈
+        /// 31.7.
+        /// </summary>
+        private double AverageFrictionAngle(ShoringSection o, double p) { double sum = 0, thick = 0, cursor = 0;
+            foreach (SoilLayer l in cgh.SoilFor(o).OrderBy(l => l.Order))
+            {
+                // A negative thickness counts as zero, so the cursor never moves upward.
+                double bottom = cursor + Math.Max(0, l.Thickness);
+                double part = Math.Min(bottom, p) - cursor;
+                // Angles are held to 0–60 before weighting, and only the part of a layer above
+                // depth p counts.
+                if (part > 0) { sum += Math.Clamp(l.FrictionAngle, 0, 60) * part; thick += part; }
+                cursor = bottom;
+                // Layers wholly below the averaging depth are never read.
+                if (cursor >= p) break;
+            }
+            // With no layers, or none with thickness above depth p, the result is 30 rather than a
+            // division by zero.
+            return thick > 1e-9 ? sum / thick : 30;
+        } }}

@@ -1,0 +1,331 @@
+using Iksa.Core.Domain;
+using Iksa.Core.Services.ConcreteDesign;
+
+namespace Iksa.Core.Services.Reporting;
+
+public sealed partial class ReportBuilder
+{
+    /// <summary>
+    /// Writes the monitoring chapter: instrument plan, per-section point counts and elevations,
+    /// inclinometer layout, settlement alarm bands and site notes.
+    /// </summary>
+    private void BuildMonitoringPlanBlocks()
+    {
+        A(ReportBlock.Break());
+        a(aya.bcb.TH());
+        C(aya.bcb.Th());
+        B(aya.bcb.TI());
+        D(aya.bcb.Ti());
+        D(aya.bcb.TJ());
+        D(aya.bcb.Tj());
+        B(aya.bcb.TK());
+        A(A(new[] { aya.bcb.Tk(), aya.bcb.TL(), aya.bcb.oa() }),
+            new[]
+            {
+                A(new[] { aya.bcb.Tl(), aya.bcb.TM(), aya.bcb.Tm() }),
+                A(new[] { aya.bcb.TN(), aya.bcb.Tn(), aya.bcb.TO() }),
+                A(new[] { aya.bcb.To(), aya.bcb.TP(), aya.bcb.Tp() }),
+                A(new[] { aya.bcb.TQ(), aya.bcb.Tq(), aya.bcb.TR() }),
+                A(new[] { aya.bcb.Tr(), aya.bcb.TS(), aya.bcb.Ts() }),
+                A(new[] { aya.bcb.TT(), aya.bcb.Tt(), aya.bcb.TU() }),
+                A(new[] { aya.bcb.Tu(), aya.bcb.TV(), aya.bcb.Tv() })
+            },
+            aya.bcb.al());
+
+        B(aya.bcb.TW());
+        // Sections with zero monitoring points are collected here so they can be named after the
+        // total.
+        var flaggedSections = _model.Sections.Where(s => IzlemeDuzeni.Adet(s) == 0).ToList();
+        D(aya.bcb.Tw());
+        D(aya.bcb.TX());
+        D(aya.bcb.Tx());
+        D(aya.bcb.TY());
+        D(aya.bcb.Ty());
+        b(aya.bcb.TZ());
+        A(A(new[] { aya.bcb.In(), aya.bcb.Ry(), aya.bcb.NF(), aya.bcb.Tz(), aya.bcb.tA() }),
+            _model.Sections.Select(s => A(new[] { s.Name, s.Type, $"{s.Excavation.Height:F2}", IzlemeDuzeni.Adet(s).ToString(), aya.bcb.t() })),
+            aya.bcb.al());
+        int totalPoints = _model.Sections.Sum(s => IzlemeDuzeni.Adet(s));
+        C(Dil.C(aya.bcb.ta(), new object[] { totalPoints }));
+        // The warning appears only when at least one section has no points.
+        if (flaggedSections.Count > 0)
+        {
+            A(aya.bcb.tB(), string.Join(aya.bcb.Hy(), flaggedSections.Select(s => s.Name)) + aya.bcb.tb());
+        }
+
+        b(aya.bcb.tC());
+        A(A(new[] { aya.bcb.In(), aya.bcb.tc(), aya.bcb.tD(), aya.bcb.td() }),
+            _model.Sections.Select(s => A(new[] { s.Name, KotBicimi.Yaz(s.DuvarUstKotu), KotBicimi.Yaz(s.DuvarUstKotu - s.Excavation.Height), IzlemeDuzeni.Adet(s).ToString() })),
+            aya.bcb.al());
+        C(aya.bcb.tE());
+        C(aya.bcb.te());
+
+        b(aya.bcb.tF());
+        C(aya.bcb.tf());
+        C(aya.bcb.tG());
+        A(A(new[] { aya.bcb.In(), aya.bcb.NF(), aya.bcb.tg(), aya.bcb.tH(), aya.bcb.th() }),
+            _model.Sections.Select<ShoringSection, IReadOnlyList<string>>(C),
+            aya.bcb.al());
+        string ratios = string.Join(aya.bcb.X(), IzlemeDuzeni.DiziOranlari.Select(r => r.ToString("0.##")));
+        C(Dil.C(aya.bcb.tI(), new object[] { IzlemeDuzeni.DiziOranlari.Length, ratios, 20.0 }));
+        A(aya.bcb.ti(), aya.bcb.tJ());
+        C(aya.bcb.tj());
+
+        B(aya.bcb.tK());
+        A(A(new[] { aya.bcb.tk(), aya.bcb.tL(), aya.bcb.tA() }),
+            new[]
+            {
+                A(new[] { aya.bcb.tl(), aya.bcb.tM(), aya.bcb.tm() }),
+                A(new[] { aya.bcb.tN(), aya.bcb.tn(), aya.bcb.tO() }),
+                A(new[] { aya.bcb.to(), aya.bcb.tP(), aya.bcb.tp() }),
+                A(new[] { aya.bcb.tQ(), aya.bcb.tq(), aya.bcb.tR() }),
+                A(new[] { aya.bcb.tr(), aya.bcb.tS(), aya.bcb.ts() }),
+                A(new[] { aya.bcb.tT(), aya.bcb.tt(), aya.bcb.tU() })
+            },
+            aya.bcb.al());
+
+        B(aya.bcb.tu());
+        A(SemaKimlik.OturmaProfili);
+        C(aya.bcb.tV());
+        foreach (var s in _model.Sections)
+        {
+            var limit = SeismicDesignFactors.CalculateDisplacementLimit(_model, s);
+            // Limit is a ratio of excavation height, in metres. For example, ratio 0.004 on a 10 m
+            // cut gives 0.04 m, so the bands split at 20, 30 and 40 mm.
+            double limitM = limit.Ratio * s.Excavation.Height;
+            string format = aya.bcb.au();
+            // The four bands run below 50 %, 50 to 75 %, 75 to 100 % and above 100 % of the limit.
+            // Values are converted from metres to millimetres.
+            A(A(new[] { Dil.C(aya.bcb.tv(), new object[] { s.Name }), aya.bcb.NG(), aya.bcb.tW() }),
+                new[]
+                {
+                    A(new[] { aya.bcb.tw(), aya.bcb.tX() + (limitM * 0.5 * 1000).ToString(format), aya.bcb.tx() }),
+                    A(new[] { aya.bcb.tY(), (limitM * 0.5 * 1000).ToString(format) + aya.bcb.ty() + (limitM * 0.75 * 1000).ToString(format), aya.bcb.tZ() }),
+                    A(new[] { aya.bcb.tz(), (limitM * 0.75 * 1000).ToString(format) + aya.bcb.ty() + (limitM * 1000).ToString(format), aya.bcb.UA() }),
+                    A(new[] { aya.bcb.Ua(), aya.bcb.UB() + (limitM * 1000).ToString(format), aya.bcb.Ub() })
+                },
+                aya.bcb.al());
+            C(Dil.C(aya.bcb.UC(), new object[] { limit.SystemLabel, limit.Basis, limitM * 1000 }));
+        }
+
+        // Strut, anchor and piezometer alarm tables follow the settlement bands.
+        BuildInstrumentThresholdBlocks();
+        A(aya.bcb.Uc(), aya.bcb.UD());
+
+        B(aya.bcb.Ud());
+        b(aya.bcb.UE());
+        D(Dil.C(aya.bcb.Ue(), new object[] { _model.AnalysisOptions.ExcavationBelowSupport }));
+        D(aya.bcb.UF());
+        D(aya.bcb.Uf());
+        D(aya.bcb.UG());
+        b(aya.bcb.Ug());
+        D(aya.bcb.UH());
+        D(aya.bcb.Uh());
+        D(aya.bcb.UI());
+        b(aya.bcb.Ui());
+        // Building and utility notes appear only when the dossier lists such items.
+        if (_model.Dossier.Buildings.Count > 0)
+        {
+            D(aya.bcb.UJ());
+            D(aya.bcb.Uj());
+        }
+        if (_model.Dossier.Utilities.Count > 0)
+        {
+            D(aya.bcb.UK());
+            D(aya.bcb.Uk());
+        }
+        b(aya.bcb.UL());
+        D(aya.bcb.Ul());
+        D(aya.bcb.UM());
+        D(aya.bcb.Um());
+    }
+
+    /// <summary>
+    /// Writes the alarm tables for strut load cells, active anchor loads and piezometers. Each
+    /// table is written only when a matching section exists.
+    /// </summary>
+    private void BuildInstrumentThresholdBlocks()
+    {
+        var settings = GlobalSettings.Load();
+        // Substring match, ignoring case, so any type name containing either token counts as
+        // braced.
+        var withBraces = _model.Sections.Where(s => s.Type.Contains("ZS", StringComparison.OrdinalIgnoreCase) || s.Type.Contains("MODERN", StringComparison.OrdinalIgnoreCase)).ToList();
+
+        if (withBraces.Count > 0)
+        {
+            b(aya.bcb.UN());
+            var strutRows = new List<IReadOnlyList<string>>();
+            foreach (var s in withBraces)
+            {
+                // Analysis results are matched by section name, and the first match wins. With no
+                // match, a null result goes to the buckling engine.
+                var outcome = _ok.FirstOrDefault(x => x.Section.Name == s.Name);
+                var strutResult = outcome?.Result;
+                var res = Iksa.Core.Services.ConcreteDesign.StrutBucklingEngine.Calculate(_model, s, settings.KaliciIle(settings.StrutBucklingSafetyFactor, s.Wall.PermanentShoring), strutResult);
+                foreach (var r in res.Rows)
+                {
+                    // Alarm loads are percentages of the design load. For example, 500 kN with 80
+                    // % and 100 % gives 400 and 500 kN.
+                    double q = r.DesignLoadKn;
+                    strutRows.Add(A(new[]
+                    {
+                        s.Name,
+                        $"{aya.bcb.Un()}{r.StrutNumber}",
+                        r.DepthM.ToString(aya.bcb.K()),
+                        q.ToString(aya.bcb.au()),
+                        (q * settings.YukHucresiSariYuzde / 100.0).ToString(aya.bcb.au()),
+                        (q * settings.YukHucresiKirmiziYuzde / 100.0).ToString(aya.bcb.au())
+                    }));
+                }
+            }
+            A(A(new[] { aya.bcb.In(), aya.bcb.UO(), aya.bcb.ob(), aya.bcb.Uo(), Dil.C(aya.bcb.UP(), new object[] { settings.YukHucresiSariYuzde }), Dil.C(aya.bcb.Up(), new object[] { settings.YukHucresiKirmiziYuzde }) }),
+                strutRows,
+                aya.bcb.UQ());
+            C(aya.bcb.Uq());
+            A(aya.bcb.UR(), aya.bcb.Ur());
+        }
+
+        // Ankraj Test Yüke Dayanımı Tablosu
+        var anchoredSections = _model.Sections.Where(s => s.Anchors.Any(a => !a.Passive)).ToList();
+        if (anchoredSections.Count > 0)
+        {
+            b(aya.bcb.US());
+            var testRows = new List<IReadOnlyList<string>>();
+            foreach (var s in anchoredSections)
+            {
+                foreach (var a in s.Anchors.Where(x => !x.Passive).OrderBy(x => x.Depth))
+                {
+                    double tF = a.PrestressForce;
+                    var p1 = settings.AnkrajYukSapmaSariYuzde / 100.0;
+                    var p2 = settings.AnkrajYukSapmaKirmiziYuzde / 100.0;
+
+                    // Bands are symmetric about the prestress force. For example, 300 kN at 10 %
+                    // gives 270 to 330 kN.
+                    string overYellow = $"{(tF * (1.0 - p1)).ToString(aya.bcb.au())}{aya.bcb.ty()}{(tF * (1.0 + p1)).ToString(aya.bcb.au())}";
+                    string overRed = $"{(tF * (1.0 - p2)).ToString(aya.bcb.au())}{aya.bcb.ty()}{(tF * (1.0 + p2)).ToString(aya.bcb.au())}";
+
+                    testRows.Add(A(new[] { s.Name, $"{aya.bcb.Us()}{a.Number}", tF.ToString(aya.bcb.au()), overYellow, overRed }));
+                }
+            }
+            A(A(new[] { aya.bcb.In(), aya.bcb.UO(), aya.bcb.UT(), Dil.C(aya.bcb.Ut(), new object[] { settings.AnkrajYukSapmaSariYuzde }), Dil.C(aya.bcb.UU(), new object[] { settings.AnkrajYukSapmaKirmiziYuzde }) }),
+                testRows,
+                aya.bcb.Uu());
+            C(aya.bcb.UV());
+        }
+
+        // Only braced-type sections with a slope angle above 0.1 get piezometer rows.
+        var withSlopeStab = _model.Sections.Where(s => s.Excavation.SlopeAngle > 0.1 && (s.Type.Contains("ZS", StringComparison.OrdinalIgnoreCase) || s.Type.Contains("MODERN", StringComparison.OrdinalIgnoreCase))).ToList();
+        if (withSlopeStab.Count > 0)
+        {
+            b(aya.bcb.Uv());
+            var piezoRows = new List<IReadOnlyList<string>>();
+            // Piezometer numbering runs on across sections, one piezometer per section.
+            int pi = 1;
+            foreach (var s in withSlopeStab)
+            {
+                // Water level elevation is the wall top minus the water depth behind the wall.
+                // Alarm elevations add the configured rise to it.
+                double wt = s.DuvarUstKotu - s.Excavation.BackWaterDepth;
+                piezoRows.Add(A(new[] { s.Name, $"{aya.bcb.UW()}{pi++}", KotBicimi.Yaz(wt), KotBicimi.Yaz(wt + settings.PiyezometreSariYukselmeM), KotBicimi.Yaz(wt + settings.PiyezometreKirmiziYukselmeM) }));
+            }
+            A(A(new[] { aya.bcb.In(), aya.bcb.TT(), aya.bcb.Uw(), Dil.C(aya.bcb.UX(), new object[] { settings.PiyezometreSariYukselmeM }), Dil.C(aya.bcb.Ux(), new object[] { settings.PiyezometreKirmiziYukselmeM }) }),
+                piezoRows,
+                aya.bcb.UY());
+            C(aya.bcb.Uy());
+        }
+    }
+
+    /// <summary>
+    /// Writes the anchor test programme with per-section anchor counts, test counts and loads,
+    /// followed by corrosion protection.
+    /// </summary>
+    private void BuildAnchorTestBlocks()
+    {
+        var anchoredPrestressSections = _model.Sections.Where(s => s.Anchors.Any(a => !a.Passive)).ToList();
+        // Returns before loading settings or writing a heading, so no empty anchor chapter
+        // appears.
+        if (anchoredPrestressSections.Count == 0) return;
+
+        var settings = GlobalSettings.Load();
+        a(aya.bcb.UZ());
+        double proofFactor = AnkrajDeneyProgrami.IspatYukuCarpani(settings.AnkrajDeneyTuruSecimi);
+        // A factor of zero or less selects the text without a proof load. The upper bound is
+        // written as a multiplier: 10 % becomes 1.1.
+        C(proofFactor > 0
+            ? Dil.C(aya.bcb.uA(), new object[] { proofFactor, settings.AnkrajDeneyYukuUstSiniriYuzde, 1.0 + settings.AnkrajDeneyYukuUstSiniriYuzde / 100.0, settings.AnkrajDeneyEnAzOranYuzde, settings.AnkrajDeneyEnAzAdet })
+            : Dil.C(aya.bcb.Uz(), new object[] { settings.AnkrajDeneyYukuUstSiniriYuzde, 1.0 + settings.AnkrajDeneyYukuUstSiniriYuzde / 100.0, settings.AnkrajDeneyEnAzOranYuzde, settings.AnkrajDeneyEnAzAdet }));
+
+        var heightRows = new List<IReadOnlyList<string>>();
+        int totalAnchors = 0;
+        int totalTests = 0;
+        foreach (var s in anchoredPrestressSections)
+        {
+            int secAnchors = 0;
+            // Counts every anchor of the section, passive ones included, since only the filter
+            // above requires an active anchor.
+            foreach (var a in s.Anchors.OrderBy(x => x.Depth))
+            {
+                int layer = AnkrajYerlesimi.Adet(_model, s, a, null);
+                secAnchors += layer;
+            }
+            // The test count is taken from the section total, not per anchor level.
+            int secTests = settings.AnkrajDeneyAdedi(secAnchors);
+            totalAnchors += secAnchors;
+            totalTests += secTests;
+
+            // With no matching analysis result, the support forces stay null and the anchor design
+            // load is computed without them.
+            var stagesForForces = _ok.FirstOrDefault(x => x.Section.Name == s.Name)?.Result;
+            DestekKuvvetiSonucu? supF = stagesForForces != null ? DestekKuvvetleri.Hesapla(_model, s, stagesForForces) : null;
+
+            // Rows are ordered by depth, so each section lists its anchors from the top down.
+            foreach (var a in s.Anchors.OrderBy(x => x.Depth))
+            {
+                int layer = AnkrajYerlesimi.Adet(_model, s, a, null);
+                double prestDesign = DestekKuvvetleri.AnkrajTasarimYuku(a, supF).Item1;
+
+                heightRows.Add(A(new[]
+                {
+                    s.Name,
+                    a.Number.ToString(),
+                    Iksa.Core.Domain.KotBicimi.Yaz(s.DuvarUstKotu - a.Depth),
+                    layer.ToString(),
+                    a.Passive ? aya.bcb.t() : a.PrestressForce.ToString(aya.bcb.au()),
+                    a.Passive ? aya.bcb.t() : prestDesign.ToString(aya.bcb.au()),
+                    a.Passive || proofFactor <= 0 ? aya.bcb.t() : (proofFactor * prestDesign).ToString(aya.bcb.au()),
+                    a.Passive ? aya.bcb.t() : settings.AnkrajDeneyYuku(a.PrestressForce).ToString(aya.bcb.au())
+                }));
+            }
+            // Summary row for the section, placed after its anchor rows.
+            heightRows.Add(A(new[] { s.Name, aya.bcb.t(), aya.bcb.t(), secAnchors.ToString(), aya.bcb.ua(), aya.bcb.t(), Dil.C(aya.bcb.uB(), new object[] { secTests }), aya.bcb.t() }));
+        }
+        A(A(new[] { aya.bcb.In(), aya.bcb.ri(), aya.bcb.ub(), aya.bcb.uC(), aya.bcb.UT(), aya.bcb.uc(), aya.bcb.uD(), aya.bcb.ud() }),
+            heightRows,
+            aya.bcb.uE());
+        C(Dil.C(aya.bcb.ue(), new object[] { totalAnchors, totalTests }));
+        i();
+        // Corrosion protection is only reached through this method, so it is also skipped when no
+        // section has an active anchor.
+        BuildCorrosionProtectionBlocks();
+        C(aya.bcb.uF());
+    }
+
+    private void BuildCorrosionProtectionBlocks()
+    {
+        var corrosion = Iksa.Core.Services.ConcreteDesign.KorozyonKorumaEngine.Hesapla(_model);
+        // Returns before the heading when the engine yields no rows.
+        if (corrosion.Satirlar.Count == 0) return;
+
+        B(aya.bcb.uf());
+        // Any setting other than Agresif falls to the second label.
+        string environment = GlobalSettings.Load().OrtamAgresifligiSecimi == Iksa.Core.Services.ConcreteDesign.OrtamAgresifligi.Agresif ? aya.bcb.ug() : aya.bcb.uG();
+        C(Dil.C(aya.bcb.uH(), new object[] { environment }));
+        A(A(new[] { aya.bcb.In(), aya.bcb.y(), aya.bcb.rJ(), aya.bcb.Tk(), aya.bcb.uh(), aya.bcb.uI() }),
+            corrosion.Satirlar.Select(r => A(new[] { r.KesitAdi, r.Eleman, r.Malzeme, r.Parametre, r.Deger, r.Onlem })).ToList(),
+            aya.bcb.ui());
+        foreach (var note in corrosion.Notlar)
+        {
+            A(aya.bcb.uJ(), note);
+        }
+    }
+}

@@ -1,0 +1,350 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Geoteknik.Report;
+using Geoteknik.Report.Elements;
+using Geoteknik.Report.Tables;
+using Geoteknik.Sayisal;
+using Geoteknik.Taslak;
+using QuadeLin.Cizim;
+using Iksa.Core.Domain;
+using Iksa.Core.Graphics;
+using Iksa.Core.Services.ConcreteDesign;
+
+namespace Iksa.Core.Services.Reporting
+{
+    public sealed partial class ReportBuilder
+    {
+        private void i()
+        {
+            GlobalSettings gs = GlobalSettings.Load();
+            AnkrajDeneyTuru tur = gs.AnkrajDeneyTuruSecimi;
+            AnkrajKokZemini kok = gs.AnkrajKokZeminiSecimi;
+            // Any test type other than Uygunluk or Arastirma falls through to the standard name.
+            string turAd = tur == AnkrajDeneyTuru.Uygunluk ? Tr.DeneyTuruUygunluk
+                : tur == AnkrajDeneyTuru.Arastirma ? Tr.DeneyTuruArastirma : Tr.DeneyTuruStandart;
+            string kokAd = Dil.C(kok == AnkrajKokZemini.Siksistirilmis
+                ? Tr.PyYukKokSiksistirilmis : Tr.PyYukKokSiksmayan);
+            this.B(turAd);
+            double carpan = AnkrajDeneyProgrami.IspatYukuCarpani(tur);
+            // A multiplier of zero or less means there is no proof-load factor, so the text
+            // without a factor is used.
+            if (carpan > 0)
+            {
+                this.C(Dil.C(Tr.PyYukCarpanliMetin, carpan, kokAd));
+            }
+            else
+            {
+                this.C(Dil.C(Tr.PyYukCarpansiz, kokAd));
+            }
+
+            IReadOnlyList<DeneyKademesi> kademeler = AnkrajDeneyProgrami.Kademeler(tur, kok);
+            bool surelerBelli = AnkrajDeneyProgrami.SurelerBelli(tur, kok);
+            List<IReadOnlyList<string>> satirlar = new List<IReadOnlyList<string>>();
+            foreach (DeneyKademesi k in kademeler)
+            {
+                // A NaN hold time means the stage has no fixed hold and is shown as a dash.
+                satirlar.Add(A(new[] { k.Dongu.ToString(), k.YukEtiketi,
+                    double.IsNaN(k.BeklemeDk) ? Tr.Tire : k.BeklemeDk.ToString(Tr.K0) }));
+            }
+
+            this.A(A(new[] { Tr.PyYukHeDongu, Tr.PyYukHeKademe, Tr.PyYukHeBekleme }), satirlar,
+                Dil.C(Tr.PyYukBaslikFormat, kokAd));
+            this.C(Dil.C(Tr.PyYukAraBeklemeFormat, AnkrajDeneyProgrami.AraKademeBeklemeDk(tur)));
+            // The note is added only when the stage durations are not fixed for this test type and
+            // root soil.
+            if (!surelerBelli)
+            {
+                this.A(Tr.PpBilgi, Dil.C(Tr.PyYukSureBelirsiz, kokAd));
+            }
+
+            GozlemOlcutu goz = AnkrajDeneyProgrami.Gozlem(tur, kok);
+            IReadOnlyList<double> okumaZamanlari = AnkrajDeneyProgrami.OkumaZamanlari(tur, kok);
+            // The reading-times line is left out when the list is empty.
+            if (okumaZamanlari.Count > 0)
+            {
+                this.C(Dil.C(Tr.PyYukOkumaZamanlariFormat,
+                    string.Join(Tr.PyYukOkumaAyraci, okumaZamanlari.Select(t => t.ToString(Tr.K0)))));
+            }
+
+            // NaN limits are shown as a dash. The creep limit has no NaN check and always prints a
+            // number. The displacement-limit row always has a dash in its last column.
+            List<IReadOnlyList<string>> gozlem = new List<IReadOnlyList<string>>
+            {
+                A(new[] { Tr.PyYukGozTaaDk,
+                    double.IsNaN(goz.TaDk) ? Tr.Tire : goz.TaDk.ToString(Tr.K0),
+                    double.IsNaN(goz.UzatilmisTaDk) ? Tr.Tire : goz.UzatilmisTaDk.ToString(Tr.K0) }),
+                A(new[] { Tr.PyYukGozTbbDk,
+                    double.IsNaN(goz.TbDk) ? Tr.Tire : goz.TbDk.ToString(Tr.K0),
+                    double.IsNaN(goz.UzatilmisTbDk) ? Tr.Tire
+                        : $"{Tr.PyYukGozUzaTbbOnEk}{goz.UzatilmisTbDk.ToString(Tr.K0)}" }),
+                A(new[] { Tr.PyYukGozDeplasmanSiniri, double.IsNaN(goz.DeplasmanSiniriMm) ? Tr.Tire
+                    : $"{Tr.PyYukUcGozDeplasmanSiniri}{goz.DeplasmanSiniriMm.ToString(Tr.K2)}",
+                    Tr.Tire }),
+                A(new[] { Tr.PyYukGozKripSiniri, Tr.Tire,
+                    $"{Tr.PyYukUcGozDeplasmanSiniri}{goz.KripSiniriMm.ToString(Tr.K1)}" }),
+            };
+            this.A(A(new[] { Tr.Oaa, Tr.PyYukGozBekleme, Tr.PyYukUcGoz }), gozlem,
+                Tr.PyYukGozlemTablo);
+            c(Tr.PyYukBoruKoprusu);
+            this.C(Dil.C(Tr.PyYukGozDevamMetin, goz.KripSiniriMm));
+            this.B(Tr.PyYukLitMetin1);
+            c(Tr.PyYukLitMetin2);
+            c(Tr.PyYukLitMetin3);
+            this.C(Tr.PyYukLitMetin4);
+        }
+
+        private void J()
+        {
+            // The appendix always starts on a new page.
+            this.A(ReportBlock.Break());
+            h();
+            this.a(Tr.Po);
+            if (cgo.Count > 0)
+            {
+                this.B(Tr.FOekKut);
+                foreach ((SitePhoto photo, string key) in cgo)
+                {
+                    // Photos without an image are skipped without any message.
+                    if (!photo.HasImage)
+                    {
+                        continue;
+                    }
+
+                    // A photo that fails to decode or render is dropped and the rest of the
+                    // appendix still gets written.
+                    try
+                    {
+                        byte[] png = Convert.FromBase64String(photo.Base64Jpeg);
+                        // With a blank caption the key alone is the caption; otherwise it is key,
+                        // separator, caption.
+                        string caption = string.IsNullOrWhiteSpace(photo.Caption) ? key : key + Tr.EslemeAyraci + photo.Caption;
+                        this.A(ReportBlock.Figure(new ReportImage
+                        {
+                            Key = key, Caption = caption, Png = png, Width = 0, Height = 0
+                        }));
+                    }
+                    catch
+                    {
+                        // Bozuk gorsel raporu durdurmaz; metin gecidi korunur.
+                    }
+                }
+            }
+
+            this.B(Tr.Av);
+            this.A(A(new[] { Tr.VH, Tr.VQ }),
+                new[]
+                {
+                    A(new[] { Tr.FOekKagitakdenci, Tr.H }),
+                    A(new[] { Tr.FOekZemsekmeyakos, Tr.S }),
+                    A(new[] { Tr.SaarliOyunluCivcivfetroller, Tr.V }),
+                    A(new[] { Tr.SzKolonunZItasiyla, Tr.Y }),
+                    A(new[] { Tr.En, Tr.Z }),
+                    A(new[] { Tr.SekantSasirtali, Tr.X }),
+                    A(new[] { Tr.Nnov, Tr.AA }),
+                    A(new[] { Tr.H, Tr.AC }),
+                    A(new[] { Tr.N, Tr.AD }),
+                    A(new[] { Tr.Sv, Tr.AE }),
+                    A(new[] { Tr.SuV, Tr.AF }),
+                },
+                Tr.Av);
+            this.B(Tr.FOekOtdt);
+            this.C(Tr.FOekGirilenVeriDogruHesaplanmisDeger);
+            D(Tr.FOekOtdtTdps);
+            D(Tr.FOekSgey);
+            D(Tr.FOekAkad);
+            D(Tr.FOekAsilo);
+            D(Tr.FOekM);
+            D(Tr.FOekFevk);
+            this.B(Tr.FOekOteduO);
+            this.C(Tr.FOekGirilenVeriDogruHesaplanmisDeger);
+            this.C(Tr.FOekOteduOiT);
+        }
+
+        private void a(int madde, ShoringSection tabaka)
+        {
+            // Without a Newmark result nothing is written, not even the heading.
+            IksaNewmarkSonucu? n = cgl(tabaka);
+            if (n is null)
+            {
+                return;
+            }
+
+            this.a(madde, Tr.FOekShNewmark);
+            Ortak.OrtakDepremSonucu? data = n.Deprem;
+            // A missing or failed seismic result prints only the heading and the stated reason.
+            if (data is null || !data.Basarili)
+            {
+                this.C(Dil.C(n.Gerekce));
+                return;
+            }
+
+            // The integer search counts only when it ran at least once and on fewer cases than the
+            // full solution count.
+            bool tamAramali = n.TamAramaSayisi > 0 && n.TamAramaSayisi < n.CozumSayisi;
+            this.C((tamAramali ? Tr.FOekShTamsayiliMetin : Tr.FOekShSurekliGarantiMetin) + Tr.FOekShOveryada);
+            c(Tr.FOekShMetin1);
+            c(Tr.FOekShMetin2);
+
+            // An infinite design displacement would give an infinite ratio, so a fixed text
+            // replaces the percentage.
+            bool sinirsiz = double.IsInfinity(data.TasarimMm);
+            IReadOnlyList<string> header = A(new[] { Tr.Bc, Tr.AG });
+            IReadOnlyList<IReadOnlyList<string>> params_ = new IReadOnlyList<string>[]
+            {
+                A(new[] { Tr.FOekShSdsGirilenVeri, $"{n.Sds:0.###}" }),
+                A(new[] { Tr.FOekShOtPgaGenlik, $"{n.R:0.###}" }),
+                A(new[] { Tr.FOekShOgerekliGamma, $"{n.GerekliGammaRk:0.###}" }),
+                A(new[] { Tr.FOekShMaksimumDaireselFrekans, $"{data.Kc:0.###}" }),
+                A(new[] { Tr.FOekShMaksimumFrekans, $"{data.Kmax:0.###}" }),
+                A(new[] { Tr.FOekShOran, $"{data.Oran:0.###}" }),
+                A(new[] { Tr.FOekShH, $"{data.KhTasarim:0.###}" }),
+                A(new[] { Tr.FOekShA, B(data.AmbraseysMm) }),
+                A(new[] { Tr.FOekShJ, B(data.JibsonMm) }),
+                A(new[] { Tr.FOekShT, B(data.TasarimMm) }),
+                A(new[] { Tr.FOekShO, $"{data.IzinVerilenMm:0.###}" }),
+                A(new[] { Tr.FOekShKkullanimOrani, sinirsiz ? Tr.PpKullanimOraniSinirsiz : $"{Tr.K9}{(data.KullanimOrani * 100.0).ToString(Tr.K1)}" }),
+                A(new[] { Tr.FOekShE, n.CozumSayisi.ToString() }),
+                A(new[] { Tr.FOekShIPQ, tamAramali ? n.TamAramaSayisi.ToString() : n.CozumSayisi.ToString() }),
+                A(new[] { Tr.FOekShTanimSonucu, data.Gecti ? Tr.FOekShYucgj : Tr.L }),
+            };
+            this.A(header, params_, Tr.Av);
+            if (tamAramali && !string.IsNullOrWhiteSpace(n.KcYontemi))
+            {
+                this.C(n.KcYontemi);
+            }
+
+            // The branches are checked in order and only the first match prints. Kc at or below
+            // 1E-12 counts as zero, and Kc from about 2 upward counts as exceeded. Kc within 1E-9
+            // of a positive Kmax counts as the upper bound.
+            if (data.Kc <= 1E-12)
+            {
+                this.C(Tr.PpKcIstemYok);
+            }
+            else if (data.Kc >= 1.999999999)
+            {
+                this.C(Tr.PpKcAsimi);
+            }
+            else if (data.Kmax > 1E-9 && data.Kc >= data.Kmax - 1E-9)
+            {
+                this.C(Tr.PpKcUstSinir);
+            }
+
+            // A PGA violation takes precedence over the zero allowed-displacement message.
+            if (data.RAykiri)
+            {
+                b(Tr.FOekShOtPga0aIn, Dil.C(Tr.PpZeminSinifi, string.Join(Tr.AcMayiSetirAraligi, n.RiskliTabakalar), n.R));
+            }
+            else if (data.IzinVerilenMm <= 1E-9 && data.TasarimMm > 1E-9)
+            {
+                this.A(Tr.FOekShOdPgaOl, Tr.FOekShHedKjtm);
+            }
+
+            if (tamAramali)
+            {
+                this.A(Tr.Khe, Tr.FOekShEActst);
+            }
+            else
+            {
+                this.A(Tr.Khe, Tr.FOekShKTanm);
+            }
+        }
+
+        private void A(int madde, Iksa.Core.Domain.ShoringSection tabaka, Iksa.Core.Domain.SectionReinforcement secim,
+                       double asilFlcGerekliCm2, double kalanGerekliCm2, double kalanFlckMm2, StagedAnalysisResult staged)
+        {
+            int donati_sirasi = madde;
+            double cap = tabaka.Wall.PileDiameter;
+            // Spacing is clamped to at least 0.1 so that zero or negative input never reaches the
+            // tables or the load scaling.
+            double aralik = Math.Max(0.1, tabaka.DonatiliKazikAraligi);
+            b(Dil.C(Tr.FOekKGotdT, donati_sirasi));
+
+            if (tabaka.SekantSasirtmaliEtkin)
+            {
+                this.C(Dil.C(Tr.FOekKGqqkl, aralik));
+            }
+
+            this.C(Tr.FOekKGpjvp);
+            c(Dil.C(Tr.FOekKGjVyOtde, aralik, kalanFlckMm2));
+            IReadOnlyList<string> baslik = A(new[] { Tr.Bc, Tr.AG, Tr.ATe });
+            IReadOnlyList<IReadOnlyList<string>> params_ = new IReadOnlyList<string>[]
+            {
+                A(new[] { Tr.FOekKGtVSd, $"{aralik:0.##}", Tr.GmD }),
+                A(new[] { Tr.FOekKGumP, $"{kalanFlckMm2:0.##}", Tr.Tire }),
+                A(new[] { Tr.FOekKGtgVOtdp, $"{asilFlcGerekliCm2:0.#}", Tr.FOekKGvfKlope }),
+                A(new[] { Tr.FOekKGwyOtp, $"{kalanGerekliCm2:0.#}", Tr.FOekKGfdLlaakN }),
+            };
+            this.A(baslik, params_, Tr.Av);
+
+            // Bar diameter goes from mm to m, so the area is in m². A 25 mm bar gives π·0.025²/4 ≈
+            // 4.909E-4 m², which prints as 4.9 cm² after ×10000.
+            double barAlani = Math.PI * Math.Pow(secim.PileBarDiameterMm / 1000.0, 2.0) / 4.0;
+            // Ten 25 mm bars give about 4.909E-3 m², printed as 49.1 cm².
+            double toplamDonatiAlani = secim.PileBarCount * barAlani;
+            // The pile diameter is taken in metres to match the bar area. 0.8 m gives ≈ 0.5027 m².
+            double kesitAlani = Math.PI * cap * cap / 4.0;
+            // A zero diameter gives a ratio of 0 rather than a division by zero. With the numbers
+            // above the ratio is ≈ 0.0098, printed as 0.98 %.
+            double donatiOrani = kesitAlani > 1E-9 ? toplamDonatiAlani / kesitAlani : 0.0;
+
+            this.A(SemaKimlik.EgilmeMafsal);
+            this.A(SemaKimlik.KesmeGocmesi);
+
+            b(Dil.C(Tr.FOekKGbjhuLye, donati_sirasi));
+            this.A(secim);
+
+            IReadOnlyList<string> baslikLe = A(new[] { Tr.Bc, Tr.AG, Tr.ATe });
+            IReadOnlyList<IReadOnlyList<string>> pozisyonlarLe = new IReadOnlyList<string>[]
+            {
+                A(new[] { Tr.FOekKGmVTbFni, $"{cap:0.##}", Tr.GmD }),
+                A(new[] { Tr.FOekKGtVSd, $"{aralik:0.##}", Tr.GmD }),
+                A(new[] { Tr.FOekKGskgvOtp, $"{kesitAlani:0.###}", Tr.M2 }),
+                A(new[] { Tr.FOekKGfkkfip, $"{secim.PileCoverCm:0.#}", Tr.FOekKGsklnzkfdfip }),
+                A(new[] { Tr.FOekKGzfKmeOop, Dil.C(Tr.FOekKGifvFeeUsttipp, secim.PileBarCount, secim.PileBarDiameterMm), Tr.T }),
+                A(new[] { Tr.FOekKGaVCkyup, $"{barAlani * 10000.0:0.#}", Tr.Cm2 }),
+                A(new[] { Tr.FOekKGftgVCkyup, $"{toplamDonatiAlani * 10000.0:0.#}", Tr.Cm2 }),
+                A(new[] { Tr.FOekKGstg0057, $"{donatiOrani * 100.0:0.##}", Tr.K9 }),
+                A(new[] { Tr.FOekKGstg0057, "1", Tr.K9 }),
+                A(new[] { Tr.FOekKGFedutgVdegll, donatiOrani >= 0.009999999999 ? Tr.FOekKGtg0057 : Tr.FOekzn, Tr.T }),
+            };
+            this.A(baslikLe, pozisyonlarLe, Tr.Av);
+
+            c($"{Tr.FOekKGkkS}{secim.PileBarCount}{YUTE_CATISI}{barAlani * 10000.0:0.#}{Tr.FOekKGyln}{toplamDonatiAlani * 10000.0:0.#}{Tr.FOekKGwzCm2}");
+            c($"{Tr.FOekKGynSgkkS}{toplamDonatiAlani * 10000.0:0.#}{Tr.FOekKGmCm2}{kesitAlani * 10000.0:0.#}{Tr.FOekKGyln}{donatiOrani * 100.0:0.##}{Tr.K9}");
+            // The limit sits just below 0.01 so that a ratio of exactly 1 % that comes out
+            // slightly low from floating-point rounding still passes. The same threshold decides
+            // the pass text in the table.
+            if (donatiOrani < 0.009999999999)
+            {
+                b(Tr.FOekKGwlpJolog, Dil.C(Tr.FOekKGkkSiet, donatiOrani * 100.0, 1.0));
+            }
+
+            // With a confinement zone, the first pair item gets confinement stirrup spacing and
+            // the true flag. The second gets general spacing. Without a zone, whole-pile loads use
+            // general spacing only.
+            if (secim.PileCreateConfinementZone)
+            {
+                this.C(Tr.FOekKGscgvgOckesf);
+                System.ValueTuple<Iksa.Core.Services.ConcreteDesign.PileDesignLoads.Forces, Iksa.Core.Services.ConcreteDesign.PileDesignLoads.Forces> fvyrq =
+                    Iksa.Core.Services.ConcreteDesign.PileDesignLoads.Zoned(cgh, tabaka, staged);
+                Iksa.Core.Services.ConcreteDesign.PileDesignLoads.Forces yukGozGucluk = fvyrq.Item1;
+                Iksa.Core.Services.ConcreteDesign.PileDesignLoads.Forces yukKarsiTarafk = fvyrq.Item2;
+                this.A(Dil.C(Tr.FOekKGry0025, donati_sirasi),
+                    Iksa.Core.Services.ConcreteDesign.PileDesignLoads.Scale(yukGozGucluk, aralik, kalanFlckMm2), true,
+                    secim.PileStirrupSpacingConfinementCm, Tr.FOekKGtg0026, tabaka, secim, cap, aralik, kalanFlckMm2);
+                this.A(Dil.C(Tr.FOekKGry0010, donati_sirasi),
+                    Iksa.Core.Services.ConcreteDesign.PileDesignLoads.Scale(yukKarsiTarafk, aralik, kalanFlckMm2), false,
+                    secim.PileStirrupSpacingGeneralCm, Tr.FOekKGtg0009, tabaka, secim, cap, aralik, kalanFlckMm2);
+            }
+            else
+            {
+                this.C(Tr.FOekKGdduNaanAsgcvv);
+                this.A(Dil.C(Tr.FOekKGpDa, donati_sirasi),
+                    Iksa.Core.Services.ConcreteDesign.PileDesignLoads.Scale(
+                        Iksa.Core.Services.ConcreteDesign.PileDesignLoads.WholePile(cgh, tabaka, staged), aralik, kalanFlckMm2),
+                    false, secim.PileStirrupSpacingGeneralCm, string.Empty, tabaka, secim, cap, aralik, kalanFlckMm2);
+            }
+        }
+    }
+}

@@ -1,0 +1,61 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Iksa.Core.Domain;
+using Iksa.Core.Services;
+using Iksa.Core.Services.ConcreteDesign;
+
+namespace Iksa.Ui.DesignerPilot;
+
+public sealed partial class ConcreteSteelDesignSectionControl : UserControl
+{
+    private void CalculateCircularDesign()
+    {
+        G();
+        var material = ConcreteDesignAdapter.BuildMaterial(bcg);
+        var engine = new SectionAnalysisEngine();
+
+        if (!bdc.Checked)
+        {
+            var (Nd, Vd, Md) = bdl.Checked ? ((double)bdn.Value, (double)bdp.Value, (double)bdr.Value) : H();
+            // All-zero loads skip analysis and leave the chart and result view unchanged.
+            if (Nd == 0 && Vd == 0 && Md == 0) { bde.Text = afx.ajt.Mr(); return; }
+            var s = ConcreteDesignAdapter.BuildCircularSection(bcg, bcg.ActiveSection, (double)bcp.Value, double.Parse(bcr.Text), (int)bct.Value, double.Parse(bcv.Text), (double)bdb.Value, I(), false);
+            var lm = ConcreteDesignAdapter.BuildLoad(Nd, Vd, Md);
+            var r = engine.Analyze(s, material, lm);
+            bde.Text = afx.ajt.MS() + A(r);
+            // Chart values are scaled: N by 1000 and M by 100000, so N = 250000 plots as 250 and M
+            // = 3000000 as 30.
+            var curve = r.Diagram.Select(a => (a.N / 1000.0, a.M / 100000.0)).ToList();
+            var spec = r.SpecialPoints.Select(a => new PMChartControl.PMSpecialPoint(a.Name, a.N / 1000.0, a.M / 100000.0)).ToList();
+            bdf.SetCurve(curve, spec, lm.Md, lm.Nd, true, afx.ajt.Ms());
+            bdg.SetResult(r);
+            A(afx.ajt.MT(), r.PMCapacitySatisfied && r.Shear.FinalSatisfied && r.Longitudinal.FinalSatisfied, Dil.C(afx.ajt.Mt(), r.PMUtilization));
+            return;
+        }
+
+        var ((Nd1, Vd1, Md1), (Nd2, Vd2, Md2)) = g();
+        if (Nd1 == 0 && Vd1 == 0 && Md1 == 0 && Nd2 == 0 && Vd2 == 0 && Md2 == 0) { bde.Text = afx.ajt.Mr(); return; }
+        // Region 1 uses bcz with the flag true; region 2 uses bdb with false, as the single-region
+        // case does.
+        var section1 = ConcreteDesignAdapter.BuildCircularSection(bcg, bcg.ActiveSection, (double)bcp.Value, double.Parse(bcr.Text), (int)bct.Value, double.Parse(bcv.Text), (double)bcz.Value, I(), true);
+        var load1 = ConcreteDesignAdapter.BuildLoad(Nd1, Vd1, Md1);
+        var r1 = engine.Analyze(section1, material, load1);
+        var section2 = ConcreteDesignAdapter.BuildCircularSection(bcg, bcg.ActiveSection, (double)bcp.Value, double.Parse(bcr.Text), (int)bct.Value, double.Parse(bcv.Text), (double)bdb.Value, I(), false);
+        var load2 = ConcreteDesignAdapter.BuildLoad(Nd2, Vd2, Md2);
+        var r2 = engine.Analyze(section2, material, load2);
+        var lines = new List<string> { afx.ajt.MU(), afx.ajt.Mu(), afx.ajt.MV(), afx.ajt.MU(), A(r1), afx.ajt.aC(), afx.ajt.MU(), afx.ajt.Mv(), afx.ajt.MW(), afx.ajt.MU(), A(r2) };
+        bde.Text = string.Join(afx.ajt.Cj(), lines);
+        A(afx.ajt.Mn(), bde.Text);
+        // A region passes only when its interaction, shear and longitudinal checks all pass.
+        var pass1 = r1.PMCapacitySatisfied && r1.Shear.FinalSatisfied && r1.Longitudinal.FinalSatisfied;
+        var pass2 = r2.PMCapacitySatisfied && r2.Shear.FinalSatisfied && r2.Longitudinal.FinalSatisfied;
+        A(afx.ajt.MT(), pass1 && pass2, Dil.C(afx.ajt.Mw(), pass1 ? afx.ajt.Mx() : afx.ajt.MX(), pass2 ? afx.ajt.Mx() : afx.ajt.MX(), r1.PMUtilization, r2.PMUtilization));
+        // In two-region mode only region 1 is plotted and shown in the result view; region 2
+        // appears only in the text and the pass flag.
+        var curve2 = r1.Diagram.Select(a => (a.N / 1000.0, a.M / 100000.0)).ToList();
+        var spec2 = r1.SpecialPoints.Select(a => new PMChartControl.PMSpecialPoint(a.Name, a.N / 1000.0, a.M / 100000.0)).ToList();
+        bdf.SetCurve(curve2, spec2, load1.Md, load1.Nd, true, afx.ajt.MY());
+        bdg.SetResult(r1);
+    }
+}

@@ -1,0 +1,268 @@
+using Iksa.Core.Domain;
+
+namespace Iksa.Ui.DesignerPilot;
+
+public sealed partial class DossierSectionControl : UserControl
+{
+    #region Tasarımcı
+    protected override void Dispose(bool disposing)
+    {
+        // bil is disposed here along with the designer-managed components.
+        if (disposing && bil != null) bil.Dispose();
+        base.Dispose(disposing);
+    }
+    #endregion
+
+    #region Komşu yollar
+
+    /// <summary>
+    /// Null when no row is current or the row's Tag is not a road. Every row built by RefreshRoads
+    /// carries its road as Tag.
+    /// </summary>
+    private NeighbouringRoad? SelectedRoad => bkv.CurrentRow?.Tag as NeighbouringRoad;
+
+    private void HookRoadEvents()
+    {
+        BuildRoadPanel();
+        bqa.Changed += OnRoadPhotoChanged;
+        bmm.TextChanged += OnRoadNameChanged;
+        foreach (var cmb in new[] { bmn, bmo, bmp })
+            cmb.SelectedIndexChanged += OnRoadComboChanged;
+        foreach (var num in new[] { bmq, bmr, bms })
+            num.ValueChanged += OnRoadValueChanged;
+        foreach (var chk in new[] { bmt, bmu, bmv, bmw })
+            chk.CheckedChanged += OnRoadCheckChanged;
+    }
+
+    private void AddRoad()
+    {
+        if (bih is null) return;
+        var list = bih.Dossier.Roads;
+        // Numbers continue from the highest in use, so gaps are not reused. For 1, 2 and 5 the
+        // next is 6, and an empty list starts at 1.
+        int num = list.Count == 0 ? 1 : list.Max(r => r.Number) + 1;
+        // If there are no sections yet, the road points at section 1.
+        list.Add(new NeighbouringRoad { Number = num, Name = num + afx.ajt.qf(), SectionNumber = bih.Sections.FirstOrDefault()?.Number ?? 1 });
+        RefreshRoads();
+        // Moving to the new last row makes it current, so the editor shows it.
+        if (bkv.Rows.Count > 0) bkv.CurrentCell = bkv.Rows[^1].Cells[1];
+        bii?.Invoke();
+    }
+
+    private void RemoveRoad()
+    {
+        if (bih is null || SelectedRoad is not { } road) return;
+        bih.Dossier.Roads.Remove(road);
+        RefreshRoads();
+        bii?.Invoke();
+    }
+
+    /// <summary>
+    /// Lists the crossings and utilities that are present. If none are, a single placeholder is
+    /// returned instead of an empty string.
+    /// </summary>
+    private static string RoadSummary(NeighbouringRoad r)
+    {
+        var parcels = new System.Collections.Generic.List<string>();
+        if (r.HasUnderpass) parcels.Add(afx.ajt.qE());
+        if (r.HasOverpass) parcels.Add(afx.ajt.qe());
+        if (r.HasUtilities) parcels.Add(afx.ajt.qF());
+        return parcels.Count == 0 ? afx.ajt.hh() : string.Join(afx.ajt.N(), parcels);
+    }
+
+    private void RefreshRoads()
+    {
+        if (bih is null) return;
+        // The flag stays set while rows are rebuilt and is cleared before the editor reloads,
+        // since that reload sets the flag itself.
+        bik = true;
+        bkv.Rows.Clear();
+        foreach (var r in bih.Dossier.Roads)
+        {
+            int row = bkv.Rows.Add(r.Number, r.Name, DossierText.RoadMaterial(r.Material),
+                r.Width.ToString(afx.ajt.hB()), DossierText.Traffic(r.Traffic), r.Slope.ToString(afx.ajt.hB()),
+                r.HasLighting ? afx.ajt.qA() : afx.ajt.qG(), RoadSummary(r), SectionName(r.SectionNumber),
+                r.DistanceToExcavation.ToString(afx.ajt.hB()), r.Photo.HasImage ? afx.ajt.qA() : afx.ajt.hh());
+            bkv.Rows[row].Tag = r;
+        }
+        bik = false;
+        RefreshRoadEditor();
+    }
+
+    private void RefreshRoadEditor()
+    {
+        var r = SelectedRoad;
+        // With nothing selected, the panel is disabled and keeps its last values.
+        blh.Enabled = r is not null;
+        if (r is null) return;
+        // Loading the controls raises their change events, which would run OnRoadChanged and write
+        // half-loaded values back into this road. The flag makes that handler return early until
+        // every control holds this road's values.
+        bik = true;
+        bmm.Text = r.Name;
+        Select(bmn, (int)r.Material);
+        // The value is clamped before assignment. A stored width of 250 shows as 200, and the next
+        // edit to any field writes 200 back, because OnRoadChanged copies every control.
+        bmq.Value = (decimal)Math.Clamp(r.Width, 0, 200);
+        Select(bmo, (int)r.Traffic);
+        bmr.Value = (decimal)Math.Clamp(r.Slope, -50, 50);
+        bmt.Checked = r.HasLighting;
+        bmu.Checked = r.HasUnderpass;
+        bmv.Checked = r.HasOverpass;
+        bmw.Checked = r.HasUtilities;
+        SelectSection(bmp, r.SectionNumber);
+        bms.Value = (decimal)Math.Clamp(r.DistanceToExcavation, 0, 1000);
+        bqa.Load(r.Photo);
+        UpdateRoadInfo(r);
+        bik = false;
+    }
+
+    private void OnRoadChanged()
+    {
+        // Changes made by the code while loading are ignored. Only user edits reach the model.
+        if (bik) return;
+        var r = SelectedRoad;
+        if (r is null) return;
+        r.Name = bmm.Text;
+        // A SelectedIndex of -1 (no selection) maps to the first enum value instead of an
+        // undefined one.
+        r.Material = (RoadMaterialType)Math.Max(0, bmn.SelectedIndex);
+        r.Width = (double)bmq.Value;
+        r.Traffic = (TrafficLevel)Math.Max(0, bmo.SelectedIndex);
+        r.Slope = (double)bmr.Value;
+        r.HasLighting = bmt.Checked;
+        r.HasUnderpass = bmu.Checked;
+        r.HasOverpass = bmv.Checked;
+        r.HasUtilities = bmw.Checked;
+        r.SectionNumber = SelectedSection(bmp);
+        r.DistanceToExcavation = (double)bms.Value;
+        bqa.Save(r.Photo);
+        ApplyRoadInfo(r);
+        // Only the edited road's row is updated in place. Rebuilding the grid here would reset the
+        // current row while the user is still editing.
+        foreach (DataGridViewRow row in bkv.Rows)
+            if (ReferenceEquals(row.Tag, r))
+            {
+                row.Cells[afx.ajt.gK()].Value = r.Name;
+                row.Cells[afx.ajt.qg()].Value = DossierText.RoadMaterial(r.Material);
+                row.Cells[afx.ajt.qH()].Value = r.Width.ToString(afx.ajt.hB());
+                row.Cells[afx.ajt.qh()].Value = DossierText.Traffic(r.Traffic);
+                row.Cells[afx.ajt.qI()].Value = r.Slope.ToString(afx.ajt.hB());
+                row.Cells[afx.ajt.qi()].Value = r.HasLighting ? afx.ajt.qA() : afx.ajt.qG();
+                row.Cells[afx.ajt.qJ()].Value = RoadSummary(r);
+                row.Cells[afx.ajt.qc()].Value = SectionName(r.SectionNumber);
+                row.Cells[afx.ajt.qD()].Value = r.DistanceToExcavation.ToString(afx.ajt.hB());
+                row.Cells[afx.ajt.qd()].Value = r.Photo.HasImage ? afx.ajt.qA() : afx.ajt.hh();
+                break;
+            }
+        bii?.Invoke();
+    }
+    #endregion
+
+    #region Altyapı hatları
+
+    private void OnAddUtilityClick(object? sender, EventArgs e) => AddUtility();
+
+    private void OnRemoveUtilityClick(object? sender, EventArgs e) => RemoveUtility();
+
+    private void OnUtilitySelectionChanged(object? sender, EventArgs e) => RefreshUtilityEditor();
+
+    private void HookUtilityEvents()
+    {
+        BuildUtilityPanel();
+        bqb.Changed += OnUtilityPhotoChanged;
+        bmx.TextChanged += OnUtilityNameChanged;
+        foreach (var cmb in new[] { bmy, bmz })
+            cmb.SelectedIndexChanged += OnUtilityComboChanged;
+        foreach (var num in new[] { bna, bnb })
+            num.ValueChanged += OnUtilityValueChanged;
+    }
+
+    private UtilityLine? SelectedUtility => blm.CurrentRow?.Tag as UtilityLine;
+
+    private void AddUtility()
+    {
+        if (bih is null) return;
+        var list = bih.Dossier.Utilities;
+        // Same numbering rule as roads: the highest existing number plus one, starting at 1.
+        int num = list.Count == 0 ? 1 : list.Max(u => u.Number) + 1;
+        list.Add(new UtilityLine { Number = num, Name = num + afx.ajt.qj(), SectionNumber = bih.Sections.FirstOrDefault()?.Number ?? 1 });
+        RefreshUtilities();
+        if (blm.Rows.Count > 0) blm.CurrentCell = blm.Rows[^1].Cells[1];
+        bii?.Invoke();
+    }
+
+    private void RemoveUtility()
+    {
+        if (bih is null || SelectedUtility is not { } utility) return;
+        bih.Dossier.Utilities.Remove(utility);
+        RefreshUtilities();
+        bii?.Invoke();
+    }
+
+    private void RefreshUtilities()
+    {
+        if (bih is null) return;
+        bik = true;
+        blm.Rows.Clear();
+        foreach (var u in bih.Dossier.Utilities)
+        {
+            int row = blm.Rows.Add(u.Number, u.Name, DossierText.Utility(u.Type),
+                u.EstimatedDepth.ToString(afx.ajt.hB()), SectionName(u.SectionNumber),
+                u.DistanceToExcavation.ToString(afx.ajt.hB()), u.Photo.HasImage ? afx.ajt.qA() : afx.ajt.hh());
+            blm.Rows[row].Tag = u;
+        }
+        bik = false;
+        RefreshUtilityEditor();
+    }
+
+    private void RefreshUtilityEditor()
+    {
+        var u = SelectedUtility;
+        blu.Enabled = u is not null;
+        if (u is null) return;
+        bik = true;
+        bmx.Text = u.Name;
+        Select(bmy, (int)u.Type);
+        // Depth is clamped to 0–100 and distance to 0–1000. Any edit writes the clamped values
+        // back.
+        bna.Value = (decimal)Math.Clamp(u.EstimatedDepth, 0, 100);
+        SelectSection(bmz, u.SectionNumber);
+        bnb.Value = (decimal)Math.Clamp(u.DistanceToExcavation, 0, 1000);
+        bqb.Load(u.Photo);
+        UpdateUtilityInfo(u);
+        bik = false;
+    }
+
+    /// <summary>
+    /// Copies every editor control into the selected utility, then updates its grid row in place
+    /// and notifies the owner.
+    /// </summary>
+    private void OnUtilityChanged()
+    {
+        if (bik) return;
+        var u = SelectedUtility;
+        if (u is null) return;
+        u.Name = bmx.Text;
+        // An unselected combo (-1) maps to the first utility type.
+        u.Type = (UtilityType)Math.Max(0, bmy.SelectedIndex);
+        u.EstimatedDepth = (double)bna.Value;
+        u.SectionNumber = SelectedSection(bmz);
+        u.DistanceToExcavation = (double)bnb.Value;
+        bqb.Save(u.Photo);
+        ApplyUtilityInfo(u);
+        foreach (DataGridViewRow row in blm.Rows)
+            if (ReferenceEquals(row.Tag, u))
+            {
+                row.Cells[afx.ajt.gK()].Value = u.Name;
+                row.Cells[afx.ajt.qK()].Value = DossierText.Utility(u.Type);
+                row.Cells[afx.ajt.hn()].Value = u.EstimatedDepth.ToString(afx.ajt.hB());
+                row.Cells[afx.ajt.qc()].Value = SectionName(u.SectionNumber);
+                row.Cells[afx.ajt.qD()].Value = u.DistanceToExcavation.ToString(afx.ajt.hB());
+                row.Cells[afx.ajt.qd()].Value = u.Photo.HasImage ? afx.ajt.qA() : afx.ajt.hh();
+                break;
+            }
+        bii?.Invoke();
+    }
+    #endregion
+}

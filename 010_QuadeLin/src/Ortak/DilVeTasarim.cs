@@ -1,0 +1,60 @@
+namespace QuadeLin.Ortak;
+
+/// <summary>
+/// Turkce is member 0 and so the value of an unassigned language.
+/// </summary>
+public enum ArayuzDili
+{
+    Turkce,
+    Ingilizce,
+    Ispanyolca,
+    Rusca
+}
+
+public enum YonetmelikTuru
+{
+    /// <summary>Yapı/zemin için tasarım yönetmeliği.</summary>
+    Tasarim,
+
+    /// <summary>Belediye başvuru yönetmeliği.</summary>
+    Basvuru
+}
+
+/// <summary>
+/// Denetlenmedi is member 0, so a level never assigned reads as unchecked rather than Uygun.
+/// </summary>
+public enum BekciSeviyesi
+{
+    Denetlenmedi,
+    Uygun,
+    Sinirda,
+    Riskli
+}
+
+public enum YonetmelikDurumu
+{
+    Etkin,
+    Hazirlaniyor
+}
+
+public enum SizmaBlokTuru
+{
+    AltBaslik,
+    Paragraf,
+    Madde,
+    Uyari,
+    Tablo,
+    Sekil
+}
+
+/// <summary>
+/// Tasarım yönetmeliği bilgisi sunan modeller için ortak sözleşme.
+/// </summary>
+public interface ITasarimYonetmeligiSahibi
+{
+    /// <summary>Yönetmeliğin kısa kapsam açıklaması.</summary>
+    string YonetmelikKapsami { get; }
+
+    /// <summary>Tasarım yönetmeliğinin başlığı.</summary>
+    string TasarimYonetmeligi { get; }
+}

@@ -1,0 +1,12 @@
+namespace ZeminIyilestirme.Rapor;
+
+/// <summary>XLSX çıktısı için bir sayfa: adı ve hücre satırları.</summary>
+public sealed class XlsxSayfa
+{
+    public string Ad { get; set; } = "Sayfa";
+    public List<object?[]> Satirlar { get; } = new();
+    /// <summary>
+    /// Each call appends one row. A call with no arguments adds an empty spacer row.
+    /// </summary>
+    public void Satir(params object?[] hucreler) => Satirlar.Add(hucreler);
+}

@@ -1,0 +1,459 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using QuadeLin.Ortak;
+
+namespace KazikTemelleri.Ui.Sekmeler;
+
+public sealed partial class AnalizSekmesi : UserControl
+{
+    public event Action? AnalizKostu
+    {
+        add => bjw += value;
+        remove => bjw -= value;
+    }
+
+    /// <summary>
+    /// Report sink for one section. During a batch run (bjo not null) the title goes to the summary
+    /// list bjp and the lines to bjo. Otherwise both are written straight to w and bnq.
+    /// </summary>
+    private void A(string baslik, IEnumerable<string> satirlar)
+    {
+        // AnalizKostu fires only once per project. The flag is set before the invoke, so a handler
+        // that runs another section does not fire it again.
+        if (bjq is not null && !bjq.AnalizKostu)
+        {
+            bjq.AnalizKostu = true;
+            bjw?.Invoke();
+        }
+
+        if (bjo is not null)
+        {
+            bjp.Add(baslik);
+            bjo.AddRange(satirlar);
+        }
+        else
+        {
+            w.Text = baslik;
+            bnq.Text = string.Join(Environment.NewLine, satirlar);
+        }
+    }
+
+    /// <summary>
+    /// Runs every section into one report. The summary comes first, followed by the details, and
+    /// the ground-condition notes always open the details.
+    /// </summary>
+    private void D()
+    {
+        if (bjq is null)
+        {
+            return;
+        }
+
+        Tazele();
+        // A non-null bjo puts the string overload of A into collect mode for the whole loop.
+        bjo = [];
+        bjp.Clear();
+        // bjr is reset here, so H() at the end runs only if a section in this batch set it again.
+        bjr = null;
+        var durum = bjq.Proje.DurumZemini();
+        bjo.Add(new string('━', 64));
+        bjo.Add($"  🧱  {"DURUM ZEMİNİ (AB~Eldesal/Klasik/Xua/kısmi-emniyet için)"}");
+        bjo.Add(new string('━', 64));
+        bjo.AddRange(durum.Notlar);
+        bjo.Add("");
+        if (bju is not null && bju.Notlar.Count > 0)
+        {
+            bjo.Add(new string('━', 64));
+            bjo.Add($"  📚  {"GRUP KAZIĞI OTOMATİK HESAP_SEKME8"}");
+            bjo.Add(new string('━', 64));
+            bjo.AddRange(bju.Notlar);
+            bjo.Add("");
+        }
+
+        foreach (var kazik in bjm)
+        {
+            bjo.Add(new string('━', 64));
+            bjo.Add($"  ▣  {bjl[kazik]}");
+            bjo.Add(new string('━', 64));
+            // A section that adds no title to bjp still gets a summary line ("ÇALIŞTIRILMADI"), so
+            // the summary keeps one entry per section.
+            var baslangic = bjp.Count;
+            // Each section is isolated. A throw writes its message into the details and "HATA"
+            // into the summary, and the remaining sections still run.
+            try
+            {
+                A(kazik, true);
+            }
+            catch (Exception ex)
+            {
+                bjo.Add($"  !! Hata: {ex.Message}");
+                bjp.Add($"{bjl[kazik]}: HATA");
+            }
+
+            if (bjp.Count == baslangic)
+            {
+                bjp.Add($"{bjl[kazik]}: ÇALIŞTIRILMADI");
+            }
+
+            bjo.Add("");
+        }
+
+        var cikti = bjo;
+        // Cleared before the final output, so later single-section calls write directly again
+        // instead of appending to a finished report.
+        bjo = null;
+        var ozet = new List<string> { "  ━━━━━  RAPOR ÖZETİ  ━━━━━" };
+        for (var i = 0; i < bjp.Count; i++)
+        {
+            ozet.Add($"  {i + 1}. {bjp[i]}");
+        }
+
+        ozet.Add("");
+        ozet.Add("  ━━━━━  DETAY  ━━━━━");
+        ozet.Add("");
+        bnq.Text = string.Join(Environment.NewLine, ozet.Concat(cikti));
+        bnq.SelectionStart = 0;
+        bnq.ScrollToCaret();
+        w.Text = OrtakDil.K("Tüm hesaplar çalıştırıldı: {0} bölüm kuruldu.", new object[] { bjp.Count });
+        if (bjr is not null)
+        {
+            H();
+        }
+    }
+
+    public void HepsiniKos()
+    {
+        D();
+    }
+
+    /// <summary>
+    /// Runs one section. Without toplu it drops any batch buffer and summary, so the section writes
+    /// straight to the text box. Numbers with no case, such as 8, fall to K().
+    /// </summary>
+    private void A(int bolum, bool toplu = false)
+    {
+        if (bjq is null)
+        {
+            return;
+        }
+
+        if (!toplu)
+        {
+            bjo = null;
+            bjp.Clear();
+        }
+
+        switch (bolum)
+        {
+            case 0:
+                F();
+                return;
+            case 1:
+                G();
+                return;
+            case 2:
+                g();
+                return;
+            case 3:
+                h();
+                return;
+            case 4:
+                I();
+                return;
+            case 5:
+                i();
+                return;
+            case 6:
+                J();
+                return;
+            case 7:
+                j();
+                return;
+            case 9:
+                M();
+                return;
+            case 10:
+                m();
+                return;
+            case 11:
+                N();
+                return;
+            case 12:
+                n();
+                return;
+            case 13:
+                O();
+                return;
+            case 14:
+                o();
+                return;
+            case 15:
+                P();
+                return;
+            case 16:
+                A(false);
+                return;
+            case 17:
+                p();
+                return;
+            case 18:
+                Q();
+                return;
+            case 19:
+                q();
+                return;
+            case 20:
+                l();
+                return;
+            case 23:
+                R();
+                return;
+            case 21:
+                S();
+                return;
+            case 22:
+                r();
+                return;
+            default:
+                K();
+                return;
+        }
+    }
+
+    private double c()
+    {
+        return (double)bks.Value;
+    }
+
+    /// <summary>
+    /// Governing axial load, in order of priority: the pile envelope maximum, then the raft
+    /// envelope maximum, then the manual value. A maximum at or below 1e-9 counts as absent. An
+    /// envelope whose largest NMaksKn is 0, or all in tension, falls through to the next source.
+    /// </summary>
+    private double A(out string kaynak)
+    {
+        var zarf = bjq?.SonYukZarfi;
+        if (zarf is not null)
+        {
+            var kaziklar = zarf.Kaziklar;
+            if (kaziklar is not null && kaziklar.Count > 0)
+            {
+                var en = zarf.Kaziklar.OrderByDescending(k => k.NMaksKn).First();
+                if (en.NMaksKn > 1e-9)
+                {
+                    kaynak = $"Yük zarfı: kazık No{en.No} ({en.NMaksKombinasyon})";
+                    return en.NMaksKn;
+                }
+            }
+        }
+
+        var radyeZarfi = bjq?.SonRadyeZarfi;
+        if (radyeZarfi is not null)
+        {
+            var kayitlar = radyeZarfi.Kaziklar;
+            if (kayitlar is not null && kayitlar.Count > 0)
+            {
+                var en = radyeZarfi.Kaziklar.OrderByDescending(k => k.NMaksKn).First();
+                if (en.NMaksKn > 1e-9)
+                {
+                    kaynak = $"Radye zarfı: kazık No{en.No} ({en.NMaksAd})";
+                    return en.NMaksKn;
+                }
+            }
+        }
+
+        kaynak = "Elle girilen N";
+        return c();
+    }
+
+    /// <summary>
+    /// Fills the load inputs for the chosen source. Only index 2 (manual) unlocks the N and H
+    /// fields. Loads are clamped into fixed ranges before assignment, so tension (negative N)
+    /// becomes 0.
+    /// </summary>
+    private void C()
+    {
+        var secim = bkl.SelectedIndex;
+        bks.Enabled = secim == 2;
+        bkw.Enabled = secim == 2;
+        if (secim == 3)
+        {
+            var radye = bjq?.SonRadyeZarfi;
+            if (radye is null || radye.Kaziklar.Count == 0)
+            {
+                bkt.Text = OrtakDil.K("Önce Radye Plandan / Manuel Kazık sekmesinde bir plan üretin — radye için kazık zarfı oluşturun.", Array.Empty<object>());
+                return;
+            }
+
+            var enN = radye.Kaziklar.OrderByDescending(k => k.NMaksKn).First();
+            // Ascending NMinKn puts the most negative value, the pile in greatest tension, first.
+            var enK = radye.Kaziklar.OrderBy(k => k.NMinKn).First();
+            bks.Value = (decimal)Math.Clamp(enN.NMaksKn, 0, 200000);
+            // Counts distinct governing combination names, not piles.
+            var kombSayisi = radye.Kaziklar.Select(k => k.NMaksAd).Distinct().Count();
+            var mesaj = "✔ No" + enN.No + " mesnedi " + $"{enN.NMaksKn:N1} kN ({enN.NMaksAd}) ile radyede en çok basınç yapan {"kazığı"}. En çekilen No" + enK.No + " " + $"{enK.NMinKn:N1} kN/{enK.NMinAd}" + $"kombinasyonda çekme oluşturuyor.";
+            var cekmeNotu = radye.CekmeyeGirenKazik > 0
+                ? " ⚠ " + $"{radye.CekmeyeGirenKazik}"
+                  + " mesnedi iksi de çekmeyi yineliyor."
+                : "";
+            var sapmaNotu = " İkili2 uğraması: " + $"{radye.Kosulan}" + " kosul denetimi. ";
+            var combNot = " Tüm grup altı " + $"{kombSayisi}" + " yük hali denetimi.";
+            bkt.Text = mesaj + cekmeNotu + sapmaNotu + combNot;
+            var enH = radye.Kaziklar.OrderByDescending(k => k.HMaksKn).First();
+            // With no horizontal load in the envelope, the H field is unlocked so a value can be
+            // typed in.
+            if (enH.HMaksKn > 1e-9)
+            {
+                bkw.Value = (decimal)Math.Clamp(enH.HMaksKn, 0, 50000);
+                bkt.Text += " İksi " + $"{enH.No}"
+                                    + " mesnedi " + $"{enH.HMaksKn:N1} kN ({enH.HMaksAd})" + " kayma üzerindeki 2. Po sınıfı tetikler."
+                                    + "";
+            }
+            else
+            {
+                bkw.Enabled = true;
+                bkt.Text += " Üretilen zarfın her hali zayıf yörede hayır.";
+            }
+
+            return;
+        }
+
+        if (secim == 2)
+        {
+            bkt.Text = OrtakDil.K("⚠ Belirsiz = kısmi: yüküste hayır, karışık durumda kısmi: N saysı " +
+                                  "Plan durumu kışın yeniedi. ", Array.Empty<object>());
+            return;
+        }
+
+        if (secim == 0)
+        {
+            var durum = bjq?.SonYukZarfi;
+            if (durum is null || durum.Kaziklar.Count == 0)
+            {
+                bkt.Text = OrtakDil.K("Önce Radye Plandan / Manuel Kazık sekmesinde bir plan üretin.", Array.Empty<object>());
+                return;
+            }
+
+            var en = durum.EnYuklu;
+            var kar = A(durum);
+            // The governing result is kept in bjx for later use, and it is null when A(durum)
+            // finds none.
+            bjx = kar;
+            if (kar is not null)
+            {
+                bks.Value = (decimal)Math.Clamp(kar.NKn, 0, 200000);
+                bkw.Value = (decimal)Math.Clamp(kar.HKn, 0, 50000);
+                if (kar.HKn <= 1e-9)
+                {
+                    bkw.Enabled = true;
+                }
+
+                bkp.Text = OrtakDil.K("Bu değerler {0} hesabı {1} mesnedi için önerilir./ Kullanılan: N={3:N1} kN · İksi={4:N1} · η={5:N1}",
+                    new object[] { kar.Ad, kar.No, kar.Kombinasyon, kar.NKn, kar.HKn, kar.AciDerece, kar.SiraNo, kar.ToplamSira, kar.PCarpani });
+                bkt.Text = (bjy.Length > 0 ? bjy + " · " : "") + "Karar veren " + kar.Ad + " (" + kar.Kombinasyon + ")"
+                           + $" · En yüklü kazık No{kar.No} · P grubu: "
+                           + $"{kar.PCarpani:N2} çarpanı"
+                           + $" · η={kar.AciDerece:N1}°"
+                           + $" · kombinasyon {kar.SiraNo}/{kar.ToplamSira} denetim merdiveni"
+                           + " · Zarf"
+                           + $"ta en büyük servis N {durum.EnBuyukServisNKn:N1} kN"
+                           + (durum.CekmeVar ? " · ⚠ bazısında çekme" : "");
+                // The total is the sum of each pile's maximum N, not one combination's total.
+                blk.Value = (decimal)Math.Clamp(durum.Kaziklar.Sum(k => k.NMaksKn), 0, 10000000);
+                return;
+            }
+
+            // Without a governing result, the most loaded pile's N and the envelope's largest H
+            // are used.
+            bkp.Text = OrtakDil.K("Bu sekme otomatik çalıştırılırken maksimum en yüklü kazık N kN ile okuyor.", Array.Empty<object>());
+            bks.Value = (decimal)Math.Clamp((double)en.NMaksKn, 0, 200000);
+            bkw.Value = (decimal)Math.Clamp(durum.EnBuyukHKn, 0, 50000);
+            if (durum.EnBuyukHKn <= 1e-9)
+            {
+                bkw.Enabled = true;
+            }
+
+            blk.Value = (decimal)Math.Clamp(durum.Kaziklar.Sum(k => k.EnBuyukServisNKn), 0, 10000000);
+            bkt.Text = "En yüklü kazık No" + $"{en.No}" + " (" + $"{en.NMaksKn:N1}" + " kN/" + $"{en.NMaksKombinasyon}" + ") · Yanal İksi " + $"{durum.EnBuyukHKn:N1}" + " · En Az N " + $"{durum.EnKucukNKn:N1}" + " kN (" + $"{durum.EnCokCekilen?.NMinKombinasyon}" + ")" + ": En İskeleli kazıkta Yanal No kullanıldı. "
+                       + (durum.CekmeVar ? " · ⚠ bazısında çekme" : "")
+                       + $" · En büyük servis N {durum.EnBuyukServisNKn:N1} kN";
+            return;
+        }
+
+        // Every other selection, including 1 and no selection, reads the raft solution.
+        var radyeSonucu = bjq?.SonRadye;
+        if (radyeSonucu is null || radyeSonucu.KazikYukleri.Count == 0)
+        {
+            bkt.Text = OrtakDil.K("Önce Radye Plandan sekmesinde bir radye çözümü kurun.", Array.Empty<object>());
+            return;
+        }
+
+        var enYuk = radyeSonucu.KazikYukleri.OrderByDescending(k => k.NKn).First();
+        bks.Value = (decimal)Math.Clamp(enYuk.NKn, 0, 200000);
+        blk.Value = (decimal)Math.Clamp(radyeSonucu.ToplamNKn, 0, 10000000);
+        bkt.Text = OrtakDil.K("En yüklü kazık No{0} (N={1:N1} kN) · En Az N {2:N1} kN · {3} kazık · Toplam N={4:N1} kN",
+            new object[] { enYuk.No, enYuk.NKn, radyeSonucu.EnKucukNKn, radyeSonucu.KazikYukleri.Count, radyeSonucu.ToplamNKn });
+    }
+
+    private void E()
+    {
+        if (bjq is null)
+        {
+            return;
+        }
+
+        var n = bjq.Proje.SuruklemeNedenleri;
+        n.Belirtildi = bmu.Checked;
+        n.YeniDolguKalinligiM = (double)bmx.Value;
+        n.YeniDolguGamaKnM3 = (double)bna.Value;
+        n.SuSeviyesiDusumuM = (double)bnd.Value;
+        n.SursarjKpa = (double)bng.Value;
+        n.TazeDolguVar = bnh.Checked;
+    }
+
+    /// <summary>
+    /// Project inputs are refreshed from the form first, so the recalculation uses what is on
+    /// screen. A surface settlement of 0.0125 m is shown as 12.50 mm.
+    /// </summary>
+    private Hesap.NegatifSurtunmeSonucu e()
+    {
+        E();
+        var sonuc = bjq.Proje.NegatifSurtunmeyiTazele();
+        bnj.Text = sonuc.KararVerildi
+            ? $"{sonuc.NegatifTabakaSayisi}" + " katman negatif sürtünme / " + $"{sonuc.UcTabakaAdi}" + " " + (sonuc.UcSert ? "(sert)" : "(yumuşak)") + (sonuc.ProfilUretildi
+                ? "" + $"{sonuc.YuzeyOturmasiM * 1000.0:F2} mm"
+                  + " yüzey oturması"
+                : "")
+            : "Negatif sürtünme yok (çekilecek oturma dengesi yetersiz).";
+        return sonuc;
+    }
+
+    /// <summary>
+    /// Settlement profile as (depth, settlement) pairs, or null when no profile was produced.
+    /// </summary>
+    private System.Collections.Generic.List<System.ValueTuple<double, double>>? A(Hesap.NegatifSurtunmeSonucu sonuc)
+    {
+        if (!sonuc.ProfilUretildi)
+        {
+            return null;
+        }
+
+        return sonuc.OturmaProfili.Select(n => ((double)n.ZmM, (double)n.SmM)).ToList();
+    }
+
+    /// <summary>
+    /// Three-state choice: index 1 gives false, index 2 gives true, and any other index, including
+    /// no selection, gives null.
+    /// </summary>
+    private bool? d()
+    {
+        return blc.SelectedIndex switch
+        {
+            1 => false,
+            2 => true,
+            _ => null
+        };
+    }
+}

@@ -1,0 +1,271 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+
+using QuadeLin.Cizim;
+using KazikTemelleri.Hesap;
+using KazikTemelleri.Proje;
+using KazikTemelleri.Tbdy;
+using QuadeLin.Ortak;
+
+namespace KazikTemelleri.Ui.Sekmeler
+{
+    /// <summary>
+    /// Analiz sekmesi: eksenel yük–oturma eğrisi, kritik kazık seçimi, yöntem kapısı ve atalet–kinematik moment birleşimi.
+    /// </summary>
+    public sealed partial class AnalizSekmesi : UserControl
+    {
+        private void EgriGoster()
+        {
+            bns.Temizle();
+            var a = bjq.Proje.HesapProjesi();
+            bns.BaslikX = "Deplasman (mm)";
+            bns.BaslikY = "Derinlik (m) — pozitif aşağı";
+            bns.YAsagiPozitif = true;
+
+            var z = bjq.SonYukZarfi;
+            double Pet_kN = (z?.Kaziklar?.Count > 0) ? z.EnBuyukServisNKn : 0.0;
+            // Without an envelope or a positive service load, the load comes from c().
+            double pd = Pet_kN > 1e-9 ? Pet_kN : c();
+
+            // Deplasman eğrisi (derinlik × deplasman)
+            var sonuc = EksenelYukOturma.Hesapla(a, pd, bjq.Proje.Ayarlar.KilKaliciOran, 20, bjq.Proje.Ayarlar.KayaZKritM);
+            // Metres become millimetres, e.g. 0.0125 m is shown as 12.5 mm.
+            var depPts = sonuc.Egri.Select(p => (p.Item1 * 1000.0, p.Item2)).ToList(); // m → mm
+            bns.SeriEkle(new EgriTuvali.Seri("Derinlik–deplasman Pd =", depPts, bjv[0]));
+
+            // Yük–oturma eğrisi (yük × oturma)
+            var (ysEgri, ysN) = EksenelYukOturma.DeplasmanEgrisi(a, 0, 30, bjq.Proje.Ayarlar.KilKaliciOran, bjq.Proje.Ayarlar.KayaZKritM);
+            if (ysEgri.Count > 0)
+            {
+                var ysPts = ysEgri.Select(p => (p.Item1, p.Item2)).ToList();
+                bns.SeriEkle(new EgriTuvali.Seri("Yük–oturma (15 seg.)", ysPts, bjv[1]));
+            }
+
+            var notlar = new List<string> { "Eksenel yük – derinlik (seg. çözüm) + yük–oturma eğrisi (H→Pd).", f() };
+            notlar.AddRange(sonuc.Notlar);
+            notlar.Add("");
+            notlar.Add("Deplasman (mm)");
+            notlar.AddRange(ysN);
+
+            // With an empty curve this is 0, and the maximum-settlement text is left out.
+            double maxDep = ysEgri.Count > 0 ? ysEgri.Max(p => p.Item1) : 0;
+            string ust = Pet_kN > 1e-9 ? $"Yük–oturma (min Pd): Pd = {Pet_kN:0.0} kN" : "Analiz girdileri";
+            string oturma = $"  |  {sonuc.OturmaBasM * 1000.0:0.00} mm baş oturma  |  ";
+            string maks = maxDep > 1e-9 ? $"maks. oturma {maxDep:0.0} mm (yük–oturma)" : "";
+            A(ust + oturma + maks + "   |   Eksenel · derinlik çözümü", notlar);
+        }
+
+        /// <summary>Seçilen ölçüte göre aday kazıkları toplar; moment/kapasite oranı en yüksek olanı döndürür.</summary>
+        private KazikDurumu? BuyukKazik(ZarfSonucu x)
+        {
+            var ciftler = x.Kaziklar.Where(k => k.Cift != null).Select(k => k.Cift!).ToList();
+            if (ciftler.Count == 0)
+                return null;
+
+            var adaylar = new List<KazikDurumu>();
+            switch (bko.SelectedIndex)
+            {
+                case 1:
+                    adaylar.AddRange(ciftler.OrderByDescending(t => t.Durum.NKn).Take(5).Select(t => t.Durum));
+                    break;
+                case 2:
+                    adaylar.AddRange(ciftler.OrderByDescending(t => t.Durum.HKn).Take(5).Select(t => t.Durum));
+                    break;
+                default:
+                    adaylar.AddRange(ciftler.OrderByDescending(t => t.Durum.NKn).Take(5).Select(t => t.Durum));
+                    adaylar.AddRange(ciftler.OrderByDescending(t => t.Durum.HKn).Take(5).Select(t => t.Durum));
+                    // Only piles whose p-multiplier is within 0.01 of 1.0 are taken here, e.g.
+                    // 0.995 passes and 0.98 does not.
+                    adaylar.AddRange(ciftler.Where(t => Math.Abs(t.Durum.PCarpani - 1.0) < 0.01).OrderByDescending(t => t.Durum.HKn).Take(5).Select(t => t.Durum));
+                    break;
+            }
+            // The default criterion fills the list from three overlapping top-five lists, so a
+            // pile can appear more than once. Grouping by (No, Ad) keeps only the first
+            // occurrence.
+            adaylar = adaylar.GroupBy(k => (k.No, k.Ad)).Select(g => g.First()).ToList();
+            // Piles with no lateral load are dropped. If none are left, the method returns null.
+            adaylar = adaylar.Where(k => k.HKn > 1e-9).ToList();
+            if (adaylar.Count == 0) return null;
+            if (adaylar.Count == 1) return adaylar[0];
+
+            var projPb = bjq.Proje.HesapProjesi();
+            KazikDurumu? enKotu = null;
+            // Starts below zero so that a candidate whose ratio stays 0 (lateral solve not
+            // computed) can still be picked.
+            double enKotuOran = -1;
+            foreach (var k in adaylar)
+            {
+                double oran = 0;
+                try
+                {
+                    var yanal = YanalYukCozucu.Coz(projPb, k.HKn, 0, d(), k.PCarpani, 0, 0);
+                    if (yanal.Hesaplandi)
+                    {
+                        var bet = KazikBetonarme.Coz(projPb.Kazik, k.NKn, yanal.MaksMomentKnM, Math.Abs((yanal.KesmeKn.Length != 0) ? yanal.KesmeKn[0] : 0.0), true);
+                        // When the section capacity is computed, the ratio is moment over
+                        // capacity, e.g. 150 / 300 = 0.5. Otherwise the raw maximum moment is
+                        // compared.
+                        oran = (bet.Hesaplandi && bet.MrKnM > 1e-9) ? (yanal.MaksMomentKnM / bet.MrKnM) : yanal.MaksMomentKnM;
+                    }
+                }
+                catch { oran = (double) k.HKn; }
+                if (oran > enKotuOran) { enKotuOran = oran; enKotu = k; }
+            }
+
+            bjy = enKotu != null
+                ? $"En büyük yük nedeniyle eşdeğer grupta {adaylar.Count} kazık aday var; büyükler arasından beton oranı en yüksek olan analiz edildi: case {enKotu.No} {enKotu.Ad}, {enKotu.Kombinasyon}  (oran={enKotuOran:g4})."
+                : "";
+
+            // The first deduplicated candidate is the fallback when no ratio beat the starting
+            // value.
+            return enKotu ?? adaylar[0];
+        }
+
+        private void YonetmelikGuvenliginiGuncelle()
+        {
+            // UI kontrolleri üzerinden yönetmelik parametrelerini güncelle
+            if (bjq == null) return;
+
+            var p = bjq.Proje;
+            p.YerelZeminSinifi = YontemKapisi.SinifOku(bls.SelectedItem?.ToString());
+            p.Bys = (int) bly.Value;
+            p.BinaYuksekligiM = (double) blv.Value;
+
+            string bysMesaj = p.BysiTazele();
+            // The spinner is reset only when BysiTazele changed Bys. The clamp keeps the value
+            // inside the control's range, because NumericUpDown throws when Value falls outside
+            // Minimum–Maximum.
+            if (bysMesaj.Length > 0 && p.Bys != (int) bly.Value)
+                bly.Value = (decimal) Math.Clamp(p.Bys, (int) bly.Minimum, (int) bly.Maximum);
+
+            // Bys can be edited by hand only while building height is zero.
+            bly.Enabled = p.BinaYuksekligiM <= 1e-9;
+
+            var yk = YontemKapisi.Degerlendir(p.YerelZeminSinifi, p.Dts, p.Bys);
+            string onek = bysMesaj.Length > 0 ? bysMesaj + " " : "";
+            bma.Text = onek + (!yk.KararVerildi
+                ? "Yöntem kapısı: Dts seçilince üst notlarda karar verilir."
+                : (yk.Gerekli ? "Kapı: Dts ZORUNLU." : "Kapı: serbest (tavsiye)." + yk.Gerekce + " tavsiye."));
+        }
+
+        private List<string> YonetmelikGuvenliginiGuncelleListe()
+        {
+            var p = bjq.Proje;
+            var yk = YontemKapisi.Degerlendir(p.YerelZeminSinifi, p.Dts, p.Bys);
+            var n = new List<string> { "Yönetmelik ve güvenlik bölgesi:" };
+            string mn = Tablo33.Not(p.BinaYuksekligiM, p.Dts);
+            if (mn.Length > 0)
+                n.Add(mn);
+            n.AddRange(yk.Notlar);
+            if (yk.KararVerildi && !yk.Gerekli)
+                n.Add(OrtakDil.K("Yöntem kapısı: Dts ZORUNLU değil — dilerseniz seçebilirsiniz ve tavsiye eder."));
+            n.Add("");
+            return n;
+        }
+
+        private void YanalPaneliGos()
+        {
+            var model = bjq.Proje;
+            var proje = model.HesapProjesi();
+            var yonetmelik = new List<string> { "Analiz girdileri ve yöntem kapısı (istenen):" };
+            yonetmelik.AddRange(YonetmelikGuvenliginiGuncelleListe());
+
+            if (bjr == null || !bjr.Hesaplandi)
+            {
+                // Uses the p-multiplier from bju when it is computed, otherwise 1.0.
+                double kat = (bju?.Hesaplandi ?? false) ? bju.PCarpani : 1.0;
+                bjr = YanalYukCozucu.Coz(proje, (double) bkw.Value, (double) bkz.Value, d(), kat, 0, 0);
+            }
+
+            // Checked again because the solve above can still fail to compute.
+            if (bjr == null || !bjr.Hesaplandi)
+            {
+                yonetmelik.Add(OrtakDil.K("Broms pasif direnç tanımsız: zemin sınıfını ve zemin özelliklerini girip analizi yeniden çalıştırın."));
+                A("Yanal yük (Pet) analizi sonuçlanmadı — girdileri kontrol edin.", yonetmelik);
+                return;
+            }
+
+            bool kazancil = model.Senaryo == KazikSenaryo.Kazancil;
+            if (kazancil)
+            {
+                var kZ = bjt;
+                if (kZ == null || !kZ.Hesaplandi)
+                {
+                    double bG = bju?.YonetenKinematik?.BetaG ?? 1.0;
+                    bjt = KestirimliKinematik.Hesapla(proje, (double) bme.Value, bG);
+                    yonetmelik.Add(OrtakDil.K("Senaryo — kazançlı: atalet yıkanması k''ə = atalet + β_g·(kinematik) (Takiyar–Ugurlu a(k)-ana eğrisi)."));
+                    yonetmelik.AddRange(bjt.Notlar);
+                }
+            }
+
+            var e = bjt;
+            // A multi-record average counts only when it has more than one level.
+            bool cokluVar = bjs != null && bjs.Hesaplandi && bjs.OrtalamaMKnM != null && bjs.OrtalamaMKnM.Length > 1;
+            // The single estimated kinematic result is used in the favourable scenario, or when no
+            // multi-record average exists.
+            if (e != null && e.Hesaplandi && (kazancil || !cokluVar))
+            {
+                A(model, proje, e, yonetmelik);
+                return;
+            }
+
+            if (!cokluVar)
+            {
+                yonetmelik.Add(OrtakDil.K("Çok yinelemeli kinematik alternatifi: tanımsız. Standart tek hareketli r_max M eğrisi kullanılır."));
+                A("Çok yinelemeli analiz tanımsız: standart tek kayıtlı çözüm gösterilir.", yonetmelik);
+                return;
+            }
+
+            double[] kotKin = bjs.KotM;
+            double[] ortM = bjs.OrtalamaMKnM;
+            string konum = $"çok yinelemeli, {bjs.Kayitlar.Count} hareket ortalaması";
+
+            double[] kotM = bjr.KotM;
+            double kot0 = kotM.Length != 0 ? kotM[0] : 0.0;
+            // Levels are made relative to the first one, e.g. {2.0, 2.5, 3.0} becomes {0, 0.5,
+            // 1.0}.
+            List<double> enveM = kotM.Select(k => k - kot0).ToList();
+            List<double> absM = bjr.MomentKnM.Select(new Func<double, double>(Math.Abs)).ToList();
+            var toplamiM = new List<double>(kotM.Length);
+            // One kinematic value is built per inertial level, so toplamiM lines up index by index
+            // with enveM and absM.
+            for (int i = 0; i < kotM.Length; i++)
+                toplamiM.Add(A(kotKin, ortM, kotM[i]));
+            HesapAyarlari ayarlar = model.Ayarlar;
+            var birlesik = AtaletKinematikBirlesimi.Birlestir(enveM, absM, toplamiM,
+                ayarlar.BirlesimKurali, ayarlar.TYapiS, ayarlar.TZeminS);
+            yonetmelik.Add(OrtakDil.K("Çok yinelemeli kinematik [{0}, yük değerlendirmesi]: atalet çözümünün kot eşlemli kinematik ortalamasına eklenmesi.", konum));
+            yonetmelik.Add($"  A'λ̄(k'n): kNint={(double) bkw.Value:0.0} m / kinematik {(bjr.BasSabit ? "[baş = 0]" : "[baş serbest öteleme]")}");
+            yonetmelik.AddRange(birlesik.Notlar);
+            if (birlesik.Hesaplandi)
+            {
+                KesitKapasitesiSonucu kokKap = KesitKapasitesi.Hesapla(proje.Kazik);
+                yonetmelik.Add("");
+                yonetmelik.Add("Çubuk kesit kapasitesi denetimi:");
+                yonetmelik.AddRange(kokKap.Notlar);
+                // Head shear is the first shear value, or 0 when the array is empty.
+                yonetmelik.AddRange(KesitKapasitesi.Denetle(kokKap, birlesik.EnBuyukKnM, Math.Abs((bjr.KesmeKn.Length != 0) ? bjr.KesmeKn[0] : 0.0)));
+                // The chart is cleared and redrawn only when the combination is computed;
+                // otherwise the previous curves stay.
+                bns.Temizle();
+                bns.BaslikX = "Moment (kN·m)";
+                bns.BaslikY = "Derinlik e (m) — pozitif aşağı";
+                bns.YAsagiPozitif = true;
+                bns.SeriEkle(new EgriTuvali.Seri("Atalet (śi)", Egri(birlesik.MAtaletKnM), bjv[0]));
+                bns.SeriEkle(new EgriTuvali.Seri("Kinematik (śj)", Egri(birlesik.MKinematikKnM), bjv[1]));
+                bns.SeriEkle(new EgriTuvali.Seri("Toplam (|śi+śj|)", Egri(birlesik.MKnM), bjv[3]));
+            }
+            string ozet = birlesik.Hesaplandi
+                ? $"Mmax = {birlesik.EnBuyukKnM:0.0} kN·m (kot {birlesik.EnBuyukDerinlikM:0.00} m, {(birlesik.Kural == BirlesimKurali.SrssDogrulanabilir ? "SRSS" : "taraflı toplam")})"
+                : "Moment için dik çözüm gereği.";
+            A(ozet, yonetmelik);
+
+            // Each moment is paired with DerinlikM at the same index, so DerinlikM must be at
+            // least as long as the list.
+            List<(double, double)> Egri(IReadOnlyList<double> m)
+                => m.Select((v, i) => (v, birlesik.DerinlikM[i])).ToList();
+        }
+    }
+}

@@ -1,0 +1,380 @@
+using global::QuadeLin.Ortak;
+using Renvefen.Core;
+using Renvefen.Core.Uygulama;
+
+namespace Renvefen.Ui;
+
+public sealed partial class ZeminCivisiSihirbaziForm : Form
+{
+    private Control GenelSayfasiniOlustur()
+    {
+        TableLayoutPanel layout = B();
+        cem.Width = 320;
+        cem.Text = Renvefen.Core.Uygulama.U.Pick(ama.apx.aDr(), ama.apx.aDS());
+        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.A(), ama.apx.EG()), cem);
+        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.aDs(), ama.apx.Ca()), A(cen, Renvefen.Core.Uygulama.U.Pick(ama.apx.aDT(), ama.apx.aDt()), Renvefen.Core.Uygulama.U.Pick(ama.apx.aDU(), ama.apx.aDu())));
+        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.aDV(), ama.apx.aDv()), A(ceo, Renvefen.Core.Uygulama.U.Pick(ama.apx.aDW(), ama.apx.aDw()), Renvefen.Core.Uygulama.U.Pick(ama.apx.aDX(), ama.apx.aDx()), Renvefen.Core.Uygulama.U.Pick(ama.apx.aDY(), ama.apx.aDy())));
+        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.aDZ(), ama.apx.aDz()), cep);
+        // Subscribed only after cen has been filled, so any selection made while filling does not
+        // call d.
+        cen.SelectedIndexChanged += d;
+        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adA(), ama.apx.ada()), A(ceq, Renvefen.Core.Uygulama.U.Pick(ama.apx.adB(), ama.apx.aAG()), Renvefen.Core.Uygulama.U.Pick(ama.apx.adb(), ama.apx.aAH())));
+        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adC(), ama.apx.adc()), A(ces, Renvefen.Core.Uygulama.U.Pick(ama.apx.adD(), ama.apx.@add()), Renvefen.Core.Uygulama.U.Pick(ama.apx.adE(), ama.apx.ade()), Renvefen.Core.Uygulama.U.Pick(ama.apx.adF(), ama.apx.adf())));
+        cet.Text = Renvefen.Core.Uygulama.U.Pick(ama.apx.adG(), ama.apx.adg());
+        cet.AutoSize = true;
+        cet.CheckedChanged += E;
+        // Starts disabled. Only the cet check handler E can turn it on.
+        ceu.Enabled = false;
+        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adH(), ama.apx.adh()), YanYana(cet, ceu));
+        cev.Text = Renvefen.Core.Uygulama.U.Pick(ama.apx.adI(), ama.apx.adi());
+        cev.AutoSize = true;
+        A(layout, ama.apx.aA(), cev);
+        cew.Text = Renvefen.Core.Uygulama.U.Pick(ama.apx.adJ(), ama.apx.adj());
+        cew.AutoSize = true;
+        cew.CheckedChanged += e;
+        // Starts disabled until cew is checked through handler e.
+        cex.Enabled = false;
+        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adK(), ama.apx.adk()), YanYana(cew, cex));
+        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adL(), ama.apx.adl()));
+        cer.AutoSize = true;
+        // A height of 0 leaves height unlimited, so the auto-sized label wraps at 760 px and grows
+        // downward.
+        cer.MaximumSize = new Size(760, 0);
+        cer.ForeColor = Color.FromArgb(31, 56, 100);
+        cer.Padding = new Padding(0, 6, 0, 6);
+        Button button = A(Renvefen.Core.Uygulama.U.Pick(ama.apx.adM(), ama.apx.adm()), new Action(aB), 110);
+        button.Visible = true;
+        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adN(), ama.apx.adn()), button);
+        layout.Controls.Add(cer);
+        // Spans both columns of the label/control grid, so the summary is not squeezed into the
+        // control column.
+        layout.SetColumnSpan(cer, 2);
+        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adO(), ama.apx.ado()));
+        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adP(), ama.apx.adp()));
+        return layout;
+    }
+
+    /// <summary>
+    /// Lays out the given controls on one line with no wrapping or outer margin. The panel shrinks
+    /// to fit them, so the pair lines up with single controls in the other rows.
+    /// </summary>
+    private static FlowLayoutPanel YanYana(params Control[] denetimler)
+    {
+        FlowLayoutPanel flowLayoutPanel = new FlowLayoutPanel();
+        flowLayoutPanel.AutoSize = true;
+        flowLayoutPanel.AutoSizeMode = AutoSizeMode.GrowAndShrink;
+        flowLayoutPanel.WrapContents = false;
+        flowLayoutPanel.Margin = new Padding(0);
+        flowLayoutPanel.Controls.AddRange(denetimler);
+        return flowLayoutPanel;
+    }
+
+    private void AyarOzetiniGuncelle()
+    {
+        // A null AyarKaynagi and a null result both show the fallback text. Otherwise each summary
+        // row goes through OrtakDil.Metin and the rows are joined, one per line.
+        ZeminCivisiAyarlari? zeminCivisiAyarlari = AyarKaynagi?.Invoke();
+        cer.Text = zeminCivisiAyarlari == null ? Renvefen.Core.Uygulama.U.Pick(ama.apx.adQ(), ama.apx.adq()) : string.Join(Environment.NewLine, from satir in zeminCivisiAyarlari.OzetSatirlari()
+            select OrtakDil.Metin(satir));
+    }
+
+    private void ElleGirisDenetimleriniAyarla()
+    {
+        // Only index 1 enables the manual-entry controls. Any other index, including -1 for no
+        // selection, disables every control in chj.
+        bool enabled = cen.SelectedIndex == 1;
+        foreach (Control item in chj)
+        {
+            item.Enabled = enabled;
+        }
+    }
+
+    private Control TasarimSayfasiniOlustur()
+    {
+        TableLayoutPanel layout = B();
+        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adR(), ama.apx.adr()), cey);
+        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adS(), ama.apx.ads()), cez);
+        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adT(), ama.apx.adt()), cfb);
+        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adU(), ama.apx.adu()), cfc);
+        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adV(), ama.apx.adv()), cfd);
+        A(cfa);
+        cfa.Columns.Add(ama.apx.adW(), Renvefen.Core.Uygulama.U.Pick(ama.apx.adw(), ama.apx.adX()));
+        cfa.Columns.Add(ama.apx.adx(), Renvefen.Core.Uygulama.U.Pick(ama.apx.adY(), ama.apx.ady()));
+        cfa.Columns.Add(ama.apx.adZ(), Renvefen.Core.Uygulama.U.Pick(ama.apx.adz(), ama.apx.aEA()));
+        cfa.Height = 150;
+        cfa.Width = 560;
+        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.aEa(), ama.apx.aEB()), cfa);
+        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.aEb(), ama.apx.aEC()));
+        Label label = new Label
+        {
+            Text = Renvefen.Core.Uygulama.U.Pick(ama.apx.aEc(), ama.apx.aED()),
+            AutoSize = true,
+            ForeColor = Color.FromArgb(31, 56, 100),
+            Padding = new Padding(0, 10, 0, 0)
+        };
+        layout.Controls.Add(label);
+        layout.SetColumnSpan(label, 2);
+        cfe.AutoSize = true;
+        cfe.MaximumSize = new Size(760, 0);
+        cfe.ForeColor = Color.DimGray;
+        layout.Controls.Add(cfe);
+        layout.SetColumnSpan(cfe, 2);
+        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.aEd(), ama.apx.aEE()), cff);
+        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.aEe(), ama.apx.aEF()), cfg);
+        cfh.Text = Renvefen.Core.Uygulama.U.Pick(ama.apx.aEf(), ama.apx.aEG());
+        cfh.AutoSize = true;
+        cfh.CheckedChanged += F;
+        // Starts disabled until cfh is checked through handler F.
+        cfi.Enabled = false;
+        A(layout, ama.apx.aEg(), YanYana(cfh, cfi));
+        return layout;
+    }
+
+    private Control CiviSayfasiniOlustur()
+    {
+        Panel panel = new Panel();
+        A(cfj);
+        cfj.Dock = DockStyle.Fill;
+        cfj.Columns.Add(ama.apx.cs(), Renvefen.Core.Uygulama.U.Pick(ama.apx.Lj(), ama.apx.LK()));
+        cfj.Columns.Add(ama.apx.Rb(), Renvefen.Core.Uygulama.U.Pick(ama.apx.aEH(), ama.apx.aEh()));
+        cfj.Columns.Add(ama.apx.kR(), ama.apx.aEI());
+        cfj.Columns.Add(ama.apx.aEi(), ama.apx.aEJ());
+        cfj.Columns.Add(ama.apx.Eg(), ama.apx.aEj());
+        cfj.Columns.Add(ama.apx.kY(), ama.apx.aEK());
+        cfj.Columns.Add(ama.apx.hQ(), ama.apx.aEk());
+        DataGridViewComboBoxColumn dataGridViewComboBoxColumn = new DataGridViewComboBoxColumn
+        {
+            Name = ama.apx.KS(),
+            HeaderText = Renvefen.Core.Uygulama.U.Pick(ama.apx.aEL(), ama.apx.aEL())
+        };
+        dataGridViewComboBoxColumn.Items.AddRange(Renvefen.Core.Uygulama.U.Pick(ama.apx.Gk(), ama.apx.GL()), Renvefen.Core.Uygulama.U.Pick(ama.apx.Gl(), ama.apx.GM()));
+        cfj.Columns.Add(dataGridViewComboBoxColumn);
+        cfj.Columns.Add(ama.apx.aEl(), ama.apx.aEM());
+        DataGridViewComboBoxColumn dataGridViewComboBoxColumn2 = new DataGridViewComboBoxColumn
+        {
+            Name = ama.apx.aEm(),
+            HeaderText = Renvefen.Core.Uygulama.U.Pick(ama.apx.aEN(), ama.apx.aEn())
+        };
+        dataGridViewComboBoxColumn2.Items.AddRange(Renvefen.Core.Uygulama.U.Pick(ama.apx.aEO(), ama.apx.aEo()), Renvefen.Core.Uygulama.U.Pick(ama.apx.aEP(), ama.apx.aEp()), Renvefen.Core.Uygulama.U.Pick(ama.apx.aEQ(), ama.apx.aEq()), Renvefen.Core.Uygulama.U.Pick(ama.apx.aER(), ama.apx.aEr()), Renvefen.Core.Uygulama.U.Pick(ama.apx.aES(), ama.apx.aEs()));
+        cfj.Columns.Add(dataGridViewComboBoxColumn2);
+        cfj.Columns.Add(ama.apx.aET(), Renvefen.Core.Uygulama.U.Pick(ama.apx.aEt(), ama.apx.aEU()));
+        cfj.Columns.Add(ama.apx.aEu(), ama.apx.aEV());
+        cfj.Columns.Add(ama.apx.kx(), ama.apx.LR());
+        cfj.Columns.Add(ama.apx.aEv(), ama.apx.aEW());
+        cfj.Columns.Add(ama.apx.aEw(), ama.apx.aEX());
+        cfj.Columns.Add(ama.apx.aEx(), ama.apx.aEY());
+        cfj.Columns.Add(ama.apx.aEy(), ama.apx.aEZ());
+        cfj.Columns.Add(ama.apx.aEz(), Renvefen.Core.Uygulama.U.Pick(ama.apx.aeA(), ama.apx.aea()));
+        cfj.Columns.Add(ama.apx.aDa(), Renvefen.Core.Uygulama.U.Pick(ama.apx.aeB(), ama.apx.aeb()));
+        cfj.Columns[ama.apx.aDa()].ToolTipText = Renvefen.Core.Uygulama.U.Pick(ama.apx.aeC(), ama.apx.aec());
+        cfj.ColumnHeadersDefaultCellStyle.WrapMode = DataGridViewTriState.True;
+        cfj.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
+        // Runs after every column, including both combo columns, has been added. Header clicks
+        // cannot reorder rows, so row order stays as entered.
+        foreach (DataGridViewColumn item in cfj.Columns)
+        {
+            item.SortMode = DataGridViewColumnSortMode.NotSortable;
+        }
+        cfj.KeyDown += A;
+        ContextMenuStrip contextMenuStrip = new ContextMenuStrip();
+        contextMenuStrip.Items.Add(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeD(), ama.apx.aed()), null, f);
+        cfj.ContextMenuStrip = contextMenuStrip;
+        cfj.CellMouseDown += A;
+
+        // Eylemler
+        FlowLayoutPanel flowLayoutPanel = new FlowLayoutPanel
+        {
+            Dock = DockStyle.Top,
+            AutoSize = true,
+            AutoSizeMode = AutoSizeMode.GrowAndShrink,
+            WrapContents = true
+        };
+        cfk.Text = Renvefen.Core.Uygulama.U.Pick(ama.apx.aeE(), ama.apx.aee());
+        cfk.AutoSize = true;
+        cfk.CheckedChanged += G;
+        // Starts disabled until cfk is checked through handler G.
+        cfl.Enabled = false;
+        flowLayoutPanel.Controls.Add(cfk);
+        flowLayoutPanel.Controls.Add(cfl);
+        // These buttons appear only when cjc or cjd is set when the page is built.
+        if (cjc != null)
+        {
+            flowLayoutPanel.Controls.Add(A(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeF(), ama.apx.aef()), U, 190));
+        }
+        if (cjd != null)
+        {
+            flowLayoutPanel.Controls.Add(A(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeG(), ama.apx.aeg()), u, 160));
+        }
+        flowLayoutPanel.Controls.Add(A(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeH(), ama.apx.aeh()), V, 140));
+        flowLayoutPanel.Controls.Add(A(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeI(), ama.apx.aei()), W, 140));
+        flowLayoutPanel.Controls.Add(A(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeJ(), ama.apx.aej()), w, 170));
+        flowLayoutPanel.Controls.Add(A(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeD(), ama.apx.aed()), SeciliCivileriSil, 150));
+        Label control = new Label
+        {
+            Text = Renvefen.Core.Uygulama.U.Pick(ama.apx.aeK(), ama.apx.aek()),
+            AutoSize = true,
+            Padding = new Padding(12, 8, 0, 0)
+        };
+        flowLayoutPanel.Controls.Add(control);
+        flowLayoutPanel.Controls.Add(A(cfm, Renvefen.Core.Uygulama.U.Pick(ama.apx.aeL(), ama.apx.ael()), Renvefen.Core.Uygulama.U.Pick(ama.apx.aeM(), ama.apx.aem()), Renvefen.Core.Uygulama.U.Pick(ama.apx.aeN(), ama.apx.aen()), Renvefen.Core.Uygulama.U.Pick(ama.apx.aeO(), ama.apx.aeo())));
+        flowLayoutPanel.Controls.Add(new Label
+        {
+            AutoSize = true,
+            ForeColor = Color.DimGray,
+            Padding = new Padding(8, 8, 0, 0),
+            Text = Renvefen.Core.Uygulama.U.Pick(ama.apx.aeP(), ama.apx.aep())
+        });
+
+        // Yardım
+        Label control2 = new Label
+        {
+            Dock = DockStyle.Bottom,
+            Height = 54,
+            ForeColor = Color.DimGray,
+            Text = Renvefen.Core.Uygulama.U.Pick(ama.apx.aeQ(), ama.apx.aeq()) + Environment.NewLine + Renvefen.Core.Uygulama.U.Pick(ama.apx.aeR(), ama.apx.aer())
+        };
+        control2.Height = 72;
+
+        // WinForms docks the last added control first. The Top panel takes the top, the Bottom
+        // help label takes the bottom, and cfj, added first with Fill, gets the space left between
+        // them.
+        panel.Controls.Add(cfj);
+        panel.Controls.Add(control2);
+        panel.Controls.Add(flowLayoutPanel);
+        return panel;
+    }
+
+    private void SeciliCivileriSil()
+    {
+        // Commit a pending cell edit first, so the edit is not left open on a row that is about to
+        // be removed.
+        if (cfj.IsCurrentCellInEditMode)
+        {
+            cfj.EndEdit();
+        }
+        // A row appears once for each selected cell and again if the whole row is selected, so
+        // Distinct keeps each row once. The property pattern also drops the uncommitted new row
+        // and any null owner. Sorting by Index lists rows top to bottom in the confirmation text.
+        List<DataGridViewRow> list = cfj.SelectedCells.Cast<DataGridViewCell>().Select((DataGridViewCell hucre) => hucre.OwningRow!).Concat(cfj.SelectedRows.Cast<DataGridViewRow>())
+            .Where((DataGridViewRow satir) => satir is { IsNewRow: false })
+            .Distinct()
+            .OrderBy((DataGridViewRow satir) => satir.Index)
+            .ToList();
+        // If nothing is selected, fall back to the current row, but never to the new-row
+        // placeholder.
+        if (list.Count == 0)
+        {
+            DataGridViewRow? currentRow = cfj.CurrentRow;
+            if (currentRow != null && !currentRow.IsNewRow)
+            {
+                list.Add(currentRow);
+            }
+        }
+        // With still no row, show a message and return without asking anything or removing rows.
+        if (list.Count == 0)
+        {
+            global::A.B.A(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeS(), ama.apx.aes()), Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+            return;
+        }
+        string text = string.Join(ama.apx.Vi(), from satir in list
+            select d(satir));
+        // Rows are removed only on an explicit Yes. Closing the box or answering No leaves the
+        // table untouched.
+        if (global::A.B.A(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeT(), ama.apx.aet()) + text + ama.apx.ER(), Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+        {
+            return;
+        }
+        // Remove from the highest index down, so each removal leaves the indices of the rows still
+        // to be removed unchanged.
+        foreach (DataGridViewRow item in list.OrderByDescending((DataGridViewRow satir) => satir.Index))
+        {
+            cfj.Rows.Remove(item);
+        }
+        // Stop followed by Start restarts chu after the removal, even if it was already running.
+        chu.Stop();
+        chu.Start();
+    }
+
+    private Control ZeminSayfasiniOlustur()
+    {
+        TableLayoutPanel layout = g();
+        layout.Dock = DockStyle.Top;
+        layout.AutoSize = true;
+        layout.AutoSizeMode = AutoSizeMode.GrowAndShrink;
+        A(cfz);
+        cfz.Dock = DockStyle.Fill;
+        // Unlike the nail table, the soil table lets users add rows directly in the grid and
+        // delete them with the Delete key.
+        cfz.AllowUserToAddRows = true;
+        cfz.AllowUserToDeleteRows = true;
+        cfz.Columns.Add(ama.apx.adW(), Renvefen.Core.Uygulama.U.Pick(ama.apx.aeU(), ama.apx.aeu()));
+        cfz.Columns.Add(ama.apx.aeV(), Renvefen.Core.Uygulama.U.Pick(ama.apx.aev(), ama.apx.aeW()));
+        cfz.Columns.Add(ama.apx.adZ(), Renvefen.Core.Uygulama.U.Pick(ama.apx.aew(), ama.apx.aeX()));
+        cfz.Columns.Add(ama.apx.aex(), Renvefen.Core.Uygulama.U.Pick(ama.apx.aeY(), ama.apx.aey()));
+        cfz.Columns.Add(ama.apx.kY(), Renvefen.Core.Uygulama.U.Pick(ama.apx.aeZ(), ama.apx.aez()));
+        cfz.Columns.Add(ama.apx.aFA(), ama.apx.aFa());
+        cfz.Columns.Add(ama.apx.aFB(), ama.apx.aFb());
+        cfz.Columns.Add(ama.apx.aFC(), Renvefen.Core.Uygulama.U.Pick(ama.apx.aFc(), ama.apx.aFD()));
+        cfz.Columns.Add(ama.apx.aFd(), Renvefen.Core.Uygulama.U.Pick(ama.apx.aFE(), ama.apx.aFe()));
+        cfz.Columns.Add(ama.apx.aFF(), Renvefen.Core.Uygulama.U.Pick(ama.apx.aFf(), ama.apx.aFG()));
+        cfz.ColumnHeadersDefaultCellStyle.WrapMode = DataGridViewTriState.True;
+        cfz.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
+
+        // Eylemler
+        FlowLayoutPanel flowLayoutPanel = new FlowLayoutPanel();
+        flowLayoutPanel.Dock = DockStyle.Top;
+        flowLayoutPanel.AutoSize = true;
+        flowLayoutPanel.AutoSizeMode = AutoSizeMode.GrowAndShrink;
+        flowLayoutPanel.WrapContents = true;
+        FlowLayoutPanel flowLayoutPanel2 = flowLayoutPanel;
+        flowLayoutPanel2.Controls.Add(A(Renvefen.Core.Uygulama.U.Pick(ama.apx.aFg(), ama.apx.aFH()), G, 170));
+        flowLayoutPanel2.Controls.Add(A(Renvefen.Core.Uygulama.U.Pick(ama.apx.aFh(), ama.apx.aFI()), ab, 210));
+        flowLayoutPanel2.Controls.Add(new Label
+        {
+            AutoSize = true,
+            ForeColor = Color.DimGray,
+            Padding = new Padding(8, 8, 0, 0),
+            Text = Renvefen.Core.Uygulama.U.Pick(ama.apx.aFi(), ama.apx.aFJ())
+        });
+        cgd.AutoSize = true;
+        cgd.ForeColor = Color.FromArgb(31, 56, 100);
+        cgd.Padding = new Padding(8, 8, 0, 0);
+        flowLayoutPanel2.Controls.Add(cgd);
+
+        cga.Text = Renvefen.Core.Uygulama.U.Pick(ama.apx.aFj(), ama.apx.aFK());
+        cga.Dock = DockStyle.Bottom;
+        cga.Height = 190;
+        cgb.Multiline = true;
+        // A TextBox shows a horizontal scroll bar only when WordWrap is off, so each pasted line
+        // stays on one row.
+        cgb.ScrollBars = ScrollBars.Both;
+        cgb.WordWrap = false;
+        cgb.Dock = DockStyle.Left;
+        cgb.Width = 420;
+        cgb.Font = new Font(ama.apx.CS(), 9f);
+        cgc.Multiline = true;
+        cgc.ReadOnly = true;
+        cgc.ScrollBars = ScrollBars.Both;
+        cgc.WordWrap = false;
+        cgc.Dock = DockStyle.Fill;
+        cgc.Font = new Font(ama.apx.CS(), 9f);
+        Button button = A(Renvefen.Core.Uygulama.U.Pick(ama.apx.aFk(), ama.apx.aFL()), f, 110);
+        button.Dock = DockStyle.Left;
+        // Inside cga, cgb docks first at the far left, the button docks to its right, and the
+        // read-only cgc fills the remaining width.
+        cga.Controls.Add(cgc);
+        cga.Controls.Add(button);
+        cga.Controls.Add(cgb);
+        // The paste area starts hidden and takes no space until it is made visible.
+        cga.Visible = false;
+        Panel panel = new Panel();
+        panel.Dock = DockStyle.Fill;
+        // Same reverse docking order: layout ends up topmost, the action panel sits below it, cga
+        // is at the bottom, and cfz fills the rest.
+        panel.Controls.Add(cfz);
+        panel.Controls.Add(cga);
+        panel.Controls.Add(flowLayoutPanel2);
+        panel.Controls.Add(layout);
+        return panel;
+    }
+}

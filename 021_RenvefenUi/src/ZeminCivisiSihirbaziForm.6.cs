@@ -1,0 +1,442 @@
+using Renvefen.Core;
+
+namespace Renvefen.Ui;
+
+public sealed partial class ZeminCivisiSihirbaziForm : Form
+{
+    private void veriToplaUi()
+    {
+        girdi.Ad = civiAdTextBox.Text.Trim();
+        girdi.Kullanim = kullanimComboBox.SelectedIndex == 1 ? CiviKullanim.Nihai : CiviKullanim.YariKalici;
+        girdi.Koruma = korumaComboBox.SelectedIndex switch { 1 => KorozyonKorumasi.Beton, 2 => KorozyonKorumasi.BetonVeIsil, _ => KorozyonKorumasi.Yok };
+        girdi.ServisOmruYil = (double)omurUpDown.Value;
+        girdi.Yon = yonComboBox.SelectedIndex == 1 ? KaziYonu.AsagiKot : KaziYonu.YukariKot;
+        girdi.Kategori = kategoriComboBox.SelectedIndex switch { 1 => KaziKategorisi.HassasZemin, 2 => KaziKategorisi.DeformasyonaHassasYapi, _ => KaziKategorisi.YapisalNormal };
+        // NaN marks "no neighbouring structure". The spec check below tests this with
+        // double.IsFinite.
+        girdi.KomsuYapiMesafesiM = komsuYapiCheckBox.Checked ? (double)komsuYapiNumeric.Value : double.NaN;
+        girdi.DeplasmanaHassasYapi = deplasmanaHassasCheckBox.Checked;
+        // The field is entered in millimetres and stored in metres, so 25 mm becomes 0.025 m. An
+        // unchecked box gives NaN, meaning "not given".
+        girdi.HesaplananYatayDeplasmanM = hesapDeplasmanCheckBox.Checked ? (double)hesapDeplasmanNumeric.Value / 1000d : double.NaN;
+        girdi.KaziDerinligiM = (double)kaziDerinligiNumeric.Value;
+        girdi.YuzAcisiDerece = (double)yuzAcisiNumeric.Value;
+        girdi.ArkaEgimDerece = (double)arkaEgimNumeric.Value;
+        girdi.ArkaEgimUzunlukM = (double)arkaEgimUzunlukNumeric.Value;
+        girdi.DuvarUzunluguM = (double)duvarUzunluguNumeric.Value;
+        girdi.KaziGenisligiM = (double)genislikNumeric.Value;
+        girdi.KaziBoyuM = (double)boyNumeric.Value;
+        // NaN means no hard layer was entered, as with the other optional depths read from check
+        // boxes.
+        girdi.SertTabakaDerinligiM = sertTabakaCheckBox.Checked ? (double)sertTabakaNumeric.Value : double.NaN;
+        girdi.Palyeler.Clear();
+        foreach (DataGridViewRow red in palyeGrid.Rows)
+        {
+            if (red.IsNewRow)
+            {
+                continue;
+            }
+
+            double derinlik = D(red.Cells["P1Derinlik"].Value, 0d);
+            double genislik = D(red.Cells["P2Genislik"].Value, 0d);
+            // A blank cell gives null. Zero or negative slopes are also turned into null just
+            // below.
+            double? talus = string.IsNullOrEmpty(Convert.ToString(red.Cells["P3Talus"].Value)?.Trim())
+                ? null
+                : D(red.Cells["P3Talus"].Value, 0d);
+            if (talus is <= 0d)
+            {
+                talus = null;
+            }
+
+            // Benches with zero or negative depth or width are dropped without a message.
+            if (derinlik <= 0d || genislik <= 0d)
+            {
+                continue;
+            }
+
+            girdi.Palyeler.Add(new SihirbazPalye
+            {
+                DerinlikM = derinlik,
+                GenislikM = genislik,
+                AltYuzAcisiDerece = talus,
+            });
+        }
+
+        girdi.Tabakalar.Clear();
+        foreach (DataGridViewRow red in tabakaGrid.Rows)
+        {
+            if (red.IsNewRow)
+            {
+                continue;
+            }
+
+            double kalinlik = D(red.Cells["TKalinlik"].Value, 0d);
+            // Layers with no positive thickness are skipped, which keeps the layer stack made only
+            // of real thicknesses.
+            if (kalinlik <= 0d)
+            {
+                continue;
+            }
+
+            string kaynakMetni = red.Cells["TKaynak"].Value?.ToString() ?? string.Empty;
+            // The cell text is compared with the display strings. Any text that matches none of
+            // them becomes a user source.
+            QsKaynagi kaynak = kaynakMetni == Uygulama.U.Pick("Kesme", "Kesme") ? QsKaynagi.Kesme
+                : kaynakMetni == Uygulama.U.Pick("Yanal basınç penceresi", "Yanal basınç penceresi") ? QsKaynagi.PrezikZorlanma
+                : kaynakMetni == Uygulama.U.Pick("SPT/korelasyon", "SPT/korelasyon") ? QsKaynagi.SptKorelasyonu
+                : kaynakMetni == Uygulama.U.Pick("Deney/SPT notu", "Deney/SPT notu") ? QsKaynagi.DeneySptNotu
+                : kaynakMetni == Uygulama.U.Pick("Konsolidasyon", "Konsolidasyon") ? QsKaynagi.KonsolidasyonMenevresi
+                : QsKaynagi.Kullanici;
+            double tauBu = D(red.Cells["TBu"].Value, 0d);
+            // The row's Tag holds the layer the row was loaded from. It carries the test fields
+            // that have no grid column (DeneyKsi, DeneyZemini, SptNotu). Rows typed in by hand
+            // have no Tag and get defaults.
+            SihirbazTabakasi? kaynakTabaka = red.Tag as SihirbazTabakasi;
+            girdi.Tabakalar.Add(new SihirbazTabakasi
+            {
+                DeneyKsi = kaynakTabaka?.DeneyKsi ?? default,
+                DeneyZemini = kaynakTabaka?.DeneyZemini ?? default,
+                SptNotu = kaynakTabaka?.SptNotu ?? string.Empty,
+                PlastisiteIndisi = D(red.Cells["TPi"].Value, double.NaN),
+                LikitlikIndisi = D(red.Cells["TLl"].Value, double.NaN),
+                SptN160 = D(red.Cells["TN"].Value, double.NaN),
+                KayaUcsKpa = D(red.Cells["TKayaUcs"].Value, double.NaN) * 1000d,
+                Ad = red.Cells["TAd"].Value?.ToString() ?? string.Empty,
+                KalinlikM = kalinlik,
+                GammaKnM3 = D(red.Cells["TGamma"].Value, 19d),
+                GammaDoygunKnM3 = D(red.Cells["TGammaDoygun"].Value, 20d),
+                KohezyonKpa = D(red.Cells["TC"].Value, 0d),
+                SurtunmeAcisiDerece = D(red.Cells["TFi"].Value, 30d),
+                CuKpa = D(red.Cells["TCu"].Value, 0d),
+                CuArtisiKpaM = Math.Max(0d, D(red.Cells["TCuArtis"].Value, 0d)),
+                Model = (red.Cells["TModel"].Value?.ToString() ?? string.Empty)
+                    == Uygulama.U.Pick("Drenajsız toplam", "Drenajsız toplam") ? StrengthModel.DrenajsizToplam : StrengthModel.DrenajliEfektif,
+                TauBuKpa = tauBu,
+                Kaynak = tauBu > 0d ? kaynak : QsKaynagi.Kullanici,
+                KaynakNotu = red.Cells["TKaynakNotu"].Value?.ToString() ?? string.Empty,
+                ElastisiteModuluKpa = D(red.Cells["TE"].Value, 0d) * 1000d,
+                PoissonOrani = D(red.Cells["TNu"].Value, 0.3d),
+                EoedKpa = D(red.Cells["TEoed"].Value, 0d) * 1000d,
+            });
+        }
+
+        girdi.YassDerinligiM = yassCheckBox.Checked ? (double)yassNumeric.Value : double.NaN;
+
+        girdi.SlsSinifi = slsComboBox.SelectedIndex switch
+        {
+            1 => SlsZeminSinifi.Kaya,
+            2 => SlsZeminSinifi.Orta,
+            3 => SlsZeminSinifi.Zayif,
+            _ => (SlsZeminSinifi?)null,
+        };
+        girdi.IlkSiraDerinligiM = (double)ilkSiraNumeric.Value;
+        girdi.DuseyAralikM = (double)duseyAralikNumeric.Value;
+        girdi.YatayAralikM = (double)yatayAralikNumeric.Value;
+        girdi.TabanaEnAzM = (double)tabanEnAzNumeric.Value;
+        girdi.BoyM = (double)boyNumericCivi.Value;
+        girdi.SiraBoylari.Clear();
+        girdi.SiraBoylari.AddRange(SayilariAyristir(boySirasiTextBox.Text));
+        girdi.EgimDerece = (double)egimNumeric.Value;
+        girdi.DelgiCapiM = (double)delgiNumeric.Value;
+        girdi.DonatiCapiMm = (double)donatiCapNumeric.Value;
+        girdi.DonatiFyMpa = (double)donatiFyNumeric.Value;
+        girdi.FedaKalinligiMm = (double)fedaNumeric.Value;
+        girdi.CiviEsdegerEMpa = (double)esdegerENumeric.Value;
+
+        girdi.ElleSiralar.Clear();
+        foreach (DataGridViewRow red in elleSiraGrid.Rows)
+        {
+            if (red.IsNewRow)
+            {
+                continue;
+            }
+
+            // The manual-row grid is read by these column names. Every blank cell falls back to
+            // the global value read above, so the global fields must be filled before this loop.
+            double ustKot = D(red.Cells["P1Derinlik"].Value, 0d);
+            if (ustKot <= 0d)
+            {
+                continue;
+            }
+
+            girdi.ElleSiralar.Add(new SihirbazCiviSirasi
+            {
+                DerinlikM = ustKot,
+                BoyM = D(red.Cells["EBoy"].Value, girdi.BoyM),
+                EgimDerece = D(red.Cells["P3Talus"].Value, girdi.EgimDerece),
+                DelgiCapiM = D(red.Cells["EDelgi"].Value, girdi.DelgiCapiM * 1000d) / 1000d,
+                DonatiCapiMm = D(red.Cells["TFi"].Value, girdi.DonatiCapiMm),
+                DonatiFyMpa = D(red.Cells["EDonatiFy"].Value, girdi.DonatiFyMpa),
+                YatayAralikM = D(red.Cells["EYatay"].Value, girdi.YatayAralikM),
+                EsdegerEMpa = D(red.Cells["EEsdegerE"].Value, girdi.CiviEsdegerEMpa),
+                TalepTmaksKn = D(red.Cells["ETalepM"].Value, 0d),
+                TalepTiMaksKn = D(red.Cells["ETalepI"].Value, 0d),
+            });
+        }
+
+        girdi.PlaxisKuvvetMetni = plaxisTextBox.Text;
+        girdi.KademeYuksekligiM = (double)kademeYuksekligiNumeric.Value;
+        girdi.SiraAltiPayM = (double)siraAltiPayNumeric.Value;
+        girdi.ElleKademeDerinlikleri.Clear();
+        girdi.ElleKademeDerinlikleri.AddRange(SayilariAyristir(kademeSirasiTextBox.Text));
+        girdi.SursarjKpa = (double)sursarjNumeric.Value;
+        girdi.SursarjTuru = sursarjTuruComboBox.SelectedIndex == 1 ? LoadKind.LineStrip : LoadKind.UniformRectangular;
+        girdi.SursarjMesafeM = (double)sursarjMesafeNumeric.Value;
+        girdi.SursarjGenislikM = (double)sursarjGenislikNumeric.Value;
+        girdi.DepremVar = depremCheckBox.Checked;
+        girdi.Sds = (double)sdsNumeric.Value;
+
+        var kaplama = girdi.Kaplama;
+        // If Kaplama is null, a new facing is created and stored on the input before its fields
+        // are set.
+        kaplama ??= girdi.Kaplama = new PuskurtmeBetonKaplama();
+        kaplama.GeciciKalinlikM = (double)geciciKalinlikNumeric.Value;
+        kaplama.KaliciKalinlikM = (double)kaliciKalinlikNumeric.Value;
+        kaplama.BetonSinifi = geciciBetonTextBox.Text.Trim();
+        kaplama.HasirTanimi = geciciHasirTextBox.Text.Trim();
+        kaplama.HasirBoyunaDusey = geciciHasirDirComboBox.SelectedIndex != 1;
+        kaplama.PlakaKenarM = (double)plakaNumeric.Value;
+        kaplama.PlakaKalinligiMm = (double)plakaKalinlikNumeric.Value;
+        // The final facing is created on first use, so its fields are always written even for
+        // temporary use.
+        NihaiKaplamaTanimi nihai = kaplama.Nihai ??= new NihaiKaplamaTanimi();
+        nihai.BetonSinifi = nihaiBetonTextBox.Text.Trim();
+        nihai.HasirTanimi = nihaiHasirTextBox.Text.Trim();
+        nihai.HasirBoyunaDusey = nihaiHasirDirComboBox.SelectedIndex != 1;
+        nihai.PasPayiMm = (double)pasPayiNumeric.Value;
+        nihai.SaplamaSayisi = (int)saplamaSayisiNumeric.Value;
+        nihai.SaplamaGovdeCapiMm = (double)saplamaGovdeNumeric.Value;
+        nihai.SaplamaBasCapiMm = (double)saplamaBasNumeric.Value;
+        nihai.SaplamaBoyuMm = (double)saplamaBoyuNumeric.Value;
+        nihai.SaplamaBasKalinligiMm = (double)saplamaBasKalinlikNumeric.Value;
+        nihai.SaplamaFyMpa = (double)saplamaFyNumeric.Value;
+        nihai.SaplamaAraligiMm = (double)saplamaAraligiNumeric.Value;
+
+        girdi.KbdSerbestBoyM = kbdDevamCheckBox.Checked ? (double)kbdDevamNumeric.Value : double.NaN;
+
+        girdi.DeneyDegerlendirmeZemini = dayanimCaydakKumComboBox.SelectedIndex switch
+        {
+            1 => DeneyZeminSinifi.Caydak,
+            2 => DeneyZeminSinifi.Kum,
+            _ => DeneyZeminSinifi.Normal,
+        };
+
+        // These run only after every field has been read, so they see the fresh layers. The
+        // settings source may be missing, and then it is skipped.
+        deneyUygula();
+        AyarKaynagi?.Invoke()?.SihirbazaUygula(girdi);
+        girdi.CuArtisiVarsayilanKpaM = varsayilanCuArtisiKpaM();
+    }
+
+    private void hesapla()
+    {
+        veriToplaUi();
+        // Earlier design output is cleared so nothing from the previous input stays on screen next
+        // to the new layout.
+        cozum = ZeminCivisiSihirbazi.Kur(girdi);
+        tasarimSonucu = null;
+        tasarimKaydi = null;
+        kuvvetGrid.Rows.Clear();
+        siraGrid.Items.Clear();
+        kaplamaGrid.Rows.Clear();
+        detayGrid.Rows.Clear();
+        tasarimDetayTextBox.Text = string.Empty;
+
+        List<string> satirlar = new();
+        if (cozum.Hatalar.Count > 0)
+        {
+            satirlar.Add(Uygulama.U.Pick("Kullanıcı girdisinde düzeltilmesi gereken hata(lar) var:", "Kullanıcı girdisinde düzeltilmesi gereken hata(lar) var:"));
+            satirlar.AddRange(cozum.Hatalar.Select(k => "  - " + k));
+            satirlar.Add(string.Empty);
+        }
+
+        List<string> tasarimHatalari = tasarimKontrolEt();
+        if (tasarimHatalari.Count > 0)
+        {
+            satirlar.Add(Uygulama.U.Pick("Tasarim/performans uyarilari (otomatik sonuc:):", "Tasarim/performans uyarilari (otomatik sonuc:):"));
+            satirlar.AddRange(tasarimHatalari.Select(k => "  - " + k));
+            satirlar.Add(string.Empty);
+        }
+
+        satirlar.Add(Uygulama.U.Pick("Notlar / kaynaklar:", "Notlar / kaynaklar:"));
+        satirlar.AddRange(cozum.Notlar.Select(k => "  - " + k));
+
+        foreach (var sira in cozum.Duvar.Siralar)
+        {
+            satirlar.Add(Uygulama.U.Pick($"  - {sira.Ad}: Üst {sira.BaslikKotu:0.000} m, boy {sira.BoyM:0.000} m, eğim {sira.EgimDerece:0.0}°.", $"  - {sira.No}: Üst {sira.BaslikKotu:0.000} m, boy {sira.BoyM:0.000} m, eğim {sira.EgimDerece:0.0}°."));
+        }
+        satirlar.Add(Uygulama.U.Pick(" Kademe kotları: ", " Kademe kotları: ") + string.Join(", ", cozum.Duvar.KademeKotlari.Select(v => v.ToString("0.000"))));
+        yerlestirilmisNotlarTextBox.Text = string.Join(Environment.NewLine, satirlar);
+
+        // A stored design result is reused only when the layout is valid, no scan is running, and
+        // the record written from the current input equals the stored one character for character.
+        // Item1 is that record, Item2 the result and Item3 its record object.
+        if (cozum.Gecerli
+            && bekleyenTasarim is { } oncedenHesaplandi
+            && !tasarimHesaplaniyor)
+        {
+            string parmak;
+            // If writing the record throws, the empty string can never match because of the length
+            // check below, so the stored result is just not reused.
+            try
+            {
+                parmak = ZeminCivisiTasarim.KayitYaz(girdi);
+            }
+            catch
+            {
+                parmak = string.Empty;
+            }
+
+            if (parmak.Length > 0 && string.Equals(parmak, oncedenHesaplandi.Item1, StringComparison.Ordinal))
+            {
+                tasarimSonucu = oncedenHesaplandi.Item2;
+                tasarimKaydi = oncedenHesaplandi.Item3;
+                tasarimSonucuUygula(oncedenHesaplandi.Item2);
+                // The refresh note goes in front of the existing notes so it is read first.
+                yerlestirilmisNotlarTextBox.Text = Uygulama.U.Pick("Aktif sihirbaz verileriyle yaz hesap tazelendi.", "Aktif sihirbaz verileriyle yaz hesap tazelendi.") + Environment.NewLine + yerlestirilmisNotlarTextBox.Text;
+            }
+        }
+
+        // Placing is allowed only for a valid layout and never while a scan is running.
+        yerlestirMakroButton.Enabled = cozum.Gecerli && !tasarimHesaplaniyor;
+        durumuGuncelle();
+        grafikPictureBox.Invalidate();
+    }
+
+    /// <summary>
+    /// Tasarımın şartname dışına çıktığı noktaları tek listede toplar; olmayan veri için de uyarı üretir
+    /// (kullanıcı sessizce eksik/yanlış sonuç almasın diye).
+    /// </summary>
+    private List<string> tasarimKontrolEt()
+    {
+        List<string> hatalar = new();
+
+        if (girdi.Kategori == KaziKategorisi.YapisalNormal)
+        {
+            hatalar.Add(Uygulama.U.Pick("Şartname madde 12/14: bu yapı sınıfında duvar boyuna/düşey ankrajla (geçici+kalıcı) desteklenmelidir. 'Hassas zemin' veya 'Deformasyona hassas yapı' kategorisi seçin.", "Şartname madde 12/14: bu yapı sınıfında duvar boyuna/düşey ankrajla (geçici+kalıcı) desteklenmelidir. 'Hassas zemin' veya 'Deformasyona hassas yapı' kategorisi seçin."));
+        }
+
+        if (girdi.DeplasmanaHassasYapi && !double.IsFinite(girdi.KomsuYapiMesafesiM))
+        {
+            hatalar.Add(Uygulama.U.Pick("Şartname madde 16: komşu yapısız alanda kuyu kot farkı azami 0.05 m olarak uygulanmalıdır. Komşu yapı mesafesini girin veya hassas-yapı varsayımını kaldırın.", "Şartname madde 16: komşu yapısız alanda kuyu kot farkı azami 0.05 m olarak uygulanmalıdır. Komşu yapı mesafesini girin veya hassas-yapı varsayımını kaldırın."));
+        }
+
+        if (girdi.SlsSinifi is null)
+        {
+            hatalar.Add(Uygulama.U.Pick("SLS duvar hareket sınırları için zemin tipi seçimi eksik (KM-2 /CIYOK:SLS-ZEMIN-TIPI-EKSIK). Kaya/Orta/Zayıf seçin; 2023+ yapılarda DAVET kapısı opsiyonel, hesaplanmış yatay deplasman (INKLINO / SLS combi) alanından gir.", "SLS duvar hareket sınırları için zemin tipi seçimi eksik (KM-2 /CIYOK:SLS-ZEMIN-TIPI-EKSIK). Kaya/Orta/Zayıf seçin; 2023+ yapılarda DAVET kapısı opsiyonel, hesaplanmış yatay deplasman (INKLINO / SLS combi) alanından gir."));
+        }
+
+        // A user-given Tmax is treated as missing when there are no manual rows or none has a
+        // positive demand.
+        if (girdi.TmaksKaynagi == TmaksKaynagi.Kullanici
+            && (girdi.ElleSiralar.Count == 0 || girdi.ElleSiralar.All(s => s.TalepTmaksKn <= 0d)))
+        {
+            hatalar.Add(Uygulama.U.Pick("Sıra Talep tablosunda çekme talep (Tmaks) girilmemiş. ÇMMB prosedürüne göre Tabaka Tmaks Grafiği (secant, trapez + P/2·sin(α+δ)) girin veya PLAXIS kuvvet sonuçlarını plaxisKuvvetleri üzerinden seçin.", "Sıra Talep tablosunda çekme talep (Tmaks) girilmemiş. ÇMMB prosedürüne göre Tabaka Tmaks Grafiği (secant, trapez + P/2·sin(α+δ)) girin veya PLAXIS kuvvet sonuçlarını plaxisKuvvetleri üzerinden seçin."));
+        }
+
+        if (girdi.TmaksKaynagi == TmaksKaynagi.PlaxisTablo && string.IsNullOrWhiteSpace(girdi.PlaxisKuvvetMetni))
+        {
+            hatalar.Add(Uygulama.U.Pick("plaxisKuvvetleri otomatik Tmaks kaynağı için PLAXIS çıktı kolonu (Tip, Boy(m), Eğim(°), Tmaks(kN/m), Tmax/Tall(kN/m)) yapıştırılmamış.", "plaxisKuvvetleri otomatik Tmaks kaynağı için PLAXIS çıktı kolonu (Tip, Boy(m), Eğim(°), Tmaks(kN/m), Tmax/Tall(kN/m)) yapıştırılmamış."));
+        }
+
+        // The temporary mesh must always parse, and an empty description also triggers this
+        // warning.
+        HasirOkuma hasir = HasirKatalogu.Oku(girdi.Kaplama.HasirTanimi, true);
+        if (!hasir.Gecerli)
+        {
+            hatalar.Add(Uygulama.U.Pick("Geçici duvar teli harita kaydına çevrilemiyor: ", "Geçici duvar teli harita kaydına çevrilemiyor: ") + hasir.Hata + Uygulama.U.Pick(" (7 m/1.2 m kolon+satır listesi desteklenir; max-6x3 gibi hazır ebatlar desteklenmez).", " (7 m/1.2 m kolon+satır listesi desteklenir; max-6x3 gibi hazır ebatlar desteklenmez)."));
+        }
+
+        if (girdi.Kullanim == CiviKullanim.Nihai)
+        {
+            // A missing final facing is checked as an empty one, so every missing field is
+            // reported.
+            NihaiKaplamaTanimi nihai = girdi.Kaplama.Nihai ?? new NihaiKaplamaTanimi();
+            // For the final mesh, an empty description is left to the completeness check below, so
+            // only unreadable text is reported here.
+            HasirOkuma nhasir = HasirKatalogu.Oku(nihai.HasirTanimi, true);
+            if (!nhasir.Gecerli && !nhasir.Bos)
+            {
+                hatalar.Add(Uygulama.U.Pick("Nihai duvar teli harita kaydına çevrilemiyor: ", "Nihai duvar teli harita kaydına çevrilemiyor: ") + nhasir.Hata + Uygulama.U.Pick(" (7 m/1.2 m kolon+satır listesi desteklenir; max-6x3 gibi hazır ebatlar desteklenmez).", " (7 m/1.2 m kolon+satır listesi desteklenir; max-6x3 gibi hazır ebatlar desteklenmez)."));
+            }
+
+            if (string.IsNullOrWhiteSpace(nihai.BetonSinifi) || string.IsNullOrWhiteSpace(nihai.HasirTanimi)
+                || nihai.SaplamaGovdeCapiMm <= 0d || nihai.SaplamaBasCapiMm <= 0d
+                || nihai.SaplamaBoyuMm <= 0d || nihai.SaplamaBasKalinligiMm <= 0d
+                || nihai.SaplamaFyMpa <= 0d || nihai.SaplamaAraligiMm <= 0d)
+            {
+                hatalar.Add(Uygulama.U.Pick("Nihai kaplama seçildi; beton sınıfı, saplama parametreleri ve duvar teli eksik rapora girilmiş (Nihai pas payı, saplama sayısı, saplama Ø/baş/boy/saç kalınlığı, fy ve aralık dahil). Bu veri otomatik tümevarım kaydına giremez.", "Nihai kaplama seçildi; beton sınıfı, saplama parametreleri ve duvar teli eksik rapora girilmiş (Nihai pas payı, saplama sayısı, saplama Ø/baş/boy/saç kalınlığı, fy ve aralık dahil). Bu veri otomatik tümevarım kaydına giremez."));
+            }
+        }
+
+        foreach (SihirbazTabakasi tabaka in girdi.Tabakalar.Where(tabaka => tabaka.DeneyZemini == DeneyZeminSinifi.Belirsiz))
+        {
+            hatalar.Add(Uygulama.U.Pick($"{tabaka.Ad}: çalışma sınıfı (N/PI/LL/IC/UCS gibi) eksik; deney/SPT açıklamasına hangi mertebenin girdiğini bilemeden güvenle sayısallaştıramıyorum. Açıklamayı düzeltin veya boş bırakıp normal sınıfı kabul edin.", $"{tabaka.Ad}: çalışma sınıfı (N/PI/LL/IC/UCS gibi) eksik; deney/SPT açıklamasına hangi mertebenin girdiğini bilemeden güvenle sayısallaştıramıyorum. Açıklamayı düzeltin veya boş bırakıp normal sınıfı kabul edin."));
+        }
+
+        foreach (SihirbazTabakasi tabaka in girdi.Tabakalar.Where(tabaka => tabaka.DeneyFarkli))
+        {
+            hatalar.Add(Uygulama.U.Pick($"{tabaka.Ad}: efektif eğilim SPT el tahmininden (güvenli/normal) farklı; PI/LL/IC/UCS gibi manuel değerler gerekli.", $"{tabaka.Ad}: efektif eğilim SPT el tahmininden (güvenli/normal) farklı; PI/LL/IC/UCS gibi manuel değerler gerekli."));
+        }
+
+        // The 420 MPa limit applies to the global bar and to every manual row separately.
+        if (girdi.DonatiFyMpa < 420d || girdi.ElleSiralar.Any(s => s.DonatiFyMpa < 420d))
+        {
+            hatalar.Add(Uygulama.U.Pick("Donatı fy düşük ve çap bağlantısı inceldiğinde (Ø>20 geçiş) $4.6 kumanda (ikinci) gereği tetiklenmiş; alt/yatay bağlantı disk–disk + kenetlenme + kaplama başlık eşdeğeriyle sınanmalı. Doğrudan record optimizasyonunu reddediyorum.", "Donatı fy düşük ve çap bağlantısı inceldiğinde (Ø>20 geçiş) $4.6 kumanda (ikinci) gereği tetiklenmiş; alt/yatay bağlantı disk–disk + kenetlenme + kaplama başlık eşdeğeriyle sınanmalı. Doğrudan record optimizasyonunu reddediyorum."));
+        }
+
+        return hatalar;
+    }
+
+    private void taramaBaslat(string durum)
+    {
+        // The start time is wall-clock time and is used only for the elapsed-time label.
+        taramaBaslangici = DateTime.Now;
+        taramaDurumu = durum;
+        tabanTaramaIptalBtn.Enabled = true;
+        sureZamanlayici.Start();
+        sureEtiketiniGuncelle();
+    }
+
+    private void taramaBitir(CancellationTokenSource kaynak)
+    {
+        // The flag is cleared before the disposal check, so it is reset even when the form is
+        // closing.
+        tasarimHesaplaniyor = false;
+        // The field is cleared only if it still holds this source. A newer scan started in the
+        // meantime keeps its own source. This source is disposed either way.
+        if (taramaIptalKaynagi == kaynak)
+        {
+            taramaIptalKaynagi = null;
+        }
+
+        kaynak.Dispose();
+        // Past this point only UI members are touched, and they must not be touched once the form
+        // is disposed or disposing.
+        if (base.IsDisposed || base.Disposing)
+        {
+            return;
+        }
+
+        sureZamanlayici.Stop();
+        tabanTaramaIptalBtn.Enabled = false;
+        TimeSpan gecen = DateTime.Now - taramaBaslangici;
+        // The "mm" format is the minutes component only, so a scan of 1 h 05 min 10 s shows as
+        // 05:10.
+        sureEtiketi.Text = Uygulama.U.Pick($"Tarama tamamlandı, süre {gecen:mm\\:ss}.", $"Scan finished in {gecen:mm\\:ss}.");
+    }
+
+    private void sureEtiketiniGuncelle()
+    {
+        // Timer ticks can still arrive after the form closes or the scan ends, so they are ignored
+        // here.
+        if (base.IsDisposed || base.Disposing || !tasarimHesaplaniyor)
+        {
+            return;
+        }
+
+        TimeSpan gecen = DateTime.Now - taramaBaslangici;
+        sureEtiketi.Text = $"{gecen:mm\\:ss}, {taramaDurumu}";
+    }
+}

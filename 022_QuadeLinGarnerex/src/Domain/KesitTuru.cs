@@ -1,0 +1,8 @@
+namespace QuadeLin.Garnerex.Domain
+{
+    public enum KesitTuru
+    {
+        Kazi,
+        Renvefen
+    }
+}

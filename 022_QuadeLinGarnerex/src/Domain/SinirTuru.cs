@@ -1,0 +1,11 @@
+namespace QuadeLin.Garnerex.Domain
+{
+    public enum SinirTuru
+    {
+        Akissiz,
+        SabitYuk,
+        SizmaYuzu,
+        SabitDebi,
+        Yagis
+    }
+}

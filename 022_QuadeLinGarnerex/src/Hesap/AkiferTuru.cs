@@ -1,0 +1,8 @@
+namespace QuadeLin.Garnerex.Hesap
+{
+    public enum AkiferTuru
+    {
+        Serbest,
+        Basincli
+    }
+}

@@ -1,0 +1,10 @@
+namespace QuadeLin.Garnerex.Hesap
+{
+    public enum IsTipi
+    {
+        Serbest,
+        Iksa,
+        Renvefen,
+        KuyuDusurme
+    }
+}

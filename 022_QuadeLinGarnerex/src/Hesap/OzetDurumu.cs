@@ -1,0 +1,10 @@
+namespace QuadeLin.Garnerex.Hesap
+{
+    public enum OzetDurumu
+    {
+        Bilgi,
+        Iyi,
+        Uyari,
+        Kotu
+    }
+}

@@ -1,0 +1,12 @@
+namespace QuadeLin.Garnerex.Hesap
+{
+    public enum SinirTuruPlan
+    {
+        /// <summary>
+        /// Yok is the zero member and the default value.
+        /// </summary>
+        Yok,
+        Besleme,
+        Gecirimsiz
+    }
+}

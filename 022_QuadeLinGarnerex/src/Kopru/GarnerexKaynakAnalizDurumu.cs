@@ -1,0 +1,10 @@
+namespace QuadeLin.Garnerex.Kopru
+{
+    public enum GarnerexKaynakAnalizDurumu
+    {
+        Gerekmez,
+        Yok,
+        Eskimis,
+        Guncel
+    }
+}
