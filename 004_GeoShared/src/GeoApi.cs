@@ -58,15 +58,13 @@ public static class GeoApi
 
             if (resp.IsSuccessStatusCode)
             {
-                var okResult = new ApiResponse<string> { Ok = true };
-                okResult.Data = doc.RootElement.GetProperty(GeoRuntimeKey.aX()).GetString();
-                return okResult;
+                return new ApiResponse<string> { Ok = true, Data = doc.RootElement.GetProperty(GeoRuntimeKey.aX()).GetString() };
             }
             // On a 5xx the server text is dropped and a translated generic message is used
             // instead.
             if ((int)resp.StatusCode >= 500)
                 return ApiResponse<string>.Fail(
-                    GeoRuntimeKey.m(), GeoCeviri.T(GeoRuntimeKey.aV()), ServerError: true);
+                    GeoRuntimeKey.m(), GeoCeviri.T(GeoRuntimeKey.aV()), transient: true);
             string raw = doc.RootElement.TryGetProperty(GeoRuntimeKey.av(), out var err) &&
                          err.TryGetProperty(GeoRuntimeKey.at(), out var msgEl)
                 ? msgEl.GetString() ?? GeoRuntimeKey.ax()
@@ -74,7 +72,7 @@ public static class GeoApi
             // The code is the text before the first space or colon. For example, "CODE_X :
             // details" gives "CODE_X", while the full text becomes the message.
             return ApiResponse<string>.Fail(
-                raw.Split(new[] { ' ', ':' })[0], raw, ServerError: false);
+                raw.Split(new[] { ' ', ':' })[0], raw, transient: false);
         }
         catch (Exception e) when (
             e is HttpRequestException or TaskCanceledException or OperationCanceledException or
@@ -82,7 +80,7 @@ public static class GeoApi
         {
             // Network failures, timeouts and caller cancellation all come back as a failed result
             // marked ServerError, never as an exception.
-            return ApiResponse<string>.Fail(GeoRuntimeKey.q(), e.Message, ServerError: true);
+            return ApiResponse<string>.Fail(GeoRuntimeKey.q(), e.Message, transient: true);
         }
     }
 
@@ -103,20 +101,20 @@ public static class GeoApi
                 return new ApiResponse<bool> { Ok = true, Data = true };
             if ((int)resp.StatusCode >= 500)
                 return ApiResponse<bool>.Fail(
-                    GeoRuntimeKey.m(), GeoCeviri.T(GeoRuntimeKey.aV()), ServerError: true);
+                    GeoRuntimeKey.m(), GeoCeviri.T(GeoRuntimeKey.aV()), transient: true);
 
             using var doc = JsonDocument.Parse(text);
             string raw = doc.RootElement.TryGetProperty(GeoRuntimeKey.av(), out var err) &&
                          err.TryGetProperty(GeoRuntimeKey.at(), out var msgEl)
                 ? msgEl.GetString() ?? GeoRuntimeKey.aW()
                 : GeoRuntimeKey.aW();
-            return ApiResponse<bool>.Fail(raw.Split(new[] { ' ', ':' })[0], raw, ServerError: false);
+            return ApiResponse<bool>.Fail(raw.Split(new[] { ' ', ':' })[0], raw, transient: false);
         }
         catch (Exception e) when (
             e is HttpRequestException or TaskCanceledException or OperationCanceledException or
                    System.Text.Json.JsonException)
         {
-            return ApiResponse<bool>.Fail(GeoRuntimeKey.q(), e.Message, ServerError: true);
+            return ApiResponse<bool>.Fail(GeoRuntimeKey.q(), e.Message, transient: true);
         }
     }
 
@@ -185,8 +183,8 @@ public static class GeoApi
 
             // The output stream is closed when this statement ends, before File.Move runs.
             // FileMode.Create truncates any temp file left over from an earlier run.
-            await using (var output = new FileStream(tempPath, FileMode.Create, FileAccess.Write, FileShare.None))
-            await using (var input = await resp2.Content.ReadAsStreamAsync(ct).ConfigureAwait(true))
+            using (var output = new FileStream(tempPath, FileMode.Create, FileAccess.Write, FileShare.None))
+            using (var input = await resp2.Content.ReadAsStreamAsync(ct).ConfigureAwait(true))
                 await input.CopyToAsync(output, ct).ConfigureAwait(true);
 
             // Atomik takas: indirme bitmeden yarım dosya asla mevcut kopyanın üzerine yazmaz.
@@ -196,7 +194,7 @@ public static class GeoApi
         catch (Exception e) when (
             e is HttpRequestException or TaskCanceledException or OperationCanceledException or IOException)
         {
-            return ApiResponse<bool>.Fail(GeoRuntimeKey.q(), e.Message, ServerError: true);
+            return ApiResponse<bool>.Fail(GeoRuntimeKey.q(), e.Message, transient: true);
         }
         finally
         {
@@ -217,7 +215,7 @@ public static class GeoApi
         try
         {
             // FileShare.Read lets other readers open the file during upload but blocks writers.
-            await using var fileStream = new FileStream(localPath, FileMode.Open, FileAccess.Read, FileShare.Read);
+            using var fileStream = new FileStream(localPath, FileMode.Open, FileAccess.Read, FileShare.Read);
             using var content = new StreamContent(fileStream);
             content.Headers.ContentType =
                 new System.Net.Http.Headers.MediaTypeHeaderValue(GeoRuntimeKey.BA());
@@ -230,7 +228,7 @@ public static class GeoApi
         catch (Exception e) when (
             e is HttpRequestException or TaskCanceledException or OperationCanceledException or IOException)
         {
-            return ApiResponse<bool>.Fail(GeoRuntimeKey.q(), e.Message, ServerError: true);
+            return ApiResponse<bool>.Fail(GeoRuntimeKey.q(), e.Message, transient: true);
         }
     }
 
@@ -259,7 +257,7 @@ public static class GeoApi
             // Server errors are checked before success, so a 5xx body is never parsed and only its
             // status code is kept.
             if ((int)resp.StatusCode >= 500)
-                return ApiResponse<T>.Fail(GeoRuntimeKey.m(), $"{GeoRuntimeKey.ar()}{(int)resp.StatusCode}", ServerError: true);
+                return ApiResponse<T>.Fail(GeoRuntimeKey.m(), $"{GeoRuntimeKey.ar()}{(int)resp.StatusCode}", transient: true);
 
             if (resp.IsSuccessStatusCode)
                 return new ApiResponse<T> { Ok = true, Data = JsonSerializer.Deserialize<T>(text, JsonOptions) };
@@ -272,13 +270,13 @@ public static class GeoApi
             string msg = doc.RootElement.TryGetProperty(GeoRuntimeKey.at(), out var m)
                 ? m.GetString() ?? GeoRuntimeKey.D()
                 : GeoRuntimeKey.D();
-            return ApiResponse<T>.Fail(code, msg, ServerError: false);
+            return ApiResponse<T>.Fail(code, msg, transient: false);
         }
         catch (Exception e) when (
             e is HttpRequestException or TaskCanceledException or OperationCanceledException or
                    System.Text.Json.JsonException)
         {
-            return ApiResponse<T>.Fail(GeoRuntimeKey.q(), e.Message, ServerError: true);
+            return ApiResponse<T>.Fail(GeoRuntimeKey.q(), e.Message, transient: true);
         }
     }
 

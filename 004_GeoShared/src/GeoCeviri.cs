@@ -5,6 +5,19 @@ namespace GeoShared
     /// <summary>Text translation for client UI layers.</summary>
     public static class GeoCeviri
     {
+        // Splash steps and messages (Turkish source texts, translated through T).
+        public const string SurecBaslatiliyor = "Süreç başlatılıyor...";
+        public const string CihazKimligiAliniyor = "Cihaz kimliği alınıyor...";
+        public const string AnahtarHazirlaniyor = "Anahtar hazırlanıyor...";
+        public const string GirisEkraninaYonlendiriliyor = "Giriş ekranına yönlendiriliyor...";
+        public const string OturumOkunuyor = "Oturum okunuyor...";
+        public const string SunucuyaBaglaniliyor = "Sunucuya bağlanılıyor...";
+        public const string HesapKontroluTamamlaniyor = "Hesap kontrolü tamamlanıyor...";
+        public const string OturumHazirlaniyor = "Oturum hazırlanıyor...";
+        public const string UygulamaAciliyor = "Uygulama açılıyor...";
+        public const string AgBaglantisi = "Ağ bağlantısı";
+        public const string HataTemasMesaji = "Bir hata oluştu: {0}";
+
         private static Func<string, string> _metinKancasi;
         private static Func<string, object[], string> _kalipKancasi;
 

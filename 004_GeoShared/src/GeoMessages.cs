@@ -6,6 +6,11 @@ namespace GeoShared
     /// </summary>
     public static class GeoMessages
     {
+        /// <summary>Codes that the sign-in window answers with its own texts.</summary>
+        public const string CodePasswordMismatch = "PasswordMismatch";
+        public const string CodeResetRequired = "ResetRequired";
+        public const string CodeRateLimited = GeoCode.RateLimited;
+
         /// <summary>Takes the code, if there is a mapping, it becomes a local sentence; if not, it shows the code with serverMessage.</summary>
         public static string Tr(string code, string serverMessage = null)
         {

@@ -123,7 +123,7 @@ namespace GeoShared
                 // The 3-second limit bounds how long logout waits on the server; local clearing
                 // happens either way.
                 using var releaseTimeout = new CancellationTokenSource(TimeSpan.FromSeconds(3));
-                await GeoApi.ReleaseAsync(_stored, keepRemembered: true, releaseTimeout.Token).ConfigureAwait(false);
+                await GeoApi.ReleaseAsync(_stored, revoke: true, releaseTimeout.Token).ConfigureAwait(false);
             }
             catch (Exception)
             {
@@ -143,7 +143,7 @@ namespace GeoShared
             try
             {
                 using var releaseTimeout = new CancellationTokenSource(TimeSpan.FromSeconds(3));
-                await GeoApi.ReleaseAsync(_stored, keepRemembered: false, releaseTimeout.Token).ConfigureAwait(false);
+                await GeoApi.ReleaseAsync(_stored, revoke: false, releaseTimeout.Token).ConfigureAwait(false);
             }
             catch (Exception)
             {
@@ -208,7 +208,7 @@ namespace GeoShared
                 {
                     // Any non-cancellation error counts as a transient connection loss and gets
                     // the retry grace.
-                    response = ApiResponse<SessionInfo>.Fail("Sunucu ile bağlantı kurulamadı.", GeoCode.ConnectionLost, true);
+                    response = ApiResponse<SessionInfo>.Fail(GeoCode.ConnectionLost, "Sunucu ile bağlantı kurulamadı.", true);
                 }
 
                 // Logout or release may have run during the await; their outcome must not be

@@ -68,7 +68,7 @@ public static class AracWord
                     || string.IsNullOrWhiteSpace(deger)) continue;
                 // A parameter without options shows its raw value. Otherwise the matching option's
                 // label is shown, falling back to the raw value when that label is null.
-                string etiket = p.Secenekler?.FirstOrDefault(s => s.Deger == deger).Etiket ?? deger;
+                string etiket = p.Secenekler?.FirstOrDefault(s => s.Deger == deger).Etiketi ?? deger;
                 girdi.Add(new[] { p.Etiket, etiket, p.Birim });
             }
             if (girdi.Count > 1)

@@ -82,10 +82,10 @@ public interface IAracTanim
     string Anahtar { get; }
     string Ad { get; }
     string Aciklama { get; }
-    IReadOnlyList<ParamTanim> Parametreler { get => []; }
-    IReadOnlyList<TabloTanim> Tablolar { get => []; }
+    IReadOnlyList<ParamTanim> Parametreler { get; }
+    IReadOnlyList<TabloTanim> Tablolar { get; }
     AracCiktisi Hesapla(AracGirdi girdi);
-    bool Canli => false;
+    bool Canli { get; }
 }
 
 public abstract class AracTanimBase : IAracTanim

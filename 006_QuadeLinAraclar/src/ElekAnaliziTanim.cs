@@ -1,4 +1,3 @@
-using QuadeLin.Araclar.Kutuphane;
 
 namespace QuadeLin.Araclar;
 
@@ -66,13 +65,13 @@ public sealed class ElekAnaliziTanim : AracTanimBase
         // The 1e-9 margin keeps floating-point noise from raising the warning, and break reports
         // only the first pair that drops.
         for (int i = 1; i < egri.Nokta.Count; i++)
-            if (egri.Nokta[i].gecen + 1e-9 < egri.Nokta[i - 1].gecen)
+            if (egri.Nokta[i].Yuzde + 1e-9 < egri.Nokta[i - 1].Yuzde)
             { o.Uyar(D.F("'Passing' suspiciously decreases towards finer sieves ({0} → {1}); check the data.",
                          "'Geçen' ince eleklere doğru aşırı azalıyor ({0} → {1}); verileri denetleyin.",
-                         D.S(egri.Nokta[i - 1].d, "mm"), D.S(egri.Nokta[i].d, "mm"))); break; }
+                         D.S(egri.Nokta[i - 1].D), D.S(egri.Nokta[i].D))); break; }
 
         string osetSb = D.T("6.1 Sum of %", "6.1 % toplamı");
-        var G75 = egri.Gecen(75), G475 = egri.Gecen(4.75), G075 = egri.Gecen(0.075),
+        double? G75 = egri.Gecen(75), G475 = egri.Gecen(4.75), G075 = egri.Gecen(0.075),
             G2 = egri.Gecen(2.0), G0425 = egri.Gecen(0.425);
         // Rescales passing so the 75 mm value counts as 100%. For example, G75 = 80 gives a factor
         // of 1.25, so 40% passing 4.75 mm becomes 50%. A missing or zero G75 leaves the factor at
@@ -82,7 +81,7 @@ public sealed class ElekAnaliziTanim : AracTanimBase
         // mm, which is 100 minus G75.
         if (G75 is { } gmax2 && gmax2 < 99.5) o.Notlar.Add(D.F("Division by the 75 µm value ({0}%) is included in the '% of fraction' values.",
                                                                "75 µm değeri ({0}%) ile bölme '% kesir' değerlerine uygulandı.",
-                                                               D.S(100 - gmax2, "%")));
+                                                               D.S(100 - gmax2)));
         double? yg = null, yk = null, ku = null;
         if (G475 is { } x475 && G075 is { } x075)
         {
@@ -90,9 +89,9 @@ public sealed class ElekAnaliziTanim : AracTanimBase
             // The three fractions always add up to 100. For example, rescaled values of 50 at 4.75
             // mm and 10 at 0.075 mm give gravel 50, sand 40 and fines 10.
             yg = 100 - var475p; yk = var475p - var075p; ku = var075p;
-            o.Ekle(osetSb, D.T("Gravel (> 4.76 mm), %", "Çakıl (> 4.76 mm), %"), yg, "%", "%", "");
-            o.Ekle(osetSb, D.T("Sand (0.075-4.76 mm), %", "Kum (0.075-4.76 mm), %"), yk, "%", "%", "");
-            o.Ekle(osetSb, D.T("Fines (< 0.075 mm), %", "Kütle (< 0.075 mm), %"), ku, "%", "%", "");
+            o.Ekle(osetSb, D.T("Gravel (> 4.76 mm), %", "Çakıl (> 4.76 mm), %"), yg, "%", "0.###", "");
+            o.Ekle(osetSb, D.T("Sand (0.075-4.76 mm), %", "Kum (0.075-4.76 mm), %"), yk, "%", "0.###", "");
+            o.Ekle(osetSb, D.T("Fines (< 0.075 mm), %", "Kütle (< 0.075 mm), %"), ku, "%", "0.###", "");
         }
         else o.Uyar(D.T("In the 6.1 sum, the 4.75 mm or 0.075 mm value could not be read; % values could not be computed.",
                         "6.1 toplamında 4.75 mm veya 0.075 mm değeri okunamadı; % hesaplanamadı."));
@@ -152,9 +151,9 @@ public sealed class ElekAnaliziTanim : AracTanimBase
             o.Ekle(osetP, "Plastisite", "NP", "", "");
         else if (siltKil is not null)
         {
-            o.Ekle(osetP, "Koz.(<75µm) su+hidrometre", wd, "%", "%", "");
-            o.Ekle(osetP, "His (fraksiyondaki toplam)", wsol, "%", "%", "");
-            o.Ekle(osetP, "PI", siltKil, "%", "%", "");
+            o.Ekle(osetP, "Koz.(<75µm) su+hidrometre", wd, "%", "0.###", "");
+            o.Ekle(osetP, "His (fraksiyondaki toplam)", wsol, "%", "0.###", "");
+            o.Ekle(osetP, "PI", siltKil, "%", "0.###", "");
         }
         // The Casagrande chart needs both LL and PI and is skipped for NP soil.
         if (wd is { } llG && siltKil is { } piG && !plastiksiz)
@@ -193,8 +192,8 @@ public sealed class ElekAnaliziTanim : AracTanimBase
 
         var ot = new AracTablo { Baslik = D.T("Fraction table (TBRC)", "Kesir tablosu (TBRC)"),
                                  Sutunlar = [D.T("Fraction (mm)", "Kesir (mm)"), D.T("Passing (%)", "Geçen (%)"), D.T("Retained (%)", "Kalan (%)")] };
-        foreach (var p in egri.Nokta.OrderByDescending(x => x.d))
-            ot.Satirlar.Add([D.S(p.d, "mm"), D.S(p.gecen, "%"), D.S(100 - p.gecen, "%")]);
+        foreach (var p in egri.Nokta.OrderByDescending(x => x.D))
+            ot.Satirlar.Add([D.S(p.D), D.S(p.Yuzde), D.S(100 - p.Yuzde)]);
         o.Tablolar.Add(ot);
 
         // --- 6.7 Grafik ---
@@ -205,7 +204,7 @@ public sealed class ElekAnaliziTanim : AracTanimBase
             YEtiket = D.T("Passing (%)", "Tüm eleklerde denetim-geçen (%)"),
             XLog = true, XTers = true,
         };
-        grafik.Ekle(D.T("Eleme eğrisi", "Eleme eğrisi"), egri.Nokta.Select(p => (p.d, p.gecen)), SeriStili.CizgiNokta);
+        grafik.Ekle(D.T("Eleme eğrisi", "Eleme eğrisi"), egri.Nokta.Select(p => (p.D, p.Yuzde)), SeriStili.CizgiNokta);
         // The horizontal Dx guides start at the chart's coarse end. For example, MaxD = 19 gives
         // 100, and MaxD = 150 gives 195.
         double icmaks = Math.Max(100, egri.MaxD * 1.3);
@@ -217,7 +216,7 @@ public sealed class ElekAnaliziTanim : AracTanimBase
             if (dx is not { } d) continue;
             double en = etiket == "D10" ? 10 : etiket == "D30" ? 30 : 60;
             grafik.Ekle(etiket, [(icmaks, en), (d, en), (d, 0)], SeriStili.Kesikli, 2);
-            grafik.Etiketler.Add(new() { X = d, Y = en, Metin = etiket + "=" + D.S(d, "mm"), Renk = 2 });
+            grafik.Etiketler.Add(new() { X = d, Y = en, Metin = etiket + "=" + D.S(d), Renk = 2 });
         }
         // Inserting at index 0 puts the grading curve ahead of any plasticity chart added earlier.
         o.Grafikler.Insert(0, grafik);

@@ -1,8 +1,5 @@
 namespace QuadeLin.Araclar;
 
-/// <summary>Grafik serisi biçimi.</summary>
-public enum SeriStili { Cizgi, Noktali, CizgiNoktali }
-
 /// <summary>Platformdan bağımsız grafik serisi.</summary>
 public sealed class GrafikSeri
 {

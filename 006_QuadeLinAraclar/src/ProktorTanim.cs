@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using QuadeLin.Araclar.Core;
 
 namespace QuadeLin.Araclar;
 
@@ -49,7 +48,7 @@ public sealed class ProktorTanim : AracTanimBase
         if (gecerli.Count < 3) { c.Uyar(D.T("Eğri kurmak için en az 3 geçerli nokta gerekli.", "At least 3 valid points are required.")); return c; }
         if (gecerli.Count < 4) c.Uyar(D.T("Optimum su muhtevası çok sınırda (en az 3 nokta). Optimumun iki yanına en az birer nokta almanız şartname hesaplarında doğruluğu artırır.", "Optimum water content barely defined (at least 3 points). At least one point on each side of the optimum increases accuracy."));
         if (gs < 2 || gs > 3.2) c.Uyar(D.T("Gs değeri alışılmadığı değerde.", "Unusual Gs value."));
-        var opt = Kompaksiyon.Optimum(gecerli)!.Value;
+        (double wopt, double gk, bool poly) opt = Kompaksiyon.Optimum(gecerli)!.Value;
         string kat = D.T("Optimum değerler", "Optimum values");
         c.Ekle(kat, D.T("Optimum su muhtevası wopt","Optimum water content wopt"), opt.wopt, "%", "0.0", "");
         c.Ekle(kat, D.T("Maksimum kuru birim hacim ağırlığı γk,max","Maximum dry unit weight γk,max"), opt.gk, bir, "0.000", "");

@@ -85,7 +85,7 @@ public sealed class TbdyZeminSinifiTanim : AracTanimBase
         // over the value derived from the table for that parameter.
         if (katmanlar.Count > 0)
         {
-            var ort = TbdyZeminSinifi.Ortalamalar(katmanlar.Select(k => (k.h, k.N, k.N90, k.cu, k.geri)).ToList());
+            (double? vs, double? N, double? cu, double kalinlik) ort = TbdyZeminSinifi.Ortalamalar(katmanlar.Select(k => (k.h, k.N, k.N90, k.cu, k.geri)).ToList());
             // The 29.99 tolerance keeps a 30 m profile from warning when summed thicknesses come
             // out a hair under 30, for example 29.9999999.
             if (ort.kalinlik < 29.99) c.Uyar(D.F("Zemin profili derinliği {0} m < 30 m: güvenli gerilme yaklaşımı (ile sıvılaşma) yapı zemini sınıfını etkileyeceğinden ölçme/araştırma derinliği 30 m'ye uzatılmalıdır. Bu durumda Y5155 kapsamı dışında ek kontroller gerekebilir.", "Soil profile depth {0} m < 30 m: the investigation depth should be extended to 30 m, since it affects the site class. Additional checks outside Y5155 may be needed.", D.S(ort.kalinlik, "0.0")));
@@ -109,9 +109,9 @@ public sealed class TbdyZeminSinifiTanim : AracTanimBase
         var ham = D.T("Ham değer", "Raw value");
         // Table-derived values get an empty note, and only hand-entered values are labelled as
         // manual.
-        c.Ekle(ham, "Ortalama V", vsMan, "m/s", "girilen", vsVar ? D.T("ödev (manuel)", "manual entry") : "");
-        c.Ekle(ham, "Ortalama N", NMan, D.T("darbe/30 cm", "blows/30 cm"), "girilen", nVar ? D.T("ödev (manuel)", "manual entry") : "");
-        c.Ekle(ham, "cuOrt", cuMan, "kN/m²", "girilen", cuVar ? D.T("ödev (manuel)", "manual entry") : "");
+        c.Ekle(ham, "Ortalama V", vsMan, "m/s", "0.###", vsVar ? D.T("ödev (manuel)", "manual entry") : "");
+        c.Ekle(ham, "Ortalama N", NMan, D.T("darbe/30 cm", "blows/30 cm"), "0.###", nVar ? D.T("ödev (manuel)", "manual entry") : "");
+        c.Ekle(ham, "cuOrt", cuMan, "kN/m²", "0.###", cuVar ? D.T("ödev (manuel)", "manual entry") : "");
 
         var dk = D.T("Düzeltmeli değer", "Corrected value");
         var sinifSira = new List<string>();

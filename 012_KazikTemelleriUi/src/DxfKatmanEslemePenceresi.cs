@@ -2,6 +2,8 @@ using KazikTemelleri.Cizim;
 using KazikTemelleri.Domain;
 using KazikTemelleri.Plan;
 using QuadeLin.Ortak;
+using CizimBirimi = ZeminIyilestirme.Plan.CizimBirimi;
+using CizimBirimiUzantilari = ZeminIyilestirme.Plan.CizimBirimiUzantilari;
 
 namespace KazikTemelleri.Ui;
 

@@ -8,6 +8,7 @@ using KazikTemelleri.Rapor;
 using KazikTemelleri.Ui.Sekmeler;
 using QuadeLin.Ortak;
 using Yardimcilar;
+using XlsxYazici = ZeminIyilestirme.Rapor.XlsxYazici;
 
 namespace KazikTemelleri.Ui;
 

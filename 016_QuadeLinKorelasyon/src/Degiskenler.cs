@@ -16,8 +16,8 @@ public sealed class DegiskenTanim
     /// Ad and Ipucu are computed on every read from the Turkish and English fields, so changing
     /// AdTr/AdEn or IpucuTr/IpucuEn changes them too.
     /// </summary>
-    public string Ad => L.Lp(AdTr, AdEn);
-    public string Ipucu => L.Lp(IpucuTr, IpucuEn);
+    public string Ad => Dil.Sec(AdTr, AdEn);
+    public string Ipucu => Dil.Sec(IpucuTr, IpucuEn);
 }
 
 /// <summary>Değişken sözlüğü ve gösterim etiketi.</summary>
@@ -266,9 +266,9 @@ public static class Degiskenler
             case Kn.Svk: return UiMetinleri.SymSvk;
             case Kn.Sv: return UiMetinleri.SymSv;
             case Kn.H: return Kn.H;
-            case Kn.Ir: return L.Lp(UiMetinleri.SymIr, UiMetinleri.SymIrEn);
-            case Kn.Pa: return L.Lp("Pa — referans gerilme", "Pa — reference stress");
-            case Kn.Kvs: return L.Lp("Kvs — çevrilmiş serbest çökme", "Kvs — transformed free collapse");
+            case Kn.Ir: return Dil.Sec(UiMetinleri.SymIr, UiMetinleri.SymIrEn);
+            case Kn.Pa: return Dil.Sec("Pa — referans gerilme", "Pa — reference stress");
+            case Kn.Kvs: return Dil.Sec("Kvs — çevrilmiş serbest çökme", "Kvs — transformed free collapse");
             case Kn.Dayaniklilik: return UiMetinleri.SymDayaniklilik;
             case Kn.Alpha: return Kn.Alpha;
             case Kn.Ft: return Kn.Ft;

@@ -16,7 +16,7 @@ public sealed class GrupBilgi
     public string Tur { get; init; } = TuretilenTurleri.Sayisal;
 
     /// <summary>Aktif dile göre grup adı.</summary>
-    public string Ad => UygulamaDil.Sec(AdTr, AdEn);
+    public string Ad => Dil.Sec(AdTr, AdEn);
 }
 
 /// <summary>
@@ -40,7 +40,7 @@ public sealed class TuretilenSatir
     public string Etiket => Degiskenler.Etiket(Sembol);
 
     /// <summary>Aktif dile göre açıklama.</summary>
-    public string Aciklama => UygulamaDil.Sec(AciklamaTr, AciklamaEn);
+    public string Aciklama => Dil.Sec(AciklamaTr, AciklamaEn);
 
     /// <summary>Gerilim türü için seçili birimde; diğerleri için olduğu gibi.</summary>
     public string Goster(GerilimBirimi g)

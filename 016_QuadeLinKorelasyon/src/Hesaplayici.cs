@@ -84,9 +84,9 @@ public static class Hesaplayici
         if (aralik.Contains(ZeminTipi.Karisik)) return true;
         bool ks = aralik.Contains(ZeminTipi.KumSiltliKilli), kil = aralik.Contains(ZeminTipi.KilDusuk) || aralik.Contains(ZeminTipi.KilYuksek);
         if (pi.HasValue) { if (pi < 35) kil = false; else ks = false; }
-        if (ks && !kil) { kol = Ceviri.Dil.Sec(Lang.Cs.KolKumSiltliKilTr(), Lang.Cs.KolKumSiltliKilEn()); return true; }
-        if (kil && !ks) { kol = Ceviri.Dil.Sec(Lang.Cs.KolKilTr(), Lang.Cs.KolKilEn()); return true; }
-        if (ks && kil) { kol = Ceviri.Dil.Sec(Lang.Cs.KolBelirsizTr(), Lang.Cs.KolBelirsizEn()); return true; }
+        if (ks && !kil) { kol = Dil.Sec(Lang.Cs.KolKumSiltliKilTr(), Lang.Cs.KolKumSiltliKilEn()); return true; }
+        if (kil && !ks) { kol = Dil.Sec(Lang.Cs.KolKilTr(), Lang.Cs.KolKilEn()); return true; }
+        if (ks && kil) { kol = Dil.Sec(Lang.Cs.KolBelirsizTr(), Lang.Cs.KolBelirsizEn()); return true; }
         return false;
     }
     public static HesapSonucu Hesapla(HesapGirdisi g)
@@ -157,10 +157,10 @@ public static class Hesaplayici
                 else
                 {
                     int i = sn.Indeks(gv);
-                    string etiket = Ceviri.Dil.Sec(sn.EtiketTr[i], sn.EtiketEn[i]);
+                    string etiket = Dil.Sec(sn.EtiketTr[i], sn.EtiketEn[i]);
                     // EkTr may be shorter than the labels. Past its end the suffix is empty.
-                    string ek = sn.EkTr.Length > i ? Ceviri.Dil.Sec(sn.EkTr[i], sn.EkEn[i]) : Lang.Cs.Bos();
-                    string gerek = Ceviri.Dil.Sec(sn.EkAdTr, sn.EkAdEn);
+                    string ek = sn.EkTr.Length > i ? Dil.Sec(sn.EkTr[i], sn.EkEn[i]) : Lang.Cs.Bos();
+                    string gerek = Dil.Sec(sn.EkAdTr, sn.EkAdEn);
                     satir.Metin = ek.Length > 0 ? etiket + Lang.Cs.AcPar() + (gerek.Length > 0 ? gerek + Lang.Cs.EsitBosluk() : Lang.Cs.Bos()) + ek + Lang.Cs.Kapa() : etiket;
                     satir.Durum = SatirDurumu.Hesaplandi; s.HesaplananSayisi++;
                 }
@@ -188,7 +188,7 @@ public static class Hesaplayici
         string aralik = (mn?.ToString(CultureInfo.InvariantCulture)) + Lang.Cs.Tire() + (mx?.ToString(CultureInfo.InvariantCulture));
         if (mn == null) aralik = Lang.Cs.EnCok() + mx.Value.ToString(CultureInfo.InvariantCulture);
         else if (mx == null) aralik = Lang.Cs.EnAz() + mn.Value.ToString(CultureInfo.InvariantCulture);
-        return kisa + Lang.Cs.Esit() + Bicim.Sayi(v) + br + Ceviri.Dil.Sec(Lang.Cs.AralikDisiTr(), Lang.Cs.AralikDisiEn()) + aralik + br + Lang.Cs.Kapa();
+        return kisa + Lang.Cs.Esit() + Bicim.Sayi(v) + br + Dil.Sec(Lang.Cs.AralikDisiTr(), Lang.Cs.AralikDisiEn()) + aralik + br + Lang.Cs.Kapa();
     }
     private static GrupSonucu Grup(string k, ref Dictionary<string, GrupSonucu> d, GerilimBirimi gerilim)
     {

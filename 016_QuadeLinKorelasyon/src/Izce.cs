@@ -47,16 +47,16 @@ public sealed class TipikSatir
     public bool Sartname { get; init; }
 
     /// <summary>Seçili dile göre alt başlık.</summary>
-    public string Alt => Anlatim.Cevir(AltTr, AltEn);
+    public string Alt => Dil.Sec(AltTr, AltEn);
 
     /// <summary>Seçili dile göre birim.</summary>
-    public string Birim => Anlatim.Cevir(BirimTr, BirimEn);
+    public string Birim => Dil.Sec(BirimTr, BirimEn);
 
     /// <summary>Seçili dile göre kaynak.</summary>
-    public string Kaynak => Anlatim.Cevir(KaynakTr, KaynakEn);
+    public string Kaynak => Dil.Sec(KaynakTr, KaynakEn);
 
     /// <summary>Seçili dile göre not.</summary>
-    public string Not => Anlatim.Cevir(NotTr, NotEn);
+    public string Not => Dil.Sec(NotTr, NotEn);
 }
 
 /// <summary>
@@ -80,7 +80,7 @@ public sealed class UyariTanim
     public string En { get; init; } = "";
 
     /// <summary>Seçili dile göre uyarı metni.</summary>
-    public string Metin => Anlatim.Cevir(Tr, En);
+    public string Metin => Dil.Sec(Tr, En);
 }
 
 /// <summary>

@@ -314,12 +314,12 @@ namespace QuadeLin.Korelasyon
         }
 
         /// <summary><c>KosulTr</c>/<c>KosulEn</c> arasından seçilen koşul.</summary>
-        public string Kosul => global::A.A.lp(KosulTr, KosulEn);
+        public string Kosul => Dil.Sec(KosulTr, KosulEn);
 
         /// <summary><c>NotTr</c>/<c>NotEn</c> arasından seçilen not.</summary>
-        public string Not => global::A.A.lp(NotTr, NotEn);
+        public string Not => Dil.Sec(NotTr, NotEn);
 
         /// <summary><c>KaynakTr</c>/<c>KaynakEn</c> arasından seçilen kaynak.</summary>
-        public string Kaynak => global::A.A.lp(KaynakTr, KaynakEn);
+        public string Kaynak => Dil.Sec(KaynakTr, KaynakEn);
     }
 }

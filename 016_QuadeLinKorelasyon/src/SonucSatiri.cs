@@ -36,13 +36,13 @@ public sealed class SonucSatiri
     /// True only for rows built from a KorelasyonTanim; rows from a SinifTanim are never numeric.
     /// </summary>
     public bool Sayisal => Tanim is not null;
-    public string Kaynak => Tanim?.Kaynak ?? L.Lp(Sinif!.KaynakTr, Sinif.KaynakEn);
+    public string Kaynak => Tanim?.Kaynak ?? Dil.Sec(Sinif!.KaynakTr, Sinif.KaynakEn);
     public Rozet Rozet => Tanim?.Rozet ?? Sinif!.Rozet;
     public bool Supheli => Tanim?.Supheli ?? Sinif!.Supheli;
-    public string Kosul => Tanim?.Kosul ?? L.Lp(Sinif!.KosulTr, Sinif.KosulEn);
+    public string Kosul => Tanim?.Kosul ?? Dil.Sec(Sinif!.KosulTr, Sinif.KosulEn);
 
     /// <summary>Formülün insan-okunur metni.</summary>
-    public string Formul => Tanim?.Formul ?? L.Lp(
+    public string Formul => Tanim?.Formul ?? Dil.Sec(
         "Geçerli sayı değil (NaN) ise " + Sinif!.Girdi + ".",
         "If not a valid number (NaN), " + Sinif.Girdi + ".");
 }

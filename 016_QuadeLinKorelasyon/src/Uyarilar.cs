@@ -47,21 +47,21 @@ public static class Uyarilar
         bool gerilimsel = v.ContainsKey(fm.ga.aG()) || v.ContainsKey(fm.ga.b()) || v.ContainsKey(fm.ga.d());
         if (g.AnaDeney == Deney.Spt && !gerilimsel)
         {
-            liste.Add(new UyariSatiri { Bilgi = true, Metin = global::A.A.lp(fm.ga.FB(), fm.ga.Fb()) });
+            liste.Add(new UyariSatiri { Bilgi = true, Metin = Dil.Sec(fm.ga.FB(), fm.ga.Fb()) });
         }
         if (g.AnaDeney == Deney.Cpt && !v.ContainsKey(fm.ga.Bv()))
         {
-            liste.Add(new UyariSatiri { Bilgi = true, Metin = global::A.A.lp(fm.ga.FC(), fm.ga.Fc()) });
+            liste.Add(new UyariSatiri { Bilgi = true, Metin = Dil.Sec(fm.ga.FC(), fm.ga.Fc()) });
         }
         // This fires only when the line-198 note did not, because the two conditions exclude each
         // other.
         if (g.AnaDeney == Deney.Cpt && v.ContainsKey(fm.ga.Bv()) && !v.ContainsKey(fm.ga.E()))
         {
-            liste.Add(new UyariSatiri { Bilgi = true, Metin = global::A.A.lp(fm.ga.FD(), fm.ga.Fd()) });
+            liste.Add(new UyariSatiri { Bilgi = true, Metin = Dil.Sec(fm.ga.FD(), fm.ga.Fd()) });
         }
         if (g.AnaDeney == Deney.Cpt && v.TryGetValue(fm.ga.I(), out double qc))
         {
-            if (qc > 3.6) { liste.Add(new UyariSatiri { Bilgi = true, Metin = global::A.A.lp(fm.ga.FE() + Bicim.Sayi(qc) + fm.ga.Fe(), fm.ga.FE() + Bicim.Sayi(qc) + fm.ga.FF()) }); }
+            if (qc > 3.6) { liste.Add(new UyariSatiri { Bilgi = true, Metin = Dil.Sec(fm.ga.FE() + Bicim.Sayi(qc) + fm.ga.Fe(), fm.ga.FE() + Bicim.Sayi(qc) + fm.ga.FF()) }); }
             (double? Alt, double? Ust) = Uyarilar.BeklenenIc(g.Zemin);
             // && binds tighter than ||, so each side checks only a bound that exists.
             if (Alt.HasValue && qc < Alt.Value || Ust.HasValue && qc > Ust.Value)
@@ -69,29 +69,29 @@ public static class Uyarilar
                 // The final else is reached only with Alt null, which the condition above allows
                 // only when Ust has a value.
                 string u; if (Alt.HasValue && Ust.HasValue) { u = Alt.Value.ToString(fm.ga.Cg(), QuadeLin.Ortak.OrtakDil.Kultur) + fm.ga.ey() + Ust.Value.ToString(fm.ga.Cg(), QuadeLin.Ortak.OrtakDil.Kultur); } else if (Alt.HasValue) { u = fm.ga.Ff() + Alt.Value.ToString(fm.ga.Cg(), QuadeLin.Ortak.OrtakDil.Kultur); } else { u = fm.ga.FG() + Ust.Value.ToString(fm.ga.Cg(), QuadeLin.Ortak.OrtakDil.Kultur); }
-                liste.Add(new UyariSatiri { Bilgi = true, Metin = global::A.A.lp(fm.ga.FE() + Bicim.Sayi(qc) + fm.ga.Fg() + u + fm.ga.FH(), fm.ga.FE() + Bicim.Sayi(qc) + fm.ga.Fh() + u + fm.ga.FI()) });
+                liste.Add(new UyariSatiri { Bilgi = true, Metin = Dil.Sec(fm.ga.FE() + Bicim.Sayi(qc) + fm.ga.Fg() + u + fm.ga.FH(), fm.ga.FE() + Bicim.Sayi(qc) + fm.ga.Fh() + u + fm.ga.FI()) });
             }
         }
         if (v.TryGetValue(fm.ga.BE(), out double ayiksinir))
         {
             // Exactly 50 counts as high plasticity: KilDusuk warns at 50 and KilYuksek does not.
-            if (g.Zemin == ZeminTipi.KilDusuk && ayiksinir >= 50.0) { liste.Add(new UyariSatiri { Bilgi = true, Metin = global::A.A.lp(fm.ga.Fi() + Bicim.Sayi(ayiksinir) + fm.ga.FJ(), fm.ga.Fi() + Bicim.Sayi(ayiksinir) + fm.ga.Fj()) }); }
-            if (g.Zemin == ZeminTipi.KilYuksek && ayiksinir < 50.0) { liste.Add(new UyariSatiri { Bilgi = true, Metin = global::A.A.lp(fm.ga.Fi() + Bicim.Sayi(ayiksinir) + fm.ga.FK(), fm.ga.Fi() + Bicim.Sayi(ayiksinir) + fm.ga.Fk()) }); }
+            if (g.Zemin == ZeminTipi.KilDusuk && ayiksinir >= 50.0) { liste.Add(new UyariSatiri { Bilgi = true, Metin = Dil.Sec(fm.ga.Fi() + Bicim.Sayi(ayiksinir) + fm.ga.FJ(), fm.ga.Fi() + Bicim.Sayi(ayiksinir) + fm.ga.Fj()) }); }
+            if (g.Zemin == ZeminTipi.KilYuksek && ayiksinir < 50.0) { liste.Add(new UyariSatiri { Bilgi = true, Metin = Dil.Sec(fm.ga.Fi() + Bicim.Sayi(ayiksinir) + fm.ga.FK(), fm.ga.Fi() + Bicim.Sayi(ayiksinir) + fm.ga.Fk()) }); }
         }
         if (v.TryGetValue(fm.ga.av(), out double phi))
         {
-            if (g.Zemin == ZeminTipi.KumTemiz && phi > 12.0) { liste.Add(new UyariSatiri { Bilgi = true, Metin = global::A.A.lp(fm.ga.FL() + Bicim.Sayi(phi) + fm.ga.Fl(), fm.ga.FL() + Bicim.Sayi(phi) + fm.ga.FM()) }); }
-            if (g.Zemin == ZeminTipi.KumSiltliKilli && phi >= 35.0) { liste.Add(new UyariSatiri { Bilgi = true, Metin = global::A.A.lp(fm.ga.FL() + Bicim.Sayi(phi) + fm.ga.Fm(), fm.ga.FL() + Bicim.Sayi(phi) + fm.ga.FN()) }); }
+            if (g.Zemin == ZeminTipi.KumTemiz && phi > 12.0) { liste.Add(new UyariSatiri { Bilgi = true, Metin = Dil.Sec(fm.ga.FL() + Bicim.Sayi(phi) + fm.ga.Fl(), fm.ga.FL() + Bicim.Sayi(phi) + fm.ga.FM()) }); }
+            if (g.Zemin == ZeminTipi.KumSiltliKilli && phi >= 35.0) { liste.Add(new UyariSatiri { Bilgi = true, Metin = Dil.Sec(fm.ga.FL() + Bicim.Sayi(phi) + fm.ga.Fm(), fm.ga.FL() + Bicim.Sayi(phi) + fm.ga.FN()) }); }
             // Both values must be present for this warning; if the second key is missing, nothing
             // is added.
             if (g.Zemin == ZeminTipi.Karisik && phi >= 35.0 && v.TryGetValue(fm.ga.e(), out double ic12k) && ic12k < 12.0)
             {
-                liste.Add(new UyariSatiri { Bilgi = true, Metin = global::A.A.lp(fm.ga.Fn() + Bicim.Sayi(ic12k) + fm.ga.FO(), fm.ga.Fo() + Bicim.Sayi(ic12k) + fm.ga.FP()) });
+                liste.Add(new UyariSatiri { Bilgi = true, Metin = Dil.Sec(fm.ga.Fn() + Bicim.Sayi(ic12k) + fm.ga.FO(), fm.ga.Fo() + Bicim.Sayi(ic12k) + fm.ga.FP()) });
             }
         }
         if (g.Zemin == ZeminTipi.Silt && v.TryGetValue(fm.ga.e(), out double ic12s) && ic12s < 15.0)
         {
-            liste.Add(new UyariSatiri { Bilgi = true, Metin = global::A.A.lp(fm.ga.Fp() + Bicim.Sayi(ic12s) + fm.ga.FQ(), fm.ga.Fp() + Bicim.Sayi(ic12s) + fm.ga.Fq()) });
+            liste.Add(new UyariSatiri { Bilgi = true, Metin = Dil.Sec(fm.ga.Fp() + Bicim.Sayi(ic12s) + fm.ga.FQ(), fm.ga.Fp() + Bicim.Sayi(ic12s) + fm.ga.Fq()) });
         }
     }
 }

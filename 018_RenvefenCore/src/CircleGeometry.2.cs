@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Renvefen.Core;
 
-public static class CircleGeometry {
+public static partial class CircleGeometry {
     /// <summary>Çemberin alt yarısının P0–P1 segmentiyle kesişimlerindeki x'leri döndürür.</summary>
     public static IEnumerable<double> SegmentIntersections(
         Pt P0, Pt P1, double cx, double cy, double r) {

@@ -6,7 +6,7 @@ namespace Renvefen.Core;
 /// <summary>
 /// Kayma dairesinin alt yayı ile doğru parçaları ve çok çizgiler arasındaki kesişim geometrisi.
 /// </summary>
-public static class CircleGeometry
+public static partial class CircleGeometry
 {
     /// <summary>Merkezin altındaki dairenin x'teki yüksekliği; yay alanının dışı <see cref="double.NaN"/>.</summary>
     public static double LowerArcY(double cx, double cy, double r, double x)

@@ -3,7 +3,6 @@ using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using QuadeLin.Cizim;
-using QuadeLin.Korelasyon.Core;
 
 namespace Renvefen.Core;
 

@@ -1,7 +1,6 @@
 using System.Globalization;
 using System.Text;
 using QuadeLin.Cizim;
-using QuadeLin.Korelasyon.Core;
 
 namespace Renvefen.Core;
 

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Text.Encodings.Web;
 using System.Text.Json;
-using QuadeLin.Korelasyon.Core;
 using QuadeLin.Cizim;
 using Renvefen.Core.Integration;
 using OD = Ortak.OrtakDeprem;

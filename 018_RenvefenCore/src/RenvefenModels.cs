@@ -1,4 +1,3 @@
-using QuadeLin.Korelasyon.Core;
 using System;
 using System.Collections.Generic;
 

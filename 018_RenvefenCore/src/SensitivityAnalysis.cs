@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace Renvefen.Core
 {
-public sealed class SensitivitySettings
+public sealed partial class SensitivitySettings
 {
     public double MaximumPercent { set; get; } = 20;
     public double StepPercent { set; get; } = 5;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace Renvefen.Core;
 
-public static class Slicer {
+public static partial class Slicer {
     public static IEnumerable<(Pt P, Pt Q)> WaterLines(SlopeModel m) {
         // Boundary segments come first. A water level of n points adds n−1 segments.
         foreach (var (a, b) in m.Profile.BoundarySegments()) yield return (a, b);

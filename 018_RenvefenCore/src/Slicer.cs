@@ -7,7 +7,7 @@ namespace Renvefen.Core
     /// <summary>
     /// Builds the vertical slices inside the active slip surface.
     /// </summary>
-    public static class Slicer
+    public static partial class Slicer
     {
         /// <summary>
         /// A circular trial surface is sliced as a plain circular SlipSurface with no contact line

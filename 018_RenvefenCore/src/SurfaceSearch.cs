@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using A;
 using QuadeLin.Cizim;
 namespace Renvefen.Core;
 /// <summary>
@@ -678,7 +677,7 @@ public static partial class SurfaceSearch
                 sayilar[i] = RefineOne(top[i], new Dictionary<(long, long, long, bool), SearchCandidate?>(), bulunan[i]);
             }
             if (st.Parallel)
-                global::A.A.chf(0, top.Count, st.Iptal, new Action<int>(Tek));
+                CancellableParallel.For(0, top.Count, st.Iptal, new Action<int>(Tek));
             else
                 for (int i = 0; i < top.Count; i++) Tek(i);
             for (int i = 0; i < top.Count; i++)
@@ -816,7 +815,7 @@ public static partial class SurfaceSearch
         }
         var uygun = new bool[n];
         if (st.Parallel)
-            global::A.A.chf(hesaplanacak, st.Iptal, new Action<int>(i =>
+            CancellableParallel.For(hesaplanacak, st.Iptal, new Action<int>(i =>
                 referans[i] = ReferansOnDeger(model, komsular[i].Surface, analysisCase, st, out uygun[i])));
         else
             foreach (int i in hesaplanacak)
@@ -829,7 +828,7 @@ public static partial class SurfaceSearch
             .Take(Math.Max(st.GleHizliKomsu, 1)).ToList();
         secilen.AddRange(hesaplanacak.Where(i => uygun[i] && !double.IsFinite(referans[i])));
         if (st.Parallel)
-            global::A.A.chf(secilen, st.Iptal, new Action<int>(i =>
+            CancellableParallel.For(secilen, st.Iptal, new Action<int>(i =>
                 sonuc[i] = Degerlendir(model, komsular[i].Surface, komsular[i].Gen, analysisCase, term, st, null, referans[i])));
         else
             foreach (int i in secilen)
@@ -1241,7 +1240,7 @@ public static partial class SurfaceSearch
                 st.Iptal.ThrowIfCancellationRequested();
                 int son = Math.Min(b + 64, liste.Count);
                 if (st.Parallel)
-                    global::A.A.chf(b, son, st.Iptal, new Action<int>(Tek));
+                    CancellableParallel.For(b, son, st.Iptal, new Action<int>(Tek));
                 else
                     for (int r = b; r < son; r++) Tek(r);
                 st.Progress?.Invoke(basla + (bitir - basla) * son / Math.Max(liste.Count, 1),
@@ -1254,7 +1253,7 @@ public static partial class SurfaceSearch
             st.Iptal.ThrowIfCancellationRequested();
             int son = Math.Min(bas + 2000, n);
             if (st.Parallel)
-                global::A.A.chf(bas, son, st.Iptal, new Action<int>(OnDegerlendir));
+                CancellableParallel.For(bas, son, st.Iptal, new Action<int>(OnDegerlendir));
             else
                 for (int x = bas; x < son; x++) OnDegerlendir(x);
             st.Progress?.Invoke(0.4 + 0.25 * son / Math.Max(n, 1), Ceviri.C(baa.bdm.IC(), son, n));

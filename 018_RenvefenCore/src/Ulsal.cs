@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using QuadeLin.Korelasyon.Core;
 
 namespace Renvefen.Core;
 

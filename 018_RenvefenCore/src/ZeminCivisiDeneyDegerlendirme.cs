@@ -1,4 +1,3 @@
-using Renvefen.Core.Themes;
 
 namespace Renvefen.Core;
 

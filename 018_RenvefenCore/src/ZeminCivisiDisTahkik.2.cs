@@ -1,6 +1,6 @@
 namespace Renvefen.Core;
 
-public static class ZeminCivisiDisTahkik
+public static partial class ZeminCivisiDisTahkik
 {
     /// <summary>Yükleme kademeleri için rapor satırları.</summary>
     public static IEnumerable<string> Aciklama(IEnumerable<YuklemeKademesi> kademeler)

@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Linq;
 using Renvefen.Core;
 using QuadeLin.Cizim;
-using QuadeLin.Korelasyon.Core;
 
 namespace Renvefen.Core;
 
@@ -14,7 +13,7 @@ namespace Renvefen.Core;
 ///
 /// Bu sınıf UI'dan bağımsız, saf geometri/mekanik hesabı taşır; test edilebilir.
 /// </summary>
-public static class ZeminCivisiDisTahkik
+public static partial class ZeminCivisiDisTahkik
 {
     /// <summary>TS EN 1997-1 Tablo 3.16 kısmi katsayıları.</summary>
     public const double Tablo316SabitDst = 1.35;

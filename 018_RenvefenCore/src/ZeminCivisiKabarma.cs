@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using QuadeLin.Korelasyon.Exact;
 
 namespace Renvefen.Core;
 

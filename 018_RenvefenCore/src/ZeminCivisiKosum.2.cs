@@ -1,5 +1,4 @@
 using System.Diagnostics.CodeAnalysis;
-using QuadeLin.Korelasyon.Core;
 
 namespace Renvefen.Core;
 

@@ -1,7 +1,4 @@
-using GeoteknikPro.Kdlm.Kayalar;
 using QuadeLin.Ortak;
-using GeoteknikPro.Zemin;
-using GeoteknikPro.DuvarTasarim.Tasarim;
 
 namespace Renvefen.Core;
 

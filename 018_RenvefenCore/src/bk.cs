@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using QuadeLin.Cizim;
-using QuadeLin.Korelasyon.Core;
 namespace Renvefen.Core
 {
     public sealed class GeriAnalizSonucu

@@ -94,7 +94,7 @@ public sealed class SlipCircle
 }
 
 /// <summary>Yamaç modeli: SlopeModel.</summary>
-public sealed class SlopeModel
+public sealed partial class SlopeModel
 {
     public string Name { get; set; } = "Yamaç";
     /// <summary>Zemin yüzeyi.</summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using QuadeLin.Korelasyon.Core.Domain;
 
 namespace Renvefen.Core;
 

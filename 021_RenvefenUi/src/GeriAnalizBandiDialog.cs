@@ -429,7 +429,7 @@ public sealed class GeriAnalizBandiDialog : Form
         SonuclariGoster(b);
         if (!b.Kullanilabilir)
         {
-            var cevap = global::A.B.A(
+            var cevap = QuadeLin.Ortak.Mesaj.Show(
                 U.Pick("Bilinmeyenlere yer tutucu yazılsın", "Write the placeholder into the unknowns"),
                 U.Pick("Banka değer dönmedi. Boş bırakılan bilinmeyenlere yer tutucudan değer yazılsın mı?", "The band returned no value. Should a placeholder value be written into the unknowns left empty?"),
                 MessageBoxButtons.YesNo,

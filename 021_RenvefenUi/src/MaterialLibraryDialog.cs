@@ -99,7 +99,7 @@ public sealed partial class MaterialLibraryDialog : Form
         // resetting to None below cancels that close.
         if (_selected.Count == 0)
         {
-            A.B.A(U.Pick(I.C73, I.C74), U.Pick(I.C75, I.C76), MessageBoxButtons.OK, MessageBoxIcon.Information);
+            QuadeLin.Ortak.Mesaj.Show(U.Pick(I.C73, I.C74), U.Pick(I.C75, I.C76), MessageBoxButtons.OK, MessageBoxIcon.Information);
             DialogResult = DialogResult.None;   // keep the dialog open so the user can select a row
             return;
         }

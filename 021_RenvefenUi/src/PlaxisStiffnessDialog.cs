@@ -59,7 +59,7 @@ public sealed class PlaxisStiffnessDialog : Form
             if (!TryParse(row.Cells[colE.Index].Value, 0, double.MaxValue, out var modulus) ||
                 !TryParse(row.Cells[colPoisson.Index].Value, 0, 0.5, out var poisson))
             {
-                A.B.A(U.F(new Ut(ama.apx.Lm(), ama.apx.LN()), _layers[i].Name), U.Pick(ama.apx.Ln(), ama.apx.LO()),
+                QuadeLin.Ortak.Mesaj.Show(U.F(new Ut(ama.apx.Lm(), ama.apx.LN()), _layers[i].Name), U.Pick(ama.apx.Ln(), ama.apx.LO()),
                     MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 grid.CurrentCell = row.Cells[colE.Index];
                 return;

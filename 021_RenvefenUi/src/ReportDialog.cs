@@ -420,7 +420,7 @@ public sealed class ReportDialog : Form {
             added++;
         }
         if (skipped.Count > 0)
-            global::A.B.A(U.Pick("Desteklenmeyen dosya türü (.jpg/.jpeg dışı) atlandı:",
+            QuadeLin.Ortak.Mesaj.Show(U.Pick("Desteklenmeyen dosya türü (.jpg/.jpeg dışı) atlandı:",
                          "Unsupported file type (not .jpg/.jpeg):") + Environment.NewLine + Environment.NewLine + string.Join(Environment.NewLine, skipped), U.Pick("Dikkat", "Attention"), MessageBoxButtons.OK, MessageBoxIcon.Information);
 
         if (added > 0) {
@@ -513,11 +513,11 @@ public sealed class ReportDialog : Form {
                 + U.Pick("Word'de Ctrl+A ve F9 tuşlarına basın.", "press Ctrl+A then F9 in Word.")
                 + Environment.NewLine + Environment.NewLine
                 + U.Pick("Rapor şimdi açılsın mı?", "Open the report now?");
-            if (global::A.B.A(text, U.Pick("Rapor", "Report"), MessageBoxButtons.YesNo, MessageBoxIcon.Information) == DialogResult.Yes)
+            if (QuadeLin.Ortak.Mesaj.Show(text, U.Pick("Rapor", "Report"), MessageBoxButtons.YesNo, MessageBoxIcon.Information) == DialogResult.Yes)
                 Process.Start("explorer.exe", "\"" + path + "\"");
         } catch (Exception ex) {
             progress.Close();
-            global::A.B.A(U.Pick("Rapor oluşturulamadı: ", "Report could not be created: ") + ex.Message, "Hata", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            QuadeLin.Ortak.Mesaj.Show(U.Pick("Rapor oluşturulamadı: ", "Report could not be created: ") + ex.Message, "Hata", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
     }
 

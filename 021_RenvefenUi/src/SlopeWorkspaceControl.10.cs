@@ -103,7 +103,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl
         List<RenvefenAsama> asamalar = brf.Asamalar.ToList();
         if (asamalar.Count == 0)
         {
-            global::A.B.A(U.Pick(ama.apx.zK(), ama.apx.zk()), U.Pick(ama.apx.zL(), ama.apx.zl()),
+            QuadeLin.Ortak.Mesaj.Show(U.Pick(ama.apx.zK(), ama.apx.zk()), U.Pick(ama.apx.zL(), ama.apx.zl()),
                 MessageBoxButtons.OK, MessageBoxIcon.Information);
             return;
         }
@@ -154,7 +154,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl
             string mesajMetni = U.Pick(ama.apx.zQ(), ama.apx.zq()) + Environment.NewLine + konum + uyariMetni
                 + Environment.NewLine + Environment.NewLine + U.Pick(ama.apx.zR(), ama.apx.zr())
                 + Environment.NewLine + Environment.NewLine + U.Pick(ama.apx.Mq(), ama.apx.MR());
-            if (global::A.B.A(mesajMetni, U.Pick(ama.apx.zL(), ama.apx.zl()), MessageBoxButtons.YesNo,
+            if (QuadeLin.Ortak.Mesaj.Show(mesajMetni, U.Pick(ama.apx.zL(), ama.apx.zl()), MessageBoxButtons.YesNo,
                     uyarilar.Count > 0 ? MessageBoxIcon.Warning : MessageBoxIcon.Information) == DialogResult.Yes)
             {
                 Process.Start(ama.apx.Ms(), ama.apx.MT() + konum + ama.apx.kW());
@@ -163,7 +163,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl
         catch (Exception ex)
         {
             ilerleme.Close();
-            global::A.B.A(U.Pick(ama.apx.zS(), ama.apx.zs()) + ex.Message, U.Pick(ama.apx.Jm(), ama.apx.Sc()),
+            QuadeLin.Ortak.Mesaj.Show(U.Pick(ama.apx.zS(), ama.apx.zs()) + ex.Message, U.Pick(ama.apx.Jm(), ama.apx.Sc()),
                 MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
     }

@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Linq;
 using QuadeLin.Cizim;
 using QuadeLin.Korelasyon;
-using QuadeLin.Korelasyon.Core;
 using QuadeLin.Ortak;
 using Renvefen.Core;
 using Renvefen.Core.Uygulama;

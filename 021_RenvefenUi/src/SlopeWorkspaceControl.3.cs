@@ -218,7 +218,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl {
         // A null model carries its reason in af, and that reason is shown to the user.
         ae = brf.BuildModel(out af);
         if (ae == null) {
-            global::A.B.A(af, U.Pick(ama.apx.EN(), ama.apx.En()), MessageBoxButtons.OK, MessageBoxIcon.Information);
+            QuadeLin.Ortak.Mesaj.Show(af, U.Pick(ama.apx.EN(), ama.apx.En()), MessageBoxButtons.OK, MessageBoxIcon.Information);
             return;
         }
         double num = double.NaN;
@@ -307,7 +307,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl {
         string ag;
         af = brf.BuildModel(out ag);
         if (af == null) {
-            global::A.B.A(ag, U.Pick(ama.apx.Us(), ama.apx.UT()), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            QuadeLin.Ortak.Mesaj.Show(ag, U.Pick(ama.apx.Us(), ama.apx.UT()), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             return;
         }
         using (SensitivityDialog ah = new SensitivityDialog(af, brf.Search, brf.Sensitivity)) {
@@ -320,7 +320,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl {
         string ag;
         af = brf.BuildModel(out ag);
         if (af == null) {
-            global::A.B.A(ag, U.Pick(ama.apx.Ut(), ama.apx.UU()), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            QuadeLin.Ortak.Mesaj.Show(ag, U.Pick(ama.apx.Ut(), ama.apx.UU()), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             return;
         }
         ReportDialog ai = new ReportDialog(af, brf.Search, brf.Report, brf.ReportPhotos, brf.Sensitivity) {
@@ -340,7 +340,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl {
     private void L(object sender, EventArgs ae) {
         // The replace confirmation is asked only when segments already exist, so an empty drawing
         // goes straight to the wizard.
-        if (brf.Segments.Count > 0 && global::A.B.A(U.Pick(ama.apx.Uu(), ama.apx.UV()) + Environment.NewLine + Environment.NewLine + U.Pick(ama.apx.Uv(), ama.apx.UW()), U.Pick(ama.apx.Uw(), ama.apx.UX()), MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes) {
+        if (brf.Segments.Count > 0 && QuadeLin.Ortak.Mesaj.Show(U.Pick(ama.apx.Uu(), ama.apx.UV()) + Environment.NewLine + Environment.NewLine + U.Pick(ama.apx.Uv(), ama.apx.UW()), U.Pick(ama.apx.Uw(), ama.apx.UX()), MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes) {
             return;
         }
         using (SlopeWizardDialog af = new SlopeWizardDialog()) {
@@ -398,11 +398,11 @@ public sealed partial class SlopeWorkspaceControl : UserControl {
     private void l(object sender, EventArgs ae) {
         // With no failure surfaces an information message is shown and the dialog is not opened.
         if (brk.Count == 0) {
-            global::A.B.A(U.Pick(ama.apx.ub(), ama.apx.uC()), ama.apx.uc(), MessageBoxButtons.OK, MessageBoxIcon.Information);
+            QuadeLin.Ortak.Mesaj.Show(U.Pick(ama.apx.ub(), ama.apx.uC()), ama.apx.uc(), MessageBoxButtons.OK, MessageBoxIcon.Information);
             return;
         }
         if (d()) {
-            global::A.B.A(D(), U.Pick(ama.apx.uc(), ama.apx.uD()), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            QuadeLin.Ortak.Mesaj.Show(D(), U.Pick(ama.apx.uc(), ama.apx.uD()), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             return;
         }
         // The list is shown modeless and is not disposed here. The A handlers deal with selection

@@ -252,7 +252,7 @@ namespace Renvefen.Ui
             // Rows marked External are generated elsewhere and are never removed here.
             if (brf.Anchors[index].External)
             {
-                global::A.B.A(U.Pick("Bu satır Anket Kartı'nın dışarıda düzenlediği destekten üretilir; buradan silinemez.", "This row is generated from the support edited outside Survey Card; it cannot be deleted here.") + Environment.NewLine + Environment.NewLine + U.Pick("Silinirse bağlı anket kartı ve manuel kesit da birlikte silinir.", "Deleting it also removes the linked survey card and manual section."), "Destek silinemez", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                QuadeLin.Ortak.Mesaj.Show(U.Pick("Bu satır Anket Kartı'nın dışarıda düzenlediği destekten üretilir; buradan silinemez.", "This row is generated from the support edited outside Survey Card; it cannot be deleted here.") + Environment.NewLine + Environment.NewLine + U.Pick("Silinirse bağlı anket kartı ve manuel kesit da birlikte silinir.", "Deleting it also removes the linked survey card and manual section."), "Destek silinemez", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
             brf.Anchors.RemoveAt(index);
@@ -271,7 +271,7 @@ namespace Renvefen.Ui
             var anchor = brf.Anchors[index];
             if (anchor.External)
             {
-                global::A.B.A(U.Pick("Bu satır Anket Kartı'nın dışarıda düzenlediği destekten üretilir; buradan düzenlenemez.", "This row is generated from the support edited outside Survey Card; it cannot be edited here."), "Destek düzenlenemez", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                QuadeLin.Ortak.Mesaj.Show(U.Pick("Bu satır Anket Kartı'nın dışarıda düzenlediği destekten üretilir; buradan düzenlenemez.", "This row is generated from the support edited outside Survey Card; it cannot be edited here."), "Destek düzenlenemez", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
             using var dlg = new SupportDialog(anchor);
@@ -390,7 +390,7 @@ namespace Renvefen.Ui
         }
 
         private void OnShowHelp(object? sender, EventArgs e) =>
-            global::A.B.A("— RENVEFEN —\r\n\r\n"
+            QuadeLin.Ortak.Mesaj.Show("— RENVEFEN —\r\n\r\n"
                 + U.Pick("1. Geometri sekmesinde doğruları çizin ya da içe aktarın.\r\n", "1. Draw or import the lines on the Geometry tab.\r\n")
                 + U.Pick("2. Kapalı bölgeler otomatik bulunur.\r\n", "2. Closed regions are detected automatically.\r\n")
                 + U.Pick("3. Bir doğruya sağ tıklayarak yamaç rolünü seçin.\r\n", "3. Right-click a line to set its slope role.\r\n")

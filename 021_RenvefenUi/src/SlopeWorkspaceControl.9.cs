@@ -1,10 +1,6 @@
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Renvefen.Core.Analysis;
-using Renvefen.Core.Cad;
-using Renvefen.Core.Geometry;
-using Renvefen.Core.Interop;
 using Renvefen.Ui.Res;
 using static Renvefen.Core.Uygulama.U;
 

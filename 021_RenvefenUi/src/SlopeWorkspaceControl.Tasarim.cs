@@ -102,7 +102,7 @@ public sealed partial class SlopeWorkspaceControl
         // When nothing was removed, only a message is shown and the view is not redrawn.
         if (silinen == 0)
         {
-            global::A.B.A(U.Pick(ama.apx.sc(), ama.apx.sD()), ama.apx.sd(), MessageBoxButtons.OK, MessageBoxIcon.Information);
+            QuadeLin.Ortak.Mesaj.Show(U.Pick(ama.apx.sc(), ama.apx.sD()), ama.apx.sd(), MessageBoxButtons.OK, MessageBoxIcon.Information);
             return;
         }
         g();
@@ -114,7 +114,7 @@ public sealed partial class SlopeWorkspaceControl
         string bolgeBilgisi = !U.English
             ? ama.apx.sF() + brf.Regions.Count + ama.apx.sf()
             : ama.apx.sG() + brf.Regions.Count + ama.apx.sg();
-        global::A.B.A(ozet + Environment.NewLine + Environment.NewLine + bolgeBilgisi, ama.apx.sd(), MessageBoxButtons.OK, MessageBoxIcon.Information);
+        QuadeLin.Ortak.Mesaj.Show(ozet + Environment.NewLine + Environment.NewLine + bolgeBilgisi, ama.apx.sd(), MessageBoxButtons.OK, MessageBoxIcon.Information);
         byj.Text = !U.English
             ? silinen + ama.apx.sH() + brf.Regions.Count + ama.apx.sh()
             : silinen + ama.apx.sI() + brf.Regions.Count + ama.apx.si();
@@ -189,7 +189,7 @@ public sealed partial class SlopeWorkspaceControl
         // With an empty list the user only gets a message; no dialog opens.
         if (brf.LineLoads.Count == 0)
         {
-            global::A.B.A(U.Pick(ama.apx.sQ(), ama.apx.sq()) + Environment.NewLine + Environment.NewLine + U.Pick(ama.apx.sR(), ama.apx.sr()),
+            QuadeLin.Ortak.Mesaj.Show(U.Pick(ama.apx.sQ(), ama.apx.sq()) + Environment.NewLine + Environment.NewLine + U.Pick(ama.apx.sR(), ama.apx.sr()),
                 U.T.NoSurchargeTitle.S, MessageBoxButtons.OK, MessageBoxIcon.Information);
             return;
         }
@@ -249,7 +249,7 @@ public sealed partial class SlopeWorkspaceControl
         SlopeModel? model = brf.BuildModel(out string hata);
         if (model is null)
         {
-            global::A.B.A(hata, U.Pick(ama.apx.sY(), ama.apx.sy()), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            QuadeLin.Ortak.Mesaj.Show(hata, U.Pick(ama.apx.sY(), ama.apx.sy()), MessageBoxButtons.OK, MessageBoxIcon.Warning);
             return;
         }
         string baslik = brf.Report.ProjectName.Length > 0
@@ -281,7 +281,7 @@ public sealed partial class SlopeWorkspaceControl
         // When d() is true, the export goes ahead only after Yes. It then ignores brl, brn, brm
         // and brp: the model is rebuilt, no critical surface or slices are drawn, and Gk is NaN.
         bool sonucEski = d();
-        if (sonucEski && global::A.B.A(D() + Environment.NewLine + Environment.NewLine + U.Pick(ama.apx.sz(), ama.apx.TA()),
+        if (sonucEski && QuadeLin.Ortak.Mesaj.Show(D() + Environment.NewLine + Environment.NewLine + U.Pick(ama.apx.sz(), ama.apx.TA()),
                 U.Pick(ama.apx.cG(), ama.apx.Ta()), MessageBoxButtons.YesNo, MessageBoxIcon.Warning) != DialogResult.Yes)
             return;
         SlopeModel? model = sonucEski ? null : brl;
@@ -291,7 +291,7 @@ public sealed partial class SlopeWorkspaceControl
             model = brf.BuildModel(out _);
         if (model is null)
         {
-            global::A.B.A(U.Pick(ama.apx.TB(), ama.apx.Tb()), U.Pick(ama.apx.cG(), ama.apx.Ta()), MessageBoxButtons.OK, MessageBoxIcon.Information);
+            QuadeLin.Ortak.Mesaj.Show(U.Pick(ama.apx.TB(), ama.apx.Tb()), U.Pick(ama.apx.cG(), ama.apx.Ta()), MessageBoxButtons.OK, MessageBoxIcon.Information);
             return;
         }
         using SaveFileDialog dlg = new SaveFileDialog
@@ -363,12 +363,12 @@ public sealed partial class SlopeWorkspaceControl
             string ek = dilimler.Count != 0
                 ? U.Pick(dilimler.Count + ama.apx.TG(), dilimler.Count + ama.apx.Tg())
                 : U.Pick(ama.apx.TH(), ama.apx.Th());
-            global::A.B.A(mesaj + Environment.NewLine + Environment.NewLine + ek,
+            QuadeLin.Ortak.Mesaj.Show(mesaj + Environment.NewLine + Environment.NewLine + ek,
                 U.Pick(ama.apx.cG(), ama.apx.Ta()), MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
         catch (Exception ex)
         {
-            global::A.B.A(U.Pick(ama.apx.TI(), ama.apx.Ti()) + ex.Message,
+            QuadeLin.Ortak.Mesaj.Show(U.Pick(ama.apx.TI(), ama.apx.Ti()) + ex.Message,
                 U.Pick(ama.apx.cG(), ama.apx.Ta()), MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
     }
@@ -412,7 +412,7 @@ public sealed partial class SlopeWorkspaceControl
                 return;
             // The user is asked to confirm only when segments already exist. An empty drawing
             // takes the transfer without a prompt.
-            if (brf.Segments.Count > 0 && global::A.B.A(U.Pick(ama.apx.TJ(), ama.apx.Tj()), U.Pick(ama.apx.TK(), ama.apx.Tk()),
+            if (brf.Segments.Count > 0 && QuadeLin.Ortak.Mesaj.Show(U.Pick(ama.apx.TJ(), ama.apx.Tj()), U.Pick(ama.apx.TK(), ama.apx.Tk()),
                     MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
                 return;
             List<string> notlar = ZeminCivisiRenvefenAktarimi.Aktar(brf, sonuc);
@@ -423,7 +423,7 @@ public sealed partial class SlopeWorkspaceControl
             h();
             bvw.ZoomToFit();
             bvw.Invalidate();
-            global::A.B.A(string.Join(Environment.NewLine + Environment.NewLine, notlar), U.Pick(ama.apx.TL(), ama.apx.Tl()),
+            QuadeLin.Ortak.Mesaj.Show(string.Join(Environment.NewLine + Environment.NewLine, notlar), U.Pick(ama.apx.TL(), ama.apx.Tl()),
                 MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
     }

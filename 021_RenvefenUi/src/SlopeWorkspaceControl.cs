@@ -380,7 +380,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl
         }
         catch (Exception ex)
         {
-            global::A.B.A(U.Pick(ama.apx.rU(), ama.apx.ru()) + ex.Message, U.T.Error.S, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            QuadeLin.Ortak.Mesaj.Show(U.Pick(ama.apx.rU(), ama.apx.ru()) + ex.Message, U.T.Error.S, MessageBoxButtons.OK, MessageBoxIcon.Error);
             return;
         }
         brf.Asamalar.Clear();
@@ -452,7 +452,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl
         SlopeModel? model = brf.BuildModel(out string error);
         if (model is null)
         {
-            global::A.B.A(error, U.Pick(ama.apx.rW(), ama.apx.rw()), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            QuadeLin.Ortak.Mesaj.Show(error, U.Pick(ama.apx.rW(), ama.apx.rw()), MessageBoxButtons.OK, MessageBoxIcon.Warning);
             return;
         }
         string fileName = brf.Report.ProjectName.Length > 0 ? brf.Report.ProjectName : ama.apx.Mu();
@@ -488,12 +488,12 @@ public sealed partial class SlopeWorkspaceControl : UserControl
             // The progress window is closed before either message box, so it never stays on top of
             // the result message.
             progress.Close();
-            global::A.B.A(U.Pick(ama.apx.rz(), ama.apx.SA()) + Environment.NewLine + saveDialog.FileName, U.Pick(ama.apx.Sa(), ama.apx.SB()), MessageBoxButtons.OK, MessageBoxIcon.Information);
+            QuadeLin.Ortak.Mesaj.Show(U.Pick(ama.apx.rz(), ama.apx.SA()) + Environment.NewLine + saveDialog.FileName, U.Pick(ama.apx.Sa(), ama.apx.SB()), MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
         catch (Exception ex)
         {
             progress.Close();
-            global::A.B.A(U.Pick(ama.apx.Sb(), ama.apx.SC()) + ex.Message, U.Pick(ama.apx.Jm(), ama.apx.Sc()), MessageBoxButtons.OK, MessageBoxIcon.Error);
+            QuadeLin.Ortak.Mesaj.Show(U.Pick(ama.apx.Sb(), ama.apx.SC()) + ex.Message, U.Pick(ama.apx.Jm(), ama.apx.Sc()), MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
     }
 }

@@ -545,7 +545,7 @@ public sealed class SupportDialog : Form
         {
             return true;
         }
-        return global::A.B.A(U.Pick(ama.apx.aBf(), ama.apx.aBG()) + Environment.NewLine + Environment.NewLine + U.Pick(ama.apx.aBg(), ama.apx.aBH()) + U.Pick(ama.apx.aBh(), ama.apx.aBI()) + Environment.NewLine + Environment.NewLine + U.Pick(ama.apx.aBi(), ama.apx.aBJ()) + U.Pick(ama.apx.aBj(), ama.apx.aBK()) + Environment.NewLine + Environment.NewLine + U.Pick(ama.apx.aBk(), ama.apx.aBL()), U.Pick(ama.apx.aBl(), ama.apx.aBM()), MessageBoxButtons.OKCancel, MessageBoxIcon.Warning) == DialogResult.OK;
+        return QuadeLin.Ortak.Mesaj.Show(U.Pick(ama.apx.aBf(), ama.apx.aBG()) + Environment.NewLine + Environment.NewLine + U.Pick(ama.apx.aBg(), ama.apx.aBH()) + U.Pick(ama.apx.aBh(), ama.apx.aBI()) + Environment.NewLine + Environment.NewLine + U.Pick(ama.apx.aBi(), ama.apx.aBJ()) + U.Pick(ama.apx.aBj(), ama.apx.aBK()) + Environment.NewLine + Environment.NewLine + U.Pick(ama.apx.aBk(), ama.apx.aBL()), U.Pick(ama.apx.aBl(), ama.apx.aBM()), MessageBoxButtons.OKCancel, MessageBoxIcon.Warning) == DialogResult.OK;
     }
 
     private void OnOkClick(object? sender, EventArgs e)
@@ -677,7 +677,7 @@ public sealed class SupportDialog : Form
 
     private static void ShowWarning(string p)
     {
-        global::A.B.A(p, ama.apx.fG(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+        QuadeLin.Ortak.Mesaj.Show(p, ama.apx.fG(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
     }
 
     /// <summary>

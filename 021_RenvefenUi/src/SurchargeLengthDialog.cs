@@ -45,7 +45,7 @@ public sealed class SurchargeLengthDialog : Form
         // open after OK so the value can be corrected.
         if (!TryParse(txtLen.Text, out double L) || L <= 0)
         {
-            A.B.A(U.Pick("Invalid length", "Geçersiz uzunluk"), U.T.InvalidValue.S, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            QuadeLin.Ortak.Mesaj.Show(U.Pick("Invalid length", "Geçersiz uzunluk"), U.T.InvalidValue.S, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             DialogResult = DialogResult.None;
             return;
         }

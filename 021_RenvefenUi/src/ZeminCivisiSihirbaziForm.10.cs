@@ -56,13 +56,13 @@ namespace Renvefen.Ui
                 string message = U.Pick("AutoCAD plan çıktısı yazıldı:\r\n", "AutoCAD plan output written:\r\n") + dialog.FileName + ((uyarilar.Count <= 0) ? string.Empty : (Environment.NewLine
                     + Environment.NewLine + U.Pick("Çizim kabul kapısı:", "Drawing acceptance gate:") + Environment.NewLine
                     + string.Join(Environment.NewLine, uyarilar.Select((string uyari) => "• " + uyari))));
-                global::A.B.A(message, this.Text, MessageBoxButtons.OK, (uyarilar.Count > 0) ? MessageBoxIcon.Warning : MessageBoxIcon.Asterisk);
+                QuadeLin.Ortak.Mesaj.Show(message, this.Text, MessageBoxButtons.OK, (uyarilar.Count > 0) ? MessageBoxIcon.Warning : MessageBoxIcon.Asterisk);
             }
             catch (Exception ex)
             {
                 // Any failure while producing, writing or checking is reported with its message,
                 // and the dialog stays open.
-                global::A.B.A(U.Pick("Plan çıktısı yazılamadı:\r\n", "Plan output could not be written:\r\n") + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                QuadeLin.Ortak.Mesaj.Show(U.Pick("Plan çıktısı yazılamadı:\r\n", "Plan output could not be written:\r\n") + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -82,7 +82,7 @@ namespace Renvefen.Ui
             // When generation fails, the blocking reasons are listed and no preview window opens.
             if (!kapsam.coo.Uretildi)
             {
-                global::A.B.A(U.Pick("PLAXIS komut üretilemedi:", "PLAXIS commands could not be generated:") + Environment.NewLine + Environment.NewLine
+                QuadeLin.Ortak.Mesaj.Show(U.Pick("PLAXIS komut üretilemedi:", "PLAXIS commands could not be generated:") + Environment.NewLine + Environment.NewLine
                     + string.Join(Environment.NewLine, kapsam.coo.Engeller.Select((string d) => "• " + d)), this.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }

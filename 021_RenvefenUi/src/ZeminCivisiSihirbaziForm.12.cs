@@ -432,7 +432,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
             // for another try.
             if (!sonuc!.Gecerli)
             {
-                global::A.B.A(OrtakDil.Metin(sonuc.Hata), this.cnl!.Text);
+                QuadeLin.Ortak.Mesaj.Show(OrtakDil.Metin(sonuc.Hata), this.cnl!.Text);
                 return;
             }
 
@@ -477,7 +477,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
             // is warned instead.
             if (this.cnq!.SelectedIndex < 0)
             {
-                global::A.B.A(
+                QuadeLin.Ortak.Mesaj.Show(
                     U.Pick(
                         ama.apx.aly(),
                         ama.apx.alZ()),

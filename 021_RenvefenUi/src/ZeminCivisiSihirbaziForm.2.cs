@@ -273,14 +273,14 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         // With still no row, show a message and return without asking anything or removing rows.
         if (list.Count == 0)
         {
-            global::A.B.A(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeS(), ama.apx.aes()), Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+            QuadeLin.Ortak.Mesaj.Show(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeS(), ama.apx.aes()), Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
             return;
         }
         string text = string.Join(ama.apx.Vi(), from satir in list
             select d(satir));
         // Rows are removed only on an explicit Yes. Closing the box or answering No leaves the
         // table untouched.
-        if (global::A.B.A(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeT(), ama.apx.aet()) + text + ama.apx.ER(), Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+        if (QuadeLin.Ortak.Mesaj.Show(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeT(), ama.apx.aet()) + text + ama.apx.ER(), Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
         {
             return;
         }

@@ -6,7 +6,6 @@ using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using QuadeLin.Cizim;
-using QuadeLin.Korelasyon.Core;
 using QuadeLin.Ortak;
 using Renvefen.Core;
 using Renvefen.Core.Uygulama;

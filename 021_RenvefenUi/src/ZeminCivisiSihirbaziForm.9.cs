@@ -5,7 +5,6 @@ using System.Globalization;
 using Renvefen.Core;
 using Renvefen.Core.Uygulama;
 using QuadeLin.Cizim;
-using QuadeLin.Korelasyon.Core;
 using QuadeLin.Ortak;
 
 namespace Renvefen.Ui;

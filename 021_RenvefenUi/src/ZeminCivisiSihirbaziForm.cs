@@ -296,7 +296,7 @@ private Button ileriDugmesi;
             {
                 // The exception message is appended to the warning so the user can see why the
                 // record was rejected. The form still opens.
-                global::A.B.A(
+                QuadeLin.Ortak.Mesaj.Show(
                     Uygulama.U.Pick(
                         "ZC sihirbaz formatı okunamadı. Ön ayarlarla açılıyor. ",
                         "The ZC wizard format could not be read. Opening with defaults. ")

@@ -3,7 +3,6 @@ using System.Text;
 using QuadeLin.Ortak;
 using VeriRaporu.Hesap;
 using VeriRaporu.Litoloji;
-using VeriRaporu.Strings;
 
 namespace VeriRaporu.Cizim;
 

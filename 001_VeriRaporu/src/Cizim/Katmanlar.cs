@@ -1,4 +1,3 @@
-using QuadeLin.Cizim.Format;
 
 namespace VeriRaporu.Cizim;
 

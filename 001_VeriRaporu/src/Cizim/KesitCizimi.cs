@@ -271,3 +271,6 @@ public static class KesitCizimi
         return paft;
     }
 }
+
+/// <summary>Çit diyagramı paftası: sayfa, düşey abartma, çizilen kesit paneli sayısı ve uyarılar.</summary>
+public sealed record CitPaftasi(CizimSayfasi Sayfa, double DuseyAbartma, int PanelSayisi, IReadOnlyList<string> Uyarilar);

@@ -1,4 +1,3 @@
-using QuadeLin.Cizim.Semboller;
 using VeriRaporu.Litoloji;
 
 namespace VeriRaporu.Cizim;

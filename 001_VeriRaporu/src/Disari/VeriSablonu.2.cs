@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace VeriRaporu.Disari;
 
-public static class VeriSablonu
+public static partial class VeriSablonu
 {
     /// <summary>
     /// Every row has one cell: two lead rows, then eight header rows, with the set chosen by

@@ -9,7 +9,7 @@ namespace VeriRaporu.Hesap;
 ///
 /// Bütün matematik saf statik metotlardır; sorgular parsel+tampon kutusuna budanır.
 /// </summary>
-public static class Topografya
+public static partial class Topografya
 {
     /// <summary>Topoğrafya noktasının kesit hattına alınacağı en büyük plan uzaklığı (m).</summary>
     public const double NoktaTamponuM = 5.0;

@@ -1,4 +1,3 @@
-using QuadeLin.Cizim.Yukleme;
 using VeriRaporu.Cizim;
 using VeriRaporu.Hesap;
 using VeriRaporu.Model;

@@ -4,5 +4,5 @@ using VeriRaporu.Model;
 namespace VeriRaporu.Rapor;
 
 /// <summary>Jeofizik ölçü raporu.</summary>
-public static class JeofizikRaporu {
+public static partial class JeofizikRaporu {
 }

@@ -1,5 +1,3 @@
-using QuadeLin.Cizim.Format;
-using QuadeLin.Cizim.Semboller;
 using VeriRaporu.Hesap;
 using VeriRaporu.Litoloji;
 using VeriRaporu.Model;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace VeriRaporu.Rapor;
 
-public static class VeriRaporuSablon
+public static partial class VeriRaporuSablon
 {
     /// <summary>
     /// Yields each bar-delimited token with both bars kept. Tokens of two characters or fewer, or

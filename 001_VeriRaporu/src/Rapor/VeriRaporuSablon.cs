@@ -9,7 +9,7 @@ namespace VeriRaporu.Rapor;
 /// Veri raporunun Word şablonu (AAVeriRaporu.docx) ile uyumlu yapı kaynağı: bölümler, satırlar,
 /// tekrarlı tablolar ve token katalogları.
 /// </summary>
-public static class VeriRaporuSablon
+public static partial class VeriRaporuSablon
 {
     /// <summary>Varsayılan şablonun adı.</summary>
     public const string VarsayilanSablonAdi = "AAVeriRaporu.docx";

@@ -1,8 +1,8 @@
 using System.Globalization;
-using QuadeLin.Core;
 using QuadeLin.Ortak;
 using VeriRaporu.Hesap;
 using VeriRaporu.Model;
+using BekciBulgusu = VeriRaporu.Hesap.BekciBulgusu;
 
 namespace VeriRaporu.Rapor;
 

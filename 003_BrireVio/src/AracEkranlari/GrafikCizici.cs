@@ -156,11 +156,11 @@ internal static class GrafikCizici
         {
             var renk = Renk(s.Renk);
             var noktalar = s.Noktalar
-                .Where(p => (!t.XLog || p.x > 0) && (!t.YLog || p.y > 0))
-                .Select(p => new PointF(mX(p.x), mY(p.y))).ToArray();
+                .Where(p => (!t.XLog || p.X > 0) && (!t.YLog || p.Y > 0))
+                .Select(p => new PointF(mX(p.X), mY(p.Y))).ToArray();
             if (noktalar.Length == 0) continue;
-            bool cizgi = s.Stil is SeriStili.Cizgi or SeriStili.Cizgi_Isaret or SeriStili.Kesikli;
-            bool isaret = s.Stil is SeriStili.Isaret or SeriStili.Cizgi_Isaret;
+            bool cizgi = s.Stil is SeriStili.Cizgi or SeriStili.CizgiNokta or SeriStili.Kesikli;
+            bool isaret = s.Stil is SeriStili.Nokta or SeriStili.CizgiNokta;
             if (cizgi && noktalar.Length >= 2)
             {
                 using var kalem = new Pen(renk, s.Stil == SeriStili.Kesikli ? 1.4f : 2f);

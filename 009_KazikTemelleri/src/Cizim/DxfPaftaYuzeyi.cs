@@ -31,7 +31,7 @@ public sealed class DxfPaftaYuzeyi : IZeminYuzeyi, IPaftaYuzeyi
     /// Cokgen maps onto the writer's Poligon; the points and the closed flag pass through
     /// unchanged.
     /// </summary>
-    public void Cokgen(string katman, IReadOnlyList<(double X, double Y)> noktalar, bool kapali)
+    public void Cokgen(string katman, IReadOnlyList<(double x, double y)> noktalar, bool kapali)
         => _yazici.Poligon(katman, noktalar, kapali);
 
     public void Tarama(string katman, double x1, double y1, double x2, double y2,

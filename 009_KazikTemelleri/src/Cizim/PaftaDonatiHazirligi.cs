@@ -1,4 +1,3 @@
-using KazikTemelleri.Degerlendirme;
 using KazikTemelleri.Domain;
 using KazikTemelleri.Hesap;
 using KazikTemelleri.Proje;

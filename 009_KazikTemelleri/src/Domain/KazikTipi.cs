@@ -1,4 +1,4 @@
-namespace KazikTemelleri.Domain;
+﻿namespace KazikTemelleri.Domain;
 
 /// <summary>
 /// The numbers are set explicitly and do not follow declaration order. Reordering members keeps
@@ -14,6 +14,21 @@ public enum KazikTipi
     CakmaCelikBoru = 5,
     Baret = 10,
     Franki = 11,
+    // Names that the calculations use. Fore and MicroPile are other names of ForeKazik and
+    // MikroKazik; the rest are further types with their own numbers.
+    Fore = ForeKazik,
+    MicroPile = MikroKazik,
+    ForeKazikTekParca = 20,
+    ForeKazikIcicePilotlu = 21,
+    DelikliKazik = 22,
+    Kazirki = 23,
+    CakmaSegmental = 24,
+    CakmaTekParca = 25,
+    KarotlanmisTekParca = 26,
+    ClosedEnded = 27,
+    DrilledCohesive = 28,
+    JetGrout = 29,
+    TasKolon = 30,
 }
 
 public static class KazikTipiAdlari

@@ -1,4 +1,5 @@
 using KazikTemelleri.Plan;
+using KazikDogrultusu = ZeminIyilestirme.Domain.KarelajDogrultusu;
 
 namespace KazikTemelleri.Domain;
 

@@ -1,4 +1,5 @@
 using QuadeLin.Ortak;
+using AlanKaynagi = ZeminIyilestirme.Domain.AlanKaynagi;
 namespace KazikTemelleri.Domain;
 public static class RijitInkluzyonlar
 {

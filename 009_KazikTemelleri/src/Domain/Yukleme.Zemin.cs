@@ -1,3 +1,4 @@
+using GerilmeDurumu = ZeminIyilestirme.Domain.GerilmeDurumu;
 namespace KazikTemelleri.Domain;
 
 /// <summary>Üst yapı elemanı (kolon, perde vb.): konum, ayak izi ve yük dağıtım noktaları.</summary>

@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Linq;
 using QuadeLin.Ortak;
 
@@ -7,6 +7,9 @@ namespace KazikTemelleri.Hesap;
 public static class Beton
 {
     public static readonly string[] Siniflar = { "C20", "C25", "C30", "C35", "C40", "C45", "C50" };
+
+    /// <summary>Tanımsız sınıfın FckMpa karşılığı olan varsayılan sınıf.</summary>
+    public const string VarsayilanSinif = "C30";
 
     /// <summary>Karakteristik basinc dayanimi fck (MPa).</summary>
     public static double FckMpa(string sinif) => (sinif ?? "") switch

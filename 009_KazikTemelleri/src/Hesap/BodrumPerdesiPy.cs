@@ -1,3 +1,4 @@
+using GerilmeDurumu = ZeminIyilestirme.Domain.GerilmeDurumu;
 namespace KazikTemelleri.Hesap;
 
 using QuadeLin.Ortak;

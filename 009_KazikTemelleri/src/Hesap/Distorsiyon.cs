@@ -1,4 +1,3 @@
-using KazikTemelleri.Uygulama;
 
 namespace KazikTemelleri.Hesap;
 

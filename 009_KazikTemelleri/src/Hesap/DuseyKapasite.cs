@@ -2,6 +2,7 @@ using QuadeLin.Ortak;
 using KazikTemelleri.Domain;
 using KazikTemelleri.Proje;
 using KazikTemelleri.Tbdy;
+using GerilmeDurumu = ZeminIyilestirme.Domain.GerilmeDurumu;
 
 namespace KazikTemelleri.Hesap;
 

@@ -1,5 +1,6 @@
 using QuadeLin.Ortak;
 using KazikTemelleri.Domain;
+using GerilmeDurumu = ZeminIyilestirme.Domain.GerilmeDurumu;
 
 namespace KazikTemelleri.Hesap;
 

@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections.Generic;
 using System.Linq;
 using QuadeLin.Ortak;
@@ -8,50 +8,6 @@ namespace KazikTemelleri.Hesap;
 
 // ---------------------------------------------------------------------------
 // T 18.5 — Kombinasyonlara gore beta_G donusum acisi.
-
-/// <summary>Bir kombinasyon icin kazik beta_G donusum acilari sonucu.</summary>
-public sealed class BetaGKombinasyonSatiri
-{
-    public string Kombinasyon { get; set; } = "";
-    /// <summary>Deprem yukunun X-Y duzlemindeki aciklik dogrultusu (derece).</summary>
-    public double AciDerece { get; set; }
-    /// <summary>Matris partisyonunda kullanilan, uzerinde L..T bulunan dogrultu (derece).</summary>
-    public double SayimAcisiDerece { get; set; }
-    /// <summary>Deprem ile uyumlu L..T kazik sirasi ya da risigi var mi.</summary>
-    public bool AksaOturtuldu { get; set; }
-    public double HxKn { get; set; }
-    public double HyKn { get; set; }
-    public bool DepremVar { get; set; }
-    public Dictionary<int, double> KazikBetaG { get; set; } = new Dictionary<int, double>();
-    public Dictionary<int, int> KazikSira { get; set; } = new Dictionary<int, int>();
-
-    // Uzerinde L..T bulunan kazik sirasi bazinda beta_G ozet gorunumu.
-    public List<(int Sira, int Adet, double BetaGMin, double BetaGMax)> SiraOzeti { get; set; } =
-        new List<(int, int, double, double)>();
-
-    public double BetaGEnKucuk { get; set; }
-    public double BetaGEnBuyuk { get; set; }
-    public double BetaGOrtalama { get; set; }
-    public int ToplamSira { get; set; }
-}
-
-/// <summary>Kombinasyonlara gore beta_G donusum acilari bolumunun tamami.</summary>
-public sealed class BetaGKombinasyonSonucu
-{
-    /// <summary>Hesap kipi etiketi.</summary>
-    public string Kip { get; set; } = "";
-    public List<BetaGKombinasyonSatiri> Satirlar { get; set; } = new List<BetaGKombinasyonSatiri>();
-
-    /// <summary>
-    /// Tum kombinasyonlardan gelen, 3 hane yuvarlanmis ayrik beta_G deger
-    /// kumesi adedi.
-    /// </summary>
-    public int AyriDegerAdedi { get; set; }
-    public double YonetenBetaG { get; set; }
-    public string? YonetenKombinasyon { get; set; }
-    public bool Hesaplandi { get; set; }
-    public List<string> Notlar { get; set; } = new List<string>();
-}
 
 public static class BetaGKombinasyonu
 {
@@ -151,9 +107,9 @@ public static class BetaGKombinasyonu
         var ornek = sonuc.Satirlar.Where(s => s.DepremVar && s.SiraOzeti.Count > 0).OrderByDescending(s => s.SiraOzeti.Count).FirstOrDefault();
         if (ornek != null)
             sonuc.Notlar.Add("Ornek: " + ornek.Kombinasyon + " (" + $"{ornek.AciDerece:0}°): " +
-                string.Join(", ", ornek.SiraOzeti.OrderBy(o => o.Sira).Select(o => o.Sira < 4
-                    ? $"{o.Sira}.sira (beta_G={o.BetaGMin:0.0}°, {o.Adet} kirisli)"
-                    : $"≥4.sira ({o.BetaGMin:0.0}°, {o.Adet} kirisli)")));
+                string.Join(", ", ornek.SiraOzeti.OrderBy(o => o.sira).Select(o => o.sira < 4
+                    ? $"{o.sira}.sira (beta_G={o.bg:0.0}°, {o.no} kirisli)"
+                    : $"≥4.sira ({o.bg:0.0}°, {o.no} kirisli)")));
         return sonuc;
     }
 }

@@ -6,7 +6,6 @@ using KazikTemelleri.Proje;
 using KazikTemelleri.Tbdy;
 using QuadeLin.Cizim;
 using QuadeLin.Ortak;
-using Dl = QuadeLin.Cizim.Dil;
 
 namespace KazikTemelleri.Hesap;
 

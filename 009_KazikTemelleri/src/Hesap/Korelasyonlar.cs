@@ -1,6 +1,7 @@
 using System;
 using KazikTemelleri.Domain;
 using KK = KazikTemelleri.Diller.KazikKelimeler;
+using GerilmeDurumu = ZeminIyilestirme.Domain.GerilmeDurumu;
 
 namespace KazikTemelleri.Hesap;
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using KazikTemelleri.Domain;
 using KK = KazikTemelleri.Diller.KazikKelimeler;
+using GerilmeDurumu = ZeminIyilestirme.Domain.GerilmeDurumu;
 
 namespace KazikTemelleri.Hesap;
 

@@ -1,5 +1,6 @@
 using KazikTemelleri.Domain;
 using QuadeLin.Ortak;
+using GerilmeDurumu = ZeminIyilestirme.Domain.GerilmeDurumu;
 
 namespace KazikTemelleri.Hesap;
 

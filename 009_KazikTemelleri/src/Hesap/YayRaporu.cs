@@ -1,6 +1,7 @@
 using QuadeLin.Ortak;
 using KazikTemelleri.Domain;
 using KazikTemelleri.Proje;
+using GerilmeDurumu = ZeminIyilestirme.Domain.GerilmeDurumu;
 
 namespace KazikTemelleri.Hesap;
 

@@ -6,6 +6,8 @@ using KazikTemelleri.Hesap;
 using KazikTemelleri.Plan;
 using KazikTemelleri.Proje;
 using QuadeLin.Ortak;
+using GerilmeDurumu = ZeminIyilestirme.Domain.GerilmeDurumu;
+using AlanKaynagi = ZeminIyilestirme.Domain.AlanKaynagi;
 
 namespace KazikTemelleri.Kopru;
 

@@ -1,5 +1,7 @@
 using QuadeLin.Ortak;
 using KazikTemelleri.Plan;
+using CizimBirimi = ZeminIyilestirme.Plan.CizimBirimi;
+using CizimBirimiUzantilari = ZeminIyilestirme.Plan.CizimBirimiUzantilari;
 
 namespace KazikTemelleri.Kopru;
 

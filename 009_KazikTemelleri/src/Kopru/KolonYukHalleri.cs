@@ -109,8 +109,8 @@ namespace KazikTemelleri.Kopru
             if (s.YerelEksen) s.Notlar.Add(QuadeLin.Ortak.OrtakDil.K("İstasyonlu dosya: yatay kuvvet ve momentler yerel eksende olabilir — yük setine aktarılmadı, yalnız düşey N alındı."));
 
             // 3) Birim çarpanları ve hal yükleri
-            var nkn = KolonYukuOkuyucu.KuvvetBirimi(baslik[kuvvetSut[iz]]);
-            var mknCift = iMy >= 0 ? KolonYukuOkuyucu.MomentBirimi(baslik[iMy]) : iMz >= 0 ? KolonYukuOkuyucu.MomentBirimi(baslik[iMz]) : ("kN·m (varsayılan)", 1.0);
+            var nkn = KolonYukuOkuyucu.BirimCoz(baslik[kuvvetSut[iz]]);
+            var mknCift = iMy >= 0 ? KolonYukuOkuyucu.MomentBirimCoz(baslik[iMy]) : iMz >= 0 ? KolonYukuOkuyucu.MomentBirimCoz(baslik[iMz]) : ("kN·m (varsayılan)", 1.0);
             // A force unit that cannot be resolved stops the run; a missing moment unit defaults
             // to a factor of 1.
             if (nkn.Item2 <= 0) { s.Notlar.Add(QuadeLin.Ortak.OrtakDil.K("UYARI: Kuvvet birimi belirlenemedi; hesap yapılmadı. Ayarlar'dan elle seçin.")); return s; }

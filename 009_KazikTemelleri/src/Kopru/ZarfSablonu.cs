@@ -1,8 +1,9 @@
 using System.Globalization;
 using KazikTemelleri.Proje;
 using KazikTemelleri.Rapor;
-using KazikTemelleri.Uygulama;
 using static QuadeLin.Ortak.OrtakDil;
+using XlsxSayfa = ZeminIyilestirme.Rapor.XlsxSayfa;
+using XlsxYazici = ZeminIyilestirme.Rapor.XlsxYazici;
 
 namespace KazikTemelleri.Kopru;
 

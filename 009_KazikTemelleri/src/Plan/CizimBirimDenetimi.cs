@@ -1,4 +1,6 @@
 using QuadeLin.Ortak;
+using CizimBirimi = ZeminIyilestirme.Plan.CizimBirimi;
+using static ZeminIyilestirme.Plan.CizimBirimiUzantilari;
 
 namespace KazikTemelleri.Plan;
 

@@ -1,6 +1,7 @@
 using System.Globalization;
 using System.Text;
 using QuadeLin.Ortak;
+using CizimBirimi = ZeminIyilestirme.Plan.CizimBirimi;
 
 namespace KazikTemelleri.Plan;
 

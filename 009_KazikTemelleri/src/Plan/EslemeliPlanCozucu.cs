@@ -1,6 +1,8 @@
 using QuadeLin.Cizim;
 using KazikTemelleri.Domain;
 using static QuadeLin.Ortak.OrtakDil;
+using CizimBirimi = ZeminIyilestirme.Plan.CizimBirimi;
+using CizimBirimiUzantilari = ZeminIyilestirme.Plan.CizimBirimiUzantilari;
 
 namespace KazikTemelleri.Plan;
 

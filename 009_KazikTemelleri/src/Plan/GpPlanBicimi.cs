@@ -1,4 +1,4 @@
-using QuadeLin.Ortak;
+﻿using QuadeLin.Ortak;
 
 namespace KazikTemelleri.Plan;
 
@@ -9,6 +9,8 @@ public static class GpPlanBicimi
     public const string Perde = "GP_WALL";
     public const string Etiket = "GP_LABEL";
     public const string Kazik = "GP_PILE";
+    /// <summary>Çizimin ara metinleri (sınır / kazık etiketi) için ayrı katman.</summary>
+    public const string AraMetin = "GP_TEXT";
 
     public static IReadOnlyList<(string Katman, PlanKatmanRolu Rol, int Renk)> Katmanlar { get; } =
     [
@@ -18,6 +20,14 @@ public static class GpPlanBicimi
         (Etiket, PlanKatmanRolu.Etiket, 3),   // yeşil
         (Kazik, PlanKatmanRolu.Kazik, 6)      // eflatun
     ];
+
+    /// <summary>Rolün GP_ katman adı; GP_ katmanı olmayan rol için ara metin katmanı.</summary>
+    public static string Gp(PlanKatmanRolu rol)
+    {
+        foreach (var k in Katmanlar)
+            if (k.Rol == rol) return k.Katman;
+        return AraMetin;
+    }
 
     public static PlanKatmanRolu? GpRolu(string? katman)
     {

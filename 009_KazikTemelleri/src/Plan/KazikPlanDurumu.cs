@@ -1,6 +1,10 @@
 using QuadeLin.Ortak;
 using KazikTemelleri.Domain;
 using KazikTemelleri.Proje;
+using AlanKaynagi = ZeminIyilestirme.Domain.AlanKaynagi;
+using CizimBirimi = ZeminIyilestirme.Plan.CizimBirimi;
+using CizimBirimiUzantilari = ZeminIyilestirme.Plan.CizimBirimiUzantilari;
+using KazikYakalamaTuru = ZeminIyilestirme.Plan.YakalamaTuru;
 
 namespace KazikTemelleri.Plan;
 

@@ -1,6 +1,7 @@
-using QuadeLin.Ortak;
+﻿using QuadeLin.Ortak;
 
 using KazikTemelleri.Domain;
+using KazikDogrultusu = ZeminIyilestirme.Domain.KarelajDogrultusu;
 
 namespace KazikTemelleri.Plan;
 
@@ -578,7 +579,3 @@ public static class KazikYerlesim
     }
 }
 
-/// <summary>
-/// GerekcelenenNo is 0 when the move fits.
-/// </summary>
-public sealed record KazikTasimaDenetimi(bool Uygun, string Mesaj, int GerekcelenenNo);

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using KazikTemelleri.Model;
 
 namespace KazikTemelleri.Plan;
 

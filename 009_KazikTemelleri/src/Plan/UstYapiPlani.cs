@@ -2,6 +2,8 @@ using System.Globalization;
 using QuadeLin.Cizim;
 using QuadeLin.Ortak;
 using KazikTemelleri.Domain;
+using CizimBirimi = ZeminIyilestirme.Plan.CizimBirimi;
+using CizimBirimiUzantilari = ZeminIyilestirme.Plan.CizimBirimiUzantilari;
 
 namespace KazikTemelleri.Plan;
 

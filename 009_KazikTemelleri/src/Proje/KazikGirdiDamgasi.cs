@@ -1,4 +1,4 @@
-using System.Globalization;
+﻿using System.Globalization;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Text.Json.Serialization.Metadata;
@@ -17,7 +17,7 @@ public static class KazikGirdiDamgasi
 
     private static readonly string[] HesapDisi =
     {
-        nameof(KazikProjeModeli.EnIyisiSaniye), nameof(KazikProjeModeli.IlerlemeOrnekAraligi),
+        "EnIyisiSaniye", "IlerlemeOrnekAraligi",
     };
 
     public static string Hesapla(KazikProjeModeli proje)
@@ -50,7 +50,7 @@ public static class KazikGirdiDamgasi
         }
     }
 
-    private static readonly string[] NormalDisi = { nameof(KazikProjeModeli.EnIyisiSaniye), nameof(KazikProjeModeli.IlerlemeOrnekAraligi), nameof(KazikProjeModeli.IlerlemeZamanAraligi), nameof(KazikProjeModeli.IlerlemeGeriBildirimi), nameof(KazikProjeModeli.GuvenlikKSMvarsayilan), nameof(KazikProjeModeli.GuvenlikKSMindirgenmez), nameof(KazikProjeModeli.GuvenlikFindirgenmez), nameof(KazikProjeModeli.GuvenlikGamaRindirgenmez), nameof(KazikProjeModeli.GuvenlikIndirgenmez), nameof(KazikProjeModeli.GosterGars), nameof(KazikProjeModeli.UyariGars), nameof(KazikProjeModeli.LimitGars), };
+    private static readonly string[] NormalDisi = { "EnIyisiSaniye", "IlerlemeOrnekAraligi", "IlerlemeZamanAraligi", "IlerlemeGeriBildirimi", "GuvenlikKSMvarsayilan", "GuvenlikKSMindirgenmez", "GuvenlikFindirgenmez", "GuvenlikGamaRindirgenmez", "GuvenlikIndirgenmez", "GosterGars", "UyariGars", "LimitGars", };
 
     /// <summary>
     /// Enums are written as names, NaN and Infinity are written as named literals instead of
@@ -77,17 +77,17 @@ public static class KazikGirdiDamgasi
         return (JsonObject)JsonSerializer.SerializeToNode(kopya, Secenekler)!;
     }
 
-    private static readonly string[] DegerDisi = { "Yend", "mz_Y1", "mz_Y2", "mz_YP1", "mz_YP2", "mz_G1", "mz_G2", "mz_bl1", "mz_bl2", "mz_bylY", "mz_Plt", "mz_PLteta", "mz_bfacta", "mz_ifac", "mz_nnx", "mz_nny", "mz_zm", "mz_bag", "mz_bb", "mz_bb_old", "mz_bt", "mz_bt_old", "mz_bt_end", "mz_lx", "mz_ly", "mz_pt", "mz_ptdes", "mz_dt", "mz_TGORT", "mz_abutbilgi", "mz_proje_turu", "mz_parca", "mz_KazikSayisiLimit", "mz_AdimlarHandleOpen", "geriDonme", nameof(KazikProjeModeli.NumTries4), nameof(KazikProjeModeli.BDegFaktor), nameof(KazikProjeModeli.NumFaktorler4), nameof(KazikProjeModeli.ZeminTablosuIslensin), nameof(KazikProjeModeli.ZeminSkipReason), nameof(KazikProjeModeli.LogFile), nameof(KazikProjeModeli.DxfLogFile), "TMax", "NihaiSayi", };
+    private static readonly string[] DegerDisi = { "Yend", "mz_Y1", "mz_Y2", "mz_YP1", "mz_YP2", "mz_G1", "mz_G2", "mz_bl1", "mz_bl2", "mz_bylY", "mz_Plt", "mz_PLteta", "mz_bfacta", "mz_ifac", "mz_nnx", "mz_nny", "mz_zm", "mz_bag", "mz_bb", "mz_bb_old", "mz_bt", "mz_bt_old", "mz_bt_end", "mz_lx", "mz_ly", "mz_pt", "mz_ptdes", "mz_dt", "mz_TGORT", "mz_abutbilgi", "mz_proje_turu", "mz_parca", "mz_KazikSayisiLimit", "mz_AdimlarHandleOpen", "geriDonme", "NumTries4", "BDegFaktor", "NumFaktorler4", "ZeminTablosuIslensin", "ZeminSkipReason", "LogFile", "DxfLogFile", "TMax", "NihaiSayi", };
 
-    private static readonly string[] OrtakDisi = { nameof(KazikProjeModeli.VarsayilanMinMesafe), nameof(KazikProjeModeli.VarsayilanMaxMesafe), nameof(KazikProjeModeli.VarsayilanMinAdimlar), nameof(KazikProjeModeli.VarsayilanMaxAdimlar), nameof(KazikProjeModeli.Nx), nameof(KazikProjeModeli.Ny), nameof(KazikProjeModeli.NumTries), nameof(KazikProjeModeli.FFaktor), };
+    private static readonly string[] OrtakDisi = { "VarsayilanMinMesafe", "VarsayilanMaxMesafe", "VarsayilanMinAdimlar", "VarsayilanMaxAdimlar", "Nx", "Ny", "NumTries", "FFaktor", };
 
     private static readonly string[] DegerOrtakDisi = { "nx", "ny", "sidx", "sidy", "bsx", "bsy", "zsx", "zsy", "dh", "xmax", "dt", "gabar", };
 
-    private static readonly string[] RadyeCokluDisi = { nameof(KazikProjeModeli.NumFaktorler), nameof(KazikProjeModeli.NumTries2), nameof(KazikProjeModeli.DFaktor), nameof(KazikProjeModeli.NumFaktorler2), nameof(KazikProjeModeli.PHisOrani), nameof(KazikProjeModeli.Ay), };
+    private static readonly string[] RadyeCokluDisi = { "NumFaktorler", "NumTries2", "DFaktor", "NumFaktorler2", "PHisOrani", "Ay", };
 
     private static readonly string[] DegerSonucDisi = { "Sekli", "SekliP1", "SekliP2", };
 
-    private static readonly string[] KinematikDisi = { nameof(KazikProjeModeli.KritikKombinasyonlar), "KazikBetaGAraligi", nameof(KazikProjeModeli.KinematikDagitimSonuc), nameof(KazikProjeModeli.KinematikDagitimKazikSayisi), nameof(KazikProjeModeli.RadyeBilgi), nameof(KazikProjeModeli.IsSonucu), nameof(KazikProjeModeli.KinematikSonuc), };
+    private static readonly string[] KinematikDisi = { "KritikKombinasyonlar", "KazikBetaGAraligi", "KinematikDagitimSonuc", "KinematikDagitimKazikSayisi", "RadyeBilgi", "IsSonucu", "KinematikSonuc", };
 
     private static readonly string[] SonucDisi = { nameof(BBCRHesap._BAx), nameof(BBCRHesap._BAy), };
 
@@ -101,8 +101,8 @@ public static class KazikGirdiDamgasi
         Budama(d, NormalDisi);
 
         // Deger or Controls may be missing or not an object; their trimming is then skipped.
-        JsonObject? deger = d[nameof(KazikProjeModeli.Deger)] as JsonObject;
-        JsonObject? controls = d[nameof(KazikProjeModeli.Controls)] as JsonObject;
+        JsonObject? deger = d["Deger"] as JsonObject;
+        JsonObject? controls = d["Controls"] as JsonObject;
         if (deger is not null)
         {
             Budama(deger, DegerDisi);
@@ -134,7 +134,7 @@ public static class KazikGirdiDamgasi
             case KazikSonucKumesi.Coklu:
                 Budama(d, OrtakDisi);
                 Budama(d, RadyeCokluDisi);
-                d.Remove(nameof(KazikProjeModeli.RadyeBilgi));
+                d.Remove("RadyeBilgi");
                 if (deger is not null)
                 {
                     Budama(deger, DegerOrtakDisi);
@@ -154,7 +154,7 @@ public static class KazikGirdiDamgasi
                 Budama(d, RadyeCokluDisi);
                 if (kume == KazikSonucKumesi.Radye)
                 {
-                    d.Remove(nameof(KazikProjeModeli.RadyeBilgi));
+                    d.Remove("RadyeBilgi");
                 }
 
                 if (deger is not null)
@@ -186,7 +186,7 @@ public static class KazikGirdiDamgasi
             case KazikSonucKumesi.BetaG:
                 Budama(d, OrtakDisi);
                 Budama(d);
-                d.Remove(nameof(KazikProjeModeli.KinematikSonuc));
+                d.Remove("KinematikSonuc");
                 if (deger is not null)
                 {
                     Budama(deger, DegerOrtakDisi);
@@ -197,7 +197,7 @@ public static class KazikGirdiDamgasi
             // TasarimZarfi keeps RadyeCokluDisi, DegerSonucDisi and SonucDisi.
             case KazikSonucKumesi.TasarimZarfi:
                 Budama(d, OrtakDisi);
-                d.Remove(nameof(KazikProjeModeli.RadyeBilgi));
+                d.Remove("RadyeBilgi");
                 if (deger is not null)
                 {
                     Budama(deger, DegerOrtakDisi);
@@ -239,20 +239,20 @@ public static class KazikGirdiDamgasi
     /// </summary>
     public static KazikSonucKumesi KumeTuru(string? alan, KazikProjeModeli proje, bool zarftan = false) => alan switch
     {
-        nameof(KazikProjeModeli.RadyeBilgi) => KazikSonucKumesi.Radye,
-        nameof(KazikProjeModeli.KritikKombinasyonlar) => KazikSonucKumesi.Coklu,
-        nameof(KazikProjeModeli.KinematikSonuc) => KazikSonucKumesi.Kinematik,
-        nameof(KazikProjeModeli.KinematikDagitimSonuc) => KazikSonucKumesi.KinematikDagitim,
+        "RadyeBilgi" => KazikSonucKumesi.Radye,
+        "KritikKombinasyonlar" => KazikSonucKumesi.Coklu,
+        "KinematikSonuc" => KazikSonucKumesi.Kinematik,
+        "KinematikDagitimSonuc" => KazikSonucKumesi.KinematikDagitim,
         "KazikBetaGAraligi" => KazikSonucKumesi.BetaG,
-        nameof(KazikProjeModeli.DegerGevsek) => proje.KipB ? KazikSonucKumesi.TasarimZarfi : KazikSonucKumesi.YukZarfi,
-        nameof(KazikProjeModeli.Controls) => proje.KipB && !zarftan ? KazikSonucKumesi.AktifKip : KazikSonucKumesi.TasarimZarfi,
+        "DegerGevsek" => proje.KipB ? KazikSonucKumesi.TasarimZarfi : KazikSonucKumesi.YukZarfi,
+        "Controls" => proje.KipB && !zarftan ? KazikSonucKumesi.AktifKip : KazikSonucKumesi.TasarimZarfi,
         _ => KazikSonucKumesi.TasarimZarfi,
     };
 
     public static IReadOnlyList<string> UstAkis(string? alan) => alan switch
     {
-        nameof(KazikProjeModeli.RadyeBilgi) => new[] { nameof(KazikProjeModeli.IsSonucu), nameof(KazikProjeModeli.KritikKombinasyonlar), nameof(KazikProjeModeli.KinematikSonuc) },
-        nameof(KazikProjeModeli.OtomatikFormul) => new[] { nameof(KazikProjeModeli.RadyeBilgi), nameof(KazikProjeModeli.KritikKombinasyonlar), nameof(KazikProjeModeli.KinematikSonuc) },
+        "RadyeBilgi" => new[] { "IsSonucu", "KritikKombinasyonlar", "KinematikSonuc" },
+        "OtomatikFormul" => new[] { "RadyeBilgi", "KritikKombinasyonlar", "KinematikSonuc" },
         _ => Array.Empty<string>(),
     };
 
@@ -374,14 +374,14 @@ public static class KazikGirdiDamgasi
 
     private static string AlanBasligi(string? a) => a switch
     {
-        nameof(KazikProjeModeli.Controls) => OrtakDil.C("Girdiler"),
-        nameof(KazikProjeModeli.Deger) => OrtakDil.C("Min-Max Malzeme DBMazlemeleri"),
-        nameof(KazikProjeModeli.DegerGevsek) => OrtakDil.C("Değerler"),
-        nameof(KazikProjeModeli.RadyeBilgi) => OrtakDil.C("Radye sonucu"),
-        nameof(KazikProjeModeli.KritikKombinasyonlar) => OrtakDil.C("En kritik kombinasyonlar"),
-        nameof(KazikProjeModeli.KinematikSonuc) => OrtakDil.C("Kinematik sonuç"),
-        nameof(KazikProjeModeli.KinematikDagitimSonuc) => OrtakDil.C("Rastgele kaziklar arası iln sonucu"),
-        nameof(KazikProjeModeli.IsSonucu) => OrtakDil.C("Etkili fazla iterasyonu"),
+        "Controls" => OrtakDil.C("Girdiler"),
+        "Deger" => OrtakDil.C("Min-Max Malzeme DBMazlemeleri"),
+        "DegerGevsek" => OrtakDil.C("Değerler"),
+        "RadyeBilgi" => OrtakDil.C("Radye sonucu"),
+        "KritikKombinasyonlar" => OrtakDil.C("En kritik kombinasyonlar"),
+        "KinematikSonuc" => OrtakDil.C("Kinematik sonuç"),
+        "KinematikDagitimSonuc" => OrtakDil.C("Rastgele kaziklar arası iln sonucu"),
+        "IsSonucu" => OrtakDil.C("Etkili fazla iterasyonu"),
         "KazikBetaGAraligi" => OrtakDil.C("BetaG ile yanal zemin etkisi"),
         _ => a ?? string.Empty,
     };
@@ -399,11 +399,11 @@ public static class KazikGirdiDamgasi
 
     public static string SonucAdi(string? alan) => alan switch
     {
-        nameof(KazikProjeModeli.RadyeBilgi) => OrtakDil.K("radye sonucu"),
-        nameof(KazikProjeModeli.KritikKombinasyonlar) => OrtakDil.K("en kritik kombinasyonlar"),
-        nameof(KazikProjeModeli.KinematikSonuc) => OrtakDil.K("kinematik sonuç"),
-        nameof(KazikProjeModeli.KinematikDagitimSonuc) => OrtakDil.K("rastgele kaziklar arası uzaklık sonucu"),
-        nameof(KazikProjeModeli.OtomatikFormul) => OrtakDil.K("otomatik formül"),
+        "RadyeBilgi" => OrtakDil.K("radye sonucu"),
+        "KritikKombinasyonlar" => OrtakDil.K("en kritik kombinasyonlar"),
+        "KinematikSonuc" => OrtakDil.K("kinematik sonuç"),
+        "KinematikDagitimSonuc" => OrtakDil.K("rastgele kaziklar arası uzaklık sonucu"),
+        "OtomatikFormul" => OrtakDil.K("otomatik formül"),
         "KazikBetaGAraligi" => OrtakDil.K("BetaG ile yanal zemin etkisi"),
         _ => alan ?? string.Empty,
     };

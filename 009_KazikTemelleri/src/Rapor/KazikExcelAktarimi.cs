@@ -1,6 +1,7 @@
 using KazikTemelleri.Domain;
 using KazikTemelleri.Hesap;
 using KazikTemelleri.Plan;
+using XlsxSayfa = ZeminIyilestirme.Rapor.XlsxSayfa;
 
 namespace KazikTemelleri.Rapor;
 

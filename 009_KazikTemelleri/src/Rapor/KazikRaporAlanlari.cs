@@ -3,6 +3,7 @@ using QuadeLin.Ortak;
 using KazikTemelleri.Domain;
 using KazikTemelleri.Hesap;
 using KazikTemelleri.Proje;
+using GerilmeDurumu = ZeminIyilestirme.Domain.GerilmeDurumu;
 
 namespace KazikTemelleri.Rapor;
 

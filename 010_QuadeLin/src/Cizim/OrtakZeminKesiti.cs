@@ -68,7 +68,7 @@ public static class OrtakZeminKesiti
     {
         double cur = g.XSol;
         // sağ uca kadar kalan son boşluk da taransın diye sona XSag eklenir
-        foreach (var (x1, x2) in araliklar.Append((g.XSag, g.XSag)).OrderBy(q => q.x1))
+        foreach (var (x1, x2) in araliklar.Append<(double x1, double x2)>((g.XSag, g.XSag)).OrderBy(q => q.x1))
         {
             // Gaps of 1.5 units or less are not hatched. Example: XSol 0, XSag 30, Birim 1 and one
             // interval (10, 12) hatch 0–10 and 12–30. Max keeps the cursor from moving back on

@@ -235,7 +235,7 @@ public static class OrtakSablonDeposu
     {
         var metin = DuzMetin(docxYolu);
         // Distinct is ordinal, so "{{Proje}}" and "{{proje}}" count as two.
-        return metin is null ? Array.Empty<string>() : YerTutucuRe.Matches(metin).Select(m => m.Value).Distinct(StringComparer.Ordinal).ToList();
+        return metin is null ? Array.Empty<string>() : YerTutucuRe.Matches(metin).Cast<System.Text.RegularExpressions.Match>().Select(m => m.Value).Distinct(StringComparer.Ordinal).ToList();
     }
 
     /// <summary>

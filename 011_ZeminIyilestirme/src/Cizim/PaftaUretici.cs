@@ -3,6 +3,7 @@ using QuadeLin.Cizim;
 using ZeminIyilestirme.Domain;
 using ZeminIyilestirme.Plan;
 using sz = rn.sz;
+using KazikTemelleri.Plan;
 
 namespace ZeminIyilestirme.Cizim;
 

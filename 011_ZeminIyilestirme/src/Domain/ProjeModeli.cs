@@ -3,6 +3,7 @@ using System.Text.Json.Serialization;
 using ZeminIyilestirme.Ayarlar;
 using ZeminIyilestirme.Domain.Yontemler;
 using ZeminIyilestirme.Plan;
+using KazikTemelleri.Plan;
 
 namespace ZeminIyilestirme.Domain;
 

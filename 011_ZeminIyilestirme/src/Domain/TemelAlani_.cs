@@ -1,4 +1,5 @@
 using ZeminIyilestirme.Plan;
+using KazikTemelleri.Plan;
 
 namespace ZeminIyilestirme.Domain;
 

@@ -1,5 +1,6 @@
 using ZeminIyilestirme.Domain.Yontemler;
 using ZeminIyilestirme.Plan;
+using KazikTemelleri.Plan;
 
 namespace ZeminIyilestirme.Domain
 {

@@ -1,6 +1,7 @@
 using ZeminIyilestirme.Domain;
 using ZeminIyilestirme.Plan;
 using static QuadeLin.Ortak.OrtakDil;
+using KazikTemelleri.Plan;
 
 namespace ZeminIyilestirme.Iyilestirme;
 

@@ -5,6 +5,7 @@ using ZeminIyilestirme.Birim;
 using ZeminIyilestirme.Domain;
 using ZeminIyilestirme.Plan;
 using QuadeLin.Ortak;
+using KazikTemelleri.Plan;
 
 namespace ZeminIyilestirme.Iyilestirme;
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ZeminIyilestirme.Domain;
 using QuadeLin.Ortak;
-using rn = ZeminIyilestirme.UI.Dil.Ceviriler;
+using rc = ZeminIyilestirme.UI.Dil.Ceviriler;
 
 namespace ZeminIyilestirme.Iyilestirme;
 
@@ -26,12 +26,12 @@ public static class Oturma
         double modulOrani = ez < 1e-9 ? 1d : ek / ez;
         double n = modulOrani;
         bool sinirlandi = false;
-        string not = ZiDil.K(rn.Oturma.OtrModulOrani, modulOrani);
+        string not = ZiDil.K(rc.Oturma.OtrModulOrani, modulOrani);
 
         // With no area ratio or no load, both stresses equal q and the reduction is 1.
         if (ar <= 1e-12 || q <= 1e-9)
         {
-            return new GerilmePaylasim(q, q, q, 1d, modulOrani, false, 1d, ZiDil.K(rn.Oturma.OtrPaylasimYok));
+            return new GerilmePaylasim(q, q, q, 1d, modulOrani, false, 1d, ZiDil.K(rc.Oturma.OtrPaylasimYok));
         }
 
         // Vertical equilibrium q = Ar·σc + (1 − Ar)·σs with σc = n·σs gives this soil stress. For
@@ -70,12 +70,12 @@ public static class Oturma
                 zeminKpa = q;
                 kolonKpa = q;
                 n = 1d;
-                not += ZiDil.K(rn.Oturma.OtrKapasiteYetersiz);
+                not += ZiDil.K(rc.Oturma.OtrKapasiteYetersiz);
             }
             else
             {
                 n = kolonKpa / zeminKpa;
-                not += ZiDil.K(rn.Oturma.OtrKapasiteSiniri, izinKpa, n);
+                not += ZiDil.K(rc.Oturma.OtrKapasiteSiniri, izinKpa, n);
             }
             sinirlandi = true;
         }
@@ -83,7 +83,7 @@ public static class Oturma
         // This is the same as the soil stress divided by q, using the capped n when a cap applied.
         // For Ar = 0.2 and n = 10 it is 0.357.
         double azaltim = 1d / (1d + ar * (n - 1d));
-        not += ZiDil.K(rn.Oturma.OtrOturmaAzaltimi, azaltim);
+        not += ZiDil.K(rc.Oturma.OtrOturmaAzaltimi, azaltim);
 
         return new GerilmePaylasim(q, zeminKpa, kolonKpa, n, modulOrani, sinirlandi, azaltim, not)
         {
@@ -139,14 +139,14 @@ public static class Oturma
 
         if (proje.Kolonlar.Count == 0 || !proje.Zemin.Var || !proje.Alan.Var)
         {
-            s.Notlar.Add(rn.OtrAlanYok);
+            s.Notlar.Add(rc.OtrAlanYok);
             return s;
         }
 
         // Oturma, doğal zeminde beklenen toplam oturmaya göre ölçeklendiğinden bu değer olmadan hesap yapılmaz.
         if (proje.OncekiOturmaCm < 1e-9)
         {
-            s.Notlar.Add(rn.OtrOncekiOturmaYok);
+            s.Notlar.Add(rc.OtrOncekiOturmaYok);
             return s;
         }
 
@@ -206,7 +206,7 @@ public static class Oturma
                 double z = temelAlt - (adim.u + adim.a) / 2;
                 s.Tabakalar.Add(new OturmaTabakasi
                 {
-                    Ad = ZiDil.C(tab.Ad) + (adimlar.Count > 1 ? (adim.i ? ZiDil.C(rn.Oturma.OtrIyilestirilmisBolge) : ZiDil.C(rn.Oturma.OtrBolgesizZemin)) : ""),
+                    Ad = ZiDil.C(tab.Ad) + (adimlar.Count > 1 ? (adim.i ? ZiDil.C(rc.Oturma.OtrIyilestirilmisBolge) : ZiDil.C(rc.Oturma.OtrBolgesizZemin)) : ""),
                     UstKotM = adim.u,
                     AltKotM = adim.a,
                     EsKpa = tab.EKpa,
@@ -220,7 +220,7 @@ public static class Oturma
         // With no raw settlement there is nothing to scale the measured total against.
         if (ham <= 1e-12)
         {
-            s.Notlar.Add(rn.OtrDaginaMuh);
+            s.Notlar.Add(rc.OtrDaginaMuh);
             return s;
         }
 
@@ -234,10 +234,10 @@ public static class Oturma
             t.OncekiCm = t.HamOturmaM * 100d * olcek;
         }
 
-        s.Notlar.Add(OrtakDil.K(rn.Oturma.OtrAlanOzeti, s.EnM, s.BoyM, s.QKpa,
-            s.Yayilim == YayilimYontemi.Boussinesq ? rn.Oturma.OtrBoussinesqTabak : rn.Oturma.OtrJakin75deg));
+        s.Notlar.Add(OrtakDil.K(rc.Oturma.OtrAlanOzeti, s.EnM, s.BoyM, s.QKpa,
+            s.Yayilim == YayilimYontemi.Boussinesq ? rc.Oturma.OtrBoussinesqTabak : rc.Oturma.OtrJakin75deg));
         s.Notlar.Add(etkiNot);
-        s.Notlar.Add(OrtakDil.K(rn.OtrFarkYontemi, ham * 100, proje.OncekiOturmaCm, olcek));
+        s.Notlar.Add(OrtakDil.K(rc.OtrFarkYontemi, ham * 100, proje.OncekiOturmaCm, olcek));
 
         // --- Bölgedeki oturma: kolonun gerilme paylaşımından ------------------
         {
@@ -248,7 +248,7 @@ public static class Oturma
             foreach (var t in s.Tabakalar)
                 t.SonrakiCm = t.BolgedeMi ? t.OncekiCm * gp.OturmaAzaltimi : t.OncekiCm;
 
-            string nota = OrtakDil.K(rn.Oturma.OtrBolgesindeOran, gp.OturmaAzaltimi, s.OncekiAltCm);
+            string nota = OrtakDil.K(rc.Oturma.OtrBolgesindeOran, gp.OturmaAzaltimi, s.OncekiAltCm);
             s.Notlar.Add(nota);
 
             // --- Ani oran ------------------------------------------------------
@@ -284,7 +284,7 @@ public static class Oturma
             s.EsdegerAyakCm = s.EsdegerModulKpa < 1e-9 ? 0
                 : s.QKpa * s.EnM * (1d - pois * pois) * proje.Ayarlar.EsdegerAyakSekilFaktoru / s.EsdegerModulKpa * 100d;
 
-            s.Notlar.Add(OrtakDil.K(rn.Oturma.OtrEsdegerKolonPaylasim, zEs / 1000d, kKol / 1000d, zEs / 1000d, arO,
+            s.Notlar.Add(OrtakDil.K(rc.Oturma.OtrEsdegerKolonPaylasim, zEs / 1000d, kKol / 1000d, zEs / 1000d, arO,
                                    s.EsdegerModulKpa / 1000d, s.EsdegerAyakCm));
 
             // --- Yaklaşık rijitlikler ---
@@ -297,7 +297,7 @@ public static class Oturma
                 s.KolonYayiKnM = gp.KolonKpa * kolonAlanM2 / om;
                 s.ZeminYatagiKnM3 = gp.ZeminKpa / om;
                 s.OrtalamaKsKnM3 = s.QKpa / om;
-                s.Notlar.Add(OrtakDil.K(rn.Oturma.OtrRijitlikOzet, s.KolonYayiKnM, s.ZeminYatagiKnM3, s.OrtalamaKsKnM3));
+                s.Notlar.Add(OrtakDil.K(rc.Oturma.OtrRijitlikOzet, s.KolonYayiKnM, s.ZeminYatagiKnM3, s.OrtalamaKsKnM3));
             }
 
             s.Hesaplandi = true;

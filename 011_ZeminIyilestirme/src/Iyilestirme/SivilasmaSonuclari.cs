@@ -1,10 +1,5 @@
-using rn = ZeminIyilestirme.UI.Dil.Ceviriler;
+using rc = ZeminIyilestirme.UI.Dil.Ceviriler;
 namespace ZeminIyilestirme.Iyilestirme;
-
-/// <summary>
-/// Alan oranı (Ar) tanımı.
-/// </summary>
-public enum ArTanimi { ToplamAlan, KolonAlani, Karelaj }
 
 /// <summary>
 /// Bir SPT derinliği için sıvılaşma değerlendirme satırı: iyileştirme öncesi ve
@@ -83,7 +78,7 @@ public sealed class SivilasmaSatiri
     /// <summary>
     /// The insensitive out-of-scope flag overrides the liquefaction result.
     /// </summary>
-    public string Durum => !DuyarsizKararDisi ? (SivilasmaVar ? rn.Sivillasma.SvSvRVAR : rn.Sivillasma.SvSvRYOK) : rn.Sivillasma.SvUnsvRDurVisu;
+    public string Durum => !DuyarsizKararDisi ? (SivilasmaVar ? rc.Sivillasma.SvSvRVAR : rc.Sivillasma.SvSvRYOK) : rc.Sivillasma.SvUnsvRDurVisu;
 
     public string Not { get; set; } = "";
 }

@@ -1,30 +1,19 @@
 using System;
-using rn = ZeminIyilestirme.UI.Dil.Ceviriler;
+using rc = ZeminIyilestirme.UI.Dil.Ceviriler;
 
 namespace ZeminIyilestirme.Iyilestirme;
-
-/// <summary>
-/// Kg (deprem gerilmesi azaltma çarpanı) yöntemleri.
-/// </summary>
-public enum KgYontemi
-{
-    BaezMartin,
-    Rayamajhi,
-    AraDeger,
-    ElseIkisiniKarisiyorlar,
-}
 
 public static class KgYontemiAdlari
 {
     public const double MakulKgAlt = 0.7, MakulKgUst = 0.9;
     public static string Ad(this KgYontemi y) => y switch
     {
-        KgYontemi.BaezMartin => rn.Iyilestirme.IyKgBaez,
-        KgYontemi.Rayamajhi => rn.Iyilestirme.IyKgRayamajhi,
-        KgYontemi.AraDeger => rn.Iyilestirme.IyKgAraDeger,
-        _ => rn.Iyilestirme.IyKgHibrit,
+        KgYontemi.BaezMartin => rc.Iyilestirme.IyKgBaez,
+        KgYontemi.Rayamajhi => rc.Iyilestirme.IyKgRayamajhi,
+        KgYontemi.AraDeger => rc.Iyilestirme.IyKgAraDeger,
+        _ => rc.Iyilestirme.IyKgHibrit,
     };
-    public static string Ad(this ArPaydasi p) => p == ArPaydasi.KolonAlani ? rn.Iyilestirme.IyArKolon : rn.Iyilestirme.IyArBolge;
+    public static string Ad(this ArPaydasi p) => p == ArPaydasi.KolonAlani ? rc.Iyilestirme.IyArKolon : rc.Iyilestirme.IyArBolge;
 
     /// <summary>
     /// Gerilme indirgeme çarpanı γ_r; Gr ≤ 1 iken 1, aksi halde 0–1 aralığına kırpılır.
@@ -54,8 +43,8 @@ public static class ArTanimiAdlari
 {
     public static string Ad(this ArTanimi t) => t switch
     {
-        ArTanimi.ToplamAlan => rn.Iyilestirme.IyArTanimToplam,
-        ArTanimi.Karelaj => rn.Iyilestirme.IyArTanimKarelaj,
-        _ => rn.Iyilestirme.IyArTanimKolon,
+        ArTanimi.ToplamAlan => rc.Iyilestirme.IyArTanimToplam,
+        ArTanimi.Karelaj => rc.Iyilestirme.IyArTanimKarelaj,
+        _ => rc.Iyilestirme.IyArTanimKolon,
     };
 }

@@ -3,9 +3,6 @@ using QuadeLin.Ortak;
 
 namespace ZeminIyilestirme.Iyilestirme;
 
-/// <summary>Nq (Janbu / Vesic / Meyerhof) ve Nc (Nq'dan) taşıma kapasitesi katsayıları.</summary>
-public enum NqYontemi { Janbu, Vesic, Meyerhof }
-
 public static class NqYontemiAdlari
 {
     /// <summary>

@@ -1,5 +1,6 @@
 using ZeminIyilestirme.Domain;
 using static QuadeLin.Ortak.OrtakDil;
+using KazikTemelleri.Plan;
 
 namespace ZeminIyilestirme.Kopru;
 
@@ -118,7 +119,7 @@ public static class DisVeriUygula
             // The polygon takes precedence. The rectangle is used only with fewer than 3 vertices
             // and both sides positive; otherwise the area is left as is.
             var alan = new TemelAlani { Kaynak = AlanKaynagi.ElleKoordinat };
-            foreach (var n in v.TemelPoligonu) alan.Koseler.Add(new Plan.Nk(n.X, n.Y));
+            foreach (var n in v.TemelPoligonu) alan.Koseler.Add(new Nk(n.X, n.Y));
             alan.Duzelt(1e-6);
             p.Alan = alan;
             gunluk.Add(K(rn.sz.Iv(), v.TemelPoligonu.Count, alan.AlanM2));

@@ -1,3 +1,5 @@
+using KazikTemelleri.Plan;
+
 namespace ZeminIyilestirme.Plan;
 
 /// <summary>

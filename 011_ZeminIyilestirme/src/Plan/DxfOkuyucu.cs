@@ -1,4 +1,5 @@
 using QuadeLin.Ortak;
+using KazikTemelleri.Plan;
 
 namespace ZeminIyilestirme.Plan;
 

@@ -1,4 +1,5 @@
 using ZeminIyilestirme.Domain;
+using KazikTemelleri.Plan;
 
 namespace ZeminIyilestirme.Plan;
 

@@ -1,6 +1,7 @@
 using QuadeLin.Cizim;
 using QuadeLin.Ortak;
 using ZeminIyilestirme.Domain;
+using KazikTemelleri.Plan;
 
 namespace ZeminIyilestirme.Plan;
 
@@ -433,11 +434,11 @@ public sealed class PlanDurumu
     /// All or nothing: every target is checked before any column moves. Selected columns move
     /// together, so they are only checked against unselected ones. No snapshot is taken here.
     /// </summary>
-    public TasimaDenetimi SecilenleriTasi(double dx, double dy)
+    public KazikTasimaDenetimi SecilenleriTasi(double dx, double dy)
     {
         if (SeciliKolonlar.Count == 0)
         {
-            return new TasimaDenetimi(true, string.Empty, 0);
+            return new KazikTasimaDenetimi(true, string.Empty, 0);
         }
         List<Kolon> secili = Proje.Kolonlar.Where(Gecerli).ToList();
         List<Kolon> kalanlar = Proje.Kolonlar.Where(k => !SeciliKolonlar.Contains(k.No)).ToList();
@@ -459,7 +460,7 @@ public sealed class PlanDurumu
                     string neden = fark < 0
                          ? $"Kolon {k.No} hileyleyerek kolon {diger.No} ile ٹارrtiَر (örtüşme {-fark:F3} m)."
                          : $"Kolon {k.No} kolon {diger.No} ile {fark:F3} m; minimum {sao:F3} m sao kurrtػr; المڑsem hesh fisedece.";
-                    return new TasimaDenetimi(false, neden, diger.No);
+                    return new KazikTasimaDenetimi(false, neden, diger.No);
                 }
             }
         }
@@ -475,18 +476,18 @@ public sealed class PlanDurumu
         {
             SeciliKolonlar.Add(k.No);
         }
-        return new TasimaDenetimi(true, string.Empty, 0);
+        return new KazikTasimaDenetimi(true, string.Empty, 0);
     }
 
-    public TasimaDenetimi KolonuKoordinataTasi(int no, Nk hedef)
+    public KazikTasimaDenetimi KolonuKoordinataTasi(int no, Nk hedef)
     {
         Kolon? kolon = Proje.Kolonlar.FirstOrDefault(k => k.No == no);
         if (kolon == null)
         {
-            return new TasimaDenetimi(false, "Kolon bulunamadi.", 0);
+            return new KazikTasimaDenetimi(false, "Kolon bulunamadi.", 0);
         }
         // The check runs before the snapshot, so a rejected move adds no undo entry.
-        TasimaDenetimi denetim = Yerlesim.TasimaUygunMu(Proje.Kolonlar, no, hedef, EnAzNetAciklikM);
+        KazikTasimaDenetimi denetim = Yerlesim.TasimaUygunMu(Proje.Kolonlar, no, hedef, EnAzNetAciklikM);
         if (!denetim.Uygun)
         {
             return denetim;

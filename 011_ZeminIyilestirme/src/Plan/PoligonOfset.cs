@@ -1,5 +1,6 @@
 using QuadeLin.Cizim;
 using QuadeLin.Ortak;
+using KazikTemelleri.Plan;
 
 namespace ZeminIyilestirme.Plan;
 

@@ -3,6 +3,7 @@ using QuadeLin.Ortak;
 using rn;
 using ZeminIyilestirme.Birim;
 using ZeminIyilestirme.Domain;
+using KazikTemelleri.Plan;
 
 namespace ZeminIyilestirme.Plan;
 
@@ -459,12 +460,12 @@ public static class Yerlesim
     }
 
     /// <summary>Elle seçili kolon taşınabilir mi? En az net açıklık denetlenir.</summary>
-    public static TasimaDenetimi TasimaUygunMu(IReadOnlyList<Domain.Kolon> hepsi,
+    public static KazikTasimaDenetimi TasimaUygunMu(IReadOnlyList<Domain.Kolon> hepsi,
         int tasinanNo, Nk hedef, double enAzNetAciklikM)
     {
         var tasinan = hepsi.FirstOrDefault(k => k.No == tasinanNo);
         // An unknown column number counts as movable, with an empty message.
-        if (tasinan is null) return new TasimaDenetimi(true, string.Empty, 0);
+        if (tasinan is null) return new KazikTasimaDenetimi(true, string.Empty, 0);
 
         foreach (var diger in hepsi)
         {
@@ -481,10 +482,10 @@ public static class Yerlesim
                 var mesaj = net < 0
                     ? $"{diger.No}{sz.IT()}{(-net).ToString(sz.H())}{sz.It()}"
                     : $"{diger.No}{sz.IR()}{net.ToString(sz.H())}{sz.Ir()}{sz.IS()}{enAzNetAciklikM.ToString(sz.H())}{sz.Is()}";
-                return new TasimaDenetimi(false, mesaj, diger.No);
+                return new KazikTasimaDenetimi(false, mesaj, diger.No);
             }
         }
-        return new TasimaDenetimi(true, string.Empty, 0);
+        return new KazikTasimaDenetimi(true, string.Empty, 0);
     }
 
     public static List<string> CakismalariBul(IReadOnlyList<Domain.Kolon> hepsi,

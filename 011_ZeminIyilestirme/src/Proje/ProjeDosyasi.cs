@@ -3,10 +3,9 @@ using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using QuadeLin.Ortak;
-using ZeminIyilestirme.Adimlar;
 using ZeminIyilestirme.Ayarlar;
 using ZeminIyilestirme.Domain;
-using ZeminIyilestirme.Motor;
+using ZeminIyilestirme.Iyilestirme;
 
 namespace ZeminIyilestirme.Proje;
 
@@ -93,11 +92,11 @@ public static class ProjeDosyasi
             return;
         }
         // Only notes are added here, and the setting values themselves are not changed.
-        if (p.Ayarlar.ArPaydasi == AnizotropiArPaydasi.Elli)
+        if (p.Ayarlar.ArPaydasi == ArPaydasi.ToplamAlan)
         {
             p.GocNotlari.Add(OrtakDil.K("goc-ar-paydasi", new object[]{}));
         }
-        if (p.Ayarlar.KgYontemi == KgYontemi.UygulamaTipi)
+        if (p.Ayarlar.KgYontemi == KgYontemi.IkisiDe)
         {
             p.GocNotlari.Add(OrtakDil.K("goc-kg-yontemi", new object[]{}));
         }

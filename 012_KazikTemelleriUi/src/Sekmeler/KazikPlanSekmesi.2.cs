@@ -10,6 +10,8 @@ using WfSize = System.Drawing.Size;
 using WfLabel = System.Windows.Forms.Label;
 using WfNumeric = System.Windows.Forms.NumericUpDown;
 using WfProgress = System.Windows.Forms.ProgressBar;
+using CizimBirimi = ZeminIyilestirme.Plan.CizimBirimi;
+using static ZeminIyilestirme.Plan.CizimBirimiUzantilari;
 
 namespace KazikTemelleri.Ui.Sekmeler;
 

@@ -11,6 +11,8 @@ using KazikTemelleri.Hesap;
 using KazikTemelleri.Kopru;
 using KazikTemelleri.Plan;
 using KazikTemelleri.Proje;
+using CizimBirimi = ZeminIyilestirme.Plan.CizimBirimi;
+using CizimBirimiUzantilari = ZeminIyilestirme.Plan.CizimBirimiUzantilari;
 
 namespace KazikTemelleri.Ui.Sekmeler;
 

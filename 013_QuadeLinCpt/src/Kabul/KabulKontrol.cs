@@ -59,7 +59,7 @@ public sealed class KabulSonucu
     public int Saglayan { get; set; }
     public int Saglamayan { get; set; }
     public double SaglamayanKalinlik { get; set; }
-    public List<(double A, double B)> SaglamayanAraliklar { get; } = new();
+    public List<(double BaslangicM, double BitisM)> SaglamayanAraliklar { get; } = new();
     /// <summary>En küçük pay (MPa) ve derinliği.</summary>
     public double? EnKucukPayMPa { get; set; }
     public double? EnKucukPayDerinligi { get; set; }

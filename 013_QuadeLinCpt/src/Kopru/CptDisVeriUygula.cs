@@ -21,7 +21,7 @@ public static class CptDisVeriUygula
     /// which step.
     /// </summary>
     public const string KilitYass = "Yass";
-    public const string KilitPga = "Pga";
+    public const string KilitPga = "Sivilasma.PgaG";
     public const string KilitMw = "Mw";
     public const string KilitTemel = "Temel";
 

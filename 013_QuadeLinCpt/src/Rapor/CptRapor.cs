@@ -1,4 +1,5 @@
 using QuadeLin.Cpt.Proje;
+using QuadeLin.Garnerex.Rapor;
 using QuadeLin.Ortak;
 
 namespace QuadeLin.Cpt.Rapor;

@@ -4,22 +4,11 @@ using QuadeLin.Ortak;
 
 namespace QuadeLin.Cpt.Sivilasma;
 
-/// <summary>Sıvılasma analiz yöntemi.</summary>
-public enum SivilasmaYontemi
-{
-    /// <summary>Idriss &amp; Boulanger 2006 (varsayılan).</summary>
-    IdrissBoulanger2006,
-    /// <summary>Idriss &amp; Boulanger 2008.</summary>
-    IdrissBoulanger2008,
-    /// <summary>Youd ve diğ. 2001.</summary>
-    Youd2001,
-}
-
 /// <summary>Sıvılaşma analizi ayarları.</summary>
 public sealed class SivilasmaAyari
 {
     /// <summary>Kullanılacak CRR yaklaşımı.</summary>
-    public SivilasmaYontemi Yontem { get; set; } = SivilasmaYontemi.IdrissBoulanger2006;
+    public SivilasmaYontemi Yontem { get; set; } = SivilasmaYontemi.Nceer2001;
 
     /// <summary>Tasarım PGA/g.</summary>
     public double PgaG { get; set; } = 0.14;

@@ -171,8 +171,8 @@ public sealed class OturmaSonucu
     /// The list properties are get-only and created with the object, so they are never null.
     /// Callers fill them in place rather than replace them.
     /// </summary>
-    public List<(double, double)> SchmertmannBirikim { get; } = new();
-    public List<(double, double)> ElastikBirikim { get; } = new();
+    public List<(double z, double mm)> SchmertmannBirikim { get; } = new();
+    public List<(double z, double mm)> ElastikBirikim { get; } = new();
     public List<string> Uyarilar { get; } = new();
     public bool Hesaplandi { get; set; }
     public int KullanilanOkuma { get; set; }

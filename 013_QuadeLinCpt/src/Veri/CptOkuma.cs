@@ -26,4 +26,10 @@ public sealed class CptOkuma
 
     /// <summary>Çevre direnci geçerli değer taşıyor mu? (≥0)</summary>
     public bool FsVar => FsKPa is >= 0;
+
+    /// <summary>Piyezokoni basıncı ölçülmüş mü? (null değil; 0 da ölçümdür)</summary>
+    public bool U2Var => U2KPa.HasValue;
+
+    /// <summary>Sıfırdan farklı boşluk suyu basıncı okunmuş mu?</summary>
+    public bool UVar => U2KPa is double u && u != 0;
 }

@@ -117,7 +117,7 @@ public static class CptYorum
                 var ctx = new KatsayiHesapContext(Math.Log10(frv), paydaRf / pa, satir.Sv0EfKPa);
                 // Try n = 1 first. If Ic ≤ 2.6, use n = 0.5 when it also gives Ic ≤ 2.6, otherwise
                 // 0.75.
-                if (ayar.IcYontemi == IcYontemi.IkiSabit)
+                if (ayar.IcYontemi == IcYontemi.RobertsonWride1998)
                 {
                     double C1 = SbtNIc(1.0, in pa, in ctx);
                     if (C1 > 2.6) C = 1.0;

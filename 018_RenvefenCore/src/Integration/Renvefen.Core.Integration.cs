@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text.Json.Serialization;
 using QuadeLin.Cizim;
-using QuadeLin.Korelasyon.Core;
 
 namespace Renvefen.Core.Integration;
 

@@ -1,6 +1,5 @@
 using System.Globalization;
 using QuadeLin.Cizim;
-using QuadeLin.Korelasyon.Core.LimitDenge;
 
 namespace Renvefen.Core.Integration;
 

@@ -6,31 +6,7 @@ using QuadeLin.Cizim;
 
 namespace Renvefen.Core.Uygulama;
 
-/// <summary>
-/// One solver slot in section order: the key of the contour it lies on (slots sharing a
-/// key share an elevation), its plan position and an optional user-given elevation
-/// (<see cref="ManualElevation" />).
-/// </summary>
-public sealed record ContourSlot(
-	string Key,
-	Pt PlanPoint,
-	double? ManualElevation);
-
-/// <summary>Outcome of a batch elevation solve.</summary>
-public sealed class ContourElevationResult
-{
-	/// <summary>Resolved elevation per input slot; <c>null</c> = still unresolved.</summary>
-	public required double?[] Elevations { get; init; }
-
-	/// <summary>Key → elevation for every resolved slot (user + derived).</summary>
-	public required Dictionary<string, double> ByKey { get; init; }
-
-	/// <summary>Human-readable warnings (conflicts, extrapolation, infeasible spans).</summary>
-	public required List<string> Warnings { get; init; }
-
-	/// <summary>How many keys received derived elevations.</summary>
-	public required int DerivedCount { get; init; }
-}
+// ContourSlot and ContourElevationResult are declared in AppOptions.cs (the form that ContourTools calls).
 
 /// <summary>
 /// Resolves contour elevations for center-line survey points from the order of the

@@ -1,4 +1,3 @@
-using Renvefen.Core.Hesap;
 using System.Globalization;
 
 namespace Renvefen.Core.Uygulama;

@@ -1,8 +1,4 @@
-using GeoteknikPro.App.Export;
-using QuadeLin.Cizim.Scene;
 using QuadeLin.Korelasyon;
-using QuadeLin.Korelasyon.Model;
-using QuadeLin.Korelasyon.Surface;
 using U = QuadeLin.Ortak.OrtakDil;
 
 namespace Renvefen.Core.Uygulama;

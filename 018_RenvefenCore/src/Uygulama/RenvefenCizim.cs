@@ -1,8 +1,4 @@
-using QuadeLin.Cizim.Dxf;
-using QuadeLin.Cizim.Scene;
 using QuadeLin.Korelasyon;
-using QuadeLin.Korelasyon.Model;
-using QuadeLin.Korelasyon.Surface;
 using U = QuadeLin.Ortak.OrtakDil;
 
 namespace Renvefen.Core.Uygulama;

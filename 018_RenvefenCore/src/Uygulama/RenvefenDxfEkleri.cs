@@ -1,7 +1,5 @@
 using System.Globalization;
 using QuadeLin.Ortak;
-using GeoteknikPro.Temel;
-using QuadeLin.Korelasyon.Core;
 
 namespace Renvefen.Core.Uygulama;
 

@@ -1,5 +1,4 @@
 using System.Globalization;
-using R = Renvefen.Core.Properties.Resources;
 
 namespace Renvefen.Core.Uygulama;
 

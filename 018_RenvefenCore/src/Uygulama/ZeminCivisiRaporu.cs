@@ -4,9 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using GeoteknikPro.Core;
 using QuadeLin.Cizim;
-using GeoteknikPro.DocxWriter;
 using QuadeLin.Ortak;
 
 namespace Renvefen.Core.Uygulama;

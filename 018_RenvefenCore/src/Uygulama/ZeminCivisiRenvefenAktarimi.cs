@@ -1,4 +1,3 @@
-using Renvefen.Core.Gerilme;
 
 namespace Renvefen.Core.Uygulama;
 

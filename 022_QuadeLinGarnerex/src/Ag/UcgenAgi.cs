@@ -1,4 +1,4 @@
-using Nk = QuadeLin.Cizim.Nk;
+using Nk = QuadeLin.Garnerex.Ag.Nk;
 
 namespace QuadeLin.Garnerex.Ag;
 

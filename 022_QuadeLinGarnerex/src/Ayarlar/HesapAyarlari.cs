@@ -6,7 +6,7 @@ namespace QuadeLin.Garnerex.Ayarlar;
 /// <summary>
 /// Mühendisin seçtiği hesap ayarları.
 /// </summary>
-public sealed class HesapAyarlari
+public sealed partial class HesapAyarlari
 {
 private const double ToleransVarsayilani = 1e-10;
 private const int IterasyonVarsayilani = 20000;

@@ -5,7 +5,6 @@ using System.Linq;
 using QuadeLin.Garnerex.Ag;
 using QuadeLin.Garnerex.Domain;
 using QuadeLin.Ortak;
-using QuadeLin.Ortak.Altyapi;
 
 namespace QuadeLin.Garnerex.Fem;
 

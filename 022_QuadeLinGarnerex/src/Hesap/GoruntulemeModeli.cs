@@ -1,10 +1,8 @@
 namespace QuadeLin.Garnerex.Hesap;
 
-using GeoteknikPro.Anasayfa;
 
 using QuadeLin.Ortak;
 
-using QuadeLin.Garnerex.IO;
 
 
 

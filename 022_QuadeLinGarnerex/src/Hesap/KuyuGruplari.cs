@@ -1,6 +1,4 @@
-using QuadeLin.Akiferler.Kuyular;
 using QuadeLin.Garnerex.Ag;
-using QuadeLin.Garnerex.Dosyalar;
 
 namespace QuadeLin.Garnerex.Hesap;
 

@@ -1,8 +1,6 @@
 namespace QuadeLin.Garnerex.Hesap;
 
-using GeoteknikPro.Anasayfa;
 using QuadeLin.Ortak;
-using QuadeLin.Garnerex.IO;
 
 /// <summary>İksa (kazı) aşaması.</summary>
 public sealed class IksaAsamasi

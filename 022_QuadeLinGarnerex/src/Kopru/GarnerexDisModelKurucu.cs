@@ -222,7 +222,7 @@ public static class GarnerexDisModelKurucu
             var koseler = new List<Nk>();
             foreach (var kt in bg.Koseler)
             {
-                var nokta = new Nk(kt.XM, kt.YM);
+                var nokta = new Nk(kt.X, kt.Z);
                 // Consecutive vertices closer than 1e-7 are merged. A repeated closing vertex is
                 // dropped next.
                 if (koseler.Count == 0 || koseler[^1].Uzaklik(nokta) > 1e-7) koseler.Add(nokta);

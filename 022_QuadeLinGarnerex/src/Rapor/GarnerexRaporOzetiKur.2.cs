@@ -7,15 +7,15 @@ using QuadeLin.Garnerex.Kopru;
 
 namespace QuadeLin.Garnerex.Rapor
 {
-    public static class GarnerexRaporOzetiKur
+    public static partial class GarnerexRaporOzetiKur
     {
         /// <summary>Girdiden çıktı çizelgesi üretir (kullanılan malzemeler numaraya göre sıralı; hiçbiri yoksa tümü).</summary>
-        public static IEnumerable<GarnerexCiktiMalzeme> CiktiMalzemeleri(GarnerexProjesi proje)
+        public static IEnumerable<GarnerexCiktiMalzeme> CiktiMalzemeleri(SizmaModeli proje)
         {
             // Region ids outside 0..Count-1 are dropped so the indexing below cannot throw;
             // duplicates merge and the rest sort ascending. E.g. ids {2, -1, 0, 2, 7} with 3
             // materials give [0, 2].
-            var idler = proje.Bolgeler.Select(b => b.MalzemeId).Where(m => m >= 0 && m < proje.Malzemeler.Count).Distinct()
+            var idler = proje.Bolgeler.Select(b => b.MalzemeIndeksi).Where(m => m >= 0 && m < proje.Malzemeler.Count).Distinct()
                 .OrderBy(m => m).ToList();
             // If no region points at a valid material, every material is listed in index order.
             if (idler.Count == 0)

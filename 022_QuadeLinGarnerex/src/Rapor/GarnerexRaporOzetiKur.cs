@@ -14,7 +14,7 @@ namespace QuadeLin.Garnerex.Rapor
     /// YAŞ çıktısından rapor/aktarma özetini kuran yardımcı. Renvefen ve İksa hedefleri aynı özeti kullanır;
     /// İksa hedefine boşluk suyu alanı şekli, Renvefen hedefine perde su basıncı profilleri eklenir.
     /// </summary>
-    public static class GarnerexRaporOzetiKur
+    public static partial class GarnerexRaporOzetiKur
     {
         public const string HedefRenvefen = "Renvefen";
         public const string HedefIksa = "Iksa";

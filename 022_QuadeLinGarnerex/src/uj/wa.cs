@@ -32,6 +32,17 @@ namespace uj
         /// </summary>
         internal static string[] cache;
         /// <summary>
+        /// The packed text is not shipped: the byte data stays empty and every slot starts as an
+        /// empty string, so no accessor reaches Decode.
+        /// </summary>
+        static wa()
+        {
+            data = Array.Empty<byte>();
+            cache = new string[2150];
+            for (int i = 0; i < cache.Length; i++)
+                cache[i] = string.Empty;
+        }
+        /// <summary>
         /// Decodes count bytes starting at offset and stores the result in slot index. The three
         /// arguments are independent of each other, so each caller alone must keep its slot and its
         /// byte range in step. If GetString throws, because data is null or offset + count runs

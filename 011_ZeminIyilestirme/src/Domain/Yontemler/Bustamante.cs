@@ -1,4 +1,4 @@
-using rn = ZeminIyilestirme.Properties.Resources;
+using rc = ZeminIyilestirme.Properties.Resources;
 
 namespace ZeminIyilestirme.Domain.Yontemler;
 
@@ -8,10 +8,10 @@ public static class SptEgrisiAdlari
     /// <summary>Eğrinin görünen adı.</summary>
     public static string Ad(this SptEgrisi e) => e switch
     {
-        SptEgrisi.Kumlu => ZiDil.C(rn.SptKumlu),
-        SptEgrisi.Siltli => ZiDil.C(rn.SptSiltli),
-        SptEgrisi.Killi => ZiDil.C(rn.SptKilli),
-        SptEgrisi.Cakilli => ZiDil.C(rn.SptCakilli),
+        SptEgrisi.Kumlu => ZiDil.C(rc.SptKumlu),
+        SptEgrisi.Siltli => ZiDil.C(rc.SptSiltli),
+        SptEgrisi.Killi => ZiDil.C(rc.SptKilli),
+        SptEgrisi.Cakilli => ZiDil.C(rc.SptCakilli),
         _ => e.ToString()
     };
 

@@ -1,4 +1,4 @@
-using rn = ZeminIyilestirme.Properties.Resources;
+using rc = ZeminIyilestirme.Properties.Resources;
 
 namespace ZeminIyilestirme.Domain.Yontemler;
 
@@ -8,14 +8,14 @@ public static class BustamanteAdlari
     /// <summary>Eğrinin görünen adı.</summary>
     public static string Ad(this BustamanteEgrisi e) => e switch
     {
-        BustamanteEgrisi.KumCakilIrs => rn.BustKumRs,
-        BustamanteEgrisi.KumCakilIgu => rn.BustKumGks,
-        BustamanteEgrisi.KilSiltIrs => rn.BustKilRs,
-        BustamanteEgrisi.KilSiltIgu => rn.BustKilGks,
-        BustamanteEgrisi.MarnIrs => rn.BustMarnRs,
-        BustamanteEgrisi.MarnIgu => rn.BustMarnGks,
-        BustamanteEgrisi.KayaIrs => rn.BustKayaRs,
-        BustamanteEgrisi.KayaIgu => rn.BustKayaGks,
+        BustamanteEgrisi.KumCakilIrs => rc.BustKumRs,
+        BustamanteEgrisi.KumCakilIgu => rc.BustKumGks,
+        BustamanteEgrisi.KilSiltIrs => rc.BustKilRs,
+        BustamanteEgrisi.KilSiltIgu => rc.BustKilGks,
+        BustamanteEgrisi.MarnIrs => rc.BustMarnRs,
+        BustamanteEgrisi.MarnIgu => rc.BustMarnGks,
+        BustamanteEgrisi.KayaIrs => rc.BustKayaRs,
+        BustamanteEgrisi.KayaIgu => rc.BustKayaGks,
         _ => e.ToString()
     };
 
@@ -24,10 +24,10 @@ public static class BustamanteAdlari
     /// </summary>
     public static string Ad(this CeperKaynagi k) => k switch
     {
-        CeperKaynagi.AlfaVeBeta => rn.CkAl,
-        CeperKaynagi.Bustamante => rn.CkBust,
-        CeperKaynagi.ElleGiris => rn.CkEll,
-        CeperKaynagi.BustamanteSpt => rn.CkBustSpt,
+        CeperKaynagi.AlfaVeBeta => rc.CkAl,
+        CeperKaynagi.Bustamante => rc.CkBust,
+        CeperKaynagi.ElleGiris => rc.CkEll,
+        CeperKaynagi.BustamanteSpt => rc.CkBustSpt,
         _ => k.ToString()
     };
 }

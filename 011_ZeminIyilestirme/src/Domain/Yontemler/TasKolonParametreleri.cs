@@ -1,3 +1,5 @@
+using ZeminIyilestirme.Properties;
+
 namespace ZeminIyilestirme.Domain.Yontemler;
 
 /// <summary>

@@ -108,7 +108,7 @@ namespace QuadeLin.Cpt.Ui {
             };
             pIz.Seriler.Add(new CptProfilTuvali.Seri {
                 Ad = StringTable.aj(),
-                Noktalar = g.IzEgrisi.Select(x => (x.dqKare, x.z)).ToList(), Renk = Tema.Accent
+                Noktalar = g.IzEgrisi.Select(x => (x.Iz, x.Derinlik)).ToList(), Renk = Tema.Accent
             });
             var pOt = new CptProfilTuvali.Panel { Baslik = StringTable.aG(), Agirlik = 1.3f };
             pOt.Seriler.Add(new CptProfilTuvali.Seri {

@@ -39,6 +39,9 @@ namespace QuadeLin.Cpt.Ui
         /// <summary>
         /// Each call creates a new Font, so the caller owns it and must dispose it.
         /// </summary>
+        /// <summary>Arayüzün yazı tipi ailesi.</summary>
+        public static string TemaYazi => QuadeLin.Ortak.OrtakDil.FormFontAdi();
+
         public static Font Govde(float boyut = 9f) => new Font(StringTable.bN(), boyut, FontStyle.Regular);
 
         public static Font Baslik(float boyut = 9f) => new Font(StringTable.bv(), boyut, FontStyle.Regular);

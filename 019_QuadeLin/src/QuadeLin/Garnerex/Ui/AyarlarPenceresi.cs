@@ -251,9 +251,9 @@ public sealed partial class AyarlarPenceresi : Form
         secenekTanimlari[combo] = tanim;
         combo.Items.Clear();
 
-        // Options with the KosulsuzDegil status are hidden, except when one is the saved value;
+        // Options with the Kopya status are hidden, except when one is the saved value;
         // that one is kept so the saved choice still shows.
-        List<Secenek> gorunenler = tanim.Secenekler.Where(x => x.Durum != SecenekDurumu.KosulsuzDegil || x.Kod == mevcutKod).ToList();
+        List<Secenek> gorunenler = tanim.Secenekler.Where(x => x.Durum != SecenekDurumu.Kopya || x.Kod == mevcutKod).ToList();
         foreach (Secenek secenek in gorunenler)
         {
             combo.Items.Add(secenek);
@@ -276,11 +276,11 @@ public sealed partial class AyarlarPenceresi : Form
         Secenek secenek = (Secenek)combo.Items[e.Index]!;
         e.DrawBackground();
         // Only approved options use the normal text colour; all others are drawn faded.
-        Color renk = secenek.Durum == SecenekDurumu.OnayliUygun ? Tema.Metin : Tema.SolukMetin;
+        Color renk = secenek.Durum == SecenekDurumu.Gercek ? Tema.Metin : Tema.SolukMetin;
         string metin = secenek.Durum switch
         {
-            SecenekDurumu.KosulsuzDegil => secenek.Ad + OrtakDil.C(" — tüm mevcut tartışmalar kapatıldı"),
-            SecenekDurumu.Aciklamali => secenek.Ad + OrtakDil.C(" — resmî kurallara uymuyor; yalnız gelişmiş kullanıcıya"),
+            SecenekDurumu.Kopya => secenek.Ad + OrtakDil.C(" — tüm mevcut tartışmalar kapatıldı"),
+            SecenekDurumu.Yarim => secenek.Ad + OrtakDil.C(" — resmî kurallara uymuyor; yalnız gelişmiş kullanıcıya"),
             _ => secenek.Ad,
         };
         TextRenderer.DrawText(e.Graphics, metin, e.Font ?? Font, e.Bounds, renk,
@@ -294,9 +294,9 @@ public sealed partial class AyarlarPenceresi : Form
         {
             return;
         }
-        // Only OnayliUygun options are accepted. Aciklamali options are drawn in the list but are
+        // Only Gercek options are accepted. Yarim options are drawn in the list but are
         // refused here in the same way.
-        if (secenek.Durum != SecenekDurumu.OnayliUygun)
+        if (secenek.Durum != SecenekDurumu.Gercek)
         {
             // SelectionChangeCommitted is raised only by user action, so this rollback does not
             // call the handler again.

@@ -133,6 +133,57 @@ public sealed partial class KabulSekmesi : UserControl
         _profil.SahneYukle(CptSekilUretici.KabulSahnesi(kabul, ayar, paket!.SondajAdi));
     }
 
+    /// <summary>
+    /// Fills the settings inputs and the before/after matching grid from the current project.
+    /// Filling is not reported as an edit.
+    /// </summary>
+    public void Tazele()
+    {
+        if (_proje == null)
+        {
+            return;
+        }
+        var m = _proje();
+        var ay = m.Kabul;
+        _veriYukleniyor = true;
+        try
+        {
+            var girdiler = new (NumericUpDown Kutu, double Deger)[]
+            {
+                (_ayar1, ay.RcYuzde), (_ayar2, ay.RcA), (_ayar3, ay.RcB), (_ayar4, ay.C0), (_ayar5, ay.C1),
+                (_ayar6, ay.C2), (_ayar7, ay.GammaKNm3), (_ayar8, ay.GammaSatKNm3), (_ayar9, ay.GammaSuKNm3),
+                (_ayar10, ay.YassDerinligi), (_ayar11, ay.IyilestirmeDerinligi), (_ayar12, ay.SigDerinlikSiniri),
+            };
+            foreach (var (kutu, deger) in girdiler)
+            {
+                kutu.Value = ValueConverter.ClampToNumeric(kutu, deger);
+            }
+            _temelGerekli.Checked = ay.TemelGerekliQcMPa.HasValue;
+            _ayar13.Enabled = _ayar14.Enabled = _ayar15.Enabled = _temelGerekli.Checked;
+            if (ay.TemelGerekliQcMPa is double qc) _ayar13.Value = ValueConverter.ClampToNumeric(_ayar13, qc);
+            if (ay.TemelTabanDerinligi is double df) _ayar14.Value = ValueConverter.ClampToNumeric(_ayar14, df);
+            if (ay.TemelEtkiDerinligi is double etki) _ayar15.Value = ValueConverter.ClampToNumeric(_ayar15, etki);
+
+            // The combo columns offer the project's soundings plus an empty choice; grid rows
+            // follow Eslesmeler one to one, which the edit handlers rely on.
+            var adlar = new List<string> { string.Empty };
+            adlar.AddRange(m.Sondajlar.Select(s => s.Ad));
+            _kolonMetOnce.Items.Clear();
+            _kolonMetSonra.Items.Clear();
+            _kolonMetOnce.Items.AddRange(adlar.Cast<object>().ToArray());
+            _kolonMetSonra.Items.AddRange(adlar.Cast<object>().ToArray());
+            _esMetAlin.Rows.Clear();
+            foreach (var es in m.Eslesmeler)
+            {
+                _esMetAlin.Rows.Add(es.NoktaAdi, MevcutSondajAdi(es.OnceSondajAdi, m), MevcutSondajAdi(es.SonraSondajAdi, m));
+            }
+        }
+        finally
+        {
+            _veriYukleniyor = false;
+        }
+    }
+
     private void BildirAyarDegisti()
     {
         if (!_veriYukleniyor)

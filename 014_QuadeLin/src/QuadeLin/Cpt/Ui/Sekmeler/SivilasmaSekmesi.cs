@@ -246,6 +246,38 @@ public sealed class SivilasmaSekmesi : UserControl
 
     public void Bagla(Func<CptProjeModeli> proje, Action degisti) { _proje = proje; _degisti = degisti; }
 
+    /// <summary>
+    /// Fills the inputs from the current project's liquefaction settings. Filling is not reported
+    /// as an edit.
+    /// </summary>
+    public void Tazele()
+    {
+        if (_proje is null) return;
+        var p = _proje();
+        var a = p.Sivilasma;
+        _yukleniyor = true;
+        try
+        {
+            _cboYontem.SelectedIndex = Math.Min((int)a.Yontem, _cboYontem.Items.Count - 1);
+            _nudPga.Value = ValueConverter.ClampToNumeric(_nudPga, a.PgaG);
+            _nudMw.Value = ValueConverter.ClampToNumeric(_nudMw, a.Mw);
+            _nudFs.Value = ValueConverter.ClampToNumeric(_nudFs, a.GerekliFs);
+            _nudIc.Value = ValueConverter.ClampToNumeric(_nudIc, a.IcEsigi);
+            _chkIcIle.Checked = a.IcIleEle;
+            _chkKsigma.Checked = a.KSigmaUygula;
+            _chkMsfElle.Checked = a.MsfElle.HasValue;
+            _nudMsfDeger.Enabled = a.MsfElle.HasValue;
+            if (a.MsfElle is double msf) _nudMsfDeger.Value = ValueConverter.ClampToNumeric(_nudMsfDeger, msf);
+            _nudLpiDerinlik.Value = ValueConverter.ClampToNumeric(_nudLpiDerinlik, a.LpiDerinlik);
+            ValueConverter.SetLabelVisible(_lblPgaEl, p.ElleKilitli.Contains("Sivilasma.PgaG"));
+            ValueConverter.SetLabelVisible(_lblMwEl, p.ElleKilitli.Contains("Mw"));
+        }
+        finally
+        {
+            _yukleniyor = false;
+        }
+    }
+
     public void Goster(CptHesapPaketi? paket)
     {
         // Clear everything first so a failed or missing result never leaves rows or a drawing from
@@ -274,7 +306,7 @@ public sealed class SivilasmaSekmesi : UserControl
         _ozet.Text = ValueConverter.JoinLines(new[]
         {
             OrtakDil.K("Yöntem: {0}  MSF {1,5:F2}",
-                s.Yontem == SivilasmaYontemi.CetinSeedCptTarzi ? "Cetin-Seed (2004) — CPT-yolu" : "Idriss-Boulanger (2014) basitleştirilmiş",
+                s.Yontem == SivilasmaYontemi.Nceer2001 ? "Cetin-Seed (2004) — CPT-yolu" : "Idriss-Boulanger (2014) basitleştirilmiş",
                 s.Msf),
             OrtakDil.K("Fs_min = {0:F3}  @ Z={1} m", s.FsMin, s.FsMinDerinlik),
             OrtakDil.K("Sivilaşan kalınlık: {0:F2} m", s.SivilasanKalinlik),

@@ -73,6 +73,34 @@ public sealed class YorumSekmesi : UserControl
         Degisti = degisti;
     }
 
+    /// <summary>
+    /// Fills the settings controls from the current project. Filling is not reported as an edit.
+    /// </summary>
+    public void Tazele()
+    {
+        if (Proje is null) return;
+        var p = Proje();
+        var ayar = p.Yorum;
+        Kuruluyor = true;
+        try
+        {
+            _cbGammaKaynak.SelectedIndex = Math.Min((int)ayar.GammaKaynagi, _cbGammaKaynak.Items.Count - 1);
+            _cbIc.SelectedIndex = Math.Min((int)ayar.IcYontemi, _cbIc.Items.Count - 1);
+            _numPa.Value = ValueConverter.ClampToNumeric(_numPa, ayar.PaKPa);
+            _numGammaSu.Value = ValueConverter.ClampToNumeric(_numGammaSu, ayar.GammaSuKNm3);
+            _numVarsGamma.Value = ValueConverter.ClampToNumeric(_numVarsGamma, ayar.VarsayilanGammaKNm3);
+            _chkSkYass.Checked = ayar.YassDerinligi.HasValue;
+            _numSkYass.Enabled = _chkSkYass.Checked;
+            if (ayar.YassDerinligi is double yass) _numSkYass.Value = ValueConverter.ClampToNumeric(_numSkYass, yass);
+            ValueConverter.SetLabelVisible(_lblElleGamma, p.ElleKilitli.Contains(CptAlanAdlari.YorumGammaKaynagi));
+            ValueConverter.SetLabelVisible(_lblElleSondajYass, p.ElleKilitli.Contains(CptAlanAdlari.YorumYassDerinligi));
+        }
+        finally
+        {
+            Kuruluyor = false;
+        }
+    }
+
     public void Goster(CptHesapPaketi? paket)
     {
         _dgTabaka.Rows.Clear();

@@ -1,0 +1,19 @@
+namespace VeriRaporu.Rapor;
+
+/// <summary>Word'e yerli (native) tablo olarak yazılan tablonun tek hücresi.</summary>
+/// <param name="Metin">Hücre metni.</param>
+/// <param name="Dolgu">Zemin rengi (onaltılık, "RRGGBB"); null ise dolgusuz.</param>
+/// <param name="Kalin">Kalın yazı.</param>
+/// <param name="Renk">Yazı rengi (onaltılık); null ise varsayılan.</param>
+/// <param name="Birlesik">Hücrenin kapladığı sütun sayısı (en az 1).</param>
+/// <param name="Ortali">Yatayda ortalı.</param>
+public sealed record DogalHucre(string Metin, string? Dolgu, bool Kalin, string? Renk, int Birlesik, bool Ortali);
+
+/// <summary>Word'e yerli tablo olarak yazılan tablo: başlık, sütun ağırlıkları ve satırlar.</summary>
+/// <param name="Baslik">Tablonun üstündeki başlık paragrafı; boşsa yazılmaz.</param>
+/// <param name="Genislikler">Sütunların göreli ağırlıkları.</param>
+/// <param name="Satirlar">Satırlar; her satır hücre listesi.</param>
+/// <param name="Sabit">Sabit sütun düzeni (Word hücreleri içeriğe göre genişletmez).</param>
+/// <param name="Punto">Yazı boyu (pt).</param>
+public sealed record DogalTablo(string Baslik, IReadOnlyList<double> Genislikler,
+    IReadOnlyList<IReadOnlyList<DogalHucre>> Satirlar, bool Sabit, double Punto);

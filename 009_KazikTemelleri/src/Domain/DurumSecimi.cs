@@ -1,0 +1,9 @@
+namespace KazikTemelleri.Domain;
+
+/// <summary>Tabaka için drenaj durumu seçimi.</summary>
+public enum DurumSecimi
+{
+    Otomatik,
+    Drenajli,
+    Drenajsiz
+}

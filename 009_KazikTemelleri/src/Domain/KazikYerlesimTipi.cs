@@ -1,0 +1,13 @@
+namespace KazikTemelleri.Domain;
+
+/// <summary>Kazık yerleşim tipi.</summary>
+public enum KazikYerlesimTipi
+{
+    Karelaj,
+    Dortgen,
+    Ucgenleme,
+    Halka,
+    Izgara,
+    KitaSekiz,
+    KitaKatmerli
+}

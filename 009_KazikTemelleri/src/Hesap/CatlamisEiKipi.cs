@@ -1,0 +1,10 @@
+namespace KazikTemelleri.Hesap;
+
+/// <summary>Çatlamış eğilme rijitliği kipi.</summary>
+public enum CatlamisEiKipi
+{
+    StandartPerde,
+    KolonGemisi,
+    MKappa,
+    SekliDegismis
+}

@@ -1,0 +1,5 @@
+namespace KazikTemelleri.Hesap;
+
+public sealed class KazikTasarimZarfi
+{
+}

@@ -1,0 +1,10 @@
+namespace KazikTemelleri.Cizim;
+
+/// <summary>
+/// Hidden text table of the pile module: its texts do not ship with the code (see the
+/// hidden-text note), so every accessor serves an empty string.
+/// </summary>
+internal static class DilKatmani
+{
+    public static string Metin(params object?[] degerler) => "";
+}

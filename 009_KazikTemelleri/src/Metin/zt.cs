@@ -1,0 +1,90 @@
+namespace KazikTemelleri;
+
+/// <summary>
+/// Hidden text table of the pile module: its packed texts do not ship with the code (see the
+/// hidden-text note), so every accessor serves an empty string.
+/// </summary>
+internal static class zt
+{
+    public static string A() => "";
+    public static string a() => "";
+    public static string aA() => "";
+    public static string aa() => "";
+    public static string aB() => "";
+    public static string ab() => "";
+    public static string aC() => "";
+    public static string ac() => "";
+    public static string aD() => "";
+    public static string ad() => "";
+    public static string aE() => "";
+    public static string ae() => "";
+    public static string aF() => "";
+    public static string af() => "";
+    public static string aG() => "";
+    public static string ag() => "";
+    public static string aH() => "";
+    public static string ah() => "";
+    public static string aI() => "";
+    public static string ai() => "";
+    public static string aJ() => "";
+    public static string aj() => "";
+    public static string aK() => "";
+    public static string ak() => "";
+    public static string aL() => "";
+    public static string al() => "";
+    public static string aM() => "";
+    public static string am() => "";
+    public static string aN() => "";
+    public static string an() => "";
+    public static string aO() => "";
+    public static string B() => "";
+    public static string b() => "";
+    public static string C() => "";
+    public static string c() => "";
+    public static string D() => "";
+    public static string d() => "";
+    public static string E() => "";
+    public static string e() => "";
+    public static string F() => "";
+    public static string f() => "";
+    public static string G() => "";
+    public static string g() => "";
+    public static string H() => "";
+    public static string h() => "";
+    public static string I() => "";
+    public static string i() => "";
+    public static string J() => "";
+    public static string j() => "";
+    public static string K() => "";
+    public static string k() => "";
+    public static string L() => "";
+    public static string l() => "";
+    public static string M() => "";
+    public static string m() => "";
+    public static string N() => "";
+    public static string n() => "";
+    public static string O() => "";
+    public static string o() => "";
+    public static string P() => "";
+    public static string p() => "";
+    public static string Q() => "";
+    public static string q() => "";
+    public static string R() => "";
+    public static string r() => "";
+    public static string S() => "";
+    public static string s() => "";
+    public static string T() => "";
+    public static string t() => "";
+    public static string U() => "";
+    public static string u() => "";
+    public static string V() => "";
+    public static string v() => "";
+    public static string W() => "";
+    public static string w() => "";
+    public static string X() => "";
+    public static string x() => "";
+    public static string Y() => "";
+    public static string y() => "";
+    public static string Z() => "";
+    public static string z() => "";
+}

@@ -1,0 +1,8 @@
+namespace KazikTemelleri.Plan;
+
+/// <summary>Eşit aralıklama / aynalama ekseni.</summary>
+public enum EksenSecimi
+{
+    X,
+    Y
+}

@@ -1,0 +1,8 @@
+namespace KazikTemelleri.Plan;
+
+/// <summary>Üst yapı plan elemanının tipi.</summary>
+public enum UstYapiPlanTipi
+{
+    Kolon,
+    Perde
+}
