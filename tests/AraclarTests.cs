@@ -33,18 +33,21 @@ public class AraclarTests
         var t = new ElekAnaliziTanim();
         var g = Girdi(t, g =>
         {
-            g.P["yontem"] = "1"; // non-plastic
-            g.T["elek_analizi"] = Satirlar(["75", "100"], ["19", "95"], ["4.75", "70"], ["2", "60"], ["0.425", "30"], ["0.075", "3"], ["0.01", "0"]);
+            g.P["wd"] = "45";    // LL
+            g.P["w_his"] = "22"; // PL
+            g.T["elek_analizi"] = Satirlar(["75", "100"], ["19", "95"], ["4.75", "70"], ["2", "60"], ["0.425", "40"], ["0.075", "25"], ["0.002", "5"]);
         });
         var c = t.Hesapla(g);
         Assert.True(c.Hesaplandi);
-        var cakil = c.Sonuclar.Single(s => s.Ad.StartsWith("Gravel") || s.Ad.StartsWith("Çakıl"));
-        Assert.Equal(30, double.Parse(cakil.Deger, QuadeLin.Ortak.OrtakDil.Kultur), 3);
-        var ince = c.Sonuclar.Single(s => s.Ad.StartsWith("Fines") || s.Ad.StartsWith("Kütle"));
-        Assert.Equal(3, double.Parse(ince.Deger, QuadeLin.Ortak.OrtakDil.Kultur), 3);
-        Assert.Contains(c.Sonuclar, s => s.Grup.StartsWith("6.3 USCS") && s.Deger.StartsWith("S"));
-        Assert.Contains(c.Sonuclar, s => s.Grup.StartsWith("6.5 AASHTO") && s.Deger.StartsWith("A-1"));
+        double Yuzde(string en, string tr) => double.Parse(c.Sonuclar.Single(s => s.Ad.StartsWith(en) || s.Ad.StartsWith(tr)).Deger, QuadeLin.Ortak.OrtakDil.Kultur);
+        Assert.Equal(30, Yuzde("Gravel", "Çakıl"), 3);
+        Assert.Equal(45, Yuzde("Sand", "Kum"), 3);
+        Assert.Equal(25, Yuzde("Fines", "Kütle"), 3);
+        Assert.Equal(23, Sayi(c, "PI"), 3);
+        Assert.Equal("SC", c.Sonuclar.First(s => s.Grup.StartsWith("6.3 USCS")).Deger);
+        Assert.Equal("A-2-7", c.Sonuclar.First(s => s.Grup.StartsWith("6.5 AASHTO")).Deger);
         Assert.Equal(7, c.Tablolar[0].Satirlar.Count);
+        Assert.Equal(2, c.Grafikler.Count); // grading curve and plasticity chart
         Assert.True(c.Grafikler[0].XLog);
     }
 
@@ -157,7 +160,7 @@ public class AraclarTests
         var tablo = c.Tablolar[0];
         var z3 = tablo.Satirlar[2];
         double K(string s) => double.Parse(s, QuadeLin.Ortak.OrtakDil.Kultur);
-        Assert.Equal(1.5 * 17 + 1.5 * 20, K(z3[2]), 1);          // σv at 3 m (water table at 2 m, fill 1.5 m)
+        Assert.Equal(1.5 * 17 + 0.5 * 18 + 1 * 20, K(z3[2]), 1); // σv at 3 m (fill 1.5 m, water table at 2 m)
         Assert.Equal(9.81, K(z3[3]), 1);                         // u
         Assert.Equal(100 / Math.PI * (Math.PI / 2 + 1), K(tablo.Satirlar[0][7]), 2); // strip q=100, B=2, z=1 under centre
         Assert.Equal(100 * 2 / 3.0, K(tablo.Satirlar[0][8]), 2); // 2:1

@@ -115,7 +115,7 @@ public sealed class CptTests
         var hepsi = GefOkuyucu.KlasoruOku(klasor, true);
 
         Assert.Equal(new[] { "CPT-08" }, ust.Select(x => x.Sondaj.Ad));
-        Assert.Equal(new[] { "CPT-08", "CPT-09" }, hepsi.Select(x => x.Sondaj.Ad));
+        Assert.Equal(new[] { "CPT-08", "CPT-09" }, hepsi.Select(x => x.Sondaj.Ad).OrderBy(a => a));
         Assert.Contains(hepsi[0].Uyarilar, u => u.Contains("a.gef"));
     }
 
