@@ -11,6 +11,7 @@ using Xunit;
 namespace BrireVio.Tests;
 
 /// <summary>Lab test tools (part 006) and the Tools menu screens (003 AracEkranlari), issue 6.</summary>
+[Collection("Genel")]
 public class AraclarTests
 {
     private static double Sayi(AracCiktisi c, string ad)
@@ -239,18 +240,33 @@ public class AraclarTests
     }
 
     [Fact]
-    public void AracForm_AcilistaHesaplarVeGrafikCizer()
+    public void AracForm_AcilistaHesaplar_RaporaEklemekIcinHesaplaIster()
     {
+        AracKayitDeposu.Temizle();
         var kayit = AracKayitlari.Varsayilanlar().Single(k => k.Anahtar == "gerilme");
+        using var kapatici = new MesajKapatici();
         using var form = kayit.Olustur();
         Assert.IsType<AracForm>(form);
+        form.Show();
         var grafikler = Tum(form).OfType<GrafikPanel>().ToList();
         Assert.Equal(2, grafikler.Count);
         var sonuc = Tum(form).OfType<DataGridView>().First(d => d.ReadOnly && d.ColumnCount == 4);
         Assert.True(sonuc.Rows.Count > 5);
         var png = GrafikCizici.Png(grafikler[0].Grafik!, 400, 300);
-        Assert.NotNull(png);
         Assert.Equal(new byte[] { 0x89, 0x50, 0x4E, 0x47 }, png!.Value.Png.Take(4).ToArray());
+
+        Button Dugme(string tr, string en) => Tum(form).OfType<Button>().Single(b => b.Text == tr || b.Text == en);
+        // The opening calculation is not the user's: adding to the report is refused until Calculate.
+        Dugme("Rapora ekle", "Add to report").PerformClick();
+        Assert.True(Yansima.Bekle(() => kapatici.Metinler.Count == 1));
+        Assert.Empty(AracKayitDeposu.Liste);
+
+        Dugme("Hesapla", "Calculate").PerformClick();
+        Dugme("Rapora ekle", "Add to report").PerformClick();
+        Assert.True(Yansima.Bekle(() => kapatici.Metinler.Count == 2));
+        Assert.Equal("gerilme", Assert.Single(AracKayitDeposu.Liste).AracAnahtari);
+        form.Close();
+        AracKayitDeposu.Temizle();
     }
 
     private static IEnumerable<Control> Tum(Control k)

@@ -239,8 +239,8 @@ public sealed class EdometreTanim : AracTanimBase
                 void Yaz(EdometreHesabi.CvSonucu sonuc, string yontem, string tEtiket)
                 {
                     if (!sonuc.Basarili) { c.Uyar(D.F("{0} cv hesaplanamadı ({1}).", "{0} cv could not be calculated ({1}).", yontem, MesajCevir(sonuc.Mesaj))); return; }
-                    var (cv, cvGun) = EdometreHesabi.CvBirimleri(sonuc.Cv);
-                    c.Ekle(grupCv, "cv (" + yontem + ")", cv, "m²/yıl", "0.00", D.S(cvGun, "0.##") + " " + D.T("m²/gün", "m²/day"));
+                    var (_, cv) = EdometreHesabi.CvBirimleri(sonuc.Cv);
+                    c.Ekle(grupCv, "cv (" + yontem + ")", cv, "m²/yıl", "0.00", D.S(cv / 365, "0.#####") + " " + D.T("m²/gün", "m²/day"));
                     c.Ekle(grupCv, tEtiket + " (" + yontem + ")", sonuc.T, D.T("dk", "min"), "0.##", "");
                     c.Ekle(grupCv, "d₀ / d₁₀₀ (" + yontem + ")", D.S(sonuc.D0, "0.000") + " / " + D.S(sonuc.D100, "0.000"), "mm", "");
                 }

@@ -321,12 +321,11 @@ public sealed class KorelasyonKutuphanesi
     private DogrusalTablo? Tablo(string ad) => Tablolar.TryGetValue(ad, out var t) ? t : null;
 
     /// <summary>
-    /// XOR of these two distinct flags is the same as setting both, so records are trimmed and
-    /// blank ones are dropped. Fields are split without trimming, so spaces inside a record are
-    /// kept.
+    /// Records are trimmed and blank ones are dropped (net48 has no TrimEntries, so the trim is
+    /// done here). Fields are split without trimming, so spaces inside a record are kept.
     /// </summary>
     private static IEnumerable<string[]> Ayir(string ham) =>
-        ham.Split(Ayrac.Kayit, StringSplitOptions.RemoveEmptyEntries ^ StringSplitOptions.TrimEntries)
+        ham.Split(Ayrac.Kayit).Select(k => k.Trim()).Where(k => k.Length > 0)
             .Select(k => k.Split(Ayrac.Alan, StringSplitOptions.None));
 
     /// <summary>Dizin dışındaki alan boş dize döner.</summary>

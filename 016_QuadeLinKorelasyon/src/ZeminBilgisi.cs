@@ -112,7 +112,7 @@ public static class Birimler
         GerilimBirimi.kPa => "kPa",
         GerilimBirimi.MPa => "MPa",
         GerilimBirimi.KgfCm2 => "kgf/cm²",
-        _ => "psi",
+        _ => "t/m²",
     };
 
     public static string TersSimge(GerilimBirimi b) => b switch

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using ZeminIyilestirme.Plan;
+using KazikTemelleri.Plan;
 
 namespace ZeminIyilestirme.Ui;
 

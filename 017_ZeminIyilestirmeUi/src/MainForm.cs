@@ -254,7 +254,7 @@ public sealed class MainForm : Form
     /// Holds the last quick summary tied to the project state, so later edits can mark that summary
     /// as out of date.
     /// </summary>
-    private readonly DamgaliSonuc<string> sonucDamgasi = new DamgaliSonuc<string>();
+    private readonly ZeminIyilestirme.Proje.DamgaliSonuc<string> sonucDamgasi = new ZeminIyilestirme.Proje.DamgaliSonuc<string>();
 
     /// <summary>
     /// Controls must exist before sifirla, because sifirla binds the tabs and writes to the title

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using ZeminIyilestirme.Cizim;
 using ZeminIyilestirme.Domain;
 using ZeminIyilestirme.Plan;
+using KazikTemelleri.Plan;
 
 namespace ZeminIyilestirme.Ui;
 
@@ -1072,7 +1073,7 @@ public sealed class PlanTuvali : Panel
                     surukleTasindi = true;
                 }
 
-                TasimaDenetimi denetim = planDurumu.SecilenleriTasi(dx, dY);
+                KazikTasimaDenetimi denetim = planDurumu.SecilenleriTasi(dx, dY);
                 if (denetim.Uygun)
                 {
                     // The reference point only advances when the move is accepted. After a
@@ -1412,7 +1413,7 @@ public sealed class PlanTuvali : Panel
             : e.KeyCode == Keys.Up ? adim : 0;
 
         planDurumu.AnlikGoruntuAl();
-        TasimaDenetimi denetim = planDurumu.SecilenleriTasi(dx, dY);
+        KazikTasimaDenetimi denetim = planDurumu.SecilenleriTasi(dx, dY);
         if (!denetim.Uygun)
         {
             HareketEngellendi?.Invoke(this, denetim.Sebep);

@@ -10,7 +10,7 @@ namespace Renvefen.Core;
 /// Faults caused by the model (insufficient number of slices etc.) are reported as a non-converged
 /// result; the solver does not throw in the middle of the flow.
 /// </summary>
-public static class GleSolver
+public static partial class GleSolver
 {
     /// <summary>
     /// Relative position, along the base span, of the second moment centre used to check

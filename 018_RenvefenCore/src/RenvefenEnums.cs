@@ -215,10 +215,10 @@ public enum KaymaKaYontemi
 
 public enum KaziKategorisi
 {
+    Belirtilmedi,
     Kategori2,
     Kategori3,
     Kategori1,
-    Belirtilmedi,
     HassasZemin,
     DeformasyonaHassasYapi,
     YapisalNormal,
@@ -228,9 +228,9 @@ public enum KaziKategorisi
 
 public enum KaziYonu
 {
+    Belirsiz,
     Sagda,
     Solda,
-    Belirsiz,
     SagdanSola,
     AsagiKot,
     YukariKot,
@@ -239,9 +239,9 @@ public enum KaziYonu
 
 public enum KorozyonKorumasi
 {
+    Belirtilmedi,
     FedaKalinligi,
     CiftKoruma,
-    Belirtilmedi,
     YokVarsayimi,
     Beton,
     BetonVeIsil,
@@ -281,8 +281,8 @@ public enum LoadKind
 
 public enum MaterialKind
 {
-    SoilCohesive,
     Soil,
+    SoilCohesive,
     RetainingStructure,
     Building,
     Void,
@@ -296,13 +296,13 @@ public enum MaterialKind
 
 public enum QsKaynagi
 {
+    Yok,
     Kutuphane,
     Deney,
     EfektifGerilme,
     Elle,
     ToplamGerilme,
     Tanimsiz,
-    Yok,
     OlcumHesapTipi,
     Spt,
     KayaUcs,
@@ -327,13 +327,13 @@ public enum RDeseniZemini
 
 public enum RegionKind
 {
+    None,
     Soil,
     Ignored,
     Structure,
     RigidBlock,
     Void,
     Material,
-    None,
     WaterFill,
     Hatch,
     Inactive,
@@ -500,4 +500,18 @@ public enum PlaxisSupportMode
     Mode3,
     Mode4,
     Mode5
+}
+
+/// <summary>Destek elemanı türü.</summary>
+public enum SupportKind
+{
+    GroutInjection,
+    Anchor,
+    Geogrid,
+    PassiveTie,
+    Shear,
+    SoilNail,
+    Pile,
+    Micropile,
+    JetGrout
 }

@@ -314,9 +314,9 @@ public static class ZeminCivisiSihirbazi
                     FedaKalinligiMm = g.FedaKalinligiMm,
                     EsdegerEMpa = s.EsdegerEMpa,
                     Kaynak = QsKaynagi.Yok,
-                    TalepTmaksKn = g.TmaksKaynagi == ZeminCivisiTmaksKaynagi.Elle ? s.TalepTmaksKn : 0.0,
-                    TalepTiMaksKn = g.TmaksKaynagi == ZeminCivisiTmaksKaynagi.Elle ? s.TalepTiMaksKn : 0.0,
-                    TalepKaynagi = g.TmaksKaynagi == ZeminCivisiTmaksKaynagi.Elle
+                    TalepTmaksKn = g.TmaksKaynagi == TmaksKaynagi.Elle ? s.TalepTmaksKn : 0.0,
+                    TalepTiMaksKn = g.TmaksKaynagi == TmaksKaynagi.Elle ? s.TalepTiMaksKn : 0.0,
+                    TalepKaynagi = g.TmaksKaynagi == TmaksKaynagi.Elle
                         && (s.TalepTmaksKn > 0 || s.TalepTiMaksKn > 0)
                         ? QsKaynagi.OlcumHesapTipi : QsKaynagi.Yok,
                     TalepTuru = TmaksKaynagi.Elle,

@@ -24,4 +24,10 @@ public static class Net48Uzantilari
     {
         public static bool IsFinite(double d) => !double.IsNaN(d) && !double.IsInfinity(d);
     }
+
+    extension(System.Windows.Forms.FolderBrowserDialog dialog)
+    {
+        /// <summary>.NET Core 3+ option; the net48 dialog has no title of its own, so it is ignored.</summary>
+        public bool UseDescriptionForTitle { get => false; set { } }
+    }
 }

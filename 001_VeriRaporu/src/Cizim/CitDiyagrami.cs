@@ -10,6 +10,9 @@ namespace VeriRaporu.Cizim;
 /// <summary>Kesit hatlarının döndürülmüş, düşeyde abartılı çit diyagramı paftası (A4 yatay).</summary>
 public static partial class CitDiyagrami
 {
+    /// <summary>Çizim metinleri ve katman adları: çeviri anahtarı, etkin dile çevrilir.</summary>
+    private static string L(string anahtar) => OrtakDil.Metin(anahtar);
+
     private const double DonmeAcisi = -0.6108652381980153, DuzlemBasiklik = 0.5;
 
     public static CitPaftasi? Kur(VeriRaporuProjesi p)
@@ -56,8 +59,8 @@ public static partial class CitDiyagrami
             .Concat(VaziyetHesabi.Noktalar(p.Vaziyet.ParselKoseleri)).Concat(VaziyetHesabi.Noktalar(p.Vaziyet.YapiKoseleri)).ToList();
         merkezE = tumu.Average(q => q.E); merkezN = tumu.Average(q => q.N);
 
-        double enYukUstKot = hatlar.Max(x => x.g.Yuzey.Max(q => q.K));
-        double enAltTaban = hatlar.Min(x => x.g.Taban.Min(q => q.K));
+        double enYukUstKot = hatlar.Max(x => x.g.Yuzey.Max(q => q.Kot));
+        double enAltTaban = hatlar.Min(x => x.g.Taban.Min(q => q.Kot));
         // The datum sits below the deepest base by 10% of the total height, but by at least 1.
         // Example: surface 100 and base 70 give a margin of 3, so the datum is 67.
         tabanKot = enAltTaban - Math.Max(1.0, 0.1 * (enYukUstKot - enAltTaban));
@@ -73,7 +76,7 @@ public static partial class CitDiyagrami
             .Concat(hatlar.SelectMany(x => x.g.Yuzey.Select(q =>
             {
                 var (e, n) = Konum(x.m, q.X);
-                return Izo(e, n, q.K);
+                return Izo(e, n, q.Kot);
             }))).ToList();
         double mx0 = dunya.Min(q => q.Item1), mx1 = dunya.Max(q => q.Item1), my0 = dunya.Min(q => q.Item2), my1 = dunya.Max(q => q.Item2);
         // The drawing fits a 251 x 118 mm box. The 1e-6 floor keeps a flat extent from dividing by
@@ -87,17 +90,17 @@ public static partial class CitDiyagrami
         var komutlar = s.Komutlar;
         komutlar.Add(new Dikdortgen(L("kt_ccr"), 5, 5, 287, 200, null, true, 0.5));
         var altbaslik = OrtakDil.Sec(L("kt_cat"), L("kt_cg"));
-        komutlar.Add(new Yazi(L("kt_cct"), 148.5, 9, 4.2, altbaslik, YaziHiza.Orta, kalin: true));
+        komutlar.Add(new Yazi(L("kt_cct"), 148.5, 9, 4.2, altbaslik, YaziHiza.Orta, Kalin: true));
         komutlar.Add(new Yazi(L("kt_cct"), 148.5, 15.5, 2.2, OrtakDil.K(L("kt_cpp"), hatlar.Count, abarti), YaziHiza.Orta));
 
         var parsel = VaziyetHesabi.Noktalar(p.Vaziyet.ParselKoseleri);
         if (parsel.Count >= 3) komutlar.Add(new Cokgen(L("kt_czp"), parsel.Select(Ek).ToList(), true, (236, 241, 232), 0.35, (20, 120, 60),
-            dolgu: false, yariSaydam: false, dolguAlfa: 255));
+            Kesikli: false, Cercevesiz: false, Alfa: 255));
         var yapi = VaziyetHesabi.Noktalar(p.Vaziyet.YapiKoseleri);
         if (yapi.Count >= 3) komutlar.Add(new Cokgen(L("kt_czy"), yapi.Select(Ek).ToList(), true, (215, 215, 215), 0.30));
         foreach (var (h, m, g) in hatlar)
             komutlar.Add(new Cokgen(L("kt_czh"), m.HatPlani.Select(q => Pafta(q.E, q.N, tabanKot)).ToList(), false, null, 0.30, (200, 30, 30),
-                dolgu: true, yariSaydam: false, dolguAlfa: 255));
+                Kesikli: true, Cercevesiz: false, Alfa: 255));
 
         var hatKom = new List<(double ArkaKot, List<CizimKomutu> Kom)>();
         foreach (var (h, m, g) in hatlar)
@@ -109,7 +112,7 @@ public static partial class CitDiyagrami
                 // Zero-length segments (repeated vertices) are skipped.
                 if (dizE - dizS < 1e-9) continue;
                 List<(double, double)> Pay(IReadOnlyList<(double X, double K)> c) =>
-                    c.Where(q => q.X >= dizS - 1e-6 && q.X <= dizE + 1e-6).Select(q => KesitNoktasi(m, q.X, q.K)).ToList();
+                    c.Where(q => q.X >= dizS - 1e-6 && q.X <= dizE + 1e-6).Select(q => KesitNoktasi(m, q.X, q.Kot)).ToList();
                 var al = new List<CizimKomutu>();
                 foreach (var par in g.Parcalar)
                 {
@@ -117,7 +120,7 @@ public static partial class CitDiyagrami
                     // emitted once even when its points cross a vertex.
                     double cm = par.Noktalar.Average(q => q.X);
                     if (cm < dizS - 1e-6 || cm > dizE + 1e-6) continue;
-                    al.Add(new TaramaCokgen(L("kt_par"), par.Noktalar.Select(q => KesitNoktasi(m, q.X, q.K)).ToList(), par.LejantId, par.Renk));
+                    al.Add(new TaramaCokgen(L("kt_par"), par.Noktalar.Select(q => KesitNoktasi(m, q.X, q.Kot)).ToList(), par.LejantId, par.Renk));
                 }
                 foreach (var sinir in g.Sinirlar)
                 {
@@ -125,7 +128,7 @@ public static partial class CitDiyagrami
                     if (sp.Count >= 2) al.Add(new Cokgen(L("kt_sin"), sp, false, null, 0.12));
                 }
                 var yu = Pay(g.Yuzey); if (yu.Count >= 2) al.Add(new Cokgen(L("kt_sin"), yu, false, null, 0.40));
-                var ta = Pay(g.Taban); if (ta.Count >= 2) al.Add(new Cokgen(L("kt_sin"), ta, false, null, 0.15, (90, 90, 90), dolgu: true));
+                var ta = Pay(g.Taban); if (ta.Count >= 2) al.Add(new Cokgen(L("kt_sin"), ta, false, null, 0.15, (90, 90, 90), Kesikli: true));
                 foreach (var z in new[] { dizS, dizE })
                 {
                     // Vertical edge lines are drawn only at the very start of the first segment
@@ -151,10 +154,10 @@ public static partial class CitDiyagrami
                 // The +0.001 makes a borehole's key strictly larger than a segment with the same
                 // depth key, so the borehole is drawn before that segment.
                 hatKom.Add((Dil((e, nn)).Item2 + 0.001, new() {
-                    new Cizgi(L("kt_ksl"), alt.Item1, alt.Item2, ip.Item1, ip.Item2, 0.15, kesik: true, renk: (90, 90, 90)),
-                    new Cizgi(L("kt_ksl"), ust.Item1, ust.Item2, alt.Item1, alt.Item2, 0.9, renk: (20, 20, 20)),
+                    new Cizgi(L("kt_ksl"), alt.Item1, alt.Item2, ip.Item1, ip.Item2, 0.15, Kesikli: true, Renk: (90, 90, 90)),
+                    new Cizgi(L("kt_ksl"), ust.Item1, ust.Item2, alt.Item1, alt.Item2, 0.9, Renk: (20, 20, 20)),
                     new Daire(L("kt_ksl"), ip.Item1, ip.Item2, 0.7, (20, 20, 20))}));
-                sondEtk.Add(new Yazi(L("kt_ksl"), ust.Item1, ust.Item2 - 4.2, 2.2, k.Sondaj.Ad, YaziHiza.Orta, kalin: true));
+                sondEtk.Add(new Yazi(L("kt_ksl"), ust.Item1, ust.Item2 - 4.2, 2.2, k.Sondaj.Ad, YaziHiza.Orta, Kalin: true));
             }
         // Painter's order: a larger rotated northing is raised on the page by Izo and sits further
         // back, so it is drawn first and nearer parts cover it.
@@ -173,7 +176,7 @@ public static partial class CitDiyagrami
                 // If the two end points coincide, the label is pushed left instead of dividing by
                 // zero.
                 double norm = Math.Sqrt(dx * dx + dy * dy); if (norm < 1e-9) { dx = -1; dy = 0; norm = 1; }
-                komutlar.Add(new Yazi(L("kt_czh"), bx + dx / norm * 3.6, by + dy / norm * 3.6 - 1.3, 2.6, ad, YaziHiza.Orta, kalin: true, renk: (200, 30, 30)));
+                komutlar.Add(new Yazi(L("kt_czh"), bx + dx / norm * 3.6, by + dy / norm * 3.6 - 1.3, 2.6, ad, YaziHiza.Orta, Kalin: true, Renk: (200, 30, 30)));
             }
             ekle(0, 1, baslikFirst); ekle(hp.Count - 1, hp.Count - 2, baslikLast);
         }
@@ -187,13 +190,13 @@ public static partial class CitDiyagrami
             komutlar.Add(new Cizgi(L("kt_ccr"), nx, ny, nx + adx * 9, ny + ady * 9, 0.4));
             komutlar.Add(new Cokgen(L("kt_ccr"), new[] { (nx + adx * 11, ny + ady * 11), (nx + adx * 8 - ady * 1.4, ny + ady * 8 + adx * 1.4), (nx + adx * 8 + ady * 1.4, ny + ady * 8 - adx * 1.4) },
                 true, (0, 0, 0), 0.10));
-            komutlar.Add(new Yazi(L("kt_ccr"), nx + adx * 14, ny + ady * 14 - 1.4, 2.6, OrtakDil.Sec(L("kt_kb"), L("kt_kbg")), YaziHiza.Orta, kalin: true));
+            komutlar.Add(new Yazi(L("kt_ccr"), nx + adx * 14, ny + ady * 14 - 1.4, 2.6, OrtakDil.Sec(L("kt_kb"), L("kt_kbg")), YaziHiza.Orta, Kalin: true));
         }
 
         // --- dinamik lejant (anahtara göre tekil tabakalar)
         var uygula = hatlar.SelectMany(x => x.m.Kolonlar).SelectMany(k => k.Tabakalar).GroupBy(t => t.Anahtar).Select(gr => gr.First()).ToList();
         double lbx = 166;
-        komutlar.Add(new Yazi(L("kt_cct"), 12, lbx, 2.2, OrtakDil.Sec( L("kt_klj"), L("kt_kljg")), YaziHiza.Sol, kalin: true));
+        komutlar.Add(new Yazi(L("kt_cct"), 12, lbx, 2.2, OrtakDil.Sec( L("kt_klj"), L("kt_kljg")), YaziHiza.Sol, Kalin: true));
         for (var i = 0; i < uygula.Count; i++)
         {
             // The legend has three columns 58 mm apart and rows 5.5 mm apart. Example: i = 4 gives
@@ -208,14 +211,14 @@ public static partial class CitDiyagrami
     }
 
     /// <summary>Verilen x'te zemin yüzeyinin/taban hattının kotu (interpolasyon, dışındaysa null).</summary>
-    private static double? YukseklikKot(IReadOnlyList<(double X, double K)> c, double x)
+    private static double? YukseklikKot(IReadOnlyList<(double X, double Kot)> c, double x)
     {
         for (int i = 0; i < c.Count; i++)
         {
             // Assumes X is ascending. An exact hit within 1e-6 wins, interpolation happens only
             // strictly inside a span, and outside the curve the result is null.
-            if (Math.Abs(c[i].X - x) < 1e-6) return c[i].K;
-            if (i + 1 < c.Count && x > c[i].X && x < c[i + 1].X) return c[i].K + (c[i + 1].K - c[i].K) * (x - c[i].X) / (c[i + 1].X - c[i].X);
+            if (Math.Abs(c[i].X - x) < 1e-6) return c[i].Kot;
+            if (i + 1 < c.Count && x > c[i].X && x < c[i + 1].X) return c[i].Kot + (c[i + 1].Kot - c[i].Kot) * (x - c[i].X) / (c[i + 1].X - c[i].X);
         }
         return null;
     }

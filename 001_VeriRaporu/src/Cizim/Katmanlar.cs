@@ -47,3 +47,17 @@ public static class PlanKatman {
     public const string KesitEksen = "KESIT-EKSEN";
     public const string KesitYazi = "KESIT-YAZI";
 }
+
+/// <summary>Kesit paftası çiziminin katman isimleri.</summary>
+public static class CizimTabaka
+{
+    public const string Antet = "KESIT-ANTET";
+    public const string Cerceve = "KESIT-CERCEVE";
+    public const string KesitTam = "KESIT-TAM";
+    public const string KesitCizgi = "KESIT-CIZGI";
+    public const string KesitTaramasi = "KESIT-TARAMA";
+    public const string KesitGrafik = "KESIT-GRAFIK";
+    public const string KesitToprak = "KESIT-TOPRAK";
+    public const string YeraltiSuyu = "KESIT-YASS";
+    public const string Yapi = "KESIT-YAPI";
+}

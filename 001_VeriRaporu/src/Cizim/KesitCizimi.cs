@@ -209,7 +209,7 @@ public static class KesitCizimi
                 // N is capped at 50 and mapped to 9 mm (N=25 gives 4.5 mm). The 0.3 mm minimum
                 // keeps N=0 visible.
                 double gN = Math.Min(50, SptGosterim.GrafikN(s)) / 50.0 * 9;
-                cm.Add(new Dikdortgen(CizimTabaka.KesitGrafik, o + 2.5 + 0.5, yy - 0.65, Math.Max(0.3, gN), 1.3, s.Refu ? (170, 40, 40) : (232, 128, 112), false, 0.18));
+                cm.Add(new Dikdortgen(CizimTabaka.KesitGrafik, o + 2.5 + 0.5, yy - 0.65, Math.Max(0.3, gN), 1.3, s.Refu ? ((byte, byte, byte))(170, 40, 40) : ((byte, byte, byte))(232, 128, 112), false, 0.18));
                 cm.Add(new Yazi(CizimTabaka.KesitGrafik, o + 2.5 + 0.9 + gN, yy - 0.8, 1.5, SptGosterim.NMetni(s), YaziHiza.Sol, false, false, 0, NRengi));
                 onceN = yy;
             }

@@ -132,7 +132,7 @@ public static class SondajLoguPlani
         sayfa.Komutlar.Add(new Dikdortgen(aqa.ath.amg(), x0, y0, genislik, KunyeYukMm, null, true, 0.35));
         sayfa.Komutlar.Add(new Dikdortgen(aqa.ath.amH(), x0, y0, genislik, 6, (31, 55, 79), true, 0.18));
         sayfa.Komutlar.Add(new Yazi(aqa.ath.amH(), x0 + genislik / 2, y0 + 1.4, YaziBaslik,
-            t.Dil(aqa.ath.OH(), aqa.ath.Oh()), YaziHiza.Orta, KalinMi: true));
+            t.Dil(aqa.ath.OH(), aqa.ath.Oh()), YaziHiza.Orta, Kalin: true));
         sayfa.Komutlar.Add(new Yazi(aqa.ath.amH(), x0 + 2, y0 + 1.9, YaziNormal, t.Dil(aqa.ath.amh(), aqa.ath.amI()) + k.YukleniciFirma, YaziHiza.Sol));
         sayfa.Komutlar.Add(new Yazi(aqa.ath.amH(), x1 - 2, y0 + 1.9, YaziNormal, t.Dil(aqa.ath.ami(), aqa.ath.amJ()) + k.Isveren, YaziHiza.Sag));
 
@@ -177,7 +177,7 @@ public static class SondajLoguPlani
         {
             string serit = string.Join(aqa.ath.amW(), olcumler.Take(4)
                 .Select(y => F2(y.DerinlikM) + aqa.ath.aQP() + y.Tarih + (y.Aciklama.Length > 0 ? aqa.ath.Bc() + y.Aciklama + aqa.ath.BC() : aqa.ath.E())));
-            sayfa.Komutlar.Add(new Yazi(aqa.ath.amw(), s2, t.Y - 0.2, YaziKucuk, t.Dil(aqa.ath.amX(), aqa.ath.amx()) + serit, YaziHiza.Sol, Sikistir: 116));
+            sayfa.Komutlar.Add(new Yazi(aqa.ath.amw(), s2, t.Y - 0.2, YaziKucuk, t.Dil(aqa.ath.amX(), aqa.ath.amx()) + serit, YaziHiza.Sol, SinirGenislikMm: 116));
         }
     }
 
@@ -219,9 +219,9 @@ public static class SondajLoguPlani
         {
             sayfa.Komutlar.Add(new Cizgi(aqa.ath.amg(), sutun.X, dikey.Contains(sutun.Ad) ? ustBas + 5.5 : ustBas, sutun.X, ustMm, 0.18));
             if (sutun.DikeyBaslik)
-                sayfa.Komutlar.Add(new Yazi(aqa.ath.amw(), sutun.Orta, ustMm - 1.2, YaziKucuk, sutun.Baslik, YaziHiza.Sol, Dondur90: true, Sikistir: 17));
+                sayfa.Komutlar.Add(new Yazi(aqa.ath.amw(), sutun.Orta, ustMm - 1.2, YaziKucuk, sutun.Baslik, YaziHiza.Sol, Dikey: true, SinirGenislikMm: 17));
             else
-                sayfa.Komutlar.Add(new Yazi(aqa.ath.amw(), sutun.Orta, ustBas + 12 + 2, 2.0, sutun.Baslik, YaziHiza.Orta, KalinMi: true, Sikistir: sutun.GenislikMm - 1));
+                sayfa.Komutlar.Add(new Yazi(aqa.ath.amw(), sutun.Orta, ustBas + 12 + 2, 2.0, sutun.Baslik, YaziHiza.Orta, Kalin: true, SinirGenislikMm: sutun.GenislikMm - 1));
         }
 
         var sptSkala = kgnGrup;
@@ -305,12 +305,12 @@ public static class SondajLoguPlani
                 if (j == sigacakSatir - 1 && satirlar.Count > sigacakSatir)
                     yaz = yaz.TrimEnd() + aqa.ath.aNb();
                 sayfa.Komutlar.Add(new Yazi(aqa.ath.amw(), sutunPlani[aqa.ath.aKF()].X + 0.8, yazY, 2.0, yaz, YaziHiza.Sol,
-                    KalinMi: j == 0 && tabaka.KayaMi));
+                    Kalin: j == 0 && tabaka.KayaMi));
                 yazY += satirAralik;
             }
             // The code label is shown only when the layer is over 6 mm tall.
             if (kod.Length > 0 && (alt2 - ust2) > 6)
-                sayfa.Komutlar.Add(new Yazi(aqa.ath.amw(), sutun.Orta, (ust2 + alt2) / 2 - 1, YaziKucuk, kod, YaziHiza.Orta, KalinMi: true));
+                sayfa.Komutlar.Add(new Yazi(aqa.ath.amw(), sutun.Orta, (ust2 + alt2) / 2 - 1, YaziKucuk, kod, YaziHiza.Orta, Kalin: true));
             if (tabaka.KayaMi)
             {
                 if (tabaka.AyrismaDerecesi > 0)
@@ -338,7 +338,7 @@ public static class SondajLoguPlani
             double ust2 = sayfa.YMm(Math.Max(numune.UstM, derinBas)), alt2 = sayfa.YMm(Math.Min(numune.AltM, derinSon));
             var sutun = sutunPlani[aqa.ath.bd()];
             var sutunDerece = sutunPlani[aqa.ath.aMS()];
-            bool bozuk = numune.Tur == NumuneTuru.Numune && !numune.Alinamadi;
+            bool bozuk = numune.Tur == NumuneTuru.DS && !numune.Alinamadi;
             // Very short samples are still drawn at least 1.2 mm tall.
             double gosterimY = Math.Max(alt2 - ust2, 1.2);
             sayfa.Komutlar.Add(new Dikdortgen(aqa.ath.aNc(), sutun.X + 1.0, ust2, 2.2, gosterimY,
@@ -369,7 +369,7 @@ public static class SondajLoguPlani
             sayfa.Komutlar.Add(new Yazi(aqa.ath.aNd(), sutunPlani[aqa.ath.aMV()].Orta, sptEtiketY, YaziKucuk, Hesap.SptGosterim.Kademe(spt, 1), YaziHiza.Orta));
             sayfa.Komutlar.Add(new Yazi(aqa.ath.aNd(), sutunPlani[aqa.ath.aMv()].Orta, sptEtiketY, YaziKucuk, Hesap.SptGosterim.Kademe(spt, 2), YaziHiza.Orta));
             sayfa.Komutlar.Add(new Yazi(aqa.ath.aNd(), sutunPlani[aqa.ath.aMW()].Orta, sptEtiketY, YaziKucuk,
-                spt.Refu ? aqa.ath.Ma() : spt.N.ToString(), YaziHiza.Orta, KalinMi: true));
+                spt.Refu ? aqa.ath.Ma() : spt.N.ToString(), YaziHiza.Orta, Kalin: true));
             // N is capped at 50 on the curve. N = 25 plots 11 mm into a 22 mm column.
             int grafikN = Math.Min(50, Hesap.SptGosterim.GrafikN(spt));
             double x = derece.X + ((grafikN / 50.0) * derece.GenislikMm);
@@ -417,7 +417,7 @@ public static class SondajLoguPlani
             sayfa.Komutlar.Add(new Cizgi(aqa.ath.aNC(), sutunPlani[aqa.ath.amB()].X, alt2, sutunPlani[aqa.ath.ame()].Sag, alt2, 0.12));
             sayfa.Komutlar.Add(new Yazi(aqa.ath.aNC(), sutunPlani[aqa.ath.amB()].Orta, ortaY, YaziKucuk, F0(m.TcrYuzde), YaziHiza.Orta));
             sayfa.Komutlar.Add(new Yazi(aqa.ath.aNC(), sutunPlani[aqa.ath.amb()].Orta, ortaY, YaziKucuk, F0(m.ScrYuzde), YaziHiza.Orta));
-            sayfa.Komutlar.Add(new Yazi(aqa.ath.aNC(), sutunPlani[aqa.ath.amC()].Orta, ortaY, YaziKucuk, F0(m.RqdYuzde), YaziHiza.Orta, KalinMi: true));
+            sayfa.Komutlar.Add(new Yazi(aqa.ath.aNC(), sutunPlani[aqa.ath.amC()].Orta, ortaY, YaziKucuk, F0(m.RqdYuzde), YaziHiza.Orta, Kalin: true));
             if (m.AyrismaDerecesi > 0)
                 sayfa.Komutlar.Add(new Yazi(aqa.ath.aNC(), sutunPlani[aqa.ath.amc()].Orta, ortaY, YaziKucuk, Hesap.Ek5Siniflar.Roma(m.AyrismaDerecesi), YaziHiza.Orta));
             if (m.KirikPer30Cm > 0)
@@ -450,7 +450,7 @@ public static class SondajLoguPlani
             double y = sayfa.YMm(tabanDerinligi);
             sayfa.Komutlar.Add(new Cizgi(aqa.ath.aNB(), x0, y, x1, y, 0.5));
             sayfa.Komutlar.Add(new Yazi(aqa.ath.amw(), sutunPlani[aqa.ath.aKF()].X + 0.8, y + 0.5, 2.0,
-                (ing ? aqa.ath.aNF() : aqa.ath.aNe()) + F2(tabanDerinligi) + aqa.ath.BN(), YaziHiza.Sol, KalinMi: true));
+                (ing ? aqa.ath.aNF() : aqa.ath.aNe()) + F2(tabanDerinligi) + aqa.ath.BN(), YaziHiza.Sol, Kalin: true));
         }
     }
 
@@ -472,7 +472,7 @@ public static class SondajLoguPlani
             if (sira == 1 && sutun == 0)
                 sayfa.Komutlar.Add(new Cizgi(aqa.ath.aNf(), x, y + 17, x + genislik, y + 17, 0.1));
             var (baslik, satirlar) = tablolar[i];
-            sayfa.Komutlar.Add(new Yazi(aqa.ath.aNf(), tx, ty, 1.5, baslik, YaziHiza.Sol, KalinMi: true));
+            sayfa.Komutlar.Add(new Yazi(aqa.ath.aNf(), tx, ty, 1.5, baslik, YaziHiza.Sol, Kalin: true));
             double satirY = ty + 2.1;
             // Line spacing shrinks so the rows fit in 14 mm. With 10 rows it is 1.4 mm; it never
             // exceeds 1.9 mm.
@@ -480,7 +480,7 @@ public static class SondajLoguPlani
             foreach (var (ad, deger) in satirlar)
             {
                 sayfa.Komutlar.Add(new Yazi(aqa.ath.aNf(), tx, satirY, 1.3, ad, YaziHiza.Sol));
-                sayfa.Komutlar.Add(new Yazi(aqa.ath.aNf(), tx + 11, satirY, 1.3, deger, YaziHiza.Sol, Sikistir: kolon - 13));
+                sayfa.Komutlar.Add(new Yazi(aqa.ath.aNf(), tx + 11, satirY, 1.3, deger, YaziHiza.Sol, SinirGenislikMm: kolon - 13));
                 satirY += aralik;
             }
         }
@@ -539,12 +539,12 @@ public static class SondajLoguPlani
     /// Compressed to 67 mm to stay inside a 70 mm header column.
     /// </summary>
     private static void Satir(string etP, string degP, double x, ref KunyeGeometrisi t) =>
-        t.Sayfa.Komutlar.Add(new Yazi(aqa.ath.amw(), x, t.Y, 2.0, etP + aqa.ath.Br() + degP, YaziHiza.Sol, Sikistir: 67));
+        t.Sayfa.Komutlar.Add(new Yazi(aqa.ath.amw(), x, t.Y, 2.0, etP + aqa.ath.Br() + degP, YaziHiza.Sol, SinirGenislikMm: 67));
     /// <summary>
     /// Compressed to 47 mm for the last header column, which is 50 mm wide on a 190 mm table.
     /// </summary>
     private static void Satir3(string etP, string degP, double x, ref KunyeGeometrisi t) =>
-        t.Sayfa.Komutlar.Add(new Yazi(aqa.ath.amw(), x, t.Y, 2.0, etP + aqa.ath.Br() + degP, YaziHiza.Sol, Sikistir: 47));
+        t.Sayfa.Komutlar.Add(new Yazi(aqa.ath.amw(), x, t.Y, 2.0, etP + aqa.ath.Br() + degP, YaziHiza.Sol, SinirGenislikMm: 47));
 
     /// <summary>
     /// Passed by ref. The helpers only read Y; KunyeCiz advances it once per row.
@@ -567,6 +567,6 @@ public static class SondajLoguPlani
         double yaziBoyu = Math.Clamp(genislik / (Math.Max(1, baslik.Length) * 0.8), 1.2, 2);
         // Smaller text is shifted down by half its shortfall from 2 mm, so it stays centred in the
         // slot.
-        t.Sayfa.Komutlar.Add(new Yazi(aqa.ath.amw(), (soldaki + sagdaki) / 2, t.UstBas + YaziKucuk + (2 - yaziBoyu) / 2, yaziBoyu, baslik, YaziHiza.Orta, KalinMi: true, Sikistir: genislik));
+        t.Sayfa.Komutlar.Add(new Yazi(aqa.ath.amw(), (soldaki + sagdaki) / 2, t.UstBas + YaziKucuk + (2 - yaziBoyu) / 2, yaziBoyu, baslik, YaziHiza.Orta, Kalin: true, SinirGenislikMm: genislik));
     }
 }

@@ -234,7 +234,7 @@ public static class VaziyetCizimi
     double ucSol = 18, ucUst = 193;
     // Four quarters, alternating black and white.
     for (int h = 0; h < 4; h++)
-      d.Komutlar.Add(new Dikdortgen(Metinler.VP_cerceve, ucSol + (h * cubukMm / 4), ucUst, cubukMm / 4, 1.6, h % 2 == 0 ? (0, 0, 0) : (255, 255, 255), true, 0.18));
+      d.Komutlar.Add(new Dikdortgen(Metinler.VP_cerceve, ucSol + (h * cubukMm / 4), ucUst, cubukMm / 4, 1.6, h % 2 == 0 ? ((byte, byte, byte))(0, 0, 0) : ((byte, byte, byte))(255, 255, 255), true, 0.18));
     d.Komutlar.Add(new Yazi(Metinler.VP_cerceve, ucSol, ucUst - 3.2, 1.6, Metinler.Sifir, YaziHiza.Orta));
     d.Komutlar.Add(new Yazi(Metinler.VP_cerceve, ucSol + cubukMm, ucUst - 3.2, 1.6, PaftaOrtak.F(cubukBirim, Metinler.Sifir) + Metinler.CM, YaziHiza.Orta));
     // ---------------------------------------------------------------- lejant --

@@ -435,7 +435,7 @@ public static partial class VeriSablonu
             var ad = dg("ad");
             // Export joins with ", ". A semicolon inside a CSV cell survives because Kac quotes
             // the field.
-            var sira = dg("siralisondajlar").Split([',', ';', '→', '|'], StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries).ToList();
+            var sira = dg("siralisondajlar").Split([',', ';', '→', '|'], StringSplitOptions.RemoveEmptyEntries).Select(x => x.Trim()).Where(x => x.Length > 0).ToList();
             // Unknown borehole names only raise a warning below; the line is still imported.
             if (ad.Length == 0 || sira.Count < 2) { sonuc.Hatalar.Add(OrtakDil.K("{0}: kesit adı ya da en az iki sondaj belirtilmemiş; atlandı.", H(Kesit, s))); continue; }
             foreach (var tanimsiz in sira.Where(a => SondajBul(a) == null)) sonuc.Uyarilar.Add(OrtakDil.K("{0}: “{1}” adlı sondaj proje planında yok.", H(Kesit, s), tanimsiz));

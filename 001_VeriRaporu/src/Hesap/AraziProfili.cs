@@ -6,7 +6,7 @@ namespace VeriRaporu.Hesap;
 /// Arazi profili: (uzunluk, kot) noktaları, eğri kesişimi ve nokta kotu sayıları ile kaynağı.
 /// </summary>
 public sealed record AraziProfili(
-    IReadOnlyList<(double un, double kot)> Noktalar,
+    IReadOnlyList<(double Ist, double Kot)> Noktalar,
     int EgriKesisimi,
     int NoktaKotu,
     string Kaynak)

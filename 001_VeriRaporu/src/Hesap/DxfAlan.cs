@@ -6,7 +6,7 @@ namespace VeriRaporu.Hesap
     /// <summary>
     /// Bounds read Item1 as X. An empty Noktalar makes each bound throw.
     /// </summary>
-    public sealed record DxfAlan(int No, string Katman, string Tur, IReadOnlyList<(double, double)> Noktalar, double AlanBirim2)
+    public sealed record DxfAlan(int No, string Katman, string Tur, IReadOnlyList<(double X, double Y)> Noktalar, double AlanBirim2)
     {
         public double MinX => Noktalar.Min(p => p.Item1);
 

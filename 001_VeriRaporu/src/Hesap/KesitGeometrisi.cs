@@ -7,7 +7,7 @@ namespace VeriRaporu.Hesap
     public sealed record KesitParcasi(
         string LejantId,
         (byte R, byte G, byte B) Renk,
-        IReadOnlyList<(double Ist, double Kot)> Noktalar);
+        IReadOnlyList<(double X, double Kot)> Noktalar);
 
     /// <summary>Ist-kot uzayindaki etiket.</summary>
     public sealed record KesitEtiketi(

@@ -9,9 +9,9 @@ public sealed record KesitModeli(
     KesitHatti Hat,
     IReadOnlyList<KesitKolonu> Kolonlar,
     IReadOnlyList<CiftBaglanti> Ciftler,
-    IReadOnlyList<(double Ist, double Isk)> YapiAraliklari,
+    IReadOnlyList<(double Bas, double Bit)> YapiAraliklari,
     IReadOnlyList<string> Uyarilar,
-    IReadOnlyList<(double Ist, double Kot, double Y)> HatPlani,
+    IReadOnlyList<(double E, double N, double D)> HatPlani,
     double UzatmaBas,
     double UzatmaSon,
     AraziProfili? Profil)

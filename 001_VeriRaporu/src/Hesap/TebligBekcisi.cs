@@ -160,7 +160,7 @@ public static class TebligBekcisi
     private static void NumuneBosluk(VeriRaporuProjesi p, Sondaj s, List<BekciBulgusu> l)
     {
         // Each UD sample is reduced to its midpoint, so 4.0–4.5 counts as 4.25.
-        var num = s.Numuneler.Where(x => x.Tur == NumuneTuru.Ud && !x.Alinamadi).Select(x => (x.UstM + x.AltM) / 2).OrderBy(x => x).ToList();
+        var num = s.Numuneler.Where(x => x.Tur == NumuneTuru.UD && !x.Alinamadi).Select(x => (x.UstM + x.AltM) / 2).OrderBy(x => x).ToList();
         foreach (var t in s.Tabakalar.Where(x => !x.KayaMi && UscsSiniflama.InceDaneliMi(x.Uscs)))
         {
             var icinde = num.Where(x => x >= t.UstM - Tolerans && x <= t.AltM + Tolerans).ToList();
@@ -251,7 +251,7 @@ public static class TebligBekcisi
 
     private static void NumuneKalite(Sondaj s, List<BekciBulgusu> l)
     {
-        var ud = s.Numuneler.Where(x => x.Tur == NumuneTuru.Ud && !x.Alinamadi).ToList();
+        var ud = s.Numuneler.Where(x => x.Tur == NumuneTuru.UD && !x.Alinamadi).ToList();
         if (ud.Count == 0) return;
         // A quality class of zero or less counts as unclassified.
         int kalitesiz = ud.Count(x => x.KaliteSinifi <= 0);

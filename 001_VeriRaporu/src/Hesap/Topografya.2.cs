@@ -5,7 +5,7 @@ namespace VeriRaporu.Hesap;
 
 public static partial class Topografya
 {
-    public static IEnumerable<EsYukselti> EsYukseltiBantlari(EsYukselti kayit, double? sinir = null)
+    public static IEnumerable<EsYukselti> EsYukseltiBantlari(TopografyaIzohipsKaydi kayit, double? sinir = null)
     {
         // With no limit, or when A holds for every point, the line is returned unchanged.
         if (!sinir.HasValue) { yield return kayit; yield break; }

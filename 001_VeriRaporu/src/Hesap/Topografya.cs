@@ -100,7 +100,7 @@ public static partial class Topografya
             // outside is kept. One that only passes near a corner may be kept as well.
             if (Math.Max(y0, y1) < kutu.Value.Y0 || Math.Min(y0, y1) > kutu.Value.Y1
                 || Math.Max(x0, x1) < kutu.Value.X0 || Math.Min(x0, x1) > kutu.Value.X1) continue;
-            yield return e with { Kapali = false, YX = new List<double> { y0, x0, y1, x1 } };
+            yield return new EsYukselti { Z = e.Z, Kapali = false, YX = new List<double> { y0, x0, y1, x1 }, Ek = e.Ek };
         }
     }
 

@@ -20,8 +20,8 @@ namespace VeriRaporu.Hesap
         /// <summary>
         /// One point list here, unlike the boundary lists.
         /// </summary>
-        public List<(double Ist, double Kot)> Yuzey { get; } = new List<(double, double)>();
-        public List<(double Ist, double Kot)> Taban { get; } = new List<(double, double)>();
+        public List<(double X, double Kot)> Yuzey { get; } = new List<(double, double)>();
+        public List<(double X, double Kot)> Taban { get; } = new List<(double, double)>();
         public List<KesitEtiketi> Etiketler { get; } = new List<KesitEtiketi>();
     }
 }

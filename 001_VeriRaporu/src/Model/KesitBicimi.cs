@@ -8,5 +8,9 @@ public enum KesitBicimi
     /// </summary>
     Klasik,
     YumusakMercek,
-    Organik
+    Organik,
+
+    /// <summary>Aynı biçimin öteki adları: birleşik geçiş yumuşak mercektir, dalga etkisi organik biçimde uygulanır.</summary>
+    Birlesmis = YumusakMercek,
+    DalgaEtkisiz = Organik
 }

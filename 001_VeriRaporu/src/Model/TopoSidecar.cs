@@ -50,7 +50,7 @@ public sealed class EsYukselti
     /// <summary>
     /// Reads YX[2i] and YX[2i+1], so i must stay below NoktaSayisi or the list indexer throws.
     /// </summary>
-    public (double x, double y) Nokta(int i) => (YX[2 * i], YX[2 * i + 1]);
+    public (double X, double Y) Nokta(int i) => (YX[2 * i], YX[2 * i + 1]);
 
     [JsonExtensionData]
     public Dictionary<string, JsonElement>? Ek { get; set; }

@@ -41,7 +41,7 @@ public sealed class VeriRaporuProjesi
     }
 
     /// <summary>Kimliğiyle numune (büyük/küçük duyarsız).</summary>
-    public (Sondaj? sondaj, Numune? numune) NumuneBul(string kimlik)
+    public (Sondaj? Sondaj, Numune? Numune) NumuneBul(string kimlik)
     {
         // Kimlik is built from the owning borehole, so the borehole is returned with the sample;
         // the first match in borehole order wins.

@@ -16,7 +16,7 @@ public static partial class VeriRaporuVeri
         bool en = OrtakDil.IngilizceMi;
         string En(string tr, string ing) => en ? ing : tr;
         int karot = x.Numuneler.Count(n => n.Tur == NumuneTuru.Karot);
-        int dk = x.Numuneler.Count(n => n.Tur == NumuneTuru.Kalite);
+        int dk = x.Numuneler.Count(n => n.Tur == NumuneTuru.UD);
         // Depth falls back to TabakaDerinligiM when DerinlikM is zero or negative. A null SonGarnerexM
         // prints "End"/"Bitti" rather than a level.
         return Tablo((en ? "BOREHOLE LOG — " : "SONDAJ TUTANAĞI — ") + x.Ad,
@@ -62,8 +62,8 @@ public static partial class VeriRaporuVeri
                 (En("KOORDİNAT","COORDS"), c.Enlem + "/" + c.Boylam),
                 (En("TARİH","DATE"), c.Tarih),
                 (En("DERİNLİK (m)","DEPTH (m)"), F2o(c.DerinlikM)),
-                (En("NUMUNE","SAMPLES"), c.Numuneler.Count(n => n.Tur == NumuneTuru.BozulmusTuru).ToString()),
-                (En("NORM NUM.","DEFORM. SAMPLES"), c.Numuneler.Count(n => n.Tur == NumuneTuru.Deformasyon).ToString()),
+                (En("NUMUNE","SAMPLES"), c.Numuneler.Count(n => n.Tur == NumuneTuru.DS).ToString()),
+                (En("NORM NUM.","DEFORM. SAMPLES"), c.Numuneler.Count(n => n.Tur == NumuneTuru.UD).ToString()),
                 (En("YAŞANMIŞLIK","WEAR"), c.GarnerexM == null ? "—" : F2o(c.GarnerexM.Value)),
                 (En("TABAKALAR","STRATA"), string.Join(" · ", c.Tabakalar.Select(t => t.Tanim))),
                 (En("YÜKLENİCİ","CONTRACTOR"), p.Kunye.YukleniciFirma),

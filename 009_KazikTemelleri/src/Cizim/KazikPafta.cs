@@ -214,7 +214,7 @@ public static class KazikPafta
                 // At most six pile names are listed, and a marker is appended when the group has
                 // more.
                 dxf.Metin(Per.Yazi, x + kazik.CapM + 0.2, ustKot - 0.4, yaziBoyu, $"{kademeAdi}{Etk.KademeKot}{Sayi(ustKotM - ustKot, Etk.F)}{Etk.KotAyrac}{Sayi(ustKot, Etk.F)}{Etk.ToLine}" + string.Join(Etk.Ayrac, grup.Select(k => KazikAdi.Ad(k.Kazik.No)).Take(6)) + ((grup.Count() > 6) ? Etk.DahaFazla : ""));
-                dxf.Metin(Per.Yazi, x + kazik.CapM + 0.2, altKot - 0.5, yaziBoyu, $"{Etk.TasimaUc}{Sayi(ustKotM - altKot, Etk.F)}{Etk.KotAyrac}{Sayi(altKot, Etk.F)}{Etk.KademeBoyu}{Sayi(ustKot - altKot, Etk.F)}{Etk.MetreSonu}" + ((m.KademeDavranisi == RadyeKademeDavranisi.KazikSonuSabit) ? Etk.KazikSonSabit : Etk.BuSeviyedeSonlandir));
+                dxf.Metin(Per.Yazi, x + kazik.CapM + 0.2, altKot - 0.5, yaziBoyu, $"{Etk.TasimaUc}{Sayi(ustKotM - altKot, Etk.F)}{Etk.KotAyrac}{Sayi(altKot, Etk.F)}{Etk.KademeBoyu}{Sayi(ustKot - altKot, Etk.F)}{Etk.MetreSonu}" + ((m.KademeDavranisi == KademeKazikDavranisi.UcKotuSabit) ? Etk.KazikSonSabit : Etk.BuSeviyedeSonlandir));
                 konumX += adim;
             }
         }

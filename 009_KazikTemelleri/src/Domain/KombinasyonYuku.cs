@@ -12,4 +12,6 @@ public sealed class KombinasyonYuku
     public double VyKn { get; set; }
     public double MxKnM { get; set; }
     public double MyKnM { get; set; }
+    /// <summary>Burulma momenti.</summary>
+    public double TKnM { get; set; }
 }

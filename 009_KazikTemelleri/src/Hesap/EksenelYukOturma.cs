@@ -1,4 +1,4 @@
-using QuadeLin.Ortak;
+﻿using QuadeLin.Ortak;
 using KazikTemelleri.Domain;
 
 namespace KazikTemelleri.Hesap;
@@ -37,7 +37,7 @@ public static class EksenelYukOturma
     /// altındaki oturmayı hesaplar.
     /// </summary>
     public static EksenelSonuc Hesapla(
-        KazikProjesi p, double calismaYukuKn,
+        KazikProjesi p, double calismaYukuKn = 0.0,
         double kilKalici = 0.8, int egriAdim = 20, double kayaZKritM = 0.0005)
     {
         EksenelSonuc r = new();

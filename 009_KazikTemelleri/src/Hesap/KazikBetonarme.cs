@@ -1,4 +1,4 @@
-using QuadeLin.Ortak;
+﻿using QuadeLin.Ortak;
 using KazikTemelleri.Betonarme;
 using KazikTemelleri.Domain;
 using KazikTemelleri.Plan;
@@ -56,7 +56,7 @@ public static class KazikBetonarme
     /// Every early return leaves Hesaplandi false, and the callers below test that flag before
     /// reading MrKnM.
     /// </summary>
-    public static BetonarmeSonucu Coz(KazikTanimi k, double ndKn, double mdKnM, double vdKn = 0, bool icHalkaDahil = true)
+    public static BetonarmeSonucu Coz(KazikTanimi k, double ndKn, double mdKnM = 0, double vdKn = 0, bool icHalkaDahil = true)
     {
         var s = new BetonarmeSonucu
         {

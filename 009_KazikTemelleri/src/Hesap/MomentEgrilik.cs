@@ -66,7 +66,7 @@ public static class MomentEgrilik
         var material = new MaterialModel
         {
             ConcreteClass = k.PMBetonSinifi(),
-            SteelClass = donati.CelikSinifi == BetonarmeAciklama.Anahtar ? BetonarmeAciklama.Anahtar : Aciklama.AnahtarFallback,
+            SteelClass = donati.CelikSinifi == BetonarmeAciklama.Anahtar ? BetonarmeAciklama.Anahtar : BetonarmeAciklama.AnahtarFallback,
         };
         var reinforcement = new GeometryEngine().CreateReinforcement(section);
         var generator = new KTBetonarme.PMGenerator(section, material, reinforcement, new MaterialEngine());
@@ -158,7 +158,7 @@ public static class MomentEgrilik
 
         // The secant stiffness of the first point, which sits near one-twentieth of the estimated
         // cracking moment.
-        sonuc.EiBaslangicKnM2 = sonuc.Noktalar[0].MKnM / sonuc.Noktalar[0].MeukM;
+        sonuc.EiBaslangicKnM2 = sonuc.Noktalar[0].MKnM / sonuc.Noktalar[0].KappaRdm;
         sonuc.MmaksKnM = sonuc.Noktalar.Max(x => x.MKnM);
         // If the section never cracks, Mcr falls back to the maximum moment.
         if (!catlamaBildirildi)

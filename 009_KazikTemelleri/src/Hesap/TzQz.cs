@@ -1,5 +1,6 @@
 using KazikTemelleri.Domain;
 using ZeminTabakasi = KazikTemelleri.Domain.ZeminTabakasi;
+using GerilmeDurumu = ZeminIyilestirme.Domain.GerilmeDurumu;
 
 namespace KazikTemelleri.Hesap;
 
@@ -103,7 +104,7 @@ public static class TzQz
         {
             ZeminSinifi.Kaya => KayaOran(zM, kayaZKritM),
             ZeminSinifi.Kum or ZeminSinifi.Cakil => KumOran(zM),
-            _ => t.Durum == ZeminDurumu.Kohesyonsuz ? KumOran(zM) : KilOran(zM / capM, kilKalici)
+            _ => t.Durum == GerilmeDurumu.Drenajli ? KumOran(zM) : KilOran(zM / capM, kilKalici)
         };
     }
 
@@ -114,7 +115,7 @@ public static class TzQz
         {
             ZeminSinifi.Kaya => kayaZKritM,
             ZeminSinifi.Kum or ZeminSinifi.Cakil => KumZKritM,
-            _ => t.Durum == ZeminDurumu.Kohesyonsuz ? KumZKritM : 0.01 * capM
+            _ => t.Durum == GerilmeDurumu.Drenajli ? KumZKritM : 0.01 * capM
         };
     }
 

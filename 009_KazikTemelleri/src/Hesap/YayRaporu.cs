@@ -154,7 +154,7 @@ public static class YayRaporu
     {
         var t = m.Zemin.KottakiTabaka(Math.Min(kotM - 1e-6, m.Kazik.UstKotM - 1e-6));
         if (t == null) return Array.Empty<(double z, double tKn)>();
-        double fuOran = DuseyKapasite.TabakaFs(m.HesapProjesi(), t, kotM).fuKpa;
+        double fuOran = DuseyKapasite.TabakaFs(m.HesapProjesi(), t, kotM).FsKpa;
         double tDp = fuOran * m.Kazik.CevreM;
         // zMaks is floored at 1e-4 m. Points run from 0 to 3·zMaks in nokta steps, giving nokta+1
         // points. For example, zMaks 0.005 with nokta 40 gives 0.000375 m steps.

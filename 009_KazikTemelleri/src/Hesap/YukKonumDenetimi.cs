@@ -1,4 +1,4 @@
-namespace KazikTemelleri.Hesap;
+﻿namespace KazikTemelleri.Hesap;
 
 using QuadeLin.Ortak;
 using KazikTemelleri.Plan;
@@ -35,8 +35,8 @@ public static class YukKonumDenetimi
         var sk = Geometri.SinirKutusu(poligon);
         // The reference centre is the bounding-box midpoint, not the area centroid. For x from 0
         // to 10 and y from 0 to 4, the centre is (5, 2).
-        double cx = (sk.Minx + sk.Maxx) / 2.0, cy = (sk.Miny + sk.Maxy) / 2.0;
-        double ax = sk.Maxx - sk.Minx, ay = sk.Maxy - sk.Miny;
+        double cx = (sk.minX + sk.maxX) / 2.0, cy = (sk.minY + sk.maxY) / 2.0;
+        double ax = sk.maxX - sk.minX, ay = sk.maxY - sk.minY;
 
         // Ağırlıklı merkez + dışarı Kn'i.
         double si = 0;

@@ -7,4 +7,5 @@ namespace KazikTemelleri.Hesap;
 internal static class BetonarmeAciklama
 {
     public static string Anahtar => "";
+    public static string AnahtarFallback => "";
 }

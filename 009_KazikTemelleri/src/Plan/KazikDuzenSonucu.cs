@@ -1,4 +1,4 @@
-namespace KazikTemelleri.Plan;
+﻿namespace KazikTemelleri.Plan;
 
 /// <summary>Kazık düzeni uygulama sonucu: uygulanıp uygulanmadığı, mesaj ve etkilenen kazık adedi.</summary>
-public sealed record KazikDuzenSonucu(bool Uygulandi, string Mesaj, int EtkilenenAdet);
+public sealed record KazikDuzenSonucu(bool Uygulandi, string Mesaj, int EtkilenenAdet = 0);

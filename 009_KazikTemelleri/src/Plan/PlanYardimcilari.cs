@@ -1,4 +1,4 @@
-using System.Text;
+﻿using System.Text;
 using System.Text.Json;
 using QuadeLin.Ortak;
 using KazikTemelleri.Cizim;
@@ -73,7 +73,7 @@ public static class GpPlanYazici
         foreach (var bosluk in sonuc.RadyeBosluklari) y.Poligon(GpPlanBicimi.Gp(PlanKatmanRolu.Radye), bosluk.Select(n => (n.X, n.Y)), true);
         foreach (var eleman in plan.Elemanlar)
         {
-            var rol = eleman.Tip == UstYapiPlanTipi.Kolon ? PlanKatmanRolu.Kolon : PlanKatmanRolu.Perde;
+            var rol = eleman.Tip == ElemanTipi.Kolon ? PlanKatmanRolu.Kolon : PlanKatmanRolu.Perde;
             var katman = GpPlanBicimi.Gp(rol);
             // For circular elements BxM is the diameter and ByM is ignored.
             if (eleman.Dairesel) y.Daire(katman, eleman.XM, eleman.YM, eleman.BxM / 2);

@@ -1,9 +1,9 @@
-namespace KazikTemelleri.Plan;
+﻿namespace KazikTemelleri.Plan;
 /// <summary>
 /// OlcuVar is true only when both BxM and ByM exceed 1e-9, so zero or negative sizes count as
 /// absent.
 /// </summary>
-public sealed class PlanEtiketi{public string Ad{get;set;}=baa.bdw.A();public Nk? Konum{get;set;}public double BxM{get;set;}public double ByM{get;set;}public bool OlcuVar=>BxM>1e-9&&ByM>1e-9;}
+public sealed class PlanEtiketi{public string Ad{get;set;}=baa.bdw.A();public Nk Konum{get;set;}public double BxM{get;set;}public double ByM{get;set;}public bool OlcuVar=>BxM>1e-9&&ByM>1e-9;}
 public sealed class UstYapiPlanSonucu{public bool Hesaplandi{get;set;}
  /// <summary>
  /// Get-only lists start empty and are never null.

@@ -1,4 +1,4 @@
-using KazikTemelleri.Domain;
+﻿using KazikTemelleri.Domain;
 using KazikTemelleri.Proje;
 using KazikTemelleri.Hesap;
 
@@ -78,9 +78,9 @@ public static class OrnekRapor
         if (File.Exists(sablonP)) File.Delete(sablonP);
         KazikSablon.Varsayilan(sablonP);
 
-        var alan = KazikRaporAlanlari.Kur(c, duseyTam, eksenel, oturma, kin, burk, zarf: zarf, kazikBet: bet,
-                               grup: grupKazik, deprem: null, grupCoz: grupSonuc,
-                               tasZarf: tasz, kanca: kanca, metraj: metraj, betaKomb: betaKomb);
+        var alan = KazikRaporAlanlari.Kur(c, duseyTam, eksenel, oturma, kin, burk, yukZarfi: zarf, betonarme: bet,
+                               grup: grupKazik, coklu: grupSonuc,
+                               tasarimZarfi: tasz, kanca: kanca, metraj: metraj, betaG: betaKomb);
         // The first entry is always present. The others are added only for parts that were not
         // computed; the same list fills missing tokens and the summary line.
         var eksik = new List<string> { Resources.KazikTemelleriCoreStringsTr.hu() };

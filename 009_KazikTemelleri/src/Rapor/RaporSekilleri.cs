@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections.Generic;
 using System.Linq;
 using KazikTemelleri.Cizim;
@@ -25,7 +25,7 @@ public static class RaporSekilleri
         CokluCozumSonucu coklu,
         CokluKinematikSonucu kin,
         TasarimZarfiSonucu tasarimZarfi,
-        RadyeSonucu plak,
+        RadyeSonucu? plak = null,
         DistorsiyonSonucu? distorsiyon = null)
     {
         // The order in which items are added is the order of the figures in the report.
@@ -245,8 +245,8 @@ public static class RaporSekilleri
                 "Radye düğüm çökmeleri (mm)." + distorsiyonNotu,
                 GrafikRaster.Harita(wMm, null, 620, 20,
                     distorsiyon: distorsiyon,
-                    radyeX0M: plak.X0M, radyeY0M: plak.Y0M,
-                    radyeDxM: plak.DxM, radyeDyM: plak.DyM)));
+                    x0M: plak.X0M, y0M: plak.Y0M,
+                    dxM: plak.DxM, dyM: plak.DyM)));
 
             // Distorsiyon aksı boyunca çökme profili
             if (distorsiyon is { Hesaplandi: true } du)

@@ -309,7 +309,7 @@ public static class PaftaUretici
             {
                 // Ground surface and water lines are skipped here because the shared soil section
                 // draws them from ZeminUstKot and SuKotu.
-                if (cz.Tur is KesitOgesiTuru.AraziYuzeyi or KesitOgesiTuru.YeraltiSuyu)
+                if (cz.Tur is KesitOgesiTuru.AraziCizgisi or KesitOgesiTuru.SuCizgisi)
                     continue;
                 string katman = cz.Tur == KesitOgesiTuru.BosDelgi ? sz.PX() : sz.pe();
                 // Only horizontal lines are clipped, and only when their level lies inside the
@@ -518,7 +518,7 @@ public static class PaftaUretici
                 // The label is cut at the separator only when it does not start with one.
                 int ayrac = ad.IndexOf(sz.hi(), StringComparison.Ordinal);
                 if (ayrac > 0) ad = ad.Substring(0, ayrac);
-                return new ZeminTabakaCizimi(ad, o.UstKotM, o.AltKotM, SinifDeseni(o.Sinif));
+                return new ZeminTabakaCizimi(ad, o.UstKotM, o.AltKotM, SinifDeseni((ZeminSinifi)o.Sinif));
             })
             .ToList();
         var haricKutular = new List<(double, double, double, double)>();

@@ -78,7 +78,7 @@ public sealed class ProjeModeli
     public List<Kolon> Kolonlar { get; set; } = new();
 
     public string CizimDosyasi { get; set; } = string.Empty;
-    public CizimBirimi CizimBirimi { get; set; } = CizimBirimi.Cm;
+    public CizimBirimi CizimBirimi { get; set; } = CizimBirimi.Santimetre;
 
     // Oturma/taşıma gücü denetimi.
     public double YapiYukuKpa { get; set; } = 150.0;      // q — temel basıncı

@@ -18,10 +18,10 @@ public static class EnjeksiyonBekcisi
         // Any suitability state outside the three known ones reports as Veri, not as a pass.
         var renvefen = u.Durum switch
         {
-            UygunlukDurumu.Uygunsuz => BekciSeviyesi.Kritik,
-            UygunlukDurumu.Sinirda => BekciSeviyesi.Dikkat,
-            UygunlukDurumu.Uygun => BekciSeviyesi.Tamam,
-            _ => BekciSeviyesi.Veri
+            UygunlukDurumu.Uygunsuz => BekciSeviyesi.Riskli,
+            UygunlukDurumu.Sinirda => BekciSeviyesi.Sinirda,
+            UygunlukDurumu.Uygun => BekciSeviyesi.Uygun,
+            _ => BekciSeviyesi.Denetlenmedi
         };
         var b = new BekciBulgusu
         {
@@ -31,7 +31,7 @@ public static class EnjeksiyonBekcisi
             Serh = OrtakDil.K("Efor ve güvercin ölçülmüyorsa iz")
         };
         // Advice is added only at Kritik; Dikkat and Tamam findings carry none.
-        if (renvefen == BekciSeviyesi.Kritik) { b.Oneriler.Add("Çimento bazlılardan vazgeçilip mikro-inceltilmiş (Microfine / Ultrafine) mikrosilise veya kimyasala geçilmeli — dane boyutu bunu söylüyor"); b.Oneriler.Add(OrtakDil.K("Harçlı (komposit) eleğe dönüş düşünülmeli")); b.Oneriler.Add("Bu alanda yöntem seçiminden önce tabakanın ince dane oranı (ödometre eğrisi) MUTLAKA ölçülmeli"); b.Oneriler.Add(OrtakDil.K("İnce daneli zeminlere çimento bazlı harç enjeksiyonu uygulanmamalıdır")); }
+        if (renvefen == BekciSeviyesi.Riskli) { b.Oneriler.Add("Çimento bazlılardan vazgeçilip mikro-inceltilmiş (Microfine / Ultrafine) mikrosilise veya kimyasala geçilmeli — dane boyutu bunu söylüyor"); b.Oneriler.Add(OrtakDil.K("Harçlı (komposit) eleğe dönüş düşünülmeli")); b.Oneriler.Add("Bu alanda yöntem seçiminden önce tabakanın ince dane oranı (ödometre eğrisi) MUTLAKA ölçülmeli"); b.Oneriler.Add(OrtakDil.K("İnce daneli zeminlere çimento bazlı harç enjeksiyonu uygulanmamalıdır")); }
         b.Basliklar.AddRange(new[] { "Tabaka", "Kod kotu (m)", "idi", "Durum" });
         // Layers with idi at or near zero count as not given and are left out. Highest idi comes
         // first so the riskiest layers head the table.
@@ -55,7 +55,7 @@ public static class CapBekcisiKoprusu
         var sinirda = s.Where(x => x.Durum == CapBekcisiDurumu.Sinirda).ToList();
         // No results gives Veri. Otherwise the worst state wins: any Riskli gives Kritik, else any
         // Sinirda gives Dikkat.
-        BekciSeviyesi renvefen = s.Count == 0 ? BekciSeviyesi.Veri : riskli.Count > 0 ? BekciSeviyesi.Kritik : sinirda.Count > 0 ? BekciSeviyesi.Dikkat : BekciSeviyesi.Tamam;
+        BekciSeviyesi renvefen = s.Count == 0 ? BekciSeviyesi.Denetlenmedi : riskli.Count > 0 ? BekciSeviyesi.Riskli : sinirda.Count > 0 ? BekciSeviyesi.Sinirda : BekciSeviyesi.Uygun;
         // Only the worst group is reported. When every result passes, this list is empty, so the
         // message and the table stay empty.
         var g = riskli.Count > 0 ? riskli : sinirda;
@@ -82,9 +82,9 @@ public static class DsmBekcisi
         var e = DsmEnerji.Degerlendir(p);
         // There is no Dikkat level here: a computed result is either Tamam or Kritik, and an
         // uncomputed one is Veri.
-        var b = new BekciBulgusu { Baslik = "DSM Enerji/Kafi", Seviye = !e.Hesaplandi ? BekciSeviyesi.Veri : (e.Yeterli ? BekciSeviyesi.Tamam : BekciSeviyesi.Kritik), Mesaj = string.Join(" ", e.Mesajlar), Serh = OrtakDil.K("İş verimine ve blok çapına düşen enerji giriliyor mu (blok tam {0} bıçak dönüþ başına)", 360.0)}
+        var b = new BekciBulgusu { Baslik = "DSM Enerji/Kafi", Seviye = !e.Hesaplandi ? BekciSeviyesi.Denetlenmedi : (e.Yeterli ? BekciSeviyesi.Uygun : BekciSeviyesi.Riskli), Mesaj = string.Join(" ", e.Mesajlar), Serh = OrtakDil.K("İş verimine ve blok çapına düşen enerji giriliyor mu (blok tam {0} bıçak dönüþ başına)", 360.0)}
         ;
-        if (b.Seviye == BekciSeviyesi.Kritik)
+        if (b.Seviye == BekciSeviyesi.Riskli)
         {
             b.Oneriler.Add("Bıçak sayısı arttırılmalı veya bıçak dönüş hızı düşürülmeli — biri kapsama, diğeri enerjiyi verir");
             b.Oneriler.Add("İlerleme hızını düşürmenin çok çeşitli tek çözüm — daha çok bıçak/ daha dönüş vermek gerekeceğini uyarıyor olabilir");

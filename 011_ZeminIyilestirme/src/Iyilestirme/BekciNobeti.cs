@@ -12,11 +12,11 @@ public static class BekciNobeti
     {
         ArgumentNullException.ThrowIfNull(p);
         var L = new List<BekciBulgusu>();
-        if (p.Yontem == Domain.IyilestirmeYontemi.Jet && p.Ayarlar.CapBekcisiAcik)
+        if (p.Yontem == Domain.IyilestirmeYontemi.JetGrout && p.Ayarlar.CapBekcisiAcik)
             L.Add(CapBekcisiKoprusu.Bulgu(p));
         if (p.Yontem == Domain.IyilestirmeYontemi.Dsm)
             L.Add(DsmBekcisi.Bulgu(p));
-        if (p.Yontem == Domain.IyilestirmeYontemi.Enjeksiyon && p.EnjeksiyonTuru == Domain.Yontemler.EnjeksiyonTuru.Kolonu)
+        if (p.Yontem == Domain.IyilestirmeYontemi.Enjeksiyon && p.EnjeksiyonTuru == Domain.EnjeksiyonTuru.Kompaksiyon)
             L.Add(EnjeksiyonBekcisi.Bulgu(p));
         return L;
     }

@@ -32,7 +32,7 @@ public static class CapBekcisi
 
         foreach (var k in p.Kurallar)
         {
-            if (k.Yontem != Domain.Yontemler.Yontem.JetKompanzasyon) continue;
+            if (k.Yontem != Domain.IyilestirmeYontemi.JetGrout) continue;
 
             var son = new CapBekcisiSonucu { KuralNo = k.No, Sistem = p.Jet.Sistem, SecilenCapCm = k.CapM * 100 };
             // Top and bottom elevations may be entered either way round, so they are put in order
@@ -46,7 +46,7 @@ public static class CapBekcisi
                 // as none.
                 double a1 = Math.Min(t.UstKotM, ust), a2 = Math.Max(t.AltKotM, alt);
                 if (a1 - a2 <= 1e-6) continue;
-                bool tum = t.Sinif is ZeminSinifi.Kum or ZeminSinifi.IriDaneli or ZeminSinifi.CokIriDaneli;
+                bool tum = t.Sinif is ZeminSinifi.Kum or ZeminSinifi.Cakil;
                 double cm = p.Ayarlar.JetCapTablosu.UlasilabilirCm(p.Jet.Sistem, t.Spt, tum) * kalib;
                 son.Satirlar.Add((t.Ad, a1, a2, t.Spt, cm));
                 // Strict < keeps the first layer in list order when two layers give the same
@@ -84,7 +84,7 @@ public static class CapBekcisi
                 double a1 = Math.Min(t.UstKotM, ust), a2 = Math.Max(t.AltKotM, alt);
                 if (a1 - a2 <= 1e-6) continue;
                 vardi = true;
-                bool tum = t.Sinif is ZeminSinifi.Kum or ZeminSinifi.IriDaneli or ZeminSinifi.CokIriDaneli;
+                bool tum = t.Sinif is ZeminSinifi.Kum or ZeminSinifi.Cakil;
                 if (a.JetCapTablosu.UlasilabilirCm(sistem, t.Spt, tum) * kalib < capCm - 1e-9) { yeter = false; break; }
             }
             // Without vardi, a rule crossing no layer would pass on Jet1 with nothing checked.
@@ -147,7 +147,7 @@ public static class CapBekcisi
         if (s.Satirlar.Count == 0) { s.Notlar.Add(rn.sz.JS()); return s; }
 
         // 0,5–2,0 ARALIGINA SIKISTIRILIYOR; sikistirma olunca NOT dusuyoruz.
-        s.HamKatsayi = Math.Exp(s.Satirlar.Average(x => Math.Log(x.OranOlcum)));
+        s.HamKatsayi = Math.Exp(s.Satirlar.Average(x => Math.Log(x.KatsayisizCm)));
         // Geometric mean: ratios 0.8 and 1.25 give 1.0, where an arithmetic mean would give 1.025.
         // A raw 2.4 is clamped to 2.0 and gets a note.
         s.Katsayi = Math.Clamp(s.HamKatsayi, 0.5, 2.0);
@@ -161,7 +161,7 @@ public static class CapBekcisi
             s.Notlar.Add(OrtakDil.K(rn.sz.JT(), s.Satirlar.Count));                 // az veri
         // Spread is the largest ratio over the smallest, so 0.8 and 1.3 give 1.625 and warn. A
         // single row always gives 1.
-        double sacilim = s.Satirlar.Max(x => x.OranOlcum) / Math.Max(1e-9, s.Satirlar.Min(x => x.OranOlcum));
+        double sacilim = s.Satirlar.Max(x => x.KatsayisizCm) / Math.Max(1e-9, s.Satirlar.Min(x => x.KatsayisizCm));
         if (s.Satirlar.Count >= 2 && sacilim > 1.5)
             s.Notlar.Add(OrtakDil.K(rn.sz.Jt()));                                   // buyuk sacilim
         return s;

@@ -145,7 +145,7 @@ public static class EnjeksiyonUygunluk
 
         // Any failure outranks any borderline result.
         r.Durum = iOlumsuz > 0
-            ? UygunlukDurumu.Olumsuz
+            ? UygunlukDurumu.Uygunsuz
             : iSinirda > 0
                 ? UygunlukDurumu.Sinirda
                 : UygunlukDurumu.Uygun;

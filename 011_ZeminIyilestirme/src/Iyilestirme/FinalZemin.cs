@@ -190,7 +190,7 @@ public static class FinalZemin
             else if (!double.IsNaN(iki))
                 s.Notlar.Add(OrtakDil.K("Iki katmanli (TS 5374 alt zemin) = {0:0.####} cm — hakim yaklasim (hedef 4-12 cm, KD 14.8) icin kullanilir.", iki));
         }
-        else if (proje.Ayarlar.OturmaYaklasim == OturmaYaklasimi.ElastikKompozit)
+        else if (proje.Ayarlar.OturmaYaklasim == OturmaYaklasimi.BasitOran)
         {
             s.FinalOturmaCm = elastikOturma;
             s.Notlar.Add(OrtakDil.K("Yontem=Elastik (S5/S8): Final Zemin = önceki x Eönceki/Ekom = {0:0.####} x {1:0.0}/{2:0.0} = {3:0.####} cm.", s.OncekiOturmaCm, s.EsKpa, s.EkompKpa, elastikOturma));

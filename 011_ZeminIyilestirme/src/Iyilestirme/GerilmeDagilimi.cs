@@ -20,7 +20,7 @@ public static class GerilmeDagilimi
         // and n.
         double b = Math.Max(1e-6, enM);
         double l = Math.Max(1e-6, boyM);
-        if (yontem == YayilimYontemi.Yaklasi2B)   // 2B merkezi
+        if (yontem == YayilimYontemi.IkiBirYayilim)   // 2B merkezi
             return qKpa * b * l / ((b + zM) * (l + zM));
         // Boussinesq: merkez altı = 4 × köşe etki katsayısı
         double m = b / 2 / zM, n = l / 2 / zM;

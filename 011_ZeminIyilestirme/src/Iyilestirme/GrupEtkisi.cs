@@ -60,7 +60,7 @@ public static class GrupEtkisi
         var liste = new List<GrupSonucu>();
         if (!p.Zemin.Var) return liste;
 
-        foreach (var kural in p.Kurallar.Where(k => k.Yontem == IyilestirmeYontemi.TasKolon || k.Yontem == IyilestirmeYontemi.DiziKazik))
+        foreach (var kural in p.Kurallar.Where(k => k.Yontem == IyilestirmeYontemi.TasKolon || k.Yontem == IyilestirmeYontemi.JetGrout))
         {
             var kg = p.Kolonlar.Where(x => x.KuralNo == kural.No).ToList();
             // A single column has no group effect.

@@ -20,7 +20,7 @@ public static class IdiAzaltmasi
     /// All other SPT curves get f = 1.
     /// </summary>
     public static bool Gecerli(SptEgrisi e) =>
-        e is SptEgrisi.WeltatraCE332 or SptEgrisi.Cakilli;
+        e is SptEgrisi.Kumlu or SptEgrisi.Cakilli;
 
     /// <summary>
     /// Tabakanin Idi degerinden SPT carpanini ve aciklama notunu uretir.

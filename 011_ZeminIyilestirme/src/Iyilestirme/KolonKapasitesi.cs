@@ -161,7 +161,7 @@ public static class KolonKapasitesi
                     s.Notlar.Add(ZiDil.K("jet_ceper_idi_nedeniyle_azaldi", QuadeLin.Ortak.OrtakDil.C(t.Ad)) + idiNot);
                 }
             }
-            else if (jetMi && proje.Jet.Ceper != CeperKaynagi.Formul)
+            else if (jetMi && proje.Jet.Ceper != CeperKaynagi.AlfaVeBeta)
             {
                 // The zero-based index is the layer's position among all profile layers, so layers
                 // the column does not cross still take up slots.

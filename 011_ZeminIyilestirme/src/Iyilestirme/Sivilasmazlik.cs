@@ -13,7 +13,7 @@ public static class KgYontemiAdlari
         KgYontemi.AraDeger => rc.Iyilestirme.IyKgAraDeger,
         _ => rc.Iyilestirme.IyKgHibrit,
     };
-    public static string Ad(this ArPaydasi p) => p == ArPaydasi.KolonAlani ? rc.Iyilestirme.IyArKolon : rc.Iyilestirme.IyArBolge;
+    public static string Ad(this ArPaydasi p) => p == ArPaydasi.KalanZemin ? rc.Iyilestirme.IyArKolon : rc.Iyilestirme.IyArBolge;
 
     /// <summary>
     /// Gerilme indirgeme çarpanı γ_r; Gr ≤ 1 iken 1, aksi halde 0–1 aralığına kırpılır.

@@ -2,6 +2,8 @@ using QuadeLin.Ortak;
 using ZeminIyilestirme.Domain;
 using ZeminIyilestirme.Domain.Yontemler;
 
+using ZeminIyilestirme.Ortak;
+
 namespace ZeminIyilestirme.Iyilestirme;
 
 /// <summary>Taş kolon: kapasite + Priebe oturma iyileştirmesi sonuçları.</summary>

@@ -1,15 +1,17 @@
 namespace ZeminIyilestirme.Iyilestirme;
 
 /// <summary>
-/// Text table of the module. Its texts are in no file of this repository, so every member serves an empty string.
+/// Text keys of the liquefaction checks. The texts are in no file of this repository, so every
+/// key serves an empty string; the screening codes take the values that the host's bridge writes
+/// ("S", "PI", "S PI").
 /// </summary>
 internal static class ZiAnahtarlar
 {
     internal static string KgEnjeksiyonUygulanmaz => string.Empty;
     internal static string KgGjetYok => string.Empty;
     internal static string KgGzeminYok => string.Empty;
-    internal static string SivilasmaCelisik => string.Empty;
-    internal static string SivilasmaDegerlendirilmedi => string.Empty;
+    internal const string SivilasmaCelisik = "S PI";
+    internal const string SivilasmaDegerlendirilmedi = "PI";
     internal static string SivilasmaDuyarsizCelisik => string.Empty;
     internal static string SivilasmaDuyarsizDegerlendirilmedi => string.Empty;
     internal static string SivilasmaDuyarsizEk => string.Empty;
@@ -39,7 +41,7 @@ internal static class ZiAnahtarlar
     internal static string SivilasmaSatirKg => string.Empty;
     internal static string SivilasmaSatirYetersiz => string.Empty;
     internal static string SivilasmaSatirsiz => string.Empty;
-    internal static string SivilasmaSivilasir => string.Empty;
+    internal const string SivilasmaSivilasir = "S";
     internal static string SivilasmaSonucYeterli => string.Empty;
     internal static string SivilasmaSonucYetersiz => string.Empty;
     internal static string SivilasmaSptYontem => string.Empty;

@@ -68,7 +68,7 @@ public static class DxfOkuyucu
             {
                 if (deger.Equals(S.DxfABoluKesGsat, StringComparison.OrdinalIgnoreCase))
                 {
-                    if (i + 3 < satirlar.Count && satirlar[i + 3].Trim().Equals("1", StringComparison.OrdinalIgnoreCase))
+                    if (i + 3 < satirlar.Count && satirlar[i + 3].Trim().Equals("ENTITIES", StringComparison.OrdinalIgnoreCase))
                         varlikBolumu = true;
                 }
                 else if (deger.Equals("ENDSEC", StringComparison.OrdinalIgnoreCase))

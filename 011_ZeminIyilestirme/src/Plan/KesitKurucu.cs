@@ -39,7 +39,7 @@ public static class KesitKurucu
                 s.Dikdortgenler.Add(new KesitDikdortgeni
                 {
                     X1 = s.SolM, X2 = s.SagM, UstKotM = tb.UstKotM, AltKotM = tb.AltKotM,
-                    Tur = KesitOgesiTuru.Tabaka, Sinif = tb.Sinif,
+                    Tur = KesitOgesiTuru.Tabaka, Sinif = (KazikTemelleri.Domain.ZeminSinifi)tb.Sinif,
                     Etiket = $"{tb.Ad}  ({tb.UstKotM:F1}… {tb.AltKotM:F1} m)"
                 });
         }
@@ -125,7 +125,7 @@ public static class KesitKurucu
         // With no layout rule, the band is ±0.5 m.
         if (proje.Kurallar.Count == 0) return 0.5;
         var k = proje.Kurallar[0];
-        double aralik = k.Tip == YerlesimTipi.Kare ? k.AralikYM : k.UcgenKenariM * Math.Sqrt(3) / 2.0;
+        double aralik = k.Tip == YerlesimTipi.Karelaj ? k.AralikYM : k.UcgenKenariM * Math.Sqrt(3) / 2.0;
         // Half the row spacing, less a millionth of a metre, so a column in the next row exactly
         // one spacing away falls outside the band. With a triangle side of 2.0 m, rows lie 1.732 m
         // apart and the band is ±0.866 m. The band is never narrower than 0.05 m.

@@ -233,7 +233,7 @@ public sealed class RaporAlanlari
         alan.Skaler[RaporAnahtarlari.JetPoisson] = Bicim(jet.Poisson, RaporSablonu.BicimGenel);
 
         var dsm = p.Dsm;
-        alan.Skaler[RaporAnahtarlari.DsmYontem] = dsm.Yontem == DsmYontemi.MarangozSistemi
+        alan.Skaler[RaporAnahtarlari.DsmYontem] = dsm.Yontem == DsmYontemi.Kuru
             ? RaporSablonu.DsmMarangozSistemi
             : RaporSablonu.DsmOzgunSistem;
         alan.Skaler[RaporAnahtarlari.DsmBicakSayisi] = dsm.BicakSayisi.ToString(KulturInvariant);
@@ -830,7 +830,7 @@ public sealed class RaporAlanlari
                 // CSR is hidden for safe rows. The required and target Vs appear only for targeted
                 // rows.
                 alan.Satirlar[RaporAnahtarlari.EnjVsCsr] = vs.Satirlar.Select(a => a.Durum
-                    != VsHedefi.SatirDurumu.Guvenli ? Bicim(a.Csr, RaporSablonu.BicimHassas) : OrtakDil.HesapsizTire).ToList();
+                    != VsHedefi.SatirDurumu.Hedefsiz ? Bicim(a.Csr, RaporSablonu.BicimHassas) : OrtakDil.HesapsizTire).ToList();
                 alan.Satirlar[RaporAnahtarlari.EnjVsGerVs1] = vs.Satirlar.Select(a => a.Durum
                     != VsHedefi.SatirDurumu.Hedefli ? OrtakDil.HesapsizTire : Bicim(a.GerekliVs1Ms,
                         RaporSablonu.BicimTam)).ToList();
@@ -1055,7 +1055,7 @@ public sealed class RaporAlanlari
                 Bicim(fin.OncekiOturmaCm, RaporSablonu.BicimGenel), Bicim(tks!.PriebeN, RaporSablonu.BicimKatsayi),
                 Bicim(fin.FinalOturmaCm, RaporSablonu.BicimHassas));
         }
-        if (yaklasim == OturmaYaklasimi.Basit)
+        if (yaklasim == OturmaYaklasimi.BasitOran)
         {
             return OrtakDil.K(RaporSablonu.OturmaBasit, modul);
         }

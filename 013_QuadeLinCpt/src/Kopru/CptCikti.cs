@@ -11,6 +11,11 @@ public sealed class CptCikti
 {
     public string Kaynak { get; set; } = string.Empty;
     public System.DateTime Zaman { get; set; } = System.DateTime.Now;
+    /// <summary>
+    /// The pile and ground-improvement modules count the soundings of this package under the JSON
+    /// name izUrunuDirectoru.
+    /// </summary>
+    [System.Text.Json.Serialization.JsonPropertyName("izUrunuDirectoru")]
     public List<CptCiktiSondaj> Sondajlar { get; set; } = new();
 
     public static string MetneYaz(CptCikti c) => System.Text.Json.JsonSerializer.Serialize(c, CptProjeDosyasi.JsonAyarlari);

@@ -4,7 +4,7 @@ namespace QuadeLin.Cpt.Rapor;
 /// CPT rapor şablonuna gönderilen alanlar: tekil değerler ve klonlanan satır listeleri. Çok
 /// sondajlı raporda sondaj bölgesindeki alanlar <see cref="CptSablonCogalt.Ek"/> ekiyle yazılır.
 /// </summary>
-public sealed class CptRaporAlanlari
+public sealed class CptRaporAlanlari : QuadeLin.Ortak.IRaporAlanlari
 {
     /// <summary>Tekil alan → değer.</summary>
     public Dictionary<string, string> Skaler { get; } = new(StringComparer.Ordinal);
@@ -22,9 +22,21 @@ public sealed class CptRaporAlanlari
     /// </summary>
     public void Tamamla(int sondajSayisi)
     {
-        foreach (string anahtar in CptSablon.GenelTokenlar())
+        IReadOnlyCollection<string> genelAlanlar, sondajAlanlari;
+        // The inventory is read from the default template body. When that body cannot be built
+        // (its texts come from the hidden table), no fallback is added and the filler reports the
+        // template's unfilled tokens instead.
+        try
+        {
+            genelAlanlar = CptSablon.GenelTokenlar();
+            sondajAlanlari = CptSablon.SondajTokenlari();
+        }
+        catch (ArgumentException)
+        {
+            return;
+        }
+        foreach (string anahtar in genelAlanlar)
             Doldur(anahtar);
-        IReadOnlyCollection<string> sondajAlanlari = CptSablon.SondajTokenlari();
         for (int sira = 1; sira <= Math.Max(1, sondajSayisi); sira++)
         {
             string ek = CptSablonCogalt.Ek(sira);

@@ -1,3 +1,4 @@
+using QuadeLin.Garnerex.Rapor;
 using System.Globalization;
 using System.IO.Compression;
 using QuadeLin.Ortak;

@@ -1,6 +1,7 @@
 using System.Globalization;
 using QuadeLin.Ortak;
 using ZeminIyilestirme.Plan;
+using KazikTemelleri.Plan;
 
 namespace ZeminIyilestirme.Ui.Dialoglar;
 

@@ -1,7 +1,6 @@
 using ZeminIyilestirme.Domain;
 using ZeminIyilestirme.Iyilestirme;
 using ZeminIyilestirme.Plan;
-using ZeminIyilestirme.Ui.Araclar;
 
 namespace ZeminIyilestirme.Ui.Sekmeler;
 

@@ -2,6 +2,7 @@ using QuadeLin.Ortak;
 using ZeminIyilestirme.Domain;
 using ZeminIyilestirme.Iyilestirme;
 using ZeminIyilestirme.Plan;
+using KazikTemelleri.Plan;
 
 namespace ZeminIyilestirme.Ui.Sekmeler;
 

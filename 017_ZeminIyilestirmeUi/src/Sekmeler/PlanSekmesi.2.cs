@@ -1,8 +1,7 @@
 using ZeminIyilestirme.Domain;
 using ZeminIyilestirme.Plan;
-using ZeminIyilestirme.Ui.Cizim;
 using ZeminIyilestirme.Ui.Dialoglar;
-using ZeminIyilestirme.Ui.Ekranlar;
+using KazikTemelleri.Plan;
 
 namespace ZeminIyilestirme.Ui.Sekmeler;
 

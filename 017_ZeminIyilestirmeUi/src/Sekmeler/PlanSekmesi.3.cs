@@ -9,6 +9,7 @@ using QuadeLin.Ortak;
 using ZeminIyilestirme.Domain;
 using ZeminIyilestirme.Plan;
 using ZeminIyilestirme.Ui.Dialoglar;
+using KazikTemelleri.Plan;
 
 namespace ZeminIyilestirme.Ui.Sekmeler;
 
@@ -28,7 +29,7 @@ public sealed partial class PlanSekmesi : UserControl
         if (kolon is null) { return; }
         using KoordinatTasiDialog dialog = new(kolon.No, kolon.X, kolon.Y);
         if (dialog.ShowDialog(this) != DialogResult.OK) { return; }
-        TasimaDenetimi denetim = afk.KolonuKoordinataTasi(seciliNo, new Nk(dialog.X, dialog.Y));
+        KazikTasimaDenetimi denetim = afk.KolonuKoordinataTasi(seciliNo, new Nk(dialog.X, dialog.Y));
         // A rejected move shows its reason and refreshes nothing.
         if (!denetim.Uygun)
         {

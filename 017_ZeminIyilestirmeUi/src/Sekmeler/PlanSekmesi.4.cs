@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Windows.Forms;
-using ZeminIyilestirme.Ui.Arayuz;
 
 namespace ZeminIyilestirme.Ui.Sekmeler
 {

@@ -1,9 +1,7 @@
-using QuadeLin.Cizim.Olcu;
-using QuadeLin.Cizim.Taslak;
 using QuadeLin.Ortak;
-using ZeminIyilestirme.Core;
 using ZeminIyilestirme.Domain;
 using ZeminIyilestirme.Plan;
+using KazikTemelleri.Plan;
 
 namespace ZeminIyilestirme.Ui.Sekmeler;
 

@@ -16,13 +16,13 @@ namespace QuadeLin.Garnerex.Ayarlar
         {
             // These seven rows always come first, in this order. Each conditional row below
             // appears only while its option is on.
-            yield return SecenekSatiri(AyarKaydi.AkisRejimi, AkisRejimi);
-            yield return SecenekSatiri(AyarKaydi.Cozucu, Cozucu);
-            yield return SecenekSatiri(AyarKaydi.AgTuru, AgTuru);
-            yield return SecenekSatiri(AyarKaydi.KuyuYontemi, KuyuYontemi);
-            yield return SecenekSatiri(AyarKaydi.KabarmaOlcutu, KabarmaOlcutu);
-            yield return SecenekSatiri(AyarKaydi.DusurmeOturmasi, DusurmeOturmasi);
-            yield return SecenekSatiri(AyarKaydi.HasarOlcutu, HasarOlcutu);
+            yield return RaporSatiri(AyarKaydi.AkisRejimi, AkisRejimi);
+            yield return RaporSatiri(AyarKaydi.Cozucu, Cozucu);
+            yield return RaporSatiri(AyarKaydi.AgTuru, AgTuru);
+            yield return RaporSatiri(AyarKaydi.KuyuYontemi, KuyuYontemi);
+            yield return RaporSatiri(AyarKaydi.KabarmaOlcutu, KabarmaOlcutu);
+            yield return RaporSatiri(AyarKaydi.DusurmeOturmasi, DusurmeOturmasi);
+            yield return RaporSatiri(AyarKaydi.HasarOlcutu, HasarOlcutu);
             // This is a string comparison, so the row needs an exact ordinal match of
             // KabarmaOlcutu. The flag is true only when both values lie within 1e-9 of 1.35 and
             // 0.9. The "0.##" format shows at most two decimals in OrtakDil.Kultur, e.g. 1.35 and

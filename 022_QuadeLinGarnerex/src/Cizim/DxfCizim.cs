@@ -281,7 +281,7 @@ public static class DxfCizim
             }
         }
 
-        double aralik = QuadeLin.Ortak.Matematik.Sayi.ElliBuyukundeHesapla((yMax - yMin) / 8.0);
+        double aralik = AdimHesabi.GuzelAdim((yMax - yMin) / 8.0);
         // Ticks start at the first multiple of the spacing at or above yMin. The 1e-9 lets a tick
         // exactly at yMax survive rounding in the repeated addition. For example, yMin=3.2 with
         // spacing 2 gives 4, 6, ...
@@ -291,7 +291,7 @@ public static class DxfCizim
             dxf.Yazi("CERCEVE", X(xMin) - 3.5, Y(yKot) - 0.9, 1.8, yKot.ToString("0.0", kultur), 2);
         }
 
-        double xAralik = QuadeLin.Ortak.Matematik.Sayi.ElliBuyukundeHesapla((xMax - xMin) / 10.0);
+        double xAralik = AdimHesabi.GuzelAdim((xMax - xMin) / 10.0);
         for (double xKot = Math.Ceiling(xMin / xAralik) * xAralik; xKot <= xMax + 1e-9; xKot += xAralik)
         {
             dxf.Cizgi("CERCEVE", X(xKot), Y(yMin), X(xKot), Y(yMin) - 2.5);
@@ -368,7 +368,7 @@ public static class DxfCizim
         }
 
         // Only the first slash splits, so "101/3/A" gives ("101", "3/A").
-        string[] parca = adaParsel.Split('/', 2, StringSplitOptions.TrimEntries);
+        string[] parca = adaParsel.Split(new[] { '/' }, 2).Select(p => p.Trim()).ToArray();
         return parca.Length == 2
             ? (Temizle(parca[0], "Ada"), Temizle(parca[1], "Parsel"))
             : (Temizle(adaParsel, "Ada"), "");

@@ -167,7 +167,7 @@ double r)
     public void Yazi(string katman, double x, double y,
 double h,
 string metin,
-int hiza,
+int hiza = 0,
 int renk = 256)
     {
         // Null or empty text writes nothing and is not counted.

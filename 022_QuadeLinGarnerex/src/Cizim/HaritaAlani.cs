@@ -44,7 +44,7 @@ public sealed class HaritaAlani
     {
         // Returns null for the no-field choice, a failed solution or an invalid mesh, so callers
         // must handle a missing map.
-        if (d == HaritaDegiskeni.YokVektor || !s.Basarili || !s.Ag.Gecerli) return null;
+        if (d == HaritaDegiskeni.Yok || !s.Basarili || !s.Ag.Gecerli) return null;
         int n = s.Ag.Dugumler.Count;
 
         switch (d)

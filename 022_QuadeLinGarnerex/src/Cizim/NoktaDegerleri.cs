@@ -16,8 +16,8 @@ public readonly record struct NoktaDegerleri(double X, double Y, double H, doubl
         double ue = k1 * s.U[u.A] + k2 * s.U[u.B] + k3 * s.U[u.C];
         // Velocity and gradient arrays may be shorter than the triangle list; missing entries give
         // NaN instead of an index error.
-        double qx = e < s.Hiz.Length ? s.Hiz[e].Qx : double.NaN, qy = e < s.Hiz.Length ? s.Hiz[e].Qy : double.NaN;
-        double ix = e < s.Gradyan.Length ? s.Gradyan[e].Ix : double.NaN, iy = e < s.Gradyan.Length ? s.Gradyan[e].Iy : double.NaN;
+        double qx = e < s.Hiz.Length ? s.Hiz[e].Vx : double.NaN, qy = e < s.Hiz.Length ? s.Hiz[e].Vy : double.NaN;
+        double ix = e < s.Gradyan.Length ? s.Gradyan[e].x : double.NaN, iy = e < s.Gradyan.Length ? s.Gradyan[e].y : double.NaN;
         double i = System.Math.Sqrt(ix * ix + iy * iy);
         // Multiplying by 86400, the seconds in a day, turns per-second flux into per-day flux.
         return new NoktaDegerleri(x, y, h, ue, System.Math.Sqrt(qx * qx + qy * qy) * 86400.0, qy * 86400.0, i, true);

@@ -12,7 +12,7 @@ public sealed class ZeminMalzemesi
     public double KxMs { get; set; } = double.NaN;
     public double KyMs { get; set; } = double.NaN;
     public double AnizotropiAcisiDerece { get; set; }
-    public KKaynakTuru KaynakTuru { get; set; } = KKaynakTuru.Tanimlanmamis;
+    public KKaynakTuru KaynakTuru { get; set; } = KKaynakTuru.Girilmedi;
     public string Kaynak { get; set; } = string.Empty;
 
     public double GamaDoygunKnM3 { get; set; } = double.NaN;
@@ -88,7 +88,7 @@ public sealed class ZeminMalzemesi
     /// </summary>
     [JsonIgnore]
     public KKaynakTuru EtkinKaynakTuru =>
-        KaynakTuru == KKaynakTuru.Tanimlanmamis && KGecerli ? KKaynakTuru.Elle : KaynakTuru;
+        KaynakTuru == KKaynakTuru.Girilmedi && KGecerli ? KKaynakTuru.Elle : KaynakTuru;
 
     public ZeminSinifi ZeminSinifi { get; set; } = ZeminSinifi.Bilinmiyor;
     public double InceOraniYuzde { get; set; } = double.NaN;
@@ -108,7 +108,7 @@ public sealed class ZeminMalzemesi
     [JsonIgnore]
     public bool KullaniciKabulu
     {
-        get { var k = EtkinKaynakTuru; return k == KKaynakTuru.Kullanici || k == KKaynakTuru.Kabul; }
+        get { var k = EtkinKaynakTuru; return k == KKaynakTuru.Elle || k == KKaynakTuru.Literatur; }
     }
 
     /// <summary>Kritik hidrolik eğim: (γdoygun − γw) / γw.</summary>

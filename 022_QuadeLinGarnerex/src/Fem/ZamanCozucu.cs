@@ -119,7 +119,7 @@ public static class ZamanCozucu
                             "Su kotu programı {0} su düğümünün anlık kotunu sürer ({1}). Başlangıç/kararlı koşulda programın ilk değerleri kullanılır; artık su tablası yapay bır üst sınır değildir.",
                             "{0} su düğümünün anlık kotunu sürer ({1}). Başlangıç/kararlı koşulda programın ilk değerleri kullanılır; ortak dolgu tabanı değildir."),
                         dolgulanan,
-                        string.Join(" | ", seviyeProgramlari.Select(p => (p.Taraf == SinirTarafi.Sol ? OrtakDil.C("Sol") : OrtakDil.C("Sağ")) + ": " +
+                        string.Join(" | ", seviyeProgramlari.Select(p => (p.Taraf == SuTarafi.Sol.Etiket() ? OrtakDil.C("Sol") : OrtakDil.C("Sağ")) + ": " +
                         string.Join(", ", p.Noktalar.OrderBy(n => n.ZamanGun).Select(n => $"{n.SuKotuM:0.#} m @ {n.ZamanGun:0.#} gün"))))));
                     // Final programme values are applied before the steady control run. This way
                     // the steady state used for the 95% measure reflects end-of-run levels.
@@ -132,7 +132,7 @@ public static class ZamanCozucu
                     DolguyuUygula(0);
                     SizmaSonucu kararliBaslangic;
                     using (Ilerleme.Asama(0.12, 0.20, OrtakDil.C("Zaman çözücü: kararlı başlangıç koşulu...")))
-                        kararliBaslangic = SizmaCozucu.Coz(m, null, double.NaN, ag);
+                        kararliBaslangic = SizmaCozucu.CozIc(m, null, double.NaN, ag);
                     if (!kararliBaslangic.Basarili)
                     {
                         sonuc.Notlar.AddRange(kararliBaslangic.Notlar);
@@ -144,7 +144,7 @@ public static class ZamanCozucu
                     sonuc.Baslangic = kararliBaslangic;
                     sonuc.Notlar.Add(OrtakDil.K(
                         "Artık dolgu tablası kararlı başlangıç kotuyla başlatıldı: {0} düğüm, zerhat {1}. Dolgulma g/600/12 başlangı 0 gün olarak işlenir ve vazelide +0.5% gerem üretilmez.",
-                        dolgulanan, string.Join(" | ", seviyeProgramlari.Select(p => (p.Taraf == SinirTarafi.Sol ? OrtakDil.C("Sol") : OrtakDil.C("Sağ")) + ": " +
+                        dolgulanan, string.Join(" | ", seviyeProgramlari.Select(p => (p.Taraf == SuTarafi.Sol.Etiket() ? OrtakDil.C("Sol") : OrtakDil.C("Sağ")) + ": " +
                         string.Join(", ", p.Noktalar.OrderBy(n => n.ZamanGun).Select(n => $"{n.SuKotuM:0.#} m @ {n.ZamanGun:0.#} gün"))))));
                     DolguyuUygula(ayarlar.ZamanToplamGun);
                 }
@@ -159,7 +159,7 @@ public static class ZamanCozucu
                 sonuc.Notlar.Add(baslangicNotu);
             }
             using (Ilerleme.Asama(0.2, 0.25, OrtakDil.C("Zaman çözücü: kararlı kontrol koşusu...")))
-                sonuc.Kararli = SizmaCozucu.Coz(m, null, double.NaN, ag);
+                sonuc.Kararli = SizmaCozucu.CozIc(m, null, double.NaN, ag);
             if (!sonuc.Kararli.Basarili)
             {
                 sonuc.Notlar.AddRange(sonuc.Kararli.Notlar);
@@ -220,7 +220,7 @@ public static class ZamanCozucu
                      0.25 + 0.75 * Math.Min(1, donem / (double)hesapsalAdim),
                      OrtakDil.K("Zaman çözücü: dönem {0}, gün {1:0.00} / {2:0.00}",
                                  donem, (gecen + bu) / 86400, toplam / 86400)))
-                    adimSonuc = SizmaCozucu.Coz(m, h, bu, ag);
+                    adimSonuc = SizmaCozucu.CozIc(m, h, bu, ag);
                 if (!adimSonuc.Basarili)
                 {
                     sonuc.Notlar.AddRange(adimSonuc.Notlar);
@@ -238,7 +238,7 @@ public static class ZamanCozucu
                     denge2.YuzeyAkisiM3M += adimSonuc.YuzeyAkisiM3sM * bu;
                     denge2.BuharlasmaEksigiM3M += adimSonuc.BuharlasmaEksigiM3sM * bu;
                     // Only Dirichlet and seepage-face flows count toward the boundary net.
-                    denge2.SinirNetM3M += adimSonuc.SinirDebileri.Where(d => d.Item1.Tur is SinirTuru.Dirichlet or SinirTuru.SizmaYuzeyi).Sum(d => d.Item2) * bu;
+                    denge2.SinirNetM3M += adimSonuc.SinirDebileri.Where(d => d.Item1.Tur is SinirTuru.SabitYuk or SinirTuru.SizmaYuzu).Sum(d => d.Item2) * bu;
                     denge2.SabitDebiM3M += adimSonuc.SabitDebiToplamM3sM * bu;
                 }
                 double zamanGun = gecen / 86400;

@@ -55,12 +55,12 @@ public static class AnalizOzeti
             {
                 // In depth mode the check is Oran ≤ 1. Otherwise the smallest Terzaghi safety must
                 // reach the required value.
-                bool dn = p.Kesit.Ayarlar.KabarmaOlcutu == TeminatOlcut.DerinlikMetre;
+                bool dn = p.Kesit.Ayarlar.KabarmaOlcutu == uj.wa.DN();
                 bool hk = dn ? hz.Hyd.Oran <= 1 : hz.Hyd.FsTerzaghi >= p.Kesit.Ayarlar.IstenenKabarmaGuvenligi;
                 yapi.Add(new OzetKalemi(OrtakDil.C("Motor.Kabarma"),
                     dn ? OrtakDil.K("Motor.RizaSuyuMuO", hz.Hyd.Oran)
                        : $"SFSafe = {hz.Hyd.FsTerzaghi:0.000}",
-                    hk ? OzetDurumu.Iyi : OzetDurumu.Olumsuz,
+                    hk ? OzetDurumu.Iyi : OzetDurumu.Kotu,
                     $"{hz.Asama}{OrtakDil.A()}{hz.Hyd.Perde}"));
             }
             // En kötü aşama: hesaplanmış kabarma güvenliği en küçük olan başarılı aşama.
@@ -70,7 +70,7 @@ public static class AnalizOzeti
             if (boyun is not null)
             {
                 yapi.Add(new OzetKalemi(OrtakDil.C("Motor.DurganBoyun"), $"SFSafe = {boyun.Kabarma.Guvenlik:0.000}",
-                    boyun.Kabarma.Guvenlik >= boyun.Kabarma.Istenen ? OzetDurumu.Iyi : OzetDurumu.Olumsuz,
+                    boyun.Kabarma.Guvenlik >= boyun.Kabarma.Istenen ? OzetDurumu.Iyi : OzetDurumu.Kotu,
                     $"{boyun.Asama.Ad}{OrtakDil.A()}{boyun.Kabarma.CikisEgimi:0.###}"));
             }
         }
@@ -81,7 +81,7 @@ public static class AnalizOzeti
             yapi.Add(new OzetKalemi(
                 OrtakDil.C("Motor.Kabarma"),
                 double.IsNaN(fsK) ? OrtakDil.C("Motor.BelirsizKabarma") : $"SFSafe = {fsK:0.000}",
-                double.IsNaN(fsK) ? OzetDurumu.Bilgi : (fsK >= a.Kabarma.Istenen ? OzetDurumu.Iyi : OzetDurumu.Olumsuz),
+                double.IsNaN(fsK) ? OzetDurumu.Bilgi : (fsK >= a.Kabarma.Istenen ? OzetDurumu.Iyi : OzetDurumu.Kotu),
                 a.Kabarma.Hukum));
         }
 
@@ -132,7 +132,7 @@ public static class AnalizOzeti
             // Category mapping: a negative value means no class and shows the verdict text as
             // Bilgi; 0–1 is good, 2 is a warning, 3 and above is bad.
             yapi.Add(new OzetKalemi(h.Ad, h.Kategori >= 0 ? OrtakDil.K("Motor.BjerrumKategoriDir", h.Kategori) : h.BjerrumHukmu,
-                h.Kategori < 0 ? OzetDurumu.Bilgi : h.Kategori <= 1 ? OzetDurumu.Iyi : h.Kategori == 2 ? OzetDurumu.Uyari : OzetDurumu.Olumsuz,
+                h.Kategori < 0 ? OzetDurumu.Bilgi : h.Kategori <= 1 ? OzetDurumu.Iyi : h.Kategori == 2 ? OzetDurumu.Uyari : OzetDurumu.Kotu,
                 OrtakDil.K("Motor.HasarBjerrumKategori", h.EnBuyukOturmaMm, h.KategoriAdi)));
         }
         // Ordinal prefix match counts warnings written in either language. Notes with other

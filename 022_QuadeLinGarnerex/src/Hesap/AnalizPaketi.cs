@@ -418,7 +418,7 @@ public sealed class AnalizPaketi
         {
             // Support analysis needs a standard section definition with an excavation whose side
             // face is a wall. Otherwise only the base analysis runs.
-            KesitTanimi? tanim = p.Kesit.Tanim; if (tanim is null || !tanim.KaziVar || tanim.Tur != KesitTuru.Standart || !tanim.KaziYanYuzuPerde)
+            KesitTanimi? tanim = p.Kesit.Tanim; if (tanim is null || !tanim.KaziVar || tanim.Tur != KesitTuru.Kazi || !tanim.KaziYanYuzuPerde)
             {
                 return false;
             }
@@ -779,7 +779,7 @@ public sealed class AnalizPaketi
         }
         cikti.Notlar.AddRange(bs.Notlar);
         cikti.Notlar.AddRange(i.Notlar);
-        cikti.Malzemeler.AddRange(GarnerexRaporOzetiKur.MalzemeOzetleri(k));
+        cikti.Malzemeler.AddRange(GarnerexRaporOzetiKur.CiktiMalzemeleri(k));
         cikti.Notlar.AddRange(from (string Etiket, string Deger, bool ArazidenAlindi, string Birim) r in k.Ayarlar.RaporSatirlari()
                               select r.Etiket + uj.wa.bh() + r.Deger + (r.ArazidenAlindi ? uj.wa.A() : uj.wa.Bf()) + (r.Birim == uj.wa.A() ? uj.wa.A() : uj.wa.Bh() + r.Birim));
         // The heave profile is added first, so the cutoff loop below reuses it as the shared

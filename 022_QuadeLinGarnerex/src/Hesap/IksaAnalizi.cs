@@ -20,7 +20,7 @@ public static class IksaAnalizi
     {
         var sonuclar = new List<IksaAsamaSonucu>();
         var kesit = p.Kesit.Tanim;
-        if (kesit == null || !kesit.KaziVar || kesit.Tur != PerdeTuru.IksaPerdesi) return sonuclar;
+        if (kesit == null || !kesit.KaziVar || kesit.Tur != KesitTuru.Kazi) return sonuclar;
         // With no stages defined, a single stage is built from the section's own floor and inside
         // water level.
         var asamalar = p.IksaAsamalari.Count > 0 ? p.IksaAsamalari
@@ -133,7 +133,7 @@ public static class IksaAnalizi
         if (double.IsNaN(suKotu) && onceki == null) { sonuc.Sizma = new SizmaSonucu { Ag = ag, Basarili = false, Notlar = { OrtakDil.C(KZGarnerexT.IksaAnalizyi_EtkinSuKotuGerek) } }; return; }
 
         // Referans: aşamanın kararlı çözümü (zamanlı çözümün limiti)
-        var kararli = SizmaCozucu.Coz(m, null, double.NaN, ag);
+        var kararli = SizmaCozucu.CozIc(m, null, double.NaN, ag);
         sonuc.KararliDebiM3sM = kararli.Basarili ? KaziyaDebi(kararli) : double.NaN;
 
         // Zamanlı çözüm: süre geometrik (×1.15) artan dilimlerle, başlangıç yükleri h0 üzerinden ilerler
@@ -153,7 +153,7 @@ public static class IksaAnalizi
             var dt = Math.Min(adim, toplamSn - zaman);
             SizmaSonucu ad;
             using (Ilerleme.Asama(Math.Min(1, (k - 1.0) / adimSay), Math.Min(1, k / (double)adimSay), OrtakDil.K("{0} — zaman adımı (t={1:0.0} g / {2:0.#} g)", new object[] { asama.Ad, (zaman + dt) / 86400.0, asama.SureGun })))
-                ad = SizmaCozucu.Coz(m, h0, dt, ag);
+                ad = SizmaCozucu.CozIc(m, h0, dt, ag);
             if (!ad.Basarili) { sonuc.Sizma = ad; return; }
             zaman += dt; h0 = ad.H; son = ad; adim *= 1.15;
             sonuc.DebiSerisi.Add((zaman / 86400.0, KaziyaDebi(ad)));
@@ -315,7 +315,7 @@ public static class IksaAnalizi
         // ratio is 40.5/54 = 0.75.
         hyd.FsTerzaghi = hyd.GEtkinKnM / hyd.SKnM;
         hyd.Oran = hyd.GammaDst * hyd.SKnM / (hyd.GammaStb * hyd.GEtkinKnM);
-        var karsilastirma = ay.KabarmaOlcutu == KabarmaOlcutu.Fs;
+        var karsilastirma = ay.KabarmaOlcutu == uj.wa.TM();
         var gecer = karsilastirma ? hyd.Oran <= 1.0 + 1e-9 : hyd.FsTerzaghi >= ay.IstenenKabarmaGuvenligi - 1e-9;
         hyd.Hukum = gecer ? OrtakDil.C(KZGarnerexT.Saglar) : OrtakDil.C(KZGarnerexT.Saglamaz);
         hyd.Satir = OrtakDil.K("{0}: gömme {1:0.00} m, Terzaghi kabarma (hidrolik heave) kesiti, kazı–perde arası genişlik {2:0.00} m: S = {3:0.00}, G = {4:0.00} kN/m; SF = {5:0.00}, oran γdst·S/γstb·G = {8:0.00} (γdst={6:0.00}, γstb={7:0.00}) → {9} {10}. Çentilme/boşanma, kabarmaya ek olarak, ev. 2.1.5 esaslı öge-bazında ayrıca sınanır (EK-1.a).",

@@ -66,10 +66,10 @@ public sealed class KuyuGrubuTanimi
     public SinirTuruPlan SinirTuru { get; set; }
 
     /// <summary>Sınır başlangıcı (tasarım için).</summary>
-    public Nk? SinirA { get; set; }
+    public Nk SinirA { get; set; }
 
     /// <summary>Sınır ucu (tasarım için).</summary>
-    public Nk? SinirB { get; set; }
+    public Nk SinirB { get; set; }
 }
 
 /// <summary>

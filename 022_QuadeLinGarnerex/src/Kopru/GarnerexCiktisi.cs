@@ -39,28 +39,28 @@ public sealed class GarnerexCiktiMalzeme
 }
 public sealed class BoslukSuyuAlani
 {
- public List<(double,double)> Dugumler { get; set; } = new();
+ public List<(double X,double Z)> Dugumler { get; set; } = new();
  public List<(int,int,int)> Ucgenler { get; set; } = new();
  public List<double> UKpa { get; set; } = new();
  public List<double> HM { get; set; } = new();
- public List<(double,double)> Freatik { get; set; } = new();
+ public List<(double X,double Z)> Freatik { get; set; } = new();
 }
 public sealed class PerdeSuProfili
 {
  public string Asama { get; set; } = string.Empty;
  public string Perde { get; set; } = string.Empty;
  public double KaziDerinligiM { get; set; }
- public List<(double,double)> ArkaU { get; set; } = new();
- public List<(double,double)> OnU { get; set; } = new();
+ public List<(double Z,double U)> ArkaU { get; set; } = new();
+ public List<(double Z,double U)> OnU { get; set; } = new();
  public double? ArkaFreatikDerinlikM { get; set; } = null;
  public double? OnFreatikDerinlikM { get; set; } = null;
  public double? CikisHidrolikEgimi { get; set; } = null;
  public double? KritikEgim { get; set; } = null;
  public double? KabarmaGuvenlikSayisi { get; set; } = null;
  public double? DusurulmusGarnerexDerinligiM { get; set; } = null;
- public List<(double,double)> NetU { get; set; } = new();
- public List<(double,double)> ArkaSigmaVEtkin { get; set; } = new();
- public List<(double,double)> OnSigmaVEtkin { get; set; } = new();
+ public List<(double Z,double U)> NetU { get; set; } = new();
+ public List<(double Z,double U)> ArkaSigmaVEtkin { get; set; } = new();
+ public List<(double Z,double U)> OnSigmaVEtkin { get; set; } = new();
  public double? HydOrani { get; set; } = null;
 }
 public sealed class DusurulmusGarnerex

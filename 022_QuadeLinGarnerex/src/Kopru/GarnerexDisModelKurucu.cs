@@ -210,7 +210,7 @@ public static class GarnerexDisModelKurucu
             return null;
         }
 
-        var model = new GarnerexProjeModeli { IsTipi = renvefen ? IsTipi.RenvefenRolu : IsTipi.BoyPerdeIksaRolu };
+        var model = new GarnerexProjeModeli { IsTipi = renvefen ? IsTipi.Renvefen : IsTipi.Iksa };
         var m = model.Kesit;
         m.Ad = string.IsNullOrWhiteSpace(k.Ad) ? m.Ad : k.Ad;
         foreach (var t in k.Malzemeler)
@@ -264,7 +264,7 @@ public static class GarnerexDisModelKurucu
         oz.Gelen.Add(OrtakDil.K(1404262790, m.Bolgeler.Count, m.Malzemeler.Count, disHat.Count));
 
         // Arazi hattı: kesit düzlemindeki yüzey çizgisinden (derinlik dönüşümü yok).
-        var arazi = k.AraziCizgisi.Select(n => new Nk(n.XM, n.YM)).ToList();
+        var arazi = k.AraziCizgisi.Select(n => new Nk(n.X, n.Z)).ToList();
         if (arazi.Count < 2)
             arazi = DiseArazi(disHat);
         else oz.Gelen.Add(OrtakDil.K(-1296272084, arazi.Count));
@@ -276,7 +276,7 @@ public static class GarnerexDisModelKurucu
         // the other stays NaN.
         if (double.IsNaN(solH) && double.IsNaN(sagH) && k.Freatik.Count >= 2)
         {
-            var nokta = k.Freatik.Select(x => new Nk(x.XM, x.YM)).OrderBy(n => n.X).ToList();
+            var nokta = k.Freatik.Select(x => new Nk(x.X, x.Z)).OrderBy(n => n.X).ToList();
             solH = Interp(nokta, x0);
             sagH = Interp(nokta, x1);
         }
@@ -334,7 +334,7 @@ public static class GarnerexDisModelKurucu
             oz.Gelen.Add(OrtakDil.K(-1131473343, dy.Ad, dy.XM, dy.AltKotuM, dy.UstKotuM));
 
         // Çözüm ayarı
-        m.Ayarlar.AkisRejimi = UsulHelper.SerbestYüzeyliAkis();
+        m.Ayarlar.AkisRejimi = AkisRejimi.Sabit;
         double alan = Geometri.Alan(disHat);
         m.Ayarlar.HedefKenarM = IsSablonu.KenarBoyu(alan);
         // Dren veya geçirimsiz çizgi varsa ağ inceltilir.
@@ -620,7 +620,7 @@ public static class GarnerexDisModelKurucu
             var t = tabakalar[i];
             m.AnaProgramTabakasi = t.Ad;
             // The soil class is estimated only when it is still undetermined.
-            if (m.ZeminSinifi == ZeminSiniflandirmasi.Belirsiz)
+            if (m.ZeminSinifi == ZeminSinifi.Bilinmiyor)
                 m.ZeminSinifi = ZeminSinifiTahmini.Bul(t.Uscs, t.Ad);
             // Birim hacim ağırlık yalnız boş bırakılan alanları doldurur.
             if (double.IsNaN(m.GamaDoygunKnM3) && t.GamaDoygunKnM3 > 0) m.GamaDoygunKnM3 = t.GamaDoygunKnM3;

@@ -107,6 +107,8 @@ public sealed class GarnerexDisIksa
     public bool JetGroutVar { get; set; }
     public double JetGroutDerinlikM { get; set; }
     public double JetGroutGenislikM { get; set; }
+    /// <summary>Ankraj / destek satırları (bilgi olarak aktarılır).</summary>
+    public List<string> DestekBilgisi { get; set; } = [];
 }
 
 /// <summary>Bir iksa kazı aşaması.</summary>
@@ -114,4 +116,6 @@ public sealed class GarnerexDisIksaAsamasi
 {
     public string Ad { get; set; } = string.Empty;
     public double KaziDerinligiM { get; set; }
+    /// <summary>Aşamada kazı içindeki su derinliği (arazi kotundan); verilmezse NaN.</summary>
+    public double IcSuDerinligiM { get; set; } = double.NaN;
 }

@@ -82,12 +82,12 @@ public static class GarnerexDisVeriUygula
                 temiz = GarnerexDisModelKurucu.Iksa(v, aktarim);
                 break;
             case GarnerexKaynakModulKodu.Renvefen when v.Kesit != null:
-                // Both Renvefen and Dayanma build a zoned section from v.Kesit. The kazi flag is the
+                // Both Renvefen and Dayanma build a zoned section from v.Kesit. The renvefen flag is the
                 // only difference: true for Renvefen, false for Dayanma.
-                temiz = GarnerexDisModelKurucu.Bolgeli(v, aktarim, kazi: true);
+                temiz = GarnerexDisModelKurucu.Bolgeli(v, aktarim, renvefen: true);
                 break;
             case GarnerexKaynakModulKodu.Dayanma when v.Kesit != null:
-                temiz = GarnerexDisModelKurucu.Bolgeli(v, aktarim, kazi: false);
+                temiz = GarnerexDisModelKurucu.Bolgeli(v, aktarim, renvefen: false);
                 break;
             default:
                 ZemindenAktar(proje, v, aktarim);

@@ -15,11 +15,11 @@ public static class GarnerexGrup
     public const string Sondaj = "sondaj";
     public const string Yass = "yass";
     /// <summary>
-    /// Shared by the TD and TP chains, each with its own label rule.
+    /// Shared by the BrireVio and Renvefen chains, each with its own label rule.
     /// </summary>
     public const string Temel = "temel";
     /// <summary>
-    /// Shared by the TD and TP chains with the same label rule L.
+    /// Shared by the BrireVio and Renvefen chains with the same label rule L.
     /// </summary>
     public const string Perde = "perde";
     public const string Asamalar = "asamalar";
@@ -40,7 +40,7 @@ public static class GarnerexGrup
     /// <summary>Modüle göre hazır GARNEREX zinciri.</summary>
     public static List<GarnerexVeriGrubu> Varsayilan(string modul) => modul switch
     {
-        UygulamaModUlu.TD => new()
+        GarnerexKaynakModulKodu.BrireVio => new()
         {
             new(Sondaj, OrtakDil.C(KoprulenenKurallar.B), true),
             new(Yass, OrtakDil.C(KoprulenenKurallar.J), false),
@@ -48,13 +48,13 @@ public static class GarnerexGrup
             new(Perde, OrtakDil.C(KoprulenenKurallar.L), false),
             new(Asamalar, OrtakDil.C(KoprulenenKurallar.Q), false),
         },
-        UygulamaModUlu.TB => new()
+        GarnerexKaynakModulKodu.Iksa => new()
         {
             new(Tabakalar, OrtakDil.C(KoprulenenKurallar.P), true),
             new(Su, OrtakDil.C(KoprulenenKurallar.M), true),
             new(Bilgi, OrtakDil.C(KoprulenenKurallar.N), false),
         },
-        UygulamaModUlu.TP => new()
+        GarnerexKaynakModulKodu.Renvefen => new()
         {
             new(Arazi, OrtakDil.C(KoprulenenKurallar.U), true),
             new(Temel, OrtakDil.C(KoprulenenKurallar.V), true),

@@ -28,7 +28,7 @@ public static class DocxSablon
     public static SablonSonucu Uret(
         string sablonYolu,
         string hedefYolu,
-        GarnerexRaporAlanlari alanlar,
+        IRaporAlanlari alanlar,
         IReadOnlyDictionary<string, byte[]>? resimler = null,
         IReadOnlyCollection<string>? kapaliBolumler = null)
     {
@@ -42,7 +42,7 @@ public static class DocxSablon
     private static SablonSonucu UretOzet(
         string sablonYolu,
         string hedefYolu,
-        GarnerexRaporAlanlari alanlar,
+        IRaporAlanlari alanlar,
         IReadOnlyDictionary<string, byte[]>? resimler,
         IReadOnlyCollection<string>? kapaliBolumler)
     {
@@ -106,7 +106,7 @@ public static class DocxSablon
             using var okuyucu = new StreamReader(girdi.Open(), Encoding.UTF8);
             string xml = okuyucu.ReadToEnd();
             // Parcalanmis imlecler birlestirildikten sonra bolum adlari toplanir.
-            return Regex.Matches(ImlecParcalariniBirlestir(xml), uj.wa.aG())
+            return Regex.Matches(ImlecParcalariniBirlestir(xml), uj.wa.aG()).Cast<Match>()
                         .Select(m => m.Groups[1].Value)
                         .Distinct()
                         .ToList();
@@ -126,7 +126,7 @@ public static class DocxSablon
     {
         // Names are collected once from the XML as it was before the loop. A section inside one
         // that is closed earlier has lost its markers by its turn, so it only gets a note.
-        foreach (string bolum in Regex.Matches(xml, uj.wa.aG()).Select(m => m.Groups[1].Value).Distinct().ToList())
+        foreach (string bolum in Regex.Matches(xml, uj.wa.aG()).Cast<Match>().Select(m => m.Groups[1].Value).Distinct().ToList())
         {
             // A null collection leaves every section open.
             bool kapaliMi = kapaliBolumler != null ? kapaliBolumler.Contains(bolum) : false;
@@ -191,6 +191,9 @@ public static class DocxSablon
     /// Word'un birden cok metin parcasina boldugu imlecleri tek parcada birlestirir:
     /// birlesik metin ilk parcaya yazilir, diger parcalar bosaltilir.
     /// </summary>
+    /// <summary>Word'un parcaladigi imlecleri birlestirir (sablon cogaltan moduller icin).</summary>
+    public static string A(string xml) => ImlecParcalariniBirlestir(xml);
+
     private static string ImlecParcalariniBirlestir(string xml)
     {
         return Regex.Replace(xml, uj.wa.aL(), m =>
@@ -198,12 +201,12 @@ public static class DocxSablon
             string parca = m.Value;
             // Runs with no '|' cannot hold a marker and are returned unchanged.
             if (!parca.Contains('|')) return parca;
-            List<string> metinler = Regex.Matches(parca, uj.wa.tU()).Select(t => t.Groups[1].Value).ToList();
+            List<string> metinler = Regex.Matches(parca, uj.wa.tU()).Cast<Match>().Select(t => t.Groups[1].Value).ToList();
             string birlesik = string.Concat(metinler);
             if (!Regex.IsMatch(birlesik, uj.wa.tu())) return parca;
             // When every marker already sits inside a single text piece, nothing was split and the
             // run is left alone.
-            if (Regex.Matches(birlesik, uj.wa.tu()).All(imlec => metinler.Any(metin => metin.Contains(imlec.Value)))) return parca;
+            if (Regex.Matches(birlesik, uj.wa.tu()).Cast<Match>().All(imlec => metinler.Any(metin => metin.Contains(imlec.Value)))) return parca;
             // This flag is created once per outer match, so each run has its own first piece.
             bool ilk = true;
             return Regex.Replace(parca, uj.wa.tV(), r =>
@@ -227,12 +230,12 @@ public static class DocxSablon
     /// klonlar. Hic veri yoksa imlecler eksik olarak kaydedilir ve satir bir
     /// kez "veri yok" metniyle yazilir.
     /// </summary>
-    private static string SatirlariKlonla(string xml, GarnerexRaporAlanlari alanlar, SablonSonucu sonuc)
+    private static string SatirlariKlonla(string xml, IRaporAlanlari alanlar, SablonSonucu sonuc)
     {
         return Regex.Replace(xml, uj.wa.al(), m =>
         {
             string satir = m.Value;
-            List<string> adlar = Regex.Matches(satir, uj.wa.tW()).Select(t => t.Groups[1].Value).Distinct().ToList();
+            List<string> adlar = Regex.Matches(satir, uj.wa.tW()).Cast<Match>().Select(t => t.Groups[1].Value).Distinct().ToList();
             if (adlar.Count == 0) return satir;
             // The row count is the longest list among the row's names. With lists of 3 and 1 there
             // are 3 rows, and the shorter column gets the filler value in rows 2 and 3.
@@ -278,7 +281,7 @@ public static class DocxSablon
     /// Tekil alan imleclerini degerleriyle degistirir; degeri olmayan imlec
     /// yerinde kalir ve eksik olarak kaydedilir.
     /// </summary>
-    private static string AlanlariDoldur(string xml, GarnerexRaporAlanlari alanlar, SablonSonucu sonuc)
+    private static string AlanlariDoldur(string xml, IRaporAlanlari alanlar, SablonSonucu sonuc)
     {
         return Regex.Replace(xml, uj.wa.aM(), m =>
         {

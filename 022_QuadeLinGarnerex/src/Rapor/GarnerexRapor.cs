@@ -109,7 +109,7 @@ public static class GarnerexRapor
 /// <summary>
 /// Rapor sablonuna gonderilen alanlar: tekil degerler ve klonlanan satir listeleri.
 /// </summary>
-public sealed class GarnerexRaporAlanlari
+public sealed class GarnerexRaporAlanlari : IRaporAlanlari
 {
     /// <summary>
     /// Tekil alan -> deger.

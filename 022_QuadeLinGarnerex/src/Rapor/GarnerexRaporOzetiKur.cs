@@ -73,7 +73,7 @@ namespace QuadeLin.Garnerex.Rapor
             if (string.IsNullOrWhiteSpace(projeMetni)) return null;
             try
             {
-                var m = GarnerexProjeDosyasi.MetindenOku(projeMetni).Model;
+                var m = GarnerexProjeDosyasi.MetindenOku(projeMetni).Proje;
                 return m is null ? null : AnalizPaketi.GuncelDamga(m);
             }
             catch { return null; }
@@ -85,38 +85,10 @@ namespace QuadeLin.Garnerex.Rapor
             if (string.IsNullOrWhiteSpace(projeMetni)) return string.Empty;
             try
             {
-                var m = GarnerexProjeDosyasi.MetindenOku(projeMetni).Model;
+                var m = GarnerexProjeDosyasi.MetindenOku(projeMetni).Proje;
                 return m is null ? string.Empty : AnalizPaketi.EskimeIletisi(m);
             }
             catch { return string.Empty; }
-        }
-
-        /// <summary>
-        /// Modelde kullanılan malzemelerin çıktı özetleri.
-        /// </summary>
-        public static IEnumerable<GarnerexCiktiMalzeme> MalzemeOzetleri(SizmaModeli m)
-        {
-            var oncelik = new[] { MalzemeTurleri.Ml, MalzemeTurleri.Cl, MalzemeTurleri.Gw, MalzemeTurleri.Gp };
-            // When the stored solution stamp differs from the current geometry stamp, no material
-            // passes the next filter and the sequence is empty.
-            var guncel = m.Geometri is null || m.Malzemeler.Count == 0
-                || m.CozumDamgasi.Equals(m.CozumGeometriDamgasi(), StringComparison.Ordinal);
-            var kullanilanlar = m.Malzemeler.Where((b, i) => guncel && i >= 0 && i < m.Malzemeler.Count)
-                .Select(b => b.MalzemeIndeksi)
-                .Where(i => i >= 0 && i < m.CozumMalzemeleri.Count && m.CozumMalzemeleri[i].KHesaplandi)
-                .Distinct()
-                .OrderBy(i => i)
-                .Select(i => m.CozumMalzemeleri[i])
-                .OrderBy(c => Array.IndexOf(oncelik, c.Tur));
-            // This is a lazy iterator, so the model is read when the result is enumerated.
-            foreach (var c in kullanilanlar)
-                yield return new GarnerexCiktiMalzeme
-                {
-                    Ad = c.Ad, ZeminTuru = c.Tur,
-                    KxMs = double.IsFinite(c.Kx) ? c.Kx * 1000.0 : 0,
-                    KyMs = double.IsFinite(c.Ky) ? c.Ky * 1000.0 : 0,
-                    Kaynak = c.KaynakAciklamasi,
-                };
         }
 
         /// <summary>
@@ -244,7 +216,7 @@ namespace QuadeLin.Garnerex.Rapor
                 using var sikisik = new MemoryStream();
                 // leaveOpen keeps sikisik readable. Closing this block flushes the last zlib
                 // block, so ToArray must come after it.
-                using (var z = new System.IO.Compression.ZLibStream(sikisik, System.IO.Compression.CompressionLevel.SmallestSize, leaveOpen: true))
+                using (var z = new System.IO.Compression.ZLibStream(sikisik, System.IO.Compression.CompressionLevel.Optimal, leaveOpen: true))
                     z.Write(ham, 0, ham.Length);
                 using var son = new MemoryStream();
                 son.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });

@@ -168,7 +168,7 @@ public static class GarnerexRaporSekilleri {
                 var sira = string.Join(", ", kg.Kuyular.Select((k, i) => OrtakDil.K("{0}) {1} {2}", i + 1, k.Ad, k.DebiLs)));
                 sekiller.Add((OrtakDil.C("Sızma dağılımı"), OrtakDil.C("kuyu grubu — siltasyon anı"),
                     OrtakDil.K("Toplam {0} L/s — {1}", kg.ToplamDebiLs, sira)
-                        + (p.KuyuGrubu.SinirTuru == SinirTuruPlan.Sabit ? "" : "\n" + OrtakDil.C(p.KuyuGrubu.SinirTuru == SinirTuruPlan.Besleme ? "Sınır: serbest besleme (geri çekme bandı boyunca sabit düşüm)" : "Sınır: serbest drenaj (kuyu üstü kotuna dokunmaz — oyuk/pınar olur)")),
+                        + (p.KuyuGrubu.SinirTuru == SinirTuruPlan.Yok ? "" : "\n" + OrtakDil.C(p.KuyuGrubu.SinirTuru == SinirTuruPlan.Besleme ? "Sınır: serbest besleme (geri çekme bandı boyunca sabit düşüm)" : "Sınır: serbest drenaj (kuyu üstü kotuna dokunmaz — oyuk/pınar olur)")),
                     KuyuGrubuCizim.Png(p.KuyuGrubu, kg)));
             }
         }

@@ -3,7 +3,6 @@ using System.Globalization;
 using App.Text;
 using Dialogs;
 using QuadeLin.Cizim;
-using QuadeLin.Korelasyon.Core;
 using QuadeLin.Ortak;
 
 namespace QuadeLin.Korelasyon.Ui;
@@ -369,8 +368,10 @@ public class KorelasyonForm : Form
             return;
         try
         {
-            KorelasyonDocx.Kaydet(dialog.FileName, bolum);
-            _lblDurum.Text = OrtakDil.Sec(TextTable.Text029(), TextTable.Text030()) + dialog.FileName;
+            // A PDF choice in the dialog writes the DOCX beside it and converts it through OrtakPdf.
+            KorelasyonDocx.Kaydet(SaveFileHelper.ResolveSavePath(dialog), bolum);
+            string yol = SaveFileHelper.ResolvePdfPath(this, dialog);
+            _lblDurum.Text = OrtakDil.Sec(TextTable.Text029(), TextTable.Text030()) + yol;
         }
         catch (Exception ex)
         {

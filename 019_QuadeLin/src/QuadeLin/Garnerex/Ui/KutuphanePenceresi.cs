@@ -111,7 +111,7 @@ public sealed class KutuphanePenceresi : Form
             }
             // Gev selects the "all" entry. The filter in KayitlariSur lets Gev records through
             // every class choice, so Gev behaves as a class matching any filter.
-            cbSinif.SelectedIndex = hedef.ZeminSinifi == ZeminSinifi.Gev ? 0 : (int)hedef.ZeminSinifi + 1;
+            cbSinif.SelectedIndex = hedef.ZeminSinifi == ZeminSinifi.Bilinmiyor ? 0 : (int)hedef.ZeminSinifi + 1;
             cbYeniSinif.SelectedIndex = (int)hedef.ZeminSinifi;
 
             tbMalzeme.Text = hedef.Ad;
@@ -200,7 +200,7 @@ public sealed class KutuphanePenceresi : Form
         // them.
         kayitlar = birlesik.Kayitlar
             .Where(k => (parametre == null || k.Parametre == parametre)
-                        && (sinif == null || k.Sinif == sinif || k.Sinif == ZeminSinifi.Gev)
+                        && (sinif == null || k.Sinif == sinif || k.Sinif == ZeminSinifi.Bilinmiyor)
                         && (kaynakSecimi == la.mz.bH() || KaynakUyuyorMu(k, kaynakSecimi))
                         && (eser == la.mz.bH() || k.MalzemeTr.Contains(eser, StringComparison.CurrentCultureIgnoreCase)
                             || k.MalzemeEn.Contains(eser, StringComparison.CurrentCultureIgnoreCase)
@@ -374,13 +374,13 @@ public sealed class KutuphanePenceresi : Form
             Ust = Sayi(tbUst.Text),
             Tipik = Sayi(tbTipik.Text)
         };
-        // A typical value takes priority. Both bounds give Mak for Jonk and Ritoat and Oum for the
-        // others. A lower bound alone gives Umk. Anything else, including an upper bound alone,
-        // gives Hot.
-        yeni.Oneri = yeni.Tipik != null ? OneriKurali.Uc
+        // A typical value takes priority. Both bounds give LogOrta for Jonk and Ritoat and Orta for the
+        // others. A lower bound alone gives Alt. Anything else, including an upper bound alone,
+        // gives Ust.
+        yeni.Oneri = yeni.Tipik != null ? OneriKurali.Tipik
             : yeni.Alt != null && yeni.Ust != null
-                ? (yeni.Parametre is KutuphaneParametresi.Jonk or KutuphaneParametresi.Ritoat ? OneriKurali.Mak : OneriKurali.Oum)
-            : yeni.Alt != null ? OneriKurali.Umk : OneriKurali.Hot;
+                ? (yeni.Parametre is KutuphaneParametresi.Jonk or KutuphaneParametresi.Ritoat ? OneriKurali.LogOrta : OneriKurali.Orta)
+            : yeni.Alt != null ? OneriKurali.Alt : OneriKurali.Ust;
 
         // The check comes before anything is added, so a rejected entry leaves the library
         // unchanged.

@@ -513,7 +513,7 @@ public sealed class MainForm : Form
         bool tumu = tumSekmelerMenu.Checked;
         // Also shown whenever the project has iksa stages, so existing data is never hidden by the
         // job type.
-        bool iksaGoster = tumu || _proje.IsTipi == IsTipi.Kazi || _proje.IksaAsamalari.Count > 0;
+        bool iksaGoster = tumu || _proje.IsTipi == IsTipi.Iksa || _proje.IksaAsamalari.Count > 0;
         if (iksaGoster && !sekmeler.TabPages.Contains(iksaSayfasi))
         {
             sekmeler.TabPages.Add(iksaSayfasi);
@@ -537,7 +537,7 @@ public sealed class MainForm : Form
         }
 
         // Hidden only for dam jobs that have no wells and no neighbouring structures.
-        bool suIndirmeGoster = tumu || _proje.IsTipi != IsTipi.Baraj || _proje.Kesit.Kuyular.Count > 0 || _proje.KomsuYapilar.Count > 0;
+        bool suIndirmeGoster = tumu || _proje.IsTipi != IsTipi.Serbest || _proje.Kesit.Kuyular.Count > 0 || _proje.KomsuYapilar.Count > 0;
         if (suIndirmeGoster && !sekmeler.TabPages.Contains(suIndirmeSayfasi))
         {
             // Goes in third position, or at the end when fewer than two pages exist. With one page
@@ -551,8 +551,8 @@ public sealed class MainForm : Form
 
         isTipiEtiketi.Text = _proje.IsTipi switch
         {
-            IsTipi.Kazi => OrtakDil.C(la.mz.cX()),
-            IsTipi.Baraj => OrtakDil.C(la.mz.cx()),
+            IsTipi.Iksa => OrtakDil.C(la.mz.cX()),
+            IsTipi.Serbest => OrtakDil.C(la.mz.cx()),
             IsTipi.Renvefen => OrtakDil.C(la.mz.cY()),
             _ => OrtakDil.C(la.mz.cy())
         };
@@ -641,9 +641,9 @@ public sealed class MainForm : Form
             }
         }
         // An undetermined job becomes a dam job when the section definition is a dam.
-        if (_proje.IsTipi == IsTipi.Belirsiz && kesit.Tanim?.Tur == KesitTuru.Baraj)
+        if (_proje.IsTipi == IsTipi.Serbest && kesit.Tanim?.Tur == KesitTuru.Renvefen)
         {
-            _proje.IsTipi = IsTipi.Baraj;
+            _proje.IsTipi = IsTipi.Serbest;
         }
         // Invalidates the result before the refresh, while the refresh flag is still off.
         ProjeDegisti();

@@ -239,7 +239,7 @@ public sealed class AnalizSekmesi : UserControl
             _grid.Rows.Add(k.BolgeIndeksi == -2 ? OrtakDil.K(la.mz.FB(), k.Aciklama) : k.BolgeIndeksi >= 0
                 ? $"{la.mz.ez()}{k.BolgeIndeksi + 1}{la.mz.FA()}{k.KenarIndeksi + 1}{la.mz.bi()}{k.Aciklama}"
                 : OrtakDil.K(la.mz.Fa(), k.Aciklama),
-                k.Tur == SinirTuru.CephedenBasinc ? la.mz.FC() : k.Tur == SinirTuru.CikisBasinci ? la.mz.Fb()
+                k.Tur == SinirTuru.SizmaYuzu ? la.mz.FC() : k.Tur == SinirTuru.Akissiz ? la.mz.Fb()
                     : k.Deger.ToString(la.mz.El(), OrtakDil.Kultur),
                 m.ToString(la.mz.Fc(), OrtakDil.Kultur));
         // A failed solve clears any earlier output, so a stale result cannot be reported.

@@ -155,9 +155,9 @@ public sealed class IksaSekmesi : UserControl
         });
         // Once there is a staged excavation, a cantilever job is moved to single-level support.
         // The type is never changed back on delete.
-        if (proje.IsTipi == IsTipi.Cantilver)
+        if (proje.IsTipi == IsTipi.Serbest)
         {
-            proje.IsTipi = IsTipi.TekSeviyeIksa;
+            proje.IsTipi = IsTipi.Iksa;
         }
         // Rebuilds the grid so its rows match the list again.
         Tazele();

@@ -169,7 +169,7 @@ public sealed class KesitSekmesi : UserControl
         yukleniyor = true;
         try
         {
-            turKutusu.SelectedIndex = t.Tur == KesitTuru.Iksa ? 1 : 0;
+            turKutusu.SelectedIndex = t.Tur == KesitTuru.Kazi ? 1 : 0;
             TureGoreGoster(t.Tur);
             araziKotuKutusu.Value = Sinirla(araziKotuKutusu, t.AraziKotuM);
             perdeTabanAltiKutusu.Value = Sinirla(perdeTabanAltiKutusu, t.PerdeTabanAltiM);
@@ -231,10 +231,10 @@ public sealed class KesitSekmesi : UserControl
             // The thickness column counts down from the ground level. Each row's thickness is the
             // previous bottom minus this bottom, in descending bottom order, which matches the row
             // order used by the edit and delete handlers.
-            var ust = t.Tur == KesitTuru.Iksa && t.AraziNoktalari.Count > 0 ? t.AraziNoktalari.Max(n => n.Y) : t.AraziKotuM;
+            var ust = t.Tur == KesitTuru.Kazi && t.AraziNoktalari.Count > 0 ? t.AraziNoktalari.Max(n => n.Y) : t.AraziKotuM;
             foreach (var tb in t.Tabakalar.OrderByDescending(x => x.AltKotuM))
             {
-                tabakaTablosu.Rows.Add(tb.Ad, ((t.Tur == KesitTuru.Iksa ? tb.AltKotuM : ust - tb.AltKotuM)).ToString("0.00", OrtakDil.Kultur),
+                tabakaTablosu.Rows.Add(tb.Ad, ((t.Tur == KesitTuru.Kazi ? tb.AltKotuM : ust - tb.AltKotuM)).ToString("0.00", OrtakDil.Kultur),
                     tb.MalzemeIndeksi >= 0 && tb.MalzemeIndeksi < m.Malzemeler.Count ? m.Malzemeler[tb.MalzemeIndeksi].Ad : Lrm.KesitGirdiMalzemeYok,
                     tb.AltKotuM.ToString("0.00", OrtakDil.Kultur),
                     double.IsNaN(tb.SolSuKotuM) ? "" : tb.SolSuKotuM.ToString("0.00", OrtakDil.Kultur),
@@ -259,7 +259,7 @@ public sealed class KesitSekmesi : UserControl
 
     private void TureGoreGoster(KesitTuru t)
     {
-        bool iksa = t == KesitTuru.Iksa;
+        bool iksa = t == KesitTuru.Kazi;
         iksaGrubu.Visible = iksa;
         genislikGrubu.Visible = !iksa;
         kaziGrubu.Visible = !iksa;
@@ -275,9 +275,9 @@ public sealed class KesitSekmesi : UserControl
     {
         if (yukleniyor || projeSaglayici is null) return;
         var t = Tanim();
-        t.Tur = turKutusu.SelectedIndex == 1 ? KesitTuru.Iksa : KesitTuru.Kosevi;
+        t.Tur = turKutusu.SelectedIndex == 1 ? KesitTuru.Kazi : KesitTuru.Renvefen;
         // Yeni iksa: arazi concası otomatik öner.
-        if (t.Tur == KesitTuru.Iksa && t.AraziNoktalari.Count < 2)
+        if (t.Tur == KesitTuru.Kazi && t.AraziNoktalari.Count < 2)
         {
             t.AraziNoktalari.Clear();
             t.AraziNoktalari.AddRange([new Nk(0, 12), new Nk(15, 12), new Nk(30, 2), new Nk(50, 2)]);
@@ -382,7 +382,7 @@ public sealed class KesitSekmesi : UserControl
         // explicit limit.
         t.YuzeyEmmeSiniriM = Math.Abs(yeni - (-1000d)) < 1e-9 ? null : yeni;
         evaporasyonHiziKutusu.Enabled = emmeSiniriKutusu.Enabled = evaporasyonKutusu.Checked;
-        if (t.Tur == KesitTuru.Iksa)
+        if (t.Tur == KesitTuru.Kazi)
         {
             if (solSuModuKutusu.SelectedIndex == 0) t.SolSuKotuM = (double)solSuKotuKutusu.Value;
             if (sagSuModuKutusu.SelectedIndex == 0) t.SagSuKotuM = (double)sagSuKotuKutusu.Value;
@@ -429,7 +429,7 @@ public sealed class KesitSekmesi : UserControl
         if (yukleniyor || projeSaglayici is null) return;
         var t = Tanim();
         // The water modes only apply to iksa. In köşevi the levels come from the depth boxes.
-        if (t.Tur != KesitTuru.Iksa) return;
+        if (t.Tur != KesitTuru.Kazi) return;
         if (sender == solSuModuKutusu) { t.SolAkissiz = solSuModuKutusu.SelectedIndex == 1; if (!t.SolAkissiz) t.SolSuKotuM = (double)solSuKotuKutusu.Value; }
         else if (sender == sagSuModuKutusu) { t.SagAkissiz = sagSuModuKutusu.SelectedIndex == 1; if (!t.SagAkissiz) t.SagSuKotuM = (double)sagSuKotuKutusu.Value; }
         SonucuGecersizKil(); degisti?.Invoke();
@@ -439,7 +439,7 @@ public sealed class KesitSekmesi : UserControl
     {
         if (projeSaglayici is null) return;
         var t = Tanim();
-        var ust = t.Tur == KesitTuru.Iksa && t.AraziNoktalari.Count > 0 ? t.AraziNoktalari.Min(x => x.Y) : t.AraziKotuM;
+        var ust = t.Tur == KesitTuru.Kazi && t.AraziNoktalari.Count > 0 ? t.AraziNoktalari.Min(x => x.Y) : t.AraziKotuM;
         // A new layer goes 5 below the lowest existing bottom. If there are no layers, it goes 5
         // below the top: the lowest terrain Y for iksa, or AraziKotuM otherwise.
         var alt = t.Tabakalar.Count == 0 ? ust - 5 : t.Tabakalar.Min(x => x.AltKotuM) - 5;
@@ -499,7 +499,7 @@ public sealed class KesitSekmesi : UserControl
         tb.SagSuKotuM = SayiOku(satir.Cells[tabakaSagSuSutunu.Index].Value?.ToString());
         // İksa: sütun tabakanın alt kotu; köşevi: tabaka kalınlığı (alttaki tabakalar birlikte kayar).
         double tabaka = SayiOku(satir.Cells[tabakaKotSutunu.Index].Value?.ToString());
-        if (t.Tur == KesitTuru.Iksa) { if (!double.IsNaN(tabaka)) tb.AltKotuM = tabaka; }
+        if (t.Tur == KesitTuru.Kazi) { if (!double.IsNaN(tabaka)) tb.AltKotuM = tabaka; }
         else
         {
             if (!double.IsNaN(tabaka) && tabaka > 0)

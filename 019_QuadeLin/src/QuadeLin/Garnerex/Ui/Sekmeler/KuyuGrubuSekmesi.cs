@@ -95,7 +95,7 @@ public sealed partial class KuyuGrubuSekmesi : UserControl
         bool serbest = g.Tur == AkiferTuru.Serbest;
         _nbUst.Enabled = serbest;
         _nbDep.Enabled = !double.IsNaN(g.ZamanGun);
-        _nbR.Enabled = double.IsNaN(g.ZamanGun) && g.SinirTuru != SinirTuruPlan.Yatay;
+        _nbR.Enabled = double.IsNaN(g.ZamanGun) && g.SinirTuru != SinirTuruPlan.Yok;
         _nbKuyuSayisi.Enabled = _nbKenar.Enabled = _nbYaricap.Enabled = g.Tasarim;
         _gKuyu.ReadOnly = g.Tasarim;
         _gKuyu.AllowUserToAddRows = !g.Tasarim;

@@ -176,7 +176,7 @@ public sealed class MalzemeSekmesi : UserControl
         // badge show it as a suggested K.
         m.KxMs = sonuc.KOneriMs;
         m.KyMs = sonuc.KOneriMs;
-        m.KaynakTuru = KKaynakTuru.UnsatPred;
+        m.KaynakTuru = KKaynakTuru.Literatur;
         m.Kaynak = sonuc.Kaynak;
         Tazele();
         _degisti?.Invoke();
@@ -194,7 +194,7 @@ public sealed class MalzemeSekmesi : UserControl
             c.Value = OrtakDil.C(DilEslestirmesi.KKBosK);
             c.Style.ForeColor = Tema.Uyari;
         }
-        else if (m.EtkinKaynakTuru == KKaynakTuru.UnsatPred)
+        else if (m.EtkinKaynakTuru == KKaynakTuru.Literatur)
         {
             c.Value = OrtakDil.C(DilEslestirmesi.KKBosUnsat);
             c.Style.ForeColor = Tema.UyariMetin;
@@ -376,11 +376,11 @@ public sealed class MalzemeSekmesi : UserControl
 
     private static string KKaynakTurkceAdi(KKaynakTuru k) => k switch
     {
-        KKaynakTuru.Standart => OrtakDil.C(DilEslestirmesi.KManual),
-        KKaynakTuru.KHesaplandi => OrtakDil.C(DilEslestirmesi.KHesap),
-        KKaynakTuru.UnsatPred => OrtakDil.C(DilEslestirmesi.KUnsatPred),
-        KKaynakTuru.KullaniciGirdisi => OrtakDil.C(DilEslestirmesi.KData),
-        KKaynakTuru.Kalibre => OrtakDil.C(DilEslestirmesi.KCalib),
+        KKaynakTuru.Elle => OrtakDil.C(DilEslestirmesi.KManual),
+        KKaynakTuru.Laboratuvar => OrtakDil.C(DilEslestirmesi.KHesap),
+        KKaynakTuru.Literatur => OrtakDil.C(DilEslestirmesi.KUnsatPred),
+        KKaynakTuru.AraziDeneyi => OrtakDil.C(DilEslestirmesi.KData),
+        KKaynakTuru.GeriAnaliz => OrtakDil.C(DilEslestirmesi.KCalib),
         _ => OrtakDil.C(DilEslestirmesi.KBelirsiz),
     };
 
@@ -390,12 +390,12 @@ public sealed class MalzemeSekmesi : UserControl
     /// </summary>
     private static KKaynakTuru KKaynakCoz(string? deger) => OrtakDil.Geri(deger) switch
     {
-        var x when x == DilEslestirmesi.KManual => KKaynakTuru.Standart,
-        var x when x == DilEslestirmesi.KHesap => KKaynakTuru.KHesaplandi,
-        var x when x == DilEslestirmesi.KUnsatPred => KKaynakTuru.UnsatPred,
-        var x when x == DilEslestirmesi.KData => KKaynakTuru.KullaniciGirdisi,
-        var x when x == DilEslestirmesi.KCalib => KKaynakTuru.Kalibre,
-        _ => KKaynakTuru.Bilinmiyor,
+        var x when x == DilEslestirmesi.KManual => KKaynakTuru.Elle,
+        var x when x == DilEslestirmesi.KHesap => KKaynakTuru.Laboratuvar,
+        var x when x == DilEslestirmesi.KUnsatPred => KKaynakTuru.Literatur,
+        var x when x == DilEslestirmesi.KData => KKaynakTuru.AraziDeneyi,
+        var x when x == DilEslestirmesi.KCalib => KKaynakTuru.GeriAnaliz,
+        _ => KKaynakTuru.Girilmedi,
     };
 
     /// <summary>
@@ -407,7 +407,7 @@ public sealed class MalzemeSekmesi : UserControl
         DilEslestirmesi.ZeminKum => ZeminSinifi.Kum,
         DilEslestirmesi.ZeminSilt => ZeminSinifi.Silt,
         DilEslestirmesi.ZeminKil => ZeminSinifi.Kil,
-        _ => ZeminSinifi.Belirsiz,
+        _ => ZeminSinifi.Bilinmiyor,
     };
 
     /// <summary>

@@ -147,7 +147,7 @@ public sealed class SonucSekmesi : UserControl
             // The pressure overlay default is applied only when no package is given. The flag
             // keeps GorunumDegisti from reacting.
             yukleniyor = true;
-            uBasincKutusu.Checked = proje.IsTipi == IsTipi.KosuluBozulanYolla;
+            uBasincKutusu.Checked = proje.IsTipi == IsTipi.Renvefen;
             yukleniyor = false;
         }
 
@@ -211,9 +211,9 @@ public sealed class SonucSekmesi : UserControl
         {
             var (zemin, metin, prefix) = k.Durum switch
             {
-                OzetDurumu.Tamam => (Color.FromArgb(226, 242, 232), Tema.Basari, Strings.TamamPrefix),
-                OzetDurumu.UyariVar => (Tema.UyariZemin, Tema.UyariMetin, Strings.UyariPrefix),
-                OzetDurumu.Kritik => (Color.FromArgb(252, 228, 220), Tema.Uyari, Strings.DikkatPrefix),
+                OzetDurumu.Iyi => (Color.FromArgb(226, 242, 232), Tema.Basari, Strings.TamamPrefix),
+                OzetDurumu.Uyari => (Tema.UyariZemin, Tema.UyariMetin, Strings.UyariPrefix),
+                OzetDurumu.Kotu => (Color.FromArgb(252, 228, 220), Tema.Uyari, Strings.DikkatPrefix),
                 _ => (Tema.VurguAcik, Tema.Vurgu, Strings.Bos)
             };
 

@@ -1,4 +1,4 @@
-namespace KazikTemelleri.Hesap;
+namespace KazikTemelleri.Proje;
 
 /// <summary>Çatlamış eğilme rijitliği kipi.</summary>
 public enum CatlamisEiKipi

@@ -1,0 +1,85 @@
+// Hidden text class AthDil: the first commit reads its texts through coded accessors and holds
+// no data for them. Per the owner's rule (shared/HIDDEN-TEXT.md) every accessor serves an
+// empty string.
+namespace VeriRaporu;
+
+internal static class AthDil
+{
+    public static string AdaBicimi() => string.Empty;
+    public static string ArAdi() => string.Empty;
+    public static string ArKodu() => string.Empty;
+    public static string BaskinZeminAnahtari() => string.Empty;
+    public static string Belirtilmemis() => string.Empty;
+    public static string BodrumluKatBicimi() => string.Empty;
+    public static string CbrAdi() => string.Empty;
+    public static string CbrKodu() => string.Empty;
+    public static string CoDeneyiAdi() => string.Empty;
+    public static string CoDeneyiKodu() => string.Empty;
+    public static string CuTxlAdi() => string.Empty;
+    public static string CuTxlKodu() => string.Empty;
+    public static string CukurBicimi() => string.Empty;
+    public static string CukurlarAnahtari() => string.Empty;
+    public static string DogalSuIcerigiAdi() => string.Empty;
+    public static string DogalSuIcerigiKodu() => string.Empty;
+    public static string EksikDeneyBicimi() => string.Empty;
+    public static string EksikDeneylerAnahtari() => string.Empty;
+    public static string ElekAnaliziAdi() => string.Empty;
+    public static string ElekAnaliziKodu() => string.Empty;
+    public static string EsdegerliKaymaAdi() => string.Empty;
+    public static string EsdegerliKaymaKodu() => string.Empty;
+    public static string HidrometreAnaliziAdi() => string.Empty;
+    public static string HidrometreAnaliziKodu() => string.Empty;
+    public static string IlBicimi() => string.Empty;
+    public static string IlceBicimi() => string.Empty;
+    public static string InsaatAnahtari() => string.Empty;
+    public static string JeofizikBicimi() => string.Empty;
+    public static string JeofizikKalinliklariAnahtari() => string.Empty;
+    public static string JeofizikSayisiAnahtari() => string.Empty;
+    public static string JeofizikSerimleriAnahtari() => string.Empty;
+    public static string KaldirmaBasinciAdi() => string.Empty;
+    public static string KaldirmaBasinciKodu() => string.Empty;
+    public static string KarotBaslangicAnahtari() => string.Empty;
+    public static string KarotBitisAnahtari() => string.Empty;
+    public static string KatBicimi() => string.Empty;
+    public static string KaziDerinligiAnahtari() => string.Empty;
+    public static string KesmeKutusuAdi() => string.Empty;
+    public static string KesmeKutusuKodu() => string.Empty;
+    public static string KirilmaGerilmesiAdi() => string.Empty;
+    public static string KirilmaGerilmesiKodu() => string.Empty;
+    public static string KisaKenarAnahtari() => string.Empty;
+    public static string KonUsModifiyeAdi() => string.Empty;
+    public static string KonUsModifiyeKodu() => string.Empty;
+    public static string KonUsStandartAdi() => string.Empty;
+    public static string KonUsStandartKodu() => string.Empty;
+    public static string KonUsTargaAdi() => string.Empty;
+    public static string KonUsTargaKodu() => string.Empty;
+    public static string KunyeAnahtari() => string.Empty;
+    public static string KuyuIciDeneyleriAnahtari() => string.Empty;
+    public static string LabSonucuSayisiAnahtari() => string.Empty;
+    public static string MahalleBicimi() => string.Empty;
+    public static string NumuneDagilimiAnahtari() => string.Empty;
+    public static string NumuneTipiBicimi() => string.Empty;
+    public static string PaftaBicimi() => string.Empty;
+    public static string ParselBicimi() => string.Empty;
+    public static string SatirAyiraci() => string.Empty;
+    public static string SondajAdlariAnahtari() => string.Empty;
+    public static string SondajDerinlikleriAnahtari() => string.Empty;
+    public static string SondajTipleriAnahtari() => string.Empty;
+    public static string SptDegerleriAnahtari() => string.Empty;
+    public static string SptRedSayisiAnahtari() => string.Empty;
+    public static string StandartDisiBicimi() => string.Empty;
+    public static string StandartDisiDerinliklerAnahtari() => string.Empty;
+    public static string StandartDisiSondajlarAnahtari() => string.Empty;
+    public static string TasimaGucuAnahtari() => string.Empty;
+    public static string ToleransBicimi() => string.Empty;
+    public static string ToleransSayisiAnahtari() => string.Empty;
+    public static string ToleransliSondajlarAnahtari() => string.Empty;
+    public static string UuTxlAdi() => string.Empty;
+    public static string UuTxlKodu() => string.Empty;
+    public static string UzunKenarAnahtari() => string.Empty;
+    public static string YapiKullanimiBicimi() => string.Empty;
+    public static string YeraltiSuyuAnahtari() => string.Empty;
+    public static string YeraltiSuyuBicimi() => string.Empty;
+    public static string ZeminProfiliAnahtari() => string.Empty;
+    public static string ZeminSiniflariAnahtari() => string.Empty;
+}

@@ -1,8 +1,0 @@
-namespace KazikTemelleri.Plan;
-
-/// <summary>Üst yapı plan elemanının tipi.</summary>
-public enum UstYapiPlanTipi
-{
-    Kolon,
-    Perde
-}

@@ -1,0 +1,16 @@
+// Text table of part 022/019 that the first commit lacks: its texts are not shipped, so every
+// accessor serves an empty string (see HIDDEN-TEXT.md). Members that the code uses as codes in
+// switch patterns or comparisons are constants holding their own name, so that they stay distinct.
+namespace QuadeLin.Garnerex;
+
+internal static class D
+{
+    public const string BDoygunEksikKarmar = "";
+    public const string IDoygunEksikKarmar = "";
+    public const string BDoygunEksikFredlund = "";
+    public const string IDoygunEksikFredlund = "";
+    public const string BDoygunEksikKvg = "";
+    public const string IDoygunEksikKvg = "";
+    public const string BDoygunEksikSwccVan = "";
+    public const string IDoygunEksikSwccVan = "";
+}
