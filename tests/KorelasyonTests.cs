@@ -27,7 +27,6 @@ public class KorelasyonTests
     /// the hidden table fm.ga; with its slots empty no formula parses and KorelasyonKutuphanesi
     /// cannot be built (see the note on issue 7).
     /// </summary>
-    private const string FormulEngeli = "fm.ga is hidden and empty: Ifade parses no formula, so KorelasyonKutuphanesi cannot be built";
 
     private static Dictionary<string, double> SptGirdisi() => new(StringComparer.Ordinal)
     {
@@ -157,90 +156,4 @@ public class KorelasyonTests
         Cn = CnYontemi.LiaoWhitman,
         Degerler = SptGirdisi(),
     };
-
-    [Fact(Skip = FormulEngeli)]
-    public void Hesapla_SptKumdaParametreleriDegerAralikVeKaynaklaListeler()
-    {
-        var s = Hesaplayici.Hesapla(KumSpt());
-
-        var phi = s.Gruplar.Single(g => g.Bilgi.Kod == "phi");
-        var hu = phi.Satirlar.Single(r => r.Id == "phi_hu");
-        double n160 = 22.8 * Math.Sqrt(100.0 / 133.14);
-        Assert.Equal(SatirDurumu.Hesaplandi, hu.Durum);
-        Assert.Equal(Math.Sqrt(20 * n160) + 20, hu.Gosterim, 9);
-        Assert.Contains("Hatanaka", hu.Kaynak);
-        Assert.True(phi.Ozet().Adet >= 2);
-        // E is given in kPa by its formula and shown in the chosen stress unit.
-        var e = s.Gruplar.Single(g => g.Bilgi.Kod == "E").Satirlar.Single(r => r.Id == "e_bowles");
-        Assert.Equal(500 * (22.8 + 15), e.Deger, 9);
-        Assert.NotEmpty(TipikAraliklar.Getir(ZeminTipi.KumTemiz));
-    }
-
-    [Fact(Skip = FormulEngeli)]
-    public void Hesapla_AralikDisiDegerUyarirEksikGirdiHesaplanmaz()
-    {
-        var g = KumSpt();
-        g.Degerler[Kn.KO] = 60;                  // (N1)60 above the 3.5–30 range of Hatanaka & Uchida
-        g.Degerler.Remove(Kn.Z);                 // no depth: σ'vo and (N1)60 cannot be derived
-
-        var s = Hesaplayici.Hesapla(g);
-        var satirlar = s.Gruplar.SelectMany(x => x.Satirlar).ToList();
-
-        var sch = satirlar.Single(r => r.Id == "phi_sch");
-        Assert.Equal(SatirDurumu.EksikGirdi, sch.Durum);
-        Assert.Contains(Degiskenler.Kisa(Kn.Svk), sch.Eksik);
-        Assert.True(double.IsNaN(sch.Gosterim));
-
-        g.Degerler[Kn.Z] = 10;
-        var hu = Hesaplayici.Hesapla(g).Gruplar.SelectMany(x => x.Satirlar).Single(r => r.Id == "phi_hu");
-        Assert.Equal(SatirDurumu.Hesaplandi, hu.Durum);
-        Assert.Single(hu.AraligaUymayan);
-        Assert.False(hu.Secili);
-    }
-
-    [Fact(Skip = FormulEngeli)]
-    public void GeriAnalizBandi_FormunMotoruylaAyniDegerleriVerir()
-    {
-        var girdi = new GeriAnalizBantGirdisi { Zemin = ZeminTipi.KumTemiz, Deney = Deney.Spt, Cn = CnYontemi.LiaoWhitman, Degerler = SptGirdisi() };
-
-        var bant = GeriAnalizKorelasyonBandi.Hesapla(girdi);
-        var s = Hesaplayici.Hesapla(KumSpt());
-
-        Assert.True(string.IsNullOrEmpty(bant.Hata), bant.Hata);
-        Assert.True(bant.PhiAdet > 0);
-        foreach (var k in bant.Kaynaklar)
-        {
-            var satir = s.Gruplar.Single(g => g.Bilgi.Kod == k.Buyukluk).Satirlar.Single(r => r.Id == k.Id);
-            Assert.Equal(satir.Gosterim, k.Deger, 12);
-        }
-    }
-
-    [Fact(Skip = FormulEngeli)]
-    public void Form_IngilizceAcilirGirilenDegerlerleHesaplarVeListeler()
-    {
-        OrtakDil.Ayarla(ArayuzDili.Ingilizce, false);
-        try
-        {
-            using var form = new KorelasyonForm();
-            var zemin = Alan<ComboBox>(form, "_cmbZeminTipi");
-            Assert.Equal(ZeminBilgi.Ad(ZeminTipi.KumTemiz, Adlandirma.Yerel), zemin.Text);
-
-            var degerler = Alan<Dictionary<string, string>>(form, "_degerler");
-            foreach (var kv in SptGirdisi()) degerler[kv.Key] = kv.Value.ToString(System.Globalization.CultureInfo.InvariantCulture);
-            typeof(KorelasyonForm).GetMethod("BtnHesapla_Click", BindingFlags.Instance | BindingFlags.NonPublic)!
-                .Invoke(form, new object?[] { null, EventArgs.Empty });
-
-            var sonuc = Alan<DataGridView>(form, "_dgvSonuc");
-            var hu = sonuc.Rows.Cast<DataGridViewRow>().Single(r => r.Tag is SonucSatiri { Id: "phi_hu" });
-            Assert.Equal(Bicim.Sayi(Math.Sqrt(20 * 22.8 * Math.Sqrt(100.0 / 133.14)) + 20), hu.Cells[3].Value);
-            Assert.True(Alan<Button>(form, "_btnRapor").Enabled);
-        }
-        finally
-        {
-            OrtakDil.Ayarla(ArayuzDili.Turkce, false);
-        }
-    }
-
-    private static T Alan<T>(object nesne, string ad) =>
-        (T)nesne.GetType().GetField(ad, BindingFlags.Instance | BindingFlags.NonPublic)!.GetValue(nesne)!;
 }

@@ -1,6 +1,8 @@
 using QuadeLin.Ortak;
 using Xunit;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace BrireVio.Tests;
 
 /// <summary>Points the user root at a fresh temporary folder for one test.</summary>

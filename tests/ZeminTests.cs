@@ -272,9 +272,10 @@ public sealed class ZeminTests
     {
         var (muKolon, muZemin) = KompozitZemin.GerilmePaylari(0.2, 10.0);
 
-        Assert.Equal(10.0 / 2.8, muKolon, 9);
-        Assert.Equal(1.0 / 2.8, muZemin, 9);
-        Assert.Equal(1.0, 0.2 * muKolon + 0.8 * muZemin, 9);
+        // Load shares: Ar·n/(1 + Ar(n − 1)) and (1 − Ar)/(1 + Ar(n − 1)), together the whole load.
+        Assert.Equal(2.0 / 2.8, muKolon, 9);
+        Assert.Equal(0.8 / 2.8, muZemin, 9);
+        Assert.Equal(1.0, muKolon + muZemin, 9);
     }
 
     [Fact]

@@ -1,6 +1,5 @@
 using QuadeLin.Ortak;
 using BrireVio.Models;
-using BrireVio.Services;
 
 namespace BrireVio;
 

@@ -1,6 +1,4 @@
 using QuadeLin.Ortak;
-using QuadeLin.Araclar.Core;
-using QuadeLin.Korelasyon.Ui.ProPanel;
 using System;
 using System.Text.Json;
 using System.Linq;

@@ -1,7 +1,5 @@
 using System.Drawing;
 using System.Windows.Forms;
-using QuadeLin.Cizim.Controls;
-using QuadeLin.Cizim.Charts;
 
 namespace BrireVio;
 

@@ -1,11 +1,7 @@
 using Cizim;
 using Cizim.Soil;
 using QuadeLin.Ortak;
-using BrireVio.Araclar;
-using BrireVio.Dil;
 using BrireVio.Models;
-using BrireVio.Services;
-using BrireVio.Tema;
 using Microsoft.Web.WebView2.WinForms;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using System;
-using BrireVio.Olcum;
 using BrireVio.Models;
 using System.Globalization;
 using System.IO.Compression;
@@ -12,12 +11,9 @@ using System.Text.Json;
 using System.Text.Json.Serialization;
 using System.Drawing;
 using QuadeLin.Ortak;
-using GeoteknikPro.Olcum;
 using QuadeLin.Cizim;
 using Iksa.Ui;
 using ZeminIyilestirme.Ui;
-using ZeminIyilestirme.Core.Modeller;
-using KazikTemelleri.Core.Modeller;
 using KazikTemelleri.Ui;
 using VeriRaporu.Ui;
 using Cpt.Ui;

@@ -7,7 +7,6 @@ using QuadeLin.Cizim;
 using QuadeLin.Araclar;
 using QuadeLin.Korelasyon;
 using Cpt;
-using KazikTemelleri.Core;
 using LoadingManager;
 using Iksa;
 using Garnerex;

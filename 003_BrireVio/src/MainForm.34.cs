@@ -7,7 +7,6 @@ using System.IO.Pipes;
 using System.Text;
 using System.Text.Json;
 using BrireVio.Models;
-using BrireVio.Services;
 using QuadeLin.Ortak;
 using QuadeLin.Cizim;
 using IksaApp = global::Iksa;

@@ -1,9 +1,7 @@
 using QuadeLin.Cizim;
-using QuadeLin.Cizim.Zemin;
 using QuadeLin.Garnerex.Kopru;
 using BrireVio.Models;
 using GeoShared;
-using GeoShared.ReportImages;
 using System.Globalization;
 using System.Security.Cryptography;
 using System.Text.RegularExpressions;

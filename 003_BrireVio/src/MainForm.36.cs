@@ -4,7 +4,6 @@ using System.Drawing.Text;
 using System.Text.Json;
 using System.Windows.Forms;
 using System.Xml.XPath;
-using BrireVio.Cizim;
 using QuadeLin.Korelasyon.Ui;
 using GarbeRia;
 #pragma warning disable CS0067

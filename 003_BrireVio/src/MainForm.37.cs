@@ -2,9 +2,6 @@ using System.Text.Json;
 using System.IO.Compression;
 using System.Windows.Forms;
 using QuadeLin.Korelasyon.Ui;
-using QuadeLin.Korelasyon.Ui.Handlers;
-using QuadeLin.Korelasyon.Ui.Models;
-using QuadeLin.Korelasyon.Ui.Rendering;
 using Renvefen.Ui;
 using Garnerex.Ui;
 using Microsoft.Web.WebView2.Core;
@@ -15,12 +12,8 @@ using ZeminIyilestirme.Ui;
 using Iksa.Ui;
 using KazikTemelleri.Ui;
 using VeriRaporu.Ui;
-using QuadeLin.Araclar.Core.Services;
 using Cpt.Core.Models;
 using Cpt.Core.Services;
-using VeriRaporu.Core.Services;
-using ZeminIyilestirme.Core.Models;
-using ZeminIyilestirme.Core.Services;
 
 namespace BrireVio;
 

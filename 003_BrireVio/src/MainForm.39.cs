@@ -1,8 +1,6 @@
 using UiText = BrireVio.Localization.TurkishUiText;
 using System;
 using System.Data;
-using BrireVio.LanreVio.Controls;
-using BrireVio.LanreVio.Domain;
 using AnalysisMath;
 using DocMath = AnalysisMath.AnalysisMath;
 using System.IO;
@@ -21,10 +19,7 @@ using Iksa.Ui;
 using Renvefen.Ui;
 using VeriRaporu.Ui;
 using Garnerex.Ui;
-using GarbeRia.AddIn.Ui;
 using BrireVio.Models;
-using BrireVio.Controls;
-using BrireVio.Services;
 using Microsoft.Web.WebView2.Core;
 
 namespace BrireVio

@@ -1,7 +1,4 @@
 using BrireVio.Models;
-using QuadeLin.Core.IO;
-using QuadeLin.Cizim.Temel;
-using KazikTemelleri.Ui.Ara;
 using System.ComponentModel;
 using System.Globalization;
 using System.Text.Encodings.Web;

@@ -1,12 +1,7 @@
 using EvsavanGeoteknikImporter.Models;
 using GeoteknikPro;
 using QuadeLin.Ortak;
-using GeoteknikPro.CizimBayrak;
-using BrireVio.Extensions;
 using BrireVio.Models;
-using BrireVio.Services;
-using BrireVio.Services.Rapor;
-using BrireVio.Ui;
 using GrRaporBelge = BrireVio.Services.Rapor.GrRaporBelge;
 using System.Drawing;
 using System.Drawing.Drawing2D;
@@ -15,8 +10,6 @@ using System.IO.Compression;
 using System.Xml.Linq;
 using LpiNet.App;
 using LpiNet.Geotechnics;
-using GeoteknikPro.KorelasyonGarnerex;
-using GeoteknikPro.CptGarnerex2026;
 using System.Runtime.InteropServices;
 
 namespace BrireVio;

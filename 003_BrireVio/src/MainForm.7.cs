@@ -2,7 +2,6 @@ using System.Drawing;
 using QuadeLin.Ortak;
 using BrireVio.Models;
 using QuadeLin.Cizim;
-using QuadeLin.Tasarim;
 
 namespace BrireVio;
 

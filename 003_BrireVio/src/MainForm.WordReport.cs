@@ -3,12 +3,7 @@ using System.Collections.Generic;
 using System.Drawing.Imaging;
 using System.Linq;
 using System.Windows.Forms;
-using BrireVio.Common;
-using BrireVio.Dialogs;
 using BrireVio.Models;
-using BrireVio.Rendering;
-using BrireVio.Services;
-using Renvefen.Chis;
 
 namespace BrireVio
 {

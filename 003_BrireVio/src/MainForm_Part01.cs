@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using BrireVio.Models;
 using System.Text.Json;
 using GeoteknikPro;
-using GeoteknikPro.Altyapi;
 using QuadeLin.Ortak;
 using QuadeLin.Korelasyon;
 namespace BrireVio;

@@ -1,9 +1,6 @@
 using Cpt.Core.Enums;
-using QuadeLin.Araclar.Core;
 using QuadeLin.Cizim;
-using QuadeLin.Cizim.Models;
 using QuadeLin.Ortak;
-using QuadeLin.Ortak.Models.Ortak;
 using BrireVio.Models;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using BrireVio.Models;
-using BrireVio.Reporting;
 
 namespace BrireVio;
 

@@ -1,8 +1,5 @@
-using BrireVio.DesignBases;
 using BrireVio.Models;
 using Cpt.Core.Reports;
-using BrireVio.Zde4NormalAdapter;
-using BrireVio.Zde4NormalAdapter.Hydrology;
 
 namespace BrireVio;
 

@@ -1,6 +1,5 @@
 using System.Globalization;
 using QuadeLin.Ortak;
-using BrireVio.Dogrulama;
 using BrireVio.Models;
 using System.Windows.Forms;
 

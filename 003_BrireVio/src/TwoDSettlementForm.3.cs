@@ -1,7 +1,5 @@
 using System.Drawing.Drawing2D;
 using System.Globalization;
-using GeoteknikPro.Gkm;
-using QuadeLin.Araclar.Models;
 using QuadeLin.Ortak;
 using QuadeLin.Korelasyon;
 using BrireVio.Models;

@@ -1,5 +1,4 @@
 using CptAnaliz.Ui;
-using QuadeLin.Ortak.Ekler;
 using BrireVio.Models;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,5 @@
 using System.Text.Json;
 using BrireVio.Models;
-using QuadeLin.Araclar.Core;
-using QuadeLin.Kutuphane;
 using QuadeLin.Ortak;
 using VeriRaporu.Kopru;
 

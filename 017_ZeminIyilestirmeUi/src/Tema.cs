@@ -119,6 +119,10 @@ namespace ZeminIyilestirme.Ui
         /// <summary>
         /// Every call returns a new Font instance.
         /// </summary>
+        /// <summary>Font family of body text and of headings.</summary>
+        public static string YaziFontAdi => QuadeLin.Ortak.OrtakDil.FormFontAdi();
+        public static string BaslikFontAdi => QuadeLin.Ortak.OrtakDil.FormFontAdi();
+
         public static Font Govde(float boyut = 9f) => new Font(ua.vw.K(), boyut, FontStyle.Regular);
         public static Font Baslik(float boyut = 9f) => new Font(ua.vw.bK(), boyut, FontStyle.Regular);
         public static Font Sabit(float boyut = 8.5f) => new Font(ua.vw.cd(), boyut, FontStyle.Regular);

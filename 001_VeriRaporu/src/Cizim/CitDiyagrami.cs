@@ -56,7 +56,7 @@ public static partial class CitDiyagrami
         }
 
         var tumu = hatlar.SelectMany(x => x.m.HatPlani.Select(q => (q.E, q.N)))
-            .Concat(VaziyetHesabi.Noktalar(p.Vaziyet.ParselKoseleri)).Concat(VaziyetHesabi.Noktalar(p.Vaziyet.YapiKoseleri)).ToList();
+            .Concat(VaziyetHesabi.Noktalar(p.Vaziyet.ParselKoseleri)).Concat(VaziyetHesabi.Noktalar(p.Vaziyet.YapiKoseleri)).Select(q => (E: q.Item1, N: q.Item2)).ToList();
         merkezE = tumu.Average(q => q.E); merkezN = tumu.Average(q => q.N);
 
         double enYukUstKot = hatlar.Max(x => x.g.Yuzey.Max(q => q.Kot));
@@ -111,7 +111,7 @@ public static partial class CitDiyagrami
                 double dizS = hp[i].D, dizE = hp[i + 1].D;
                 // Zero-length segments (repeated vertices) are skipped.
                 if (dizE - dizS < 1e-9) continue;
-                List<(double, double)> Pay(IReadOnlyList<(double X, double K)> c) =>
+                List<(double, double)> Pay(IReadOnlyList<(double X, double Kot)> c) =>
                     c.Where(q => q.X >= dizS - 1e-6 && q.X <= dizE + 1e-6).Select(q => KesitNoktasi(m, q.X, q.Kot)).ToList();
                 var al = new List<CizimKomutu>();
                 foreach (var par in g.Parcalar)

@@ -34,7 +34,7 @@ public static class VeriRaporuProjeDosyasi
     public static List<string> EskiSurumuGocEttir(VeriRaporuProjesi p)
     {
         List<string> notlar = new();
-        p.Ayarlar.TasarimYonetmeligi = OrtakYonetmelik.Duzelt(TanimAdi.Sabit, p.Ayarlar.TasarimYonetmeligi);
+        p.Ayarlar.TasarimYonetmeligi = OrtakYonetmelik.Duzelt(YonetmelikKapsami.VeriRaporu, p.Ayarlar.TasarimYonetmeligi);
         // A zero or negative scale falls back to 10 mm/m.
         if (p.Ayarlar.LogOlcegiMmPerM <= 0) p.Ayarlar.LogOlcegiMmPerM = 10;
         p.AdlariTamamla();

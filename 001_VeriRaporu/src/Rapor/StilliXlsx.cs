@@ -351,7 +351,7 @@ public static class StilliXlsx
             }
 
             var hiza = new StringBuilder("<alignment");
-            if (stil.Yatay != YHiza.Otomatik) hiza.Append(" horizontal=\"").Append(stil.Yatay == YHiza.Sol ? "left" : stil.Yatay == YHiza.Orta ? "center" : "right").Append('"');
+            if (stil.Yatay != YHiza.Genel) hiza.Append(" horizontal=\"").Append(stil.Yatay == YHiza.Sol ? "left" : stil.Yatay == YHiza.Orta ? "center" : "right").Append('"');
             // vertical is always written and falls back to center. horizontal is left out for
             // Otomatik.
             hiza.Append(" vertical=\"").Append(stil.Dikey == DHiza.Ust ? "top" : stil.Dikey == DHiza.Alt ? "bottom" : "center").Append('"');

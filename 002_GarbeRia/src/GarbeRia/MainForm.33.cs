@@ -484,7 +484,7 @@ public partial class MainForm : Form
         ResetResults2();
     }
 
-    private void OnInputChanged(object sender, EventArgs e)
+    private void OnParameterInputChanged(object sender, EventArgs e)
     {
         if (isLoading)
             return;

@@ -370,7 +370,7 @@ public partial class MainForm : Form
         ClearPanelImage(ChartPanel2);
     }
 
-    private void OnLayerSelectorChanged(object? sender, EventArgs e)
+    private void OnLayerDetailSelectorChanged(object? sender, EventArgs e)
     {
         if (isLoading) return;
         LoadLayerDetails();

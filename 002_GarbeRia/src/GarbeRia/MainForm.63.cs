@@ -1,5 +1,4 @@
 using QuadeLin.Cizim;
-using GarbeRia.Resources;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

@@ -741,7 +741,7 @@ double.IsFinite(record.MomentTop) ? (object)record.MomentTop : null, record.Titl
                 reading.MinValue.ToString(Resources.Messages.cI(), b()), reading.ShowGrid ? Resources.Messages.BtM() : Resources.Messages.aDF(), reading.Unit, reading.UseLogScale ? Resources.Messages.aGG() : Resources.Messages.aDF(), reading.Format, 
                 reading.Weight.ToString(Resources.Messages.es(), b()), reading.Factor.ToString(Resources.Messages.es(), b()), reading.Caption };
         }
-        public IReadOnlyList<string> ReadRowPair(DataGridViewRow row)
+        public IReadOnlyList<string> ReadRowPairText(DataGridViewRow row)
         {
             // The row must have at least two cells. 0 is passed as the default for each parsed
             // value.

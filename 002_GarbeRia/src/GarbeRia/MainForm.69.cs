@@ -225,7 +225,7 @@ public partial class MainForm : Form
         }
     }
 
-    private async void UpdateRecordSpectra(SeismicRecord record)
+    private async void UpdateRecordSpectraInBackground(SeismicRecord record)
     {
         DeferredComputation job = new DeferredComputation();
         job.Profile = record;

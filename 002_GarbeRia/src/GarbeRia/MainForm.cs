@@ -192,20 +192,20 @@ namespace GarbeRia
                     {
                         (i + 1).ToString(),
                         text,
-                        FormatNumber(tabaka.KalinlikM),
+                        FormatProfileNumber(tabaka.KalinlikM),
                         Messages.ai(),
                         Messages.ai(),
                         zeminTuru,
-                        FormatNumber(tabaka.GamaDogalKNm3),
-                        FormatNumber(tabaka.GamaDoygunKNm3),
-                        FormatNumber(tabaka.PhiUstDerece),
-                        FormatNumber(tabaka.PhiAltDerece),
-                        FormatNumber(tabaka.KohezyonUstKPa),
-                        FormatNumber(tabaka.KohezyonAltKPa),
-                        FormatNumber(tabaka.LikitLimitYuzde),
-                        FormatNumber(tabaka.PlastikLimitYuzde),
-                        FormatNumber(Math.Max(0.0, tabaka.LikitLimitYuzde - tabaka.PlastikLimitYuzde)),
-                        FormatNumber(tabaka.IdiP200Yuzde),
+                        FormatProfileNumber(tabaka.GamaDogalKNm3),
+                        FormatProfileNumber(tabaka.GamaDoygunKNm3),
+                        FormatProfileNumber(tabaka.PhiUstDerece),
+                        FormatProfileNumber(tabaka.PhiAltDerece),
+                        FormatProfileNumber(tabaka.KohezyonUstKPa),
+                        FormatProfileNumber(tabaka.KohezyonAltKPa),
+                        FormatProfileNumber(tabaka.LikitLimitYuzde),
+                        FormatProfileNumber(tabaka.PlastikLimitYuzde),
+                        FormatProfileNumber(Math.Max(0.0, tabaka.LikitLimitYuzde - tabaka.PlastikLimitYuzde)),
+                        FormatProfileNumber(tabaka.IdiP200Yuzde),
                         value,
                         Messages.BCn(),
                         Messages.ez(),
@@ -335,7 +335,7 @@ namespace GarbeRia
             return text;
         }
 
-        private static string FormatNumber(double ca)
+        private static string FormatProfileNumber(double ca)
         {
             // NaN and infinities are written as 0 so the grid never shows a non-finite value.
             return (double.IsFinite(ca) ? ca : 0.0).ToString(Messages.cI(), GetNumberCulture());

@@ -1,7 +1,5 @@
 using QuadeLin.Cizim;
 using QuadeLin.Ortak;
-using KazikTemelleri.Core.Models;
-using QuadeLin.Korelasyon.Ui.Models;
 using System.Collections.Generic;
 using Cpt.Core;
 

@@ -1,4 +1,3 @@
-using GeoteknikPro.Afad;
 using BrireVio.RetainingStructures;
 using System.Text.Json.Serialization;
 using System.Text.Json;

@@ -1,4 +1,3 @@
-using QuadeLin.Ortak.Dil;
 using System.Globalization;
 using System.Text;
 using System.Text.RegularExpressions;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using BrireVio.RetainingStructures.Ui;
 using QuadeLin.Ortak;
 
 namespace BrireVio.RetainingStructures

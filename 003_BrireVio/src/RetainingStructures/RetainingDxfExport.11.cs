@@ -1,4 +1,3 @@
-using GeoteknikPro.Kesit;
 using QuadeLin.Ortak;
 
 namespace BrireVio.RetainingStructures;

@@ -1,6 +1,5 @@
 using QuadeLin.Cizim;
 using System.Linq;
-using QuadeLin.Cizim.Core;
 using static System.Math;
 
 namespace BrireVio.RetainingStructures

@@ -1,5 +1,3 @@
-using BrireVio.Infrastructure.Excel;
-using BrireVio.Wall;
 
 namespace BrireVio.RetainingStructures;
 

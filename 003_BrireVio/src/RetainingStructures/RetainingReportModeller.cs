@@ -1,4 +1,3 @@
-using KazikTemelleri.Core;
 using QuadeLin.Cizim;
 using QuadeLin.Ortak;
 using QuadeLin.Korelasyon.Ui;

@@ -1,5 +1,4 @@
 using System.Globalization;
-using GeoteknikPro.Arayuz;
 using QuadeLin.Ortak;
 
 namespace BrireVio.RetainingStructures;

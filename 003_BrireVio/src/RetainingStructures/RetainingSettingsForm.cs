@@ -1,7 +1,6 @@
 using System.Globalization;
 using System.Linq;
 using QuadeLin.Ortak;
-using QuadeLin.Araclar.Core;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BrireVio.Soils;
 
 namespace BrireVio.RetainingStructures;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Numerics;
-using QuadeLin.Araclar.Core.Services;
 
 namespace BrireVio.RetainingStructures;
 

@@ -1,6 +1,5 @@
 using QuadeLin.Cizim;
 using QuadeLin.Ortak;
-using BrireVio.RetainingStructures.Hesap;
 using QuadeLin.Korelasyon.Ui;
 using System.Data;
 using System.Globalization;

@@ -2,12 +2,7 @@ using System;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using BrireVio.Common;
 using QuadeLin.Ortak;
-using BrireVio.RetainingStructures.Analysis;
-using BrireVio.RetainingStructures.Drawing;
-using BrireVio.RetainingStructures.Models;
-using BrireVio.RetainingStructures.Reports;
 
 namespace BrireVio.RetainingStructures;
 

@@ -1,8 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
 using Cpt.Ui;
-using BrireVio.Persistence;
-using BrireVio.RetainingStructures.Modeller;
 
 namespace BrireVio.RetainingStructures;
 

@@ -397,14 +397,14 @@ public static class KazikDetayPaftasi
         // Scales run from largest drawing to smallest, so the first fit is the biggest. If none
         // fits, or less than 60 mm of height remains, no layout is drawn.
         foreach (int oS in new[] { 50, 75, 100, 125, 150, 200, 250, 300, 400, 500, 750, 1000 })
-        { var (gS, dS) = ToplamPafta.Boyut(m, oS); if (gS <= yAlScM && dS <= scBoy) { scN = oS; break; } }
+        { var (gS, dS) = ToplamPafta.PlanBoyutu(m, oS); if (gS <= yAlScM && dS <= scBoy) { scN = oS; break; } }
         if (scN > 0 && scBoy > 60)
         {
-            double dyaz = ToplamPafta.Boyut(m, scN).Item2;
+            double dyaz = ToplamPafta.PlanBoyutu(m, scN).Item2;
             var scO = (X: ox2, Yt: gymy - dyaz - 8, X2: ox2 + yAlScM, Y2: gymy - 8);
             dxf.Dikdortgen(QuadeLin.Cizim.CizimSozlugu.KatmanCerceve, scO.X, scO.Yt, scO.X2, scO.Y2);
             A(dxf, scO.X + 4, scO.Y2 + 6, CizimSozlugu.GenelDuzenTopKaziklar, $"{CizimSozlugu.OlcekOnEk}{scN}");
-            ToplamPafta.Ciz(dxf, m, null, scO, StandartOlcek.KagitMm(1, scN));
+            ToplamPafta.PlanCiz(dxf, m, null, scO, StandartOlcek.KagitMm(1, scN));
         }
         return dxf.Uret();
     }

@@ -1,4 +1,4 @@
-#nullable enable
+﻿#nullable enable
 using System.Collections.Generic;
 
 namespace KazikTemelleri.Hesap
@@ -28,6 +28,9 @@ namespace KazikTemelleri.Hesap
         internal bool[,] aktifEleman;
 
         internal double plakRijitligi;
+
+        /// <summary>Poisson oranı (moment hesabı için).</summary>
+        internal double poisson;
 
         internal double yatakKatsayisi;
 

@@ -1,8 +1,8 @@
 namespace Renvefen.Core.Uygulama;
 
-public static class ReportBuilder
+public static partial class ReportBuilder
 {
-    private static IEnumerable<LimitEquilibriumMethod> OrderedMethods(ReportData report)
+    private static IEnumerable<LimitEquilibriumMethod> OrderedMethods(ReportContent report)
     {
         foreach (var row in report.Methods)
         {

@@ -5,7 +5,7 @@
 namespace QuadeLin.Garnerex;
 
 /// <summary>Akış rejimi kodları (<see cref="Ayarlar.AyarKaydi.AkisRejimi"/> seçenekleri).</summary>
-internal static class AkisRejimi
+public static class AkisRejimi
 {
     /// <summary>Doygun (serbest yüzeysiz) kararlı akış.</summary>
     public static string Doymus => uj.wa.jO();
@@ -17,7 +17,7 @@ internal static class AkisRejimi
 }
 
 /// <summary>Düşürme oturması yöntem kodları.</summary>
-internal static class GarnerexMotoru
+public static class GarnerexMotoru
 {
     public const string YontemYok = "YontemYok";
     public const string YontemElastik = "YontemElastik";

@@ -1,4 +1,4 @@
-namespace Talrilia.Core.Services;
+namespace Iksa.Core.Services;
 
 /// <summary>
 /// Records compare by value over every field, so entries sharing a Name but differing elsewhere are

@@ -1,10 +1,10 @@
 using System.ComponentModel;
-using Talrilia.Core.Domain;
-using Talrilia.Core.Services;
-using Talrilia.Core.Services.ConcreteDesign;
-using Talrilia.Ui.Controls;
+using Iksa.Core.Domain;
+using Iksa.Core.Services;
+using Iksa.Core.Services.ConcreteDesign;
+using Iksa.Ui.Controls;
 
-namespace Talrilia.Ui.DesignerPilot;
+namespace Iksa.Ui.DesignerPilot;
 
 /// <summary>
 /// Section tab content of the analysis panel: engine controls, the result charts and
@@ -33,11 +33,11 @@ public sealed class AnalysisSectionControl : UserControl
     public event Action<int, int>? StageProgress;
 
     // The last stage's analysis of the active section (null before any analysis).
-    public Talrilia.Core.Services.InitialStressAnalysisResult? CurrentAnalysisResult =>
+    public Iksa.Core.Services.InitialStressAnalysisResult? CurrentAnalysisResult =>
         _lastAnalysis is { Stages.Count: > 0 } s ? s.Stages[s.Stages.Count - 1].Analysis : null;
 
     // The staged-construction analysis of the active section (null before any analysis).
-    public Talrilia.Core.Services.StagedAnalysisResult? CurrentStagedResult => _lastAnalysis;
+    public Iksa.Core.Services.StagedAnalysisResult? CurrentStagedResult => _lastAnalysis;
 
     // The per-section analysis outcomes (empty before any analysis).
     public IReadOnlyList<SectionAnalysisOutcome> SectionOutcomes =>
@@ -250,7 +250,7 @@ public sealed class AnalysisSectionControl : UserControl
             // Design the reinforcement of every section from the analysis outcomes.
             try
             {
-                Talrilia.Core.Services.ConcreteDesign.ReinforcementDesigner.DesignAll(
+                Iksa.Core.Services.ConcreteDesign.ReinforcementDesigner.DesignAll(
                     _project!, outcomes);
                 // This counts the sections whose reinforcement is not flagged as manually
                 // adjusted.
@@ -414,7 +414,7 @@ public sealed class AnalysisSectionControl : UserControl
     // Rows of the earth-stress table (the retained side first, and the excavation side
     // below, respectively).
     private static void AppendStressRows(List<object[]> rows,
-        IReadOnlyList<Talrilia.Core.Services.StressNodeResult> nodes, string sideName)
+        IReadOnlyList<Iksa.Core.Services.StressNodeResult> nodes, string sideName)
     {
         foreach (var node in nodes)
         {
@@ -443,22 +443,22 @@ public sealed class AnalysisSectionControl : UserControl
 
     // Builds a result from the all-stage envelope: per node the maximum displacement,
     // retained / excavation pressures, moment and shear, with the maxima taken over the nodes.
-    private Talrilia.Core.Services.InitialStressAnalysisResult BuildExaggeratedResult()
+    private Iksa.Core.Services.InitialStressAnalysisResult BuildExaggeratedResult()
     {
         // Each envelope maximum is taken on its own, so the two pressures and their difference
         // need not come from the same stage. For example, retained 50 and excavation 20 give a net
         // 30.
         var nodes = _lastAnalysis!.Envelope
-            .Select((n, i) => new Talrilia.Core.Services.WallNodeSolution(
+            .Select((n, i) => new Iksa.Core.Services.WallNodeSolution(
                 i, n.Depth, n.MaximumDisplacement, 0,
                 n.MaximumRetainedPressure, n.MaximumExcavationPressure,
                 n.MaximumRetainedPressure - n.MaximumExcavationPressure,
-                Talrilia.Core.Services.SoilSpringState.Closed, Talrilia.Core.Services.SoilSpringState.Closed,
+                Iksa.Core.Services.SoilSpringState.Closed, Iksa.Core.Services.SoilSpringState.Closed,
                 0, 0, n.MaximumMoment, n.MaximumShear))
             .ToList();
         // Max throws on an empty sequence, so an empty envelope yields 0 for every maximum. The
         // maxima are absolute values, so a peak moment of -80 reports 80.
-        var solution = new Talrilia.Core.Services.WallSpringAnalysisResult
+        var solution = new Iksa.Core.Services.WallSpringAnalysisResult
         {
             Converged = true,
             Status = Strings.UI_ANALYSIS_ENVELOPE_STATUS,
@@ -469,7 +469,7 @@ public sealed class AnalysisSectionControl : UserControl
         };
         // Only the wall height and the spring solution are set here. The earth-stress table
         // therefore reads the stage result, never this one.
-        return new Talrilia.Core.Services.InitialStressAnalysisResult
+        return new Iksa.Core.Services.InitialStressAnalysisResult
         {
             WallHeight = _project!.ActiveSection.Wall.Height,
             WallSpringSolution = solution,

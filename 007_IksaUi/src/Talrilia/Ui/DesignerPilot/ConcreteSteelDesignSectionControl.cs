@@ -1,6 +1,6 @@
 using System.Windows.Forms;
 
-namespace Talrilia.Ui.DesignerPilot
+namespace Iksa.Ui.DesignerPilot
 {
     public sealed partial class ConcreteSteelDesignSectionControl : UserControl
     {

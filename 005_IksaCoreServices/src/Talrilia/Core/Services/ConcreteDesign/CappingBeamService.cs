@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using Talrilia.Core.Models;
+using Iksa.Core.Models.ConcreteDesign;
 
-namespace Talrilia.Core.Services.ConcreteDesign;
+namespace Iksa.Core.Services.ConcreteDesign;
 
 /// <summary>
 /// Defaults describe an 80 x 80 cm section with 5 cm cover.

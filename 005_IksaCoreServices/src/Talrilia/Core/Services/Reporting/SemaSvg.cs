@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 
-namespace Talrilia.Core.Services.Reporting;
+namespace Iksa.Core.Services.Reporting;
 
 /// <summary>
 /// Sema tanımını SVG metnine çevirir. İçerik yalnızca çizgi ve metinden oluşur (resim yok).

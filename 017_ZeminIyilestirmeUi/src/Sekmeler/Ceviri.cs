@@ -1,0 +1,97 @@
+namespace ZeminIyilestirme.Ui.Sekmeler;
+
+/// <summary>
+/// Texts of the improvement tab's check list. Its texts are in no file of this repository, so every
+/// member serves an empty string.
+/// </summary>
+internal static class Ceviri
+{
+    internal static string AkisSembol => string.Empty;
+    internal static string ArBicimi => string.Empty;
+    internal static string Ayrac => string.Empty;
+    internal static string DrenHizKati => string.Empty;
+    internal static string DrenHizKatiSon => string.Empty;
+    internal static string DrenKolonlu => string.Empty;
+    internal static string DrenKolonluU => string.Empty;
+    internal static string DrenKolonsuz => string.Empty;
+    internal static string DrenKolonsuzU => string.Empty;
+    internal static string DrenSatirBasi => string.Empty;
+    internal static string DrenYil => string.Empty;
+    internal static string Girinti => string.Empty;
+    internal static string HassasBicim => string.Empty;
+    internal static string Kapanis => string.Empty;
+    internal static string KapasiteBoy => string.Empty;
+    internal static string KapasiteCap => string.Empty;
+    internal static string KapasiteTabakaAyrac => string.Empty;
+    internal static string KapasiteUcNotu => string.Empty;
+    internal static string KompBicimi => string.Empty;
+    internal static string KontrolAlan => string.Empty;
+    internal static string KontrolAlanSon => string.Empty;
+    internal static string KontrolBetonKolonNot => string.Empty;
+    internal static string KontrolCakismaSon => string.Empty;
+    internal static string KontrolCakismaYok => string.Empty;
+    internal static string KontrolCapBaslik => string.Empty;
+    internal static string KontrolCapBaslikSon => string.Empty;
+    internal static string KontrolDrenBaslik => string.Empty;
+    internal static string KontrolDsmBaslik => string.Empty;
+    internal static string KontrolEnjeksiyonBaslik => string.Empty;
+    internal static string KontrolEnjeksiyonUygunsuz => string.Empty;
+    internal static string KontrolGrupAyrinti => string.Empty;
+    internal static string KontrolGrupBaslik => string.Empty;
+    internal static string KontrolGrupBelirleyiciTasarim => string.Empty;
+    internal static string KontrolKapasiteBaslik => string.Empty;
+    internal static string KontrolKolon => string.Empty;
+    internal static string KontrolKolonSon => string.Empty;
+    internal static string KontrolKural => string.Empty;
+    internal static string KontrolOturmaBaslik => string.Empty;
+    internal static string KontrolSivilasmaBaslik => string.Empty;
+    internal static string KontrolSptSon => string.Empty;
+    internal static string KontrolSptYok => string.Empty;
+    internal static string KontrolSu => string.Empty;
+    internal static string KontrolSuSon => string.Empty;
+    internal static string KontrolSuYok => string.Empty;
+    internal static string KontrolTasKolonNot => string.Empty;
+    internal static string KontrolTemiz => string.Empty;
+    internal static string KontrolUyari => string.Empty;
+    internal static string KontrolUyariSon => string.Empty;
+    internal static string KontrolVsBaslik => string.Empty;
+    internal static string KontrolVsHedef => string.Empty;
+    internal static string KontrolVsOlcumYok => string.Empty;
+    internal static string KontrolVsSinirDisi => string.Empty;
+    internal static string KontrolYapiYuku => string.Empty;
+    internal static string KontrolYapiYukuSon => string.Empty;
+    internal static string KontrolZemin => string.Empty;
+    internal static string KontrolZeminSon => string.Empty;
+    internal static string KontrolZeminVerisi => string.Empty;
+    internal static string KotBicimi => string.Empty;
+    internal static string NotAc => string.Empty;
+    internal static string Ok => string.Empty;
+    internal static string OturmaCm => string.Empty;
+    internal static string OturmaCmSon => string.Empty;
+    internal static string OturmaEv => string.Empty;
+    internal static string OturmaEvOk => string.Empty;
+    internal static string OturmaFs => string.Empty;
+    internal static string OturmaSatirBasi => string.Empty;
+    internal static string SayiBicimi => string.Empty;
+    internal static string SutunAr => string.Empty;
+    internal static string SutunAyraci => string.Empty;
+    internal static string SutunBetaE => string.Empty;
+    internal static string SutunCKolon => string.Empty;
+    internal static string SutunCKomp => string.Empty;
+    internal static string SutunCZemin => string.Empty;
+    internal static string SutunEKolon => string.Empty;
+    internal static string SutunEKomp => string.Empty;
+    internal static string SutunEZemin => string.Empty;
+    internal static string SutunFiKolon => string.Empty;
+    internal static string SutunFiKomp => string.Empty;
+    internal static string SutunFiZemin => string.Empty;
+    internal static string SutunGamaKolon => string.Empty;
+    internal static string SutunGamaKomp => string.Empty;
+    internal static string SutunGamaZemin => string.Empty;
+    internal static string SutunModulArtisi => string.Empty;
+    internal static string SutunModulerOran => string.Empty;
+    internal static string SutunSinif => string.Empty;
+    internal static string SutunTabaka => string.Empty;
+    internal static string YilBicimi => string.Empty;
+    internal static string YuzdeBicimi => string.Empty;
+}
