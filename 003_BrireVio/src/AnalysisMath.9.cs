@@ -32,20 +32,4 @@ internal static partial class AnalysisMath
         decimal ZoneTop,
         decimal ZoneBottom);
 
-    internal sealed partial record BurlandBurbidgeCalculation(
-        decimal AverageN60,
-        decimal AdjustedN60,
-        decimal Ic,
-        decimal Fsh,
-        decimal Z1,
-        decimal Dz,
-        decimal F1,
-        decimal R3,
-        decimal Rt,
-        decimal Ftc,
-        decimal QnetKpa,
-        decimal SettlementMm,
-        decimal SettlementCm,
-        string Trend,
-        string SoilType);
 }

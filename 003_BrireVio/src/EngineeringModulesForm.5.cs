@@ -2,11 +2,8 @@ using System.Drawing.Drawing2D;
 using System.IO.Compression;
 using System.Text.Json;
 using BrireVio.Models;
-using Garnerex.Core.Models;
-using Garnerex.Core.Services;
 using Iksa.Core.Models;
 using Iksa.Core.Services;
-using Cpt.Core.Models.Cpt;
 
 namespace BrireVio;
 

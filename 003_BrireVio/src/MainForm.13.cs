@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Runtime.CompilerServices;
 using System.Text.Json;
 using System.Text.Json.Nodes;
-using Cmp = BrireVio.Services.Cmp;
 using BrireVio.Models;
 using QuadeLin.Korelasyon.Ui;
 using Iksa.Core;

@@ -15,11 +15,8 @@ using KazikTemelleri.Ui;
 using Iksa.Core;
 using Iksa.Ui;
 using QuadeLin.Korelasyon.Ui;
-using Garnerex.Core.FinalParameters;
-using Garnerex.Ui.FinalParameters;
 using Renvefen.Ui;
 using Microsoft.VisualBasic;
-using AnalysisMath = BrireVio.Analysis.AnalysisMath;
 
 namespace BrireVio
 {

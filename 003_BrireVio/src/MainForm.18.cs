@@ -15,26 +15,6 @@ namespace BrireVio
 {
     public partial class MainForm : Form
     {
-        private readonly record struct ReportBearingSnapshot(
-            decimal BEtkin,
-            decimal LEtkin,
-            decimal Phi,
-            decimal Kohezyon,
-            decimal Nq,
-            decimal Nc,
-            decimal Ng,
-            decimal Sc,
-            decimal Sq,
-            decimal Sg,
-            decimal Dc,
-            decimal Dq,
-            decimal Dg,
-            decimal Ic,
-            decimal Iq,
-            decimal Ig,
-            decimal Ortu,
-            decimal GammaNg,
-            bool Drenajsiz);
 
         private static ReportBearingSnapshot BuildReportBearingSnapshot(TasimaGucuHesabi.Sonuc? s)
         {

@@ -1,5 +1,3 @@
-using Cizim;
-using Cizim.Soil;
 using QuadeLin.Ortak;
 using BrireVio.Models;
 using Microsoft.Web.WebView2.WinForms;
@@ -15,10 +13,7 @@ using System.Linq;
 using System.Text.Json;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
-using H = BrireVio.Yardimci;
 using Rapor = BrireVio.Services.RaporOlusturucu;
-using TemeYardimcisi = BrireVio.Tema.TemaYardimcisi;
-using ZeminVeri = BrireVio.Models.ZeminVeri;
 namespace BrireVio
 {
     public partial class MainForm : Form

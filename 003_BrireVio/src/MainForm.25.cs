@@ -16,7 +16,6 @@ using Iksa.Ui;
 using ZeminIyilestirme.Ui;
 using KazikTemelleri.Ui;
 using VeriRaporu.Ui;
-using Cpt.Ui;
 using GarbeRia;
 
 namespace BrireVio

@@ -6,7 +6,6 @@ using DashBoard;
 using QuadeLin.Cizim;
 using QuadeLin.Araclar;
 using QuadeLin.Korelasyon;
-using Cpt;
 using LoadingManager;
 using Iksa;
 using Garnerex;

@@ -5,7 +5,6 @@ using System.Text.Json;
 using System.Xml.Linq;
 using Iksa.Ui;
 using Garnerex.Ui;
-using Cpt.Ui;
 using KazikTemelleri.Ui;
 using VeriRaporu.Ui;
 using Renvefen.Ui;

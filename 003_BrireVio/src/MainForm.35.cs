@@ -158,7 +158,4 @@ public partial class MainForm : Form
         double Dc, double Dq, double Dg,
         double Ic, double Iq, double Ig);
 
-    private sealed partial record PhiZeroSpecialFactors(
-        double ScPrime, double DcPrime, double IcPrime, double BcPrime, double GcPrime,
-        double K, double Adhesion, double Area);
 }

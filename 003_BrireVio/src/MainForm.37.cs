@@ -6,14 +6,11 @@ using Renvefen.Ui;
 using Garnerex.Ui;
 using Microsoft.Web.WebView2.Core;
 using Microsoft.Web.WebView2.WinForms;
-using Cpt.Ui;
 using GarbeRia;
 using ZeminIyilestirme.Ui;
 using Iksa.Ui;
 using KazikTemelleri.Ui;
 using VeriRaporu.Ui;
-using Cpt.Core.Models;
-using Cpt.Core.Services;
 
 namespace BrireVio;
 
@@ -57,7 +54,4 @@ public partial class MainForm : Form
         bool CrrApplicable,
         bool FsApplicable,
         decimal KSigma = 1m);
-    private sealed partial record SlidingPassiveCalculation
-    {
-    }
 }

@@ -7,9 +7,6 @@ using System.Windows.Forms;
 using GeoteknikPro;
 using QuadeLin.Korelasyon.Ui;
 using BrireVio.Models;
-using IksaStudyo;
-using IksaStudyo.Ui;
-using Garnerex.Plugin;
 
 namespace BrireVio
 {

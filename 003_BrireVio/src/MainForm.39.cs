@@ -1,8 +1,5 @@
-using UiText = BrireVio.Localization.TurkishUiText;
 using System;
 using System.Data;
-using AnalysisMath;
-using DocMath = AnalysisMath.AnalysisMath;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -12,13 +9,11 @@ using System.Windows.Forms;
 using System.Xml.Linq;
 using DashBoard;
 using GeoShared;
-using Cpt.Ui;
 using KazikTemelleri.Ui;
 using ZeminIyilestirme.Ui;
 using Iksa.Ui;
 using Renvefen.Ui;
 using VeriRaporu.Ui;
-using Garnerex.Ui;
 using BrireVio.Models;
 using Microsoft.Web.WebView2.Core;
 
@@ -26,12 +21,6 @@ namespace BrireVio
 {
     public partial class MainForm : Form
     {
-        private sealed partial record ReportConsolidationLabSnapshot(
-            SoilLayer Layer,
-            int LayerNumber,
-            decimal EffectiveStressKpa,
-            ConsolidationCurveCalculation Calculation,
-            string Mode);
 
         private sealed record ReportBearingSnapshot(
             decimal BEff,

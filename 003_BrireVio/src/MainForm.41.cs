@@ -1,4 +1,3 @@
-using EvsavanGeoteknikImporter.Models;
 using GeoteknikPro;
 using QuadeLin.Ortak;
 using BrireVio.Models;
@@ -8,8 +7,6 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.IO.Compression;
 using System.Xml.Linq;
-using LpiNet.App;
-using LpiNet.Geotechnics;
 using System.Runtime.InteropServices;
 
 namespace BrireVio;

@@ -7,46 +7,6 @@ namespace BrireVio;
 
 public partial class MainForm : Form
 {
-    private BoreholeData? _currentBorehole;
-    private bool _loading;
-    private bool _dirty;
-
-
-    private NumericEntry nudFootprint = null!;
-    private NumericEntry nudBuildingWeight = null!;
-    private ComboBox cmbFoundationType = null!;
-    private NumericEntry nudSoilFoundationDepth = null!;
-
-    private NumericEntry nudSds = null!;
-    private RadioButton rdoBearingSafetyTbdy = null!;
-    private NumericEntry nudBearingSafetyUser = null!;
-
-    private NumericEntry nudSettlementB = null!;
-    private NumericEntry nudSettlementE = null!;
-    private NumericEntry nudSettlementNu = null!;
-    private NumericEntry nudSettlementIs = null!;
-    private NumericEntry nudSettlementIf = null!;
-
-
-    // Yatayda kayma
-    private RichTextBox rtbSliding = null!;
-    private DataGridView dgvSlidingResults = null!;
-    private Label lblSlidingPtv = null!, lblSlidingB = null!, lblSlidingL = null!, lblSlidingArea = null!, lblSlidingSds = null!, lblSlidingKh = null!, lblSlidingKv = null!;
-    private Label lblSlidingTheta = null!, lblSlidingKp = null!, lblSlidingRpkX = null!, lblSlidingRpkY = null!, lblSlidingRptX = null!, lblSlidingRptY = null!;
-    private NumericEntry nudSlidingVx = null!, nudSlidingVy = null!, nudSlidingInterface = null!, nudSlidingCu = null!, nudSlidingArea = null!;
-    private ComboBox cmbSlidingInterface = null!;
-    private RadioButton rdoSlidingDrained = null!, rdoSlidingUndrained = null!;
-    private CheckBox chkUsePassiveResistance = null!;
-    private NumericEntry nudPassiveHeight = null!;
-
-    // Yatak Katsayısı
-    private RichTextBox rtbSubgrade = null!;
-    private NumericEntry nudSubgradeSettlement = null!;
-    private NumericEntry nudSelectedSubgrade = null!;
-    private Button btnFixSubgrade = null!;
-    private CheckBox chkFixedTerzaghi40 = null!;
-
-    private ProjectData _project = null!;
 
     private void slidingOption_Changed(object? sender, EventArgs e)
     {
@@ -137,22 +97,6 @@ public partial class MainForm : Form
         SetNumeric(nudSlidingInterface, coefficient > 0 ? coefficient : 0.50m);
     }
 
-    private sealed record SlidingPassiveCalculation(
-        decimal Sds,
-        decimal Kh,
-        decimal Kv,
-        decimal ThetaPositive,
-        decimal ThetaNegative,
-        decimal Kp,
-        decimal Gamma,
-        decimal H,
-        decimal B,
-        decimal L,
-        decimal RpkX,
-        decimal RpkY,
-        decimal RptX,
-        decimal RptY,
-        string KpAciklama);
 
     private SlidingPassiveCalculation CalculateSlidingPassiveComponents()
     {
@@ -536,7 +480,6 @@ public partial class MainForm : Form
         return SikisabilirKalinlik.Steinbrenner(b, l, h, poisson);
     }
 
-    private sealed record FoxEmbedmentCalculation(double BiFactor, double Beta1, double Beta2, double Beta3, double Beta4, double Beta5, double R, double R1, double R2, double R3, double R4, double Y1, double Y2, double Y3, double Y4, double Y5);
 
     private static FoxEmbedmentCalculation CalculateFoxEmbedmentFactor(double a, double b, double c, double poisson)
     {

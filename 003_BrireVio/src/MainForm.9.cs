@@ -9,15 +9,6 @@ namespace BrireVio;
 
 public partial class MainForm : Form
 {
-    private BoreholeData? _currentBorehole;
-    private bool _loading;
-    private bool _dirty;
-    private SoilLayer? _selectedLayer;
-    private DataGridView dgvLayerSummary = null!;
-    private DataGridViewButtonColumn colSumDelete = null!;
-    private Panel pnlSoilProfile = null!;
-
-    private ProjectData _project = null!;
 
     /// <summary>
     /// Only parameters whose Auto flag is set are overwritten on the layer. The returned text

@@ -1,4 +1,3 @@
-using SimpleXlsx;
 
 namespace BrireVio;
 

@@ -1,4 +1,3 @@
-using Cpt.Core.Enums;
 using QuadeLin.Cizim;
 using QuadeLin.Ortak;
 using BrireVio.Models;

@@ -1,4 +1,3 @@
-using AnalysisMath;
 using System.Windows.Forms;
 #nullable enable
 namespace BrireVio;

@@ -1,5 +1,4 @@
 using BrireVio.Models;
-using Cpt.Core.Reports;
 
 namespace BrireVio;
 

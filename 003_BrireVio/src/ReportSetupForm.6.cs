@@ -5,7 +5,6 @@ using BrireVio.Models;
 namespace BrireVio;
 public partial class ReportSetupForm : Form
 {
-    private PictureBox picSoilSection = null!;
 
 
     private void pnlDepth_Paint(object? sender, PaintEventArgs e)

@@ -8,11 +8,6 @@ namespace BrireVio;
 
 public partial class TwoDSettlementForm : Form
 {
-    private decimal _profileCenterQ;
-    private NumericEntry nudUniformQ0;
-    private DataGridView dgvProfileB;
-    private DataGridView dgvProfileL;
-    private DataGridView dgvSurfaceLoad;
 
     private decimal ReferenceSurfacePressureAt(decimal x, decimal y)
     {

@@ -1,4 +1,3 @@
-using CptAnaliz.Ui;
 using BrireVio.Models;
 using System;
 using System.Collections.Generic;

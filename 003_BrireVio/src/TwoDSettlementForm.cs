@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Drawing.Drawing2D;
 using BrireVio.Models;
 using QuadeLin.Ortak;
-using GeoteknikProStudio.Components;
 namespace BrireVio;
 
 public partial class TwoDSettlementForm : Form

@@ -1,6 +1,7 @@
 using System.Text.Json;
 using Renvefen.Core;
 using Iksa.Core.Domain;
+using SoilLayer = Iksa.Core.Domain.SoilLayer;
 
 namespace Iksa.Core.Services;
 

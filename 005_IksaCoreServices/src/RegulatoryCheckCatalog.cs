@@ -1,4 +1,4 @@
-using Dil = global::Renvefen.Core.Integration.Dil;
+using Dil = global::Iksa.Core.Services.Dil;
 using Iksa.Core.Domain;
 
 namespace Iksa.Core.Services;

@@ -1,6 +1,4 @@
 using Iksa.Core.Domain;
-using Renvefen.Core.Geometri;
-using Renvefen.Core.Donati;
 
 namespace Iksa.Core.Services;
 

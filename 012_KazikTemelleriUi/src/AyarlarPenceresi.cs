@@ -1,3 +1,4 @@
+using AyarModeli = KazikTemelleri.Proje.HesapAyarlari;
 namespace KazikTemelleri.Ui;
 
 /// <summary>

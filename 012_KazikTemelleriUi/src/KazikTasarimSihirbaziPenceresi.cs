@@ -1,7 +1,6 @@
 namespace KazikTemelleri.Ui;
 
 using System.Globalization;
-using A;
 using QuadeLin.Ortak;
 using KazikTemelleri.Domain;
 using KazikTemelleri.Hesap;

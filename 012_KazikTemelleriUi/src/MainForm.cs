@@ -7,7 +7,6 @@ using KazikTemelleri.Proje;
 using KazikTemelleri.Rapor;
 using KazikTemelleri.Ui.Sekmeler;
 using QuadeLin.Ortak;
-using Yardimcilar;
 using XlsxYazici = ZeminIyilestirme.Rapor.XlsxYazici;
 
 namespace KazikTemelleri.Ui;

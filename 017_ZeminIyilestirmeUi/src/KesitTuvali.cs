@@ -114,12 +114,12 @@ public sealed class KesitTuvali : Panel
         float Y(double k) => ustPx + (float)((s.UstKotM - k) * dusey);
 
         // 1) Zemin katmanları
-        foreach (var d in s.Dikdortgenler.Where(d => d.Tur == KesitOgesiTuru.Temel))
+        foreach (var d in s.Dikdortgenler.Where(d => d.Tur == KesitOgesiTuru.Tabaka))
         {
             // Passes run in this order so that later ones paint over earlier ones. Heights are
             // floored at 1 px so thin layers stay visible.
             float us = Y(d.UstKotM), alt = Y(d.AltKotM);
-            using var firca = new SolidBrush(Tema.ZeminRengi(d.Sinif));
+            using var firca = new SolidBrush(Tema.ZeminRengi((Domain.ZeminSinifi)d.Sinif));
             using var kalem = new Pen(Color.FromArgb(160, 165, 170), 1f * KalemU());
             g.FillRectangle(firca, X(d.X1), us, X(d.X2) - X(d.X1), Math.Max(1, alt - us));
             g.DrawRectangle(kalem, X(d.X1), us, X(d.X2) - X(d.X1), Math.Max(1, alt - us));
@@ -143,7 +143,7 @@ public sealed class KesitTuvali : Panel
         }
 
         // 3) Kabin
-        foreach (var d in s.Dikdortgenler.Where(d => d.Tur == KesitOgesiTuru.Kabin))
+        foreach (var d in s.Dikdortgenler.Where(d => d.Tur == KesitOgesiTuru.Dolgu))
         {
             float us = Y(d.UstKotM), alt = Y(d.AltKotM);
             using var firca = new SolidBrush(Color.FromArgb(210, 190, 140));
@@ -156,11 +156,11 @@ public sealed class KesitTuvali : Panel
         }
 
         // 4) Kaya temel sınırları (noktalı) ve zemin blokları
-        foreach (var d in s.Dikdortgenler.Where(d => d.Tur is KesitOgesiTuru.ZeminBloku or KesitOgesiTuru.KayaTemel))
+        foreach (var d in s.Dikdortgenler.Where(d => d.Tur is KesitOgesiTuru.Kolon or KesitOgesiTuru.BosDelgi))
         {
             // Width is floored at 1.5 px so narrow blocks stay visible.
             float us = Y(d.UstKotM), alt = Y(d.AltKotM), x = X(d.X1), w = Math.Max(1.5f, X(d.X2) - X(d.X1));
-            if (d.Tur == KesitOgesiTuru.KayaTemel)
+            if (d.Tur == KesitOgesiTuru.BosDelgi)
             {
                 // Outline only, with a fixed 1 px pen that ignores the text scale.
                 using var sinirKalem = new Pen(Color.FromArgb(150, 150, 155), 1f) { DashStyle = System.Drawing.Drawing2D.DashStyle.Dot };
@@ -175,7 +175,7 @@ public sealed class KesitTuvali : Panel
         }
 
         // 5) Temel
-        foreach (var d in s.Dikdortgenler.Where(d => d.Tur == KesitOgesiTuru.Anot))
+        foreach (var d in s.Dikdortgenler.Where(d => d.Tur == KesitOgesiTuru.Temel))
         {
             float us = Y(d.UstKotM), alt = Y(d.AltKotM);
             using var firca = new SolidBrush(Tema.KesitTemel);
@@ -192,12 +192,12 @@ public sealed class KesitTuvali : Panel
             bool kesikli = false;
             Color renk = cizgi.Tur switch
             {
-                KesitOgesiTuru.Su => Tema.KesitSu,
-                KesitOgesiTuru.Aks => Tema.Uyari,
+                KesitOgesiTuru.SuCizgisi => Tema.KesitSu,
+                KesitOgesiTuru.KaziTabani => Tema.Uyari,
                 _ => Tema.KesitArazi,
             };
             // Water and axis lines are dashed at 1.4; every other line is solid at 1.8.
-            if (cizgi.Tur == KesitOgesiTuru.Aks || cizgi.Tur == KesitOgesiTuru.Su) kesikli = true;
+            if (cizgi.Tur == KesitOgesiTuru.KaziTabani || cizgi.Tur == KesitOgesiTuru.SuCizgisi) kesikli = true;
             else renkYukseliyor = 1.8f;
             using var kalem = new Pen(renk, renkYukseliyor * KalemU());
             if (kesikli) kalem.DashStyle = System.Drawing.Drawing2D.DashStyle.Dash;

@@ -92,10 +92,10 @@ namespace ZeminIyilestirme.Ui
         {
             switch (y)
             {
-                case Domain.IyilestirmeYontemi.Kolon: return Color.FromArgb(40, 130, 60);
-                case Domain.IyilestirmeYontemi.DerinKarisim: return Color.FromArgb(20, 115, 125);
-                case Domain.IyilestirmeYontemi.KazikTozlama: return Color.FromArgb(150, 100, 30);
-                case Domain.IyilestirmeYontemi.TamKazikDeplasman: return Color.FromArgb(120, 90, 170);
+                case Domain.IyilestirmeYontemi.JetGrout: return Color.FromArgb(40, 130, 60);
+                case Domain.IyilestirmeYontemi.Dsm: return Color.FromArgb(20, 115, 125);
+                case Domain.IyilestirmeYontemi.TasKolon: return Color.FromArgb(150, 100, 30);
+                case Domain.IyilestirmeYontemi.Enjeksiyon: return Color.FromArgb(120, 90, 170);
                 // Methods without their own case fall back to gray, so they still draw.
                 default: return Color.DimGray;
             }
@@ -105,12 +105,12 @@ namespace ZeminIyilestirme.Ui
         {
             switch (s)
             {
-                case Domain.ZeminSinifi.A: return Color.FromArgb(238, 226, 186);
-                case Domain.ZeminSinifi.B: return Color.FromArgb(220, 220, 200);
-                case Domain.ZeminSinifi.C: return Color.FromArgb(206, 216, 206);
-                case Domain.ZeminSinifi.D: return Color.FromArgb(224, 214, 200);
-                case Domain.ZeminSinifi.E: return Color.FromArgb(232, 228, 222);
-                case Domain.ZeminSinifi.F: return Color.FromArgb(200, 200, 206);
+                case Domain.ZeminSinifi.Kum: return Color.FromArgb(238, 226, 186);
+                case Domain.ZeminSinifi.Silt: return Color.FromArgb(220, 220, 200);
+                case Domain.ZeminSinifi.Kil: return Color.FromArgb(206, 216, 206);
+                case Domain.ZeminSinifi.Cakil: return Color.FromArgb(224, 214, 200);
+                case Domain.ZeminSinifi.Dolgu: return Color.FromArgb(232, 228, 222);
+                case Domain.ZeminSinifi.Kaya: return Color.FromArgb(200, 200, 206);
                 // Soil classes without their own case fall back to WhiteSmoke.
                 default: return Color.WhiteSmoke;
             }

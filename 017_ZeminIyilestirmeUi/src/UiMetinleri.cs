@@ -11,6 +11,6 @@ internal static class UiMetinleri
     internal static string VsAxisY => string.Empty;
     internal static string VsGevsekAlt => string.Empty;
     internal static string VsGrafikBaslik => string.Empty;
-    internal static string VsLegendHedef() => string.Empty;
+    internal static string VsLegendHedef(double hedefKatsayisi) => string.Empty;
     internal static string VsLegendMevcut => string.Empty;
 }

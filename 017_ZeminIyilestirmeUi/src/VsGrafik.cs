@@ -16,7 +16,7 @@ public static class VsGrafik
             // No result or no rows means no chart, and the caller gets null.
             if (!sonuc.Hesaplandi || sonuc.Satirlar.Count == 0) return null;
 
-            var kapsamIci = sonuc.Satirlar.Where(Satir => Satir.Durum == VsHedefi.SatirDurumu.KapsamIci).ToList();
+            var kapsamIci = sonuc.Satirlar.Where(Satir => Satir.Durum == VsHedefi.SatirDurumu.Hedefli).ToList();
             // Leaves 15% headroom over the largest in-scope target, with a floor of 100; for
             // example, a max of 300 gives 345. With no in-scope rows the axis falls back to 400.
             double xMax = kapsamIci.Count > 0 ? Math.Max(100, kapsamIci.Max(Satir => Satir.HedefVsMs) * 1.15) : 400;
@@ -61,7 +61,7 @@ public static class VsGrafik
 
             // Shading is drawn before the curves so it stays underneath them.
             using (var s = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(70, 150, 150, 155)))
-                foreach (VsHedefi.Satir Satir in sonuc.Satirlar.Where(Satir => Satir.Durum == VsHedefi.SatirDurumu.GevsekDisi))
+                foreach (VsHedefi.Satir Satir in sonuc.Satirlar.Where(Satir => Satir.Durum == VsHedefi.SatirDurumu.Hedefsiz))
                 {
                     // Each excluded row is shaded as a 1 m band centred on its depth.
                     g.FillRectangle(s, solM, YPx(Satir.DerinlikM - 0.5), en - solM - sagM,
@@ -99,7 +99,7 @@ public static class VsGrafik
                 var noktalar = new List<System.Drawing.PointF>();
                 // Rows are sorted by depth so each polyline runs monotonically down the chart.
                 foreach (VsHedefi.Satir satir in sonuc.Satirlar.OrderBy(Satir => Satir.DerinlikM))
-                    if (satir.Durum == VsHedefi.SatirDurumu.KapsamIci)
+                    if (satir.Durum == VsHedefi.SatirDurumu.Hedefli)
                         noktalar.Add(new System.Drawing.PointF(XPx(deger(satir)), YPx(satir.DerinlikM)));
                     else
                     {

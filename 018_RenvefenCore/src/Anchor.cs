@@ -61,22 +61,51 @@ public sealed class Anchor
 
     public double TotalLength => FreeLength + BondLength;
 
-    /// <summary>Başlangıçtan kök ucuna birim doğrultu (x, y).</summary>
-    public (double Dx, double Dy) Direction
+    /// <summary>Baş kuvvetinin metre başına değeri (kN/m).</summary>
+    public double ForcePerMetre => HorizontalSpacing > 1e-9 ? DesignForce / HorizontalSpacing : 0.0;
+
+    /// <summary>Kesme kapasitesinin metre başına değeri (kN/m).</summary>
+    public double ShearPerMetre => HorizontalSpacing > 1e-9 ? ShearCapacity / HorizontalSpacing : 0.0;
+
+    /// <summary>Eleman iksa duvarına bağlıysa duvar ayağının kotu; değilse NaN.</summary>
+    public double WallToeY { get; set; } = double.NaN;
+
+    /// <summary>Yanal zemin direncinin başladığı kot; NaN ise zemin yüzeyi.</summary>
+    public double SoilLimitTopY { get; set; } = double.NaN;
+
+    /// <summary>Basınç elemanı: kuvvet doğrultusu terstir.</summary>
+    public bool Compression { get; set; }
+
+    /// <summary>
+    /// Yanal zemin direnci için eleman genişliği (m): kesme elemanı, kazık ve mikro kazıkta girilen
+    /// kesme kesitinin çapı; öbür türlerde 0.
+    /// </summary>
+    public double LateralWidth =>
+        Kind is SupportKind.Shear or SupportKind.Pile or SupportKind.Micropile && Shear is { Entered: true } s && s.DiameterCm > 0
+            ? s.DiameterCm / 100.0 : 0.0;
+
+    /// <summary>Baştan kök ucuna birim doğrultu (x, y).</summary>
+    public (double Ux, double Uy) Direction()
     {
-        get
-        {
-            double a = AngleDeg * Math.PI / 180.0;
-            return (PointsLeft ? -Math.Cos(a) : Math.Cos(a), -Math.Sin(a));
-        }
+        double a = AngleDeg * Math.PI / 180.0;
+        return (PointsLeft ? -Math.Cos(a) : Math.Cos(a), -Math.Sin(a));
     }
 
-    public double TipX => HeadX + Direction.Dx * TotalLength;
-    public double TipY => HeadY + Direction.Dy * TotalLength;
+    /// <summary>Baştan eleman ekseni boyunca <paramref name="s"/> uzaklıktaki nokta.</summary>
+    public Pt PointAt(double s)
+    {
+        var (ux, uy) = Direction();
+        return new Pt(HeadX + ux * s, HeadY + uy * s);
+    }
+
+    /// <summary>Kök ucu.</summary>
+    public Pt Tip() => PointAt(TotalLength);
 
     /// <summary>Kök başlangıcı (serbest boyun sonu).</summary>
-    public double BondStartX => HeadX + Direction.Dx * FreeLength;
-    public double BondStartY => HeadY + Direction.Dy * FreeLength;
+    public Pt BondStart() => PointAt(FreeLength);
+
+    /// <summary>PLAXIS aktarımında kullanılan delgi çapı (m); girilmemişse 0,15.</summary>
+    public double BondDiameterForExport() => BondDiameter > 1e-9 ? BondDiameter : 0.15;
 
     /// <summary>Ankraj türleri (ankraj, enjeksiyonlu ankraj ve diyalogdaki ankraj seçeneği) aktiftir; öbürleri pasif uygulanır.</summary>
     public static bool TureGorePasifMi(SupportKind kind) =>

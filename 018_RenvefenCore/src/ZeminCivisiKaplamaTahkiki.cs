@@ -33,11 +33,48 @@ public sealed class CiviKismiKatsayilari
     public double GammaSd { get; set; } = 1.0;
     public double GammaK { get; set; } = 1.0;
 
+    /// <summary>Olağan dışı risk: etki katsayıları %10 artırılır.</summary>
+    public bool AnormalRisk { get; set; }
+    /// <summary>Başlık plakası altında ezme tahkiki etkin mi.</summary>
+    public bool EzmeEtkin { get; set; }
+
     public double GammaSEtkin => GammaS > 0 ? GammaS : 1.15;
+
+    /// <summary>Olağan dışı riskte katsayıyı 1,1 ile artırır.</summary>
+    public double Artir(double katsayi) => AnormalRisk ? katsayi * 1.1 : katsayi;
+
+    /// <summary>Talebe uygulanan etki katsayısı: kalıcı durumda 1,35, geçici/deprem durumunda 1,0 (risk artırımıyla).</summary>
+    public double EtkiKatsayisi(bool gecici) => Artir(gecici ? 1.0 : 1.35);
+
+    /// <summary>
+    /// τbu kaynağına göre sıyrılma direnci zinciri: birleşik katsayı γtb·γsd. Deneyden gelen
+    /// değerlerde deney değerlendirme esası ve zemin sınıfı açıklamaya yazılır; kaynağı tanımsız
+    /// değer geçersizdir.
+    /// </summary>
+    public KatsayiZinciri Zincir(QsKaynagi kaynak, DeneyKsiEsasi ksi, DeneyZeminSinifi zemin)
+    {
+        if (kaynak == QsKaynagi.Tanimsiz)
+            return new KatsayiZinciri { Gecerli = false, Birlesik = double.NaN, Hata = Diagnostics.Pick("τbu kaynağı tanımsız", "τbu source undefined") };
+        double gsd = GammaSd > 0 ? GammaSd : 1.0;
+        double birlesik = GammaTbEtkin * gsd;
+        string metin = string.Format(System.Globalization.CultureInfo.CurrentCulture, "γtb·γsd = {0:0.##}·{1:0.##} = {2:0.###} ({3}{4})",
+            GammaTbEtkin, gsd, birlesik, kaynak,
+            kaynak == QsKaynagi.Deney ? ", " + ksi + (zemin == DeneyZeminSinifi.Secilmedi ? string.Empty : ", " + zemin) : string.Empty);
+        return new KatsayiZinciri { Gecerli = true, Birlesik = birlesik, Metin = metin };
+    }
     public double GammaCEtkin => GammaC > 0 ? GammaC : 1.5;
     public double GammaTbEtkin => GammaTb > 0 ? GammaTb : 1.4;
 
     public CiviKismiKatsayilari Kopya() => (CiviKismiKatsayilari)MemberwiseClone();
+}
+
+/// <summary>Sıyrılma direncinin kısmi katsayı zinciri.</summary>
+public sealed class KatsayiZinciri
+{
+    public bool Gecerli { get; init; }
+    public double Birlesik { get; init; } = 1.0;
+    public string Metin { get; init; } = string.Empty;
+    public string Hata { get; init; } = string.Empty;
 }
 
 /// <summary>Kaplama eğilme ve zımbalama tahkikinin girdisi.</summary>
@@ -121,6 +158,23 @@ public sealed class KaplamaSonucu
     public double ZimbalamaCevresiM { get; init; }
     public double ZimbalamaKapasitesiKn { get; init; }
     public double ZimbalamaOrani { get; init; } = double.NaN;
+    /// <summary>İki yönün büyüğü: gereken donatı (mm²/m).</summary>
+    public double GerekliAsMm2PerM => double.IsNaN(GerekliAsDuseyMm2PerM) ? GerekliAsYatayMm2PerM
+        : double.IsNaN(GerekliAsYatayMm2PerM) ? GerekliAsDuseyMm2PerM : Math.Max(GerekliAsDuseyMm2PerM, GerekliAsYatayMm2PerM);
+    /// <summary>Kaplamanın taşıyabildiği en büyük başlık kuvveti (kN): eğilme ve zımbalamanın küçüğü.</summary>
+    public double TasinabilirBaslikKuvvetiKn
+    {
+        get
+        {
+            double egilme = Math.Max(DuseyEgilmeOrani, YatayEgilmeOrani);
+            double e = egilme > 0 && double.IsFinite(egilme) ? BaslikKuvvetiKn / egilme : 0.0;
+            double z = ZimbalamaOrani > 0 && double.IsFinite(ZimbalamaOrani) ? BaslikKuvvetiKn / ZimbalamaOrani : 0.0;
+            return Math.Min(e, z);
+        }
+    }
+    /// <summary>Taşınabilir kuvveti sınırlayan tahkik.</summary>
+    public string TasimayiSinirlayan => Math.Max(DuseyEgilmeOrani, YatayEgilmeOrani) >= ZimbalamaOrani
+        ? Diagnostics.Pick("eğilme", "flexure") : Diagnostics.Pick("zımbalama", "punching");
     public bool HasirTanimli { get; init; }
     public HasirDegerlendirme? Hasir { get; init; }
     public Ts500EgilmeSonucu? Ts500 { get; init; }
@@ -422,6 +476,10 @@ public sealed class CiviSirasiSonucu
 {
     public int No { get; init; }
     public double BaslikKotu { get; init; }
+    /// <summary>Çivi başı kayan kütlenin içinde mi (yüzey başın arkasından geçiyor).</summary>
+    public bool BaslikIceride { get; init; }
+    /// <summary>Çivi kayma yüzeyini kesmiyor (etkin boy yok).</summary>
+    public bool YuzeyKesmiyor => !(EtkinBoyM > 1e-9 && IcerideKalanBoyM > 1e-9);
     /// <summary>Kayma yüzeyinin arkasında kalan (etkin) boy.</summary>
     public double EtkinBoyM { get; init; }
     /// <summary>Kayan kütle içinde kalan boy (baştan yüzeye kadar).</summary>
@@ -526,6 +584,7 @@ public static partial class ZeminCivisiTahkik
                 BaslikKotu = s.BaslikKotu,
                 EtkinBoyM = etkin,
                 IcerideKalanBoyM = iceride,
+                BaslikIceride = iceride > 1e-9,
                 SiyrilmaKapasitesiKn = siyrilmaKap,
                 SiyrilmaTasarimKn = siyrilmaTas,
                 CelikKapasitesiKn = celikKap,

@@ -447,9 +447,9 @@ public static class ZeminCivisiTablolari
                 {
                     if (!hukum.Yetersizler.Contains(satir.Mod)) hukum.Yetersizler.Add(satir.Mod);
                 }
-                else if (satir.Yeterli == null && satir.Hukum != UlsOzeti.A() && !hukum.Edilmeyenler.Contains(satir.Mod)
+                else if (satir.Yeterli == null && satir.Hukum != UlsOzeti.OlmadanBicimlendir() && !hukum.Edilmeyenler.Contains(satir.Mod)
                     && (satir.No != 2 || !uls.Satirlar.Any(t => t.Yeterli == false
-                        || (t.Yeterli == null && t.Hukum != UlsOzeti.A())))) hukum.Edilmeyenler.Add(satir.Mod);
+                        || (t.Yeterli == null && t.Hukum != UlsOzeti.OlmadanBicimlendir())))) hukum.Edilmeyenler.Add(satir.Mod);
             }
         }
         else
@@ -513,7 +513,7 @@ public static class ZeminCivisiTablolari
     }
 
     /// <summary>
-    /// One shared text marks values that were not given. UlsOzeti.A() is compared separately in
+    /// One shared text marks values that were not given. UlsOzeti.OlmadanBicimlendir() is compared separately in
     /// GenelHukum.
     /// </summary>
     internal static string A() => Diagnostics.Pick(baa.bdm.Oo(), baa.bdm.OP());

@@ -25,15 +25,31 @@ public sealed class CiviSirasi
     public QsKaynagi TalepKaynagi { get; set; } = QsKaynagi.Yok;
     public TmaksKaynagi TalepTuru { get; set; } = TmaksKaynagi.Cozucu;
 
-    /// <summary>Donatı kesit alanı (mm²), feda kalınlığı çaptan iki kez düşülerek.</summary>
-    public double DonatiAlaniMm2
+    /// <summary>Sıranın birim çeper sürtünmesi τbu (kPa).</summary>
+    public double TauBuKpa { get; set; }
+    public string KaynakNotu { get; set; } = string.Empty;
+    /// <summary>Talep kuvveti zaten tasarım değeri mi (etki katsayısı uygulanmaz).</summary>
+    public bool TalepTasarimDegeri { get; set; }
+
+    /// <summary>
+    /// Donatının net kesit alanı (mm²). Kalıcı kullanımda çift koruma yoksa feda kalınlığı çaptan
+    /// iki kez düşülür.
+    /// </summary>
+    public double KesitAlaniMm2(CiviKullanim kullanim, KorozyonKorumasi koruma)
     {
-        get
-        {
-            double d = Math.Max(0.0, DonatiCapiMm - 2.0 * Math.Max(0.0, FedaKalinligiMm));
-            return Math.PI * d * d / 4.0;
-        }
+        bool kalici = kullanim is CiviKullanim.Kalici or CiviKullanim.Nihai or CiviKullanim.YariKalici or CiviKullanim.NihaiProje;
+        double feda = kalici && koruma != KorozyonKorumasi.CiftKoruma ? Math.Max(0.0, FedaKalinligiMm) : 0.0;
+        double d = Math.Max(0.0, DonatiCapiMm - 2.0 * feda);
+        return Math.PI * d * d / 4.0;
     }
+
+    /// <summary>Çelik çekme kapasitesi (kN): As·fy.</summary>
+    public double CelikKapasitesiKn(CiviKullanim kullanim, KorozyonKorumasi koruma) =>
+        KesitAlaniMm2(kullanim, koruma) * Math.Max(0.0, DonatiFyMpa) / 1000.0;
+
+    /// <summary>Sıranın kendi τbu kaynağına göre sıyrılma katsayı zinciri.</summary>
+    public KatsayiZinciri Zincir(CiviKismiKatsayilari katsayilar) =>
+        (katsayilar ?? new CiviKismiKatsayilari()).Zincir(Kaynak, DeneyKsiEsasi.Ortalama, DeneyZeminSinifi.Secilmedi);
 
     public CiviSirasi Kopya() => (CiviSirasi)MemberwiseClone();
 }

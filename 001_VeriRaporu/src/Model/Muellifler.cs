@@ -32,6 +32,10 @@ public sealed class VeriRaporuAyarlari
     public string SptEnerjiOrani { get; set; } = "";
     public string SptNumuneAlici { get; set; } = "";
     public string SptKilif { get; set; } = "";
+    /// <summary>Tabaka birimlerinin raporda sunuluşu.</summary>
+    public RaporSunumu BirimlerSunumu { get; set; }
+    /// <summary>Lab sonuçlarının raporda sunuluşu.</summary>
+    public RaporSunumu LabSunumu { get; set; }
     /// <summary>Atıf yapılan tasarım yönetmeliğinin kimliği.</summary>
     public string TasarimYonetmeligi { get; set; } = "";
 

@@ -45,7 +45,7 @@ public static partial class VeriRaporuVeri
             {
                 var satir = new List<DogalHucre> { new(hedef.Ad, DogalTablo.ArakTabakaZeminDoku, true, null, 1, true) };
                 // Every pair is computed, including each borehole with itself on the diagonal.
-                satir.AddRange(delikler.Select(k => new DogalHucre(Miktar(H.Mesafe(hedef.Konum, k.Konum)))));
+                satir.AddRange(delikler.Select(k => new DogalHucre(Miktar(VaziyetHesabi.Uzaklik(hedef.P, k.P)))));
                 satirlar.Add(satir);
             }
             double sbu = 100.0 / (delikler.Count + 1);
@@ -99,17 +99,17 @@ public static partial class VeriRaporuVeri
             satirlar.Add(new[]
             {
                 new DogalHucre(s.Duzey, zebra, true, null, 1, true),
-                new DogalHucre(Miktar(s.Ss, tr.Katsayi), zebra, false, null, 1, true),
-                new DogalHucre(Miktar(s.S1, tr.Katsayi), zebra, false, null, 1, true),
-                new DogalHucre(Miktar(s.Pga, tr.Katsayi), zebra, false, null, 1, true),
-                new DogalHucre(Miktar(s.PgvCmS, tr.Katsayi), zebra, false, null, 1, true),
+                new DogalHucre(Miktar(s.Ss, KatsayiBicimi), zebra, false, null, 1, true),
+                new DogalHucre(Miktar(s.S1, KatsayiBicimi), zebra, false, null, 1, true),
+                new DogalHucre(Miktar(s.Pga, KatsayiBicimi), zebra, false, null, 1, true),
+                new DogalHucre(Miktar(s.PgvCmS, KatsayiBicimi), zebra, false, null, 1, true),
                 new DogalHucre(s.ZeminSinifi.Length > 0 ? s.ZeminSinifi : TekAtif, zebra, true, null, 1, true),
-                new DogalHucre(Miktar(s.Fs, tr.Katsayi), zebra, false, null, 1, true),
-                new DogalHucre(Miktar(s.F1, tr.Katsayi), zebra, false, null, 1, true),
-                new DogalHucre(Miktar(s.Sds, tr.Katsayi), zebra, true, null, 1, true),
-                new DogalHucre(Miktar(s.Sd1, tr.Katsayi), zebra, true, null, 1, true),
-                new DogalHucre(Miktar(s.TaS, tr.Katsayi), zebra, false, null, 1, true),
-                new DogalHucre(Miktar(s.TbS, tr.Katsayi), zebra, false, null, 1, true),
+                new DogalHucre(Miktar(s.Fs, KatsayiBicimi), zebra, false, null, 1, true),
+                new DogalHucre(Miktar(s.F1, KatsayiBicimi), zebra, false, null, 1, true),
+                new DogalHucre(Miktar(s.Sds, KatsayiBicimi), zebra, true, null, 1, true),
+                new DogalHucre(Miktar(s.Sd1, KatsayiBicimi), zebra, true, null, 1, true),
+                new DogalHucre(Miktar(s.TaS, KatsayiBicimi), zebra, false, null, 1, true),
+                new DogalHucre(Miktar(s.TbS, KatsayiBicimi), zebra, false, null, 1, true),
             });
         }
         // The 12 widths must stay aligned with the 12 header cells.
@@ -178,7 +178,7 @@ public static partial class VeriRaporuVeri
     private static List<RaporGorseli> Gorseller(VeriRaporuProjesi p, string kimlik)
     {
         var gorseller = new List<RaporGorseli>();
-        foreach (var f in p.Fotograflar.Where(x => x.SondajId == kimlik || x.CukurId == kimlik || x.KuyuId == kimlik || x.SiperId == kimlik))
+        foreach (var f in p.Fotograflar.Where(x => x.Grup == kimlik || x.Kimlik == kimlik))
         {
             if (string.IsNullOrWhiteSpace(f.Base64)) continue;
             byte[] veri;
@@ -189,8 +189,8 @@ public static partial class VeriRaporuVeri
             string tur = veri.Length > 3 && veri[0] == 0x89 && veri[1] == 0x50 ? "image/png" : "image/jpeg";
             // The borehole name is tried before the pit name. Photos matched only by well or
             // trench id keep their bare title.
-            string kuyuAdi = p.Sondajlar.FirstOrDefault(x => x.Id == f.SondajId)?.Ad
-                ?? p.Cukurlar.FirstOrDefault(x => x.Id == f.CukurId)?.Ad;
+            string kuyuAdi = p.Sondajlar.FirstOrDefault(x => x.FotografKimlikleri.Contains(f.Kimlik))?.Ad
+                ?? p.Cukurlar.FirstOrDefault(x => x.FotografKimlikleri.Contains(f.Kimlik))?.Ad;
             // A title that already starts with the name is used as is, so the name is not doubled.
             string etiket = kuyuAdi is not null && f.Baslik.StartsWith(kuyuAdi, StringComparison.Ordinal)
                 ? f.Baslik
@@ -253,8 +253,8 @@ public static partial class VeriRaporuVeri
             // each one lands in at most one row.
             string numuneler = string.Join(", ", x.Numuneler.Where(n => derinlikAlt <= n.UstM && n.UstM < derinlikUst).Select(n => n.TurKisaltma));
             // Only the first SPT, pressuremeter and core run whose top falls in the row is shown.
-            var spt = x.Sptler.FirstOrDefault(s => derinlikAlt <= s.UstM && s.UstM < derinlikUst);
-            var presiyo = x.Presiyometreler.FirstOrDefault(s => derinlikAlt <= s.UstM && s.UstM < derinlikUst);
+            var spt = x.Sptler.FirstOrDefault(s => derinlikAlt <= s.DerinlikM && s.DerinlikM < derinlikUst);
+            var presiyo = x.Presiyometreler.FirstOrDefault(s => derinlikAlt <= s.DerinlikM && s.DerinlikM < derinlikUst);
             var karot = x.Karotlar.FirstOrDefault(s => derinlikAlt <= s.UstM && s.UstM < derinlikUst);
             bool araliktaKarot = karot is not null && karot.UstM >= derinlikAlt && karot.UstM < derinlikUst;
             // A layer with a blank description gets a generated one instead.
@@ -302,8 +302,8 @@ public static partial class VeriRaporuVeri
         bool ingilizce = OrtakDil.IngilizceMi;
         // Legend ids are kept in first-appearance order, boreholes before pits. Null ids are
         // dropped and duplicates removed.
-        var lejantKodlari = p.Sondajlar.SelectMany(x => x.LogTabakalari)
-            .Concat(p.Cukurlar.SelectMany(x => x.LogTabakalari))
+        var lejantKodlari = p.Sondajlar.SelectMany(x => x.Tabakalar)
+            .Concat(p.Cukurlar.SelectMany(x => x.Tabakalar))
             .Select(t => t.LejantId)
             .Where(k => k is not null)
             .Distinct()
@@ -334,9 +334,9 @@ public static partial class VeriRaporuVeri
         }
         // Custom units are grouped by the untrimmed name and colour, and the first layer of each
         // group is kept. A blank name is excluded.
-        foreach (var t in p.Sondajlar.SelectMany(x => x.LogTabakalari).Concat(p.Cukurlar.SelectMany(x => x.LogTabakalari))
+        foreach (var t in p.Sondajlar.SelectMany(x => x.Tabakalar).Concat(p.Cukurlar.SelectMany(x => x.Tabakalar))
                     .Where(t => t.LejantId is null && t.KullaniciBirimAdi.Trim().Length > 0)
-                    .GroupBy(t => (Ad: t.KullaniciBirimAdi, Renk: t.KullaniciRengi))
+                    .GroupBy(t => (Ad: t.KullaniciBirimAdi, Renk: t.Renk))
                     .Select(g => g.First()))
         {
             var ozel = Ek6Lejant.Bul(t.LejantId);

@@ -19,7 +19,7 @@ public static partial class VeriRaporuVeri
         int dk = x.Numuneler.Count(n => n.Tur == NumuneTuru.UD);
         // Depth falls back to TabakaDerinligiM when DerinlikM is zero or negative. A null SonGarnerexM
         // prints "End"/"Bitti" rather than a level.
-        return Tablo((en ? "BOREHOLE LOG — " : "SONDAJ TUTANAĞI — ") + x.Ad,
+        return TabloYap((en ? "BOREHOLE LOG — " : "SONDAJ TUTANAĞI — ") + x.Ad,
             new (string, string)[]
             {
                 (En("PROJE","PROJECT"), p.Kunye.ProjeAdi),
@@ -53,7 +53,7 @@ public static partial class VeriRaporuVeri
         string En(string tr, string ing) => en ? ing : tr;
         // Strata descriptions are joined in list order, so an empty list leaves the cell blank. A
         // null wear value shows "—".
-        return Tablo(En("KUYU TUTANAĞI — ", "TEST PIT LOG — ") + c.Ad,
+        return TabloYap(En("KUYU TUTANAĞI — ", "TEST PIT LOG — ") + c.Ad,
             new (string, string)[]
             {
                 (En("PROJE","PROJECT"), p.Kunye.ProjeAdi),
@@ -79,13 +79,13 @@ public static partial class VeriRaporuVeri
         string En(string tr, string ing) => en ? ing : tr;
         // darbe/N: SPT numunesi için (bulunursa)
         SptKaydi? sp = n.Tur == NumuneTuru.SPT && sptler != null
-            ? sptler.FirstOrDefault(s => Math.Abs((s.DerinlikUstM + (s.DerinlikAltM - s.DerinlikUstM) / 2.0) - (n.UstM + (n.AltM - n.UstM) / 2.0)) < 0.05)
+            ? sptler.FirstOrDefault(s => Math.Abs((s.DerinlikM + 0.225) - (n.UstM + (n.AltM - n.UstM) / 2.0)) < 0.05)
             : null;
         // The blow-count row uses the first SPT record whose mid-depth lies within 0.05 m of the
         // sample's mid-depth. A 1.50–1.95 sample (mid 1.725) matches a 1.50–1.95 test, but not a
         // 1.60–2.00 test (mid 1.80, 0.075 off). It shows "—" for non-SPT samples, a null list or
         // no match. The contractor and controller cells stay empty as spaces to fill in.
-        return Tablo(En("NUMUNE ETİKETİ — ","SAMPLE LABEL — ") + kimlik,
+        return TabloYap(En("NUMUNE ETİKETİ — ","SAMPLE LABEL — ") + kimlik,
             new (string, string)[]
             {
                 (En("PROJE","PROJECT"), p.Kunye.YukleniciFirma),

@@ -84,7 +84,7 @@ public static partial class VeriRaporuVeri
             }
             // Sorts by top depth. A sample without a depth gets 1e9 plus its Sira, so it follows
             // all depth-bearing samples in Sira order. For example, Sira 3 gives 1000000003.
-            System.Collections.Generic.List<(VeriRaporu.Model.LabSonucu s, System.ValueTuple<double, double>? h)> z = System.Linq.Enumerable.ToList(System.Linq.Enumerable.OrderBy(System.Linq.Enumerable.Select(x, (VeriRaporu.Model.LabSonucu s) => (s, h: VeriRaporu.Hesap.HazirlikProfili.LabDerinligi(p, s))), ((VeriRaporu.Model.LabSonucu s, System.ValueTuple<double, double>? h) k) => (!k.h.HasValue) ? (1E+09 + (double)k.s.Sira) : k.h.Value.Item1));
+            System.Collections.Generic.List<(VeriRaporu.Model.LabSonucu s, System.ValueTuple<double, double>? h)> z = System.Linq.Enumerable.ToList(System.Linq.Enumerable.OrderBy(System.Linq.Enumerable.Select(x, (VeriRaporu.Model.LabSonucu s) => (s, h: p.NumuneDerinligi(s.NumuneKimligi))), ((VeriRaporu.Model.LabSonucu s, System.ValueTuple<double, double>? h) k) => (!k.h.HasValue) ? (1E+09 + (double)p.LabSonuclari.IndexOf(k.s)) : k.h.Value.Item1));
             // Drops samples with no value in any kept column. Filtering after the sort keeps the
             // depth order, because Where preserves sequence order.
             z = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(z, ((VeriRaporu.Model.LabSonucu s, System.ValueTuple<double, double>? h) e) => System.Linq.Enumerable.Any(y, (LabKolonu k) => k.Deger(e.s).Length > 0)));
@@ -167,7 +167,7 @@ public static partial class VeriRaporuVeri
                 new DogalHucre(bulgu.Kod, (string)null, false, (string)null, 1, false),
                 new DogalHucre(QuadeLin.Ortak.OrtakDil.Metin(bulgu.Kural), (string)null, false, (string)null, 1, false),
                 new DogalHucre(QuadeLin.Ortak.OrtakDil.Metin(bulgu.Madde), (string)null, false, (string)null, 1, false),
-                new DogalHucre(DurumMetni(bulgu.Durum), durum, true, (string)null, 1, true),
+                new DogalHucre(BekciAdi(bulgu.Durum), durum, true, (string)null, 1, true),
                 new DogalHucre(bulgu.Aciklama, (string)null, false, (string)null, 1, false)
             });
         }
@@ -240,7 +240,7 @@ public static partial class VeriRaporuVeri
         return aqa.ath.E();
     }
 
-    internal static string DegerYaz(double? r, string s)
+    internal static string DegerYaz(double? r, string s = "0.00")
     {
         if (!r.HasValue)
         {

@@ -29,4 +29,14 @@ sealed class Catalog
             return Loader is null;
         }
     }
+
+    public string GetTitle() => Title;
+    public string GetAuthor() => Author;
+    public string GetRegion() => Region;
+    public string GetCategory() => Category;
+    public string GetSubtitle() => Subtitle;
+    public string GetDescription() => Description;
+    public string GetStatus() => Status;
+    public string GetVersion() => Version;
+    public string GetSource() => Source;
 }

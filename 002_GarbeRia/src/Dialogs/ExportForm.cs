@@ -93,7 +93,7 @@ internal sealed class ExportForm : Form {
             this.reportTextBox.Text = r.BuildDetailedReport().Replace(Resources.Messages.NewLineFrom(), Resources.Messages.NewLineTo()).Replace(Resources.Messages.NewLineTo(), Resources.Messages.NewLineFrom());
             this.statusLabel.Text = r.FormatCounts();
             // Green only when HasOnlyCategoryA holds; otherwise red.
-            this.statusLabel.ForeColor = (r.HasOnlyCategoryA() ? Color.DarkGreen : Color.Firebrick);
+            this.statusLabel.ForeColor = (r.HasOnlyCategoryA ? Color.DarkGreen : Color.Firebrick);
         } catch (OperationCanceledException) {
             if (!base.IsDisposed) {
                 this.statusLabel.Text = ExportForm.Localize(Resources.Messages.CancelledTr(), Resources.Messages.CancelledEn());
@@ -121,7 +121,7 @@ internal sealed class ExportForm : Form {
             val.Filter = (asJson ? ExportForm.Localize(Resources.Messages.JsonFilterTr(), Resources.Messages.JsonFilterEn()) : ExportForm.Localize(Resources.Messages.ReportFilterTr(), Resources.Messages.ReportFilterEn()));
             // The invariant culture keeps the timestamp in the file name independent of the user's
             // regional settings.
-            val.FileName = Resources.Messages.ReportFilePrefix() + this.report.Timestamp().ToString(Resources.Messages.ReportDateFormat(), CultureInfo.InvariantCulture) + (asJson ? Resources.Messages.JsonExtension() : Resources.Messages.ReportExtension());
+            val.FileName = Resources.Messages.ReportFilePrefix() + this.report.Timestamp.ToString(Resources.Messages.ReportDateFormat(), CultureInfo.InvariantCulture) + (asJson ? Resources.Messages.JsonExtension() : Resources.Messages.ReportExtension());
             val.OverwritePrompt = true;
             if (val.ShowDialog(this) != DialogResult.OK) {
                 return;

@@ -60,39 +60,39 @@ internal static class ChartCalculations
     public static double ClampedReduction(double value, double factor, double amount)
         => Math.Max(0, value - ScaleFactor * factor * amount);
 
-    public static double ComputeSingleResult(IReadOnlyList<Quadruple> points, double height, double velocity, Parameters parameters)
+    public static double ComputeSingleResult(IReadOnlyList<Quadruple> points, double height, double velocity, ModelParameters parameters)
     {
         if(points.Count == 0)
             return 0;
         double ratio = velocity / height;
         var first = points[0];
         // Only the first point is used. First() is a percentage, so 50 becomes a level of 0.5.
-        double level = first.First() / 100;
+        double level = first.First / 100;
         double secondary = SegmentMath.SolveEquivalentLinear(level, height, velocity, ratio, parameters.a(), parameters.B(), parameters.b(), parameters.C(), parameters.c()).Item2;
         double integral = IntegrateWeighted(level, height, velocity, ratio, parameters.a(), parameters.B(), parameters.b(), parameters.C(), parameters.c());
         double degradation = SegmentMath.ApplyDegradation(secondary, parameters.D(), parameters.d(), parameters.E());
-        return ClampedReduction(first.Third(), degradation, integral);
+        return ClampedReduction(first.Third, degradation, integral);
     }
 
-    public static SummaryStatistics BuildSummary(IReadOnlyList<Quadruple> items, double height, double velocity, Parameters parameters, double baseValue, double threshold)
+    public static SummaryStatistics BuildSummary(IReadOnlyList<Quadruple> items, double height, double velocity, ModelParameters parameters, double baseValue, double threshold)
     {
         double ratio = velocity / height;
-        var points = new List<ScoredPoint>(items.Count);
+        var points = new List<ModeShape>(items.Count);
         foreach(var item in items)
         {
-            double level = item.First() / 100;
+            double level = item.First / 100;
             var solution = SegmentMath.SolveEquivalentLinear(level, height, velocity, ratio, parameters.a(), parameters.B(), parameters.b(), parameters.C(), parameters.c());
             double primary = solution.Item1, secondary = solution.Item2;
             double integral = IntegrateWeighted(level, height, velocity, ratio, parameters.a(), parameters.B(), parameters.b(), parameters.C(), parameters.c());
             double degradation = SegmentMath.ApplyDegradation(secondary, parameters.D(), parameters.d(), parameters.E());
-            var point = new ScoredPoint();
-            point.A(item.First());
-            point.a(item.Second());
+            var point = new ModeShape();
+            point.A(item.First);
+            point.a(item.Second);
             point.B(secondary);
-            point.b(item.Third());
+            point.b(item.Third);
             point.C(integral);
             point.c(baseValue + degradation * integral);
-            point.D(item.Fourth());
+            point.D(item.Fourth);
             point.d(primary);
             point.E(degradation);
             points.Add(point);
@@ -139,19 +139,19 @@ internal static class ChartCalculations
         return result;
     }
 
-    public static List<ValidationIssue> CollectWarnings(Parameters parameters, double height, double velocity)
+    public static List<ValidationIssue> CollectWarnings(ModelParameters parameters, double height, double velocity)
     {
         var issues = new List<ValidationIssue>();
-        foreach((ParameterKind kind, double value, string label) in new (ParameterKind, double, string)[]
+        foreach((ParameterKey kind, double value, string label) in new (ParameterKey, double, string)[]
         {
-            (ParameterKind.A, parameters.a(), Resources.Messages.ed()),
-            (ParameterKind.a, parameters.B(), Resources.Messages.eE()),
-            (ParameterKind.B, parameters.b(), Resources.Messages.ee()),
-            (ParameterKind.b, parameters.C(), Resources.Messages.eF()),
-            (ParameterKind.C, parameters.c(), Resources.Messages.ef()),
-            (ParameterKind.c, parameters.D(), Resources.Messages.eG()),
-            (ParameterKind.D, parameters.d(), Resources.Messages.eg()),
-            (ParameterKind.d, parameters.E(), Resources.Messages.eH())
+            (ParameterKey.ShearModulus, parameters.a(), Resources.Messages.ed()),
+            (ParameterKey.Density, parameters.B(), Resources.Messages.eE()),
+            (ParameterKey.Depth, parameters.b(), Resources.Messages.ee()),
+            (ParameterKey.Velocity, parameters.C(), Resources.Messages.eF()),
+            (ParameterKey.Damping, parameters.c(), Resources.Messages.ef()),
+            (ParameterKey.Porosity, parameters.D(), Resources.Messages.eG()),
+            (ParameterKey.Saturation, parameters.d(), Resources.Messages.eg()),
+            (ParameterKey.YieldStrain, parameters.E(), Resources.Messages.eH())
         })
         {
             if(!double.IsFinite(value))
@@ -162,15 +162,15 @@ internal static class ChartCalculations
         if(issues.Count > 0)
             return issues;
         if(!(parameters.b() > 0))
-            issues.Add(new ValidationIssue(new[] { ParameterKind.B }, Resources.Messages.ei(), Resources.Messages.eJ()));
+            issues.Add(new ValidationIssue(new[] { ParameterKey.Depth }, Resources.Messages.ei(), Resources.Messages.eJ()));
         if(!(parameters.C() > 0))
-            issues.Add(new ValidationIssue(new[] { ParameterKind.b }, Resources.Messages.ej(), Resources.Messages.eK()));
+            issues.Add(new ValidationIssue(new[] { ParameterKey.Velocity }, Resources.Messages.ej(), Resources.Messages.eK()));
         if(parameters.c() < 0)
-            issues.Add(new ValidationIssue(new[] { ParameterKind.C }, Resources.Messages.ek(), Resources.Messages.eL()));
+            issues.Add(new ValidationIssue(new[] { ParameterKey.Damping }, Resources.Messages.ek(), Resources.Messages.eL()));
         // If a alone exceeds 1, the combined a+B checks are skipped and only this issue is
         // reported for them.
         if(parameters.a() > 1 + 1e-12)
-            issues.Add(new ValidationIssue(new ParameterKind[1], Resources.Messages.el(), Resources.Messages.eM()));
+            issues.Add(new ValidationIssue(new ParameterKey[1], Resources.Messages.el(), Resources.Messages.eM()));
         else if(parameters.C() > 0 && parameters.c() >= 0)
         {
             if(parameters.c() <= 1e-14)
@@ -179,24 +179,24 @@ internal static class ChartCalculations
                 // 1 gives share 0.5, and a = 0.6 with B = 0.9 gives 1.05, which is flagged.
                 double share = parameters.C() / (1 + parameters.C()), total = parameters.a() + share * parameters.B();
                 if(total > 1 + 1e-12)
-                    issues.Add(new ValidationIssue(new[] { ParameterKind.A, ParameterKind.a }
+                    issues.Add(new ValidationIssue(new[] { ParameterKey.ShearModulus, ParameterKey.Density }
                     , Resources.Messages.em() + FormatLocal(total, Resources.Messages.eN()) + Resources.Messages.en()
                     , Resources.Messages.em() + FormatInvariant(total, Resources.Messages.eN()) + Resources.Messages.eO()));
             }
             else if(parameters.B() > 0 && parameters.a() + parameters.B() > 1 + 1e-12)
             {
                 double total = parameters.a() + parameters.B();
-                issues.Add(new ValidationIssue(new[] { ParameterKind.A, ParameterKind.a }
+                issues.Add(new ValidationIssue(new[] { ParameterKey.ShearModulus, ParameterKey.Density }
                 , Resources.Messages.eo() + FormatLocal(total, Resources.Messages.eN()) + Resources.Messages.en()
                 , Resources.Messages.eo() + FormatInvariant(total, Resources.Messages.eN()) + Resources.Messages.eO()));
             }
         }
         if(!(parameters.D() > 0) || parameters.D() > 1)
-            issues.Add(new ValidationIssue(new[] { ParameterKind.c }, Resources.Messages.eP(), Resources.Messages.ep()));
+            issues.Add(new ValidationIssue(new[] { ParameterKey.Porosity }, Resources.Messages.eP(), Resources.Messages.ep()));
         if(parameters.d() < 0 || parameters.d() > 1)
-            issues.Add(new ValidationIssue(new[] { ParameterKind.D }, Resources.Messages.eQ(), Resources.Messages.eq()));
+            issues.Add(new ValidationIssue(new[] { ParameterKey.Saturation }, Resources.Messages.eQ(), Resources.Messages.eq()));
         if(!(parameters.E() > 0))
-            issues.Add(new ValidationIssue(new[] { ParameterKind.d }, Resources.Messages.eR(), Resources.Messages.er()));
+            issues.Add(new ValidationIssue(new[] { ParameterKey.YieldStrain }, Resources.Messages.eR(), Resources.Messages.er()));
         // The coverage solve runs only when its inputs are positive. A non-finite result is
         // flagged the same as one below MinimumCoverage, with 1e-9 of slack.
         if(parameters.b() > 0 && parameters.C() > 0 && parameters.c() >= 0 && height > 0 && velocity > 0)
@@ -204,7 +204,7 @@ internal static class ChartCalculations
             double ratio = velocity / height;
             double coverage = SegmentMath.SolveEquivalentLinear(0.1, height, velocity, ratio, parameters.a(), parameters.B(), parameters.b(), parameters.C(), parameters.c()).Item1 / velocity;
             if(!double.IsFinite(coverage) || coverage + 1e-9 < MinimumCoverage)
-                issues.Add(new ValidationIssue(new[] { ParameterKind.A, ParameterKind.a }
+                issues.Add(new ValidationIssue(new[] { ParameterKey.ShearModulus, ParameterKey.Density }
                 , Resources.Messages.eS() + FormatLocal(coverage, Resources.Messages.es()) + Resources.Messages.eT()
                 , Resources.Messages.et() + FormatInvariant(coverage, Resources.Messages.es()) + Resources.Messages.eU()));
         }

@@ -44,7 +44,7 @@ internal static class PortfolioSelector
     {
         var sw = Stopwatch.StartNew();
         int n = kayitlar.Count, mHedef = hedefS.Count;
-        int adet = p.ColumnWidth();
+        int adet = p.ColumnWidth;
         var alpha = new double[n]; var eldeGoruluk = new double[n]; var gecerli = new bool[n];
         var gerekceler = new string[n]; var nrm = new double[n][];
         for (int i = 0; i < n; i++)
@@ -52,23 +52,23 @@ internal static class PortfolioSelector
             var g = kayitlar[i]; gerekceler[i] = "";
             // Mismatched records keep a zero row, so nrm stays indexable by record; they never
             // become candidates.
-            if (g.Values().Length != mHedef) { gerekceler[i] = "Spektrum periyot sayisi hedefle uyusmuyor."; nrm[i] = new double[mHedef]; alpha[i] = double.NaN; continue; }
+            if (g.Values.Length != mHedef) { gerekceler[i] = "Spektrum periyot sayisi hedefle uyusmuyor."; nrm[i] = new double[mHedef]; alpha[i] = double.NaN; continue; }
             // A value from Spread() takes precedence over the least-squares factor.
-            alpha[i] = g.Spread() ?? ComputeBeta(g.Values(), hedefS);
-            eldeGoruluk[i] = (double.IsFinite(alpha[i])) ? ComputeRelativeError(g.Values(), hedefS, alpha[i]) : double.NaN;
+            alpha[i] = g.Spread ?? ComputeBeta(g.Values, hedefS);
+            eldeGoruluk[i] = (double.IsFinite(alpha[i])) ? ComputeRelativeError(g.Values, hedefS, alpha[i]) : double.NaN;
             nrm[i] = new double[mHedef];
             for (int k = 0; k < mHedef; k++)
-                nrm[i][k] = hedefS[k] > 1e-12 && double.IsFinite(alpha[i]) ? alpha[i] * g.Values()[k] / hedefS[k] : 0;
+                nrm[i][k] = hedefS[k] > 1e-12 && double.IsFinite(alpha[i]) ? alpha[i] * g.Values[k] / hedefS[k] : 0;
             if (!(double.IsFinite(alpha[i]) && alpha[i] > 0)) { gerekceler[i] = "Olcek katsayisi gecersiz."; continue; }
             bool gecersiz = false;
-            if (p.ShowHeader())
+            if (p.ShowHeader)
             {
-                if (alpha[i] < p.Threshold() - 1e-12 || alpha[i] > p.Multiplier() + 1e-12) { gerekceler[i] = Resources.Messages.CW() + alpha[i].ToString(Resources.Messages.Cw()) + Resources.Messages.CX(); gecersiz = true; }
+                if (alpha[i] < p.Threshold - 1e-12 || alpha[i] > p.Multiplier + 1e-12) { gerekceler[i] = Resources.Messages.CW() + alpha[i].ToString(Resources.Messages.Cw()) + Resources.Messages.CX(); gecersiz = true; }
             }
             // Checks stop at the first failure, so only one reason is recorded.
-            if (!gecersiz && Asildi(g.Minimum(), p.Ceiling(), p.Floor())) { gerekceler[i] = "PGA sinir disi."; gecersiz = true; }
-            if (!gecersiz && Asildi(g.Maximum(), p.Baseline(), p.Offset())) { gerekceler[i] = "PGV sinir disi."; gecersiz = true; }
-            if (!gecersiz && Asildi(g.Average(), p.Scale(), p.Limit())) { gerekceler[i] = "PGD sinir disi."; gecersiz = true; }
+            if (!gecersiz && Asildi(g.Minimum, p.Ceiling, p.Floor)) { gerekceler[i] = "PGA sinir disi."; gecersiz = true; }
+            if (!gecersiz && Asildi(g.Maximum, p.Baseline, p.Offset)) { gerekceler[i] = "PGV sinir disi."; gecersiz = true; }
+            if (!gecersiz && Asildi(g.Average(), p.Scale, p.Limit)) { gerekceler[i] = "PGD sinir disi."; gecersiz = true; }
             gecerli[i] = !gecersiz;
         }
         var olayNo = new int[n];
@@ -78,13 +78,13 @@ internal static class PortfolioSelector
         {
             // Records without an event code get a per-index key, so they never share a cap.
             // Matching ignores case and surrounding spaces.
-            var kod = string.IsNullOrWhiteSpace(kayitlar[i].Subtitle()) ? Resources.Messages.CZ() + i.ToString() : kayitlar[i].Subtitle().Trim();
+            var kod = string.IsNullOrWhiteSpace(kayitlar[i].Subtitle) ? Resources.Messages.CZ() + i.ToString() : kayitlar[i].Subtitle.Trim();
             if (!gruplar.TryGetValue(kod, out int g)) { g = olayAdlari.Count; gruplar[kod] = g; olayAdlari.Add(kod); }
             olayNo[i] = g;
         }
         // Zero or negative Decimals() means no per-event cap; int.MaxValue is the sentinel tested
         // throughout.
-        int depremBasi = p.Decimals() > 0 ? p.Decimals() : int.MaxValue;
+        int depremBasi = p.Decimals > 0 ? p.Decimals : int.MaxValue;
         var aday = Enumerable.Range(0, n).Where(i => gecerli[i]).ToArray();
         if (adet <= 0 || aday.Length < adet || !HasEnoughEvents(aday, olayNo, depremBasi, adet))
         {
@@ -99,17 +99,17 @@ internal static class PortfolioSelector
             return sonuc;
         }
 
-        Statistics Ozetle(int[] secim) => BuildStatistics(secim, nrm, eldeGoruluk, mHedef, adet, p.LineSpacing(), kayitlar, olayNo, olayAdlari);
+        Statistics Ozetle(int[] secim) => BuildStatistics(secim, nrm, eldeGoruluk, mHedef, adet, p.LineSpacing, kayitlar, olayNo, olayAdlari);
 
         var arama = new CardinalitySearch(nrm, eldeGoruluk, olayNo, depremBasi, adet, mHedef, p, sw, ct);
-        double sure = Math.Max(0.1, p.MaxLength());
+        double sure = Math.Max(0.1, p.MaxLength);
         // Phase budgets as fractions of the total: 0.15 for the start set, 0.45 for the main
         // search, 0.15 for the pool search, then 0.05 and 0.25 for refinement. Each deadline
         // counts from the start of its phase and is at least 0.05 s.
         arama.SetTimeLimit(0.15 * sure);
         int[] baslangic = arama.ImproveSelection(arama.BuildGreedySelection(aday), aday, s => arama.EvaluateMinAverage(s), false);
         // The pool holds the best set plus Padding() alternatives.
-        arama.PoolSize = Math.Max(0, p.Padding()) + 1;
+        arama.PoolSize = Math.Max(0, p.Padding) + 1;
         arama.SetTimeLimit(0.45 * sure);
         // The first pass prunes against the best score only. The second pass, seeded with its
         // result, prunes against the worst pool member.
@@ -117,7 +117,7 @@ internal static class PortfolioSelector
         var (enIyi, tamamlandi) = arama.RunSearch(aday, baslangic);
         bool havuzTamam = false;
         // The pool search only follows a finished main search; otherwise havuzTamam stays false.
-        if (tamamlandi && p.Padding() > 0)
+        if (tamamlandi && p.Padding > 0)
         {
             arama.SetTimeLimit(0.15 * sure);
             arama.UsePoolBound = true;
@@ -132,19 +132,19 @@ internal static class PortfolioSelector
             sonuc.SetRatio(sw.Elapsed.TotalSeconds);
             sonuc.SetIsEnabled(tamamlandi);
             string mesaj = !tamamlandi
-                ? Resources.Messages.cc() + p.Cutoff()?.ToString(Resources.Messages.cD()) + Resources.Messages.cd()
-                : Resources.Messages.cE() + p.Cutoff()?.ToString(Resources.Messages.cD()) + Resources.Messages.ce();
+                ? Resources.Messages.cc() + p.Cutoff?.ToString(Resources.Messages.cD()) + Resources.Messages.cd()
+                : Resources.Messages.cE() + p.Cutoff?.ToString(Resources.Messages.cD()) + Resources.Messages.ce();
             sonuc.SetTitle(mesaj);
             return sonuc;
         }
         Statistics enIyiOzet = Ozetle(enIyi);
         int[] secilen = enIyi;
         bool iyilestirmeTamam = true;
-        if (p.AutoScale() && p.Epsilon() > 0)
+        if (p.AutoScale && p.Epsilon > 0)
         {
             // Refinement may give up to Epsilon() of coverage. A best minimum average of 1.10 with
             // Epsilon 0.1 gives a floor of 1.0, and above it the lowest summed error wins.
-            double enAzPuan = enIyiOzet.Total() / (1 + p.Epsilon());
+            double enAzPuan = enIyiOzet.Total / (1 + p.Epsilon);
             arama.SetTimeLimit(0.05 * sure);
             // ImproveSelection maximises, so a lower error sum scores higher and sets below the
             // floor score negative infinity.
@@ -157,10 +157,10 @@ internal static class PortfolioSelector
         // holds sorted indices, so the comparison ignores order.
         List<Statistics> alternatifler = arama.Pool
             .Select(Ozetle)
-            .Where(s => !s.Buckets().SequenceEqual(secilenOzet.Buckets()))
+            .Where(s => !s.Buckets.SequenceEqual(secilenOzet.Buckets))
             .OrderBy(s => s.Ratio())
             .ThenBy(s => s.BaseValue())
-            .Take(Math.Max(0, p.Padding()))
+            .Take(Math.Max(0, p.Padding))
             .ToList();
         bool tam = tamamlandi & iyilestirmeTamam;
         // Primary is the refined set and Secondary the coverage-optimal one. They are the same set
@@ -170,19 +170,19 @@ internal static class PortfolioSelector
         sonucSecim.SetWeights(alpha); sonucSecim.SetSamples(eldeGoruluk); sonucSecim.SetFlags(gecerli); sonucSecim.SetLabels(gerekceler);
         sonucSecim.SetIsEnabled(tam);
         sonucSecim.SetIsReady(havuzTamam);
-        sonucSecim.SetThreshold(arama.UpperBound > 0 ? p.LineSpacing() / arama.UpperBound : double.NaN);
+        sonucSecim.SetThreshold(arama.UpperBound > 0 ? p.LineSpacing / arama.UpperBound : double.NaN);
         sonucSecim.SetTimestamp(arama.NodeCount);
         sonucSecim.SetRatio(sw.Elapsed.TotalSeconds);
         string ozet;
         if (!tam)
         {
-            string bas = Resources.Messages.cF() + p.MaxLength().ToString(Resources.Messages.cf()) + Resources.Messages.cG()
+            string bas = Resources.Messages.cF() + p.MaxLength.ToString(Resources.Messages.cf()) + Resources.Messages.cG()
                 + arama.NodeCount.ToString(Resources.Messages.cg()) + Resources.Messages.cH();
             // Gap between the root bound and the best found, in percent: a bound of 1.2 over 1.0
             // gives 20. Left empty when either is not positive.
-            string fark = !(arama.UpperBound > 0) || !(enIyiOzet.Total() > 0)
+            string fark = !(arama.UpperBound > 0) || !(enIyiOzet.Total > 0)
                 ? ""
-                : Resources.Messages.ch() + ((arama.UpperBound / enIyiOzet.Total() - 1) * 100).ToString(Resources.Messages.cI()) + Resources.Messages.ci();
+                : Resources.Messages.ch() + ((arama.UpperBound / enIyiOzet.Total - 1) * 100).ToString(Resources.Messages.cI()) + Resources.Messages.ci();
             ozet = bas + fark;
         }
         else
@@ -256,17 +256,17 @@ internal static class PortfolioSelector
         {
             // Here all records without a code are counted under one label, unlike the cap
             // grouping.
-            string kod = string.IsNullOrWhiteSpace(kayitlar[k].Subtitle()) ? Resources.Messages.cl() : kayitlar[k].Subtitle().Trim();
+            string kod = string.IsNullOrWhiteSpace(kayitlar[k].Subtitle) ? Resources.Messages.cl() : kayitlar[k].Subtitle.Trim();
             olayBasi[kod] = olayBasi.TryGetValue(kod, out int say) ? say + 1 : 1;
         }
         var ozet = new Statistics();
-        ozet.Buckets(secim.OrderBy(k => k).ToArray());
-        ozet.Total(enAz);
-        ozet.Weight(aralik);
-        ozet.Capacity(enAzPeriyot);
-        ozet.Exponent(enCok);
-        ozet.BaseValue(secim.Length != 0 ? secim.Average(k => hatalar[k]) : double.NaN);
-        ozet.Lookup(olayBasi);
+        ozet.Buckets = secim.OrderBy(k => k).ToArray();
+        ozet.Total = enAz;
+        ozet.Weight = aralik;
+        ozet.Capacity = enAzPeriyot;
+        ozet.Exponent = enCok;
+        ozet.BaseValue = secim.Length != 0 ? secim.Average(k => hatalar[k]) : double.NaN;
+        ozet.Lookup = olayBasi;
         return ozet;
     }
 
@@ -376,7 +376,7 @@ internal static class PortfolioSelector
         /// </summary>
         private bool WithinSpreadLimit(int[] selection)
         {
-            if (!options.Cutoff().HasValue) return true;
+            if (!options.Cutoff.HasValue) return true;
             double min = double.PositiveInfinity;
             double max = 0;
             for (int p = 0; p < periodCount; p++)
@@ -386,7 +386,7 @@ internal static class PortfolioSelector
                 min = Math.Min(min, sum);
                 max = Math.Max(max, sum);
             }
-            if (min > 0) return max / min <= options.Cutoff().Value + 1e-12;
+            if (min > 0) return max / min <= options.Cutoff.Value + 1e-12;
             return false;
         }
 

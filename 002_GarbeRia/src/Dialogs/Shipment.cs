@@ -12,4 +12,16 @@ sealed record class Shipment(
     double? Discount,
     ResultStatus Kind,
     string Note,
-    string Tag);
+    string Tag)
+{
+    public string GetSku() => Sku;
+    public string GetLabel() => Label;
+    public string GetRegion() => Region;
+    public double GetWeight() => Weight;
+    public double GetWidth() => Width;
+    public double GetHeight() => Height;
+    public double? GetDiscount() => Discount;
+    public ResultStatus GetKind() => Kind;
+    public string GetNote() => Note;
+    public string GetTag() => Tag;
+}

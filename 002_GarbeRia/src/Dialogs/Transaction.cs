@@ -11,4 +11,15 @@ sealed record class Transaction(
     double? Rate,
     string Note,
     string Reference = "",
-    string Memo = "");
+    string Memo = "")
+{
+    public string GetCode() => Code;
+    public string GetLabel() => Label;
+    public string GetUnit() => Unit;
+    public string GetCurrency() => Currency;
+    public double GetAmount() => Amount;
+    public double? GetRate() => Rate;
+    public string GetNote() => Note;
+    public string GetReference() => Reference;
+    public string GetMemo() => Memo;
+}

@@ -17,7 +17,7 @@ public partial class MainForm : Form
     {
         var functions = new SpectrumFunctionSet();
         functions.MainWindow2 = this;
-        if (IsSecondMode())
+        if (IsSecondMode)
         { ShowSummary(); return; }
         // Selection index 2 is rejected here, and RefreshResultsView disables the button for it
         // too.

@@ -25,12 +25,12 @@ public partial class MainForm : Form
             return;
         }
 
-        var xMax = seriler.Where(s => s.Samples().Count > 0).Select(s => s.Samples().Max()).DefaultIfEmpty(1).Max();
+        var xMax = seriler.Where(s => s.Samples.Count > 0).Select(s => s.Samples().Max()).DefaultIfEmpty(1).Max();
         var maksin = seriler.SelectMany(s => degerSecici(s)).Select(v => Math.Abs(v * olcek)).DefaultIfEmpty(1).Max();
         if (xMax <= 0) { xMax = 1; }
         // The time axis starts at the smallest sample time or at 0, whichever is lower. xMax is
         // forced positive first, so the axis span is never zero.
-        var yAdim = Math.Min(0, seriler.Where(s => s.Samples().Count > 0).Select(s => s.Samples().Min()).DefaultIfEmpty(0).Min());
+        var yAdim = Math.Min(0, seriler.Where(s => s.Samples.Count > 0).Select(s => s.Samples().Min()).DefaultIfEmpty(0).Min());
         var xUzunluk = xMax - yAdim;
         // All-zero values would make the amplitude 0 and the y mapping divide by zero.
         if (maksin <= 0) { maksin = 1; }
@@ -43,7 +43,7 @@ public partial class MainForm : Form
             var deger = degerSecici(seri);
             // Only indices present in both the time list and the value list are used, so lists of
             // different lengths cannot index out of range.
-            var adet = Math.Min(seri.Samples().Count, deger.Count);
+            var adet = Math.Min(seri.Samples.Count, deger.Count);
             if (adet < 2) { continue; }
             // The stride keeps about max(500, 2 × width) points; for 20000 samples on a 400 px
             // frame, it is 20000 / 800 = 25. Short series keep every sample.
@@ -51,7 +51,7 @@ public partial class MainForm : Form
             var noktalar = new List<PointF>(adet / adim + 2);
             for (var i = 0; i < adet; i += adim)
             {
-                var x = (float)(cerceve.Left + (seri.Samples()[i] - yAdim) / xUzunluk * cerceve.Width);
+                var x = (float)(cerceve.Left + (seri.Samples[i] - yAdim) / xUzunluk * cerceve.Width);
                 var y = (float)(orta - deger[i] * olcek / maksin * (cerceve.Height / 2D));
                 noktalar.Add(new PointF(x, y));
             }
@@ -60,10 +60,10 @@ public partial class MainForm : Form
             if ((adet - 1) % adim != 0)
             {
                 var son = adet - 1;
-                noktalar.Add(new PointF((float)(cerceve.Left + (seri.Samples()[son] - yAdim) / xUzunluk * cerceve.Width), (float)(orta - deger[son] * olcek / maksin * (cerceve.Height / 2D))));
+                noktalar.Add(new PointF((float)(cerceve.Left + (seri.Samples[son] - yAdim) / xUzunluk * cerceve.Width), (float)(orta - deger[son] * olcek / maksin * (cerceve.Height / 2D))));
             }
 
-            using var kalem = new Pen(seri.HighlightColor(), 1.15F);
+            using var kalem = new Pen(seri.HighlightColor, 1.15F);
             if (noktalar.Count >= 2) { g.DrawLines(kalem, noktalar.ToArray()); }
         }
     }
@@ -99,38 +99,38 @@ public partial class MainForm : Form
         var cevresel = FindReferenceRecord(secili.First())?.Second();
         // The matched reference is drawn only when it is a different object from the scaled
         // record, the spectrum is valid and the scale factor differs from 1 by more than 1e-9.
-        var cevreselVarMi = cevresel is not null && !ReferenceEquals(cevresel, secili.Second()) && IsSpectrumValid && Math.Abs(scaleFactor - 1) > 1e-9;
+        var cevreselVarMi = cevresel is not null && !ReferenceEquals(cevresel, secili.Second) && IsSpectrumValid && Math.Abs(scaleFactor - 1) > 1e-9;
         var secilinOncekiRengi = secili.First().HighlightColor();
-        var cevreselOncekiRengi = secili.Second().HighlightColor();
+        var cevreselOncekiRengi = secili.Second.HighlightColor();
         // All three original colors are captured before any is overwritten, because the records
         // may be the same object; each restore then returns the true original.
         var cevreselEslesmiOncekiRengi = cevresel?.HighlightColor() ?? Color.Empty;
         secili.First().HighlightColor(Color.RoyalBlue);
-        secili.Second().HighlightColor(Color.DarkOrange);
+        secili.Second.HighlightColor(Color.DarkOrange);
         if (cevresel is not null) { cevresel.HighlightColor(Color.SeaGreen); }
         // The overrides give DrawTraceChart a fixed palette through HighlightColor, and the
         // finally block restores the records' colors even if drawing throws.
         try
         {
             var secilenKolonSecenegi = new BaselineShifter();
-            secilenKolonSecenegi.Baseline = secili.Offset();
+            secilenKolonSecenegi.Baseline = secili.Offset;
             // SkipCount is Baseline divided by the second record's Depth, rounded; for example,
             // 0.5 / 0.01 gives 50. It stays 0 unless the form is initialized, Baseline exceeds
             // 1e-9 and Depth is positive.
-            secilenKolonSecenegi.SkipCount = IsInitialized && secilenKolonSecenegi.Baseline > 1e-9 && secili.Second().Depth() > 0 ? (int)Math.Round(secilenKolonSecenegi.Baseline / secili.Second().Depth()) : 0;
+            secilenKolonSecenegi.SkipCount = IsInitialized && secilenKolonSecenegi.Baseline > 1e-9 && secili.Second.Depth() > 0 ? (int)Math.Round(secilenKolonSecenegi.Baseline / secili.Second.Depth()) : 0;
             // Series are drawn in list order, so the shifted scaled copy is painted over the
             // matched and selected traces.
             var seriler = new List<SeismicRecord> { secili.First() };
             if (cevreselVarMi && cevresel is not null) { seriler.Add(secilenKolonSecenegi.CloneWithOffset(cevresel)); }
-            seriler.Add(secilenKolonSecenegi.CloneWithOffset(secili.Second()));
+            seriler.Add(secilenKolonSecenegi.CloneWithOffset(secili.Second));
             DrawTraceChart(g, rect, seriler, degerSecici, olcek, dikeyBaslik, Resources.Messages.NoSeriesText());
             if (secilenKolonSecenegi.Baseline > 1e-9)
             {
                 using var font = new Font(Resources.Messages.UiFontName(), 7.5F);
-                var periyotlar = secili.Second().Readings();
+                var periyotlar = secili.Second.Readings();
                 // The visible count is capped at the number of readings, and the divisor is
                 // floored at 1e-9 so a zero Depth cannot divide by zero.
-                var gorunenAdet = Math.Min(periyotlar.Count, (int)Math.Round(secilenKolonSecenegi.Baseline / Math.Max(1e-9, secili.Second().Depth())));
+                var gorunenAdet = Math.Min(periyotlar.Count, (int)Math.Round(secilenKolonSecenegi.Baseline / Math.Max(1e-9, secili.Second.Depth())));
                 var toplam = 0D; var gorunen = 0D;
                 // This is the share of summed squared readings in the first visible samples; for
                 // readings 3 and 4 with one visible, it is 9 / 25 = 36 %. A zero total gives 0 %.
@@ -148,7 +148,7 @@ secilenKolonSecenegi.Baseline, oran), font, Brushes.DimGray, rect.Left + 80, rec
         finally
         {
             secili.First().HighlightColor(secilinOncekiRengi);
-            secili.Second().HighlightColor(cevreselOncekiRengi);
+            secili.Second.HighlightColor(cevreselOncekiRengi);
             if (cevresel is not null) { cevresel.HighlightColor(cevreselEslesmiOncekiRengi); }
         }
         using var gosterge = new Font(Resources.Messages.UiFontName(), 8F);
@@ -207,22 +207,22 @@ secilenKolonSecenegi.Baseline, oran), font, Brushes.DimGray, rect.Left + 80, rec
         var maxOran = 0D;
         foreach (var sonuc in cizilecekler)
         {
-            maxOran = Math.Max(maxOran, sonuc.Frequencies().DefaultIfEmpty(0).Max());
+            maxOran = Math.Max(maxOran, sonuc.Frequencies.DefaultIfEmpty(0).Max());
             // Offsets count toward the y range only when their count matches Frequencies, but they
             // are drawn only when their count matches Samples.
-            if (sonuc.Offsets().Count == sonuc.Frequencies().Count)
+            if (sonuc.Offsets.Count == sonuc.Frequencies.Count)
             {
-                maxOran = Math.Max(maxOran, sonuc.Offsets().DefaultIfEmpty(0).Max());
+                maxOran = Math.Max(maxOran, sonuc.Offsets.DefaultIfEmpty(0).Max());
             }
 
             if (soyAcisiModu != 1)
             {
-                maxOran = Math.Max(maxOran, sonuc.Depths().DefaultIfEmpty(0).Max());
+                maxOran = Math.Max(maxOran, sonuc.Depths.DefaultIfEmpty(0).Max());
             }
 
             if (soyAcisiModu != 0)
             {
-                maxOran = Math.Max(maxOran, sonuc.Amplitudes().DefaultIfEmpty(0).Max());
+                maxOran = Math.Max(maxOran, sonuc.Amplitudes.DefaultIfEmpty(0).Max());
             }
         }
         // The 0.1 floor keeps yMax positive, so DrawCurve's guard passes and all-zero data still
@@ -230,16 +230,16 @@ secilenKolonSecenegi.Baseline, oran), font, Brushes.DimGray, rect.Left + 80, rec
         maxOran = Math.Max(0.1, maxOran * 1.08);
         DrawChart(g, cerceve, Resources.Messages.PeriodAxisTitle(), Resources.Messages.RatioAxisTitle(), 0D, 4D, 0D, maxOran, 7, 7, 7.5f, 0.25);
         var ilk = cizilecekler[0];
-        DrawCurve(g, cerceve, ilk.Samples(), ilk.Frequencies(), 4D, maxOran, Color.Red, 2.4F);
-        if (Math.Abs(ilk.Gain() - 1) > 1e-6 && ilk.Offsets().Count == ilk.Samples().Count)
+        DrawCurve(g, cerceve, ilk.Samples, ilk.Frequencies, 4D, maxOran, Color.Red, 2.4F);
+        if (Math.Abs(ilk.Gain - 1) > 1e-6 && ilk.Offsets.Count == ilk.Samples.Count)
         {
-            DrawCurve(g, cerceve, ilk.Samples(), ilk.Offsets(), 4D, maxOran, Color.DarkOrange, 1.8F, true);
-            g.DrawString(Lang.Translate(Resources.Messages.SafetyFactorPrefix() + FormatValue2(ilk.Gain()) + Resources.Messages.SafetyFactorSuffix()), font, Brushes.DarkOrange, cerceve.Left + 10, cerceve.Top + 8);
+            DrawCurve(g, cerceve, ilk.Samples, ilk.Offsets, 4D, maxOran, Color.DarkOrange, 1.8F, true);
+            g.DrawString(Lang.Translate(Resources.Messages.SafetyFactorPrefix() + FormatValue2(ilk.Gain) + Resources.Messages.SafetyFactorSuffix()), font, Brushes.DarkOrange, cerceve.Left + 10, cerceve.Top + 8);
         }
-        if (ilk.Title().StartsWith(Resources.Messages.SyntheticPrefix(), StringComparison.OrdinalIgnoreCase))
+        if (ilk.Title.StartsWith(Resources.Messages.SyntheticPrefix(), StringComparison.OrdinalIgnoreCase))
         {
             using var targetPen = new Pen(Color.DarkMagenta, 1.4F) { DashStyle = System.Drawing.Drawing2D.DashStyle.Dash };
-            foreach (var x in new[] { ilk.Gamma(), ilk.Delta() })
+            foreach (var x in new[] { ilk.Gamma, ilk.Delta })
             {
                 // The period axis is fixed at 0 to 4 s, so markers outside that range are skipped.
                 if (x < 0 || x > 4) { continue; }
@@ -252,12 +252,12 @@ secilenKolonSecenegi.Baseline, oran), font, Brushes.DimGray, rect.Left + 80, rec
         {
             if (soyAcisiModu == 0 || soyAcisiModu == 2)
             {
-                DrawCurve(g, cerceve, sonuc.Samples(), sonuc.Depths(), 4D, maxOran,
+                DrawCurve(g, cerceve, sonuc.Samples, sonuc.Depths, 4D, maxOran,
                     sonuc.First().HighlightColor(), soyAcisiModu == 2 ? 1.5F : 1.1F, soyAcisiModu == 2);
             }
             if (soyAcisiModu == 1 || soyAcisiModu == 2)
             {
-                DrawCurve(g, cerceve, sonuc.Samples(), sonuc.Amplitudes(), 4D, maxOran,
+                DrawCurve(g, cerceve, sonuc.Samples, sonuc.Amplitudes, 4D, maxOran,
                     soyAcisiModu == 2 ? Color.DarkOrange : sonuc.First().HighlightColor(), soyAcisiModu == 2 ? 1.9F : 1.3F);
             }
         }
@@ -275,17 +275,17 @@ secilenKolonSecenegi.Baseline, oran), font, Brushes.DimGray, rect.Left + 80, rec
             return;
         }
         var sonuc = records2[0];
-        var sDegeriAdedi = sonuc.Samples().Count;
+        var sDegeriAdedi = sonuc.Samples.Count;
         if (sDegeriAdedi < 2) { return; }
         var ortalamaSDegerleri = new List<double>(sDegeriAdedi);
         // Each mean uses only records whose Frequencies count equals the first record's sample
         // count; for 1.2, 1.4 and 1.0 the mean is 1.2. If no record qualifies, the mean is 0.
-        for (var i = 0; i < sDegeriAdedi; i++) { var yt = records2.Where(x => x.Frequencies().Count == sDegeriAdedi).Select(x => x.Frequencies()[i]).ToList(); ortalamaSDegerleri.Add(yt.Count > 0 ? yt.Average() : 0); }
+        for (var i = 0; i < sDegeriAdedi; i++) { var yt = records2.Where(x => x.Frequencies.Count == sDegeriAdedi).Select(x => x.Frequencies()[i]).ToList(); ortalamaSDegerleri.Add(yt.Count > 0 ? yt.Average() : 0); }
         var targetDs = new List<double>(); var kolonBazOrani = new List<double>(); var linearIvmeSpk = new List<double>();
-        if (IsSecondMode() && alternativeScenarios.Count > 0 && targetSpectrum != null)
+        if (IsSecondMode && alternativeScenarios.Count > 0 && targetSpectrum != null)
         {
             targetDs = alternativeScenarios[0].Values;
-            var ortSvalues = alternativeScenarios.Select(s => s.ScaledValues()).ToList();
+            var ortSvalues = alternativeScenarios.Select(s => s.ScaledValues).ToList();
             for (var i = 0; i < targetDs.Count; i++)
             {
                 // Every scenario's scaled list must hold at least as many entries as the first
@@ -297,27 +297,27 @@ secilenKolonSecenegi.Baseline, oran), font, Brushes.DimGray, rect.Left + 80, rec
             }
         }
         var koalaZemin = historyValues.DefaultIfEmpty(0).Max();
-        var betasEnBuyuk = sonuc.Offsets().DefaultIfEmpty(0).Max();
+        var betasEnBuyuk = sonuc.Offsets.DefaultIfEmpty(0).Max();
         // The first result's Frequencies and the combined Amplitudes must be non-empty, because
         // those Max calls have no default.
-        var maxDeger = Math.Max(Math.Max(kolonBazOrani.DefaultIfEmpty(0).Max(), linearIvmeSpk.DefaultIfEmpty(0).Max()), Math.Max(Math.Max(sonuc.Frequencies().Max(), betasEnBuyuk), Math.Max(ortalamaSDegerleri.Max(), Math.Max(koalaZemin, records2.SelectMany(x => x.Amplitudes()).Max())))) * 1.08;
+        var maxDeger = Math.Max(Math.Max(kolonBazOrani.DefaultIfEmpty(0).Max(), linearIvmeSpk.DefaultIfEmpty(0).Max()), Math.Max(Math.Max(sonuc.Frequencies.Max(), betasEnBuyuk), Math.Max(ortalamaSDegerleri.Max(), Math.Max(koalaZemin, records2.SelectMany(x => x.Amplitudes).Max())))) * 1.08;
         maxDeger = Math.Max(0.1, maxDeger);
         DrawChart(g, cerceve, Resources.Messages.PeriodAxisTitle(), Resources.Messages.RatioAxisTitle(), 0D, 4D, 0D, maxDeger, 7, 7, 7.5f, 0.25);
         // The thin record curves are drawn first, so the mean, target and factored curves are
         // painted over them.
-        foreach (var sonucOgesi in records2) { DrawCurve(g, cerceve, sonucOgesi.Samples(), sonucOgesi.Amplitudes(), 4D, maxDeger, sonucOgesi.First().HighlightColor(), 0.85F); }
-        if (IsSpectrumValid && historyValues.Count == sDegeriAdedi) { DrawCurve(g, cerceve, sonuc.Samples(), historyValues, 4D, maxDeger, Color.Gray, 1.8F, true); }
-        DrawCurve(g, cerceve, sonuc.Samples(), ortalamaSDegerleri, 4D, maxDeger, IsSpectrumValid ? Color.DarkGreen : Color.Navy, 3.8F);
-        DrawCurve(g, cerceve, sonuc.Samples(), sonuc.Frequencies(), 4D, maxDeger, Color.Red, 2.8F);
-        if (Math.Abs(sonuc.Gain() - 1) > 1e-6 && sonuc.Offsets().Count == sonuc.Samples().Count)
-        { DrawCurve(g, cerceve, sonuc.Samples(), sonuc.Offsets(), 4D, maxDeger, Color.DarkOrange, 1.8F, true); }
+        foreach (var sonucOgesi in records2) { DrawCurve(g, cerceve, sonucOgesi.Samples, sonucOgesi.Amplitudes, 4D, maxDeger, sonucOgesi.First().HighlightColor(), 0.85F); }
+        if (IsSpectrumValid && historyValues.Count == sDegeriAdedi) { DrawCurve(g, cerceve, sonuc.Samples, historyValues, 4D, maxDeger, Color.Gray, 1.8F, true); }
+        DrawCurve(g, cerceve, sonuc.Samples, ortalamaSDegerleri, 4D, maxDeger, IsSpectrumValid ? Color.DarkGreen : Color.Navy, 3.8F);
+        DrawCurve(g, cerceve, sonuc.Samples, sonuc.Frequencies, 4D, maxDeger, Color.Red, 2.8F);
+        if (Math.Abs(sonuc.Gain - 1) > 1e-6 && sonuc.Offsets.Count == sonuc.Samples.Count)
+        { DrawCurve(g, cerceve, sonuc.Samples, sonuc.Offsets, 4D, maxDeger, Color.DarkOrange, 1.8F, true); }
         // The target block needs matching counts and at least two periods, so an empty target
         // list, where 0 equals 0, is still skipped.
         if (kolonBazOrani.Count == targetDs.Count && targetDs.Count > 1) { DrawCurve(g, cerceve, targetDs, kolonBazOrani, 4D, maxDeger, Color.Purple, 3.4F); DrawCurve(g, cerceve, targetDs, linearIvmeSpk, 4D, maxDeger, Color.Crimson, 2.2F, true); g.DrawString(Lang.Translate(Resources.Messages.TargetSpectrumLegend()), font, Brushes.Purple, cerceve.Left + 10, cerceve.Top + 6); g.DrawString(Lang.Translate(Resources.Messages.LinearSpectrumLegend()), font, Brushes.Crimson, cerceve.Left + 10, cerceve.Top + 22); g.DrawString(Lang.Translate(Resources.Messages.SelectedRangeLegend()), font, Brushes.DimGray, cerceve.Left + 10, cerceve.Top + 38); }
-        if (sonuc.Title().StartsWith(Resources.Messages.SyntheticPrefix(), StringComparison.OrdinalIgnoreCase))
+        if (sonuc.Title.StartsWith(Resources.Messages.SyntheticPrefix(), StringComparison.OrdinalIgnoreCase))
         {
             using var hedefPen = new Pen(Color.RoyalBlue, 1.35F){DashStyle=System.Drawing.Drawing2D.DashStyle.Dot};
-            foreach(var x in new[] { sonuc.Gamma(), sonuc.Delta() }){ if(x<0||x>4)continue; var sx=(float)(cerceve.Left+x/4*cerceve.Width); g.DrawLine(hedefPen,sx,cerceve.Top,sx,cerceve.Bottom); g.DrawString(Lang.Translate(Resources.Messages.TargetCornerPrefix()+FormatValue2(x)+Resources.Messages.TargetCornerSuffix()),font,Brushes.RoyalBlue,sx+3,cerceve.Top+8); }
+            foreach(var x in new[] { sonuc.Gamma, sonuc.Delta }){ if(x<0||x>4)continue; var sx=(float)(cerceve.Left+x/4*cerceve.Width); g.DrawLine(hedefPen,sx,cerceve.Top,sx,cerceve.Bottom); g.DrawString(Lang.Translate(Resources.Messages.TargetCornerPrefix()+FormatValue2(x)+Resources.Messages.TargetCornerSuffix()),font,Brushes.RoyalBlue,sx+3,cerceve.Top+8); }
         }
         if (IsSpectrumValid)
         {
@@ -339,15 +339,15 @@ secilenKolonSecenegi.Baseline, oran), font, Brushes.DimGray, rect.Left + 80, rec
             g.DrawString(Lang.Translate(Resources.Messages.SelectedRangeNote()), font, Brushes.Gray, cerceve.Right - 260, cerceve.Top + 22);
             g.DrawString(Lang.Translate(Resources.Messages.MeanSpectrumLegend()), font, Brushes.DarkGreen, cerceve.Right - 260, cerceve.Top + 38);
             g.DrawString(Lang.Translate(Resources.Messages.TargetRatioLegend()), font, Brushes.Red, cerceve.Right - 260, cerceve.Top + 54);
-            if (Math.Abs(sonuc.Gain() - 1) > 1e-6)
-            { g.DrawString(Lang.Translate(Resources.Messages.FactoredRatioPrefix() + FormatValue2(sonuc.Gain())), font, Brushes.DarkOrange, cerceve.Right - 260, cerceve.Top + 70); }
+            if (Math.Abs(sonuc.Gain - 1) > 1e-6)
+            { g.DrawString(Lang.Translate(Resources.Messages.FactoredRatioPrefix() + FormatValue2(sonuc.Gain)), font, Brushes.DarkOrange, cerceve.Right - 260, cerceve.Top + 70); }
         }
         else
         {
             g.DrawString(Lang.Translate(Resources.Messages.RecordMeanLegend()), font, Brushes.Navy, cerceve.Right - 260, cerceve.Top + 22);
             g.DrawString(Lang.Translate(Resources.Messages.TargetRatioLegend()), font, Brushes.Red, cerceve.Right - 260, cerceve.Top + 38);
-            if (Math.Abs(sonuc.Gain() - 1) > 1e-6)
-            { g.DrawString(Lang.Translate(Resources.Messages.FactoredRatioPrefix() + FormatValue2(sonuc.Gain())), font, Brushes.DarkOrange, cerceve.Right - 260, cerceve.Top + 54); }
+            if (Math.Abs(sonuc.Gain - 1) > 1e-6)
+            { g.DrawString(Lang.Translate(Resources.Messages.FactoredRatioPrefix() + FormatValue2(sonuc.Gain)), font, Brushes.DarkOrange, cerceve.Right - 260, cerceve.Top + 54); }
         }
     }
 

@@ -61,7 +61,7 @@ namespace GarbeRia
             };
             // The same test guards the extra rows below and the candidate section, so those parts
             // appear or vanish together.
-            if (IsSecondMode() && alternativeScenarios.Count > 0)
+            if (IsSecondMode && alternativeScenarios.Count > 0)
             {
                 setRows.Add(new[] { Lang.Translate("Çift bileşen seçimi"), FormatNumber(first.Gamma) + Resources.Messages.HP() + FormatNumber(first.Delta) + Resources.Messages.Bcl() });
                 setRows.Add(new[] { Lang.Translate("PGA kriteri"), FormatNumber(alternativeSpectralMean) });
@@ -93,14 +93,14 @@ namespace GarbeRia
                 setRows.Add(new[] { Resources.Messages.BHR(), first.IsAutoScale ? Resources.Messages.Op() : Resources.Messages.zW() });
                 setRows.Add(new[] { Resources.Messages.nv(), first.UseSmoothing ? Resources.Messages.adC() : Resources.Messages.xR() });
             }
-            setRows.Add(new[] { Lang.Translate("Kayıt seçim kuralı"), IsSecondMode() ? Lang.Translate("Çizgisellik, yönlü uyumsuzluk ve sismik hız PGA sırasıyla önceliklidir") : Lang.Translate("PGA geçerli okunduğunda lexicographik skor; sorun varsa + kuralı") });
-            if (IsSecondMode() && alternativeScenarios.Count > 0)
+            setRows.Add(new[] { Lang.Translate("Kayıt seçim kuralı"), IsSecondMode ? Lang.Translate("Çizgisellik, yönlü uyumsuzluk ve sismik hız PGA sırasıyla önceliklidir") : Lang.Translate("PGA geçerli okunduğunda lexicographik skor; sorun varsa + kuralı") });
+            if (IsSecondMode && alternativeScenarios.Count > 0)
             {
                 setRows.Add(new[] { Resources.Messages.aao(), alternativeScenarios.Count.ToString(ReportCulture()) });
                 setRows.Add(new[] { Lang.Translate("Aday küme toplam PGA"), FormatNumber(alternativeSpectralRange) });
             }
             b.AddTable(new[]{Lang.Translate("Parametre"),Lang.Translate("Değer")},setRows,new[]{3300,6000});
-            if (IsSecondMode() && alternativeScenarios.Count > 0)
+            if (IsSecondMode && alternativeScenarios.Count > 0)
             {
                 b.AddInfo(Lang.Translate("3. Çift Bileşen Tüm Önerilen Kümeler"));
                 b.AddFootnote(Lang.Translate("Seçim, düzlemsel uyum ve yönlü spektral uyumsuzluk birlikte kullanılmıştır."));
@@ -117,7 +117,7 @@ namespace GarbeRia
             b.AddInfo(Resources.Messages.BHs());
             b.AddFootnote(Resources.Messages.zB());
             b.AddFootnote(Resources.Messages.abL());
-            if (IsSecondMode())
+            if (IsSecondMode)
             {
                 b.AddFootnote(Resources.Messages.amG());
             }
@@ -128,7 +128,7 @@ namespace GarbeRia
             }
             else
             {
-                b.AddParagraph(IsSecondMode() ? Resources.Messages.amE() : Resources.Messages.amC(), false);
+                b.AddParagraph(IsSecondMode ? Resources.Messages.amE() : Resources.Messages.amC(), false);
             }
             progress?.Invoke(30, Resources.Messages.aaq());
             b.AddWarning(Resources.Messages.kT());

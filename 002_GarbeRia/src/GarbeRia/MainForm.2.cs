@@ -25,19 +25,19 @@ public partial class MainForm : Form
             // The primary pick is always rebuilt from Readings and the secondary from Offsets,
             // matching the pairing in SyncRecordData.
             var (first, second, third, fourth, ranges) = SpectrumMetrics(
-                record.Readings(), currentDepth);
-            record.PrimaryPick().W(first);
-            record.PrimaryPick().w(second);
-            record.PrimaryPick().X(third);
-            record.PrimaryPick().p(fourth);
-            record.PrimaryPick().SetOffsets(ranges);
+                record.Readings, currentDepth);
+            record.PrimaryPick.W(first);
+            record.PrimaryPick.w(second);
+            record.PrimaryPick.X(third);
+            record.PrimaryPick.p(fourth);
+            record.PrimaryPick.SetOffsets(ranges);
             var (first2, second2, third2, fourth2, ranges2) = SpectrumMetrics(
-                record.Offsets(), currentDepth);
-            record.SecondaryPick().W(first2);
-            record.SecondaryPick().w(second2);
-            record.SecondaryPick().X(third2);
-            record.SecondaryPick().p(fourth2);
-            record.SecondaryPick().SetOffsets(ranges2);
+                record.Offsets, currentDepth);
+            record.SecondaryPick.W(first2);
+            record.SecondaryPick.w(second2);
+            record.SecondaryPick.X(third2);
+            record.SecondaryPick.p(fourth2);
+            record.SecondaryPick.SetOffsets(ranges2);
         }
 
         RebuildParameterGrids();
@@ -721,40 +721,40 @@ public partial class MainForm : Form
         // Damping and weight are read from the old primary pick before it is replaced, then
         // written back, so rebuilding a record keeps them. In the split branch only the primary
         // gets them back.
-        var damping = record.PrimaryPick().GetDamping();
-        var weight = record.PrimaryPick().GetWeight();
-        if (record.Labels().Count <= 1 &&
-            record.Readings().Count ==
-            record.Offsets().Count &&
-            record.ArrivalTimes().Count ==
-            record.Amplitudes().Count &&
-            record.Velocities().Count ==
-            record.Residuals().Count &&
-            record.Readings()
-                .SequenceEqual(record.Offsets()) &&
-            record.ArrivalTimes()
-                .SequenceEqual(record.Amplitudes()) &&
-            record.Velocities()
-                .SequenceEqual(record.Residuals()))
+        var damping = record.PrimaryPick.GetDamping();
+        var weight = record.PrimaryPick.GetWeight();
+        if (record.Labels.Count <= 1 &&
+            record.Readings.Count ==
+            record.Offsets.Count &&
+            record.ArrivalTimes.Count ==
+            record.Amplitudes.Count &&
+            record.Velocities.Count ==
+            record.Residuals.Count &&
+            record.Readings
+                .SequenceEqual(record.Offsets) &&
+            record.ArrivalTimes
+                .SequenceEqual(record.Amplitudes) &&
+            record.Velocities
+                .SequenceEqual(record.Residuals))
         {
-            var statistics = Analyze(record.Samples(),
-                record.Readings(), record.ArrivalTimes(),
-                record.Velocities(), record.Depth());
+            var statistics = Analyze(record.Samples,
+                record.Readings, record.ArrivalTimes,
+                record.Velocities, record.Depth);
             statistics.SetDamping(damping);
             statistics.SetWeight(weight);
-            record.PrimaryPick(statistics);
-            record.SecondaryPick(statistics);
+            record.PrimaryPick = statistics;
+            record.SecondaryPick = statistics;
         }
         else
         {
-            record.PrimaryPick(Analyze(record.Samples(),
-                record.Readings(), record.ArrivalTimes(),
-                record.Velocities(), record.Depth()));
-            record.PrimaryPick().SetDamping(damping);
-            record.PrimaryPick().SetWeight(weight);
-            record.SecondaryPick(Analyze(record.Samples(),
-                record.Offsets(), record.Amplitudes(),
-                record.Residuals(), record.Depth()));
+            record.PrimaryPick(Analyze(record.Samples,
+                record.Readings, record.ArrivalTimes,
+                record.Velocities, record.Depth));
+            record.PrimaryPick.SetDamping(damping);
+            record.PrimaryPick.SetWeight(weight);
+            record.SecondaryPick(Analyze(record.Samples,
+                record.Offsets, record.Amplitudes,
+                record.Residuals, record.Depth));
         }
 
         // A depth within 1e-12 of 2.0 keeps what Analyze produced. Any other depth overwrites W,
@@ -764,32 +764,32 @@ public partial class MainForm : Form
         if (Math.Abs(currentDepth - 2.0) > 1e-12)
         {
             var (first, second, third, fourth, ranges) = SpectrumMetrics(
-                record.Readings(), currentDepth);
-            record.PrimaryPick().W(first);
-            record.PrimaryPick().w(second);
-            record.PrimaryPick().X(third);
-            record.PrimaryPick().p(fourth);
-            record.PrimaryPick().SetOffsets(ranges);
+                record.Readings, currentDepth);
+            record.PrimaryPick.W(first);
+            record.PrimaryPick.w(second);
+            record.PrimaryPick.X(third);
+            record.PrimaryPick.p(fourth);
+            record.PrimaryPick.SetOffsets(ranges);
             var (first2, second2, third2, fourth2, ranges2) = SpectrumMetrics(
-                record.Offsets(), currentDepth);
-            record.SecondaryPick().W(first2);
-            record.SecondaryPick().w(second2);
-            record.SecondaryPick().X(third2);
-            record.SecondaryPick().p(fourth2);
-            record.SecondaryPick().SetOffsets(ranges2);
+                record.Offsets, currentDepth);
+            record.SecondaryPick.W(first2);
+            record.SecondaryPick.w(second2);
+            record.SecondaryPick.X(third2);
+            record.SecondaryPick.p(fourth2);
+            record.SecondaryPick.SetOffsets(ranges2);
         }
 
         // The front and back settings are applied after ComputeSiteResponse, so for visible
         // records their offset, spacing and frequency are the values left on the picks.
         ComputeSiteResponse(record);
-        if (record.IsVisible())
+        if (record.IsVisible)
         {
-            record.PrimaryPick().SetOffset(record.FrontSettings().GetMinValue());
-            record.PrimaryPick().SetSpacing(record.FrontSettings().GetMaxValue());
-            record.PrimaryPick().SetFrequency(record.FrontSettings().GetScale());
-            record.SecondaryPick().SetOffset(record.BackSettings().GetMinValue());
-            record.SecondaryPick().SetSpacing(record.BackSettings().GetMaxValue());
-            record.SecondaryPick().SetFrequency(record.BackSettings().GetScale());
+            record.PrimaryPick.SetOffset(record.FrontSettings.GetMinValue());
+            record.PrimaryPick.SetSpacing(record.FrontSettings.GetMaxValue());
+            record.PrimaryPick.SetFrequency(record.FrontSettings.GetScale());
+            record.SecondaryPick.SetOffset(record.BackSettings.GetMinValue());
+            record.SecondaryPick.SetSpacing(record.BackSettings.GetMaxValue());
+            record.SecondaryPick.SetFrequency(record.BackSettings.GetScale());
         }
     }
 }

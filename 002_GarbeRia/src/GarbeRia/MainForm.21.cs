@@ -103,7 +103,7 @@ namespace GarbeRia
 
         private bool IsSingleMode()
         {
-            return IsSecondMode() && ReportFormatCombo != null && ReportFormatCombo.SelectedIndex == 0;
+            return IsSecondMode && ReportFormatCombo != null && ReportFormatCombo.SelectedIndex == 0;
         }
 
         private void UpdateControlStates2()
@@ -112,7 +112,7 @@ namespace GarbeRia
             {
                 return;
             }
-            bool enabled = IsSecondMode();
+            bool enabled = IsSecondMode;
             if (ReportBrowseButton != null)
             {
                 // Browsing needs at least one record. Opening needs at least two, enough to form a
@@ -309,7 +309,7 @@ namespace GarbeRia
         {
             ScaleContext scale = new ScaleContext();
             scale.Target = target;
-            scale.Factor = scenario.WeightedScale();
+            scale.Factor = scenario.WeightedScale;
             SeismicRecord scaledRecord = CreateScaledRecord(record, scale.Factor);
             scaledRecord.Name = $"{record.Name}{Resources.Messages.BpC()}{scenario.Edge.Id}{Resources.Messages.Dj()}{fileName}{Resources.Messages.Bpc()}{FormatValue2(scale.Factor)}{Resources.Messages.CB()}";
             List<double> gridPeriods = BuildPeriodGrid(scale.Target);
@@ -378,7 +378,7 @@ namespace GarbeRia
             // expected to share that period list.
             List<double> periods = alternativeScenarios[0].Values;
             List<double> targetValues = alternativeScenarios[0].Values.Select(ScaleAt).ToList();
-            List<IReadOnlyList<double>> scaledSpectra = alternativeScenarios.Select<AlternativeScenario, IReadOnlyList<double>>(scenario => scenario.ScaledValues()).ToList();
+            List<IReadOnlyList<double>> scaledSpectra = alternativeScenarios.Select<AlternativeScenario, IReadOnlyList<double>>(scenario => scenario.ScaledValues).ToList();
             double minRatio = double.PositiveInfinity;
             double maxRatio = 0d;
             double ratioSum = 0d;
@@ -440,7 +440,7 @@ namespace GarbeRia
             report.AppendLine(Resources.Messages.alR());
             foreach (AlternativeScenario scenario in alternativeScenarios)
             {
-                report.AppendLine($"{Resources.Messages.BpJ()}{scenario.Edge.Id,2}{Resources.Messages.b()}{scenario.Edge.Label,-24}{Resources.Messages.Bpj()}{FormatValue2(scenario.Scale)}{Resources.Messages.BpK()}{FormatValue2(scenario.Weight)}{Resources.Messages.Bpk()}{FormatValue2(scenario.WeightedScale())}");
+                report.AppendLine($"{Resources.Messages.BpJ()}{scenario.Edge.Id,2}{Resources.Messages.b()}{scenario.Edge.Label,-24}{Resources.Messages.Bpj()}{FormatValue2(scenario.Scale)}{Resources.Messages.BpK()}{FormatValue2(scenario.Weight)}{Resources.Messages.Bpk()}{FormatValue2(scenario.WeightedScale)}");
             }
             report.AppendLine();
             report.AppendLine(Resources.Messages.BpL());

@@ -108,8 +108,8 @@ namespace GarbeRia
             {
                 return false;
             }
-            double stiffness = result.Stiffness();
-            PrintFormatLabel.Text = (result.IsLocked() ? GetText(Resources.Messages.BQl(), Resources.Messages.BQM()) : string.Empty) + Lang.Translate(Resources.Messages.BQm() + layer.GetLayerNumber() + Resources.Messages.BQN() + result.PeakStrain().ToString(Resources.Messages.gd(), FormatCulture()) + Resources.Messages.HN() + Resources.Messages.BQn() + result.BiasOffset().ToString(Resources.Messages.cI(), FormatCulture()) + Resources.Messages.BQO() + result.Weight().ToString(Resources.Messages.es(), FormatCulture()));
+            double stiffness = result.Stiffness;
+            PrintFormatLabel.Text = (result.IsLocked ? GetText(Resources.Messages.BQl(), Resources.Messages.BQM()) : string.Empty) + Lang.Translate(Resources.Messages.BQm() + layer.GetLayerNumber() + Resources.Messages.BQN() + result.PeakStrain.ToString(Resources.Messages.gd(), FormatCulture()) + Resources.Messages.HN() + Resources.Messages.BQn() + result.BiasOffset.ToString(Resources.Messages.cI(), FormatCulture()) + Resources.Messages.BQO() + result.Weight.ToString(Resources.Messages.es(), FormatCulture()));
             PrintFormatLabel.ForeColor = (result.IsValid() ? System.Drawing.Color.DarkGreen : System.Drawing.Color.DarkOrange);
             Dictionary<int, ParameterKey> editableRows = new Dictionary<int, ParameterKey>();
             resultsGrid.Rows.Add(new object[4]
@@ -117,12 +117,12 @@ namespace GarbeRia
                 Resources.Messages.adT(),
                 Resources.Messages.BQo(),
                 layer.Label(),
-                result.IsLocked() ? GetText(Resources.Messages.BQp(), Resources.Messages.BQQ()) : Resources.Messages.BQP()
+                result.IsLocked ? GetText(Resources.Messages.BQp(), Resources.Messages.BQQ()) : Resources.Messages.BQP()
             });
             resultsGrid.Rows.Add(new object[4]
             {
                 Resources.Messages.BQq(),
-                result.Thickness().ToString(Resources.Messages.eN(), FormatCulture()) + Resources.Messages.BDm(),
+                result.Thickness.ToString(Resources.Messages.eN(), FormatCulture()) + Resources.Messages.BDm(),
                 Resources.Messages.ah(),
                 Resources.Messages.BQR()
             });
@@ -133,42 +133,42 @@ namespace GarbeRia
             {
                 Resources.Messages.ed(),
                 Resources.Messages.ah(),
-                result.ShearModulus().ToString(Resources.Messages.eN(), FormatCulture()),
+                result.ShearModulus.ToString(Resources.Messages.eN(), FormatCulture()),
                 Resources.Messages.BJm()
             })] = ParameterKey.ShearModulus;
             editableRows[resultsGrid.Rows.Add(new object[4]
             {
                 Resources.Messages.eE(),
                 Resources.Messages.ah(),
-                result.Density().ToString(Resources.Messages.eN(), FormatCulture()),
-                DescribeModulusCheck(result.ShearModulus(), result.Density(), result.Damping())
+                result.Density.ToString(Resources.Messages.eN(), FormatCulture()),
+                DescribeModulusCheck(result.ShearModulus, result.Density, result.Damping)
             })] = ParameterKey.Density;
             editableRows[resultsGrid.Rows.Add(new object[4]
             {
                 Resources.Messages.ee(),
                 Resources.Messages.ah(),
-                result.Depth().ToString(Resources.Messages.eN(), FormatCulture()),
+                result.Depth.ToString(Resources.Messages.eN(), FormatCulture()),
                 Resources.Messages.aXq()
             })] = ParameterKey.Depth;
             editableRows[resultsGrid.Rows.Add(new object[4]
             {
                 Resources.Messages.eF(),
                 Resources.Messages.ah(),
-                result.Velocity().ToString(Resources.Messages.eN(), FormatCulture()),
+                result.Velocity.ToString(Resources.Messages.eN(), FormatCulture()),
                 Resources.Messages.BQr()
             })] = ParameterKey.Velocity;
             editableRows[resultsGrid.Rows.Add(new object[4]
             {
                 Resources.Messages.ef(),
                 Resources.Messages.ah(),
-                result.Damping().ToString(Resources.Messages.eN(), FormatCulture()),
+                result.Damping.ToString(Resources.Messages.eN(), FormatCulture()),
                 Resources.Messages.BQS()
             })] = ParameterKey.Damping;
             resultsGrid.Rows.Add(new object[4]
             {
                 Resources.Messages.ES(),
                 Resources.Messages.ah(),
-                result.PoissonRatio().ToString(Resources.Messages.eN(), FormatCulture()),
+                result.PoissonRatio.ToString(Resources.Messages.eN(), FormatCulture()),
                 Resources.Messages.BQs()
             });
             resultsGrid.Rows.Add(new object[4]
@@ -182,71 +182,71 @@ namespace GarbeRia
             {
                 Resources.Messages.BKz(),
                 stiffness.ToString(Resources.Messages.eN(), FormatCulture()) + Resources.Messages.BDm(),
-                result.MassFactor().ToString(Resources.Messages.eN(), FormatCulture()) + Resources.Messages.BDm(),
-                (result.MassFactor() - stiffness).ToString(Resources.Messages.BQT(), FormatCulture()) + Resources.Messages.BQt()
+                result.MassFactor.ToString(Resources.Messages.eN(), FormatCulture()) + Resources.Messages.BDm(),
+                (result.MassFactor - stiffness).ToString(Resources.Messages.BQT(), FormatCulture()) + Resources.Messages.BQt()
             });
             editableRows[resultsGrid.Rows.Add(new object[4]
             {
                 Resources.Messages.BQU(),
                 Resources.Messages.ah(),
-                result.Porosity().ToString(Resources.Messages.eN(), FormatCulture()),
+                result.Porosity.ToString(Resources.Messages.eN(), FormatCulture()),
                 Resources.Messages.BQu()
             })] = ParameterKey.Porosity;
             editableRows[resultsGrid.Rows.Add(new object[4]
             {
                 Resources.Messages.BQV(),
                 Resources.Messages.ah(),
-                result.Saturation().ToString(Resources.Messages.eN(), FormatCulture()),
+                result.Saturation.ToString(Resources.Messages.eN(), FormatCulture()),
                 Resources.Messages.BQu()
             })] = ParameterKey.Saturation;
             editableRows[resultsGrid.Rows.Add(new object[4]
             {
                 Resources.Messages.BQv(),
                 Resources.Messages.ah(),
-                result.YieldStrain().ToString(Resources.Messages.eN(), FormatCulture()),
+                result.YieldStrain.ToString(Resources.Messages.eN(), FormatCulture()),
                 Resources.Messages.BQu()
             })] = ParameterKey.YieldStrain;
             resultsGrid.Rows.Add(new object[4]
             {
                 Resources.Messages.VB(),
-                Resources.Messages.BQW() + result.Tolerance().ToString(Resources.Messages.Cw(), FormatCulture()) + Resources.Messages.BDm(),
+                Resources.Messages.BQW() + result.Tolerance.ToString(Resources.Messages.Cw(), FormatCulture()) + Resources.Messages.BDm(),
                 Resources.Messages.ah(),
-                (System.Math.Abs(result.Tolerance() - 0.05) < 1E-12) ? Resources.Messages.qg() : Resources.Messages.aCH()
+                (System.Math.Abs(result.Tolerance - 0.05) < 1E-12) ? Resources.Messages.qg() : Resources.Messages.aCH()
             });
             resultsGrid.Rows.Add(new object[4]
             {
                 Resources.Messages.BQw(),
                 Resources.Messages.eX(),
-                result.PeakStrain().ToString(Resources.Messages.eN(), FormatCulture()),
-                Resources.Messages.BQX() + result.StrainLimit().ToString(Resources.Messages.eN(), FormatCulture())
+                result.PeakStrain.ToString(Resources.Messages.eN(), FormatCulture()),
+                Resources.Messages.BQX() + result.StrainLimit.ToString(Resources.Messages.eN(), FormatCulture())
             });
             resultsGrid.Rows.Add(new object[4]
             {
                 Resources.Messages.aiH(),
                 Resources.Messages.eX(),
-                result.ErrorRatio().ToString(Resources.Messages.eN(), FormatCulture()),
-                Resources.Messages.BQX() + result.Compliance().ToString(Resources.Messages.eN(), FormatCulture()) + Resources.Messages.BQx() + result.Confidence().ToString(Resources.Messages.eN(), FormatCulture())
+                result.ErrorRatio.ToString(Resources.Messages.eN(), FormatCulture()),
+                Resources.Messages.BQX() + result.Compliance.ToString(Resources.Messages.eN(), FormatCulture()) + Resources.Messages.BQx() + result.Confidence.ToString(Resources.Messages.eN(), FormatCulture())
             });
             resultsGrid.Rows.Add(new object[4]
             {
                 Resources.Messages.UU(),
                 Resources.Messages.ah(),
-                result.IsAcceptable() ? Resources.Messages.BQY() : Resources.Messages.aXn(),
-                result.IsMeasured() ? Resources.Messages.ayY() : (result.IsAcceptable() ? Resources.Messages.qv() : Resources.Messages.qw())
+                result.IsAcceptable ? Resources.Messages.BQY() : Resources.Messages.aXn(),
+                result.IsMeasured ? Resources.Messages.ayY() : (result.IsAcceptable ? Resources.Messages.qv() : Resources.Messages.qw())
             });
             resultsGrid.Rows.Add(new object[4]
             {
                 Resources.Messages.BQy(),
                 Resources.Messages.eX(),
-                result.BiasOffset().ToString(Resources.Messages.es(), FormatCulture()) + Resources.Messages.BQt(),
-                Resources.Messages.BQX() + result.Scale().ToString(Resources.Messages.es(), FormatCulture()) + Resources.Messages.BQt()
+                result.BiasOffset.ToString(Resources.Messages.es(), FormatCulture()) + Resources.Messages.BQt(),
+                Resources.Messages.BQX() + result.Scale.ToString(Resources.Messages.es(), FormatCulture()) + Resources.Messages.BQt()
             });
             resultsGrid.Rows.Add(new object[4]
             {
                 Resources.Messages.BQZ() + 10.0.ToString(Resources.Messages.cD()) + Resources.Messages.eZ(),
                 layer.Distance().ToString(Resources.Messages.cI(), FormatCulture()) + Resources.Messages.BQz(),
-                (result.Weight() * layer.Distance()).ToString(Resources.Messages.cI(), FormatCulture()) + Resources.Messages.BQz(),
-                result.Weight().ToString(Resources.Messages.es(), FormatCulture()) + Resources.Messages.BqA() + (result.IsValid() ? Resources.Messages.BqB() : Resources.Messages.Bqa())
+                (result.Weight * layer.Distance()).ToString(Resources.Messages.cI(), FormatCulture()) + Resources.Messages.BQz(),
+                result.Weight.ToString(Resources.Messages.es(), FormatCulture()) + Resources.Messages.BqA() + (result.IsValid() ? Resources.Messages.BqB() : Resources.Messages.Bqa())
             });
             resultsGrid.Rows.Add(new object[4]
             {
@@ -257,26 +257,26 @@ namespace GarbeRia
             });
             // Each neighbour sample adds two rows, so the grid length grows with the neighbour
             // count.
-            foreach (ColumnSample sample in result.Neighbours())
+            foreach (ColumnSample sample in result.Neighbours)
             {
                 resultsGrid.Rows.Add(new object[4]
                 {
                     Resources.Messages.BqC() + sample.get_Porosity().ToString(Resources.Messages.CL(), FormatCulture()) + Resources.Messages.eZ(),
-                    sample.Coefficient1().ToString(Resources.Messages.gd(), FormatCulture()),
-                    sample.Coefficient2().ToString(Resources.Messages.gd(), FormatCulture()),
-                    (sample.Coefficient2() - sample.Coefficient1()).ToString(Resources.Messages.Ck(), FormatCulture())
+                    sample.Coefficient1.ToString(Resources.Messages.gd(), FormatCulture()),
+                    sample.Coefficient2.ToString(Resources.Messages.gd(), FormatCulture()),
+                    (sample.Coefficient2 - sample.Coefficient1).ToString(Resources.Messages.Ck(), FormatCulture())
                 });
                 resultsGrid.Rows.Add(new object[4]
                 {
                     Resources.Messages.Bqc() + sample.get_Porosity().ToString(Resources.Messages.CL(), FormatCulture()) + Resources.Messages.eZ(),
-                    sample.Coefficient3().ToString(Resources.Messages.es(), FormatCulture()) + Resources.Messages.BDm(),
-                    sample.Coefficient5().ToString(Resources.Messages.es(), FormatCulture()) + Resources.Messages.BDm(),
-                    Resources.Messages.BqD() + sample.Coefficient8().ToString(Resources.Messages.es(), FormatCulture()) + Resources.Messages.Bqd() + sample.Coefficient4().ToString(Resources.Messages.es(), FormatCulture()) + Resources.Messages.BDm()
+                    sample.Coefficient3.ToString(Resources.Messages.es(), FormatCulture()) + Resources.Messages.BDm(),
+                    sample.Coefficient5.ToString(Resources.Messages.es(), FormatCulture()) + Resources.Messages.BDm(),
+                    Resources.Messages.BqD() + sample.Coefficient8.ToString(Resources.Messages.es(), FormatCulture()) + Resources.Messages.Bqd() + sample.Coefficient4.ToString(Resources.Messages.es(), FormatCulture()) + Resources.Messages.BDm()
                 });
             }
             // Tagging must run after all rows are added, because rows without a key are made
             // read-only here.
-            ApplyRowTags(editableRows, result.IsLocked());
+            ApplyRowTags(editableRows, result.IsLocked);
             UpdateRecalculateButton();
             return true;
         }
@@ -324,7 +324,7 @@ namespace GarbeRia
                 }
                 // NaN marks "no neighbours". It is shown as a placeholder and it also stops the
                 // ratio below from being computed.
-                double maxDepth = ((result.Neighbours().Count > 0) ? Enumerable.Max(result.Neighbours(), (ColumnSample q) => q.get_Porosity()) : double.NaN);
+                double maxDepth = ((result.Neighbours.Count > 0) ? Enumerable.Max(result.Neighbours, (ColumnSample q) => q.get_Porosity()) : double.NaN);
                 // The ratio is only taken when the distance is above 1e-12, to avoid dividing by
                 // zero. A maximum of 12 over a distance of 4 gives 3.
                 double depthRatio = ((double.IsFinite(maxDepth) && item.Distance() > 1E-12) ? (maxDepth / item.Distance()) : double.NaN);
@@ -333,25 +333,25 @@ namespace GarbeRia
                     item.GetLayerNumber().ToString(),
                     item.GetTopDepth().ToString(Resources.Messages.es(), FormatCulture()),
                     item.GetBottomDepth().ToString(Resources.Messages.es(), FormatCulture()),
-                    result.Thickness().ToString(Resources.Messages.eN(), FormatCulture()),
-                    result.ShearModulus().ToString(Resources.Messages.eN(), FormatCulture()),
-                    result.Density().ToString(Resources.Messages.eN(), FormatCulture()),
-                    result.Depth().ToString(Resources.Messages.eN(), FormatCulture()),
-                    result.Velocity().ToString(Resources.Messages.eN(), FormatCulture()),
-                    result.Damping().ToString(Resources.Messages.eN(), FormatCulture()),
-                    result.PoissonRatio().ToString(Resources.Messages.eN(), FormatCulture()),
-                    result.Stiffness().ToString(Resources.Messages.eN(), FormatCulture()),
-                    result.MassFactor().ToString(Resources.Messages.eN(), FormatCulture()),
+                    result.Thickness.ToString(Resources.Messages.eN(), FormatCulture()),
+                    result.ShearModulus.ToString(Resources.Messages.eN(), FormatCulture()),
+                    result.Density.ToString(Resources.Messages.eN(), FormatCulture()),
+                    result.Depth.ToString(Resources.Messages.eN(), FormatCulture()),
+                    result.Velocity.ToString(Resources.Messages.eN(), FormatCulture()),
+                    result.Damping.ToString(Resources.Messages.eN(), FormatCulture()),
+                    result.PoissonRatio.ToString(Resources.Messages.eN(), FormatCulture()),
+                    result.Stiffness.ToString(Resources.Messages.eN(), FormatCulture()),
+                    result.MassFactor.ToString(Resources.Messages.eN(), FormatCulture()),
                     Resources.Messages.BqE(),
-                    result.Porosity().ToString(Resources.Messages.eN(), FormatCulture()),
-                    result.Saturation().ToString(Resources.Messages.eN(), FormatCulture()),
-                    result.YieldStrain().ToString(Resources.Messages.eN(), FormatCulture()),
+                    result.Porosity.ToString(Resources.Messages.eN(), FormatCulture()),
+                    result.Saturation.ToString(Resources.Messages.eN(), FormatCulture()),
+                    result.YieldStrain.ToString(Resources.Messages.eN(), FormatCulture()),
                     item.Distance().ToString(Resources.Messages.es(), FormatCulture()),
                     double.IsFinite(maxDepth) ? maxDepth.ToString(Resources.Messages.es(), FormatCulture()) : Resources.Messages.ah(),
                     double.IsFinite(depthRatio) ? depthRatio.ToString(Resources.Messages.eN(), FormatCulture()) : Resources.Messages.ah(),
-                    result.PeakStrain().ToString(Resources.Messages.eN(), FormatCulture()),
-                    result.BiasOffset().ToString(Resources.Messages.eN(), FormatCulture()),
-                    result.IsLocked() ? Resources.Messages.Bhy() : Resources.Messages.aGG()
+                    result.PeakStrain.ToString(Resources.Messages.eN(), FormatCulture()),
+                    result.BiasOffset.ToString(Resources.Messages.eN(), FormatCulture()),
+                    result.IsLocked ? Resources.Messages.Bhy() : Resources.Messages.aGG()
                 });
             }
         }
@@ -393,7 +393,7 @@ namespace GarbeRia
             }
             int resultCount = resultsById.Count;
             int layerCount = Layers.Count;
-            int lockedCount = Enumerable.Count(resultsById.Values, (AnalysisResult4 r) => r.IsLocked());
+            int lockedCount = Enumerable.Count(resultsById.Values, (AnalysisResult4 r) => r.IsLocked);
             // The run counts as complete only when every layer has a result and CanAnalyzeProjects
             // agrees. Having some results only picks the partial status text.
             bool complete = layerCount > 0 && resultCount == layerCount && CanAnalyzeProjects();
@@ -430,7 +430,7 @@ namespace GarbeRia
             // Enumerable.Max throws on an empty sequence. For the middle and summary panels, the
             // layer must have samples and the result must have neighbours. The summary range also
             // includes the layer distance, so its dashed line fits.
-            double valueMax = (isGreen ? 1.0 : isMiddle ? System.Math.Max(5.0, System.Math.Max(Enumerable.Max(layer.Layers(), (BoreholeSample q) => q.GetCenterFrequency()), Enumerable.Max(result.Neighbours(), (ColumnSample q) => q.Coefficient2()))) : System.Math.Max(1.0, System.Math.Max(layer.Distance(), System.Math.Max(Enumerable.Max(layer.Layers(), (BoreholeSample q) => q.GetCenterFrequency()), Enumerable.Max(result.Neighbours(), (ColumnSample q) => q.Coefficient2())))));
+            double valueMax = (isGreen ? 1.0 : isMiddle ? System.Math.Max(5.0, System.Math.Max(Enumerable.Max(layer.Layers(), (BoreholeSample q) => q.GetCenterFrequency()), Enumerable.Max(result.Neighbours, (ColumnSample q) => q.Coefficient2))) : System.Math.Max(1.0, System.Math.Max(layer.Distance(), System.Math.Max(Enumerable.Max(layer.Layers(), (BoreholeSample q) => q.GetCenterFrequency()), Enumerable.Max(result.Neighbours, (ColumnSample q) => q.Coefficient2)))));
             double axisMax = (isGreen ? 1.0 : NiceRange(0.0, valueMax, true).Item2);
             // Both log bounds need at least one sample. Values are raised to 1e-8 before Log10 to
             // avoid log of zero or a negative number. The bounds snap outward to whole decades, so
@@ -445,7 +445,7 @@ namespace GarbeRia
             }
             DrawLinearAxis(graphics, bounds, font, brush, 0.0, axisMax, isGreen ? Resources.Messages.cK() : (isMiddle ? Resources.Messages.eX() : Resources.Messages.eX()), logMin, logMax);
             PointF[] samplePoints = Enumerable.ToArray(Enumerable.Select(layer.Layers(), (BoreholeSample q) => new PointF(left + (float)((System.Math.Log10(System.Math.Max(1E-08, q.GetStartFrequency())) - logMin) / (logMax - logMin)) * width, top + height - (float)(q.GetCenterFrequency() / axisMax) * height)));
-            PointF[] fitPoints = Enumerable.ToArray(Enumerable.Select(result.Neighbours(), (ColumnSample q) => new PointF(left + (float)((System.Math.Log10(System.Math.Max(1E-08, q.Coefficient1())) - logMin) / (logMax - logMin)) * width, top + height - (float)(q.Coefficient2() / axisMax) * height)));
+            PointF[] fitPoints = Enumerable.ToArray(Enumerable.Select(result.Neighbours, (ColumnSample q) => new PointF(left + (float)((System.Math.Log10(System.Math.Max(1E-08, q.Coefficient1)) - logMin) / (logMax - logMin)) * width, top + height - (float)(q.Coefficient2 / axisMax) * height)));
             using Pen pen = new Pen(System.Drawing.Color.DeepPink, 2f);
             using Pen pen2 = new Pen(System.Drawing.Color.RoyalBlue, 2.2f);
             // DrawLines needs at least two points.

@@ -15,15 +15,15 @@ public partial class MainForm : Form
         SpectrumComputation state = new SpectrumComputation();
         state.Form = this;
         state.Record = record;
-        state.SampleLimit = state.Record.Offsets().Count;
+        state.SampleLimit = state.Record.Offsets.Count;
         int layerCount = Layers.Count;
-        state.Count = EstimateIterations(state.SampleLimit, state.Record.Depth(), states);
+        state.Count = EstimateIterations(state.SampleLimit, state.Record.Depth, states);
         // Entries from SampleLimit up to Count stay zero as padding. This needs Count >=
         // SampleLimit.
         Complex[] input = new Complex[state.Count];
         for (int i = 0; i < state.SampleLimit; i++)
         {
-            input[i] = new Complex(state.Record.Offsets()[i], 0.0);
+            input[i] = new Complex(state.Record.Offsets[i], 0.0);
         }
         state.Transformer = new FourierTransform(state.Count);
         Complex[] spectrum = state.Transformer.Transform(input, false);
@@ -31,7 +31,7 @@ public partial class MainForm : Form
         state.SpectrumB = Enumerable.Select(Enumerable.Range(0, layerCount), new Func<int, Complex[]>(state.AllocateSpectrumB)).ToArray();
         // Bin spacing is 1/(N·Δ) with record.Depth() as Δ. For example, N = 4096 and 0.01 give
         // about 0.0244 per bin.
-        double frequencyStep = 1.0 / (state.Count * state.Record.Depth());
+        double frequencyStep = 1.0 / (state.Count * state.Record.Depth);
         int half = state.Count / 2;
         // Bin 0 is skipped because omega would be zero and the division by omega² below undefined.
         // Its entries stay as allocated.
@@ -85,21 +85,21 @@ public partial class MainForm : Form
             // wins.
             if (state.Results[n] != null)
             {
-                seriesByChannel[state.Results[n].Channel()] = state.Results[n];
+                seriesByChannel[state.Results[n].Channel] = state.Results[n];
             }
         }
         ResultArrays result = new ResultArrays();
-        result.Values(state.Peaks);
-        result.Weights(state.PeaksB);
-        result.Samples(seriesByChannel);
+        result.Values = state.Peaks;
+        result.Weights = state.PeaksB;
+        result.Samples = seriesByChannel;
         return result;
     }
 
     private (SortedDictionary<double, SoilLayer>, List<double>, List<double>) ComputeTransferSpectra(SeismicRecord record, IReadOnlyList<LayerState> states, AnalysisOptions2 options, IEnumerable<double> depths)
     {
         PeriodClamp clamp = new PeriodClamp();
-        int sampleCount = record.Offsets().Count;
-        clamp.Size = EstimateIterationsDetailed(sampleCount, record.Depth(), states, out double lower, out double reference, out double limit);
+        int sampleCount = record.Offsets.Count;
+        clamp.Size = EstimateIterationsDetailed(sampleCount, record.Depth, states, out double lower, out double reference, out double limit);
         CurrentLayerIndex = clamp.Size;
         CurrentRecordIndex = sampleCount;
         PeriodLimit = limit;
@@ -108,11 +108,11 @@ public partial class MainForm : Form
         Complex[] input = new Complex[clamp.Size];
         for (int i = 0; i < sampleCount; i++)
         {
-            input[i] = new Complex(record.Offsets()[i], 0.0);
+            input[i] = new Complex(record.Offsets[i], 0.0);
         }
         FourierTransform transformer = new FourierTransform(clamp.Size);
         Complex[] spectrum = transformer.Transform(input, false);
-        double frequencyStep = 1.0 / (clamp.Size * record.Depth());
+        double frequencyStep = 1.0 / (clamp.Size * record.Depth);
         clamp.MaxValue = Layers[Layers.Count - 1].GetBottomDepth();
         List<double> depthList = Enumerable.ToList(Enumerable.OrderBy(Enumerable.Distinct(Enumerable.Select(depths, new Func<double, double>(clamp.ClampToPeriod))), new Func<double, double>(DelegateCache.Instance.ValueOf)));
         clamp.Target = RoundSixDecimals(clamp.MaxValue);
@@ -181,16 +181,16 @@ public partial class MainForm : Form
                 motion.Add(timeSignal[j].Real);
             }
             SeismicRecord derived = CreateDerivedRecord(record, frequency.Target, motion);
-            (List<double> Item1, List<double> Item2) differences = DifferenceSeries(derived.ArrivalTimes(), derived.Velocities(), record.Amplitudes(), record.Residuals());
+            (List<double> Item1, List<double> Item2) differences = DifferenceSeries(derived.ArrivalTimes, derived.Velocities, record.Amplitudes, record.Residuals);
             List<double> item = differences.Item1;
             List<double> item2 = differences.Item2;
-            double num7 = derived.ArrivalTimes().Count == 0 ? 0.0 : Enumerable.Max(derived.ArrivalTimes(), new Func<double, double>(DelegateCache.Instance.PeakValue1)) * 100.0;
-            double num8 = derived.Velocities().Count == 0 ? 0.0 : Enumerable.Max(derived.Velocities(), new Func<double, double>(DelegateCache.Instance.PeakValue2)) * 100.0;
+            double num7 = derived.ArrivalTimes.Count == 0 ? 0.0 : Enumerable.Max(derived.ArrivalTimes, new Func<double, double>(DelegateCache.Instance.PeakValue1)) * 100.0;
+            double num8 = derived.Velocities.Count == 0 ? 0.0 : Enumerable.Max(derived.Velocities, new Func<double, double>(DelegateCache.Instance.PeakValue2)) * 100.0;
             double num9 = item.Count == 0 ? 0.0 : Enumerable.Max(item, new Func<double, double>(DelegateCache.Instance.PeakValue3)) * 100.0;
             double num10 = item2.Count == 0 ? 0.0 : Enumerable.Max(item2, new Func<double, double>(DelegateCache.Instance.PeakValue4)) * 100.0;
-            derived.Amplitudes(new List<double>(item));
-            derived.Residuals(new List<double>(item2));
-            derived.Labels().Add(Resources.Messages.ajh());
+            derived.Amplitudes = new List<double>(item);
+            derived.Residuals = new List<double>(item2);
+            derived.Labels.Add(Resources.Messages.ajh());
             // Response spectra are computed only at the surface or at depths matching a requested
             // point. All other depths get empty lists.
             bool flag2 = frequency.Target <= 1E-08 || Enumerable.Any(options.Frequencies, new Func<double, bool>(frequency.IsNearTargetStrict));
@@ -210,25 +210,25 @@ public partial class MainForm : Form
             List<double> item5 = !flag2 ? new List<double>() : (isStandardDamping ? item3 : ComputeRecordSpectrum(derived, defaultPeriods, 5.0));
             List<double> item4 = flag2 ? ComputeRecordSpectrum(derived, referencePeriods, 5.0) : new List<double>();
             SoilLayer layerMotionState = new SoilLayer();
-            layerMotionState.Time(frequency.Target);
-            layerMotionState.Source(derived);
-            layerMotionState.Energy(num13);
-            layerMotionState.Power(num9);
-            layerMotionState.Frequency(num10);
-            layerMotionState.Amplitude(num7);
-            layerMotionState.Phase(num8);
-            layerMotionState.Damping(num9);
-            layerMotionState.Depth(num10);
-            layerMotionState.Pressure(num11);
-            layerMotionState.Stress(num12);
-            layerMotionState.Strain(range);
-            layerMotionState.Depths(item);
-            layerMotionState.Pressures(item2);
-            layerMotionState.Stresses(flag2 ? new List<double>(defaultPeriods) : new List<double>());
-            layerMotionState.Strains(item3);
-            layerMotionState.Weights(item5);
-            layerMotionState.Moduli(flag2 ? new List<double>(referencePeriods) : new List<double>());
-            layerMotionState.Ratios(item4);
+            layerMotionState.Time = frequency.Target;
+            layerMotionState.Source = derived;
+            layerMotionState.Energy = num13;
+            layerMotionState.Power = num9;
+            layerMotionState.Frequency = num10;
+            layerMotionState.Amplitude = num7;
+            layerMotionState.Phase = num8;
+            layerMotionState.Damping = num9;
+            layerMotionState.Depth = num10;
+            layerMotionState.Pressure = num11;
+            layerMotionState.Stress = num12;
+            layerMotionState.Strain = range;
+            layerMotionState.Depths = item;
+            layerMotionState.Pressures = item2;
+            layerMotionState.Stresses = flag2 ? new List<double>(defaultPeriods) : new List<double>();
+            layerMotionState.Strains = item3;
+            layerMotionState.Weights = item5;
+            layerMotionState.Moduli = flag2 ? new List<double>(referencePeriods) : new List<double>();
+            layerMotionState.Ratios = item4;
             sortedDictionary[frequency.Target] = layerMotionState;
         }
         return (sortedDictionary, frequencies, amplifications);
@@ -258,7 +258,7 @@ public partial class MainForm : Form
         ch = new TransferMatrix[count];
         cf = new Complex[count];
         cg = new Complex[count];
-        TransferMatrix transferMatrix = TransferMatrix.Identity();
+        TransferMatrix transferMatrix = TransferMatrix.Identity;
         double num = 1.0;
         for (int i = 0; i < count; i++)
         {
@@ -368,7 +368,7 @@ public partial class MainForm : Form
         // Zero thickness or zero frequency leaves the state unchanged.
         if (cc <= 1E-12 || cd <= 1E-12)
         {
-            return TransferMatrix.Identity();
+            return TransferMatrix.Identity;
         }
         double num = Math.Max(1E-12, ca.GetAttenuation() / 9.807);
         Complex val = ComplexShearModulus(ca, cb);
@@ -379,7 +379,7 @@ public partial class MainForm : Form
         Complex val7 = val * val2;
         if (Complex.Abs(val7) < 1E-30)
         {
-            return TransferMatrix.Identity();
+            return TransferMatrix.Identity;
         }
         // Cos/sin matrix of a uniform layer, with determinant cos² + sin² = 1. The identity is
         // returned when G*·k is near zero, so it is never used as a divisor.
@@ -390,8 +390,8 @@ public partial class MainForm : Form
     {
         // Alpha is clamped to 0.01–1 and Beta to 0.01–30, and Beta/100 goes to DampedModulus as
         // the damping ratio. The modulus never drops below 1e-9.
-        double num = Math.Max(1E-09, ca.GetYield() * Math.Clamp(cb.Alpha(), 0.01, 1.0));
-        double num2 = Math.Clamp(cb.Beta(), 0.01, 30.0) / 100.0;
+        double num = Math.Max(1E-09, ca.GetYield() * Math.Clamp(cb.Alpha, 0.01, 1.0));
+        double num2 = Math.Clamp(cb.Beta, 0.01, 30.0) / 100.0;
         return DampedModulus(num, num2);
     }
 
@@ -412,9 +412,9 @@ public partial class MainForm : Form
             // ca is divided by 100 before the fitted curve is used. A non-finite result falls back
             // to the tabulated curve.
             double cb = Math.Max(1E-12, ca) / 100.0;
-            double num = value.Thickness() / 100.0;
-            double num2 = ComputeCurvePoint(cb, layer.GetYield(), layer.Distance(), num, value.ShearModulus(), value.Density(), value.Depth(), value.Velocity(), value.Damping()).Item2;
-            double num3 = SpectrumAcceleration(value, ca, value.MassFactor());
+            double num = value.Thickness / 100.0;
+            double num2 = ComputeCurvePoint(cb, layer.GetYield(), layer.Distance(), num, value.ShearModulus, value.Density, value.Depth, value.Velocity, value.Damping).Item2;
+            double num3 = SpectrumAcceleration(value, ca, value.MassFactor);
             if (double.IsFinite(num2) && double.IsFinite(num3))
             {
                 return (num2, num3);
@@ -584,15 +584,15 @@ public partial class MainForm : Form
 
     private static bool HasStandardGrid(SeismicRecord ca)
     {
-        if (ca.Spectrum().Count != 1262 || ca.Fit().Count != 1262)
+        if (ca.Spectrum.Count != 1262 || ca.Fit.Count != 1262)
         {
             return false;
         }
         // The grid is recognised only by its 1262 entries and the values at indices 0, 1, 181, 361
         // and the last.
-        if (Math.Abs(ca.Spectrum()[0]) < 1E-12 && Math.Abs(ca.Spectrum()[1] - 0.01) < 1E-09 && Math.Abs(ca.Spectrum()[181] - 0.1) < 1E-09 && Math.Abs(ca.Spectrum()[361] - 1.0) < 1E-09)
+        if (Math.Abs(ca.Spectrum[0]) < 1E-12 && Math.Abs(ca.Spectrum[1] - 0.01) < 1E-09 && Math.Abs(ca.Spectrum[181] - 0.1) < 1E-09 && Math.Abs(ca.Spectrum[361] - 1.0) < 1E-09)
         {
-            List<double> list = ca.Spectrum();
+            List<double> list = ca.Spectrum;
             return Math.Abs(list[list.Count - 1] - 10.0) < 1E-09;
         }
         return false;
@@ -601,17 +601,17 @@ public partial class MainForm : Form
     private SeismicRecord CreateDerivedRecord(SeismicRecord ca, double cb, List<double> cc)
     {
         SeismicRecord sourceData = new SeismicRecord();
-        sourceData.Name(ca.Name() + Resources.Messages.BRD() + cb.ToString(Resources.Messages.cI(), NumberCulture()) + Resources.Messages.BCP());
-        sourceData.Code(ca.Code());
-        sourceData.Depth(ca.Depth());
-        sourceData.Remark(Resources.Messages.BRd());
+        sourceData.Name = ca.Name + Resources.Messages.BRD() + cb.ToString(Resources.Messages.cI(), NumberCulture()) + Resources.Messages.BCP();
+        sourceData.Code = ca.Code;
+        sourceData.Depth = ca.Depth;
+        sourceData.Remark = Resources.Messages.BRd();
         // The source sample values are kept when the count matches; otherwise linear values are
         // built from the count and step.
-        sourceData.Labels((ca.Samples().Count == cc.Count) ? new List<double>(ca.Samples()) : BuildLinearValues(cc.Count, ca.Depth()));
+        sourceData.Labels = (ca.Samples.Count == cc.Count) ? new List<double>(ca.Samples) : BuildLinearValues(cc.Count, ca.Depth);
         // Readings and Offsets each get their own copy of cc.
-        sourceData.Readings(new List<double>(cc));
-        sourceData.Offsets(new List<double>(cc));
-        sourceData.HighlightColor(ca.HighlightColor());
+        sourceData.Readings = new List<double>(cc);
+        sourceData.Offsets = new List<double>(cc);
+        sourceData.HighlightColor = ca.HighlightColor;
         RebuildSeries(sourceData);
         return sourceData;
     }

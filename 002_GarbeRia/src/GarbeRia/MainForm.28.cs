@@ -60,7 +60,7 @@ public partial class MainForm : Form
                     MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
-            string baseName = record.Name();
+            string baseName = record.Name;
             string name = baseName;
             int suffix = 2;
             // Names are made unique against both the dictionary and the list, case-insensitively
@@ -71,10 +71,10 @@ public partial class MainForm : Form
             {
                 name = $"{baseName}{Messages.cu()}{suffix++}{Messages.cO()}";
             }
-            record.Name(name);
+            record.Name = name;
             // The palette is chosen by record count modulo its length, so colors repeat after
             // seriesColors.Length records.
-            record.HighlightColor(seriesColors[entriesByName.Count % seriesColors.Length]);
+            record.HighlightColor = seriesColors[entriesByName.Count % seriesColors.Length];
             RebuildSeries(record);
             SyncRecordData(record);
             UpdateRecordSpectra(record);
@@ -84,8 +84,8 @@ public partial class MainForm : Form
             SaveProfiles();
             int index = PrintSectionList.Items.Add(name, true);
             PrintSectionList.SelectedIndex = index;
-            PrintSectionLabel.Text = Lang.Translate($"{name}{Messages.BRR()}{record.Offsets().Count}{Messages.BRr()}" +
-                              $"{record.Depth().ToString(Messages.Ee(), b())}{Messages.Bcl()}");
+            PrintSectionLabel.Text = Lang.Translate($"{name}{Messages.BRR()}{record.Offsets.Count}{Messages.BRr()}" +
+                              $"{record.Depth.ToString(Messages.Ee(), b())}{Messages.Bcl()}");
             RefreshCurveCombos();
             hng();
         }
@@ -120,39 +120,39 @@ public partial class MainForm : Form
             }
             // Offsets and amplitudes must have equal counts. The series is rebuilt before any
             // statistic is read.
-            if (record.Amplitudes().Count != record.Offsets().Count)
+            if (record.Amplitudes.Count != record.Offsets.Count)
                 RebuildSeries(record);
             // Data is synced only when the selected index changed since the last sync, and the new
             // index is then stored to skip repeat syncs.
-            if (record.LastIndex() != record.SelectedIndex())
+            if (record.LastIndex != record.SelectedIndex)
             {
                 SyncRecordData(record);
-                record.LastIndex(record.SelectedIndex());
+                record.LastIndex = record.SelectedIndex;
             }
-            bool isVisible = record.IsVisible();
+            bool isVisible = record.IsVisible;
             bool hasStandardGrid = HasStandardGrid(record);
-            CurveStatistics stats = record.SecondaryPick();
-            PrintOptionGrid.Rows.Add(Messages.BHZ(), record.Offsets().Count.ToString(b()), Messages.ai());
-            PrintOptionGrid.Rows.Add(Messages.BRS(), record.Depth().ToString(Messages.Ee(), b()), Messages.Ep());
+            CurveStatistics stats = record.SecondaryPick;
+            PrintOptionGrid.Rows.Add(Messages.BHZ(), record.Offsets.Count.ToString(b()), Messages.ai());
+            PrintOptionGrid.Rows.Add(Messages.BRS(), record.Depth.ToString(Messages.Ee(), b()), Messages.Ep());
             // Duration is (samples - 1) × spacing. For example, 2001 samples at 0.01 gives 20.0.
-            PrintOptionGrid.Rows.Add(Messages.alK(), ((record.Offsets().Count - 1) * record.Depth()).ToString(Messages.Cw(), b()), Messages.Ep());
+            PrintOptionGrid.Rows.Add(Messages.alK(), ((record.Offsets.Count - 1) * record.Depth).ToString(Messages.Cw(), b()), Messages.Ep());
             PrintOptionGrid.Rows.Add(Messages.Bj(), stats.A().ToString(Messages.Ee(), b()), Messages.BK());
             PrintOptionGrid.Rows.Add(Messages.BL(), stats.b().ToString(Messages.Cw(), b()), Messages.Bl());
             PrintOptionGrid.Rows.Add(Messages.BM(), stats.C().ToString(Messages.Cw(), b()), Messages.Bm());
             PrintOptionGrid.Rows.Add(Messages.BRs(), stats.N().ToString(Messages.CL(), b()), Messages.Bb());
             PrintOptionGrid.Rows.Add(Messages.Ff(), stats.k().ToString(Messages.Cw(), b()), Messages.Ep());
             PrintOptionGrid.Rows.Add(Messages.BRT(),
-                isVisible ? record.BackSettings().GetMinValue().ToString(Messages.Cw(), b()) : Messages.BRt(), Messages.Be());
+                isVisible ? record.BackSettings.GetMinValue().ToString(Messages.Cw(), b()) : Messages.BRt(), Messages.Be());
             if (isVisible && hasStandardGrid)
             {
                 PrintSectionLabel.Text = Lang.Translate(
-                    $"{Messages.BRU()}{record.Name()}{Messages.BRu()}{record.Offsets().Count}{Messages.BRr()}" +
-                    $"{record.Depth().ToString(Messages.Ee(), b())}{Messages.Bcl()}");
+                    $"{Messages.BRU()}{record.Name}{Messages.BRu()}{record.Offsets.Count}{Messages.BRr()}" +
+                    $"{record.Depth.ToString(Messages.Ee(), b())}{Messages.Bcl()}");
             }
             else
             {
                 PrintSectionLabel.Text = Lang.Translate(
-                    $"{Messages.BRU()}{record.Name()}{Messages.BRu()}{record.Offsets().Count}{Messages.BRV()}");
+                    $"{Messages.BRU()}{record.Name}{Messages.BRu()}{record.Offsets.Count}{Messages.BRV()}");
                 UpdatePlotAsync(record);
             }
         }
@@ -166,7 +166,7 @@ public partial class MainForm : Form
         }
         private static List<double> CumulativeIntensityPercent(SeismicRecord record)
         {
-            var values = record.Offsets();
+            var values = record.Offsets;
             var result = new List<double>(values.Count);
             if (values.Count == 0) return result;
             double total = 0.0;
@@ -176,7 +176,7 @@ public partial class MainForm : Form
                 // Trapezoidal integral of the squared offsets with Depth() as the sample spacing.
                 // For values 0, 1, 1 at a spacing of 0.01 the running totals are 0, 0.005 and
                 // 0.015, which scale to 0, 33.3 and 100 percent.
-                total += 0.5 * (values[i - 1] * values[i - 1] + values[i] * values[i]) * record.Depth();
+                total += 0.5 * (values[i - 1] * values[i - 1] + values[i] * values[i]) * record.Depth;
                 result.Add(total);
             }
             // An all-zero or single-sample record keeps total at 0, so the raw zeros are returned
@@ -188,7 +188,7 @@ public partial class MainForm : Form
         }
         private static List<double> CumulativeIntensityFraction(SeismicRecord record)
         {
-            var values = record.Amplitudes();
+            var values = record.Amplitudes;
             var result = new List<double>(values.Count);
             if (values.Count == 0) return result;
             double total = 0.0;
@@ -197,7 +197,7 @@ public partial class MainForm : Form
             {
                 // This is the same trapezoid as the percent curve, but it runs over Amplitudes()
                 // and is scaled to the range 0 to 1.
-                total += 0.5 * (values[i - 1] * values[i - 1] + values[i] * values[i]) * record.Depth();
+                total += 0.5 * (values[i - 1] * values[i - 1] + values[i] * values[i]) * record.Depth;
                 result.Add(total);
             }
             if (total > 0.0)

@@ -176,7 +176,7 @@ namespace GarbeRia
             SoilLayer3 layer = Layers[layerIndex];
             AnalysisResult4 model = resultsById[layer.GetLayerNumber()];
             // Floored so that a zero thickness does not yield a zero coefficient scale.
-            double scaleFactor = Math.Max(1e-15, model.Thickness() / 100.0);
+            double scaleFactor = Math.Max(1e-15, model.Thickness / 100.0);
             double target = strain;
             BlockItem current = state;
             Coefficients coefficients = Coefficients.FromLayer(layer, scaleFactor);
@@ -188,40 +188,40 @@ namespace GarbeRia
         private LayerResult ComputeStateResult(double strain, BlockItem previous, in Coefficients scale, AnalysisResult4 model, double density, double velocity, double damping)
         {
             BlockItem state = previous.Clone();
-            double delta = strain - previous.Top();
+            double delta = strain - previous.Top;
             double tolerance = Math.Max(1e-14, 1e-06 * scale.ReferenceStrain());
             // A move within tolerance keeps the previous direction, so jitter near a reversal
             // point does not open a new branch. With a reference strain of 1e-3 the tolerance is
             // 1e-9.
-            int direction = ((Math.Abs(delta) <= tolerance) ? previous.Rank() : Math.Sign(delta));
-            bool reversal = previous.Rank() != 0 && direction != 0 && direction != previous.Rank();
+            int direction = ((Math.Abs(delta) <= tolerance) ? previous.Rank : Math.Sign(delta));
+            bool reversal = previous.Rank != 0 && direction != 0 && direction != previous.Rank;
             // Counts opposite-sign moves that were too small to count as a reversal.
-            if (Math.Abs(delta) > 1e-14 && Math.Abs(delta) <= tolerance && previous.Rank() != 0 && Math.Sign(delta) != 0 && Math.Sign(delta) != previous.Rank())
+            if (Math.Abs(delta) > 1e-14 && Math.Abs(delta) <= tolerance && previous.Rank != 0 && Math.Sign(delta) != 0 && Math.Sign(delta) != previous.Rank)
             {
                 ThreadDepthLevel3++;
             }
             string note = string.Empty;
             // Caps the reversal history at 96 entries. Beyond that, a direction change is followed
             // on the current branch and counted in StepLimitCount.
-            if (reversal && state.Layers().Count >= 96)
+            if (reversal && state.Layers.Count >= 96)
             {
                 StepLimitCount++;
                 reversal = false;
             }
             if (reversal)
             {
-                double amplitude = Math.Max(previous.MaxAbsExtent(), Math.Abs(previous.Top()));
+                double amplitude = Math.Max(previous.MaxAbsExtent, Math.Abs(previous.Top));
                 amplitude = Math.Max(amplitude, 1e-16);
                 double anchorStrain;
                 double anchorStress;
                 // The new branch's closure point is the previous reversal if one is open.
                 // Otherwise it is the backbone point at ±amplitude in the new direction.
-                if (previous.Layers().Count > 0)
+                if (previous.Layers.Count > 0)
                 {
-                    List<HistoryEntry> history = previous.Layers();
+                    List<HistoryEntry> history = previous.Layers;
                     HistoryEntry last = history[history.Count - 1];
-                    anchorStrain = last.Depth();
-                    anchorStress = last.Thickness();
+                    anchorStrain = last.Depth;
+                    anchorStress = last.Thickness;
                 }
                 else
                 {
@@ -229,43 +229,43 @@ namespace GarbeRia
                     anchorStress = ComputeTargetStrain(anchorStrain, in scale, model);
                 }
                 HistoryEntry entry = new HistoryEntry();
-                int number = state.Spacing();
-                state.Spacing(number + 1);
-                entry.LayerNumber(number);
+                int number = state.Spacing;
+                state.Spacing = number + 1;
+                entry.LayerNumber = number;
                 int parentNumber;
-                if (previous.Layers().Count <= 0)
+                if (previous.Layers.Count <= 0)
                 {
                     parentNumber = 0;
                 }
                 else
                 {
-                    List<HistoryEntry> previousHistory = previous.Layers();
-                    parentNumber = previousHistory[previousHistory.Count - 1].LayerNumber();
+                    List<HistoryEntry> previousHistory = previous.Layers;
+                    parentNumber = previousHistory[previousHistory.Count - 1].LayerNumber;
                 }
-                entry.PointCount(parentNumber);
+                entry.PointCount = parentNumber;
                 // The entry stores the reversal point (strain and stress), the new direction, the
                 // amplitude, and the closure point that CollapseHistoryLog tests against.
-                entry.Depth(previous.Top());
-                entry.Thickness(previous.Bottom());
-                entry.MaterialCode(direction);
-                entry.Velocity(amplitude);
-                entry.Density(anchorStrain);
-                entry.Damping(anchorStress);
-                state.Layers().Add(entry);
-                state.Mode(previous.Mode() + 1);
+                entry.Depth = previous.Top;
+                entry.Thickness = previous.Bottom;
+                entry.MaterialCode = direction;
+                entry.Velocity = amplitude;
+                entry.Density = anchorStrain;
+                entry.Damping = anchorStress;
+                state.Layers.Add(entry);
+                state.Mode = previous.Mode + 1;
                 RestoreLastHistory(state);
-                note = $"{Resources.Messages.ReversalOpenedPrefix()}{entry.LayerNumber()}";
-                double degradation = EvaluateBackbone(amplitude, scale.Modulus(), scale.StressLimit(), scale.ReferenceStrain(), model.ShearModulus(), model.Density(), model.Depth(), model.Velocity(), model.Damping()).Item2;
+                note = $"{Resources.Messages.ReversalOpenedPrefix()}{entry.LayerNumber}";
+                double degradation = EvaluateBackbone(amplitude, scale.Modulus(), scale.StressLimit(), scale.ReferenceStrain(), model.ShearModulus, model.Density, model.Depth, model.Velocity, model.Damping).Item2;
                 degradation = Math.Clamp(degradation, 0.0, 1.0);
-                double floor = ComputeAttenuation(degradation, model.Porosity(), model.Saturation(), model.YieldStrain());
+                double floor = ComputeAttenuation(degradation, model.Porosity, model.Saturation, model.YieldStrain);
                 // Blends the floor from ComputeAttenuation with the backbone degradation, clamped
                 // to [0, 1]. MaxValue stores the amplitude in percent.
-                state.MinValue(Math.Clamp(floor + (1.0 - floor) * degradation, 0.0, 1.0));
-                state.MaxValue(amplitude * 100.0);
+                state.MinValue = Math.Clamp(floor + (1.0 - floor) * degradation, 0.0, 1.0);
+                state.MaxValue = amplitude * 100.0;
             }
-            else if (previous.Rank() == 0)
+            else if (previous.Rank == 0)
             {
-                state.Layers().Clear();
+                state.Layers.Clear();
                 RestoreLastHistory(state);
             }
             double closedExcess;
@@ -279,8 +279,8 @@ namespace GarbeRia
             evaluation.Factor = closedExcess;
             evaluation.Label = note;
             double stress = evaluation.Depth;
-            state.Floor(Math.Max(previous.Floor(), strain));
-            state.Limit(Math.Min(previous.Limit(), strain));
+            state.Floor = Math.Max(previous.Floor, strain);
+            state.Limit = Math.Min(previous.Limit, strain);
             // Finite-difference step relative to strain. For a reference strain of 1e-3 and a
             // strain of 2e-3, it is 2e-5 × 3e-3 = 6e-8.
             double step = Math.Max(1e-10, 2e-05 * Math.Max(scale.ReferenceStrain(), Math.Abs(strain) + scale.ReferenceStrain()));
@@ -294,20 +294,20 @@ namespace GarbeRia
             // Keeps the tangent between 0.25 % of the modulus and the modulus, so the solver never
             // receives a zero or negative layer stiffness.
             tangent = Math.Clamp(tangent, 0.0025 * scale.Modulus(), scale.Modulus());
-            state.Top(strain);
-            state.Bottom(stress);
+            state.Top = strain;
+            state.Bottom = stress;
             // A step with no direction keeps the previous direction.
-            state.Rank((direction == 0) ? previous.Rank() : direction);
+            state.Rank = (direction == 0) ? previous.Rank : direction;
             LayerResult result = new LayerResult();
-            result.Thickness(stress);
-            result.Depth(tangent);
-            result.Profile(state);
-            result.Material(evaluation);
-            result.IsSaturated(reversal);
-            result.LayerIndex(direction);
-            result.Density(density);
-            result.Velocity(velocity);
-            result.Damping(damping);
+            result.Thickness = stress;
+            result.Depth = tangent;
+            result.Profile = state;
+            result.Material = evaluation;
+            result.IsSaturated = reversal;
+            result.LayerIndex = direction;
+            result.Density = density;
+            result.Velocity = velocity;
+            result.Damping = damping;
             return result;
         }
 
@@ -315,16 +315,16 @@ namespace GarbeRia
         {
             // Scale and Ratio mirror the strain and stress of the newest reversal, or zero when
             // there is none. Call this after every change to the history list.
-            if (state.Layers().Count == 0)
+            if (state.Layers.Count == 0)
             {
-                state.Scale(0.0);
-                state.Ratio(0.0);
+                state.Scale = 0.0;
+                state.Ratio = 0.0;
                 return;
             }
-            List<HistoryEntry> history = state.Layers();
+            List<HistoryEntry> history = state.Layers;
             HistoryEntry last = history[history.Count - 1];
-            state.Scale(last.Depth());
-            state.Ratio(last.Thickness());
+            state.Scale = last.Depth;
+            state.Ratio = last.Thickness;
         }
 
         private static bool HasReachedTarget(double strain, int direction, double target)
@@ -346,14 +346,14 @@ namespace GarbeRia
         private static string CollapseHistoryLog(double strain, int direction, BlockItem state, in Coefficients scale, AnalysisResult4 model, out double maxExcess)
         {
             maxExcess = 0.0;
-            if (direction == 0 || state.Layers().Count == 0)
+            if (direction == 0 || state.Layers.Count == 0)
             {
                 return string.Empty;
             }
             List<string> notes = null;
             int maxPasses = 100;
             int passes = 0;
-            while (state.Layers().Count > 0)
+            while (state.Layers.Count > 0)
             {
                 // The pass limit stops a runaway loop. Hitting it is counted and leaves the
                 // remaining history in place.
@@ -362,32 +362,32 @@ namespace GarbeRia
                     HistoryOverflowCount++;
                     break;
                 }
-                List<HistoryEntry> history = state.Layers();
+                List<HistoryEntry> history = state.Layers;
                 HistoryEntry last = history[history.Count - 1];
                 // Pops reversals only while the strain moves in the entry's direction, or the
                 // entry has none, and has passed its closure strain.
-                if ((last.MaterialCode() != 0 && direction != last.MaterialCode()) || !HasReachedTarget(strain, direction, last.Density()))
+                if ((last.MaterialCode != 0 && direction != last.MaterialCode) || !HasReachedTarget(strain, direction, last.Density))
                 {
                     break;
                 }
                 // The excess is the stress the current branch gives at the closure strain, minus
                 // the stored closure stress. It is measured before the entry is removed.
-                double excess = EvaluateHysteresis(last.Density(), direction, state, in scale, model).Depth - last.Damping();
+                double excess = EvaluateHysteresis(last.Density, direction, state, in scale, model).Depth - last.Damping;
                 maxExcess = Math.Max(maxExcess, Math.Abs(excess));
-                int closedNumber = last.LayerNumber();
+                int closedNumber = last.LayerNumber;
                 // Closing a loop removes the reversal and its partner together. With a single
                 // entry left, removal returns to the backbone.
-                if (state.Layers().Count >= 2)
+                if (state.Layers.Count >= 2)
                 {
-                    List<HistoryEntry> entries = state.Layers();
-                    int pairedNumber = entries[entries.Count - 2].LayerNumber();
-                    state.Layers().RemoveRange(state.Layers().Count - 2, 2);
-                    string remaining = ((state.Layers().Count > 0) ? $"{Resources.Messages.ActiveReversalPrefix()}{state.Layers()[state.Layers().Count - 1].LayerNumber()}" : Resources.Messages.BackboneLabel());
+                    List<HistoryEntry> entries = state.Layers;
+                    int pairedNumber = entries[entries.Count - 2].LayerNumber;
+                    state.Layers.RemoveRange(state.Layers.Count - 2, 2);
+                    string remaining = ((state.Layers.Count > 0) ? $"{Resources.Messages.ActiveReversalPrefix()}{state.Layers[state.Layers.Count - 1].LayerNumber()}" : Resources.Messages.BackboneLabel());
                     (notes ?? (notes = new List<string>())).Add($"{Resources.Messages.ReversalClosedPrefix()}{closedNumber}{Resources.Messages.ReversalPairSeparator()}{pairedNumber}{Resources.Messages.RemainingReversalPrefix()}{remaining}");
                 }
                 else
                 {
-                    state.Layers().RemoveAt(state.Layers().Count - 1);
+                    state.Layers.RemoveAt(state.Layers.Count - 1);
                     (notes ?? (notes = new List<string>())).Add($"{Resources.Messages.ReversalClosedPrefix()}{closedNumber}{Resources.Messages.ReversalClosedSuffix()}");
                 }
                 RestoreLastHistory(state);
@@ -429,19 +429,19 @@ namespace GarbeRia
             double backbone = ComputeTargetStrain(strain, in scale, model);
             // With no open reversal, the stress is the backbone value and the branch fields are
             // NaN.
-            if (state.Layers().Count == 0)
+            if (state.Layers.Count == 0)
             {
                 return new Evaluation
                 {
                     Depth = backbone,
                     DepthTop = backbone,
-                    Thickness = state.MaxAbsExtent(),
+                    Thickness = state.MaxAbsExtent,
                     ThicknessTop = double.NaN,
                     Velocity = double.NaN,
                     VelocityTop = double.NaN,
                     Density = double.NaN,
                     DensityTop = backbone,
-                    Period = strain - state.Scale(),
+                    Period = strain - state.Scale,
                     PeriodTop = 0.0,
                     Factor = 0.0,
                     IsValid = false,
@@ -454,42 +454,42 @@ namespace GarbeRia
                     Unit = Resources.Messages.BackboneLabel()
                 };
             }
-            List<HistoryEntry> history = state.Layers();
+            List<HistoryEntry> history = state.Layers;
             HistoryEntry last = history[history.Count - 1];
-            double delta = strain - last.Depth();
+            double delta = strain - last.Depth;
             // Exactly at the reversal point, returns the stored stress. It is clamped only when
             // the coefficients ask for it, and PeriodTop records how far it moved.
             if (Math.Abs(delta) <= 1e-16)
             {
-                double anchorStress = (scale.ClampsStress() ? Math.Clamp(last.Thickness(), (0.0 - scale.StressLimit()), scale.StressLimit()) : last.Thickness());
+                double anchorStress = (scale.ClampsStress() ? Math.Clamp(last.Thickness, (0.0 - scale.StressLimit()), scale.StressLimit()) : last.Thickness);
                 return new Evaluation
                 {
                     Depth = anchorStress,
                     DepthTop = backbone,
-                    Thickness = last.Velocity(),
+                    Thickness = last.Velocity,
                     ThicknessTop = double.NaN,
                     Velocity = double.NaN,
                     VelocityTop = 0.0,
                     Density = 0.0,
                     DensityTop = anchorStress,
                     Period = 0.0,
-                    PeriodTop = (scale.ClampsStress() ? (anchorStress - last.Thickness()) : 0.0),
+                    PeriodTop = (scale.ClampsStress() ? (anchorStress - last.Thickness) : 0.0),
                     Factor = 0.0,
                     IsValid = true,
-                    FirstIndex = last.LayerNumber(),
-                    SecondIndex = last.PointCount(),
-                    ThirdIndex = state.Layers().Count,
-                    FactorTop = last.Density(),
-                    Ratio = last.Damping(),
+                    FirstIndex = last.LayerNumber,
+                    SecondIndex = last.PointCount,
+                    ThirdIndex = state.Layers.Count,
+                    FactorTop = last.Density,
+                    Ratio = last.Damping,
                     Label = string.Empty,
                     Unit = Resources.Messages.ReversalPointLabel()
                 };
             }
-            (double secantModulus, double tangentModulus, double reductionRatio, double hystereticDamping, double branchBase, double branchStress) = global::Dialogs.SegmentMath.ComputeSiteResponse(last.Thickness(), delta, last.Velocity(), scale.Modulus(), scale.StressLimit(), scale.ReferenceStrain(), model.ShearModulus(), model.Density(), model.Depth(), model.Velocity(), model.Damping(), model.Porosity(), model.Saturation(), model.YieldStrain());
+            (double secantModulus, double tangentModulus, double reductionRatio, double hystereticDamping, double branchBase, double branchStress) = global::Dialogs.SegmentMath.ComputeSiteResponse(last.Thickness, delta, last.Velocity, scale.Modulus(), scale.StressLimit(), scale.ReferenceStrain(), model.ShearModulus, model.Density, model.Depth, model.Velocity, model.Damping, model.Porosity, model.Saturation, model.YieldStrain);
             // Branch stress is always clamped to ±StressLimit. PeriodTop reports the clamp applied
             // to the anchor.
             double clampedStress = Math.Clamp(branchStress, 0.0 - scale.StressLimit(), scale.StressLimit());
-            double anchorCorrection = Math.Clamp(last.Thickness(), (0.0 - scale.StressLimit()), scale.StressLimit()) - last.Thickness();
+            double anchorCorrection = Math.Clamp(last.Thickness, (0.0 - scale.StressLimit()), scale.StressLimit()) - last.Thickness;
             return new Evaluation
             {
                 Depth = clampedStress,
@@ -504,11 +504,11 @@ namespace GarbeRia
                 PeriodTop = anchorCorrection,
                 Factor = 0.0,
                 IsValid = true,
-                FirstIndex = last.LayerNumber(),
-                SecondIndex = last.PointCount(),
-                ThirdIndex = state.Layers().Count,
-                FactorTop = last.Density(),
-                Ratio = last.Damping(),
+                FirstIndex = last.LayerNumber,
+                SecondIndex = last.PointCount,
+                ThirdIndex = state.Layers.Count,
+                FactorTop = last.Density,
+                Ratio = last.Damping,
                 Label = string.Empty,
                 Unit = Resources.Messages.BranchLabel()
             };
@@ -516,8 +516,8 @@ namespace GarbeRia
 
         private static ListRecord BuildOutputRow(LayerResult result, int layerCount, double maxDepth, SoilLayer3 layer, bool isComplete)
         {
-            BlockItem state = result.Profile();
-            Evaluation evaluation = result.Material();
+            BlockItem state = result.Profile;
+            Evaluation evaluation = result.Material;
             return new ListRecord
             {
                 IsComplete = isComplete,
@@ -525,12 +525,12 @@ namespace GarbeRia
                 MaxDepth = maxDepth,
                 Iterations = layer.GetLayerNumber(),
                 MaxAcceleration = layer.GetMidpoint(),
-                Period = state.Top() * 100.0,
-                PeriodTop = state.Bottom(),
+                Period = state.Top * 100.0,
+                PeriodTop = state.Bottom,
                 Displacement = evaluation.Depth,
-                DisplacementTop = state.Bottom() - evaluation.Depth,
-                Stress = state.Scale() * 100.0,
-                StressTop = state.Ratio(),
+                DisplacementTop = state.Bottom - evaluation.Depth,
+                Stress = state.Scale * 100.0,
+                StressTop = state.Ratio,
                 Strain = evaluation.Thickness * 100.0,
                 StrainTop = evaluation.Period * 100.0,
                 Safety = evaluation.ThicknessTop,
@@ -538,12 +538,12 @@ namespace GarbeRia
                 Damping = evaluation.VelocityTop,
                 DampingTop = evaluation.Density,
                 Liquefaction = evaluation.DepthTop,
-                Status = result.LayerIndex(),
-                HasWarning = result.IsSaturated(),
-                HasError = state.HasLayers(),
-                Rank = state.Mode(),
+                Status = result.LayerIndex,
+                HasWarning = result.IsSaturated,
+                HasError = state.HasLayers,
+                Rank = state.Mode,
                 Settlement = evaluation.PeriodTop,
-                Bearing = state.MinValue(),
+                Bearing = state.MinValue,
                 BearingTop = evaluation.Factor,
                 Count = evaluation.FirstIndex,
                 Index = evaluation.SecondIndex,
@@ -551,7 +551,7 @@ namespace GarbeRia
                 Moment = (double.IsFinite(evaluation.FactorTop) ? (evaluation.FactorTop * 100.0) : double.NaN),
                 MomentTop = evaluation.Ratio,
                 Title = (evaluation.Label ?? string.Empty),
-                Notes = ((!double.IsNaN(result.Density())) ? ((evaluation.Unit ?? string.Empty) + $"{Resources.Messages.DegradationNotePrefix()}{result.Density().ToString(Resources.Messages.NumberFormat())}{Resources.Messages.DegradationNoteMiddle()}{result.Velocity().ToString(Resources.Messages.NumberFormat())}{Resources.Messages.DegradationNoteTail()}{result.Damping().ToString(Resources.Messages.NumberFormat())}{Resources.Messages.DegradationNoteEnd()}") : (evaluation.Unit ?? string.Empty))
+                Notes = ((!double.IsNaN(result.Density)) ? ((evaluation.Unit ?? string.Empty) + $"{Resources.Messages.DegradationNotePrefix()}{result.Density.ToString(Resources.Messages.NumberFormat())}{Resources.Messages.DegradationNoteMiddle()}{result.Velocity.ToString(Resources.Messages.NumberFormat())}{Resources.Messages.DegradationNoteTail()}{result.Damping.ToString(Resources.Messages.NumberFormat())}{Resources.Messages.DegradationNoteEnd()}") : (evaluation.Unit ?? string.Empty))
             };
         }
 
@@ -563,7 +563,7 @@ namespace GarbeRia
             {
                 return 0.0;
             }
-            double stress = EvaluateBackbone(Math.Abs(strain), scale.Modulus(), scale.StressLimit(), scale.ReferenceStrain(), model.ShearModulus(), model.Density(), model.Depth(), model.Velocity(), model.Damping()).Item1;
+            double stress = EvaluateBackbone(Math.Abs(strain), scale.Modulus(), scale.StressLimit(), scale.ReferenceStrain(), model.ShearModulus, model.Density, model.Depth, model.Velocity, model.Damping).Item1;
             return Math.Sign(strain) * stress;
         }
 

@@ -19,9 +19,9 @@ namespace GarbeRia
             var totalAccelerations = new double[n];
             // The step is clamped for acceleration, but velocity and displacement fall back to 0
             // once step passes the end of their lists.
-            var baseAcceleration = record.Offsets()[Math.Clamp(step, 0, record.Offsets().Count - 1)];
-            var baseVelocity = record.Amplitudes().Count > step ? record.Amplitudes()[step] : 0.0;
-            var baseDisplacement = record.Residuals().Count > step ? record.Residuals()[step] : 0.0;
+            var baseAcceleration = record.Offsets[Math.Clamp(step, 0, record.Offsets.Count - 1)];
+            var baseVelocity = record.Amplitudes.Count > step ? record.Amplitudes[step] : 0.0;
+            var baseDisplacement = record.Residuals.Count > step ? record.Residuals[step] : 0.0;
             if (options.GetRelativeOutput())
             {
                 for (var i = 0; i < n; i++)
@@ -103,17 +103,17 @@ namespace GarbeRia
         /// </summary>
         private static double SpectrumAcceleration(AnalysisResult4 curve, double period, double fallback)
         {
-            if (curve.Neighbours().Count == 0) return fallback;
+            if (curve.Neighbours.Count == 0) return fallback;
             // Flooring at 1e-12 keeps Math.Log10 finite for zero or negative periods.
             var target = Math.Max(1e-12, period);
-            var first = curve.Neighbours()[0];
-            var last = curve.Neighbours()[curve.Neighbours().Count - 1];
+            var first = curve.Neighbours[0];
+            var last = curve.Neighbours[curve.Neighbours.Count - 1];
             if (target <= first.Porosity) return first.Coefficient5();
             if (target >= last.Porosity) return last.Coefficient5();
-            for (var i = 0; i < curve.Neighbours().Count - 1; i++)
+            for (var i = 0; i < curve.Neighbours.Count - 1; i++)
             {
-                var left = curve.Neighbours()[i];
-                var right = curve.Neighbours()[i + 1];
+                var left = curve.Neighbours[i];
+                var right = curve.Neighbours[i + 1];
                 if (target < left.Porosity || target > right.Porosity) continue;
                 var logLeft = Math.Log10(Math.Max(1e-12, left.Porosity));
                 var logRight = Math.Log10(Math.Max(1e-12, right.Porosity));
@@ -128,19 +128,19 @@ namespace GarbeRia
         {
             // Returns the mean and the largest ratio of the computed spectrum to the standard at
             // periods 0.01 to 0.10, or NaN for both when nothing pairs.
-            if (record == null || standardValues == null || record.Offsets().Count < 4 || record.Depth() <= 0) return (double.NaN, double.NaN);
+            if (record == null || standardValues == null || record.Offsets.Count < 4 || record.Depth <= 0) return (double.NaN, double.NaN);
             var upsampling = Math.Clamp(factor, 2, 16);
-            while (upsampling > 2 && (long)record.Offsets().Count * upsampling > 1000000L) upsampling /= 2;
-            var values = InterpolateSeries(record.Offsets(), upsampling);
+            while (upsampling > 2 && (long)record.Offsets.Count * upsampling > 1000000L) upsampling /= 2;
+            var values = InterpolateSeries(record.Offsets, upsampling);
             var resampled = new SeismicRecord();
-            resampled.Name(record.Name() + Messages.Buh());
+            resampled.Name = record.Name + Messages.Buh();
             // Depth() serves as the sample interval, so dividing it by the factor gives the
             // upsampled step.
-            resampled.Depth(record.Depth() / upsampling);
-            resampled.Remark(Messages.BRd());
-            resampled.Labels(BuildLinearValues(values.Length, record.Depth() / upsampling));
-            resampled.Readings(values.ToList());
-            resampled.Offsets(values.ToList());
+            resampled.Depth = record.Depth / upsampling;
+            resampled.Remark = Messages.BRd();
+            resampled.Labels = BuildLinearValues(values.Length, record.Depth / upsampling);
+            resampled.Readings = values.ToList();
+            resampled.Offsets = values.ToList();
             var upsampled = resampled;
             var periods = new List<double>();
             // i * 0.01 is not exact in binary (3 * 0.01 is 0.030000000000000002); the 1e-7 match
@@ -182,16 +182,16 @@ namespace GarbeRia
         private SeismicRecord ResampleSeries(SeismicRecord source, IReadOnlyList<double> times, IReadOnlyList<double> values, int factor)
         {
             var count = Math.Min(times.Count, values.Count);
-            if (count < 2 || source.Depth() <= 0 || source.Offsets().Count < 2) return null;
+            if (count < 2 || source.Depth <= 0 || source.Offsets.Count < 2) return null;
             var upsampling = Math.Clamp(factor, 2, 16);
-            while (upsampling > 2 && (long)(source.Offsets().Count - 1) * upsampling + 1 > 1000000L) upsampling /= 2;
+            while (upsampling > 2 && (long)(source.Offsets.Count - 1) * upsampling + 1 > 1000000L) upsampling /= 2;
             // The output grid comes from source.Depth() divided by the factor, not from the
             // spacing of times.
-            var step = source.Depth() / upsampling;
+            var step = source.Depth / upsampling;
             // (N - 1) * factor + 1 puts the last output sample on the original end time. Example:
             // 1001 samples at factor 4 give 4001. checked turns an int overflow into an
             // OverflowException instead of a wrapped size.
-            var sampleCount = checked((source.Offsets().Count - 1) * upsampling + 1);
+            var sampleCount = checked((source.Offsets.Count - 1) * upsampling + 1);
             var resampledValues = new List<double>(sampleCount);
             var resampledTimes = new List<double>(sampleCount);
             var index = 0;
@@ -211,15 +211,15 @@ namespace GarbeRia
                 resampledValues.Add(Lerp(startValue, endValue, fraction));
             }
             var record = new SeismicRecord();
-            record.Name(source.Name() + Messages.BuI() + upsampling.ToString(GetNumberCulture()) + Messages.CB());
-            record.Code(source.Code());
-            record.Depth(step);
-            record.Remark(Messages.BRd());
-            record.Labels(resampledTimes);
+            record.Name = source.Name + Messages.BuI() + upsampling.ToString(GetNumberCulture()) + Messages.CB();
+            record.Code = source.Code;
+            record.Depth = step;
+            record.Remark = Messages.BRd();
+            record.Labels = resampledTimes;
             // Readings and Offsets each get their own copy of the list.
-            record.Readings(new List<double>(resampledValues));
-            record.Offsets(new List<double>(resampledValues));
-            record.HighlightColor(source.HighlightColor());
+            record.Readings = new List<double>(resampledValues);
+            record.Offsets = new List<double>(resampledValues);
+            record.HighlightColor = source.HighlightColor;
             var result = record;
             RebuildSeries(result);
             SyncRecordData(result);
@@ -229,15 +229,15 @@ namespace GarbeRia
 
         private SeismicRecord LowPassFilter(SeismicRecord source, SeismicRecord oversampled, int factor)
         {
-            if (oversampled == null || oversampled.Offsets().Count < 4 || oversampled.Depth() <= 0 || factor < 2) return null;
-            var count = oversampled.Offsets().Count;
+            if (oversampled == null || oversampled.Offsets.Count < 4 || oversampled.Depth <= 0 || factor < 2) return null;
+            var count = oversampled.Offsets.Count;
             var fft = new FourierTransform(count);
-            var spectrum = fft.Transform(oversampled.Offsets().Select(t => new Complex(t, 0)).ToArray(), false);
+            var spectrum = fft.Transform(oversampled.Offsets.Select(t => new Complex(t, 0)).ToArray(), false);
             // The cutoff is the Nyquist frequency of the source sampling. Example: a source step
             // of 0.01 gives 50; an oversampled step of 0.0025 over 4000 points gives a bin width
             // of 0.1, so bins 501 through 3499 are zeroed.
-            var cutoff = 0.5 / source.Depth();
-            var frequencyStep = 1.0 / (count * oversampled.Depth());
+            var cutoff = 0.5 / source.Depth;
+            var frequencyStep = 1.0 / (count * oversampled.Depth);
             for (var i = 0; i < count; i++)
             {
                 // Bins above count/2 are the negative frequencies, so they are measured as (count
@@ -248,8 +248,8 @@ namespace GarbeRia
             }
 
             var filtered = fft.Transform(spectrum, true);
-            var values = new List<double>(source.Offsets().Count);
-            for (var i = 0; i < source.Offsets().Count; i++)
+            var values = new List<double>(source.Offsets.Count);
+            for (var i = 0; i < source.Offsets.Count; i++)
             {
                 // Keeping every factor-th filtered sample returns to the source grid. With (N - 1)
                 // * factor + 1 oversampled points the last index is exactly count - 1, so the
@@ -259,7 +259,7 @@ namespace GarbeRia
             }
 
             var result = CreateDerivedRecord(source, 0.0, values);
-            result.Name(source.Name() + Messages.Bui());
+            result.Name = source.Name + Messages.Bui();
             SyncRecordData(result);
             UpdateRecordSpectra(result);
             return result;
@@ -269,15 +269,15 @@ namespace GarbeRia
         {
             // NaN for a null or non-visible record, an empty or reversed band, or a band with no
             // finite sample. Limits are inclusive within 1e-12.
-            if (record == null || !record.IsVisible() || end <= start) return double.NaN;
-            var count = Math.Min(record.BackSettings().GetPositions().Count, record.BackSettings().GetVelocities().Count);
+            if (record == null || !record.IsVisible || end <= start) return double.NaN;
+            var count = Math.Min(record.BackSettings.GetPositions().Count, record.BackSettings.GetVelocities().Count);
             var sum = 0.0;
             var samples = 0;
             for (var i = 0; i < count; i++)
             {
-                var position = record.BackSettings().GetPositions()[i];
+                var position = record.BackSettings.GetPositions()[i];
                 if (position < start - 1e-12 || position > end + 1e-12) continue;
-                var value = record.BackSettings().GetVelocities()[i];
+                var value = record.BackSettings.GetVelocities()[i];
                 if (!double.IsFinite(value)) continue;
                 sum += value * value;
                 samples++;
@@ -301,12 +301,12 @@ namespace GarbeRia
             var result = new List<BandResult>();
             if (surface == null) return result;
             // Records not yet visible get their spectra updated before BackSettings is read below.
-            if (!baseRecord.IsVisible()) UpdateRecordSpectra(baseRecord);
-            if (!surface.IsVisible()) UpdateRecordSpectra(surface);
-            if (antiAliasedSurface != null && !antiAliasedSurface.IsVisible()) UpdateRecordSpectra(antiAliasedSurface);
-            var count = Math.Min(baseRecord.BackSettings().GetPositions().Count, surface.BackSettings().GetPositions().Count);
+            if (!baseRecord.IsVisible) UpdateRecordSpectra(baseRecord);
+            if (!surface.IsVisible) UpdateRecordSpectra(surface);
+            if (antiAliasedSurface != null && !antiAliasedSurface.IsVisible) UpdateRecordSpectra(antiAliasedSurface);
+            var count = Math.Min(baseRecord.BackSettings.GetPositions().Count, surface.BackSettings.GetPositions().Count);
             if (count == 0) return result;
-            var maxPosition = Math.Min(baseRecord.BackSettings().GetBias(), surface.BackSettings().GetBias());
+            var maxPosition = Math.Min(baseRecord.BackSettings.GetBias(), surface.BackSettings.GetBias());
             // Bands are 0-5, 5-10, 10-20 and 20 to the smaller maximum position; each upper limit
             // is capped at that maximum, and a band that shrinks to nothing is skipped, so a low
             // maximum yields fewer bands.
@@ -325,13 +325,13 @@ namespace GarbeRia
                 var samples = 0;
                 for (var i = 0; i < count; i++)
                 {
-                    var position = baseRecord.BackSettings().GetPositions()[i];
+                    var position = baseRecord.BackSettings.GetPositions()[i];
                     // Positions come from baseRecord only, so both records must share one position
                     // grid. Limits are inclusive, so a sample exactly on 5, 10 or 20 counts in
                     // both neighbouring bands.
                     if (position < bandStart - 1e-12 || position > bandEnd + 1e-12) continue;
-                    var baseValue = baseRecord.BackSettings().GetVelocities()[i];
-                    var surfaceValue = surface.BackSettings().GetVelocities()[i];
+                    var baseValue = baseRecord.BackSettings.GetVelocities()[i];
+                    var surfaceValue = surface.BackSettings.GetVelocities()[i];
                     // A pair is dropped when either value is non-finite, so both RMS values cover
                     // the same samples.
                     if (!double.IsFinite(baseValue) || !double.IsFinite(surfaceValue)) continue;
@@ -390,16 +390,16 @@ namespace GarbeRia
         private (List<double>, List<double>) ComputeTransferRatio(SeismicRecord baseRecord, SeismicRecord surface)
         {
             if (surface == null) return ([], []);
-            if (!baseRecord.IsVisible()) UpdateRecordSpectra(baseRecord);
-            if (!surface.IsVisible()) UpdateRecordSpectra(surface);
-            var count = Math.Min(baseRecord.BackSettings().GetPositions().Count, surface.BackSettings().GetPositions().Count);
+            if (!baseRecord.IsVisible) UpdateRecordSpectra(baseRecord);
+            if (!surface.IsVisible) UpdateRecordSpectra(surface);
+            var count = Math.Min(baseRecord.BackSettings.GetPositions().Count, surface.BackSettings.GetPositions().Count);
             var positions = new List<double>(count);
             var ratios = new List<double>(count);
             for (var i = 0; i < count; i++)
             {
-                var baseValue = baseRecord.BackSettings().GetVelocities()[i];
-                var surfaceValue = surface.BackSettings().GetVelocities()[i];
-                positions.Add(baseRecord.BackSettings().GetPositions()[i]);
+                var baseValue = baseRecord.BackSettings.GetVelocities()[i];
+                var surfaceValue = surface.BackSettings.GetVelocities()[i];
+                positions.Add(baseRecord.BackSettings.GetPositions()[i]);
                 // A NaN entry is still added so positions and ratios stay index-aligned; this
                 // ratio keeps its sign.
                 ratios.Add(Math.Abs(baseValue) > 1e-12 ? surfaceValue / baseValue : double.NaN);

@@ -55,7 +55,7 @@ namespace GarbeRia
                 return;
             }
 
-            ScaleRangeLabel!.Text = Lang.Translate($"{record.Name()}{Resources.Messages.BeQ()}{FormatValue(record.Depth())}{Resources.Messages.BeI()}{FormatValue2(record.SecondaryPick().b())}{Resources.Messages.BDn()}");
+            ScaleRangeLabel!.Text = Lang.Translate($"{record.Name}{Resources.Messages.BeQ()}{FormatValue(record.Depth)}{Resources.Messages.BeI()}{FormatValue2(record.SecondaryPick.b())}{Resources.Messages.BDn()}");
             // With no result, or with neither the grid nor the legend flag set, only placeholder
             // labels are shown.
             if (result == null || (!result.GetShowGrid() && !result.GetShowLegend()))
@@ -84,10 +84,10 @@ namespace GarbeRia
 
             string reliability = DescribeReliability(result);
             ScaleFactorLabel!.Text = Lang.Translate(reliability);
-            ScaleFactorLabel.ForeColor = result.IsLocked() ? Color.SeaGreen : result.GetShowAxes() ? Color.DarkOrange : Color.FromArgb(85, 93, 105);
+            ScaleFactorLabel.ForeColor = result.IsLocked ? Color.SeaGreen : result.GetShowAxes() ? Color.DarkOrange : Color.FromArgb(85, 93, 105);
             if (UsesPrimarySource())
             {
-                ScaleUnitLabel!.Text = Lang.Translate(result.IsLocked() ? Resources.Messages.aHE() : (result.GetShowAxes() ? Resources.Messages.KF() : Resources.Messages.aHC()));
+                ScaleUnitLabel!.Text = Lang.Translate(result.IsLocked ? Resources.Messages.aHE() : (result.GetShowAxes() ? Resources.Messages.KF() : Resources.Messages.aHC()));
                 // 30.0 is the same peak threshold that AnalyzeTrace uses when it sets Locked and
                 // ShowAxes.
                 if (result.GetLeft() <= 30.0)
@@ -95,7 +95,7 @@ namespace GarbeRia
                 if (result.GetHighlight())
                     ScaleUnitLabel.Text += Lang.Translate(Resources.Messages.iY());
 
-                AddResultRow(Resources.Messages.BeR(), result.GetWidth(), Resources.Messages.Es(), result.IsLocked() ? Resources.Messages.Bes() : (result.GetShowAxes() ? Resources.Messages.BeS() : Resources.Messages.Ber()));
+                AddResultRow(Resources.Messages.BeR(), result.GetWidth(), Resources.Messages.Es(), result.IsLocked ? Resources.Messages.Bes() : (result.GetShowAxes() ? Resources.Messages.BeS() : Resources.Messages.Ber()));
                 AddResultRow(Resources.Messages.acN(), result.GetScale(), Resources.Messages.Es(), Resources.Messages.BeT());
                 AddResultRow(Resources.Messages.Bet(), result.GetHeight(), Resources.Messages.Ep(), Resources.Messages.BeU());
                 AddResultRow(Resources.Messages.Beu(), result.GetRotation(), Resources.Messages.Bl(), Resources.Messages.acD());
@@ -109,8 +109,8 @@ namespace GarbeRia
             }
             else
             {
-                ScaleUnitLabel!.Text = Lang.Translate(result.IsLocked() ? Resources.Messages.om() : (result.GetShowAxes() ? Resources.Messages.on() : Resources.Messages.os()));
-                AddResultRow(Resources.Messages.BeZ(), result.GetWidth(), Resources.Messages.Es(), result.IsLocked() ? Resources.Messages.BFa() : (result.GetShowAxes() ? Resources.Messages.BFA() : Resources.Messages.Bez()));
+                ScaleUnitLabel!.Text = Lang.Translate(result.IsLocked ? Resources.Messages.om() : (result.GetShowAxes() ? Resources.Messages.on() : Resources.Messages.os()));
+                AddResultRow(Resources.Messages.BeZ(), result.GetWidth(), Resources.Messages.Es(), result.IsLocked ? Resources.Messages.BFa() : (result.GetShowAxes() ? Resources.Messages.BFA() : Resources.Messages.Bez()));
                 AddResultRow(Resources.Messages.Bet(), result.GetHeight(), Resources.Messages.Ep(), Resources.Messages.BFB());
                 AddResultRow(Resources.Messages.BL(), result.GetLeft(), Resources.Messages.Bl(), result.GetLeft() > 30.0 ? Resources.Messages.BFC() : Resources.Messages.BFb());
                 AddResultRow(Resources.Messages.BeY(), result.GetTop(), Resources.Messages.Bl(), Resources.Messages.ai());
@@ -119,18 +119,18 @@ namespace GarbeRia
                 // The zoom value is a fraction from 0 to 1, shown here multiplied by 100.
                 AddResultRow(Resources.Messages.aiE(), result.GetZoom() * 100.0, Resources.Messages.eZ(), Resources.Messages.ai());
                 AddResultRow(Resources.Messages.wV(), result.IsValid() ? 1.0 : 0.0, Resources.Messages.Es(), result.IsValid() ? Resources.Messages.BFD() : Resources.Messages.YG());
-                AddResultRow(Resources.Messages.BFd(), result.Vs(), Resources.Messages.Ep(), Resources.Messages.ai());
-                AddResultRow(Resources.Messages.BFE(), result.Vp(), Resources.Messages.Ep(), Resources.Messages.ai());
+                AddResultRow(Resources.Messages.BFd(), result.Vs, Resources.Messages.Ep(), Resources.Messages.ai());
+                AddResultRow(Resources.Messages.BFE(), result.Vp, Resources.Messages.Ep(), Resources.Messages.ai());
             }
 
-            AddResultRow(Resources.Messages.BFe(), result.Thickness(), Resources.Messages.Ep(), Resources.Messages.ai());
-            AddResultRow(Resources.Messages.aiC(), result.Frequency(), Resources.Messages.Ep(), Resources.Messages.ai());
-            AddResultRow(Resources.Messages.aiD(), result.Damping(), Resources.Messages.Ep(), Resources.Messages.ai());
+            AddResultRow(Resources.Messages.BFe(), result.Thickness, Resources.Messages.Ep(), Resources.Messages.ai());
+            AddResultRow(Resources.Messages.aiC(), result.Frequency, Resources.Messages.Ep(), Resources.Messages.ai());
+            AddResultRow(Resources.Messages.aiD(), result.Damping, Resources.Messages.Ep(), Resources.Messages.ai());
             // The virtual grid shows only rows that have both a sample time and a depth value.
             // GridCellValueNeeded checks the same bounds.
-            ScaleResultGrid!.RowCount = Math.Min(record.Samples().Count, result.Depths().Count);
+            ScaleResultGrid!.RowCount = Math.Min(record.Samples.Count, result.Depths.Count);
             ScaleResultGrid.Invalidate();
-            ScaleUnitLabel.ForeColor = result.IsLocked() ? Color.SeaGreen : result.GetShowAxes() ? Color.DarkOrange : Color.FromArgb(85, 93, 105);
+            ScaleUnitLabel.ForeColor = result.IsLocked ? Color.SeaGreen : result.GetShowAxes() ? Color.DarkOrange : Color.FromArgb(85, 93, 105);
             // Plots are re-rendered only while their tab is showing.
             if (mainTabs.SelectedTab == ProfileTab)
             {
@@ -158,14 +158,14 @@ namespace GarbeRia
             if (record == null || result == null || !result.GetShowGrid() || e.RowIndex < 0)
                 return;
             int row = e.RowIndex;
-            if (row >= record.Samples().Count || row >= result.Depths().Count)
+            if (row >= record.Samples.Count || row >= result.Depths.Count)
                 return;
             e.Value = e.ColumnIndex switch
             {
-                0 => FormatValue(record.Samples()[row]),
-                1 => FormatAdaptive(result.Depths()[row]),
-                2 => row < result.Velocities().Count ? FormatAdaptive(result.Velocities()[row]) : Resources.Messages.ai(),
-                _ => row < result.Amplitudes().Count ? FormatAdaptive(result.Amplitudes()[row]) : Resources.Messages.ai()
+                0 => FormatValue(record.Samples[row]),
+                1 => FormatAdaptive(result.Depths[row]),
+                2 => row < result.Velocities.Count ? FormatAdaptive(result.Velocities[row]) : Resources.Messages.ai(),
+                _ => row < result.Amplitudes.Count ? FormatAdaptive(result.Amplitudes[row]) : Resources.Messages.ai()
             };
         }
 
@@ -209,23 +209,23 @@ namespace GarbeRia
                 return bitmap;
             }
 
-            double minTime = record.Samples()[0];
+            double minTime = record.Samples[0];
             // The x range stops at the last sample that has a depth value, so both lists must be
             // non-empty whenever the grid flag is set.
-            double maxTime = record.Samples()[Math.Min(record.Samples().Count, result.Depths().Count) - 1];
+            double maxTime = record.Samples[Math.Min(record.Samples.Count, result.Depths.Count) - 1];
             NiceLinearRange(ref minTime, ref maxTime);
             // Starting both bounds at zero keeps zero on the value axis. Non-finite values are
             // ignored. Amplitudes do not widen the range.
             double minValue = 0.0;
             double maxValue = 0.0;
-            foreach (double value in result.Depths())
+            foreach (double value in result.Depths)
                 if (double.IsFinite(value))
                 {
                     minValue = Math.Min(minValue, value);
                     maxValue = Math.Max(maxValue, value);
                 }
 
-            foreach (double value in result.Velocities())
+            foreach (double value in result.Velocities)
                 if (double.IsFinite(value))
                 {
                     minValue = Math.Min(minValue, value);
@@ -236,20 +236,20 @@ namespace GarbeRia
             DrawLinearAxes(graphics, plotArea, Resources.Messages.arn(), Resources.Messages.ZH(), minTime, maxTime, minValue, maxValue);
             // The shaded band covers the pulse window, and it is drawn only when that window has
             // positive width. It is at least 1 px wide, and more opaque when Locked.
-            if (result.Damping() > result.Frequency())
+            if (result.Damping > result.Frequency)
             {
-                float left = ToPixelX(plotArea, result.Frequency(), minTime, maxTime);
-                float right = ToPixelX(plotArea, result.Damping(), minTime, maxTime);
-                using Brush bandBrush = new SolidBrush(Color.FromArgb(result.IsLocked() ? 22 : 9, 220, 53, 69));
+                float left = ToPixelX(plotArea, result.Frequency, minTime, maxTime);
+                float right = ToPixelX(plotArea, result.Damping, minTime, maxTime);
+                using Brush bandBrush = new SolidBrush(Color.FromArgb(result.IsLocked ? 22 : 9, 220, 53, 69));
                 graphics.FillRectangle(bandBrush, left, plotArea.Top, Math.Max(1f, right - left), plotArea.Height);
             }
 
             // Times are cut to the depth count so each curve pairs x and y values index by index.
-            List<double> times = record.Samples().Take(result.Depths().Count).ToList();
-            DrawSeriesCurve(graphics, plotArea, times, result.Depths(), 1.0, Color.FromArgb(70, 110, 170), minTime, maxTime, minValue, maxValue, 1.25f, DashStyle.Solid);
-            DrawSeriesCurve(graphics, plotArea, times, result.Amplitudes(), 1.0, Color.FromArgb(125, 90, 90, 90), minTime, maxTime, minValue, maxValue, 1f, DashStyle.Dash);
-            DrawSeriesCurve(graphics, plotArea, times, result.Velocities(), 1.0, result.IsLocked() ? Color.Crimson : Color.FromArgb(150, 220, 80, 90), minTime, maxTime, minValue, maxValue, result.IsLocked() ? 2.3f : 1.4f, result.IsLocked() ? DashStyle.Solid : DashStyle.Dash);
-            DrawVerticalMarker(graphics, plotArea, result.Thickness(), minTime, maxTime, result.IsLocked() ? Resources.Messages.BFF() : Resources.Messages.aHN(), result.IsLocked() ? Color.Crimson : Color.FromArgb(170, 200, 90, 100));
+            List<double> times = record.Samples.Take(result.Depths.Count).ToList();
+            DrawSeriesCurve(graphics, plotArea, times, result.Depths, 1.0, Color.FromArgb(70, 110, 170), minTime, maxTime, minValue, maxValue, 1.25f, DashStyle.Solid);
+            DrawSeriesCurve(graphics, plotArea, times, result.Amplitudes, 1.0, Color.FromArgb(125, 90, 90, 90), minTime, maxTime, minValue, maxValue, 1f, DashStyle.Dash);
+            DrawSeriesCurve(graphics, plotArea, times, result.Velocities, 1.0, result.IsLocked ? Color.Crimson : Color.FromArgb(150, 220, 80, 90), minTime, maxTime, minValue, maxValue, result.IsLocked ? 2.3f : 1.4f, result.IsLocked ? DashStyle.Solid : DashStyle.Dash);
+            DrawVerticalMarker(graphics, plotArea, result.Thickness, minTime, maxTime, result.IsLocked ? Resources.Messages.BFF() : Resources.Messages.aHN(), result.IsLocked ? Color.Crimson : Color.FromArgb(170, 200, 90, 100));
             using Font captionFont = new(Resources.Messages.k(), 8f, FontStyle.Bold);
             string caption = Lang.Translate($"{Resources.Messages.BFf()}{FormatValue2(result.GetWidth())}{Resources.Messages.BFG()}{FormatValue2(result.GetHeight())}{Resources.Messages.BeI()}{FormatValue2(result.GetLeft())}{Resources.Messages.BFg()}{DescribeReliability(result)}");
             graphics.DrawString(caption, captionFont, Brushes.DarkSlateGray, plotArea.Left + 8, plotArea.Bottom - 22);
@@ -265,7 +265,7 @@ namespace GarbeRia
             DrawTitle(graphics, Resources.Messages.aIW());
             AnalysisResult? result = GetSelectedQuality();
             // The spectrum plot needs at least two time points and the primary source.
-            if (!UsesPrimarySource() || result == null || !result.GetShowGrid() || result.Times().Count < 2)
+            if (!UsesPrimarySource() || result == null || !result.GetShowGrid() || result.Times.Count < 2)
             {
                 DrawLinearAxes(graphics, plotArea, Resources.Messages.BFH(), Resources.Messages.BFh(), 0.0, 10.0, 0.0, 1.0);
                 using Font messageFont = new(Resources.Messages.k(), 8f);
@@ -276,17 +276,17 @@ namespace GarbeRia
 
             double minX = 0.0;
             double minSpan = 1.0;
-            List<double> times = result.Times();
+            List<double> times = result.Times;
             // The x axis is at least 1 unit wide even when the last time is smaller.
             double maxX = Math.Max(minSpan, times[times.Count - 1]);
             // The 1e-9 floor avoids a zero-height axis. Scaling by 1.08 leaves 8% headroom before
             // rounding.
-            double maxY = Math.Max(1e-9, result.Frequencies().Max());
+            double maxY = Math.Max(1e-9, result.Frequencies.Max());
             maxY = NiceStepForSpan(maxY * 1.08);
             DrawLinearAxes(graphics, plotArea, Resources.Messages.BFH(), Resources.Messages.BFh(), minX, maxX, 0.0, maxY);
-            DrawSeriesCurve(graphics, plotArea, result.Times(), result.Frequencies(), 1.0, Color.FromArgb(24, 73, 132), minX, maxX, 0.0, maxY, 1.8f, DashStyle.Solid);
+            DrawSeriesCurve(graphics, plotArea, result.Times, result.Frequencies, 1.0, Color.FromArgb(24, 73, 132), minX, maxX, 0.0, maxY, 1.8f, DashStyle.Solid);
             // The marker sits at the fitted pulse period.
-            DrawVerticalMarker(graphics, plotArea, result.GetHeight(), minX, maxX, result.IsLocked() ? Resources.Messages.Beh() + FormatValue2(result.GetHeight()) + Resources.Messages.Bcl() : Resources.Messages.BFI() + FormatValue2(result.GetHeight()) + Resources.Messages.Bcl(), result.IsLocked() ? Color.Crimson : Color.FromArgb(170, 200, 90, 100));
+            DrawVerticalMarker(graphics, plotArea, result.GetHeight(), minX, maxX, result.IsLocked ? Resources.Messages.Beh() + FormatValue2(result.GetHeight()) + Resources.Messages.Bcl() : Resources.Messages.BFI() + FormatValue2(result.GetHeight()) + Resources.Messages.Bcl(), result.IsLocked ? Color.Crimson : Color.FromArgb(170, 200, 90, 100));
             return bitmap;
         }
 
@@ -294,8 +294,8 @@ namespace GarbeRia
         {
             // Both results are replaced with empty instances, dropping any earlier analysis of
             // this record.
-            record.LeftData(new AnalysisResult());
-            record.RightData(new AnalysisResult());
+            record.LeftData = new AnalysisResult();
+            record.RightData = new AnalysisResult();
         }
 
         private static AnalysisResult AnalyzeTrace(List<double> samples, double timeStep, double startTime)
@@ -309,14 +309,14 @@ namespace GarbeRia
             double[] signal = samples.ToArray();
             double peak = signal.Max(v => Math.Abs(v));
             result.SetLeft(peak);
-            result.Depths(signal.ToList());
+            result.Depths = signal.ToList();
             // For a trace that is all zero, the fit is skipped and the residual is the whole
             // signal. This also guarantees that peak is nonzero where it divides the residual peak
             // later.
             if (peak < 1e-12)
             {
-                result.Velocities(Enumerable.Repeat(0.0, signal.Length).ToList());
-                result.Amplitudes(signal.ToList());
+                result.Velocities = Enumerable.Repeat(0.0, signal.Length).ToList();
+                result.Amplitudes = signal.ToList();
                 return result;
             }
 
@@ -391,15 +391,15 @@ namespace GarbeRia
             result.SetWidth(1.0 / (1.0 + Math.Exp(-(23.297 - 14.579 * result.GetRight() - 20.477 * result.GetBottom()))));
             // Pulse period in seconds. Scale 100 with timeStep 0.01 gives 1.4 s.
             result.SetHeight(1.4 * (double)bestScale * timeStep);
-            result.Vs(ComputeEnergyTime(signal, timeStep, 0.2) + startTime);
-            result.Vp(ComputeEnergyTime(pulse, timeStep, 0.1) + startTime);
+            result.Vs = ComputeEnergyTime(signal, timeStep, 0.2) + startTime;
+            result.Vp = ComputeEnergyTime(pulse, timeStep, 0.1) + startTime;
             // IsValid compares two ComputeEnergyTime values, fraction 0.2 on the signal and 0.1 on
             // the pulse, both offset by startTime.
-            result.IsValid(result.Vs() < result.Vp());
+            result.IsValid(result.Vs < result.Vp);
             // Locked and ShowAxes are mutually exclusive. Locked needs a score above 0.85,
             // ShowAxes a score from 0.15 to 0.85 inclusive, so a score of exactly 0.85 lands in
             // ShowAxes. Both also need a peak above 30 and IsValid false.
-            result.IsLocked(result.GetWidth() > 0.85 && result.GetLeft() > 30.0 && !result.IsValid());
+            result.IsLocked = result.GetWidth() > 0.85 && result.GetLeft() > 30.0 && !result.IsValid();
             result.SetShowAxes(!result.IsValid() && result.GetLeft() > 30.0 && result.GetWidth() >= 0.15 && result.GetWidth() <= 0.85);
             int peakIndex = 0;
             double peakPulse = 0.0;
@@ -416,13 +416,13 @@ namespace GarbeRia
                 }
             }
 
-            result.Thickness(startTime + (double)peakIndex * timeStep);
+            result.Thickness = startTime + (double)peakIndex * timeStep;
             // The pulse window spans half a period on each side of the pulse peak, clamped to the
             // first and last sample times. The plot's shaded band uses these two values.
-            result.Frequency(Math.Max(startTime, result.Thickness() - 0.5 * result.GetHeight()));
-            result.Damping(Math.Min(startTime + (double)(signal.Length - 1) * timeStep, result.Thickness() + 0.5 * result.GetHeight()));
-            result.Velocities(pulse.ToList());
-            result.Amplitudes(residual.ToList());
+            result.Frequency = Math.Max(startTime, result.Thickness - 0.5 * result.GetHeight());
+            result.Damping = Math.Min(startTime + (double)(signal.Length - 1) * timeStep, result.Thickness + 0.5 * result.GetHeight());
+            result.Velocities = pulse.ToList();
+            result.Amplitudes = residual.ToList();
             return result;
         }
     }

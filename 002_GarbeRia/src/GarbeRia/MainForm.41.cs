@@ -316,13 +316,13 @@ namespace GarbeRia
             {
                 return null;
             }
-            return value.MassFactor();
+            return value.MassFactor;
         }
         private double? GetSummaryValueOrFallback(MainForm.SoilLayer3 layer)
         {
             if (resultsById.TryGetValue(layer.GetLayerNumber(), out var value))
             {
-                return value.MassFactor();
+                return value.MassFactor;
             }
             // Without a stored result, the layer's own factor is used.
             return layer.SoilFactor();
@@ -330,17 +330,17 @@ namespace GarbeRia
         private double? GetMaxLayerValue(MainForm.SoilLayer3 layer)
         {
             // Requires a non-empty Neighbours list, since Max throws on an empty one.
-            if (resultsById.TryGetValue(layer.GetLayerNumber(), out var value) && value.Neighbours().Count > 0)
+            if (resultsById.TryGetValue(layer.GetLayerNumber(), out var value) && value.Neighbours.Count > 0)
             {
-                return value.Neighbours().Max(DelegateCache.Instance.GetLevelD);
+                return value.Neighbours.Max(DelegateCache.Instance.GetLevelD);
             }
             return null;
         }
         private double? GetMaxLayerThickness(MainForm.SoilLayer3 layer)
         {
-            if (resultsById.TryGetValue(layer.GetLayerNumber(), out var value) && value.Neighbours().Count > 0)
+            if (resultsById.TryGetValue(layer.GetLayerNumber(), out var value) && value.Neighbours.Count > 0)
             {
-                return value.Neighbours().Max(DelegateCache.Instance.GetLevelDAlt);
+                return value.Neighbours.Max(DelegateCache.Instance.GetLevelDAlt);
             }
             // Falls back to the layer's own Stiffness() when there is no result or no neighbours.
             return layer.Stiffness();

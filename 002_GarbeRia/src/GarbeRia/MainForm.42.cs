@@ -371,30 +371,30 @@ public partial class MainForm : Form
                 SeismicRecord data = kvp.Value;
                 // Offsets are used when present, otherwise readings. A record with neither is left
                 // out of the file.
-                IReadOnlyList<double> depths = data.Offsets().Count > 0 ? data.Offsets() : data.Readings();
+                IReadOnlyList<double> depths = data.Offsets.Count > 0 ? data.Offsets : data.Readings;
                 if (depths.Count == 0)
                 {
                     continue;
                 }
 
-                List<ProfileEntry> entries = snapshot.Layers();
+                List<ProfileEntry> entries = snapshot.Layers;
                 ProfileEntry entry = new();
-                entry.Name(name);
-                entry.Code(data.Code());
-                entry.Thickness(data.Depth());
-                entry.Unit(data.Remark());
-                entry.Index(data.HighlightColor().ToArgb());
-                entry.IsSaturated(false);
+                entry.Name = name;
+                entry.Code = data.Code;
+                entry.Thickness = data.Depth;
+                entry.Unit = data.Remark;
+                entry.Index(data.HighlightColor.ToArgb());
+                entry.IsSaturated = false;
                 // Depths is written empty when the samples already match the evenly spaced
                 // sequence, copied when their count matches the depth list, and otherwise rebuilt
                 // as an evenly spaced list of that count.
-                entry.Depths(HasLinearValues(data.Samples(), data.Depth(), depths.Count) ? new List<double>() : data.Samples().Count == depths.Count ? new List<double>(data.Samples()) : BuildLinearValues(depths.Count, data.Depth()));
-                entry.Values(new List<double>(depths));
+                entry.Depths = HasLinearValues(data.Samples, data.Depth, depths.Count) ? new List<double>() : data.Samples.Count == depths.Count ? new List<double>(data.Samples) : BuildLinearValues(depths.Count, data.Depth);
+                entry.Values = new List<double>(depths);
                 entries.Add(entry);
             }
 
             // The timestamp is stored in UTC.
-            snapshot.CreatedAt(DateTime.UtcNow);
+            snapshot.CreatedAt = DateTime.UtcNow;
             string json = JsonSerializer.Serialize(snapshot, new JsonSerializerOptions
             {
                 WriteIndented = false,

@@ -89,11 +89,11 @@ public partial class MainForm : Form
                     // exception.
                     if (!TryDecodeProfile(layer.GetIdentifier(), out context.SourceInfo, out _))
                         return Array.Empty<BoreholeSample>();
-                    description = context.SourceInfo.Code() + (context.SourceInfo.Description() == Resources.Messages.BRq() ? Resources.Messages.BwD() : Resources.Messages.Bwc());
-                    bool isRelative = context.SourceInfo.Description() == Resources.Messages.BRq();
+                    description = context.SourceInfo.Code + (context.SourceInfo.Description == Resources.Messages.BRq() ? Resources.Messages.BwD() : Resources.Messages.Bwc());
+                    bool isRelative = context.SourceInfo.Description == Resources.Messages.BRq();
                     // Max throws on an empty sequence, so a profile with no items counts as a
                     // maximum of 0.
-                    double profileMax = context.SourceInfo.Items().Count > 0 ? context.SourceInfo.Items().Max(DelegateCache.ItemValue26 ?? (DelegateCache.ItemValue26 = new Func<Layer, double>(DelegateCache.Instance.GetCalibrationA))) : 0.0;
+                    double profileMax = context.SourceInfo.Items.Count > 0 ? context.SourceInfo.Items.Max(DelegateCache.ItemValue26 ?? (DelegateCache.ItemValue26 = new Func<Layer, double>(DelegateCache.Instance.GetCalibrationA))) : 0.0;
                     // An absolute profile widens the depth to its own maximum, while a relative
                     // one keeps the limit. For example, a limit of 30 and a profile maximum of 45
                     // give 45 when absolute and 30 when relative.
@@ -110,7 +110,7 @@ public partial class MainForm : Form
                     description += note;
                     // ToList runs CreatePoint for every item now, while the context still holds
                     // this profile.
-                    curve = context.SourceInfo.Items().Select(context.CreatePoint).ToList();
+                    curve = context.SourceInfo.Items.Select(context.CreatePoint).ToList();
                     break;
                 }
             default: return Array.Empty<BoreholeSample>();
@@ -271,13 +271,13 @@ public partial class MainForm : Form
         // Groups are listed in the order of their label text, not in dictionary order.
         foreach (AnalysisResult5 group in groupsByName.Values.OrderBy(DelegateCache.ItemLabel12 ?? (DelegateCache.ItemLabel12 = new Func<AnalysisResult5, string>(DelegateCache.Instance.GetRecordTextAlt))))
         {
-            int positiveCount = group.Zs().Count(DelegateCache.DoubleTest1 ?? (DelegateCache.DoubleTest1 = new Func<double, bool>(DelegateCache.Instance.IsPositive)));
+            int positiveCount = group.Zs.Count(DelegateCache.DoubleTest1 ?? (DelegateCache.DoubleTest1 = new Func<double, bool>(DelegateCache.Instance.IsPositive)));
             // Every row has six cells: section, group description, key (depth, level or width),
             // quantity, formatted value and unit.
             PrintSheetMatrixGrid.Rows.Add(new object[]
             {
                 Resources.Messages.aLT(),
-                group.Description(),
+                group.Description,
                 Resources.Messages.ah(),
                 Resources.Messages.wL(),
                 positiveCount.ToString(b()),
@@ -286,91 +286,91 @@ public partial class MainForm : Form
             PrintSheetMatrixGrid.Rows.Add(new object[]
             {
                 Resources.Messages.aLT(),
-                group.Description(),
+                group.Description,
                 Resources.Messages.ah(),
                 Resources.Messages.Ra(),
-                group.Forces().Count.ToString(b()),
+                group.Forces.Count.ToString(b()),
                 Resources.Messages.au()
             });
 
-            foreach ((double depth, SoilLayer layer) in group.SampleSets())
+            foreach ((double depth, SoilLayer layer) in group.SampleSets)
             {
                 DepthEntry entry = new DepthEntry();
                 entry.ExpectedValue = depth;
                 // A depth set is printed only when some load passes the entry's nearness test for
                 // its depth. Other sets add no rows.
-                if (!group.Loads().Any(entry.IsNearExpected)) continue;
+                if (!group.Loads.Any(entry.IsNearExpected)) continue;
                 string depthText = entry.ExpectedValue.ToString(Resources.Messages.es(), b());
                 PrintSheetMatrixGrid.Rows.Add(new object[]
                 {
                     Resources.Messages.arr(),
-                    group.Description(),
+                    group.Description,
                     depthText,
                     Resources.Messages.BwH(),
-                    layer.Energy().ToString(Resources.Messages.Bwh(), b()),
+                    layer.Energy.ToString(Resources.Messages.Bwh(), b()),
                     Resources.Messages.BK()
                 });
                 PrintSheetMatrixGrid.Rows.Add(new object[]
                 {
                     Resources.Messages.arr(),
-                    group.Description(),
+                    group.Description,
                     depthText,
                     Resources.Messages.agU(),
-                    layer.Damping().ToString(Resources.Messages.es(), b()),
+                    layer.Damping.ToString(Resources.Messages.es(), b()),
                     Resources.Messages.Bl()
                 });
                 PrintSheetMatrixGrid.Rows.Add(new object[]
                 {
                     Resources.Messages.arr(),
-                    group.Description(),
+                    group.Description,
                     depthText,
                     Resources.Messages.agK(),
-                    layer.Depth().ToString(Resources.Messages.es(), b()),
+                    layer.Depth.ToString(Resources.Messages.es(), b()),
                     Resources.Messages.Bm()
                 });
                 PrintSheetMatrixGrid.Rows.Add(new object[]
                 {
                     Resources.Messages.Rl(),
-                    group.Description(),
+                    group.Description,
                     depthText,
                     Resources.Messages.BwI(),
-                    layer.Pressure().ToString(Resources.Messages.es(), b()),
+                    layer.Pressure.ToString(Resources.Messages.es(), b()),
                     Resources.Messages.Bm()
                 });
                 PrintSheetMatrixGrid.Rows.Add(new object[]
                 {
                     Resources.Messages.Rl(),
-                    group.Description(),
+                    group.Description,
                     depthText,
                     Resources.Messages.Bwi(),
-                    layer.Stress().ToString(Resources.Messages.es(), b()),
+                    layer.Stress.ToString(Resources.Messages.es(), b()),
                     Resources.Messages.Bm()
                 });
                 PrintSheetMatrixGrid.Rows.Add(new object[]
                 {
                     Resources.Messages.Rl(),
-                    group.Description(),
+                    group.Description,
                     depthText,
                     Resources.Messages.ahA(),
-                    layer.Strain().ToString(Resources.Messages.es(), b()),
+                    layer.Strain.ToString(Resources.Messages.es(), b()),
                     Resources.Messages.Bm()
                 });
                 PrintSheetMatrixGrid.Rows.Add(new object[]
                 {
                     Resources.Messages.anW(),
-                    group.Description(),
+                    group.Description,
                     depthText,
                     Resources.Messages.BwJ(),
-                    layer.Amplitude().ToString(Resources.Messages.es(), b()),
+                    layer.Amplitude.ToString(Resources.Messages.es(), b()),
                     Resources.Messages.Bl()
                 });
                 PrintSheetMatrixGrid.Rows.Add(new object[]
                 {
                     Resources.Messages.anW(),
-                    group.Description(),
+                    group.Description,
                     depthText,
                     Resources.Messages.Bwj(),
-                    layer.Phase().ToString(Resources.Messages.es(), b()),
+                    layer.Phase.ToString(Resources.Messages.es(), b()),
                     Resources.Messages.Bm()
                 });
             }
@@ -379,112 +379,112 @@ public partial class MainForm : Form
             // shortest list holds are printed. Extra entries in the longer lists are left out.
             int levelCount = new[]
                 {
-                    group.Levels().Count, group.Factors().Count, group.Limits().Count, group.Areas().Count
+                    group.Levels.Count, group.Factors.Count, group.Limits.Count, group.Areas.Count
                 }.Min();
             for (int i = 0; i < levelCount; i++)
             {
-                string levelText = group.Levels()[i].ToString(Resources.Messages.es(), b());
+                string levelText = group.Levels[i].ToString(Resources.Messages.es(), b());
                 PrintSheetMatrixGrid.Rows.Add(new object[]
                 {
                     Resources.Messages.abB(),
-                    group.Description(),
+                    group.Description,
                     levelText,
                     Resources.Messages.Bj(),
-                    group.Factors()[i].ToString(Resources.Messages.Bwh(), b()),
+                    group.Factors[i].ToString(Resources.Messages.Bwh(), b()),
                     Resources.Messages.BK()
                 });
                 PrintSheetMatrixGrid.Rows.Add(new object[]
                 {
                     Resources.Messages.abB(),
-                    group.Description(),
+                    group.Description,
                     levelText,
                     Resources.Messages.agU(),
-                    group.Limits()[i].ToString(Resources.Messages.es(), b()),
+                    group.Limits[i].ToString(Resources.Messages.es(), b()),
                     Resources.Messages.Bl()
                 });
                 PrintSheetMatrixGrid.Rows.Add(new object[]
                 {
                     Resources.Messages.abB(),
-                    group.Description(),
+                    group.Description,
                     levelText,
                     Resources.Messages.agK(),
-                    group.Areas()[i].ToString(Resources.Messages.es(), b()),
+                    group.Areas[i].ToString(Resources.Messages.es(), b()),
                     Resources.Messages.Bm()
                 });
             }
 
             // The title prefix switches the units shown for the frequency, amplitude and phase
             // rows.
-            bool isPrefixed = group.Title().StartsWith(Resources.Messages.BJM(), StringComparison.OrdinalIgnoreCase);
+            bool isPrefixed = group.Title.StartsWith(Resources.Messages.BJM(), StringComparison.OrdinalIgnoreCase);
             string unitText = isPrefixed ? Resources.Messages.aEj() : Resources.Messages.Es();
             // Widths drive this loop. Each quantity row appears only while its list has an entry
             // at that position, so a shorter list leaves gaps, and entries past the last width are
             // not printed.
-            for (int i = 0; i < group.Widths().Count; i++)
+            for (int i = 0; i < group.Widths.Count; i++)
             {
-                string widthText = group.Widths()[i].ToString(Resources.Messages.es(), b());
-                if (i < group.Velocities().Count)
+                string widthText = group.Widths[i].ToString(Resources.Messages.es(), b());
+                if (i < group.Velocities.Count)
                 {
                     PrintSheetMatrixGrid.Rows.Add(new object[]
                     {
                         Resources.Messages.BwK(),
-                        group.Description(),
+                        group.Description,
                         widthText,
                         Resources.Messages.acL(),
-                        group.Velocities()[i].ToString(Resources.Messages.eN(), b()),
+                        group.Velocities[i].ToString(Resources.Messages.eN(), b()),
                         Resources.Messages.eZ()
                     });
                 }
 
-                if (i < group.Damping().Count)
+                if (i < group.Damping.Count)
                 {
                     PrintSheetMatrixGrid.Rows.Add(new object[]
                     {
                         Resources.Messages.BwK(),
-                        group.Description(),
+                        group.Description,
                         widthText,
                         Resources.Messages.Bwk(),
-                        group.Damping()[i].ToString(Resources.Messages.es(), b()),
+                        group.Damping[i].ToString(Resources.Messages.es(), b()),
                         Resources.Messages.aP()
                     });
                 }
 
-                if (i < group.Frequencies().Count)
+                if (i < group.Frequencies.Count)
                 {
                     PrintSheetMatrixGrid.Rows.Add(new object[]
                     {
                         Resources.Messages.BwK(),
-                        group.Description(),
+                        group.Description,
                         widthText,
                         Resources.Messages.Bmk(),
-                        group.Frequencies()[i].ToString(Resources.Messages.Bwh(), b()),
+                        group.Frequencies[i].ToString(Resources.Messages.Bwh(), b()),
                         unitText
                     });
                 }
 
-                if (i < group.Amplitudes().Count)
+                if (i < group.Amplitudes.Count)
                 {
                     PrintSheetMatrixGrid.Rows.Add(new object[]
                     {
                         Resources.Messages.BwK(),
-                        group.Description(),
+                        group.Description,
                         widthText,
                         Resources.Messages.alc(),
-                        group.Amplitudes()[i].ToString(Resources.Messages.es(), b()),
+                        group.Amplitudes[i].ToString(Resources.Messages.es(), b()),
                         isPrefixed ? Resources.Messages.jG() : Resources.Messages.eZ()
                     });
                 }
 
                 // This works like the checks above. The phase row is last, so skipping it simply
                 // ends this width.
-                if (i >= group.Phases().Count) continue;
+                if (i >= group.Phases.Count) continue;
                 PrintSheetMatrixGrid.Rows.Add(new object[]
                 {
                     Resources.Messages.BwK(),
-                    group.Description(),
+                    group.Description,
                     widthText,
                     Resources.Messages.BVF(),
-                    group.Phases()[i].ToString(Resources.Messages.cI(), b()),
+                    group.Phases[i].ToString(Resources.Messages.cI(), b()),
                     isPrefixed ? Resources.Messages.aTk() : Resources.Messages.Bb()
                 });
             }

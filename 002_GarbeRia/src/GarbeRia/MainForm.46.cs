@@ -17,7 +17,7 @@ namespace GarbeRia
 			// Only the one fixed verification case gets check rows: the description contains the
 			// marker, there are exactly 34 layers and the last layer's bottom is at 40.0 within
 			// 0.01. Anything else adds nothing. This must stay in step with IsSeriesComplete.
-			if (!result.Description().Contains(Messages.BwL(), StringComparison.OrdinalIgnoreCase) || Layers.Count != 34 || Math.Abs(Layers[Layers.Count - 1].GetBottomDepth() - 40.0) > 0.01)
+			if (!result.Description.Contains(Messages.BwL(), StringComparison.OrdinalIgnoreCase) || Layers.Count != 34 || Math.Abs(Layers[Layers.Count - 1].GetBottomDepth() - 40.0) > 0.01)
 			{
 				return;
 			}
@@ -35,7 +35,7 @@ namespace GarbeRia
 				(double targetFrequency, double expectedEnergy, double expectedRatio) = referencePoints[i];
 				// This takes the sample nearest the target frequency. With no samples,
 				// FirstOrDefault gives a null Value, which the next check skips.
-				KeyValuePair<double, SoilLayer> entry = (from x in result.SampleSets()
+				KeyValuePair<double, SoilLayer> entry = (from x in result.SampleSets
 				orderby Math.Abs(x.Key - targetFrequency)
 				select x).FirstOrDefault();
 				// A reference point with no sample within 2E-05 is skipped and produces no row.
@@ -44,14 +44,14 @@ namespace GarbeRia
 					SoilLayer sample = entry.Value;
 					// The expected ratios are on the scale of Depth()/100, so a Depth of
 					// 5.826215925 gives 0.05826215925.
-					double ratio = sample.Depth() / 100.0;
+					double ratio = sample.Depth / 100.0;
 					// Deviation is in percent, so an Energy of 0.2760 against 0.2705833781 gives
 					// about +2.0. An expected value near zero reports 0.
-					double energyDeviation = ((expectedEnergy > 1E-12) ? ((sample.Energy() / expectedEnergy - 1.0) * 100.0) : 0.0);
+					double energyDeviation = ((expectedEnergy > 1E-12) ? ((sample.Energy / expectedEnergy - 1.0) * 100.0) : 0.0);
 					double ratioDeviation = ((expectedRatio > 1E-12) ? ((ratio / expectedRatio - 1.0) * 100.0) : 0.0);
 					string keyText = targetFrequency.ToString(Messages.eN(), CultureInfo.InvariantCulture);
-					PrintSheetMatrixGrid.Rows.Add(Messages.qf(), result.Description(), keyText, $"{Messages.Bwl()}{expectedEnergy.ToString(Messages.eN(), CultureInfo.InvariantCulture)}{Messages.BwM()}{energyDeviation.ToString(Messages.Bwm(), CultureInfo.InvariantCulture)}{Messages.eZ()}", sample.Energy().ToString(Messages.eN(), CultureInfo.InvariantCulture), Messages.BK());
-					PrintSheetMatrixGrid.Rows.Add(Messages.qf(), result.Description(), keyText, $"{Messages.BwN()}{expectedRatio.ToString(Messages.eN(), CultureInfo.InvariantCulture)}{Messages.Bwn()}{ratioDeviation.ToString(Messages.Bwm(), CultureInfo.InvariantCulture)}{Messages.eZ()}", ratio.ToString(Messages.eN(), CultureInfo.InvariantCulture), Messages.BRw());
+					PrintSheetMatrixGrid.Rows.Add(Messages.qf(), result.Description, keyText, $"{Messages.Bwl()}{expectedEnergy.ToString(Messages.eN(), CultureInfo.InvariantCulture)}{Messages.BwM()}{energyDeviation.ToString(Messages.Bwm(), CultureInfo.InvariantCulture)}{Messages.eZ()}", sample.Energy.ToString(Messages.eN(), CultureInfo.InvariantCulture), Messages.BK());
+					PrintSheetMatrixGrid.Rows.Add(Messages.qf(), result.Description, keyText, $"{Messages.BwN()}{expectedRatio.ToString(Messages.eN(), CultureInfo.InvariantCulture)}{Messages.Bwn()}{ratioDeviation.ToString(Messages.Bwm(), CultureInfo.InvariantCulture)}{Messages.eZ()}", ratio.ToString(Messages.eN(), CultureInfo.InvariantCulture), Messages.BRw());
 				}
 			}
 		}
@@ -61,7 +61,7 @@ namespace GarbeRia
 		/// </summary>
 		private bool IsSeriesComplete(AnalysisResult5 result)
 		{
-			if (result.Description().Contains(Messages.BwL(), StringComparison.OrdinalIgnoreCase) && Layers.Count == 34 && Math.Abs(Layers[Layers.Count - 1].GetBottomDepth() - 40.0) <= 0.01)
+			if (result.Description.Contains(Messages.BwL(), StringComparison.OrdinalIgnoreCase) && Layers.Count == 34 && Math.Abs(Layers[Layers.Count - 1].GetBottomDepth() - 40.0) <= 0.01)
 			{
 				return true;
 			}
@@ -83,19 +83,19 @@ namespace GarbeRia
 			// This reference table must match the one in PopulateResultsGrid.
 			foreach ((double referenceFrequency, double expectedEnergy, double expectedRatio) in referencePoints)
 			{
-				KeyValuePair<double, SoilLayer> entry = (from x in result.SampleSets()
+				KeyValuePair<double, SoilLayer> entry = (from x in result.SampleSets
 				orderby Math.Abs(x.Key - referenceFrequency)
 				select x).FirstOrDefault();
 				if (entry.Value != null && !(Math.Abs(entry.Key - referenceFrequency) > 2E-05))
 				{
-					double ratio = entry.Value.Depth() / 100.0;
-					double energyDeviation = (entry.Value.Energy() / expectedEnergy - 1.0) * 100.0;
+					double ratio = entry.Value.Depth / 100.0;
+					double energyDeviation = (entry.Value.Energy / expectedEnergy - 1.0) * 100.0;
 					double ratioDeviation = (ratio / expectedRatio - 1.0) * 100.0;
 					rows.Add(new string[]
 					{
 						NumberFormatting.FormatNumber(referenceFrequency, b(), 4),
 						NumberFormatting.FormatNumber(expectedEnergy, b(), 4),
-						NumberFormatting.FormatNumber(entry.Value.Energy(), b(), 4),
+						NumberFormatting.FormatNumber(entry.Value.Energy, b(), 4),
 						energyDeviation.ToString(Messages.Bwm(), b()),
 						NumberFormatting.FormatNumber(expectedRatio, b(), 4),
 						NumberFormatting.FormatNumber(ratio, b(), 4),

@@ -58,21 +58,21 @@ partial class MainForm
                rapor.AddTable(new[] { Resources.Messages.avr(), Resources.Messages.Cj() },
                    new List<IReadOnlyList<string>>
                    {
-                       new[] { Resources.Messages.aIO(), selection.IncludeSummary() ? Resources.Messages.qe() : Resources.Messages.YF() },
-                       new[] { Resources.Messages.aJC(), selection.IncludeProject() ? Resources.Messages.qe() : Resources.Messages.YF() },
-                       new[] { Resources.Messages.aau(), selection.IncludeCoordinates() ? Resources.Messages.qe() : Resources.Messages.YF() },
-                       new[] { Resources.Messages.yO(), selection.IncludeNotes() ? Resources.Messages.qe() : Resources.Messages.YF() },
-                       new[] { Resources.Messages.aHT(), selection.IncludeLoads() ? Resources.Messages.qe() : Resources.Messages.YF() },
-                       new[] { Resources.Messages.anJ(), selection.IncludeDetails() ? Resources.Messages.qe() : Resources.Messages.YF() },
-                       new[] { Resources.Messages.yN(), selection.IncludeAppendix() ? Resources.Messages.qe() : Resources.Messages.YF() },
-                       new[] { Resources.Messages.aEb(), selection.IncludeComments() ? Resources.Messages.qe() : Resources.Messages.YF() },
-                       new[] { Resources.Messages.NI(), selection.IncludeHeaders() ? Resources.Messages.qe() : Resources.Messages.YF() },
-                       new[] { Resources.Messages.Qc(), selection.IncludeFooters() ? Resources.Messages.qe() : Resources.Messages.YF() },
-                       new[] { Resources.Messages.sR(), selection.IncludeFormulas() ? Resources.Messages.qe() : Resources.Messages.YF() }
+                       new[] { Resources.Messages.aIO(), selection.IncludeSummary ? Resources.Messages.qe() : Resources.Messages.YF() },
+                       new[] { Resources.Messages.aJC(), selection.IncludeProject ? Resources.Messages.qe() : Resources.Messages.YF() },
+                       new[] { Resources.Messages.aau(), selection.IncludeCoordinates ? Resources.Messages.qe() : Resources.Messages.YF() },
+                       new[] { Resources.Messages.yO(), selection.IncludeNotes ? Resources.Messages.qe() : Resources.Messages.YF() },
+                       new[] { Resources.Messages.aHT(), selection.IncludeLoads ? Resources.Messages.qe() : Resources.Messages.YF() },
+                       new[] { Resources.Messages.anJ(), selection.IncludeDetails ? Resources.Messages.qe() : Resources.Messages.YF() },
+                       new[] { Resources.Messages.yN(), selection.IncludeAppendix ? Resources.Messages.qe() : Resources.Messages.YF() },
+                       new[] { Resources.Messages.aEb(), selection.IncludeComments ? Resources.Messages.qe() : Resources.Messages.YF() },
+                       new[] { Resources.Messages.NI(), selection.IncludeHeaders ? Resources.Messages.qe() : Resources.Messages.YF() },
+                       new[] { Resources.Messages.Qc(), selection.IncludeFooters ? Resources.Messages.qe() : Resources.Messages.YF() },
+                       new[] { Resources.Messages.sR(), selection.IncludeFormulas ? Resources.Messages.qe() : Resources.Messages.YF() }
                    },
                    new[] { 7000, 2300 });
 
-               if (selection.IncludeSummary())
+               if (selection.IncludeSummary)
                 {
                     rapor.AddWarning(Resources.Messages.KN());
                     var ayarlar = new List<IReadOnlyList<string>>
@@ -130,8 +130,8 @@ partial class MainForm
                             new[] { Resources.Messages.Bwu(), Resources.Messages.BLO() },
                             new[] { Resources.Messages.BwV(), 24.ToString(ReportCulture()) },
                             new[] { Resources.Messages.aea(), (2e-5).ToString(Resources.Messages.Bwv(), ReportCulture()) },
-                            new[] { Resources.Messages.XU(), NumberFormatting.FormatNumber(dt.Acceleration(), ReportCulture(), 4) + Resources.Messages.Bcl() },
-                            new[] { Resources.Messages.acZ(), dt.Mode().ToString(ReportCulture()) },
+                            new[] { Resources.Messages.XU(), NumberFormatting.FormatNumber(dt.Acceleration, ReportCulture(), 4) + Resources.Messages.Bcl() },
+                            new[] { Resources.Messages.acZ(), dt.Mode.ToString(ReportCulture()) },
                             new[] { Resources.Messages.BwW(), Resources.Messages.UZ() }
                         }, new[] { 4000, 5300 });
                         rapor.AddFootnote(Resources.Messages.Bbv());
@@ -259,10 +259,10 @@ partial class MainForm
 
                // One shared heading covers both the summary tables and the project tables. It
                // appears once if either is selected.
-               if (selection.IncludeSummary() || selection.IncludeProject())
+               if (selection.IncludeSummary || selection.IncludeProject)
                    rapor.AddWarning(Resources.Messages.kU());
 
-               if (selection.IncludeSummary())
+               if (selection.IncludeSummary)
                {
                    rapor.AddParagraph(IsStandardMode() ? (Resources.Messages.BXG()) : (Resources.Messages.BXf()), false);
 
@@ -276,7 +276,7 @@ partial class MainForm
                        Resources.Messages.BTc(), Resources.Messages.BXH(), Resources.Messages.BXh(), Resources.Messages.Brw(), Resources.Messages.BrX() }, marshZeminTablo, null);
                 }
 
-                if (selection.IncludeProject())
+                if (selection.IncludeProject)
                 {
                     var sizTablo = Layers.Select(DelegateCache.Instance.DescribeLayerDetail).ToList();
                     rapor.AddInfo(Resources.Messages.rr());
@@ -300,7 +300,7 @@ partial class MainForm
                        false);
                }
 
-               if (selection.IncludeAppendix())
+               if (selection.IncludeAppendix)
                {
                    rapor.AddWarning(Resources.Messages.lC());
                    // The appendix gets one heading, footnote and profile chart per layer, in list
@@ -312,7 +312,7 @@ partial class MainForm
                        // property list.
                        string rh1 = !resultsById.TryGetValue(z.GetLayerNumber(), out var rhh)
                            ? Resources.Messages.pi()
-                           : Resources.Messages.BXn() + rhh.ShearModulus().ToString(Resources.Messages.CL()) + Resources.Messages.BXO() + rhh.Density().ToString(Resources.Messages.CL()) + Resources.Messages.BXo() + rhh.Depth().ToString(Resources.Messages.CL()) + Resources.Messages.BXP() + rhh.Velocity().ToString(Resources.Messages.CL()) + Resources.Messages.BXp() + rhh.Damping().ToString(Resources.Messages.CL()) + Resources.Messages.BXQ() + rhh.PoissonRatio().ToString(Resources.Messages.CL()) + Resources.Messages.BXq() + rhh.Stiffness().ToString(Resources.Messages.aO()) + Resources.Messages.GF() + rhh.MassFactor().ToString(Resources.Messages.aO()) + Resources.Messages.BXR() + rhh.Porosity().ToString(Resources.Messages.CL()) + Resources.Messages.BXr() + rhh.Saturation().ToString(Resources.Messages.CL()) + Resources.Messages.BXS() + rhh.YieldStrain().ToString(Resources.Messages.CL()) + Resources.Messages.BXs() + rhh.Weight().ToString(Resources.Messages.Cw()) + Resources.Messages.FO();
+                           : Resources.Messages.BXn() + rhh.ShearModulus.ToString(Resources.Messages.CL()) + Resources.Messages.BXO() + rhh.Density.ToString(Resources.Messages.CL()) + Resources.Messages.BXo() + rhh.Depth.ToString(Resources.Messages.CL()) + Resources.Messages.BXP() + rhh.Velocity.ToString(Resources.Messages.CL()) + Resources.Messages.BXp() + rhh.Damping.ToString(Resources.Messages.CL()) + Resources.Messages.BXQ() + rhh.PoissonRatio.ToString(Resources.Messages.CL()) + Resources.Messages.BXq() + rhh.Stiffness.ToString(Resources.Messages.aO()) + Resources.Messages.GF() + rhh.MassFactor.ToString(Resources.Messages.aO()) + Resources.Messages.BXR() + rhh.Porosity.ToString(Resources.Messages.CL()) + Resources.Messages.BXr() + rhh.Saturation.ToString(Resources.Messages.CL()) + Resources.Messages.BXS() + rhh.YieldStrain.ToString(Resources.Messages.CL()) + Resources.Messages.BXs() + rhh.Weight.ToString(Resources.Messages.Cw()) + Resources.Messages.FO();
                        rapor.AddFootnote(Resources.Messages.BXT() + z.Label() + Resources.Messages.BXt() + z.GetVelocity().ToString(Resources.Messages.cK()) + Resources.Messages.BXU() + z.GetYield().ToString(Resources.Messages.cK()) + Resources.Messages.BXu() + z.Distance().ToString(Resources.Messages.cK()) + Resources.Messages.BvQ() + rh1);
 
                        // This using declaration disposes the bitmap at the end of each loop pass.
@@ -323,14 +323,14 @@ partial class MainForm
 
                progress?.Invoke(30, Resources.Messages.Rx());
 
-            if (selection.IncludeCoordinates())
+            if (selection.IncludeCoordinates)
             {
                rapor.AddWarning(Resources.Messages.lF());
                // Groups are written in key order, so the report order does not depend on
                // dictionary order.
                foreach (var htf in groupsByName.Keys.OrderBy(htf => htf))
                {
-                   var hsu = groupsByName[htf].Location();
+                   var hsu = groupsByName[htf].Location;
                    // The series is rebuilt when amplitudes and offsets differ in length. This must
                    // run before the sync and the chart below, which use both lists together.
                    if (hsu.Amplitudes().Count != hsu.Offsets().Count) RebuildSeries(hsu);
@@ -356,7 +356,7 @@ partial class MainForm
             // still use up a number. If the second station has no sample sets, the third station's
             // heading shows 3, not 2.
             int hdc = 0;
-            foreach (var bor in groupsByName.Values.OrderBy(bor => bor.Code()))
+            foreach (var bor in groupsByName.Values.OrderBy(bor => bor.Code))
             {
                // The filter is created for every station, including ones skipped just below. It is
                // used only by the sample-set table in the notes block.
@@ -380,7 +380,7 @@ partial class MainForm
                var mah = yer.Source();
                SyncRecordData(mah);
 
-               if (selection.IncludeCoordinates())
+               if (selection.IncludeCoordinates)
                {
                    rapor.AddInfo(Resources.Messages.XD());
                    rapor.AddParagraph(Resources.Messages.arA(), false);
@@ -397,7 +397,7 @@ partial class MainForm
                        rapor.AddImage(EncodeBitmapToPng(_ctn1), _ctn1.Width, _ctn1.Height, 5.05, Resources.Messages.XI());
                }
 
-               if (selection.IncludeNotes())
+               if (selection.IncludeNotes)
                {
                    rapor.AddPageBreak();
                    // The six period charts go in pairs, each pair on its own page. No page break
@@ -469,7 +469,7 @@ partial class MainForm
                    }
                }
 
-               if (selection.IncludeCoordinates())
+               if (selection.IncludeCoordinates)
                {
                    rapor.AddPageBreak();
                    using (var _ivc32 = RenderComparisonChart(bor, yer)) rapor.AddImage(EncodeBitmapToPng(_ivc32), _ivc32.Width, _ivc32.Height, 6.65, Resources.Messages.XE());
@@ -550,7 +550,7 @@ partial class MainForm
                    {
                        // The validity flag is read once and drives every title, paragraph and
                        // footnote choice in this block.
-                       if (selection.IncludeLoads() || selection.IncludeFooters())
+                       if (selection.IncludeLoads || selection.IncludeFooters)
                        {
                            bool _zhl18 = bor.IsValid();
                            rapor.AddInfo(_zhl18 ? Resources.Messages.VJ() : Resources.Messages.VL());
@@ -621,7 +621,7 @@ partial class MainForm
 
                                // Each lookup entry gets three pages with two trace panels each, in
                                // period order.
-                               if (selection.IncludeFooters())
+                               if (selection.IncludeFooters)
                                {
                                    rapor.AddInfo(Resources.Messages.Qb());
                                    foreach (var e in bor.Lookup().Values.OrderBy(DelegateCache.Instance.ReadPeriodValue))
@@ -637,7 +637,7 @@ partial class MainForm
 
                                // Station panels are written only with the loads option. The
                                // footers option alone gives the tables but not these panels.
-                               if (selection.IncludeLoads())
+                               if (selection.IncludeLoads)
                                {
                                    rapor.AddPageBreak();
                                    using (var ts1 = RenderStationPanels(bor, 0, 1)) rapor.AddImage(EncodeBitmapToPng(ts1), ts1.Width, ts1.Height, 6.65, _zhl18 ? Resources.Messages.VQ() : Resources.Messages.VO());
@@ -648,11 +648,11 @@ partial class MainForm
                        }
                    }
 
-                   if (selection.IncludeComments())
+                   if (selection.IncludeComments)
                        rapor.AddTable(new[] { Resources.Messages.MM(), Resources.Messages.BsO(), Resources.Messages.Bso(), Resources.Messages.BsP(), Resources.Messages.Bsp(), Resources.Messages.BsQ(), Resources.Messages.Bsq(), Resources.Messages.Cj() },
                            bor.Boreholes().Select(DelegateCache.Instance.ExportComponentRow).ToList(), null);
 
-                   if (selection.IncludeHeaders())
+                   if (selection.IncludeHeaders)
                    {
                        rapor.AddInfo(Resources.Messages.Qa());
                        // A section chart is drawn only for layers that have a matching entry with
@@ -665,7 +665,7 @@ partial class MainForm
                            }
                    }
                }
-               else if (selection.IncludeFormulas())
+               else if (selection.IncludeFormulas)
                {
                    rapor.AddInfo(Resources.Messages.tP());
                    rapor.AddTable(new[] { Resources.Messages.axO(), Resources.Messages.mC(), Resources.Messages.Bsl(), Resources.Messages.BsM(), Resources.Messages.Bmk(), Resources.Messages.Bsm(), Resources.Messages.BsN(), Resources.Messages.Bsn(), Resources.Messages.Cj() },
@@ -675,7 +675,7 @@ partial class MainForm
 
             // The average chart comes after all station blocks and only with the coordinates
             // option.
-            if (selection.IncludeCoordinates())
+            if (selection.IncludeCoordinates)
             {
                rapor.AddPageBreak();
                rapor.AddWarning(Resources.Messages.lP());
@@ -687,10 +687,10 @@ partial class MainForm
             // Numbered sections start at 8 when the coordinate section is included and at 7
             // otherwise. Each numbered section below increments the number only when it is
             // written, so skipped sections leave no gaps.
-            int bolumNo = selection.IncludeCoordinates() ? (8) : (7);
+            int bolumNo = selection.IncludeCoordinates ? (8) : (7);
 
             // Without any keyed results, the whole section is skipped and its number is not used.
-            if (selection.IncludeDetails() && resultsByKey.Count > 0)
+            if (selection.IncludeDetails && resultsByKey.Count > 0)
             {
                rapor.AddPageBreak();
                rapor.AddWarning(bolumNo + Resources.Messages.BYf());
@@ -729,7 +729,7 @@ partial class MainForm
 
                // The print-sheet section needs the details option, the sheet checkbox and a
                // current result. If any one is missing, the section and its number are skipped.
-               if (selection.IncludeDetails() && PrintSheetShowCheck.Checked && currentResult != null)
+               if (selection.IncludeDetails && PrintSheetShowCheck.Checked && currentResult != null)
             {
                 if (progress != null)
                     progress.Invoke(86, Resources.Messages.aBQ());
@@ -764,7 +764,7 @@ partial class MainForm
             }
 
             var org26b = BuildReport();
-            if (org26b.HasData())
+            if (org26b.HasData)
             {
                 rapor.AddWarning(bolumNo + Resources.Messages.BYU());
 

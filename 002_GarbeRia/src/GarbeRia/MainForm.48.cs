@@ -22,19 +22,19 @@ public partial class MainForm : Form
         // Record data is synced before any value is read into the rows.
         SyncRecordData(record);
         // Spectra are recomputed only when IsVisible() is false.
-        if (!record.IsVisible())
+        if (!record.IsVisible)
             UpdateRecordSpectra(record);
         List<IReadOnlyList<string>> rows;
         var headerRows = new List<IReadOnlyList<string>>();
-        headerRows.Add(new[] { Resources.Messages.BHZ(), record.Offsets().Count.ToString(GetCulture()), Resources.Messages.Es() });
-        headerRows.Add(new[] { Resources.Messages.BRS(), record.Depth().ToString(Resources.Messages.Ee(), GetCulture()), Resources.Messages.Ep() });
+        headerRows.Add(new[] { Resources.Messages.BHZ(), record.Offsets.Count.ToString(GetCulture()), Resources.Messages.Es() });
+        headerRows.Add(new[] { Resources.Messages.BRS(), record.Depth.ToString(Resources.Messages.Ee(), GetCulture()), Resources.Messages.Ep() });
         // Span covered by the offsets: for example, 5 offsets at depth 0.01 give 4 × 0.01 = 0.04.
-        headerRows.Add(new[] { Resources.Messages.aan(), ((record.Offsets().Count - 1) * record.Depth()).ToString(Resources.Messages.Cw(), GetCulture()), Resources.Messages.Ep() });
+        headerRows.Add(new[] { Resources.Messages.aan(), ((record.Offsets.Count - 1) * record.Depth).ToString(Resources.Messages.Cw(), GetCulture()), Resources.Messages.Ep() });
         rows = headerRows;
         foreach (var (name, unit, selector) in BuildParameterDefinitions())
         {
             // Every parameter row reads from SecondaryPick().
-            var value = selector(record.SecondaryPick());
+            var value = selector(record.SecondaryPick);
             rows.Add(new[] { Dialogs.NumberFormatting.Translate(name), FormatNumber(value), unit });
         }
         return rows;
@@ -52,8 +52,8 @@ public partial class MainForm : Form
         var rows = new List<IReadOnlyList<string>>();
         foreach (var (name, unit, selector) in BuildParameterDefinitions())
         {
-            var firstValue = selector(first.SecondaryPick());
-            var secondValue = selector(second.SecondaryPick());
+            var firstValue = selector(first.SecondaryPick);
+            var secondValue = selector(second.SecondaryPick);
             var ratio = Dialogs.NumberFormatting.FormatRatio(firstValue, secondValue, GetCulture());
             rows.Add(new[] { Dialogs.NumberFormatting.Translate(name), unit, FormatNumber(firstValue), FormatNumber(secondValue), ratio });
         }
@@ -189,10 +189,10 @@ public partial class MainForm : Form
         using var graphics = Graphics.FromImage(bitmap);
         graphics.Clear(Color.White);
         // Four 600×440 panels in a 2×2 grid, with the second row starting at y = 450.
-        DrawChartFrame(graphics, new Rectangle(0, 0, 600, 440), Resources.Messages.axR(), record.Samples(), record.Offsets().Select(DelegateCache.Instance.ToGravityUnits).ToList(), Resources.Messages.Ep(), Resources.Messages.BK(), Color.RoyalBlue, null, null, false, false);
-        DrawChartFrame(graphics, new Rectangle(600, 0, 600, 440), Resources.Messages.ZF(), record.Samples(), record.Amplitudes().Select(DelegateCache.Instance.ToPercent).ToList(), Resources.Messages.Ep(), Resources.Messages.Bl(), Color.DarkOrange, null, null, false, false);
-        DrawChartFrame(graphics, new Rectangle(0, 450, 600, 440), Resources.Messages.Rc(), record.Samples(), record.Residuals().Select(DelegateCache.Instance.ToPercentB).ToList(), Resources.Messages.Ep(), Resources.Messages.Bm(), Color.SeaGreen, null, null, false, false);
-        DrawChartFrame(graphics, new Rectangle(600, 450, 600, 440), Resources.Messages.aCs(), record.Samples(), CumulativeIntensityPercent(record), Resources.Messages.Ep(), Resources.Messages.eZ(), Color.MediumPurple, null, null, false, false);
+        DrawChartFrame(graphics, new Rectangle(0, 0, 600, 440), Resources.Messages.axR(), record.Samples, record.Offsets.Select(DelegateCache.Instance.ToGravityUnits).ToList(), Resources.Messages.Ep(), Resources.Messages.BK(), Color.RoyalBlue, null, null, false, false);
+        DrawChartFrame(graphics, new Rectangle(600, 0, 600, 440), Resources.Messages.ZF(), record.Samples, record.Amplitudes.Select(DelegateCache.Instance.ToPercent).ToList(), Resources.Messages.Ep(), Resources.Messages.Bl(), Color.DarkOrange, null, null, false, false);
+        DrawChartFrame(graphics, new Rectangle(0, 450, 600, 440), Resources.Messages.Rc(), record.Samples, record.Residuals.Select(DelegateCache.Instance.ToPercentB).ToList(), Resources.Messages.Ep(), Resources.Messages.Bm(), Color.SeaGreen, null, null, false, false);
+        DrawChartFrame(graphics, new Rectangle(600, 450, 600, 440), Resources.Messages.aCs(), record.Samples, CumulativeIntensityPercent(record), Resources.Messages.Ep(), Resources.Messages.eZ(), Color.MediumPurple, null, null, false, false);
         return bitmap;
     }
 
@@ -203,9 +203,9 @@ public partial class MainForm : Form
         graphics.Clear(Color.White);
         // Three 350-high panels at 360 px spacing. Each overlays the group's location record on
         // the layer's source record.
-        DrawSeriesPlot(graphics, new Rectangle(0, 0, 1200, 350), Resources.Messages.axT(), group.Location().Samples(), group.Location().Offsets().Select(DelegateCache.Instance.ToGravityUnitsB).ToList(), layer.Source().Samples(), layer.Source().Offsets().Select(DelegateCache.Instance.ToGravityUnitsC).ToList(), Resources.Messages.Ep(), Resources.Messages.BK(), null, null, false, false, null, null);
-        DrawSeriesPlot(graphics, new Rectangle(0, 360, 1200, 350), Resources.Messages.ZI(), group.Location().Samples(), group.Location().Amplitudes().Select(DelegateCache.Instance.ToPercentC).ToList(), layer.Source().Samples(), layer.Source().Amplitudes().Select(DelegateCache.Instance.ToPercentD).ToList(), Resources.Messages.Ep(), Resources.Messages.Bl(), null, null, false, false, null, null);
-        DrawSeriesPlot(graphics, new Rectangle(0, 720, 1200, 350), Resources.Messages.Rf(), group.Location().Samples(), group.Location().Residuals().Select(DelegateCache.Instance.ToPercentE).ToList(), layer.Source().Samples(), layer.Source().Residuals().Select(DelegateCache.Instance.ToPercentF).ToList(), Resources.Messages.Ep(), Resources.Messages.Bm(), null, null, false, false, null, null);
+        DrawSeriesPlot(graphics, new Rectangle(0, 0, 1200, 350), Resources.Messages.axT(), group.Location.Samples(), group.Location.Offsets().Select(DelegateCache.Instance.ToGravityUnitsB).ToList(), layer.Source.Samples(), layer.Source.Offsets().Select(DelegateCache.Instance.ToGravityUnitsC).ToList(), Resources.Messages.Ep(), Resources.Messages.BK(), null, null, false, false, null, null);
+        DrawSeriesPlot(graphics, new Rectangle(0, 360, 1200, 350), Resources.Messages.ZI(), group.Location.Samples(), group.Location.Amplitudes().Select(DelegateCache.Instance.ToPercentC).ToList(), layer.Source.Samples(), layer.Source.Amplitudes().Select(DelegateCache.Instance.ToPercentD).ToList(), Resources.Messages.Ep(), Resources.Messages.Bl(), null, null, false, false, null, null);
+        DrawSeriesPlot(graphics, new Rectangle(0, 720, 1200, 350), Resources.Messages.Rf(), group.Location.Samples(), group.Location.Residuals().Select(DelegateCache.Instance.ToPercentE).ToList(), layer.Source.Samples(), layer.Source.Residuals().Select(DelegateCache.Instance.ToPercentF).ToList(), Resources.Messages.Ep(), Resources.Messages.Bm(), null, null, false, false, null, null);
         return bitmap;
     }
 
@@ -214,30 +214,30 @@ public partial class MainForm : Form
         var bitmap = new Bitmap(1200, 1790);
         using var graphics = Graphics.FromImage(bitmap);
         graphics.Clear(Color.White);
-        DrawSeriesPlot(graphics, new Rectangle(0, 0, 1200, 580), Resources.Messages.anU(), group.Zs(), group.Offsets(), layer.Stresses(), layer.Strains(), Resources.Messages.BGe(), Resources.Messages.BGF(), 10.0, 0.01, true, false, 0.1, 0.05);
+        DrawSeriesPlot(graphics, new Rectangle(0, 0, 1200, 580), Resources.Messages.anU(), group.Zs, group.Offsets, layer.Stresses, layer.Strains, Resources.Messages.BGe(), Resources.Messages.BGF(), 10.0, 0.01, true, false, 0.1, 0.05);
         // Spectra are refreshed before BackSettings positions are read below. The first panel
         // above does not read them.
-        if (!group.Location().IsVisible())
-            UpdateRecordSpectra(group.Location());
-        if (!layer.Source().IsVisible())
-            UpdateRecordSpectra(layer.Source());
+        if (!group.Location.IsVisible())
+            UpdateRecordSpectra(group.Location);
+        if (!layer.Source.IsVisible())
+            UpdateRecordSpectra(layer.Source);
         // The upper bound is the larger of the two records' finite position maxima, capped at 100.
         // A record with no finite positions counts as 1.
-        double maxValue = Math.Min(100.0, Math.Max(group.Location().BackSettings().GetPositions().Where(double.IsFinite).DefaultIfEmpty(1.0).Max(), layer.Source().BackSettings().GetPositions().Where(double.IsFinite).DefaultIfEmpty(1.0).Max()));
+        double maxValue = Math.Min(100.0, Math.Max(group.Location.BackSettings().GetPositions().Where(double.IsFinite).DefaultIfEmpty(1.0).Max(), layer.Source.BackSettings().GetPositions().Where(double.IsFinite).DefaultIfEmpty(1.0).Max()));
         // Takes the smallest positive finite value over both records' positions and group.Xs(),
         // defaulting to 0.01.
         double minValue = new double[3]
         {
-            group.Location().BackSettings().GetPositions().Where(DelegateCache.Instance.IsPositiveFiniteC).DefaultIfEmpty(0.01).Min(),
-            layer.Source().BackSettings().GetPositions().Where(DelegateCache.Instance.IsPositiveFiniteD).DefaultIfEmpty(0.01).Min(),
-            group.Xs().Where(DelegateCache.Instance.IsPositiveFiniteE).DefaultIfEmpty(0.01).Min()
+            group.Location.BackSettings().GetPositions().Where(DelegateCache.Instance.IsPositiveFiniteC).DefaultIfEmpty(0.01).Min(),
+            layer.Source.BackSettings().GetPositions().Where(DelegateCache.Instance.IsPositiveFiniteD).DefaultIfEmpty(0.01).Min(),
+            group.Xs.Where(DelegateCache.Instance.IsPositiveFiniteE).DefaultIfEmpty(0.01).Min()
         }.Where(DelegateCache.Instance.IsPositiveFiniteF).DefaultIfEmpty(0.01).Min();
         // Clamps the lower bound to between 0.0001 and half of maxValue, so it stays below the
         // upper bound. Example: maxValue 1 and minValue 0.8 give 0.5. maxValue 100 and minValue
         // 0.00001 give 0.0001.
         minValue = Math.Max(0.0001, Math.Min(minValue, Math.Max(0.0001, maxValue * 0.5)));
-        DrawSeriesPlot(graphics, new Rectangle(0, 595, 1200, 580), Resources.Messages.BYy(), group.Location().BackSettings().GetPositions(), group.Location().BackSettings().GetVelocities(), layer.Source().BackSettings().GetPositions(), layer.Source().BackSettings().GetVelocities(), Resources.Messages.Be(), Resources.Messages.BEd(), maxValue, minValue, true, true, null, null);
-        DrawChartFrame(graphics, new Rectangle(0, 1190, 1200, 580), Resources.Messages.BYZ(), group.Xs(), group.Ys(), Resources.Messages.Be(), Resources.Messages.BRP(), Color.Firebrick, maxValue, minValue, true, true);
+        DrawSeriesPlot(graphics, new Rectangle(0, 595, 1200, 580), Resources.Messages.BYy(), group.Location.BackSettings().GetPositions(), group.Location.BackSettings().GetVelocities(), layer.Source.BackSettings().GetPositions(), layer.Source.BackSettings().GetVelocities(), Resources.Messages.Be(), Resources.Messages.BEd(), maxValue, minValue, true, true, null, null);
+        DrawChartFrame(graphics, new Rectangle(0, 1190, 1200, 580), Resources.Messages.BYZ(), group.Xs, group.Ys, Resources.Messages.Be(), Resources.Messages.BRP(), Color.Firebrick, maxValue, minValue, true, true);
         return bitmap;
     }
 }

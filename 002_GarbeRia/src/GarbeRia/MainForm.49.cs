@@ -29,67 +29,67 @@ public partial class MainForm : Form
             {
                 case GraphKind.Period01:
                     title = Resources.Messages.agD();
-                    x = result.Factors();
-                    y = result.Levels();
+                    x = result.Factors;
+                    y = result.Levels;
                     pngLabel = Resources.Messages.BK();
                     color = Color.RoyalBlue;
                     style = ChartStyle.Bar;
                     break;
                 case GraphKind.Period02:
                     title = Resources.Messages.agV();
-                    x = result.Limits();
-                    y = result.Levels();
+                    x = result.Limits;
+                    y = result.Levels;
                     pngLabel = Resources.Messages.Bl();
                     color = Color.DarkOrange;
                     style = ChartStyle.Spectrum;
                     break;
                 case GraphKind.Period03:
                     title = Resources.Messages.agL();
-                    x = result.Areas();
-                    y = result.Levels();
+                    x = result.Areas;
+                    y = result.Levels;
                     pngLabel = Resources.Messages.Bm();
                     color = Color.SeaGreen;
                     style = ChartStyle.Profile;
                     break;
                 case GraphKind.Period04:
                     title = Resources.Messages.BYz();
-                    x = result.Velocities();
-                    y = result.Widths();
+                    x = result.Velocities;
+                    y = result.Widths;
                     pngLabel = Resources.Messages.eZ();
                     color = Color.MediumPurple;
                     break;
                 case GraphKind.Period05:
                     title = Resources.Messages.BVC();
-                    x = result.Damping();
-                    y = result.Widths();
+                    x = result.Damping;
+                    y = result.Widths;
                     pngLabel = Resources.Messages.aP();
                     color = Color.Firebrick;
                     break;
                 case GraphKind.Period06:
                     title = Resources.Messages.BVD();
-                    x = result.Frequencies();
-                    y = result.Widths();
+                    x = result.Frequencies;
+                    y = result.Widths;
                     pngLabel = Resources.Messages.Bmk();
                     color = Color.RoyalBlue;
                     break;
                 case GraphKind.Period07:
                     title = Resources.Messages.BVE();
-                    x = result.Amplitudes();
-                    y = result.Widths();
+                    x = result.Amplitudes;
+                    y = result.Widths;
                     pngLabel = Resources.Messages.eZ();
                     color = Color.DarkOrange;
                     break;
                 case GraphKind.Period08:
                     title = Resources.Messages.BVF();
-                    x = result.Phases();
-                    y = result.Widths();
+                    x = result.Phases;
+                    y = result.Widths;
                     pngLabel = Resources.Messages.Bb();
                     color = Color.SeaGreen;
                     break;
                 case GraphKind.Period09:
                     title = Resources.Messages.BVL();
-                    x = result.Damping();
-                    y = result.Widths();
+                    x = result.Damping;
+                    y = result.Widths;
                     pngLabel = Resources.Messages.aP();
                     color = Color.RoyalBlue;
                     break;
@@ -97,23 +97,23 @@ public partial class MainForm : Form
                     title = Resources.Messages.ByA();
                     // The last three kinds derive x from the damping values. ToList materialises
                     // the result once, so repeated reads do not re-run the conversion.
-                    x = result.Damping().Select<double, double>(ComputeSlowness).ToList();
-                    y = result.Widths();
+                    x = result.Damping.Select<double, double>(ComputeSlowness).ToList();
+                    y = result.Widths;
                     pngLabel = Resources.Messages.BsH();
                     color = Color.DarkCyan;
                     break;
                 case GraphKind.Period11:
                     title = Resources.Messages.Bya();
-                    x = result.Damping().Select<double, double>(ComputeAngle).ToList();
-                    y = result.Widths();
+                    x = result.Damping.Select<double, double>(ComputeAngle).ToList();
+                    y = result.Widths;
                     pngLabel = Resources.Messages.BRQ();
                     color = Color.DarkOrange;
                     break;
                 // The default branch covers every kind not listed above.
                 default:
                     title = Resources.Messages.ByB();
-                    x = result.Damping().Select<double, double>(ComputeRatio).ToList();
-                    y = result.Widths();
+                    x = result.Damping.Select<double, double>(ComputeRatio).ToList();
+                    y = result.Widths;
                     pngLabel = Resources.Messages.Bsi();
                     color = Color.Firebrick;
                     break;
@@ -133,8 +133,8 @@ public partial class MainForm : Form
             g.Clear(Color.White);
             // The left half plots the cumulative intensity as a percentage and the right half as a
             // fraction. Each half is 600 px wide.
-            DrawSeriesPlot(g, new Rectangle(0, 0, 600, 430), Resources.Messages.aCs(), result.Location().Samples(), CumulativeIntensityPercent(result.Location()), layer.Source().Samples(), CumulativeIntensityPercent(layer.Source()), Resources.Messages.Ep(), Resources.Messages.eZ());
-            DrawSeriesPlot(g, new Rectangle(600, 0, 600, 430), Resources.Messages.Byb(), result.Location().Samples(), CumulativeIntensityFraction(result.Location()), layer.Source().Samples(), CumulativeIntensityFraction(layer.Source()), Resources.Messages.Ep(), Resources.Messages.BRq());
+            DrawSeriesPlot(g, new Rectangle(0, 0, 600, 430), Resources.Messages.aCs(), result.Location.Samples(), CumulativeIntensityPercent(result.Location), layer.Source.Samples(), CumulativeIntensityPercent(layer.Source), Resources.Messages.Ep(), Resources.Messages.eZ());
+            DrawSeriesPlot(g, new Rectangle(600, 0, 600, 430), Resources.Messages.Byb(), result.Location.Samples(), CumulativeIntensityFraction(result.Location), layer.Source.Samples(), CumulativeIntensityFraction(layer.Source), Resources.Messages.Ep(), Resources.Messages.BRq());
             return bitmap;
         }
     }
@@ -149,14 +149,14 @@ public partial class MainForm : Form
             PrepareChartPanel(g, new Rectangle(0, 0, 1200, 410), Resources.Messages.BpW() + layer.GetLayerNumber() + Resources.Messages.ByC(), out RectangleF plot, out Font font, out Brush brush);
             try
             {
-                DrawTimeHistoryPlot(g, plot, font, brush, series.Offsets(), series.Times(), Resources.Messages.BrY(), Resources.Messages.BrZ(), Color.RoyalBlue, null, null, false, false, null, null);
+                DrawTimeHistoryPlot(g, plot, font, brush, series.Offsets, series.Times, Resources.Messages.BrY(), Resources.Messages.BrZ(), Color.RoyalBlue, null, null, false, false, null, null);
 
                 // DefaultIfEmpty keeps Min and Max from throwing on an empty or all non-finite
                 // series. The range then falls back to -1..1, so both zero lines are drawn.
-                double xMin = series.Offsets().Where(double.IsFinite).DefaultIfEmpty(-1.0).Min();
-                double xMax = series.Offsets().Where(double.IsFinite).DefaultIfEmpty(1.0).Max();
-                double yMin = series.Times().Where(double.IsFinite).DefaultIfEmpty(-1.0).Min();
-                double yMax = series.Times().Where(double.IsFinite).DefaultIfEmpty(1.0).Max();
+                double xMin = series.Offsets.Where(double.IsFinite).DefaultIfEmpty(-1.0).Min();
+                double xMax = series.Offsets.Where(double.IsFinite).DefaultIfEmpty(1.0).Max();
+                double yMin = series.Times.Where(double.IsFinite).DefaultIfEmpty(-1.0).Min();
+                double yMax = series.Times.Where(double.IsFinite).DefaultIfEmpty(1.0).Max();
 
                 var xRange = NiceRange(xMin, xMax, true);
                 xMin = xRange.Item1;
@@ -186,14 +186,14 @@ public partial class MainForm : Form
 
             // The arrival panels are drawn only when the arrivals pair one to one with the plotted
             // values. Otherwise that band of the image stays white.
-            if (series.FirstArrivals().Count == series.Offsets().Count)
+            if (series.FirstArrivals.Count == series.Offsets.Count)
             {
-                DrawChartFrame(g, new Rectangle(0, 420, 1200, 410), Resources.Messages.Blz(), series.FirstArrivals(), series.Offsets(), Resources.Messages.Ep(), Resources.Messages.BrY(), Color.RoyalBlue);
+                DrawChartFrame(g, new Rectangle(0, 420, 1200, 410), Resources.Messages.Blz(), series.FirstArrivals, series.Offsets, Resources.Messages.Ep(), Resources.Messages.BrY(), Color.RoyalBlue);
             }
 
-            if (series.FirstArrivals().Count == series.Times().Count)
+            if (series.FirstArrivals.Count == series.Times.Count)
             {
-                DrawChartFrame(g, new Rectangle(0, 840, 1200, 410), Resources.Messages.BMA(), series.FirstArrivals(), series.Times(), Resources.Messages.Ep(), Resources.Messages.BrZ(), Color.Firebrick);
+                DrawChartFrame(g, new Rectangle(0, 840, 1200, 410), Resources.Messages.BMA(), series.FirstArrivals, series.Times, Resources.Messages.Ep(), Resources.Messages.BrZ(), Color.Firebrick);
             }
 
             return bitmap;
@@ -214,7 +214,7 @@ public partial class MainForm : Form
             }
 
             // The first result's depth grid is the shared x axis for every averaged curve.
-            List<double> list2 = list[0].Zs();
+            List<double> list2 = list[0].Zs;
             double[] array = new double[list2.Count];
             double[] array2 = new double[list2.Count];
             int num = 0;
@@ -223,14 +223,14 @@ public partial class MainForm : Form
                 // The layer with the smallest key is used. A result counts only when that layer
                 // exists and both its strains and the result's offsets match the length of the
                 // first result's depth grid.
-                SoilLayer soilLayer = item.SampleSets().OrderBy((KeyValuePair<double, SoilLayer> entry) => entry.Key).Select((KeyValuePair<double, SoilLayer> entry) => entry.Value).FirstOrDefault();
-                if (soilLayer != null && item.Offsets().Count == list2.Count && soilLayer.Strains().Count == list2.Count)
+                SoilLayer soilLayer = item.SampleSets.OrderBy((KeyValuePair<double, SoilLayer> entry) => entry.Key).Select((KeyValuePair<double, SoilLayer> entry) => entry.Value).FirstOrDefault();
+                if (soilLayer != null && item.Offsets.Count == list2.Count && soilLayer.Strains.Count == list2.Count)
                 {
                     num++;
                     for (int i = 0; i < list2.Count; i++)
                     {
-                        array[i] += item.Offsets()[i];
-                        array2[i] += soilLayer.Strains()[i];
+                        array[i] += item.Offsets[i];
+                        array2[i] += soilLayer.Strains[i];
                     }
                 }
             }
@@ -329,10 +329,10 @@ public partial class MainForm : Form
     {
         // Only valid groups are reported. They are ordered case-insensitively by description in
         // the current culture.
-        List<AnalysisResult5> list = groupsByName.Values.Where((AnalysisResult5 group) => group.IsValid()).OrderBy((AnalysisResult5 group) => group.Description(), StringComparer.CurrentCultureIgnoreCase).ToList();
+        List<AnalysisResult5> list = groupsByName.Values.Where((AnalysisResult5 group) => group.IsValid()).OrderBy((AnalysisResult5 group) => group.Description, StringComparer.CurrentCultureIgnoreCase).ToList();
         BorePoint report = new BorePoint();
         // With no valid groups the report has no data, and ShowReport then shows nothing at all.
-        report.HasData(list.Count > 0);
+        report.HasData = list.Count > 0;
         if (list.Count == 0)
         {
             return report;
@@ -342,11 +342,11 @@ public partial class MainForm : Form
         {
             // Only the shorter of the two lists is walked, so lists of unequal length never index
             // past their end.
-            int num = Math.Min(item.Velocities().Count, item.Widths().Count);
+            int num = Math.Min(item.Velocities.Count, item.Widths.Count);
             for (int i = 0; i < num; i++)
             {
-                double num2 = item.Velocities()[i];
-                double z = item.Widths()[i];
+                double num2 = item.Velocities[i];
+                double z = item.Widths[i];
                 // Non-finite ratios are skipped for both the maximum and the exceedance list.
                 if (!double.IsFinite(num2))
                 {
@@ -356,11 +356,11 @@ public partial class MainForm : Form
                 // The first finite ratio seeds the maximum while the stored depth is not finite.
                 // The strict comparison keeps the earliest entry on ties, so the description sort
                 // above decides which group is named.
-                if (!double.IsFinite(report.Depth()) || num2 > report.Depth())
+                if (!double.IsFinite(report.Depth) || num2 > report.Depth)
                 {
-                    report.Depth(num2);
-                    report.Description(item.Description());
-                    report.Elevation(z);
+                    report.Depth = num2;
+                    report.Description = item.Description;
+                    report.Elevation = z;
                 }
 
                 // The small tolerance above one keeps ratios that equal one up to rounding out of
@@ -368,30 +368,30 @@ public partial class MainForm : Form
                 if (num2 > 1.000000000001)
                 {
                     OrderedItem orderedItem = new OrderedItem();
-                    orderedItem.Label(item.Description());
-                    orderedItem.Easting(z);
-                    orderedItem.Northing(num2);
-                    report.Samples().Add(orderedItem);
+                    orderedItem.Label = item.Description;
+                    orderedItem.Easting = z;
+                    orderedItem.Northing = num2;
+                    report.Samples.Add(orderedItem);
                 }
             }
         }
 
         // The exceedances are ordered by depth, shallowest first. List.Sort is not stable, so
         // entries at equal depth may change order.
-        report.Samples().Sort((OrderedItem left, OrderedItem right) => left.Easting().CompareTo(right.Easting()));
+        report.Samples.Sort((OrderedItem left, OrderedItem right) => left.Easting.CompareTo(right.Easting));
         // Both flags tolerate controls that have not been created yet. A missing control reads as
         // unchecked.
-        report.IsLocked(AutoDepthCheck != null && !AutoDepthCheck.Checked);
-        report.IsSaved(ModeEnabledCheck != null && ModeEnabledCheck.Checked);
-        if (report.IsSaved())
+        report.IsLocked = AutoDepthCheck != null && !AutoDepthCheck.Checked;
+        report.IsSaved = ModeEnabledCheck != null && ModeEnabledCheck.Checked;
+        if (report.IsSaved)
         {
             foreach (BlockRecord row in BuildResultRows())
             {
-                if (row.Enabled() && row.Verbose())
+                if (row.Enabled && row.Verbose)
                 {
                     // The frequency shown is the midpoint of the row's range. For example, 2 and 6
                     // give 4.
-                    report.Notes().Add(Resources.Messages.BpW() + row.SampleCount() + Resources.Messages.HN() + row.Label() + Resources.Messages.BoY() + (0.5 * (row.MinFrequency() + row.MaxFrequency())).ToString(Resources.Messages.cD(), b()) + Resources.Messages.BvD() + Resources.Messages.Byc() + row.Offset().ToString(Resources.Messages.cf(), b()) + Resources.Messages.ByD() + row.Stiffness().ToString(Resources.Messages.cf(), b()) + Resources.Messages.eZ());
+                    report.Notes.Add(Resources.Messages.BpW() + row.SampleCount + Resources.Messages.HN() + row.Label + Resources.Messages.BoY() + (0.5 * (row.MinFrequency + row.MaxFrequency)).ToString(Resources.Messages.cD(), b()) + Resources.Messages.BvD() + Resources.Messages.Byc() + row.Offset.ToString(Resources.Messages.cf(), b()) + Resources.Messages.ByD() + row.Stiffness.ToString(Resources.Messages.cf(), b()) + Resources.Messages.eZ());
                 }
             }
         }
@@ -403,7 +403,7 @@ public partial class MainForm : Form
     {
         BorePoint report = BuildReport();
         // Nothing is shown when there are no valid groups.
-        if (!report.HasData())
+        if (!report.HasData)
         {
             return;
         }
@@ -412,7 +412,7 @@ public partial class MainForm : Form
         AppendStatus(text);
         // The warning dialog appears only when there are exceedances. Otherwise the text goes to
         // the status area only.
-        if (report.HasAnyItems())
+        if (report.HasAnyItems)
         {
             global::Dialogs.MessageDialogs.ShowMessage(this, Lang.Translate(text), Lang.Translate(Resources.Messages.amA()), MessageBoxButtons.OK, MessageBoxIcon.Warning);
         }
@@ -431,35 +431,35 @@ public partial class MainForm : Form
         stringBuilder.AppendLine(Resources.Messages.II());
         stringBuilder.AppendLine();
         // The maximum line is written only when a finite ratio was found.
-        if (double.IsFinite(report.Depth()))
+        if (double.IsFinite(report.Depth))
         {
-            stringBuilder.AppendLine(Resources.Messages.hQ() + Resources.Messages.eZ() + report.Depth().ToString(Resources.Messages.CL(), b()) + Resources.Messages.Dj() + Resources.Messages.eW() + report.Description() + Resources.Messages.Byd() + report.Elevation().ToString(Resources.Messages.cD(), b()) + Resources.Messages.BvN());
+            stringBuilder.AppendLine(Resources.Messages.hQ() + Resources.Messages.eZ() + report.Depth.ToString(Resources.Messages.CL(), b()) + Resources.Messages.Dj() + Resources.Messages.eW() + report.Description + Resources.Messages.Byd() + report.Elevation.ToString(Resources.Messages.cD(), b()) + Resources.Messages.BvN());
         }
 
         // With no exceedances, a two-line all-clear replaces the table and the guidance.
-        if (report.Samples().Count == 0)
+        if (report.Samples.Count == 0)
         {
             stringBuilder.AppendLine(Resources.Messages.IA());
             stringBuilder.AppendLine(Resources.Messages.IP());
         }
         else
         {
-            stringBuilder.AppendLine(Resources.Messages.ByE() + report.Samples().Count + Resources.Messages.Bye());
+            stringBuilder.AppendLine(Resources.Messages.ByE() + report.Samples.Count + Resources.Messages.Bye());
             stringBuilder.AppendLine();
             stringBuilder.AppendLine(Resources.Messages.hD());
             stringBuilder.AppendLine(Resources.Messages.ByF() + new string('-', 66));
             // At most 25 rows are listed, and the rest are only counted. For example, 30
             // exceedances list 25 and report 5 more.
-            foreach (OrderedItem item in report.Samples().Take(25))
+            foreach (OrderedItem item in report.Samples.Take(25))
             {
                 // The label is cut and padded to 36 characters so the value columns line up under
                 // the 66-dash rule.
-                stringBuilder.AppendLine(Resources.Messages.ByF() + TruncateText(item.Label(), 36).PadRight(36) + Resources.Messages.b() + item.Easting().ToString(Resources.Messages.cD()).PadLeft(11) + Resources.Messages.gj() + item.Northing().ToString(Resources.Messages.CL()).PadLeft(12));
+                stringBuilder.AppendLine(Resources.Messages.ByF() + TruncateText(item.Label, 36).PadRight(36) + Resources.Messages.b() + item.Easting.ToString(Resources.Messages.cD()).PadLeft(11) + Resources.Messages.gj() + item.Northing.ToString(Resources.Messages.CL()).PadLeft(12));
             }
 
-            if (report.Samples().Count > 25)
+            if (report.Samples.Count > 25)
             {
-                stringBuilder.AppendLine(Resources.Messages.Byf() + (report.Samples().Count - 25) + Resources.Messages.ByG());
+                stringBuilder.AppendLine(Resources.Messages.Byf() + (report.Samples.Count - 25) + Resources.Messages.ByG());
             }
 
             stringBuilder.AppendLine();
@@ -479,18 +479,18 @@ public partial class MainForm : Form
         stringBuilder.AppendLine(Resources.Messages.hO());
         stringBuilder.AppendLine(Resources.Messages.IN());
         stringBuilder.AppendLine();
-        if (report.Notes().Count > 0)
+        if (report.Notes.Count > 0)
         {
-            stringBuilder.AppendLine(Resources.Messages.hS() + report.Notes().Count + Resources.Messages.ByH());
+            stringBuilder.AppendLine(Resources.Messages.hS() + report.Notes.Count + Resources.Messages.ByH());
             // At most 20 notes are listed, and the remainder is counted below.
-            foreach (string note in report.Notes().Take(20))
+            foreach (string note in report.Notes.Take(20))
             {
                 stringBuilder.AppendLine(Resources.Messages.Byh() + note);
             }
 
-            if (report.Notes().Count > 20)
+            if (report.Notes.Count > 20)
             {
-                stringBuilder.AppendLine(Resources.Messages.ByI() + (report.Notes().Count - 20) + Resources.Messages.Byi());
+                stringBuilder.AppendLine(Resources.Messages.ByI() + (report.Notes.Count - 20) + Resources.Messages.Byi());
             }
 
             stringBuilder.AppendLine();
@@ -498,7 +498,7 @@ public partial class MainForm : Form
             stringBuilder.AppendLine(Resources.Messages.IQ());
             stringBuilder.AppendLine(Resources.Messages.IO());
         }
-        else if (!report.IsSaved())
+        else if (!report.IsSaved)
         {
             stringBuilder.AppendLine(Resources.Messages.hP());
             stringBuilder.AppendLine(Resources.Messages.IL());

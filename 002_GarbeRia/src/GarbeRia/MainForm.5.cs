@@ -28,7 +28,7 @@ public partial class MainForm : Form
         }
 
         double[] velocityValues = velocity.Take(count).ToArray();
-        result.Depths(velocityValues.ToList());
+        result.Depths = velocityValues.ToList();
         result.SetLeft(velocityValues.Max(static v => Math.Abs(v)));
 
         // Scaled by 100 to share the ×100 scale of the oscillator peaks that set the wavelet
@@ -37,8 +37,8 @@ public partial class MainForm : Form
         double peakDisplacement = displacement.Take(count).Max(static v => Math.Abs(v));
         double duration = (count - 1) * timeStep;
         (List<double> sweepPeriods, List<double> sweepValues, double pulsePeriod, double pseudoVelocity) = BuildFrequencySweep(acceleration.Take(count).ToList(), timeStep);
-        result.Times(sweepPeriods);
-        result.Frequencies(sweepValues);
+        result.Times = sweepPeriods;
+        result.Frequencies = sweepValues;
         result.SetHeight(pulsePeriod);
         result.SetRotation(pseudoVelocity);
 
@@ -46,8 +46,8 @@ public partial class MainForm : Form
         // velocity record.
         if (pulsePeriod <= 0 || sweepValues.Count == 0)
         {
-            result.Velocities(Enumerable.Repeat(0.0, count).ToList());
-            result.Amplitudes(velocityValues.ToList());
+            result.Velocities = Enumerable.Repeat(0.0, count).ToList();
+            result.Amplitudes = velocityValues.ToList();
             return result;
         }
 
@@ -58,8 +58,8 @@ public partial class MainForm : Form
         double centeredEnergy = centered.Sum(v => v * v);
         if (centeredEnergy <= 1e-20)
         {
-            result.Velocities(Enumerable.Repeat(0.0, count).ToList());
-            result.Amplitudes(velocityValues.ToList());
+            result.Velocities = Enumerable.Repeat(0.0, count).ToList();
+            result.Amplitudes = velocityValues.ToList();
             return result;
         }
 
@@ -188,8 +188,8 @@ public partial class MainForm : Form
         // skipped.
         if (bestWavelet is null || !double.IsFinite(bestCorrelation))
         {
-            result.Velocities(Enumerable.Repeat(0.0, count).ToList());
-            result.Amplitudes(velocityValues.ToList());
+            result.Velocities = Enumerable.Repeat(0.0, count).ToList();
+            result.Amplitudes = velocityValues.ToList();
             result.SetWidth(0);
             result.SetScale(0);
             return result;
@@ -209,19 +209,19 @@ public partial class MainForm : Form
         result.SetZoom(velocityAbsSum > 1e-20 ? pulseAbsSum / velocityAbsSum : 0.0);
         result.SetWidth(Math.Clamp(bestCorrelation, -1.0, 1.0));
         result.SetScale(result.GetWidth());
-        result.IsLocked(result.GetWidth() > 0.65);
+        result.IsLocked = result.GetWidth() > 0.65;
         result.SetShowAxes(result.GetWidth() >= 0.55 && result.GetWidth() <= 0.65);
         result.SetPadding(bestCycles);
         result.SetOpacity(bestPhaseDegrees);
         result.SetSpacing(bestAmplitude);
         result.SetMargin(bestCycles * pulsePeriod);
         result.SetHighlight(usedRelaxedPass);
-        result.Frequency(startTime + bestShift * timeStep);
+        result.Frequency = startTime + bestShift * timeStep;
         // The end time is clipped to the last sample.
-        result.Damping(startTime + Math.Min(count - 1, bestShift + bestWavelet.Length - 1) * timeStep);
-        result.Thickness(0.5 * (result.Frequency() + result.Damping()));
-        result.Velocities(pulse.ToList());
-        result.Amplitudes(residual.ToList());
+        result.Damping = startTime + Math.Min(count - 1, bestShift + bestWavelet.Length - 1) * timeStep;
+        result.Thickness = 0.5 * (result.Frequency + result.Damping);
+        result.Velocities = pulse.ToList();
+        result.Amplitudes = residual.ToList();
         return result;
     }
     static (List<double>, List<double>, double, double) BuildFrequencySweep(List<double> acceleration, double timeStep)

@@ -117,8 +117,8 @@ public partial class MainForm : Form
 				string value = ((row == null) ? string.Empty : (Convert.ToString(row.Cells[33].Value) ?? string.Empty));
 				if (TryDecodeProfile(value, out var profile, out var error))
 				{
-					PrintFooterBox.Text = $"{profile.Items().Count}{Messages.BxP()}";
-					PrintAlignLabel.Text = Lang.Translate($"{profile.Code()}{Messages.Bx()}{profile.Items().Count}{Messages.Byt()}{((profile.Description() == Messages.BRq()) ? Messages.Byu() : Messages.ByU())}{Messages.KA()}");
+					PrintFooterBox.Text = $"{profile.Items.Count}{Messages.BxP()}";
+					PrintAlignLabel.Text = Lang.Translate($"{profile.Code}{Messages.Bx()}{profile.Items.Count}{Messages.Byt()}{((profile.Description == Messages.BRq()) ? Messages.Byu() : Messages.ByU())}{Messages.KA()}");
 				}
 				else
 				{
@@ -275,18 +275,18 @@ public partial class MainForm : Form
 		int added = 0;
 		foreach (AnalysisResult2 result in records2)
 		{
-			string name = result.Second().Name();
+			string name = result.Second.Name();
 			if (names.Add(name))
 			{
 				PrintSectionList.Items.Add(name, isChecked: true);
-				SeismicRecord record = CloneSeries(result.Second());
+				SeismicRecord record = CloneSeries(result.Second);
 				SyncRecordData(record);
 				UpdateRecordSpectra(record);
 				entriesByName[name] = record;
 				added++;
 				continue;
 			}
-			SeismicRecord existing = CloneSeries(result.Second());
+			SeismicRecord existing = CloneSeries(result.Second);
 			SyncRecordData(existing);
 			UpdateRecordSpectra(existing);
 			entriesByName[name] = existing;
@@ -499,7 +499,7 @@ public partial class MainForm : Form
 		// when nothing was cached.
 		if (panelCache.Remove(panel, out var value))
 		{
-			value.Snapshot().Dispose();
+			value.Snapshot.Dispose();
 		}
 		panel.Invalidate();
 	}
@@ -508,7 +508,7 @@ public partial class MainForm : Form
 	{
 		foreach (CachedImage value in panelCache.Values)
 		{
-			value.Snapshot().Dispose();
+			value.Snapshot.Dispose();
 		}
 		panelCache.Clear();
 	}
@@ -558,10 +558,10 @@ public partial class MainForm : Form
 		if (bounds == null)
 		{
 			bounds = new ViewBounds();
-			bounds.Width(minX);
-			bounds.Height(maxX);
-			bounds.Depth(minY);
-			bounds.Offset(maxY);
+			bounds.Width = minX;
+			bounds.Height = maxX;
+			bounds.Depth = minY;
+			bounds.Offset = maxY;
 		}
 		RectangleF plot = GetPlotBounds(panel);
 		if (!(plot.Width <= 1f) && !(plot.Height <= 1f))
@@ -570,17 +570,17 @@ public partial class MainForm : Form
 			// plot edge.
 			double fractionX = Math.Clamp((double)((e.X - plot.Left) / plot.Width), 0.0, 1.0);
 			double fractionY = Math.Clamp((double)((e.Y - plot.Top) / plot.Height), 0.0, 1.0);
-			double centerX = bounds.Width() + fractionX * (bounds.Height() - bounds.Width());
+			double centerX = bounds.Width + fractionX * (bounds.Height - bounds.Width);
 			// Y is inverted: the top of the plot (fraction 0) maps to the maximum Y.
-			double centerY = bounds.Offset() - fractionY * (bounds.Offset() - bounds.Depth());
+			double centerY = bounds.Offset - fractionY * (bounds.Offset - bounds.Depth);
 			// Zoom is about the point under the cursor, which keeps its place. Example: X 0–100
 			// with the cursor at 0.25 gives center 25; wheel up (0.8) gives 5–85, wheel down
 			// (1.25) gives -6.25–118.75.
 			double factor = ((e.Delta > 0) ? 0.8 : 1.25);
-			double newMinX = centerX - (centerX - bounds.Width()) * factor;
-			double newMaxX = centerX + (bounds.Height() - centerX) * factor;
-			double newMinY = centerY - (centerY - bounds.Depth()) * factor;
-			double newMaxY = centerY + (bounds.Offset() - centerY) * factor;
+			double newMinX = centerX - (centerX - bounds.Width) * factor;
+			double newMaxX = centerX + (bounds.Height - centerX) * factor;
+			double newMinY = centerY - (centerY - bounds.Depth) * factor;
+			double newMaxY = centerY + (bounds.Offset - centerY) * factor;
 			// The smallest allowed span is 1e-5 of the full data range, with a floor of 1e-10 for
 			// X and 1e-8 for Y. Data X 0–100 gives 0.001. A zoom step that would go below it is
 			// ignored as a whole.
@@ -589,10 +589,10 @@ public partial class MainForm : Form
 			if (!(newMaxX - newMinX < minSpanX) && !(newMaxY - newMinY < minSpanY))
 			{
 				ViewBounds zoomed = new ViewBounds();
-				zoomed.Width(newMinX);
-				zoomed.Height(newMaxX);
-				zoomed.Depth(newMinY);
-				zoomed.Offset(newMaxY);
+				zoomed.Width = newMinX;
+				zoomed.Height = newMaxX;
+				zoomed.Depth = newMinY;
+				zoomed.Offset = newMaxY;
 				CachedBounds = zoomed;
 				ClearPanelImage(panel);
 			}
@@ -617,20 +617,20 @@ public partial class MainForm : Form
 		if (bounds == null)
 		{
 			bounds = new ViewBounds();
-			bounds.Width(minX);
-			bounds.Height(maxX);
-			bounds.Depth(minY);
-			bounds.Offset(maxY);
+			bounds.Width = minX;
+			bounds.Height = maxX;
+			bounds.Depth = minY;
+			bounds.Offset = maxY;
 		}
 		IsSnapshotDirty = true;
 		LastClickPoint = e.Location;
 		// The bounds are copied at press time so that later moves replace CachedBounds without
 		// changing this reference.
 		ViewBounds snapshot = new ViewBounds();
-		snapshot.Width(bounds.Width());
-		snapshot.Height(bounds.Height());
-		snapshot.Depth(bounds.Depth());
-		snapshot.Offset(bounds.Offset());
+		snapshot.Width = bounds.Width;
+		snapshot.Height = bounds.Height;
+		snapshot.Depth = bounds.Depth;
+		snapshot.Offset = bounds.Offset;
 		PreviousLayerSnapshot = snapshot;
 		panel.Cursor = Cursors.Hand;
 		// Capture keeps move and up events coming while the pointer is outside the panel.
@@ -651,12 +651,12 @@ public partial class MainForm : Form
 				double shiftX = (e.X - LastClickPoint.X) / plot.Width * (PreviousLayerSnapshot.Height() - PreviousLayerSnapshot.Width());
 				double shiftY = (e.Y - LastClickPoint.Y) / plot.Height * (PreviousLayerSnapshot.Offset() - PreviousLayerSnapshot.Depth());
 				ViewBounds moved = new ViewBounds();
-				moved.Width(PreviousLayerSnapshot.Width() - shiftX);
-				moved.Height(PreviousLayerSnapshot.Height() - shiftX);
+				moved.Width = PreviousLayerSnapshot.Width() - shiftX;
+				moved.Height = PreviousLayerSnapshot.Height() - shiftX;
 				// Y is added rather than subtracted because screen Y grows downward; dragging down
 				// raises both Y limits.
-				moved.Depth(PreviousLayerSnapshot.Depth() + shiftY);
-				moved.Offset(PreviousLayerSnapshot.Offset() + shiftY);
+				moved.Depth = PreviousLayerSnapshot.Depth() + shiftY;
+				moved.Offset = PreviousLayerSnapshot.Offset() + shiftY;
 				CachedBounds = moved;
 				ClearPanelImage(panel);
 			}

@@ -298,12 +298,12 @@ public partial class MainForm : Form
       public Graphics Canvas;
       internal bool HasPoint(int ca)
       {
-         return double.IsFinite(this.Series.Offsets()[ca]) && double.IsFinite(this.Series.Times()[ca]);
+         return double.IsFinite(this.Series.Offsets[ca]) && double.IsFinite(this.Series.Times[ca]);
       }
 
       internal bool HasFinitePoint(int ca)
       {
-         return double.IsFinite(this.Series.Offsets()[ca]) && double.IsFinite(this.Series.Times()[ca]);
+         return double.IsFinite(this.Series.Offsets[ca]) && double.IsFinite(this.Series.Times[ca]);
       }
 
       /// <summary>
@@ -313,10 +313,10 @@ public partial class MainForm : Form
       /// </summary>
       internal void DrawPoint(int ca, Brush cb)
       {
-         double cc = this.Series.Offsets()[ca];
-         double cd = this.Series.Times()[ca];
-         float ce = this.PlotArea.Left + (float)((cc - this.Axis.Width()) / (this.Axis.Height() - this.Axis.Width()) * (double)this.PlotArea.Width);
-         float cf = this.PlotArea.Bottom - (float)((cd - this.Axis.Depth()) / (this.Axis.Offset() - this.Axis.Depth()) * (double)this.PlotArea.Height);
+         double cc = this.Series.Offsets[ca];
+         double cd = this.Series.Times[ca];
+         float ce = this.PlotArea.Left + (float)((cc - this.Axis.Width) / (this.Axis.Height - this.Axis.Width) * (double)this.PlotArea.Width);
+         float cf = this.PlotArea.Bottom - (float)((cd - this.Axis.Depth) / (this.Axis.Offset - this.Axis.Depth) * (double)this.PlotArea.Height);
          if (this.PlotArea.Contains(ce, cf))
          {
             // A 7-pixel dot centred on the point. Points outside the plot area are skipped rather
@@ -358,7 +358,7 @@ public partial class MainForm : Form
 
       internal bool MatchesLimit(MainForm.SoilLayer3 ca)
       {
-         return ca.GetLayerNumber() == this.TargetLimit.Columns();
+         return ca.GetLayerNumber() == this.TargetLimit.Columns;
       }
    }
 
@@ -645,70 +645,70 @@ public partial class MainForm : Form
          {
             return;
          }
-         this.Context.KeyFilter.Owner.ShowProgressFraction(this.Index, this.Context.KeyFilter.Keys.Count, ca.Amplitude());
-         double cb = Math.Clamp(ca.Amplitude(), 0.0, 1.0) * 100.0;
+         this.Context.KeyFilter.Owner.ShowProgressFraction(this.Index, this.Context.KeyFilter.Keys.Count, ca.Amplitude);
+         double cb = Math.Clamp(ca.Amplitude, 0.0, 1.0) * 100.0;
          string cc;
          // Each text part is built only when its value is meaningful: a positive shot index, a
          // positive MaxOffset, a finite positive MinOffset. Otherwise it is an empty string.
-         if (ca.ShotIndex() <= 0)
+         if (ca.ShotIndex <= 0)
          {
             cc = "";
          }
          else
          {
-            cc = Messages.bDK() + ca.ShotIndex().ToString(Messages.cg());
+            cc = Messages.bDK() + ca.ShotIndex.ToString(Messages.cg());
          }
          string cd;
-         if (!(ca.MaxOffset() > 0.0))
+         if (!(ca.MaxOffset > 0.0))
          {
             cd = "";
          }
          else
          {
-            cd = Messages.bDk() + ca.FirstBreak().ToString(Messages.cI()) + Messages.GF() + ca.MaxOffset().ToString(Messages.cI()) + Messages.Bcl();
+            cd = Messages.bDk() + ca.FirstBreak.ToString(Messages.cI()) + Messages.GF() + ca.MaxOffset.ToString(Messages.cI()) + Messages.Bcl();
          }
          string ce = "";
-         if (double.IsFinite(ca.MinOffset()) && ca.MinOffset() > 0.0)
+         if (double.IsFinite(ca.MinOffset) && ca.MinOffset > 0.0)
          {
             string cl;
-            if (!double.IsFinite(ca.Threshold()))
+            if (!double.IsFinite(ca.Threshold))
             {
                cl = "";
             }
             else
             {
-               cl = Messages.bDL() + ca.Threshold().ToString(Messages.cI());
+               cl = Messages.bDL() + ca.Threshold.ToString(Messages.cI());
             }
             string ch = cl;
             string co;
-            if (!double.IsFinite(ca.Frequency()))
+            if (!double.IsFinite(ca.Frequency))
             {
                co = "";
             }
             else
             {
-               string cm = Messages.bDl() + ca.Frequency().ToString(Messages.es()) + Messages.bDM() + ca.Bandwidth().ToString(Messages.es()) + Messages.bDm() + ca.Damping().ToString(Messages.es());
+               string cm = Messages.bDl() + ca.Frequency.ToString(Messages.es()) + Messages.bDM() + ca.Bandwidth.ToString(Messages.es()) + Messages.bDm() + ca.Damping.ToString(Messages.es());
                string cn;
-               if (ca.Polarity() <= 0)
+               if (ca.Polarity <= 0)
                {
                   cn = "";
                }
                else
                {
-                  cn = Messages.bDN() + ca.Polarity() + Messages.bDn() + ca.Energy().ToString(Messages.cI()) + Messages.BCP();
+                  cn = Messages.bDN() + ca.Polarity + Messages.bDn() + ca.Energy.ToString(Messages.cI()) + Messages.BCP();
                }
                co = cm + cn;
             }
             string ci = co;
-            ce = Messages.bDO() + ca.MinOffset().ToString(Messages.eN()) + Messages.bDo() + ca.SampleCount() + ch + Messages.bDP() + ca.Channel() + Messages.bDp() + ca.Weight().ToString(Messages.bDQ()) + ci;
+            ce = Messages.bDO() + ca.MinOffset.ToString(Messages.eN()) + Messages.bDo() + ca.SampleCount + ch + Messages.bDP() + ca.Channel + Messages.bDp() + ca.Weight.ToString(Messages.bDQ()) + ci;
          }
          string cf = ca.IsValid() ? string.Concat(Messages.bDq(), Lang.Translate(Messages.JH())) : "";
          System.Windows.Forms.Label cq = this.Context.KeyFilter.Owner.ModeDescriptionLabel;
-         cq.Text = Lang.Translate(Messages.JE()) + Messages.Bx() + this.Label + Messages.cu() + (this.Index + 1) + Messages.GF() + this.Context.KeyFilter.Keys.Count + Messages.Btu() + Lang.Translate(Messages.JF()) + Messages.BDm() + cb.ToString(Messages.cK()) + Messages.HN() + Lang.Translate(ca.Label()) + Lang.Translate(cd) + Lang.Translate(cc) + Lang.Translate(ce) + Lang.Translate(cf);
+         cq.Text = Lang.Translate(Messages.JE()) + Messages.Bx() + this.Label + Messages.cu() + (this.Index + 1) + Messages.GF() + this.Context.KeyFilter.Keys.Count + Messages.Btu() + Lang.Translate(Messages.JF()) + Messages.BDm() + cb.ToString(Messages.cK()) + Messages.HN() + Lang.Translate(ca.Label) + Lang.Translate(cd) + Lang.Translate(cc) + Lang.Translate(ce) + Lang.Translate(cf);
          // Firebrick when the progress flag is set, DarkOrange otherwise.
          this.Context.KeyFilter.Owner.ModeDescriptionLabel.ForeColor = (ca.IsValid() ? Color.Firebrick : Color.DarkOrange);
          ToolStripStatusLabel ct = this.Context.KeyFilter.Owner.statusLabel;
-         ct.Text = Lang.Translate(Messages.JE()) + Messages.HN() + Lang.Translate(Messages.JF()) + Messages.Dj() + (this.Index + 1) + Messages.GF() + this.Context.KeyFilter.Keys.Count + Messages.bDR() + cb.ToString(Messages.cK()) + Messages.HN() + Lang.Translate(ca.Label()) + (ca.IsValid() ? (Messages.HN() + Lang.Translate(Messages.JH())) : "");
+         ct.Text = Lang.Translate(Messages.JE()) + Messages.HN() + Lang.Translate(Messages.JF()) + Messages.Dj() + (this.Index + 1) + Messages.GF() + this.Context.KeyFilter.Keys.Count + Messages.bDR() + cb.ToString(Messages.cK()) + Messages.HN() + Lang.Translate(ca.Label) + (ca.IsValid() ? (Messages.HN() + Lang.Translate(Messages.JH())) : "");
       }
 
       internal MainForm.AnalysisResult5 Solve()
@@ -845,7 +845,7 @@ public partial class MainForm : Form
          // 0.019 with tolerance 0.02 gives 0.95, which passes.
          if (ch < 6)
          {
-            cu = (double.IsFinite(cg) && cg > 0.0 && cg <= this.Profile.Depth() / 64.0);
+            cu = (double.IsFinite(cg) && cg > 0.0 && cg <= this.Profile.Depth / 64.0);
             cv = (cu || (double.IsFinite(cs) && cs >= 0.95));
          }
          else
@@ -854,25 +854,25 @@ public partial class MainForm : Form
          }
          bool ct = cv;
          MainForm.AnalysisProgress2 cx = new MainForm.AnalysisProgress2();
-         cx.Amplitude(ca);
-         cx.Label(cb);
-         cx.ShotIndex(cc);
-         cx.ReceiverIndex(Math.Clamp(cd, 0, this.StepCount));
-         cx.TraceCount(this.StepCount);
-         cx.FirstBreak(Math.Clamp(ce, 0.0, Math.Max(0.0, this.MaxSpan)));
-         cx.MaxOffset(Math.Max(0.0, this.MaxSpan));
-         cx.MinOffset(cg);
-         cx.SampleCount(ch);
-         cx.StackFold(ci);
-         cx.Gain(cr);
-         cx.Threshold(cs);
-         cx.Channel(cj);
-         cx.Weight(ck);
-         cx.Frequency(cl);
-         cx.Bandwidth(cm);
-         cx.Damping(cn);
-         cx.Polarity(co);
-         cx.Energy(cp);
+         cx.Amplitude = ca;
+         cx.Label = cb;
+         cx.ShotIndex = cc;
+         cx.ReceiverIndex = Math.Clamp(cd, 0, this.StepCount);
+         cx.TraceCount = this.StepCount;
+         cx.FirstBreak = Math.Clamp(ce, 0.0, Math.Max(0.0, this.MaxSpan));
+         cx.MaxOffset = Math.Max(0.0, this.MaxSpan);
+         cx.MinOffset = cg;
+         cx.SampleCount = ch;
+         cx.StackFold = ci;
+         cx.Gain = cr;
+         cx.Threshold = cs;
+         cx.Channel = cj;
+         cx.Weight = ck;
+         cx.Frequency = cl;
+         cx.Bandwidth = cm;
+         cx.Damping = cn;
+         cx.Polarity = co;
+         cx.Energy = cp;
          cx.IsValid(ct);
          this.ProgressSink.Report(cx);
       }
@@ -883,7 +883,7 @@ public partial class MainForm : Form
          // Uses the stored result for the layer when present, otherwise the layer's own factor,
          // and 0.5 when the chosen value is null. The value is divided by 100 and clamped to
          // [0.0001, 0.3]. Example: 5 gives 0.05, 50 gives 0.3, null gives 0.005.
-         return Math.Clamp(((this.Owner.resultsById.TryGetValue(ca.GetLayerNumber(), out tfrConfig) ? tfrConfig.MassFactor() : ca.SoilFactor()) ?? 0.5) / 100.0, 0.0001, 0.3);
+         return Math.Clamp(((this.Owner.resultsById.TryGetValue(ca.GetLayerNumber(), out tfrConfig) ? tfrConfig.MassFactor : ca.SoilFactor()) ?? 0.5) / 100.0, 0.0001, 0.3);
       }
 
       internal void Step(int ca, double cb, double cc, bool cd, int ce, double cf, double cg, double ch, MainForm.LayerResult[] ci, double cj, double ck, MainForm.Accumulator cl, int cm)
@@ -913,11 +913,11 @@ public partial class MainForm : Form
          cl.B(Math.Max(cl.C(), ch));
          cl.A(cl.c() & cd);
          // Marks the last step: ca at the second-to-last offset index and cb at 1 within 1e-12.
-         bool cn = ca == this.Profile.Offsets().Count - 2 && cb >= 0.999999999999;
+         bool cn = ca == this.Profile.Offsets.Count - 2 && cb >= 0.999999999999;
          // Position of this step. When a sample exists at index ca it is that sample plus
          // cb*Depth, otherwise (ca+cb)*Depth. Example: Depth 0.01, no sample, ca 3, cb 0.5 gives
          // 0.035.
-         double co = (this.Profile.Samples().Count > ca) ? (this.Profile.Samples()[ca] + cb * this.Profile.Depth()) : (((double) ca + cb) * this.Profile.Depth());
+         double co = (this.Profile.Samples.Count > ca) ? (this.Profile.Samples[ca] + cb * this.Profile.Depth) : (((double) ca + cb) * this.Profile.Depth);
          double cp = double.NaN;
          double cq = double.NaN;
          double cr = double.NaN;
@@ -928,9 +928,9 @@ public partial class MainForm : Form
          {
             // Mode is read before Sections[cy] is replaced below, so the check after the
             // replacement sees whether the mode increased during this step.
-            int cz = this.Sections[cy].Mode();
-            double da = this.Sections[cy].Top();
-            double db = this.Sections[cy].Bottom();
+            int cz = this.Sections[cy].Mode;
+            double da = this.Sections[cy].Top;
+            double db = this.Sections[cy].Bottom;
             int dc = this.Owner.Layers[cy].GetLayerNumber();
             MainForm.AnalysisResult6 dd;
             MainForm.Result de;
@@ -939,7 +939,7 @@ public partial class MainForm : Form
             if (this.StageByKey.TryGetValue(dc, out dd) && this.ResultByKey.TryGetValue(dc, out de))
             {
                double dh = this.Frequencies[cy];
-               MainForm.IntegrateStep(de, dd, db, da, ci[cy].Profile().Bottom(), ci[cy].Profile().Top(), co, cc);
+               MainForm.IntegrateStep(de, dd, db, da, ci[cy].Profile.Bottom(), ci[cy].Profile.Top(), co, cc);
                double di = de.get_Mean();
                // Refinement runs only in Detailed mode and only when the integrated mean moved
                // from the stored frequency by more than 1e-14. cu then triggers the increment
@@ -970,21 +970,21 @@ public partial class MainForm : Form
                cq = (!double.IsFinite(cq) ? dl : Math.Min(cq, dl));
                cr = (!double.IsFinite(cr) ? dm : Math.Min(cr, dm));
             }
-            this.Sections[cy] = ci[cy].Profile();
-            if (this.Sections[cy].Mode() > cz && double.IsFinite(this.Sections[cy].MinValue()))
+            this.Sections[cy] = ci[cy].Profile;
+            if (this.Sections[cy].Mode > cz && double.IsFinite(this.Sections[cy].MinValue))
             {
-               this.HistoryPerSegment[cy].Add(this.Sections[cy].MinValue());
+               this.HistoryPerSegment[cy].Add(this.Sections[cy].MinValue);
                // BestFraction can change only on a step where this section's mode increased.
-               if (double.IsFinite(this.Sections[cy].MaxValue()) && (!double.IsFinite(this.BestFraction) || this.Sections[cy].MaxValue() > this.BestFraction))
+               if (double.IsFinite(this.Sections[cy].MaxValue) && (!double.IsFinite(this.BestFraction) || this.Sections[cy].MaxValue > this.BestFraction))
                {
-                  this.BestFraction = this.Sections[cy].MaxValue();
-                  this.BestPoint = this.Sections[cy].MinValue();
+                  this.BestFraction = this.Sections[cy].MaxValue;
+                  this.BestPoint = this.Sections[cy].MinValue;
                   this.BestKey = this.Owner.Layers[cy].GetLayerNumber();
                }
             }
             // Peaks are kept as absolute values. Top is scaled by 100 to a percent.
-            this.PeakPercent[cy] = Math.Max(this.PeakPercent[cy], Math.Abs(this.Sections[cy].Top()) * 100.0);
-            this.PeakSlope[cy] = Math.Max(this.PeakSlope[cy], Math.Abs(this.Sections[cy].Bottom()));
+            this.PeakPercent[cy] = Math.Max(this.PeakPercent[cy], Math.Abs(this.Sections[cy].Top) * 100.0);
+            this.PeakSlope[cy] = Math.Max(this.PeakSlope[cy], Math.Abs(this.Sections[cy].Bottom));
             this.LastSegments[cy] = ci[cy];
             int df = this.Owner.Layers[cy].GetLayerNumber();
             long dg = Stopwatch.GetTimestamp();
@@ -997,11 +997,11 @@ public partial class MainForm : Form
             // ReportEvery) or final step or saturated layer. ReportEvery must be nonzero or the
             // modulo throws DivideByZeroException. The final step and saturated layers are always
             // plotted, so a series never ends before the last point.
-            if (this.EvalCount % this.ReportEvery == 0 | cn || ci[cy].IsSaturated())
+            if (this.EvalCount % this.ReportEvery == 0 | cn || ci[cy].IsSaturated)
             {
-               this.SeriesByKey[df].FirstArrivals().Add(co);
-               this.SeriesByKey[df].Offsets().Add(this.Sections[cy].Top() * 100.0);
-               this.SeriesByKey[df].Times().Add(this.Sections[cy].Bottom());
+               this.SeriesByKey[df].FirstArrivals.Add(co);
+               this.SeriesByKey[df].Offsets.Add(this.Sections[cy].Top * 100.0);
+               this.SeriesByKey[df].Times.Add(this.Sections[cy].Bottom);
             }
             MainForm.ThreadStepCount3 += Stopwatch.GetTimestamp() - dg;
          }

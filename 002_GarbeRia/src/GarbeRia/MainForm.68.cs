@@ -21,7 +21,7 @@ public partial class MainForm : Form
         {
             // Only the top-level call (cd == 0) with a finite ch uses ch as the step. Every other
             // call uses the interval length times Profile.Depth().
-            double ci = ((cd != 0 || !double.IsFinite(ch)) ? ((cc - cb) * Profile.Depth()) : ch);
+            double ci = ((cd != 0 || !double.IsFinite(ch)) ? ((cc - cb) * Profile.Depth) : ch);
             // These copies are taken before the solver receives the arrays by reference, so a
             // rejected attempt can be rolled back exactly.
             double[] cj = (double[])Velocities.Clone();
@@ -30,7 +30,7 @@ public partial class MainForm : Form
             // Snapshot of the section tops before the solve, compared column by column with the
             // solved modes below.
             double[] cm = (from hw in Sections
-                           select hw.Top()).ToArray();
+                           select hw.Top).ToArray();
             (double, double) tuple = Integrator.Evaluate(ca, cc);
             double item = tuple.Item1;
             double item2 = tuple.Item2;
@@ -46,7 +46,7 @@ public partial class MainForm : Form
             // entries.
             for (int i = 0; i < ColumnCount; i++)
             {
-                double num2 = modes[i].Profile().Top();
+                double num2 = modes[i].Profile.Top();
                 num = Math.Max(num, Math.Abs(num2 - cm[i]) * 100.0);
             }
             // The tolerance test applies only when cf is set. The 1e-12 margin stops a change
@@ -96,7 +96,7 @@ public partial class MainForm : Form
             {
                 return ca.SoilFactor().GetValueOrDefault();
             }
-            return cb.MassFactor();
+            return cb.MassFactor;
         }
     }
 
@@ -488,12 +488,12 @@ public partial class MainForm : Form
             {
                 // The same description test as ProfileContext.CreatePoint picks the unit label
                 // shown in every row.
-                string text2 = ((file.Description() == Resources.Messages.BRq()) ? Resources.Messages.bDS() : Resources.Messages.bDr());
-                foreach (Layer p in file.Items())
+                string text2 = ((file.Description == Resources.Messages.BRq()) ? Resources.Messages.bDS() : Resources.Messages.bDr());
+                foreach (Layer p in file.Items)
                 {
-                    PreviewGrid.Rows.Add(p.Left().ToString(Resources.Messages.BcV(), GetNumberFormat()), p.Top().ToString(Resources.Messages.eN(), GetNumberFormat()), p.Right().ToString(Resources.Messages.es(), GetNumberFormat()), p.Bottom().ToString(Resources.Messages.eN(), GetNumberFormat()), text2);
+                    PreviewGrid.Rows.Add(p.Left.ToString(Resources.Messages.BcV(), GetNumberFormat()), p.Top.ToString(Resources.Messages.eN(), GetNumberFormat()), p.Right.ToString(Resources.Messages.es(), GetNumberFormat()), p.Bottom.ToString(Resources.Messages.eN(), GetNumberFormat()), text2);
                 }
-                StatusLabel.Text = Lang.Translate(Resources.Messages.bDs() + file.Code() + Resources.Messages.HN() + file.Items().Count + Resources.Messages.bDT() + text2 + Resources.Messages.bDt());
+                StatusLabel.Text = Lang.Translate(Resources.Messages.bDs() + file.Code + Resources.Messages.HN() + file.Items.Count + Resources.Messages.bDT() + text2 + Resources.Messages.bDt());
                 StatusLabel.ForeColor = Color.DarkGreen;
             }
             else
@@ -527,8 +527,8 @@ public partial class MainForm : Form
             }
             // Cells 31–33 hold the code, the description and the encoded file. RefreshPreview
             // reads only cell 33, so all three must be written together.
-            ActiveRow.Cells[31].Value = file.Code();
-            ActiveRow.Cells[32].Value = file.Description();
+            ActiveRow.Cells[31].Value = file.Code;
+            ActiveRow.Cells[32].Value = file.Description;
             ActiveRow.Cells[33].Value = ToBase64Json(file);
             ActiveRow.Cells[16].Value = Resources.Messages.aCC();
             // Same save-and-restore of isLoading as in SelectFromLibrary.
@@ -546,7 +546,7 @@ public partial class MainForm : Form
             RefreshPreview();
             MainWindow.UpdateControlStates();
             // The number shown is LoadCount + 1; LoadCount itself is not changed here.
-            MessageDialogs.ShowMessage(Dialog, Lang.Translate(file.Code() + Resources.Messages.Bx() + file.Items().Count + Resources.Messages.bDU() + (LoadCount + 1) + Resources.Messages.bDu()), Lang.Translate(Resources.Messages.TZ()), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+            MessageDialogs.ShowMessage(Dialog, Lang.Translate(file.Code + Resources.Messages.Bx() + file.Items.Count + Resources.Messages.bDU() + (LoadCount + 1) + Resources.Messages.bDu()), Lang.Translate(Resources.Messages.TZ()), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
         }
 
         internal void ClearSelection(object ca, EventArgs cb)
@@ -568,12 +568,12 @@ public partial class MainForm : Form
         internal BoreholeSample CreatePoint(Layer ck)
         {
             BoreholeSample sample = new BoreholeSample();
-            sample.SetStartFrequency(ck.Left());
-            sample.SetEndFrequency(ck.Top());
-            sample.SetCenterFrequency(ck.Right());
+            sample.SetStartFrequency(ck.Left);
+            sample.SetEndFrequency(ck.Top);
+            sample.SetCenterFrequency(ck.Right);
             // Bottom is multiplied by ScaleFactor only for files whose Description equals
             // Messages.BRq. Other files keep it unscaled.
-            sample.SetFrequencyStep((SourceInfo.Description() == Resources.Messages.BRq()) ? (ck.Bottom() * ScaleFactor) : ck.Bottom());
+            sample.SetFrequencyStep((SourceInfo.Description == Resources.Messages.BRq()) ? (ck.Bottom * ScaleFactor) : ck.Bottom);
             return sample;
         }
     }
@@ -619,7 +619,7 @@ public partial class MainForm : Form
         {
             KeyMatchTest matcher = new KeyMatchTest();
             matcher.Entry = ca;
-            return FrequencyList.Loads().Any(matcher.MatchesKey);
+            return FrequencyList.Loads.Any(matcher.MatchesKey);
         }
     }
 
@@ -642,12 +642,12 @@ public partial class MainForm : Form
         /// </summary>
         internal bool HasColumn(AnalysisResult2 ca)
         {
-            return ca.Amplitudes().Count > ColumnIndex;
+            return ca.Amplitudes.Count > ColumnIndex;
         }
 
         internal double ReadColumn(AnalysisResult2 ca)
         {
-            return ca.Amplitudes()[ColumnIndex];
+            return ca.Amplitudes[ColumnIndex];
         }
     }
 
@@ -657,12 +657,12 @@ public partial class MainForm : Form
 
         internal bool HasSecondColumn(AnalysisResult2 ca)
         {
-            return ca.Amplitudes().Count > SecondColumnIndex;
+            return ca.Amplitudes.Count > SecondColumnIndex;
         }
 
         internal double ReadSecondColumn(AnalysisResult2 ca)
         {
-            return ca.Amplitudes()[SecondColumnIndex];
+            return ca.Amplitudes[SecondColumnIndex];
         }
     }
 
@@ -787,17 +787,17 @@ public partial class MainForm : Form
 
         internal double ReadPrimary(int ca)
         {
-            return Math.Abs(Record2.Readings()[ca]);
+            return Math.Abs(Record2.Readings[ca]);
         }
 
         internal double ReadSecondary(int ca)
         {
-            return Math.Abs(Record2.ArrivalTimes()[ca]);
+            return Math.Abs(Record2.ArrivalTimes[ca]);
         }
 
         internal double ReadTertiary(int ca)
         {
-            return Math.Abs(Record2.Velocities()[ca]);
+            return Math.Abs(Record2.Velocities[ca]);
         }
     }
 
@@ -861,7 +861,7 @@ public partial class MainForm : Form
             if (num5 == 1)
             {
                 array2 = transform.Transform(array, true);
-                num6 = InputRecord.Depth();
+                num6 = InputRecord.Depth;
             }
             else
             {
@@ -895,7 +895,7 @@ public partial class MainForm : Form
                 {
                     array2[l] *= (double)num5;
                 }
-                num6 = InputRecord.Depth() / (double)num5;
+                num6 = InputRecord.Depth / (double)num5;
             }
             double num9 = (complex / (double)SampleTotal).Real;
             // num10 and num15 define a decaying free-vibration term whose displacement at t = 0 is
@@ -952,7 +952,7 @@ public partial class MainForm : Form
 
         internal bool NameMatches(SeismicRecord ca)
         {
-            return ca.Name().Equals(ExpectedName, StringComparison.OrdinalIgnoreCase);
+            return ca.Name.Equals(ExpectedName, StringComparison.OrdinalIgnoreCase);
         }
     }
 
@@ -967,7 +967,7 @@ public partial class MainForm : Form
 
         internal bool NameEquals(SeismicRecord ca)
         {
-            return string.Equals(ca.Name(), Name, StringComparison.OrdinalIgnoreCase);
+            return string.Equals(ca.Name, Name, StringComparison.OrdinalIgnoreCase);
         }
     }
 
@@ -1082,7 +1082,7 @@ public partial class MainForm : Form
 
         internal double ScaleByProfile(double ca)
         {
-            return ca * ProfileSettings.Alpha();
+            return ca * ProfileSettings.Alpha;
         }
 
         internal double EvaluateSpectrumSample(double ca)

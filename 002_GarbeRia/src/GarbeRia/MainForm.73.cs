@@ -144,7 +144,7 @@ namespace GarbeRia
             if (eslesmeTList.Count < 2) { ShowError(Resources.Messages.aKt()); return; }
 
             // This path returns before ResetResults, so earlier results are not cleared here.
-            if (IsSecondMode())
+            if (IsSecondMode)
             {
                 await ComputeAnalysisAsync(target, eslesmeTList, amacFaktoru, secili);
                 return;
@@ -176,7 +176,7 @@ namespace GarbeRia
                     if (AnalysisCancellation?.IsCancellationRequested == true) { iptalEdildi = true; break; }
 
                     worker.InputRecord2 = secili[i];
-                    InfoLabel.Text = Lang.Translate($"{i + 1}{Resources.Messages.Bfi()}{secili.Count}{Resources.Messages.Bx()}{worker.InputRecord2.Name()}{Resources.Messages.bDX()}");
+                    InfoLabel.Text = Lang.Translate($"{i + 1}{Resources.Messages.Bfi()}{secili.Count}{Resources.Messages.Bx()}{worker.InputRecord2.Name}{Resources.Messages.bDX()}");
                     // Yielding lets the label repaint before the work starts.
                     await Task.Yield(); // UI güncellemesi
 
@@ -185,13 +185,13 @@ namespace GarbeRia
                         // The spectrum is built off the UI thread. The lines after the await use
                         // the form's controls and lists.
                         AnalysisResult2 sonuc = await Task.Run(() => worker.BuildSpectrum());
-                        SyncRecordData(sonuc.Second());
+                        SyncRecordData(sonuc.Second);
                         records2.Add(sonuc);
                         AppendResultRow(sonuc);
                     }
                     catch (Exception exRecord)
                     {
-                        hatalar.Add(worker.InputRecord2.Name() + Resources.Messages.Bx() + exRecord.Message);
+                        hatalar.Add(worker.InputRecord2.Name + Resources.Messages.Bx() + exRecord.Message);
                     }
 
                     // Progress advances for failed records too. Math.Min keeps the value within
@@ -238,7 +238,7 @@ namespace GarbeRia
                 sb.AppendLine(Resources.Messages.bEP());
                 sb.AppendLine();
                 foreach (AnalysisResult2 r in records2)
-                    sb.AppendLine($"{r.First().Name()}{Resources.Messages.bEp()}{FormatValue2(r.Beta())}{(r.Enabled() ? Resources.Messages.bEQ() : string.Empty)}{Resources.Messages.bdy()}{FormatValue2(r.Period())}{Resources.Messages.bEq()}{FormatValue2(r.Frequency())}{Resources.Messages.bER()}{FormatValue2(r.Tension())}{(IsOutsideDesignRange(r.Beta()) ? Resources.Messages.bEr() : string.Empty)}");
+                    sb.AppendLine($"{r.First().Name()}{Resources.Messages.bEp()}{FormatValue2(r.Beta)}{(r.Enabled ? Resources.Messages.bEQ() : string.Empty)}{Resources.Messages.bdy()}{FormatValue2(r.Period)}{Resources.Messages.bEq()}{FormatValue2(r.Frequency)}{Resources.Messages.bER()}{FormatValue2(r.Tension)}{(IsOutsideDesignRange(r.Beta) ? Resources.Messages.bEr() : string.Empty)}");
 
                 List<AnalysisResult2> dar = records2.Where(s => DelegateCache.Instance.IsScaleFlagged(s)).ToList();
                 if (dar.Count > 0)
@@ -248,7 +248,7 @@ namespace GarbeRia
                     sb.AppendLine($"{Resources.Messages.bEs()}{FormatValue2(0.25)}{Resources.Messages.Bpe()}{FormatValue2(4.0)}{Resources.Messages.bET()}");
                     sb.AppendLine($"{Resources.Messages.bEt()}{dar.Count}{Resources.Messages.bEU()}");
                     foreach (AnalysisResult2 r in dar)
-                        sb.AppendLine($"{Resources.Messages.EK()}{r.First().Name()}{Resources.Messages.bEu()}{FormatValue2(r.Beta())}" + (r.Beta() < 0.25 ? Resources.Messages.bEv() : Resources.Messages.bEV()));
+                        sb.AppendLine($"{Resources.Messages.EK()}{r.First().Name()}{Resources.Messages.bEu()}{FormatValue2(r.Beta)}" + (r.Beta < 0.25 ? Resources.Messages.bEv() : Resources.Messages.bEV()));
 
                     sb.AppendLine();
                     sb.AppendLine(Resources.Messages.bEW());
@@ -263,7 +263,7 @@ namespace GarbeRia
                 {
                     sb.AppendLine();
                     foreach (AnalysisResult2 r in records2.Where(s => DelegateCache.Instance.SelectsNotes(s)))
-                        sb.AppendLine($"{Resources.Messages.b()}{r.First().Name()}{Resources.Messages.Bx()}{r.Notes()}");
+                        sb.AppendLine($"{Resources.Messages.b()}{r.First().Name()}{Resources.Messages.Bx()}{r.Notes}");
 
                     sb.AppendLine();
                     sb.AppendLine(alphaList.Ozet());

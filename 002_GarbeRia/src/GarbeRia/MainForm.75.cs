@@ -51,7 +51,7 @@ namespace GarbeRia {
                 StoreResponseResult(record, 0, first); StoreResponseResult(record, 1, second); StoreResponseResult(record, 2, third);
                 StringBuilder report = new StringBuilder();
                 report.AppendLine(Resources.Messages.amH());
-                report.AppendLine(Resources.Messages.BFj() + record.Name() + Resources.Messages.bee() + record.Offsets().Count + Resources.Messages.beF() + FormatValue(record.Depth()) + Resources.Messages.Bcl());
+                report.AppendLine(Resources.Messages.BFj() + record.Name + Resources.Messages.bee() + record.Offsets.Count + Resources.Messages.beF() + FormatValue(record.Depth) + Resources.Messages.Bcl());
                 report.AppendLine(Resources.Messages.bef());
                 report.AppendLine(Resources.Messages.beG() + (dampingRatio * 100.0).ToString(Resources.Messages.cD(), FormatProvider()));
                 report.AppendLine(FormatRange(Resources.Messages.beg(), first.Item2, second.Item2));

@@ -556,7 +556,7 @@ public partial class MainForm : Form
         int next = 2;
         // Names are compared case-insensitively, and suffixes count up from 2 until the name is
         // free.
-        while (records.Any((SeismicRecord saved) => string.Equals(saved.Name(), text, StringComparison.OrdinalIgnoreCase)))
+        while (records.Any((SeismicRecord saved) => string.Equals(saved.Name, text, StringComparison.OrdinalIgnoreCase)))
         {
             text = $"{baseName}{Resources.Messages.cu()}{next++}{Resources.Messages.cO()}";
         }
@@ -649,7 +649,7 @@ public partial class MainForm : Form
                 timeStep = headerStep;
                 layout = 2;
             }
-            CombinationKey parser = DetectFormat(lines, firstLine, CombinationKey.Default());
+            CombinationKey parser = DetectFormat(lines, firstLine, CombinationKey.Default);
             List<double> times = new List<double>();
             List<double> values = new List<double>();
             // The loop stops before index lastLine, so lastLine is the last 1-based line read.
@@ -723,15 +723,15 @@ public partial class MainForm : Form
                 values[sample] *= unitFactor;
             }
             SeismicRecord record = new SeismicRecord();
-            record.Name(Path.GetFileNameWithoutExtension(path));
-            record.Code(path);
-            record.Depth(timeStep);
-            record.Remark(accelerationUnit);
-            record.Labels(times);
+            record.Name = Path.GetFileNameWithoutExtension(path);
+            record.Code = path;
+            record.Depth = timeStep;
+            record.Remark = accelerationUnit;
+            record.Labels = times;
             // Readings and Offsets each get their own copy, so later edits to one list do not show
             // in the other.
-            record.Readings(new List<double>(values));
-            record.Offsets(new List<double>(values));
+            record.Readings = new List<double>(values);
+            record.Offsets = new List<double>(values);
             return (record, string.Empty);
         }
         catch (Exception ex)
@@ -745,7 +745,7 @@ public partial class MainForm : Form
         string name = baseName;
         int next = 2;
         // Same scheme as MakeUniqueFileName, but checked against groundMotions.
-        while (groundMotions.Any((SeismicRecord saved) => string.Equals(saved.Name(), name, StringComparison.OrdinalIgnoreCase)))
+        while (groundMotions.Any((SeismicRecord saved) => string.Equals(saved.Name, name, StringComparison.OrdinalIgnoreCase)))
         {
             name = baseName + Resources.Messages.cu() + next++ + Resources.Messages.cO();
         }

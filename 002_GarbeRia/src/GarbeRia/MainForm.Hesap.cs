@@ -137,8 +137,8 @@ public partial class MainForm
             {
                 // Segment ends are added only strictly inside (0, totalDepth), in standard mode
                 // only.
-                if (segment.Start() > 1e-8 && segment.Start() < totalDepth - 1e-8) boundaries.Add(segment.Start());
-                if (segment.End() > 1e-8 && segment.End() < totalDepth - 1e-8) boundaries.Add(segment.End());
+                if (segment.Start > 1e-8 && segment.Start < totalDepth - 1e-8) boundaries.Add(segment.Start);
+                if (segment.End > 1e-8 && segment.End < totalDepth - 1e-8) boundaries.Add(segment.End);
             }
         }
 

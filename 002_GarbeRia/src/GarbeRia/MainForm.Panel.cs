@@ -110,30 +110,30 @@ public partial class MainForm
         var record = GetSelectedRecord();
         var experiment = new Experiment();
         // NaN marks a value whose input control does not exist.
-        experiment.Tolerance(double.NaN);
-        experiment.Scale(1.0);
-        experiment.Offset(PrintScaleInput != null ? (double)PrintScaleInput.Value : double.NaN);
-        experiment.Delay(5.0);
-        experiment.Options(ManualRadio != null && ManualRadio.Checked ? ResponseMode.Manual : ResponseMode.Automatic);
-        experiment.Source(DefaultStyles.Standard);
-        experiment.Limit(CurveSmoothingBox != null ? (double)CurveSmoothingBox.Value : double.NaN);
-        experiment.Gain(IterationLimitBox != null ? (double)IterationLimitBox.Value : double.NaN);
+        experiment.Tolerance = double.NaN;
+        experiment.Scale = 1.0;
+        experiment.Offset = PrintScaleInput != null ? (double)PrintScaleInput.Value : double.NaN;
+        experiment.Delay = 5.0;
+        experiment.Options = ManualRadio != null && ManualRadio.Checked ? ResponseMode.Manual : ResponseMode.Automatic;
+        experiment.Source = DefaultStyles.Standard;
+        experiment.Limit = CurveSmoothingBox != null ? (double)CurveSmoothingBox.Value : double.NaN;
+        experiment.Gain = IterationLimitBox != null ? (double)IterationLimitBox.Value : double.NaN;
         // The title uses the record code and falls back to the name when the code is blank.
-        experiment.Title(record == null ? string.Empty : (string.IsNullOrWhiteSpace(record.Code()) ? record.Name() : record.Code()));
-        experiment.Bias(record?.Depth() ?? double.NaN);
+        experiment.Title = record == null ? string.Empty : (string.IsNullOrWhiteSpace(record.Code) ? record.Name : record.Code);
+        experiment.Bias = record?.Depth() ?? double.NaN;
         // This is the span from the first to the last sample and needs at least two samples. For
         // example, samples from 0 to 30 give 30.
-        experiment.Weight(record != null && record.Samples().Count > 1 ? record.Samples()[^1] - record.Samples()[0] : double.NaN);
-        experiment.IsEnabled(Lang.IsEnglish);
+        experiment.Weight = record != null && record.Samples.Count > 1 ? record.Samples[^1] - record.Samples[0] : double.NaN;
+        experiment.IsEnabled = Lang.IsEnglish;
         foreach (var layer in Layers)
         {
             var measurement = new Measurement();
-            measurement.Label(layer.GetTag());
-            measurement.Lower(layer.GetThickness());
-            measurement.Upper(layer.GetAttenuation());
-            measurement.Step(layer.GetVelocity());
-            measurement.Scale(GetSummaryValueOrFallback(layer).GetValueOrDefault(double.NaN));
-            experiment.Samples().Add(measurement);
+            measurement.Label = layer.GetTag();
+            measurement.Lower = layer.GetThickness();
+            measurement.Upper = layer.GetAttenuation();
+            measurement.Step = layer.GetVelocity();
+            measurement.Scale = GetSummaryValueOrFallback(layer).GetValueOrDefault(double.NaN);
+            experiment.Samples.Add(measurement);
         }
         using var seismicForm = new SeismicForm(experiment);
         seismicForm.ShowDialog(this);
@@ -212,7 +212,7 @@ public partial class MainForm
 
         var periods = BuildPeriodGridBetween(session.Target, pMin, pMax);
         var targetValues = periods.Select(session.TargetValueAt).ToArray();
-        bool paired = IsSecondMode();
+        bool paired = IsSecondMode;
         var candidates = new List<Bounds>();
         session.Groups = new List<SeismicRecord[]>();
         UseWaitCursor = true;
@@ -228,10 +228,10 @@ public partial class MainForm
                     var firstSpectrum = ComputeRecordSpectrum(pair.Start, periods, session.Target.DampingPercent);
                     var secondSpectrum = ComputeRecordSpectrum(pair.End, periods, session.Target.DampingPercent);
                     var bounds = new Bounds();
-                    bounds.Title(string.Concat(pair.Start.Name(), Resources.Messages.Bfi(), pair.End.Name()));
-                    bounds.Subtitle(BuildRecordCaption(pair.Start));
+                    bounds.Title = string.Concat(pair.Start.Name, Resources.Messages.Bfi(), pair.End.Name);
+                    bounds.Subtitle = BuildRecordCaption(pair.Start);
                     // Each pair is scored on magnitudes combined from its two component spectra.
-                    bounds.Values(ComputeMagnitudes(firstSpectrum, secondSpectrum).ToArray());
+                    bounds.Values = ComputeMagnitudes(firstSpectrum, secondSpectrum).ToArray();
                     candidates.Add(bounds);
                     session.Groups.Add(new[] { pair.Start, pair.End });
                 }
@@ -242,10 +242,10 @@ public partial class MainForm
                 {
                     var spectrum = ComputeRecordSpectrum(record, periods, session.Target.DampingPercent);
                     var bounds = new Bounds();
-                    bounds.Title(record.Name());
-                    bounds.Subtitle(BuildRecordCaption(record));
-                    bounds.Values(spectrum.ToArray());
-                    bounds.Spread(alphaList.Bul(record.Name()));
+                    bounds.Title = record.Name;
+                    bounds.Subtitle = BuildRecordCaption(record);
+                    bounds.Values = spectrum.ToArray();
+                    bounds.Spread = alphaList.Bul(record.Name);
                     candidates.Add(bounds);
                     session.Groups.Add(new[] { record });
                 }
@@ -270,26 +270,26 @@ public partial class MainForm
             AppendStatus("LCP-LGP algoritması hazırlanıyor...");
         // If the dialog is cancelled or nothing is chosen, the existing checks and results stay as
         // they are.
-        if (dialog.ShowDialog(this) != DialogResult.OK || dialog.SelectedIndices().Length == 0) return;
+        if (dialog.ShowDialog(this) != DialogResult.OK || dialog.SelectedIndices.Length == 0) return;
         // Indices map to groups, so choosing a pair checks both of its records. The set removes
         // duplicates.
-        var chosen = new HashSet<SeismicRecord>(dialog.SelectedIndices().SelectMany(session.GroupAt));
+        var chosen = new HashSet<SeismicRecord>(dialog.SelectedIndices.SelectMany(session.GroupAt));
         // Every item is rewritten, so records that were not chosen are unchecked.
         for (int i = 0; i < ReportSectionList.Items.Count; i++)
             ReportSectionList.SetItemChecked(i, ReportSectionList.Items[i] is SeismicRecord item && chosen.Contains(item));
-        SelectedProjectPath = dialog.Summary();
-        SelectedRecordNames = new HashSet<string>(chosen.Select(record => record.Name()), StringComparer.Ordinal);
+        SelectedProjectPath = dialog.Summary;
+        SelectedRecordNames = new HashSet<string>(chosen.Select(record => record.Name), StringComparer.Ordinal);
         ResetResults();
 
-        InfoLabel.Text = Lang.T($"Üretici: kayıt ({dialog.SelectedIndices().Length} adet — en takım {(paired ? "merkezi ölçülü hedef skoruna" : "genliği yerel hedefe uydurulmuş kabul/ret-toplam")}) seçildi ve yeni uygun referans seçenekleri üretildi.");
+        InfoLabel.Text = Lang.T($"Üretici: kayıt ({dialog.SelectedIndices.Length} adet — en takım {(paired ? "merkezi ölçülü hedef skoruna" : "genliği yerel hedefe uydurulmuş kabul/ret-toplam")}) seçildi ve yeni uygun referans seçenekleri üretildi.");
 
         var report = new StringBuilder();
         report.AppendLine("En takımulama olarak secilen RSM ayarları:");
-        report.AppendLine(dialog.Summary());
+        report.AppendLine(dialog.Summary);
         report.AppendLine();
-        foreach (var index in dialog.SelectedIndices()) report.AppendLine($"- {candidates[index].Title()} — korelasyon={dialog.Scores()[index]}{Resources.Messages.CB()}");
+        foreach (var index in dialog.SelectedIndices) report.AppendLine($"- {candidates[index].Title()} — korelasyon={dialog.Scores()[index]}{Resources.Messages.CB()}");
         AppendStatus(report.ToString());
-        AppendLogEntry("RSM-şişirme-altıı bitti", dialog.Summary());
+        AppendLogEntry("RSM-şişirme-altıı bitti", dialog.Summary);
         RefreshResultsView();
     }
 
@@ -311,13 +311,13 @@ public partial class MainForm
         {
             // The caption header is taken from the second line of an existing .vfpy file. Any read
             // failure falls back to no header.
-            if (!string.IsNullOrWhiteSpace(record.Code())
-                && File.Exists(record.Code())
-                && string.Equals(Path.GetExtension(record.Code()), ".vfpy", StringComparison.OrdinalIgnoreCase))
-                headerLine = File.ReadLines(record.Code()).Skip(1).FirstOrDefault();
+            if (!string.IsNullOrWhiteSpace(record.Code)
+                && File.Exists(record.Code)
+                && string.Equals(Path.GetExtension(record.Code), ".vfpy", StringComparison.OrdinalIgnoreCase))
+                headerLine = File.ReadLines(record.Code).Skip(1).FirstOrDefault();
         }
         catch { headerLine = null; }
-        return PortfolioSelector.ExtractSymbol(string.IsNullOrWhiteSpace(record.Code()) ? record.Name() : Path.GetFileName(record.Code()), headerLine);
+        return PortfolioSelector.ExtractSymbol(string.IsNullOrWhiteSpace(record.Code) ? record.Name : Path.GetFileName(record.Code), headerLine);
     }
 
     private void DisposeBitmapCache()
@@ -352,6 +352,6 @@ public partial class MainForm
         string format = Resources.Messages.CT();
         // The record is identified by object identity together with its offset count and depth,
         // not by its sample values.
-        return $"{RuntimeHelpers.GetHashCode(record)}:{record.Offsets().Count}:{record.Depth().ToString(format)}:{target.DampingPercent.ToString(format)}:{target.Periods.Count}:{periodHash}";
+        return $"{RuntimeHelpers.GetHashCode(record)}:{record.Offsets.Count}:{record.Depth.ToString(format)}:{target.DampingPercent.ToString(format)}:{target.Periods.Count}:{periodHash}";
     }
 }

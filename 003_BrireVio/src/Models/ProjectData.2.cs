@@ -1,7 +1,6 @@
 using QuadeLin.Cizim;
 using QuadeLin.Ortak;
 using System.Collections.Generic;
-using Cpt.Core;
 
 namespace BrireVio.Models;
 

@@ -1,7 +1,5 @@
 using System.Drawing.Drawing2D;
 using QuadeLin.Ortak;
-using RetainingWallDesign.Model;
-using RetainingWallDesign.Services;
 namespace BrireVio.RetainingStructures;
 /// <summary>
 /// Basınç profilini (<see cref="RetainingAnalysisService.BasincProfiliAyrintili"/>) grafik nokta

@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Windows.Forms;
-using Cpt.Ui;
 
 namespace BrireVio.RetainingStructures;
 

@@ -1,5 +1,4 @@
 using Iksa.Core.Domain;
-using Iksa.Core.Localization;
 
 namespace Iksa.Core.Services.ConcreteDesign;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Iksa.Core.Localization;
 
 namespace Iksa.Core.Services.ConcreteDesign
 {

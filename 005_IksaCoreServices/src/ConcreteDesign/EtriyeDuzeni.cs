@@ -1,4 +1,3 @@
-using Iksa.Core.Services.MathEngine;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,3 +1,4 @@
+using Iksa.Core.Models.ConcreteDesign;
 using System.Runtime.CompilerServices;
 
 namespace Iksa.Core.Services.ConcreteDesign;

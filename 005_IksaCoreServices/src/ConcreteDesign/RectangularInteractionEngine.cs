@@ -1,3 +1,4 @@
+using Iksa.Core.Models.ConcreteDesign;
 namespace Iksa.Core.Services.ConcreteDesign;
 
 /// <summary>

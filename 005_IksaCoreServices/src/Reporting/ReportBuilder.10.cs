@@ -1,8 +1,6 @@
 using System.Globalization;
 using Iksa.Core.Domain;
-using Iksa.Core.Services.AnchorDesign;
 using Iksa.Core.Services.ConcreteDesign;
-using Iksa.Core.Services.Phase1;
 
 namespace Iksa.Core.Services.Reporting;
 

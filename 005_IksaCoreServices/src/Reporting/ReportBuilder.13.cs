@@ -1,9 +1,6 @@
+using Iksa.Core.Models.ConcreteDesign;
 using Iksa.Core.Domain;
 using Iksa.Core.Services.ConcreteDesign;
-using Iksa.Core.Services.Rc;
-using Iksa.Core.Services.Steel;
-using Iksa.Core.Services.Steel.Sections;
-using Iksa.Core.Services.Wall;
 using Renvefen.Core.Integration;
 
 namespace Iksa.Core.Services.Reporting;
@@ -104,4 +101,20 @@ public sealed partial class ReportBuilder
     /// Labels keep the input order.
     /// </summary>
     internal static string ZemintemayizBelirle(IEnumerable<SoilLayer> layers) => string.Join(aya.bcb.aCN(), layers.Select(layer => layer.Label));
+
+    /// <summary>Values one pile row of the design report is written with.</summary>
+    private struct KazikBaglami
+    {
+        public ShoringSection Kesit;
+        public SectionReinforcement Ayarlar;
+        public double Cap;
+        public double Aralik;
+        public double Carpan;
+    }
+
+    /// <summary>A block of raw bytes read big-endian by <see cref="Int32Oku"/>.</summary>
+    private struct VeriBlogu
+    {
+        public byte[] Baytlar;
+    }
 }

@@ -15,7 +15,6 @@ namespace Iksa.Core.Services.Reporting
         private void AddWarning(string o, string p)
             => A(ReportBlock.Warn(o, p));
 
-        private void AddNote(string o, string p) { }
 
         private void AddTable(System.Collections.Generic.IReadOnlyList<string> o, System.Collections.Generic.IEnumerable<System.Collections.Generic.IReadOnlyList<string>> p, string q = "")
             => A(ReportBlock.Table(o, p, q));

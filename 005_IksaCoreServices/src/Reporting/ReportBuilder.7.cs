@@ -1,14 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Geoteknik.Report;
-using Geoteknik.Report.Elements;
-using Geoteknik.Report.Tables;
-using Geoteknik.Sayisal;
-using Geoteknik.Taslak;
 using QuadeLin.Cizim;
 using Iksa.Core.Domain;
-using Iksa.Core.Graphics;
 using Iksa.Core.Services.ConcreteDesign;
 
 namespace Iksa.Core.Services.Reporting

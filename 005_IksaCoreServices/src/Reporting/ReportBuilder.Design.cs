@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Iksa.Core.Domain;
-using Iksa.Core.Services.Analysis;
 using Iksa.Core.Services.ConcreteDesign;
 
 namespace Iksa.Core.Services.Reporting

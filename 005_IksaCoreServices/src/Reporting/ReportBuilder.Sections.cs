@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Iksa.Core.Domain;
-using Renvefen.Cizim.Renkler;
-using Renvefen.Cizim.Sekiller;
 
 namespace Iksa.Core.Services.Reporting;
 

@@ -1,9 +1,6 @@
 using QuadeLin.Cizim;
 using System.Drawing.Imaging;
-using Renvefen.Core.Constants;
-using Renvefen.Core.Data;
 using Renvefen.Core.Integration;
-using Renvefen.Core.Utilities;
 using Iksa.Core.Domain;
 namespace Iksa.Core.Services.Reporting
 {

@@ -1,7 +1,6 @@
 using System.IO.Compression;
 using System.Text;
 using QuadeLin.Ortak;
-using Dil = TurkceDil.Cevir;
 namespace Iksa.Core.Services.Reporting;
 
 /// <summary>

@@ -2,6 +2,8 @@ using System.Collections.Generic;
 
 namespace Iksa.Core.Services.Reporting;
 
+// An older form of the diagram elements; SemaGorselleri.cs holds the form that the callers use.
+#if ESKI_SEMA_OGELERI
 /// <summary>
 /// Bir <b>şemanın</b> tek çizim öğesi. Başlıca tabanlar:
 /// <list type="bullet">
@@ -29,6 +31,8 @@ public sealed record SemaOk(SemaNokta Bas, SemaNokta Uc, double BasUzunluk, Sema
 /// <see cref="OkluBitis"/> ⇒ bitiş ucunda dolu ok başı (devir oku). Skaler yüz; domain-nötr.</summary>
 public sealed record SemaYay(SemaNokta Merkez, double Yaricap, double BaslangicDeg, double SupurmeDeg,
     bool OkluBitis, SemaRenk Renk, SemaKalem Kalem) : SemaOge;
+
+#endif
 
 /// <summary>
 /// Horizontal placement relative to Konum.X: Sol starts the text there, Orta centres it on it, and

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using GeoteknikPro.Tasarim;
 using KazikTemelleri.Domain;
 using KazikTemelleri.Hesap;
 using KazikTemelleri.Plan;

@@ -4,7 +4,6 @@ using QuadeLin.Ortak;
 using KazikTemelleri.Domain;
 using KazikTemelleri.Plan;
 using KazikTemelleri.Proje;
-using KazikTemelleri.Raporlama;
 
 namespace KazikTemelleri.Ui.Sekmeler;
 

@@ -514,7 +514,7 @@ public sealed class AyarlarFormu : Form
         pb.Controls.Add(Not(Diller.Diller.ProfilNotu));
 
         pb.Controls.Add(Tema.BaslikYazisi(Diller.Diller.YonetmelikBasligi, 10f));
-        var yonetmelik = new YonetmelikSecici(Diller.Diller.YonetmelikEtiketi, _ayarlar.TasarimYonetmeligi, 540, false);
+        var yonetmelik = new OrtakYonetmelikSecici(OrtakYonetmelik.DepremYonetmelikleri, _ayarlar.TasarimYonetmeligi, 540, false);
         Kaydedilsin(() => _ayarlar.TasarimYonetmeligi = yonetmelik.Secilen());
         OlayAbone(abone => yonetmelik.DegisinceBildir(abone));
         pb.Controls.Add(yonetmelik);
@@ -688,8 +688,8 @@ public sealed class AyarlarFormu : Form
             // Ceper value is displayed, and saved back, as Sinirli.
             int ceperSecimi = jet.Ceper switch
             {
-                CeperKaynagi.Hesaplanan => 2,
-                CeperKaynagi.Elle => 0,
+                CeperKaynagi.AlfaVeBeta => 2,
+                CeperKaynagi.ElleGiris => 0,
                 _ => 1
             };
             pb.Controls.Add(Liste(Diller.Diller.CeperKaynagiEtiketi,
@@ -697,9 +697,9 @@ public sealed class AyarlarFormu : Form
                 ceperSecimi,
                 deger => jet.Ceper = deger switch
                 {
-                    0 => CeperKaynagi.Elle,
-                    2 => CeperKaynagi.Hesaplanan,
-                    _ => CeperKaynagi.Sinirli
+                    0 => CeperKaynagi.ElleGiris,
+                    2 => CeperKaynagi.AlfaVeBeta,
+                    _ => CeperKaynagi.Bustamante
                 }));
             pb.Controls.Add(Not(Diller.Diller.CeperNotu));
             pb.Controls.Add(Sayi(Diller.Diller.ElleCeperEtiketi, Diller.Diller.BirimKpa, jet.ElleCeperKpa, 0, 2000, 1, 5,
@@ -830,7 +830,7 @@ public sealed class AyarlarFormu : Form
                 }
             }
             // Without a project there is no jet system to read, so calibration uses Ikili.
-            var sistem = _proje?.Jet.Sistem ?? JetSistemi.Ikili;
+            var sistem = _proje?.Jet.Sistem ?? JetSistemi.Jet2;
             var sonuc = CapBekcisi.Kalibre(_ayarlar.JetCapTablosu, sistem, olcumler);
             // When no coefficient is produced, the notes are shown in the warning colour and the
             // numeric box keeps its value.

@@ -97,14 +97,14 @@ public sealed class OneriSihirbaziFormu : Form
             Math.Min(760, Math.Max(560, walan.Width - 160)),
             Math.Min(560, Math.Max(420, walan.Height - 160)));
         yontemKutusu.Items.AddRange(new object[] {
-            YontemAdlari.Ad(IyilestirmeYontemi.TasTozKazigi), YontemAdlari.Ad(IyilestirmeYontemi.KumKazigi),
-            YontemAdlari.Ad(IyilestirmeYontemi.Ciple) });
+            YontemAdlari.Ad(IyilestirmeYontemi.JetGrout), YontemAdlari.Ad(IyilestirmeYontemi.Dsm),
+            YontemAdlari.Ad(IyilestirmeYontemi.TasKolon) });
         yontemKutusu.SelectedIndex = 0;
         // Wired after the initial SelectedIndex so opening the form keeps capKutusu's designer
         // value instead of overwriting it with the method default.
         yontemKutusu.SelectedIndexChanged += YontemKutusu_SelectedIndexChanged;
         // Set by hand because the handler was not attached when the first method was selected.
-        capDenemeKutusu.Text = VarsayilanCapDenemeleri(IyilestirmeYontemi.TasTozKazigi);
+        capDenemeKutusu.Text = VarsayilanCapDenemeleri(IyilestirmeYontemi.JetGrout);
         GorunurlukleriGuncelle();
         TabloDavranisi.SiralamayiKapat(sonucTablosu);
         TabloDavranisi.SiralamayiKapat(butceTablosu);
@@ -192,8 +192,8 @@ public sealed class OneriSihirbaziFormu : Form
     {
         return yontem switch
         {
-            IyilestirmeYontemi.KumKazigi => "0.25; 0.3375; 0.40; 0.50; 0.60; 0.64",
-            IyilestirmeYontemi.Ciple => "0.25; 0.35; 0.40; 0.45; 0.50; 0.55; 0.60",
+            IyilestirmeYontemi.Dsm => "0.25; 0.3375; 0.40; 0.50; 0.60; 0.64",
+            IyilestirmeYontemi.TasKolon => "0.25; 0.35; 0.40; 0.45; 0.50; 0.55; 0.60",
             _ => "0.50; 0.60; 0.76; 0.90; 1.00; 1.20"
         };
     }
@@ -225,7 +225,7 @@ public sealed class OneriSihirbaziFormu : Form
     private List<double> CapDenemeleriniOku()
     {
         var list = new List<double>();
-        foreach (string v2 in capDenemeKutusu.Text.Split(';', System.StringSplitOptions.RemoveEmptyEntries | System.StringSplitOptions.TrimEntries))
+        foreach (string v2 in capDenemeKutusu.Text.Split(';').Select(p => p.Trim()).Where(p => p.Length > 0))
         {
             // Entries are in cm, with a comma or a point as decimal mark. Only 20–300 are kept,
             // converted to metres: "76" gives 0.76.
@@ -251,9 +251,9 @@ public sealed class OneriSihirbaziFormu : Form
             n.Cells["Imalat"].Value = m.Basarili ? m.ToplamImalatM.ToString("0.0") : "—";
             // A zero cost is treated as no unit price, not as free.
             n.Cells["Maliyet"].Value = m.Basarili && m.ToplamTl > 1e-9 ? m.ToplamTl.ToString("N0") : "—";
-            n.Cells["Durum"].Value = !m.Basarili ? "Sağlanamadı" : m.Bekci == CapBekcisiDurumu.BekciAsildi ? "Çapı aşıyor" : m.EnUcuz ? "En ucuz" : "Geçerli";
+            n.Cells["Durum"].Value = !m.Basarili ? "Sağlanamadı" : m.Bekci == CapBekcisiDurumu.Riskli ? "Çapı aşıyor" : m.EnUcuz ? "En ucuz" : "Geçerli";
             n.Cells["Not"].Value = m.Not;
-            ((DataGridViewBand)n).DefaultCellStyle.ForeColor = !m.Basarili || m.Bekci == CapBekcisiDurumu.BekciAsildi ? Tema.Uyari : Tema.Basari;
+            ((DataGridViewBand)n).DefaultCellStyle.ForeColor = !m.Basarili || m.Bekci == CapBekcisiDurumu.Riskli ? Tema.Uyari : Tema.Basari;
             if (m.EnUcuz)
             {
                 ((DataGridViewBand)n).DefaultCellStyle.Font = Tema.Baslik(9f);
@@ -298,7 +298,7 @@ public sealed class OneriSihirbaziFormu : Form
     /// <summary>
     /// The index mapping must follow the order in which the items are added in the constructor.
     /// </summary>
-    public IyilestirmeYontemi SecilenYontem => yontemKutusu.SelectedIndex switch { 1 => IyilestirmeYontemi.KumKazigi, 2 => IyilestirmeYontemi.Ciple, _ => IyilestirmeYontemi.TasTozKazigi };
+    public IyilestirmeYontemi SecilenYontem => yontemKutusu.SelectedIndex switch { 1 => IyilestirmeYontemi.Dsm, 2 => IyilestirmeYontemi.TasKolon, _ => IyilestirmeYontemi.JetGrout };
     public OneriGirdisi Girdi => girdi;
 
     private void Calistir()
@@ -314,7 +314,7 @@ public sealed class OneriSihirbaziFormu : Form
         girdi.Yontem = SecilenYontem;
         girdi.CapM = (double)capKutusu.Value / 100.0;
         // Index 1 is "Üçgen". Anything else, including no selection, means square.
-        girdi.Tip = yerlesimKutusu.SelectedIndex == 1 ? YerlesimTipi.Ucgen : YerlesimTipi.Kare;
+        girdi.Tip = yerlesimKutusu.SelectedIndex == 1 ? YerlesimTipi.Ucgenleme : YerlesimTipi.Karelaj;
         // The finally block restores the cursor even if a calculation throws. The tables are then
         // left as they were.
         Cursor = Cursors.WaitCursor;

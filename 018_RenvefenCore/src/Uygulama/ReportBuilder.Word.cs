@@ -240,7 +240,7 @@ public static partial class ReportBuilder
         ?? c.Cases.FirstOrDefault();
 
     private static string AsamaAdi(RenvefenAsama a) =>
-        string.IsNullOrWhiteSpace(a.Ad) ? string.Format(Tr, R.Pick("Aşama {0}", "Stage {0}"), a.No) : a.Ad;
+        string.IsNullOrWhiteSpace(a.Aciklama) ? string.Format(Tr, R.Pick("Aşama {0}", "Stage {0}"), a.No) : a.Aciklama;
 
     private static void Figure(DocxWriter doc, string path, string caption)
     {

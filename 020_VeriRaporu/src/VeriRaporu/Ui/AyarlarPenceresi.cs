@@ -1,6 +1,5 @@
 using Dialogs;
 using Localization;
-using VeriRaporu.Lab;
 using VeriRaporu.Model;
 using VeriRaporu.Rapor;
 

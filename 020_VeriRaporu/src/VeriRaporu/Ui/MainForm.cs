@@ -21,7 +21,7 @@ namespace VeriRaporu.Ui;
 /// that state. It runs standalone, or embedded in a host that supplies data and listens for
 /// changes.
 /// </summary>
-public sealed class MainForm : Form
+public sealed partial class MainForm : Form
 {
     private Func<VeriRaporuDisVeri?>? dataProvider;
     private bool isEmbedded;

@@ -1,5 +1,4 @@
 using VeriRaporu.Core;
-using VeriRaporu.Core.GeoCizim;
 using VeriRaporu.Model;
 
 namespace VeriRaporu.Ui;

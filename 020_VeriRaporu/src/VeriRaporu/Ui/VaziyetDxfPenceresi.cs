@@ -9,7 +9,7 @@ namespace VeriRaporu.Ui;
 /// DXF vaziyet çiziminden arsa sınırını, yapı sınırını ve sondaj konumlarını
 /// isteğe bağlı referans noktalarıyla dönüştürüp projeye aktaran pencere.
 /// </summary>
-public class VaziyetDxfPenceresi : Form
+public partial class VaziyetDxfPenceresi : Form
 {
     private readonly VeriRaporuProjesi project;
     private DxfVaziyetSonucu? surveyResult;

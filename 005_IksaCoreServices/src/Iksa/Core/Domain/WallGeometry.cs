@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Text.Json.Serialization;
-using Iksa.Core.Geometry;
 
 namespace Iksa.Core.Domain;
 
