@@ -441,7 +441,7 @@ namespace BrireVio.RetainingStructures
 
         public static double EffectiveBeta(RetainingWallAlternative wall)
         {
-            if (wall.GroundShape == RetainingGroundShape.Yatay) return 0d;
+            if (wall.GroundShape == RetainingGroundShape.Duz) return 0d;
             var slope = Math.Clamp(wall.BackfillSlopeDeg, 0d, 45d);
             if (slope <= 1e-9) return 0d;
             if (wall.GroundShape == RetainingGroundShape.Egimli) return slope;

@@ -302,7 +302,7 @@ public static class RetainingDemirListesi
         var g = new G
         {
             Rc = rc,
-            TasPlak = wall.WallType == RetainingWallType.Masonry && wall.HasConcreteBase,
+            TasPlak = wall.WallType == RetainingWallType.Stone && wall.HasConcreteBase,
             Pas = Math.Clamp(s.MalzemeIle(wall).PasPayi, 0.02, 0.1),
             TabanY = minY + (wall.HasBaseKey ? wall.BaseKeyDepth : 0.0),
             MinY = minY,

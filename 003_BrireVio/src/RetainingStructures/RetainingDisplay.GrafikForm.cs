@@ -36,7 +36,7 @@ internal sealed class RetainingGrafikForm:Form
         // Derz taraması: derinliğe göre kayma oranı
         var derz = results.Select(r => r.DerzProfil).FirstOrDefault(p => p != null && p.Count > 1);
         var gabionSira = results.Select(r => r.GabionSiralari).FirstOrDefault(p => p != null && p.Count > 1);
-        if (wall.WallType == RetainingWallType.ComplexCast && derz != null)
+        if (wall.WallType == RetainingWallType.Stone && derz != null)
         {
             var derzGrafik = new RetainingOranCizim { Dock = DockStyle.Bottom, Height = 250 };
             derzGrafik.Goster("Derz taraması", "kayma oranı", derz.Select(d => (d.Z, d.Oran)).ToList(), "", null);
@@ -51,7 +51,7 @@ internal sealed class RetainingGrafikForm:Form
             basincSag.Controls.Add(gabionGrafik);
         }
         // Taş gövde profili grafiği
-        if (wall.WallType == RetainingWallType.ComplexCast)
+        if (wall.WallType == RetainingWallType.Stone)
         {
             _tasGovde = new RetainingTasGovdeCizim { Dock = DockStyle.Bottom, Height = 280 };
             Controls.Add(_tasGovde);

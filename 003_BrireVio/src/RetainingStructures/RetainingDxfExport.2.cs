@@ -37,7 +37,7 @@ public static partial class RetainingDxfExport
             ? FormattableString.Invariant($"YATAY DONATI ACILIMI - ANO A{anoNo} (L = {x1:0.00} m) - AYNI CEPHE KESITI")
             : FormattableString.Invariant($"CEPHE ACILIMI - TEMSILI ANO A{anoNo} (L = {x1:0.00} m) - OLCEK 1/{p.Payda}"), 0, true);
         p.YatayAt(z, x0, x1, "CEPHE"); // duvar üstü
-        if ((temel && wall.ToeWidth > 0.01) || wall.WallType == RetainingWallType.GravityBlock && wall.HasConcreteBase && wall.ConcreteBaseToeExt > 0.01)
+        if ((temel && wall.ToeWidth > 0.01) || wall.WallType == RetainingWallType.Stone && wall.HasConcreteBase && wall.ConcreteBaseToeExt > 0.01)
             p.YatayAt(z1, x0, x1, "CEPHE"); // plak üstü
         p.YatayAt(zk, x0, x1, "CEPHE"); // temel/ziyanak tabanı
         if (ziyanak) p.YatayAt(z0, x0, x1, "CEPHE"); // temel tabanı

@@ -46,7 +46,7 @@ public static partial class RetainingDxfExport
                 p.OlcuYatay(x0 + onTopuk + govdeAlt, x0 + onTopuk + govdeAlt + arkaTopuk, sacAracY, tabanY, $"a2 = {M(arkaTopuk)}");
             p.OlcuYatay(x0 + onTopuk, x0 + onTopuk + govdeAlt, sacAracY, tabanY, $"c2 = {M(govdeAlt)}");
         }
-        else if (wall.WallType == RetainingWallType.Gravity && wall.HasConcreteBase)
+        else if (wall.WallType == RetainingWallType.Stone && wall.HasConcreteBase)
         {
             double plakOn = Math.Max(0, wall.ConcreteBaseToeExt);
             double plakArka = Math.Max(0, wall.ConcreteBaseHeelExt);

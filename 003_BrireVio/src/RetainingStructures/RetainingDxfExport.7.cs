@@ -263,7 +263,7 @@ public static partial class RetainingDxfExport
         double adY = hB * 1.8;
         p.Text(x0, y, hB * 1.2, "METRAJ", "METRAJ (1 m duvar)");
         y -= adY * 1.3;
-        bool tabanVar = wall.WallType == RetainingWallType.MasonryGravity && wall.HasConcreteBase;
+        bool tabanVar = wall.WallType == RetainingWallType.Stone && wall.HasConcreteBase;
         // For a masonry wall with a concrete base this is only the base volume. It is also the
         // divisor of the kg/m3 figure below.
         double onTabanM = tabanVar ? Math.Abs(RetainingGeometry.BetonTemelBilgisi(wall).Item1) : m.BetonM3;
@@ -289,7 +289,7 @@ public static partial class RetainingDxfExport
         }
         else
         {
-            p.Text(x0, y, hB, "METRAJ", (wall.WallType == RetainingWallType.MasonryGravity ? "TAS DUVAR" : "BETON") + " : " + Say(m.BetonM3, 3) + " m3/m");
+            p.Text(x0, y, hB, "METRAJ", (wall.WallType == RetainingWallType.Stone ? "TAS DUVAR" : "BETON") + " : " + Say(m.BetonM3, 3) + " m3/m");
             y -= adY;
         }
         if (!kalipsiz && m.GrobetonM3 > 1e-9)

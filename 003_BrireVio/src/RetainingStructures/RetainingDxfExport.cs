@@ -15,13 +15,12 @@ public static partial class RetainingDxfExport
     private const string Ell = "\\U+2113";
     private const string Carpi = "\\U+00D7";
     private const string MseSart = "proje şartnamesine göre";
-    private static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
 
     internal const string MseMetrajKatmani = "MSE_METRAJ";
 
     private static int Hatil(Pafta p, RetainingWallAlternative wall)
     {
-        if (wall.WallType != RetainingWallType.Guided || !wall.HatilVar)
+        if (wall.WallType != RetainingWallType.Stone || !wall.HatilVar)
             return 0;
         var seviyeler = RetainingHatil.Seviyeler(wall);
         if (seviyeler.Count == 0)

@@ -65,5 +65,4 @@ public sealed record PayandaGeometri(
     }
 }
 
-public enum RetainingBulguDuzeyi { Bilgi, Uyari, Kritik }
 public sealed record RetainingBulgu(RetainingBulguDuzeyi Duzey, string Alan, string Mesaj);

@@ -188,9 +188,9 @@ namespace BrireVio.RetainingStructures
                     U("Geometri", OrtakDil.K("{0} payanda uç bağlantı bölgesi geometriye sığmıyor: basamak {1:0.00} → {2:0.00} m, tab {3:0.00} → {4:0.00} m alındı (payanda çıkması/yüksekliği 5 cm pay bırakır).",
                         OrtakDil.Sec(onTaraf ? "Ön" : "Arka", onTaraf ? "Front" : "Rear"), isB, pg.Basamak, isT, pg.Tab));
             }
-            // KGM chart findings apply only to the ConcreteRC wall with the Parcali template. They
+            // KGM chart findings apply only to the Stone wall with the StoneKgm template. They
             // are filed under the Geometri field.
-            if (wall.WallType == RetainingWallType.ConcreteRC && wall.Template == RetainingTemplate.Parcali)
+            if (wall.WallType == RetainingWallType.Stone && wall.Template == RetainingTemplate.StoneKgm)
             {
                 foreach (var (duzey, mesaj) in KgmBulgulari(wall))
                     b.Add(new RetainingBulgu(duzey, "Geometri", mesaj));
@@ -222,10 +222,10 @@ namespace BrireVio.RetainingStructures
                     H("Geometri", FormattableString.Invariant($"Taban eğimi {egim:0.0}° — tasarım kipinde en fazla {eskiEigitmeMax:0}° girilebilir; daha dik taban için kademeli taban önerilir."));
             }
             // The base thickness comes from BaseThickness for ReinforcedConcrete and from
-            // ConcreteBaseThickness for a ConcreteRC wall with a base. Other types get null and
+            // ConcreteBaseThickness for a Stone wall with a base. Other types get null and
             // skip the check.
             double? temelKalinligi = wall.WallType == RetainingWallType.ReinforcedConcrete ? wall.BaseThickness
-                : (wall.WallType == RetainingWallType.ConcreteRC && wall.HasConcreteBase ? wall.ConcreteBaseThickness : (double?)null);
+                : (wall.WallType == RetainingWallType.Stone && wall.HasConcreteBase ? wall.ConcreteBaseThickness : (double?)null);
             // For example, a 0.80 m thickness with 0.60 m embedment puts the base top 0.20 m above
             // the front ground.
             if (temelKalinligi is { } tk && tk > wall.Embedment + 1e-6)

@@ -64,7 +64,7 @@ public static class RetainingHatil
     {
         // Only gravity walls with tie beams switched on get levels; every other wall type yields
         // an empty list.
-        if (wall.HatilVar && wall.WallType == RetainingWallType.Gravity)
+        if (wall.HatilVar && wall.WallType == RetainingWallType.Stone)
         {
             // Base width is floored at 0.05 m. A bottom beam is placed only when there is no
             // concrete base, which then ties the body at its seat.

@@ -93,7 +93,7 @@ public sealed class RetainingModuleData
                 wall.LegacyButtressTopDepth = null;
             }
             if (SchemaVersion < 4)
-                wall.GroundShape = wall.BackfillSlopeDeg > 1e-9 ? RetainingGroundShape.EgimliTabaka : RetainingGroundShape.Duz;
+                wall.GroundShape = wall.BackfillSlopeDeg > 1e-9 ? RetainingGroundShape.Egimli : RetainingGroundShape.Duz;
             // A stored polygon of 3 or more points is kept as manual, so it is not regenerated
             // from the template at the polygon check below.
             if (SchemaVersion < 6 && wall.Template == RetainingTemplate.StoneKgm &&
@@ -130,7 +130,7 @@ public sealed class RetainingModuleData
                 wall.RcHeelWidth = System.Math.Max(0d, wall.BaseWidth - wall.ToeWidth - wall.StemThicknessBottom);
             }
             // Taş gövde iç kuvvetlerinde kh·W artık Ayarlar'a bağlıdır (AtaletKhWDahil); kapalıysa eski kayıtlar için kullanıcı uyarılır.
-            if (SchemaVersion < 11 && !Settings.AtaletKhWDahil && wall.WallType == RetainingWallType.StoneGabion)
+            if (SchemaVersion < 11 && !Settings.AtaletKhWDahil && wall.WallType == RetainingWallType.Stone)
                 YuklemeNotlari.Add(QuadeLin.Ortak.OrtakDil.K("\"{0}\": taş gövde iç kuvvetlerinde ve derz kaymasında kh·W artık Ayarlar'daki kh·W seçeneğine bağlıdır (bu projede KAPALI). Eski sürüm gövdede kh·W'yi her zaman katıyordu; depremli gövde ve derz sonuçları değişebilir.", wall.Name));
             foreach (var soil in wall.Soils)
                 soil.MigrateLegacyDepths();

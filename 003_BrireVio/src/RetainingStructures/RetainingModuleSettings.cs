@@ -50,7 +50,7 @@ public sealed class RetainingModuleSettings : ITasarimYonetmeligiSahibi
     /// </summary>
     public double GovdeGama(RetainingWallType tip) => tip switch
     {
-        RetainingWallType.Tas => StoneUnitWeight,
+        RetainingWallType.Stone => StoneUnitWeight,
         RetainingWallType.Gabion => GabionDolguGama,
         _ => ConcreteUnitWeight,
     };

@@ -360,7 +360,7 @@ namespace BrireVio.RetainingStructures
                             continue; // gabyon kutuları ayrıca çizilir
                         }
 
-                        if (_wall.WallType == RetainingWallType.CounterfortRetainingWall)
+                        if (_wall.WallType == RetainingWallType.ReinforcedConcrete)
                         {
                             renk = Ciz.DuvarDolgu;
                             kenar = Ciz.DuvarKenar;
@@ -402,7 +402,7 @@ namespace BrireVio.RetainingStructures
                 // faces.
                 if (doku == DokuYok && parca.Tur == KesitParcaTuru.Duvar)
                 {
-                    if (_wall.WallType != RetainingWallType.CounterfortRetainingWall)
+                    if (_wall.WallType != RetainingWallType.ReinforcedConcrete)
                     {
                         doku = DokuTas;
                     }
@@ -514,7 +514,7 @@ namespace BrireVio.RetainingStructures
         {
             // Bond beams are drawn only for gravity walls that have them, with a minimum height of
             // 0.05.
-            if (_wall is null || _wall.WallType != RetainingWallType.Gravity || !_wall.HatilVar)
+            if (_wall is null || _wall.WallType != RetainingWallType.Stone || !_wall.HatilVar)
             {
                 return;
             }

@@ -26,8 +26,8 @@ public static class RetainingRaporKopru
 
     /// <summary>Bu türün Word raporu var mı?</summary>
     public static bool RaporUretilebilir(RetainingWallType tip) =>
-        tip is RetainingWallType.ReinforcedConcrete or RetainingWallType.MSE
-            or RetainingWallType.SoldierPile or RetainingWallType.AnchoredSoldierPile;
+        tip is RetainingWallType.ReinforcedConcrete or RetainingWallType.ReinforcedSoil
+            or RetainingWallType.Stone or RetainingWallType.Gabion;
 
     /// <summary>Şablon deposundaki bu türün yuva anahtarı.</summary>
     public static string SablonYuvasi(RetainingWallType tip) => "Dayanma." + tip;

@@ -52,7 +52,7 @@ namespace BrireVio.RetainingStructures
                 t["|d_arkaPayanda|"] = wall.HasRearButtress ? PayandaMetni(false) : "Yok";
                 t["|d_azaltmaDosemesi|"] = wall.HasReliefSlab ? "Var — derinlik " + S(wall.ReliefSlabDepth, 2) + " m, boy " + S(wall.ReliefSlabLength, 2) + " m, kalınlık " + S(wall.ReliefSlabThickness, 2) + " m" : "Yok";
             }
-            else if (tip == RetainingWallType.StoneMasonry)
+            else if (tip == RetainingWallType.Stone)
             {
                 // The KGM abak, K and H fields are filled only for the KGM template. Every other
                 // template gets dashes.
@@ -64,9 +64,9 @@ namespace BrireVio.RetainingStructures
                 t["|d_tasKesitKaynagi|"] = wall.Template switch { RetainingTemplate.StoneKgm => "Karayolları tip kesit (abak)", RetainingTemplate.StoneBasamakli => "Arka yüzü basamaklı kesit", RetainingTemplate.StoneManual => "Elle tanımlanmış kesit", _ => wall.Template.ToString() };
                 t["|d_kgmAbak|"] = kgm ? wall.KgmAbak switch { RetainingKgmAbak.Sekil415 => "Şekil 4.15 (harçlı, normal dolgu)", RetainingKgmAbak.Sekil418 => "Şekil 4.18 (harçlı iksa)", RetainingKgmAbak.Sekil419A => "Şekil 4.19-A (kuru, sert/akmayan arazi)", RetainingKgmAbak.Sekil419B => "Şekil 4.19-B (kuru, yumuşak/akmayan arazi)", _ => "—" } : "—";
                 t["|d_kgmK|"] = kgm ? S3(RetainingGeometry.KgmOkunanK(wall)) : "—";
-                // Slope height applies only to the default abak and Şekil 4.15. For the other
+                // Slope height applies only to the wet abaks Şekil 4.18 and 4.15. For the other
                 // abaks, and for non-KGM templates, a dash is shown.
-                t["|d_kgmRenvefenYuksekligi|"] = (kgm && (wall.KgmAbak == RetainingKgmAbak.Default || wall.KgmAbak == RetainingKgmAbak.Sekil415)) ? S(wall.KgmRenvefenYuksekligi, 2) : "—";
+                t["|d_kgmRenvefenYuksekligi|"] = (kgm && (wall.KgmAbak == RetainingKgmAbak.Sekil418 || wall.KgmAbak == RetainingKgmAbak.Sekil415)) ? S(wall.KgmRenvefenYuksekligi, 2) : "—";
                 t["|d_kgmH|"] = kgm ? S(RetainingGeometry.KgmTabloH(wall), 2) : "—";
                 bool basamakli = wall.Template == RetainingTemplate.StoneBasamakli;
                 t["|d_basamakYuksekligi|"] = basamakli ? S(wall.TasBasamakYuksekligi, 2) : "—";
@@ -79,7 +79,7 @@ namespace BrireVio.RetainingStructures
             }
             // Stone walls go through both chains: geometry in the first and the concrete base
             // reinforcement text here. The else-if branches below handle the remaining wall types.
-            if (tip == RetainingWallType.StoneMasonry)
+            if (tip == RetainingWallType.Stone)
             {
                 // Cikma is evaluated for every stone wall, but its result is used only when a
                 // concrete base exists.

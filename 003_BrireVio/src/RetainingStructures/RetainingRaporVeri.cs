@@ -153,7 +153,7 @@ public static partial class RetainingRaporVeri
         Oturma(t, tablolar, wall, settings, secenek, uyarilar);
         ToptanGocme(t, tablolar, wall, settings, secenek, uyarilar);
         Newmark(t, wall, settings, secenek, uyarilar);
-        if (tip == RetainingWallType.Diaphragm) Derz(t, tablolar, wall, results, settings);
+        if (tip == RetainingWallType.Stone) Derz(t, tablolar, wall, results, settings);
         AnkrajBolum(t, tablolar, wall, results);
         KuyuTemelBolum(t, tablolar, wall, settings, results);
         if (tip == RetainingWallType.Gabion) GabionSira(t, tablolar, wall, results);
@@ -161,7 +161,7 @@ public static partial class RetainingRaporVeri
         // Reinforced concrete gets its own section, Diaphragm and Gabion share the material
         // section, and other types get neither.
         if (tip == RetainingWallType.ReinforcedConcrete) BetonarmeBolum(t, tablolar, wall, settings, secenek, uyarilar);
-        else if (tip is RetainingWallType.Diaphragm or RetainingWallType.Gabion) MalzemeBolum(t, wall, settings, tip);
+        else if (tip is RetainingWallType.Stone or RetainingWallType.Gabion) MalzemeBolum(t, wall, settings, tip);
         Metraj(t, wall, settings, tip);
         EkMetraj(t, wall, settings, results);
         TurCAlanlari(t, tablolar, wall, settings);

@@ -295,7 +295,7 @@ public static class RetainingRcDesign
     {
         settings = settings.MalzemeIle(wall);
         var notlar = new List<string>();
-        bool betonTemelli = wall.WallType == RetainingWallType.Masonry
+        bool betonTemelli = wall.WallType == RetainingWallType.Stone
                             && wall.HasConcreteBase && !wall.BetonTemelDonatisiz;
         if (wall.WallType != RetainingWallType.ReinforcedConcrete && !betonTemelli)
             return new RcTasarimSonucu(false,

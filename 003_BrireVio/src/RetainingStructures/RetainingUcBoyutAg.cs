@@ -64,7 +64,7 @@ public static class RetainingUcBoyutAg
             g.DolguAd = wall.Backfill.Name;
         }
         // Beton temel — duvar poligonunun alt kısmı ayrı parça olarak kesilir.
-        if (wall.WallType == RetainingWallType.RetainedSoil && wall.HasConcreteBase)
+        if (wall.WallType == RetainingWallType.Stone && wall.HasConcreteBase)
         {
             double baseMinY = wall.WallPolygon.Min(p => p.Y);
             // Base thickness is clamped to 0.05–3.0 and measured up from the lowest wall point.

@@ -49,8 +49,8 @@ public sealed partial class RetainingWorkspaceControl : UserControl
                 return;
 
             mpl._wall.SahaTarihcesi = mpl._cmbSaha.SelectedIndex == 1
-                ? RetainingSahaTarihcesi.Ozel
-                : RetainingSahaTarihcesi.Normal;
+                ? RetainingSahaTarihcesi.Dolgu
+                : RetainingSahaTarihcesi.Yarma;
             mpl.Dirty();
         }
 
@@ -60,8 +60,8 @@ public sealed partial class RetainingWorkspaceControl : UserControl
                 return;
 
             mpl._wall.TabanDrenaji = mpl._cmbTabanDrenaj.SelectedIndex == 1
-                ? RetainingTabanDrenaji.Var
-                : RetainingTabanDrenaji.Yok;
+                ? RetainingTabanDrenaji.Drenajsiz
+                : RetainingTabanDrenaji.Drenajli;
             mpl.Dirty();
             mpl.RefreshAll(true);
         }

@@ -291,7 +291,7 @@ public sealed partial class RetainingWorkspaceControl : UserControl
         _cmbKgmAbak.Enabled = kgm;
         EnableInput("kgmRenvefen", false);
         // T is locked for the highway type only with the Kose or SeApakBalik batter options.
-        EnableInput("T", !(kgm && _wall.KgmAbak is RetainingKgmAbak.Kose or RetainingKgmAbak.SeApakBalik));
+        EnableInput("T", !(kgm && _wall.KgmAbak is RetainingKgmAbak.Sekil419A or RetainingKgmAbak.Sekil419B));
         _cmbKgmOn.Enabled = kgm;
         _cmbKgmArka.Enabled = kgm;
         _cmbKgmTaban.Enabled = kgm && !_chkConcreteBase.Checked;

@@ -59,7 +59,7 @@ public sealed partial class RetainingWorkspaceControl : UserControl
         // the test needs the old stored values. Differences up to 0.05° do not count as a manual
         // edit, so the standard template survives small changes.
         double arkaEgim = Math.Clamp(V("stoneR", _wall.StoneRearBatterDeg), 0, 30);
-        if (_wall.WallType == RetainingWallType.Stone && _wall.Template == RetainingTemplate.StoneStandard)
+        if (_wall.WallType == RetainingWallType.Stone && _wall.Template == RetainingTemplate.StoneKgm)
         {
             if (Math.Abs(onEgim - _wall.StoneFrontBatterDeg) > 0.05 || Math.Abs(arkaEgim - _wall.StoneRearBatterDeg) > 0.05)
             {
