@@ -9,6 +9,7 @@ using QuadeLin.Garnerex.Kopru;
 using QuadeLin.Garnerex.Kutuphane;
 using QuadeLin.Garnerex.Proje;
 using QuadeLin.Garnerex.Rapor;
+using QuadeLin.Garnerex.Ui;
 using Xunit;
 
 namespace BrireVio.Tests;
@@ -164,8 +165,8 @@ public sealed class GarnerexTests
         Assert.InRange(nokta.H, 0, 11);
         Assert.False(NoktaDegerleri.Oku(s, -50, 2).Icinde);
         string dxf = DxfCizim.Uret(p, p.Kesit, s, alan!, RenkOlcegi.Oto(alan!), 200, "", out _);
-        Assert.Contains(DxfCizim.KAg, dxf);
         Assert.Contains("CERCEVE", dxf);
+        Assert.Contains("SIZMA-ZEMIN", dxf);
     }
 
     [Fact]
@@ -187,6 +188,12 @@ public sealed class GarnerexTests
         var ozet = GarnerexRaporOzetiKur.Kur(a.Cikti, GarnerexRaporOzetiKur.HedefIksa);
         Assert.False(ozet.Bos);
         Assert.NotEmpty(ozet.Asamalar);
+        // The output travels to the host as JSON text and is read back there unchanged.
+        string json = System.Text.Json.JsonSerializer.Serialize(a.Cikti, GarnerexProjeDosyasi.JsonAyarlari);
+        var okunan = System.Text.Json.JsonSerializer.Deserialize<GarnerexCikti>(json, GarnerexProjeDosyasi.JsonAyarlari)!;
+        Assert.Equal(a.Cikti.PerdeProfilleri.Count, okunan.PerdeProfilleri.Count);
+        Assert.Equal(a.Cikti.PerdeProfilleri[0].ArkaU, okunan.PerdeProfilleri[0].ArkaU);
+        Assert.Equal(a.Cikti.Alan!.Dugumler.Count, okunan.Alan!.Dugumler.Count);
     }
 
     [Fact]
@@ -241,6 +248,13 @@ public sealed class GarnerexTests
             if (p.Benchmark is { } b && !double.IsNaN(b.BeklenenDebiM3sM))
                 Assert.InRange(s.ToplamGirisDebisi, b.BeklenenDebiM3sM * (1 - b.KabulFarki), b.BeklenenDebiM3sM * (1 + b.KabulFarki));
         }
+
+        // The window solves a copy read back from the project text; the excavation example then
+        // runs both of its stages.
+        var kopya = GarnerexProjeDosyasi.MetindenOku(GarnerexProjeDosyasi.MetneYaz(OrnekProjeler.Kazi())).Proje!;
+        var a = AnalizPaketi.Kos(kopya);
+        Assert.True(a.Basarili, string.Join("; ", a.Sizma.Notlar));
+        Assert.Equal(2, a.Iksa.Count);
     }
 
     [Fact]
@@ -279,6 +293,27 @@ public sealed class GarnerexTests
         Assert.Equal(proje.IksaAsamalari.Count, geri.IksaAsamalari.Count);
         Assert.Equal(14, geri.Iksa.DuvarBoyuM);
         Assert.Equal("Deneme", geri.Kimlik.ProjeAdi);
+
+        // From the report forms only the borehole comes: its layers become the materials and its
+        // water depth the start level.
+        var formlar = new GarnerexDisVeri { RaporSondaji = "SK-2" };
+        formlar.Sondajlar.Add(new GarnerexDisSondaj
+        {
+            Ad = "SK-2", AraziKotuM = 100, YassDerinligiM = 3.5,
+            Tabakalar =
+            {
+                new GarnerexDisTabaka { Ad = "Kum", Uscs = "SP", UstDerinlikM = 0, AltDerinlikM = 6, GamaDoygunKnM3 = 20 },
+                new GarnerexDisTabaka { Ad = "Kil", Uscs = "CH", UstDerinlikM = 6, AltDerinlikM = 20, GamaDoygunKnM3 = 19, KMs = 2e-9 }
+            }
+        });
+        var proje2 = new GarnerexProjeModeli();
+        GarnerexDisVeriUygula.Uygula(proje2, formlar);
+        Assert.Equal(2, proje2.Kesit.Malzemeler.Count);
+        Assert.Equal(KKaynakTuru.Literatur, proje2.Kesit.Malzemeler[0].KaynakTuru);
+        Assert.Equal(2e-9, proje2.Kesit.Malzemeler[1].KxMs);
+        Assert.Equal(KKaynakTuru.AraziDeneyi, proje2.Kesit.Malzemeler[1].KaynakTuru);
+        Assert.Equal(3.5, proje2.Yass.BaslangicDerinligiM);
+        Assert.Equal("SK-2", proje2.Yass.SondajAdi);
     }
 
     [Fact]
@@ -298,5 +333,73 @@ public sealed class GarnerexTests
         int eksik = k.Eksikler().Count;
         Assert.True(eksik > 0);
         Assert.False(SizmaCozucu.Coz(k).Basarili);
+    }
+    [Fact]
+    public void SizmaPenceresiGomuluKurulurProjeMetniniTasirVeAyarSayfasiVerir()
+    {
+        using var kok = new GeciciKullaniciKoku();
+        var veri = new GarnerexDisVeri { ProjeAdi = "Gömülü", RaporSondaji = "SK-1" };
+        veri.Sondajlar.Add(new GarnerexDisSondaj
+        {
+            Ad = "SK-1", AraziKotuM = 0, YassDerinligiM = 3,
+            Tabakalar = { new GarnerexDisTabaka { Ad = "Kum", Uscs = "SP", UstDerinlikM = 0, AltDerinlikM = 8, GamaDoygunKnM3 = 20 } }
+        });
+        using var pencere = QuadeLin.Garnerex.Ui.MainForm.GomuluOlarakOlustur(() => veri);
+        pencere.TopLevel = false;
+        int degisti = 0;
+        pencere.ModulDegisti += (_, _) => degisti++;
+
+        string metin = GarnerexProjeDosyasi.MetneYaz(OrnekProjelerKiyas.SeepwBaraj(false));
+        pencere.ProjeyiMetindenOku(metin);
+        var (geri, _) = GarnerexProjeDosyasi.MetindenOku(pencere.ProjeyiMetneYaz());
+        Assert.NotNull(geri);
+        Assert.NotEmpty(geri!.Kesit.Bolgeler);
+        Assert.Null(pencere.CiktiyiMetneYaz());
+
+        var (ayar, uygula) = pencere.AyarSayfasiOlustur();
+        using (ayar)
+        {
+            Assert.IsType<AyarlarPenceresi>(ayar);
+            uygula();
+        }
+        Assert.True(degisti > 0);
+    }
+
+    [Fact]
+    public void KesitTuvaliSonucuCizerVeTiklananNoktayiBildirir()
+    {
+        var p = OrnekProjelerKiyas.SeepwBaraj(false);
+        var s = SizmaCozucu.Coz(p.Kesit);
+        using var tuval = new KesitTuvali { Width = 600, Height = 300, AgGoster = true, UBasincGoster = true };
+        var alan = HaritaAlani.Kur(s, HaritaDegiskeni.ToplamYuk)!;
+        tuval.Goster(p.Kesit, s);
+        tuval.HaritaAyarla(alan, RenkOlcegi.Oto(alan));
+        tuval.DebiEtiketleriAyarla(DebiEtiketleri.Kur(p.Kesit, s));
+        using var resim = new Bitmap(600, 300);
+        tuval.DrawToBitmap(resim, new Rectangle(0, 0, 600, 300));
+        // Something other than the white background was drawn in the middle of the section.
+        bool boyali = false;
+        for (int x = 100; x < 500 && !boyali; x += 5)
+            for (int y = 100; y < 250 && !boyali; y += 5)
+                boyali = resim.GetPixel(x, y).ToArgb() != Color.White.ToArgb();
+        Assert.True(boyali);
+    }
+    [Fact]
+    public void SizmaPenceresiOrnegiYukleyipAnaliziKosar()
+    {
+        using var kok = new GeciciKullaniciKoku();
+        using var kapatici = new MesajKapatici();
+        using var pencere = new QuadeLin.Garnerex.Ui.MainForm();
+        pencere.Show();
+        pencere.ProjeyiMetindenOku(GarnerexProjeDosyasi.MetneYaz(OrnekProjeler.BenchmarkBaraj()));
+        var sekme = Yansima.Alan<QuadeLin.Garnerex.Ui.Sekmeler.AnalizSekmesi>(pencere, "analizSekmesi");
+        SizmaSonucu? sonuc = null;
+        sekme.Cozuldu += s => sonuc = s;
+        typeof(QuadeLin.Garnerex.Ui.Sekmeler.AnalizSekmesi)
+            .GetMethod("Coz", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!
+            .Invoke(sekme, new object?[] { null, EventArgs.Empty });
+        Assert.True(Yansima.Bekle(() => sonuc != null, 120000));
+        Assert.True(sonuc!.Basarili, string.Join("; ", sonuc.Notlar));
+        Assert.NotEmpty(sonuc.AkimCizgileri);
     }
 }

@@ -114,6 +114,41 @@ public class KazikTests
     }
 
     [Fact]
+    public void KombinasyonTablosu_ElemanYukleriVeZarfOkunur()
+    {
+        var tablo = new List<IReadOnlyList<string>>
+        {
+            new[] { "Eleman", "Kombinasyon", "X (m)", "Y (m)", "N (kN)", "Mx", "My" },
+            new[] { "S1", "G+Q", "0", "0", "1200", "10", "0" },
+            new[] { "S1", "ZARF", "0", "0", "1500", "0", "0" },
+            new[] { "S2", "G+Q", "6", "0", "900,5", "0", "-5" },
+        };
+        var s = KombinasyonOkuyucu.Coz(new[] { ("Sayfa1", (IReadOnlyList<IReadOnlyList<string>>)tablo) }, null);
+        Assert.True(s.Hesaplandi);
+        Assert.Equal(2, s.Elemanlar.Count);
+        Assert.Equal(3, s.Yukler.Count);
+        Assert.True(s.Yukler.Single(y => y.Kombinasyon == "ZARF").Zarf);
+        Assert.Equal(900.5, s.Yukler.Single(y => y.Eleman == "S2").NKn, 6);
+
+        var m = new KazikProjeModeli { UstYapiElemanlari = s.Elemanlar, KombinasyonYukleri = s.Yukler };
+        Assert.Equal(new[] { "G+Q" }, m.GercekKombinasyonlar());
+        Assert.Equal(new[] { "ZARF" }, m.ZarfKombinasyonlari());
+    }
+
+    [Fact]
+    public void KombinasyonTablosu_KonumsuzElemanReddedilir()
+    {
+        var tablo = new List<IReadOnlyList<string>>
+        {
+            new[] { "Eleman", "N" },
+            new[] { "S1", "100" },
+        };
+        var s = KombinasyonOkuyucu.Coz(new[] { ("T", (IReadOnlyList<IReadOnlyList<string>>)tablo) }, null);
+        Assert.False(s.Hesaplandi);
+        Assert.NotEmpty(s.Notlar);
+    }
+
+    [Fact]
     public void Kombinasyon_ZarfAdiTaninir()
     {
         Assert.True(KombinasyonOkuyucu.ZarfMi("ZARF_MAX"));
@@ -166,7 +201,7 @@ public class KazikTests
     {
         var s = YanalYukCozucu.Coz(Ornek().HesapProjesi(), 100);
         Assert.True(s.Hesaplandi);
-        Assert.True(Math.Abs(s.BasDeplasmanM) > 0);
+        Assert.True(Math.Abs(s.Y0M) > 0);
     }
 
     [Fact]
@@ -248,16 +283,6 @@ public class KazikTests
         byte[] b = ZeminIyilestirme.Rapor.XlsxYazici.Uret(new[] { sayfa });
         using var z = new ZipArchive(new MemoryStream(b));
         Assert.NotNull(z.GetEntry("xl/workbook.xml"));
-    }
-
-    [Fact]
-    public void Dxf_PaftaUretilir()
-    {
-        var m = Ornek();
-        m.Alan.Koseler.AddRange(new[] { new Nk(-2, -2), new Nk(2, -2), new Nk(2, 2), new Nk(-2, 2) });
-        string dxf = ToplamPafta.Uret(m);
-        Assert.Contains("SECTION", dxf);
-        Assert.Contains("EOF", dxf);
     }
 
     // ---- Kayıt ----

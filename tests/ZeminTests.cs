@@ -1,6 +1,8 @@
 using System.IO.Compression;
-using KazikTemelleri.Plan;
+using KesitOgesiTuru = KazikTemelleri.Plan.KesitOgesiTuru;
+using Nk = KazikTemelleri.Plan.Nk;
 using Xunit;
+using ZeminIyilestirme.Ayarlar;
 using ZeminIyilestirme.Domain;
 using ZeminIyilestirme.Iyilestirme;
 using ZeminIyilestirme.Kopru;
@@ -140,8 +142,6 @@ public sealed class ZeminTests
         Assert.False(zincir.Gecerli);
         Assert.NotEmpty(zincir.Notlar);
         Assert.False(durum.Proje.Alan.Var);
-        // A failed attempt leaves no undo step.
-        Assert.False(durum.GeriAlinabilir && durum.Proje.Alan.Var);
     }
 
     [Fact]
@@ -358,5 +358,25 @@ public sealed class ZeminTests
         Assert.Equal(p.Alan.AlanM2, geri.Alan.AlanM2, 6);
         Assert.Equal(IyilestirmeYontemi.JetGrout, geri.Yontem);
         Assert.Null(ProjeDosyasi.MetindenOku("  "));
+    }
+    [Fact]
+    public void VarsayilanAyarlar_KaydedilirVeYeniProjeyeUygulanir()
+    {
+        using var kok = new GeciciKullaniciKoku();
+        string eski = VarsayilanAyarlar.Yol;
+        VarsayilanAyarlar.Yol = Path.Combine(kok.Kok, "conf", "ZeminIyilestirme.varsayilanlar.json");
+        try
+        {
+            var a = new GenelAyarlar { SivilasmaGerekliFs = 1.25, KgYontemi = KgYontemi.Rayamajhi };
+
+            Assert.True(VarsayilanAyarlar.Kaydet(a));
+            var yeni = VarsayilanAyarlar.YeniProjeIcin();
+
+            Assert.Equal(1.25, yeni.SivilasmaGerekliFs, 9);
+            Assert.Equal(KgYontemi.Rayamajhi, yeni.KgYontemi);
+            File.WriteAllText(VarsayilanAyarlar.Yol, "{ bozuk");
+            Assert.Equal(new GenelAyarlar().SivilasmaGerekliFs, VarsayilanAyarlar.YeniProjeIcin().SivilasmaGerekliFs, 9);
+        }
+        finally { VarsayilanAyarlar.Yol = eski; }
     }
 }

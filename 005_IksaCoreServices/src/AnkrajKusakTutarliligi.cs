@@ -17,7 +17,7 @@ public static class AnkrajKusakTutarliligi
         var bulgular = new List<Bulgu>();
 
         // Walls of type New produce no findings, so the list comes back empty.
-        if (section.WallType == RetainingWallType.New)
+        if (section.WallType == WallType.New)
         {
             return bulgular;
         }

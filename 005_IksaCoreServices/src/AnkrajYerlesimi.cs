@@ -24,7 +24,7 @@ public static class AnkrajYerlesimi
     public static double DelgiBoyu(AnchorModel a) => a.FreeLength + a.RootLength;
 
     /// <summary>Gorunusteki eleman olculeri: genislik ve aralik, m.</summary>
-    public static (double Genislik, double Yukseklik) GorunusElemanOlculeri(ShoringSection cephe)
+    public static (double X0, double Aralik) GorunusElemanOlculeri(ShoringSection cephe)
     {
         ArgumentNullException.ThrowIfNull(cephe);
         switch (cephe.WallType)

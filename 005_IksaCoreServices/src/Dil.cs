@@ -22,7 +22,7 @@ public enum ProgramDili
 /// içeren metinler için <c>{0}</c>/<c>{1}</c> desenli <see cref="C(string,object[])"/>
 /// aşırı yüklemesi kullanılır.
 /// </summary>
-public static class Dil
+public static partial class Dil
 {
     private static ProgramDili aktif = ProgramDili.Turkce;
     private static Dictionary<string, string>? sozluk;

@@ -28,11 +28,11 @@ public static class EmbedmentCheckEngine
         if (excavationDepth < 0.3 || embedmentDepth < 0.1)
             return new EmbedmentCheckResult { Available = false, Note = Dil.C("akazi") };
 
-        var soilLayers = InitialStressCalculator.BuildLayers(project.SoilFor(section));
+        var soilLayers = InitialStressCalculator.GenerateLayerIntervals(project.SoilFor(section));
         double soilDepth = soilLayers.Count == 0 ? 0.0 : soilLayers[soilLayers.Count - 1].BottomDepth;
         WallSectionProperties wall = WallSectionCalculator.Calculate(project, section);
         var missingSoilData = new HashSet<string>(StringComparer.Ordinal);
-        double frontOccupiedDepth = InitialStressCalculator.OccupiedSlabDepth(project, section, null, warnings);
+        double frontOccupiedDepth = InitialStressCalculator.CalculateExcavationSideSurfaceDepth(project, section, null, warnings);
         bool hasGroundwater = section.Excavation.HasGroundwater;
         bool includeWater = hasGroundwater && section.Excavation.WaterDiagram == WaterDiagramType.Hydrodynamic;
         bool includeSurcharges = section.Surcharges.Any(item => item.Active && item.Load > 0);
@@ -295,7 +295,7 @@ public static class EmbedmentCheckEngine
             double[] interiorDepths = [layerTop + WaterDepthTolerance, layerBottom - WaterDepthTolerance];
             foreach (double depth in interiorDepths)
             {
-                var node = InitialStressCalculator.CalculateNode(project, section, layers, wall, 0, depth, side, frontOccupiedDepth, waterDepth, includeSurcharges, missingSoilData, false, true, excavationDepth, Math.Max(0.01, section.Excavation.Height), 0.0, 0.0, wallTopDepth);
+                var node = InitialStressCalculator.CalculateStressNode(project, section, layers, wall, 0, depth, side, frontOccupiedDepth, waterDepth, includeSurcharges, missingSoilData, false, true, excavationDepth, Math.Max(0.01, section.Excavation.Height), 0.0, 0.0, wallTopDepth);
                 double pressure;
                 if (side == WallSoilSide.Retained)
                 {

@@ -244,7 +244,12 @@ public static class EngineeringLibrary
     /// <summary>
     /// Zemin sınıfı.
     /// </summary>
-    public enum SoilCategory { Bilinmiyor, Cakil, Kum, Silt, Kil, Kaya }
+    public enum SoilCategory
+    {
+        Bilinmiyor, Cakil, Kum, Silt, Kil, Kaya,
+        // Names of the soil library filters: coarse soils count as cohesionless, fine soils as cohesive.
+        CohesionlessDense = Cakil, CohesionlessLoose = Kum, CohesiveSoft = Silt, CohesiveHard = Kil, Rock = Kaya,
+    }
 
     public sealed class SoilLibraryRecord
     {
@@ -299,6 +304,9 @@ public static class EngineeringLibrary
 
     public static bool SoilLibraryLoadedFromFile { get; private set; }
 
+    /// <summary>Unit or label text of the library in the active language.</summary>
+    public static string Dil(string metin) => global::Iksa.Core.Services.Dil.C(metin);
+
     public static string SoilLibraryFallbackReason { get; private set; } = string.Empty;
 
     /// <summary>
@@ -323,7 +331,7 @@ public static class EngineeringLibrary
             // working directory.
             string exeJsonPath = Path.Combine(AppContext.BaseDirectory, TelleriaMetadata.EngineeringData.FolderName,
                 TelleriaMetadata.EngineeringData.Schema1LiteralAdi);
-            if (!File.Exists(exeJsonPath)) SoilLibraryFallbackReason = Dil.C(TelleriaMetadata.Messages.SoilLibraryNotFoundFormat, new object[] { exeJsonPath });
+            if (!File.Exists(exeJsonPath)) SoilLibraryFallbackReason = global::Iksa.Core.Services.Dil.C(TelleriaMetadata.Messages.SoilLibraryNotFoundFormat, new object[] { exeJsonPath });
 
             if (File.Exists(exeJsonPath))
             {

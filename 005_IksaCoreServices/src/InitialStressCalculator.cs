@@ -56,7 +56,8 @@ public static class InitialStressCalculator
         IReadOnlyList<WallNodeSolution>? previousStageNodes = null,
         bool referenceState = false,
         double? khOverride = null,
-        double? kvOverride = null)
+        double? kvOverride = null,
+        bool ignoreSurcharge = false)
     {
         ArgumentNullException.ThrowIfNull(project);
         var warnings = new List<string>();
@@ -128,8 +129,9 @@ public static class InitialStressCalculator
         var supportSprings = SupportSpringCalculator.Calculate(project, section, activeAnchors, activeStruts);
         warnings.AddRange(supportSprings.Warnings);
 
-        // With a stage at zero excavation depth, the retained side gets no surcharge.
-        var useLateralPressure = stage == null || stage.ExcavationDepth > Tolerance;
+        // With a stage at zero excavation depth, or when the caller asks, the retained side gets no
+        // surcharge.
+        var useLateralPressure = !ignoreSurcharge && (stage == null || stage.ExcavationDepth > Tolerance);
         // Both sides share one depth list, so node i is at the same depth on each side.
         var zValues = GenerateMeshDepths(project, section, layers, wallHeight, meshInterval, excavationDepthForSeed);
         var excavationHeight = Math.Max(0.01, section.Excavation.Height);

@@ -73,7 +73,7 @@ public static class InitialStressVerification
         var coefficientLayer = new SoilLayer { Name = "K0 ve Caquot/Kérisel örneği", FrictionAngle = 30, WallFrictionRatio = 0, Ocr = 4 };
         // (1 − 0.5)×√4 = 1.
         Add(results, "K₀=(1−sinφ′)√OCR, OCR=4", PressureCoefficientCalculator.CalculateK0(coefficientLayer, 0), 1, "Mesh 10.003 Kal(1)");
-        Add(results, "Caquot-Kérisel aktif Ka", PressureCoefficientCalculator.CalculateCaquotActiveCoefficient(coefficientLayer), 1 / 3d, "Mesh 10.013 Kaal(1)");
+        Add(results, "Caquot-Kérisel aktif Ka", PressureCoefficientCalculator.CalculateCaquotActiveCoefficient(coefficientLayer, 0), 1 / 3d, "Mesh 10.013 Kaal(1)");
         Add(results, "Caquot-Kérisel pasif Kp", PressureCoefficientCalculator.CalculateCaquotKeriselPassiveCoefficient(coefficientLayer), 2.99814, "Mesh 10.031 Kpcal(1)");
 
         var approximateClay = new SoilLayer { Name = "Yaklaşık kil", StressState = StressState.Undrained, FrictionAngle = 20, Ocr = 1, UndrainedShearStrength = 50, CohesionFactor = 1 };

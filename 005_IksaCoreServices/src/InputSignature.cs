@@ -15,25 +15,25 @@ public static class InputSignature
     {
         nameof(ShoringSection.Name), nameof(ShoringSection.WallType),
         nameof(ShoringSection.Excavation), nameof(ShoringSection.Wall),
-        nameof(ShoringSection.CavityFillings), nameof(ShoringSection.DistributionLayer),
+        "CavityFillings", "DistributionLayer",
         nameof(ShoringSection.Stages), nameof(ShoringSection.Anchors),
         nameof(ShoringSection.Struts), nameof(ShoringSection.Surcharges),
-        nameof(ShoringSection.WaterConditions), nameof(ShoringSection.WaterDrawdowns)
+        "WaterConditions", "WaterDrawdowns"
     };
 
     // Analiz ayarları düğümü için alan listesi.
     private static readonly string[] AnalizAyarAlanlari = new[]
     {
-        nameof(AnalysisOptions.Mode), nameof(AnalysisOptions.MinimumDepth),
-        nameof(AnalysisOptions.MaximumDepth), nameof(AnalysisOptions.MeshInterval),
-        nameof(AnalysisOptions.WaterMode), nameof(AnalysisOptions.EarthquakeEnabled),
-        nameof(AnalysisOptions.PgvNorth), nameof(AnalysisOptions.PgvEast),
-        nameof(AnalysisOptions.EarthquakeZeroPeriod), nameof(AnalysisOptions.Vs30),
-        nameof(AnalysisOptions.EarthquakePeriod), nameof(AnalysisOptions.Ss),
-        nameof(AnalysisOptions.S1), nameof(AnalysisOptions.Sds),
-        nameof(AnalysisOptions.Sd1), nameof(AnalysisOptions.EarthquakeReduction),
-        nameof(AnalysisOptions.EarthquakeManualCoefficient),
-        nameof(AnalysisOptions.EarthquakeSource)
+        "Mode", "MinimumDepth",
+        "MaximumDepth", nameof(AnalysisOptions.MeshInterval),
+        "WaterMode", nameof(AnalysisOptions.EarthquakeEnabled),
+        "PgvNorth", "PgvEast",
+        "EarthquakeZeroPeriod", "Vs30",
+        "EarthquakePeriod", "Ss",
+        "S1", nameof(AnalysisOptions.Sds),
+        "Sd1", "EarthquakeReduction",
+        "EarthquakeManualCoefficient",
+        "EarthquakeSource"
     };
 
     /// <summary>
@@ -70,8 +70,22 @@ public static class InputSignature
             [nameof(ProjectModel.Materials)] = Dugum(project.Materials, Array.Empty<string>())
         };
 
+    /// <summary>
+    /// The object's JSON node holding only the listed top-level fields; an empty list keeps every
+    /// field. Listed names the object lacks are skipped.
+    /// </summary>
     private static JsonNode Dugum(object nesne, string[] alanlar)
-        => OrtakDamga.Dugum(nesne, alanlar);
+    {
+        var dugum = OrtakDamga.Dugum(nesne)!;
+        if (alanlar.Length > 0 && dugum is JsonObject nesneDugumu)
+        {
+            foreach (var ad in nesneDugumu.Select(alan => alan.Key).ToList())
+            {
+                if (Array.IndexOf(alanlar, ad) < 0) nesneDugumu.Remove(ad);
+            }
+        }
+        return dugum;
+    }
 
     private static string Ozet(params JsonNode[] dugumler)
         => OrtakDamga.Ozet(dugumler);

@@ -1,3 +1,4 @@
+using Iksa.Core.Localization;
 namespace Iksa.Core.Services;
 
 using Iksa.Core.Domain;

@@ -183,7 +183,7 @@ public static class PlanGeometrisi
             for (int i = 0; i < ciziminKazikları.Count; i++)
             {
                 PlanKazigi kazık = ciziminKazikları[i];
-                geo.Kaziklar.Add(new PlanKazigi(kazık.X, kazık.Y, sonraki + i, kazık.Aralik));
+                geo.Kaziklar.Add(new PlanKazigi(kazık.X, kazık.Y, sonraki + i, kazık.GenislikM));
             }
 
             // Example: a section's first segment keeps 13 piles, so its next segment starts at 14.

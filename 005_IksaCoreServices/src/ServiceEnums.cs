@@ -18,13 +18,7 @@ public enum AnkrajDeneyTuru { Arastirma, Uygunluk, Kabul }
 public enum AnkrajKokZemini { IriDaneliVeyaKaya, InceDaneli, Siksistirilmis }
 
 /// <summary>One load step of an anchor test: step number, load ratio of the test load, hold time in minutes (NaN when not fixed).</summary>
-public sealed record DeneyKademesi(int No, double YukOrani, double SureDk);
-
-/// <summary>Aggressiveness of the ground/water for anchor corrosion protection.</summary>
-public enum OrtamAgresifligi { Zorunlu, Agresif }
-
-/// <summary>How the two legs of a double stirrup are arranged.</summary>
-public enum CiftEtriyeYerlesimi { KenardanBindirmeli, ElSikismasi, IcIce }
+public sealed record DeneyKademesi(int No, double YukOrani, double BeklemeDk);
 
 /// <summary>Stability of a construction stage.</summary>
 public enum StageStability { Stable, Unstable, Failure, Missing }

@@ -55,7 +55,7 @@ public static double DiyaframPanelGenisligiM()
     /// verir. kapanisDaralir ise son panel kalan boya göre daraltılır,
     /// değilse tam genişlikte kalır.
     /// </summary>
-    public static List<(double Merkez, double Genislik)> Dizilim(double boyM,
+    public static List<(double XM, double GenislikM)> Dizilim(double boyM,
         double genislikM, bool kapanisDaralir)
     {
         // A non-positive length or width gives zero panels and an empty list.

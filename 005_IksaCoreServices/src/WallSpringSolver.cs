@@ -409,7 +409,7 @@ public static class WallSpringSolver
                         static group => group.Key,
                         static group => (IReadOnlyDictionary<string, double>)group
                             .ToDictionary(
-                                static support => StructuralAssemblyCalculator.BuildSupportVisualizationName(
+                                static support => StructuralAssemblyCalculator.StagedSupportKey(
                                     support.Type,
                                     support.Number),
                                 static support => support.ReferenceDisplacement));

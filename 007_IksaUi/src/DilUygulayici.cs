@@ -7,6 +7,9 @@ namespace Iksa.Ui;
 
 public static class DilUygulayici
 {
+    /// <summary>One interface text in the active language.</summary>
+    public static string Cevir(string metin) => Iksa.Core.Services.Dil.C(metin ?? string.Empty);
+
     public static void Uygula(Control kok)
     {
         // Nothing changes unless the interface language is English.

@@ -128,9 +128,9 @@ public sealed class IksaWorkspaceControl : UserControl
         // One progress window is created per workspace and reused for every run.
         var ekran = new AnalizYuklemePenceresi();
         _analyzingForm = ekran;
-        _analyzingLabel = ekran.etiket;
-        _analyzingProgressBar = ekran.ilerleme;
-        _analyzingPercentLabel = ekran.yuzde;
+        _analyzingLabel = ekran.bildirimLabel;
+        _analyzingProgressBar = ekran.AlaliProgresBar;
+        _analyzingPercentLabel = ekran.alaliNetLabel;
         AddOrReplaceTabs();
         UpdateTopbarState();
         DilUygulayici.Uygula(this);
@@ -198,7 +198,7 @@ public sealed class IksaWorkspaceControl : UserControl
 
     private void OnMenuBilgiClick(object? sender, EventArgs e)
     {
-        MesajKutusu.Goster(OwnerForm, Dilc.GenelMenuBilgiMetni(), Dilc.GenelMenuBilgiBaslik());
+        OrtakMesaj.Goster(OwnerForm, Dilc.GenelMenuBilgiMetni(), Dilc.GenelMenuBilgiBaslik());
     }
 
     private void OnMenuGorunumRenkleriClick(object? sender, EventArgs e)
@@ -235,7 +235,7 @@ public sealed class IksaWorkspaceControl : UserControl
 
     private void OnHakkindaMenuClick(object? sender, EventArgs e)
     {
-        MesajKutusu.Goster(
+        OrtakMesaj.Goster(
             OwnerForm,
             Dilc.GenelMenuHakkindaMetni(),
             Dilc.GenelMenuHakkindaBaslik(),
@@ -244,7 +244,7 @@ public sealed class IksaWorkspaceControl : UserControl
 
     private void OnSurumBilgisiMenuClick(object? sender, EventArgs e)
     {
-        MesajKutusu.Goster(
+        OrtakMesaj.Goster(
             OwnerForm,
             Dilc.GenelMenuSurumMetni(),
             Dilc.GenelMenuSurumBaslik(),
@@ -862,7 +862,7 @@ public sealed class IksaWorkspaceControl : UserControl
         // The user is asked only when asked for and when the section already has layers. Declining
         // adds a cancellation note and returns without changing the project.
         if (sor && mevcut.Count > 0
-            && MesajKutusu.Goster(OwnerForm, Dil.C(Dilc.ZeminDegistirSorusu(), mevcut.Count, katmanlar.Count),
+            && OrtakMesaj.Goster(OwnerForm, Dil.C(Dilc.ZeminDegistirSorusu(), mevcut.Count, katmanlar.Count),
                 Dilc.ZeminAktarimBaslik(), MessageBoxButtons.YesNo, MessageBoxIcon.Warning) != DialogResult.Yes)
         {
             sonuc.Engeller.Add(Dilc.ZeminAktarimiIptal());
@@ -872,7 +872,7 @@ public sealed class IksaWorkspaceControl : UserControl
         var hedefler = new List<ShoringSection> { _project.ActiveSection };
         // Answering No widens the import to every section; Yes keeps only the active section.
         if (_project.Sections.Count > 1
-            && MesajKutusu.Goster(OwnerForm, Dil.C(Dilc.ZeminTumCephelerSorusu(), _project.Sections.Count, _project.ActiveSection.Name),
+            && OrtakMesaj.Goster(OwnerForm, Dil.C(Dilc.ZeminTumCephelerSorusu(), _project.Sections.Count, _project.ActiveSection.Name),
                 Dilc.ZeminAktarimBaslik(), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
         {
             hedefler = _project.Sections.ToList();

@@ -1,4 +1,3 @@
-using Renvefen.Core.Build;
 using QuadeLin.Ortak;
 using System;
 using System.IO;

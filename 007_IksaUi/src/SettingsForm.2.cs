@@ -246,7 +246,7 @@ namespace Iksa.Ui
                 message += "\nDil değişikliği uygulandı.";
             }
 
-            global::A.B.A(message, Iksa.Core.Services.Dil.C("BilgiAyarlar"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+            OrtakMesaj.Goster(message, Iksa.Core.Services.Dil.C("BilgiAyarlar"), MessageBoxButtons.OK, MessageBoxIcon.Information);
             // OK tells the caller that settings were saved. The cancel handler closes without
             // setting it.
             DialogResult = DialogResult.OK;

@@ -1,3 +1,4 @@
+using Iksa.Core.Localization;
 using System.Drawing;
 using System.Windows.Forms;
 

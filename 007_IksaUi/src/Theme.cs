@@ -20,6 +20,11 @@ public static class Theme
     /// <summary>
     /// Each call returns a new Font instance.
     /// </summary>
+    /// <summary>Font families of headers, interface text and drawing labels.</summary>
+    public const string FontHeader = "Segoe UI";
+    public const string FontUi = "Segoe UI";
+    public const string FontPath = "Segoe UI";
+
     public static Font HeaderFont(float size = 12) => new("Segoe UI", size, FontStyle.Regular);
     public static Font BodyFont(float size = 9.5f) => new("Segoe UI", size, FontStyle.Regular);
 

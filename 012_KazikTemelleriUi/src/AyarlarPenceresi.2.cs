@@ -27,7 +27,7 @@ public sealed partial class AyarlarPenceresi : Form
         /// </summary>
         internal void Uygula(object? sender, EventArgs? e)
         {
-            var ayarlar = new HesapAyarlari { TasarimYonetmeligi = this.Pencere.anw.A() };
+            var ayarlar = new HesapAyarlari { TasarimYonetmeligi = this.Pencere.anw.Kimlik };
             ayarlar.KilKaliciOran = KazikTemelleri.Ui.Sekmeler.ZeminSekmesi.a(this.Pencere.apd.Text) ?? 0.8;
             ayarlar.RadyePoisson = KazikTemelleri.Ui.Sekmeler.ZeminSekmesi.a(this.Pencere.apf.Text) ?? 0.2;
             // The entry is divided by 1000 before storing. A blank field gives the default 0.5,

@@ -1,4 +1,4 @@
-using System.Linq;
+﻿using System.Linq;
 using ahl;
 using QuadeLin.Ortak;
 using KazikTemelleri.Cizim;
@@ -156,7 +156,7 @@ public sealed partial class AyarlarPenceresi : System.Windows.Forms.Form
         ((System.Windows.Forms.Control)saTabakasi).Controls.Add((System.Windows.Forms.Control)a);
         ((System.Windows.Forms.Control)saTabakasi).Controls.Add((System.Windows.Forms.Control)anv);
         ((System.Windows.Forms.Control)atx).Controls.Add((System.Windows.Forms.Control)saTabakasi);
-        anw = new A.C(
+        anw = new Iksa.Ui.YonetmelikAnlasmasiPaneli(
             akr.bh(), ayarlar.TasarimYonetmeligi, 680, true);
         ((System.Windows.Forms.Control)anz).Controls.Add((System.Windows.Forms.Control)
             anw);
@@ -191,7 +191,7 @@ public sealed partial class AyarlarPenceresi : System.Windows.Forms.Form
             aoa, apa, apk, j, K, L, m, N, P, p, q, R, S, s, t, U, u, V, X, x, Z, z,
             aD, ad, aE, ae, aF, af, aG, ag, aH, ah, aI, aK, ak, ao, aP, ap, av, aW, aY, ay, BA
         });
-        var kapsam = new ahx { aur = durum, auq = this, aus = ayarlar };
-        ((System.Windows.Forms.Control)aup).Click += new System.EventHandler(kapsam.A);
+        var kapsam = new UygulaKapanisi { Durum = durum, Pencere = this, Mevcut = ayarlar };
+        ((System.Windows.Forms.Control)aup).Click += new System.EventHandler(kapsam.Uygula);
     }
 }

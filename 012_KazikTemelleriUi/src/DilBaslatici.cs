@@ -7,6 +7,6 @@ public static class DilBaslatici
     /// </summary>
     public static void KuresalBaslat()
     {
-        A.A.alg();
+        QuadeLin.Ortak.OrtakDilUygulayici.KuresalBaslat();
     }
 }

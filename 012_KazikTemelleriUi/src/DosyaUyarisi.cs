@@ -17,7 +17,7 @@ public static class DosyaUyarisi
         // another path.
         if (k == false)
         {
-            A.B.A(
+            QuadeLin.Ortak.Mesaj.Goster(
                 sahip,
                 h + Environment.NewLine + Environment.NewLine + "'Farklı kaydet' ile başka bir yol deneyin.",
                 ne + " kaydedilemedi", MessageBoxButtons.OK,

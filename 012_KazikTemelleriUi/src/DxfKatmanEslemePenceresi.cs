@@ -1,4 +1,4 @@
-using KazikTemelleri.Cizim;
+﻿using KazikTemelleri.Cizim;
 using KazikTemelleri.Domain;
 using KazikTemelleri.Plan;
 using QuadeLin.Ortak;
@@ -65,7 +65,7 @@ public sealed partial class DxfKatmanEslemePenceresi : Form
         // Keys are case-insensitive, like Esit, so layer names that differ only in case share one
         // role.
         _esleme = new Dictionary<string, PlanKatmanRolu>(
-            baslangic ?? GpPlanBicimi.OtomatikEsle(cizim.Katmanlar, KatmanEslemeKaydi.Oku()),
+            (baslangic ?? GpPlanBicimi.OtomatikEsle(cizim.Katmanlar, KatmanEslemeKaydi.Oku())).ToDictionary(p => p.Key, p => p.Value),
             StringComparer.OrdinalIgnoreCase);
 
         // While this flag is set, the unit and grid handlers return early and do not solve against

@@ -177,7 +177,7 @@ public sealed class KazikTasarimSihirbaziPenceresi : Form
         radioTumu.Checked = baslangic.Kapsam == SihirbazKapsami.TamPlan;
         hedef.SelectedIndex = Math.Max(0, Array.IndexOf(sHedefSira, baslangic.Hedef));
 
-        Arayuz.BicimlendirAlt(this);
+        Ortak.UygulaFormBicimi(this);
         OnKontroluDoldur();
         TasarimSihirbaziGirdisi? onceki = model.Sihirbaz;
         if (onceki is not null && !string.IsNullOrEmpty(onceki.UygulananOzet))
@@ -339,7 +339,7 @@ public sealed class KazikTasarimSihirbaziPenceresi : Form
         // criteria tab (index 1).
         if (girdi.Tipler.Count == 0 || girdi.CaplarM.Count == 0)
         {
-            Uyari.Goster(this, OrtakDil.Metin(ahl.akr.aHY()), Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+            QuadeLin.Ortak.Mesaj.Goster(this, OrtakDil.Metin(ahl.akr.aHY()), Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
             kip.SelectedIndex = 1;
             return;
         }
@@ -469,7 +469,7 @@ public sealed class KazikTasarimSihirbaziPenceresi : Form
 
         // The GuvenliAdaylar scope requires an extra confirmation before applying.
         if (Girdi.Kapsam == SihirbazKapsami.GuvenliAdaylar
-            && Uyari.Goster(this, OrtakDil.Metin(ahl.akr.gp()) + Environment.NewLine + Environment.NewLine + OrtakDil.Metin(ahl.akr.gQ()),
+            && QuadeLin.Ortak.Mesaj.Goster(this, OrtakDil.Metin(ahl.akr.gp()) + Environment.NewLine + Environment.NewLine + OrtakDil.Metin(ahl.akr.gQ()),
                 Text, MessageBoxButtons.OKCancel, MessageBoxIcon.Warning) != DialogResult.OK)
         {
             return;
@@ -478,7 +478,7 @@ public sealed class KazikTasarimSihirbaziPenceresi : Form
         // When the project already has piles, the user confirms replacing that count with the
         // candidate's count.
         if (ayx.Kaziklar.Count > 0
-            && Uyari.Goster(this, OrtakDil.K(ahl.akr.gq(), ayx.Kaziklar.Count, aday.Adet), Text,
+            && QuadeLin.Ortak.Mesaj.Goster(this, OrtakDil.K(ahl.akr.gq(), ayx.Kaziklar.Count, aday.Adet), Text,
                 MessageBoxButtons.OKCancel, MessageBoxIcon.Question) != DialogResult.OK)
         {
             return;

@@ -672,7 +672,7 @@ public sealed class MainForm : Form
         }
 
         var onKontrol = KazikRaporOnKontrol.Kontrol(durum.Proje, durum);
-        if (!OnKontrolDiyalogu.Onayla(this, UiMetin.RaporOnKontrolAd, onKontrol)) return false;
+        if (!OrtakRaporOnKontrolPenceresi.Goster(this, UiMetin.RaporOnKontrolAd, onKontrol)) return false;
 
         // The dialog is kept alive until the end, because KayitDiyalogu.Tamamla uses it after the
         // document is written.

@@ -284,7 +284,7 @@ public sealed class RaporKimlikPenceresi : Form
         // message is open.
         GorselListesiniYenile();
         if (reddedilen.Count > 0)
-            MesajKutusu.Goster(this,
+            QuadeLin.Ortak.Mesaj.Goster(this,
                 "Şu dosyalar rapora eklenmedi:\n- " + string.Join("\n- ", reddedilen)
                 + "\n\nDosyaları kontrol edip yeniden deneyin.",
                 "Görsel ekleme", MessageBoxButtons.OK, MessageBoxIcon.Warning);

@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
@@ -23,6 +23,9 @@ public static class Tema
     };
 
     // ---- Renk kimliği ----
+    /// <summary>Arayüz yazı tipi ailesinin adı.</summary>
+    public static string YaziTipi => QuadeLin.Ortak.OrtakDil.FormFontAdi();
+
     public static readonly Color Zemin = Color.FromArgb(247, 248, 250);
     public static readonly Color Yuzey = Color.White;
     public static readonly Color Cerceve = Color.FromArgb(214, 218, 224);

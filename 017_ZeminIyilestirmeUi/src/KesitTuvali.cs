@@ -3,7 +3,8 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using ZeminIyilestirme.Plan;
-using KazikTemelleri.Plan;
+using KesitSahnesi = KazikTemelleri.Plan.KesitSahnesi;
+using KesitOgesiTuru = KazikTemelleri.Plan.KesitOgesiTuru;
 
 namespace ZeminIyilestirme.Ui;
 

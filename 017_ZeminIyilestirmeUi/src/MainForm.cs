@@ -9,6 +9,7 @@ using ZeminIyilestirme.Proje;
 using ZeminIyilestirme.Rapor;
 using ZeminIyilestirme.Ui.Dialoglar;
 using ZeminIyilestirme.Ui.Sekmeler;
+using Iksa.Ui.Controls;
 
 namespace ZeminIyilestirme.Ui;
 
@@ -647,7 +648,7 @@ public sealed class MainForm : Form
         // by γr.
         string kgAciklama = s.Yontem switch
         {
-            KgYontemi.Baez => "Kg=" +
+            KgYontemi.BaezMartin => "Kg=" +
                       s.KgBaez.ToString(ZiSayi.Ondalik) +
                         " (A,B katsayisiyla)",
             KgYontemi.Rayamajhi => "Kg=" +
@@ -655,7 +656,7 @@ public sealed class MainForm : Form
                        " (Gr=" +
                        (s.Gr * KgYontemiAdlari.GamaR(s.Gr)).ToString(ZiSayi.Ondalik) +
                        ")",
-            KgYontemi.ManuelDegistirme => "Kg=" +
+            KgYontemi.AraDeger => "Kg=" +
                         s.Kg.ToString(ZiSayi.Ondalik) +
                         " (λ=" + s.Lambda.ToString(ZiSayi.Ondalik) + ")",
             _ => "Kg=" + s.KgBaez.ToString(ZiSayi.Ondalik) +
@@ -790,7 +791,7 @@ public sealed class MainForm : Form
         p.Zemin.Tabakalar.Add(new ZeminTabakasi
             { 
             Ad = "Orta yakile tabakası",
-            Sinif = ZeminSinifi.Killi, 
+            Sinif = ZeminSinifi.Kil, 
             KalinlikM = 8, 
             GamaKnM3 = 18, 
             GamaDoyguKnM3 = 20, 
@@ -800,7 +801,7 @@ public sealed class MainForm : Form
         p.Zemin.Tabakalar.Add(new ZeminTabakasi
             {
                 Ad = "Düşük killi çeşmas",
-                Sinif = ZeminSinifi.Killi, 
+                Sinif = ZeminSinifi.Kil, 
                 KalinlikM = 10, 
                 GamaKnM3 = 19, 
                 GamaDoyguKnM3 = 21, 
@@ -829,7 +830,7 @@ public sealed class MainForm : Form
         // An empty project name shows as "Lot" in both the label and the window title.
         var ad = proje.Ad.Length > 0 ? proje.Ad : "Lot";
         baslikEtiketi.Text = ad + "  -  "
-            + ZiDil.Cevir(YontemAdlari.Ad(proje.Yontem));
+            + ZiDil.C(YontemAdlari.Ad(proje.Yontem));
         Text = "Kolon İyileştirme Modeli v2 – " + ad;
     }
 

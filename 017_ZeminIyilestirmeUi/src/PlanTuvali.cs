@@ -6,7 +6,13 @@ using System.Windows.Forms;
 using ZeminIyilestirme.Cizim;
 using ZeminIyilestirme.Domain;
 using ZeminIyilestirme.Plan;
-using KazikTemelleri.Plan;
+using Nk = KazikTemelleri.Plan.Nk;
+using Dogru = KazikTemelleri.Plan.Dogru;
+using Geometri = KazikTemelleri.Plan.Geometri;
+using SerbestCizim = KazikTemelleri.Plan.SerbestCizim;
+using CizimKapatmaSonucu = KazikTemelleri.Plan.CizimKapatmaSonucu;
+using KazikTasimaDenetimi = KazikTemelleri.Plan.KazikTasimaDenetimi;
+using GorunumDonusumu = KazikTemelleri.Plan.GorunumDonusumu;
 
 namespace ZeminIyilestirme.Ui;
 

@@ -54,11 +54,13 @@ public sealed class DxfWriter
         Extend(x + t.Length * h * 0.8, y + h);
     }
 
-    public void Polyline(string layer, IEnumerable<Pt> points, bool closed = false, double width = 0)
+    /// <summary>Çoklu çizgi; <paramref name="color"/> verilirse katman rengi yerine o ACI rengi kullanılır.</summary>
+    public void Polyline(string layer, IEnumerable<Pt> points, bool closed = false, double width = 0, int? color = null)
     {
         var pts = (points ?? Enumerable.Empty<Pt>()).Where(p => Finite(p.X, p.Y)).ToList();
         if (pts.Count < 2) return;
         Entity("POLYLINE", layer);
+        if (color is > 0 and <= 256) Code(62, color.Value.ToString(Inv));
         Code(66, "1");
         Pair(10, 0); Pair(20, 0); Pair(30, 0);
         Code(70, closed ? "1" : "0");

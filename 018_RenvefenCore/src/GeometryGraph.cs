@@ -125,7 +125,7 @@ public sealed partial class GeometryGraph
         while (queue.Count > 0)
         {
             var current = queue.Dequeue();
-            foreach (var neighbour in VerticallyAlignedNeighbours(current))
+            foreach (var neighbour in regionsTouching(current))
             {
                 if (!stack.Contains(neighbour))
                 {

@@ -143,7 +143,7 @@ public static class GeriAnalizMotoru
         arama.Progress = null;            // arama kendi ilerlemesini bildirmez
         arama.Iptal = iptal;
         arama.WallX = double.NaN;
-        sonuc.Cozucu = arama.Solver == GleSolverChoice.Auto ? "wedge" : GleSolver.NameOf(SolverChoiceMap.ToMethod(arama.Solver));
+        sonuc.Cozucu = arama.Solver == SolverChoice.Auto ? "wedge" : GleSolver.NameOf(SolverChoiceMap.ToMethod(arama.Solver));
 
         // Parametreler DayanimDegistir ile dilim kümesine UYGULANIR.
         var onbellek = new YazilimkararlilikOnbellek(model, girdi.MalzemeIndeksi, arama, model.Settings.KohezyonTerimi, iptal);
@@ -207,8 +207,8 @@ public static class GeriAnalizMotoru
         catch (OperationCanceledException) { sonuc.IptalEdildi = true; }
 
         // Kritik tip = hedef Gk = 1 noktalarında en sık görülen yüzey üreteci.
-        foreach (var n in sonuc.Noktalar.Where(n => Math.Abs(n.Hedef - 1.0) < 1e-9 && n.Yuzey != null))
-            dagilim[n.Yuzey!.Uretec] = dagilim.GetValueOrDefault(n.Yuzey.Uretec) + 1;
+        foreach (var n in sonuc.Noktalar.Where(n => Math.Abs(n.Hedef - 1.0) < 1e-9 && n.Yuzey?.Uretec != null))
+            dagilim[n.Yuzey!.Uretec!.Value] = dagilim.GetValueOrDefault(n.Yuzey.Uretec.Value) + 1;
         sonuc.KritikTipSayilari = dagilim;
         sonuc.KritikTip = dagilim.Count == 0
             ? default

@@ -32,6 +32,20 @@ public sealed class GleSettings
         return c;
     }
 
+    /// <summary>Kademeli (çarpanla ölçeklenen) destek katkısının yöneticisi; yoksa null.</summary>
+    internal GleSolver.DestekYoneticisi? KademeliDestek { get; private set; }
+
+    /// <summary>Kademeli destek yöneticisini ayarların kopyasına bağlar.</summary>
+    internal GleSettings KademeliDestegiEkle(GleSolver.DestekYoneticisi? destek)
+    {
+        var c = (GleSettings)MemberwiseClone();
+        c.KademeliDestek = destek;
+        return c;
+    }
+
+    /// <summary>Ayarların bağımsız kopyası.</summary>
+    internal GleSettings Kopyala() => (GleSettings)MemberwiseClone();
+
     internal GleSolver.Advanced? AdvancedSolver { get; private set; }
 
     /// <summary>

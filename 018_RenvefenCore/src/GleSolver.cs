@@ -121,9 +121,9 @@ public static partial class GleSolver
                 Message = "Yetersiz dilim" };
         // Circular-centre moment methods need either vertical slicing or a surface with a defined
         // moment centre. Fellenius also requires vertical slicing.
-        bool midpoint = set.Kind == SliceSetKind.Vertical || surface.MomentCentreDefined;
+        bool midpoint = set.Kind == SurfaceKind.Circular || surface.MomentCentreDefined;
         if ((!midpoint && method is (LimitEquilibriumMethod.Fellenius or LimitEquilibriumMethod.BishopSimplified))
-            || (set.Kind != SliceSetKind.Vertical
+            || (set.Kind != SurfaceKind.Circular
                 && method == LimitEquilibriumMethod.Fellenius))
             return new GleResult { Method = method, Converged = false, FactorOfSafety = double.NaN,
                 Message = "Dar dilimlemede uygun olmayan method" };
@@ -221,7 +221,7 @@ public static partial class GleSolver
             destekYonetici.Carpan = carpan;
             // Later rounds start the λ search from the previous λ.
             GleSettings kosum = kademe > 0 && double.IsFinite(sonuc.Lambda)
-                ? settings.Lambdali(sonuc.Lambda) : settings;
+                ? settings.WithLambdaIpucu(sonuc.Lambda) : settings;
             sonuc = SolveMethod(loads, method, kosum, midpoint, set, momentKatkisi, yatayKatkisi);
             if (!destekVar || !sonuc.Converged || double.IsNaN(sonuc.FactorOfSafety)) break;
             double fs = Math.Max(sonuc.FactorOfSafety, 1e-6);
@@ -279,7 +279,7 @@ public static partial class GleSolver
                 return SolveOrdinary(loads, method, momentEk, 0d, settings.DirencKatsayisi);
             case LimitEquilibriumMethod.BishopSimplified:
                 return SolveFixedLambda(loads, method, _ => 0d, true, settings, 0d, momentEk, yatayEk,
-                    genelMoment || set.Kind != SliceSetKind.Vertical, 1);
+                    genelMoment || set.Kind != SurfaceKind.Circular, 1);
             case LimitEquilibriumMethod.JanbuSimplified:
                 return SolveFixedLambda(loads, method, _ => 0d, false, settings, 0d, momentEk, yatayEk, false, 1);
             case LimitEquilibriumMethod.JanbuCorrected:

@@ -9,7 +9,7 @@ using System.Numerics;
 namespace Renvefen.Core;
 
 /// <summary>Model sınırı denetimleri.</summary>
-public static class ModelSiniri
+public static partial class ModelSiniri
 {
     /// <summary>En küçük yan çakışma payı.</summary>
     public const double YanCakismaOrani = 0.1;

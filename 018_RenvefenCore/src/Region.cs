@@ -130,7 +130,7 @@ public sealed class Region
     /// <summary>
     /// Bölgenin <paramref name="x"/> konumundaki düşey kesit aralıkları (alt, üst).
     /// </summary>
-    public List<(double, double)> VerticalSpansAt(double x)
+    public List<(double FloorY, double CeilY)> VerticalSpansAt(double x)
     {
         EnsureCache();
         var ys = new List<double>();
@@ -151,7 +151,7 @@ public sealed class Region
             ys.Add(ay + (x - ax) / (bx - ax) * (by - ay));
         }
         ys.Sort();
-        var ret = new List<(double, double)>();
+        var ret = new List<(double FloorY, double CeilY)>();
         // Sorted crossings pair up as (bottom, top) spans. Spans of 1e-9 or less are dropped.
         for (var k = 0; k + 1 < ys.Count; k += 2)
             if (ys[k + 1] - ys[k] > 1e-9)

@@ -185,7 +185,10 @@ public enum KademeSozlesmesi
     Yapim,
     KaziylaBirlikteKur,
     EmniyetGerilmesi,
-    Geoteknik
+    Geoteknik,
+    BirAsama,
+    MevcutBina,
+    Kalici
 }
 
 public enum KademeTuru

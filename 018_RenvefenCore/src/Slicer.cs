@@ -269,7 +269,7 @@ namespace Renvefen.Core
                     rewI += amount;
                     // Every kind other than Permanent goes into the variable sum, and rewI holds
                     // the total of both.
-                    if (surcharge.Kind == SurchargeKind.Permanent) facI += amount; else sismikI += amount;
+                    if (surcharge.Kind == LoadKind.Permanent) facI += amount; else sismikI += amount;
                 }
 
                 bool isOnBoundary = surface.IsOnHardBoundary(xm);

@@ -815,7 +815,7 @@ public static partial class SurfaceSearch
         }
         var uygun = new bool[n];
         if (st.Parallel)
-            CancellableParallel.For(hesaplanacak, st.Iptal, new Action<int>(i =>
+            CancellableParallel.ForEach(hesaplanacak, st.Iptal, new Action<int>(i =>
                 referans[i] = ReferansOnDeger(model, komsular[i].Surface, analysisCase, st, out uygun[i])));
         else
             foreach (int i in hesaplanacak)
@@ -828,7 +828,7 @@ public static partial class SurfaceSearch
             .Take(Math.Max(st.GleHizliKomsu, 1)).ToList();
         secilen.AddRange(hesaplanacak.Where(i => uygun[i] && !double.IsFinite(referans[i])));
         if (st.Parallel)
-            CancellableParallel.For(secilen, st.Iptal, new Action<int>(i =>
+            CancellableParallel.ForEach(secilen, st.Iptal, new Action<int>(i =>
                 sonuc[i] = Degerlendir(model, komsular[i].Surface, komsular[i].Gen, analysisCase, term, st, null, referans[i])));
         else
             foreach (int i in secilen)

@@ -126,7 +126,7 @@ namespace Renvefen.Core
         public static List<string> FazPlaniMetni(ZeminCivisiDuvari duvar, IReadOnlyList<ZeminCivisiKademesi> kademeler)
         {
             var s = new List<string>();
-            s.Add(duvar.Sozlesme == DuvarSozlesmesi.MevcutBina ? baa.bdm.Ke() : baa.bdm.KE());
+            s.Add(duvar.Sozlesme == KademeSozlesmesi.MevcutBina ? baa.bdm.Ke() : baa.bdm.KE());
             s.Add(baa.bdm.KF());
             s.Add(baa.bdm.bj());
             s.Add(baa.bdm.Kf());
@@ -157,7 +157,7 @@ namespace Renvefen.Core
             var b = new StringBuilder();
             b.AppendLine(baa.bdm.Kk());
             b.AppendLine(baa.bdm.KL());
-            b.AppendLine(baa.bdm.Kl() + ((duvar.Sozlesme == DuvarSozlesmesi.MevcutBina)
+            b.AppendLine(baa.bdm.Kl() + ((duvar.Sozlesme == KademeSozlesmesi.MevcutBina)
                 ? baa.bdm.Km() : baa.bdm.KM()));
             b.AppendLine(baa.bdm.KN());
             b.AppendLine(baa.bdm.Kn());
@@ -372,7 +372,7 @@ namespace Renvefen.Core
             s.AppendLine(string.Format(baa.bdm.LV(), duvar.Koruma switch { KorozyonKorumasi.FedaKalinligi => Diagnostics.Pick(baa.bdm.LS(), baa.bdm.Ls()), KorozyonKorumasi.CiftKoruma => Diagnostics.Pick(baa.bdm.LT(), baa.bdm.Lt()), _ => Diagnostics.Pick(baa.bdm.LU(), baa.bdm.Lu()) }));
             s.AppendLine(string.Format(baa.bdm.Lv(), duvar.DerinlikM, duvar.KademeKotlari.Count, duvar.Siralar.Count));
             s.AppendLine(Diagnostics.Pick(baa.bdm.LW(), baa.bdm.Lw()) +
-                         (duvar.Sozlesme == DuvarSozlesmesi.MevcutBina ? Diagnostics.Pick(baa.bdm.LY(), baa.bdm.Ly())
+                         (duvar.Sozlesme == KademeSozlesmesi.MevcutBina ? Diagnostics.Pick(baa.bdm.LY(), baa.bdm.Ly())
                           : Diagnostics.Pick(baa.bdm.LX(), baa.bdm.Lx())));
             s.AppendLine(string.Format(Ceviri.C(baa.bdm.LZ()), GleSolver.NameOf(SolverChoiceMap.ToMethod(duvar.Yontem))));
             // The water-filled note is omitted when the crack mode is YoneticiTespiti, whatever

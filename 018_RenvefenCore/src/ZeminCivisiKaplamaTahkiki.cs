@@ -95,7 +95,7 @@ public sealed class KaplamaGirdisi
     /// <summary>Zımbalama dayanımı fctd (MPa).</summary>
     public double ZimbalamaDayanimiMpa { get; set; } = double.NaN;
     /// <summary>Zımbalama dayanımının nereden geldiği.</summary>
-    public string ZimbalamaKaynagi { get; set; } = string.Empty;
+    public TahkikKaynagi ZimbalamaKaynagi { get; set; }
 
     /// <summary>Faydalı yükseklik: kalınlığın yarısı (hasır ortada varsayılır), en az kalınlık − pas payı.</summary>
     public double FaydaliYukseklikMm => Math.Max(0.0, Math.Min(KalinlikM * 1000.0 / 2.0, KalinlikM * 1000.0 - PasPayiMm));
@@ -125,14 +125,22 @@ public sealed class KaplamaGirdisi
         if (FckMpa > 0 && GammaC > 0)
         {
             ZimbalamaDayanimiMpa = 0.35 * Math.Sqrt(FckMpa) / GammaC;
-            ZimbalamaKaynagi = "TS 500: fctd = 0.35·√fck/γc";
+            ZimbalamaKaynagi = TahkikKaynagi.Turetildi;
         }
         else
         {
             ZimbalamaDayanimiMpa = double.NaN;
-            ZimbalamaKaynagi = string.Empty;
+            ZimbalamaKaynagi = TahkikKaynagi.Yok;
         }
     }
+}
+
+/// <summary>Bir tahkik değerinin kaynağı: yok, girildi ya da başka değerlerden türetildi.</summary>
+public enum TahkikKaynagi
+{
+    Yok,
+    Girildi,
+    Turetildi
 }
 
 /// <summary>Kaplama tahkikinin sonucu.</summary>
@@ -298,16 +306,16 @@ public static partial class ZeminCivisiTahkik
     /// Deplasman ölçütü: ölçülen/hesaplanan yatay deplasmanın kazı derinliğine oranı ve
     /// izin verilen sınır (H/333 ≈ %0,3 H). Deplasman bilinmiyorsa oran NaN, sınır null.
     /// </summary>
-    public static (double Oran, double? Sinir, string Explanation) DeplasmanKriteri(double kaziDerinligiM, double yatayDeplasmanM)
+    public static (double Oran, double? Sinir, string Explanation) DeplasmanKriteri(double kaziDerinligiM, double? yatayDeplasmanM)
     {
         const double sinir = 0.003;
-        if (!(kaziDerinligiM > 0) || !double.IsFinite(yatayDeplasmanM))
+        if (!(kaziDerinligiM > 0) || yatayDeplasmanM is not { } dh || !double.IsFinite(dh))
         {
             return (double.NaN, null, Diagnostics.Pick(
                 "Yatay deplasman verilmedi; δh/H ölçütü (≤ %0,3) değerlendirilemedi.",
                 "No horizontal displacement given; the δh/H criterion (≤ 0.3%) was not evaluated."));
         }
-        double oran = Math.Abs(yatayDeplasmanM) / kaziDerinligiM;
+        double oran = Math.Abs(dh) / kaziDerinligiM;
         string metin = string.Format(CultureInfo.CurrentCulture, Diagnostics.Pick(
             "δh/H = {0:0.###}% (sınır {1:0.###}%): {2}.", "δh/H = {0:0.###}% (limit {1:0.###}%): {2}."),
             oran * 100.0, sinir * 100.0,

@@ -188,7 +188,7 @@ public static class ZeminCivisiKurucu
             // A one-phase contract gives two stages per level: an excavation stage with only
             // earlier rows, then a nailing stage that adds the new rows. The other contract gives
             // one nailing stage per level.
-            if (duvar.Sozlesme == SozlesmeTuru.BirAsama)
+            if (duvar.Sozlesme == KademeSozlesmesi.BirAsama)
             {
                 var k1 = new ZeminCivisiKademesi
                 {

@@ -9,7 +9,7 @@ public sealed class ZeminCivisiPlaxisSonucu
     public string Komutlar { get; init; } = string.Empty;
 
     /// <summary>UI'da gosterilen okunur komut listesi.</summary>
-    public string Onizleme { get; init; } = string.Empty;
+    public string Onizleme { get; set; } = string.Empty;
 
     public List<string> Engeller { get; } = [];
 

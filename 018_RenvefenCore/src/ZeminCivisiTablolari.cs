@@ -89,7 +89,7 @@ public static class ZeminCivisiTablolari
         // method shares one text.
         satirlar.Add(new[]
         {
-            baa.bdm.MV(), Bicimle(s.KaKullanilan, baa.bdm.O(), c), g.KaYontemi == Mod16SihirbazGirdisi.TabandaKaymaKaYontemi.Rankine
+            baa.bdm.MV(), Bicimle(s.KaKullanilan, baa.bdm.O(), c), g.KaYontemi == KaymaKaYontemi.RankineEgimli
                 ? baa.bdm.Mw() : Diagnostics.Pick(baa.bdm.Mv(), baa.bdm.MW()),
         });
         satirlar.Add(new[] { baa.bdm.MX(), Bicimle(s.PaKnM, baa.bdm.io(), c) + baa.bdm.Mo(), baa.bdm.Mx() });
@@ -104,7 +104,7 @@ public static class ZeminCivisiTablolari
         satirlar.Add(new[]
         {
             Diagnostics.Pick(baa.bdm.mA(), baa.bdm.ma()), Bicimle(s.EsKnM, baa.bdm.io(), c) + baa.bdm.Mo(),
-            g.SursarjTuru == Mod16SihirbazGirdisi.TabandaKaymaSursarT.Tasarimci
+            g.SursarjTuru == LoadKind.Permanent
                 ? Diagnostics.Pick(baa.bdm.mC(), baa.bdm.mc()) : Diagnostics.Pick(baa.bdm.mB(), baa.bdm.mb()),
         });
         satirlar.Add(new[] { Diagnostics.Pick(baa.bdm.mD(), baa.bdm.md()), Bicimle(s.AtaletKnM, baa.bdm.io(), c) + baa.bdm.Mo(), Diagnostics.Pick(baa.bdm.mE(), baa.bdm.me()) });
@@ -325,13 +325,13 @@ public static class ZeminCivisiTablolari
             // puts its reason in the last column, and a null Kabul shows the missing-value text.
             satirlar.Add(deney.Gecerli ? new[]
             {
-                deney.Ad, deney.Tur == CekmeDeneyTuru.Kapasite ? baa.bdm.nB() : baa.bdm.nb(),
+                deney.Ad, deney.Tur == CiviDeneyTuru.Kd ? baa.bdm.nB() : baa.bdm.nb(),
                 Bicimle(deney.EnBuyukYukKn, baa.bdm.io(), c), Bicimle(deney.PresKn, baa.bdm.io(), c), Bicimle(deney.PcrKn, baa.bdm.io(), c),
                 Bicimle(deney.PultKn, baa.bdm.io(), c), Bicimle(deney.TauBuKpa, baa.bdm.io(), c),
                 deney.Kabul == null ? baa.bdm.de() : deney.Kabul.Value ? Diagnostics.Pick(baa.bdm.NJ(), baa.bdm.Nj()) : Diagnostics.Pick(baa.bdm.nM(), baa.bdm.cx()),
             } : new[]
             {
-                deney.Ad, deney.Tur == CekmeDeneyTuru.Kapasite ? baa.bdm.nB() : baa.bdm.nb(),
+                deney.Ad, deney.Tur == CiviDeneyTuru.Kd ? baa.bdm.nB() : baa.bdm.nb(),
                 baa.bdm.de(), baa.bdm.de(), baa.bdm.de(), baa.bdm.de(), baa.bdm.de(), deney.Gecersizlik,
             });
         }

@@ -363,7 +363,7 @@ public sealed class KademeGerekliKuvvet
     public double GsCivisiz { get; init; } = double.NaN;
     public double GsTam { get; init; } = double.NaN;
     public string Not { get; init; } = string.Empty;
-    public List<(int, double, double)> Siralar { get; } = new();
+    public List<(int No, double LambdaKn, double KaynakKn)> Siralar { get; } = new();
 }
 
 /// <summary>Tüm kademeler için gerekli çivi kuvveti sonuçları ve zarfı.</summary>

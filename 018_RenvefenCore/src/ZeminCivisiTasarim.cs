@@ -433,7 +433,7 @@ public static class ZeminCivisiTasarim
             BlokUstGenislikM = palyeliDe ? serbestUstGenislik : double.NaN,
             BlokAlaniM2 = palyeliDe ? serbestAlan : double.NaN,
             KaYontemi = g.KaymaKaYontemi,
-            SursarjTuru = g.SursarjTuru == SurarjTuru.Serit ? LoadKind.Strip : LoadKind.Continuous,
+            SursarjTuru = g.SursarjTuru == LoadKind.Strip ? LoadKind.Strip : LoadKind.Continuous,
             SursarjBlokUstuGenislikM = blokUstuSursarj,
             DepremKipi = g.KaymaDepremKipi,
             ZeminDirenciGammaRe = kismiEsas
@@ -1102,7 +1102,7 @@ public static class ZeminCivisiTasarim
             civiler[i].BondResistancePerMetre = ozgun[i].BondResistancePerMetre * carpan;
             civiler[i].DesignForce = ozgun[i].DesignForce * carpan;
         }
-        SearchCandidate aday = SurfaceSearch.Degerlendir(model, kademe.KritikYuzey, kademe.KritikUretec, durum,
+        SearchCandidate aday = SurfaceSearch.Degerlendir(model, kademe.KritikYuzey, kademe.KritikUretec.GetValueOrDefault(), durum,
             CohezyonTerimi.Tbdy2018, aramaAyari, null, double.NaN, null);
         // A surface that cannot be evaluated gives NaN, and callers treat NaN as not meeting the
         // required safety.

@@ -83,6 +83,9 @@ public sealed class CiviDeneyAyarlari
     public DeneyKsiEsasi Ksi { get; set; }
     public double K { get; set; } = 1.25;
     public double KbdSerbestBoyM { get; set; } = double.NaN;
+
+    /// <summary>ξ: ortalama esasında 1,3, en düşük sonuç esasında 1,1 (deney takımı değerlendirmesiyle aynı).</summary>
+    public double KsiDegeri => Ksi == DeneyKsiEsasi.Ortalama ? 1.3 : 1.1;
 }
 
 /// <summary>Kazı tabanında kabarma (drenajsız taban göçmesi) tahkikinin girdisi.</summary>

@@ -48,7 +48,7 @@ public sealed class GridCell
 
 public sealed class SearchResult
 {
-    public AnalysisCase Case { get; init; } = null!;
+    public AnalysisCase Case { get; init; }
     /// <summary>
     /// Unlike Best and Reported, this list has no empty default; null! only silences the compiler,
     /// so it stays null unless the initializer sets it.

@@ -1,3 +1,5 @@
+using Renvefen.Core.Uygulama;
+using Renvefen.Core;
 using System.Drawing;
 
 namespace Renvefen.Ui;

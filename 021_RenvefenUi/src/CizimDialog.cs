@@ -1,3 +1,5 @@
+using Renvefen.Core.Uygulama;
+using Renvefen.Core;
 using System;
 using System.Drawing;
 using System.Windows.Forms;

@@ -1,3 +1,4 @@
+using Renvefen.Core;
 using System.Drawing;
 using System.Globalization;
 using System.Windows.Forms;

@@ -10,7 +10,7 @@ namespace Renvefen.Ui;
 /// <b>Geri analiz</b> parametreleri ve çalıştırma. Seçilen malzemenin c–φ eğrisi taranır
 /// ya da sabit c için φ aranır; seçilen çift malzemeye yazılabilir ve raporlanabilir.
 /// </summary>
-public sealed class GeriAnalizForm : Form
+public sealed partial class GeriAnalizForm : Form
 {
     #region Alanlar
 
@@ -590,7 +590,7 @@ public sealed class GeriAnalizForm : Form
 
         if (malzemeKutusu.SelectedItem is not MalzemeSecenegi secenek)
         {
-            MesajKutusu.Goster(U.Pick(TR.MalzemeSecilmedi, EN.MalzemeSecilmedi), U.Pick(TR.MesajBasligi, EN.MesajBasligi),
+            QuadeLin.Ortak.Mesaj.Goster(U.Pick(TR.MalzemeSecilmedi, EN.MalzemeSecilmedi), U.Pick(TR.MesajBasligi, EN.MesajBasligi),
                 MessageBoxButtons.OK, MessageBoxIcon.Information);
             return;
         }
@@ -598,7 +598,7 @@ public sealed class GeriAnalizForm : Form
         var model = modelKaynak();
         if (model is null)
         {
-            MesajKutusu.Goster(U.Pick(TR.ModelYok, EN.ModelYok), U.Pick(TR.MesajBasligi, EN.MesajBasligi),
+            QuadeLin.Ortak.Mesaj.Goster(U.Pick(TR.ModelYok, EN.ModelYok), U.Pick(TR.MesajBasligi, EN.MesajBasligi),
                 MessageBoxButtons.OK, MessageBoxIcon.Information);
             return;
         }
@@ -612,7 +612,7 @@ public sealed class GeriAnalizForm : Form
         // Entry and exit closer than 0.05 are treated as the same point, and the run is refused.
         if (yuzeyKipi && Math.Abs((double)(girisXSayisi.Value - cikisXSayisi.Value)) < 0.05)
         {
-            MesajKutusu.Goster(U.Pick(TR.GirisCikisAyni, EN.GirisCikisAyni), U.Pick(TR.MesajBasligi, EN.MesajBasligi),
+            QuadeLin.Ortak.Mesaj.Goster(U.Pick(TR.GirisCikisAyni, EN.GirisCikisAyni), U.Pick(TR.MesajBasligi, EN.MesajBasligi),
                 MessageBoxButtons.OK, MessageBoxIcon.Warning);
             return;
         }
@@ -712,7 +712,7 @@ public sealed class GeriAnalizForm : Form
         {
             var hata = gorev.Exception?.GetBaseException().Message ?? TR.BilinmeyenHata;
             durumEtiketi.Text = U.Pick(TR.HataDurum, EN.HataDurum) + hata;
-            MesajKutusu.Goster(U.Pick(TR.HataMesaji, EN.HataMesaji) + hata, U.Pick(TR.MesajBasligi, EN.MesajBasligi),
+            QuadeLin.Ortak.Mesaj.Goster(U.Pick(TR.HataMesaji, EN.HataMesaji) + hata, U.Pick(TR.MesajBasligi, EN.MesajBasligi),
                 MessageBoxButtons.OK, MessageBoxIcon.Warning);
             return;
         }
@@ -912,7 +912,7 @@ public sealed class GeriAnalizForm : Form
         if (!sonuc.CiftSecildi)
             return;
 
-        if (MesajKutusu.Goster(
+        if (QuadeLin.Ortak.Mesaj.Goster(
                 string.Format(Kultur, U.Pick(TR.UygulaSoru, EN.UygulaSoru), sonuc.MalzemeAdi, sonuc.SeciliC, sonuc.SeciliPhi, sonuc.EskiC, sonuc.EskiPhi),
                 U.Pick(TR.CiftKabul, EN.CiftKabul), MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
             return;
@@ -1025,7 +1025,7 @@ public sealed class GeriAnalizForm : Form
         // Writing a report is refused while a run is in progress or when there are no points.
         if (sonuc is null || sonuc.Noktalar.Count == 0 || calisiyor)
         {
-            MesajKutusu.Goster(
+            QuadeLin.Ortak.Mesaj.Goster(
                 U.Pick(TR.AciklayacakSonucYok, EN.AciklayacakSonucYok),
                 U.Pick(TR.Bilgi, EN.Bilgi), MessageBoxButtons.OK, MessageBoxIcon.Information);
             return;
@@ -1034,7 +1034,7 @@ public sealed class GeriAnalizForm : Form
         var model = modelKaynak();
         if (model is null)
         {
-            MesajKutusu.Goster(
+            QuadeLin.Ortak.Mesaj.Goster(
                 U.Pick(TR.ModelAcik, EN.ModelAcik),
                 U.Pick(TR.Bilgi, EN.Bilgi), MessageBoxButtons.OK, MessageBoxIcon.Warning);
             return;
@@ -1066,13 +1066,13 @@ public sealed class GeriAnalizForm : Form
             };
             ReportBuilder.WriteGeriAnalizRaporu(parametreDlg.FileName, icerik);
             durumEtiketi.Text = U.Pick(TR.TamamRapor, EN.TamamRapor) + Path.GetFileName(parametreDlg.FileName);
-            MesajKutusu.Goster(
+            QuadeLin.Ortak.Mesaj.Goster(
                 U.Pick(TR.SaveOk, EN.SaveOk) + Environment.NewLine + parametreDlg.FileName,
                 U.Pick(TR.Bilgi, EN.Bilgi), MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
         catch (Exception hata)
         {
-            MesajKutusu.Goster(
+            QuadeLin.Ortak.Mesaj.Goster(
                 U.Pick(TR.SaveErr, EN.SaveErr) + hata.Message,
                 U.Pick(TR.Bilgi, EN.Bilgi), MessageBoxButtons.OK, MessageBoxIcon.Warning);
         }
@@ -1083,7 +1083,7 @@ public sealed class GeriAnalizForm : Form
     {
         if (calisiyor)
         {
-            if (MesajKutusu.Goster(
+            if (QuadeLin.Ortak.Mesaj.Goster(
                 U.Pick(TR.IptalKapat, EN.IptalKapat),
                 U.Pick(TR.MesajBasligi, EN.MesajBasligi), MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
             {

@@ -1,3 +1,5 @@
+using Uygulama = Renvefen.Core.Uygulama;
+using Renvefen.Core.Uygulama;
 using System.ComponentModel;
 using System.Globalization;
 using Renvefen.Core;
@@ -237,7 +239,7 @@ public sealed class MaterialDialog : Form
             string caption = hasSevere
                 ? Uygulama.U.Pick("Malzeme uyarısı", "Material warning")
                 : Uygulama.U.Pick("Malzeme kontrolü", "Material check");
-            if (UI.Show(body, caption, MessageBoxButtons.YesNo,
+            if (QuadeLin.Ortak.Mesaj.Show(body, caption, MessageBoxButtons.YesNo,
                     hasSevere ? MessageBoxIcon.Warning : MessageBoxIcon.Information) != DialogResult.Yes) return;
         }
 
@@ -308,7 +310,7 @@ public sealed class MaterialDialog : Form
                 // entry reaches this warning.
                 if (l.UnitWeight <= 0)
                 {
-                    UI.Show(Uygulama.U.Pick("Birim hacim ağırlık sıfırdan büyük olmalıdır.", "Unit weight must be greater than zero."),
+                    QuadeLin.Ortak.Mesaj.Show(Uygulama.U.Pick("Birim hacim ağırlık sıfırdan büyük olmalıdır.", "Unit weight must be greater than zero."),
                         "Uyarı", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     return false;
                 }
@@ -317,7 +319,7 @@ public sealed class MaterialDialog : Form
                 // greater than zero.
                 if (l.StrengthModel == StrengthModel.ArtanKazancli && l.UndrainedShearStrength <= 0)
                 {
-                    UI.Show(Uygulama.U.Pick("Artan kazançlı modelde drenajsız kayma dayanımı sıfırdan büyük olmalıdır.", "The increasing-with-depth model needs an undrained shear strength greater than zero."),
+                    QuadeLin.Ortak.Mesaj.Show(Uygulama.U.Pick("Artan kazançlı modelde drenajsız kayma dayanımı sıfırdan büyük olmalıdır.", "The increasing-with-depth model needs an undrained shear strength greater than zero."),
                         "Uyarı", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     return false;
                 }
@@ -362,7 +364,7 @@ public sealed class MaterialDialog : Form
         // The name is trimmed, so a whitespace-only name counts as empty.
         name = value.Trim();
         if (name.Length > 0) return true;
-        UI.Show(Uygulama.U.F(new Uygulama.Ut("{0} boş bırakılamaz.", "{0} cannot be empty."), field),
+        QuadeLin.Ortak.Mesaj.Show(Uygulama.U.F(new Uygulama.Ut("{0} boş bırakılamaz.", "{0} cannot be empty."), field),
             "Uyarı", MessageBoxButtons.OK, MessageBoxIcon.Warning);
         return false;
     }
@@ -377,7 +379,7 @@ public sealed class MaterialDialog : Form
                || double.TryParse(value.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out result);
         if (!ok || result <= min || result >= max)
         {
-            UI.Show(Uygulama.U.F(new Uygulama.Ut("{0} için geçerli bir değer girin.", "Enter a valid value for {0}."), field),
+            QuadeLin.Ortak.Mesaj.Show(Uygulama.U.F(new Uygulama.Ut("{0} için geçerli bir değer girin.", "Enter a valid value for {0}."), field),
                 "Uyarı", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             // Reset because TryParse may have stored an out-of-range number before the bounds
             // check.

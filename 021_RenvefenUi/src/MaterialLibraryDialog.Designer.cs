@@ -1,3 +1,4 @@
+using Renvefen.Core;
 using Renvefen.Core.Uygulama;
 using System;
 using System.Drawing;

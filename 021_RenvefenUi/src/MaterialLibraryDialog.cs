@@ -1,3 +1,4 @@
+using Renvefen.Core;
 using Renvefen.Core.Uygulama;
 using System;
 using System.Collections.Generic;
@@ -57,11 +58,11 @@ public sealed partial class MaterialLibraryDialog : Form
         {
             var row = new ListViewItem(m.Name);
             row.SubItems.Add(m.Kind);
-            row.SubItems.Add(m.UnitWeight.ToString(Cc.CurrentCulture));
-            row.SubItems.Add(m.SaturatedUnitWeight.ToString(Cc.CurrentCulture));
-            row.SubItems.Add(m.FrictionAngle.ToString(Cc.CurrentCulture));
-            row.SubItems.Add(m.Cohesion.ToString(Cc.CurrentCulture));
-            row.SubItems.Add(m.HasUndrained ? m.UndrainedStrength.ToString(Cc.CurrentCulture) : C.Dash);
+            row.SubItems.Add(m.UnitWeight.ToString(System.Globalization.CultureInfo.CurrentCulture));
+            row.SubItems.Add(m.SaturatedUnitWeight.ToString(System.Globalization.CultureInfo.CurrentCulture));
+            row.SubItems.Add(m.FrictionAngle.ToString(System.Globalization.CultureInfo.CurrentCulture));
+            row.SubItems.Add(m.Cohesion.ToString(System.Globalization.CultureInfo.CurrentCulture));
+            row.SubItems.Add(m.HasUndrained ? m.UndrainedStrength.ToString(System.Globalization.CultureInfo.CurrentCulture) : C.Dash);
             // Zero or near-zero stiffness shows a dash; "0.#" keeps one decimal, e.g. 12.34 shows
             // as "12.3" and 12.0 as "12".
             row.SubItems.Add(m.Stiffness > 1e-9 ? m.Stiffness.ToString("0.#") : C.Dash);
@@ -81,9 +82,9 @@ public sealed partial class MaterialLibraryDialog : Form
     {
         // With several rows selected, only the first is described.
         if (_list.SelectedItems.Count == 0 || !(_list.SelectedItems[0].Tag is LibraryEntry m)) return;
-        _lblDetail.Text = m.Name + I.C64 + m.UnitWeight.ToString(Cc.CurrentCulture) + I.C1 + m.SaturatedUnitWeight.ToString(Cc.CurrentCulture)
-            + I.C65 + I.C66 + m.FrictionAngle.ToString(Cc.CurrentCulture) + I.C3 + m.Cohesion.ToString(Cc.CurrentCulture) + I.C67
-            + (m.HasUndrained ? I.C68 + m.UndrainedStrength.ToString(Cc.CurrentCulture) + I.C67 : string.Empty);
+        _lblDetail.Text = m.Name + I.C64 + m.UnitWeight.ToString(System.Globalization.CultureInfo.CurrentCulture) + I.C1 + m.SaturatedUnitWeight.ToString(System.Globalization.CultureInfo.CurrentCulture)
+            + I.C65 + I.C66 + m.FrictionAngle.ToString(System.Globalization.CultureInfo.CurrentCulture) + I.C3 + m.Cohesion.ToString(System.Globalization.CultureInfo.CurrentCulture) + I.C67
+            + (m.HasUndrained ? I.C68 + m.UndrainedStrength.ToString(System.Globalization.CultureInfo.CurrentCulture) + I.C67 : string.Empty);
         _lblWarn.Text = m.CohesionLooksLow ? U.Pick(I.C69, I.C70) + U.Pick(I.C71, I.C72) : string.Empty;
     }
 

@@ -1,3 +1,4 @@
+using Renvefen.Core;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;

@@ -114,7 +114,7 @@ public sealed class PlanWorkspaceControl : UserControl
             var doc = DxfReader.ReadFile(dlg.FileName);
             if (doc.Segments.Count == 0)
             {
-                MessageDialog.Show(U.Pick(
+                QuadeLin.Ortak.Mesaj.Show(U.Pick(
                         "No lines (LINE/polyline) were found in the file — POLYLINE/LWPOLYLINE are read as contours.",
                         "Dosyada çizgi (LINE/polyline) bulunamadı — POLYLINE/LWPOLYLINE kontur olarak okunur."),
                     U.Pick("DXF parse warnings", "DXF ayrıştırma uyarıları"),
@@ -132,7 +132,7 @@ public sealed class PlanWorkspaceControl : UserControl
             // Cancel changes nothing.
             if (_project.Contours.Count > 0)
             {
-                var choice = MessageDialog.Show(
+                var choice = QuadeLin.Ortak.Mesaj.Show(
                     (U.English
                         ? $"The current project has {_project.Contours.Count} contours and "
                         : $"Mevcut projede {_project.Contours.Count} kontur ve ")
@@ -173,7 +173,7 @@ public sealed class PlanWorkspaceControl : UserControl
         }
         catch (Exception ex)
         {
-            MessageDialog.Show(U.Pick("DXF could not be imported: ", "DXF içe aktarılamadı: ") + ex.Message,
+            QuadeLin.Ortak.Mesaj.Show(U.Pick("DXF could not be imported: ", "DXF içe aktarılamadı: ") + ex.Message,
                 "DXF", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
     }
@@ -309,7 +309,7 @@ public sealed class PlanWorkspaceControl : UserControl
         int i = _sectionList.SelectedIndex;
         if (i < 0 || i >= _project.Sections.Count)
         {
-            MessageDialog.Show(U.Pick("Select a section from the list first.", "Önce listeden bir kesit seçin."),
+            QuadeLin.Ortak.Mesaj.Show(U.Pick("Select a section from the list first.", "Önce listeden bir kesit seçin."),
                 U.Pick("Section", "Kesit"), MessageBoxButtons.OK, MessageBoxIcon.Information);
             return;
         }
@@ -322,7 +322,7 @@ public sealed class PlanWorkspaceControl : UserControl
 
         if (!model.Success)
         {
-            MessageDialog.Show(model.Message, U.Pick("Section", "Kesit"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            QuadeLin.Ortak.Mesaj.Show(model.Message, U.Pick("Section", "Kesit"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
             return;
         }
 
@@ -343,7 +343,7 @@ public sealed class PlanWorkspaceControl : UserControl
         // elevations.
         if (_project.Sections.Count == 0)
         {
-            MessageDialog.Show(U.Pick("There is no section yet.", "Henüz kesit yok.") + Environment.NewLine + Environment.NewLine +
+            QuadeLin.Ortak.Mesaj.Show(U.Pick("There is no section yet.", "Henüz kesit yok.") + Environment.NewLine + Environment.NewLine +
                   U.Pick("Draw a line with the section tool ", "Kesit aracıyla bir doğru çizdikten sonra ") +
                   U.Pick("and try again. ", "tekrar deneyin. ") +
                   U.Pick("Multi-section design will come in a later version.", "Çoklu kesit tasarımı bir sonraki turda gelecek."),
@@ -352,7 +352,7 @@ public sealed class PlanWorkspaceControl : UserControl
         }
         if (_project.UserAssignedCount < 2)
         {
-            MessageDialog.Show(U.Pick("Assign elevations to at least two contours by hand first.",
+            QuadeLin.Ortak.Mesaj.Show(U.Pick("Assign elevations to at least two contours by hand first.",
                     "Önce en az iki kontura elle kot atayın."),
                 "Otomatik Dağıt", MessageBoxButtons.OK, MessageBoxIcon.Information);
             return;
@@ -369,7 +369,7 @@ public sealed class PlanWorkspaceControl : UserControl
         // Failures are shown after the lists refresh, so the assignments that succeeded are
         // already visible.
         if (failures.Count > 0)
-            MessageDialog.Show(string.Join(Environment.NewLine + Environment.NewLine, failures),
+            QuadeLin.Ortak.Mesaj.Show(string.Join(Environment.NewLine + Environment.NewLine, failures),
                 "Otomatik Dağıt", MessageBoxButtons.OK, MessageBoxIcon.Information);
     }
 

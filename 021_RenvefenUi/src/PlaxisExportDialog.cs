@@ -145,7 +145,7 @@ public sealed class PlaxisExportDialog : Form {
             hata.ForeColor = Color.FromArgb(160, 50, 30);
             hata.Text = U.Pick("PLAXIS aktarımı üretilmedi; temas/durum penceresini düzeltip tekrar deneyin.",
                                "PLAXIS export was not produced; fix the reported problems and try again.");
-            AU.Goster(string.Join(Environment.NewLine, result.Blockers.Select(b => "• " + b)), U.Pick("PLAXIS aktarımı üretilmedi", "PLAXIS export not produced"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            QuadeLin.Ortak.Mesaj.Goster(string.Join(Environment.NewLine, result.Blockers.Select(b => "• " + b)), U.Pick("PLAXIS aktarımı üretilmedi", "PLAXIS export not produced"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
             return;
         }
 

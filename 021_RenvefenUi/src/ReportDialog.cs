@@ -1,3 +1,4 @@
+using Renvefen.Core;
 using System.Diagnostics;
 using System.Drawing.Imaging;
 using QuadeLin.Ortak;

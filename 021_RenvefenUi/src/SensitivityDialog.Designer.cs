@@ -1,3 +1,5 @@
+using Renvefen.Core.Uygulama;
+using Renvefen.Core;
 namespace Renvefen.Ui;
 
 public partial class SensitivityDialog

@@ -133,7 +133,7 @@ namespace Renvefen.Ui
                     U.Pick("Yapı yükü uyarıları", "Structure load warnings"),
                     MessageBoxButtons.OK, MessageBoxIcon.Information);
 
-            SlopeGraph? grafik = brf.Graph;
+            GeometryGraph? grafik = brf.Graph;
             if (grafik is not null)
             {
                 var bulgular = StructureConsistency.Check(grafik);

@@ -1,7 +1,8 @@
+using Renvefen.Core.Uygulama;
+using Renvefen.Core;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Renvefen.Ui.Res;
 using static Renvefen.Core.Uygulama.U;
 
 namespace Renvefen.Ui;

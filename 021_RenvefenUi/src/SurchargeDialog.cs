@@ -1,3 +1,4 @@
+using Renvefen.Core;
 using System.Globalization;
 using Renvefen.Core.Uygulama;
 namespace Renvefen.Ui;

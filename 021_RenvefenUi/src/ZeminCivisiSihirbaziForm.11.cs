@@ -1,3 +1,4 @@
+using Renvefen.Core.Uygulama;
 using System;
 using System.Diagnostics;
 using System.Drawing;

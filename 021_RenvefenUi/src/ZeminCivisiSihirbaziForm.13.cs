@@ -73,14 +73,14 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
             // Without a uniform length there is nothing to apply, so only the notes are shown.
             if (!sonuc.EsitBulundu)
             {
-                MesajKutusu.Goster(fr, U.Pick("Zemin çivisi sihirbazı", "Soil nail wizard"), MessageBoxButtons.OK,
+                QuadeLin.Ortak.Mesaj.Goster(fr, U.Pick("Zemin çivisi sihirbazı", "Soil nail wizard"), MessageBoxButtons.OK,
                     MessageBoxIcon.Warning);
                 return;
             }
 
             // The full pattern is offered first. Accepting it skips the staged/uniform question
             // entirely.
-            if (sonuc.RDeseniBulundu && MesajKutusu.Goster(
+            if (sonuc.RDeseniBulundu && QuadeLin.Ortak.Mesaj.Goster(
                     $"{fr}\r\n\r\n{U.Pick("Tam EC7 deseni uygulansın mı?", "Apply the full EC7 pattern?")}",
                     U.Pick("Zemin çivisi sihirbazı", "Soil nail wizard"), MessageBoxButtons.YesNo,
                     MessageBoxIcon.Question) == DialogResult.Yes)
@@ -93,7 +93,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
 
             // With staged lengths the buttons are Yes=staged, No=uniform, Cancel=none. Otherwise
             // Yes=uniform, No=none.
-            DialogResult yanit = MesajKutusu.Goster(
+            DialogResult yanit = QuadeLin.Ortak.Mesaj.Goster(
                 $"{fr}\r\n\r\n{(sonuc.KademeliBulundu
                     ? U.Pick("Evet: kademeli boylar, Hayır: eşit boy, İptal: değişiklik yok.",
                         "Yes: staged lengths, No: uniform length, Cancel: no change.")
@@ -134,7 +134,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         catch (Exception exc)
         {
             if (!IsDisposed)
-                MesajKutusu.Goster(exc.Message, U.Pick("Zemin çivisi sihirbazı", "Soil nail wizard"),
+                QuadeLin.Ortak.Mesaj.Goster(exc.Message, U.Pick("Zemin çivisi sihirbazı", "Soil nail wizard"),
                     MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
         finally

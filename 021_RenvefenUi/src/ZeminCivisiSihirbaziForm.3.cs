@@ -1,6 +1,5 @@
 using System.Globalization;
 using QuadeLin.Ortak;
-using QuadeLin.Ortak.Guncelleme;
 using Renvefen.Core;
 using Renvefen.Core.Uygulama;
 

@@ -233,14 +233,14 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         // tests.
         if (chs == null || index < 0 || index >= cfj.Rows.Count || cfj.Rows[index].IsNewRow)
         {
-            Mesaj.Uyari(U.Pick("Выберите целевую работу или пласт.", "Hedef çalışma veya tabaka seçin."), Text);
+            QuadeLin.Ortak.Mesaj.Uyari(U.Pick("Выберите целевую работу или пласт.", "Hedef çalışma veya tabaka seçin."), Text);
             return;
         }
         SihirbazTabakasi hedef = TabakaAl(cfj.Rows[index]);
         // When the transfer is refused, the layer row is left unchanged.
         if (!ZeminCivisiDeneyDegerlendirme.TabakayaAktar(hedef, chs))
         {
-            Mesaj.Uyari(U.Pick("Перенести на зону можно только в справочнике «Горный массив».", "Yalnız Kaya kütlesi referanslarında alana aktarım yapılabilir."), Text);
+            QuadeLin.Ortak.Mesaj.Uyari(U.Pick("Перенести на зону можно только в справочнике «Горный массив».", "Yalnız Kaya kütlesi referanslarında alana aktarım yapılabilir."), Text);
             return;
         }
         DataGridViewRow row = cfj.Rows[index];
@@ -250,7 +250,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         // This warning comes after the values are written; the transfer itself is not undone.
         if (hedef.DeneyZemini == DeneyZeminSinifi.Cozulmus)
         {
-            Mesaj.Uyari(U.Pick("Относиться к предельной прочности только к одноосному сжатию. Для оттаявших зон требуется многоосный разгрузочный путь.", "Basma dayanımı tek başına tabakaya bağlanmaz; çözülmüş zemin için çok eksenli boşaltma yolu gerekir."), Text);
+            QuadeLin.Ortak.Mesaj.Uyari(U.Pick("Относиться к предельной прочности только к одноосному сжатию. Для оттаявших зон требуется многоосный разгрузочный путь.", "Basma dayanımı tek başına tabakaya bağlanmaz; çözülmüş zemin için çok eksenli boşaltma yolu gerekir."), Text);
         }
     }
 

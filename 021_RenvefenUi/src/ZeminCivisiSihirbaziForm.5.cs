@@ -1,6 +1,6 @@
 using System.Globalization;
 using Renvefen.Core;
-using static Renvefen.Core.Uygulama;
+using Renvefen.Core.Uygulama;
 
 namespace Renvefen.Ui;
 

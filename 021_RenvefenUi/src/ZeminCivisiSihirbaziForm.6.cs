@@ -1,3 +1,5 @@
+using Uygulama = Renvefen.Core.Uygulama;
+using Renvefen.Core.Uygulama;
 using Renvefen.Core;
 
 namespace Renvefen.Ui;

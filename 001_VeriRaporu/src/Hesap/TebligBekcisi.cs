@@ -297,7 +297,17 @@ public static class TebligBekcisi
         deger = 0;
         if (string.IsNullOrWhiteSpace(metin)) return false;
         // An exact 0 is rejected as missing, and deger is then left at 0.
-        return double.TryParse(metin.Trim().Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out deger) && deger != 0;
+        if (double.TryParse(metin.Trim().Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out deger))
+            return deger != 0;
+        // Degrees, minutes and seconds as the sample project writes them, e.g. 37°02'30.7"K; a
+        // south (G) or west (B) hemisphere letter makes the value negative.
+        var m = System.Text.RegularExpressions.Regex.Match(metin.Trim(),
+            @"^(\d+(?:[.,]\d+)?)\s*°\s*(?:(\d+(?:[.,]\d+)?)\s*['′]\s*)?(?:(\d+(?:[.,]\d+)?)\s*(?:""|″|'')\s*)?([KDGBNSEW])?$");
+        if (!m.Success) { deger = 0; return false; }
+        double Sayi(System.Text.RegularExpressions.Group g) => g.Success ? double.Parse(g.Value.Replace(',', '.'), CultureInfo.InvariantCulture) : 0;
+        deger = Sayi(m.Groups[1]) + Sayi(m.Groups[2]) / 60 + Sayi(m.Groups[3]) / 3600;
+        if (m.Groups[4].Value is "G" or "B" or "S" or "W") deger = -deger;
+        return deger != 0;
     }
     public static double Haversine(double lat1, double lon1, double lat2, double lon2)
     {

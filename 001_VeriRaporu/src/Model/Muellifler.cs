@@ -32,6 +32,8 @@ public sealed class VeriRaporuAyarlari
     public string SptEnerjiOrani { get; set; } = "";
     public string SptNumuneAlici { get; set; } = "";
     public string SptKilif { get; set; } = "";
+    /// <summary>Rapor şablonunun dosya adı.</summary>
+    public string SablonAdi { get; set; } = "";
     /// <summary>Tabaka birimlerinin raporda sunuluşu.</summary>
     public RaporSunumu BirimlerSunumu { get; set; }
     /// <summary>Lab sonuçlarının raporda sunuluşu.</summary>

@@ -187,18 +187,18 @@ internal sealed class EnvelopeSelectionDialog : Form
         {
             Primary = BandiEsle(sonuc.Primary, aktif)!,
             Secondary = BandiEsle(sonuc.Secondary, aktif)!,
+            Items = sonuc.Items.Select(band => BandiEsle(band, aktif)!).ToList(),
+            Weights = tamDalga,
+            Samples = t_rms,
+            Flags = secilenler,
+            Labels = modlar,
+            IsEnabled = sonuc.IsEnabled,
+            IsReady = sonuc.IsReady,
+            Threshold = sonuc.Threshold,
+            Timestamp = sonuc.Timestamp,
+            Ratio = sonuc.Ratio,
+            Title = sonuc.Title,
         };
-        yeniSonuc.SetItems(sonuc.Items.Select(band => BandiEsle(band, aktif)!).ToList());
-        yeniSonuc.SetWeights(tamDalga);
-        yeniSonuc.SetSamples(t_rms);
-        yeniSonuc.SetFlags(secilenler);
-        yeniSonuc.SetLabels(modlar);
-        yeniSonuc.SetIsEnabled(sonuc.IsEnabled);
-        yeniSonuc.SetIsReady(sonuc.IsReady);
-        yeniSonuc.SetThreshold(sonuc.Threshold);
-        yeniSonuc.SetTimestamp(sonuc.Timestamp);
-        yeniSonuc.SetRatio(sonuc.Ratio);
-        yeniSonuc.SetTitle(sonuc.Title);
         result = yeniSonuc;
         SonucuGoster(opsiyonlar);
     }

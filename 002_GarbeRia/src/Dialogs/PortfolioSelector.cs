@@ -68,7 +68,7 @@ internal static class PortfolioSelector
             // Checks stop at the first failure, so only one reason is recorded.
             if (!gecersiz && Asildi(g.Minimum, p.Ceiling, p.Floor)) { gerekceler[i] = "PGA sinir disi."; gecersiz = true; }
             if (!gecersiz && Asildi(g.Maximum, p.Baseline, p.Offset)) { gerekceler[i] = "PGV sinir disi."; gecersiz = true; }
-            if (!gecersiz && Asildi(g.Average(), p.Scale, p.Limit)) { gerekceler[i] = "PGD sinir disi."; gecersiz = true; }
+            if (!gecersiz && Asildi(g.Average, p.Scale, p.Limit)) { gerekceler[i] = "PGD sinir disi."; gecersiz = true; }
             gecerli[i] = !gecersiz;
         }
         var olayNo = new int[n];
@@ -88,14 +88,11 @@ internal static class PortfolioSelector
         var aday = Enumerable.Range(0, n).Where(i => gecerli[i]).ToArray();
         if (adet <= 0 || aday.Length < adet || !HasEnoughEvents(aday, olayNo, depremBasi, adet))
         {
-            Dataset sonuc = new();
-            sonuc.SetWeights(alpha); sonuc.SetSamples(eldeGoruluk); sonuc.SetFlags(gecerli); sonuc.SetLabels(gerekceler);
-            sonuc.SetRatio(sw.Elapsed.TotalSeconds);
             // With enough candidates overall, the shortage is put down to the per-event cap.
             string mesaj = aday.Length >= adet
                 ? Resources.Messages.Cz() + depremBasi + Resources.Messages.cA() + adet + Resources.Messages.ca()
                 : Resources.Messages.cB() + aday.Length + Resources.Messages.cb() + adet + Resources.Messages.cC();
-            sonuc.SetTitle(mesaj);
+            Dataset sonuc = new() { Weights = alpha, Samples = eldeGoruluk, Flags = gecerli, Labels = gerekceler, Ratio = sw.Elapsed.TotalSeconds, Title = mesaj };
             return sonuc;
         }
 
@@ -127,14 +124,10 @@ internal static class PortfolioSelector
         // tell an unfinished search from a finished one.
         if (!double.IsFinite(arama.EvaluateMinAverage(enIyi)))
         {
-            Dataset sonuc = new();
-            sonuc.SetWeights(alpha); sonuc.SetSamples(eldeGoruluk); sonuc.SetFlags(gecerli); sonuc.SetLabels(gerekceler);
-            sonuc.SetRatio(sw.Elapsed.TotalSeconds);
-            sonuc.SetIsEnabled(tamamlandi);
             string mesaj = !tamamlandi
                 ? Resources.Messages.cc() + p.Cutoff?.ToString(Resources.Messages.cD()) + Resources.Messages.cd()
                 : Resources.Messages.cE() + p.Cutoff?.ToString(Resources.Messages.cD()) + Resources.Messages.ce();
-            sonuc.SetTitle(mesaj);
+            Dataset sonuc = new() { Weights = alpha, Samples = eldeGoruluk, Flags = gecerli, Labels = gerekceler, Ratio = sw.Elapsed.TotalSeconds, IsEnabled = tamamlandi, Title = mesaj };
             return sonuc;
         }
         Statistics enIyiOzet = Ozetle(enIyi);
@@ -158,21 +151,13 @@ internal static class PortfolioSelector
         List<Statistics> alternatifler = arama.Pool
             .Select(Ozetle)
             .Where(s => !s.Buckets.SequenceEqual(secilenOzet.Buckets))
-            .OrderBy(s => s.Ratio())
-            .ThenBy(s => s.BaseValue())
+            .OrderBy(s => s.Ratio)
+            .ThenBy(s => s.BaseValue)
             .Take(Math.Max(0, p.Padding))
             .ToList();
         bool tam = tamamlandi & iyilestirmeTamam;
         // Primary is the refined set and Secondary the coverage-optimal one. They are the same set
         // when refinement is off.
-        Dataset sonucSecim = new() { Primary = secilenOzet, Secondary = enIyiOzet };
-        sonucSecim.SetItems(alternatifler);
-        sonucSecim.SetWeights(alpha); sonucSecim.SetSamples(eldeGoruluk); sonucSecim.SetFlags(gecerli); sonucSecim.SetLabels(gerekceler);
-        sonucSecim.SetIsEnabled(tam);
-        sonucSecim.SetIsReady(havuzTamam);
-        sonucSecim.SetThreshold(arama.UpperBound > 0 ? p.LineSpacing / arama.UpperBound : double.NaN);
-        sonucSecim.SetTimestamp(arama.NodeCount);
-        sonucSecim.SetRatio(sw.Elapsed.TotalSeconds);
         string ozet;
         if (!tam)
         {
@@ -190,7 +175,7 @@ internal static class PortfolioSelector
             ozet = Resources.Messages.cJ() + arama.NodeCount.ToString(Resources.Messages.cg()) + Resources.Messages.cj()
                 + sw.Elapsed.TotalSeconds.ToString(Resources.Messages.cK()) + Resources.Messages.ck();
         }
-        sonucSecim.SetTitle(ozet);
+        Dataset sonucSecim = new() { Primary = secilenOzet, Secondary = enIyiOzet, Items = alternatifler, Weights = alpha, Samples = eldeGoruluk, Flags = gecerli, Labels = gerekceler, IsEnabled = tam, IsReady = havuzTamam, Threshold = arama.UpperBound > 0 ? p.LineSpacing / arama.UpperBound : double.NaN, Timestamp = arama.NodeCount, Ratio = sw.Elapsed.TotalSeconds, Title = ozet };
         return sonucSecim;
     }
 

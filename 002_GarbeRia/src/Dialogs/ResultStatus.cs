@@ -18,15 +18,17 @@ internal enum ResultStatus
     C = Skipped
 }
 
-/// <summary>How the response analysis picks its iterations (MainForm.Panel).</summary>
+/// <summary>How the response analysis is run: the standard way or with the user's own settings
+/// (MainForm.Panel's manual option, SeismicForm's second choice).</summary>
 internal enum ResponseMode
 {
     Automatic,
     Manual
 }
 
-/// <summary>The styling the analysis run starts from.</summary>
+/// <summary>Which input set the analysis run starts from (SeismicForm's source choice).</summary>
 internal enum DefaultStyles
 {
-    Standard
+    Standard,
+    Alternate
 }

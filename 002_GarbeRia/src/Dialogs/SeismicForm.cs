@@ -56,9 +56,9 @@ internal sealed class SeismicForm : Form
         sourceLabel.Text = Localize(Resources.Messages.BzV(), Resources.Messages.Bzv());
         // Designer items are replaced with localized text. Any Source other than Default selects
         // index 1, and UpdateResults maps index 1 back to Alternate.
-        sourceCombo.Items.Clear(); sourceCombo.Items.Add(Localize(Resources.Messages.BzW(), Resources.Messages.dR())); sourceCombo.Items.Add(Localize(Resources.Messages.Bzw(), Resources.Messages.dq())); sourceCombo.SelectedIndex = experiment.Source != DataSource.Default ? 1 : 0;
+        sourceCombo.Items.Clear(); sourceCombo.Items.Add(Localize(Resources.Messages.BzW(), Resources.Messages.dR())); sourceCombo.Items.Add(Localize(Resources.Messages.Bzw(), Resources.Messages.dq())); sourceCombo.SelectedIndex = experiment.Source != DefaultStyles.Standard ? 1 : 0;
         optionsLabel.Text = Localize(Resources.Messages.BzX(), Resources.Messages.Bzx());
-        optionsCombo.Items.Clear(); optionsCombo.Items.Add(Localize(Resources.Messages.BzY(), Resources.Messages.Bzy())); optionsCombo.Items.Add(Localize(Resources.Messages.BzZ(), Resources.Messages.Bzz())); optionsCombo.SelectedIndex = experiment.Options != TrialOptions.Standard ? 1 : 0;
+        optionsCombo.Items.Clear(); optionsCombo.Items.Add(Localize(Resources.Messages.BzY(), Resources.Messages.Bzy())); optionsCombo.Items.Add(Localize(Resources.Messages.BzZ(), Resources.Messages.Bzz())); optionsCombo.SelectedIndex = experiment.Options != ResponseMode.Automatic ? 1 : 0;
         calculateButton.Text = Localize(Resources.Messages.aqv(), Resources.Messages.aqW());
         inputTab.Text = Localize(Resources.Messages.bAA(), Resources.Messages.bAa()); listTab.Text = Localize(Resources.Messages.bAB(), Resources.Messages.bAb()); resultTab.Text = Localize(Resources.Messages.bAC(), Resources.Messages.bAc());
         closeButton.Text = Localize(Resources.Messages.gR(), Resources.Messages.gr()); exportButton.Text = Localize(Resources.Messages.bAD(), Resources.Messages.bAd());
@@ -82,8 +82,8 @@ internal sealed class SeismicForm : Form
             Scale = (double)scaleInput.Value,
             Offset = (double)offsetInput.Value,
             Delay = (double)delayInput.Value,
-            Source = sourceCombo.SelectedIndex == 1 ? DataSource.Alternate : DataSource.Default,
-            Options = optionsCombo.SelectedIndex == 1 ? TrialOptions.Extended : TrialOptions.Standard,
+            Source = sourceCombo.SelectedIndex == 1 ? DefaultStyles.Alternate : DefaultStyles.Standard,
+            Options = optionsCombo.SelectedIndex == 1 ? ResponseMode.Manual : ResponseMode.Automatic,
             Limit = sourceExperiment.Limit,
             Gain = sourceExperiment.Gain,
             Title = sourceExperiment.Title,

@@ -106,7 +106,7 @@ internal sealed class SpreadsheetExporter
                 case double d when double.IsFinite(d):
                     sb.Append("<c r=\"").Append(reference).Append("\"><v>").Append(d.ToString("R", CultureInfo.InvariantCulture)).Append("</v></c>");
                     break;
-                case float f when float.IsFinite(f):
+                case float f when !float.IsNaN(f) && !float.IsInfinity(f):
                     sb.Append("<c r=\"").Append(reference).Append("\"><v>").Append(((double)f).ToString("R", CultureInfo.InvariantCulture)).Append("</v></c>");
                     break;
                 case int or long or short or decimal:

@@ -69,8 +69,7 @@ namespace Dialogs {
         private static Catalog CreatePendingCase(
             string title, string author, string region, string category, string version, string source)
         {
-            var item = new Catalog();
-            item.SetTitle(title); item.SetAuthor(author); item.SetRegion(region); item.SetCategory(category); item.SetVersion(version); item.SetSource(source);
+            var item = new Catalog { Title = title, Author = author, Region = region, Category = category, Version = version, Source = source };
             return item;
         }
 
@@ -91,11 +90,12 @@ namespace Dialogs {
 
         private static Catalog BuildMixedProfileCase()
         {
-            var item = new Catalog();
-            item.SetTitle(Resources.Messages.ad()); item.SetAuthor(Resources.Messages.aE());
-            item.SetRegion(Resources.Messages.ae()); item.SetCategory(Resources.Messages.U());
-            item.SetSubtitle(Resources.Messages.aF()); item.SetDescription(Resources.Messages.af()); item.SetStatus(Resources.Messages.aG());
-            item.Loader = folder =>
+            var item = new Catalog
+            {
+                Title = Resources.Messages.ad(), Author = Resources.Messages.aE(),
+                Region = Resources.Messages.ae(), Category = Resources.Messages.U(),
+                Subtitle = Resources.Messages.aF(), Description = Resources.Messages.af(), Status = Resources.Messages.aG(),
+                Loader = folder =>
             {
                 // These equal ReferenceStrainA and ReferenceStrainB divided by 100.
                 double gmax = 1.22765826e-3, strain = 2.15484841266e-3;
@@ -125,6 +125,7 @@ namespace Dialogs {
                     results[Resources.Messages.am() + name] = Math.Clamp(response.Item6, -140.230555556, 140.230555556);
                 }
                 return results;
+            }
             };
             // The first argument repeats the loader's result key. A key the loader never writes is
             // reported as Error. Tolerances are percent of the expected value.
@@ -155,11 +156,12 @@ namespace Dialogs {
 
         private static Catalog BuildLayerBandsCase()
         {
-            var item = new Catalog();
-            item.SetTitle(Resources.Messages.aq()); item.SetAuthor(Resources.Messages.aR());
-            item.SetRegion(Resources.Messages.ar()); item.SetCategory(Resources.Messages.U());
-            item.SetSubtitle(Resources.Messages.aS()); item.SetDescription(Resources.Messages.@as()); item.SetStatus(Resources.Messages.aT());
-            item.Loader = folder =>
+            var item = new Catalog
+            {
+                Title = Resources.Messages.aq(), Author = Resources.Messages.aR(),
+                Region = Resources.Messages.ar(), Category = Resources.Messages.U(),
+                Subtitle = Resources.Messages.aS(), Description = Resources.Messages.@as(), Status = Resources.Messages.aT(),
+                Loader = folder =>
             {
                 var layers = BuildProfileLayers();
                 // The band edges 0, 10, 20 and 30 match the band counts below, so no sublayer
@@ -180,6 +182,7 @@ namespace Dialogs {
                 // (thickness, midpoint value).
                 results[Resources.Messages.BD()] = SegmentMath.EquivalentStiffness(sublayers.Select((s, i) => (s.Item2 - s.Item1, values[i])));
                 return results;
+            }
             };
             // A 0.0 tolerance means the count must match exactly. Being off by one of 12 is an
             // 8.33 % deviation and fails.
@@ -206,11 +209,12 @@ namespace Dialogs {
 
         private static Catalog BuildBenchmarkCase()
         {
-            var item = new Catalog();
-            item.SetTitle(Resources.Messages.BG()); item.SetAuthor(Resources.Messages.Bg());
-            item.SetRegion(Resources.Messages.BH()); item.SetCategory(Resources.Messages.Bh());
-            item.SetSubtitle(Resources.Messages.BI()); item.SetDescription(Resources.Messages.Bi()); item.SetStatus(Resources.Messages.BJ());
-            item.Loader = folder =>
+            var item = new Catalog
+            {
+                Title = Resources.Messages.BG(), Author = Resources.Messages.Bg(),
+                Region = Resources.Messages.BH(), Category = Resources.Messages.Bh(),
+                Subtitle = Resources.Messages.BI(), Description = Resources.Messages.Bi(), Status = Resources.Messages.BJ(),
+                Loader = folder =>
             {
                 var (time, acceleration) = ReadColumnsFromFile(Path.Combine(folder, Resources.Messages.bAt()));
                 double step = ResponseSpectra.MedianPositiveStep(time);
@@ -234,6 +238,7 @@ namespace Dialogs {
                     [Resources.Messages.BS()] = summary.Item1,
                     [Resources.Messages.Bq()] = ResponseSpectra.GeometricMeanOverRange(periods, spectrum, 0.02, 2.47, 0.05)
                 };
+            }
             };
             item.Items.Add(new Transaction(Resources.Messages.Bj(), Resources.Messages.Bj(), Resources.Messages.Bj(), Resources.Messages.BK(), 0.48801, 0.01, Resources.Messages.Bk(), Resources.Messages.ai(), Resources.Messages.ai()));
             item.Items.Add(new Transaction(Resources.Messages.BL(), Resources.Messages.BL(), Resources.Messages.BL(), Resources.Messages.Bl(), 54.71969, 0.5, Resources.Messages.Bk(), Resources.Messages.ai(), Resources.Messages.ai()));

@@ -46,6 +46,22 @@ namespace Estimating
         /// Defaults come only from the property initializers. These match the designer values, such
         /// as RangeMin 0.20 and RangeMax 1.50.
         /// </summary>
+        // Short accessors the analysis run reads (MainForm.72), one per property in declaration
+        // order: a MethodIndex, B Damping, b Frequency, hjd Depth, c LayerCount, D Tolerance,
+        // d IterationCount, E Seed, e Strain, F MaxSteps, f UseDamping, G UseSecondary.
+        public int a() => MethodIndex;
+        public double B() => Damping;
+        public double b() => Frequency;
+        public double hjd() => Depth;
+        public int c() => LayerCount;
+        public double D() => Tolerance;
+        public int d() => IterationCount;
+        public int E() => Seed;
+        public double e() => Strain;
+        public int F() => MaxSteps;
+        public bool f() => UseDamping;
+        public bool G() => UseSecondary;
+
         public static SeismicParameters CreateDefaults() => new SeismicParameters();
 
         public SeismicParameters Clone() => new SeismicParameters

@@ -25,12 +25,12 @@ public partial class MainForm : Form
             return;
         }
 
-        var xMax = seriler.Where(s => s.Samples.Count > 0).Select(s => s.Samples().Max()).DefaultIfEmpty(1).Max();
+        var xMax = seriler.Where(s => s.Samples.Count > 0).Select(s => s.Samples.Max()).DefaultIfEmpty(1).Max();
         var maksin = seriler.SelectMany(s => degerSecici(s)).Select(v => Math.Abs(v * olcek)).DefaultIfEmpty(1).Max();
         if (xMax <= 0) { xMax = 1; }
         // The time axis starts at the smallest sample time or at 0, whichever is lower. xMax is
         // forced positive first, so the axis span is never zero.
-        var yAdim = Math.Min(0, seriler.Where(s => s.Samples.Count > 0).Select(s => s.Samples().Min()).DefaultIfEmpty(0).Min());
+        var yAdim = Math.Min(0, seriler.Where(s => s.Samples.Count > 0).Select(s => s.Samples.Min()).DefaultIfEmpty(0).Min());
         var xUzunluk = xMax - yAdim;
         // All-zero values would make the amplitude 0 and the y mapping divide by zero.
         if (maksin <= 0) { maksin = 1; }
@@ -101,12 +101,12 @@ public partial class MainForm : Form
         // record, the spectrum is valid and the scale factor differs from 1 by more than 1e-9.
         var cevreselVarMi = cevresel is not null && !ReferenceEquals(cevresel, secili.Second) && IsSpectrumValid && Math.Abs(scaleFactor - 1) > 1e-9;
         var secilinOncekiRengi = secili.First().HighlightColor();
-        var cevreselOncekiRengi = secili.Second.HighlightColor();
+        var cevreselOncekiRengi = secili.Second.HighlightColor;
         // All three original colors are captured before any is overwritten, because the records
         // may be the same object; each restore then returns the true original.
         var cevreselEslesmiOncekiRengi = cevresel?.HighlightColor() ?? Color.Empty;
         secili.First().HighlightColor(Color.RoyalBlue);
-        secili.Second.HighlightColor(Color.DarkOrange);
+        secili.Second.HighlightColor = Color.DarkOrange;
         if (cevresel is not null) { cevresel.HighlightColor(Color.SeaGreen); }
         // The overrides give DrawTraceChart a fixed palette through HighlightColor, and the
         // finally block restores the records' colors even if drawing throws.
@@ -117,7 +117,7 @@ public partial class MainForm : Form
             // SkipCount is Baseline divided by the second record's Depth, rounded; for example,
             // 0.5 / 0.01 gives 50. It stays 0 unless the form is initialized, Baseline exceeds
             // 1e-9 and Depth is positive.
-            secilenKolonSecenegi.SkipCount = IsInitialized && secilenKolonSecenegi.Baseline > 1e-9 && secili.Second.Depth() > 0 ? (int)Math.Round(secilenKolonSecenegi.Baseline / secili.Second.Depth()) : 0;
+            secilenKolonSecenegi.SkipCount = IsInitialized && secilenKolonSecenegi.Baseline > 1e-9 && secili.Second.Depth > 0 ? (int)Math.Round(secilenKolonSecenegi.Baseline / secili.Second.Depth) : 0;
             // Series are drawn in list order, so the shifted scaled copy is painted over the
             // matched and selected traces.
             var seriler = new List<SeismicRecord> { secili.First() };
@@ -127,10 +127,10 @@ public partial class MainForm : Form
             if (secilenKolonSecenegi.Baseline > 1e-9)
             {
                 using var font = new Font(Resources.Messages.UiFontName(), 7.5F);
-                var periyotlar = secili.Second.Readings();
+                var periyotlar = secili.Second.Readings;
                 // The visible count is capped at the number of readings, and the divisor is
                 // floored at 1e-9 so a zero Depth cannot divide by zero.
-                var gorunenAdet = Math.Min(periyotlar.Count, (int)Math.Round(secilenKolonSecenegi.Baseline / Math.Max(1e-9, secili.Second.Depth())));
+                var gorunenAdet = Math.Min(periyotlar.Count, (int)Math.Round(secilenKolonSecenegi.Baseline / Math.Max(1e-9, secili.Second.Depth)));
                 var toplam = 0D; var gorunen = 0D;
                 // This is the share of summed squared readings in the first visible samples; for
                 // readings 3 and 4 with one visible, it is 9 / 25 = 36 %. A zero total gives 0 %.
@@ -148,7 +148,7 @@ secilenKolonSecenegi.Baseline, oran), font, Brushes.DimGray, rect.Left + 80, rec
         finally
         {
             secili.First().HighlightColor(secilinOncekiRengi);
-            secili.Second.HighlightColor(cevreselOncekiRengi);
+            secili.Second.HighlightColor = cevreselOncekiRengi;
             if (cevresel is not null) { cevresel.HighlightColor(cevreselEslesmiOncekiRengi); }
         }
         using var gosterge = new Font(Resources.Messages.UiFontName(), 8F);
@@ -280,7 +280,7 @@ secilenKolonSecenegi.Baseline, oran), font, Brushes.DimGray, rect.Left + 80, rec
         var ortalamaSDegerleri = new List<double>(sDegeriAdedi);
         // Each mean uses only records whose Frequencies count equals the first record's sample
         // count; for 1.2, 1.4 and 1.0 the mean is 1.2. If no record qualifies, the mean is 0.
-        for (var i = 0; i < sDegeriAdedi; i++) { var yt = records2.Where(x => x.Frequencies.Count == sDegeriAdedi).Select(x => x.Frequencies()[i]).ToList(); ortalamaSDegerleri.Add(yt.Count > 0 ? yt.Average() : 0); }
+        for (var i = 0; i < sDegeriAdedi; i++) { var yt = records2.Where(x => x.Frequencies.Count == sDegeriAdedi).Select(x => x.Frequencies[i]).ToList(); ortalamaSDegerleri.Add(yt.Count > 0 ? yt.Average() : 0); }
         var targetDs = new List<double>(); var kolonBazOrani = new List<double>(); var linearIvmeSpk = new List<double>();
         if (IsSecondMode && alternativeScenarios.Count > 0 && targetSpectrum != null)
         {

@@ -747,14 +747,14 @@ public partial class MainForm : Form
         }
         else
         {
-            record.PrimaryPick(Analyze(record.Samples,
+            record.PrimaryPick = Analyze(record.Samples,
                 record.Readings, record.ArrivalTimes,
-                record.Velocities, record.Depth));
+                record.Velocities, record.Depth);
             record.PrimaryPick.SetDamping(damping);
             record.PrimaryPick.SetWeight(weight);
-            record.SecondaryPick(Analyze(record.Samples,
+            record.SecondaryPick = Analyze(record.Samples,
                 record.Offsets, record.Amplitudes,
-                record.Residuals, record.Depth));
+                record.Residuals, record.Depth);
         }
 
         // A depth within 1e-12 of 2.0 keeps what Analyze produced. Any other depth overwrites W,

@@ -83,7 +83,7 @@ public partial class MainForm : Form
         if (panel == PrintSheetSlot3Panel) return DrawTimeHistoryPlot(g, bounds, font, brush, record.Samples, record.Residuals.Select(DelegateCache.Instance.ConvertResidual2).ToList(), Resources.Messages.TimeLabel(), Resources.Messages.DisplacementLabel(), Color.SeaGreen, null, null, false, false, null, null);
         // Overlays the result's location record and the layer's source record on the same time
         // axis.
-        if (panel == PrintSheetSlot4Panel) return DrawComparisonPlot(g, bounds, font, brush, result.Location.Samples(), result.Location.Offsets().Select(DelegateCache.Instance.ConvertOffset2).ToList(), record.Samples, record.Offsets.Select(DelegateCache.Instance.ConvertOffset3).ToList(), Resources.Messages.TimeLabel(), Resources.Messages.AccelerationLabel(), null, null, false, false, null, null);
+        if (panel == PrintSheetSlot4Panel) return DrawComparisonPlot(g, bounds, font, brush, result.Location.Samples, result.Location.Offsets.Select(DelegateCache.Instance.ConvertOffset2).ToList(), record.Samples, record.Offsets.Select(DelegateCache.Instance.ConvertOffset3).ToList(), Resources.Messages.TimeLabel(), Resources.Messages.AccelerationLabel(), null, null, false, false, null, null);
 
         if (panel == GridlessPanel)
         {
@@ -123,8 +123,8 @@ public partial class MainForm : Form
             // instead of a division by zero. For example, a depth of 20 puts the marker at 0.025.
             return DrawTimeHistoryPlot(g, bounds, font, brush, reliefDist, reliefVal,
                 Resources.Messages.FrequencyLabel(), Resources.Messages.TransferRatioLabel(), Color.Firebrick, 100.0, vIsVsDist ? 0.1 : null, vIsVsDist, PrintSheetUnitCombo.SelectedIndex == 0,
-                result.Location.Depth() > 0 ? 0.5 / result.Location.Depth() : null,
-                result.Location.Depth() > 0 ? $"{Resources.Messages.MarkerLabelPrefix()}{(0.5 / result.Location.Depth()).ToString(Resources.Messages.NumberFormat())}{Resources.Messages.MarkerLabelSuffix()}" : null);
+                result.Location.Depth > 0 ? 0.5 / result.Location.Depth : null,
+                result.Location.Depth > 0 ? $"{Resources.Messages.MarkerLabelPrefix()}{(0.5 / result.Location.Depth).ToString(Resources.Messages.NumberFormat())}{Resources.Messages.MarkerLabelSuffix()}" : null);
         }
 
         // NaN when there are no layers.
@@ -196,10 +196,10 @@ public partial class MainForm : Form
         // Zone11 plots cumulative intensity in percent. Zone12 plots the same comparison as a
         // fraction.
         if (panel == PrintSheetZone11Panel)
-            return DrawComparisonPlot(g, bounds, font, brush, result.Location.Samples(), CumulativeIntensityPercent(result.Location), record.Samples, CumulativeIntensityPercent(record), Resources.Messages.TimeLabel(), Resources.Messages.IntensityLabel(), null, null, false, false, null, null);
+            return DrawComparisonPlot(g, bounds, font, brush, result.Location.Samples, CumulativeIntensityPercent(result.Location), record.Samples, CumulativeIntensityPercent(record), Resources.Messages.TimeLabel(), Resources.Messages.IntensityLabel(), null, null, false, false, null, null);
             
         if (panel == PrintSheetZone12Panel)
-            return DrawComparisonPlot(g, bounds, font, brush, result.Location.Samples(), CumulativeIntensityFraction(result.Location), record.Samples, CumulativeIntensityFraction(record), Resources.Messages.TimeLabel(), Resources.Messages.CumulativeFractionLabel(), null, null, false, false, null, null);
+            return DrawComparisonPlot(g, bounds, font, brush, result.Location.Samples, CumulativeIntensityFraction(result.Location), record.Samples, CumulativeIntensityFraction(record), Resources.Messages.TimeLabel(), Resources.Messages.CumulativeFractionLabel(), null, null, false, false, null, null);
 
         return false;
     }

@@ -382,7 +382,7 @@ namespace GarbeRia
                     List<HistoryEntry> entries = state.Layers;
                     int pairedNumber = entries[entries.Count - 2].LayerNumber;
                     state.Layers.RemoveRange(state.Layers.Count - 2, 2);
-                    string remaining = ((state.Layers.Count > 0) ? $"{Resources.Messages.ActiveReversalPrefix()}{state.Layers[state.Layers.Count - 1].LayerNumber()}" : Resources.Messages.BackboneLabel());
+                    string remaining = ((state.Layers.Count > 0) ? $"{Resources.Messages.ActiveReversalPrefix()}{state.Layers[state.Layers.Count - 1].LayerNumber}" : Resources.Messages.BackboneLabel());
                     (notes ?? (notes = new List<string>())).Add($"{Resources.Messages.ReversalClosedPrefix()}{closedNumber}{Resources.Messages.ReversalPairSeparator()}{pairedNumber}{Resources.Messages.RemainingReversalPrefix()}{remaining}");
                 }
                 else

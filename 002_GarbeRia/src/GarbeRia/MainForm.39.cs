@@ -108,8 +108,8 @@ namespace GarbeRia
             var target = Math.Max(1e-12, period);
             var first = curve.Neighbours[0];
             var last = curve.Neighbours[curve.Neighbours.Count - 1];
-            if (target <= first.Porosity) return first.Coefficient5();
-            if (target >= last.Porosity) return last.Coefficient5();
+            if (target <= first.Porosity) return first.Coefficient5;
+            if (target >= last.Porosity) return last.Coefficient5;
             for (var i = 0; i < curve.Neighbours.Count - 1; i++)
             {
                 var left = curve.Neighbours[i];
@@ -118,10 +118,10 @@ namespace GarbeRia
                 var logLeft = Math.Log10(Math.Max(1e-12, left.Porosity));
                 var logRight = Math.Log10(Math.Max(1e-12, right.Porosity));
                 var fraction = (Math.Log10(target) - logLeft) / Math.Max(1e-12, logRight - logLeft);
-                return Lerp(left.Coefficient5(), right.Coefficient5(), fraction);
+                return Lerp(left.Coefficient5, right.Coefficient5, fraction);
             }
             // Reached only when no pair brackets the target, as with an unsorted table.
-            return last.Coefficient5();
+            return last.Coefficient5;
         }
 
         private (double fRatio, double maxFRatio) ComputeSpectralMisfit(SeismicRecord record, IReadOnlyList<double> standardPeriods, IReadOnlyList<double> standardValues, int factor)

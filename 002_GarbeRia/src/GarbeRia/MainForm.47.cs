@@ -333,11 +333,11 @@ partial class MainForm
                    var hsu = groupsByName[htf].Location;
                    // The series is rebuilt when amplitudes and offsets differ in length. This must
                    // run before the sync and the chart below, which use both lists together.
-                   if (hsu.Amplitudes().Count != hsu.Offsets().Count) RebuildSeries(hsu);
+                   if (hsu.Amplitudes.Count != hsu.Offsets.Count) RebuildSeries(hsu);
                    SyncRecordData(hsu);
                    // Spectra are recomputed only for records that are not visible. The order is
                    // rebuild, then sync, then spectra.
-                   if (!hsu.IsVisible()) UpdateRecordSpectra(hsu);
+                   if (!hsu.IsVisible) UpdateRecordSpectra(hsu);
 
                    rapor.AddInfo(htf);
                    rapor.AddTable(new[] { Resources.Messages.aHY(), Resources.Messages.rl(), Resources.Messages.CF() }, BuildSummaryRows(hsu), new[] { 3600, 2500, 1800 });
@@ -365,17 +365,17 @@ partial class MainForm
 
                // Stations without sample sets get no page, no heading and no tables. Later code
                // calls First() on SampleSets(), so this check must stay ahead of it.
-               if (bor.SampleSets().Count == 0)
+               if (bor.SampleSets.Count == 0)
                    continue;
 
                rapor.AddPageBreak();
-               rapor.AddWarning(Resources.Messages.BXW() + hdc + Resources.Messages.BCq() + bor.Description());
+               rapor.AddWarning(Resources.Messages.BXW() + hdc + Resources.Messages.BCq() + bor.Description);
 
-               rapor.AddParagraph(Resources.Messages.BGM() + bor.Title() + Resources.Messages.BXw() + (bor.IsLocked() ? (Resources.Messages.BXx()) : (Resources.Messages.BXX())) + Resources.Messages.BXY() + (bor.IsEnabled() ? (Resources.Messages.BSi()) : (Resources.Messages.BSI())) + Resources.Messages.FO(), false);
+               rapor.AddParagraph(Resources.Messages.BGM() + bor.Title + Resources.Messages.BXw() + (bor.IsLocked ? (Resources.Messages.BXx()) : (Resources.Messages.BXX())) + Resources.Messages.BXY() + (bor.IsEnabled ? (Resources.Messages.BSi()) : (Resources.Messages.BSI())) + Resources.Messages.FO(), false);
 
                // This cannot be empty because of the check above. The entry with the lowest key is
                // used as the reference record for the coordinate comparison.
-               var _sa2 = bor.SampleSets().OrderBy(DelegateCache.Instance.GetEntryKey).First();
+               var _sa2 = bor.SampleSets.OrderBy(DelegateCache.Instance.GetEntryKey).First();
                var yer = _sa2.Value;
                var mah = yer.Source();
                SyncRecordData(mah);
@@ -388,7 +388,7 @@ partial class MainForm
                    rapor.AddTable(new[]
                    {
                        Resources.Messages.aHY(), Resources.Messages.CF(), Resources.Messages.BSJ(), Resources.Messages.aRS(), Resources.Messages.afJ()
-                   }, BuildComparisonRows(bor.Location(), mah), null);
+                   }, BuildComparisonRows(bor.Location, mah), null);
 
                    using (var hk = DrawComparisonCharts(bor, yer))
                        rapor.AddImage(EncodeBitmapToPng(hk), hk.Width, hk.Height, 6.65, Resources.Messages.XH());
@@ -422,7 +422,7 @@ partial class MainForm
                    rapor.AddInfo(Resources.Messages.akn());
                    rapor.AddParagraph(Resources.Messages.agI(), false);
 
-                   var _feat10 = bor.SampleSets().Where(filtre.HasMatchingFrequency).Select(DelegateCache.Instance.DescribeEntry).ToList();
+                   var _feat10 = bor.SampleSets.Where(filtre.HasMatchingFrequency).Select(DelegateCache.Instance.DescribeEntry).ToList();
 
                    rapor.AddTable(new[] { Resources.Messages.rf(), Resources.Messages.BsE(), Resources.Messages.agZ(), Resources.Messages.agR(), Resources.Messages.BXy(),
                        Resources.Messages.BXZ(), Resources.Messages.aHZ(), Resources.Messages.aHB(), Resources.Messages.agT() }, _feat10, null);
@@ -432,14 +432,14 @@ partial class MainForm
                    var _han11 = new List<IReadOnlyList<string>>();
                    // The row count is the shortest of the four lists, so every direct index stays
                    // in range. With lengths 10, 10, 8 and 9, the table gets 8 rows.
-                   var _hdn12 = Math.Min(bor.Levels().Count, Math.Min(bor.Factors().Count, Math.Min(bor.Limits().Count, bor.Areas().Count)));
+                   var _hdn12 = Math.Min(bor.Levels.Count, Math.Min(bor.Factors.Count, Math.Min(bor.Limits.Count, bor.Areas.Count)));
                    for (int _htb13 = 0; _htb13 < _hdn12; _htb13++)
                        _han11.Add(new[]
                        {
-                           NumberFormatting.FormatNumber(bor.Levels()[_htb13], ReportCulture(), 4),
-                           FormatValueAt(bor.Factors(), _htb13, Resources.Messages.Bwh()),
-                           FormatValueAt(bor.Limits(), _htb13, Resources.Messages.es()),
-                           FormatValueAt(bor.Areas(), _htb13, Resources.Messages.es())
+                           NumberFormatting.FormatNumber(bor.Levels[_htb13], ReportCulture(), 4),
+                           FormatValueAt(bor.Factors, _htb13, Resources.Messages.Bwh()),
+                           FormatValueAt(bor.Limits, _htb13, Resources.Messages.es()),
+                           FormatValueAt(bor.Areas, _htb13, Resources.Messages.es())
                        });
                    rapor.AddTable(new[] { Resources.Messages.atm(), Resources.Messages.BsE(), Resources.Messages.agZ(), Resources.Messages.agR() }, _han11, null);
 
@@ -447,15 +447,15 @@ partial class MainForm
                    var _htn21 = new List<IReadOnlyList<string>>();
                    // Only Widths sets the row count. The other lists are read through the index
                    // helpers, not indexed directly.
-                   for (int _ubu22 = 0; _ubu22 < bor.Widths().Count; _ubu22++)
+                   for (int _ubu22 = 0; _ubu22 < bor.Widths.Count; _ubu22++)
                        _htn21.Add(new[]
                        {
-                           NumberFormatting.FormatNumber(bor.Widths()[_ubu22], ReportCulture(), 4),
-                           FormatRoundedAt(bor.Velocities(), _ubu22),
-                           FormatValueAt(bor.Damping(), _ubu22, Resources.Messages.es()),
-                           FormatValueAt(bor.Frequencies(), _ubu22, Resources.Messages.Bwh()),
-                           FormatValueAt(bor.Amplitudes(), _ubu22, Resources.Messages.es()),
-                           FormatValueAt(bor.Phases(), _ubu22, Resources.Messages.cI())
+                           NumberFormatting.FormatNumber(bor.Widths[_ubu22], ReportCulture(), 4),
+                           FormatRoundedAt(bor.Velocities, _ubu22),
+                           FormatValueAt(bor.Damping, _ubu22, Resources.Messages.es()),
+                           FormatValueAt(bor.Frequencies, _ubu22, Resources.Messages.Bwh()),
+                           FormatValueAt(bor.Amplitudes, _ubu22, Resources.Messages.es()),
+                           FormatValueAt(bor.Phases, _ubu22, Resources.Messages.cI())
                        });
                    rapor.AddTable(new[] { Resources.Messages.BLY(), Resources.Messages.Bmi(), Resources.Messages.BsF(), Resources.Messages.BXz(), Resources.Messages.BxA(), Resources.Messages.Bxa() }, _htn21, null);
 
@@ -477,32 +477,32 @@ partial class MainForm
                // Stations whose title starts with this prefix get the full result blocks. All
                // other stations get only the formula table in the else branch, and only when
                // formulas are selected.
-               if (bor.Title().StartsWith(Resources.Messages.BJM(), StringComparison.OrdinalIgnoreCase))
+               if (bor.Title.StartsWith(Resources.Messages.BJM(), StringComparison.OrdinalIgnoreCase))
                {
                    rapor.AddInfo(Resources.Messages.aFf());
-                   int hgf = bor.Boreholes().Count(DelegateCache.Instance.IsCheckNotSet);
+                   int hgf = bor.Boreholes.Count(DelegateCache.Instance.IsCheckNotSet);
                    // Max throws on an empty sequence, so a station with no boreholes reports 0 for
                    // both the highest index and the highest value.
-                   int hde = bor.Boreholes().Count == 0 ? 0 : bor.Boreholes().Max(DelegateCache.Instance.GetCheckIndex);
-                   double hdf = bor.Boreholes().Count == 0 ? 0 : bor.Boreholes().Max(DelegateCache.Instance.GetCheckValue);
-                   rapor.AddParagraph(Resources.Messages.BxD() + bor.Acceleration().ToString(Resources.Messages.aO()) + Resources.Messages.Bxd() + bor.Mode() + Resources.Messages.BxE() + bor.Boreholes().Count + Resources.Messages.Bxe() + hgf + Resources.Messages.BxF() + hde + Resources.Messages.Bxf() + hdf.ToString(Resources.Messages.BRf()) + Resources.Messages.FO(), false);
+                   int hde = bor.Boreholes.Count == 0 ? 0 : bor.Boreholes.Max(DelegateCache.Instance.GetCheckIndex);
+                   double hdf = bor.Boreholes.Count == 0 ? 0 : bor.Boreholes.Max(DelegateCache.Instance.GetCheckValue);
+                   rapor.AddParagraph(Resources.Messages.BxD() + bor.Acceleration.ToString(Resources.Messages.aO()) + Resources.Messages.Bxd() + bor.Mode + Resources.Messages.BxE() + bor.Boreholes.Count + Resources.Messages.Bxe() + hgf + Resources.Messages.BxF() + hde + Resources.Messages.Bxf() + hdf.ToString(Resources.Messages.BRf()) + Resources.Messages.FO(), false);
                    var hso = bor.Settings;
                    // The settings table is skipped when the station has no settings object.
                    if (hso != null)
                    {
                        rapor.AddTable(new[] { Resources.Messages.aKb(), Resources.Messages.rl() }, new List<IReadOnlyList<string>>
                        {
-                           new[] { Resources.Messages.BLp(), hso.ProjectName() },
-                           new[] { Resources.Messages.BSP(), hso.SiteName() },
-                           new[] { Resources.Messages.BxG(), NumberFormatting.FormatNumber(hso.Latitude(), ReportCulture(), 4) + Resources.Messages.Bcl() },
-                           new[] { Resources.Messages.adL(), NumberFormatting.FormatNumber(hso.Longitude(), ReportCulture(), 4) + Resources.Messages.Bcl() },
-                           new[] { Resources.Messages.aOF(), hso.BoreholeCount().ToString(ReportCulture()) },
-                           new[] { Resources.Messages.pz(), hso.Rows().ToString(ReportCulture()) },
-                           new[] { Resources.Messages.Bxg(), NumberFormatting.FormatNumber(hso.Temperature(), ReportCulture(), 4) + Resources.Messages.BDm() },
+                           new[] { Resources.Messages.BLp(), hso.ProjectName },
+                           new[] { Resources.Messages.BSP(), hso.SiteName },
+                           new[] { Resources.Messages.BxG(), NumberFormatting.FormatNumber(hso.Latitude, ReportCulture(), 4) + Resources.Messages.Bcl() },
+                           new[] { Resources.Messages.adL(), NumberFormatting.FormatNumber(hso.Longitude, ReportCulture(), 4) + Resources.Messages.Bcl() },
+                           new[] { Resources.Messages.aOF(), hso.BoreholeCount.ToString(ReportCulture()) },
+                           new[] { Resources.Messages.pz(), hso.Rows.ToString(ReportCulture()) },
+                           new[] { Resources.Messages.Bxg(), NumberFormatting.FormatNumber(hso.Temperature, ReportCulture(), 4) + Resources.Messages.BDm() },
                            new[] { Resources.Messages.BSq(), double.IsFinite(hso.PeakValue()) ? NumberFormatting.FormatNumber(hso.PeakValue(), ReportCulture(), 4) + Resources.Messages.BDm() : Resources.Messages.ah() },
                            new[] { Resources.Messages.BxH(), double.IsFinite(hso.PeakRatio()) ? hso.PeakRatio().ToString(Resources.Messages.es(), ReportCulture()) : Resources.Messages.ah() },
-                           new[] { Resources.Messages.ayK(), hso.PageCount().ToString(ReportCulture()) },
-                           new[] { Resources.Messages.aqm(), hso.Columns().ToString(ReportCulture()) },
+                           new[] { Resources.Messages.ayK(), hso.PageCount.ToString(ReportCulture()) },
+                           new[] { Resources.Messages.aqm(), hso.Columns.ToString(ReportCulture()) },
                            new[] { Resources.Messages.Bxh(), (hso.TotalTimeMs() / 1000d).ToString(Resources.Messages.cI(), ReportCulture()) + Resources.Messages.Bcl() },
                            new[] { Resources.Messages.BxI(), (hso.SetupTimeMs() / 1000d).ToString(Resources.Messages.cI(), ReportCulture()) + Resources.Messages.Bcl() + (hso.TotalTimeMs() > 0 ? (Resources.Messages.Bxi() + (100.0 * hso.SetupTimeMs() / hso.TotalTimeMs()).ToString(Resources.Messages.cK(), ReportCulture()) + Resources.Messages.cO()) : Resources.Messages.ai()) },
                            new[] { Resources.Messages.BxJ(), (hso.SolveTimeMs() / 1000d).ToString(Resources.Messages.cI(), ReportCulture()) + Resources.Messages.Bcl() + (hso.TotalTimeMs() > 0 ? (Resources.Messages.Bxi() + (100.0 * hso.SolveTimeMs() / hso.TotalTimeMs()).ToString(Resources.Messages.cK(), ReportCulture()) + Resources.Messages.cO()) : Resources.Messages.ai()) },
@@ -515,16 +515,16 @@ partial class MainForm
                            new[] { Resources.Messages.Bxm(), (hso.MeanTimeMs() / 1000d).ToString(Resources.Messages.cI(), ReportCulture()) + Resources.Messages.Bcl() },
                            new[] { Resources.Messages.BxN(), (hso.MaxTimeMs() / 1000d).ToString(Resources.Messages.cI(), ReportCulture()) + Resources.Messages.Bcl() },
                            new[] { Resources.Messages.Bxn(), (hso.MinTimeMs() / 1000d).ToString(Resources.Messages.cI(), ReportCulture()) + Resources.Messages.Bcl() },
-                           new[] { Resources.Messages.uD(), hso.Sequence().ToString(ReportCulture()) },
-                           new[] { Resources.Messages.Pe(), hso.Pressure().ToString(Resources.Messages.BRf(), ReportCulture()) + Resources.Messages.BxO() },
+                           new[] { Resources.Messages.uD(), hso.Sequence.ToString(ReportCulture()) },
+                           new[] { Resources.Messages.Pe(), hso.Pressure.ToString(Resources.Messages.BRf(), ReportCulture()) + Resources.Messages.BxO() },
                            new[] { Resources.Messages.TK(), hso.Index().ToString(ReportCulture()) },
-                           new[] { Resources.Messages.ph(), hso.Rank2().ToString(ReportCulture()) },
-                           new[] { Resources.Messages.Bxo(), hso.Retries().ToString(ReportCulture()) },
-                           new[] { Resources.Messages.aNL(), hso.Status().ToString(Resources.Messages.cg(), ReportCulture()) + Resources.Messages.BxP() },
-                           new[] { Resources.Messages.aNP(), hso.StartTicks().ToString(Resources.Messages.cg(), ReportCulture()) + Resources.Messages.Bfi() + hso.EndTicks().ToString(Resources.Messages.cg(), ReportCulture()) + Resources.Messages.Bfi() + hso.ElapsedTicks().ToString(Resources.Messages.cg(), ReportCulture()) },
-                           new[] { Resources.Messages.aNN(), hso.Elevation().ToString(Resources.Messages.cK(), ReportCulture()) + Resources.Messages.Bxp() },
-                           new[] { Resources.Messages.aNO(), hso.Revision().ToString(ReportCulture()) },
-                           new[] { Resources.Messages.aNM(), hso.Priority().ToString(ReportCulture()) },
+                           new[] { Resources.Messages.ph(), hso.Rank2.ToString(ReportCulture()) },
+                           new[] { Resources.Messages.Bxo(), hso.Retries.ToString(ReportCulture()) },
+                           new[] { Resources.Messages.aNL(), hso.Status.ToString(Resources.Messages.cg(), ReportCulture()) + Resources.Messages.BxP() },
+                           new[] { Resources.Messages.aNP(), hso.StartTicks.ToString(Resources.Messages.cg(), ReportCulture()) + Resources.Messages.Bfi() + hso.EndTicks.ToString(Resources.Messages.cg(), ReportCulture()) + Resources.Messages.Bfi() + hso.ElapsedTicks.ToString(Resources.Messages.cg(), ReportCulture()) },
+                           new[] { Resources.Messages.aNN(), hso.Elevation.ToString(Resources.Messages.cK(), ReportCulture()) + Resources.Messages.Bxp() },
+                           new[] { Resources.Messages.aNO(), hso.Revision.ToString(ReportCulture()) },
+                           new[] { Resources.Messages.aNM(), hso.Priority.ToString(ReportCulture()) },
                            new[] { Resources.Messages.BxQ(), NumberFormatting.FormatNumber(hso.RangeLowerA(), ReportCulture(), 4) + Resources.Messages.Bfi() + NumberFormatting.FormatNumber(hso.RangeUpperA(), ReportCulture(), 4) + Resources.Messages.BDw() },
                            new[] { Resources.Messages.Bxq(), hso.RatioA().ToString(Resources.Messages.gd()) + Resources.Messages.Bfi() + hso.RatioB().ToString(Resources.Messages.gd()) },
                            new[] { Resources.Messages.aSq(), hso.RatioC().ToString(Resources.Messages.gd()) + Resources.Messages.Bfi() + hso.RatioD().ToString(Resources.Messages.gd()) },
@@ -537,16 +537,16 @@ partial class MainForm
                            new[] { Resources.Messages.BxU(), double.IsFinite(hso.FitQuality()) ? hso.FitQuality().ToString(Resources.Messages.gd(), ReportCulture()) : Resources.Messages.ah() }
                        }, null);
                        // The statistics table is written only when the station has rows.
-                       if (bor.Rows().Count > 0)
+                       if (bor.Rows.Count > 0)
                        {
-                           var turler = bor.Rows().Select(DelegateCache.Instance.DescribeStatistics).ToList();
+                           var turler = bor.Rows.Select(DelegateCache.Instance.DescribeStatistics).ToList();
                            rapor.AddTable(new[] { Resources.Messages.uT(), Resources.Messages.Bns(), Resources.Messages.aRw(), Resources.Messages.arb(), Resources.Messages.Bxu(), Resources.Messages.BsA() }, turler, null);
                        }
                    }
 
                    // Invisible stations skip the load and trace blocks. Comment and header tables
                    // are still written.
-                   if (bor.IsVisible())
+                   if (bor.IsVisible)
                    {
                        // The validity flag is read once and drives every title, paragraph and
                        // footnote choice in this block.
@@ -559,7 +559,7 @@ partial class MainForm
                            // An empty lookup gets a single footnote and skips every lookup-based
                            // table. The else branch calls First() on the lookup values, which
                            // throws on an empty sequence, so this guard must stay.
-                           if (bor.Lookup().Count == 0)
+                           if (bor.Lookup.Count == 0)
                            {
                                rapor.AddFootnote(Resources.Messages.vK());
                            }
@@ -567,7 +567,7 @@ partial class MainForm
                            {
                                // The flagged subset is ordered by gain. The full lookup list is
                                // written separately below.
-                               var secilenTablo = bor.Lookup().Values.Where(DelegateCache.Instance.IsSampleDFlag)
+                               var secilenTablo = bor.Lookup.Values.Where(DelegateCache.Instance.IsSampleDFlag)
                                                         .OrderBy(DelegateCache.Instance.GetSampleGainAlt)
                                                         .Select(DelegateCache.Instance.ExportFullRow).ToList();
                                if (secilenTablo.Count > 0)
@@ -581,7 +581,7 @@ partial class MainForm
 
                                // The lookup is sorted once by period, and the three tables below
                                // reuse that list so their rows line up.
-                               var sirali = bor.Lookup().Values.OrderBy(DelegateCache.Instance.ReadPeriod).ToList();
+                               var sirali = bor.Lookup.Values.OrderBy(DelegateCache.Instance.ReadPeriod).ToList();
 
                                var boru_siniflari_raporu = sirali.Select(DelegateCache.Instance.ExportShortRow).ToList();
                                rapor.AddInfo(Resources.Messages.aHO());
@@ -601,14 +601,14 @@ partial class MainForm
 
                                // The two sums use different confidence filters and different point
                                // selectors. The paragraph prints the medium one first.
-                               double _gst35 = bor.Lookup().Values.Where(DelegateCache.Instance.HasHighConfidence).Select(LookupPointC).Sum();
-                               double _gkay36 = bor.Lookup().Values.Where(DelegateCache.Instance.HasMediumConfidence).Select(LookupPointCAlt).Sum();
+                               double _gst35 = bor.Lookup.Values.Where(DelegateCache.Instance.HasHighConfidence).Select(LookupPointC).Sum();
+                               double _gkay36 = bor.Lookup.Values.Where(DelegateCache.Instance.HasMediumConfidence).Select(LookupPointCAlt).Sum();
                                rapor.AddParagraph(Resources.Messages.BxX() + _gkay36.ToString(Resources.Messages.Cw(), ReportCulture()) + Resources.Messages.Bxx() + _gst35.ToString(Resources.Messages.Cw(), ReportCulture()) + Resources.Messages.BxY(), false);
 
                                // This is the entry with the highest confidence. OrderByDescending
                                // is stable, so when several entries tie, the first one in
                                // enumeration order wins.
-                               var _tmf37 = bor.Lookup().Values.OrderByDescending(DelegateCache.Instance.ReadConfidence).First();
+                               var _tmf37 = bor.Lookup.Values.OrderByDescending(DelegateCache.Instance.ReadConfidence).First();
                                rapor.AddInfo(Resources.Messages.Bxy() + _tmf37.get_Id());
                                // The clearance is clamped at zero. With height 2.0 and limit 3.5
                                // it prints 0 instead of -1.5.
@@ -624,7 +624,7 @@ partial class MainForm
                                if (selection.IncludeFooters)
                                {
                                    rapor.AddInfo(Resources.Messages.Qb());
-                                   foreach (var e in bor.Lookup().Values.OrderBy(DelegateCache.Instance.ReadPeriodValue))
+                                   foreach (var e in bor.Lookup.Values.OrderBy(DelegateCache.Instance.ReadPeriodValue))
                                    {
                                        rapor.AddPageBreak();
                                        using (var _jsy69 = RenderTracePanels(e, 0, 1)) rapor.AddImage(EncodeBitmapToPng(_jsy69), _jsy69.Width, _jsy69.Height, 6.65, Resources.Messages.BpW() + e.get_Id() + Resources.Messages.BYc() + e.get_Depth().ToString(Resources.Messages.Cw(), ReportCulture()) + Resources.Messages.BYD());
@@ -650,7 +650,7 @@ partial class MainForm
 
                    if (selection.IncludeComments)
                        rapor.AddTable(new[] { Resources.Messages.MM(), Resources.Messages.BsO(), Resources.Messages.Bso(), Resources.Messages.BsP(), Resources.Messages.Bsp(), Resources.Messages.BsQ(), Resources.Messages.Bsq(), Resources.Messages.Cj() },
-                           bor.Boreholes().Select(DelegateCache.Instance.ExportComponentRow).ToList(), null);
+                           bor.Boreholes.Select(DelegateCache.Instance.ExportComponentRow).ToList(), null);
 
                    if (selection.IncludeHeaders)
                    {
@@ -658,7 +658,7 @@ partial class MainForm
                        // A section chart is drawn only for layers that have a matching entry with
                        // at least two offsets.
                        foreach (var z in Layers.OrderBy(DelegateCache.Instance.ReadSampleIndex))
-                           if (bor.LayerMap().TryGetValue(z.GetLayerNumber(), out var trs) && trs.Offsets().Count >= 2)
+                           if (bor.LayerMap.TryGetValue(z.GetLayerNumber(), out var trs) && trs.Offsets().Count >= 2)
                            {
                                rapor.AddPageBreak();
                                using (var trs2 = RenderSectionChart(z, trs)) rapor.AddImage(EncodeBitmapToPng(trs2), trs2.Width, trs2.Height, 6.65, z.GetTag() + Resources.Messages.BYe() + z.GetLayerNumber() + Resources.Messages.cu() + z.GetMidpoint().ToString(Resources.Messages.Cw()) + Resources.Messages.BYF());
@@ -669,7 +669,7 @@ partial class MainForm
                {
                    rapor.AddInfo(Resources.Messages.tP());
                    rapor.AddTable(new[] { Resources.Messages.axO(), Resources.Messages.mC(), Resources.Messages.Bsl(), Resources.Messages.BsM(), Resources.Messages.Bmk(), Resources.Messages.Bsm(), Resources.Messages.BsN(), Resources.Messages.Bsn(), Resources.Messages.Cj() },
-                       bor.Points().Select(DelegateCache.Instance.ExportModeRow).ToList(), null);
+                       bor.Points.Select(DelegateCache.Instance.ExportModeRow).ToList(), null);
                }
             }
 

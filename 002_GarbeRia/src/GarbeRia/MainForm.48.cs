@@ -203,9 +203,9 @@ public partial class MainForm : Form
         graphics.Clear(Color.White);
         // Three 350-high panels at 360 px spacing. Each overlays the group's location record on
         // the layer's source record.
-        DrawSeriesPlot(graphics, new Rectangle(0, 0, 1200, 350), Resources.Messages.axT(), group.Location.Samples(), group.Location.Offsets().Select(DelegateCache.Instance.ToGravityUnitsB).ToList(), layer.Source.Samples(), layer.Source.Offsets().Select(DelegateCache.Instance.ToGravityUnitsC).ToList(), Resources.Messages.Ep(), Resources.Messages.BK(), null, null, false, false, null, null);
-        DrawSeriesPlot(graphics, new Rectangle(0, 360, 1200, 350), Resources.Messages.ZI(), group.Location.Samples(), group.Location.Amplitudes().Select(DelegateCache.Instance.ToPercentC).ToList(), layer.Source.Samples(), layer.Source.Amplitudes().Select(DelegateCache.Instance.ToPercentD).ToList(), Resources.Messages.Ep(), Resources.Messages.Bl(), null, null, false, false, null, null);
-        DrawSeriesPlot(graphics, new Rectangle(0, 720, 1200, 350), Resources.Messages.Rf(), group.Location.Samples(), group.Location.Residuals().Select(DelegateCache.Instance.ToPercentE).ToList(), layer.Source.Samples(), layer.Source.Residuals().Select(DelegateCache.Instance.ToPercentF).ToList(), Resources.Messages.Ep(), Resources.Messages.Bm(), null, null, false, false, null, null);
+        DrawSeriesPlot(graphics, new Rectangle(0, 0, 1200, 350), Resources.Messages.axT(), group.Location.Samples, group.Location.Offsets.Select(DelegateCache.Instance.ToGravityUnitsB).ToList(), layer.Source.Samples, layer.Source.Offsets.Select(DelegateCache.Instance.ToGravityUnitsC).ToList(), Resources.Messages.Ep(), Resources.Messages.BK(), null, null, false, false, null, null);
+        DrawSeriesPlot(graphics, new Rectangle(0, 360, 1200, 350), Resources.Messages.ZI(), group.Location.Samples, group.Location.Amplitudes.Select(DelegateCache.Instance.ToPercentC).ToList(), layer.Source.Samples, layer.Source.Amplitudes.Select(DelegateCache.Instance.ToPercentD).ToList(), Resources.Messages.Ep(), Resources.Messages.Bl(), null, null, false, false, null, null);
+        DrawSeriesPlot(graphics, new Rectangle(0, 720, 1200, 350), Resources.Messages.Rf(), group.Location.Samples, group.Location.Residuals.Select(DelegateCache.Instance.ToPercentE).ToList(), layer.Source.Samples, layer.Source.Residuals.Select(DelegateCache.Instance.ToPercentF).ToList(), Resources.Messages.Ep(), Resources.Messages.Bm(), null, null, false, false, null, null);
         return bitmap;
     }
 
@@ -217,26 +217,26 @@ public partial class MainForm : Form
         DrawSeriesPlot(graphics, new Rectangle(0, 0, 1200, 580), Resources.Messages.anU(), group.Zs, group.Offsets, layer.Stresses, layer.Strains, Resources.Messages.BGe(), Resources.Messages.BGF(), 10.0, 0.01, true, false, 0.1, 0.05);
         // Spectra are refreshed before BackSettings positions are read below. The first panel
         // above does not read them.
-        if (!group.Location.IsVisible())
+        if (!group.Location.IsVisible)
             UpdateRecordSpectra(group.Location);
-        if (!layer.Source.IsVisible())
+        if (!layer.Source.IsVisible)
             UpdateRecordSpectra(layer.Source);
         // The upper bound is the larger of the two records' finite position maxima, capped at 100.
         // A record with no finite positions counts as 1.
-        double maxValue = Math.Min(100.0, Math.Max(group.Location.BackSettings().GetPositions().Where(double.IsFinite).DefaultIfEmpty(1.0).Max(), layer.Source.BackSettings().GetPositions().Where(double.IsFinite).DefaultIfEmpty(1.0).Max()));
+        double maxValue = Math.Min(100.0, Math.Max(group.Location.BackSettings.GetPositions().Where(double.IsFinite).DefaultIfEmpty(1.0).Max(), layer.Source.BackSettings.GetPositions().Where(double.IsFinite).DefaultIfEmpty(1.0).Max()));
         // Takes the smallest positive finite value over both records' positions and group.Xs(),
         // defaulting to 0.01.
         double minValue = new double[3]
         {
-            group.Location.BackSettings().GetPositions().Where(DelegateCache.Instance.IsPositiveFiniteC).DefaultIfEmpty(0.01).Min(),
-            layer.Source.BackSettings().GetPositions().Where(DelegateCache.Instance.IsPositiveFiniteD).DefaultIfEmpty(0.01).Min(),
+            group.Location.BackSettings.GetPositions().Where(DelegateCache.Instance.IsPositiveFiniteC).DefaultIfEmpty(0.01).Min(),
+            layer.Source.BackSettings.GetPositions().Where(DelegateCache.Instance.IsPositiveFiniteD).DefaultIfEmpty(0.01).Min(),
             group.Xs.Where(DelegateCache.Instance.IsPositiveFiniteE).DefaultIfEmpty(0.01).Min()
         }.Where(DelegateCache.Instance.IsPositiveFiniteF).DefaultIfEmpty(0.01).Min();
         // Clamps the lower bound to between 0.0001 and half of maxValue, so it stays below the
         // upper bound. Example: maxValue 1 and minValue 0.8 give 0.5. maxValue 100 and minValue
         // 0.00001 give 0.0001.
         minValue = Math.Max(0.0001, Math.Min(minValue, Math.Max(0.0001, maxValue * 0.5)));
-        DrawSeriesPlot(graphics, new Rectangle(0, 595, 1200, 580), Resources.Messages.BYy(), group.Location.BackSettings().GetPositions(), group.Location.BackSettings().GetVelocities(), layer.Source.BackSettings().GetPositions(), layer.Source.BackSettings().GetVelocities(), Resources.Messages.Be(), Resources.Messages.BEd(), maxValue, minValue, true, true, null, null);
+        DrawSeriesPlot(graphics, new Rectangle(0, 595, 1200, 580), Resources.Messages.BYy(), group.Location.BackSettings.GetPositions(), group.Location.BackSettings.GetVelocities(), layer.Source.BackSettings.GetPositions(), layer.Source.BackSettings.GetVelocities(), Resources.Messages.Be(), Resources.Messages.BEd(), maxValue, minValue, true, true, null, null);
         DrawChartFrame(graphics, new Rectangle(0, 1190, 1200, 580), Resources.Messages.BYZ(), group.Xs, group.Ys, Resources.Messages.Be(), Resources.Messages.BRP(), Color.Firebrick, maxValue, minValue, true, true);
         return bitmap;
     }

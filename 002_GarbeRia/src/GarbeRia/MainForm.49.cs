@@ -133,8 +133,8 @@ public partial class MainForm : Form
             g.Clear(Color.White);
             // The left half plots the cumulative intensity as a percentage and the right half as a
             // fraction. Each half is 600 px wide.
-            DrawSeriesPlot(g, new Rectangle(0, 0, 600, 430), Resources.Messages.aCs(), result.Location.Samples(), CumulativeIntensityPercent(result.Location), layer.Source.Samples(), CumulativeIntensityPercent(layer.Source), Resources.Messages.Ep(), Resources.Messages.eZ());
-            DrawSeriesPlot(g, new Rectangle(600, 0, 600, 430), Resources.Messages.Byb(), result.Location.Samples(), CumulativeIntensityFraction(result.Location), layer.Source.Samples(), CumulativeIntensityFraction(layer.Source), Resources.Messages.Ep(), Resources.Messages.BRq());
+            DrawSeriesPlot(g, new Rectangle(0, 0, 600, 430), Resources.Messages.aCs(), result.Location.Samples, CumulativeIntensityPercent(result.Location), layer.Source.Samples, CumulativeIntensityPercent(layer.Source), Resources.Messages.Ep(), Resources.Messages.eZ());
+            DrawSeriesPlot(g, new Rectangle(600, 0, 600, 430), Resources.Messages.Byb(), result.Location.Samples, CumulativeIntensityFraction(result.Location), layer.Source.Samples, CumulativeIntensityFraction(layer.Source), Resources.Messages.Ep(), Resources.Messages.BRq());
             return bitmap;
         }
     }

@@ -275,7 +275,7 @@ public partial class MainForm : Form
 		int added = 0;
 		foreach (AnalysisResult2 result in records2)
 		{
-			string name = result.Second.Name();
+			string name = result.Second.Name;
 			if (names.Add(name))
 			{
 				PrintSectionList.Items.Add(name, isChecked: true);

@@ -113,7 +113,7 @@ public partial class MainForm : Form
     /// although the lists themselves stay mutable. The range defaults match ChartState's defaults
     /// but are separate literals.
     /// </summary>
-    private sealed class AnalysisResult3
+    private sealed partial class AnalysisResult3
     {
         /// <summary>
         /// The field initializer runs before any init accessor, so the resource lookup happens on
@@ -599,7 +599,7 @@ public partial class MainForm : Form
     /// Min, max and average are init-only and are not computed from Samples. Count and Threshold
     /// are the only members that can be set after construction.
     /// </summary>
-    private sealed class ActiveSelection
+    private sealed partial class ActiveSelection
     {
         private readonly double minValue;
 

@@ -36,7 +36,7 @@ public partial class MainForm : Form
     /// This is a plain holder with no validation. Counts, indexes, ranges and list contents are
     /// kept consistent only by the code that fills them.
     /// </summary>
-    private sealed class AnalysisResult5
+    private sealed partial class AnalysisResult5
     {
         /// <summary>
         /// This field initializer runs on every construction, so each new instance reads its

@@ -125,7 +125,7 @@ namespace GarbeRia
         /// and every comparison with it is false, so test with double.IsNaN. Amplitude, FirstBreak
         /// and MaxOffset start at 0 instead.
         /// </summary>
-        private sealed class AnalysisProgress2
+        private sealed partial class AnalysisProgress2
         {
             public double Amplitude { get; set; }
             /// <summary>

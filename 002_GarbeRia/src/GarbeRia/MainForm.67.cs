@@ -939,7 +939,7 @@ public partial class MainForm : Form
             if (this.StageByKey.TryGetValue(dc, out dd) && this.ResultByKey.TryGetValue(dc, out de))
             {
                double dh = this.Frequencies[cy];
-               MainForm.IntegrateStep(de, dd, db, da, ci[cy].Profile.Bottom(), ci[cy].Profile.Top(), co, cc);
+               MainForm.IntegrateStep(de, dd, db, da, ci[cy].Profile.Bottom, ci[cy].Profile.Top, co, cc);
                double di = de.get_Mean();
                // Refinement runs only in Detailed mode and only when the integrated mean moved
                // from the stored frequency by more than 1e-14. cu then triggers the increment

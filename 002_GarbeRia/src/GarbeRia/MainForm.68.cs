@@ -46,7 +46,7 @@ public partial class MainForm : Form
             // entries.
             for (int i = 0; i < ColumnCount; i++)
             {
-                double num2 = modes[i].Profile.Top();
+                double num2 = modes[i].Profile.Top;
                 num = Math.Max(num, Math.Abs(num2 - cm[i]) * 100.0);
             }
             // The tolerance test applies only when cf is set. The 1e-12 margin stops a change
@@ -420,7 +420,7 @@ public partial class MainForm : Form
         }
     }
 
-    private sealed class DetailContext
+    private sealed partial class DetailContext
     {
         public DataGridViewRow ActiveRow;
 

@@ -27,7 +27,7 @@ namespace GarbeRia
                 MessageDialogs.ShowMessage(this, Lang.Translate(Messages.bdJ() + resultsById.Count + Messages.GF() + Layers.Count + Messages.bdj()), Lang.Translate(Messages.bdK()), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
-            if (Layers.Any(HasFewPoints))
+            if (Layers.Any(DelegateCache.Instance.HasFewPoints))
             {
                 MessageDialogs.ShowMessage(this, Lang.Translate(Messages.aFi()), Lang.Translate(Messages.aiV()), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
@@ -109,7 +109,7 @@ namespace GarbeRia
                 RefreshExportOptions();
                 InvalidateAllControls();
                 mainTabs2.SelectedTab = PrintPreviewTab;
-                bool flag = groupsByName.Values.Any(HasEntriesAlt);
+                bool flag = groupsByName.Values.Any(DelegateCache.Instance.HasEntriesAlt);
                 ExportTabs.SelectedTab = (flag ? PrintSheetTab11 : PrintSheetTab01);
                 if (flag)
                 {
@@ -122,7 +122,7 @@ namespace GarbeRia
                     ModeDescriptionLabel.ForeColor = Color.DarkOrange;
                 }
                 UpdateControlsEnabled();
-                int okCount = groupsByName.Values.Count(IsRecordCheckedFlag);
+                int okCount = groupsByName.Values.Count(DelegateCache.Instance.IsRecordCheckedFlag);
                 if (runOptions.GetIsLocked() && !flag)
                 {
                     ModeDescriptionLabel.Text = Lang.Translate(Messages.aFk() + GetValidationMessage());

@@ -287,7 +287,7 @@ public partial class MainForm
         report.AppendLine("En takımulama olarak secilen RSM ayarları:");
         report.AppendLine(dialog.Summary);
         report.AppendLine();
-        foreach (var index in dialog.SelectedIndices) report.AppendLine($"- {candidates[index].Title()} — korelasyon={dialog.Scores()[index]}{Resources.Messages.CB()}");
+        foreach (var index in dialog.SelectedIndices) report.AppendLine($"- {candidates[index].Title} — korelasyon={dialog.Scores()[index]}{Resources.Messages.CB()}");
         AppendStatus(report.ToString());
         AppendLogEntry("RSM-şişirme-altıı bitti", dialog.Summary);
         RefreshResultsView();

@@ -147,7 +147,7 @@ public partial class MainForm
         public void SetBias(double value) => Bias = value;
     }
 
-    private sealed class BandResult
+    private sealed partial class BandResult
     {
         public double MinDepth { get; set; }
         public double MaxDepth { get; set; }
@@ -162,7 +162,7 @@ public partial class MainForm
         public double UpperLimit { get; set; } = double.NaN;
     }
 
-    private sealed class Accumulator
+    private sealed partial class Accumulator
     {
         public int ScanStart { get; set; }
         public int ScanEnd { get; set; }
@@ -177,7 +177,7 @@ public partial class MainForm
         public bool ScanInverted { get; set; }
     }
 
-    private sealed class Integrator
+    private sealed partial class Integrator
     {
         public SeismicRecord Source { get; set; } = null!;
         public bool IsValid { get; set; }
@@ -236,7 +236,7 @@ public partial class MainForm
     /// <summary>
     /// This is a record struct, so two instances are equal when all four fields match.
     /// </summary>
-    private readonly record struct Coefficients(double Depth, double Velocity, double Time, bool IsSurface)
+    private readonly partial record struct Coefficients(double Depth, double Velocity, double Time, bool IsSurface)
     {
         /// <summary>
         /// Points produce IsSurface false. Depth is taken from GetYield() and Velocity from

@@ -3796,4 +3796,7 @@ internal static class Messages
     public static string zY() => string.Empty;
     public static string zZ() => string.Empty;
     public static string zw() => string.Empty;
+    public static string @as() => string.Empty;
+    public static string @do() => string.Empty;
+    public static string @or() => string.Empty;
 }

@@ -41,5 +41,11 @@ namespace BrireVio.RetainingStructures
         /// Stays null unless set, so an absent result differs from a failed check (false).
         /// </summary>
         public bool? GovdeSiyrilmaYeterli { get; init; }
+
+        /// <summary>Aktif ankrajın kapasitesi yeterli mi: kullanım oranı ≤ 1.</summary>
+        public bool AktifUygun => KullanimOrani <= 1.0 + 1e-9;
+
+        /// <summary>Serbest boy yeterli mi.</summary>
+        public bool Uygun => SerbestBoyYeterli;
     }
 }

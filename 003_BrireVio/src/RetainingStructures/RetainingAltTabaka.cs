@@ -65,7 +65,7 @@ public static class RetainingAltTabaka
         // Embedment is measured from the passive-side surface and never goes negative.
         var df1 = Math.Max(0, df - onYuzey);
         var suKot = wall.HasGroundwater
-            ? RetainingGeometry.SuDerinlikleriDuvarUstunden(wall).GwlTo
+            ? RetainingGeometry.SuDerinlikleriDuvarUstunden(wall).WaterDepth
             : double.MaxValue;
         // Overburden comes from the passive-side profile, while layers and resistance come from
         // the retained-side profile; both fall back to the shared profile when empty.

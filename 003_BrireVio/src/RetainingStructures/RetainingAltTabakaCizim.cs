@@ -40,7 +40,7 @@ internal sealed class RetainingAltTabakaCizim : GrafikKontrol
         // A curve needs two points, so a single row is drawn only as a marker.
         if (_s.Count >= 2)
             ex.Egri(g, _s.OrderBy(x => x.Z).Select(x => (Math.Min(x.Oran, oMax), x.Z)),
-                Ciz.Dusey, sertlik: true);
+                Ciz.Dusey, dolgu: true);
         foreach (var s in _s)
         {
             bool asim = s.Oran > 1;

@@ -91,4 +91,15 @@ public sealed record RetainingAnalysisResult(
 
  /// <summary>Taşıma oranı ≤ 1.0 ise ve tabanda çekme yoksa OK.</summary>
  public bool BearingOk => BearingUtilization <= 1.0 && QMin >= -1e-6;
+
+ /// <summary>
+ /// Ankraj hükmü: ankraj yoksa null; aktif ankrajların kullanım oranı ≤ 1, hepsinin serbest boyu
+ /// yeterli ve gövde sıyrılması başarısız değilse true.
+ /// </summary>
+ public bool? AnkrajUygun => AnkrajHukumleri is null || AnkrajHukumleri.Count == 0
+     ? null
+     : AnkrajHukumleri.All(h => (!h.Aktif || h.AktifUygun) && h.Uygun && h.GovdeSiyrilmaYeterli != false);
+
+ /// <summary>En az bir Kranz bloğu çözüldüyse true.</summary>
+ public bool KranzCozuldu => KranzSatirlari?.Any(k => k.Cozuldu) == true;
 }

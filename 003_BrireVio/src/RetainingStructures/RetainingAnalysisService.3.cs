@@ -38,7 +38,7 @@ namespace BrireVio.RetainingStructures
         /// <summary>
         /// Temel tabanına kadar inen profilin her dilimindeki basıncı toprak, su, sürşarj, dinamik ve düşey bileşenlerine ayırır.
         /// </summary>
-        public static List<(double Depth, double MoLoad, double MaeLoad, double WaterLoad, double SurchargeLoad, double VerticalLoad)> BasincProfiliAyrintili(RetainingWallAlternative wall, RetainingModuleSettings settings)
+        public static List<(double Z, double Zemin, double Su, double Bulunabilirlik, double Din, double PrDin)> BasincProfiliAyrintili(RetainingWallAlternative wall, RetainingModuleSettings settings)
         {
             var seismic = Seismic(wall.Sds, wall.R);
             var height = Math.Max(Math.Max(0.1, wall.Height), RetainingGeometry.TemelTabanDerinligi(wall));
@@ -48,7 +48,7 @@ namespace BrireVio.RetainingStructures
             var kvSoil = Math.Max(0.05, 1d - seismic.Kv);
             double surchargeShift = SursarjSanalDuzlemKaydirmasi(wall);
             var top = ProfilUstKotu(wall);
-            var points = new List<(double Depth, double MoLoad, double MaeLoad, double WaterLoad, double SurchargeLoad, double VerticalLoad)>
+            var points = new List<(double Z, double Zemin, double Su, double Bulunabilirlik, double Din, double PrDin)>
             {
                 (top, 0, 0, 0, 0, 0)
             };
@@ -61,15 +61,15 @@ namespace BrireVio.RetainingStructures
             {
                 var step = (height - top) / 60d;
                 var z = top + step * i;
-                var earth = EarthResultant(wall, settings, 0, 0, 1, z).Force; var earthVertical = EarthResultant(wall, settings, 0, 0, 1, z).VerticalForce;
+                var earth = EarthResultant(wall, settings, 0, 0, 1, z).Force; var earthVertical = EarthResultant(wall, settings, 0, 0, 1, z).MinimumPay;
                 var dynamicEarth = DinamikEkUniform(wall, settings, seismic.Kh, seismic.Kv, kvSoil, z).Load;
                 var waterDepth1 = Math.Max(0d, z - waterDepth);
                 var water = 0.5 * settings.GammaWater * waterDepth1 * waterDepth1;
-                var surcharge = wall.Surcharges.Where(item => item.Type != RetainingSurchargeType.None)
+                var surcharge = wall.Surcharges.Where(item => item.Type != RetainingLoadType.Infinite)
                     .Sum(item => SurchargeHorizontalResultant(EtkinYuk(wall, item), height,
                         RetainingGeometry.SursarjYukDerinligi(wall, item),
                         z, surchargeShift, SursarjKaSiniri(wall)).Force);
-                // This is the line load of the vertical earth component for the slice, and it is
+                // This is the slice's line load from the minimum design pressure share, and it is
                 // subtracted from the earth line load when the point is added.
                 var vertical = (earthVertical - prevVertical) / step;
                 points.Add((z, (earth - prevEarth) / step - vertical, (water - prevWater) / step, (surcharge - prevSurcharge) / step, (dynamicEarth - prevDynamic) / step, vertical));
@@ -90,7 +90,7 @@ namespace BrireVio.RetainingStructures
             return Math.Min(0d, displayedTop);
         }
 
-        public static (double Depth, double DamageWidth, double WaterDepth) CatlakSuyuGeometrisi(
+        public static (double Zc, double SuluBoy, double ZeminDerinligi) CatlakSuyuGeometrisi(
             RetainingWallAlternative wall, RetainingModuleSettings settings)
         {
             var topDepth = Math.Clamp(wall.RetainedSurfaceDepth, 0d, Math.Max(0d, wall.Height - 0.1));
@@ -174,12 +174,12 @@ namespace BrireVio.RetainingStructures
             return (load, moment);
         }
 
-        public static List<(double Depth, double WaterLineLoad, double DynamicLineLoad)> BasincProfiliSuEkleri(
+        public static List<(double Depth, double Satir, double Cati)> BasincProfiliSuEkleri(
             RetainingWallAlternative wall, RetainingModuleSettings settings)
         {
             var height = Math.Max(Math.Max(0.1, wall.Height), RetainingGeometry.TemelTabanDerinligi(wall));
             var top = ProfilUstKotu(wall);
-            var points = new List<(double Depth, double WaterLineLoad, double DynamicLineLoad)>
+            var points = new List<(double Depth, double Satir, double Cati)>
             {
                 (top, 0, 0)
             };
@@ -205,10 +205,10 @@ namespace BrireVio.RetainingStructures
         {
             // Backfill decides when present. Otherwise the layer just below the water table
             // decides, and without groundwater the result is false.
-            if (wall.HasBackfill && wall.Backfill != null) return GranulerZemin(wall.Backfill);
+            if (wall.HasBackfill && wall.Backfill != null) return IsGranular(wall.Backfill);
             if (!wall.HasGroundwater) return false;
             var ground = RetainingGeometry.SuDerinlikleriDuvarUstunden(wall).WaterDepth;
-            return GranulerZemin(SoilAtDepth(wall.RetainedSoils, ground + 0.01));
+            return IsGranular(SoilAtDepth(wall.RetainedSoils, ground + 0.01));
         }
 
         public static string GecirimlilikUyarisi(RetainingWallAlternative wall)
@@ -257,7 +257,7 @@ namespace BrireVio.RetainingStructures
             moment += catlak.Moment + dinamikSu.Moment;
 
             var heelDepth = Math.Max(Math.Max(0.1, wall.Height), RetainingGeometry.TemelTabanDerinligi(wall));
-            foreach (var surcharge in wall.Surcharges.Where(item => item.Type != RetainingSurchargeType.None))
+            foreach (var surcharge in wall.Surcharges.Where(item => item.Type != RetainingLoadType.Infinite))
             {
                 // The surcharge shift is zero here, whereas the detailed profile passes
                 // SursarjSanalDuzlemKaydirmasi.

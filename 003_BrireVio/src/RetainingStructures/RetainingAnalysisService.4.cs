@@ -14,7 +14,7 @@ public static partial class RetainingAnalysisService
     /// Duvar arkasındaki zeminin yatay basınç bileşkesi: (kuvvet, tabana göre moment,
     /// minimum tasarım basıncından gelen ek pay).
     /// </summary>
-    private static (double, double, double) EarthResultant(RetainingWallAlternative wall,
+    private static (double Force, double MomentAtBase, double MinimumPay) EarthResultant(RetainingWallAlternative wall,
         RetainingModuleSettings settings, double kh, double kvForTheta, double verticalFactor,
         double? altSinir = null, double ekDerinlik = 0d,
         List<string>? tanimsiz = null, List<string>? catlakNotu = null)

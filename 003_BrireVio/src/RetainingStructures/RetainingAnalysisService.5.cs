@@ -7,7 +7,7 @@ public static partial class RetainingAnalysisService
 {
     /// <summary>Sürşarj yükünün (şerit, çizgi, nokta) yatay itki bileşkesini ve kesit tabanından ölçülen
     /// etki yüksekliğini derinlik boyunca sayısal integralle hesaplar.</summary>
-    private static (double Ka, double ZKaret) SurchargeHorizontalResultant(
+    private static (double Force, double MomentArm) SurchargeHorizontalResultant(
         RetainingSurcharge load, double H, double zYuk,
         double? zKesit = null, double xKaydir = 0.0, double kaUst = double.PositiveInfinity)
     {

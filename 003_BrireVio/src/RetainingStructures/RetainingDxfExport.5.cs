@@ -18,7 +18,7 @@ public static partial class RetainingDxfExport
         // for a very flat crop. All chain gaps scale with it.
         double g = Math.Max(0.5, kirpik.yMax - kirpik.yMin);
         double topY = RetainingGeometry.WallTopY(wall);
-        double tabanY = wb.yMin;
+        double tabanY = wb.MinY;
         double B = RetainingGeometry.BaseWidthFromPolygon(wall);
         double onKaziY = topY - RetainingGeometry.PassiveSurfaceDepth(wall);
         double arkaKaziY = topY - Math.Max(0, wall.RetainedSurfaceDepth);
@@ -39,7 +39,7 @@ public static partial class RetainingDxfExport
             double onTopuk = Math.Max(0, wall.ToeWidth);
             double govdeAlt = Math.Max(0, wall.StemThicknessBottom);
             double arkaTopuk = Math.Max(0, wall.RcHeelWidth);
-            double x0 = wb.xMin;
+            double x0 = wb.MinX;
             if (onTopuk > 1e-6)
                 p.OlcuYatay(x0, x0 + onTopuk, sacAracY, tabanY, $"a1 = {M(onTopuk)}");
             if (arkaTopuk > 1e-6)
@@ -50,11 +50,11 @@ public static partial class RetainingDxfExport
         {
             double plakOn = Math.Max(0, wall.ConcreteBaseToeExt);
             double plakArka = Math.Max(0, wall.ConcreteBaseHeelExt);
-            double x0 = wb.xMin;
+            double x0 = wb.MinX;
             if (plakOn > 1e-6)
                 p.OlcuYatay(x0, x0 + plakOn, sacAracY, tabanY, $"plak on = {M(plakOn)}");
             if (plakArka > 1e-6)
-                p.OlcuYatay(wb.xMax - plakArka, wb.xMax, sacAracY, tabanY, $"plak arka = {M(plakArka)}");
+                p.OlcuYatay(wb.MaxX - plakArka, wb.MaxX, sacAracY, tabanY, $"plak arka = {M(plakArka)}");
         }
 
         // Toplam genislik olcusu, alttaki dolu yazi kutularinin da altina iner.
@@ -67,7 +67,7 @@ public static partial class RetainingDxfExport
         double bOtelemeY = Math.Min(tabanY - m2, bExtremeY - p.Yazi * 1.2);
 
         // Toplam genislik (B)
-        p.OlcuYatay(wb.xMin, wb.xMax, bOtelemeY, tabanY, $"B = {M(B)}");
+        p.OlcuYatay(wb.MinX, wb.MaxX, bOtelemeY, tabanY, $"B = {M(B)}");
 
         // Duvar ust genisligi (c1) / tepe genisligi
         double tepeOtelemeY = kirpik.yMax + Math.Max(0.6, g * 0.07);
@@ -81,43 +81,43 @@ public static partial class RetainingDxfExport
             // The c1 dimension uses at least 0.20 m even when the top thickness is smaller.
             p.OlcuYatay(sxOn, sxOn + c1Kalinlik, tepeOtelemeY, topY, $"c1 = {M(c1Kalinlik)}");
             if (wall.RcStemFrontWiden > 1e-6)
-                p.OlcuYatay(wb.xMin + wall.ToeWidth, sxOn, tepeOtelemeY + Math.Max(0.6, g * 0.06),
+                p.OlcuYatay(wb.MinX + wall.ToeWidth, sxOn, tepeOtelemeY + Math.Max(0.6, g * 0.06),
                             topY, $"c2-1 = {M(wall.RcStemFrontWiden)}");
             if (wall.RcStemRearWiden > 1e-6)
-                p.OlcuYatay(sxOn + c1Kalinlik, wb.xMin + wall.ToeWidth + wall.StemThicknessBottom,
+                p.OlcuYatay(sxOn + c1Kalinlik, wb.MinX + wall.ToeWidth + wall.StemThicknessBottom,
                             tepeOtelemeY + Math.Max(0.6, g * 0.06), topY, $"c2-2 = {M(wall.RcStemRearWiden)}");
         }
         else
             p.OlcuYatay(sxOn, sxArka, tepeOtelemeY, topY, $"tepe = {M(sxArka - sxOn)}");
 
         // On taraf dusey zincirleri: Df, H, on kazi
-        double dfOtelemeX = wb.xMin - m4;
+        double dfOtelemeX = wb.MinX - m4;
         string dfYazi = $"Df = {M(wall.Embedment)}", hYazi = $"H = {M(topY - tabanY)}", onKaziYazi = $"on kazi = {M(topY - onKaziY)}";
         if (wall.Embedment > 1e-6)
-            p.OlcuDusey(tabanY, tabanY + wall.Embedment, dfOtelemeX, wb.xMin, dfYazi);
+            p.OlcuDusey(tabanY, tabanY + wall.Embedment, dfOtelemeX, wb.MinX, dfYazi);
 
         double plakKalinliguY = wall.WallType == RetainingWallType.ReinforcedConcrete ? wall.BaseThickness
             : wall.HasConcreteBase ? wall.ConcreteBaseThickness : 0;
         // The H chain goes left of both m5 and the Df label width plus a gap, so the Df text does
         // not overlap the H line.
-        double yChainTX = Math.Min(wb.xMin - m5, dfOtelemeX - YaziGenisligi(dfYazi, p.Yazi) - p.Yazi * 1.4);
-        p.OlcuDusey(tabanY, topY, yChainTX, wb.xMin, hYazi);
+        double yChainTX = Math.Min(wb.MinX - m5, dfOtelemeX - YaziGenisligi(dfYazi, p.Yazi) - p.Yazi * 1.4);
+        p.OlcuDusey(tabanY, topY, yChainTX, wb.MinX, hYazi);
 
         // The excavation chain steps further left by the larger of a minimum gap and the H label
         // width.
         double onChainTX = yChainTX - Math.Max(Math.Max(0.9, g * 0.1100), YaziGenisligi(hYazi, p.Yazi) + p.Yazi * 1.4);
         if (RetainingGeometry.PassiveSurfaceDepth(wall) > 1e-6)
-            p.OlcuDusey(onKaziY, topY, onChainTX, wb.xMin, onKaziYazi);
+            p.OlcuDusey(onKaziY, topY, onChainTX, wb.MinX, onKaziYazi);
 
         // Arka taraf dusey zincirleri: plak / govde, arka yuzey
-        double yChainCovBase = wb.xMax + m3;
+        double yChainCovBase = wb.MaxX + m3;
         if (plakKalinliguY > 1e-6)
         {
-            p.OlcuDusey(tabanY, tabanY + plakKalinliguY, yChainCovBase, wb.xMax, $"tb = {M(plakKalinliguY)}");
-            p.OlcuDusey(tabanY + plakKalinliguY, topY, yChainCovBase, wb.xMax, $"govde = {M(topY - tabanY - plakKalinliguY)}");
+            p.OlcuDusey(tabanY, tabanY + plakKalinliguY, yChainCovBase, wb.MaxX, $"tb = {M(plakKalinliguY)}");
+            p.OlcuDusey(tabanY + plakKalinliguY, topY, yChainCovBase, wb.MaxX, $"govde = {M(topY - tabanY - plakKalinliguY)}");
         }
         if (wall.RetainedSurfaceDepth > 1e-6)
-            p.OlcuDusey(arkaKaziY, topY, yChainCovBase + Math.Max(0.9, g * 0.1), wb.xMax, $"arka yuzey = {M(wall.RetainedSurfaceDepth)}");
+            p.OlcuDusey(arkaKaziY, topY, yChainCovBase + Math.Max(0.9, g * 0.1), wb.MaxX, $"arka yuzey = {M(wall.RetainedSurfaceDepth)}");
 
         // Taban disi
         if (wall.HasBaseKey && wall.BaseKeyDepth > 1e-6)
@@ -125,7 +125,7 @@ public static partial class RetainingDxfExport
             // A positive offset places the key explicitly. Otherwise it is centred under the stem
             // bottom and clamped at the base's left edge. Example: toe 1.0, stem 0.6, key 0.4
             // gives x0 = xMin + 1.1.
-            double keyX0 = wb.xMin + (wall.BaseKeyOffset > 1e-9 ? wall.BaseKeyOffset
+            double keyX0 = wb.MinX + (wall.BaseKeyOffset > 1e-9 ? wall.BaseKeyOffset
                 : Math.Max(0.0, wall.ToeWidth + wall.StemThicknessBottom / 2.0 - wall.BaseKeyWidth / 2.0));
             double keyX1 = keyX0 + wall.BaseKeyWidth;
             p.OlcuYatay(keyX0, keyX1, tabanY - m1 * 0.45, tabanY, $"dis b = {M(wall.BaseKeyWidth)}");
@@ -153,12 +153,12 @@ public static partial class RetainingDxfExport
             double spacing = onCephePay ? wall.FrontButtressSpacing : wall.RearButtressSpacing;
             // The next summary line starts 1.3 text heights below the Y returned for this one, so
             // the front and rear summaries stack downward under the B chain.
-            yChainFB = p.YaziYerlestir(wb.xMin, yChainFB, p.Yazi * 0.90, "OLCU",
+            yChainFB = p.YaziYerlestir(wb.MinX, yChainFB, p.Yazi * 0.90, "OLCU",
                 FormattableString.Invariant($"{(onCephePay ? "ON" : "ARKA")} PAYANDA: cikma {foot:0.00} m - et {webT:0.00} m - aks araligi {spacing:0.00} m (bkz. CEPHE ACILIMI)"), 0, 0, -p.Yazi * 1.3, false).Item2 - p.Yazi * 1.3;
         }
 
         // Kot yazilari: arka taraf zincirlerin disinda, on taraf zincirlerin solunda
-        double cotArkaX = Math.Max(wb.xMax + Math.Max(1.8, g * 0.22),
+        double cotArkaX = Math.Max(wb.MaxX + Math.Max(1.8, g * 0.22),
                                    yChainCovBase + p.Yazi * 0.4
                                    + Math.Max(YaziGenisligi($"govde = {M(topY - tabanY - plakKalinliguY)}", p.Yazi), YaziGenisligi($"tb = {M(plakKalinliguY)}", p.Yazi))
                                    + p.Yazi * 1.5);
@@ -167,14 +167,14 @@ public static partial class RetainingDxfExport
         string cSifir = (RetainingGeometry.MutlakKotVar(wall) ? KotYazisi(wall, 0) : "±0,00") + " (duvar ustu)";
         // The level text sits left of the excavation chain plus its own width, and at least 2 text
         // heights off the wall face.
-        double cotX = Math.Min(onChainTX - p.Yazi * 1.6 - YaziGenisligi(cSifir, p.Yazi) - p.Yazi * 1.0, wb.xMin - p.Yazi * 2.0);
+        double cotX = Math.Min(onChainTX - p.Yazi * 1.6 - YaziGenisligi(cSifir, p.Yazi) - p.Yazi * 1.0, wb.MinX - p.Yazi * 2.0);
         // Duvar ustu kot cizgisi ve yazisi
         p.Kesikli(sxOn, topY, cotX - p.Yazi * 0.6, topY, "KOT", 0, 0);
         p.Kot(cotX, topY, cSifir, false);
         if (Math.Abs(onKaziY - topY) > 1e-6)
         {
             string onKaziKot = KotYazisi(wall, onKaziY - topY) + " (on kazi)";
-            double cotOnX = Math.Min(onChainTX - p.Yazi * 1.2 - YaziGenisligi(onKaziKot, p.Yazi) - p.Yazi * 1.0, wb.xMin - p.Yazi * 2.0);
+            double cotOnX = Math.Min(onChainTX - p.Yazi * 1.2 - YaziGenisligi(onKaziKot, p.Yazi) - p.Yazi * 1.0, wb.MinX - p.Yazi * 2.0);
             p.Kot(cotOnX, onKaziY, onKaziKot, false);
         }
         if (Math.Abs(arkaKaziY - topY) > 1e-6)
@@ -185,10 +185,10 @@ public static partial class RetainingDxfExport
         if (plakKalinliguY > 1e-6)
         {
             // Plak ustu kotu - yalniz plak varsa
-            p.Line(wb.xMax, tabanY + plakKalinliguY, cotArkaX, tabanY + plakKalinliguY, "KOT");
+            p.Line(wb.MaxX, tabanY + plakKalinliguY, cotArkaX, tabanY + plakKalinliguY, "KOT");
             p.Kot(cotArkaX, tabanY + plakKalinliguY, KotYazisi(wall, tabanY + plakKalinliguY - topY) + " (plak ustu)", false);
         }
-        p.Line(wb.xMax, tabanY, cotArkaX, tabanY, "KOT");
+        p.Line(wb.MaxX, tabanY, cotArkaX, tabanY, "KOT");
         p.Kot(cotArkaX, tabanY, KotYazisi(wall, tabanY - topY) + " (temel tabani)", false);
         if (wall.HasBaseKey && wall.BaseKeyDepth > 1e-6)
             p.Kot(cotArkaX, tabanY - wall.BaseKeyDepth, KotYazisi(wall, tabanY - wall.BaseKeyDepth - topY) + " (dis alti)", false);

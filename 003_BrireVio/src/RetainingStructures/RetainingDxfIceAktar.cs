@@ -70,7 +70,7 @@ using QuadeLin.Ortak;
 
                 var notlar = new List<string>();
                 // Birden çok kapalı çevrim varsa EN BÜYÜK ALANLI olan duvar gövdesi sayılır.
-                var poligon = cevrimler.OrderByDescending(c => Math.Abs(RetainingGeometry.PolygonAreaCentroid(c).Alan)).First();
+                var poligon = cevrimler.OrderByDescending(c => Math.Abs(RetainingGeometry.PolygonAreaCentroid(c).Area)).First();
                 if (cevrimler.Count > 1) notlar.Add(OrtakDil.K("Çizimde {0} kapalı çevrim var; EN BÜYÜK ALANLI olan duvar gövdesi sayıldı. Yanlışsa çizimden diğerlerini silip yeniden alın.", cevrimler.Count));
 
                 // Birim denetimi ölçeksiz (ham) yüksekliğe göre yapılır.
@@ -150,7 +150,7 @@ using QuadeLin.Ortak;
                 var alanMerkez = RetainingGeometry.PolygonAreaCentroid(noktalar);
                 return new TasKesitOkuma(
                     true, noktalar, yukseklik, tabanGenisligi,
-                    Math.Abs(alanMerkez.Alan), ustGenislik, birim.ad, birim.carpan, birim.dosyadan, notlar,
+                    Math.Abs(alanMerkez.Area), ustGenislik, birim.ad, birim.carpan, birim.dosyadan, notlar,
                     "Kesit okundu.");
             }
 
@@ -298,7 +298,7 @@ using QuadeLin.Ortak;
                     {
                         nokta.RemoveAt(nokta.Count - 1);
                         // Loops of zero area, such as a line traced out and back, are dropped.
-                        if (Math.Abs(RetainingGeometry.PolygonAreaCentroid(nokta).Alan) > 1e-9) sonuc.Add(nokta);
+                        if (Math.Abs(RetainingGeometry.PolygonAreaCentroid(nokta).Area) > 1e-9) sonuc.Add(nokta);
                     }
                 }
                 return sonuc;

@@ -962,9 +962,9 @@ public static class RetainingGeometry
         return sonuc;
     }
 
-    public static List<(double, double, double, double, double)> BuildGabionCells(RetainingWallAlternative wall)
+    public static List<(double X0, double X1, double YAlt, double YUst, double Boy)> BuildGabionCells(RetainingWallAlternative wall)
     {
-        var hucreler = new List<(double, double, double, double, double)>();
+        var hucreler = new List<(double X0, double X1, double YAlt, double YUst, double Boy)>();
         foreach (var satir in BuildGabionRowBounds(wall).Select((r, i) => new { Row = r, Index = i }))
         {
             // The index matches BuildGabionRowBounds, which returns one tuple per row.
@@ -1163,14 +1163,14 @@ public static class RetainingGeometry
     {
         // Uniform loads start at the origin, others at their distance behind it, with negative
         // distances treated as 0.
-        return SurchargeOriginX(wall) + (s.Type == RetainingSurchargeType.Uniform ? 0 : Math.Max(0, s.Distance));
+        return SurchargeOriginX(wall) + (s.Type == RetainingLoadType.Infinite ? 0 : Math.Max(0, s.Distance));
     }
 
     private static double SursarjYukDerinligiX(RetainingWallAlternative wall, RetainingSurcharge s, double x)
     {
         // Uniform loads sit at the retained surface depth, no deeper than H − 0.1.
         double yuzeyDerinligi = Math.Clamp(wall.RetainedSurfaceDepth, 0, Math.Max(0, wall.Height - 0.1));
-        if (s.Type == RetainingSurchargeType.Uniform)
+        if (s.Type == RetainingLoadType.Infinite)
             return yuzeyDerinligi;
         // Takes the deepest of the stated depth, the surface depth and the ground level at the
         // load; ground above the wall top adds nothing. Example: stated 0.5 with ground 0.8 below
@@ -1193,7 +1193,7 @@ public static class RetainingGeometry
 
     public static bool SursarjGomulu(RetainingWallAlternative wall, RetainingSurcharge s)
     {
-        if (s.Type == RetainingSurchargeType.Uniform)
+        if (s.Type == RetainingLoadType.Infinite)
             return false;
         double yuzey = Math.Max(0, wall.RetainedSurfaceDepth);
         List<RPoint> zemin = wall.RetainedGround;
@@ -1318,7 +1318,7 @@ public static class RetainingGeometry
     /// Water depths below the wall top, (back, front): surface depth plus water depth below that
     /// surface.
     /// </summary>
-    public static (double, double) SuDerinlikleriDuvarUstunden(RetainingWallAlternative wall)
+    public static (double WaterDepth, double FrontWaterDepth) SuDerinlikleriDuvarUstunden(RetainingWallAlternative wall)
     {
         double arka = Math.Max(0, wall.RetainedSurfaceDepth) + Math.Max(0, wall.WaterDepthRetained);
         double on = PassiveSurfaceDepth(wall) + Math.Max(0, wall.WaterDepthPassive);
@@ -1689,7 +1689,7 @@ public static class RetainingGeometry
     /// Shoelace sums giving (area, cx, cy) for either winding, since cx and cy divide by the signed
     /// sum. A unit square gives (1, 0.5, 0.5); zero area gives the vertex average.
     /// </summary>
-    public static (double, double, double) PolygonAreaCentroid(IReadOnlyList<RPoint> points)
+    public static (double Area, double Cx, double Cy) PolygonAreaCentroid(IReadOnlyList<RPoint> points)
     {
         if (points.Count < 3)
             return (0, 0, 0);
@@ -1713,7 +1713,7 @@ public static class RetainingGeometry
         return (Math.Abs(alan), cx, cy);
     }
 
-    public static (double, double, double, double) WallBounds(RetainingWallAlternative wall)
+    public static (double MinX, double MaxX, double MinY, double MaxY) WallBounds(RetainingWallAlternative wall)
     {
         if (wall.WallPolygon.Count == 0)
             return (0, Math.Max(0.1, wall.BaseWidth), 0, Math.Max(0.1, wall.Height));

@@ -305,23 +305,23 @@ namespace BrireVio.RetainingStructures
         }
 
         /// <summary>
-        /// Any other level, including Bilgi, maps to the shared note level.
+        /// Any other level, including Bilgi, maps to the shared Uygun level.
         /// </summary>
         public static BekciSeviyesi OrtakSeviye(RetainingBulguDuzeyi duzey) => duzey switch
         {
-            RetainingBulguDuzeyi.Uyari => BekciSeviyesi.Uyari,
-            RetainingBulguDuzeyi.Hata => BekciSeviyesi.Hata,
-            _ => BekciSeviyesi.Bilgi
+            RetainingBulguDuzeyi.Uyari => BekciSeviyesi.Sinirda,
+            RetainingBulguDuzeyi.Hata => BekciSeviyesi.Riskli,
+            _ => BekciSeviyesi.Uygun
         };
 
         public static BekciBulgusu OrtakBulgu(IReadOnlyList<RetainingBulgu> bulgular)
         {
             ArgumentNullException.ThrowIfNull(bulgular);
-            // Max throws on an empty list, so an empty list falls back to Bilgi explicitly.
+            // Max throws on an empty list, so an empty list falls back to Uygun explicitly.
             var paket = new BekciBulgusu
             {
                 Baslik = OrtakDil.K("Dayanma girdi denetimi"),
-                Seviye = bulgular.Count == 0 ? BekciSeviyesi.Bilgi
+                Seviye = bulgular.Count == 0 ? BekciSeviyesi.Uygun
                     : bulgular.Max(x => OrtakSeviye(x.Duzey)),
                 Mesaj = Ozet(bulgular)
             };

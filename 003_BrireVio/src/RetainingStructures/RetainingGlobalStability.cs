@@ -42,8 +42,8 @@ namespace BrireVio.RetainingStructures
             var dilimler = raw.Slices.Select(d => new RetainingGocmeDilim(d.Number, d.X1, d.X2,
                 d.YTopLeft, d.YTopRight, d.YBaseLeft, d.YBaseRight, d.Weight, d.DrivingForce,
                 d.ResistingForce, d.AlphaRad, d.BaseLength, d.Cohesion, d.TanPhi, d.PoreWaterPressure, d.MAlpha)).ToList();
-            var yuzeyler = raw.AllSurfaces.Select(t => new RetainingGocmeYuzey(t.Fs,
-                t.Slices.Select(p => new RPoint(p.X, p.Y)).ToList())).ToList();
+            var yuzeyler = raw.AllSurfaces.Select(t => new RetainingGocmeYuzey(t.F,
+                t.Surf.Select(p => new RPoint(p.X, p.Y)).ToList())).ToList();
             var yontemler = raw.MethodResults.Select(mr => new RetainingGocmeYontem(mr.Method,
                 mr.Equilibrium, mr.Converged, mr.Applicable, mr.FactorOfSafety)).ToList();
             // Cases are ordered static, then seismic +kv, then seismic -kv. Any other case key
@@ -63,7 +63,7 @@ namespace BrireVio.RetainingStructures
                         cd.Slices.Select(d => new RetainingGocmeDilim(d.Number, d.X1, d.X2,
                             d.YTopLeft, d.YTopRight, d.YBaseLeft, d.YBaseRight, d.Weight, d.DrivingForce,
                             d.ResistingForce, d.AlphaRad, d.BaseLength, d.Cohesion, d.TanPhi, d.PoreWaterPressure, d.MAlpha)).ToList(),
-                        cd.AllSurfaces.Select(t => new RetainingGocmeYuzey(t.Fs, t.Slices.Select(p => new RPoint(p.X, p.Y)).ToList())).ToList(),
+                        cd.AllSurfaces.Select(t => new RetainingGocmeYuzey(t.F, t.Surf.Select(p => new RPoint(p.X, p.Y)).ToList())).ToList(),
                         cd.MethodResults.Select(mr => new RetainingGocmeYontem(mr.Method, mr.Equilibrium,
                             mr.Converged, mr.Applicable, mr.FactorOfSafety)).ToList(),
                         cd.GoverningMethod, cd.TbdyFactorOfSafety,

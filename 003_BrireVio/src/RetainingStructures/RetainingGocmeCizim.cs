@@ -270,7 +270,7 @@ internal sealed class RetainingGkHistogram : GrafikKontrol
         int tepe = Math.Max(1, kova.Max());
         var eks = GrafikEksen.Kur(alan, $"{GocmeDil.Gk} [−]",
             QuadeLin.Ortak.OrtakDil.Sec("aday yüzey sayısı", "number of candidate surfaces"),
-            min, max, 0, tepe * 1.12, frameX: false);
+            min, max, 0, tepe * 1.12, dikeyTers: false);
         eks.Cerceve(g);
         // Each bar is 2 px narrower than its bucket and shifted 1 px right, leaving a gap between
         // bars.

@@ -49,7 +49,7 @@ public static class RetainingKesitNoktalari
 
         // This runs after the self-intersection test, so zero area here means the points lie on
         // one line.
-        if (Math.Abs(RetainingGeometry.PolygonAreaCentroid(tek).area) < 1e-9)
+        if (Math.Abs(RetainingGeometry.PolygonAreaCentroid(tek).Area) < 1e-9)
             return Bos("Noktalar tek bir doğru üzerinde: kapalı bir alan oluşmuyor.");
 
         // Sola-alta yaslanmış koordinat.
@@ -58,7 +58,7 @@ public static class RetainingKesitNoktalari
         var poly2 = tek.Select(q => new RPoint(q.X - minX, q.Y - minY)).ToList();
 
         double yukseklik = poly2.Max(q => q.Y);
-        double alan = Math.Abs(RetainingGeometry.PolygonAreaCentroid(poly2).area);
+        double alan = Math.Abs(RetainingGeometry.PolygonAreaCentroid(poly2).Area);
 
         if (yukseklik < 0.5 || yukseklik > 30.0)
             return Bos($"Duvar yüksekliği {yukseklik.ToString("0.##", CultureInfo.CurrentCulture)} m — " +

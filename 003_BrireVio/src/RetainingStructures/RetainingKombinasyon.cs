@@ -34,7 +34,7 @@ public static class RetainingKombinasyon
         System.Collections.Generic.IReadOnlyList<RetainingAnalysisResult>? nominalSonuc = null)
     {
         // Results are taken by index: 0 static, 1 +kv, 2 −kv. kvGama follows the same order.
-        var sonuclar = nominalSonuc ?? RetainingAnalysisService.AnalyzeAll(wall, ayar, aktarimHaric: true);
+        var sonuclar = nominalSonuc ?? RetainingAnalysisService.AnalyzeAll(wall, ayar, derzTaramasi: true);
         var kvGama = new[] { ayar.YukKatsayisiStatik, ayar.YukKatsayisiDeprem, ayar.YukKatsayisiDeprem };
         var uretilmis = new System.Collections.Generic.List<RetainingKombinasyonu>();
         if (!ayar.BetonarmeKombinasyonGQE)
@@ -58,7 +58,7 @@ public static class RetainingKombinasyon
         // K1: γG·G + γQ·Q (durağan), ölçeklenmiş kopya üzerinden.
         var (wallK1, ayarK1) = Olcekle(wall, ayar, gG, gQ);
         // Only the static case [0] of this scaled analysis is kept.
-        var sonK1 = RetainingAnalysisService.AnalyzeAll(wallK1, ayarK1, aktarimHaric: true);
+        var sonK1 = RetainingAnalysisService.AnalyzeAll(wallK1, ayarK1, derzTaramasi: true);
         uretilmis.Add(new RetainingKombinasyonu
         {
             Ad = $"K1: {Sayi(gG)}G+{Sayi(gQ)}Q ({OrtakDil.Sec("statik", "static")})",
@@ -77,7 +77,7 @@ public static class RetainingKombinasyon
         var (wallLe, ayarLe) = Olcekle(wall, ayar, gLehte, 0.0);
         // This is a separate copy with surcharges removed. Only its seismic cases 1 and 2 are
         // used.
-        var sonLe = RetainingAnalysisService.AnalyzeAll(wallLe, ayarLe, aktarimHaric: true);
+        var sonLe = RetainingAnalysisService.AnalyzeAll(wallLe, ayarLe, derzTaramasi: true);
         for (int i = 1; i <= 2 && i < sonLe.Count; i++)
             uretilmis.Add(new RetainingKombinasyonu
             {

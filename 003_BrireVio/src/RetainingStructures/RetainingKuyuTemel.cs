@@ -408,7 +408,7 @@ public static (double Vs, double Ms) DepremliBirlestir(double vsTon, double msTo
 
         // The absolute value makes the concrete volume independent of the polygon's winding
         // direction.
-        double alan = Math.Abs(RetainingGeometry.PolygonAreaCentroid(wall.WallPolygon).AreaSigned);
+        double alan = Math.Abs(RetainingGeometry.PolygonAreaCentroid(wall.WallPolygon).Area);
         double donatiKg = 0.0;
 
         if (donati != null)

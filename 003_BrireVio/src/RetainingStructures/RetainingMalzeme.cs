@@ -33,7 +33,7 @@ public static class RetainingMalzeme
     }
 
     public static double? FckMpa(string? sinif)
-        => string.IsNullOrWhiteSpace(sinif) || !RadyeBetonu.Taniniyor(sinif) ? null : RadyeBetonu.FckMpa(sinif);
+        => string.IsNullOrWhiteSpace(sinif) || !RadyeBetonu.Taniniyor(sinif) ? null : (double)RadyeBetonu.FckMpa(sinif);
 
     /// <summary>
     /// Matching is trimmed and case-insensitive. Alternate names map to the same yield, and unknown

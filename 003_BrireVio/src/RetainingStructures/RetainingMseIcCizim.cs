@@ -68,7 +68,7 @@ internal sealed class RetainingMseIcCizim : GrafikKontrol
         // forces.
         exF.Cerceve(g);
         exF.Egri(g, s.Siralar.OrderBy(x => x.Z).Select(x => (x.Tmax, x.Z)), Ciz.Etkiyen,
-            sertlik: true);
+            dolgu: true);
         // Ta comes from the first row in list order and is drawn as one vertical line for every
         // row.
         exF.EsikX(g, s.Siralar[0].Ta, Ciz.Moment, "Ta (kopma)");

@@ -34,7 +34,7 @@ internal sealed class RetainingMseSeritCizim2 : GrafikKontrol
             "K / Ka [-]", "z [m]", 0, Math.Max(1.5, sira.Max(x => x.KOran) * 1.12), 0, _H);
         ex.Cerceve(g);
         ex.EsikX(g, 1, Ciz.Direnc, "1,0");
-        ex.Egri(g, sira.Select(x => (x.KOran, x.Z)), Ciz.Etkiyen, sertlik: true);
+        ex.Egri(g, sira.Select(x => (x.KOran, x.Z)), Ciz.Etkiyen, dolgu: true);
         foreach (var sr in sira)
             ex.Nokta(g, sr.KOran, sr.Z, Ciz.Etkiyen);
         Gosterge.Yaz(g, alan.Left + 54, alan.Bottom - 16,
@@ -49,7 +49,7 @@ internal sealed class RetainingMseSeritCizim2 : GrafikKontrol
         // Mobilized friction is f*·Tmax/Pr, with the ratio capped at 10 and set to 0 when Pr is
         // about zero. For example, f* = 0.8, Tmax = 2 and Pr = 4 give 0.4.
         var fm = sira.Select(x => x.Pr > 1e-9 ? x.FYildiz * Math.Min(x.Tmax / x.Pr, 10) : 0.0).ToList();
-        ex2.Egri(g, sira.Select((x, i) => (fm[i], x.Z)), Ciz.Etkiyen, sertlik: true);
+        ex2.Egri(g, sira.Select((x, i) => (fm[i], x.Z)), Ciz.Etkiyen, dolgu: true);
         for (int i = 0; i < sira.Count; i++)
             ex2.Nokta(g, fm[i], sira[i].Z, fm[i] > sira[i].FYildiz + 1e-9 ? Ciz.Uyari : Ciz.Etkiyen);
         Gosterge.Yaz(g, alan.Left + w + 54, alan.Bottom - 16,

@@ -33,7 +33,7 @@ internal sealed class RetainingNewmarkCizim : GrafikKontrol
         var s = _s!;
         // Yatay eksen kc/kmax oranı; iki uçta bağıntılar tanımsızdır.
         var ex = GrafikEksen.Kur(alan, "kc / kmax [−]", "ötelenme [mm] — log", 0, 1, -1, 3,
-            xLog: false);
+            dikeyTers: false);
         // The y values are log10 of the displacement, so −1..3 spans 0.1 to 1000 mm, while kc/kmax
         // stays linear.
         ex.Cerceve(g);

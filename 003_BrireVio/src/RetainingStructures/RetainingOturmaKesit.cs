@@ -72,7 +72,7 @@ internal sealed class RetainingOturmaKesit : GrafikKontrol
         double xlo = -0.25 * _b, xhi = 1.25 * _b;
         double ylo = -0.22 * dMax;
         var e = GrafikEksen.Kur(kiz, "x [m]  (0 = burun, B = topuk)",
-            "temel altı derinlik [m]", xlo, xhi, ylo, dMax, ayniOlcek: true);
+            "temel altı derinlik [m]", xlo, xhi, ylo, dMax, dikeyTers: true);
         e.Cerceve(g);
 
         // abartılmış oturma çarpanı: en cok oturan → teknenin düzgün okunması için

@@ -38,7 +38,7 @@ public static class RetainingRaporBirlestir
             if (!string.IsNullOrEmpty(dizin)) Directory.CreateDirectory(dizin);
 
             // Paketi olduğu gibi başlat (ilk rapor); gövde parçaları üzerine eklenir
-            QuadeLin.Ortak.OrtakDosyaYaz.Kopyala(kaynaklar[0], cikisYolu, overwrite: true);
+            QuadeLin.Ortak.OrtakDosyaYaz.Kopyala(kaynaklar[0], cikisYolu, ustuneYaz: true);
             if (kaynaklar.Count == 1)
                 return new RetainingBirlestirmeSonucu(true,
                     "Tek belge — birleştirme gerekmedi.", cikisYolu, 1, 0);

@@ -321,6 +321,18 @@ public static partial class RetainingRaporBolumKatalogu
     public static List<RetainingRaporSecimDugumu> KapakAgaci()
         => BirlesikBolumler.Select(b => BolumDugumu(b, BirlesikKimligi(b), false)).ToList();
 
+    /// <summary>
+    /// Duvar bazında seçim yapılmadığında gösterilen ortak ağaç: bütün tiplerin bölümleri (her
+    /// birinde bulunduğu tipler ipucu olarak), toplu raporda önce kapak bölümleri.
+    /// </summary>
+    private static List<RetainingRaporSecimDugumu> OrtakAgac(bool toplu)
+    {
+        var agac = new List<RetainingRaporSecimDugumu>();
+        if (toplu) agac.AddRange(KapakAgaci());
+        agac.AddRange(Diz(RetainingRaporSablon.TumBolumler(), true));
+        return agac;
+    }
+
     public static RetainingRaporSecimGirdisi Girdi(RetainingRaporSecimi? kayit, IReadOnlyList<RetainingWallAlternative> duvarlar, bool toplu)
     {
         var g = new RetainingRaporSecimGirdisi { Toplu = toplu, DuvarBazinda = kayit?.DuvarBazinda ?? false };

@@ -37,7 +37,7 @@ public static class RetainingRaporKopru
     {
         // A template chosen in the shared store takes precedence over the bundled default.
         string? secili = OrtakSablonDeposu.Secili(SablonYuvasi(tip));
-        return secili ?? BridaLin.SablonYolu(RetainingRaporSablon.SablonAdi(tip));
+        return secili ?? GeoGurur.SablonYolu(RetainingRaporSablon.SablonAdi(tip));
     }
 
     /// <summary>Tür rapor şablonundaki resim alanları.</summary>
@@ -197,7 +197,7 @@ public static class RetainingRaporKopru
             ilerleme?.Invoke(88, D("Kapak ve karşılaştırma özeti hazırlanıyor…"));
             // Same rule for the combined cover: the store selection wins over the bundled file.
             string kapakSablon = OrtakSablonDeposu.Secili("Dayanma.Birlesik")
-                ?? BridaLin.SablonYolu("AADayanmaBirlesik.docx");
+                ?? GeoGurur.SablonYolu("AADayanmaBirlesik.docx");
             if (!File.Exists(kapakSablon))
                 return new RetainingBirlestirmeSonucu(false,
                     "Birleşik rapor kapak şablonu bulunamadı:\n" + kapakSablon, string.Empty, 0, 0);

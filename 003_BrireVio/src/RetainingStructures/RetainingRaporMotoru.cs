@@ -39,7 +39,7 @@ public static class RetainingRaporMotoru
             QuadeLin.Ortak.OrtakSimge.SablonKaydet(sablonYolu);
             // The template is copied first and only the copy is edited, so the template file is
             // never opened for writing.
-            QuadeLin.Ortak.OrtakDosyaYaz.Kopyala(sablonYolu, cikisYolu, overwrite: true);
+            QuadeLin.Ortak.OrtakDosyaYaz.Kopyala(sablonYolu, cikisYolu, ustuneYaz: true);
 
             var tekilSayisi = 0;
             var tekrarSayisi = 0;
@@ -259,7 +259,7 @@ public static class RetainingRaporMotoru
     {
         // This works on a copy so the caller's dictionary stays unchanged. Groups that are not
         // split keep their original row lists.
-        var sonuc = new Dictionary<string, IReadOnlyList<IReadOnlyDictionary<string, string>>>(tablolar, StringComparer.Ordinal);
+        var sonuc = tablolar.ToDictionary(k => k.Key, k => k.Value, StringComparer.Ordinal);
 
         foreach (var tr in doc.Descendants(W + "tr").ToList())
         {

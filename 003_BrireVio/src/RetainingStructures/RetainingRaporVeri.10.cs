@@ -16,10 +16,10 @@ public static partial class RetainingRaporVeri
         {
             var baslik = new[]
             {
-                Sec("Doğrultu", "Direction"), Sec("Yöneten durum", "Governing case"),
+                OrtakDil.Sec("Doğrultu", "Direction"), OrtakDil.Sec("Yöneten durum", "Governing case"),
                 "d [m]", OrtakDil.Sec("Md,maks [t·m/m]", "Md,max [t·m/m]"), OrtakDil.Sec("Vd,maks [t/m]", "Vd,max [t/m]"),
-                "Vcr [t/m]", "Vd/Vcr", "K", Sec("As gerekli [cm²/m]", "As req. [cm²/m]"),
-                "As,min [cm²/m]", Sec("As mevcut [cm²/m]", "As prov. [cm²/m]"), Sec("Hüküm", "Verdict"),
+                "Vcr [t/m]", "Vd/Vcr", "K", OrtakDil.Sec("As gerekli [cm²/m]", "As req. [cm²/m]"),
+                "As,min [cm²/m]", OrtakDil.Sec("As mevcut [cm²/m]", "As prov. [cm²/m]"), OrtakDil.Sec("Hüküm", "Verdict"),
             };
             var satirBloglari = g.Panolar.Select(p =>
             {
@@ -34,15 +34,15 @@ public static partial class RetainingRaporVeri
                     S(st.Vcr, 2), S(st.Vd / Math.Max(1e-9, st.Vcr), 2), st.K.ToString("0.000", Tr),
                     S(p.AsGerekli, 1), double.IsNaN(p.AsMin) ? "—" : S(p.AsMin, 1),
                     double.IsNaN(p.AsMevcut) ? "—" : S(p.AsMevcut, 1) + " (" + p.Donati + ")",
-                    ok ? Sec("YETERLİ", "ADEQUATE") : Sec("YETERSİZ", "INADEQUATE"),
+                    ok ? OrtakDil.Sec("YETERLİ", "ADEQUATE") : OrtakDil.Sec("YETERSİZ", "INADEQUATE"),
                 };
             }).ToList();
             // The group code "diger" gets no diagram key, so no diagram is linked to it.
             _ekBloklar.Add(new RetainingRaporEkBlok("Gövde Kesit Kuvvetleri Zarfı",
                 g.Kod == "diger" ? (string?)null : "elemantesir_" + g.Kod,
-                g.Ad + " — " + Sec("kesme V(s) ve moment M(s) diyagramları", "shear V(s) and moment M(s) diagrams"),
-                g.Ad + " — " + Sec("Kesit Tesirleri ve Donatı", "Internal Forces and Reinforcement"), baslik, satirBloglari,
-                Sec("s: eleman boyunca konum (gövde ve pabuçlarda serbest uçtan, dişte kökten). As gerekli = max(As,ger; As,min), ana donatı yüzü: ",
+                g.Ad + " — " + OrtakDil.Sec("kesme V(s) ve moment M(s) diyagramları", "shear V(s) and moment M(s) diagrams"),
+                g.Ad + " — " + OrtakDil.Sec("Kesit Tesirleri ve Donatı", "Internal Forces and Reinforcement"), baslik, satirBloglari,
+                OrtakDil.Sec("s: eleman boyunca konum (gövde ve pabuçlarda serbest uçtan, dişte kökten). As gerekli = max(As,ger; As,min), ana donatı yüzü: ",
                     "s: position along the member (from the free end for the stem and the toe/heel, from the root for the key). " +
                     "As req. = max(As,req; As,min), main reinforcement face: ")
                 + string.Join("; ", g.Panolar.Select(p =>

@@ -166,11 +166,11 @@ namespace BrireVio.RetainingStructures
                     ["|*d_km_ad|"] = Bos(w.Name),
                 };
                 kmr["|*d_km_l|"] = m?.DuvarUzunlukM is double ul ? S(ul, 2) : OrtakDil.Sec("girilmedi (1 m)", "not entered (1 m)");
-                kmr["|*d_km_beton|"] = gGrup.HasValue ? com(gGrup.Value.Item1, 3) : "—";
-                kmr["|*d_km_kalip|"] = gGrup.HasValue ? com(gGrup.Value.Item2, 2) : "—";
-                kmr["|*d_km_donati|"] = gGrup.HasValue ? com(gGrup.Value.Item3, 0) : "—";
-                kmr["|*d_km_tas|"] = gGrup.HasValue ? com(gGrup.Value.Item4, 3) : "—";
-                kmr["|*d_km_sepet|"] = gGrup.HasValue ? com(gGrup.Value.Item5, 0) : "—";
+                kmr["|*d_km_beton|"] = gGrup.HasValue ? S(gGrup.Value.Item1, 3) : "—";
+                kmr["|*d_km_kalip|"] = gGrup.HasValue ? S(gGrup.Value.Item2, 2) : "—";
+                kmr["|*d_km_donati|"] = gGrup.HasValue ? S(gGrup.Value.Item3, 0) : "—";
+                kmr["|*d_km_tas|"] = gGrup.HasValue ? S(gGrup.Value.Item4, 3) : "—";
+                kmr["|*d_km_sepet|"] = gGrup.HasValue ? S(gGrup.Value.Item5, 0) : "—";
                 // The cost cell holds the whole-wall total when L is known, otherwise the
                 // per-metre cost with a "/m" suffix.
                 if (m == null || !m.MaliyetVar) kmr["|*d_km_maliyet|"] = "—";
@@ -184,12 +184,12 @@ namespace BrireVio.RetainingStructures
             if (duvarSayisi > 0) kmTb.Add(new Dictionary<string, string>(StringComparer.Ordinal)
             {
                 ["|*d_km_ad|"] = OrtakDil.Sec("GENEL TOPLAM", "GRAND TOTAL"),
-                ["|*d_km_l|"] = con(gUzun, 2),
-                ["|*d_km_beton|"] = con(gBet, 3),
-                ["|*d_km_kalip|"] = con(gKal, 2),
-                ["|*d_km_donati|"] = con(gDon, 0),
-                ["|*d_km_tas|"] = con(gTas, 3),
-                ["|*d_km_sepet|"] = con(gSep, 0),
+                ["|*d_km_l|"] = S(gUzun, 2),
+                ["|*d_km_beton|"] = S(gBet, 3),
+                ["|*d_km_kalip|"] = S(gKal, 2),
+                ["|*d_km_donati|"] = S(gDon, 0),
+                ["|*d_km_tas|"] = S(gTas, 3),
+                ["|*d_km_sepet|"] = S(gSep, 0),
                 ["|*d_km_maliyet|"] = gMaliyetVar ? S(gMaliyet, 2) + " " + gPara : "—",
             });
             tablolar["d_km"] = kmTb;

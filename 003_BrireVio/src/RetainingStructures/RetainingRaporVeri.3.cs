@@ -227,12 +227,12 @@ namespace BrireVio.RetainingStructures
             t["|d_dinamikGecirimlilik|"] = wall.DinamikGecirimlilik == RetainingDinamikGecirimlilik.Gecirimli
                 ? OrtakDil.Sec("Geçirimli (TBDY 16.12.3.2-c)", "Permeable (TBDY 16.12.3.2-c)")
                 : OrtakDil.Sec("Geçirimsiz (TBDY 16.12.3.2-b)", "Impermeable (TBDY 16.12.3.2-b)");
-            var d = RetainingAnalysisService.DinamikSuBilgisi(wall, settings, depremYukSetiMi: true);
+            var d = RetainingAnalysisService.DinamikSuBilgisi(wall, settings, deprem: true);
             // The hydrodynamic note is added only when the added water force is above 1e-9 t/m.
             // Smaller values count as none.
-            if (d.eklenen > 1e-9)
+            if (d.Resultant > 1e-9)
             {
-                t["|d_dinamikGecirimlilik|"] += OrtakDil.Sec(" — ek dinamik su (Denk. 16.19–16.20): Δpsu(z) = 7/8·(0,4·SDS)·γw·√(z·dsu); ΔPsu = 7/12·(0,4·SDS)·γw·dsu² = 7/12·" + S3(d.sds) + "·" + S(settings.GammaWater, 2) + "·" + S(d.dsu, 2) + "² = " + S(d.eklenen, 2) + " t/m, su yüzeyinden 0,6·dsu = " + S(0.6 * d.dsu, 2) + " m derinlikte; su için r azaltması uygulanmaz", " — additional hydrodynamic water pressure (Eq. 16.19–16.20): Δpsu(z) = 7/8·(0.4·SDS)·γw·√(z·dsu); ΔPsu = 7/12·(0.4·SDS)·γw·dsu² = 7/12·" + S3(d.sds) + "·" + S(settings.GammaWater, 2) + "·" + S(d.dsu, 2) + "² = " + S(d.eklenen, 2) + " t/m, acting at 0.6·dsu = " + S(0.6 * d.dsu, 2) + " m below the water surface; no r reduction is applied to water");
+                t["|d_dinamikGecirimlilik|"] += OrtakDil.Sec(" — ek dinamik su (Denk. 16.19–16.20): Δpsu(z) = 7/8·(0,4·SDS)·γw·√(z·dsu); ΔPsu = 7/12·(0,4·SDS)·γw·dsu² = 7/12·" + S3(d.Kh) + "·" + S(settings.GammaWater, 2) + "·" + S(d.SubmergedDepth, 2) + "² = " + S(d.Resultant, 2) + " t/m, su yüzeyinden 0,6·dsu = " + S(0.6 * d.SubmergedDepth, 2) + " m derinlikte; su için r azaltması uygulanmaz", " — additional hydrodynamic water pressure (Eq. 16.19–16.20): Δpsu(z) = 7/8·(0.4·SDS)·γw·√(z·dsu); ΔPsu = 7/12·(0.4·SDS)·γw·dsu² = 7/12·" + S3(d.Kh) + "·" + S(settings.GammaWater, 2) + "·" + S(d.SubmergedDepth, 2) + "² = " + S(d.Resultant, 2) + " t/m, acting at 0.6·dsu = " + S(0.6 * d.SubmergedDepth, 2) + " m below the water surface; no r reduction is applied to water");
             }
             else if (wall.HasGroundwater && wall.DinamikGecirimlilik != RetainingDinamikGecirimlilik.Gecirimli)
             {
@@ -252,15 +252,15 @@ namespace BrireVio.RetainingStructures
             // Çatlak suyu her yükleme durumunda statik alınır; ek dinamik su uygulanmaz.
             t["|d_catlakSulu|"] = OrtakDil.Sec(EH(settings.FillTensionCrackWithWater), settings.FillTensionCrackWithWater ? "Yes" : "No");
             var catlak = RetainingAnalysisService.CatlakSuyuGeometrisi(wall, settings);
-            if (catlak.suluBoy > 1e-9)
+            if (catlak.SuluBoy > 1e-9)
             {
                 // The crack water force is ½·γw·h², where h is the water-filled crack length. For
                 // example, γw = 1.00 and h = 2.00 m give 2.00 t/m.
-                string pw = S(0.5 * settings.GammaWater * catlak.suluBoy * catlak.suluBoy, 2);
+                string pw = S(0.5 * settings.GammaWater * catlak.SuluBoy * catlak.SuluBoy, 2);
                 t["|d_catlakSulu|"] += OrtakDil.Sec(
-                    " — zc = " + S(catlak.zc, 2) + " m, suyla dolu çatlak boyu " + S(catlak.suluBoy, 2) + " m, çatlak suyu ½·γw·zc² = " + pw + " t/m " +
+                    " — zc = " + S(catlak.Zc, 2) + " m, suyla dolu çatlak boyu " + S(catlak.SuluBoy, 2) + " m, çatlak suyu ½·γw·zc² = " + pw + " t/m " +
                     "(bütün yükleme durumlarında statik hidrostatik; Westergaard ek dinamik su çatlak suyuna uygulanmaz — dar çatlakta hidrodinamik etki ihmal edildi)",
-                    " — zc = " + S(catlak.zc, 2) + " m, water-filled crack depth " + S(catlak.suluBoy, 2) + " m, tension-crack water ½·γw·zc² = " + pw + " t/m " +
+                    " — zc = " + S(catlak.Zc, 2) + " m, water-filled crack depth " + S(catlak.SuluBoy, 2) + " m, tension-crack water ½·γw·zc² = " + pw + " t/m " +
                     "(static hydrostatic in all load cases; the Westergaard additional hydrodynamic pressure is not applied to tension-crack water — the hydrodynamic effect in a narrow crack is neglected)");
             }
 

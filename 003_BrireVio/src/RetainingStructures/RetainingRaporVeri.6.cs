@@ -181,7 +181,7 @@ private static void Derz(
 	// This must run after the note is set above. The Contains test keeps the inertia remark from
 	// being appended twice, and it is added only for stone walls.
 	if (ezilme?.TasEzilme != null
-		&& wall.WallType == TasDuvarTipi.TasDuvar
+		&& wall.WallType == RetainingWallType.Stone
 		&& !t["|d_ezilmeNot|"].Contains("kh·W_üst", StringComparison.Ordinal))
 	{
 		t["|d_ezilmeNot|"] += settings.AtaletKhWDahil

@@ -95,7 +95,7 @@ public static partial class RetainingRaporVeri
         // Kranz blocks are pooled from every result that solved them, so the governing block may
         // come from any case.
         var kranzTum = sonuclar.Where(x => x.KranzCozuldu)
-            .SelectMany(x => x.KranzSonuclari ?? Array.Empty<KranzSonuc>()).ToList();
+            .SelectMany(x => x.KranzSatirlari ?? Array.Empty<KranzSonuc>()).ToList();
         // The governing block is the solved one with the lowest safety factor. Unsolved blocks are
         // listed in the table but never govern.
         var kranzSec = kranzTum.Where(k => k.Cozuldu)

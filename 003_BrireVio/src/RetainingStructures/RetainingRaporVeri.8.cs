@@ -30,7 +30,7 @@ namespace BrireVio.RetainingStructures
             // columns, then "GS" for ASD only. The row builder below relies on this order.
             var hBasl = new List<string>
                 {
-                    cor("Sıra", "Row"), "z [m]", "Svt [m]", "σH,ort [t/m²]", "Tmax [" + yukUrun + "]",
+                    OrtakDil.Sec("Sıra", "Row"), "z [m]", "Svt [m]", "σH,ort [t/m²]", "Tmax [" + yukUrun + "]",
                 };
             if (b.Lrfd) hBasl.Add("Tu = 1,35·Tmax [" + yukUrun + "]");
             hBasl.AddRange(new[]
@@ -40,7 +40,7 @@ namespace BrireVio.RetainingStructures
                 (b.Lrfd ? "φ·Pr" : "Pr/γ") + " [" + yukUrun + "]",
                 b.Lrfd ? "Tu/(φ·Pr)" : "Tmax/(Pr/γ)",
             });
-            if (!b.Lrfd) hBasl.Add(cor("GS = Pr/Tmax", "FS = Pr/Tmax"));
+            if (!b.Lrfd) hBasl.Add(OrtakDil.Sec("GS = Pr/Tmax", "FS = Pr/Tmax"));
 
             var satirlar = new List<IReadOnlyList<string>>();
             foreach (var r in s.Siralar)
@@ -91,20 +91,20 @@ namespace BrireVio.RetainingStructures
                 // Uses the same 900 threshold as OranS, so a dash in the ratio column always
                 // appears together with "not computed".
                 if (oran >= 900.0)
-                    return cor("hesaplanamadı", "not computed");
+                    return OrtakDil.Sec("hesaplanamadı", "not computed");
                 // Written as !(oran <= 1.0) so that NaN also reports NOT SATISFIED, because every
                 // comparison with NaN is false. A ratio of exactly 1.00 passes.
                 if (!(oran <= 1.0))
-                    return "> " + S2(1.0) + " → " + cor("SAĞLANMAZ", "NOT SATISFIED");
-                return "≤ " + S2(1.0) + " → " + cor("sağlanır", "satisfied");
+                    return "> " + S2(1.0) + " → " + OrtakDil.Sec("SAĞLANMAZ", "NOT SATISFIED");
+                return "≤ " + S2(1.0) + " → " + OrtakDil.Sec("sağlanır", "satisfied");
             }
 
-            // Bas and Sat both pass their text through cor, so only the report language's string
+            // Bas and Sat both pass their text through OrtakDil.Sec, so only the report language's string
             // is stored. They differ only in the two flags given to RetainingRaporMetin: Bas opens
             // a row group, and Sat adds the lines under it.
-            void Bas(string tr, string en) => eklBlok.Add(new RetainingRaporMetin(cor(tr, en), true, false));
+            void Bas(string tr, string en) => eklBlok.Add(new RetainingRaporMetin(OrtakDil.Sec(tr, en), true, false));
 
-            void Sat(string tr, string en) => eklBlok.Add(new RetainingRaporMetin(cor(tr, en), false, true));
+            void Sat(string tr, string en) => eklBlok.Add(new RetainingRaporMetin(OrtakDil.Sec(tr, en), false, true));
 
             Bas("Yazılı hesap — ortak hesap esasları", "Written calculation — common basis");
             // Quotes the overall worst ratios from s. The row numbers come from the sorts above.
@@ -347,14 +347,14 @@ namespace BrireVio.RetainingStructures
                         Hukum(d.BaglantiOrani));
             }
 
-            // The first title is passed without cor, so it reads the same in both languages. The
-            // caption and note go through cor.
+            // The first title is passed without OrtakDil.Sec, so it reads the same in both languages. The
+            // caption and note go through OrtakDil.Sec.
             _ekBloklar.Add(new RetainingRaporEkBlok(
                 "Sıra Sıra İç Stabilite Tahkiki",
                 null, null,
-                cor("Sıra Sıra Hesap Ayrıntısı (Tmax ve Pr Ara Değerleri)", "Row-by-Row Calculation Details (Tmax and Pr Intermediate Values)"), hBasl,
+                OrtakDil.Sec("Sıra Sıra Hesap Ayrıntısı (Tmax ve Pr Ara Değerleri)", "Row-by-Row Calculation Details (Tmax and Pr Intermediate Values)"), hBasl,
                 satirlar,
-                cor("Svt: sıranın etki aralığı; σH,ort: aralığın iki ucundaki yatay gerilmenin ortalaması; σv,Pr: sıyrılmada kullanılan düşey gerilme (sürşarjsız). Değerler iç stabilite hesabının kendisidir (Tablo \"Sıra Sıra İç Stabilite Tahkiki\" ile aynı); her sıranın yazılı hesabı aşağıdadır.", "Svt: tributary height of the row; σH,avg: mean horizontal stress at the two ends of the zone; σv,Pr: vertical stress used for pullout (without surcharge). Values are those of the internal stability calculation itself (same as the row-by-row internal stability table); the written calculation of each row follows."),
+                OrtakDil.Sec("Svt: sıranın etki aralığı; σH,ort: aralığın iki ucundaki yatay gerilmenin ortalaması; σv,Pr: sıyrılmada kullanılan düşey gerilme (sürşarjsız). Değerler iç stabilite hesabının kendisidir (Tablo \"Sıra Sıra İç Stabilite Tahkiki\" ile aynı); her sıranın yazılı hesabı aşağıdadır.", "Svt: tributary height of the row; σH,avg: mean horizontal stress at the two ends of the zone; σv,Pr: vertical stress used for pullout (without surcharge). Values are those of the internal stability calculation itself (same as the row-by-row internal stability table); the written calculation of each row follows."),
                 eklBlok));
         }
     }

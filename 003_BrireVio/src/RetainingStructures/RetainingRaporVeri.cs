@@ -124,7 +124,7 @@ public static partial class RetainingRaporVeri
         RetainingGeometry.EnsureGround(wall);
         RetainingGeometry.ProjectSoils(wall);
         var tip = wall.WallType;
-        var results = RetainingAnalysisService.AnalyzeAll(wall, settings, detailed: true);
+        var results = RetainingAnalysisService.AnalyzeAll(wall, settings, derzTaramasi: true);
         var gov = RetainingAnalysisService.Governing(wall, settings);
         var seis = RetainingAnalysisService.Seismic(wall.Sds, wall.R);
         double baseW = RetainingGeometry.BaseWidthFromPolygon(wall), tabanD = RetainingGeometry.TemelTabanDerinligi(wall);
@@ -181,6 +181,6 @@ public static partial class RetainingRaporVeri
             if (!t.ContainsKey(tok)) { t[tok] = "—"; uyarilar.Add("Değer üretilmedi: " + tok); }
         return new RetainingRaporPaketi(tip, RetainingRaporSablon.SablonAdi(tip), t, tablolar, gorseller, uyarilar,
             defter.Liste(), _ekBloklar?.ToList(), TahkikListesi(),
-            haricBolumler: secenek.HepsiAcik ? null : secenek.Haric.ToList());
+            HaricBolumler: secenek.HepsiAcik ? null : secenek.Haric.ToList());
     }
 }

@@ -20,7 +20,7 @@ public static class RetainingDonatiDetayOzet
             return DonatiDetayDurum.Yok;
         if (dl.Uyarilar.Count > 0)
             return DonatiDetayDurum.Saglanmadi;
-        if (dl.Filizler.Any(f => !f.TekParca && f.Karar is FilizKarari.ErisPitonu or FilizKarari.Kanca))
+        if (dl.Filizler.Any(f => !f.TekParca && f.Karar is FilizKarari.KancaSarimGerekli or FilizKarari.KancaGerekli))
             return DonatiDetayDurum.KancaGerekli;
         return DonatiDetayDurum.Saglandi;
     }
@@ -38,7 +38,7 @@ public static class RetainingDonatiDetayOzet
         var s = new List<DonatiDetaySatiri>();
         foreach (var f in dl.Filizler)
             s.Add(new DonatiDetaySatiri(
-                f.Karar == FilizKarari.Yok ? 0 : (f.Karar == FilizKarari.Yetersiz ? 2 : (f.TekParca ? 0 : 1)),
+                f.Karar == FilizKarari.DuzYeter ? 0 : (f.Karar == FilizKarari.Yetersiz ? 2 : (f.TekParca ? 0 : 1)),
                 RetainingDemirListesi.FilizHukmu(f)));
         foreach (var u in dl.Uyarilar)
         {

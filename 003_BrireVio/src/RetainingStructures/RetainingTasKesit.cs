@@ -72,9 +72,9 @@ public static class RetainingTasKesit
                 // With the resultant outside the section, σ is NaN and both eccentricity flags are
                 // forced true. Any NaN check downstream must tolerate this point.
                 return new TasKesitNokta(derinlikM, b, n, kesmeTonM, momentTonM, eOrj,
-                    sigma: double.NaN, alicilikKullanim: 0.0,
-                    eksantrisiteAsildi: true, bilesikeDisinda: true,
-                    eksantrisiteSiniriM: eSinir, derzEksantrisiteAsildi: true);
+                    SigmaMaksTonM2: double.NaN, SigmaMinTonM2: 0.0,
+                    CekmeVar: true, BilesikeDisinda: true,
+                    EksantrisiteSiniriM: eSinir, EksantrisiteAsildi: true);
             }
 
             // Çekme bölgesi taşımaz: etkin genişlik b − 2e.
@@ -84,8 +84,8 @@ public static class RetainingTasKesit
         }
 
         return new TasKesitNokta(derinlikM, b, n, kesmeTonM, momentTonM, eOrj, sigma, alicilikKullanim,
-            eksantrisiteAsildi, bilesikeDisinda: false, eksantrisiteSiniriM: eSinir,
-            derzEksantrisiteAsildi: derzAsildi);
+            eksantrisiteAsildi, BilesikeDisinda: false, EksantrisiteSiniriM: eSinir,
+            EksantrisiteAsildi: derzAsildi);
     }
 
     /// <summary>

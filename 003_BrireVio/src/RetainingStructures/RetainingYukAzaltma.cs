@@ -43,7 +43,7 @@ public static class RetainingYukAzaltma
         // Effective depth is the thickness less the cover and 1 cm, never below 5 cm. For example
         // t = 0.30 and cover = 0.05 give 0.24 m.
         var dM = Math.Max(0.05, t - pas - 0.01);
-        var rc = RetainingRcDesign.Kesit("Yük azaltma döşemesi", "STATİK", M, V, 1.0, dM, settings);
+        var rc = RetainingRcDesign.Kesit("Yük azaltma döşemesi", "STATİK", M, V, 1.0, dM, settings, "");
         var k = settings.Fck / FazlaUzunlukNotOrani;
         // M in t·m per metre is turned into N·mm (×9.807×10⁶) over a 1000 mm strip, with d in mm.
         var Kbb = M * 9.807 * 1e6 / (1000.0 * Math.Pow(dM * 1000.0, 2.0) * k);

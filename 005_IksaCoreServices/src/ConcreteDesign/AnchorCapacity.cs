@@ -19,6 +19,8 @@ public sealed class AnchorCapacityInput
     {
         /// <summary>Elle girilen.</summary>
         UserEntered,
+        /// <summary>Elle girilen (eski ad).</summary>
+        Manual = UserEntered,
         /// <summary>Toplam gerilme yaklasimi.</summary>
         TotalStress,
         /// <summary>Efektif gerilme yaklasimi.</summary>
@@ -43,6 +45,8 @@ public sealed class AnchorCapacityInput
     {
         /// <summary>Elle girilen.</summary>
         UserEntered,
+        /// <summary>Elle girilen (eski ad).</summary>
+        Manual = UserEntered,
 
         /// <summary>TS 500'e gore.</summary>
         Ts500,

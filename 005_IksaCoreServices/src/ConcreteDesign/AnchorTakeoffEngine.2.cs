@@ -200,12 +200,12 @@ public static class AnchorTakeoffEngine
         // Passive rows contribute 0, so this equals the active stressing count.
         result.TotalStressingCount = result.Rows.Sum(g => g.StressingCount);
 
-        var passive = result.Rows.Where(g => g.Passive).ToList();
-        result.PassiveAnchorCount = passive.Sum(g => g.CountAlongFrontage);
-        result.PassiveDrillLengthM = passive.Sum(g => g.DrillLengthTotalM);
-        result.PassiveSteelWeightKg = passive.Sum(g => g.SteelWeightTotalKg);
-        result.PassiveGroutVolumeM3 = passive.Sum(g => g.GroutVolumeTotalM3);
-        result.PassiveHeadCount = passive.Sum(g => g.HeadCount);
+        var passiveRows = result.Rows.Where(g => g.Passive).ToList();
+        result.PassiveAnchorCount = passiveRows.Sum(g => g.CountAlongFrontage);
+        result.PassiveDrillLengthM = passiveRows.Sum(g => g.DrillLengthTotalM);
+        result.PassiveSteelWeightKg = passiveRows.Sum(g => g.SteelWeightTotalKg);
+        result.PassiveGroutVolumeM3 = passiveRows.Sum(g => g.GroutVolumeTotalM3);
+        result.PassiveHeadCount = passiveRows.Sum(g => g.HeadCount);
 
         // When cost is not requested, all cost fields stay at 0.
         if (input.IncludeApproximateCost)

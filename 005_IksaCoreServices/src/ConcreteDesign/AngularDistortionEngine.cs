@@ -77,7 +77,7 @@ public static class AngularDistortionEngine
             // A negative distance is clamped to the wall face.
             var nearDistance = Math.Max(0d, structure.DistanceFromWall);
             // A Cadde always gets width 0, so it takes the position-only row below.
-            var width = structure.Type == StructureType.Cadde ? 0d : Math.Max(0d, structure.Width);
+            var width = structure.Type == SurchargeType.Line ? 0d : Math.Max(0d, structure.Width);
             if (width <= 1e-6)
             {
                 // Rows with no width count as satisfied, so they never make AllSatisfied false.

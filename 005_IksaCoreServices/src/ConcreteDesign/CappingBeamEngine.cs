@@ -93,7 +93,7 @@ public sealed class CappingBeamEngine
             // cm cover gives 5.8 cm.
             double layerDepthCm = input.CoverCm + bars.DiameterMm / 20.0;
             effectiveDepth = input.HeightCm - layerDepthCm;
-            IReadOnlyList<RectangularCapacityLayer> layers = _capacityEngine.CreateSymmetricLayers(input.HeightCm, layerDepthCm, bars.AreaPerFaceCm2);
+            IReadOnlyList<RectangularLayer> layers = _capacityEngine.CreateSymmetricLayers(input.HeightCm, layerDepthCm, bars.AreaPerFaceCm2);
             flexure = _capacityEngine.SolveAtAxialForce(input.WidthCm, input.HeightCm, layers, input.Material, nd);
         }
 

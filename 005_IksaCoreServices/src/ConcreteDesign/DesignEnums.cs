@@ -21,5 +21,13 @@ public enum WalerAnalysisModel
     Simple = 0,
     SimplySupported = Simple,
     SimpleSpan = Simple,
+    SimpleBeam = Simple,
     Continuous,
 }
+
+/// <summary>Aggressiveness of the ground/water for anchor corrosion protection.</summary>
+public enum OrtamAgresifligi { Zorunlu, Agresif }
+
+/// <summary>How the two legs of a double stirrup are arranged.</summary>
+public enum CiftEtriyeYerlesimi { KenardanBindirmeli, ElSikismasi, IcIce }
+

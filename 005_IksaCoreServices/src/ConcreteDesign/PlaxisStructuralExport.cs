@@ -139,7 +139,7 @@ public static class PlaxisStructuralExport
                 // The settings are reloaded inside the try. A failure while loading them, or any
                 // exception from the capacity engine, keeps the skin value computed above.
                 var yuk = AnkrajGirdisi.Ayarlardan(GlobalSettings.Load(), section.Wall.PermanentShoring);
-                double k0 = AnchorCapacityEngine.NihaiKapasiteler(project, section, d, yuk).TlimiteK0;
+                double k0 = AnchorCapacityEngine.NihaiKapasiteler(project, section, d, yuk).BondKn;
                 // The root length must be positive to divide. 600 over a 10 m root gives 60 per
                 // metre.
                 if (k0 > 0 && d.RootLength > 0)

@@ -256,6 +256,9 @@ public sealed class StirrupSelectionResult
 
     public RectangularShearResult SecondaryCheck { get; set; } = new();
 
+    /// <summary>A stirrup layout passes when it was found and both shear checks pass.</summary>
+    public bool FinalSatisfied => Found && PrimaryCheck.FinalSatisfied && SecondaryCheck.FinalSatisfied;
+
     public string Description =>
         Found
             ? string.Create(

@@ -404,12 +404,12 @@ public static class ReinforcementDesigner
                     var input = ConcreteDesignAdapter.BuildDiaphragmInput(
                         project, section, tasarim.DiaphragmCoverCm,
                         desMomentKnm, desShearKn, 0,
-                        designS3: false,
-                        verticalBarDia: candidate,
-                        verticalSpacing: spacing,
-                        includeNoMinimumBase: false,
-                        horizontalBarDia: tasarim.DiaphragmHorizontalBarDiameterMm,
-                        horizontalSpacing: tasarim.DiaphragmHorizontalSpacingCm);
+                        automaticSelection: false,
+                        verticalBarDiameterMm: candidate,
+                        verticalBarSpacingCm: spacing,
+                        isConfinementZone: false,
+                        horizontalBarDiameterMm: tasarim.DiaphragmHorizontalBarDiameterMm,
+                        horizontalBarSpacingCm: tasarim.DiaphragmHorizontalSpacingCm);
                     var result = new DiaphragmWallEngine().Analyze(input);
                     var ok = result.Vertical.MinimumAreaSatisfied
                           && result.Vertical.SpacingSatisfied;
@@ -445,12 +445,12 @@ public static class ReinforcementDesigner
                 var checkInput = ConcreteDesignAdapter.BuildDiaphragmInput(
                     project, section, tasarim.DiaphragmCoverCm,
                     desMomentKnm, desShearKn, 0,
-                    designS3: false,
-                    verticalBarDia: tasarim.DiaphragmVerticalBarDiameterMm,
-                    verticalSpacing: tasarim.DiaphragmVerticalSpacingCm,
-                    includeNoMinimumBase: false,
-                    horizontalBarDia: tasarim.DiaphragmHorizontalBarDiameterMm,
-                    horizontalSpacing: spacing);
+                    automaticSelection: false,
+                    verticalBarDiameterMm: tasarim.DiaphragmVerticalBarDiameterMm,
+                    verticalBarSpacingCm: tasarim.DiaphragmVerticalSpacingCm,
+                    isConfinementZone: false,
+                    horizontalBarDiameterMm: tasarim.DiaphragmHorizontalBarDiameterMm,
+                    horizontalBarSpacingCm: spacing);
                 var checkResult = new DiaphragmWallEngine().Analyze(checkInput);
                 var areaOk = checkResult.Horizontal.MinimumAreaSatisfied
                           && checkResult.Horizontal.SpacingSatisfied;
@@ -636,6 +636,11 @@ public static class ReinforcementDesigner
             b + 1e-9 >= Ts500KirisGenislikMinM,
             h + 1e-9 >= Ts500KirisYukseklikMinM);
     }
+
+    // Rule texts of the capping beam minimum reinforcement; not in the repository (see HIDDEN-TEXT).
+    private static string TBaslikAsgariSabitOranBasligi => string.Empty;
+    private static string TBaslikAsgariSekilKuralAciklamasi => string.Empty;
+    private static string TBaslikAsgariSekilKuralAciklamasi2 => string.Empty;
 
     // Başlık kirişi asgari eğilme donatısı: ayara göre sabit binde oran
     // ya da katsayı·fctd/fyd kuralı uygulanır.

@@ -1,3 +1,4 @@
+using Iksa.Core.Localization;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,3 +1,4 @@
+using Iksa.Core.Localization;
 using Iksa.Core.Models.ConcreteDesign;
 using System;
 using System.Linq;
@@ -59,7 +60,7 @@ public sealed class WalerBeamEngine
         // Basit kiriş modelinde M = wL²/8, sürekli kiriş modelinde
         // M = wL²/10 alınır.
         double effectiveLengthDivisor = input.AnalysisModel
-            == BeamAnalysisModel.SimpleBeam ? 8d : 10d;
+            == WalerAnalysisModel.SimpleBeam ? 8d : 10d;
         // Since wx = H/spacing, vx = wx·spacing/2 = H/2. For example, H = 300 kN at 3 m spacing
         // gives wx = 100 kN/m, vx = 150 kN, and mx = 112.5 kNm with /8 or 90 kNm with /10.
         double wx = horizontalComponent / spacing;

@@ -41,7 +41,7 @@ public static class DxfOkuyucu
                 .Split('\n');
             // Tek sayıda satır varsa son satır atılır
             if (tumKod.Length < 4 || tumKod.Length % 2 != 0)
-                if (tumKod.Length % 2 != 0) tumKod = tumKod[..^1];
+                if (tumKod.Length % 2 != 0) Array.Resize(ref tumKod, tumKod.Length - 1);
             // DXF is a run of group-code/value line pairs. A trailing unpaired line is never read
             // because the loop needs both lines.
             var cift = new List<(string kod, string deger)>(tumKod.Length / 2 + 1);

@@ -6,7 +6,6 @@ namespace Iksa;
 /// </summary>
 internal static class AppStrings
 {
-    internal static string DiaphragmRecommendations => string.Empty;
     internal static string UiCalculationConsoleDateHeader => string.Empty;
     internal static string UiCalculationConsoleSeparator => string.Empty;
     internal static string UiCalculationConsoleSummaryFooter => string.Empty;
@@ -38,4 +37,22 @@ internal static class AppStrings
     internal static string UiStiffness => string.Empty;
     internal static string UiType => string.Empty;
     internal static string UiValidation => string.Empty;
+
+    /// <summary>Advice lines of the diaphragm wall design.</summary>
+    internal static class DiaphragmRecommendations
+    {
+        internal static string AxialLimit() => string.Empty;
+        internal static string IncreaseHorizontal() => string.Empty;
+        internal static string IncreaseThickness() => string.Empty;
+        internal static string IncreaseTie(double deger) => string.Empty;
+        internal static string IncreaseTieDiameter(double deger) => string.Empty;
+        internal static string ReduceHorizontalSpacing(double deger) => string.Empty;
+        internal static string ShearUpperLimit() => string.Empty;
+        internal static string VerticalSpacing(double deger) => string.Empty;
+        internal static string CoverIsTooLarge => string.Empty;
+        internal static string HorizontalOptionRequired => string.Empty;
+        internal static string ThicknessIsTooSmall => string.Empty;
+        internal static string TieOptionRequired => string.Empty;
+        internal static string VerticalOptionRequired => string.Empty;
+    }
 }

@@ -1,11 +1,39 @@
-namespace Iksa;
+namespace Iksa.Core.Localization;
 
 /// <summary>
-/// Text table of the shoring module whose texts are not in the repository: each member that the
-/// callers use serves an empty string (see HIDDEN-TEXT).
+/// Interface and report texts of the shoring module whose texts are not in the repository: each
+/// member that the callers use serves an empty string (see HIDDEN-TEXT).
 /// </summary>
 internal static class Strings
 {
+    internal static string Button_AddStride => string.Empty;
+    internal static string Button_AddTrapezoid => string.Empty;
+    internal static string Button_AddTriangle => string.Empty;
+    internal static string Button_AddUniform => string.Empty;
+    internal static string Button_Remove => string.Empty;
+    internal static string Column_Name => string.Empty;
+    internal static string Columns_Building => string.Empty;
+    internal static string Columns_Enabled => string.Empty;
+    internal static string Control_SurchargeSection => string.Empty;
+    internal static string Grid_Building => string.Empty;
+    internal static string Grid_Depth => string.Empty;
+    internal static string Grid_Depth2 => string.Empty;
+    internal static string Grid_Distance => string.Empty;
+    internal static string Grid_Distance2 => string.Empty;
+    internal static string Grid_Enabled => string.Empty;
+    internal static string Grid_Load => string.Empty;
+    internal static string Grid_Load2 => string.Empty;
+    internal static string Grid_MaxLoad => string.Empty;
+    internal static string Grid_Name => string.Empty;
+    internal static string Grid_No => string.Empty;
+    internal static string Grid_No2 => string.Empty;
+    internal static string Grid_TrapezoidLoad => string.Empty;
+    internal static string Grid_Width => string.Empty;
+    internal static string Grid_Width2 => string.Empty;
+    internal static string Group_Stride => string.Empty;
+    internal static string Group_Trapezoid => string.Empty;
+    internal static string Group_Triangle => string.Empty;
+    internal static string Group_Uniform => string.Empty;
     internal static string InvalidCover => string.Empty;
     internal static string InvalidReinforcementSelection => string.Empty;
     internal static string InvalidWalerManualReinforcement => string.Empty;
@@ -179,6 +207,24 @@ internal static class Strings
     internal static string WalerSkinBarsNotRequired => string.Empty;
     internal static string WalerSkinBarsPerFace => string.Empty;
     internal static string WalerSkinBarsRequired => string.Empty;
+    internal static string aBz => string.Empty;
+    internal static string aEU => string.Empty;
+    internal static string aEt => string.Empty;
+    internal static string adu => string.Empty;
+    internal static string adv => string.Empty;
+    internal static string adv2 => string.Empty;
+    internal static string adw => string.Empty;
+    internal static string adw2 => string.Empty;
+    internal static string adx => string.Empty;
+    internal static string adx2 => string.Empty;
+    internal static string ady => string.Empty;
+    internal static string ady2 => string.Empty;
+    internal static string adz => string.Empty;
+    internal static string adz2 => string.Empty;
+    internal static string aea => string.Empty;
+    internal static string aea2 => string.Empty;
+    internal static string jz => string.Empty;
+    internal static string @do(params object?[] degerler) => string.Empty;
     internal static string CT(params object?[] degerler) => string.Empty;
     internal static string DA(params object?[] degerler) => string.Empty;
     internal static string DB(params object?[] degerler) => string.Empty;

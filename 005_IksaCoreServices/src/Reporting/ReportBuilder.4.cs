@@ -403,7 +403,7 @@ public sealed partial class ReportBuilder
     /// </summary>
     internal static string d(string ad)
     {
-        if (string.IsNullOrEmpty(ad) || Dil.Aktif == Dil.Dili.Tr)
+        if (string.IsNullOrEmpty(ad) || Dil.Aktif == ProgramDili.Turkce)
         {
             return ad ?? string.Empty;
         }

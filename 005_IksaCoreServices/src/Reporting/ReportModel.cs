@@ -13,6 +13,24 @@ public sealed class ReportContent
     public string Title { get; set; } = string.Empty;
     public string Subtitle { get; set; } = string.Empty;
     public List<ReportBlock> Blocks { get; } = new();
+
+    public int HeadingCount => Blocks.Count(b => b.Kind is BlockKind.Heading1 or BlockKind.Heading2 or BlockKind.Heading3);
+    public int TableCount => Blocks.Count(b => b.Kind == BlockKind.Table);
+    public int ImageCount => Blocks.Count(b => b.Kind == BlockKind.Image && b.Image is not null);
+
+    /// <summary>
+    /// Rough page count: a cover and contents page, the explicit page breaks, about 45 text blocks
+    /// or 3 tables or 2 figures per page.
+    /// </summary>
+    public int EstimatedPages
+    {
+        get
+        {
+            int text = Blocks.Count(b => b.Kind is not (BlockKind.Table or BlockKind.Image or BlockKind.PageBreak));
+            double pages = 2 + Blocks.Count(b => b.Kind == BlockKind.PageBreak) + text / 45.0 + TableCount / 3.0 + ImageCount / 2.0;
+            return (int)Math.Ceiling(pages);
+        }
+    }
 }
 
 /// <summary>Kind of one report block.</summary>
@@ -68,6 +86,8 @@ public sealed class ReportOptions
     public bool IncludeAppendix { get; set; } = true;
     public bool IncludeEk2A { get; set; } = true;
     public bool IncludeMechanismFigures { get; set; } = true;
+    /// <summary>Result charts drawn for each stage; empty means the default list.</summary>
+    public List<string> StageResultNames { get; } = new();
 }
 
 /// <summary>

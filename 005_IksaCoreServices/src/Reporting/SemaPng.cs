@@ -63,7 +63,7 @@ public static class SemaPng
     private static Color? Renk0(SemaRenk r)
     {
         var t = SemaSvg.Renk(r);
-        return t == null ? null : Color.FromArgb(t.Value.r, t.Value.g, t.Value.b);
+        return t == null ? null : Color.FromArgb(t.Value.R, t.Value.G, t.Value.B);
     }
 
     /// <summary>SVG stroke çizgi tipi → GDI+ Pen (uçlar ve birleşimler yuvarlak).</summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using Iksa.Core.Services;
-using Renvefen.Core.Services;
 
 namespace Iksa.Ui.Controls;
 

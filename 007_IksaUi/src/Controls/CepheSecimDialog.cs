@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Iksa.Core.Domain;
-using Renvefen.Core.Services;
 
 namespace Iksa.Ui.Controls;
 

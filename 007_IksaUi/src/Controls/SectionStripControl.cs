@@ -215,7 +215,7 @@ public sealed partial class SectionStripControl : System.Windows.Forms.Panel
 
         var section = _project.ActiveSection;
         // Button2 (No) is the default, so Enter alone does not delete.
-        if (A.B.A($"Veri tabanindan \u201c{section.Name}\u201d silinsin mi? Bu islem geri alinamaz.", "Model silme",
+        if (OrtakMesaj.Goster($"Veri tabanindan \u201c{section.Name}\u201d silinsin mi? Bu islem geri alinamaz.", "Model silme",
                 System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Warning,
                 System.Windows.Forms.MessageBoxDefaultButton.Button2) != System.Windows.Forms.DialogResult.Yes)
         {

@@ -113,7 +113,7 @@ public sealed class AnchorSectionControl : UserControl
         var row = dataGrid.CurrentRow;
         if (row is null || row.Index < 0)
         {
-            MsgBox.Show(Dil.C("Seçilen çeper sürtünmesi: {0} kN/m2. Önce bir ankraj satırı seçin.", tf),
+            OrtakMesaj.Goster(Dil.C("Seçilen çeper sürtünmesi: {0} kN/m2. Önce bir ankraj satırı seçin.", tf),
                 "Çeper Sürtünmesi", MessageBoxButtons.OK, MessageBoxIcon.Information);
             return;
         }
@@ -145,7 +145,7 @@ public sealed class AnchorSectionControl : UserControl
     private void DeleteAnchorClick(object? sender, EventArgs e)
     {
         if (dataGrid.CurrentRow?.Tag is not AnchorModel anchor) return;
-        if (MsgBox.Show(this, DestekSilgisi.OnayMetni("Ankrajı", anchor.Number,
+        if (OrtakMesaj.Goster(this, DestekSilgisi.OnayMetni("Ankrajı", anchor.Number,
             DestekSilgisi.Ozet(anchor)), "Onay",
             MessageBoxButtons.YesNo, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2)
                 != DialogResult.Yes) return;
@@ -182,7 +182,7 @@ public sealed class AnchorSectionControl : UserControl
         {
             // Kural ihlalinde sebebi bildir; eski derinliğe dön ve grid'i
             // yenile — kullanıcı neden reddedildiğini anlasın.
-            MsgBox.Show(this, depthError, "Ankraj derinliği", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            OrtakMesaj.Goster(this, depthError, "Ankraj derinliği", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             // Only the depth is rolled back. Reload then rewrites every cell from the model so the
             // grid shows the restored value.
             a.Depth = depthBefore;

@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Iksa.Core.Domain;
 using Iksa.Core.Services;
-using Iksa.Core.Services.Concrete;
 using Iksa.Core.Services.ConcreteDesign;
-using Iksa.Core.Services.PolygonCalc;
-using Iksa.Core.Services.Steel;
 
 namespace Iksa.Ui.DesignerPilot;
 

@@ -262,7 +262,7 @@ namespace Iksa.Ui.DesignerPilot
             // change.
             if (section.WallType != WallType.SolidCap)
             {
-                global::A.B.A(afx.ajt.ML(), afx.ajt.Ml(), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                OrtakMesaj.Goster(afx.ajt.ML(), afx.ajt.Ml(), MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
 
@@ -270,7 +270,7 @@ namespace Iksa.Ui.DesignerPilot
             // Auto-design needs a staged analysis with a non-empty envelope.
             if (result is null || result.Envelope.Count == 0)
             {
-                global::A.B.A(afx.ajt.MM(), afx.ajt.Ml(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                OrtakMesaj.Goster(afx.ajt.MM(), afx.ajt.Ml(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
 
@@ -290,7 +290,7 @@ namespace Iksa.Ui.DesignerPilot
             catch (Exception ex)
             {
                 section.Reinforcement.ManuallyAdjusted = wasManual;
-                global::A.B.A(afx.ajt.Mm() + ex.Message, afx.ajt.Ml(), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                OrtakMesaj.Goster(afx.ajt.Mm() + ex.Message, afx.ajt.Ml(), MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
         private void LoadLockState()
@@ -721,7 +721,7 @@ namespace Iksa.Ui.DesignerPilot
             // Index 1 means four legs; any other index, including none selected, means two.
             return pileStirrupLegCombo.SelectedIndex == 1 ? 4 : 2;
         }
-        public (double mainDia, int mainCount, double stirrupDia, double spacingCm, int stirrupLegCount) GetPileRebarSummary()
+        public (double dia, int n, double spaceCm, double cover, int link) GetPileRebarSummary()
             => (double.Parse(pileBarCombo.Text),
                 (int)pileBarCountNumeric.Value,
                 double.Parse(pileStirrupCombo.Text),

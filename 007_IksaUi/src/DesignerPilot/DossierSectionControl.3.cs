@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Text.Json;
 using System.Windows.Forms;
-using IksaPropertyEditor.DesignerPilot;
 
 namespace Iksa.Ui.DesignerPilot;
 

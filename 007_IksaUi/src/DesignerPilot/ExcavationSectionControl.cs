@@ -238,7 +238,7 @@ public sealed partial class ExcavationSectionControl : UserControl
         // Writing the box raises OnFrontWaterChanged again. It stores the same value, and the
         // check above then returns early, so it does not loop.
         _front.Value = (decimal)(excavation.FrontWaterDepth - excavation.Height);
-        AppMessageBox.Show(
+        OrtakMesaj.Goster(
             "Front water depth cannot be smaller than the back water depth; it has been set to the back water depth.",
             "Water depths", MessageBoxButtons.OK, MessageBoxIcon.Information);
     }
@@ -318,7 +318,7 @@ public sealed partial class ExcavationSectionControl : UserControl
                 // taşmasın ("fd>=0") — kazı yüzeyine çek ve uyar.
                 section.ActiveSection.Excavation.FrontWaterDepth = section.ActiveSection.Excavation.Height;
                 fd = 0;
-                AppMessageBox.Show(
+                OrtakMesaj.Goster(
                     "Front water level could not go above the excavation surface; it has been set to the excavation surface.",
                     "Water depths", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }

@@ -97,7 +97,7 @@ public sealed class OutputsSectionControl : UserControl
             // dossier itself has it included.
             var eksikBeyan = _project.Dossier.Ek2ABeyanBekleyenler();
             if (eksikBeyan.Count > 0 &&
-                AcikMesajKutusu.Goster(FindForm(),
+                OrtakMesaj.Goster(FindForm(),
                     "mesaj.ek2a.beyanEksik" + string.Join("mesaj.ek2a.beyanAyirici", eksikBeyan)
                     + "mesaj.ek2a.beyanDevamKisa", "baslik.ek2A", MessageBoxButtons.YesNo, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2) != DialogResult.Yes)
                 return;
@@ -169,7 +169,7 @@ public sealed class OutputsSectionControl : UserControl
                 + $"rapor.ozet.tablo {content.TableCount}{Environment.NewLine}"
                 + $"rapor.ozet.gorsel {content.ImageCount}{Environment.NewLine}"
                 + $"rapor.ozet.sayfa {content.EstimatedPages}";
-            if (AcikMesajKutusu.Goster(ozet + "mesaj.rapor.ozetDevam", "mesaj.rapor.baslik", MessageBoxButtons.YesNo, MessageBoxIcon.Information) == DialogResult.Yes)
+            if (OrtakMesaj.Goster(ozet + "mesaj.rapor.ozetDevam", "mesaj.rapor.baslik", MessageBoxButtons.YesNo, MessageBoxIcon.Information) == DialogResult.Yes)
                 Process.Start(new ProcessStartInfo(klasor) { UseShellExecute = true });
         }
         catch (Exception ex)
@@ -178,7 +178,7 @@ public sealed class OutputsSectionControl : UserControl
             // Close on a modeless form disposes it, so once the progress window has closed
             // normally, a later failure must not close it again.
             if (!ilerleme.IsDisposed) ilerleme.Close();
-            AcikMesajKutusu.Goster("mesaj.rapor.basarisiz" + ex.Message, "rapor.grup.baslik", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            OrtakMesaj.Goster("mesaj.rapor.basarisiz" + ex.Message, "rapor.grup.baslik", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
         finally { Cursor.Current = prev; }
     }
@@ -201,7 +201,7 @@ public sealed class OutputsSectionControl : UserControl
         if (_project == null) return;
         if (_project.Sections.Count == 0)
         {
-            AcikMesajKutusu.Goster("mesaj.dxf.kesityok", "mesaj.dxf.baslik", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            OrtakMesaj.Goster("mesaj.dxf.kesityok", "mesaj.dxf.baslik", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             return;
         }
 
@@ -221,13 +221,13 @@ public sealed class OutputsSectionControl : UserControl
             builder.Save(dlg.FileName);
             Cursor.Current = prev;
             string ozet = $"mesaj.dxf.ozet {_project.Sections.Count}";
-            if (AcikMesajKutusu.Goster(ozet + "mesaj.dxf.ozetDevam", "mesaj.dxf.ozetBaslik", MessageBoxButtons.YesNo, MessageBoxIcon.Information) == DialogResult.Yes)
+            if (OrtakMesaj.Goster(ozet + "mesaj.dxf.ozetDevam", "mesaj.dxf.ozetBaslik", MessageBoxButtons.YesNo, MessageBoxIcon.Information) == DialogResult.Yes)
                 Process.Start(new ProcessStartInfo(Path.GetDirectoryName(dlg.FileName) ?? "yedek.gorunumKlasor") { UseShellExecute = true });
         }
         catch (Exception ex)
         {
             Cursor.Current = prev;
-            AcikMesajKutusu.Goster("mesaj.dxf.basarisiz" + ex.Message, "mesaj.dxf.baslik", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            OrtakMesaj.Goster("mesaj.dxf.basarisiz" + ex.Message, "mesaj.dxf.baslik", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
         finally { Cursor.Current = prev; }
     }
@@ -284,7 +284,7 @@ public sealed class OutputsSectionControl : UserControl
                 }
                 catch (Exception saveEx)
                 {
-                    AcikMesajKutusu.Goster(form, "ikasIcm.msg.tercihUyari", "ikasIcm.msg.baslik", "ikasIcm.msg.tercihDetay", saveEx);
+                    OrtakMesaj.Uyari(form, "ikasIcm.msg.tercihUyari", "ikasIcm.msg.baslik", "ikasIcm.msg.tercihDetay", saveEx);
                 }
 
                 // TR ondalık ayracı virgül; Plaxis girdisi Invariant ondalık ister.

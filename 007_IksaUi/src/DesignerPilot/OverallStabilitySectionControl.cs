@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using Iksa.Core.Domain;
 using Iksa.Core.Services;
+using Dil = Iksa.Core.Services.Dil;
 using Iksa.Core.Services.ConcreteDesign;
 using Renvefen.Core;
 using Renvefen.Core.Integration;

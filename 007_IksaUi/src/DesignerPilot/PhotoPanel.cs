@@ -114,7 +114,7 @@ public sealed class PhotoPanel : Panel
         }
         catch (Exception ex)
         {
-            MesajKutusu.Goster(MetinKatalogu.FotoOkunamadi() + ex.Message, MetinKatalogu.UyariBaslik(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            OrtakMesaj.Goster(MetinKatalogu.FotoOkunamadi() + ex.Message, MetinKatalogu.UyariBaslik(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
         }
     }
 

@@ -48,7 +48,7 @@ public sealed partial class PlanSectionControl : UserControl
         var oku = DxfOkuyucu.Oku(dlg.FileName);
         if (oku.Hata is not null)
         {
-            DevMask.Confirm(this, oku.Hata, "Çizim okunamadı", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            OrtakMesaj.Goster(this, oku.Hata, "Çizim okunamadı", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             return;
         }
         using var birimDlg = new Controls.CizimBirimiDialog(
@@ -65,7 +65,7 @@ public sealed partial class PlanSectionControl : UserControl
         var mevcut = _project!.Plan.Parcalar.Count(p => p.CizimdenGeldi);
         if (mevcut > 0)
         {
-            var soru = DevMask.Confirm(this,
+            var soru = OrtakMesaj.Goster(this,
                 Dil.C("Projede daha önce DXF'den otomatik oluşturulmuş {0} cephe geometrisi var ", mevcut) +
                 "(" + _project!.Plan.KaynakDosya + ").\n\n" +
                 $"Evet = Bunları silip bu çizimden YENİ cepheler oluştur (önerilen — eskiyi silmiyor, yan yana bindirmiyoruz).\n" +
@@ -114,7 +114,7 @@ public sealed partial class PlanSectionControl : UserControl
         if (guncellenen > 0)
         {
             PlanGeometrisi.CepheBoylariniGuncelle(_project!);
-            DevMask.Confirm(
+            OrtakMesaj.Goster(
                 this,
                 Dil.C("{0} otomatik cephenin boyu seçilen metrik birime göre yeniden ölçeklendi.\n\n", guncellenen) +
                 "Elle girilmiş kazık sayısı korunur. Çizim eni ile cephe boyu farklı okunuyorsa DXF/AutoCAD ölçü birimi kontrol edilmelidir.",
@@ -179,7 +179,7 @@ public sealed partial class PlanSectionControl : UserControl
         var geometri = PlanGeometrisi.CepheBoylariniGuncelle(_project!);
         if (geometri.Count == 0) { return; }
         var detaylar = geometri.Select(t => $"• {t.Item1}: {t.Item2:0.00} m → {t.Item3:0.00}").ToList();
-        DevMask.Confirm(this,
+        OrtakMesaj.Goster(this,
             "Koordinatlardan boy ve kazık sayısı otomatik hesaplandı:\n\n" +
             string.Join("\n", detaylar) +
             "\n\nGerekirse tablodan düzeltebilirsiniz.",
@@ -320,7 +320,7 @@ public sealed partial class PlanSectionControl : UserControl
             // leaves the stored list unchanged.
             if (!int.TryParse(parca.Trim(), out var no) || no < 1 || (adet > 0 && no > adet))
             {
-                DevMask.Confirm(this,
+                OrtakMesaj.Goster(this,
                     Dil.C("'{0}' geçerli bir kazık numarası değil.\n\nBu kesitten 1 ile {1} arasında bir kazık numarası girin.", parca, adet),
                     "Kazık numarası okunamadı",
                     MessageBoxButtons.OK, MessageBoxIcon.Warning);

@@ -1,3 +1,4 @@
+using Iksa.Core.Models.ConcreteDesign;
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;

@@ -133,36 +133,36 @@ public sealed class SurchargeSectionControl : UserControl
         _uniformGrid.Columns.Clear();
         // Column names are the keys SyncRow looks up. The triangle and trapezoid grids reuse the
         // Grid_Load name under other headers, so their edits still land in Load.
-        _uniformGrid.Columns.Add(Ui.DesignerPilot.Strings.Grid_No, Ui.DesignerPilot.Strings.Grid_No2);
-        _uniformGrid.Columns.Add(Ui.DesignerPilot.Strings.Column_Name, Ui.DesignerPilot.Strings.Grid_Name);
-        _uniformGrid.Columns.Add(Ui.DesignerPilot.Strings.Grid_Load, Ui.DesignerPilot.Strings.Grid_Load2);
-        _uniformGrid.Columns.Add(new DataGridViewCheckBoxColumn { Name = Ui.DesignerPilot.Strings.Columns_Enabled, HeaderText = Ui.DesignerPilot.Strings.Grid_Enabled });
+        _uniformGrid.Columns.Add(Iksa.Core.Localization.Strings.Grid_No, Iksa.Core.Localization.Strings.Grid_No2);
+        _uniformGrid.Columns.Add(Iksa.Core.Localization.Strings.Column_Name, Iksa.Core.Localization.Strings.Grid_Name);
+        _uniformGrid.Columns.Add(Iksa.Core.Localization.Strings.Grid_Load, Iksa.Core.Localization.Strings.Grid_Load2);
+        _uniformGrid.Columns.Add(new DataGridViewCheckBoxColumn { Name = Iksa.Core.Localization.Strings.Columns_Enabled, HeaderText = Iksa.Core.Localization.Strings.Grid_Enabled });
 
         _strideGrid.Columns.Clear();
-        _strideGrid.Columns.Add(Ui.DesignerPilot.Strings.Grid_No, Ui.DesignerPilot.Strings.Grid_No2);
-        _strideGrid.Columns.Add(Ui.DesignerPilot.Strings.Column_Name, Ui.DesignerPilot.Strings.Grid_Name);
-        _strideGrid.Columns.Add(Ui.DesignerPilot.Strings.Grid_Distance, Ui.DesignerPilot.Strings.Grid_Distance2);
-        _strideGrid.Columns.Add(Ui.DesignerPilot.Strings.Grid_Width, Ui.DesignerPilot.Strings.Grid_Width2);
-        _strideGrid.Columns.Add(Ui.DesignerPilot.Strings.Grid_Load, Ui.DesignerPilot.Strings.Grid_Load2);
-        _strideGrid.Columns.Add(Ui.DesignerPilot.Strings.Grid_Depth, Ui.DesignerPilot.Strings.Grid_Depth2);
-        _strideGrid.Columns.Add(new DataGridViewCheckBoxColumn { Name = Ui.DesignerPilot.Strings.Columns_Building, HeaderText = Ui.DesignerPilot.Strings.Grid_Building });
-        _strideGrid.Columns.Add(new DataGridViewCheckBoxColumn { Name = Ui.DesignerPilot.Strings.Columns_Enabled, HeaderText = Ui.DesignerPilot.Strings.Grid_Enabled });
+        _strideGrid.Columns.Add(Iksa.Core.Localization.Strings.Grid_No, Iksa.Core.Localization.Strings.Grid_No2);
+        _strideGrid.Columns.Add(Iksa.Core.Localization.Strings.Column_Name, Iksa.Core.Localization.Strings.Grid_Name);
+        _strideGrid.Columns.Add(Iksa.Core.Localization.Strings.Grid_Distance, Iksa.Core.Localization.Strings.Grid_Distance2);
+        _strideGrid.Columns.Add(Iksa.Core.Localization.Strings.Grid_Width, Iksa.Core.Localization.Strings.Grid_Width2);
+        _strideGrid.Columns.Add(Iksa.Core.Localization.Strings.Grid_Load, Iksa.Core.Localization.Strings.Grid_Load2);
+        _strideGrid.Columns.Add(Iksa.Core.Localization.Strings.Grid_Depth, Iksa.Core.Localization.Strings.Grid_Depth2);
+        _strideGrid.Columns.Add(new DataGridViewCheckBoxColumn { Name = Iksa.Core.Localization.Strings.Columns_Building, HeaderText = Iksa.Core.Localization.Strings.Grid_Building });
+        _strideGrid.Columns.Add(new DataGridViewCheckBoxColumn { Name = Iksa.Core.Localization.Strings.Columns_Enabled, HeaderText = Iksa.Core.Localization.Strings.Grid_Enabled });
 
         _triangleGrid.Columns.Clear();
-        _triangleGrid.Columns.Add(Ui.DesignerPilot.Strings.Grid_No, Ui.DesignerPilot.Strings.Grid_No2);
-        _triangleGrid.Columns.Add(Ui.DesignerPilot.Strings.Column_Name, Ui.DesignerPilot.Strings.Grid_Name);
-        _triangleGrid.Columns.Add(Ui.DesignerPilot.Strings.Grid_Distance, Ui.DesignerPilot.Strings.Grid_Distance2);
-        _triangleGrid.Columns.Add(Ui.DesignerPilot.Strings.Grid_Load, Ui.DesignerPilot.Strings.Grid_MaxLoad);
-        _triangleGrid.Columns.Add(Ui.DesignerPilot.Strings.Grid_Depth, Ui.DesignerPilot.Strings.Grid_Depth2);
-        _triangleGrid.Columns.Add(new DataGridViewCheckBoxColumn { Name = Ui.DesignerPilot.Strings.Columns_Enabled, HeaderText = Ui.DesignerPilot.Strings.Grid_Enabled });
+        _triangleGrid.Columns.Add(Iksa.Core.Localization.Strings.Grid_No, Iksa.Core.Localization.Strings.Grid_No2);
+        _triangleGrid.Columns.Add(Iksa.Core.Localization.Strings.Column_Name, Iksa.Core.Localization.Strings.Grid_Name);
+        _triangleGrid.Columns.Add(Iksa.Core.Localization.Strings.Grid_Distance, Iksa.Core.Localization.Strings.Grid_Distance2);
+        _triangleGrid.Columns.Add(Iksa.Core.Localization.Strings.Grid_Load, Iksa.Core.Localization.Strings.Grid_MaxLoad);
+        _triangleGrid.Columns.Add(Iksa.Core.Localization.Strings.Grid_Depth, Iksa.Core.Localization.Strings.Grid_Depth2);
+        _triangleGrid.Columns.Add(new DataGridViewCheckBoxColumn { Name = Iksa.Core.Localization.Strings.Columns_Enabled, HeaderText = Iksa.Core.Localization.Strings.Grid_Enabled });
 
         _trapezoidGrid.Columns.Clear();
-        _trapezoidGrid.Columns.Add(Ui.DesignerPilot.Strings.Grid_No, Ui.DesignerPilot.Strings.Grid_No2);
-        _trapezoidGrid.Columns.Add(Ui.DesignerPilot.Strings.Column_Name, Ui.DesignerPilot.Strings.Grid_Name);
-        _trapezoidGrid.Columns.Add(Ui.DesignerPilot.Strings.Grid_Distance, Ui.DesignerPilot.Strings.Grid_Distance2);
-        _trapezoidGrid.Columns.Add(Ui.DesignerPilot.Strings.Grid_Load, Ui.DesignerPilot.Strings.Grid_TrapezoidLoad);
-        _trapezoidGrid.Columns.Add(Ui.DesignerPilot.Strings.Grid_Depth, Ui.DesignerPilot.Strings.Grid_Depth2);
-        _trapezoidGrid.Columns.Add(new DataGridViewCheckBoxColumn { Name = Ui.DesignerPilot.Strings.Columns_Enabled, HeaderText = Ui.DesignerPilot.Strings.Grid_Enabled });
+        _trapezoidGrid.Columns.Add(Iksa.Core.Localization.Strings.Grid_No, Iksa.Core.Localization.Strings.Grid_No2);
+        _trapezoidGrid.Columns.Add(Iksa.Core.Localization.Strings.Column_Name, Iksa.Core.Localization.Strings.Grid_Name);
+        _trapezoidGrid.Columns.Add(Iksa.Core.Localization.Strings.Grid_Distance, Iksa.Core.Localization.Strings.Grid_Distance2);
+        _trapezoidGrid.Columns.Add(Iksa.Core.Localization.Strings.Grid_Load, Iksa.Core.Localization.Strings.Grid_TrapezoidLoad);
+        _trapezoidGrid.Columns.Add(Iksa.Core.Localization.Strings.Grid_Depth, Iksa.Core.Localization.Strings.Grid_Depth2);
+        _trapezoidGrid.Columns.Add(new DataGridViewCheckBoxColumn { Name = Iksa.Core.Localization.Strings.Columns_Enabled, HeaderText = Iksa.Core.Localization.Strings.Grid_Enabled });
 
         GridHeaderHelper.ApplyTwoLineHeaders(_uniformGrid, _strideGrid, _triangleGrid, _trapezoidGrid);
     }
@@ -225,41 +225,41 @@ public sealed class SurchargeSectionControl : UserControl
 
         var row = grid.Rows[rowIndex];
         // An empty name cell keeps the previous name instead of clearing it.
-        model.Name = row.Cells[Ui.DesignerPilot.Strings.Column_Name].Value?.ToString() ?? model.Name;
+        model.Name = row.Cells[Iksa.Core.Localization.Strings.Column_Name].Value?.ToString() ?? model.Name;
 
-        if (grid.Columns.Contains(Ui.DesignerPilot.Strings.Grid_Distance))
+        if (grid.Columns.Contains(Iksa.Core.Localization.Strings.Grid_Distance))
         {
-            model.DistanceFromWall = ParseDouble(Ui.DesignerPilot.Strings.Grid_Distance, grid, row);
+            model.DistanceFromWall = ParseDouble(Iksa.Core.Localization.Strings.Grid_Distance, grid, row);
         }
 
-        if (grid.Columns.Contains(Ui.DesignerPilot.Strings.Grid_Width))
+        if (grid.Columns.Contains(Iksa.Core.Localization.Strings.Grid_Width))
         {
-            model.Width = ParseDouble(Ui.DesignerPilot.Strings.Grid_Width, grid, row);
+            model.Width = ParseDouble(Iksa.Core.Localization.Strings.Grid_Width, grid, row);
         }
 
-        model.Load = ParseDouble(Ui.DesignerPilot.Strings.Grid_Load, grid, row);
+        model.Load = ParseDouble(Iksa.Core.Localization.Strings.Grid_Load, grid, row);
 
-        if (grid.Columns.Contains(Ui.DesignerPilot.Strings.Grid_Depth))
+        if (grid.Columns.Contains(Iksa.Core.Localization.Strings.Grid_Depth))
         {
-            double depth = Math.Max(0, ParseDouble(Ui.DesignerPilot.Strings.Grid_Depth, grid, row));
+            double depth = Math.Max(0, ParseDouble(Iksa.Core.Localization.Strings.Grid_Depth, grid, row));
             model.DepthFromTop = depth;
             // Writing the clamped depth back raises CellValueChanged again, so SyncRow runs a
             // second time. That pass reads the already-clamped value, skips this branch and stops,
             // but MarkDirty is called twice for one edit.
-            if (row.Cells[Ui.DesignerPilot.Strings.Grid_Depth].Value is not null &&
-                Math.Abs(ParseDouble(Ui.DesignerPilot.Strings.Grid_Depth, grid, row) - depth) > 1e-9)
+            if (row.Cells[Iksa.Core.Localization.Strings.Grid_Depth].Value is not null &&
+                Math.Abs(ParseDouble(Iksa.Core.Localization.Strings.Grid_Depth, grid, row) - depth) > 1e-9)
             {
-                row.Cells[Ui.DesignerPilot.Strings.Grid_Depth].Value = depth;
+                row.Cells[Iksa.Core.Localization.Strings.Grid_Depth].Value = depth;
             }
         }
 
         // An empty check cell counts as enabled.
-        model.Active = row.Cells[Ui.DesignerPilot.Strings.Columns_Enabled].Value as bool? ?? true;
+        model.Active = row.Cells[Iksa.Core.Localization.Strings.Columns_Enabled].Value as bool? ?? true;
         // This is true only for a stride row with the building box ticked. Every other shape is
         // forced to false.
-        model.IsBuilding = grid.Columns.Contains(Ui.DesignerPilot.Strings.Columns_Building)
+        model.IsBuilding = grid.Columns.Contains(Iksa.Core.Localization.Strings.Columns_Building)
             && model.Type == SurchargeType.Stride
-            && (row.Cells[Ui.DesignerPilot.Strings.Columns_Building].Value as bool?) == true;
+            && (row.Cells[Iksa.Core.Localization.Strings.Columns_Building].Value as bool?) == true;
 
         this.MarkDirty();
     }
@@ -383,17 +383,17 @@ public sealed class SurchargeSectionControl : UserControl
         _trapezoidGroup.SuspendLayout();
         SuspendLayout();
 
-        _uniformGroup.Text = Ui.DesignerPilot.Strings.Group_Uniform;
+        _uniformGroup.Text = Iksa.Core.Localization.Strings.Group_Uniform;
         _uniformGroup.Location = new Point(12, 12);
         _uniformGroup.Size = new Size(364, 320);
         _uniformGroup.TabStop = false;
         _uniformIllustration.Location = new Point(16, 26);
         _uniformIllustration.Size = new Size(140, 110);
         _uniformIllustration.SurchargeKind = SurchargeType.Uniform;
-        _addUniformButton.Text = Ui.DesignerPilot.Strings.Button_AddUniform;
+        _addUniformButton.Text = Iksa.Core.Localization.Strings.Button_AddUniform;
         _addUniformButton.Location = new Point(166, 26);
         _addUniformButton.Size = new Size(182, 26);
-        _removeUniformButton.Text = Ui.DesignerPilot.Strings.Button_Remove;
+        _removeUniformButton.Text = Iksa.Core.Localization.Strings.Button_Remove;
         _removeUniformButton.Location = new Point(166, 58);
         _removeUniformButton.Size = new Size(182, 26);
         _uniformGrid.Location = new Point(16, 146);
@@ -410,17 +410,17 @@ public sealed class SurchargeSectionControl : UserControl
         _uniformGroup.Controls.Add(_removeUniformButton);
         _uniformGroup.Controls.Add(_uniformGrid);
 
-        _strideGroup.Text = Ui.DesignerPilot.Strings.Group_Stride;
+        _strideGroup.Text = Iksa.Core.Localization.Strings.Group_Stride;
         _strideGroup.Location = new Point(388, 12);
         _strideGroup.Size = new Size(364, 320);
         _strideGroup.TabStop = false;
         _strideIllustration.Location = new Point(16, 26);
         _strideIllustration.Size = new Size(140, 110);
         _strideIllustration.SurchargeKind = SurchargeType.Stride;
-        _addStrideButton.Text = Ui.DesignerPilot.Strings.Button_AddStride;
+        _addStrideButton.Text = Iksa.Core.Localization.Strings.Button_AddStride;
         _addStrideButton.Location = new Point(166, 26);
         _addStrideButton.Size = new Size(182, 26);
-        _removeStrideButton.Text = Ui.DesignerPilot.Strings.Button_Remove;
+        _removeStrideButton.Text = Iksa.Core.Localization.Strings.Button_Remove;
         _removeStrideButton.Location = new Point(166, 58);
         _removeStrideButton.Size = new Size(182, 26);
         _strideGrid.Location = new Point(16, 146);
@@ -437,17 +437,17 @@ public sealed class SurchargeSectionControl : UserControl
         _strideGroup.Controls.Add(_removeStrideButton);
         _strideGroup.Controls.Add(_strideGrid);
 
-        _triangleGroup.Text = Ui.DesignerPilot.Strings.Group_Triangle;
+        _triangleGroup.Text = Iksa.Core.Localization.Strings.Group_Triangle;
         _triangleGroup.Location = new Point(764, 12);
         _triangleGroup.Size = new Size(364, 320);
         _triangleGroup.TabStop = false;
         _triangleIllustration.Location = new Point(16, 26);
         _triangleIllustration.Size = new Size(140, 110);
         _triangleIllustration.SurchargeKind = SurchargeType.Triangle;
-        _addTriangleButton.Text = Ui.DesignerPilot.Strings.Button_AddTriangle;
+        _addTriangleButton.Text = Iksa.Core.Localization.Strings.Button_AddTriangle;
         _addTriangleButton.Location = new Point(166, 26);
         _addTriangleButton.Size = new Size(182, 26);
-        _removeTriangleButton.Text = Ui.DesignerPilot.Strings.Button_Remove;
+        _removeTriangleButton.Text = Iksa.Core.Localization.Strings.Button_Remove;
         _removeTriangleButton.Location = new Point(166, 58);
         _removeTriangleButton.Size = new Size(182, 26);
         _triangleGrid.Location = new Point(16, 146);
@@ -464,17 +464,17 @@ public sealed class SurchargeSectionControl : UserControl
         _triangleGroup.Controls.Add(_removeTriangleButton);
         _triangleGroup.Controls.Add(_triangleGrid);
 
-        _trapezoidGroup.Text = Ui.DesignerPilot.Strings.Group_Trapezoid;
+        _trapezoidGroup.Text = Iksa.Core.Localization.Strings.Group_Trapezoid;
         _trapezoidGroup.Location = new Point(1140, 12);
         _trapezoidGroup.Size = new Size(364, 320);
         _trapezoidGroup.TabStop = false;
         _trapezoidIllustration.Location = new Point(16, 26);
         _trapezoidIllustration.Size = new Size(140, 110);
         _trapezoidIllustration.SurchargeKind = SurchargeType.Trapezoid;
-        _addTrapezoidButton.Text = Ui.DesignerPilot.Strings.Button_AddTrapezoid;
+        _addTrapezoidButton.Text = Iksa.Core.Localization.Strings.Button_AddTrapezoid;
         _addTrapezoidButton.Location = new Point(166, 26);
         _addTrapezoidButton.Size = new Size(182, 26);
-        _removeTrapezoidButton.Text = Ui.DesignerPilot.Strings.Button_Remove;
+        _removeTrapezoidButton.Text = Iksa.Core.Localization.Strings.Button_Remove;
         _removeTrapezoidButton.Location = new Point(166, 58);
         _removeTrapezoidButton.Size = new Size(182, 26);
         _trapezoidGrid.Location = new Point(16, 146);
@@ -497,7 +497,7 @@ public sealed class SurchargeSectionControl : UserControl
         Controls.Add(_strideGroup);
         Controls.Add(_triangleGroup);
         Controls.Add(_trapezoidGroup);
-        Name = Ui.DesignerPilot.Strings.Control_SurchargeSection;
+        Name = Iksa.Core.Localization.Strings.Control_SurchargeSection;
         ((System.ComponentModel.ISupportInitialize)_uniformGrid).EndInit();
         ((System.ComponentModel.ISupportInitialize)_strideGrid).EndInit();
         ((System.ComponentModel.ISupportInitialize)_triangleGrid).EndInit();

@@ -233,5 +233,6 @@ namespace afx
         internal static string zx() => string.Empty;
         internal static string zy() => string.Empty;
         internal static string zz() => string.Empty;
+        internal static string @in() => string.Empty;
     }
 }

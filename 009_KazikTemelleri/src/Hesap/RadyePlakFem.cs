@@ -119,7 +119,7 @@ public static class RadyePlakFem
         s.dugumSayisi = (nx + 1) * (ny + 1);
         s.serbestlikSayisi = 4 * s.dugumSayisi;
         bool xHizli = nx <= ny;
-        s.bantGenisligi = 4 * ((xHizli ? nx : ny) + 2);
+        s.bantGenisligi = 4 * ((xHizli ? nx : ny) + 2) + 3;
         int n = s.serbestlikSayisi, hb = s.bantGenisligi;
         var band = new double[n, hb + 1];
 
@@ -323,13 +323,19 @@ public static class RadyePlakFem
     public static double ZeminTepkisiKn(RadyeSonucu plak, double yatakKnM3)
     {
         if (plak == null || !plak.Hesaplandi || plak.W.Length == 0 || yatakKnM3 <= 0) return 0.0;
+        // k·∫w dA, elemanın şekil fonksiyonlarıyla tam integral: Σ (∫N dA)·u.
+        var fe = ElemanYuku(plak.DxM, plak.DyM);
+        int[] di = { 0, 1, 1, 0 }, dj = { 0, 0, 1, 1 };
         double t = 0;
         for (int ej = 0; ej < plak.Ny; ej++)
             for (int ei = 0; ei < plak.Nx; ei++)
             {
                 if (!plak.Aktif(ei, ej)) continue;
-                double wOrt = 0.25 * (plak.WDugum(ei, ej) + plak.WDugum(ei + 1, ej) + plak.WDugum(ei, ej + 1) + plak.WDugum(ei + 1, ej + 1));
-                t += yatakKnM3 * wOrt * plak.DxM * plak.DyM;
+                for (int k = 0; k < 4; k++)
+                {
+                    int d0 = 4 * ((ej + dj[k]) * (plak.Nx + 1) + ei + di[k]);
+                    for (int q = 0; q < 4; q++) t += yatakKnM3 * fe[4 * k + q] * plak.W[d0 + q];
+                }
             }
         return t;
     }

@@ -1,4 +1,4 @@
-namespace KazikTemelleri.Hesap;
+﻿namespace KazikTemelleri.Hesap;
 
 /// <summary>
 /// Kazıklı radyenin tüm kombinasyonlarla zarfı: kazık bazında zarf kayıtları, durum çiftleri,
@@ -27,6 +27,9 @@ public sealed class RadyeZarfSonucu
     public int Basarisiz { get; set; }
     public double KvKnM { get; set; }
     public double EnBuyukNKn => Kaziklar.Count > 0 ? Kaziklar.Max(k => k.NMaksKn) : 0.0;
+    public double EnKucukNKn => Kaziklar.Count > 0 ? Kaziklar.Min(k => k.NMinKn) : 0.0;
+    /// <summary>Herhangi bir kombinasyonda çekmeye giren kazık sayısı.</summary>
+    public int CekmeyeGirenKazik => Kaziklar.Count(k => k.NMinKn < -1e-9);
 
     public bool KalibrasyonKostu { get; set; }
     public List<string> KalibrasyonKombinasyonlari { get; } = [];

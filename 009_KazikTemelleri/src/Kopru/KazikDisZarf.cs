@@ -8,8 +8,4 @@ public sealed class KazikDisZarf
 }
 
 /// <summary>Zarf kaydının bir noktası: derinlik (m) ve yer değiştirme (m).</summary>
-public sealed class KazikDisZarfNokta
-{
-    public double DerinlikM { get; set; }
-    public double UM { get; set; }
-}
+public readonly record struct KazikDisZarfNokta(double DerinlikM, double UM);

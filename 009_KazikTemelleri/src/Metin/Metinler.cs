@@ -85,4 +85,7 @@ internal static class Metinler
     public static string YY061 => "";
     public static string YY068() => "";
     public static string YY069() => "";
+    public static string BosGrafik(params object?[] degerler) => "";
+    public static string EksenBasligi(params object?[] degerler) => "";
+    public static string SayiBicimi(params object?[] degerler) => "";
 }

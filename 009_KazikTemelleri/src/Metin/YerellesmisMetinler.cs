@@ -6,5 +6,6 @@ namespace KazikTemelleri.Proje;
 /// </summary>
 internal static class YerellesmisMetinler
 {
-    public static string TasarimYonetmeligi => "";
+    // The design-code scope identifier that HesapAyarlari fixes (ITasarimYonetmeligiSahibi.YonetmelikKapsami).
+    public static string TasarimYonetmeligi => QuadeLin.Ortak.YonetmelikKapsami.Kazik;
 }

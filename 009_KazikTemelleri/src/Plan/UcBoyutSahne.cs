@@ -1,4 +1,4 @@
-using KazikTemelleri.Cizim;
+﻿using KazikTemelleri.Cizim;
 using KazikTemelleri.Hesap;
 using QuadeLin.Ortak;
 
@@ -507,4 +507,6 @@ public enum SahneKipi
     /// </summary>
     Mobilizasyon, EksenelKuvvet, EksenelKuvvetOran, YatayDeplasman, Moment, Oturma, KinematikMoment, BirlesikMoment,
     KinematikOtelenme, SerbestSahaZarfi, KinematikKesme, BirlesikKesme, BetaGHaritasi,
+    // Deprem görünümleri (Görseller sekmesinin liste sırası).
+    Depremli, Deprem1, CokluDepIkincil, CokluDepUcuncul, CokluDepDorduncu, CokluDepBeslencesi, CokluDepOrnek,
 }

@@ -22,7 +22,7 @@ public sealed class HesapAyarlari : ITasarimYonetmeligiSahibi
     /// Explicit implementation, so the scope is visible only through the interface and not on
     /// HesapAyarlari itself.
     /// </summary>
-    string ITasarimYonetmeligiSahibi.YonetmelikKapsami => "KazikTemelleri";
+    string ITasarimYonetmeligiSahibi.YonetmelikKapsami => QuadeLin.Ortak.YonetmelikKapsami.Kazik;
 
     /// <summary>Kil için kalıcı azaltma oranı (0.70-0.90 aralığı, varsayılan 0.8).</summary>
     public double KilKaliciOran { get; set; } = 0.8;

@@ -97,7 +97,8 @@ public static class OrtakDil
     public static string Nokta => "0.##";
     public static string Dt => "0.###";
     public static string M => "0.00";
-    public static string S => string.Empty;
+    /// <summary>Anahtarla gelen gizli metin (biçim kalıpları): tablo verisi bu depoda yok, boş döner.</summary>
+    public static string S(string? anahtar = null) => string.Empty;
 
     /// <summary>Formlarda kullanılan yazı tipi.</summary>
     public static string FormFontAdi() => "Segoe UI";
@@ -293,6 +294,84 @@ public static class OrtakDil
             _sozluk = sozluk;
             _ters = ters;
         }
+    }
+
+
+    // Gizli metin tablosunun kodlu erişimcileri: tablo verisi bu depoda yok, hepsi boş döner.
+    public static string es => string.Empty;
+    public static string kx => string.Empty;
+    public static string kv => string.Empty;
+    public static string ky => string.Empty;
+    public static string ki => string.Empty;
+    public static string kz => string.Empty;
+    public static string la => string.Empty;
+    public static string lb => string.Empty;
+    public static string lf => string.Empty;
+    public static string kk => string.Empty;
+    public static string em => string.Empty;
+    public static string ej => string.Empty;
+    public static string op => string.Empty;
+    public static string un => string.Empty;
+    public static string ev => string.Empty;
+    public static string hy => string.Empty;
+    public static string ak => string.Empty;
+    public static string ih => string.Empty;
+    public static string bf => string.Empty;
+    public static string lc => string.Empty;
+    public static string li => string.Empty;
+    public static string ig => string.Empty;
+    public static string be => string.Empty;
+    public static string ld => string.Empty;
+    public static string lj => string.Empty;
+    public static string lk => string.Empty;
+    public static string ll => string.Empty;
+    public static string lq => string.Empty;
+    public static string lr => string.Empty;
+    public static string me => string.Empty;
+    public static string if_ => string.Empty;
+    public static string ib => string.Empty;
+    public static string lp => string.Empty;
+    public static string lo => string.Empty;
+    public static string kl => string.Empty;
+    public static string ks => string.Empty;
+    public static string lt => string.Empty;
+    public static string kt => string.Empty;
+    public static string P => string.Empty;
+    public static string P2 => string.Empty;
+    public static string P3 => string.Empty;
+    public static string P4 => string.Empty;
+    public static string Q => string.Empty;
+    public static string R => string.Empty;
+    public static string U => string.Empty;
+    public static string V => string.Empty;
+    public static string W => string.Empty;
+    public static string X => string.Empty;
+    public static string Y => string.Empty;
+    public static string Z => string.Empty;
+    public static string U2 => string.Empty;
+    public static string A() => string.Empty;
+    public static string a() => string.Empty;
+    public static string bU() => string.Empty;
+    public static string bv() => string.Empty;
+    public static string Bv() => string.Empty;
+    public static string nz() => string.Empty;
+    public static string OB() => string.Empty;
+    public static string ny() => string.Empty;
+    public static string nZ() => string.Empty;
+    public static string nu() => string.Empty;
+    public static string Ob() => string.Empty;
+    public static string OA() => string.Empty;
+    public static string Oa() => string.Empty;
+
+    /// <summary>Geometri zinciri iletilerinin çeviri anahtarları.</summary>
+    public static class Txt
+    {
+        public const string Kopuk = nameof(Kopuk);
+        public const string ZincirIciTanimsizAtlanir = nameof(ZincirIciTanimsizAtlanir);
+        public const string ZincirOldu = nameof(ZincirOldu);
+        public const string ZincirSonBaglantinMi = nameof(ZincirSonBaglantinMi);
+        public const string ZincirTanimsiz = nameof(ZincirTanimsiz);
+        public const string ZincirUcDisi = nameof(ZincirUcDisi);
     }
 
     /// <summary>Pafta etiketlerinin çeviri anahtarları.</summary>

@@ -20,6 +20,9 @@ public static class OrtakYonetmelik
     public const string Bs8006_2 = "BS8006_2";
     public const string Teblig2019 = "TEBLIG2019";
 
+    /// <summary>Deprem yönetmeliklerinin seçildiği kapsam: zemin iyileştirme modülü.</summary>
+    public const string DepremYonetmelikleri = YonetmelikKapsami.ZeminIyilestirme;
+
     /// <summary>
     /// Bul returns the first entry whose Kimlik matches, so identifiers must stay unique here.
     /// Entries marked Hazirlaniyor or Basvuru can be looked up and named, but SecilebilirMi never
@@ -102,7 +105,22 @@ public static class OrtakYonetmelik
             Tbdy2018, [new(Tbdy2018, "", "")], []),
         new("Hesap.DinamikTemelErzaq", "Kabullenmiş kayma durumu.", "Accepted shear state.",
             Tbdy2018, [new(Tbdy2018, "", ""), new(En1997_1, "", "")], [Teblig2019]),
+        // Modüllerin kendi kapsamları (YonetmelikKapsami): modüller ayar sayfalarında bunları sorar.
+        Modul(YonetmelikKapsami.BrireVio, "Geoteknik rapor", "Geotechnical report", [Ts500, Teblig2019]),
+        Modul(YonetmelikKapsami.Dayanma, "Dayanma yapıları", "Retaining structures", [Ts500]),
+        Modul(YonetmelikKapsami.Renvefen, "Şev stabilitesi", "Slope stability", []),
+        new(YonetmelikKapsami.ZeminCivisi, "Zemin çivisi", "Soil nails",
+            Kdyy2026, [new(Kdyy2026, "", ""), new(FhwaGec7, "", ""), new(Bs8006_2, "", "")], []),
+        Modul(YonetmelikKapsami.ZeminIyilestirme, "Zemin iyileştirme", "Ground improvement", []),
+        Modul(YonetmelikKapsami.Kazik, "Kazıklı temeller", "Pile foundations", [Ts500]),
+        Modul(YonetmelikKapsami.Iksa, "İksa", "Excavation support", [Ts500]),
+        Modul(YonetmelikKapsami.Sismik, "Sahaya özel davranış", "Site-specific response", []),
+        Modul(YonetmelikKapsami.VeriRaporu, "Veri raporu", "Data report", [Teblig2019]),
     ];
+
+    /// <summary>TBDY 2018 varsayılanlı, Eurocode 7 seçenekli bir modül kapsamı.</summary>
+    private static ModulYonetmelikBildirimi Modul(string kapsam, string adTr, string adEn, string[] basvurular)
+        => new(kapsam, adTr, adEn, Tbdy2018, [new(Tbdy2018, "", ""), new(En1997_1, "", "")], basvurular);
 
     public static IReadOnlyList<ModulYonetmelikBildirimi> Bildirimler => _bildirimler;
 

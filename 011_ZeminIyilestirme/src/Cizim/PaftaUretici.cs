@@ -3,7 +3,10 @@ using QuadeLin.Cizim;
 using ZeminIyilestirme.Domain;
 using ZeminIyilestirme.Plan;
 using sz = rn.sz;
-using KazikTemelleri.Plan;
+using KesitSahnesi = KazikTemelleri.Plan.KesitSahnesi;
+using KesitDikdortgeni = KazikTemelleri.Plan.KesitDikdortgeni;
+using KesitCizgisi = KazikTemelleri.Plan.KesitCizgisi;
+using KesitOgesiTuru = KazikTemelleri.Plan.KesitOgesiTuru;
 
 namespace ZeminIyilestirme.Cizim;
 

@@ -1,5 +1,5 @@
 using ZeminIyilestirme.Plan;
-using KazikTemelleri.Plan;
+using Nk = KazikTemelleri.Plan.Nk;
 
 namespace ZeminIyilestirme.Domain;
 
@@ -24,6 +24,7 @@ public sealed class Kolon
     public bool ElleTasindi { get; set; }
     public int Kademe { get; set; }
     public bool IcAg { get; set; }
+    public KolonTipi Tip { get; set; }
 
     /// <summary>
     /// A new point is built from X and Y on every read.

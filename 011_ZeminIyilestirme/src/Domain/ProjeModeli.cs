@@ -3,7 +3,8 @@ using System.Text.Json.Serialization;
 using ZeminIyilestirme.Ayarlar;
 using ZeminIyilestirme.Domain.Yontemler;
 using ZeminIyilestirme.Plan;
-using KazikTemelleri.Plan;
+using Nk = KazikTemelleri.Plan.Nk;
+using Geometri = KazikTemelleri.Plan.Geometri;
 
 namespace ZeminIyilestirme.Domain;
 

@@ -1,5 +1,6 @@
 using ZeminIyilestirme.Plan;
-using KazikTemelleri.Plan;
+using Nk = KazikTemelleri.Plan.Nk;
+using Geometri = KazikTemelleri.Plan.Geometri;
 
 namespace ZeminIyilestirme.Domain;
 

@@ -1,6 +1,6 @@
 using ZeminIyilestirme.Domain.Yontemler;
 using ZeminIyilestirme.Plan;
-using KazikTemelleri.Plan;
+using Nk = KazikTemelleri.Plan.Nk;
 
 namespace ZeminIyilestirme.Domain
 {

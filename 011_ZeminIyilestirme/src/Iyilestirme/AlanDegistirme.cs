@@ -1,7 +1,7 @@
 using ZeminIyilestirme.Domain;
 using ZeminIyilestirme.Plan;
 using static QuadeLin.Ortak.OrtakDil;
-using KazikTemelleri.Plan;
+using Geometri = KazikTemelleri.Plan.Geometri;
 
 namespace ZeminIyilestirme.Iyilestirme;
 

@@ -5,7 +5,8 @@ using ZeminIyilestirme.Birim;
 using ZeminIyilestirme.Domain;
 using ZeminIyilestirme.Plan;
 using QuadeLin.Ortak;
-using KazikTemelleri.Plan;
+using Nk = KazikTemelleri.Plan.Nk;
+using Geometri = KazikTemelleri.Plan.Geometri;
 
 namespace ZeminIyilestirme.Iyilestirme;
 

@@ -1,6 +1,7 @@
 using ZeminIyilestirme.Domain;
 using static QuadeLin.Ortak.OrtakDil;
-using KazikTemelleri.Plan;
+using Nk = KazikTemelleri.Plan.Nk;
+using Geometri = KazikTemelleri.Plan.Geometri;
 
 namespace ZeminIyilestirme.Kopru;
 

@@ -1,5 +1,6 @@
 using QuadeLin.Ortak;
-using KazikTemelleri.Plan;
+using Dogru = KazikTemelleri.Plan.Dogru;
+using Geometri = KazikTemelleri.Plan.Geometri;
 
 namespace ZeminIyilestirme.Plan;
 

@@ -1,5 +1,6 @@
 using QuadeLin.Ortak;
-using KazikTemelleri.Plan;
+using Nk = KazikTemelleri.Plan.Nk;
+using Dogru = KazikTemelleri.Plan.Dogru;
 
 namespace ZeminIyilestirme.Plan;
 

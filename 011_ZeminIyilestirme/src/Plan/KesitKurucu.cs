@@ -1,5 +1,8 @@
 using ZeminIyilestirme.Domain;
-using KazikTemelleri.Plan;
+using KesitSahnesi = KazikTemelleri.Plan.KesitSahnesi;
+using KesitDikdortgeni = KazikTemelleri.Plan.KesitDikdortgeni;
+using KesitCizgisi = KazikTemelleri.Plan.KesitCizgisi;
+using KesitOgesiTuru = KazikTemelleri.Plan.KesitOgesiTuru;
 
 namespace ZeminIyilestirme.Plan;
 

@@ -1,7 +1,13 @@
 using QuadeLin.Cizim;
 using QuadeLin.Ortak;
 using ZeminIyilestirme.Domain;
-using KazikTemelleri.Plan;
+using Nk = KazikTemelleri.Plan.Nk;
+using Dogru = KazikTemelleri.Plan.Dogru;
+using Geometri = KazikTemelleri.Plan.Geometri;
+using SerbestCizim = KazikTemelleri.Plan.SerbestCizim;
+using CizimKapatmaSonucu = KazikTemelleri.Plan.CizimKapatmaSonucu;
+using KesitSahnesi = KazikTemelleri.Plan.KesitSahnesi;
+using KazikTasimaDenetimi = KazikTemelleri.Plan.KazikTasimaDenetimi;
 
 namespace ZeminIyilestirme.Plan;
 

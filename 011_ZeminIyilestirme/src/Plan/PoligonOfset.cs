@@ -1,6 +1,7 @@
 using QuadeLin.Cizim;
 using QuadeLin.Ortak;
-using KazikTemelleri.Plan;
+using Nk = KazikTemelleri.Plan.Nk;
+using Geometri = KazikTemelleri.Plan.Geometri;
 
 namespace ZeminIyilestirme.Plan;
 

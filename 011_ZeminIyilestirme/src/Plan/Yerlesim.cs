@@ -3,7 +3,9 @@ using QuadeLin.Ortak;
 using rn;
 using ZeminIyilestirme.Birim;
 using ZeminIyilestirme.Domain;
-using KazikTemelleri.Plan;
+using Nk = KazikTemelleri.Plan.Nk;
+using Geometri = KazikTemelleri.Plan.Geometri;
+using KazikTasimaDenetimi = KazikTemelleri.Plan.KazikTasimaDenetimi;
 
 namespace ZeminIyilestirme.Plan;
 

@@ -1,4 +1,4 @@
-using KazikTemelleri.Plan;
+using Nk = KazikTemelleri.Plan.Nk;
 using ZeminIyilestirme.Domain;
 
 namespace ZeminIyilestirme.Plan;

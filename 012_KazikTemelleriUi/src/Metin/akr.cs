@@ -1393,4 +1393,7 @@ internal static class akr
     public static string Zd(params object?[] degerler) => "";
     public static string ZE(params object?[] degerler) => "";
     public static string zs(params object?[] degerler) => "";
+    public static string add(params object?[] degerler) => "";
+    public static string @do(params object?[] degerler) => "";
+    public static string or(params object?[] degerler) => "";
 }

@@ -741,7 +741,7 @@ public sealed class BetonarmeSekmesi : UserControl
 
         KazikDonatisi kazikDonatisi = EkrandakiDonati();
         string? text = kazikDonatisi.YerlesimUyarisi(kazikPlanDurumu.Proje.Kazik.CapM, 4.0);
-        if (text != null && global::A.B.A(this, ahl.akr.Ud() + text + ahl.akr.UE(), ahl.akr.Ue(), MessageBoxButtons.YesNo, MessageBoxIcon.Warning) != DialogResult.Yes)
+        if (text != null && QuadeLin.Ortak.Mesaj.Goster(this, ahl.akr.Ud() + text + ahl.akr.UE(), ahl.akr.Ue(), MessageBoxButtons.YesNo, MessageBoxIcon.Warning) != DialogResult.Yes)
         {
             return;
         }

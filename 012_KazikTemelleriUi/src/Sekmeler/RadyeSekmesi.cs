@@ -676,7 +676,7 @@ public sealed class RadyeSekmesi : UserControl
         KazikProjeModeli p = durum.Proje;
         if (!p.Alan.Var)
         {
-            global::A.B.A(this, akr.aCj(), akr.aCK(),
+            QuadeLin.Ortak.Mesaj.Goster(this, akr.aCj(), akr.aCK(),
                 MessageBoxButtons.OK, MessageBoxIcon.Information);
             return;
         }
@@ -686,7 +686,7 @@ public sealed class RadyeSekmesi : UserControl
         RadyeKurulumSonucu? onceki = durum.SonRadye;
         if (onceki == null || !onceki.Hesaplandi || onceki.Plak == null)
         {
-            global::A.B.A(this, akr.aCk(), akr.aCK(),
+            QuadeLin.Ortak.Mesaj.Goster(this, akr.aCk(), akr.aCK(),
                 MessageBoxButtons.OK, MessageBoxIcon.Information);
             return;
         }
@@ -975,7 +975,7 @@ public sealed class RadyeSekmesi : UserControl
                          + string.Join(Environment.NewLine, radyeSonucu.Notlar);
         if (radyeSonucu.RedNedeni.Length > 0)
         {
-            global::A.B.A(this, radyeSonucu.RedNedeni, akr.ace(),
+            QuadeLin.Ortak.Mesaj.Goster(this, radyeSonucu.RedNedeni, akr.ace(),
                 MessageBoxButtons.OK, MessageBoxIcon.Warning);
         }
 
@@ -998,7 +998,7 @@ public sealed class RadyeSekmesi : UserControl
         if (RadyeAgSinirlari.Reddedilir(r))
         {
             const double onerilen = 0.25;
-            global::A.B.A(this,
+            QuadeLin.Ortak.Mesaj.Goster(this,
                 RadyeAgSinirlari.RedMetni(r) +
                 akr.acF() + onerilen.ToString(akr.av()) + akr.acf(),
                 akr.acG(), MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -1036,7 +1036,7 @@ public sealed class RadyeSekmesi : UserControl
         // Above 60 combinations the user must confirm. The estimate in the message is the count ×
         // 0.25, so 80 combinations show 20.
         if (kombinasyonSayisi > 60 &&
-            global::A.B.A(this,
+            QuadeLin.Ortak.Mesaj.Goster(this,
                 kombinasyonSayisi + akr.acH() +
                 kombinasyonSayisi + akr.ach()
                 + akr.acI()
@@ -1270,7 +1270,7 @@ public sealed class RadyeSekmesi : UserControl
             + akr.acU()
             + Environment.NewLine + Environment.NewLine
             + akr.acu();
-        if (global::A.B.A(this, soru, akr.acV(),
+        if (QuadeLin.Ortak.Mesaj.Goster(this, soru, akr.acV(),
                 MessageBoxButtons.YesNo, MessageBoxIcon.Warning) !=
             DialogResult.Yes)
         {

@@ -16,5 +16,5 @@ public sealed record UstYapiCizim(
     double ByM,
     double NKn,
     bool YukVar,
-    IReadOnlyList<(double Lat, double Va)>? Cokgen = null,
+    IReadOnlyList<(double X, double Y)>? Cokgen = null,
     bool Dairesel = false);

@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
@@ -199,7 +199,7 @@ public sealed class YuklerSekmesi : UserControl
         {
             // The mapping is copied with case-insensitive keys, so layer-name case in the drawing
             // does not matter.
-            _katmanEslemesi = new(y.Esleme, StringComparer.OrdinalIgnoreCase);
+            _katmanEslemesi = new(y.Esleme.ToDictionary(p => p.Key, p => p.Value), StringComparer.OrdinalIgnoreCase);
             // The unit list is filled only after a plan file is chosen. A unit missing from it
             // leaves the selection as it was.
             if (_birimKutusu.Items.Contains(CizimBirimiUzantilari.Ad(y.Birim)))

@@ -26,7 +26,7 @@ namespace KazikTemelleri.Ui.Sekmeler;
 
 /// <summary>Geoteknik jeoloji modeli: birim ağırlık, SPT, Vs, efektif gerilme; tabakadan parametre öner.</summary>
 
-public sealed class ZeminSekmesi : UserControl
+public sealed partial class ZeminSekmesi : UserControl
 
 {
 
@@ -1054,7 +1054,7 @@ public sealed class ZeminSekmesi : UserControl
             // ProfildenDoldur and SatirEkle also write them.
             bool negatif = (satir.Cells[18].Value as bool?).GetValueOrDefault();
             bool sivilasmis = (satir.Cells[19].Value as bool?).GetValueOrDefault();
-            ZeminTabakasi tabaka = ZeminSatiri.Oku(hucreler, negatif, sivilasmis, ref hatalar);
+            ZeminTabakasi tabaka = ZeminSatiri.Oku(hucreler, negatif, sivilasmis, out hatalar);
             // Rows with zero or negative thickness are dropped and do not move the running
             // elevation.
             if (tabaka.KalinlikM <= 0.0) continue;
@@ -1116,10 +1116,10 @@ public sealed class ZeminSekmesi : UserControl
         ZeminProfili profil = planDurumu.Proje.Zemin;
         if (!profil.Var)
         {
-            global::A.B.A(this, "Önce zemin tabakalarını girin.", "Korelasyon önerisi", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            QuadeLin.Ortak.Mesaj.Goster(this, "Önce zemin tabakalarını girin.", "Korelasyon önerisi", MessageBoxButtons.OK, MessageBoxIcon.Information);
             return;
         }
-        DialogResult secim = global::A.B.A(this, "Korelasyon önerileri boş değerlere uygulanacak. Ayrıntılı korelasyon kullanılsın mı?",
+        DialogResult secim = QuadeLin.Ortak.Mesaj.Goster(this, "Korelasyon önerileri boş değerlere uygulanacak. Ayrıntılı korelasyon kullanılsın mı?",
             "Korelasyon önerisi", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
         if (secim == DialogResult.Cancel)
         {

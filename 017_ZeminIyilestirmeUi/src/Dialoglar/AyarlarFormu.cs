@@ -515,8 +515,8 @@ public sealed class AyarlarFormu : Form
 
         pb.Controls.Add(Tema.BaslikYazisi(Diller.Diller.YonetmelikBasligi, 10f));
         var yonetmelik = new OrtakYonetmelikSecici(OrtakYonetmelik.DepremYonetmelikleri, _ayarlar.TasarimYonetmeligi, 540, false);
-        Kaydedilsin(() => _ayarlar.TasarimYonetmeligi = yonetmelik.Secilen());
-        OlayAbone(abone => yonetmelik.DegisinceBildir(abone));
+        Kaydedilsin(() => _ayarlar.TasarimYonetmeligi = yonetmelik.SeciliKimlik);
+        OlayAbone(abone => yonetmelik.SecimDegisti += abone);
         pb.Controls.Add(yonetmelik);
         pb.Controls.Add(Not(Diller.Diller.YonetmelikNotu));
 

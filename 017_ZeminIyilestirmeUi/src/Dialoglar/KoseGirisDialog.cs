@@ -1,7 +1,8 @@
 using System.Globalization;
 using QuadeLin.Ortak;
 using ZeminIyilestirme.Plan;
-using KazikTemelleri.Plan;
+using Nk = KazikTemelleri.Plan.Nk;
+using Geometri = KazikTemelleri.Plan.Geometri;
 
 namespace ZeminIyilestirme.Ui.Dialoglar;
 

@@ -2,6 +2,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using ZeminIyilestirme.Domain;
 using ZeminIyilestirme.Rapor;
+using QuadeLin.Ortak;
 
 namespace ZeminIyilestirme.Ui.Dialoglar;
 

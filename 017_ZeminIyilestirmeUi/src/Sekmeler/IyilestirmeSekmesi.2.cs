@@ -10,16 +10,16 @@ namespace ZeminIyilestirme.Ui.Sekmeler;
 /// </summary>
 public sealed partial class IyilestirmeSekmesi : UserControl
 {
-    void Sivilasma()
+    void a()
     {
-        adi.Rows.Clear();
+        ustTablo2.Rows.Clear();
         var r = SonSivilasma;
         // The table is cleared before this check, so an unchecked or missing result leaves it
         // empty rather than showing stale rows.
         if (r is null || !r.Denetlendi) return;
         foreach (var s in r.Satirlar)
         {
-            var satir = A(adi);
+            var satir = A(ustTablo2);
             satir.Cells[S.DA()].Value = A(s.DerinlikM, S.aA());
             // An SPT number of zero or less means the row has no SPT and shows a placeholder.
             satir.Cells[S.De()].Value = s.SptNo > 0 ? s.SptNo.ToString() : S.cR();
@@ -42,14 +42,14 @@ public sealed partial class IyilestirmeSekmesi : UserControl
         }
     }
 
-    void YapisalKolon()
+    void B()
     {
-        adu.Rows.Clear();
+        ustTablo8.Rows.Clear();
         var k = SonFinalZemin?.YapisalKontrol;
         if (k is null || !k.Hesaplandi) return;
         foreach (var s in k.Satirlar)
         {
-            var satir = A(adu);
+            var satir = A(ustTablo8);
             satir.Cells[S.DA()].Value = A(s.DerinlikM, S.aA());
             satir.Cells[S.De()].Value = s.SptNo > 0 ? s.SptNo.ToString() : S.cR();
             satir.Cells[S.bA()].Value = s.TabakaAdi;
@@ -67,18 +67,18 @@ public sealed partial class IyilestirmeSekmesi : UserControl
     }
 
 
-    void Oturma()
+    void b()
     {
-        adw.Rows.Clear();
+        ustTablo9.Rows.Clear();
         var o = SonFinalZemin?.OturmaAyrinti;
         if (o is null || !o.Hesaplandi) return;
         foreach (var s in o.Tabakalar)
         {
-            var satir = A(adw);
+            var satir = A(ustTablo9);
             satir.Cells[S.bA()].Value = s.Ad;
-            // Without acm the elevation itself is shown in place of a depth.
-            satir.Cells[S.DR()].Value = A(acm?.Proje.Zemin.Derinlik(s.UstKotM) ?? s.UstKotM, S.aA());
-            satir.Cells[S.Dr()].Value = A(acm?.Proje.Zemin.Derinlik(s.AltKotM) ?? s.AltKotM, S.aA());
+            // Without durum the elevation itself is shown in place of a depth.
+            satir.Cells[S.DR()].Value = A(durum?.Proje.Zemin.Derinlik(s.UstKotM) ?? s.UstKotM, S.aA());
+            satir.Cells[S.Dr()].Value = A(durum?.Proje.Zemin.Derinlik(s.AltKotM) ?? s.AltKotM, S.aA());
             satir.Cells[S.cl()].Value = A(s.KalinlikM, S.aA());
             satir.Cells[S.DS()].Value = A(s.DeltaSigmaKpa, S.aA());
             // Dividing by 1000 converts kPa to MPa, so 25000 kPa shows as 25.
@@ -95,7 +95,7 @@ public sealed partial class IyilestirmeSekmesi : UserControl
 
         // The totals row is appended after the layer rows and is set apart by a heading font. Its
         // reduction uses the same near-zero guard.
-        var t = A(adw);
+        var t = A(ustTablo9);
         t.Cells[S.bA()].Value = S.cr();
         t.Cells[S.DU()].Value = A(o.OncekiToplamCm, S.Cx());
         t.Cells[S.Du()].Value = A(o.SonrakiToplamCm, S.Cx());
@@ -104,15 +104,15 @@ public sealed partial class IyilestirmeSekmesi : UserControl
         t.DefaultCellStyle.Font = Tema.Baslik(8.5f);
     }
 
-    void Kolon(ProjeModeli m)
+    void d(ProjeModeli m)
     {
-        adm.Rows.Clear();
-        ado.Rows.Clear();
+        ustTablo4.Rows.Clear();
+        ustTablo5.Rows.Clear();
         // Both tables are cleared first, but only the one matching the method is filled. Stone
-        // columns fill adm and every other method fills ado.
+        // columns fill ustTablo4 and every other method fills ustTablo5.
         if (m.Kolonlar.Count == 0 || !m.Zemin.Var) return;
 
-        bool ta = m.Yontem == IyilestirmeYontemi.Tas;
+        bool ta = m.Yontem == IyilestirmeYontemi.TasKolon;
         var k = KolonKapasitesi.Hepsi(m);
         // Hepsi can return an empty list, so it is checked before taking the first result.
         if (k.Count == 0) return;
@@ -122,7 +122,7 @@ public sealed partial class IyilestirmeSekmesi : UserControl
         {
             if (ta)
             {
-                var satir = A(adm);
+                var satir = A(ustTablo4);
                 satir.Cells[S.bA()].Value = t.Ad;
                 satir.Cells[S.DW()].Value = t.ZeminSinifi;
                 satir.Cells[S.DR()].Value = A(m.Zemin.Derinlik(t.UstKotM), S.aA());
@@ -137,7 +137,7 @@ public sealed partial class IyilestirmeSekmesi : UserControl
             }
             else
             {
-                var satir = A(ado);
+                var satir = A(ustTablo5);
                 satir.Cells[S.bA()].Value = t.Ad;
                 satir.Cells[S.DW()].Value = t.ZeminSinifi;
                 satir.Cells[S.DR()].Value = A(m.Zemin.Derinlik(t.UstKotM), S.aA());
@@ -156,9 +156,9 @@ public sealed partial class IyilestirmeSekmesi : UserControl
         }
     }
 
-    void Kapasite(ProjeModeli m)
+    void E(ProjeModeli m)
     {
-        aeh.Rows.Clear();
+        alt1Tablo1.Rows.Clear();
 
         // The column count row is always written, even when there is no soil to compute against.
         A(S.dd(), m.Kolonlar.Count.ToString(), S.dE());
@@ -210,13 +210,13 @@ public sealed partial class IyilestirmeSekmesi : UserControl
             A(S.dP(), A(f.FinalT, S.aA()), S.dm());
         }
 
-        // Injection writes its summary to the aec label and returns early, so it never shows the
+        // Injection writes its summary to the bilgiEtiketi label and returns early, so it never shows the
         // liquefaction summary.
         if (m.Yontem == IyilestirmeYontemi.Enjeksiyon)
         {
             var enj = EnjeksiyonOzet.Kur(m, true);
-            aec.Text = enj.Metin;
-            aec.ForeColor = enj.Uygun ? Tema.Basari : Tema.Uyari;
+            bilgiEtiketi.Text = enj.Metin;
+            bilgiEtiketi.ForeColor = enj.Uygun ? Tema.Basari : Tema.Uyari;
             return;
         }
 
@@ -250,15 +250,15 @@ public sealed partial class IyilestirmeSekmesi : UserControl
         }
     }
 
-    void FinalOzet()
+    void C()
     {
-        aej.Rows.Clear();
-        if (acm is null) return;
+        alt1Tablo2.Rows.Clear();
+        if (durum is null) return;
 
         // FinalOzet recomputes the improved-ground result and stores it in SonFinalZemin.
         // YapisalKolon, Oturma and Kapasite only read that field, so they show whatever the last
         // FinalOzet call produced.
-        var fz = FinalZemin.Hesapla(acm.Proje);
+        var fz = FinalZemin.Hesapla(durum.Proje);
         SonFinalZemin = fz;
 
         var siv = SonSivilasma;
@@ -355,12 +355,12 @@ public sealed partial class IyilestirmeSekmesi : UserControl
             a(S.BI(), notMetni, S.BI());
     }
 
-    void KolonListesi(ProjeModeli m)
+    void C(ProjeModeli m)
     {
-        aen.Rows.Clear();
+        alt2Tablo1.Rows.Clear();
         foreach (var k in m.Kolonlar)
         {
-            var satir = A(aen);
+            var satir = A(alt2Tablo1);
             satir.Cells[S.eC()].Value = k.No;
             satir.Cells[S.ec()].Value = A(k.X, S.Cx());
             satir.Cells[S.eD()].Value = A(k.Y, S.Cx());
@@ -373,12 +373,12 @@ public sealed partial class IyilestirmeSekmesi : UserControl
         }
     }
 
-    void ZeminTabakalari(ProjeModeli m)
+    void c(ProjeModeli m)
     {
-        aep.Rows.Clear();
+        alt2Tablo2.Rows.Clear();
         foreach (var t in m.Zemin.Tabakalar)
         {
-            var satir = A(aep);
+            var satir = A(alt2Tablo2);
             satir.Cells[S.ee()].Value = t.Ad;
             satir.Cells[S.eF()].Value = t.Sinif.ToString();
             satir.Cells[S.DR()].Value = A(m.Zemin.Derinlik(t.UstKotM), S.aA());

@@ -9,15 +9,15 @@ public sealed partial class IyilestirmeSekmesi : UserControl
     /// <summary>
     /// v0.14: kompozit zemin sonuçlarını DataGridView'e yazar.
     /// </summary>
-    private void KompozitDoldur(ProjeModeli p)
+    private void D(ProjeModeli p)
     {
         // Rows are cleared first so that repeated calls replace the grid instead of appending to
         // it.
-        aer.Rows.Clear();
+        alt2Tablo3.Rows.Clear();
 
         foreach (var k in KompozitZemin.Hesapla(p))
         {
-            var r = BosSatir(aer);
+            var r = BosSatir(alt2Tablo3);
             r.Cells[Ceviri.SutunTabaka].Value        = k.TabakaAdi;
             r.Cells[Ceviri.SutunSinif].Value         = k.ZeminSinifi;
             r.Cells[Ceviri.SutunAr].Value            = Goster(k.Ar, Ceviri.ArBicimi);
@@ -47,10 +47,10 @@ public sealed partial class IyilestirmeSekmesi : UserControl
             }
         }
     }
-    private void KontrolleriDoldur(ProjeModeli p)
+    private void b(ProjeModeli p)
     {
         // The list is rebuilt from empty each time, and the count header is added at the end.
-        ady.Items.Clear();
+        ustListe.Items.Clear();
         int uyariSayisi = 0;
 
         // For injection, the suitability block comes before the input checks and is closed with
@@ -65,13 +65,13 @@ public sealed partial class IyilestirmeSekmesi : UserControl
                 UygunlukDurumu.Uygunsuz => Hata,
                 _                       => Belirsiz,
             };
-            ady.Items.Add(Ceviri.KontrolEnjeksiyonBaslik);
-            ady.Items.Add(Ceviri.Girinti + durumSeridi + uygunluk.Ozet);
+            ustListe.Items.Add(Ceviri.KontrolEnjeksiyonBaslik);
+            ustListe.Items.Add(Ceviri.Girinti + durumSeridi + uygunluk.Ozet);
             foreach (string mesaj in uygunluk.Mesajlar)
-                ady.Items.Add(Ceviri.AkisSembol + mesaj);
+                ustListe.Items.Add(Ceviri.AkisSembol + mesaj);
             if (uygunluk.Durum == UygunlukDurumu.Uygunsuz)
-                ady.Items.Add(Ceviri.KontrolEnjeksiyonUygunsuz);
-            ady.Items.Add(BaslikMetni);
+                ustListe.Items.Add(Ceviri.KontrolEnjeksiyonUygunsuz);
+            ustListe.Items.Add(BaslikMetni);
         }
 
         KontrolSatiri(p.Alan.Var,
@@ -107,7 +107,7 @@ public sealed partial class IyilestirmeSekmesi : UserControl
             ref uyariSayisi);
         // At most ten overlaps are listed, while the line above reports the full count.
         foreach (string cakisma in cakisan.Take(10))
-            ady.Items.Add(Ceviri.AkisSembol + cakisma);
+            ustListe.Items.Add(Ceviri.AkisSembol + cakisma);
 
         // v0.15 BÖLÜM 1.3: küçük çap rehavetini ÖNLE.
         if (p.Ayarlar.CapBekcisiAcik && p.Zemin.Var)
@@ -119,19 +119,19 @@ public sealed partial class IyilestirmeSekmesi : UserControl
                 var capSonuclari = CapBekcisi.Degerlendir(p);
                 if (capSonuclari.Count > 0)
                 {
-                    ady.Items.Add(BaslikMetni);
-                    ady.Items.Add(Ceviri.KontrolCapBaslik + CapBekcisi.SistemAdi(p.Jet.Sistem) + Ceviri.KontrolCapBaslikSon);
+                    ustListe.Items.Add(BaslikMetni);
+                    ustListe.Items.Add(Ceviri.KontrolCapBaslik + CapBekcisi.SistemAdi(p.Jet.Sistem) + Ceviri.KontrolCapBaslikSon);
                     foreach (var c in capSonuclari)
                     {
                         string serit = c.Durum == CapBekcisiDurumu.Yeterli ? Tamam
-                                     : c.Durum == CapBekcisiDurumu.Dikkat   ? Uyari
+                                     : c.Durum == CapBekcisiDurumu.Sinirda   ? Uyari
                                      : Hata;
                         // A message can span several lines. The status marker goes on the first
                         // line only, and later lines get plain indentation so they read as one
                         // finding.
                         foreach (var satir in c.Mesaj.Split('\n'))
                         {
-                            ady.Items.Add(Ceviri.Girinti + serit + satir.TrimEnd());
+                            ustListe.Items.Add(Ceviri.Girinti + serit + satir.TrimEnd());
                             serit = Ceviri.Girinti;
                         }
                     }
@@ -139,42 +139,42 @@ public sealed partial class IyilestirmeSekmesi : UserControl
             }
         }
 
-        if (p.Yontem == IyilestirmeYontemi.BetonKolon)
+        if (p.Yontem == IyilestirmeYontemi.JetGrout)
         {
-            ady.Items.Add(BaslikMetni);
-            ady.Items.Add(Ceviri.KontrolBetonKolonNot);
-            ady.Items.Add(Ceviri.KontrolTasKolonNot);
+            ustListe.Items.Add(BaslikMetni);
+            ustListe.Items.Add(Ceviri.KontrolBetonKolonNot);
+            ustListe.Items.Add(Ceviri.KontrolTasKolonNot);
         }
 
         // v0.6: grup etkisi.
         var gruplar = GrupEtkisi.Hesapla(p);
         if (gruplar.Count > 0)
         {
-            ady.Items.Add(BaslikMetni);
-            ady.Items.Add(Ceviri.KontrolGrupBaslik);
+            ustListe.Items.Add(BaslikMetni);
+            ustListe.Items.Add(Ceviri.KontrolGrupBaslik);
             foreach (var g in gruplar)
             {
                 // The warning marker depends on a string match, so Belirleyici must carry exactly
                 // the text of KontrolGrupBelirleyiciTasarim.
                 string serit = g.Belirleyici == Ceviri.KontrolGrupBelirleyiciTasarim ? Uyari : Tamam;
-                ady.Items.Add(Ceviri.Girinti + serit + ZiDil.K(Ceviri.KontrolGrupAyrinti,
+                ustListe.Items.Add(Ceviri.Girinti + serit + ZiDil.K(Ceviri.KontrolGrupAyrinti,
                     g.KuralNo, g.KolonAdedi, g.SD, g.Eta, g.GrupTasarimTon, g.Belirleyici));
                 foreach (var not in g.Notlar)
-                    ady.Items.Add(Ceviri.AkisSembol + not);
+                    ustListe.Items.Add(Ceviri.AkisSembol + not);
             }
         }
 
-        if (p.Yontem == IyilestirmeYontemi.DSM)
+        if (p.Yontem == IyilestirmeYontemi.Dsm)
         {
             var enerji = DsmEnerji.Degerlendir(p);
-            ady.Items.Add(BaslikMetni);
-            ady.Items.Add(Ceviri.KontrolDsmBaslik);
+            ustListe.Items.Add(BaslikMetni);
+            ustListe.Items.Add(Ceviri.KontrolDsmBaslik);
             // The DSM status uses the same pattern. It is Belirsiz when nothing was computed, and
             // only the first message line carries the marker.
             string serit = !enerji.Hesaplandi ? Belirsiz : enerji.Yeterli ? Tamam : Hata;
             foreach (string mesaj in enerji.Mesajlar)
             {
-                ady.Items.Add(Ceviri.Girinti + serit + mesaj);
+                ustListe.Items.Add(Ceviri.Girinti + serit + mesaj);
                 serit = Ceviri.Girinti;
             }
         }
@@ -186,23 +186,23 @@ public sealed partial class IyilestirmeSekmesi : UserControl
                 var vs = VsHedefi.Hesapla(p);
                 if (vs.Hesaplandi)
                 {
-                    ady.Items.Add(BaslikMetni);
-                    ady.Items.Add(Ceviri.KontrolVsBaslik);
-                    foreach (string not in vs.Notlar) ady.Items.Add(Ceviri.Girinti + not);
+                    ustListe.Items.Add(BaslikMetni);
+                    ustListe.Items.Add(Ceviri.KontrolVsBaslik);
+                    foreach (string not in vs.Notlar) ustListe.Items.Add(Ceviri.Girinti + not);
                     foreach (var satir in vs.Satirlar)
                     {
                         // Any status other than Tasidi or SinirDisi falls through to the
                         // no-measurement wording.
                         string metin = satir.Durum switch
                         {
-                            VsHedefi.SatirDurumu.Tasidi
+                            VsHedefi.SatirDurumu.Hedefli
                                 => ZiDil.K(Ceviri.KontrolVsHedef, satir.DerinlikM, ZiDil.C(satir.Tabaka),
                                     satir.Csr, satir.GerekliVsMs, satir.HedefVsMs, vs.HedefKatsayisi),
-                            VsHedefi.SatirDurumu.SinirDisi
+                            VsHedefi.SatirDurumu.Gosterilemez
                                 => ZiDil.K(Ceviri.KontrolVsSinirDisi, satir.DerinlikM, ZiDil.C(satir.Tabaka), satir.Not),
                             _ => ZiDil.K(Ceviri.KontrolVsOlcumYok, satir.DerinlikM, ZiDil.C(satir.Tabaka), satir.Not),
                         };
-                        ady.Items.Add(Ceviri.Girinti + metin);
+                        ustListe.Items.Add(Ceviri.Girinti + metin);
                     }
                 }
             }
@@ -213,17 +213,17 @@ public sealed partial class IyilestirmeSekmesi : UserControl
         var sivilasma = SonSivilasma;
         if (sivilasma is not null)
         {
-            ady.Items.Add(BaslikMetni);
-            ady.Items.Add(Ceviri.KontrolSivilasmaBaslik);
+            ustListe.Items.Add(BaslikMetni);
+            ustListe.Items.Add(Ceviri.KontrolSivilasmaBaslik);
             foreach (var not in sivilasma.Notlar)
-                ady.Items.Add(Ceviri.Girinti + not);
+                ustListe.Items.Add(Ceviri.Girinti + not);
 
             var oturma = SivilasmaOturmasi.Hesapla(p, sivilasma);
             if (oturma.Hesaplandi)
             {
-                ady.Items.Add(BaslikMetni);
-                ady.Items.Add(Ceviri.KontrolOturmaBaslik);
-                foreach (string not in oturma.Notlar) ady.Items.Add(Ceviri.Girinti + not);
+                ustListe.Items.Add(BaslikMetni);
+                ustListe.Items.Add(Ceviri.KontrolOturmaBaslik);
+                foreach (string not in oturma.Notlar) ustListe.Items.Add(Ceviri.Girinti + not);
                 foreach (var satir in oturma.Satirlar.Where(OturmaSatiriGosterilir))
                 {
                     string metin =
@@ -231,29 +231,29 @@ public sealed partial class IyilestirmeSekmesi : UserControl
                         $"{Ceviri.OturmaFs}{satir.FsOnce.ToString(Ceviri.SayiBicimi)}{Ceviri.Ok}{satir.FsSonra.ToString(Ceviri.SayiBicimi)}{Ceviri.SutunAyraci}" +
                         $"{Ceviri.OturmaEv}{(satir.EvOnce * 100).ToString(Ceviri.SayiBicimi)}{Ceviri.OturmaEvOk}{(satir.EvSonra * 100).ToString(Ceviri.SayiBicimi)}{Ceviri.SutunAyraci}" +
                         $"{Ceviri.OturmaCm}{satir.OturmaOnceCm.ToString(Ceviri.SayiBicimi)}{Ceviri.Ok}{satir.OturmaSonraCm.ToString(Ceviri.SayiBicimi)}{Ceviri.OturmaCmSon}";
-                    ady.Items.Add(metin + (satir.Not.Length > 0 ? Ceviri.NotAc + satir.Not + Ceviri.Kapanis : BaslikMetni));
+                    ustListe.Items.Add(metin + (satir.Not.Length > 0 ? Ceviri.NotAc + satir.Not + Ceviri.Kapanis : BaslikMetni));
                 }
             }
         }
 
-        if (p.Yontem == IyilestirmeYontemi.BetonKolon)
+        if (p.Yontem == IyilestirmeYontemi.JetGrout)
         {
             if (p.Kurallar.Any(kr => kr.Aktif))
             {
                 var kr = TasKolonDren.Hesapla(p);
-                ady.Items.Add(BaslikMetni);
-                ady.Items.Add(Ceviri.KontrolDrenBaslik);
-                foreach (string not in kr.Notlar) ady.Items.Add(Ceviri.Girinti + not);
+                ustListe.Items.Add(BaslikMetni);
+                ustListe.Items.Add(Ceviri.KontrolDrenBaslik);
+                foreach (string not in kr.Notlar) ustListe.Items.Add(Ceviri.Girinti + not);
                 // The drainage notes are always listed, but the T90 times and the per-year rows
                 // appear only when Hesaplandi is set.
                 if (kr.Hesaplandi)
                 {
-                    ady.Items.Add(
+                    ustListe.Items.Add(
                         Ceviri.DrenKolonsuz + kr.T90KolonsuzYil.ToString(Ceviri.SayiBicimi) + Ceviri.DrenYil +
                         Ceviri.DrenKolonlu + kr.T90KolonluYil.ToString(Ceviri.KompBicimi) + Ceviri.DrenYil +
                         Ceviri.DrenHizKati + kr.HizKati.ToString(Ceviri.HassasBicim) + Ceviri.DrenHizKatiSon);
                     foreach (var satir in kr.Satirlar)
-                        ady.Items.Add(
+                        ustListe.Items.Add(
                             $"{Ceviri.DrenSatirBasi}{satir.TYil.ToString(Ceviri.YilBicimi),5}{Ceviri.DrenKolonsuzU}" +
                             $"{(satir.KolonsuzU * 100).ToString(Ceviri.YuzdeBicimi)}{Ceviri.SutunAyraci}" +
                             $"{Ceviri.DrenKolonluU}{(satir.KolonluU * 100).ToString(Ceviri.YuzdeBicimi)}");
@@ -265,27 +265,27 @@ public sealed partial class IyilestirmeSekmesi : UserControl
         // KolonKapasitesi.Hepsi.
         if (p.Kolonlar.Count > 0 && p.Zemin.Var)
         {
-            ady.Items.Add(BaslikMetni);
-            ady.Items.Add(Ceviri.KontrolKapasiteBaslik);
+            ustListe.Items.Add(BaslikMetni);
+            ustListe.Items.Add(Ceviri.KontrolKapasiteBaslik);
             foreach (var kapasite in KolonKapasitesi.Hepsi(p))
             {
-                ady.Items.Add(
+                ustListe.Items.Add(
                     Ceviri.KapasiteCap + (kapasite.CapM * 100).ToString(Ceviri.YuzdeBicimi) +
                     Ceviri.KapasiteBoy + kapasite.BoyM.ToString(Ceviri.SayiBicimi) +
                     Ceviri.Ayrac + ZiDil.C(YontemAdlari.Ad(kapasite.Yontem)));
                 foreach (var tabaka in kapasite.Tabakalar)
-                    ady.Items.Add(Ceviri.AkisSembol + tabaka.Ad + Ceviri.KapasiteTabakaAyrac + tabaka.Not);
+                    ustListe.Items.Add(Ceviri.AkisSembol + tabaka.Ad + Ceviri.KapasiteTabakaAyrac + tabaka.Not);
                 if (kapasite.UcNotu.Length > 0)
-                    ady.Items.Add(Ceviri.KapasiteUcNotu + kapasite.UcNotu);
+                    ustListe.Items.Add(Ceviri.KapasiteUcNotu + kapasite.UcNotu);
                 foreach (string not in kapasite.Notlar)
-                    ady.Items.Add(Ceviri.AkisSembol + not);
+                    ustListe.Items.Add(Ceviri.AkisSembol + not);
             }
         }
 
         // The summary goes in at index 0 only after every section is written, because the count is
         // final only then. Only the KontrolSatiri checks add to uyariSayisi, so markers shown in
         // the later sections never change the count.
-        ady.Items.Insert(0, uyariSayisi == 0
+        ustListe.Items.Insert(0, uyariSayisi == 0
             ? Ceviri.KontrolTemiz
             : Ceviri.KontrolUyari + uyariSayisi + Ceviri.KontrolUyariSon);
     }

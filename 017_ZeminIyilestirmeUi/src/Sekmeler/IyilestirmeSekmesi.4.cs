@@ -2,7 +2,7 @@ using QuadeLin.Ortak;
 using ZeminIyilestirme.Domain;
 using ZeminIyilestirme.Iyilestirme;
 using ZeminIyilestirme.Plan;
-using KazikTemelleri.Plan;
+using Geometri = KazikTemelleri.Plan.Geometri;
 
 namespace ZeminIyilestirme.Ui.Sekmeler;
 
@@ -17,7 +17,7 @@ public sealed partial class IyilestirmeSekmesi : UserControl
     {
         // Rows are cleared first so every call rebuilds the table from scratch. Without this, rows
         // from earlier calls would pile up.
-        aet.Rows.Clear();
+        alt2Tablo4.Rows.Clear();
         // With no columns, one placeholder row is written and nothing is computed.
         if (proje.Kolonlar.Count == 0)
         {
@@ -27,7 +27,7 @@ public sealed partial class IyilestirmeSekmesi : UserControl
 
         // A usable-area polygon needs at least three vertices to have an area. With fewer, the
         // whole project area is used instead.
-        double kullanilabilirAlanM2 = acm.KullanilabilirAlan.Count >= 3 ? Geometri.Alan(acm.KullanilabilirAlan) : proje.Alan.AlanM2;
+        double kullanilabilirAlanM2 = durum.KullanilabilirAlan.Count >= 3 ? Geometri.Alan(durum.KullanilabilirAlan) : proje.Alan.AlanM2;
         // This converts a waste percentage to a multiplier, so 5 gives 1.05 and 100 m3 becomes 105
         // m3.
         double fireCarpani = 1 + (proje.Ayarlar.FireYuzdesi / 100.0);
@@ -42,7 +42,7 @@ public sealed partial class IyilestirmeSekmesi : UserControl
         }
 
         A(ua.vw.fA(), proje.ToplamImalatBoyuM.ToString(ua.vw.aA()), ua.vw.EN(), ua.vw.fa());
-        A(ua.vw.fB(), proje.Kolonlar.Sum(kolon => kolon.ImalatBoyuM).ToString(ua.vw.aA()), ua.vw.EN(), ua.vw.fb());
+        A(ua.vw.fB(), proje.Kolonlar.Sum(kolon => kolon.BoyM).ToString(ua.vw.aA()), ua.vw.EN(), ua.vw.fb());
         A(ua.vw.fC(), proje.ToplamDelgiBoyuM.ToString(ua.vw.aA()), ua.vw.EN(), ua.vw.fc());
         A(ua.vw.fD(), proje.ToplamHacimM3.ToString(ua.vw.aA()), ua.vw.fd(), ua.vw.fE());
         A(ua.vw.fe(), (proje.ToplamHacimM3 * fireCarpani).ToString(ua.vw.aA()), ua.vw.fd(), ua.vw.dw() + proje.Ayarlar.FireYuzdesi.ToString(ua.vw.al()) + ua.vw.fF());
@@ -140,8 +140,8 @@ public sealed partial class IyilestirmeSekmesi : UserControl
         // With no columns, the label shows a muted message and the check is not consulted.
         if (proje.Kolonlar.Count == 0)
         {
-            aec.Text = ua.vw.GE();
-            aec.ForeColor = (Tema.SolukMetin);
+            bilgiEtiketi.Text = ua.vw.GE();
+            bilgiEtiketi.ForeColor = (Tema.SolukMetin);
             return;
         }
 
@@ -149,7 +149,7 @@ public sealed partial class IyilestirmeSekmesi : UserControl
         SivilasmaSonucu? sivilasma = SonSivilasma;
         if (sivilasma != null && sivilasma.Denetlendi)
         {
-            aec.Text = (sivilasma.Yeterli ? ua.vw.GF() : ua.vw.Ge()) +
+            bilgiEtiketi.Text = (sivilasma.Yeterli ? ua.vw.GF() : ua.vw.Ge()) +
                 ua.vw.BU() + sivilasma.Ar.ToString(ua.vw.U()) + ua.vw.Gf() + sivilasma.Gr.ToString(ua.vw.aA()) + ua.vw.GG() + KgYontemiAdlari.GamaR(sivilasma.Gr).ToString(ua.vw.U()) + ua.vw.Bl() +
                 ZiDil.K(ua.vw.Gg(), sivilasma.KgBaez, sivilasma.KgRayamajhi, sivilasma.Kg) + ua.vw.Bl() +
                 ZiDil.K(ua.vw.GH(), ZiDil.C(KgYontemiAdlari.Ad(sivilasma.Yontem))) + ua.vw.Bl() + (sivilasma.SptKotundan
@@ -159,7 +159,7 @@ public sealed partial class IyilestirmeSekmesi : UserControl
                 (sivilasma.DuyarsizAdet > 0 ? ZiDil.K(ua.vw.GJ(), sivilasma.DuyarsizAdet) : ua.vw.BI()) + ua.vw.d() +
                 (sivilasma.Yeterli ? ua.vw.BI() : ua.vw.Gj()) +
                 (SonFinalZemin?.YapisalKontrol is { Hesaplandi: true, Yeterli: false } yapisal ? ZiDil.K(ua.vw.GK(), yapisal.CatlayanAdet) : ua.vw.BI()) +
-                (proje.Yontem == IyilestirmeYontemi.DerinKalitliSikistirma
+                (proje.Yontem == IyilestirmeYontemi.Dsm
                     && DsmEnerji.Degerlendir(proje) is { Hesaplandi: true, Yeterli: false } enerji
                     ? ZiDil.K(ua.vw.Gk(), enerji.BrnDevirM)
                     : ua.vw.BI());
@@ -167,11 +167,11 @@ public sealed partial class IyilestirmeSekmesi : UserControl
             // structural check has failed. A structural check that was not computed counts as no
             // failure. A compaction-energy shortfall adds warning text but never changes the
             // colour.
-            aec.ForeColor = sivilasma.Yeterli && SonFinalZemin?.YapisalKontrol is not { Hesaplandi: true, Yeterli: false } ? Tema.Basari : Tema.Uyari;
+            bilgiEtiketi.ForeColor = sivilasma.Yeterli && SonFinalZemin?.YapisalKontrol is not { Hesaplandi: true, Yeterli: false } ? Tema.Basari : Tema.Uyari;
             return;
         }
 
-        aec.Text = OrtakDil.K(ua.vw.GL());
-        aec.ForeColor = (Tema.SolukMetin);
+        bilgiEtiketi.Text = OrtakDil.K(ua.vw.GL());
+        bilgiEtiketi.ForeColor = (Tema.SolukMetin);
     }
 }

@@ -8,7 +8,7 @@ public sealed partial class IyilestirmeSekmesi : UserControl
 {
     private void A(string not)
     {
-        DataGridViewRow satir = A(adk);
+        DataGridViewRow satir = A(oturmaTablosu);
         satir.Cells[ua.vw.bA()].Value = not;
         // The muted colour goes on the row's default style, so it covers every cell of this note
         // row.
@@ -17,14 +17,14 @@ public sealed partial class IyilestirmeSekmesi : UserControl
 
     private void a(string not)
     {
-        DataGridViewRow satir = A(adq);
+        DataGridViewRow satir = A(tasKolonTablosu);
         satir.Cells[ua.vw.cq()].Value = not;
         satir.DefaultCellStyle.ForeColor = Tema.SolukMetin;
     }
 
     private void B(string not)
     {
-        DataGridViewRow satir = A(ads);
+        DataGridViewRow satir = A(vsHedefiTablosu);
         satir.Cells[ua.vw.bA()].Value = not;
         satir.DefaultCellStyle.ForeColor = Tema.SolukMetin;
     }
@@ -34,7 +34,7 @@ public sealed partial class IyilestirmeSekmesi : UserControl
     /// </summary>
     private void A(string birinci, string ikinci, string ucuncu = "")
     {
-        DataGridViewRow satir = A(aeh);
+        DataGridViewRow satir = A(alt1Tablo1);
         satir.Cells[ua.vw.HP()].Value = birinci;
         satir.Cells[ua.vw.HQ()].Value = ikinci;
         satir.Cells[ua.vw.HR()].Value = ucuncu;
@@ -42,7 +42,7 @@ public sealed partial class IyilestirmeSekmesi : UserControl
 
     private void a(string birinci, string ikinci, string ucuncu = "")
     {
-        DataGridViewRow satir = A(aej);
+        DataGridViewRow satir = A(alt1Tablo2);
         satir.Cells[ua.vw.HP()].Value = birinci;
         satir.Cells[ua.vw.HQ()].Value = ikinci;
         satir.Cells[ua.vw.HR()].Value = ucuncu;
@@ -52,9 +52,9 @@ public sealed partial class IyilestirmeSekmesi : UserControl
     /// Adds one check line, prefixed by the pass or fail marker. hataSayisi grows by one only when
     /// gecti is false, so after a series of calls it holds the number of failed checks.
     /// </summary>
-    private void A(bool gecti, string metin, ref int hataSayisi)
+    private void KontrolSatiri(bool gecti, string metin, ref int hataSayisi)
     {
-        ady.Items.Add((gecti ? ua.vw.eP() : ua.vw.eQ()) + metin);
+        ustListe.Items.Add((gecti ? ua.vw.eP() : ua.vw.eQ()) + metin);
         if (!gecti)
         {
             hataSayisi++;
@@ -63,7 +63,7 @@ public sealed partial class IyilestirmeSekmesi : UserControl
 
     private void A(string birinci, string ikinci, string ucuncu, string dorduncu)
     {
-        DataGridViewRow satir = A(aet);
+        DataGridViewRow satir = A(alt2Tablo4);
         satir.Cells[ua.vw.HP()].Value = birinci;
         satir.Cells[ua.vw.HQ()].Value = ikinci;
         satir.Cells[ua.vw.HR()].Value = ucuncu;

@@ -548,7 +548,7 @@ public sealed partial class IyilestirmeSekmesi : UserControl
 		SivilasmaSonucu a = SonSivilasma;
 		if (a == null || !a.Denetlendi)
 		{
-			OturmaTablosunaMesaj(vw.cj());
+			A(vw.cj());
 			return;
 		}
 		// Settlement is derived from the liquefaction result of this same refresh, not recomputed
@@ -558,7 +558,7 @@ public sealed partial class IyilestirmeSekmesi : UserControl
 		// the calculation notes.
 		if (!sonuc.Hesaplandi || sonuc.Satirlar.Count == 0)
 		{
-			OturmaTablosunaMesaj(vw.cK() + string.Join(vw.aZ(), sonuc.Notlar));
+			A(vw.cK() + string.Join(vw.aZ(), sonuc.Notlar));
 			return;
 		}
 		foreach (var satir in sonuc.Satirlar)
@@ -624,15 +624,15 @@ public sealed partial class IyilestirmeSekmesi : UserControl
 		tasKolonTablosu.Rows.Clear();
 		// Drainage consolidation applies only to the stone-column drain method. Any other method
 		// gets an explanatory message row.
-		if (A_0.Yontem != IyilestirmeYontemi.TasKolonDren)
+		if (A_0.Yontem != IyilestirmeYontemi.TasKolon)
 		{
-			TasKolonTablosunaMesaj(vw.cs());
+			a(vw.cs());
 			return;
 		}
 		var sonuc = TasKolonDren.Hesapla(A_0);
 		if (!sonuc.Hesaplandi)
 		{
-			TasKolonTablosunaMesaj(vw.cK() + string.Join(vw.aZ(), sonuc.Notlar));
+			a(vw.cK() + string.Join(vw.aZ(), sonuc.Notlar));
 			return;
 		}
 		var dataGridViewRow = Yeni(tasKolonTablosu);
@@ -663,15 +663,15 @@ public sealed partial class IyilestirmeSekmesi : UserControl
 	{
 		vsHedefiTablosu.Rows.Clear();
 		// Shear-wave targets are produced only under the VsHedefi method.
-		if (A_0.Yontem != IyilestirmeYontemi.VsHedefi)
+		if (A_0.Yontem != IyilestirmeYontemi.Enjeksiyon)
 		{
-			VsHedefiTablosunaMesaj(vw.cz());
+			B(vw.cz());
 			return;
 		}
 		var sonuc = VsHedefi.Hesapla(A_0);
 		if (!sonuc.Hesaplandi || sonuc.Satirlar.Count == 0)
 		{
-			VsHedefiTablosunaMesaj(vw.cK() + string.Join(vw.aZ(), sonuc.Notlar));
+			B(vw.cK() + string.Join(vw.aZ(), sonuc.Notlar));
 			return;
 		}
 		foreach (var satir in sonuc.Satirlar)
@@ -686,18 +686,18 @@ public sealed partial class IyilestirmeSekmesi : UserControl
 			dataGridViewRow.Cells[vw.Db()].Value = ((satir.Vs1YildizMs > 1E-09) ? Bicim(satir.Vs1YildizMs, vw.ce()) : vw.cR());
 			// The required Vs1 and the target Vs are shown only for rows whose status is
 			// insufficient Vs. Every other status gets the placeholder.
-			dataGridViewRow.Cells[vw.DC()].Value = ((satir.Durum == VsHedefi.SatirDurumu.YetersizVs) ? Bicim(satir.GerekliVs1Ms, vw.ce()) : vw.cR());
-			dataGridViewRow.Cells[vw.Dc()].Value = ((satir.Durum == VsHedefi.SatirDurumu.YetersizVs) ? Bicim(satir.HedefVsMs, vw.ce()) : vw.cR());
+			dataGridViewRow.Cells[vw.DC()].Value = ((satir.Durum == VsHedefi.SatirDurumu.Hedefli) ? Bicim(satir.GerekliVs1Ms, vw.ce()) : vw.cR());
+			dataGridViewRow.Cells[vw.Dc()].Value = ((satir.Durum == VsHedefi.SatirDurumu.Hedefli) ? Bicim(satir.HedefVsMs, vw.ce()) : vw.cR());
 			// Any status other than the two named ones falls to the default label.
 			dataGridViewRow.Cells[vw.DD()].Value = satir.Durum switch
 			{
-				VsHedefi.SatirDurumu.YetersizVs => vw.Dd(), 
-				VsHedefi.SatirDurumu.Isaretsiz => vw.cG(), 
+				VsHedefi.SatirDurumu.Hedefli => vw.Dd(), 
+				VsHedefi.SatirDurumu.Gosterilemez => vw.cG(), 
 				_ => vw.DE(), 
 			};
 			dataGridViewRow.Cells[vw.cq()].Value = satir.Not;
 			// Unflagged rows are highlighted in the warning colour to draw attention to them.
-			if (satir.Durum == VsHedefi.SatirDurumu.Isaretsiz)
+			if (satir.Durum == VsHedefi.SatirDurumu.Gosterilemez)
 			{
 				((DataGridViewBand)dataGridViewRow).DefaultCellStyle.ForeColor = Tema.Uyari;
 			}

@@ -1,7 +1,7 @@
 using ZeminIyilestirme.Domain;
 using ZeminIyilestirme.Plan;
 using ZeminIyilestirme.Ui.Dialoglar;
-using KazikTemelleri.Plan;
+using Geometri = KazikTemelleri.Plan.Geometri;
 
 namespace ZeminIyilestirme.Ui.Sekmeler;
 
@@ -18,25 +18,25 @@ public sealed partial class PlanSekmesi : UserControl
     private void AlaniCizimdenKur()
     {
         // An area can only be built from lines that are already selected.
-        if (_oturum.SeciliDogrular.Count == 0)
+        if (durum.SeciliDogrular.Count == 0)
         {
             MessageBox.Show(this, Dil.TemelCizim(), Dil.Uyari(), MessageBoxButtons.OK, MessageBoxIcon.Information);
             return;
         }
-        Geometri.ZincirSonucu z = _oturum.AlaniSecimdenKur();
+        Geometri.ZincirSonucu z = durum.AlaniSecimdenKur();
         if (!z.Gecerli)
         {
             MessageBox.Show(this, Dil.TemelZincirGecersiz() + string.Join(Dil.OncedenUret(), z.Notlar) + Dil.TemelZincirGecersizSon(),
                 Dil.Uyari(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
-            _uyariEtiketi.Text = string.Join(Dil.Bolucu(), z.Notlar);
+            alanEtiketi8.Text = string.Join(Dil.Bolucu(), z.Notlar);
             return;
         }
         // Once an area exists the canvas returns to selection mode.
-        _tuval.Kip = TuvalKipi.Sec;   // artık alan var: seçim kipine dön
-        _tuval.PencereyeSigdir();
+        tuval.Kip = TuvalKipi.Sec;   // artık alan var: seçim kipine dön
+        tuval.PencereyeSigdir();
         TazeleTumu();
         Guncelle();
-        _uyariEtiketi.Text = string.Join(Dil.Bolucu(), z.Notlar);
+        alanEtiketi8.Text = string.Join(Dil.Bolucu(), z.Notlar);
         AlanDegisti?.Invoke(this, EventArgs.Empty);
     }
 
@@ -48,8 +48,8 @@ public sealed partial class PlanSekmesi : UserControl
         {
             return;
         }
-        _oturum.AlaniSablondanKur(diyalog.Sonuc);
-        _tuval.PencereyeSigdir();
+        durum.AlaniSablondanKur(diyalog.Sonuc);
+        tuval.PencereyeSigdir();
         TazeleTumu();
         Guncelle();
         AlanDegisti?.Invoke(this, EventArgs.Empty);
@@ -61,21 +61,21 @@ public sealed partial class PlanSekmesi : UserControl
     private void CizimModuDegistir()
     {
         // The same command toggles drawing: while drawing is active it closes the drawing.
-        if (_tuval.Kip == TuvalKipi.ElleCiz)
+        if (tuval.Kip == TuvalKipi.ElleCiz)
         {
-            _tuval.CizimiKapat();
+            tuval.CizimiKapat();
             return;
         }
         // Drawing replaces the existing foundation, so it goes ahead only if the user confirms
         // with Yes.
-        if (_oturum.Proje.Alan.Var &&
+        if (durum.Proje.Alan.Var &&
             MessageBox.Show(this, Dil.CizimTemelSilinsin(),
                 Dil.CizimBaslik(), MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
         {
             return;
         }
-        _oturum.OrtoKilidi = _ortoKutusu.Checked;
-        _tuval.CizimeBasla();
+        durum.OrtoKilidi = alanSecenegi.Checked;
+        tuval.CizimeBasla();
     }
 
     /// <summary>
@@ -83,13 +83,13 @@ public sealed partial class PlanSekmesi : UserControl
     /// </summary>
     private void KoseleridenAlanKur()
     {
-        using KoseGirisDialog diyalog = new(_oturum.Proje.Alan.Var ? _oturum.Proje.Alan.Koseler : null);
+        using KoseGirisDialog diyalog = new(durum.Proje.Alan.Var ? durum.Proje.Alan.Koseler : null);
         if (diyalog.ShowDialog(this) != DialogResult.OK)
         {
             return;
         }
-        _oturum.AlaniKoselerdenKur(diyalog.Koseler, AlanKaynagi.Koordinat);
-        _tuval.PencereyeSigdir();
+        durum.AlaniKoselerdenKur(diyalog.Koseler, AlanKaynagi.ElleKoordinat);
+        tuval.PencereyeSigdir();
         TazeleTumu();
         Guncelle();
         AlanDegisti?.Invoke(this, EventArgs.Empty);
@@ -100,7 +100,7 @@ public sealed partial class PlanSekmesi : UserControl
     /// </summary>
     private void AlaniTemizle()
     {
-        if (!_oturum.Proje.Alan.Var)
+        if (!durum.Proje.Alan.Var)
         {
             return;
         }
@@ -111,16 +111,16 @@ public sealed partial class PlanSekmesi : UserControl
             return;
         }
         // The snapshot is taken before anything is cleared, so undo can restore it.
-        _oturum.AnlikGoruntuAl();   // geri al (#G14)
-        _oturum.Proje.Alan.Koseler.Clear();
-        _oturum.Proje.Alan.Kenarlar.Clear();
+        durum.AnlikGoruntuAl();   // geri al (#G14)
+        durum.Proje.Alan.Koseler.Clear();
+        durum.Proje.Alan.Kenarlar.Clear();
         // Yes also removes columns and rules. No keeps them and clears only the corners and edges.
         if (onay == DialogResult.Yes)
         {
-            _oturum.Proje.Kolonlar.Clear();
-            _oturum.Proje.Kurallar.Clear();
+            durum.Proje.Kolonlar.Clear();
+            durum.Proje.Kurallar.Clear();
         }
-        _oturum.KullanilabilirAlaniTazele();
+        durum.KullanilabilirAlaniTazele();
         TazeleTumu();
         Guncelle();
         AlanDegisti?.Invoke(this, EventArgs.Empty);
@@ -133,52 +133,52 @@ public sealed partial class PlanSekmesi : UserControl
     /// <summary>Temel geometrisi denetimleri değişince modeli ve kural kotlarını yeniler; ölçüler anında etkilenir (#24).</summary>
     private void TemelDegisti()
     {
-        if (_yukleniyor)
+        if (sayisalAyarlariGuncelleniyor)
         {
             return;
         }
-        TemelGeometrisi g = _oturum.Proje.Temel;
-        g.TemelAltKotuM = (double)_temelKotu.Value;
-        g.GomulmeDerinligiM = (double)_gomulme.Value;
+        TemelGeometrisi g = durum.Proje.Temel;
+        g.TemelAltKotuM = (double)ayar1.Value;
+        g.GomulmeDerinligiM = (double)ayar2.Value;
         // Ground level is derived, not entered: foundation bottom plus embedment depth. For
         // example, a bottom of -3.0 and an embedment of 1.5 give -1.5.
         g.AraziKotuM = g.TemelAltKotuM + g.GomulmeDerinligiM;
-        // Writing _araziKotu raises its value-change event. The flag makes any handler guarded by
-        // _yukleniyor, including this method, return at once instead of re-entering.
-        _yukleniyor = true;
-        OndalikAyarla(_araziKotu, g.AraziKotuM);
-        _yukleniyor = false;
-        g.TemelKalinligiM = (double)_temelKalinligi.Value;
-        g.BodrumVar = _bodrumVar.Checked;
-        g.BodrumKatYuksekligiM = (double)_bodrumKatYuksek.Value;
-        g.BodrumKatAdedi = (int)_bodrumKatAdet.Value;
-        g.AmpatmanSolM = (double)_armSol.Value;
-        g.AmpatmanSagM = (double)_armSag.Value;
-        g.AmpatmanUzunKenarM = (double)_armUzun.Value;
-        g.AmpatmanKisaKenarM = (double)_armKisa.Value;
-        g.DolguVar = _dolguVar.Checked;
-        g.DolguKalinligiM = (double)_dolguKalinl.Value;
+        // Writing ayar3 raises its value-change event. The flag makes any handler guarded by
+        // sayisalAyarlariGuncelleniyor, including this method, return at once instead of re-entering.
+        sayisalAyarlariGuncelleniyor = true;
+        OndalikAyarla(ayar3, g.AraziKotuM);
+        sayisalAyarlariGuncelleniyor = false;
+        g.TemelKalinligiM = (double)ayar4.Value;
+        g.BodrumVar = yerlesimSecenegi1.Checked;
+        g.BodrumKatYuksekligiM = (double)ayar9.Value;
+        g.BodrumKatAdedi = (int)ayar10.Value;
+        g.AmpatmanSolM = (double)ayar5.Value;
+        g.AmpatmanSagM = (double)ayar6.Value;
+        g.AmpatmanUzunKenarM = (double)ayar7.Value;
+        g.AmpatmanKisaKenarM = (double)ayar8.Value;
+        g.DolguVar = yerlesimSecenegi2.Checked;
+        g.DolguKalinligiM = (double)ayar11.Value;
         // If nothing is selected, SelectedIndex is -1. This clamp maps that to the first
         // DolguYerlesimi value.
-        g.DolguYerlesim = (DolguYerlesimi)Math.Max(0, _dolguYerlesim.SelectedIndex);
-        g.GeotekstilVar = _geotKullan.Checked;
-        g.GeotekstilCekmeKnM = (double)_geotCekme.Value;
-        g.GeogridVar = _geoKullan.Checked;
-        g.GeogridKatAdedi = (int)_geoKat.Value;
-        g.GeogridCekmeKnM = (double)_geoCekme.Value;
-        _bodrumKatYuksek.Enabled = g.BodrumVar;
-        _bodrumKatAdet.Enabled = g.BodrumVar;
-        _armSol.Enabled = g.BodrumVar;
-        _armSag.Enabled = g.BodrumVar;
-        _armUzun.Enabled = g.BodrumVar;
-        _armKisa.Enabled = g.BodrumVar;
-        _dolguKalinl.Enabled = g.DolguVar;
-        _dolguYerlesim.Enabled = g.DolguVar;
-        _geotKullan.Enabled = g.DolguVar;
-        _geotCekme.Enabled = g.DolguVar && g.GeotekstilVar;
-        _geoKullan.Enabled = g.DolguVar;
-        _geoKat.Enabled = g.DolguVar && g.GeogridVar;
-        _geoCekme.Enabled = g.DolguVar && g.GeogridVar;
+        g.DolguYerlesim = (DolguYerlesimi)Math.Max(0, hucreKipi.SelectedIndex);
+        g.GeotekstilVar = yerlesimSecenegi3.Checked;
+        g.GeotekstilCekmeKnM = (double)ayar12.Value;
+        g.GeogridVar = yerlesimSecenegi4.Checked;
+        g.GeogridKatAdedi = (int)ayar13.Value;
+        g.GeogridCekmeKnM = (double)ayar14.Value;
+        ayar9.Enabled = g.BodrumVar;
+        ayar10.Enabled = g.BodrumVar;
+        ayar5.Enabled = g.BodrumVar;
+        ayar6.Enabled = g.BodrumVar;
+        ayar7.Enabled = g.BodrumVar;
+        ayar8.Enabled = g.BodrumVar;
+        ayar11.Enabled = g.DolguVar;
+        hucreKipi.Enabled = g.DolguVar;
+        yerlesimSecenegi3.Enabled = g.DolguVar;
+        ayar12.Enabled = g.DolguVar && g.GeotekstilVar;
+        yerlesimSecenegi4.Enabled = g.DolguVar;
+        ayar13.Enabled = g.DolguVar && g.GeogridVar;
+        ayar14.Enabled = g.DolguVar && g.GeogridVar;
         // Rule levels are measured from the foundation bottom, so they are recomputed right after
         // the geometry changes.
         KuralParametreleriniOku();
@@ -194,16 +194,16 @@ public sealed partial class PlanSekmesi : UserControl
     private YerlesimKurali BirincilKuralAl()
     {
         // 1:1 model (D4): yöntem başına tek parametre seti — fazla kurallar atılır
-        if (_oturum.Proje.Kurallar.Count == 0)
+        if (durum.Proje.Kurallar.Count == 0)
         {
-            _oturum.Proje.KuralEkle();
+            durum.Proje.KuralEkle();
         }
-        while (_oturum.Proje.Kurallar.Count > 1)
+        while (durum.Proje.Kurallar.Count > 1)
         {
             // Rules are removed from the end by their No, so the rule at index 0 is the one kept.
-            _oturum.Proje.KuralSil(_oturum.Proje.Kurallar[^1].No);
+            durum.Proje.KuralSil(durum.Proje.Kurallar[^1].No);
         }
-        return _oturum.Proje.Kurallar[0];
+        return durum.Proje.Kurallar[0];
     }
 
     /// <summary>
@@ -212,78 +212,78 @@ public sealed partial class PlanSekmesi : UserControl
     /// </summary>
     private void KurallariAl()
     {
-        YerlesimKurali? varolan = _oturum.Proje.Kurallar.Count > 0 ? _oturum.Proje.Kurallar[0] : null;
+        YerlesimKurali? varolan = durum.Proje.Kurallar.Count > 0 ? durum.Proje.Kurallar[0] : null;
         if (varolan != null)
         {
-            KonfigUygula(varolan, _setlenen);   // tablodaki tek kural (1:1 model, D4)
+            KonfigUygula(varolan, yerlesimKurali);   // tablodaki tek kural (1:1 model, D4)
         }
-        IyilestirmeYontemi secili = _oturum.Proje.Yontem;
-        if (_setlenen.Yontem != secili)
+        IyilestirmeYontemi secili = durum.Proje.Yontem;
+        if (yerlesimKurali.Yontem != secili)
         {
             // A method change restores the last diameter used for the new method. If there is
             // none, the method's default is used.
-            _setlenen.CapM = _yontemCaplari.TryGetValue(secili, out double kayitli) ? kayitli : YontemAdlari.VarsayilanCapM(secili);
+            yerlesimKurali.CapM = varsayilanHucreGenisligi.TryGetValue(secili, out double kayitli) ? kayitli : YontemAdlari.VarsayilanCapM(secili);
         }
-        _setlenen.Yontem = secili;
-        _setlenen.TipiDuzelt();
-        TemelGeometrisi g = _oturum.Proje.Temel;
+        yerlesimKurali.Yontem = secili;
+        yerlesimKurali.TipiDuzelt();
+        TemelGeometrisi g = durum.Proje.Temel;
         // This runs only when no rule exists yet and the top level is still -3.0. The bored length
         // is kept while the top moves to the foundation bottom. For example, top -3, bottom -15
         // and a foundation bottom of -4 give top -4 and bottom -16.
-        if (varolan == null && Math.Abs(_setlenen.UstKotM - (-3.0)) < 1e-9)
+        if (varolan == null && Math.Abs(yerlesimKurali.UstKotM - (-3.0)) < 1e-9)
         {
-            double delgi = _setlenen.UstKotM - _setlenen.AltKotM;
-            _setlenen.UstKotM = g.TemelAltKotuM;
-            _setlenen.AltKotM = _setlenen.UstKotM - delgi;
+            double delgi = yerlesimKurali.UstKotM - yerlesimKurali.AltKotM;
+            yerlesimKurali.UstKotM = g.TemelAltKotuM;
+            yerlesimKurali.AltKotM = yerlesimKurali.UstKotM - delgi;
         }
         // The boxes show depth below the foundation bottom and the element length, not the raw
         // levels. Depth never goes below 0 and length never below 0.5.
-        double boyDerinlik = Math.Max(0, g.TemelAltKotuM - _setlenen.UstKotM);
-        double boyUzunluk = Math.Max(0.5, _setlenen.UstKotM - _setlenen.AltKotM);
+        double boyDerinlik = Math.Max(0, g.TemelAltKotuM - yerlesimKurali.UstKotM);
+        double boyUzunluk = Math.Max(0.5, yerlesimKurali.UstKotM - yerlesimKurali.AltKotM);
         // The empty bore runs from ground level down to the element top. For example, ground -1.5
         // and top -4 give 2.5. It is 0 when the top is above ground.
-        _setlenen.BosDelgiM = Math.Max(0, g.AraziKotuM - _setlenen.UstKotM);
-        _yukleniyor = true;
-        int yontemIndeks = _yerlesimler.IndexOf(_setlenen.Tip);
-        _kurallarTipCombo.SelectedIndex = yontemIndeks >= 0 ? yontemIndeks : 0;
-        _kurallarDogruCombo.SelectedIndex = (int)_setlenen.Dogrultu;
+        yerlesimKurali.BosDelgiM = Math.Max(0, g.AraziKotuM - yerlesimKurali.UstKotM);
+        sayisalAyarlariGuncelleniyor = true;
+        int yontemIndeks = tipKartlari.IndexOf(yerlesimKurali.Tip);
+        secim3.SelectedIndex = yontemIndeks >= 0 ? yontemIndeks : 0;
+        secim1.SelectedIndex = (int)yerlesimKurali.Dogrultu;
         // KolonDayanagi values 1..5 map to list indices 0..4. Anything else falls back to index 4.
         // KuralParametreleriniOku does the reverse and uses 5 when nothing is selected.
-        _kurallarDayanakCombo.SelectedIndex = (int)_setlenen.Dayanak is >= 1 and <= 5
-            ? (int)_setlenen.Dayanak - 1
+        secim2.SelectedIndex = (int)yerlesimKurali.Dayanak is >= 1 and <= 5
+            ? (int)yerlesimKurali.Dayanak - 1
             : 4;
         // Sizes and spacings are stored in metres but shown in centimetres, so they are multiplied
         // by 100. OndalikAyarla clips values outside a box's range without any message.
-        OndalikAyarla(_kurallarCap, _setlenen.CapM * 100);
-        OndalikAyarla(_kurallarUzunluk, boyUzunluk);
-        OndalikAyarla(_kurallarDerinlik, boyDerinlik);
-        OndalikAyarla(_kurallarUstKot, _setlenen.UstKotM);
-        OndalikAyarla(_kurallarAltKot, _setlenen.AltKotM);
-        OndalikAyarla(_kurallarBosDelgi, _setlenen.BosDelgiM);
-        OndalikAyarla(_kurallarAralikX, _setlenen.AralikXM * 100);
-        OndalikAyarla(_kurallarAralikY, _setlenen.AralikYM * 100);
-        OndalikAyarla(_kurallarUcgenKenar, _setlenen.UcgenKenariM * 100);
-        _aralikIcAg.Checked = _setlenen.IcAgAcik;
-        _icAgTipi.SelectedIndex = _setlenen.IcAgTipi == YerlesimTipi.Ucgen ? 1 : 0;
-        OndalikAyarla(_icAgCap, _setlenen.IcCapM * 100);
-        OndalikAyarla(_icAgAralikX, _setlenen.IcAralikXM * 100);
-        OndalikAyarla(_icAgAralikY, _setlenen.IcAralikYM * 100);
-        OndalikAyarla(_icAgUcgenKenar, _setlenen.IcUcgenKenariM * 100);
-        OndalikAyarla(_serBirincilAralik, _setlenen.BirincilAralikM * 100);
-        _serIkincil.Checked = _setlenen.IkincilAcik;
-        _serUcuncul.Checked = _setlenen.UcunculAcik;
-        OndalikAyarla(_serAci, _setlenen.AciDerece);
+        OndalikAyarla(ayar26, yerlesimKurali.CapM * 100);
+        OndalikAyarla(ayar15, boyUzunluk);
+        OndalikAyarla(ayar16, boyDerinlik);
+        OndalikAyarla(ayar17, yerlesimKurali.UstKotM);
+        OndalikAyarla(ayar18, yerlesimKurali.AltKotM);
+        OndalikAyarla(ayar19, yerlesimKurali.BosDelgiM);
+        OndalikAyarla(ayar27, yerlesimKurali.AralikXM * 100);
+        OndalikAyarla(ayar28, yerlesimKurali.AralikYM * 100);
+        OndalikAyarla(ayar29, yerlesimKurali.UcgenKenariM * 100);
+        _aralikIcAg.Checked = yerlesimKurali.IcAgAcik;
+        _icAgTipi.SelectedIndex = yerlesimKurali.IcAgTipi == YerlesimTipi.Ucgenleme ? 1 : 0;
+        OndalikAyarla(_icAgCap, yerlesimKurali.IcCapM * 100);
+        OndalikAyarla(_icAgAralikX, yerlesimKurali.IcAralikXM * 100);
+        OndalikAyarla(_icAgAralikY, yerlesimKurali.IcAralikYM * 100);
+        OndalikAyarla(_icAgUcgenKenar, yerlesimKurali.IcUcgenKenariM * 100);
+        OndalikAyarla(ayar30, yerlesimKurali.BirincilAralikM * 100);
+        yerlesimSecenegi5.Checked = yerlesimKurali.IkincilAcik;
+        yerlesimSecenegi6.Checked = yerlesimKurali.UcunculAcik;
+        OndalikAyarla(ayar21, yerlesimKurali.AciDerece);
         // The stored edge order is zero-based, while the box shows it one-based.
-        OndalikAyarla(_serParaleldir, _setlenen.ParalelKenarSirasi + 1);
-        OndalikAyarla(_serOtelemeX, _setlenen.OtelemeXM);
-        OndalikAyarla(_serOtelemeY, _setlenen.OtelemeYM);
+        OndalikAyarla(ayar20, yerlesimKurali.ParalelKenarSirasi + 1);
+        OndalikAyarla(ayar22, yerlesimKurali.OtelemeXM);
+        OndalikAyarla(ayar23, yerlesimKurali.OtelemeYM);
         // The extra edge margin and the minimum net clearance are reset to 0 on every load, both
         // in the edited copy and in the boxes.
-        _setlenen.EkKenarPayiM = 0;
-        _setlenen.EnAzNetAciklikM = 0;
-        OndalikAyarla(_gelKenarPayi, 0);
-        OndalikAyarla(_gelEnAzAciklik, 0);
-        _yukleniyor = false;
+        yerlesimKurali.EkKenarPayiM = 0;
+        yerlesimKurali.EnAzNetAciklikM = 0;
+        OndalikAyarla(ayar24, 0);
+        OndalikAyarla(ayar25, 0);
+        sayisalAyarlariGuncelleniyor = false;
         ModuUygula();
         // Values just loaded count as applied, so no pending-change note is shown.
         _kurallarModDegisiyor = false;
@@ -291,7 +291,7 @@ public sealed partial class PlanSekmesi : UserControl
 
         // The canvas adds elements with the project's rule when one exists, otherwise with the
         // edited copy.
-        _tuval.EklenecekKural = varolan ?? _setlenen;
+        tuval.EklenecekKural = varolan ?? yerlesimKurali;
     }
 
     /// <summary>
@@ -331,18 +331,18 @@ public sealed partial class PlanSekmesi : UserControl
     /// <summary>Uygulanmamış kural değişikliği varsa durum satırında gösterir.</summary>
     private void KuralModuDurumuGoster()
     {
-        _kurallarModEtiket.Text = _kurallarModDegisiyor ? Dil.ModSatiriSilinen() : string.Empty;
+        yerlesimEtiketi11.Text = _kurallarModDegisiyor ? Dil.ModSatiriSilinen() : string.Empty;
     }
 
     /// <summary>İlk kuralı seçer ve tuvali yeniler.</summary>
     private void IlkKuraliSec()
     {
-        if (_oturum.Proje.Kurallar.Count == 0)
+        if (durum.Proje.Kurallar.Count == 0)
         {
             return;
         }
-        _oturum.KuraliSec(_oturum.Proje.Kurallar[0].No, false);
-        _tuval.Yenile();
+        durum.KuraliSec(durum.Proje.Kurallar[0].No, false);
+        tuval.Yenile();
         SecimiGoster();
     }
 
@@ -359,58 +359,58 @@ public sealed partial class PlanSekmesi : UserControl
     /// <summary>Yönteme göre geçerli yerleşim tiplerini açılır listeye doldurur.</summary>
     private void TipListesiniKur()
     {
-        IReadOnlyList<YerlesimTipi> beklenen = YerlesimKurali.GecerliTipler(_oturum.Proje.Yontem);
+        IReadOnlyList<YerlesimTipi> beklenen = YerlesimKurali.GecerliTipler(durum.Proje.Yontem);
         // The combo is rebuilt only when the valid types change, so the current selection survives
         // repeated calls.
-        if (_yerlesimler.SequenceEqual(beklenen))
+        if (tipKartlari.SequenceEqual(beklenen))
         {
             return;
         }
         // The previous flag is restored rather than cleared, so a call made during a larger load
         // keeps change handlers suppressed until that load ends.
-        bool eskiYukleniyor = _yukleniyor;
-        _yukleniyor = true;
-        _yerlesimler = beklenen.ToList();
-        _kurallarTipCombo.Items.Clear();
-        foreach (YerlesimTipi t in _yerlesimler)
+        bool eskiYukleniyor = sayisalAyarlariGuncelleniyor;
+        sayisalAyarlariGuncelleniyor = true;
+        tipKartlari = beklenen.ToList();
+        secim3.Items.Clear();
+        foreach (YerlesimTipi t in tipKartlari)
         {
-            _kurallarTipCombo.Items.Add(t switch
+            secim3.Items.Add(t switch
             {
-                YerlesimTipi.NoktaIzgara => Dil.Nokta(),
-                YerlesimTipi.Ucgen => Dil.Ucgen(),
-                YerlesimTipi.KareIzgara => Dil.Kare(),
+                YerlesimTipi.EnjeksiyonKademeli => Dil.Nokta(),
+                YerlesimTipi.Ucgenleme => Dil.Ucgen(),
+                YerlesimTipi.Karelaj => Dil.Kare(),
                 _ => Dil.SeritKarelaj()
             });
         }
-        if (_kurallarTipCombo.Items.Count > 0)
+        if (secim3.Items.Count > 0)
         {
             // After a rebuild the old index no longer matches, so the first valid type is
             // selected.
-            _kurallarTipCombo.SelectedIndex = 0;
+            secim3.SelectedIndex = 0;
         }
-        _yukleniyor = eskiYukleniyor;
+        sayisalAyarlariGuncelleniyor = eskiYukleniyor;
         ModuUygula();
     }
 
     private YerlesimTipi SeciliTip()
     {
-        int indeks = _kurallarTipCombo.SelectedIndex;
+        int indeks = secim3.SelectedIndex;
         // An index of -1 or one outside the list falls back to NoktaIzgara.
-        return indeks >= 0 && indeks < _yerlesimler.Count ? _yerlesimler[indeks] : YerlesimTipi.NoktaIzgara;
+        return indeks >= 0 && indeks < tipKartlari.Count ? tipKartlari[indeks] : YerlesimTipi.EnjeksiyonKademeli;
     }
 
     /// <summary>Seçili yerleşim tipine göre satır/alan görünürlüğü (#18).</summary>
     private void ModuUygula()
     {
         YerlesimTipi tip = SeciliTip();
-        _tekDayanakPanel.Visible = tip is YerlesimTipi.NoktaIzgara or YerlesimTipi.KareIzgara;
-        bool kare = tip == YerlesimTipi.KareIzgara;
-        _tekDayanakBaslik.Text = kare ? Dil.KazikCapiBaslik() : Dil.ElemanOlcusuBaslik();
+        secimSatiri2.Visible = tip is YerlesimTipi.EnjeksiyonKademeli or YerlesimTipi.Karelaj;
+        bool kare = tip == YerlesimTipi.Karelaj;
+        secimAdi2.Text = kare ? Dil.KazikCapiBaslik() : Dil.ElemanOlcusuBaslik();
         // A square grid uses one spacing for both directions, so the Y row is hidden.
         // KuralParametreleriniOku copies X into Y for it.
-        _aralikYSatiri.Visible = !kare;
-        _ucgenGrup.Visible = tip == YerlesimTipi.Ucgen;
-        _seritGrup.Visible = tip == YerlesimTipi.SeritKarelaj;
+        ayarSatiri28.Visible = !kare;
+        yerlesimAkisi4.Visible = tip == YerlesimTipi.Ucgenleme;
+        yerlesimAkisi5.Visible = tip == YerlesimTipi.KutuCevreleyici;
         ModIcAgiUygula(tip);
     }
 
@@ -497,9 +497,9 @@ public sealed partial class PlanSekmesi : UserControl
 
         // Controls.Add puts the group last. SetChildIndex then moves it directly after the
         // single-bearing panel, because child order sets the flow layout.
-        int sira = _kurallarAkisi.Controls.GetChildIndex(_tekDayanakPanel);
-        _kurallarAkisi.Controls.Add(_icAgGrup);
-        _kurallarAkisi.Controls.SetChildIndex(_icAgGrup, sira + 1);
+        int sira = yerlesimAkisi1.Controls.GetChildIndex(secimSatiri2);
+        yerlesimAkisi1.Controls.Add(_icAgGrup);
+        yerlesimAkisi1.Controls.SetChildIndex(_icAgGrup, sira + 1);
     }
 
     /// <summary>İç ağ grubunu yalnız kare ızgarada gösterir; açık/kapalı ve ağ tipine göre satırları ayarlar.</summary>
@@ -510,7 +510,7 @@ public sealed partial class PlanSekmesi : UserControl
         {
             return;
         }
-        _icAgGrup.Visible = tip == YerlesimTipi.KareIzgara;
+        _icAgGrup.Visible = tip == YerlesimTipi.Karelaj;
         bool acik = _aralikIcAg.Checked;
         bool ucgen = _icAgTipi.SelectedIndex == 1;
         // These parents are the row panels made in IcAgPaneliniKur, so hiding the parent hides the
@@ -525,19 +525,19 @@ public sealed partial class PlanSekmesi : UserControl
     /// <summary>Çekme ya da dışarı taşırma mesafesini tüm kenarlara uygular ve alan özetini yazar.</summary>
     private void KenarMesafesiUygula(bool cekme)
     {
-        TemelAlani alan = _oturum.Proje.Alan;
+        TemelAlani alan = durum.Proje.Alan;
         if (!alan.Var)
         {
-            _uyariEtiketi.Text = Dil.AlanYokUyarisi();
+            alanEtiketi8.Text = Dil.AlanYokUyarisi();
             return;
         }
-        NumericUpDown kutu = cekme ? _cekmeMesafesi : _tasirmaMesafesi;
+        NumericUpDown kutu = cekme ? alanSayisi1 : alanSayisi2;
         // Writing Value back makes a box that still has focus take the typed text before its value
         // is read below. Focus then moves to this control.
         DegeriOnayla(kutu);
         // The snapshot is taken before any edge is changed, so undo restores the previous
         // distances.
-        _oturum.AnlikGoruntuAl();
+        durum.AnlikGoruntuAl();
         double mesafe = (double)kutu.Value;
         foreach (TemelKenari kenar in alan.Kenarlar)
         {
@@ -550,10 +550,10 @@ public sealed partial class PlanSekmesi : UserControl
                 kenar.DisariTasirmaM = mesafe;
             }
         }
-        _oturum.CekmeDegisti();
+        durum.CekmeDegisti();
         ElemanListesiniTazele();
         Guncelle();
-        _tuval.Yenile();
+        tuval.Yenile();
         AlanDegisti?.Invoke(this, EventArgs.Empty);
         OfsetSonucu sonuc = alan.KullanilabilirAlan();
         // The net area is reported as 0 when the offset polygon is invalid or has fewer than 3
@@ -572,7 +572,7 @@ public sealed partial class PlanSekmesi : UserControl
                 + Dil.NetAlanEtiketi() + kullanilabilir.ToString(Dil.SayiBicimi()) + Dil.MetrekareEki();
             ozet = kenarBilgisi + islem + Dil.AlanOzetiAyirici() + alanBilgisi;
         }
-        _uyariEtiketi.Text = ozet;
+        alanEtiketi8.Text = ozet;
     }
 
     /// <summary>Odaktaki kutuya elle yazılmış değeri kabul ettirir.</summary>
@@ -596,56 +596,56 @@ public sealed partial class PlanSekmesi : UserControl
     /// <summary>Kural denetimlerindeki değerleri düzenlenen kurala okur ve kotları temele göre yeniler.</summary>
     private void KuralParametreleriniOku()
     {
-        if (_yukleniyor)
+        if (sayisalAyarlariGuncelleniyor)
         {
             return;
         }
-        _setlenen.Tip = SeciliTip();
-        _setlenen.Yontem = _oturum.Proje.Yontem;
+        yerlesimKurali.Tip = SeciliTip();
+        yerlesimKurali.Yontem = durum.Proje.Yontem;
         // TipiDuzelt is called only after both Tip and Yontem are set, because it works on the
         // pair.
-        _setlenen.TipiDuzelt();
-        _setlenen.Dogrultu = (KarelajDogrultusu)Math.Max(0, _kurallarDogruCombo.SelectedIndex);
+        yerlesimKurali.TipiDuzelt();
+        yerlesimKurali.Dogrultu = (KarelajDogrultusu)Math.Max(0, secim1.SelectedIndex);
         // This is the inverse of the mapping in KurallariAl: index + 1, or 5 when nothing is
         // selected.
-        _setlenen.Dayanak = (KolonDayanagi)(_kurallarDayanakCombo.SelectedIndex >= 0 ? _kurallarDayanakCombo.SelectedIndex + 1 : 5);
-        _setlenen.CapM = (double)_kurallarCap.Value / 100;
+        yerlesimKurali.Dayanak = (KolonDayanagi)(secim2.SelectedIndex >= 0 ? secim2.SelectedIndex + 1 : 5);
+        yerlesimKurali.CapM = (double)ayar26.Value / 100;
         // The diameter is remembered per method, so KurallariAl can restore it when the user
         // switches back to this method.
-        _yontemCaplari[_setlenen.Yontem] = _setlenen.CapM;
-        TemelGeometrisi g = _oturum.Proje.Temel;
+        varsayilanHucreGenisligi[yerlesimKurali.Yontem] = yerlesimKurali.CapM;
+        TemelGeometrisi g = durum.Proje.Temel;
         // The top is measured down from the foundation bottom, and the bottom is measured down
         // from the top. For example, a foundation bottom of -3, depth 1 and length 12 give a top
         // of -4 and a bottom of -16. With ground at -1.5, the empty bore is 2.5.
-        double ustKot = g.TemelAltKotuM - (double)_kurallarDerinlik.Value;
-        _setlenen.UstKotM = ustKot;
-        _setlenen.AltKotM = ustKot - (double)_kurallarUzunluk.Value;
-        _setlenen.BosDelgiM = Math.Max(0, g.AraziKotuM - ustKot);
-        _yukleniyor = true;
-        OndalikAyarla(_kurallarUstKot, _setlenen.UstKotM);
-        OndalikAyarla(_kurallarAltKot, _setlenen.AltKotM);
-        OndalikAyarla(_kurallarBosDelgi, _setlenen.BosDelgiM);
-        _yukleniyor = false;
-        _setlenen.AralikXM = (double)_kurallarAralikX.Value / 100;
+        double ustKot = g.TemelAltKotuM - (double)ayar16.Value;
+        yerlesimKurali.UstKotM = ustKot;
+        yerlesimKurali.AltKotM = ustKot - (double)ayar15.Value;
+        yerlesimKurali.BosDelgiM = Math.Max(0, g.AraziKotuM - ustKot);
+        sayisalAyarlariGuncelleniyor = true;
+        OndalikAyarla(ayar17, yerlesimKurali.UstKotM);
+        OndalikAyarla(ayar18, yerlesimKurali.AltKotM);
+        OndalikAyarla(ayar19, yerlesimKurali.BosDelgiM);
+        sayisalAyarlariGuncelleniyor = false;
+        yerlesimKurali.AralikXM = (double)ayar27.Value / 100;
         // A square grid ignores the Y box and reuses the X spacing.
-        _setlenen.AralikYM = SeciliTip() == YerlesimTipi.KareIzgara ? _setlenen.AralikXM : (double)_kurallarAralikY.Value / 100;
-        _setlenen.UcgenKenariM = (double)_kurallarUcgenKenar.Value / 100;
-        _setlenen.IcAgAcik = _aralikIcAg.Checked;
-        _setlenen.IcAgTipi = _icAgTipi.SelectedIndex == 1 ? YerlesimTipi.Ucgen : YerlesimTipi.NoktaIzgara;
-        _setlenen.IcCapM = (double)_icAgCap.Value / 100;
-        _setlenen.IcAralikXM = (double)_icAgAralikX.Value / 100;
-        _setlenen.IcAralikYM = (double)_icAgAralikY.Value / 100;
-        _setlenen.IcUcgenKenariM = (double)_icAgUcgenKenar.Value / 100;
-        _setlenen.BirincilAralikM = (double)_serBirincilAralik.Value / 100;
-        _setlenen.IkincilAcik = _serIkincil.Checked;
-        _setlenen.UcunculAcik = _serUcuncul.Checked;
-        _setlenen.AciDerece = (double)_serAci.Value;
+        yerlesimKurali.AralikYM = SeciliTip() == YerlesimTipi.Karelaj ? yerlesimKurali.AralikXM : (double)ayar28.Value / 100;
+        yerlesimKurali.UcgenKenariM = (double)ayar29.Value / 100;
+        yerlesimKurali.IcAgAcik = _aralikIcAg.Checked;
+        yerlesimKurali.IcAgTipi = _icAgTipi.SelectedIndex == 1 ? YerlesimTipi.Ucgenleme : YerlesimTipi.EnjeksiyonKademeli;
+        yerlesimKurali.IcCapM = (double)_icAgCap.Value / 100;
+        yerlesimKurali.IcAralikXM = (double)_icAgAralikX.Value / 100;
+        yerlesimKurali.IcAralikYM = (double)_icAgAralikY.Value / 100;
+        yerlesimKurali.IcUcgenKenariM = (double)_icAgUcgenKenar.Value / 100;
+        yerlesimKurali.BirincilAralikM = (double)ayar30.Value / 100;
+        yerlesimKurali.IkincilAcik = yerlesimSecenegi5.Checked;
+        yerlesimKurali.UcunculAcik = yerlesimSecenegi6.Checked;
+        yerlesimKurali.AciDerece = (double)ayar21.Value;
         // Converts back from the one-based box to the zero-based stored order.
-        _setlenen.ParalelKenarSirasi = (int)_serParaleldir.Value - 1;
-        _setlenen.OtelemeXM = (double)_serOtelemeX.Value;
-        _setlenen.OtelemeYM = (double)_serOtelemeY.Value;
-        _setlenen.EkKenarPayiM = (double)_gelKenarPayi.Value;
-        _setlenen.EnAzNetAciklikM = (double)_gelEnAzAciklik.Value;
+        yerlesimKurali.ParalelKenarSirasi = (int)ayar20.Value - 1;
+        yerlesimKurali.OtelemeXM = (double)ayar22.Value;
+        yerlesimKurali.OtelemeYM = (double)ayar23.Value;
+        yerlesimKurali.EkKenarPayiM = (double)ayar24.Value;
+        yerlesimKurali.EnAzNetAciklikM = (double)ayar25.Value;
         // Any read marks the settings as changed until KuraliUygula writes them to the project.
         _kurallarModDegisiyor = true;
         KuralModuDurumuGoster();
@@ -654,29 +654,29 @@ public sealed partial class PlanSekmesi : UserControl
     /// <summary>Düzenlenen ayarı projedeki tek kurala yazar ve yerleşimi üretir.</summary>
     private void KuraliUygula()
     {
-        if (!_oturum.Proje.Alan.Var)
+        if (!durum.Proje.Alan.Var)
         {
             MessageBox.Show(this, Dil.KuralIcinAlanGerekli(), Dil.BilgiBaslik(), MessageBoxButtons.OK, MessageBoxIcon.Information);
             return;
         }
-        _oturum.AnlikGoruntuAl();
+        durum.AnlikGoruntuAl();
         YerlesimKurali kural = BirincilKuralAl();
         // After copying, the method is forced to the project's current method. The type is then
         // corrected for that method before the layout is generated.
-        KonfigUygula(_setlenen, kural);
-        kural.Yontem = _oturum.Proje.Yontem;
+        KonfigUygula(yerlesimKurali, kural);
+        kural.Yontem = durum.Proje.Yontem;
         kural.TipiDuzelt();
-        kural.Ad = YontemAdlari.Ad(_oturum.Proje.Yontem);
-        YerlesimSonucu sonuc = _oturum.Proje.KuraliUret(kural.No);
+        kural.Ad = YontemAdlari.Ad(durum.Proje.Yontem);
+        YerlesimSonucu sonuc = durum.Proje.KuraliUret(kural.No);
         // The usable area is replaced, not appended to, with the area the generator returned.
-        _oturum.KullanilabilirAlan.Clear();
-        _oturum.KullanilabilirAlan.AddRange(sonuc.KullanilabilirAlan);
-        _kuralNotlariEtiketi.Text = string.Join(Dil.OncedenUret(), sonuc.Notlar);
+        durum.KullanilabilirAlan.Clear();
+        durum.KullanilabilirAlan.AddRange(sonuc.KullanilabilirAlan);
+        yerlesimEtiketi13.Text = string.Join(Dil.OncedenUret(), sonuc.Notlar);
         _kurallarModDegisiyor = false;
-        _tuval.EklenecekKural = kural;
+        tuval.EklenecekKural = kural;
         ElemanListesiniTazele();
         Guncelle();
-        _tuval.Yenile();
+        tuval.Yenile();
         AlanDegisti?.Invoke(this, EventArgs.Empty);
         _kurallarModDegisiyor = false;
         KuralModuDurumuGoster();
@@ -687,8 +687,8 @@ public sealed partial class PlanSekmesi : UserControl
     {
         // The canvas adds elements with the project's first rule, or with the edited copy when
         // there is no rule.
-        _tuval.EklenecekKural = _oturum.Proje.Kurallar.Count > 0 ? _oturum.Proje.Kurallar[0] : _setlenen;
-        _tuval.Kip = _tuval.Kip == TuvalKipi.ElemanEkle ? TuvalKipi.Sec : TuvalKipi.ElemanEkle;
+        tuval.EklenecekKural = durum.Proje.Kurallar.Count > 0 ? durum.Proje.Kurallar[0] : yerlesimKurali;
+        tuval.Kip = tuval.Kip == TuvalKipi.ElemanEkle ? TuvalKipi.Sec : TuvalKipi.ElemanEkle;
     }
 
     #endregion

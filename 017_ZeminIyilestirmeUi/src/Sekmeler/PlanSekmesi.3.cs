@@ -9,7 +9,10 @@ using QuadeLin.Ortak;
 using ZeminIyilestirme.Domain;
 using ZeminIyilestirme.Plan;
 using ZeminIyilestirme.Ui.Dialoglar;
-using KazikTemelleri.Plan;
+using Nk = KazikTemelleri.Plan.Nk;
+using Geometri = KazikTemelleri.Plan.Geometri;
+using KesitSahnesi = KazikTemelleri.Plan.KesitSahnesi;
+using KazikTasimaDenetimi = KazikTemelleri.Plan.KazikTasimaDenetimi;
 
 namespace ZeminIyilestirme.Ui.Sekmeler;
 

@@ -1,7 +1,6 @@
 using QuadeLin.Ortak;
 using ZeminIyilestirme.Domain;
 using ZeminIyilestirme.Plan;
-using KazikTemelleri.Plan;
 
 namespace ZeminIyilestirme.Ui.Sekmeler;
 

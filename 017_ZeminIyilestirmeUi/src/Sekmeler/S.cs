@@ -6,6 +6,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler;
 /// </summary>
 internal static class S
 {
+    internal static string @do() => string.Empty;
     internal static string BI() => string.Empty;
     internal static string Bp() => string.Empty;
     internal static string Bw() => string.Empty;

@@ -353,7 +353,7 @@ public sealed partial class ZeminProfiliSekmesi : UserControl
             IyilestirmeYontemi.TasKolon => "Taş-Kolon Parametreleri",
             IyilestirmeYontemi.Enjeksiyon => model.EnjeksiyonTuru switch
             {
-                EnjeksiyonTuru.Permeasyon => SabitMetin("ZI_Zemin_PermeasyonBaslik"),
+                EnjeksiyonTuru.Sizdirma => SabitMetin("ZI_Zemin_PermeasyonBaslik"),
                 EnjeksiyonTuru.Kompaksiyon => SabitMetin("ZI_Zemin_KompaksiyonBaslik"),
                 _ => "Ters Çamur (CSG) Parametreleri"
             },
@@ -704,10 +704,10 @@ public sealed partial class ZeminProfiliSekmesi : UserControl
             t.Poisson = Math.Clamp(SayiAl(satir.Cells[SabitMetin("ZI_Enjeksiyon_3ca7")].Value, t.Poisson), 0, 0.49);
             t.Spt = SayiAl(satir.Cells[SabitMetin("ZI_Zemin_301ffa15")].Value, t.Spt);
             // Any text that matches no curve, including the no-curve item, stores null.
-            t.SptEgrisiElle = satir.Cells[SabitMetin("ZI_Zemin_239c57f9")].Value?.ToString() switch { var s2 when s2 == SabitMetin("ZI_Ihbar_69ec") => SptEgrisi.Cohen, var s2 when s2 == SabitMetin("ZI_Web_79a8") => SptEgrisi.ASTM_D1586, var s2 when s2 == SabitMetin("ZI_Ihbar_6f4e") => SptEgrisi.SchmertmannKilavuz, var s2 when s2 == SabitMetin("ZI_Web_29e2") => SptEgrisi.Kaynak, _ => null };
+            t.SptEgrisiElle = satir.Cells[SabitMetin("ZI_Zemin_239c57f9")].Value?.ToString() switch { var s2 when s2 == SabitMetin("ZI_Ihbar_69ec") => SptEgrisi.Kumlu, var s2 when s2 == SabitMetin("ZI_Web_79a8") => SptEgrisi.Siltli, var s2 when s2 == SabitMetin("ZI_Ihbar_6f4e") => SptEgrisi.Killi, var s2 when s2 == SabitMetin("ZI_Web_29e2") => SptEgrisi.Cakilli, _ => null };
             // Any unmatched text, including the literal "Orta" item, falls to the middle
             // stiffness.
-            t.Katilik = satir.Cells[SabitMetin("ZI_Zemin_41b6359a")].Value?.ToString() switch { var s2 when s2 == SabitMetin("ZI_Enjeksiyon_1eba") => ZeminKatiligi.Yumusak, var s2 when s2 == SabitMetin("ZI_Web_6b09") => ZeminKatiligi.Kati, _ => ZeminKatiligi.Orta };
+            t.Katilik = satir.Cells[SabitMetin("ZI_Zemin_41b6359a")].Value?.ToString() switch { var s2 when s2 == SabitMetin("ZI_Enjeksiyon_1eba") => ZeminKatiligi.GevsekYumusak, var s2 when s2 == SabitMetin("ZI_Web_6b09") => ZeminKatiligi.SikiKati, _ => ZeminKatiligi.Orta };
             t.Idi = SayiAl(satir.Cells[SabitMetin("ZI_Web_2e90")].Value, t.Idi);
             t.TrKpa = SayiAl(satir.Cells[SabitMetin("ZI_Enjeksiyon_5056")].Value, t.TrKpa);
             t.TDepremKpa = SayiAl(satir.Cells[SabitMetin("ZI_Enjeksiyon_55ec")].Value, t.TDepremKpa);
@@ -754,7 +754,7 @@ public sealed partial class ZeminProfiliSekmesi : UserControl
         // Without a profile only a short text is shown, and nothing below is computed.
         if (!z.Var) { lblOzet.Text = SabitMetin("ZI_Web_a3d4"); return; }
         var kalinlik = z.Tabakalar.Sum(t => t.KalinlikM);
-        var kilitli = z.Tabakalar.Count(t => t.Durum == GerilmeDurumu.Kilitli);
+        var kilitli = z.Tabakalar.Count(t => t.Durum == GerilmeDurumu.Drenajsiz);
         SptOzetiGuncelle();
         // The water part shows depth as top minus water elevation next to the elevation itself,
         // for example 3 m at 97.
@@ -785,16 +785,16 @@ public sealed partial class ZeminProfiliSekmesi : UserControl
             satir.Cells[SabitMetin("ZI_Zemin_301ffa15")].Value = Sayi(t.Spt);
             satir.Cells[SabitMetin("ZI_Zemin_239c57f9")].Value = t.SptEgrisiElle switch
             {
-                SptEgrisi.Cohen => SabitMetin("ZI_Ihbar_69ec"),
-                SptEgrisi.ASTM_D1586 => SabitMetin("ZI_Web_79a8"),
-                SptEgrisi.SchmertmannKilavuz => SabitMetin("ZI_Ihbar_6f4e"),
-                SptEgrisi.Kaynak => SabitMetin("ZI_Web_29e2"),
+                SptEgrisi.Kumlu => SabitMetin("ZI_Ihbar_69ec"),
+                SptEgrisi.Siltli => SabitMetin("ZI_Web_79a8"),
+                SptEgrisi.Killi => SabitMetin("ZI_Ihbar_6f4e"),
+                SptEgrisi.Cakilli => SabitMetin("ZI_Web_29e2"),
                 _ => SabitMetin("ZI_Zemin_EgriYok")
             };
             satir.Cells[SabitMetin("ZI_Zemin_41b6359a")].Value = t.Katilik switch
             {
-                ZeminKatiligi.Yumusak => SabitMetin("ZI_Enjeksiyon_1eba"),
-                ZeminKatiligi.Kati => SabitMetin("ZI_Web_6b09"),
+                ZeminKatiligi.GevsekYumusak => SabitMetin("ZI_Enjeksiyon_1eba"),
+                ZeminKatiligi.SikiKati => SabitMetin("ZI_Web_6b09"),
                 _ => "Orta"
             };
             satir.Cells[SabitMetin("ZI_Web_2e90")].Value = Sayi(t.Idi);

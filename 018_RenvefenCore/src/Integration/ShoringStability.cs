@@ -286,7 +286,7 @@ public static partial class ShoringStability
         kritik.AddRange(özgün.Best);
         var raporlanan = new List<SearchCandidate> { iyi };
         raporlanan.AddRange(özgün.Reported);
-        var yg = new Dictionary<SurfaceGenerator, double>(özgün.BestPerGenerator);
+        var yg = özgün.BestPerGenerator.ToDictionary(kv => kv.Key, kv => kv.Value);
         // The per-generator best is overwritten only when the new factor is lower than the one
         // already stored.
         if (!yg.TryGetValue(iyi.Generator, out var önceYg) || iyi.FactorOfSafety < önceYg)

@@ -7,6 +7,7 @@ namespace Renvefen.Core;
 internal static class Dil
 {
     internal static string SI() => string.Empty;
+    internal static string Sv() => string.Empty;
     internal static string Sia() => string.Empty;
     internal static string Sn() => string.Empty;
     internal static string Sq() => string.Empty;

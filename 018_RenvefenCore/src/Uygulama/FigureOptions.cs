@@ -26,7 +26,7 @@ public sealed class FigureOptions
     public IReadOnlyList<Pt>? Markers { get; set; }
     /// <summary>Turuncu kalın çizgiyle vurgulanacak zemin yüzeyi aralıkları; her aralık [x1,x2]
     /// (null → çizilmez).</summary>
-    public IReadOnlyList<(double, double)>? GroundRanges { get; set; }
+    public List<(double, double)>? GroundRanges { get; set; }
     /// <summary>Şematik durum yüzeyleri (<see cref="RenvefenDurumYuzeyi"/>). Doluysa bunlar çizilir
     /// (kırmızı; belirleyici olan kalın, çizgi türüne göre düz/kesikli/noktalı); boşsa
     /// <see cref="Critical"/> çizilir.</summary>

@@ -40,6 +40,9 @@ namespace Renvefen.Core.Uygulama
         /// </summary>
         public static string Pick(string tr, string en) => English ? OrtakDil.EnVeyaHedef(tr, en) : tr;
 
+        /// <summary>Biçimli metin: kalıbı etkin dile çevirip değerleri yerleştirir (<see cref="OrtakDil.K(string, object[])"/>).</summary>
+        public static string K(string kalip, params object?[] degerler) => OrtakDil.K(kalip, degerler);
+
         /// <summary>
         /// The fields hold Ut values rather than strings, so labels converted at display time
         /// follow the current language. Strings copied out earlier keep their old language.

@@ -215,7 +215,7 @@ public static class ProjectStore
             var s = new Surcharge { Number = stored.Number, Name = stored.Name, Active = stored.Active, TransferY = stored.TransferY, RijitTemel = stored.RijitTemel };
             // Only as many points as the shorter of X and Q are read, and any surplus entries are
             // dropped.
-            for (var k = Math.Min(stored.X.Count, stored.Q.Count), i = 0; i < k; i++)
+            for (int k = Math.Min(stored.X.Count, stored.Q.Count), i = 0; i < k; i++)
             {
                 s.Points.Add(new SurchargePoint(stored.X[i], stored.Q[i]));
             }

@@ -28,6 +28,18 @@ namespace Renvefen.Core.Uygulama
             /// be doubled, or string.Format throws a FormatException.
             /// </summary>
             public static readonly Rt ReportTitle = new("Stabilite Analizi Hesap Raporu", "Slope Stability Calculation Report");
+            /// <summary>Progress messages and figure file names of the report assembly.</summary>
+            public static readonly Rt KaplamaProgress = new("Kaplama tahkiki", "Facing check");
+            public static readonly Rt SummaryFigures = new("Özet şekilleri", "Summary figures");
+            public static readonly Rt OverviewPng = new("genel_bakis.png", "overview.png");
+            public static readonly Rt GroundwaterFigures = new("Yeraltı suyu şekilleri", "Groundwater figures");
+            public static readonly Rt GroundwaterPng = new("yeralti_suyu.png", "groundwater.png");
+            public static readonly Rt MechFigures = new("Mekanizma şekilleri", "Mechanism figures");
+            public static readonly Rt MethodsProgress = new("Metot karşılaştırması", "Method comparison");
+            public static readonly Rt Comparison = new("Karşılaştırma", "Comparison");
+            public static readonly Rt SensComparison = new("Hassasiyet: ", "Sensitivity: ");
+            public static readonly Rt Done = new("Tamamlandı", "Done");
+
             public static readonly Rt Contents = new("İçindekiler", "Table of Contents");
             public static readonly Rt FigureList = new("Şekil Listesi", "List of Figures");
             public static readonly Rt TableList = new("Tablo Listesi", "List of Tables");

@@ -631,8 +631,9 @@ public static class RenvefenDxfEkleri
     public static (string, string) UcHarfleri(SectionLine cizgi)
     {
         var etiket = cizgi.Label.Replace('′', '\'').Replace('’', '\'');
-        var parcalar = etiket.Split(new[] { '–', '—', '-' },
-            StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
+        // net48 has no StringSplitOptions.TrimEntries: parts are trimmed and empty ones dropped.
+        var parcalar = etiket.Split(new[] { '–', '—', '-' }, StringSplitOptions.RemoveEmptyEntries)
+            .Select(p => p.Trim()).Where(p => p.Length > 0).ToArray();
         // Anything but exactly two parts uses the whole label for the start and a suffixed label
         // for the end. "A–A′" gives ("A", "A'").
         if (parcalar.Length != 2)

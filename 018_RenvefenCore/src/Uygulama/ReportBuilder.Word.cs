@@ -172,7 +172,7 @@ public static partial class ReportBuilder
             yield return R.Pick("Modelde drenajsız tabaka var; c–φ çözümü yalnız seçilen malzemeye uygulanır.", "The model has an undrained layer; the c–φ solution applies to the chosen material only.");
         if (sonuc.DeprempAcikti)
             yield return R.Pick("Deprem etkisi açık: geri analiz genelde statik durumda yapılır.", "Seismic loading is on: back analysis is normally done for the static case.");
-        if (model != null && !string.IsNullOrEmpty(sonuc.ModelImzasi) && sonuc.ModelImzasi != RenvefenGirdiDamgasi.Imza(model))
+        if (model != null && !string.IsNullOrEmpty(sonuc.ModelImzasi) && sonuc.ModelImzasi != GeriAnalizMotoru.Imza(model, sonuc.MalzemeIndeksi))
             yield return R.Pick("Model, geri analizden sonra değişti.", "The model changed after the back analysis.");
         if (sonuc.Noktalar.Any(n => !n.Ulasildi))
             yield return R.Pick("Bazı hedeflere ulaşılamadı.", "Some targets were not reached.");

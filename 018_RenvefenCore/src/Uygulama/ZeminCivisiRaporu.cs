@@ -201,7 +201,7 @@ public static class ZeminCivisiRaporu
         rows.Add(new string[2]
         {
             R.Pick(baa.bdm.aNq(), baa.bdm.aNR()),
-            (g.Sozlesme == CekiRijitlikKipi.Kalici) ? R.Pick(baa.bdm.aNs(), baa.bdm.aNT()) : R.Pick(baa.bdm.aNr(), baa.bdm.aNS())
+            (g.Sozlesme == KademeSozlesmesi.Kalici) ? R.Pick(baa.bdm.aNs(), baa.bdm.aNT()) : R.Pick(baa.bdm.aNr(), baa.bdm.aNS())
         });
         rows.Add(new string[2]
         {
@@ -351,7 +351,7 @@ public static class ZeminCivisiRaporu
             kademeSatirlari.Add(new string[8]
             {
                 kademe.Kademe.No.ToString(),
-                (kademe.Kademe.Tur == KademeTur.Kaziti) ? R.Pick(baa.bdm.anz(), baa.bdm.aOA()) : R.Pick(baa.bdm.any(), baa.bdm.anZ()),
+                (kademe.Kademe.Tur == KademeTuru.Kazi) ? R.Pick(baa.bdm.anz(), baa.bdm.aOA()) : R.Pick(baa.bdm.any(), baa.bdm.anZ()),
                 Bicimle(kademe.Kademe.KaziKotu, baa.bdm.al()),
                 kademe.KuruluSiraSayisi.ToString(),
                 kademe.MekanizmaYok ? R.Pick(baa.bdm.Wo(), baa.bdm.WP()) : Bicimle(kademe.GuvenlikSayisi, baa.bdm.O()),

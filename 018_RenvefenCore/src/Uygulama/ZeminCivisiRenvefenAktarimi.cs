@@ -221,7 +221,7 @@ public static class ZeminCivisiRenvefenAktarimi
         {
             if (bant.MaterialIndex < 0 || bant.MaterialIndex >= model.Layers.Count) continue;
             SoilLayer katman = model.Layers[bant.MaterialIndex];
-            if (katman.Kind != LayerKind.Soil) continue; // yalnız zemin tabakaları
+            if (katman.Kind != MaterialKind.Soil) continue; // yalnız zemin tabakaları
             double kalinlik = bant.YHigh - bant.YLow;
             // Bands thinner than 1 mm are ignored.
             if (kalinlik < 0.001) continue;

@@ -1,3 +1,5 @@
+using Uygulama = Renvefen.Core.Uygulama;
+using Renvefen.Core.Uygulama;
 using System.Drawing.Drawing2D;
 using System.Linq;
 using Renvefen.Core;

@@ -58,8 +58,8 @@ public sealed class AyarlarPenceresi : Form
         // Built on Load rather than in InitializeComponent, because the settings are assigned only
         // after InitializeComponent returns. Until Load runs, _paneli stays null.
         _paneli = new RegulationPanel(
-            YonetmelikKaynaklari.Tasarim, _ayarlar.TasarimYonetmeligi,
-            yanCubukGenisligi: _yonetmelikPaneli.Width, sadeceKolonlar: true);
+            QuadeLin.Ortak.YonetmelikKapsami.VeriRaporu, _ayarlar.TasarimYonetmeligi,
+            genislik: _yonetmelikPaneli.Width, baslik: false);
         _yonetmelikPaneli.Controls.Add(_paneli);
 
         // Any stored scale snaps to one of three entries, e.g. 25 → 20 mm/m, 4 → 5, 15 → 10.

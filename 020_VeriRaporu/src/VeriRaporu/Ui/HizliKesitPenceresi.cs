@@ -201,7 +201,7 @@ public class HizliKesitPenceresi : Form
             var ad = Hucre(satir, UiText.bR());
             // Borehole names may be separated by comma, semicolon, arrow or bar. Blank entries are
             // removed and spaces trimmed. Names are not checked against the borehole grid here.
-            var sondajlar2 = Hucre(satir, UiText.br()).Split([',', ';', '→', '|'], StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries).ToList();
+            var sondajlar2 = Hucre(satir, UiText.br()).Split([',', ';', '→', '|'], StringSplitOptions.RemoveEmptyEntries).Select(x => x.Trim()).Where(x => x.Length > 0).ToList();
             // A line needs a name and at least two boreholes. Other rows are dropped from the
             // model but stay in the grid.
             if (ad.Length == 0 || sondajlar2.Count < 2) continue;

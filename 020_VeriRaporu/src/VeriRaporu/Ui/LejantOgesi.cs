@@ -11,6 +11,9 @@ public sealed class LejantOgesi
     /// <summary>
     /// List and combo controls display Etiket through ToString.
     /// </summary>
+    /// <summary>Lejant kodu: tablo hücresinin değeri (kimlik ile aynı).</summary>
+    public string Kod => Id;
+
     public override string ToString() => Etiket;
 
     public static System.Collections.Generic.List<LejantOgesi> Liste()

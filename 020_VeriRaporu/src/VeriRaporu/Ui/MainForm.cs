@@ -12,6 +12,7 @@ using VeriRaporu.Model;
 using VeriRaporu.Rapor;
 using VeriRaporu.Ui.Sekmeler;
 using UiText = Localization.UiText;
+using BekciBulgusu = VeriRaporu.Hesap.BekciBulgusu;
 
 namespace VeriRaporu.Ui;
 

@@ -42,6 +42,8 @@ public enum WallType
     SoilNail = 7,
     CapingKiriş = 8,
     TransferKiriş = 9,
+    /// <summary>A wall whose type is not chosen yet; the anchor/waler consistency check skips it.</summary>
+    New = 10,
 }
 
 /// <summary>How the wall is supported.</summary>
@@ -123,8 +125,8 @@ public enum ExcavationGeometry
     Flat = Horizontal,
     TopOnly,
     Sloped,
-    DownSlope = Sloped,
-    DescendingSlope = Sloped,
+    DescendingSlope,
+    DownSlope = DescendingSlope,
     DownSlopeFromLeft,
     Benched,
     SingleStep = Benched,
@@ -156,3 +158,10 @@ public enum TrafficLevel { None, Light, Medium }
 
 /// <summary>Buried utility kind.</summary>
 public enum UtilityType { Water, Sewerage, NaturalGas, Electricity, Telecom, FiberOptic }
+
+/// <summary>Design code choices of the analysis options.</summary>
+public static class TbdyYearSelector
+{
+    /// <summary>Code identifier selected for a new project (TBDY 2018).</summary>
+    public const string DefaultLabel = QuadeLin.Ortak.OrtakYonetmelik.Tbdy2018;
+}

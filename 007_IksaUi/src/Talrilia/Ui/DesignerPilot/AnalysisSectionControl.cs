@@ -1,3 +1,4 @@
+using Iksa.Core.Localization;
 using System.ComponentModel;
 using Iksa.Core.Domain;
 using Iksa.Core.Services;
@@ -124,7 +125,7 @@ public sealed class AnalysisSectionControl : UserControl
     {
         if (_project is null) return;
         // The returned confirmation is ignored here, unlike on the run path.
-        InputCheckDialog.RunAndConfirm(_project, FindForm(), runAnalysisAfter: true);
+        InputCheckDialog.RunAndConfirm(_project, FindForm(), bulgusuzBildir: true);
     }
 
     private void OnRunAnalysis(object? sender, EventArgs e)
@@ -206,7 +207,7 @@ public sealed class AnalysisSectionControl : UserControl
     {
         // The input check gate sits at the top of the analysis: the input data must be
         // confirmed before the engine runs.
-        if (!InputCheckDialog.RunAndConfirm(_project!, FindForm(), runAnalysisAfter: false))
+        if (!InputCheckDialog.RunAndConfirm(_project!, FindForm(), bulgusuzBildir: false))
         {
             _txtOutput.Clear();
             _txtOutput.AppendText(Strings.UI_ANALYSIS_CANCELLED);

@@ -149,6 +149,80 @@ public sealed partial class AyarlarPenceresi : Form
         Height += 88;
     }
 
+    /// <summary>
+    /// Zamana bağlı çözümün başlangıç koşulu paneli: düzgün (başlangıç su kotu) ya da su tablası
+    /// başlangıcı; su tablası kotu ve emme sınırı isteğe bağlı verilir.
+    /// </summary>
+    private void a(HesapAyarlari ayarlar)
+    {
+        FlowLayoutPanel panel = new()
+        {
+            Dock = DockStyle.Top, Height = 36, Padding = new Padding(12, 4, 12, 0),
+            BackColor = Color.FromArgb(246, 249, 252), WrapContents = false, Name = "panelZamanBaslangici",
+        };
+        Font yaziTipi = new("Segoe UI", 9F);
+        Label etiket = new()
+        {
+            AutoSize = true, Font = yaziTipi, Margin = new Padding(0, 6, 6, 0),
+            Text = OrtakDil.Sec("Zamanlı çözüm başlangıcı:", "Transient start:"),
+        };
+        comboZamanBaslangici = new()
+        {
+            DropDownStyle = ComboBoxStyle.DropDownList, Width = 170, Font = yaziTipi, Name = "comboZamanBaslangici",
+        };
+        comboZamanBaslangici.Items.AddRange(new object[]
+        {
+            OrtakDil.Sec("Başlangıç su kotu", "Initial water level"),
+            OrtakDil.Sec("Su tablası (emme sınırlı)", "Water table (suction-limited)"),
+        });
+        comboZamanBaslangici.SelectedIndex = ayarlar.SuTablasiBaslangici ? 1 : 0;
+        checkBaslangicSuTablasi = new()
+        {
+            AutoSize = true, Font = yaziTipi, Name = "checkBaslangicSuTablasi", Margin = new Padding(12, 5, 4, 0),
+            Text = OrtakDil.Sec("Su tablası kotu (m):", "Water table level (m):"),
+            Checked = ayarlar.BaslangicSuTablasiKotuM.HasValue,
+        };
+        numBaslangicSuTablasi = new()
+        {
+            Width = 70, Font = yaziTipi, Name = "numBaslangicSuTablasi", DecimalPlaces = 2,
+            Minimum = -10_000, Maximum = 10_000, TextAlign = HorizontalAlignment.Right,
+            Value = (decimal)Math.Clamp(ayarlar.BaslangicSuTablasiKotuM ?? 0d, -10_000d, 10_000d),
+        };
+        checkBaslangicEmme = new()
+        {
+            AutoSize = true, Font = yaziTipi, Name = "checkBaslangicEmme", Margin = new Padding(12, 5, 4, 0),
+            Text = OrtakDil.Sec("Emme sınırı (kPa):", "Suction limit (kPa):"),
+            Checked = ayarlar.BaslangicEmmeSiniriKpa.HasValue,
+        };
+        numBaslangicEmme = new()
+        {
+            Width = 70, Font = yaziTipi, Name = "numBaslangicEmme", DecimalPlaces = 1,
+            Minimum = 0.1M, Maximum = 100_000, TextAlign = HorizontalAlignment.Right,
+            Value = (decimal)Math.Clamp(ayarlar.BaslangicEmmeSiniriKpa ?? 50d, 0.1d, 100_000d),
+        };
+        void Etkinlestir()
+        {
+            bool suTablasi = comboZamanBaslangici.SelectedIndex == 1;
+            checkBaslangicSuTablasi.Enabled = checkBaslangicEmme.Enabled = suTablasi;
+            numBaslangicSuTablasi.Enabled = suTablasi && checkBaslangicSuTablasi.Checked;
+            numBaslangicEmme.Enabled = suTablasi && checkBaslangicEmme.Checked;
+        }
+        comboZamanBaslangici.SelectedIndexChanged += delegate { Etkinlestir(); };
+        checkBaslangicSuTablasi.CheckedChanged += delegate { Etkinlestir(); };
+        checkBaslangicEmme.CheckedChanged += delegate { Etkinlestir(); };
+        Etkinlestir();
+
+        panel.Controls.Add(etiket);
+        panel.Controls.Add(comboZamanBaslangici);
+        panel.Controls.Add(checkBaslangicSuTablasi);
+        panel.Controls.Add(numBaslangicSuTablasi);
+        panel.Controls.Add(checkBaslangicEmme);
+        panel.Controls.Add(numBaslangicEmme);
+        Controls.Add(panel);
+        // The form grows by the panel height, so the docked table keeps the same space.
+        Height += 36;
+    }
+
     private void DilPaneliniEkle()
     {
         FlowLayoutPanel panelDil = new()
@@ -196,9 +270,9 @@ public sealed partial class AyarlarPenceresi : Form
             QuadeLin.Ortak.OrtakDil.Kaydet(secilen);
             string mesaj = secilen switch
             {
-                QuadeLin.Ortak.ArayuzDili.Tr => "Arayüz dili değiştirilince tüm pencere yeniden açıldığında Türkçe görünür (yayınlanan çeviri 285 cümle; Japonca 以下は機械翻訳 — 公開前に人が確認のこと).",
-                QuadeLin.Ortak.ArayuzDili.JaNat => "Native speakers kindly encouraged to update the Japanese.",
-                QuadeLin.Ortak.ArayuzDili.Zh => "界面语言可随时更改，关闭主窗口并重开后全面生效（已发布翻译285句；日语机译内容，发布前需人工校对）。",
+                QuadeLin.Ortak.ArayuzDili.Turkce => "Arayüz dili değiştirilince tüm pencere yeniden açıldığında Türkçe görünür (yayınlanan çeviri 285 cümle; Japonca 以下は機械翻訳 — 公開前に人が確認のこと).",
+                QuadeLin.Ortak.ArayuzDili.Ispanyolca => "Native speakers kindly encouraged to update the Japanese.",
+                QuadeLin.Ortak.ArayuzDili.Rusca => "界面语言可随时更改，关闭主窗口并重开后全面生效（已发布翻译285句；日语机译内容，发布前需人工校对）。",
                 _ => "The interface language can be changed any time; close and reopen the main window to apply everywhere (express published translation - 285 sentences in German)."
             };
             global::A.B.A(this, mesaj, "Dil / 言語 / 语言", MessageBoxButtons.OK, MessageBoxIcon.Information);

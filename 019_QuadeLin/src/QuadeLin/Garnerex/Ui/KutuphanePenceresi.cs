@@ -270,7 +270,7 @@ public sealed class KutuphanePenceresi : Form
         double d = ParametreKutuphanesi.OnerilenDeger(k);
         // A NaN suggested value leaves the box empty rather than showing the text "NaN".
         tbDeger.Text = double.IsNaN(d) ? la.mz.bH()
-            : d.ToString((k.Parametre == KutuphaneParametresi.Jonk || k.Parametre == KutuphaneParametresi.Ritoat) ? la.mz.bZ() : la.mz.n(), OrtakDil.Kultur);
+            : d.ToString((k.Parametre == KutuphaneParametresi.K || k.Parametre == KutuphaneParametresi.Ss) ? la.mz.bZ() : la.mz.n(), OrtakDil.Kultur);
 
         // Only user entries can be deleted. Only program entries that are not yet confirmed can be
         // confirmed.
@@ -374,12 +374,12 @@ public sealed class KutuphanePenceresi : Form
             Ust = Sayi(tbUst.Text),
             Tipik = Sayi(tbTipik.Text)
         };
-        // A typical value takes priority. Both bounds give LogOrta for Jonk and Ritoat and Orta for the
+        // A typical value takes priority. Both bounds give LogOrta for K and Ss and Orta for the
         // others. A lower bound alone gives Alt. Anything else, including an upper bound alone,
         // gives Ust.
         yeni.Oneri = yeni.Tipik != null ? OneriKurali.Tipik
             : yeni.Alt != null && yeni.Ust != null
-                ? (yeni.Parametre is KutuphaneParametresi.Jonk or KutuphaneParametresi.Ritoat ? OneriKurali.LogOrta : OneriKurali.Orta)
+                ? (yeni.Parametre is KutuphaneParametresi.K or KutuphaneParametresi.Ss ? OneriKurali.LogOrta : OneriKurali.Orta)
             : yeni.Alt != null ? OneriKurali.Alt : OneriKurali.Ust;
 
         // The check comes before anything is added, so a rejected entry leaves the library

@@ -17,8 +17,8 @@ public sealed class SeviyeProgramiPenceresi : Form
     /// </summary>
     private readonly Dictionary<string, List<SeviyeNoktasi>> tarafNoktalari = new(StringComparer.Ordinal)
     {
-        [BasrakHesaplayici.TarafSol] = new(),
-        [BasrakHesaplayici.TarafSag] = new()
+        [SuTarafi.Sol.Etiket()] = new(),
+        [SuTarafi.Sag.Etiket()] = new()
     };
 
     private bool yukleniyor;
@@ -46,7 +46,7 @@ public sealed class SeviyeProgramiPenceresi : Form
     private Button? btnTamam;
     private Button? btnTaze;
     private Button? btnIptal;
-    private string tarafSecimi = BasrakHesaplayici.TarafSol;
+    private string tarafSecimi = SuTarafi.Sol.Etiket();
 
     /// <summary>Kabul edilen program; vazgeçildiyse boş liste.</summary>
     public List<SuSeviyesiProgrami> Sonuc { get; private set; } = new();
@@ -82,16 +82,16 @@ public sealed class SeviyeProgramiPenceresi : Form
         cmbTaraf.Items.Add(OrtakDil.C("Taraf.SagLabel"));
         // The dialog opens on the right side only when the left has no points and the right has
         // some.
-        cmbTaraf.SelectedIndex = tarafNoktalari[BasrakHesaplayici.TarafSol].Count == 0 &&
-            tarafNoktalari[BasrakHesaplayici.TarafSag].Count > 0
+        cmbTaraf.SelectedIndex = tarafNoktalari[SuTarafi.Sol.Etiket()].Count == 0 &&
+            tarafNoktalari[SuTarafi.Sag.Etiket()].Count > 0
             ? 1
             : 0;
         yukleniyor = false;
         tarafSecimi = cmbTaraf.SelectedIndex == 1
-            ? BasrakHesaplayici.TarafSag
-            : BasrakHesaplayici.TarafSol;
+            ? SuTarafi.Sag.Etiket()
+            : SuTarafi.Sol.Etiket();
 
-        var tarafSu = tarafSecimi == BasrakHesaplayici.TarafSol ? solSu : sagSu;
+        var tarafSu = tarafSecimi == SuTarafi.Sol.Etiket() ? solSu : sagSu;
         txtSolSu!.Text = double.IsNaN(tarafSu)
             ? ""
             : tarafSu.ToString("0.##", OrtakDil.Kultur);
@@ -154,14 +154,14 @@ public sealed class SeviyeProgramiPenceresi : Form
             // The combo goes back to the side whose rows are still shown, without re-entering this
             // handler.
             yukleniyor = true;
-            cmbTaraf!.SelectedIndex = tarafSecimi == BasrakHesaplayici.TarafSag ? 1 : 0;
+            cmbTaraf!.SelectedIndex = tarafSecimi == SuTarafi.Sag.Etiket() ? 1 : 0;
             yukleniyor = false;
             return;
         }
 
         tarafSecimi = cmbTaraf!.SelectedIndex == 1
-            ? BasrakHesaplayici.TarafSag
-            : BasrakHesaplayici.TarafSol;
+            ? SuTarafi.Sag.Etiket()
+            : SuTarafi.Sol.Etiket();
         GridiGuncelle();
     }
 

@@ -69,6 +69,12 @@ public static class Tema
         _ => SolukMetin
     };
 
+    /// <summary>Gövde yazı tipi ailesi.</summary>
+    public static string Font => Yazi.Ana;
+
+    /// <summary>Başlık yazı tipi ailesi.</summary>
+    public static string AileBasligi => Yazi.Bl;
+
     /// <summary>Standart gövde metin yazı tipi.</summary>
     public static Font Govde(float boyut = 9f) =>
         new(Yazi.Ana, boyut);

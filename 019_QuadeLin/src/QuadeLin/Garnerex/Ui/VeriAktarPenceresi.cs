@@ -149,9 +149,9 @@ public sealed partial class VeriAktarPenceresi : Form
         ozetEtiketi.Text = oge.Ozet;
         var durumMetni = oge.AnalizDurumu switch
         {
-            GarnerexKaynakAnalizDurumu.TamAnalizeHazir => OrtakDil.C(Geo.QuadeLinGarnerex.fg.Tam_analize_hazır),
-            GarnerexKaynakAnalizDurumu.KismiAlan => OrtakDil.C(Geo.QuadeLinGarnerex.fg.Kısmi_alan),
-            GarnerexKaynakAnalizDurumu.KapsamOnayGerekli => OrtakDil.C(Geo.QuadeLinGarnerex.fg.Kapsam_onayı_gerekli),
+            GarnerexKaynakAnalizDurumu.Guncel => OrtakDil.C(Geo.QuadeLinGarnerex.fg.Tam_analize_hazır),
+            GarnerexKaynakAnalizDurumu.Eskimis => OrtakDil.C(Geo.QuadeLinGarnerex.fg.Kısmi_alan),
+            GarnerexKaynakAnalizDurumu.Yok => OrtakDil.C(Geo.QuadeLinGarnerex.fg.Kapsam_onayı_gerekli),
             _ => OrtakDil.C(Geo.QuadeLinGarnerex.fg.Analize_doğrudan_uygun_değil),
         };
         if (!string.IsNullOrWhiteSpace(modul.Durum))
@@ -160,7 +160,7 @@ public sealed partial class VeriAktarPenceresi : Form
         // Analysis is ticked by default only for items that can run it and are full-ready or
         // partial-field. Geometry-only always overrides it.
         var varsayilanAnaliz = oge.AnalizKosulabilir &&
-            oge.AnalizDurumu is GarnerexKaynakAnalizDurumu.TamAnalizeHazir or GarnerexKaynakAnalizDurumu.KismiAlan;
+            oge.AnalizDurumu is GarnerexKaynakAnalizDurumu.Guncel or GarnerexKaynakAnalizDurumu.Eskimis;
         analizKutusu.Enabled = oge.AnalizKosulabilir && !yalnizGeometriKutusu.Checked;
         analizKutusu.Checked = varsayilanAnaliz && !yalnizGeometriKutusu.Checked;
         yalnizGeometriKutusu.Enabled = oge.AnalizKosulabilir;

@@ -35,7 +35,7 @@ public sealed class YagisSerisiPenceresi : Form
         ShowIcon = false;
         AutoScaleDimensions = new SizeF(7f, 15f);
         AutoScaleMode = AutoScaleMode.Font;
-        Font = Tema.Govde;
+        Font = Tema.Govde();
         MinimumSize = new Size(560, 460);
         ClientSize = new Size(560, 500);
 

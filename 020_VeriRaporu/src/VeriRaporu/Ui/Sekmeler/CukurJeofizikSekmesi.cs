@@ -397,7 +397,7 @@ namespace VeriRaporu.Ui.Sekmeler
                     Tanim = tanim,
                     TanimElle = tanim.Length > 0
                 });
-                cukur.Numuneler.AddRange(BuildSamples(GridYardim.Metin(satir.Cells[layerSampleColumn.Index].Value)));
+                cukur.Numuneler.AddRange(NumunelerOku(GridYardim.Metin(satir.Cells[layerSampleColumn.Index].Value)));
             }
             // Sorting by top keeps the stored layer order independent of the grid row order.
             cukur.Tabakalar.Sort((ilk, ikinci) => ilk.UstM.CompareTo(ikinci.UstM));

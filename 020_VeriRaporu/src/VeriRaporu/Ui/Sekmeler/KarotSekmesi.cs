@@ -112,7 +112,7 @@ public class KarotSekmesi : SekmeTabani
         // Cancelling keeps the cell in edit mode until a valid value is entered.
         // KarotGrid_CellEndEdit later replaces the row error text set here.
         e.Cancel = true;
-        satir.ErrorText = Metin(hata);
+        satir.ErrorText = QuadeLin.Ortak.OrtakDil.Metin(hata);
     }
 
     private VeriRaporu.Model.Sondaj? SeciliSondaj => _durum?.SeciliSondaj;
@@ -285,7 +285,7 @@ public class KarotSekmesi : SekmeTabani
                 // When KarotOranlari.Denetle returns a warning, it goes into the class cell's
                 // tooltip and tints the cell red. With no warning, the default colour is restored.
                 r.Cells[_rqdSinifKol.Index].ToolTipText =
-                    uyari is null ? UiText.be() : Metin(uyari);
+                    uyari is null ? UiText.be() : QuadeLin.Ortak.OrtakDil.Metin(uyari);
                 r.Cells[_rqdSinifKol.Index].Style.BackColor = uyari is null
                     ? System.Drawing.Color.Empty
                     : System.Drawing.Color.FromArgb(255, 220, 220);

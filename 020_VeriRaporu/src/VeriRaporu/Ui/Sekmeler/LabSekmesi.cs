@@ -106,7 +106,7 @@ public class LabSekmesi : SekmeTabani
             int degisen = 0;
             // Cells whose value does not parse as a number are left as they are and not counted.
             // Converted values are rounded to one decimal.
-            try { foreach (DataGridViewCell c in sec) { double? d = GridYardim.Sayi(c.Value); if (d.HasValue) { c.Value = GridYardim.Yaz(Math.Round(d.Value * 98.0665, 1), BicimOndalik1); degisen++; } } } finally { _yukleniyor = false; }
+            try { foreach (DataGridViewCell c in sec) { double? d = GridYardim.ParseNumber(c.Value); if (d.HasValue) { c.Value = GridYardim.FormatNumber(Math.Round(d.Value * 98.0665, 1), BicimOndalik1); degisen++; } } } finally { _yukleniyor = false; }
             // If nothing changed, the model is not touched and no change is reported.
             if (degisen > 0) { TabloyuModeleAktar(); Degisti(); }
         };
@@ -351,7 +351,7 @@ public class LabSekmesi : SekmeTabani
 
     private Model.LabSonucu SatiriModeldenOku(System.Windows.Forms.DataGridViewRow r)
     {
-        static double? O(System.Windows.Forms.DataGridViewColumn c, System.Windows.Forms.DataGridViewRow sat) => GridYardim.Sayi(sat.Cells[c.Index].Value);
+        static double? O(System.Windows.Forms.DataGridViewColumn c, System.Windows.Forms.DataGridViewRow sat) => GridYardim.ParseNumber(sat.Cells[c.Index].Value);
 
         // UscsFoy is upper-cased with the invariant culture, so "ci" becomes "CI" and not the
         // Turkish-culture "Cİ". This keeps the later comparison against computed symbols
@@ -459,6 +459,6 @@ public class LabSekmesi : SekmeTabani
         // depths are shown with two decimals, for example top 1.5 and bottom 2 give "1.50 — 2.00".
         r.Cells[kNumuneDerin.Index].Value = kimlik.Length == 0
             ? ""
-            : aralik.HasValue ? $"{GridYardim.Yaz(aralik.Value.UstM, BicimOndalik2)} — {GridYardim.Yaz(aralik.Value.AltM, BicimOndalik2)}" : "Bulunamadı";
+            : aralik.HasValue ? $"{GridYardim.FormatNumber(aralik.Value.UstM, BicimOndalik2)} — {GridYardim.FormatNumber(aralik.Value.AltM, BicimOndalik2)}" : "Bulunamadı";
     }
 }

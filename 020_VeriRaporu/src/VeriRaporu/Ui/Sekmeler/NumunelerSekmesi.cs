@@ -229,7 +229,7 @@ public class NumunelerSekmesi : SekmeTabani
             double ust = k.DerinlikM, alt = k.DerinlikM + 0.45;
             // A match within 0.05 m counts as the same depth. Samples added earlier in this loop
             // are also checked, so repeated SPT depths yield one sample.
-            bool var_mi = s.Numuneler.Any(n => n.Tur is NumuneTuru.Karot or NumuneTuru.SporCantasi
+            bool var_mi = s.Numuneler.Any(n => n.Tur is NumuneTuru.Karot or NumuneTuru.SPT
                                                && Math.Abs(n.UstM - ust) < 0.05);
             if (var_mi) continue;
 

@@ -289,7 +289,7 @@ sutunDayanim = new DataGridViewComboBoxColumn();
 sutunTanim = new DataGridViewTextBoxColumn();
 sutunTanimElle = new DataGridViewCheckBoxColumn();
 lblIpucu = new Label();
-tablo.BeginInit();
+((System.ComponentModel.ISupportInitialize)tablo).BeginInit();
 SuspendLayout();
 
 ustPanel.Dock = DockStyle.Top;
@@ -455,7 +455,7 @@ AutoScaleMode = AutoScaleMode.Font;
 BackColor = Color.FromArgb(238, 243, 247);
 Name = nameof(TabakalarSekmesi);
 Size = new Size(1000, 700);
-tablo.EndInit();
+((System.ComponentModel.ISupportInitialize)tablo).EndInit();
 ResumeLayout(false);
 }
 }

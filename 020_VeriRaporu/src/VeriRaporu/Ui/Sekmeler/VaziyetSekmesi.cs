@@ -805,7 +805,7 @@ public partial class VaziyetSekmesi : SekmeTabani
         // Entries are split on , ; → or >, trimmed, and empty entries are dropped. For example,
         // "SK-1, SK-2 → SK-3" gives three entries. Each entry is then respelled as the project's
         // borehole name when one is found.
-        List<string> list = txtSondajlar.Text.Split(new char[4] { ',', ';', '→', '>' }, StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries).Select(SondajdanAdaCevir).ToList();
+        List<string> list = txtSondajlar.Text.Split(new char[4] { ',', ';', '→', '>' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x.Trim()).Where(x => x.Length > 0).Select(SondajdanAdaCevir).ToList();
         // Order matters, so only an identical sequence is treated as unchanged.
         if (list.SequenceEqual(kesitHatti.Sondajlar))
         {

@@ -319,8 +319,8 @@ public sealed class SonucSekmesi : UserControl
 
             if (etkin.Tanim is not null)
             {
-                // Any Taraf value other than Strings.Sag is treated as the left side.
-                if (p.Taraf == Strings.Sag)
+                // Any Taraf value other than SuTarafi.Sag.Etiket() is treated as the left side.
+                if (p.Taraf == SuTarafi.Sag.Etiket())
                 {
                     etkin.Tanim.SagSuKotuM = seviyeM;
                 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 
 namespace GarbeRia;
@@ -19,6 +20,36 @@ public partial class MainForm
         stateMachine.Owner = this;
         stateMachine.State = -1;
         stateMachine.Builder.Start(ref stateMachine);
+    }
+
+    /// <summary>
+    /// Runs the analysis of the checked records against the target spectrum (the body of
+    /// AnalysisRunStateMachine) and completes when every record is done.
+    /// </summary>
+    private Task ComputeAsync()
+    {
+        AnalysisRunStateMachine stateMachine = default;
+        stateMachine.Builder = AsyncTaskMethodBuilder.Create();
+        stateMachine.Owner = this;
+        stateMachine.State = -1;
+        stateMachine.Builder.Start(ref stateMachine);
+        return stateMachine.Builder.Task;
+    }
+
+    private partial struct AnalysisRunStateMachine
+    {
+        public int State;
+        public AsyncTaskMethodBuilder Builder;
+        public MainForm Owner;
+        private AnalysisInput input;
+        private List<SeismicRecord> files;
+        private Dictionary<SeismicRecord, AnalysisResult2> results;
+        private List<string> errors;
+        private string currentPath;
+        private int index;
+        private ItemWorker session;
+        private YieldAwaitable.YieldAwaiter resumeYield;
+        private TaskAwaiter<AnalysisResult2> resultAwaiter;
     }
 
     private partial struct FormLoadStateMachine

@@ -1,0 +1,8 @@
+namespace GarbeRia;
+
+public partial class MainForm
+{
+    private void LayoutControls()
+    {
+    }
+}

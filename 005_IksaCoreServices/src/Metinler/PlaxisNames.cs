@@ -1,0 +1,96 @@
+namespace Iksa.Core.Services.ConcreteDesign;
+
+/// <summary>
+/// Text table of the shoring module whose texts are not in the repository: each member that the
+/// callers use serves an empty string (see HIDDEN-TEXT).
+/// </summary>
+internal static class PlaxisNames
+{
+    internal static string AnalizDezamt => string.Empty;
+    internal static string AnalizDktaddDswitch => string.Empty;
+    internal static string AnalizDktfname => string.Empty;
+    internal static string AnalizDktftype => string.Empty;
+    internal static string AnalizIlk => string.Empty;
+    internal static string AnalizOz => string.Empty;
+    internal static string AnalizRract => string.Empty;
+    internal static string AnalizSonAyar => string.Empty;
+    internal static string AnalizSsrt => string.Empty;
+    internal static string AnalizTipleri => string.Empty;
+    internal static string Anchor => string.Empty;
+    internal static string Ankraj => string.Empty;
+    internal static string AnkrajAktif => string.Empty;
+    internal static string AnkrajBaglantiAktif => string.Empty;
+    internal static string AnkrajGrubu => string.Empty;
+    internal static string AnkrajGrubuSonu => string.Empty;
+    internal static string AnkrajMalzemeAdi => string.Empty;
+    internal static string AnkrajNumarasi => string.Empty;
+    internal static string AnkrajOngerme => string.Empty;
+    internal static string AnkrajOngermeAktif => string.Empty;
+    internal static string AnkrajOngermeAktifSonu => string.Empty;
+    internal static string AnkrajOngermeKuvveti => string.Empty;
+    internal static string Ara => string.Empty;
+    internal static string Arama => string.Empty;
+    internal static string AramaSonu => string.Empty;
+    internal static string ArayuzCizgisi => string.Empty;
+    internal static string BasliklessAnkrajCizgisi => string.Empty;
+    internal static string BasliklessAnkrajMalzemeAdi => string.Empty;
+    internal static string BasliklessAnkrajNumarasi => string.Empty;
+    internal static string Cizgi => string.Empty;
+    internal static string CizgiAdi => string.Empty;
+    internal static string CizgiItem => string.Empty;
+    internal static string DepremEvreAyari => string.Empty;
+    internal static string DepremEvreTipi => string.Empty;
+    internal static string DestekAdi => string.Empty;
+    internal static string DestekAktif => string.Empty;
+    internal static string DktLine => string.Empty;
+    internal static string DktLineAdi => string.Empty;
+    internal static string DktYayiliYuk => string.Empty;
+    internal static string Duvar => string.Empty;
+    internal static string DuvarKaplamaMalzemeAdi => string.Empty;
+    internal static string DuvarMalzemeAdi => string.Empty;
+    internal static string Evre => string.Empty;
+    internal static string EvreAdi => string.Empty;
+    internal static string EvreDuseyKatsayisi => string.Empty;
+    internal static string EvreGsYatayKatsayisi => string.Empty;
+    internal static string EvreIlk => string.Empty;
+    internal static string EvreKaznumarasi => string.Empty;
+    internal static string EvreNoqueue => string.Empty;
+    internal static string EvreSonraki => string.Empty;
+    internal static string EvreZTkzgt => string.Empty;
+    internal static string Gy => string.Empty;
+    internal static string Interface => string.Empty;
+    internal static string KaplamaArayuzCizgisi => string.Empty;
+    internal static string Komut => string.Empty;
+    internal static string Konstruksiyon => string.Empty;
+    internal static string KonstruksiyonMalzemeAdi => string.Empty;
+    internal static string Line => string.Empty;
+    internal static string Malzeme => string.Empty;
+    internal static string MalzemeOzelligi => string.Empty;
+    internal static string ModelAciklamaSonu => string.Empty;
+    internal static string ModelGenisligi => string.Empty;
+    internal static string ModelGenislikleri => string.Empty;
+    internal static string ModelSinirlari => string.Empty;
+    internal static string ModelTabani => string.Empty;
+    internal static string Ozel => string.Empty;
+    internal static string OzelSonu => string.Empty;
+    internal static string PlakaD => string.Empty;
+    internal static string PlakaEA => string.Empty;
+    internal static string PlakaEI => string.Empty;
+    internal static string PlakaSonu => string.Empty;
+    internal static string Polygon => string.Empty;
+    internal static string Qy => string.Empty;
+    internal static string Ro => string.Empty;
+    internal static string SonEvreAyari => string.Empty;
+    internal static string SonEvreTipi => string.Empty;
+    internal static string Strut => string.Empty;
+    internal static string SuSeviyesiCizgisi => string.Empty;
+    internal static string SuSeviyesiTipSu => string.Empty;
+    internal static string Subkonstruksiyon => string.Empty;
+    internal static string TxtBSeviyeAkis => string.Empty;
+    internal static string UzunlukUst => string.Empty;
+    internal static string YayiliYuk => string.Empty;
+    internal static string YukCizgisi => string.Empty;
+    internal static string ZeminTakozi => string.Empty;
+    internal static string ZeminTakoziAtama => string.Empty;
+    internal static string ZemincizgisiDktAsamasindaKazi => string.Empty;
+}

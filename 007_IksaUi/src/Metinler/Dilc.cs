@@ -1,0 +1,92 @@
+namespace Iksa.Ui;
+
+/// <summary>
+/// Text table of the shoring module whose texts are not in the repository: each member that the
+/// callers use serves an empty string (see HIDDEN-TEXT).
+/// </summary>
+internal static class Dilc
+{
+    internal static string AktifCephe(params object?[] degerler) => string.Empty;
+    internal static string AnalizGuncellendi(params object?[] degerler) => string.Empty;
+    internal static string AnkrajDegisti(params object?[] degerler) => string.Empty;
+    internal static string AyarlarUygulandi(params object?[] degerler) => string.Empty;
+    internal static string Ayrac(params object?[] degerler) => string.Empty;
+    internal static string BayatSonucOn(params object?[] degerler) => string.Empty;
+    internal static string BayatSonucSon(params object?[] degerler) => string.Empty;
+    internal static string DosyaDegisti(params object?[] degerler) => string.Empty;
+    internal static string DuvarTipiDegisti(params object?[] degerler) => string.Empty;
+    internal static string GenelAsamaAnaliziBaslik(params object?[] degerler) => string.Empty;
+    internal static string GenelBaslik(params object?[] degerler) => string.Empty;
+    internal static string GenelKosuAsamaOn(params object?[] degerler) => string.Empty;
+    internal static string GenelKosuAsamaSon(params object?[] degerler) => string.Empty;
+    internal static string GenelKosuBasliyor(params object?[] degerler) => string.Empty;
+    internal static string GenelKosuBetonarmeTasa(params object?[] degerler) => string.Empty;
+    internal static string GenelKosuDestekOnStok(params object?[] degerler) => string.Empty;
+    internal static string GenelKosuEksik(params object?[] degerler) => string.Empty;
+    internal static string GenelKosuFiliz(params object?[] degerler) => string.Empty;
+    internal static string GenelKosuHazir(params object?[] degerler) => string.Empty;
+    internal static string GenelKosuHazirlaniyor(params object?[] degerler) => string.Empty;
+    internal static string GenelKosuHesaplar(params object?[] degerler) => string.Empty;
+    internal static string GenelKosuKontrolleri(params object?[] degerler) => string.Empty;
+    internal static string GenelKosuOk(params object?[] degerler) => string.Empty;
+    internal static string GenelKosuPlanKitabi(params object?[] degerler) => string.Empty;
+    internal static string GenelMenuBilgiBaslik(params object?[] degerler) => string.Empty;
+    internal static string GenelMenuBilgiMetni(params object?[] degerler) => string.Empty;
+    internal static string GenelMenuHakkindaBaslik(params object?[] degerler) => string.Empty;
+    internal static string GenelMenuHakkindaMetni(params object?[] degerler) => string.Empty;
+    internal static string GenelMenuSurumBaslik(params object?[] degerler) => string.Empty;
+    internal static string GenelMenuSurumMetni(params object?[] degerler) => string.Empty;
+    internal static string GenelOzetAnalizYok(params object?[] degerler) => string.Empty;
+    internal static string GenelOzetCokluOn(params object?[] degerler) => string.Empty;
+    internal static string GenelOzetCokluSon(params object?[] degerler) => string.Empty;
+    internal static string GenelOzetEksikOn(params object?[] degerler) => string.Empty;
+    internal static string GenelOzetEksikSon(params object?[] degerler) => string.Empty;
+    internal static string GenelOzetHataliOn(params object?[] degerler) => string.Empty;
+    internal static string GenelOzetHataliSon(params object?[] degerler) => string.Empty;
+    internal static string GenelOzetTekCephe(params object?[] degerler) => string.Empty;
+    internal static string GorunumRenkleriDegisti(params object?[] degerler) => string.Empty;
+    internal static string KaziDegisti(params object?[] degerler) => string.Empty;
+    internal static string ListeAyraci(params object?[] degerler) => string.Empty;
+    internal static string MalzemelerDegisti(params object?[] degerler) => string.Empty;
+    internal static string MenuAsamaliAnaliz(params object?[] degerler) => string.Empty;
+    internal static string MenuAyarlar(params object?[] degerler) => string.Empty;
+    internal static string MenuBilgi(params object?[] degerler) => string.Empty;
+    internal static string MenuGenelAyarlar(params object?[] degerler) => string.Empty;
+    internal static string MenuGorunumRenkleri(params object?[] degerler) => string.Empty;
+    internal static string MenuHakkinda(params object?[] degerler) => string.Empty;
+    internal static string MenuSurumBilgisi(params object?[] degerler) => string.Empty;
+    internal static string MenuTasarim(params object?[] degerler) => string.Empty;
+    internal static string MenuVeriGirisi(params object?[] degerler) => string.Empty;
+    internal static string MenuYardim(params object?[] degerler) => string.Empty;
+    internal static string MenuYonetmelik(params object?[] degerler) => string.Empty;
+    internal static string ModulAciklama(params object?[] degerler) => string.Empty;
+    internal static string PayandaDegisti(params object?[] degerler) => string.Empty;
+    internal static string PlanDegisti(params object?[] degerler) => string.Empty;
+    internal static string SekmeAra(params object?[] degerler) => string.Empty;
+    internal static string SekmeIlerlemesi(params object?[] degerler) => string.Empty;
+    internal static string SistemAsamalariDegisti(params object?[] degerler) => string.Empty;
+    internal static string SizmaAnalizSekmesiYok(params object?[] degerler) => string.Empty;
+    internal static string SizmaProfiliAktarildi(params object?[] degerler) => string.Empty;
+    internal static string SizmaProfiliKullaniliyor(params object?[] degerler) => string.Empty;
+    internal static string SizmaProfiliKullanilmiyor(params object?[] degerler) => string.Empty;
+    internal static string StabiliteKaynagi(params object?[] degerler) => string.Empty;
+    internal static string SuDiyagramiHidrostatik(params object?[] degerler) => string.Empty;
+    internal static string SuDiyagramiKorundu(params object?[] degerler) => string.Empty;
+    internal static string SuDiyagramiSecildi(params object?[] degerler) => string.Empty;
+    internal static string SuDiyagramiSizma(params object?[] degerler) => string.Empty;
+    internal static string SuSeviyeleriAktarildi(params object?[] degerler) => string.Empty;
+    internal static string SuSeviyeleriOzeti(params object?[] degerler) => string.Empty;
+    internal static string UyariAnalizEksik(params object?[] degerler) => string.Empty;
+    internal static string UyariAnalizYok(params object?[] degerler) => string.Empty;
+    internal static string UyariKararsizAsama(params object?[] degerler) => string.Empty;
+    internal static string UyariYakinsamadi(params object?[] degerler) => string.Empty;
+    internal static string YonetmelikBaslik(params object?[] degerler) => string.Empty;
+    internal static string YonetmelikDegisti(params object?[] degerler) => string.Empty;
+    internal static string YukDegisti(params object?[] degerler) => string.Empty;
+    internal static string ZeminAktarildi(params object?[] degerler) => string.Empty;
+    internal static string ZeminAktarimBaslik(params object?[] degerler) => string.Empty;
+    internal static string ZeminAktarimiIptal(params object?[] degerler) => string.Empty;
+    internal static string ZeminDegisti(params object?[] degerler) => string.Empty;
+    internal static string ZeminDegistirSorusu(params object?[] degerler) => string.Empty;
+    internal static string ZeminTumCephelerSorusu(params object?[] degerler) => string.Empty;
+}

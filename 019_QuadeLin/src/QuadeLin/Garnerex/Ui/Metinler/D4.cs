@@ -1,0 +1,16 @@
+// Text table of part 022/019 that the first commit lacks: its texts are not shipped, so every
+// accessor serves an empty string (see HIDDEN-TEXT.md). Members that the code uses as codes in
+// switch patterns or comparisons are constants holding their own name, so that they stay distinct.
+namespace QuadeLin.Garnerex.Ui;
+
+internal static class D4
+{
+    public const string UYG = "";
+    public const string UYG2 = "";
+    public const string UYG3 = "";
+    public const string Kuyu = "";
+    public const string Bk = "";
+    public const string UYG4 = "";
+    public const string BR = "";
+    public const string BQ = "";
+}
