@@ -4,7 +4,7 @@ using QuadeLin.Cizim;
 
 namespace Renvefen.Core;
 
-public static class PlaxisExport
+public static partial class PlaxisExport
 {
     /// <summary>
     /// PLAXIS'te su seviyesini temsil eden kullanıcı su seviyesinin adı.

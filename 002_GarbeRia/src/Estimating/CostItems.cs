@@ -2,16 +2,16 @@ namespace Estimating;
 
 internal sealed class CostItems
 {
-    public int Floors { get; init; }
-    public int Rooms { get; init; }
-    public long BaseCost { get; init; }
-    public long WallCost { get; init; }
-    public long RoofCost { get; init; }
-    public long FloorCost { get; init; }
-    public long FoundationCost { get; init; }
-    public long ElectricalCost { get; init; }
-    public long PlumbingCost { get; init; }
-    public long HeatingCost { get; init; }
+    public int Floors { get; set; }
+    public int Rooms { get; set; }
+    public long BaseCost { get; set; }
+    public long WallCost { get; set; }
+    public long RoofCost { get; set; }
+    public long FloorCost { get; set; }
+    public long FoundationCost { get; set; }
+    public long ElectricalCost { get; set; }
+    public long PlumbingCost { get; set; }
+    public long HeatingCost { get; set; }
 
     /// <summary>
     /// Eight flags each add one cost; the other flags never change the total, and no flags set

@@ -184,43 +184,46 @@ public partial class MainForm : Form
             out bool clamped,
             out double minRatio,
             out double minRatioPeriod);
-        AnalysisResult3 result = new AnalysisResult3 { Message = LastErrorMessage };
-        result.Name = name;
-        result.FirstMin = design.LowerBoundA;
-        result.FirstMax = design.UpperBoundA;
-        result.SecondMin = design.LowerBoundB;
-        result.SecondMax = design.UpperBoundB;
-        result.Offset = ss;
-        result.Spacing = s1;
-        result.Amplitude = design.Center;
-        result.Frequency = frequencyValue;
-        result.Velocity = limitFactor;
-        result.SampleCount = samples.Count;
-        result.Times = design.Keys;
-        result.Amplitudes = means;
-        result.Layers = samples.Select(design.BuildSeriesFromKey).ToList();
-        result.Thickness = peakShort;
-        result.Depth = peakLong;
-        result.Weight = sds;
-        result.Damping = sd1;
-        // IsReversed records whether the spectrum was raised to the limit. OnManualToggled sets it
-        // to !manual.
-        result.IsReversed = true;
-        result.IsEnabled = clamped;
-        result.MinDepth = minRatio;
-        result.MaxDepth = minRatioPeriod;
-        // Gain and Bias keep the computed design plateaus. Tolerance and Scale hold the plateaus
-        // in effect, which equal Gain and Bias until a manual override replaces them.
-        result.Gain = designShort;
-        result.Bias = designLong;
-        result.IsLocked = false;
-        result.Tolerance = designShort;
-        result.Scale = designLong;
-        result.Ratio = ratioShort;
-        result.Exponent = ratioLong;
-        result.Residuals = upper;
-        result.Predictions = limited;
-        result.Notes = notes;
+        AnalysisResult3 result = new AnalysisResult3
+        {
+            Message = LastErrorMessage,
+            Name = name,
+            FirstMin = design.LowerBoundA,
+            FirstMax = design.UpperBoundA,
+            SecondMin = design.LowerBoundB,
+            SecondMax = design.UpperBoundB,
+            Offset = ss,
+            Spacing = s1,
+            Amplitude = design.Center,
+            Frequency = frequencyValue,
+            Velocity = limitFactor,
+            SampleCount = samples.Count,
+            Times = design.Keys,
+            Amplitudes = means,
+            Layers = samples.Select(design.BuildSeriesFromKey).ToList(),
+            Thickness = peakShort,
+            Depth = peakLong,
+            Weight = sds,
+            Damping = sd1,
+            // IsReversed records whether the spectrum was raised to the limit. OnManualToggled sets it
+            // to !manual.
+            IsReversed = true,
+            IsEnabled = clamped,
+            MinDepth = minRatio,
+            MaxDepth = minRatioPeriod,
+            // Gain and Bias keep the computed design plateaus. Tolerance and Scale hold the plateaus
+            // in effect, which equal Gain and Bias until a manual override replaces them.
+            Gain = designShort,
+            Bias = designLong,
+            IsLocked = false,
+            Tolerance = designShort,
+            Scale = designLong,
+            Ratio = ratioShort,
+            Exponent = ratioLong,
+            Residuals = upper,
+            Predictions = limited,
+            Notes = notes,
+        };
         string countText = ((samples.Count >= 11)
             ? (samples.Count.ToString() + Resources.Messages.BoV())
             : (samples.Count.ToString() + Resources.Messages.Bou()));
@@ -548,41 +551,44 @@ public partial class MainForm : Form
             out double minRatioPeriod);
         // Built from current rather than from the inputs, so Gain and Bias carry over unchanged
         // and repeated toggles always compare against the computed design.
-        AnalysisResult3 updated = new AnalysisResult3 { Message = current.Message };
-        updated.Name = current.Name;
-        updated.FirstMin = current.FirstMin;
-        updated.FirstMax = current.FirstMax;
-        updated.SecondMin = current.SecondMin;
-        updated.SecondMax = current.SecondMax;
-        updated.Offset = current.Offset;
-        updated.Spacing = current.Spacing;
-        updated.Amplitude = current.Amplitude;
-        updated.Frequency = current.Frequency;
-        updated.Velocity = current.Velocity;
-        updated.SampleCount = current.SampleCount;
-        updated.Times = current.Times;
-        updated.Amplitudes = current.Amplitudes;
-        updated.Layers = current.Layers;
-        updated.Thickness = current.Thickness;
-        updated.Depth = current.Depth;
-        updated.Weight = current.Weight;
-        updated.Damping = current.Damping;
-        updated.IsReversed = !manual;
-        updated.IsEnabled = clamped;
-        updated.MinDepth = minRatio;
-        updated.MaxDepth = minRatioPeriod;
-        updated.Gain = current.Gain;
-        updated.Bias = current.Bias;
-        updated.IsLocked = manual;
-        updated.Tolerance = shortValue;
-        updated.Scale = longValue;
-        // Guards against a mapped value at or below 1E-12. The ratio becomes NaN instead of
-        // infinite.
-        updated.Ratio = current.Offset > 1E-12 ? shortValue / current.Offset : double.NaN;
-        updated.Exponent = current.Spacing > 1E-12 ? longValue / current.Spacing : double.NaN;
-        updated.Residuals = upper;
-        updated.Predictions = lower;
-        updated.Notes = current.Notes;
+        AnalysisResult3 updated = new AnalysisResult3
+        {
+            Message = current.Message,
+            Name = current.Name,
+            FirstMin = current.FirstMin,
+            FirstMax = current.FirstMax,
+            SecondMin = current.SecondMin,
+            SecondMax = current.SecondMax,
+            Offset = current.Offset,
+            Spacing = current.Spacing,
+            Amplitude = current.Amplitude,
+            Frequency = current.Frequency,
+            Velocity = current.Velocity,
+            SampleCount = current.SampleCount,
+            Times = current.Times,
+            Amplitudes = current.Amplitudes,
+            Layers = current.Layers,
+            Thickness = current.Thickness,
+            Depth = current.Depth,
+            Weight = current.Weight,
+            Damping = current.Damping,
+            IsReversed = !manual,
+            IsEnabled = clamped,
+            MinDepth = minRatio,
+            MaxDepth = minRatioPeriod,
+            Gain = current.Gain,
+            Bias = current.Bias,
+            IsLocked = manual,
+            Tolerance = shortValue,
+            Scale = longValue,
+            // Guards against a mapped value at or below 1E-12. The ratio becomes NaN instead of
+            // infinite.
+            Ratio = current.Offset > 1E-12 ? shortValue / current.Offset : double.NaN,
+            Exponent = current.Spacing > 1E-12 ? longValue / current.Spacing : double.NaN,
+            Residuals = upper,
+            Predictions = lower,
+            Notes = current.Notes,
+        };
         ActiveScalingStrategy = updated;
         // Cached bitmaps are dropped so the next paint renders the new spectrum instead of an
         // earlier one.

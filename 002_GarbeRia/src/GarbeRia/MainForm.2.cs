@@ -46,7 +46,7 @@ public partial class MainForm : Form
             // Only the summary grid and chart 3 are refreshed. Of the depth-dependent values, only
             // that chart shows W, w, X and the segment list. Charts 1 and 2 read no value that
             // changes here.
-            CurveSummaryGrid.RowCount = selectedRecord.SecondaryPick().SegmentList().Count;
+            CurveSummaryGrid.RowCount = selectedRecord.SecondaryPick.SegmentList().Count;
             CurveSummaryGrid.Invalidate();
             ResizeChart3Buffer();
             SummaryHostPanel.Invalidate();
@@ -106,18 +106,18 @@ public partial class MainForm : Form
         }
 
         // The Y label text depends on whether the record carries more than one label.
-        var hasMultipleLabels = selectedRecord.Labels().Count > 1;
+        var hasMultipleLabels = selectedRecord.Labels.Count > 1;
         CurveYLabel.Text = Lang.Translate(hasMultipleLabels ? Resources.Messages.ayA() : Resources.Messages.xS());
         TableTitleLabel.Text = Lang.Translate(
-            Resources.Messages.BdR() + selectedRecord.Samples().Count + Resources.Messages.Bdr() + FormatValue(selectedRecord.Depth()) +
-            Resources.Messages.BdS() + Resources.Messages.Bds() + FormatValue(selectedRecord.SecondaryPick().h()) + Resources.Messages.Bcl());
+            Resources.Messages.BdR() + selectedRecord.Samples.Count + Resources.Messages.Bdr() + FormatValue(selectedRecord.Depth) +
+            Resources.Messages.BdS() + Resources.Messages.Bds() + FormatValue(selectedRecord.SecondaryPick.h()) + Resources.Messages.Bcl());
         RebuildParameterGrids();
         // These grids run in virtual mode. Row counts set here must use the same lists that the
         // cell-value handlers check against: Samples for the output and compare grids, SegmentList
         // for the summary grid.
-        CurveOutputGrid.RowCount = selectedRecord.Samples().Count;
-        CurveCompareGrid.RowCount = selectedRecord.Samples().Count;
-        CurveSummaryGrid.RowCount = selectedRecord.SecondaryPick().SegmentList().Count;
+        CurveOutputGrid.RowCount = selectedRecord.Samples.Count;
+        CurveCompareGrid.RowCount = selectedRecord.Samples.Count;
+        CurveSummaryGrid.RowCount = selectedRecord.SecondaryPick.SegmentList().Count;
         CurveOutputGrid.Invalidate();
         CurveCompareGrid.Invalidate();
         CurveSummaryGrid.Invalidate();
@@ -143,8 +143,8 @@ public partial class MainForm : Form
             return;
         }
 
-        var primary = selectedRecord.PrimaryPick();
-        var secondary = selectedRecord.SecondaryPick();
+        var primary = selectedRecord.PrimaryPick;
+        var secondary = selectedRecord.SecondaryPick;
         // The secondary pick goes in the value column and the primary in the reference column, so
         // the percentage shows how far the secondary is from the primary. For example, 1.1 against
         // 1.0 gives 10.
@@ -332,16 +332,16 @@ public partial class MainForm : Form
         DataGridViewCellValueEventArgs e)
     {
         if (selectedRecord == null || e.RowIndex < 0 ||
-            e.RowIndex >= selectedRecord.Samples().Count)
+            e.RowIndex >= selectedRecord.Samples.Count)
         {
             return;
         }
 
         var row = e.RowIndex;
-        var statistics = selectedRecord.SecondaryPick();
+        var statistics = selectedRecord.SecondaryPick;
         e.Value = e.ColumnIndex switch
         {
-            0 => FormatValue(selectedRecord.Samples()[row]),
+            0 => FormatValue(selectedRecord.Samples[row]),
             1 =>
                 row < statistics.GetTimes().Count
                 ? FormatValue2(statistics.GetTimes()[row])
@@ -357,7 +357,7 @@ public partial class MainForm : Form
         DataGridViewCellValueEventArgs e)
     {
         if (selectedRecord == null || e.RowIndex < 0 ||
-            e.RowIndex >= selectedRecord.Samples().Count)
+            e.RowIndex >= selectedRecord.Samples.Count)
         {
             return;
         }
@@ -366,20 +366,20 @@ public partial class MainForm : Form
         // The offset is divided by 9.807. For example, 19.614 is shown as 2. Only the Samples
         // count bounds the row, so Offsets must have at least as many entries as Samples.
         e.Value = e.ColumnIndex == 0
-            ? FormatValue(selectedRecord.Samples()[row])
-            : FormatAdaptive(selectedRecord.Offsets()[row] / 9.807);
+            ? FormatValue(selectedRecord.Samples[row])
+            : FormatAdaptive(selectedRecord.Offsets[row] / 9.807);
     }
 
     private void FillReadingCell(object sender,
         DataGridViewCellValueEventArgs e)
     {
         if (selectedRecord == null || e.RowIndex < 0 ||
-            e.RowIndex >= selectedRecord.SecondaryPick().SegmentList().Count)
+            e.RowIndex >= selectedRecord.SecondaryPick.SegmentList().Count)
         {
             return;
         }
 
-        var range = selectedRecord.SecondaryPick().SegmentList()[e.RowIndex];
+        var range = selectedRecord.SecondaryPick.SegmentList()[e.RowIndex];
         // The column order is upper, lower, center, width, and then offset for any later column.
         // The summary grid's column order must match it.
         e.Value = e.ColumnIndex switch
@@ -446,14 +446,14 @@ public partial class MainForm : Form
         PrepareGraphics(graphics);
         var plotArea = GetPlotArea(bitmap.Size);
         DrawTitle(graphics, Resources.Messages.aiJ());
-        if (selectedRecord == null || selectedRecord.SecondaryPick().SegmentList().Count == 0)
+        if (selectedRecord == null || selectedRecord.SecondaryPick.SegmentList().Count == 0)
         {
             DrawLinearAxes(graphics, plotArea, Resources.Messages.aFW(), Resources.Messages.aiK(), 0.0,
                 1.0, 0.0, 1.0);
             return bitmap;
         }
 
-        var statistics = selectedRecord.SecondaryPick();
+        var statistics = selectedRecord.SecondaryPick;
         var centerSums = new double[10];
         var offsetSums = new double[10];
         foreach (var range in statistics.SegmentList())
@@ -531,18 +531,18 @@ public partial class MainForm : Form
         var plotArea = GetPlotArea(bitmap.Size);
         DrawTitle(graphics, Resources.Messages.aCw());
         // Fewer than two times cannot make a curve, so only placeholder axes are drawn.
-        if (selectedRecord == null || selectedRecord.SecondaryPick().GetTimes().Count < 2)
+        if (selectedRecord == null || selectedRecord.SecondaryPick.GetTimes().Count < 2)
         {
             DrawLinearAxes(graphics, plotArea, Resources.Messages.arn(), Resources.Messages.aCt(), 0.0,
                 10.0, 0.0, 100.0);
             return bitmap;
         }
 
-        var statistics = selectedRecord.SecondaryPick();
+        var statistics = selectedRecord.SecondaryPick;
         // The x range is taken from the first and last Samples, so Samples are taken as ordered by
         // value. The y axis is fixed at 0–100.
-        var xMin = selectedRecord.Samples()[0];
-        var samples = selectedRecord.Samples();
+        var xMin = selectedRecord.Samples[0];
+        var samples = selectedRecord.Samples;
         var xMax = samples[samples.Count - 1];
         NiceLinearRange(ref xMin, ref xMax);
         var yMin = 0.0;
@@ -559,7 +559,7 @@ public partial class MainForm : Form
                 bandEnd - bandStart, (float)plotArea.Height);
         }
 
-        DrawSeriesCurve(graphics, plotArea, selectedRecord.Samples(), statistics.GetTimes(), 1.0,
+        DrawSeriesCurve(graphics, plotArea, selectedRecord.Samples, statistics.GetTimes(), 1.0,
             Color.FromArgb(27, 102, 179), xMin, xMax, yMin, yMax, 2f,
             DashStyle.Solid);
         DrawVerticalMarker(graphics, plotArea, statistics.I(), xMin, xMax,
@@ -584,21 +584,21 @@ public partial class MainForm : Form
         PrepareGraphics(graphics);
         var plotArea = GetPlotArea(bitmap.Size);
         DrawTitle(graphics, Resources.Messages.axW());
-        if (selectedRecord == null || selectedRecord.Samples().Count < 2)
+        if (selectedRecord == null || selectedRecord.Samples.Count < 2)
         {
             DrawLinearAxes(graphics, plotArea, Resources.Messages.arn(), Resources.Messages.axS(),
                 0.0, 10.0, -0.1, 0.1);
             return bitmap;
         }
 
-        var statistics = selectedRecord.SecondaryPick();
+        var statistics = selectedRecord.SecondaryPick;
         double xMin;
         double xMax;
         double yMin;
         double yMax;
         // The scale factor 0.10196798205363515 is 1/9.807. The range, the plotted curve and the
         // level grid therefore all show Offsets divided by the same 9.807.
-        if (!TryGetRange(selectedRecord.Samples(), selectedRecord.Offsets(), 0.10196798205363515, out xMin, out xMax,
+        if (!TryGetRange(selectedRecord.Samples, selectedRecord.Offsets, 0.10196798205363515, out xMin, out xMax,
                 out yMin, out yMax))
         {
             DrawLinearAxes(graphics, plotArea, Resources.Messages.arn(), Resources.Messages.axS(),
@@ -620,8 +620,8 @@ public partial class MainForm : Form
                 bandEnd - bandStart, (float)plotArea.Height);
         }
 
-        DrawSeriesCurve(graphics, plotArea, selectedRecord.Samples(), selectedRecord.Offsets(),
-            0.10196798205363515, selectedRecord.HighlightColor(), xMin, xMax, yMin, yMax, 1.35f,
+        DrawSeriesCurve(graphics, plotArea, selectedRecord.Samples, selectedRecord.Offsets,
+            0.10196798205363515, selectedRecord.HighlightColor, xMin, xMax, yMin, yMax, 1.35f,
             DashStyle.Solid);
         // The threshold is marked as a symmetric pair at +L and -L. A marker that falls outside
         // the y range is dropped on its own, so only one of the pair may show.

@@ -330,11 +330,14 @@ public partial class MainForm : Form
             if (!adaGore.TryGetValue(pozitif, out var birinci) || !adaGore.TryGetValue(negatif, out var ikinci)) continue;
             // Ids advance only for pairs that are actually added, so they run 1, 2, 3 with no
             // gaps.
-            var cift = new CurvePairing { Id = sira++ };
-            cift.Label = !string.IsNullOrWhiteSpace(kanal) ? kanal : $"Geçiş {sira - 1}";
-            cift.Start = birinci;
-            cift.End = ikinci;
-            cift.Tag = "Otomatik";
+            var cift = new CurvePairing
+            {
+                Id = sira++,
+                Label = !string.IsNullOrWhiteSpace(kanal) ? kanal : $"Geçiş {sira - 1}",
+                Start = birinci,
+                End = ikinci,
+                Tag = "Otomatik",
+            };
             liste.Add(cift);
         }
 

@@ -63,11 +63,13 @@ namespace GarbeRia
                     {
                         usedNames[firstName] = pairNumber;
                         usedNames[secondName] = pairNumber;
-                        CurvePairing pairing = new CurvePairing();
-                        pairing.Id = pairNumber;
-                        pairing.Start = firstRecord;
-                        pairing.End = secondRecord;
-                        pairing.Tag = pairTag;
+                        CurvePairing pairing = new CurvePairing
+                        {
+                            Id = pairNumber,
+                            Start = firstRecord,
+                            End = secondRecord,
+                            Tag = pairTag,
+                        };
                         pairs.Add(pairing);
                         // The id cell is rewritten so the grid shows the gap-free numbering, not
                         // whatever was typed before.
@@ -272,12 +274,14 @@ namespace GarbeRia
                 List<double> firstSpectrum = ComputeRecordSpectrum(pairing.Start, periods, scaler.Target.DampingPercent);
                 List<double> secondSpectrum = ComputeRecordSpectrum(pairing.End, periods, scaler.Target.DampingPercent);
                 List<double> combined = ComputeMagnitudes(firstSpectrum, secondSpectrum);
-                AlternativeScenario scenario = new AlternativeScenario();
-                scenario.Edge = pairing;
-                scenario.Values = periods.ToList();
-                scenario.Gains = firstSpectrum;
-                scenario.Biases = secondSpectrum;
-                scenario.Ratios = combined;
+                AlternativeScenario scenario = new AlternativeScenario
+                {
+                    Edge = pairing,
+                    Values = periods.ToList(),
+                    Gains = firstSpectrum,
+                    Biases = secondSpectrum,
+                    Ratios = combined,
+                };
                 scenario.Scale = FitScale(combined, targetValues);
                 scenarios.Add(scenario);
             }

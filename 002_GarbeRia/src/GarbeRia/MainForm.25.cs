@@ -413,7 +413,7 @@ public partial class MainForm : Form
             // to the tabulated curve.
             double cb = Math.Max(1E-12, ca) / 100.0;
             double num = value.Thickness / 100.0;
-            double num2 = ComputeCurvePoint(cb, layer.GetYield(), layer.Distance(), num, value.ShearModulus, value.Density, value.Depth, value.Velocity, value.Damping).Item2;
+            double num2 = global::Dialogs.SegmentMath.SolveEquivalentLinear(cb, layer.GetYield(), layer.Distance(), num, value.ShearModulus, value.Density, value.Depth, value.Velocity, value.Damping).Item2;
             double num3 = SpectrumAcceleration(value, ca, value.MassFactor);
             if (double.IsFinite(num2) && double.IsFinite(num3))
             {
@@ -492,19 +492,21 @@ public partial class MainForm : Form
     {
         double maxDepth = Layers[Layers.Count - 1].GetBottomDepth();
         bool manual = ManualRadio.Checked;
-        AnalysisOptions2 options = new AnalysisOptions2();
-        options.Iterations = Math.Max(1, (int)MinLayerSplitBox.Value);
-        options.Tolerance = Math.Clamp((double)DampingRatioBox.Value, 0.05, 1.0);
-        options.Damping = Math.Clamp((double)FilterFrequencyBox.Value, 0.1, 50.0);
-        options.Frequency = Math.Max(0.01, (double)PrintPaddingInput.Value);
-        options.Converged = manual;
-        // In manual mode the reference depth is always the profile base.
-        options.Depth = manual ? maxDepth : Math.Clamp((double)BedrockDepthBox.Value, 0.0, maxDepth);
-        options.Density = Math.Max(1.0, (double)CurveSmoothingBox.Value);
-        options.Velocity = Math.Max(1.0, (double)IterationLimitBox.Value);
-        options.Stiffness = Math.Max(0.0, (double)DampingOffsetBox.Value);
-        options.Frequencies = BuildFrequencyPoints(maxDepth);
-        options.Periods = BuildPeriodSet(maxDepth);
+        AnalysisOptions2 options = new AnalysisOptions2
+        {
+            Iterations = Math.Max(1, (int)MinLayerSplitBox.Value),
+            Tolerance = Math.Clamp((double)DampingRatioBox.Value, 0.05, 1.0),
+            Damping = Math.Clamp((double)FilterFrequencyBox.Value, 0.1, 50.0),
+            Frequency = Math.Max(0.01, (double)PrintPaddingInput.Value),
+            Converged = manual,
+            // In manual mode the reference depth is always the profile base.
+            Depth = manual ? maxDepth : Math.Clamp((double)BedrockDepthBox.Value, 0.0, maxDepth),
+            Density = Math.Max(1.0, (double)CurveSmoothingBox.Value),
+            Velocity = Math.Max(1.0, (double)IterationLimitBox.Value),
+            Stiffness = Math.Max(0.0, (double)DampingOffsetBox.Value),
+            Frequencies = BuildFrequencyPoints(maxDepth),
+            Periods = BuildPeriodSet(maxDepth),
+        };
         return options;
     }
 

@@ -523,7 +523,7 @@ namespace GarbeRia
         private static Evaluation EvaluateSummary(double value, int index, BlockItem state, double yieldForce, double resistance, double resistanceRatio, AnalysisResult4 model)
         {
             Coefficients coefficients = Coefficients.A(yieldForce, resistance, resistanceRatio);
-            return a(value, index, state, in coefficients, model);
+            return EvaluateHysteresis(value, index, state, in coefficients, model);
         }
         private static double EvaluateFactor(double value, double yieldForce, double resistance, double resistanceRatio, AnalysisResult4 model)
         {

@@ -255,7 +255,7 @@ namespace GarbeRia
                 state.Mode = previous.Mode + 1;
                 RestoreLastHistory(state);
                 note = $"{Resources.Messages.ReversalOpenedPrefix()}{entry.LayerNumber}";
-                double degradation = EvaluateBackbone(amplitude, scale.Modulus(), scale.StressLimit(), scale.ReferenceStrain(), model.ShearModulus, model.Density, model.Depth, model.Velocity, model.Damping).Item2;
+                double degradation = global::Dialogs.SegmentMath.SolveEquivalentLinear(amplitude, scale.Modulus(), scale.StressLimit(), scale.ReferenceStrain(), model.ShearModulus, model.Density, model.Depth, model.Velocity, model.Damping).Item2;
                 degradation = Math.Clamp(degradation, 0.0, 1.0);
                 double floor = ComputeAttenuation(degradation, model.Porosity, model.Saturation, model.YieldStrain);
                 // Blends the floor from ComputeAttenuation with the backbone degradation, clamped
@@ -563,7 +563,7 @@ namespace GarbeRia
             {
                 return 0.0;
             }
-            double stress = EvaluateBackbone(Math.Abs(strain), scale.Modulus(), scale.StressLimit(), scale.ReferenceStrain(), model.ShearModulus, model.Density, model.Depth, model.Velocity, model.Damping).Item1;
+            double stress = global::Dialogs.SegmentMath.SolveEquivalentLinear(Math.Abs(strain), scale.Modulus(), scale.StressLimit(), scale.ReferenceStrain(), model.ShearModulus, model.Density, model.Depth, model.Velocity, model.Damping).Item1;
             return Math.Sign(strain) * stress;
         }
 

@@ -658,7 +658,7 @@ partial class MainForm
                        // A section chart is drawn only for layers that have a matching entry with
                        // at least two offsets.
                        foreach (var z in Layers.OrderBy(DelegateCache.Instance.ReadSampleIndex))
-                           if (bor.LayerMap.TryGetValue(z.GetLayerNumber(), out var trs) && trs.Offsets().Count >= 2)
+                           if (bor.LayerMap.TryGetValue(z.GetLayerNumber(), out var trs) && trs.Offsets.Count >= 2)
                            {
                                rapor.AddPageBreak();
                                using (var trs2 = RenderSectionChart(z, trs)) rapor.AddImage(EncodeBitmapToPng(trs2), trs2.Width, trs2.Height, 6.65, z.GetTag() + Resources.Messages.BYe() + z.GetLayerNumber() + Resources.Messages.cu() + z.GetMidpoint().ToString(Resources.Messages.Cw()) + Resources.Messages.BYF());

@@ -648,15 +648,15 @@ public partial class MainForm : Form
 				// press, not the last move, so the view never drifts. Example: 100 px across a 400
 				// px plot with X 0–40 gives shiftX 10, so X becomes -10–30 and the content follows
 				// the cursor.
-				double shiftX = (e.X - LastClickPoint.X) / plot.Width * (PreviousLayerSnapshot.Height() - PreviousLayerSnapshot.Width());
-				double shiftY = (e.Y - LastClickPoint.Y) / plot.Height * (PreviousLayerSnapshot.Offset() - PreviousLayerSnapshot.Depth());
+				double shiftX = (e.X - LastClickPoint.X) / plot.Width * (PreviousLayerSnapshot.Height - PreviousLayerSnapshot.Width);
+				double shiftY = (e.Y - LastClickPoint.Y) / plot.Height * (PreviousLayerSnapshot.Offset - PreviousLayerSnapshot.Depth);
 				ViewBounds moved = new ViewBounds();
-				moved.Width = PreviousLayerSnapshot.Width() - shiftX;
-				moved.Height = PreviousLayerSnapshot.Height() - shiftX;
+				moved.Width = PreviousLayerSnapshot.Width - shiftX;
+				moved.Height = PreviousLayerSnapshot.Height - shiftX;
 				// Y is added rather than subtracted because screen Y grows downward; dragging down
 				// raises both Y limits.
-				moved.Depth = PreviousLayerSnapshot.Depth() + shiftY;
-				moved.Offset = PreviousLayerSnapshot.Offset() + shiftY;
+				moved.Depth = PreviousLayerSnapshot.Depth + shiftY;
+				moved.Offset = PreviousLayerSnapshot.Offset + shiftY;
 				CachedBounds = moved;
 				ClearPanelImage(panel);
 			}

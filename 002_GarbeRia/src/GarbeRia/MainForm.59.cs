@@ -161,10 +161,10 @@ public partial class MainForm : Form
         /// Settings, Origin and Target are init-only over readonly fields. They can be set only in
         /// an object initializer and stay fixed afterwards, unlike Location.
         /// </summary>
-        public AnalysisSummary Settings { get => settings; init => settings = value; }
+        public AnalysisSummary Settings { get => settings; set => settings = value; }
         public List<BandResult> Rows { get => rows; set => rows = value; }
-        public SeismicRecord Origin { get => origin; init => origin = value; }
-        public SeismicRecord Target { get => target; init => target = value; }
+        public SeismicRecord Origin { get => origin; set => origin = value; }
+        public SeismicRecord Target { get => target; set => target = value; }
         public bool IsVisible { get => isVisible; set => isVisible = value; }
         public bool IsValid { get => isValid; set => isValid = value; }
         public string Code { get => code; set => code = value; }

@@ -56,14 +56,14 @@ public partial class MainForm : Form
 
     private sealed class OrderedItem
     {
-        public string Label { get; init; } = string.Empty;
-        public double Easting { get; init; }
-        public double Northing { get; init; }
+        public string Label { get; set; } = string.Empty;
+        public double Easting { get; set; }
+        public double Northing { get; set; }
     }
 
     private sealed class BorePoint
     {
-        public bool HasData { get; init; }
+        public bool HasData { get; set; }
         /// <summary>
         /// Get-only and created with the object, so the list is never null and cannot be swapped
         /// out.

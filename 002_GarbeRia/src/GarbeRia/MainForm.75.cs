@@ -34,7 +34,7 @@ namespace GarbeRia {
         // ── Rapor üretimi ────────────────────────────────────────────────
         private async void OnCompareMethodsClick(object? sender, EventArgs e) {
             if (this.selectedRecord == null) { this.ShowError(Resources.Messages.awk()); return; }
-            this.CalculateButton.Enabled = false; this.statusLabel.Text = Lang.Translate($"{this.selectedRecord.Name()}{Resources.Messages.beE()}");
+            this.CalculateButton.Enabled = false; this.statusLabel.Text = Lang.Translate($"{this.selectedRecord.Name}{Resources.Messages.beE()}");
             SeismicRecord record = this.selectedRecord;
             // Snapshot taken before the background run and compared after the await.
             int version = record.Count();

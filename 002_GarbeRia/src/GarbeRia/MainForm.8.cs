@@ -277,7 +277,7 @@ public partial class MainForm : Form
     private void UpdateSecondGridColumns()
     {
         // Rows are shown only for a saved record.
-        int rowCount = ((selectedRecord?.IsSaved() ?? false) ? selectedRecord.Spectrum().Count : 0);
+        int rowCount = ((selectedRecord?.IsSaved() ?? false) ? selectedRecord.Spectrum.Count : 0);
         ResultGrid.RowCount = rowCount;
         RecordIndexColumn.HeaderText = Lang.Translate(DirectionCombo.SelectedIndex switch
         {
@@ -366,12 +366,12 @@ public partial class MainForm : Form
             LayerGrid.RowCount = 0;
             return;
         }
-        if (!selectedRecord.IsVisible())
+        if (!selectedRecord.IsVisible)
         {
             UpdateRecordSpectra(selectedRecord);
         }
-        HvsrResult original = selectedRecord.FrontSettings();
-        HvsrResult converted = selectedRecord.BackSettings();
+        HvsrResult original = selectedRecord.FrontSettings;
+        HvsrResult converted = selectedRecord.BackSettings;
         // All three lists are cut to the shorter of the two position lists, so row i means the
         // same point in each. The third list comes from the back settings.
         int count = Math.Min(original.GetPositions().Count, converted.GetPositions().Count);
@@ -395,7 +395,7 @@ public partial class MainForm : Form
     {
         // The row limit is the sample count. The value lists indexed below are assumed to be at
         // least that long.
-        if (selectedRecord == null || e.RowIndex < 0 || e.RowIndex >= selectedRecord.Samples().Count)
+        if (selectedRecord == null || e.RowIndex < 0 || e.RowIndex >= selectedRecord.Samples.Count)
         {
             return;
         }
@@ -406,36 +406,36 @@ public partial class MainForm : Form
         }
         if (e.ColumnIndex == 0)
         {
-            e.Value = FormatValue(selectedRecord.Samples()[index]);
+            e.Value = FormatValue(selectedRecord.Samples[index]);
             return;
         }
         // Options 1 and 2 are shown ×100. The default divides by 9.807, the standard gravity
         // value, which is also the factor applied on import.
         e.Value = FormatAdaptive(SoilClassCombo.SelectedIndex switch
         {
-            1 => selectedRecord.Amplitudes()[index] * 100,
-            2 => selectedRecord.Residuals()[index] * 100,
-            _ => selectedRecord.Offsets()[index] / 9.807,
+            1 => selectedRecord.Amplitudes[index] * 100,
+            2 => selectedRecord.Residuals[index] * 100,
+            _ => selectedRecord.Offsets[index] / 9.807,
         });
     }
 
     private void OnSecondGridCellValueNeeded(object sender, DataGridViewCellValueEventArgs e)
     {
-        if (selectedRecord?.IsSaved() != true || e.RowIndex < 0 || e.RowIndex >= selectedRecord.Spectrum().Count)
+        if (selectedRecord?.IsSaved() != true || e.RowIndex < 0 || e.RowIndex >= selectedRecord.Spectrum.Count)
         {
             return;
         }
         int index = e.RowIndex;
         if (e.ColumnIndex == 0)
         {
-            e.Value = FormatValue(selectedRecord.Spectrum()[index]);
+            e.Value = FormatValue(selectedRecord.Spectrum[index]);
             return;
         }
         double value = DirectionCombo.SelectedIndex switch
         {
-            1 => selectedRecord.Picks()[index] * 100,
-            2 => selectedRecord.Errors()[index] * 100,
-            _ => selectedRecord.Fit()[index],
+            1 => selectedRecord.Picks[index] * 100,
+            2 => selectedRecord.Errors[index] * 100,
+            _ => selectedRecord.Fit[index],
         };
         e.Value = FormatAdaptive(value);
     }
@@ -464,13 +464,13 @@ public partial class MainForm : Form
             };
             return;
         }
-        if (index >= selectedRecord.Samples().Count)
+        if (index >= selectedRecord.Samples.Count)
         {
             return;
         }
         if (e.ColumnIndex == 0)
         {
-            e.Value = FormatValue(selectedRecord.Samples()[index]);
+            e.Value = FormatValue(selectedRecord.Samples[index]);
             return;
         }
         // Column 1 shows the converted series and column 2 the original one, under the same
@@ -478,9 +478,9 @@ public partial class MainForm : Form
         bool converted = e.ColumnIndex == 1;
         double value = fieldIndex switch
         {
-            1 => (converted ? selectedRecord.ArrivalTimes()[index] : selectedRecord.Amplitudes()[index]) * 100,
-            2 => (converted ? selectedRecord.Velocities()[index] : selectedRecord.Residuals()[index]) * 100,
-            _ => (converted ? selectedRecord.Readings()[index] : selectedRecord.Offsets()[index]) / 9.807,
+            1 => (converted ? selectedRecord.ArrivalTimes[index] : selectedRecord.Amplitudes[index]) * 100,
+            2 => (converted ? selectedRecord.Velocities[index] : selectedRecord.Residuals[index]) * 100,
+            _ => (converted ? selectedRecord.Readings[index] : selectedRecord.Offsets[index]) / 9.807,
         };
         e.Value = FormatAdaptive(value);
     }
@@ -526,7 +526,7 @@ public partial class MainForm : Form
         ProfileList.Items.Clear();
         if (selectedRecord != null)
         {
-            foreach (string item in selectedRecord.Labels())
+            foreach (string item in selectedRecord.Labels)
             {
                 ProfileList.Items.Add(item);
             }

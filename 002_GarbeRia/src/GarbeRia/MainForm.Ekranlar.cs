@@ -15,16 +15,16 @@ public partial class MainForm
     private (List<double> Periods, List<double> TargetAcceleration, List<double> SourceAcceleration)? BuildSpectrumPair()
     {
         var record = selectedRecord;
-        if (record == null || record.Offsets().Count < 8 || record.Depth() <= 0)
+        if (record == null || record.Offsets.Count < 8 || record.Depth <= 0)
             return null;
 
         // The cached series is reused only while the same record object and its selected index are
         // unchanged, so switching either one forces a recompute.
-        if (PendingPayload == record && selectedIndex == record.SelectedIndex() && PeriodSeriesSet != null)
+        if (PendingPayload == record && selectedIndex == record.SelectedIndex && PeriodSeriesSet != null)
             return PeriodSeriesSet;
 
         var copy = new SeismicRecord();
-        copy.Depth = record.Depth(); copy.Labels = record.Samples(); copy.Readings = record.Readings(); copy.Offsets = record.Readings();
+        copy.Depth = record.Depth; copy.Labels = record.Samples; copy.Readings = record.Readings; copy.Offsets = record.Readings;
         var reference = copy;
         var previousCursor = Cursor.Current;
         Cursor.Current = Cursors.WaitCursor;
@@ -39,7 +39,7 @@ public partial class MainForm
         }
         finally { Cursor.Current = previousCursor; }
 
-        PendingPayload = record; selectedIndex = record.SelectedIndex();
+        PendingPayload = record; selectedIndex = record.SelectedIndex;
         return PeriodSeriesSet;
     }
 

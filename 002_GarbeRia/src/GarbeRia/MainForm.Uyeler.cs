@@ -1,6 +1,7 @@
 // Accessors of the workbench's records that the partial files call and no part declares.
 // A getter reads the field its setter writes; where the first commit already has one of the pair,
 // the other uses the same field.
+using System;
 using System.Collections.Generic;
 using Dialogs;
 
@@ -728,4 +729,35 @@ public partial class MainForm
             public void SetBaseLevel(double value) => _baseLevel = value;
     }
 
+}
+
+public partial class MainForm
+{
+    /// <summary>
+    /// The backbone coefficients of a layer: Depth holds the small-strain modulus, Velocity the
+    /// stress limit and Time the reference strain (their ratio); IsSurface marks a limit that
+    /// clamps the stress.
+    /// </summary>
+    private readonly partial record struct Coefficients
+    {
+        public static Coefficients A(double modulus, double stressLimit, double referenceStrain)
+            => FromPolyline(modulus, stressLimit, referenceStrain);
+
+        public static Coefficients FromLayer(SoilLayer3 layer, double referenceStrain)
+            => FromPoint(layer, referenceStrain);
+
+        public double Modulus() => Depth;
+        public double StressLimit() => Velocity;
+        public double ReferenceStrain() => Time;
+        public bool ClampsStress() => IsSurface;
+    }
+
+    private sealed partial class DelegateCache
+    {
+        public static readonly DelegateCache Instance = new DelegateCache();
+        public static Func<double, bool> DoubleTest1;
+        public static Func<AnalysisResult5, string> ItemLabel12;
+        public static Func<Layer, double> ItemValue26;
+        public static Func<BoreholeSample, double> ItemValue27;
+    }
 }

@@ -1,0 +1,189 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using Iksa.Core.Domain;
+using Iksa.Core.Services;
+using Iksa.Core.Services.ConcreteDesign;
+using Iksa.Core.Services.Drawing;
+using Iksa.Core.Services.Reporting;
+using Renvefen.Core.Integration;
+using Xunit;
+
+namespace BrireVio.Tests;
+
+/// <summary>Jobs of the excavation support module (parts 005 and 007), through the module's own code.</summary>
+public class IksaTests
+{
+    private static ProjectModel Proje(WallType tip = WallType.BoredPile)
+    {
+        var proje = ProjectModel.CreateDefault(tip);
+        proje.ActiveSection.Excavation.Height = 6.0;
+        proje.ActiveSection.Wall.Height = 12.0;
+        return proje;
+    }
+
+    [Fact]
+    public void ProjectTextSavesAndReloadsTheSections()
+    {
+        var proje = Proje();
+        proje.ActiveSection.Excavation.Height = 7.5;
+        proje.ActiveSection.Anchors.Add(AnchorModel.CreateDefault(1, 2.0));
+
+        var geri = ProjectPersistence.LoadFromString(ProjectPersistence.SaveToString(proje));
+
+        Assert.Equal(proje.Sections.Count, geri.Sections.Count);
+        Assert.Equal(7.5, geri.ActiveSection.Excavation.Height);
+        Assert.Equal(WallType.BoredPile, geri.ActiveSection.WallType);
+        Assert.Single(geri.ActiveSection.Anchors);
+    }
+
+    [Fact]
+    public void StagedAnalysisGivesEveryStageAResult()
+    {
+        var proje = Proje();
+        var kesit = proje.ActiveSection;
+        kesit.RebuildStages(proje.AnalysisOptions);
+
+        var sonuc = StagedConstructionAnalyzer.Calculate(proje, kesit);
+
+        Assert.NotEmpty(sonuc.Stages);
+        Assert.Equal(kesit.Stages.Count, sonuc.Stages.Count);
+    }
+
+    [Fact]
+    public void InputCheckReportsAnAnchorBelowTheWallToe()
+    {
+        var proje = Proje();
+        var temiz = InputConsistencyChecker.Check(proje).Items.Count;
+        proje.ActiveSection.Anchors.Add(AnchorModel.CreateDefault(1, 20.0));
+
+        var rapor = InputConsistencyChecker.Check(proje);
+
+        Assert.True(rapor.Items.Count > temiz);
+    }
+
+    [Fact]
+    public void AnchorFreeLengthMustReachBeyondTheActiveWedge()
+    {
+        var proje = Proje();
+        var bolge = AnchorFreeZoneCalculator.Build(proje, proje.ActiveSection);
+
+        double? sig = AnchorFreeZoneCalculator.RequiredFreeLength(bolge, 1.0, 15.0);
+        double? derin = AnchorFreeZoneCalculator.RequiredFreeLength(bolge, 5.0, 15.0);
+
+        Assert.True(bolge.WedgeAngleDegrees > 45.0);
+        Assert.True(sig > derin);
+        Assert.True(AnchorFreeZoneCalculator.SuggestedFreeLength(bolge, 1.0, 15.0) >= sig);
+    }
+
+    [Fact]
+    public void OverallStabilityRequestHoldsWallSoilAndAnchors()
+    {
+        var proje = Proje();
+        var kesit = proje.ActiveSection;
+        kesit.Anchors.Add(AnchorModel.CreateDefault(1, 2.0));
+
+        var istek = OverallStabilityAdapter.Build(proje, kesit);
+
+        Assert.Equal(1 + proje.SoilFor(kesit).Count, istek.Materials.Count);
+        Assert.Single(istek.Reinforcements);
+        Assert.Equal(-kesit.Excavation.Height, istek.Geometry.ExcavationY);
+        Assert.Contains(istek.Assignments, a => a.MaterialIndex == 0);
+    }
+
+    [Fact]
+    public void EmbedmentCheckRunsOnACantileverWall()
+    {
+        var proje = Proje();
+
+        var sonuc = EmbedmentCheckEngine.Calculate(proje, proje.ActiveSection);
+
+        Assert.True(sonuc.Available);
+        Assert.Equal(6.0, sonuc.ExcavationDepth, 3);
+    }
+
+    [Fact]
+    public void SettlementEnvelopeIsGivenBehindTheWall()
+    {
+        var proje = Proje();
+
+        var sonuc = CloughORourkeSettlement.Calculate(proje, proje.ActiveSection);
+
+        Assert.True(sonuc.Available);
+        Assert.True(sonuc.MaximumSettlement > 0);
+    }
+
+    [Fact]
+    public void CappingBeamDesignFindsBarsForItsLoad()
+    {
+        var sonuc = new CappingBeamEngine().Analyze(new CappingBeamInput { MdKnm = 150, VdKn = 120 });
+
+        Assert.True(sonuc.DesignMdKnm >= 150);
+        Assert.True(sonuc.TopBottomBars.Found);
+    }
+
+    [Fact]
+    public void DxfDrawingHoldsTheWallAndAnchorLayers()
+    {
+        var proje = Proje();
+        proje.ActiveSection.Anchors.Add(AnchorModel.CreateDefault(1, 2.0));
+        string yol = Path.Combine(Path.GetTempPath(), "iksa_test_" + Guid.NewGuid().ToString("N") + ".dxf");
+        try
+        {
+            new ShoringDxfBuilder(proje).Save(yol);
+            string dxf = File.ReadAllText(yol);
+
+            Assert.Contains("ENTITIES", dxf);
+            Assert.Contains("DUVAR", dxf);
+            Assert.Contains("ANKRAJ", dxf);
+            Assert.Contains("EOF", dxf);
+        }
+        finally { File.Delete(yol); }
+    }
+
+    [Fact]
+    public void PlaxisWallGeometryIsWrittenWithItsCoordinates()
+    {
+        var proje = Proje();
+        var kesit = proje.ActiveSection;
+        var olcu = PlaxisGeometryExport.ComputeModelDimensions(proje, kesit);
+
+        var satirlar = PlaxisGeometryExport.BuildWallGeometry(olcu);
+
+        string dip = olcu.WallBottomYM.ToString("0.####", System.Globalization.CultureInfo.InvariantCulture);
+        Assert.NotEmpty(satirlar);
+        Assert.Contains(satirlar, s => s.Contains(dip));
+    }
+
+    [Fact]
+    public void WordReportIsADocxWithTheBlocksAndImages()
+    {
+        var icerik = new ReportContent { Title = "Iksa", Subtitle = "Test" };
+        icerik.Blocks.Add(ReportBlock.H1("Kesit 1"));
+        icerik.Blocks.Add(ReportBlock.Table(new[] { "A", "B" }, new[] { (System.Collections.Generic.IReadOnlyList<string>)new[] { "1", "2" } }));
+        icerik.Blocks.Add(ReportBlock.Figure(SemaPng.Uret(SemaKimlik.DonmeKonsol)!));
+        string yol = Path.Combine(Path.GetTempPath(), "iksa_test_" + Guid.NewGuid().ToString("N") + ".docx");
+        try
+        {
+            ReportDocumentWriter.Write(yol, icerik);
+
+            using var zip = ZipFile.OpenRead(yol);
+            var belge = zip.GetEntry("word/document.xml");
+            Assert.NotNull(belge);
+            using var okuyucu = new StreamReader(belge!.Open());
+            Assert.Contains("Kesit 1", okuyucu.ReadToEnd());
+            Assert.Contains(zip.Entries, e => e.FullName.StartsWith("word/media/", StringComparison.Ordinal));
+        }
+        finally { File.Delete(yol); }
+    }
+
+    [Fact]
+    public void WallTypeAliasesMeetOnOneValue()
+    {
+        Assert.Equal(WallType.BoredPile, WallType.BoredPileWall);
+        Assert.Equal(WallType.SoldierPile, WallType.BerlinWall);
+        Assert.NotEqual(WallType.DiaphragmWall, WallType.DiaphragmWallU);
+        Assert.Equal(SurchargeType.Strip, SurchargeType.Stride);
+    }
+}
