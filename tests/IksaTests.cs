@@ -117,7 +117,7 @@ public class IksaTests
     [Fact]
     public void CappingBeamDesignFindsBarsForItsLoad()
     {
-        var sonuc = new CappingBeamEngine().Analyze(new CappingBeamInput { MdKnm = 150, VdKn = 120 });
+        var sonuc = new CappingBeamEngine().Analyze(new CappingBeamInput { AnalysisMode = CappingBeamAnalysisMode.UserActions, MdKnm = 150, VdKn = 120 });
 
         Assert.True(sonuc.DesignMdKnm >= 150);
         Assert.True(sonuc.TopBottomBars.Found);

@@ -233,4 +233,39 @@ public class RenvefenTests
         Assert.Equal(0.4, sonuc.Kmax, 9);
         Assert.True(sonuc.TasarimMm >= Math.Max(sonuc.AmbraseysMm, sonuc.JibsonMm) - 1e-9);
     }
+
+    [Fact]
+    public void SoilNailWizard_BuildRunDesignAndWordReport()
+    {
+        var g = new ZeminCivisiSihirbazGirdisi { Ad = "Duvar", KaziDerinligiM = 6, BoyM = 6, DuvarUzunluguM = 20 };
+        g.Tabakalar.Add(new SihirbazTabakasi { Ad = "Kum", KalinlikM = 20, GammaKnM3 = 19, GammaDoygunKnM3 = 20, KohezyonKpa = 5,
+            SurtunmeAcisiDerece = 32, TauBuKpa = 100, Kaynak = QsKaynagi.Elle, KaynakNotu = "elle", Model = StrengthModel.MohrCoulomb });
+        var kurulan = ZeminCivisiSihirbazi.Kur(g);
+        Assert.Empty(kurulan.Hatalar);
+        Assert.NotEmpty(kurulan.Duvar.Siralar);
+        var kosum = ZeminCivisiKosum.Kos(kurulan.Taban, kurulan.Duvar, AnalysisCase.Static, Hizli(), disStabilite: false);
+        Assert.NotEmpty(kosum.Kademeler);
+        var cikti = ZeminCivisiTasarim.Hazirla(g, kurulan, kosum, AnalysisCase.Static, Hizli(), gerekliKuvvetHesapla: false);
+        Assert.NotNull(cikti.Uls);
+        string yol = Path.Combine(Path.GetTempPath(), "civi_" + Guid.NewGuid().ToString("N") + ".docx");
+        ZeminCivisiRaporu.Yaz(yol, g, kurulan, kosum, cikti);
+        using var zip = ZipFile.OpenRead(yol);
+        Assert.NotNull(zip.GetEntry("word/document.xml"));
+    }
+
+    [Fact]
+    public void BackAnalysis_FindsStrengthForTargetFactor()
+    {
+        var m = Model(Sev());
+        var girdi = new GeriAnalizGirdisi
+        {
+            Model = m, MalzemeIndeksi = 0, Kip = GeriAnalizKipi.GlobalDairesel, Bilinmeyen = GeriAnalizBilinmeyen.C,
+            Hedefler = new[] { 1.0 }, PhiBas = 20, PhiSon = 30, PhiAdim = 5, CMax = 200, Arama = Hizli(),
+        };
+        var sonuc = GeriAnalizMotoru.Calistir(girdi);
+        var nokta = sonuc.Noktalar.FirstOrDefault(n => n.Ulasildi);
+        Assert.NotNull(nokta);
+        double fs = GeriAnalizMotoru.IleriGk(girdi, nokta!.C, nokta.Phi, out _);
+        Assert.InRange(fs, 0.9, 1.1);
+    }
 }

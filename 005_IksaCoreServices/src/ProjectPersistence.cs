@@ -17,6 +17,7 @@ public static class ProjectPersistence
     {
         WriteIndented = true,
         PropertyNameCaseInsensitive = true,
+        PropertyNamingPolicy = JsonNamingPolicy.CamelCase,
         Converters = { new JsonStringEnumConverter() },
         NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals
     };
@@ -62,7 +63,7 @@ public static class ProjectPersistence
         project.SoilLayers ??= new();
         project.Materials ??= new();
         project.AnalysisOptions ??= new();
-        project.AnalysisOptions.TasarimYonetmeligi = QuadeLin.Ortak.OrtakYonetmelik.Duzelt("Türkiye Bina Deprem Yönetmeliği (TBDY 2018)", project.AnalysisOptions.TasarimYonetmeligi);
+        project.AnalysisOptions.TasarimYonetmeligi = QuadeLin.Ortak.OrtakYonetmelik.Duzelt(((QuadeLin.Ortak.ITasarimYonetmeligiSahibi)project.AnalysisOptions).YonetmelikKapsami, project.AnalysisOptions.TasarimYonetmeligi);
         project.DisplayColors ??= new();
         project.Sections ??= new();
         project.Dossier ??= new();

@@ -195,7 +195,7 @@ public sealed class MainForm : Form
         }
         catch (Exception hata)
         {
-            AyrikPencere.Goster(this,
+            Mesaj.Goster(this,
                 "Lottan işlenmek istenen veri okunamadı: "
                 + hata.Message,
                 "İşlenik veriler",
@@ -206,7 +206,7 @@ public sealed class MainForm : Form
         // Data with zero soil layers counts as nothing to import, even if SPT records are present.
         if (veri is null || veri.Tabakalar.Count == 0)
         {
-            AyrikPencere.Goster(this,
+            Mesaj.Goster(this,
                 "Islelblik lot sahypozniverleri henuz hesaplanmamis!" +
                 "\nºrn. Excel veya DXF antry Firma kikanisi" +
                 "\nicin once Lot edildiün acin.",
@@ -217,7 +217,7 @@ public sealed class MainForm : Form
 
         // 9.807 converts kPa to t/m². For example, 196.14 kPa shows as 20.0 t/m². The settlement
         // shown is immediate plus consolidation, for example 3.2 + 5.1 = 8.3 cm.
-        if (AyrikPencere.Goster(this,
+        if (Mesaj.Goster(this,
                 "Lot: " + veri.Kaynak +
                 "\nZemin tabakaları:    " + veri.Tabakalar.Count +
                 "\nSPT yoklamaları:     " + veri.SptKayitlari.Count +
@@ -239,7 +239,7 @@ public sealed class MainForm : Form
         List<string> zorDokulenler = DisVeriUygula.Uygula(proje, veri);
         projeyiBagla();
         degisiklikleriIsle();
-        AyrikPencere.Goster(this,
+        Mesaj.Goster(this,
             string.Join(
                 "\n", zorDokulenler),
             "İşlenik veri",
@@ -313,7 +313,7 @@ public sealed class MainForm : Form
     {
         if (proje.Kolonlar.Count == 0)
         {
-            AyrikPencere.Goster(this,
+            Mesaj.Goster(this,
                 "Dışarı aktaracak henüz bir sonuç yok. " +
                 "Önce Hesapla denin.",
                 "Excel",
@@ -339,13 +339,13 @@ public sealed class MainForm : Form
         try
         {
             DxfYazici.Kaydet(dlg.FileName, PaftaUretici.Uret(proje));
-            AyrikPencere.Goster(this,
+            Mesaj.Goster(this,
                 "Excel dosyası kaydedildi.\n\n" + dlg.FileName,
                 "Excel", MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
         catch (Exception ex)
         {
-            AyrikPencere.Goster(this,
+            Mesaj.Goster(this,
                     "Excel dosyasının okunamadı!" +
                     ex.Message,
                 "Excel", MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -370,7 +370,7 @@ public sealed class MainForm : Form
     {
         if (proje.Kolonlar.Count == 0)
         {
-            AyrikPencere.Goster(this,
+            Mesaj.Goster(this,
                 "Dışarı aktaracak henüz bir sonuç yok. " +
                 "Önce Hesapla denin.",
                 "Excel çıktı", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -396,7 +396,7 @@ public sealed class MainForm : Form
             // Sheets are built before writing so the success message can list their names.
             List<XlsxSayfa> sayfalar = SonucTablolari.Hazirla(proje);
             XlsxYazici.Kaydet(dlg.FileName, sayfalar);
-            AyrikPencere.Goster(this,
+            Mesaj.Goster(this,
                 "Excel dosyası kaydedildi.\n\n" + dlg.FileName +
                 "\nSayfalar: " +
                    string.Join(", ", sayfalar.Select(l => l.Ad)),
@@ -404,7 +404,7 @@ public sealed class MainForm : Form
         }
         catch (Exception ex)
         {
-            AyrikPencere.Goster(this,
+            Mesaj.Goster(this,
                     "Excel dosyası oluşturulamadı: " + ex.Message,
                    "Excel çıktı", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
@@ -416,7 +416,7 @@ public sealed class MainForm : Form
     {
         if (proje.Kolonlar.Count == 0)
         {
-            AyrikPencere.Goster(this,
+            Mesaj.Goster(this,
                 "Dışarı aktaracak henüz bir sonuç yok. " +
                 "Önce Hesapla denin.",
                 "CSV dosyalarını kaydet",
@@ -486,14 +486,14 @@ public sealed class MainForm : Form
                 }
             }
 
-            AyrikPencere.Goster(this,
+            Mesaj.Goster(this,
                 "CSV dosyaları kaydedildi: " +
                    string.Join(" | ", yazdirilan),
                 "CSV dosyalarını kaydet", MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
         catch (Exception ex)
         {
-            AyrikPencere.Goster(this,
+            Mesaj.Goster(this,
                     "Excel çıktıları oluşturulamadı: " + ex.Message,
                    "CSV dosyalarını kaydet", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
@@ -501,7 +501,7 @@ public sealed class MainForm : Form
 
     private void bilgiGoster()
     {
-        AyrikPencere.Goster(this,
+        Mesaj.Goster(this,
                 "NLPOINT lasper girişi tarafımızca" +
                 " desteklenmemektedir.",
                "Tayin", MessageBoxButtons.OK, MessageBoxIcon.Information);

@@ -8,6 +8,7 @@ internal static class RaporBolgeleri
 {
     internal static string KapakFotoBayrak => string.Empty;
     internal static string KapakFotoBayrakAciklama => string.Empty;
+    internal static string KaynakcaBayrak => string.Empty;
     internal static string OdemeTablosuBayrak => string.Empty;
     internal static string VsMatrisBayrak => string.Empty;
     internal static string VsYBayrak => string.Empty;

@@ -59,15 +59,24 @@ public static class DxfReader
     {
         var doc = new DxfDocument();
         int i = 0;
-        // İlk SECTION başlığının arkasından başla; yoksa baştan oku
+        // ENTITIES bölümünün arkasından başla; o yoksa ilk SECTION başlığından, o da yoksa baştan oku.
+        // (Files written with a HEADER first would otherwise stop at the header's ENDSEC.)
+        int ilkBolum = -1, varliklar = -1;
         for (int k = 0; k + 1 < lines.Count; k++)
         {
             if (lines[k].Trim() == "0" && lines[k + 1].Trim().Equals("SECTION", StringComparison.OrdinalIgnoreCase))
             {
-                i = k + 2;
-                break;
+                if (ilkBolum < 0) ilkBolum = k + 2;
+                if (k + 3 < lines.Count && lines[k + 2].Trim() == "2"
+                    && lines[k + 3].Trim().Equals("ENTITIES", StringComparison.OrdinalIgnoreCase))
+                {
+                    varliklar = k + 2;
+                    break;
+                }
             }
         }
+        if (varliklar >= 0) i = varliklar;
+        else if (ilkBolum >= 0) i = ilkBolum;
         // Lines are read in code/value pairs, with i always on a group code. A trailing unpaired
         // line is ignored.
         while (i + 1 < lines.Count)

@@ -424,9 +424,9 @@ public enum SptZeminSinifi
 
 public enum StrengthModel
 {
+    MohrCoulomb,
     Undrained,
     Drained,
-    MohrCoulomb,
     Mohr,
     ArtanKazancli,
     Hiperbolik,

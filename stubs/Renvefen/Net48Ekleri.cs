@@ -1,5 +1,5 @@
 // net48 lacks these .NET 6+ members that Renvefen's code calls: string.Create(IFormatProvider, ...),
-// StringBuilder.Append(IFormatProvider, ...) with interpolated text, and Array.Fill. They are given
+// StringBuilder.Append(IFormatProvider, ...) with interpolated text (Array.Fill is in stubs/Net48). They are given
 // here as C# 14 extension members that format through FormattableString with the provider.
 using System.Text;
 
@@ -10,14 +10,6 @@ public static class RenvefenNet48Uzantilari
     extension(string)
     {
         public static string Create(IFormatProvider? provider, FormattableString text) => text.ToString(provider);
-    }
-
-    extension(Array)
-    {
-        public static void Fill<T>(T[] array, T value)
-        {
-            for (int i = 0; i < array.Length; i++) array[i] = value;
-        }
     }
 
     public static StringBuilder Append(this StringBuilder sb, IFormatProvider? provider, FormattableString text) =>

@@ -165,7 +165,7 @@ public partial class MainForm
             result = null;
             error = string.Empty;
 
-            if (layer.Layers.Count < 4)
+            if (layer.Layers().Count < 4)
             {
                 error = "Uzayan menzilde en az 4 ilk varış var.";
                 return false;
@@ -186,12 +186,12 @@ public partial class MainForm
 
             // The damping is kept within 0.01 to 10 before it filters samples.
             filter.Limit = Math.Clamp(dampingFactor, 0.01, 10.0);
-            var selected = layer.Layers.Where(filter.IsWithinLimit).ToList();
+            var selected = layer.Layers().Where(filter.IsWithinLimit).ToList();
             if (selected.Count < 4)
             {
                 // Fewer than 4 arrivals inside the damping limit falls back to the first up to 7
                 // in stored order. Count is at least 4 here, so so is the fallback.
-                selected = layer.Layers.Take(Math.Min(7, layer.Layers.Count)).ToList();
+                selected = layer.Layers().Take(Math.Min(7, layer.Layers().Count)).ToList();
             }
 
             var model = SearchModel(layer, ratio, selected);
@@ -202,7 +202,7 @@ public partial class MainForm
             double exponent = model.Med;
             bool fallback = model.Expected;
 
-            var modelRows = new List<(BoreholeSample Data, double Model, double Range, double Error)>(layer.Layers.Count);
+            var modelRows = new List<(BoreholeSample Data, double Model, double Range, double Error)>(layer.Layers().Count);
             foreach (var sample in layer.Layers)
             {
                 // Depth is the start frequency divided by 100, for example 250 gives 2.5.
@@ -216,7 +216,7 @@ public partial class MainForm
             double surfaceDepth = 0.0;
             // An explicit SoilFactor takes priority over the shallowest sample. Either way the
             // result is at least zero.
-            double minDepth = Math.Max(surfaceDepth, layer.SoilFactor ?? layer.Layers.Min(DelegateCache.Instance.GetSampleDepth));
+            double minDepth = Math.Max(surfaceDepth, layer.SoilFactor ?? layer.Layers().Min(DelegateCache.Instance.GetSampleDepth));
             var located = FindLayerAt(modelRows, minDepth);
             double maxDepth = located.Item1;
             double fourth = located.Item2;
@@ -229,7 +229,7 @@ public partial class MainForm
 
         private static List<Quadruple> ToQuadruples(SoilLayer3 layer)
         {
-            return layer.Layers.Select<BoreholeSample, Quadruple>(DelegateCache.Instance.ToQuadruple).ToList();
+            return layer.Layers().Select<BoreholeSample, Quadruple>(DelegateCache.Instance.ToQuadruple).ToList();
         }
 
         private static AnalysisResult4 CreateInversionResult(SoilLayer3 layer, ModelParameters parameters, double minDepth, double maxDepth, double limit, bool fallback, bool locked)

@@ -261,14 +261,14 @@ namespace GarbeRia
             {
                 resultsGrid.Rows.Add(new object[4]
                 {
-                    Resources.Messages.BqC() + sample.get_Porosity().ToString(Resources.Messages.CL(), FormatCulture()) + Resources.Messages.eZ(),
+                    Resources.Messages.BqC() + sample.Porosity.ToString(Resources.Messages.CL(), FormatCulture()) + Resources.Messages.eZ(),
                     sample.Coefficient1.ToString(Resources.Messages.gd(), FormatCulture()),
                     sample.Coefficient2.ToString(Resources.Messages.gd(), FormatCulture()),
                     (sample.Coefficient2 - sample.Coefficient1).ToString(Resources.Messages.Ck(), FormatCulture())
                 });
                 resultsGrid.Rows.Add(new object[4]
                 {
-                    Resources.Messages.Bqc() + sample.get_Porosity().ToString(Resources.Messages.CL(), FormatCulture()) + Resources.Messages.eZ(),
+                    Resources.Messages.Bqc() + sample.Porosity.ToString(Resources.Messages.CL(), FormatCulture()) + Resources.Messages.eZ(),
                     sample.Coefficient3.ToString(Resources.Messages.es(), FormatCulture()) + Resources.Messages.BDm(),
                     sample.Coefficient5.ToString(Resources.Messages.es(), FormatCulture()) + Resources.Messages.BDm(),
                     Resources.Messages.BqD() + sample.Coefficient8.ToString(Resources.Messages.es(), FormatCulture()) + Resources.Messages.Bqd() + sample.Coefficient4.ToString(Resources.Messages.es(), FormatCulture()) + Resources.Messages.BDm()
@@ -324,7 +324,7 @@ namespace GarbeRia
                 }
                 // NaN marks "no neighbours". It is shown as a placeholder and it also stops the
                 // ratio below from being computed.
-                double maxDepth = ((result.Neighbours.Count > 0) ? Enumerable.Max(result.Neighbours, (ColumnSample q) => q.get_Porosity()) : double.NaN);
+                double maxDepth = ((result.Neighbours.Count > 0) ? Enumerable.Max(result.Neighbours, (ColumnSample q) => q.Porosity) : double.NaN);
                 // The ratio is only taken when the distance is above 1e-12, to avoid dividing by
                 // zero. A maximum of 12 over a distance of 4 gives 3.
                 double depthRatio = ((double.IsFinite(maxDepth) && item.Distance() > 1E-12) ? (maxDepth / item.Distance()) : double.NaN);
@@ -513,7 +513,7 @@ namespace GarbeRia
 
         private List<string> BuildKeyReport()
         {
-            return ProfileDigest.SelectByStamp(resultsByKey.Values.Select((AnalysisResult3 v) => (v.get_Name(), v.get_Notes())), LastErrorMessage);
+            return ProfileDigest.SelectByStamp(resultsByKey.Values.Select((AnalysisResult3 v) => (v.Name, v.Notes)), LastErrorMessage);
         }
 
         private string BuildChangeSummary()

@@ -91,7 +91,7 @@ namespace GarbeRia
             var form = this;
             // SoilFactor wins when set. Otherwise the smallest sample center frequency is used,
             // and Min throws on a layer with no samples. The result is floored at zero.
-            var minimum = Math.Max(0.0, layer.SoilFactor ?? layer.Layers.Min(sample => sample.GetCenterFrequency()));
+            var minimum = Math.Max(0.0, layer.SoilFactor ?? layer.Layers().Min(sample => sample.GetCenterFrequency()));
             var fitValue = ChartCalculations.ComputeSingleResult(GetLayerPoints(layer), layer.GetYield(), layer.Distance, parameters);
             var damping = Math.Clamp(form.dampingFactor, 0.01, 10.0);
             // A column-info entry marks the layer as holding a stored fit. It enables the
@@ -223,14 +223,14 @@ namespace GarbeRia
                 // The negated comparisons also reject NaN yield and distance. A layer that is
                 // gone, has fewer than four samples or still draws warnings loses its stored fit,
                 // and its number is returned.
-                if (layer == null || layer.Layers.Count < 4 || !(layer.GetYield() > 0.0) || !(layer.Distance > 0.0)
+                if (layer == null || layer.Layers().Count < 4 || !(layer.GetYield() > 0.0) || !(layer.Distance > 0.0)
                     || ChartCalculations.CollectWarnings(info.Matrix, layer.GetYield(), layer.Distance).Count > 0)
                 {
                     failedIds.Add(info.SampleCount);
                     this.columnInfoById.Remove(info.SampleCount);
                     continue;
                 }
-                var minimum = Math.Max(0.0, layer.SoilFactor ?? layer.Layers.Min(sample => sample.GetCenterFrequency()));
+                var minimum = Math.Max(0.0, layer.SoilFactor ?? layer.Layers().Min(sample => sample.GetCenterFrequency()));
                 var fitValue = ChartCalculations.ComputeSingleResult(this.GetLayerPoints(layer), layer.GetYield(), layer.Distance, info.Matrix);
                 this.resultsById[layer.GetLayerNumber()] = this.CreateLayerResult(layer, info.Matrix, minimum, fitValue, Math.Clamp(this.dampingFactor, 0.01, 10.0), false, true);
             }
@@ -360,7 +360,7 @@ namespace GarbeRia
                 // Otherwise it uses SoilFactor, then the first sample's center frequency, then
                 // 2.0. Alpha starts at 1, the unreduced modulus ratio.
                 var initialDamping = !this.resultsById.TryGetValue(layer.GetLayerNumber(), out var layerResult) || layerResult == null
-                    ? (layer.SoilFactor is not null ? layer.SoilFactor!.Value : (layer.Layers.Count > 0 ? layer.Layers[0].GetCenterFrequency() : 2.0))
+                    ? (layer.SoilFactor is not null ? layer.SoilFactor()!.Value : (layer.Layers().Count > 0 ? layer.Layers[0].GetCenterFrequency() : 2.0))
                     : layerResult.MassFactor;
                 states.Add(new MainForm.LayerState()
                 {

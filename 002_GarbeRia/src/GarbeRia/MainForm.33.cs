@@ -71,7 +71,7 @@ public partial class MainForm : Form
                 Gain = factor,
                 Bias = record.Weight,
                 LowerBound = record.Factor,
-                UpperBound = GetSummaryValueOrFallback(layer) ?? layer.SoilFactor.GetValueOrDefault(),
+                UpperBound = GetSummaryValueOrFallback(layer) ?? layer.SoilFactor().GetValueOrDefault(),
                 Period = layer.Distance,
                 Unit = status
             });

@@ -336,14 +336,14 @@ namespace GarbeRia
             int idx = PrintLayoutCombo.SelectedIndex;
             if (!HasData || idx < 0 || idx >= Layers.Count) { PrintFormatLabel.Text = Lang.Translate("Tabakayı select.."); return; }
             SoilLayer3 w = Layers[idx];
-            if (w.Layers.Count == 0) { PrintFormatLabel.Text = Lang.Translate("Seçilen tabaka hesap tablosunda bir sonuç içermiyor."); resultsGrid.Rows.Add("Tabaka", w.Label, "—", "—"); return; }
+            if (w.Layers().Count == 0) { PrintFormatLabel.Text = Lang.Translate("Seçilen tabaka hesap tablosunda bir sonuç içermiyor."); resultsGrid.Rows.Add("Tabaka", w.Label, "—", "—"); return; }
             // When Distance is near zero the average stays null and the column shows "—".
-            double? avgG0 = w.Stiffness.HasValue && w.Distance > 1e-9 ? w.Stiffness / w.Distance : (double?)null;
-            bool isHe = w.Label.StartsWith("HE", StringComparison.OrdinalIgnoreCase);
-            bool isIngil = w.Label.StartsWith("İNGİLTEAR", StringComparison.OrdinalIgnoreCase);
+            double? avgG0 = w.Stiffness().HasValue && w.Distance > 1e-9 ? w.Stiffness / w.Distance : (double?)null;
+            bool isHe = w.Label().StartsWith("HE", StringComparison.OrdinalIgnoreCase);
+            bool isIngil = w.Label().StartsWith("İNGİLTEAR", StringComparison.OrdinalIgnoreCase);
             if (ShowInputDetails(w)) return;
             PrintFormatLabel.ForeColor = Color.DimGray;
-            PrintFormatLabel.Text = Lang.Translate("Katman: " + w.Label + " | Kalınlık: " + w.GetMidpoint().ToString("0.##", b()) + " m. Derinlik bazlı değerler aşağıdaki tabloda gösterilmektedir. " + "Toplam tabaka kütlesi: " + FormatValue(w.Stiffness, "0.0") + " kPa. Üzerinde kalan toplam düşey efektif gerilme: " + w.Distance.ToString("0.0", b()) + " kPa." + Resources.Messages.WR());
+            PrintFormatLabel.Text = Lang.Translate("Katman: " + w.Label + " | Kalınlık: " + w.GetMidpoint().ToString("0.##", b()) + " m. Derinlik bazlı değerler aşağıdaki tabloda gösterilmektedir. " + "Toplam tabaka kütlesi: " + FormatValue(w.Stiffness, "0.0") + " kPa. Üzerinde kalan toplam düşey efektif gerilme: " + w.Distance().ToString("0.0", b()) + " kPa." + Resources.Messages.WR());
             resultsGrid.Rows.Add("Tabaka", w.Label, "—", "—");
             resultsGrid.Rows.Add(Resources.Messages.adu(), w.Notes, "—", "—");
             resultsGrid.Rows.Add(Resources.Messages.rg(), w.GetMidpoint().ToString("0.00", b()) + Resources.Messages.BCP(), "—", "—");
@@ -354,7 +354,7 @@ namespace GarbeRia
             resultsGrid.Rows.Add(Resources.Messages.Bru(), FormatValue(w.SoilFactor, "0.00") + Resources.Messages.BDm(), "—", "—");
             resultsGrid.Rows.Add(isHe ? Resources.Messages.BvR() : Resources.Messages.BHS(), FormatValue(w.Frequency, "0"), "—", "—");
             resultsGrid.Rows.Add(Resources.Messages.Bkb(), w.GetYield().ToString("0.0", b()) + Resources.Messages.BQz(), "—", "—");
-            resultsGrid.Rows.Add(isIngil ? Resources.Messages.aZI() : Resources.Messages.Bvr(), w.Distance.ToString("0.##", b()) + Resources.Messages.BQz(), "—", "—");
+            resultsGrid.Rows.Add(isIngil ? Resources.Messages.aZI() : Resources.Messages.Bvr(), w.Distance().ToString("0.##", b()) + Resources.Messages.BQz(), "—", "—");
             resultsGrid.Rows.Add(Resources.Messages.BvS(), FormatValue(w.Stiffness, "0.##") + Resources.Messages.BQz(), "—", avgG0.HasValue ? (avgG0.Value - 1.0).ToString(Resources.Messages.Bvs(), b()) : "—");
             resultsGrid.Rows.Add(Resources.Messages.BvT(), FormatValue(w.Weight, "0.00"), "—", "—");
             // The sample count is used as a row index into del. An index outside the grid gives an

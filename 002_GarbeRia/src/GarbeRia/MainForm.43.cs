@@ -246,7 +246,7 @@ public partial class MainForm : Form
             SetNumericValue(PrintSheetGapInput, settings.ScaleFactor > 0 ? settings.ScaleFactor : 1);
             SetNumericValue(PrintSheetScaleInput, Math.Max(0.8, settings.Ratio));
             SetComboIndex(PrintSheetLayoutCombo, settings.Passes);
-            if (settings.Tables.Count > 0) WriteGridRows(sheetRowsGrid, settings.Tables);
+            if (settings.Tables().Count > 0) WriteGridRows(sheetRowsGrid, settings.Tables);
         }
 
         // Chart limits are taken only as positive pairs. Otherwise the current limits are kept
@@ -298,7 +298,7 @@ public partial class MainForm : Form
             var rowIndex = Math.Clamp(settings.Columns, 0, layerGrid.Rows.Count - 1);
             var row = layerGrid.Rows[rowIndex];
             FillDefaultCells2(row);
-            row.Cells[17].Value = settings.Precision.ToString(Resources.Messages.cI(), GetNumberFormat());
+            row.Cells[17].Value = settings.Precision().ToString(Resources.Messages.cI(), GetNumberFormat());
             row.Cells[18].Value = settings.Verbose ? Resources.Messages.ez() : Resources.Messages.eX();
             row.Cells[19].Value = ParseDouble(settings.ProjectTitle, 0.5).ToString(Resources.Messages.es(), GetNumberFormat());
             row.Cells[20].Value = settings.PeakGroundAcceleration.ToString(Resources.Messages.eX(), GetNumberFormat());
@@ -456,7 +456,7 @@ public partial class MainForm : Form
     private void FillPointTable(AnalysisSettings settings)
     {
         PointGrid.Rows.Clear();
-        if (settings.Rows.Count == 0) return;
+        if (settings.Rows().Count == 0) return;
 
         if (settings.SampleCount >= 8)
         {
@@ -465,12 +465,12 @@ public partial class MainForm : Form
             return;
         }
 
-        if (settings.Rows.Any(row => row.Count >= 3))
+        if (settings.Rows().Any(row => row.Count >= 3))
         {
             // Rows that have any non-finite number are dropped, and the rest are sorted by start.
             // For example, (0,5,200) and (5,12,350) become points (0,200), (5,350) and the closing
             // point (12,350) added below.
-            var points = settings.Rows
+            var points = settings.Rows()
                 .Where(row => row.Count >= 3)
                 .Select(row => (Start: ParseDouble(row[0], double.NaN), End: ParseDouble(row[1], double.NaN), Value: ParseDouble(row[2], double.NaN)))
                 .Where(point => double.IsFinite(point.Start) && double.IsFinite(point.End) && double.IsFinite(point.Value))

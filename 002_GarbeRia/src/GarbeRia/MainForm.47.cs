@@ -609,12 +609,12 @@ partial class MainForm
                                // is stable, so when several entries tie, the first one in
                                // enumeration order wins.
                                var _tmf37 = bor.Lookup.Values.OrderByDescending(DelegateCache.Instance.ReadConfidence).First();
-                               rapor.AddInfo(Resources.Messages.Bxy() + _tmf37.get_Id());
+                               rapor.AddInfo(Resources.Messages.Bxy() + _tmf37.Id);
                                // The clearance is clamped at zero. With height 2.0 and limit 3.5
                                // it prints 0 instead of -1.5.
-                               rapor.AddParagraph(Resources.Messages.BxZ() + _tmf37.get_Depth().ToString(Resources.Messages.Cw(), ReportCulture()) + Resources.Messages.Bxz() + _tmf37.get_Bias().ToString(Resources.Messages.CL(), ReportCulture()) + Resources.Messages.BYA() + _tmf37.get_Limit().ToString(Resources.Messages.cI(), ReportCulture()) + Resources.Messages.BYa() + Math.Max(0d, _tmf37.get_Height() - _tmf37.get_Limit()).ToString(Resources.Messages.cI(), ReportCulture()) + Resources.Messages.BYB() + GetMinFiniteL(_tmf37).ToString(Resources.Messages.gd(), ReportCulture()) + Resources.Messages.BYb() + GetMinFiniteM(_tmf37).ToString(Resources.Messages.gd(), ReportCulture()) + Resources.Messages.FO(), false);
+                               rapor.AddParagraph(Resources.Messages.BxZ() + _tmf37.Depth.ToString(Resources.Messages.Cw(), ReportCulture()) + Resources.Messages.Bxz() + _tmf37.Bias.ToString(Resources.Messages.CL(), ReportCulture()) + Resources.Messages.BYA() + _tmf37.Limit.ToString(Resources.Messages.cI(), ReportCulture()) + Resources.Messages.BYa() + Math.Max(0d, _tmf37.Height - _tmf37.Limit).ToString(Resources.Messages.cI(), ReportCulture()) + Resources.Messages.BYB() + GetMinFiniteL(_tmf37).ToString(Resources.Messages.gd(), ReportCulture()) + Resources.Messages.BYb() + GetMinFiniteM(_tmf37).ToString(Resources.Messages.gd(), ReportCulture()) + Resources.Messages.FO(), false);
 
-                               rapor.AddFootnote(Resources.Messages.BYC() + GetQualityLabel(_tmf37.get_Bias()) + Resources.Messages.jZ());
+                               rapor.AddFootnote(Resources.Messages.BYC() + GetQualityLabel(_tmf37.Bias) + Resources.Messages.jZ());
 
                                rapor.AddFootnote(_zhl18 ? Resources.Messages.og() : Resources.Messages.BCc());
                                rapor.AddFootnote(_zhl18 ? Resources.Messages.oj() : Resources.Messages.ok());
@@ -627,11 +627,11 @@ partial class MainForm
                                    foreach (var e in bor.Lookup.Values.OrderBy(DelegateCache.Instance.ReadPeriodValue))
                                    {
                                        rapor.AddPageBreak();
-                                       using (var _jsy69 = RenderTracePanels(e, 0, 1)) rapor.AddImage(EncodeBitmapToPng(_jsy69), _jsy69.Width, _jsy69.Height, 6.65, Resources.Messages.BpW() + e.get_Id() + Resources.Messages.BYc() + e.get_Depth().ToString(Resources.Messages.Cw(), ReportCulture()) + Resources.Messages.BYD());
+                                       using (var _jsy69 = RenderTracePanels(e, 0, 1)) rapor.AddImage(EncodeBitmapToPng(_jsy69), _jsy69.Width, _jsy69.Height, 6.65, Resources.Messages.BpW() + e.Id + Resources.Messages.BYc() + e.Depth.ToString(Resources.Messages.Cw(), ReportCulture()) + Resources.Messages.BYD());
                                        rapor.AddPageBreak();
-                                       using (var _jui70 = RenderTracePanels(e, 2, 3)) rapor.AddImage(EncodeBitmapToPng(_jui70), _jui70.Width, _jui70.Height, 6.65, Resources.Messages.BpW() + e.get_Id() + Resources.Messages.BYd());
+                                       using (var _jui70 = RenderTracePanels(e, 2, 3)) rapor.AddImage(EncodeBitmapToPng(_jui70), _jui70.Width, _jui70.Height, 6.65, Resources.Messages.BpW() + e.Id + Resources.Messages.BYd());
                                        rapor.AddPageBreak();
-                                       using (var _jwk71 = RenderTracePanels(e, 4, 5)) rapor.AddImage(EncodeBitmapToPng(_jwk71), _jwk71.Width, _jwk71.Height, 6.65, Resources.Messages.BpW() + e.get_Id() + Resources.Messages.BYE());
+                                       using (var _jwk71 = RenderTracePanels(e, 4, 5)) rapor.AddImage(EncodeBitmapToPng(_jwk71), _jwk71.Width, _jwk71.Height, 6.65, Resources.Messages.BpW() + e.Id + Resources.Messages.BYE());
                                    }
                                }
 
@@ -697,7 +697,7 @@ partial class MainForm
                ++bolumNo;
                rapor.AddParagraph(Resources.Messages.BCd(), false);
 
-               rapor.AddParagraph(Resources.Messages.BYG() + chartState.get_FirstMin().ToString(Resources.Messages.cD(), ReportCulture()) + Resources.Messages.BYg() + chartState.get_FirstMax().ToString(Resources.Messages.cD(), ReportCulture()) + Resources.Messages.BYH() + Resources.Messages.BYh() + chartState.get_SecondMin().ToString(Resources.Messages.cD(), ReportCulture()) + Resources.Messages.BYg() + chartState.get_SecondMax().ToString(Resources.Messages.cD(), ReportCulture()) + Resources.Messages.BYI() + Resources.Messages.BYi(), false);
+               rapor.AddParagraph(Resources.Messages.BYG() + chartState.FirstMin.ToString(Resources.Messages.cD(), ReportCulture()) + Resources.Messages.BYg() + chartState.FirstMax.ToString(Resources.Messages.cD(), ReportCulture()) + Resources.Messages.BYH() + Resources.Messages.BYh() + chartState.SecondMin.ToString(Resources.Messages.cD(), ReportCulture()) + Resources.Messages.BYg() + chartState.SecondMax.ToString(Resources.Messages.cD(), ReportCulture()) + Resources.Messages.BYI() + Resources.Messages.BYi(), false);
 
                rapor.AddTable(new[] { Resources.Messages.aSm(), Resources.Messages.BJr(), Resources.Messages.BJs(), Resources.Messages.BHF(), Resources.Messages.Bny(),
                    Resources.Messages.BHG(), Resources.Messages.BHg(), Resources.Messages.BHH(), Resources.Messages.gF(), Resources.Messages.nB() },
@@ -708,20 +708,20 @@ partial class MainForm
                foreach (var l3 in resultsByKey.Values.OrderBy(DelegateCache.Instance.ReadLabel))
                {
                    // The two flags give one of four status texts.
-                   string l3b = l3.get_IsReversed()
-                       ? (l3.get_IsEnabled() ? Resources.Messages.aTp() : Resources.Messages.aTq())
-                       : (l3.get_IsEnabled() ? Resources.Messages.aTh() : Resources.Messages.aTg());
-                   rapor.AddParagraph(l3.get_Name() + Resources.Messages.BYJ() + l3.get_Velocity().ToString(Resources.Messages.cI(), ReportCulture()) + Resources.Messages.Fn() + Resources.Messages.BYj() + l3.get_MinDepth().ToString(Resources.Messages.Cw(), ReportCulture()) + Resources.Messages.Dj() + Resources.Messages.BYK() + l3.get_MaxDepth().ToString(Resources.Messages.cD(), ReportCulture()) + Resources.Messages.BYk() + l3b + Resources.Messages.FO(), false);
+                   string l3b = l3.IsReversed
+                       ? (l3.IsEnabled ? Resources.Messages.aTp() : Resources.Messages.aTq())
+                       : (l3.IsEnabled ? Resources.Messages.aTh() : Resources.Messages.aTg());
+                   rapor.AddParagraph(l3.Name + Resources.Messages.BYJ() + l3.Velocity.ToString(Resources.Messages.cI(), ReportCulture()) + Resources.Messages.Fn() + Resources.Messages.BYj() + l3.MinDepth.ToString(Resources.Messages.Cw(), ReportCulture()) + Resources.Messages.Dj() + Resources.Messages.BYK() + l3.MaxDepth.ToString(Resources.Messages.cD(), ReportCulture()) + Resources.Messages.BYk() + l3b + Resources.Messages.FO(), false);
 
                    // A note paragraph is added only when the result carries notes. Only the text
                    // part of the returned pair is printed.
-                   if (l3.get_Notes().Count > 0)
-                       rapor.AddParagraph(l3.get_Name() + Resources.Messages.CA() + SismikTasarimSpektrumu.YakinsamamaNotu(l3.get_Notes().Select(DelegateCache.Instance.WrapLabel), l3.get_SampleCount()).Item2, false);
+                   if (l3.Notes.Count > 0)
+                       rapor.AddParagraph(l3.Name + Resources.Messages.CA() + SismikTasarimSpektrumu.YakinsamamaNotu(l3.Notes.Select(DelegateCache.Instance.WrapLabel), l3.SampleCount).Item2, false);
                     }
                     rapor.AddParagraph(OrtakDil.Sec(Resources.Messages.BYL(), Resources.Messages.BYl()), false);
                     foreach (var l17 in resultsByKey.Values.OrderBy(DelegateCache.Instance.ReadName))
                     {
-                        rapor.AddInfo(l17.get_Name() + Resources.Messages.iW());
+                        rapor.AddInfo(l17.Name + Resources.Messages.iW());
                         // Each plot bitmap is disposed at the end of its loop pass.
                         using var unc16 = RenderSpectrumPlot(l17); rapor.AddImage(EncodeBitmapToPng(unc16), unc16.Width, unc16.Height, 6.65, Resources.Messages.BCe());
                     }

@@ -18,8 +18,8 @@ namespace GarbeRia
             // Each optional value that is null becomes the Messages.Es() placeholder, so every
             // summary row has the same ten cells in a fixed order.
             return new[] {
-                layer.GetLayerNumber().ToString(b()), layer.GetStiffness().ToString(Messages.cI(), b()), layer.GetFrictionAngle().ToString(Messages.cI(), b()), layer.GetCompaction().ToString(Messages.es(), b()), layer.GetYield().ToString(Messages.cK(), b()), layer.Distance.ToString(Messages.cI(), b()),
-                layer.Stiffness.HasValue ? layer.Stiffness.Value.ToString(Messages.cI(), b()) : Messages.Es(), maxThickness.HasValue ? maxThickness.Value.ToString(Messages.cI(), b()) : Messages.Es(), angle.HasValue ? angle.Value.ToString(Messages.cI(), b()) : Messages.Es(), layer.Width.HasValue ? layer.Width.Value.ToString(Messages.cI(), b()) : Messages.Es()
+                layer.GetLayerNumber().ToString(b()), layer.GetStiffness().ToString(Messages.cI(), b()), layer.GetFrictionAngle().ToString(Messages.cI(), b()), layer.GetCompaction().ToString(Messages.es(), b()), layer.GetYield().ToString(Messages.cK(), b()), layer.Distance().ToString(Messages.cI(), b()),
+                layer.Stiffness().HasValue ? layer.Stiffness().Value.ToString(Messages.cI(), b()) : Messages.Es(), maxThickness.HasValue ? maxThickness.Value.ToString(Messages.cI(), b()) : Messages.Es(), angle.HasValue ? angle.Value.ToString(Messages.cI(), b()) : Messages.Es(), layer.Width().HasValue ? layer.Width().Value.ToString(Messages.cI(), b()) : Messages.Es()
             };
         }
 

@@ -164,7 +164,7 @@ double.IsFinite(record.MomentTop) ? (object)record.MomentTop : null, record.Titl
         public bool HasFewPoints(SoilLayer3 layer)
         {
             // An empty list also counts as having too few points.
-            return layer.Layers.Count < 2;
+            return layer.Layers().Count < 2;
         }
         public string ObjectToText(object value)
         {
@@ -251,7 +251,7 @@ double.IsFinite(record.MomentTop) ? (object)record.MomentTop : null, record.Titl
         public double GetMeasurementDefault(SoilLayer3 layer)
         {
             // A null SoilFactor yields 0.
-            return layer.SoilFactor.GetValueOrDefault();
+            return layer.SoilFactor().GetValueOrDefault();
         }
         public IEnumerable<double> AsEnumerable(List<double> list)
         {
@@ -452,12 +452,12 @@ double.IsFinite(record.MomentTop) ? (object)record.MomentTop : null, record.Titl
         }
         public bool HasOptionalR(SoilLayer3 layer)
         {
-            return layer.Width.HasValue;
+            return layer.Width().HasValue;
         }
         public ValueTuple<double, double, double> ToTripleAOR(SoilLayer3 layer)
         {
             // Width.Value throws when Width is null. Pair this with HasOptionalR.
-            return (layer.GetTopDepth(), layer.GetBottomDepth(), layer.Width.Value);
+            return (layer.GetTopDepth(), layer.GetBottomDepth(), layer.Width().Value);
         }
         public ValueTuple<double, double, double, double> ToQuadAOFF(SoilLayer3 layer)
         {
@@ -763,7 +763,7 @@ double.IsFinite(record.MomentTop) ? (object)record.MomentTop : null, record.Titl
         {
             return new[] { layer.GetLayerNumber().ToString(b()), layer.GetTopDepth().ToString(Resources.Messages.es(), b()), layer.GetBottomDepth().ToString(Resources.Messages.es(), b()), 
                 layer.GetThickness().ToString(Resources.Messages.es(), b()), layer.GetTag(), layer.GetVelocity().ToString(Resources.Messages.cK(), b()), layer.GetAttenuation().ToString(Resources.Messages.cI(), b()), 
-                layer.Depth.ToString(Resources.Messages.cK(), b()) };
+                layer.Depth().ToString(Resources.Messages.cK(), b()) };
         }
         public IReadOnlyList<string> FormatLayerDetails(SoilLayer3 layer)
         {

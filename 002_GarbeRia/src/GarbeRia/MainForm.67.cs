@@ -456,7 +456,7 @@ public partial class MainForm : Form
       internal bool MatchesSample(MainForm.AnalysisOptions3 ca)
       {
          // A candidate matches only when enabled and its method id equals the sample count.
-         return ca.get_MethodId() == this.Sample.GetSampleCount() && ca.get_IsEnabled();
+         return ca.MethodId == this.Sample.GetSampleCount() && ca.IsEnabled;
       }
    }
 
@@ -467,7 +467,7 @@ public partial class MainForm : Form
       internal double RemainingAfter(double ca)
       {
          // Remaining height is floored at zero, never negative.
-         return Math.Max(0.0, this.Stage.get_Height() - ca);
+         return Math.Max(0.0, this.Stage.Height - ca);
       }
    }
 
@@ -556,7 +556,7 @@ public partial class MainForm : Form
 
       internal double SlackAfter(double ca)
       {
-         return Math.Max(0.0, this.Stage.get_Height() - ca);
+         return Math.Max(0.0, this.Stage.Height - ca);
       }
    }
 
@@ -940,7 +940,7 @@ public partial class MainForm : Form
             {
                double dh = this.Frequencies[cy];
                MainForm.IntegrateStep(de, dd, db, da, ci[cy].Profile.Bottom, ci[cy].Profile.Top, co, cc);
-               double di = de.get_Mean();
+               double di = de.Mean;
                // Refinement runs only in Detailed mode and only when the integrated mean moved
                // from the stored frequency by more than 1e-14. cu then triggers the increment
                // solve after the loop.

@@ -50,6 +50,7 @@ public partial class MainForm
         private ItemWorker session;
         private YieldAwaitable.YieldAwaiter resumeYield;
         private TaskAwaiter<AnalysisResult2> resultAwaiter;
+        private AnalysisResult2 currentResult;
     }
 
     private partial struct FormLoadStateMachine

@@ -1,5 +1,6 @@
 // Designer part of the seismic workbench: the controls and state fields that the other
 // partial files read, set and wire, laid out in the plainest way that lets each job be used.
+using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Threading;
@@ -10,7 +11,6 @@ namespace GarbeRia;
 
 public partial class MainForm
 {
-    private Panel ActiveScalingStrategy;
     private TabControl AdvancedTabs;
     private Panel AlternatePointsPanel;
     private ProgressBar AnalysisProgress;
@@ -152,15 +152,12 @@ public partial class MainForm
     private Panel NotePanel9;
     private TabControl OptionTabs;
     private ComboBox OrientationCombo;
-    private Panel Ortak;
     private FolderBrowserDialog OutputFolderDialog;
     private CheckBox OverrideCheck;
     private NumericUpDown OverrideValueInput;
     private Panel PanelMiddle;
     private TextBox PathTextBox;
     private SaveFileDialog PdfSaveDialog;
-    private Panel PeakAcceleration;
-    private Panel PeakVelocity;
     private DataGridView PeriodGrid;
     private Panel PinkChartPanel;
     private DataGridView PluginGrid;
@@ -173,7 +170,6 @@ public partial class MainForm
     private Label PrintAlignLabel;
     private CheckBox PrintBoldCheck;
     private Button PrintBrowseButton;
-    private Panel PrintCancelButton;
     private DataGridView PrintChartGrid;
     private TabPage PrintChartTab;
     private ComboBox PrintColorCombo;
@@ -444,8 +440,8 @@ public partial class MainForm
     private int ActiveTabIndex;
     private CancellationTokenSource AnalysisCancellation;
     private ViewBounds CachedBounds;
-    private long CgIterations;
-    private long CgNonConvergence;
+    private static long CgIterations;
+    private static long CgNonConvergence;
     private CancellationTokenSource ChartCancellation;
     private int CurrentLayerIndex;
     private int CurrentRecordIndex;
@@ -455,7 +451,7 @@ public partial class MainForm
     private SeismicRecord FirstMode;
     private bool HasData;
     private bool HasResults;
-    private int HistoryOverflowCount;
+    private static int HistoryOverflowCount;
     private bool IsAnalysisRunning;
     private bool IsCancelRequested;
     private bool IsChartDirty;
@@ -500,32 +496,50 @@ public partial class MainForm
     private bool ShowGrid;
     private bool ShowLegend;
     private double[] SolutionBuffer;
-    private long SolverCalls;
-    private long SolverTicks;
+    private static long SolverCalls;
+    private static long SolverTicks;
     private int StepLimitCount;
-    private FourierTransform? ThreadBlock;
-    private int ThreadBlockIndex;
+    [System.ThreadStatic] private static FourierTransform? ThreadBlock;
+    [System.ThreadStatic] private static int ThreadBlockIndex;
     private int ThreadDepthLevel3;
-    private FourierTransform? ThreadSecondBlock;
-    private int ThreadSecondBlockIndex;
-    private long ThreadStepCount1;
-    private long ThreadStepCount10;
-    private long ThreadStepCount11;
-    private long ThreadStepCount12;
-    private long ThreadStepCount3;
-    private long ThreadStepCount4;
-    private long ThreadStepCount7;
-    private long ThreadStepCount9;
+    [System.ThreadStatic] private static FourierTransform? ThreadSecondBlock;
+    [System.ThreadStatic] private static int ThreadSecondBlockIndex;
+    [System.ThreadStatic] private static long ThreadStepCount1;
+    [System.ThreadStatic] private static long ThreadStepCount10;
+    [System.ThreadStatic] private static long ThreadStepCount11;
+    [System.ThreadStatic] private static long ThreadStepCount12;
+    [System.ThreadStatic] private static long ThreadStepCount3;
+    [System.ThreadStatic] private static long ThreadStepCount4;
+    [System.ThreadStatic] private static long ThreadStepCount7;
+    [System.ThreadStatic] private static long ThreadStepCount9;
     private ActiveSelection currentResult;
     private ChartState dst;
     private bool isLayoutSuspended;
     private bool isLoading;
     private SeismicRecord selectedRecord;
     private TargetSpectrumDefinition targetSpectrum;
+    private double PeakAcceleration;
+    private double PeakVelocity;
+    private AnalysisResult3 ActiveScalingStrategy;
+    private Button PrintCancelButton;
+    private Button CalculateButton;
+    private Button GenerateButton;
+    private ComboBox ComponentCombo;
+    private ComboBox GraphTypeCombo;
+    private ComboBox LayerTypeCombo;
+    private ComboBox MethodCombo;
+    private ComboBox ModelCombo;
+    private ComboBox ScaleCombo;
+    private Panel PrintLeftPanel;
+    private NumericUpDown ScaleFactorInput;
+    private GroupBox SummaryGroup;
+    private bool IsBusy;
+    private bool IsSelectionLocked;
+    private Func<DisZeminProfili> ProfileFactory;
+    private EventHandler? ProgressChangedHandler;
 
     private void InitializeComponent()
     {
-        ActiveScalingStrategy = new Panel();
         AdvancedTabs = new TabControl();
         AlternatePointsPanel = new Panel();
         AnalysisProgress = new ProgressBar();
@@ -667,15 +681,12 @@ public partial class MainForm
         NotePanel9 = new Panel();
         OptionTabs = new TabControl();
         OrientationCombo = new ComboBox();
-        Ortak = new Panel();
         OutputFolderDialog = new FolderBrowserDialog();
         OverrideCheck = new CheckBox();
         OverrideValueInput = new NumericUpDown();
         PanelMiddle = new Panel();
         PathTextBox = new TextBox();
         PdfSaveDialog = new SaveFileDialog();
-        PeakAcceleration = new Panel();
-        PeakVelocity = new Panel();
         PeriodGrid = new DataGridView();
         PinkChartPanel = new Panel();
         PluginGrid = new DataGridView();
@@ -688,7 +699,6 @@ public partial class MainForm
         PrintAlignLabel = new Label();
         PrintBoldCheck = new CheckBox();
         PrintBrowseButton = new Button();
-        PrintCancelButton = new Panel();
         PrintChartGrid = new DataGridView();
         PrintChartTab = new TabPage();
         PrintColorCombo = new ComboBox();
@@ -955,6 +965,17 @@ public partial class MainForm
         statusLabel = new Label();
         summaryPanel = new Panel();
         thresholdInput = new NumericUpDown();
+        PrintCancelButton = new Button();
+        CalculateButton = new Button();
+        ComponentCombo = new ComboBox();
+        GraphTypeCombo = new ComboBox();
+        LayerTypeCombo = new ComboBox();
+        MethodCombo = new ComboBox();
+        ModelCombo = new ComboBox();
+        ScaleCombo = new ComboBox();
+        PrintLeftPanel = new Panel();
+        ScaleFactorInput = new NumericUpDown();
+        SummaryGroup = new GroupBox();
         SuspendLayout();
         LayoutControls();
         ResumeLayout(false);

@@ -527,6 +527,10 @@ public partial class MainForm
             public void w(double value) => _wValue = value;
             public void W(double value) => _wValue = value;
             public void X(double value) => _xValue = value;
+        public double p() => _pValue;
+        public double w() => _wValue;
+        public double W() => _wValue;
+        public double X() => _xValue;
     }
 
     private sealed partial class Integrator

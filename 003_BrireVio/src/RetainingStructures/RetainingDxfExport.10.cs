@@ -493,6 +493,7 @@ namespace BrireVio.RetainingStructures
             // 0.70.
             double birimDiz = Math.Max(0.1, v.H);
             double yuLkL = v.L / birimDiz;
+            string bpm(double d, string bicim) => d.ToString(bicim, Inv);
             var k = new List<string>
             {
                 Dl(

@@ -13,6 +13,7 @@ public static partial class RetainingDxfExport
         // The notes are numbered 1 to 8 by hand. Both branches of note 3 keep the same number, so
         // the sequence stays continuous whichever reinforcement type is chosen.
         var liste = new List<string>();
+        string bpn(double d, string bicim) => d.ToString(bicim, Inv);
         liste.Add(Dl(
             $"1. Donatılı dolgu SEÇİLMİŞ malzemedir. Tasarım değerleri: γr = {bpn(s.ReinforcedFillUnitWeight, "0.00")} t/m³, φr = {bpn(s.MseDolguPhi, "0.0")}° " +
             $"(kayma direnci deneyle doğrulanır; deney sayısı ve yöntemi {MseSart}).",

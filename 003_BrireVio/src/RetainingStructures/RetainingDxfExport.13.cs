@@ -15,6 +15,10 @@ namespace BrireVio.RetainingStructures
             string CmS(double id) => Cm(id).ToString("0.#", Inv) + " cm";
 
             double yazi = p.Yazi;
+            // Detail titles and labels are written through the shared detail-label helper.
+            var etiket = new acf { p = p, yazi = yazi, v = v };
+            void jym(double ox, double oy, string no, string tr, string en) => etiket.jym(ox, oy, no, tr, en);
+            void jyn(double x, double y, string tr, string en, string katman = "MSE_DETAY", int hiza = 0) => etiket.jyn(x, y, tr, en, katman, hiza);
             double t = v.T, hp = v.Hp;
             double b = wall.MseSeritGenisligi;
             // Strip thickness is stored in mm. 4 mm becomes 0.004 m.

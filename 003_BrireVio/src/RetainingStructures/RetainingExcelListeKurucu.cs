@@ -199,14 +199,14 @@ internal static class RetainingExcelListeKurucu
         // istenir, ampatman sınırları ve minimum kalınlıklar Excel satırından gelir.
         var hedef = new RetainingSihirbazGirdi(
             RetainingWallType.ReinforcedConcrete, s.Hnet, sds, r,
-            istemKayma: true, istemDevrilme: true,
-            onMaks: s.OnMax, arkaMaks: s.ArkaMax,
-            toeAutoOblique: true, proportionalPhi: true,
-            pp: 1.0, pa: 1.0, pw: 1.0, ksmOptimizasyonu: false,
-            gecici: 0, hedefler: null, hedefEmniyet: 0, sursarj: s.Sursarj,
-            minKalinlik: new RetainingSihirbazMinKalinlik(s.Kalinlik, s.TemelKalinlik, true, s.Yukseklik),
-            onMin: s.OnMin, arkaMin: s.ArkaMin, gercekDolgu: dolgu, gercekDf: s.Df,
-            gercekArkaZeminDerinligi: s.ArkaZeminDerinligi, gercekDuvaraUzaklik: false);
+            OnAmpatman: true, ArkaAmpatman: true,
+            OnSinir: s.OnMax, ArkaSinir: s.ArkaMax,
+            GeriDolguVar: true, TasTemelVar: true,
+            GabionKutuGenislik: 1.0, GabionKutuYukseklik: 1.0, GabionKutuUzunluk: 1.0, DfBuyut: false,
+            DfSinir: 0, DonatiSecimleri: null, TepeSinir: 0, SonsuzSursarj: s.Sursarj,
+            MinKalinlik: new RetainingSihirbazMinKalinlik(s.Kalinlik, s.TemelKalinlik, true, s.Yukseklik),
+            OnBaslangic: s.OnMin, ArkaBaslangic: s.ArkaMin, GeriDolgu: dolgu, DfBaslangic: s.Df,
+            ArkaZeminDerinligi: s.ArkaZeminDerinligi, DisOnerisi: false);
         // Cancellation is checked only between stages, because the wizard call itself receives no
         // token.
         iptal.ThrowIfCancellationRequested();

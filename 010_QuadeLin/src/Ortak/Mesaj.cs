@@ -30,6 +30,13 @@ public static class Mesaj
     public static DialogResult Goster(IWin32Window? owner, string message, string caption, MessageBoxButtons buttons, MessageBoxIcon icon) => Show(owner, message, caption, buttons, icon);
     public static DialogResult Goster(IWin32Window? owner, string message, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton) => Show(owner, message, caption, buttons, icon, defaultButton);
 
+    /// <summary>
+    /// Uyarı simgeli, tek düğmeli ileti: başarısız adımı ve hatanın iletisini iletinin altına ekler.
+    /// </summary>
+    public static DialogResult Show(IWin32Window? owner, string message, string caption, string adim, Exception ex)
+        => MessageBox.Show(owner, M(message) + Environment.NewLine + M(adim) + ": " + ex.Message, M(caption), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+    public static DialogResult Goster(IWin32Window? owner, string message, string caption, string adim, Exception ex) => Show(owner, message, caption, adim, ex);
+
     /// <summary>Uyarı simgeli, tek düğmeli ileti.</summary>
     public static DialogResult Uyari(string message, string caption) => Show(message, caption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 

@@ -145,6 +145,7 @@ public static class OrtakDil
 
     /// <summary>Gizli metin tablosundan kodla gelen kalıp: tablo verisi bu depoda yok, boş döner.</summary>
     public static string K(int kod, params object?[] degerler) => string.Empty;
+    public static string C(int kod) => string.Empty;
 
     /// <summary>Türkçe/İngilizce çiftinden etkin dile uyanı seçer.</summary>
     public static string Sec(string turkce, string ingilizce) => TurkceSeciliMi ? turkce : EnVeyaHedef(turkce, ingilizce);

@@ -11,7 +11,7 @@ namespace ZeminIyilestirme.Rapor;
 /// Rapora giden denetim ve özet alanları. Her bölümün anahtarlarına önce varsayılan
 /// değer yazılır; hesaplanan değerler sonra bunların üzerine yazılır.
 /// </summary>
-public sealed class RaporAlanlari
+public sealed class RaporAlanlari : IRaporAlanlari
 {
     /// <summary>
     /// Divisor from kN to tonne-force. Example: 98.07 kPa / 9.807 = 10 t/m².

@@ -15,13 +15,13 @@ public sealed partial class AnalizSekmesi : UserControl
     /// <summary>
     /// These handlers ignore sender and arguments and only forward; G and h both run C.
     /// </summary>
-    private void f(object x, EventArgs y) { k(); }
+    private void f(object x, EventArgs y) { YonetmelikGuvenliginiGuncelle(); }
 
     private void G(object x, EventArgs y) { C(); }
 
-    private void g(object x, EventArgs y) { a(); }
+    private void g(object x, EventArgs y) { DurumuUygula(); }
 
-    private void H(object x, EventArgs y) { B(); }
+    private void H(object x, EventArgs y) { CsKatsayisiniUygula(); }
 
     private void h(object x, EventArgs y) { C(); }
 

@@ -10,33 +10,33 @@ public sealed partial class AnalizSekmesi : UserControl
 {
     public event Action? AnalizKostu
     {
-        add => bjw += value;
-        remove => bjw -= value;
+        add => sonrakiEylem += value;
+        remove => sonrakiEylem -= value;
     }
 
     /// <summary>
-    /// Report sink for one section. During a batch run (bjo not null) the title goes to the summary
-    /// list bjp and the lines to bjo. Otherwise both are written straight to w and bnq.
+    /// Report sink for one section. During a batch run (notSatirlari not null) the title goes to the summary
+    /// list bjp and the lines to notSatirlari. Otherwise both are written straight to w and bnq.
     /// </summary>
     private void A(string baslik, IEnumerable<string> satirlar)
     {
         // AnalizKostu fires only once per project. The flag is set before the invoke, so a handler
         // that runs another section does not fire it again.
-        if (bjq is not null && !bjq.AnalizKostu)
+        if (bagliPlan is not null && !bagliPlan.AnalizKostu)
         {
-            bjq.AnalizKostu = true;
-            bjw?.Invoke();
+            bagliPlan.AnalizKostu = true;
+            sonrakiEylem?.Invoke();
         }
 
-        if (bjo is not null)
+        if (notSatirlari is not null)
         {
             bjp.Add(baslik);
-            bjo.AddRange(satirlar);
+            notSatirlari.AddRange(satirlar);
         }
         else
         {
-            w.Text = baslik;
-            bnq.Text = string.Join(Environment.NewLine, satirlar);
+            raporBasligi.Text = baslik;
+            raporKutusu.Text = string.Join(Environment.NewLine, satirlar);
         }
     }
 
@@ -46,37 +46,37 @@ public sealed partial class AnalizSekmesi : UserControl
     /// </summary>
     private void D()
     {
-        if (bjq is null)
+        if (bagliPlan is null)
         {
             return;
         }
 
         Tazele();
-        // A non-null bjo puts the string overload of A into collect mode for the whole loop.
-        bjo = [];
+        // A non-null notSatirlari puts the string overload of A into collect mode for the whole loop.
+        notSatirlari = [];
         bjp.Clear();
         // bjr is reset here, so H() at the end runs only if a section in this batch set it again.
-        bjr = null;
-        var durum = bjq.Proje.DurumZemini();
-        bjo.Add(new string('━', 64));
-        bjo.Add($"  🧱  {"DURUM ZEMİNİ (AB~Eldesal/Klasik/Xua/kısmi-emniyet için)"}");
-        bjo.Add(new string('━', 64));
-        bjo.AddRange(durum.Notlar);
-        bjo.Add("");
-        if (bju is not null && bju.Notlar.Count > 0)
+        yanalSonuc = null;
+        var durum = bagliPlan.Proje.DurumZemini();
+        notSatirlari.Add(new string('━', 64));
+        notSatirlari.Add($"  🧱  {"DURUM ZEMİNİ (AB~Eldesal/Klasik/Xua/kısmi-emniyet için)"}");
+        notSatirlari.Add(new string('━', 64));
+        notSatirlari.AddRange(durum.Notlar);
+        notSatirlari.Add("");
+        if (grupSonuc is not null && grupSonuc.Notlar.Count > 0)
         {
-            bjo.Add(new string('━', 64));
-            bjo.Add($"  📚  {"GRUP KAZIĞI OTOMATİK HESAP_SEKME8"}");
-            bjo.Add(new string('━', 64));
-            bjo.AddRange(bju.Notlar);
-            bjo.Add("");
+            notSatirlari.Add(new string('━', 64));
+            notSatirlari.Add($"  📚  {"GRUP KAZIĞI OTOMATİK HESAP_SEKME8"}");
+            notSatirlari.Add(new string('━', 64));
+            notSatirlari.AddRange(grupSonuc.Notlar);
+            notSatirlari.Add("");
         }
 
-        foreach (var kazik in bjm)
+        foreach (var kazik in gosterilenAdimlar)
         {
-            bjo.Add(new string('━', 64));
-            bjo.Add($"  ▣  {bjl[kazik]}");
-            bjo.Add(new string('━', 64));
+            notSatirlari.Add(new string('━', 64));
+            notSatirlari.Add($"  ▣  {bjl[kazik]}");
+            notSatirlari.Add(new string('━', 64));
             // A section that adds no title to bjp still gets a summary line ("ÇALIŞTIRILMADI"), so
             // the summary keeps one entry per section.
             var baslangic = bjp.Count;
@@ -88,7 +88,7 @@ public sealed partial class AnalizSekmesi : UserControl
             }
             catch (Exception ex)
             {
-                bjo.Add($"  !! Hata: {ex.Message}");
+                notSatirlari.Add($"  !! Hata: {ex.Message}");
                 bjp.Add($"{bjl[kazik]}: HATA");
             }
 
@@ -97,13 +97,13 @@ public sealed partial class AnalizSekmesi : UserControl
                 bjp.Add($"{bjl[kazik]}: ÇALIŞTIRILMADI");
             }
 
-            bjo.Add("");
+            notSatirlari.Add("");
         }
 
-        var cikti = bjo;
+        var cikti = notSatirlari;
         // Cleared before the final output, so later single-section calls write directly again
         // instead of appending to a finished report.
-        bjo = null;
+        notSatirlari = null;
         var ozet = new List<string> { "  ━━━━━  RAPOR ÖZETİ  ━━━━━" };
         for (var i = 0; i < bjp.Count; i++)
         {
@@ -113,11 +113,11 @@ public sealed partial class AnalizSekmesi : UserControl
         ozet.Add("");
         ozet.Add("  ━━━━━  DETAY  ━━━━━");
         ozet.Add("");
-        bnq.Text = string.Join(Environment.NewLine, ozet.Concat(cikti));
-        bnq.SelectionStart = 0;
-        bnq.ScrollToCaret();
-        w.Text = OrtakDil.K("Tüm hesaplar çalıştırıldı: {0} bölüm kuruldu.", new object[] { bjp.Count });
-        if (bjr is not null)
+        raporKutusu.Text = string.Join(Environment.NewLine, ozet.Concat(cikti));
+        raporKutusu.SelectionStart = 0;
+        raporKutusu.ScrollToCaret();
+        raporBasligi.Text = OrtakDil.K("Tüm hesaplar çalıştırıldı: {0} bölüm kuruldu.", new object[] { bjp.Count });
+        if (yanalSonuc is not null)
         {
             H();
         }
@@ -134,14 +134,14 @@ public sealed partial class AnalizSekmesi : UserControl
     /// </summary>
     private void A(int bolum, bool toplu = false)
     {
-        if (bjq is null)
+        if (bagliPlan is null)
         {
             return;
         }
 
         if (!toplu)
         {
-            bjo = null;
+            notSatirlari = null;
             bjp.Clear();
         }
 
@@ -160,16 +160,16 @@ public sealed partial class AnalizSekmesi : UserControl
                 h();
                 return;
             case 4:
-                I();
+                Yontem3Calistir();
                 return;
             case 5:
-                i();
+                PyEgrileriCiz();
                 return;
             case 6:
-                J();
+                EgriGoster();
                 return;
             case 7:
-                j();
+                TarafsizDuzlemCalistir();
                 return;
             case 9:
                 M();
@@ -205,26 +205,26 @@ public sealed partial class AnalizSekmesi : UserControl
                 q();
                 return;
             case 20:
-                l();
+                YanalPaneliGos();
                 return;
             case 23:
-                R();
+                OzgunAnalizi();
                 return;
             case 21:
-                S();
+                S_Saglamlastirma();
                 return;
             case 22:
-                r();
+                A_Yanali();
                 return;
             default:
-                K();
+                GrupOturmasiCalistir();
                 return;
         }
     }
 
     private double c()
     {
-        return (double)bks.Value;
+        return (double)yukKutusu.Value;
     }
 
     /// <summary>
@@ -234,7 +234,7 @@ public sealed partial class AnalizSekmesi : UserControl
     /// </summary>
     private double A(out string kaynak)
     {
-        var zarf = bjq?.SonYukZarfi;
+        var zarf = bagliPlan?.SonYukZarfi;
         if (zarf is not null)
         {
             var kaziklar = zarf.Kaziklar;
@@ -249,7 +249,7 @@ public sealed partial class AnalizSekmesi : UserControl
             }
         }
 
-        var radyeZarfi = bjq?.SonRadyeZarfi;
+        var radyeZarfi = bagliPlan?.SonRadyeZarfi;
         if (radyeZarfi is not null)
         {
             var kayitlar = radyeZarfi.Kaziklar;
@@ -275,22 +275,22 @@ public sealed partial class AnalizSekmesi : UserControl
     /// </summary>
     private void C()
     {
-        var secim = bkl.SelectedIndex;
-        bks.Enabled = secim == 2;
-        bkw.Enabled = secim == 2;
+        var secim = yanalYontemKutusu.SelectedIndex;
+        yukKutusu.Enabled = secim == 2;
+        momentKutusu.Enabled = secim == 2;
         if (secim == 3)
         {
-            var radye = bjq?.SonRadyeZarfi;
+            var radye = bagliPlan?.SonRadyeZarfi;
             if (radye is null || radye.Kaziklar.Count == 0)
             {
-                bkt.Text = OrtakDil.K("Önce Radye Plandan / Manuel Kazık sekmesinde bir plan üretin — radye için kazık zarfı oluşturun.", Array.Empty<object>());
+                basKosuluAciklamasi.Text = OrtakDil.K("Önce Radye Plandan / Manuel Kazık sekmesinde bir plan üretin — radye için kazık zarfı oluşturun.", Array.Empty<object>());
                 return;
             }
 
             var enN = radye.Kaziklar.OrderByDescending(k => k.NMaksKn).First();
             // Ascending NMinKn puts the most negative value, the pile in greatest tension, first.
             var enK = radye.Kaziklar.OrderBy(k => k.NMinKn).First();
-            bks.Value = (decimal)Math.Clamp(enN.NMaksKn, 0, 200000);
+            yukKutusu.Value = (decimal)Math.Clamp(enN.NMaksKn, 0, 200000);
             // Counts distinct governing combination names, not piles.
             var kombSayisi = radye.Kaziklar.Select(k => k.NMaksAd).Distinct().Count();
             var mesaj = "✔ No" + enN.No + " mesnedi " + $"{enN.NMaksKn:N1} kN ({enN.NMaksAd}) ile radyede en çok basınç yapan {"kazığı"}. En çekilen No" + enK.No + " " + $"{enK.NMinKn:N1} kN/{enK.NMinAd}" + $"kombinasyonda çekme oluşturuyor.";
@@ -300,21 +300,21 @@ public sealed partial class AnalizSekmesi : UserControl
                 : "";
             var sapmaNotu = " İkili2 uğraması: " + $"{radye.Kosulan}" + " kosul denetimi. ";
             var combNot = " Tüm grup altı " + $"{kombSayisi}" + " yük hali denetimi.";
-            bkt.Text = mesaj + cekmeNotu + sapmaNotu + combNot;
+            basKosuluAciklamasi.Text = mesaj + cekmeNotu + sapmaNotu + combNot;
             var enH = radye.Kaziklar.OrderByDescending(k => k.HMaksKn).First();
             // With no horizontal load in the envelope, the H field is unlocked so a value can be
             // typed in.
             if (enH.HMaksKn > 1e-9)
             {
-                bkw.Value = (decimal)Math.Clamp(enH.HMaksKn, 0, 50000);
-                bkt.Text += " İksi " + $"{enH.No}"
+                momentKutusu.Value = (decimal)Math.Clamp(enH.HMaksKn, 0, 50000);
+                basKosuluAciklamasi.Text += " İksi " + $"{enH.No}"
                                     + " mesnedi " + $"{enH.HMaksKn:N1} kN ({enH.HMaksAd})" + " kayma üzerindeki 2. Po sınıfı tetikler."
                                     + "";
             }
             else
             {
-                bkw.Enabled = true;
-                bkt.Text += " Üretilen zarfın her hali zayıf yörede hayır.";
+                momentKutusu.Enabled = true;
+                basKosuluAciklamasi.Text += " Üretilen zarfın her hali zayıf yörede hayır.";
             }
 
             return;
@@ -322,37 +322,37 @@ public sealed partial class AnalizSekmesi : UserControl
 
         if (secim == 2)
         {
-            bkt.Text = OrtakDil.K("⚠ Belirsiz = kısmi: yüküste hayır, karışık durumda kısmi: N saysı " +
+            basKosuluAciklamasi.Text = OrtakDil.K("⚠ Belirsiz = kısmi: yüküste hayır, karışık durumda kısmi: N saysı " +
                                   "Plan durumu kışın yeniedi. ", Array.Empty<object>());
             return;
         }
 
         if (secim == 0)
         {
-            var durum = bjq?.SonYukZarfi;
+            var durum = bagliPlan?.SonYukZarfi;
             if (durum is null || durum.Kaziklar.Count == 0)
             {
-                bkt.Text = OrtakDil.K("Önce Radye Plandan / Manuel Kazık sekmesinde bir plan üretin.", Array.Empty<object>());
+                basKosuluAciklamasi.Text = OrtakDil.K("Önce Radye Plandan / Manuel Kazık sekmesinde bir plan üretin.", Array.Empty<object>());
                 return;
             }
 
             var en = durum.EnYuklu;
-            var kar = A(durum);
-            // The governing result is kept in bjx for later use, and it is null when A(durum)
+            var kar = BuyukKazik(durum);
+            // The governing result is kept in kazikDurumu for later use, and it is null when A(durum)
             // finds none.
-            bjx = kar;
+            kazikDurumu = kar;
             if (kar is not null)
             {
-                bks.Value = (decimal)Math.Clamp(kar.NKn, 0, 200000);
-                bkw.Value = (decimal)Math.Clamp(kar.HKn, 0, 50000);
+                yukKutusu.Value = (decimal)Math.Clamp(kar.NKn, 0, 200000);
+                momentKutusu.Value = (decimal)Math.Clamp(kar.HKn, 0, 50000);
                 if (kar.HKn <= 1e-9)
                 {
-                    bkw.Enabled = true;
+                    momentKutusu.Enabled = true;
                 }
 
-                bkp.Text = OrtakDil.K("Bu değerler {0} hesabı {1} mesnedi için önerilir./ Kullanılan: N={3:N1} kN · İksi={4:N1} · η={5:N1}",
+                yukBirimi.Text = OrtakDil.K("Bu değerler {0} hesabı {1} mesnedi için önerilir./ Kullanılan: N={3:N1} kN · İksi={4:N1} · η={5:N1}",
                     new object[] { kar.Ad, kar.No, kar.Kombinasyon, kar.NKn, kar.HKn, kar.AciDerece, kar.SiraNo, kar.ToplamSira, kar.PCarpani });
-                bkt.Text = (bjy.Length > 0 ? bjy + " · " : "") + "Karar veren " + kar.Ad + " (" + kar.Kombinasyon + ")"
+                basKosuluAciklamasi.Text = (bjy.Length > 0 ? bjy + " · " : "") + "Karar veren " + kar.Ad + " (" + kar.Kombinasyon + ")"
                            + $" · En yüklü kazık No{kar.No} · P grubu: "
                            + $"{kar.PCarpani:N2} çarpanı"
                            + $" · η={kar.AciDerece:N1}°"
@@ -361,56 +361,56 @@ public sealed partial class AnalizSekmesi : UserControl
                            + $"ta en büyük servis N {durum.EnBuyukServisNKn:N1} kN"
                            + (durum.CekmeVar ? " · ⚠ bazısında çekme" : "");
                 // The total is the sum of each pile's maximum N, not one combination's total.
-                blk.Value = (decimal)Math.Clamp(durum.Kaziklar.Sum(k => k.NMaksKn), 0, 10000000);
+                grupKutusu.Value = (decimal)Math.Clamp(durum.Kaziklar.Sum(k => k.NMaksKn), 0, 10000000);
                 return;
             }
 
             // Without a governing result, the most loaded pile's N and the envelope's largest H
             // are used.
-            bkp.Text = OrtakDil.K("Bu sekme otomatik çalıştırılırken maksimum en yüklü kazık N kN ile okuyor.", Array.Empty<object>());
-            bks.Value = (decimal)Math.Clamp((double)en.NMaksKn, 0, 200000);
-            bkw.Value = (decimal)Math.Clamp(durum.EnBuyukHKn, 0, 50000);
+            yukBirimi.Text = OrtakDil.K("Bu sekme otomatik çalıştırılırken maksimum en yüklü kazık N kN ile okuyor.", Array.Empty<object>());
+            yukKutusu.Value = (decimal)Math.Clamp((double)en.NMaksKn, 0, 200000);
+            momentKutusu.Value = (decimal)Math.Clamp(durum.EnBuyukHKn, 0, 50000);
             if (durum.EnBuyukHKn <= 1e-9)
             {
-                bkw.Enabled = true;
+                momentKutusu.Enabled = true;
             }
 
-            blk.Value = (decimal)Math.Clamp(durum.Kaziklar.Sum(k => k.EnBuyukServisNKn), 0, 10000000);
-            bkt.Text = "En yüklü kazık No" + $"{en.No}" + " (" + $"{en.NMaksKn:N1}" + " kN/" + $"{en.NMaksKombinasyon}" + ") · Yanal İksi " + $"{durum.EnBuyukHKn:N1}" + " · En Az N " + $"{durum.EnKucukNKn:N1}" + " kN (" + $"{durum.EnCokCekilen?.NMinKombinasyon}" + ")" + ": En İskeleli kazıkta Yanal No kullanıldı. "
+            grupKutusu.Value = (decimal)Math.Clamp(durum.Kaziklar.Sum(k => k.NServisKn), 0, 10000000);
+            basKosuluAciklamasi.Text = "En yüklü kazık No" + $"{en.No}" + " (" + $"{en.NMaksKn:N1}" + " kN/" + $"{en.NMaksKombinasyon}" + ") · Yanal İksi " + $"{durum.EnBuyukHKn:N1}" + " · En Az N " + $"{durum.EnKucukNKn:N1}" + " kN (" + $"{durum.EnCokCekilen?.NMinKombinasyon}" + ")" + ": En İskeleli kazıkta Yanal No kullanıldı. "
                        + (durum.CekmeVar ? " · ⚠ bazısında çekme" : "")
                        + $" · En büyük servis N {durum.EnBuyukServisNKn:N1} kN";
             return;
         }
 
         // Every other selection, including 1 and no selection, reads the raft solution.
-        var radyeSonucu = bjq?.SonRadye;
+        var radyeSonucu = bagliPlan?.SonRadye;
         if (radyeSonucu is null || radyeSonucu.KazikYukleri.Count == 0)
         {
-            bkt.Text = OrtakDil.K("Önce Radye Plandan sekmesinde bir radye çözümü kurun.", Array.Empty<object>());
+            basKosuluAciklamasi.Text = OrtakDil.K("Önce Radye Plandan sekmesinde bir radye çözümü kurun.", Array.Empty<object>());
             return;
         }
 
         var enYuk = radyeSonucu.KazikYukleri.OrderByDescending(k => k.NKn).First();
-        bks.Value = (decimal)Math.Clamp(enYuk.NKn, 0, 200000);
-        blk.Value = (decimal)Math.Clamp(radyeSonucu.ToplamNKn, 0, 10000000);
-        bkt.Text = OrtakDil.K("En yüklü kazık No{0} (N={1:N1} kN) · En Az N {2:N1} kN · {3} kazık · Toplam N={4:N1} kN",
+        yukKutusu.Value = (decimal)Math.Clamp(enYuk.NKn, 0, 200000);
+        grupKutusu.Value = (decimal)Math.Clamp(radyeSonucu.ToplamNKn, 0, 10000000);
+        basKosuluAciklamasi.Text = OrtakDil.K("En yüklü kazık No{0} (N={1:N1} kN) · En Az N {2:N1} kN · {3} kazık · Toplam N={4:N1} kN",
             new object[] { enYuk.No, enYuk.NKn, radyeSonucu.EnKucukNKn, radyeSonucu.KazikYukleri.Count, radyeSonucu.ToplamNKn });
     }
 
     private void E()
     {
-        if (bjq is null)
+        if (bagliPlan is null)
         {
             return;
         }
 
-        var n = bjq.Proje.SuruklemeNedenleri;
-        n.Belirtildi = bmu.Checked;
-        n.YeniDolguKalinligiM = (double)bmx.Value;
-        n.YeniDolguGamaKnM3 = (double)bna.Value;
-        n.SuSeviyesiDusumuM = (double)bnd.Value;
-        n.SursarjKpa = (double)bng.Value;
-        n.TazeDolguVar = bnh.Checked;
+        var n = bagliPlan.Proje.SuruklemeNedenleri;
+        n.Belirtildi = kestirimSecenegi.Checked;
+        n.YeniDolguKalinligiM = (double)ilkParametreKutusu.Value;
+        n.YeniDolguGamaKnM3 = (double)ikinciParametreKutusu.Value;
+        n.SuSeviyesiDusumuM = (double)ucuncuParametreKutusu.Value;
+        n.SursarjKpa = (double)dorduncuParametreKutusu.Value;
+        n.TazeDolguVar = ekSecenek.Checked;
     }
 
     /// <summary>
@@ -420,8 +420,8 @@ public sealed partial class AnalizSekmesi : UserControl
     private Hesap.NegatifSurtunmeSonucu e()
     {
         E();
-        var sonuc = bjq.Proje.NegatifSurtunmeyiTazele();
-        bnj.Text = sonuc.KararVerildi
+        var sonuc = bagliPlan.Proje.NegatifSurtunmeyiTazele();
+        kestirimOzeti.Text = sonuc.KararVerildi
             ? $"{sonuc.NegatifTabakaSayisi}" + " katman negatif sürtünme / " + $"{sonuc.UcTabakaAdi}" + " " + (sonuc.UcSert ? "(sert)" : "(yumuşak)") + (sonuc.ProfilUretildi
                 ? "" + $"{sonuc.YuzeyOturmasiM * 1000.0:F2} mm"
                   + " yüzey oturması"
@@ -440,7 +440,7 @@ public sealed partial class AnalizSekmesi : UserControl
             return null;
         }
 
-        return sonuc.OturmaProfili.Select(n => ((double)n.ZmM, (double)n.SmM)).ToList();
+        return sonuc.OturmaProfili.Select(n => (n.DerinlikM, n.OturmaM)).ToList();
     }
 
     /// <summary>
@@ -449,7 +449,7 @@ public sealed partial class AnalizSekmesi : UserControl
     /// </summary>
     private bool? d()
     {
-        return blc.SelectedIndex switch
+        return basKosuluKutusu.SelectedIndex switch
         {
             1 => false,
             2 => true,

@@ -13,7 +13,7 @@ public sealed partial class AnalizSekmesi : UserControl
     private void F()
     {
         NegatifSurtunmeSonucu ns = e();
-        KazikProjesi kp = bjq!.Proje.HesapProjesi();
+        KazikProjesi kp = bagliPlan!.Proje.HesapProjesi();
         double kayitliQnKn = c();
         double varsayilanQnKn;
         string kaynak;
@@ -27,15 +27,15 @@ public sealed partial class AnalizSekmesi : UserControl
         {
             satirlar.Add(OrtakDil.K(ahl.akr.MK(), varsayilanQnKn, kaynak, kayitliQnKn));
         }
-        var noktalar = bjq!.Proje.ZeminOturmaProfili
-            .Select(nx => (nx.ZMerkez, nx.Sikisik)).ToList();
+        var noktalar = bagliPlan!.Proje.ZeminOturmaProfili
+            .Select(nx => (nx.DerinlikM, nx.OturmaM)).ToList();
         // Fewer than two settlement profile points are passed as null rather than as a one-point
         // list.
         SuruklemeSonucu surTum = SuruklemeKoprusu.GercekQn(kp,
             kayitliQnKn,
             noktalar.Count >= 2 ? noktalar : null,
-            bjq.Proje.Ayarlar.KilKaliciOran,
-            bjq.Proje.Ayarlar.KayaZKritM,
+            bagliPlan.Proje.Ayarlar.KilKaliciOran,
+            bagliPlan.Proje.Ayarlar.KayaZKritM,
             A(ns));
         satirlar.AddRange(ns.Notlar);
         if (surTum.Notlar.Count > 0) satirlar.AddRange(surTum.Notlar);
@@ -51,9 +51,9 @@ public sealed partial class AnalizSekmesi : UserControl
         var oturma = Oturma.Hesapla(kp, kayitliQnKn, qs);
         satirlar.AddRange(oturma.Notlar);
         var eksen = EksenelYukOturma.Hesapla(kp, kayitliQnKn,
-            bjq.Proje.Ayarlar.KilKaliciOran,
+            bagliPlan.Proje.Ayarlar.KilKaliciOran,
             20,
-            bjq.Proje.Ayarlar.KayaZKritM);
+            bagliPlan.Proje.Ayarlar.KayaZKritM);
         satirlar.AddRange(eksen.Notlar);
         satirlar.Add(ahl.akr.bf());
         satirlar.Add(ahl.akr.MM());
@@ -64,7 +64,7 @@ public sealed partial class AnalizSekmesi : UserControl
 
         // With no load envelope this is 0, which sends the summary to a branch without a service
         // comparison.
-        double maksServis = bjq.SonYukZarfi?.EnBuyukServisNKn ?? 0;
+        double maksServis = bagliPlan.SonYukZarfi?.EnBuyukServisNKn ?? 0;
         string kapasiteOzeti;
         // Values at or below 1e-9 count as absent. With Qn and a service load, drag-free capacity
         // is checked against service. With only Qn, no verdict is given. With no Qn, QtvKn is
@@ -125,14 +125,14 @@ public sealed partial class AnalizSekmesi : UserControl
     {
         // The branches are checked in the order 0, 3, 1. Any other index, or an empty envelope,
         // falls through to the final line.
-        if (bkl.SelectedIndex == 0 && bjq?.SonYukZarfi is { } zf && zf.Kaziklar is { Count: > 0 })
+        if (yanalYontemKutusu.SelectedIndex == 0 && bagliPlan?.SonYukZarfi is { } zf && zf.Kaziklar is { Count: > 0 })
         {
             var k = zf.EnYuklu;
             return $"{ahl.akr.ma()}{k.No}{ahl.akr.BZ()}{ahl.akr.mB()}{k.X.ToString(ahl.akr.ai())}{ahl.akr.mb()}{k.Y.ToString(ahl.akr.ai())}{ahl.akr.mC()}"
                 + $"{k.NMaksKn.ToString(ahl.akr.BM())}{ahl.akr.mc()}{ahl.akr.mD()}{k.NMaksKombinasyon}{ahl.akr.md()}"
                 + $"{zf.EnBuyukHKn.ToString(ahl.akr.BM())}{ahl.akr.mE()}{ahl.akr.me()}{zf.EnBuyukServisNKn.ToString(ahl.akr.BM())}{ahl.akr.mF()}";
         }
-        if (bkl.SelectedIndex == 3 && bjq?.SonRadyeZarfi is { } rf
+        if (yanalYontemKutusu.SelectedIndex == 3 && bagliPlan?.SonRadyeZarfi is { } rf
             && rf.Kaziklar is { Count: > 0 })
         {
             // The pile with the highest NMaksKn is reported. First() cannot throw because Count >
@@ -146,8 +146,8 @@ public sealed partial class AnalizSekmesi : UserControl
             return ozet + notr
                 + (rf.ServisAd.Length > 0 ? ahl.akr.mk() + rf.ServisAd + ahl.akr.mL() : ahl.akr.ao());
         }
-        var rk = bjq?.SonRadye;
-        if (bkl.SelectedIndex == 1 && rk is { KazikYukleri.Count: > 0 })
+        var rk = bagliPlan?.SonRadye;
+        if (yanalYontemKutusu.SelectedIndex == 1 && rk is { KazikYukleri.Count: > 0 })
         {
             var ky = rk.KazikYukleri.OrderByDescending(a => a.NKn).First();
             return $"{ahl.akr.ml()}{ky.No}{ahl.akr.BZ()}{ahl.akr.mB()}{ky.X.ToString(ahl.akr.ai())}{ahl.akr.mb()}{ky.Y.ToString(ahl.akr.ai())}{ahl.akr.mC()}"
@@ -158,9 +158,9 @@ public sealed partial class AnalizSekmesi : UserControl
 
     private void G()
     {
-        DuseyKapasiteSonucu cekme = DuseyKapasite.Cekme(bjq!.Proje.HesapProjesi());
+        DuseyKapasiteSonucu cekme = DuseyKapasite.Cekme(bagliPlan!.Proje.HesapProjesi());
         var satirlar = new List<string> { ahl.akr.mo() };
-        ZarfSonucu? zarf = bjq.SonYukZarfi;
+        ZarfSonucu? zarf = bagliPlan.SonYukZarfi;
         double cekmeKn = 0;
         if (zarf?.Kaziklar is { Count: > 0 })
         {
@@ -198,20 +198,20 @@ public sealed partial class AnalizSekmesi : UserControl
     #region P–y yanal analizi
     private void g()
     {
-        KazikProjesi kp = bjq!.Proje.HesapProjesi();
-        PCarpaniKarari karar = PCarpaniSecimi.Sec(bjx, bju);
+        KazikProjesi kp = bagliPlan!.Proje.HesapProjesi();
+        PCarpaniKarari karar = PCarpaniSecimi.Sec(kazikDurumu, grupSonuc);
         double pCarpani = karar.PCarpani;
-        YanalSonucu pySonuc = YanalYukCozucu.Coz(kp, (double)bkw.Value,
-            (double)bkz.Value,
+        YanalSonucu pySonuc = YanalYukCozucu.Coz(kp, (double)momentKutusu.Value,
+            (double)derinlikKutusu.Value,
             d(), pCarpani, 0, 0);
         // A failed run stores null, so H draws nothing rather than showing stale results.
-        bjr = pySonuc.Hesaplandi ? pySonuc : null;
+        yanalSonuc = pySonuc.Hesaplandi ? pySonuc : null;
 
         List<string> satirlar = new() { ahl.akr.mw() };
         satirlar.Add(ahl.akr.mX() + karar.Gerekce);
-        if (bju?.Hesaplandi ?? false)
+        if (grupSonuc?.Hesaplandi ?? false)
         {
-            satirlar.AddRange(bju.Notlar);
+            satirlar.AddRange(grupSonuc.Notlar);
             satirlar.Add(ahl.akr.bf());
         }
         if (pySonuc.Hesaplandi)
@@ -240,11 +240,11 @@ public sealed partial class AnalizSekmesi : UserControl
     /// <summary>Analiz sekmesi — y–p çizimi ayrı eğrilerle.</summary>
     private void H()
     {
-        if (this.bjr is null) return;
-        YanalSonucu sonuc = this.bjr;
-        this.bns.Temizle();
-        this.bns.BaslikY = ahl.akr.Nc();
-        this.bns.YAsagiPozitif = true;
+        if (this.yanalSonuc is null) return;
+        YanalSonucu sonuc = this.yanalSonuc;
+        this.egriTuvali.Temizle();
+        this.egriTuvali.BaslikY = ahl.akr.Nc();
+        this.egriTuvali.YAsagiPozitif = true;
         // Depth is measured from the first elevation. With ustKot = 10 and KotM[i] = 7.5, the
         // point is plotted at 2.5.
         double ustKot = sonuc.KotM.Length > 0 ? sonuc.KotM[0] : 0;
@@ -259,25 +259,25 @@ public sealed partial class AnalizSekmesi : UserControl
 
         // Index 1 plots moment and 2 plots shear. Any other index plots displacement, with its
         // colour taken from bjv by the same position.
-        switch (bnu.SelectedIndex)
+        switch (grafikKutusu.SelectedIndex)
         {
             case 1:
-                this.bns.BaslikX = ahl.akr.ND();
-                this.bns.SeriEkle(
+                this.egriTuvali.BaslikX = ahl.akr.ND();
+                this.egriTuvali.SeriEkle(
                     new EgriTuvali.Seri(ahl.akr.Nd(),
                         Egri(i => sonuc.MomentKnM[i]),
                         bjv[1], false, EgriTuvali.Bicim.Cizgi, 8f, null));
                 break;
             case 2:
-                this.bns.BaslikX = ahl.akr.NE();
-                this.bns.SeriEkle(
+                this.egriTuvali.BaslikX = ahl.akr.NE();
+                this.egriTuvali.SeriEkle(
                     new EgriTuvali.Seri(ahl.akr.Ne(),
                         Egri(i => sonuc.KesmeKn[i]),
                         bjv[2], false, EgriTuvali.Bicim.Cizgi, 8f, null));
                 break;
             default:
-                this.bns.BaslikX = ahl.akr.NF();
-                this.bns.SeriEkle(
+                this.egriTuvali.BaslikX = ahl.akr.NF();
+                this.egriTuvali.SeriEkle(
                     new EgriTuvali.Seri(ahl.akr.Nf(),
                         Egri(i => sonuc.YM[i] * 1000),
                         bjv[0], false, EgriTuvali.Bicim.Cizgi, 8f, null));
@@ -289,7 +289,7 @@ public sealed partial class AnalizSekmesi : UserControl
     #region A2 Broms
     private void h()
     {
-        KazikProjesi kp = bjq!.Proje.HesapProjesi();
+        KazikProjesi kp = bagliPlan!.Proje.HesapProjesi();
 
         string malz = KazikBetonarme.MyUygula(kp.Kazik,
             c());

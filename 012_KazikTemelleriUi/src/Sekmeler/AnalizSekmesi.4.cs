@@ -21,39 +21,39 @@ public sealed partial class AnalizSekmesi : UserControl
     {
         // Stored envelope records take precedence over the file. The file path is only required
         // when the project holds no records, and a missing file stops the run with guidance notes.
-        bool disVeriVar = bjq.Proje.ZarfKayitlari.Count > 0;
-        if (!disVeriVar && !File.Exists(bmi.Text))
+        bool disVeriVar = bagliPlan.Proje.ZarfKayitlari.Count > 0;
+        if (!disVeriVar && !File.Exists(zarfKutusu.Text))
         {
             A(akr.Nl(), new[] { akr.NM(), akr.Nm(), akr.NN(), akr.Nn() });
             return;
         }
 
-        KazikProjesi proje = bjq.Proje.HesapProjesi();
+        KazikProjesi proje = bagliPlan.Proje.HesapProjesi();
         List<string> notlar = new List<string> { akr.NO() };
-        notlar.AddRange(L());
+        notlar.AddRange(YonetmelikGuvenliginiGuncelleListe());
         // A null bju counts as not calculated. The kinematic settings are applied to proje before
         // Yontem3Coklu.Kos so the run sees them.
-        if (bju?.Hesaplandi ?? false)
+        if (grupSonuc?.Hesaplandi ?? false)
         {
-            GrupOtomatik.KinematigeUygula(proje, bjq.Proje.Kaziklar, bju);
-            notlar.Add(OrtakDil.K(akr.No(), bju!.KinematikAciDerece));
-            notlar.AddRange(bju.Notlar);
+            GrupOtomatik.KinematigeUygula(proje, bagliPlan.Proje.Kaziklar, grupSonuc);
+            notlar.Add(OrtakDil.K(akr.No(), grupSonuc!.KinematikAciDerece));
+            notlar.AddRange(grupSonuc.Notlar);
         }
         ZarfTakimi takim = disVeriVar
-            ? KazikDisVeriUygula.ZarfTakimiKur(bjq.Proje)
-            : ZarfDosyasi.Oku(bmi.Text, bjq.Proje.Zemin.Var ? bjq.Proje.Zemin.UstKotM : 0);
+            ? KazikDisVeriUygula.ZarfTakimiKur(bagliPlan.Proje)
+            : ZarfDosyasi.Oku(zarfKutusu.Text, bagliPlan.Proje.Zemin.Var ? bagliPlan.Proje.Zemin.UstKotM : 0);
         if (disVeriVar)
         {
-            notlar.Add(OrtakDil.K(akr.NP(), takim.KayitAdlari.Count, bjq.Proje.ZarfDerinlikAdimiM));
+            notlar.Add(OrtakDil.K(akr.NP(), takim.KayitAdlari.Count, bagliPlan.Proje.ZarfDerinlikAdimiM));
         }
         notlar.AddRange(takim.Notlar);
         // Only an envelope set that holds data is kept for later use; otherwise the shared slot is
         // cleared.
-        bjq.SonZarfTakimi = takim.Var ? takim : null;
+        bagliPlan.SonZarfTakimi = takim.Var ? takim : null;
         CokluKinematikSonucu sonuc = Yontem3Coklu.Kos(proje, takim);
-        bjs = sonuc;
+        kinematikSonuc = sonuc;
         // Likewise, only a calculated result is published; a failed run clears the previous one.
-        bjq.SonKinematik = sonuc.Hesaplandi ? sonuc : null;
+        bagliPlan.SonKinematik = sonuc.Hesaplandi ? sonuc : null;
         notlar.AddRange(sonuc.Notlar);
         // Starts at 0, so if every record depth were negative the reported maximum would stay 0.
         double maksDerinlik = 0;
@@ -82,7 +82,7 @@ public sealed partial class AnalizSekmesi : UserControl
     private void TarafsizDuzlemCalistir()
     {
         NegatifSurtunmeSonucu negatifSonuc = e();
-        List<OturmaNokta> oturmaProfili = bjq.Proje.ZeminOturmaProfili;
+        List<OturmaNokta> oturmaProfili = bagliPlan.Proje.ZeminOturmaProfili;
         string kaynak = akr.bf();
         List<(double N, double Sag)> profil = null;
         KazikProjesi proje;
@@ -94,8 +94,8 @@ public sealed partial class AnalizSekmesi : UserControl
         // over the profile computed from negative skin friction.
         if (oturmaProfili.Count >= 2)
         {
-            profil = oturmaProfili.Select(n => (n.N, n.Sag)).ToList();
-            kaynak = bjq.Proje.DisVeriKaynagi.Length > 0 ? bjq.Proje.DisVeriKaynagi : akr.Nt();
+            profil = oturmaProfili.Select(n => (n.DerinlikM, n.OturmaM)).ToList();
+            kaynak = bagliPlan.Proje.DisVeriKaynagi.Length > 0 ? bagliPlan.Proje.DisVeriKaynagi : akr.Nt();
         }
         else
         {
@@ -117,8 +117,8 @@ public sealed partial class AnalizSekmesi : UserControl
             return;
         }
 
-        proje = bjq.Proje.HesapProjesi();
-        tarafsiz = EksenelYukOturma.TarafsizDuzlem(proje, c(), profil, bjq.Proje.Ayarlar.KilKaliciOran, 0, bjq.Proje.Ayarlar.KayaZKritM);
+        proje = bagliPlan.Proje.HesapProjesi();
+        tarafsiz = EksenelYukOturma.TarafsizDuzlem(proje, c(), profil, bagliPlan.Proje.Ayarlar.KilKaliciOran, 0, bagliPlan.Proje.Ayarlar.KayaZKritM);
         notlar = new List<string> { akr.Nu() };
         notlar.AddRange(negatifSonuc.Notlar);
         // Settlements are multiplied by 1000 for display, e.g. 0.012 is shown as 12.
@@ -129,11 +129,11 @@ public sealed partial class AnalizSekmesi : UserControl
             A(akr.NZ(), notlar.Concat(tarafsiz.Notlar));
             return;
         }
-        bns.Temizle();
-        bns.BaslikX = akr.Nz();
-        bns.BaslikY = akr.Nc();
+        egriTuvali.Temizle();
+        egriTuvali.BaslikX = akr.Nz();
+        egriTuvali.BaslikY = akr.Nc();
         // Depth runs downward on the vertical axis for this chart.
-        bns.YAsagiPozitif = true;
+        egriTuvali.YAsagiPozitif = true;
         ustKot = tarafsiz.KotM[0];
         eksenelEgri = new List<(double N, double Sag)>();
         // NKn holds one value per segment, so KotM must have NKn.Length + 1 entries. Each value is
@@ -142,18 +142,18 @@ public sealed partial class AnalizSekmesi : UserControl
         {
             eksenelEgri.Add((tarafsiz.NKn[i], ustKot - ((tarafsiz.KotM[i] + tarafsiz.KotM[i + 1]) / 2)));
         }
-        bns.SeriEkle(new EgriTuvali.Seri(akr.nA(), eksenelEgri, bjv[3], false, EgriTuvali.Bicim.Cizgi, 8f, null));
-        ValueTuple<List<(double N, double Sag)>, List<(double N, double Sag)>> egriler = YansizDuzlemEgrileri.Ciz(proje, c(), bjq.Proje.Ayarlar.KilKaliciOran, bjq.Proje.Ayarlar.KayaZKritM);
+        egriTuvali.SeriEkle(new EgriTuvali.Seri(akr.nA(), eksenelEgri, bjv[3], false, EgriTuvali.Bicim.Cizgi, 8f, null));
+        ValueTuple<List<(double N, double Sag)>, List<(double N, double Sag)>> egriler = YansizDuzlemEgrileri.Ciz(proje, c(), bagliPlan.Proje.Ayarlar.KilKaliciOran, bagliPlan.Proje.Ayarlar.KayaZKritM);
         momentEgrisi = egriler.Item1;
         oturmaEgrisi = egriler.Item2;
         // A series needs at least two points to draw a line.
         if (momentEgrisi.Count > 1)
         {
-            bns.SeriEkle(new EgriTuvali.Seri(akr.na(), momentEgrisi, bjv[0], false, EgriTuvali.Bicim.Cizgi, 8f, null));
+            egriTuvali.SeriEkle(new EgriTuvali.Seri(akr.na(), momentEgrisi, bjv[0], false, EgriTuvali.Bicim.Cizgi, 8f, null));
         }
         if (oturmaEgrisi.Count > 1)
         {
-            bns.SeriEkle(new EgriTuvali.Seri(akr.nB(), oturmaEgrisi, bjv[1], false, EgriTuvali.Bicim.Cizgi, 8f, null));
+            egriTuvali.SeriEkle(new EgriTuvali.Seri(akr.nB(), oturmaEgrisi, bjv[1], false, EgriTuvali.Bicim.Cizgi, 8f, null));
         }
         notlar.Add(akr.nb() + akr.aV() + tarafsiz.TarafsizDerinlikM.ToString(akr.BM()) + akr.nC() + tarafsiz.MaksNKn.ToString(akr.gn()) + akr.nc() + akr.nD());
         A(akr.nd() + tarafsiz.TarafsizDerinlikM.ToString(akr.BM()) + akr.nE() + akr.ne() + tarafsiz.MaksNKn.ToString(akr.gn()) + akr.nF(), notlar.Concat(tarafsiz.Notlar));
@@ -161,7 +161,7 @@ public sealed partial class AnalizSekmesi : UserControl
 
     private void GrupOturmasiCalistir()
     {
-        List<KazikYeri> kaziklar = bjq.Proje.Kaziklar;
+        List<KazikYeri> kaziklar = bagliPlan.Proje.Kaziklar;
         // Group settlement needs at least two piles to form a footprint.
         if (kaziklar.Count < 2)
         {
@@ -169,21 +169,21 @@ public sealed partial class AnalizSekmesi : UserControl
             return;
         }
 
-        double cap = bjq.Proje.Kazik.CapM;
+        double cap = bagliPlan.Proje.Kazik.CapM;
         // Outer-to-outer width is the centre spread plus one diameter. For example, X from 0 to 3
         // with cap 0.6 gives 3.6.
         double grupB = kaziklar.Max(b => b.X) - kaziklar.Min(b => b.X) + cap;
         double grupL = kaziklar.Max(c => c.Y) - kaziklar.Min(c => c.Y) + cap;
-        KazikProjesi proje = bjq.Proje.HesapProjesi();
+        KazikProjesi proje = bagliPlan.Proje.HesapProjesi();
         NegatifSurtunmeSonucu negatifSonuc = e();
         SuruklemeSonucu surukleme = SuruklemeKoprusu.GercekQn(proje, c(),
-            bjq.Proje.ZeminOturmaProfili.Count >= 2
-                ? bjq.Proje.ZeminOturmaProfili.Select(n => (n.N, n.Sag)).ToList()
+            bagliPlan.Proje.ZeminOturmaProfili.Count >= 2
+                ? bagliPlan.Proje.ZeminOturmaProfili.Select(n => (n.DerinlikM, n.OturmaM)).ToList()
                 : null,
-            bjq.Proje.Ayarlar.KilKaliciOran, bjq.Proje.Ayarlar.KayaZKritM, A(negatifSonuc));
+            bagliPlan.Proje.Ayarlar.KilKaliciOran, bagliPlan.Proje.Ayarlar.KayaZKritM, A(negatifSonuc));
         // Drag load is per pile and is scaled by pile count. For example, 150 kN on 4 piles gives
         // 600. Both drag inputs are 0 when no drag result exists.
-        GrupOturmasiSonucu sonuc = GrupOturmasi.Hesapla(proje, (double)blk.Value, grupB, grupL,
+        GrupOturmasiSonucu sonuc = GrupOturmasi.Hesapla(proje, (double)grupKutusu.Value, grupB, grupL,
             surukleme.Var ? surukleme.TarafsizDerinlikM : 0, surukleme.Var ? surukleme.QnKn * kaziklar.Count : 0);
         List<string> notlar = new List<string>
         {
@@ -191,7 +191,7 @@ public sealed partial class AnalizSekmesi : UserControl
             akr.nH() + grupB.ToString(akr.ai()) + akr.nh() + grupL.ToString(akr.ai()) + akr.nI() + akr.aV()
             + kaziklar.Count + akr.ni()
         };
-        notlar.Add(akr.B() + ToplamYukAciklamasi((double)blk.Value));
+        notlar.Add(akr.B() + ToplamYukAciklamasi((double)grupKutusu.Value));
         notlar.AddRange(sonuc.Notlar);
         // The extra-settlement text appears only when the drag contribution exceeds 1e-9.
         A(sonuc.Hesaplandi
@@ -206,21 +206,21 @@ public sealed partial class AnalizSekmesi : UserControl
         {
             return;
         }
-        bns.Temizle();
-        bns.BaslikX = akr.nm();
-        bns.BaslikY = akr.nN();
-        bns.YAsagiPozitif = true;
-        // Slice loads are divided by 1000 for the plot, e.g. 2500 is shown as 2.5.
-        bns.SeriEkle(new EgriTuvali.Seri(akr.nn(), sonuc.Dilimler.Select(b => (b.Ad, b.BtnKn/1000)).ToList(), bjv[4], false, EgriTuvali.Bicim.Cizgi, 8f, null));
+        egriTuvali.Temizle();
+        egriTuvali.BaslikX = akr.nm();
+        egriTuvali.BaslikY = akr.nN();
+        egriTuvali.YAsagiPozitif = true;
+        // Stress of each slice against its bottom depth.
+        egriTuvali.SeriEkle(new EgriTuvali.Seri(akr.nn(), sonuc.Dilimler.Select(b => (b.GerilmeKpa, b.AltDerinlikM)).ToList(), bjv[4], false, EgriTuvali.Bicim.Cizgi, 8f, null));
     }
 
     private string ToplamYukAciklamasi(double toplamYuk)
     {
-        ZarfSonucu yukZarfi = bjq?.SonYukZarfi;
-        RadyeKurulumSonucu radye = bjq?.SonRadye;
+        ZarfSonucu yukZarfi = bagliPlan?.SonYukZarfi;
+        RadyeKurulumSonucu radye = bagliPlan?.SonRadye;
         if (yukZarfi != null && yukZarfi.Kaziklar != null && yukZarfi.Kaziklar.Count > 0)
         {
-            double zarfToplami = yukZarfi.Kaziklar.Sum(b => b.NtotKn);
+            double zarfToplami = yukZarfi.Kaziklar.Sum(b => b.NMaksKn);
             // The entered total counts as coming from the envelope when it is within the larger of
             // 1 and 0.1% of the envelope sum. For example, a sum of 5000 allows 5 and a sum of 400
             // allows 1. The envelope is checked before the raft, and if neither matches, the
@@ -239,16 +239,16 @@ public sealed partial class AnalizSekmesi : UserControl
 
     private void PyEgrileriCiz()
     {
-        bns.Temizle();
-        KazikProjesi proje = bjq.Proje.HesapProjesi();
-        bns.BaslikX = akr.ns();
-        bns.BaslikY = akr.nT();
-        bns.YAsagiPozitif = false;
-        ZeminProfili zemin = bjq.Proje.Zemin;
+        egriTuvali.Temizle();
+        KazikProjesi proje = bagliPlan.Proje.HesapProjesi();
+        egriTuvali.BaslikX = akr.ns();
+        egriTuvali.BaslikY = akr.nT();
+        egriTuvali.YAsagiPozitif = false;
+        ZeminProfili zemin = bagliPlan.Proje.Zemin;
         double ustKot = zemin.UstKotM;
         Dictionary<ZeminTabakasi, double> esdegerDerinlikler = EsdegerDerinlik.Hesapla(zemin, proje.Kazik.CapM, 0.05);
         List<(double CiziklikM, string SebepKodu)> derinlikler = PyDerinlikSecimi.Oner(zemin, proje.Kazik, 6);
-        PCarpaniKarari karar = PCarpaniSecimi.Sec(bjx, bju);
+        PCarpaniKarari karar = PCarpaniSecimi.Sec(kazikDurumu, grupSonuc);
         // Clamped to 0.05 to 1 so curves are never zeroed or amplified.
         double pCarpani = Math.Clamp(karar.PCarpani, 0.05, 1);
         List<string> notlar = new List<string> { akr.nt(), akr.nU() };
@@ -280,7 +280,7 @@ public sealed partial class AnalizSekmesi : UserControl
             // pair reads together.
             Color renk = bjv[egriSayisi++ % bjv.Length];
             (double Sag, double N)[] egri = PyEgrisi.Egri(tabaka, hesapDerinligi, efektifGerilme, proje.Kazik.CapM, 1, 0, 60);
-            bns.SeriEkle(new EgriTuvali.Seri(akr.nw() + derinlik.ToString(akr.BM()) + akr.Na() + sebep + akr.nX(), egri, renk, false, EgriTuvali.Bicim.Cizgi, 8f, null));
+            egriTuvali.SeriEkle(new EgriTuvali.Seri(akr.nw() + derinlik.ToString(akr.BM()) + akr.Na() + sebep + akr.nX(), egri, renk, false, EgriTuvali.Bicim.Cizgi, 8f, null));
             ValueTuple<double, double> tepe = PyEgrisi.Tepe(tabaka, hesapDerinligi, efektifGerilme, proje.Kazik.CapM);
             double pTepe = tepe.Item1;
             double yTepe = tepe.Item2;
@@ -288,7 +288,7 @@ public sealed partial class AnalizSekmesi : UserControl
             if (pCarpani < 0.999)
             {
                 (double Sag, double N)[] azaltilmisEgri = PyEgrisi.Egri(tabaka, hesapDerinligi, efektifGerilme, proje.Kazik.CapM, pCarpani, 0, 60);
-                bns.SeriEkle(new EgriTuvali.Seri(akr.nw() + derinlik.ToString(akr.BM()) + akr.nx() + pCarpani.ToString(akr.av()), azaltilmisEgri, renk, false, EgriTuvali.Bicim.Cizgi, 8f, null));
+                egriTuvali.SeriEkle(new EgriTuvali.Seri(akr.nw() + derinlik.ToString(akr.BM()) + akr.nx() + pCarpani.ToString(akr.av()), azaltilmisEgri, renk, false, EgriTuvali.Bicim.Cizgi, 8f, null));
             }
             notlar.Add(akr.nY() + derinlik.ToString(akr.ai()) + akr.nE() + sebep + akr.ny() + pTepe.ToString(akr.BM()) + akr.nZ()
                 + (pCarpani < 0.999 ? akr.nz() + (pTepe * pCarpani).ToString(akr.BM()) + akr.OA() + pCarpani.ToString(akr.av()) + akr.BD() : akr.bf())

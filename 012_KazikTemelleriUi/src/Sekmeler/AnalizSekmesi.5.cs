@@ -18,29 +18,29 @@ namespace KazikTemelleri.Ui.Sekmeler
     {
         private void EgriGoster()
         {
-            bns.Temizle();
-            var a = bjq.Proje.HesapProjesi();
-            bns.BaslikX = "Deplasman (mm)";
-            bns.BaslikY = "Derinlik (m) — pozitif aşağı";
-            bns.YAsagiPozitif = true;
+            egriTuvali.Temizle();
+            var a = bagliPlan.Proje.HesapProjesi();
+            egriTuvali.BaslikX = "Deplasman (mm)";
+            egriTuvali.BaslikY = "Derinlik (m) — pozitif aşağı";
+            egriTuvali.YAsagiPozitif = true;
 
-            var z = bjq.SonYukZarfi;
+            var z = bagliPlan.SonYukZarfi;
             double Pet_kN = (z?.Kaziklar?.Count > 0) ? z.EnBuyukServisNKn : 0.0;
             // Without an envelope or a positive service load, the load comes from c().
             double pd = Pet_kN > 1e-9 ? Pet_kN : c();
 
             // Deplasman eğrisi (derinlik × deplasman)
-            var sonuc = EksenelYukOturma.Hesapla(a, pd, bjq.Proje.Ayarlar.KilKaliciOran, 20, bjq.Proje.Ayarlar.KayaZKritM);
+            var sonuc = EksenelYukOturma.Hesapla(a, pd, bagliPlan.Proje.Ayarlar.KilKaliciOran, 20, bagliPlan.Proje.Ayarlar.KayaZKritM);
             // Metres become millimetres, e.g. 0.0125 m is shown as 12.5 mm.
             var depPts = sonuc.Egri.Select(p => (p.Item1 * 1000.0, p.Item2)).ToList(); // m → mm
-            bns.SeriEkle(new EgriTuvali.Seri("Derinlik–deplasman Pd =", depPts, bjv[0]));
+            egriTuvali.SeriEkle(new EgriTuvali.Seri("Derinlik–deplasman Pd =", depPts, bjv[0]));
 
             // Yük–oturma eğrisi (yük × oturma)
-            var (ysEgri, ysN) = EksenelYukOturma.DeplasmanEgrisi(a, 0, 30, bjq.Proje.Ayarlar.KilKaliciOran, bjq.Proje.Ayarlar.KayaZKritM);
+            var (ysEgri, ysN) = EksenelYukOturma.DeplasmanEgrisi(a, 0, 30, bagliPlan.Proje.Ayarlar.KilKaliciOran, bagliPlan.Proje.Ayarlar.KayaZKritM);
             if (ysEgri.Count > 0)
             {
                 var ysPts = ysEgri.Select(p => (p.Item1, p.Item2)).ToList();
-                bns.SeriEkle(new EgriTuvali.Seri("Yük–oturma (15 seg.)", ysPts, bjv[1]));
+                egriTuvali.SeriEkle(new EgriTuvali.Seri("Yük–oturma (15 seg.)", ysPts, bjv[1]));
             }
 
             var notlar = new List<string> { "Eksenel yük – derinlik (seg. çözüm) + yük–oturma eğrisi (H→Pd).", f() };
@@ -60,25 +60,25 @@ namespace KazikTemelleri.Ui.Sekmeler
         /// <summary>Seçilen ölçüte göre aday kazıkları toplar; moment/kapasite oranı en yüksek olanı döndürür.</summary>
         private KazikDurumu? BuyukKazik(ZarfSonucu x)
         {
-            var ciftler = x.Kaziklar.Where(k => k.Cift != null).Select(k => k.Cift!).ToList();
+            var ciftler = x.Kaziklar.Where(k => k.Durumlar != null).Select(k => k.Durumlar!).ToList();
             if (ciftler.Count == 0)
                 return null;
 
             var adaylar = new List<KazikDurumu>();
-            switch (bko.SelectedIndex)
+            switch (secenekKutusu.SelectedIndex)
             {
                 case 1:
-                    adaylar.AddRange(ciftler.OrderByDescending(t => t.Durum.NKn).Take(5).Select(t => t.Durum));
+                    adaylar.AddRange(ciftler.OrderByDescending(t => t.NYoneten.NKn).Take(5).Select(t => t.NYoneten));
                     break;
                 case 2:
-                    adaylar.AddRange(ciftler.OrderByDescending(t => t.Durum.HKn).Take(5).Select(t => t.Durum));
+                    adaylar.AddRange(ciftler.OrderByDescending(t => t.HYoneten.HKn).Take(5).Select(t => t.HYoneten));
                     break;
                 default:
-                    adaylar.AddRange(ciftler.OrderByDescending(t => t.Durum.NKn).Take(5).Select(t => t.Durum));
-                    adaylar.AddRange(ciftler.OrderByDescending(t => t.Durum.HKn).Take(5).Select(t => t.Durum));
+                    adaylar.AddRange(ciftler.OrderByDescending(t => t.NYoneten.NKn).Take(5).Select(t => t.NYoneten));
+                    adaylar.AddRange(ciftler.OrderByDescending(t => t.HYoneten.HKn).Take(5).Select(t => t.HYoneten));
                     // Only piles whose p-multiplier is within 0.01 of 1.0 are taken here, e.g.
                     // 0.995 passes and 0.98 does not.
-                    adaylar.AddRange(ciftler.Where(t => Math.Abs(t.Durum.PCarpani - 1.0) < 0.01).OrderByDescending(t => t.Durum.HKn).Take(5).Select(t => t.Durum));
+                    adaylar.AddRange(ciftler.Where(t => Math.Abs(t.HYoneten.PCarpani - 1.0) < 0.01).OrderByDescending(t => t.HYoneten.HKn).Take(5).Select(t => t.HYoneten));
                     break;
             }
             // The default criterion fills the list from three overlapping top-five lists, so a
@@ -90,7 +90,7 @@ namespace KazikTemelleri.Ui.Sekmeler
             if (adaylar.Count == 0) return null;
             if (adaylar.Count == 1) return adaylar[0];
 
-            var projPb = bjq.Proje.HesapProjesi();
+            var projPb = bagliPlan.Proje.HesapProjesi();
             KazikDurumu? enKotu = null;
             // Starts below zero so that a candidate whose ratio stays 0 (lateral solve not
             // computed) can still be picked.
@@ -126,33 +126,33 @@ namespace KazikTemelleri.Ui.Sekmeler
         private void YonetmelikGuvenliginiGuncelle()
         {
             // UI kontrolleri üzerinden yönetmelik parametrelerini güncelle
-            if (bjq == null) return;
+            if (bagliPlan == null) return;
 
-            var p = bjq.Proje;
-            p.YerelZeminSinifi = YontemKapisi.SinifOku(bls.SelectedItem?.ToString());
-            p.Bys = (int) bly.Value;
-            p.BinaYuksekligiM = (double) blv.Value;
+            var p = bagliPlan.Proje;
+            p.YerelZeminSinifi = YontemKapisi.SinifOku(kinematikKutusu.SelectedItem?.ToString());
+            p.Bys = (int) sonumKutusu.Value;
+            p.BinaYuksekligiM = (double) zeminKutusu.Value;
 
             string bysMesaj = p.BysiTazele();
             // The spinner is reset only when BysiTazele changed Bys. The clamp keeps the value
             // inside the control's range, because NumericUpDown throws when Value falls outside
             // Minimum–Maximum.
-            if (bysMesaj.Length > 0 && p.Bys != (int) bly.Value)
-                bly.Value = (decimal) Math.Clamp(p.Bys, (int) bly.Minimum, (int) bly.Maximum);
+            if (bysMesaj.Length > 0 && p.Bys != (int) sonumKutusu.Value)
+                sonumKutusu.Value = (decimal) Math.Clamp(p.Bys, (int) sonumKutusu.Minimum, (int) sonumKutusu.Maximum);
 
             // Bys can be edited by hand only while building height is zero.
-            bly.Enabled = p.BinaYuksekligiM <= 1e-9;
+            sonumKutusu.Enabled = p.BinaYuksekligiM <= 1e-9;
 
             var yk = YontemKapisi.Degerlendir(p.YerelZeminSinifi, p.Dts, p.Bys);
             string onek = bysMesaj.Length > 0 ? bysMesaj + " " : "";
-            bma.Text = onek + (!yk.KararVerildi
+            kinematikNotu.Text = onek + (!yk.KararVerildi
                 ? "Yöntem kapısı: Dts seçilince üst notlarda karar verilir."
                 : (yk.Gerekli ? "Kapı: Dts ZORUNLU." : "Kapı: serbest (tavsiye)." + yk.Gerekce + " tavsiye."));
         }
 
         private List<string> YonetmelikGuvenliginiGuncelleListe()
         {
-            var p = bjq.Proje;
+            var p = bagliPlan.Proje;
             var yk = YontemKapisi.Degerlendir(p.YerelZeminSinifi, p.Dts, p.Bys);
             var n = new List<string> { "Yönetmelik ve güvenlik bölgesi:" };
             string mn = Tablo33.Not(p.BinaYuksekligiM, p.Dts);
@@ -167,20 +167,20 @@ namespace KazikTemelleri.Ui.Sekmeler
 
         private void YanalPaneliGos()
         {
-            var model = bjq.Proje;
+            var model = bagliPlan.Proje;
             var proje = model.HesapProjesi();
             var yonetmelik = new List<string> { "Analiz girdileri ve yöntem kapısı (istenen):" };
             yonetmelik.AddRange(YonetmelikGuvenliginiGuncelleListe());
 
-            if (bjr == null || !bjr.Hesaplandi)
+            if (yanalSonuc == null || !yanalSonuc.Hesaplandi)
             {
                 // Uses the p-multiplier from bju when it is computed, otherwise 1.0.
-                double kat = (bju?.Hesaplandi ?? false) ? bju.PCarpani : 1.0;
-                bjr = YanalYukCozucu.Coz(proje, (double) bkw.Value, (double) bkz.Value, d(), kat, 0, 0);
+                double kat = (grupSonuc?.Hesaplandi ?? false) ? grupSonuc.PCarpani : 1.0;
+                yanalSonuc = YanalYukCozucu.Coz(proje, (double) momentKutusu.Value, (double) derinlikKutusu.Value, d(), kat, 0, 0);
             }
 
             // Checked again because the solve above can still fail to compute.
-            if (bjr == null || !bjr.Hesaplandi)
+            if (yanalSonuc == null || !yanalSonuc.Hesaplandi)
             {
                 yonetmelik.Add(OrtakDil.K("Broms pasif direnç tanımsız: zemin sınıfını ve zemin özelliklerini girip analizi yeniden çalıştırın."));
                 A("Yanal yük (Pet) analizi sonuçlanmadı — girdileri kontrol edin.", yonetmelik);
@@ -190,19 +190,19 @@ namespace KazikTemelleri.Ui.Sekmeler
             bool kazancil = model.Senaryo == KazikSenaryo.Kazancil;
             if (kazancil)
             {
-                var kZ = bjt;
+                var kZ = kestirimSonuc;
                 if (kZ == null || !kZ.Hesaplandi)
                 {
-                    double bG = bju?.YonetenKinematik?.BetaG ?? 1.0;
-                    bjt = KestirimliKinematik.Hesapla(proje, (double) bme.Value, bG);
+                    double bG = grupSonuc?.YonetenKinematik?.BetaG ?? 1.0;
+                    kestirimSonuc = KestirimliKinematik.Hesapla(proje, (double) ivmeKutusu.Value, bG);
                     yonetmelik.Add(OrtakDil.K("Senaryo — kazançlı: atalet yıkanması k''ə = atalet + β_g·(kinematik) (Takiyar–Ugurlu a(k)-ana eğrisi)."));
-                    yonetmelik.AddRange(bjt.Notlar);
+                    yonetmelik.AddRange(kestirimSonuc.Notlar);
                 }
             }
 
-            var e = bjt;
+            var e = kestirimSonuc;
             // A multi-record average counts only when it has more than one level.
-            bool cokluVar = bjs != null && bjs.Hesaplandi && bjs.OrtalamaMKnM != null && bjs.OrtalamaMKnM.Length > 1;
+            bool cokluVar = kinematikSonuc != null && kinematikSonuc.Hesaplandi && kinematikSonuc.OrtalamaMKnM != null && kinematikSonuc.OrtalamaMKnM.Length > 1;
             // The single estimated kinematic result is used in the favourable scenario, or when no
             // multi-record average exists.
             if (e != null && e.Hesaplandi && (kazancil || !cokluVar))
@@ -218,16 +218,16 @@ namespace KazikTemelleri.Ui.Sekmeler
                 return;
             }
 
-            double[] kotKin = bjs.KotM;
-            double[] ortM = bjs.OrtalamaMKnM;
-            string konum = $"çok yinelemeli, {bjs.Kayitlar.Count} hareket ortalaması";
+            double[] kotKin = kinematikSonuc.KotM;
+            double[] ortM = kinematikSonuc.OrtalamaMKnM;
+            string konum = $"çok yinelemeli, {kinematikSonuc.Kayitlar.Count} hareket ortalaması";
 
-            double[] kotM = bjr.KotM;
+            double[] kotM = yanalSonuc.KotM;
             double kot0 = kotM.Length != 0 ? kotM[0] : 0.0;
             // Levels are made relative to the first one, e.g. {2.0, 2.5, 3.0} becomes {0, 0.5,
             // 1.0}.
             List<double> enveM = kotM.Select(k => k - kot0).ToList();
-            List<double> absM = bjr.MomentKnM.Select(new Func<double, double>(Math.Abs)).ToList();
+            List<double> absM = yanalSonuc.MomentKnM.Select(new Func<double, double>(Math.Abs)).ToList();
             var toplamiM = new List<double>(kotM.Length);
             // One kinematic value is built per inertial level, so toplamiM lines up index by index
             // with enveM and absM.
@@ -237,7 +237,7 @@ namespace KazikTemelleri.Ui.Sekmeler
             var birlesik = AtaletKinematikBirlesimi.Birlestir(enveM, absM, toplamiM,
                 ayarlar.BirlesimKurali, ayarlar.TYapiS, ayarlar.TZeminS);
             yonetmelik.Add(OrtakDil.K("Çok yinelemeli kinematik [{0}, yük değerlendirmesi]: atalet çözümünün kot eşlemli kinematik ortalamasına eklenmesi.", konum));
-            yonetmelik.Add($"  A'λ̄(k'n): kNint={(double) bkw.Value:0.0} m / kinematik {(bjr.BasSabit ? "[baş = 0]" : "[baş serbest öteleme]")}");
+            yonetmelik.Add($"  A'λ̄(k'n): kNint={(double) momentKutusu.Value:0.0} m / kinematik {(yanalSonuc.BasSabit ? "[baş = 0]" : "[baş serbest öteleme]")}");
             yonetmelik.AddRange(birlesik.Notlar);
             if (birlesik.Hesaplandi)
             {
@@ -246,16 +246,16 @@ namespace KazikTemelleri.Ui.Sekmeler
                 yonetmelik.Add("Çubuk kesit kapasitesi denetimi:");
                 yonetmelik.AddRange(kokKap.Notlar);
                 // Head shear is the first shear value, or 0 when the array is empty.
-                yonetmelik.AddRange(KesitKapasitesi.Denetle(kokKap, birlesik.EnBuyukKnM, Math.Abs((bjr.KesmeKn.Length != 0) ? bjr.KesmeKn[0] : 0.0)));
+                yonetmelik.AddRange(KesitKapasitesi.Denetle(kokKap, birlesik.EnBuyukKnM, Math.Abs((yanalSonuc.KesmeKn.Length != 0) ? yanalSonuc.KesmeKn[0] : 0.0)));
                 // The chart is cleared and redrawn only when the combination is computed;
                 // otherwise the previous curves stay.
-                bns.Temizle();
-                bns.BaslikX = "Moment (kN·m)";
-                bns.BaslikY = "Derinlik e (m) — pozitif aşağı";
-                bns.YAsagiPozitif = true;
-                bns.SeriEkle(new EgriTuvali.Seri("Atalet (śi)", Egri(birlesik.MAtaletKnM), bjv[0]));
-                bns.SeriEkle(new EgriTuvali.Seri("Kinematik (śj)", Egri(birlesik.MKinematikKnM), bjv[1]));
-                bns.SeriEkle(new EgriTuvali.Seri("Toplam (|śi+śj|)", Egri(birlesik.MKnM), bjv[3]));
+                egriTuvali.Temizle();
+                egriTuvali.BaslikX = "Moment (kN·m)";
+                egriTuvali.BaslikY = "Derinlik e (m) — pozitif aşağı";
+                egriTuvali.YAsagiPozitif = true;
+                egriTuvali.SeriEkle(new EgriTuvali.Seri("Atalet (śi)", Egri(birlesik.MAtaletKnM), bjv[0]));
+                egriTuvali.SeriEkle(new EgriTuvali.Seri("Kinematik (śj)", Egri(birlesik.MKinematikKnM), bjv[1]));
+                egriTuvali.SeriEkle(new EgriTuvali.Seri("Toplam (|śi+śj|)", Egri(birlesik.MKnM), bjv[3]));
             }
             string ozet = birlesik.Hesaplandi
                 ? $"Mmax = {birlesik.EnBuyukKnM:0.0} kN·m (kot {birlesik.EnBuyukDerinlikM:0.00} m, {(birlesik.Kural == BirlesimKurali.SrssDogrulanabilir ? "SRSS" : "taraflı toplam")})"

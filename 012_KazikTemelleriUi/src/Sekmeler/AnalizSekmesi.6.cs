@@ -17,7 +17,7 @@ public sealed partial class AnalizSekmesi : UserControl
     /// <summary>Yanal analiz momentini ara yüzeyde kinematik momentle birleştirir, kesit kapasitesini denetler ve M diyagramını çizer.</summary>
     private void A(KazikProjeModeli proje, KazikProjesi hesapProjesi, KestirimSonucu kestirim, List<string> notlar)
     {
-        double[] kotlar = bjr.KotM;
+        double[] kotlar = yanalSonuc.KotM;
         double ustKot = kotlar.Length != 0 ? kotlar[0] : 0.0;
         // Depths are measured down from the first elevation, which is taken as the top. For
         // example, elevations 10, 8 and 5 give depths 0, 2 and 5. An empty elevation array gives
@@ -25,18 +25,18 @@ public sealed partial class AnalizSekmesi : UserControl
         double[] derinlikler = kotlar.Select(k => ustKot - k).ToArray();
         // Shear is passed only when it has one value per elevation. Otherwise null is passed, so
         // the combination never pairs shears with the wrong depths.
-        double[]? kesme = bjr.KesmeKn.Length == kotlar.Length ? bjr.KesmeKn : null;
-        NoktaBirlesimSonucu birlesim = AtaletKinematikBirlesimi.AraYuzeydeBirlestir(derinlikler, bjr.MomentKnM, kesme, kestirim.AraYuzeyDerinlikM, kestirim.MomentKnM, proje.Ayarlar.BirlesimKurali);
+        double[]? kesme = yanalSonuc.KesmeKn.Length == kotlar.Length ? yanalSonuc.KesmeKn : null;
+        NoktaBirlesimSonucu birlesim = AtaletKinematikBirlesimi.AraYuzeydeBirlestir(derinlikler, yanalSonuc.MomentKnM, kesme, kestirim.AraYuzeyDerinlikM, kestirim.MomentKnM, proje.Ayarlar.BirlesimKurali);
         notlar.Add(OrtakDil.K(ahl.akr.og(), kestirim.AraYuzeyDerinlikM));
         int v = 48;
         // The first constructor argument is only a buffer size hint. A wrong value changes
         // allocation, not the text produced.
         DefaultInterpolatedStringHandler defaultInterpolatedStringHandler = new DefaultInterpolatedStringHandler(v, 2);
         defaultInterpolatedStringHandler.AppendLiteral(ahl.akr.oa());
-        defaultInterpolatedStringHandler.AppendFormatted((double)bkw.Value, ahl.akr.gn());
+        defaultInterpolatedStringHandler.AppendFormatted((double)momentKutusu.Value, ahl.akr.gn());
         defaultInterpolatedStringHandler.AppendLiteral(ahl.akr.le());
         defaultInterpolatedStringHandler.AppendLiteral(ahl.akr.aV());
-        defaultInterpolatedStringHandler.AppendFormatted(bjr.BasSabit ? ahl.akr.Nb() : ahl.akr.NB());
+        defaultInterpolatedStringHandler.AppendFormatted(yanalSonuc.BasSabit ? ahl.akr.Nb() : ahl.akr.NB());
         defaultInterpolatedStringHandler.AppendLiteral(ahl.akr.oB());
         notlar.Add(defaultInterpolatedStringHandler.ToStringAndClear());
         notlar.AddRange(birlesim.Notlar);
@@ -51,19 +51,19 @@ public sealed partial class AnalizSekmesi : UserControl
             // The check uses the combined design moment and the combined shear, not the raw
             // analysis moment.
             notlar.AddRange(KesitKapasitesi.Denetle(a, birlesim.TasarimKnM, birlesim.KesmeKn));
-            bns.Temizle();
-            bns.BaslikX = ahl.akr.oC();
-            bns.BaslikY = ahl.akr.Nc();
+            egriTuvali.Temizle();
+            egriTuvali.BaslikX = ahl.akr.oC();
+            egriTuvali.BaslikY = ahl.akr.Nc();
             // Depth grows downward on the chart, so the pile top is drawn at the top.
-            bns.YAsagiPozitif = true;
+            egriTuvali.YAsagiPozitif = true;
             // Points are (moment, depth) pairs indexed over the depth array. MomentKnM must be at
             // least as long as the elevation array.
             List<(double, double)> list = (from i in Enumerable.Range(0, derinlikler.Length)
-                                           select (bjr.MomentKnM[i], derinlikler[i])).ToList();
-            bns.SeriEkle(new EgriTuvali.Seri(ahl.akr.oc(), list, bjv[0], false, EgriTuvali.Bicim.Cizgi, 8f));
+                                           select (yanalSonuc.MomentKnM[i], derinlikler[i])).ToList();
+            egriTuvali.SeriEkle(new EgriTuvali.Seri(ahl.akr.oc(), list, bjv[0], false, EgriTuvali.Bicim.Cizgi, 8f));
             // A single point marks the kinematic design moment at the interface depth.
-            bns.SeriEkle(new EgriTuvali.Seri(OrtakDil.K(ahl.akr.oH()), new List<(double, double)> { (birlesim.KinematikTasarimKnM, birlesim.AraYuzeyDerinlikM) }, bjv[1], false, EgriTuvali.Bicim.Nokta, 9f));
-            bns.SeriEkle(new EgriTuvali.Seri(OrtakDil.K(ahl.akr.oh()), new List<(double, double)> { (birlesim.BirlesikAraYuzeydeKnM, birlesim.AraYuzeyDerinlikM) }, bjv[3], false, EgriTuvali.Bicim.Nokta, 11f));
+            egriTuvali.SeriEkle(new EgriTuvali.Seri(OrtakDil.K(ahl.akr.oH()), new List<(double, double)> { (birlesim.KinematikTasarimKnM, birlesim.AraYuzeyDerinlikM) }, bjv[1], false, EgriTuvali.Bicim.Nokta, 9f));
+            egriTuvali.SeriEkle(new EgriTuvali.Seri(OrtakDil.K(ahl.akr.oh()), new List<(double, double)> { (birlesim.BirlesikAraYuzeydeKnM, birlesim.AraYuzeyDerinlikM) }, bjv[3], false, EgriTuvali.Bicim.Nokta, 11f));
         }
         // The rule label distinguishes KareToplamKok from every other combination rule.
         A(birlesim.Hesaplandi ? OrtakDil.K(ahl.akr.oI(), birlesim.AraYuzeyDerinlikM, birlesim.BirlesikAraYuzeydeKnM, birlesim.TasarimKnM, birlesim.TasarimDerinlikM, (birlesim.Kural == BirlesimKurali.KareToplamKok) ? ahl.akr.oG() : ahl.akr.of()) : ahl.akr.oE(), notlar);
@@ -112,15 +112,15 @@ public sealed partial class AnalizSekmesi : UserControl
     /// <summary>Kestirimli kinematik momenti hesaplar, kesit kapasitesini denetler ve analiz notlarını günceller.</summary>
     private void M()
     {
-        KazikProjesi kazikProjesi = bjq.Proje.HesapProjesi();
+        KazikProjesi kazikProjesi = bagliPlan.Proje.HesapProjesi();
         // Beta falls back to 1.0 when there is no governing kinematic result.
-        double beta = bju?.YonetenKinematik?.BetaG ?? 1.0;
-        KestirimSonucu kestirimSonucu = KestirimliKinematik.Hesapla(kazikProjesi, (double)bme.Value, beta);
-        bjt = kestirimSonucu;
+        double beta = grupSonuc?.YonetenKinematik?.BetaG ?? 1.0;
+        KestirimSonucu kestirimSonucu = KestirimliKinematik.Hesapla(kazikProjesi, (double)ivmeKutusu.Value, beta);
+        kestirimSonuc = kestirimSonucu;
         List<string> list =
         [
             ahl.akr.oi(),
-            .. L(),
+            .. YonetmelikGuvenliginiGuncelleListe(),
             .. kestirimSonucu.Notlar,
         ];
         if (kestirimSonucu.Hesaplandi)
@@ -155,7 +155,7 @@ public sealed partial class AnalizSekmesi : UserControl
     /// <summary>Grup kazık hesabını yapar, sonuçları analiz notlarına yansıtır.</summary>
     private void m()
     {
-        KazikProjeModeli proje = bjq.Proje;
+        KazikProjeModeli proje = bagliPlan.Proje;
         KazikProjesi kazikProjesi = proje.HesapProjesi();
         List<KazikYeri> kaziklar = proje.Kaziklar;
         double grupBbM = 0.0;
@@ -166,15 +166,15 @@ public sealed partial class AnalizSekmesi : UserControl
         {
             double capM = proje.Kazik.CapM;
             // The extent is the span of pile positions plus one diameter, so both outer faces are
-            // included. For example, KotM values of 0 and 3 with a 0.8 m diameter give 3.8 m.
-            grupBbM = kaziklar.Max((KazikYeri k) => k.KotM) - kaziklar.Min((KazikYeri k) => k.KotM) + capM;
-            grupHM = kaziklar.Max((KazikYeri k) => k.DerinlikM) - kaziklar.Min((KazikYeri k) => k.DerinlikM) + capM;
+            // included. For example, X values of 0 and 3 with a 0.8 m diameter give 3.8 m.
+            grupBbM = kaziklar.Max((KazikYeri k) => k.X) - kaziklar.Min((KazikYeri k) => k.X) + capM;
+            grupHM = kaziklar.Max((KazikYeri k) => k.Y) - kaziklar.Min((KazikYeri k) => k.Y) + capM;
             kazikProjesi.GrupAdet = kaziklar.Count;
             // Row spacing is taken from the governing static result only when that result was
             // computed and SDOrani is positive. Otherwise the project's own spacing is kept.
-            if (bju?.Hesaplandi == true && bju.SDOrani > 1E-09)
+            if (grupSonuc?.Hesaplandi == true && grupSonuc.SDOrani > 1E-09)
             {
-                kazikProjesi.GrupAralikM = bju.YonetenStatik.SiraAralikM;
+                kazikProjesi.GrupAralikM = grupSonuc.YonetenStatik.SiraAralikM;
             }
         }
         GrupSonucu grupSonucu = GrupKazik.Hesapla(kazikProjesi, grupBbM, grupHM);
@@ -232,7 +232,7 @@ public sealed partial class AnalizSekmesi : UserControl
     /// <summary>Yapısal koşul denetimlerini çalıştırır, uyarı ve bilgileri analiz notlarına yazar.</summary>
     private void N()
     {
-        KosulSonucu kosulSonucu = YapisalKosullar.Denetle(bjq.Proje.HesapProjesi());
+        KosulSonucu kosulSonucu = YapisalKosullar.Denetle(bagliPlan.Proje.HesapProjesi());
         List<string> list = new List<string> { ahl.akr.oQ() };
         // Each heading is added only when its list is not empty, so empty sections leave no stray
         // headings.
@@ -271,7 +271,7 @@ public sealed partial class AnalizSekmesi : UserControl
     /// <summary>Zemin profilinden bodrum perdesi hesabı yapar; sonuçları tabloya basar, Pp ve efektif gerilme diyagramlarını çizer.</summary>
     private void n()
     {
-        KazikTemelleri.Proje.KazikProjeModeli p = bjq.Proje!;
+        KazikTemelleri.Proje.KazikProjeModeli p = bagliPlan.Proje!;
         // Without a soil profile, a message is shown and the chart is left as it was.
         if (!p.Zemin.Var!)
         {
@@ -354,20 +354,20 @@ public sealed partial class AnalizSekmesi : UserControl
             return;
         }
 
-        bns.Temizle();
-        bns.BaslikX = ahl.akr.Pa();
-        bns.BaslikY = ahl.akr.PB();
-        bns.YAsagiPozitif = true;
-        bns.SeriEkle(new EgriTuvali.Seri(ahl.akr.Pb(),
+        egriTuvali.Temizle();
+        egriTuvali.BaslikX = ahl.akr.Pa();
+        egriTuvali.BaslikY = ahl.akr.PB();
+        egriTuvali.YAsagiPozitif = true;
+        egriTuvali.SeriEkle(new EgriTuvali.Seri(ahl.akr.Pb(),
             sonuc.Satirlar.Select(s => (s.PpKpa, s.DerinlikM)).ToList(), bjv[1], false, EgriTuvali.Bicim.Cizgi, 8f));
-        bns.SeriEkle(new EgriTuvali.Seri(ahl.akr.PC(),
+        egriTuvali.SeriEkle(new EgriTuvali.Seri(ahl.akr.PC(),
             sonuc.Satirlar.Select(s => (s.SvEfKpa, s.DerinlikM)).ToList(), bjv[0], false, EgriTuvali.Bicim.Cizgi, 8f));
     }
 
     /// <summary>Kazık başı rijitliklerini hesaplar ve analiz notlarına yazar.</summary>
     private void O()
     {
-        BasRijitligiSonucu basRijitligiSonucu = BasRijitligi.Hesapla(bjq.Proje.HesapProjesi(), 0.0, 0);
+        BasRijitligiSonucu basRijitligiSonucu = BasRijitligi.Hesapla(bagliPlan.Proje.HesapProjesi(), 0.0, 0);
         List<string> list = new List<string>
         {
             ahl.akr.Pc(),
@@ -410,14 +410,14 @@ public sealed partial class AnalizSekmesi : UserControl
     /// <summary>Kazığın betonarme kesit hesabını yapar, yapısal koşulları denetler, notları ve etkileşim diyagramını günceller.</summary>
     private void o()
     {
-        KazikProjeModeli x = bjq.Proje!;
+        KazikProjeModeli x = bagliPlan.Proje!;
         // The moment comes from the lateral analysis when one exists, otherwise from the manual
         // input.
-        double num = (bjr != null) ? bjr.MaksMomentKnM : (double)bkz.Value;
+        double num = (yanalSonuc != null) ? yanalSonuc.MaksMomentKnM : (double)derinlikKutusu.Value;
         // The shear is the largest absolute analysis shear. If the analysis has no shear values,
         // the manual input is used instead.
-        double num2 = (bjr != null && bjr.KesmeKn.Length != 0) ? Math.Abs(bjr.KesmeKn.Max(k => Math.Abs(k))) : (double)bkw.Value;
-        string kaynak = (bjr != null) ? ahl.akr.PL() : ahl.akr.Pk();
+        double num2 = (yanalSonuc != null && yanalSonuc.KesmeKn.Length != 0) ? Math.Abs(yanalSonuc.KesmeKn.Max(k => Math.Abs(k))) : (double)momentKutusu.Value;
+        string kaynak = (yanalSonuc != null) ? ahl.akr.PL() : ahl.akr.Pk();
         BetonarmeSonucu betonarmeSonucu = KazikBetonarme.Coz(x.Kazik, c(), num, num2, true);
         List<string> list = new List<string> { ahl.akr.Pl() };
         DefaultInterpolatedStringHandler defaultInterpolatedStringHandler = new DefaultInterpolatedStringHandler(37, 4);
@@ -437,7 +437,7 @@ public sealed partial class AnalizSekmesi : UserControl
         {
             // Structural checks are rerun only for a computed section, so their notes follow the
             // section results.
-            KosulSonucu kosulSonucu = YapisalKosullar.Denetle(bjq.Proje.HesapProjesi());
+            KosulSonucu kosulSonucu = YapisalKosullar.Denetle(bagliPlan.Proje.HesapProjesi());
             list.Add(ahl.akr.bf());
             list.Add(ahl.akr.Po());
             foreach (string u in kosulSonucu.Uyari)
@@ -489,17 +489,17 @@ public sealed partial class AnalizSekmesi : UserControl
         {
             return;
         }
-        bns.Temizle();
-        bns.BaslikX = ahl.akr.ND();
-        bns.BaslikY = ahl.akr.Nz();
+        egriTuvali.Temizle();
+        egriTuvali.BaslikX = ahl.akr.ND();
+        egriTuvali.BaslikY = ahl.akr.Nz();
         // The vertical axis here is not depth, so it grows upward, unlike the depth charts.
-        bns.YAsagiPozitif = false;
+        egriTuvali.YAsagiPozitif = false;
         // Each diagram point is swapped so that Item2 goes on the horizontal axis and Item1 on the
         // vertical axis.
-        bns.SeriEkle(new EgriTuvali.Seri(ahl.akr.PT(), (from d in betonarmeSonucu.Diyagram
+        egriTuvali.SeriEkle(new EgriTuvali.Seri(ahl.akr.PT(), (from d in betonarmeSonucu.Diyagram
                                                         select (d.Item2, d.Item1)).ToList(), bjv[0], false, EgriTuvali.Bicim.Cizgi, 8f));
         // The demand point uses the absolute moment, so a negative moment is plotted on the same
         // side as the diagram.
-        bns.SeriEkle(new EgriTuvali.Seri(ahl.akr.Pt(), new List<(double, double)> { (Math.Abs(num), c()) }, bjv[4], false, EgriTuvali.Bicim.Cizgi, 8f));
+        egriTuvali.SeriEkle(new EgriTuvali.Seri(ahl.akr.Pt(), new List<(double, double)> { (Math.Abs(num), c()) }, bjv[4], false, EgriTuvali.Bicim.Cizgi, 8f));
     }
 }

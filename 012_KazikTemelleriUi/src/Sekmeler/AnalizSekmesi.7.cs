@@ -11,7 +11,7 @@ public sealed partial class AnalizSekmesi : UserControl
     // ---------- kazık başı yük zarfı ----------
     private void P()
     {
-        ZarfSonucu? zarf = bjq.SonYukZarfi;
+        ZarfSonucu? zarf = bagliPlan.SonYukZarfi;
         // With no envelope or no piles, only guidance notes are shown.
         if (zarf == null || zarf.Kaziklar.Count == 0)
         { A(bci.bni(), new[] { bci.bnj(), bci.bnf(), bci.bng(), bci.bnk() }); return; }
@@ -37,13 +37,13 @@ public sealed partial class AnalizSekmesi : UserControl
     {
         // -- eğilme momenti / kesme kaynağı: varsa yanal panelin zarf değerleri,
         // yoksa kullanıcı değerleri
-        KazikProjeModeli proje = bjq.Proje;
-        double moment = bjr != null ? bjr.MaksMomentKnM : (double)bkz.Value;
+        KazikProjeModeli proje = bagliPlan.Proje;
+        double moment = yanalSonuc != null ? yanalSonuc.MaksMomentKnM : (double)derinlikKutusu.Value;
         // Max throws on an empty array, hence the length check. The shear is the largest
         // magnitude, whatever its sign.
-        double kesme = bjr != null && bjr.KesmeKn.Length > 0
-            ? Math.Abs(bjr.KesmeKn.Max(Math.Abs))
-            : (double)bkw.Value;
+        double kesme = yanalSonuc != null && yanalSonuc.KesmeKn.Length > 0
+            ? Math.Abs(yanalSonuc.KesmeKn.Max(Math.Abs))
+            : (double)momentKutusu.Value;
         // -- donatı seçimi
         DonatiSecimSonucu secim = DonatiSecimi.Sec(proje.Kazik, c(), moment, kesme, proje.Dts, proje.Ayarlar.PaspayiCm,
             proje.Kazik.Donati.CelikSinifi, proje.Ayarlar.IcHalkaAdedi, proje.Ayarlar.IcHalkaCapiMm);
@@ -73,7 +73,7 @@ public sealed partial class AnalizSekmesi : UserControl
             donati.IcHalkaBoyuM = 0d;
             if (donati.IcHalkaVar)
             {
-                YanalSonucu? panel = bjr;
+                YanalSonucu? panel = yanalSonuc;
                 double[]? kot = panel?.KotM;
                 // Moments are paired with depths by index, so both arrays must have the same
                 // length. Depth is measured from the first elevation and clamped at zero: a top of
@@ -118,7 +118,7 @@ public sealed partial class AnalizSekmesi : UserControl
     /// <summary>Yanal yayılma (+ donatı varsa taban momentinde kesit çözümü).</summary>
     private void p()
     {
-        KazikProjeModeli proje = bjq.Proje;
+        KazikProjeModeli proje = bagliPlan.Proje;
         YayilmaSonucu sonuc = YanalYayilma.Hesapla(proje.HesapProjesi(), proje.YayilmaCsKatsayisi);
         List<string> notlar = new() { bci.bla() };
         notlar.AddRange(sonuc.Notlar);
@@ -141,19 +141,19 @@ public sealed partial class AnalizSekmesi : UserControl
         // The chart is rebuilt only when there are rows to plot.
         if (sonuc.Hesaplandi && sonuc.Satirlar.Count > 0)
         {   // grafik: q(derinlik)
-            bns.Temizle();
-            bns.BaslikX = bci.bko();
-            bns.BaslikY = bci.bkp();
-            bns.YAsagiPozitif = true;
-            bns.SeriEkle(new EgriTuvali.Seri(bci.bkk(), sonuc.Satirlar.Select(k => (k.DerinlikM, k.QKnM)).ToList(), bjv[4], false, EgriTuvali.Bicim.Cizgi, 8f, null));
+            egriTuvali.Temizle();
+            egriTuvali.BaslikX = bci.bko();
+            egriTuvali.BaslikY = bci.bkp();
+            egriTuvali.YAsagiPozitif = true;
+            egriTuvali.SeriEkle(new EgriTuvali.Seri(bci.bkk(), sonuc.Satirlar.Select(k => (k.DerinlikM, k.QKnM)).ToList(), bjv[4], false, EgriTuvali.Bicim.Cizgi, 8f, null));
         }
     }
 
     /// <summary>Kazık–radye birleşimi: zımbalama ve çekme ankrajı denetimi.</summary>
     private void Q()
     {
-        KazikProjeModeli proje = bjq.Proje;
-        ZarfSonucu? zarf = bjq.SonYukZarfi;
+        KazikProjeModeli proje = bagliPlan.Proje;
+        ZarfSonucu? zarf = bagliPlan.SonYukZarfi;
         bool zarfVar = zarf?.Kaziklar != null && zarf.Kaziklar.Count > 0;
         // Without an envelope, the compression design load comes from c() and tension is taken as
         // zero.
@@ -173,7 +173,7 @@ public sealed partial class AnalizSekmesi : UserControl
     /// <summary>Gruplu oturma ve oturmanın zamana bağlı gelişimi.</summary>
     private void q()
     {
-        KazikProjeModeli proje = bjq.Proje;
+        KazikProjeModeli proje = bagliPlan.Proje;
         KazikProjesi hesapProjesi = proje.HesapProjesi();
         List<KazikYeri> kaziklar = proje.Kaziklar;
         // A group needs at least two piles; otherwise only a message is shown.
@@ -184,7 +184,7 @@ public sealed partial class AnalizSekmesi : UserControl
         // with D = 0.8 m give 3.8 m.
         double genislikX = kaziklar.Max(k => k.X) - kaziklar.Min(k => k.X) + cap;
         double genislikY = kaziklar.Max(k => k.Y) - kaziklar.Min(k => k.Y) + cap;
-        GrupOturmasiSonucu oturma = GrupOturmasi.Hesapla(hesapProjesi, (double)blk.Value, genislikX, genislikY,
+        GrupOturmasiSonucu oturma = GrupOturmasi.Hesapla(hesapProjesi, (double)grupKutusu.Value, genislikX, genislikY,
             0d, 0d);
         if (!oturma.Hesaplandi)
         { A(bci.bmk(), oturma.Notlar); return; }
@@ -207,10 +207,10 @@ public sealed partial class AnalizSekmesi : UserControl
         // When time is not computed, the chart is neither cleared nor redrawn.
         if (!zaman.Hesaplandi) return;
         // grafik: konsolidasyon yüzdesi – zaman
-        bns.Temizle();
-        bns.BaslikX = bci.blg();
-        bns.BaslikY = bci.blh();
-        bns.YAsagiPozitif = true;
-        bns.SeriEkle(new EgriTuvali.Seri(bci.bmp(), zaman.Egri.Select(a => (a.Yil, a.YuzdeU)).ToList(), bjv[2], false, EgriTuvali.Bicim.Cizgi, 8f, null));
+        egriTuvali.Temizle();
+        egriTuvali.BaslikX = bci.blg();
+        egriTuvali.BaslikY = bci.blh();
+        egriTuvali.YAsagiPozitif = true;
+        egriTuvali.SeriEkle(new EgriTuvali.Seri(bci.bmp(), zaman.Egri.Select(a => (a.Yil, a.YuzdeU)).ToList(), bjv[2], false, EgriTuvali.Bicim.Cizgi, 8f, null));
     }
 }

@@ -12,46 +12,46 @@ public sealed partial class AnalizSekmesi : UserControl
 {
     private void OzgunAnalizi()
     {
-        var proje = _d.Proje;
+        var proje = bagliPlan.Proje;
         var notlar = new List<string> { AppÇeviri.OzgunFormul };
-        if (_d.SonCokluCozum is not { Hesaplandi: true })
+        if (bagliPlan.SonCokluCozum is not { Hesaplandi: true })
         {
-            Bilgi("— Genel analiz çalışmadı.", new[] {
+            A("— Genel analiz çalışmadı.", new[] {
                 AppÇeviri.OzgunCokluKarar, AppÇeviri.OzgunNettenKuram, AppÇeviri.OzgunTurevRotasyon, AppÇeviri.OzgunPentagonJ2,
                 AppÇeviri.OzgunMtyKarari, AppÇeviri.OzgunRijitVsTutarsizlik });
             return;
         }
 
         // The current value, when set, takes priority over the last kinematic result.
-        var kin = _cok ?? _d.SonKinematik;
+        var kin = kinematikSonuc ?? bagliPlan.SonKinematik;
         var hesap = proje.HesapProjesi();
         var his = proje.Ayarlar;
         // The group kinematic angle applies only when the group analysis has run; otherwise 0° is
         // used.
-        double gCiftYonAci = _grup?.Hesaplandi == true ? _grup.KinematikAciDerece : 0.0;
+        double gCiftYonAci = grupSonuc?.Hesaplandi == true ? grupSonuc.KinematikAciDerece : 0.0;
 
         KinematikDagitimSonucu? sira = null;
-        var gz = _d.SonZarfTakimi;
+        var gz = bagliPlan.SonZarfTakimi;
         if (gz is { Var: true })
         {
             sira = KinematikSiraDagitimi.Kur(hesap, gz, proje.Kaziklar, gCiftYonAci, his.KinematikBetaGCiftYonZarf);
             // Only a computed distribution is stored for later use. A failed one leaves null and
             // adds its notes to this output.
-            _d.SonKinematikDagitim = sira.Hesaplandi ? sira : null;
+            bagliPlan.SonKinematikDagitim = sira.Hesaplandi ? sira : null;
             if (!sira.Hesaplandi) notlar.AddRange(sira.Notlar);
         }
         else
             notlar.Add(OrtakDil.K(AppÇeviri.OzgunZarfYok));
 
-        var zarf = TasarimZarfi.Kur(_d.SonCokluCozum, kin, his.BirlesimKurali, his.TYapiS, his.TZeminS,
+        var zarf = TasarimZarfi.Kur(bagliPlan.SonCokluCozum, kin, his.BirlesimKurali, his.TYapiS, his.TZeminS,
             proje.Kazik.BoyM, gCiftYonAci, sira, System.Threading.CancellationToken.None);
         // As with the distribution, only a computed envelope is stored.
-        _d.SonTasarimZarfi = zarf.Hesaplandi ? zarf : null;
+        bagliPlan.SonTasarimZarfi = zarf.Hesaplandi ? zarf : null;
         notlar.AddRange(zarf.Notlar);
-        if (!zarf.Hesaplandi) { Bilgi(AppÇeviri.OzgunZarfHesaplanamadi, notlar); return; }
+        if (!zarf.Hesaplandi) { A(AppÇeviri.OzgunZarfHesaplanamadi, notlar); return; }
 
         var bzTablo = BetaGKombinasyonu.Kur(proje);
-        _d.SonBetaGKombinasyon = bzTablo.Hesaplandi ? bzTablo : null;
+        bagliPlan.SonBetaGKombinasyon = bzTablo.Hesaplandi ? bzTablo : null;
         notlar.Add(AppÇeviri.Bos); notlar.Add(AppÇeviri.OzgunBzKuram);
         notlar.AddRange(bzTablo.TabloSatirlari());
         notlar.Add(AppÇeviri.Bos); notlar.Add(AppÇeviri.OzgunSiraCaprazOzdeger);
@@ -60,15 +60,17 @@ public sealed partial class AnalizSekmesi : UserControl
 
         notlar.Add(AppÇeviri.Bos); notlar.Add(AppÇeviri.TMOzetVTablo); notlar.AddRange(TasarimZarfi.TabloSatirlari(zarf, 25));
         var enBuyuk = zarf.Kaziklar.OrderByDescending(e => e.KotM[0]).First();
-        _egri.Temizle();
-        _egri.BaslikX = AppÇeviri.TMXMoment; _egri.BaslikY = AppÇeviri.TMDerinlik;
-        _egri.YAsagiPozitif = true;
+        egriTuvali.Temizle();
+        egriTuvali.BaslikX = AppÇeviri.TMXMoment; egriTuvali.BaslikY = AppÇeviri.TMDerinlik;
+        egriTuvali.YAsagiPozitif = true;
         double crmKot = enBuyuk.KotM.Length > 0 ? enBuyuk.KotM[0] : 0;
-        _egri.SeriEkle(new EgriTuvali.Seri(AppÇeviri.TMEgriAtalet, Pts(enBuyuk.MAtaletKnM), _seriRenkleri[0]));
+        // Moments against depth below the pile top, one point per level of the governing pile.
+        List<(double, double)> Pts(double[] m) => m.Select((v, i) => (v, crmKot - enBuyuk.KotM[i])).ToList();
+        egriTuvali.SeriEkle(new EgriTuvali.Seri(AppÇeviri.TMEgriAtalet, Pts(enBuyuk.MAtaletKnM), bjv[0]));
         // The kinematic curve is drawn only when the pile carries a nonzero kinematic moment.
         if (enBuyuk.MaksKinematikKnM > 1e-9)
-            _egri.SeriEkle(new EgriTuvali.Seri(AppÇeviri.TMEgriKinematik, Pts(enBuyuk.MKinematikKnM), _seriRenkleri[1]));
-        _egri.SeriEkle(new EgriTuvali.Seri(AppÇeviri.TMEgriBirlesik, Pts(enBuyuk.MBirlesikKnM), _seriRenkleri[3]));
+            egriTuvali.SeriEkle(new EgriTuvali.Seri(AppÇeviri.TMEgriKinematik, Pts(enBuyuk.MKinematikKnM), bjv[1]));
+        egriTuvali.SeriEkle(new EgriTuvali.Seri(AppÇeviri.TMEgriBirlesik, Pts(enBuyuk.MBirlesikKnM), bjv[3]));
 
         notlar.Add(AppÇeviri.Bos); notlar.Add(OrtakDil.K(AppÇeviri.TMSatirKafMesnetli, enBuyuk.No));
         var kesit = KesitKapasitesi.Hesapla(hesap.Kazik);
@@ -81,15 +83,15 @@ public sealed partial class AnalizSekmesi : UserControl
         notlar.Add(OrtakDil.K("ŞİFT MOD ÇÖZÜM ÖZETİ (Tam_Versiyon köprüsü):"));
 
         // The governing pile number must be present in the envelope's pile list.
-        Bilgi(string.Format(AppÇeviri.OzgunBaslikOzet, zarf.EnBuyukBirlesikKnM, zarf.YonetenKazikNo,
+        A(string.Format(AppÇeviri.OzgunBaslikOzet, zarf.EnBuyukBirlesikKnM, zarf.YonetenKazikNo,
             zarf.Kaziklar.First(e => e.No == zarf.YonetenKazikNo).YonetenPay, zarf.Kaziklar.Count), notlar);
     }
 
     private void A_Yanali()
     {
-        var proje = _d.Proje;
+        var proje = bagliPlan.Proje;
         var hesap = proje.HesapProjesi();
-        var k = _yanalKazik;
+        var k = kazikDurumu;
         double vx, vy;
         double capMult = 1.0, etriyeMult = 1.0;
         string aciklama;
@@ -99,8 +101,8 @@ public sealed partial class AnalizSekmesi : UserControl
         {
             vx = k.VxKn; vy = k.VyKn;
             aciklama = string.Format(AppÇeviri.KazikMckKaynaklidir, k.Ad, k.No, k.Kombinasyon);
-            var sira = KazikTemelleri.Hesap.GrupOtomatik.SiralarDogrultuda(proje.Kaziklar, proje.Kazik.CapM, 0.0, false).FirstOrDefault(sr => sr.Kazik.Any(ky => ky.No == k.No));
-            var sira90 = KazikTemelleri.Hesap.GrupOtomatik.SiralarDogrultuda(proje.Kaziklar, proje.Kazik.CapM, 90.0, false).FirstOrDefault(sr => sr.Kazik.Any(ky => ky.No == k.No));
+            var sira = KazikTemelleri.Hesap.GrupOtomatik.SiralarDogrultuda(proje.Kaziklar, proje.Kazik.CapM, 0.0, false).FirstOrDefault(sr => sr.No == k.No);
+            var sira90 = KazikTemelleri.Hesap.GrupOtomatik.SiralarDogrultuda(proje.Kaziklar, proje.Kazik.CapM, 90.0, false).FirstOrDefault(sr => sr.No == k.No);
             // Row p-multipliers are taken at 0° and 90°. A pile found in no row, or a multiplier
             // of 1e-6 or less, keeps the default 1.0.
             if (sira is not null && sira.PCarpani > 1e-6) capMult = sira.PCarpani;
@@ -108,15 +110,15 @@ public sealed partial class AnalizSekmesi : UserControl
         }
         else
         {
-            double sonuc = (double)_yanalM.Value;
+            double sonuc = (double)momentKutusu.Value;
             // A zero or negative manual value stops before any solve.
-            if (sonuc <= 1e-9) { Bilgi(AppÇeviri.YanalKazikYok, new[] { AppÇeviri.YanalEtkiYok }); return; }
+            if (sonuc <= 1e-9) { A(AppÇeviri.YanalKazikYok, new[] { AppÇeviri.YanalEtkiYok }); return; }
             // The typed value is split equally over both axes so the resultant stays equal to it:
             // 100 kN gives Vx = Vy = 70.71 kN, and √(70.71² + 70.71²) = 100.
             vx = sonuc / System.Math.Sqrt(2.0); vy = sonuc / System.Math.Sqrt(2.0);
             aciklama = string.Format(AppÇeviri.YanalElYatay, sonuc) + AppÇeviri.YanalElDenge5;
         }
-        var iki = IkiEksenliYanal.Coz(hesap, vx, vy, 0.0, 0.0, Beton(), capMult, etriyeMult, 0);
+        var iki = IkiEksenliYanal.Coz(hesap, vx, vy, 0.0, 0.0, d(), capMult, etriyeMult, 0);
         var notlar = new List<string> { AppÇeviri.YanalYonteh, AppÇeviri.YanalKaynak + aciklama + AppÇeviri.YanalH302 };
         notlar.Add($"alt zincir kazığı: Vx={vx:0.####} kN, Vy={vy:0.####} kN, çapraz çarpanı={capMult:0.####}, etriye çarpanı={etriyeMult:0.####}{AppÇeviri.YanalH302}");
         notlar.AddRange(iki.Notlar);
@@ -124,7 +126,7 @@ public sealed partial class AnalizSekmesi : UserControl
         {
             // A single-axis solve under the resultant load uses the smaller of the two
             // multipliers. It serves only as a comparison line against the biaxial result.
-            var hView = KazikTemelleri.Hesap.YanalYukCozucu.Coz(hesap, System.Math.Sqrt(vx * vx + vy * vy), 0.0, Beton(), System.Math.Min(capMult, etriyeMult), 0);
+            var hView = KazikTemelleri.Hesap.YanalYukCozucu.Coz(hesap, System.Math.Sqrt(vx * vx + vy * vy), 0.0, d(), System.Math.Min(capMult, etriyeMult), 0);
             if (hView.Hesaplandi)
             {
                 notlar.Add(AppÇeviri.Bos);
@@ -141,52 +143,52 @@ public sealed partial class AnalizSekmesi : UserControl
         string baslik = iki.Hesaplandi
             ? string.Format(AppÇeviri.YanalBaslikVar, iki.Y0xM * 1000.0, iki.Y0yM * 1000.0, iki.R0M * 1000.0, iki.BasAciDerece, iki.YukAciDerece, iki.DogrultuSapmasiDerece, iki.MaksMBileskeKnM)
             : AppÇeviri.YanalBaslikEsitsiz;
-        Bilgi(baslik, notlar);
+        A(baslik, notlar);
 
         // Without a solution the chart is not cleared and keeps its previous curves.
         if (!iki.Hesaplandi) return;
-        _egri.Temizle(); _egri.BaslikX = AppÇeviri.TMEgriYanalKot; _egri.BaslikY = AppÇeviri.YanalBaslikEksenY;
-        _egri.YAsagiPozitif = false;
-        _egri.SeriEkle(new EgriTuvali.Seri(AppÇeviri.YanalEgriLineXM, iki.KotM.Select((k, i) => (k, iki.YxM[i] * 1000.0)).ToList(), _seriRenkleri[0]));
-        _egri.SeriEkle(new EgriTuvali.Seri(AppÇeviri.TMEgriLineYMm, iki.KotM.Select((k, i) => (k, iki.YyM[i] * 1000.0)).ToList(), _seriRenkleri[1]));
-        _egri.SeriEkle(new EgriTuvali.Seri(AppÇeviri.TMEgriLineRmm, iki.KotM.Select((k, i) => (k, iki.RM[i] * 1000.0)).ToList(), _seriRenkleri[2]));
+        egriTuvali.Temizle(); egriTuvali.BaslikX = AppÇeviri.TMEgriYanalKot; egriTuvali.BaslikY = AppÇeviri.YanalBaslikEksenY;
+        egriTuvali.YAsagiPozitif = false;
+        egriTuvali.SeriEkle(new EgriTuvali.Seri(AppÇeviri.YanalEgriLineXM, iki.KotM.Select((k, i) => (k, iki.YxM[i] * 1000.0)).ToList(), bjv[0]));
+        egriTuvali.SeriEkle(new EgriTuvali.Seri(AppÇeviri.TMEgriLineYMm, iki.KotM.Select((k, i) => (k, iki.YyM[i] * 1000.0)).ToList(), bjv[1]));
+        egriTuvali.SeriEkle(new EgriTuvali.Seri(AppÇeviri.TMEgriLineRmm, iki.KotM.Select((k, i) => (k, iki.RM[i] * 1000.0)).ToList(), bjv[2]));
     }
 
     private void S_Saglamlastirma()
     {
-        var proje = _d.Proje;
+        var proje = bagliPlan.Proje;
         // A tie beam needs at least two piles.
         if (proje.Kaziklar.Count < 2)
-        { Bilgi(AppÇeviri.SaglamBaslikEn2, new[] { AppÇeviri.SaglamMevcutKazik }); return; }
+        { A(AppÇeviri.SaglamBaslikEn2, new[] { AppÇeviri.SaglamMevcutKazik }); return; }
         double colMax = 0.0; string kaynak = AppÇeviri.Bos;
-        var radye = _d.SonRadye;
+        var radye = bagliPlan.SonRadye;
         // Raft pile loads take precedence. Combinations are read only when there is no computed
         // raft with pile loads.
         if (radye is { Hesaplandi: true } && radye.KazikYukleri is { Count: > 0 })
         {
-            colMax = radye.KazikYukleri.Max(k => k.ColumnLoadKn);
+            colMax = radye.KazikYukleri.Max(k => k.NKn);
             kaynak = AppÇeviri.SaglamRadyeKaynak;
         }
         else if (proje.KipB)
         {
             foreach (var kom in proje.GercekKombinasyonlar())
             {
-                double sum = proje.KombinasyonYuku(kom).Sum(y => y.ColumnLoadKn);
+                double sum = proje.KombinasyonYuku(kom).Sum(y => y.NKn);
                 // This is the mean column load per pile for each combination. For example, 1200 kN
                 // over 4 piles gives 300 kN. The largest mean over all combinations is kept.
                 double ortalama = sum / System.Math.Max(1, proje.Kaziklar.Count);
                 if (ortalama > colMax) { colMax = ortalama; kaynak = string.Format(AppÇeviri.SaglamKombinasyonMax, kom); }
             }
         }
-        if (colMax <= 1e-9) { Bilgi(AppÇeviri.SaglamBaslikNoKolon, new[] { AppÇeviri.SaglamSifirKolon }); return; }
+        if (colMax <= 1e-9) { A(AppÇeviri.SaglamBaslikNoKolon, new[] { AppÇeviri.SaglamSifirKolon }); return; }
         // Both a column load and a nonzero SDS are required before the beam is solved.
-        if (proje.SdsG <= 1e-9) { Bilgi(AppÇeviri.SaglamBaslikNoSds, new[] { AppÇeviri.SaglamSifirSds }); return; }
+        if (proje.SdsG <= 1e-9) { A(AppÇeviri.SaglamBaslikNoSds, new[] { AppÇeviri.SaglamSifirSds }); return; }
         var kaz = proje.Kaziklar[0];
         if (radye is { Hesaplandi: true } && radye.KazikYukleri is { Count: > 0 })
         {
             // The beam is sized from the most loaded raft pile. If that number is not in the pile
             // list, the first pile is used.
-            int enYukluNo = radye.KazikYukleri.OrderByDescending(ky => ky.ColumnLoadKn).First().No;
+            int enYukluNo = radye.KazikYukleri.OrderByDescending(ky => ky.NKn).First().No;
             kaz = proje.Kaziklar.FirstOrDefault(kz => kz.No == enYukluNo) ?? proje.Kaziklar[0];
         }
         // Only piles within 5.0 coordinate units of the chosen pile count as neighbours. First()
@@ -210,6 +212,6 @@ public sealed partial class AnalizSekmesi : UserControl
                             bag.NTalepKn, bag.BCm, bag.HCm,
                             bag.CubukAdedi, bag.CubukCapiMm, bag.EtriyeCapiMm, bag.EtriyeAraligiCm,
                             bag.Sagliyor ? AppÇeviri.SaglamUygun : AppÇeviri.SaglamUygunDegil);
-        Bilgi(baslik, notlar2);
+        A(baslik, notlar2);
     }
 }

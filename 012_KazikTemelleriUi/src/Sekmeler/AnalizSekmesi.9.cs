@@ -15,7 +15,7 @@ public sealed partial class AnalizSekmesi : UserControl
     /// zarf taslağını metin dosyasına yazar; kazık şeması değişmez.</summary>
     private void ZarfUret()
     {
-        var proje = _durum.Proje;
+        var proje = bagliPlan.Proje;
         // A near-zero length counts as no pile, so depths cannot be derived.
         if (proje.Kazik.BoyM <= 1e-9)
         {
@@ -52,13 +52,13 @@ public sealed partial class AnalizSekmesi : UserControl
         using var dosya = new SaveFileDialog
         {
             Title = OrtakDil.Metin("Zarf taslağını kaydet"),
-            Filter = OrtakDil.Metin("Metin taslağı|*.txt"),
-            FileName = $"zarf_ek{adim:0.##}.txt".Replace(',', '.'),
+            Filter = OrtakDil.Metin("Excel|*.xlsx"),
+            FileName = $"zarf_ek{adim:0.##}.xlsx".Replace(',', '.'),
         };
         if (dosya.ShowDialog(this) != DialogResult.OK) return;
         // If the write is not confirmed, conversion and the success message are skipped.
         if (!DosyaUyarisi.Dene(this, dosya.FileName,
-                () => KazikTemelleri.Kopru.ZarfSablonu.TaslakYaz(dosya.FileName, proje, adim, (int)ustPay.Value),
+                () => File.WriteAllBytes(dosya.FileName, KazikTemelleri.Kopru.ZarfSablonu.Uret(proje, adim, (int)ustPay.Value)),
                 "Kazık Temelleri")) return;
         OrtakBelgeCevirici.Dosya(dosya.FileName);
         MessageBox.Show(this, $"Zarf taslağı yazıldı ({dosya.FileName}); {gercekAdim} derinlik.\n\nÜst kot {ustFark:0.##} m, alt kot {kalanCap:0.##} m; ek derinlik {adim:0.##} m, adım {(int)ustPay.Value}. (Kazık şeması ve uygulama ayarları değişmedi.)"
@@ -71,7 +71,7 @@ public sealed partial class AnalizSekmesi : UserControl
     /// sayfa.</summary>
     private void SistemDosyasindanOku()
     {
-        var proje = _durum.Proje;
+        var proje = bagliPlan.Proje;
         using var dosya = new OpenFileDialog
         {
             Title = OrtakDil.Metin("Sistem dosyasını aç"),
@@ -92,7 +92,7 @@ public sealed partial class AnalizSekmesi : UserControl
                 // first sheet is read. An empty workbook throws here and is reported by the catch
                 // below.
                 satirlar = sayfalar.FirstOrDefault(
-                    s => s.Sayfa.Contains("Sonuç", StringComparison.OrdinalIgnoreCase)).Satirlar
+                    s => s.Ad.Contains("Sonuç", StringComparison.OrdinalIgnoreCase)).Satirlar
                     ?? sayfalar[0].Satirlar;
             }
             else
@@ -116,19 +116,19 @@ public sealed partial class AnalizSekmesi : UserControl
         if (!sonuc.Hesaplandi)
         {
             MessageBox.Show(this, notMetni, "Sistem dosyası", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-            Notla("Sistem dosyası okunamadı.", sonuc.Notlar);
+            A("Sistem dosyası okunamadı.", sonuc.Notlar);
             return;
         }
         // The snapshot is taken before the records are replaced, so it holds the previous
         // envelope.
-        _durum.AnlikGoruntuAl();
+        bagliPlan.AnlikGoruntuAl();
         proje.ZarfKayitlari.Clear();
         proje.ZarfKayitlari.AddRange(sonuc.Kayitlar);
         proje.ZarfDerinlikAdimiM = sonuc.AdimM;
         // Veri kaynağı etiketlenir (dosya adı ve okuma zamanı).
         proje.DisVeriKaynagi = $"Sistem dosyası ({Path.GetFileName(dosya.FileName)} — {DateTime.Now:yyyy-MM-dd HH:mm})";
         Tazele();
-        Notla($"Sistem dosyasından zarf okundu: {sonuc.Kayitlar.Count} derinlik; adım {sonuc.AdimM:0.##} m.", sonuc.Notlar);
+        A($"Sistem dosyasından zarf okundu: {sonuc.Kayitlar.Count} derinlik; adım {sonuc.AdimM:0.##} m.", sonuc.Notlar);
         MessageBox.Show(this, notMetni, "Kazık Temelleri", MessageBoxButtons.OK, MessageBoxIcon.Information);
     }
 
@@ -141,6 +141,6 @@ public sealed partial class AnalizSekmesi : UserControl
             Filter = OrtakDil.Metin("Tüm dosyalar|*.*"),
         };
         if (dosya.ShowDialog(this) == DialogResult.OK)
-            _dosyaKutusu.Text = dosya.FileName;
+            zarfKutusu.Text = dosya.FileName;
     }
 }

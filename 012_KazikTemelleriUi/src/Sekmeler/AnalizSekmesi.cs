@@ -274,7 +274,7 @@ public sealed partial class AnalizSekmesi : UserControl
     }
     private void BirinciKomut(object sender, EventArgs e)
     {
-        k();
+        YonetmelikGuvenliginiGuncelle();
     }
     private void IkinciKomut(object sender, EventArgs e)
     {
@@ -287,15 +287,15 @@ public sealed partial class AnalizSekmesi : UserControl
     }
     private void UcuncuKomut(object sender, EventArgs e)
     {
-        t();
+        DosyaGozat();
     }
     private void DorduncuKomut(object sender, EventArgs e)
     {
-        s();
+        ZarfUret();
     }
     private void BesinciKomut(object sender, EventArgs e)
     {
-        T();
+        SistemDosyasindanOku();
     }
     private void AltinciKomut(object sender, EventArgs e)
     {

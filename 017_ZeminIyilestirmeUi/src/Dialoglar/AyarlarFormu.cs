@@ -128,7 +128,7 @@ public sealed class AyarlarFormu : Form
         if (!_degisti) return;                         // hiçbir şey değişmedi
         if (s.CloseReason != CloseReason.UserClosing) return;
 
-        var cevap = MesajKutusu.Goster(this,
+        var cevap = Mesaj.Goster(this,
             Diller.Diller.KaydedilmemisDegisiklikSorusu,
             Diller.Diller.AyarlarBasligi,
             MessageBoxButtons.YesNoCancel,
@@ -179,7 +179,7 @@ public sealed class AyarlarFormu : Form
         AktarEkranlari();
         if (!VarsayilanAyarlar.Kaydet(_ayarlar))
         {
-            MesajKutusu.Goster(this, Diller.Diller.VarsayilanKaydedilemediOn + VarsayilanAyarlar.Yol + Diller.Diller.VarsayilanKaydedilemediSon, Diller.Diller.AyarlarBasligi, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            Mesaj.Goster(this, Diller.Diller.VarsayilanKaydedilemediOn + VarsayilanAyarlar.Yol + Diller.Diller.VarsayilanKaydedilemediSon, Diller.Diller.AyarlarBasligi, MessageBoxButtons.OK, MessageBoxIcon.Warning);
         }
         DialogResult = DialogResult.OK;
         Close();
@@ -203,7 +203,7 @@ public sealed class AyarlarFormu : Form
 
     private void VarsayilaHazirla(TabPage sayfa)
     {
-        var onay = MesajKutusu.Goster(this,
+        var onay = Mesaj.Goster(this,
             Diller.Diller.VarsayilanaDonSorusuOn + sayfa.Text + Diller.Diller.VarsayilanaDonSorusuSon,
             Diller.Diller.VarsayilanaDonDugmesi,
             MessageBoxButtons.YesNo,
@@ -473,7 +473,7 @@ public sealed class AyarlarFormu : Form
     /// <summary>Hesap profilini onayla uygular ve bütün sayfaları yeniden kurar.</summary>
     private void ProfiliDogrula(string gerceklesecek, Action<GenelAyarlar> profile)
     {
-        var onay = MesajKutusu.Goster(this,
+        var onay = Mesaj.Goster(this,
             gerceklesecek + Diller.Diller.ProfilSorusuSon,
             Diller.Diller.ProfilSorusuBasligi,
             MessageBoxButtons.YesNo,

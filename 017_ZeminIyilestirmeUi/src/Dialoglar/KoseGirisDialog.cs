@@ -44,7 +44,7 @@ public sealed class KoseGirisDialog : Form
         var (liste, hata) = Ayristir(_metin.Text);
         if (hata.Length > 0)
         {
-            Bilgi.Goster(this, hata, OrtakDil.Q, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            Mesaj.Goster(this, hata, OrtakDil.Q, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             return;
         }
         Koseler = liste;
@@ -91,10 +91,10 @@ public sealed class KoseGirisDialog : Form
                 return (liste, $"{no}. satır: değerler sayı olmalıdır.");
             liste.Add(new Nk(x, y));
         }
-        if (liste.Count < 3) return (liste, OrtakDil.S);
+        if (liste.Count < 3) return (liste, OrtakDil.S());
         // Three or more points can still enclose no area, for example when they lie on one line;
         // anything under 1e-6 is rejected.
-        if (Geometri.Alan(liste) < 1e-6) return (liste, OrtakDil.T);
+        if (Geometri.Alan(liste) < 1e-6) return (liste, OrtakDil.S());
         return (liste, string.Empty);
     }
 

@@ -210,7 +210,7 @@ public sealed class OneriSihirbaziFormu : Form
         // failed one.
         if (!t.Basarili || t.Sonuc is null)
         {
-            global::A.B.A(this, "Seçili çapla geçerli plan yok; başka bir çap seçin.", "Öneri Sihirbazı", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            Mesaj.Show(this, "Seçili çapla geçerli plan yok; başka bir çap seçin.", "Öneri Sihirbazı", MessageBoxButtons.OK, MessageBoxIcon.Information);
             return;
         }
         // Keeps Girdi consistent with the applied Sonuc, which was computed at this trial
@@ -286,7 +286,7 @@ public sealed class OneriSihirbaziFormu : Form
     {
         if (sekmeler.SelectedIndex == 0 && !sivilasmaKutusu.Checked && !oturmaKutusu.Checked && !tasimaKutusu.Checked && !byPassKutusu.Checked)
         {
-            global::A.B.A(this, "En az bir analiz seçilmelidir.", "Uyarı", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            Mesaj.Show(this, "En az bir analiz seçilmelidir.", "Uyarı", MessageBoxButtons.OK, MessageBoxIcon.Information);
             return;
         }
         // Only the first tab checks the selection. Tabs 0 and 1 advance, and tab 2 runs the

@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using ZeminIyilestirme.Domain;
 using ZeminIyilestirme.Rapor;
 using QuadeLin.Ortak;
+using DocxSablon = QuadeLin.Garnerex.Rapor.DocxSablon;
 
 namespace ZeminIyilestirme.Ui.Dialoglar;
 
@@ -192,7 +193,7 @@ public sealed partial class RaporFormu : Form
     {
         if (!File.Exists(sablonAlani.Text))
         {
-            MesajKutusu.Goster(this, "Seçili şablon dosyası bulunamadı. Önce 'Şablonu Seç...' ile geçerli bir Dolgu Zemin Sağlamlaştırma rapor DOCX'i seçin.",
+            Mesaj.Goster(this, "Seçili şablon dosyası bulunamadı. Önce 'Şablonu Seç...' ile geçerli bir Dolgu Zemin Sağlamlaştırma rapor DOCX'i seçin.",
                 "Rapor Şablonu", MessageBoxButtons.OK, MessageBoxIcon.Information);
             return;
         }
@@ -239,7 +240,7 @@ public sealed partial class RaporFormu : Form
             }
             catch (Exception ex)
             {
-                MesajKutusu.Goster(this, "Kapak fotoğrafı eklenemedi, diğer PNG'ler yine de hazırlanıyor.", "Rapor Uyarısı", "Kapak fotoğrafı", ex);
+                Mesaj.Goster(this, "Kapak fotoğrafı eklenemedi, diğer PNG'ler yine de hazırlanıyor.", "Rapor Uyarısı", "Kapak fotoğrafı", ex);
             }
 
             var planPng = _planPng();
@@ -263,8 +264,9 @@ public sealed partial class RaporFormu : Form
             var kapaliBolumler = _bolumKutulari.Where(k => !k.Kutu.Checked).Select(k => k.Bayrak).ToList();
             _proje.Ayarlar.KapaliRaporBolumleri = kapaliBolumler.ToList();
 
-            var sonuc = DocxSablon.Uret(sablonAlani.Text, DosyaIletisim.SecilenYol(kullanici), alanlar, resimler, kapaliBolumler,
-                ZiKaynakca.Liste(_proje.Yontem));
+            // The method's reference list is a row list of the report fields.
+            alanlar.Satirlar[RaporBolgeleri.KaynakcaBayrak] = ZiKaynakca.Liste(_proje.Yontem).ToList();
+            var sonuc = DocxSablon.Uret(sablonAlani.Text, DosyaIletisim.SecilenYol(kullanici), alanlar, resimler, kapaliBolumler);
             var mesaj = $"Rapor kaydedildi: {DosyaIletisim.KayitBildirimi(this, kullanici)}\n– {sonuc.DoldurulanAdet} yer dolduruldu; {sonuc.KlonlananSatir} sayaç/madde satırı klonlandı" +
                         $"; {sonuc.DegisenResim} resim değiştirildi.";
 

@@ -21,70 +21,70 @@ public sealed partial class PlanSekmesi : UserControl
     private void L()
     {
         // Moving to typed coordinates needs exactly one selected column.
-        if (afk.SeciliKolonlar.Count != 1)
+        if (durum.SeciliKolonlar.Count != 1)
         {
-            global::A.B.A(this, ua.vw.Io(), ua.vw.IP(), MessageBoxButtons.OK, MessageBoxIcon.Information);
+            Mesaj.Show(this, ua.vw.Io(), ua.vw.IP(), MessageBoxButtons.OK, MessageBoxIcon.Information);
             return;
         }
-        int seciliNo = afk.SeciliKolonlar.First();
-        ZeminIyilestirme.Domain.Kolon? kolon = afk.Proje.Kolonlar.FirstOrDefault(k => k.No == seciliNo);
+        int seciliNo = durum.SeciliKolonlar.First();
+        ZeminIyilestirme.Domain.Kolon? kolon = durum.Proje.Kolonlar.FirstOrDefault(k => k.No == seciliNo);
         // The selected number may no longer match any column.
         if (kolon is null) { return; }
         using KoordinatTasiDialog dialog = new(kolon.No, kolon.X, kolon.Y);
         if (dialog.ShowDialog(this) != DialogResult.OK) { return; }
-        KazikTasimaDenetimi denetim = afk.KolonuKoordinataTasi(seciliNo, new Nk(dialog.X, dialog.Y));
+        KazikTasimaDenetimi denetim = durum.KolonuKoordinataTasi(seciliNo, new Nk(dialog.X, dialog.Y));
         // A rejected move shows its reason and refreshes nothing.
         if (!denetim.Uygun)
         {
-            global::A.B.A(this, denetim.Sebep, ua.vw.Ip(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            Mesaj.Show(this, denetim.Sebep, ua.vw.Ip(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
             return;
         }
         n();
         P();
-        agi.Yenile();
-        afq?.Invoke(this, EventArgs.Empty);
+        tuval.Yenile();
+        ProjeDegisti?.Invoke(this, EventArgs.Empty);
     }
 
     private void l()
     {
-        if (!afk.Proje.Alan.Var || !afk.Proje.Zemin.Var)
+        if (!durum.Proje.Alan.Var || !durum.Proje.Zemin.Var)
         {
-            global::A.B.A(this, ua.vw.IQ(), ua.vw.Iq(), MessageBoxButtons.OK, MessageBoxIcon.Information);
+            Mesaj.Show(this, ua.vw.IQ(), ua.vw.Iq(), MessageBoxButtons.OK, MessageBoxIcon.Information);
             return;
         }
-        using OneriSihirbaziFormu sihirbaz = new(afk.Proje);
+        using OneriSihirbaziFormu sihirbaz = new(durum.Proje);
         if (sihirbaz.ShowDialog(this) != DialogResult.OK || !sihirbaz.Uygula || sihirbaz.Sonuc is null)
         {
             return;
         }
-        afk.AnlikGoruntuAl();
-        afk.Proje.Yontem = sihirbaz.Girdi.Yontem;
+        durum.AnlikGoruntuAl();
+        durum.Proje.Yontem = sihirbaz.Girdi.Yontem;
         // One governing spacing is used for X, Y and the triangle side alike.
         double aralik = sihirbaz.Sonuc.BelirleyiciAralikM;
-        afl.Yontem = sihirbaz.Girdi.Yontem;
-        afl.Tip = sihirbaz.Girdi.Tip;
-        afl.CapM = sihirbaz.Girdi.CapM;
-        afl.AralikXM = aralik;
-        afl.AralikYM = aralik;
-        afl.UcgenKenariM = aralik;
+        yerlesimKurali.Yontem = sihirbaz.Girdi.Yontem;
+        yerlesimKurali.Tip = sihirbaz.Girdi.Tip;
+        yerlesimKurali.CapM = sihirbaz.Girdi.CapM;
+        yerlesimKurali.AralikXM = aralik;
+        yerlesimKurali.AralikYM = aralik;
+        yerlesimKurali.UcgenKenariM = aralik;
         // The bottom level changes only when the wizard suggests one, otherwise the previous value
         // stays.
         if (sihirbaz.Sonuc.OnerilenAltKotM is { } altKot)
         {
-            afl.AltKotM = altKot;
+            yerlesimKurali.AltKotM = altKot;
         }
-        afo[sihirbaz.Girdi.Yontem] = sihirbaz.Girdi.CapM;
+        varsayilanHucreGenisligi[sihirbaz.Girdi.Yontem] = sihirbaz.Girdi.CapM;
         // Only the first rule's forbidden points are cleared.
-        if (afk.Proje.Kurallar.Count > 0)
+        if (durum.Proje.Kurallar.Count > 0)
         {
-            afk.Proje.Kurallar[0].YasakNoktalar.Clear();
+            durum.Proje.Kurallar[0].YasakNoktalar.Clear();
         }
         K();
         G();
         // The diameter is stored in metres and shown ×100, so 0.6 becomes 60.
-        agj.Text = OrtakDil.K(ua.vw.IR(), ZiDil.C(YontemAdlari.Ad(sihirbaz.Girdi.Yontem)), sihirbaz.Girdi.CapM * 100.0, aralik);
-        afs?.Invoke(this, EventArgs.Empty);
-        afr?.Invoke(this, EventArgs.Empty);
+        kenarBandi.Text = OrtakDil.K(ua.vw.IR(), ZiDil.C(YontemAdlari.Ad(sihirbaz.Girdi.Yontem)), sihirbaz.Girdi.CapM * 100.0, aralik);
+        SihirbazUygulandi?.Invoke(this, EventArgs.Empty);
+        AnalizIstendi?.Invoke(this, EventArgs.Empty);
     }
 
     public byte[]? PlanGorseliPng()
@@ -92,8 +92,8 @@ public sealed partial class PlanSekmesi : UserControl
         try
         {
             List<Nk> noktalar = new();
-            noktalar.AddRange(afk.Proje.Alan.Koseler);
-            noktalar.AddRange(afk.Proje.Kolonlar.Select(kolon => kolon.Merkez));
+            noktalar.AddRange(durum.Proje.Alan.Koseler);
+            noktalar.AddRange(durum.Proje.Kolonlar.Select(kolon => kolon.Merkez));
             // Height follows the site's aspect at a fixed width of 2200. For example, a 40 m by 20
             // m box gives 0.5 and a height of 1100. With fewer than two points the ratio stays
             // 0.66, giving 1452.
@@ -115,9 +115,9 @@ public sealed partial class PlanSekmesi : UserControl
                 NumaraGoster = false,
                 RaporEtiketleri = true,
                 IzgaraGoster = false,
-                CekmeGoster = agi.CekmeGoster
+                CekmeGoster = tuval.CekmeGoster
             };
-            tuval.Bagla(afk);
+            tuval.Bagla(durum);
             // The fit runs after binding, so it measures the bound project.
             tuval.PencereyeSigdir();
             using Bitmap bitmap = new(2200, yukseklik);
@@ -133,13 +133,13 @@ public sealed partial class PlanSekmesi : UserControl
     {
         try
         {
-            KesitSahnesi sahne = afk.Kesit();
+            KesitSahnesi sahne = durum.Kesit();
             // The same text scale of 3.4 is passed to the canvas, so the computed size matches
             // what gets drawn.
-            Size boyut = KesitTuvali.RaporBoyutu(sahne, agl.DuseyAbartma, 3.4f, 2200, 2400);
+            Size boyut = KesitTuvali.RaporBoyutu(sahne, kesit.DuseyAbartma, 3.4f, 2200, 2400);
             int genislik = boyut.Width;
             int yukseklik = boyut.Height;
-            using KesitTuvali tuval = new() { Size = new Size(genislik, yukseklik), DuseyAbartma = agl.DuseyAbartma, YaziOlcegi = 3.4f };
+            using KesitTuvali tuval = new() { Size = new Size(genislik, yukseklik), DuseyAbartma = kesit.DuseyAbartma, YaziOlcegi = 3.4f };
             tuval.SahneyiAyarla(sahne);
             using Bitmap bitmap = new(genislik, yukseklik);
             tuval.DrawToBitmap(bitmap, new Rectangle(0, 0, genislik, yukseklik));
@@ -152,7 +152,7 @@ public sealed partial class PlanSekmesi : UserControl
 
     private void M()
     {
-        ProjeModeli proje = afk.Proje;
+        ProjeModeli proje = durum.Proje;
         // These counts are taken before clearing, so the summary reports what was removed. After a
         // Yes, Kurallar.Count in that summary is already zero.
         int eldeSayisi = proje.Kolonlar.Count(kolon => kolon.Elde);
@@ -160,115 +160,115 @@ public sealed partial class PlanSekmesi : UserControl
         int yasakSayisi = proje.Kurallar.Sum(kural => kural.YasakNoktalar.Count);
         // With no columns and no rules there is nothing to clear, so no question is asked and no
         // snapshot is taken.
-        if (eldeSayisi + digerSayisi == 0 && proje.Kurallar.Count == 0) { agj.Text = ua.vw.Ir(); return; }
+        if (eldeSayisi + digerSayisi == 0 && proje.Kurallar.Count == 0) { kenarBandi.Text = ua.vw.Ir(); return; }
         string soru = $"{ua.vw.IS()}{eldeSayisi}{ua.vw.Is()}{digerSayisi}{ua.vw.IT()}{proje.Kurallar.Count}{ua.vw.It()}" + ua.vw.IU();
-        DialogResult cevap = global::A.B.A(this, soru, ua.vw.Iu(), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Warning);
+        DialogResult cevap = Mesaj.Show(this, soru, ua.vw.Iu(), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Warning);
         // No clears columns and forbidden points but keeps the rules, Yes also removes the rules,
         // and Cancel leaves everything untouched.
         if (cevap == DialogResult.Cancel) { return; }
         // The snapshot is taken only after Cancel is ruled out and before anything is cleared, so
         // it holds the state the user confirmed against.
-        afk.AnlikGoruntuAl();
+        durum.AnlikGoruntuAl();
         proje.Kolonlar.Clear();
         foreach (YerlesimKurali kural in proje.Kurallar)
         {
             kural.YasakNoktalar.Clear();
         }
         if (cevap == DialogResult.Yes) { proje.Kurallar.Clear(); }
-        afk.SecimiTemizle();
+        durum.SecimiTemizle();
         TazeleTumu();
         P();
-        agj.Text = cevap == DialogResult.Yes
+        kenarBandi.Text = cevap == DialogResult.Yes
             ? $"{ua.vw.IX()}{eldeSayisi + digerSayisi}{ua.vw.Ix()}{proje.Kurallar.Count}{ua.vw.IY()}{yasakSayisi}{ua.vw.Iw()}"
             : $"{ua.vw.IV()}{eldeSayisi + digerSayisi}{ua.vw.Iv()}{proje.Kurallar.Count}{ua.vw.IW()}{yasakSayisi}{ua.vw.Iw()}";
-        afq?.Invoke(this, EventArgs.Empty);
+        ProjeDegisti?.Invoke(this, EventArgs.Empty);
     }
 
     private void m()
     {
         // Only the first rule is considered.
-        YerlesimKurali? kural = afk.Proje.Kurallar.Count > 0 ? afk.Proje.Kurallar[0] : null;
+        YerlesimKurali? kural = durum.Proje.Kurallar.Count > 0 ? durum.Proje.Kurallar[0] : null;
         if (kural is null || kural.YasakNoktalar.Count == 0)
         {
-            agj.Text = ua.vw.Iy();
+            kenarBandi.Text = ua.vw.Iy();
             return;
         }
-        afk.AnlikGoruntuAl();
+        durum.AnlikGoruntuAl();
         int sayi = kural.YasakNoktalar.Count;
         kural.YasakNoktalar.Clear();
-        agj.Text = OrtakDil.K(ua.vw.IZ(), sayi);
-        afq?.Invoke(this, EventArgs.Empty);
+        kenarBandi.Text = OrtakDil.K(ua.vw.IZ(), sayi);
+        ProjeDegisti?.Invoke(this, EventArgs.Empty);
     }
 
     private void N()
     {
-        int silinen = afk.SecilenleriSil();
+        int silinen = durum.SecilenleriSil();
         // When nothing was deleted, no refresh or event follows.
         if (silinen == 0) { return; }
-        agj.Text = OrtakDil.K(ua.vw.Iz(), silinen);
-        n(); P(); agi.Yenile();
-        afq?.Invoke(this, EventArgs.Empty);
+        kenarBandi.Text = OrtakDil.K(ua.vw.Iz(), silinen);
+        n(); P(); tuval.Yenile();
+        ProjeDegisti?.Invoke(this, EventArgs.Empty);
     }
 
     public void TazeleTumu()
     {
-        // afp stays true only while controls are written from the model, and it is cleared before
+        // sayisalAyarlariGuncelleniyor stays true only while controls are written from the model, and it is cleared before
         // the refresh calls below.
-        afp = true;
-        TemelGeometrisi temel = afk.Proje.Temel;
-        A(ait, temel.AraziKotuM);
-        A(ail, temel.TemelAltKotuM);
-        A(aip, temel.GomulmeDerinligiM);
-        A(aix, temel.TemelKalinligiM);
-        aiz.Checked = temel.BodrumVar;
-        A(ajs, temel.BodrumKatYuksekligiM);
-        A(ajw, temel.BodrumKatAdedi);
-        A(ajc, temel.AmpatmanSolM);
-        A(ajg, temel.AmpatmanSagM);
-        A(ajk, temel.AmpatmanUzunKenarM);
-        A(ajo, temel.AmpatmanKisaKenarM);
-        ajy.Checked = temel.DolguVar;
-        A(akb, temel.DolguKalinligiM);
+        sayisalAyarlariGuncelleniyor = true;
+        TemelGeometrisi temel = durum.Proje.Temel;
+        A(ayar3, temel.AraziKotuM);
+        A(ayar1, temel.TemelAltKotuM);
+        A(ayar2, temel.GomulmeDerinligiM);
+        A(ayar4, temel.TemelKalinligiM);
+        yerlesimSecenegi1.Checked = temel.BodrumVar;
+        A(ayar9, temel.BodrumKatYuksekligiM);
+        A(ayar10, temel.BodrumKatAdedi);
+        A(ayar5, temel.AmpatmanSolM);
+        A(ayar6, temel.AmpatmanSagM);
+        A(ayar7, temel.AmpatmanUzunKenarM);
+        A(ayar8, temel.AmpatmanKisaKenarM);
+        yerlesimSecenegi2.Checked = temel.DolguVar;
+        A(ayar11, temel.DolguKalinligiM);
         // This depends on the combo items being in the same order as the DolguYerlesim values.
-        akf.SelectedIndex = (int)temel.DolguYerlesim;
-        akf.Enabled = temel.DolguVar;
-        akg.Checked = temel.GeotekstilVar;
-        A(aki, temel.GeotekstilCekmeKnM);
-        akj.Checked = temel.GeogridVar;
-        A(akl, temel.GeogridKatAdedi);
-        A(akn, temel.GeogridCekmeKnM);
+        hucreKipi.SelectedIndex = (int)temel.DolguYerlesim;
+        hucreKipi.Enabled = temel.DolguVar;
+        yerlesimSecenegi3.Checked = temel.GeotekstilVar;
+        A(ayar12, temel.GeotekstilCekmeKnM);
+        yerlesimSecenegi4.Checked = temel.GeogridVar;
+        A(ayar13, temel.GeogridKatAdedi);
+        A(ayar14, temel.GeogridCekmeKnM);
         // Reinforcement options need fill, and their strength and layer fields also need their own
         // checkbox.
-        akg.Enabled = temel.DolguVar;
-        aki.Enabled = temel.DolguVar && temel.GeotekstilVar;
-        akj.Enabled = temel.DolguVar;
-        akl.Enabled = temel.DolguVar && temel.GeogridVar;
-        akn.Enabled = temel.DolguVar && temel.GeogridVar;
-        ajs.Enabled = temel.BodrumVar;
-        ajw.Enabled = temel.BodrumVar;
-        ajc.Enabled = temel.BodrumVar;
-        ajg.Enabled = temel.BodrumVar;
-        ajk.Enabled = temel.BodrumVar;
-        ajo.Enabled = temel.BodrumVar;
-        akb.Enabled = temel.DolguVar;
-        afp = false;
+        yerlesimSecenegi3.Enabled = temel.DolguVar;
+        ayar12.Enabled = temel.DolguVar && temel.GeotekstilVar;
+        yerlesimSecenegi4.Enabled = temel.DolguVar;
+        ayar13.Enabled = temel.DolguVar && temel.GeogridVar;
+        ayar14.Enabled = temel.DolguVar && temel.GeogridVar;
+        ayar9.Enabled = temel.BodrumVar;
+        ayar10.Enabled = temel.BodrumVar;
+        ayar5.Enabled = temel.BodrumVar;
+        ayar6.Enabled = temel.BodrumVar;
+        ayar7.Enabled = temel.BodrumVar;
+        ayar8.Enabled = temel.BodrumVar;
+        ayar11.Enabled = temel.DolguVar;
+        sayisalAyarlariGuncelleniyor = false;
         h();
         G();
         n();
-        agi.Yenile();
+        tuval.Yenile();
     }
 
     private void n()
     {
         h();
         A();
-        agv.Text = afk.HamCizim is not null
-            ? $"{afk.Proje.CizimDosyasi}{ua.vw.Bl()}{afk.CizimDogrulari.Count}{ua.vw.iA()}{CizimBirimiUzantilari.Ad(afk.Proje.CizimBirimi)}"
+        alanEtiketi2.Text = durum.HamCizim is not null
+            ? $"{durum.Proje.CizimDosyasi}{ua.vw.Bl()}{durum.CizimDogrulari.Count}{ua.vw.iA()}{CizimBirimiUzantilari.Ad(durum.Proje.CizimBirimi)}"
             : ua.vw.ia();
-        TemelAlani alan = afk.Proje.Alan;
-        ahg.Text = !alan.Var ? ua.vw.iB() : $"{alan.Koseler.Count}{ua.vw.ib()}{alan.AlanM2.ToString(ua.vw.aA())}{ua.vw.Cn()}{alan.CevreM.ToString(ua.vw.aA())}{ua.vw.iC()}{ua.vw.ic()}{A(alan.Kaynak)}";
+        TemelAlani alan = durum.Proje.Alan;
+        alanEtiketi5.Text = !alan.Var ? ua.vw.iB() : $"{alan.Koseler.Count}{ua.vw.ib()}{alan.AlanM2.ToString(ua.vw.aA())}{ua.vw.Cn()}{alan.CevreM.ToString(ua.vw.aA())}{ua.vw.iC()}{ua.vw.ic()}{A(alan.Kaynak)}";
         List<string> uyarilar = alan.TasirmaUyarilari();
-        ahv.Text = uyarilar.Count == 0 ? string.Empty : string.Join(ua.vw.Bl(), uyarilar);
+        alanEtiketi8.Text = uyarilar.Count == 0 ? string.Empty : string.Join(ua.vw.Bl(), uyarilar);
         O();
         o();
     }
@@ -284,26 +284,26 @@ public sealed partial class PlanSekmesi : UserControl
 
     private void O()
     {
-        ProjeModeli proje = afk.Proje;
+        ProjeModeli proje = durum.Proje;
         // A usable-area polygon needs at least three vertices, otherwise the site area is used.
-        double kullanilabilirAlan = afk.KullanilabilirAlan.Count >= 3 ? Geometri.Alan(afk.KullanilabilirAlan) : proje.Alan.AlanM2;
+        double kullanilabilirAlan = durum.KullanilabilirAlan.Count >= 3 ? Geometri.Alan(durum.KullanilabilirAlan) : proje.Alan.AlanM2;
         // Footprint coverage in percent: 50 m² of footprints over 200 m² gives 25. A near-zero
         // area gives 0.
         double oran = kullanilabilirAlan > 1e-9 ? proje.Kolonlar.Sum(kolon => kolon.EtekAlanM2) / kullanilabilirAlan * 100.0 : 0;
-        az.Text = OrtakDil.K(ua.vw.@if(), proje.Kolonlar.Count, proje.ToplamImalatBoyuM, proje.ToplamDelgiBoyuM, proje.ToplamHacimM3, kullanilabilirAlan, oran, afk.SeciliKolonlar.Count);
+        gorunumEtiketi5.Text = OrtakDil.K(ua.vw.@if(), proje.Kolonlar.Count, proje.ToplamImalatBoyuM, proje.ToplamDelgiBoyuM, proje.ToplamHacimM3, kullanilabilirAlan, oran, durum.SeciliKolonlar.Count);
     }
 
     private void o()
     {
-        bool cizgiSecKipi = agi.Kip == TuvalKipi.CizgiSec;
-        agx.BackColor = cizgiSecKipi ? Tema.Vurgu : Tema.Yuzey;
-        agx.ForeColor = cizgiSecKipi ? System.Drawing.Color.White : Tema.Metin;
-        agx.Text = cizgiSecKipi ? ua.vw.ig() : ua.vw.iG();
-        bool elleCizKipi = agi.Kip == TuvalKipi.ElleCiz;
-        ahc.BackColor = elleCizKipi ? Tema.Vurgu : Tema.Yuzey;
-        ahc.ForeColor = elleCizKipi ? System.Drawing.Color.White : Tema.Metin;
-        ahc.Text = elleCizKipi ? ua.vw.iH() : ua.vw.Ia();
+        bool cizgiSecKipi = tuval.Kip == TuvalKipi.CizgiSec;
+        alanDugmesi4.BackColor = cizgiSecKipi ? Tema.Vurgu : Tema.Yuzey;
+        alanDugmesi4.ForeColor = cizgiSecKipi ? System.Drawing.Color.White : Tema.Metin;
+        alanDugmesi4.Text = cizgiSecKipi ? ua.vw.ig() : ua.vw.iG();
+        bool elleCizKipi = tuval.Kip == TuvalKipi.ElleCiz;
+        alanDugmesi9.BackColor = elleCizKipi ? Tema.Vurgu : Tema.Yuzey;
+        alanDugmesi9.ForeColor = elleCizKipi ? System.Drawing.Color.White : Tema.Metin;
+        alanDugmesi9.Text = elleCizKipi ? ua.vw.iH() : ua.vw.Ia();
     }
 
-    private void P() { agl.SahneyiAyarla(afk.Kesit()); }
+    private void P() { kesit.SahneyiAyarla(durum.Kesit()); }
 }

@@ -10,7 +10,7 @@ public sealed partial class PlanSekmesi : UserControl
         n();
         P();
         // Raised last, so subscribers see state after n() and P() have run.
-        afq?.Invoke(this, EventArgs.Empty);
+        ProjeDegisti?.Invoke(this, EventArgs.Empty);
     }
 
     private void CizimIstendi(object? sender, EventArgs e)
@@ -20,7 +20,7 @@ public sealed partial class PlanSekmesi : UserControl
 
     private void DurumMetniGeldi(object? sender, string metin)
     {
-        agj.Text = metin;
+        kenarBandi.Text = metin;
     }
 
     private void IslemIstendi(object? sender, EventArgs e)
@@ -35,32 +35,32 @@ public sealed partial class PlanSekmesi : UserControl
 
     private void OnEkliDurumGeldi(object? sender, string metin)
     {
-        agj.Text = K.DurumOnEki + metin;
+        kenarBandi.Text = K.DurumOnEki + metin;
     }
 
     private void TumuTazelendi(object? sender, EventArgs e)
     {
         TazeleTumu();
         P();
-        afq?.Invoke(this, EventArgs.Empty);
+        ProjeDegisti?.Invoke(this, EventArgs.Empty);
     }
 
     private void EkOlayiBildir()
     {
-        afu?.Invoke(this, EventArgs.Empty);
+        ProjeNesnesiDegisti?.Invoke(this, EventArgs.Empty);
     }
 
     private void KenarlariDoldur()
     {
         // Clearing first lets this run again without duplicating rows; row i always matches edge
         // i.
-        ahx.Rows.Clear();
-        TemelAlani alan = afk.Proje.Alan;
+        kenarTablosu.Rows.Clear();
+        TemelAlani alan = durum.Proje.Alan;
         for (int i = 0; i < alan.Kenarlar.Count; i++)
         {
             TemelKenari kenar = alan.Kenarlar[i];
             // Rows.Add() returns the new row's index, which is used to fetch that row.
-            DataGridViewRow satir = ahx.Rows[ahx.Rows.Add()];
+            DataGridViewRow satir = kenarTablosu.Rows[kenarTablosu.Rows.Add()];
             satir.Cells[K.Kenar].Value = kenar.Ad;
             // Numeric cells hold current-culture strings, so reading them back must use the same
             // culture.

@@ -329,13 +329,13 @@ public sealed partial class PlanSekmesi : UserControl
         if (hucreKipi.SelectedIndex < 0 && hucreKipi.Items.Count > 0) hucreKipi.SelectedIndex = 0;
         TabloDavranisi.Kur(kenarTablosu, TarayiciKenarlariDegisti);
         tuval.Bagla(durum);
-        tuval.ModelDegisti += PlanDegisti;
-        tuval.SecimDegisti += SecimDegisti;
+        tuval.ModelDegisti += HesaplaVeBildir;
+        tuval.SecimDegisti += CizimIstendi;
         tuval.DurumMetni += DurumMetniGeldi;
-        tuval.KipDegisti += KipDegisti;
-        tuval.KenarSecildi += KenarSecildi;
-        tuval.HareketEngellendi += HareketEngellendi;
-        tuval.CizimBitti += CizimBitti;
+        tuval.KipDegisti += IslemIstendi;
+        tuval.KenarSecildi += SayiGeldi;
+        tuval.HareketEngellendi += OnEkliDurumGeldi;
+        tuval.CizimBitti += TumuTazelendi;
         TazeleTumu();
     }
 
@@ -438,7 +438,7 @@ public sealed partial class PlanSekmesi : UserControl
     public void ProjeyiBagla(ProjeModeli proje)
     {
         durum = new PlanDurumu();
-        durum.ProjeNesnesiDegisti += KenarVerisiDegisti;
+        durum.ProjeNesnesiDegisti += EkOlayiBildir;
         durum.ProjeyiDegistir(proje);
         tuval.Bagla(durum);
         tuval.PencereyeSigdir();
@@ -447,7 +447,7 @@ public sealed partial class PlanSekmesi : UserControl
         SonucuEskit();
     }
 
-    private void TazeleTumu()
+    private void KenarTablosunuTazele()
     {
         // EkranTablolariniYenile repopulates the edge grid, and that fires
         // TarayiciKenarlariDegisti. The flag turns those callbacks into no-ops.
@@ -526,7 +526,7 @@ public sealed partial class PlanSekmesi : UserControl
         using var dosya = new OpenFileDialog { Title = OrtakDil.Metin(ZD.bM), Filter = OrtakDil.Metin(ZD.ck) };
         if (dosya.ShowDialog(this) != DialogResult.OK) return;
         var sonuc = DxfOkuyucu.Oku(dosya.FileName);
-        if (!sonuc.Var) { UyariKutusu.Goster(this, ZD.tl + string.Join(" • ", sonuc.Notlar), ZD.aA, MessageBoxButtons.OK, MessageBoxIcon.Warning); return; }
+        if (!sonuc.Var) { Mesaj.Goster(this, ZD.tl + string.Join(" • ", sonuc.Notlar), ZD.aA, MessageBoxButtons.OK, MessageBoxIcon.Warning); return; }
         // The unit guessed by the reader is offered as the default choice.
         var birim = CizimBirimBelirle(sonuc, sonuc.TahminEdilenBirim);
         if (birim is null) return;
@@ -542,7 +542,7 @@ public sealed partial class PlanSekmesi : UserControl
 
     private void CizimBirimiDegistir()
     {
-        if (durum.HamCizim is null) { UyariKutusu.Goster(this, ZD.bG, ZD.tu, MessageBoxButtons.OK, MessageBoxIcon.Information); return; }
+        if (durum.HamCizim is null) { Mesaj.Goster(this, ZD.bG, ZD.tu, MessageBoxButtons.OK, MessageBoxIcon.Information); return; }
         // Reinterprets the stored raw drawing, with the current project unit preselected.
         var birim = CizimBirimBelirle(durum.HamCizim, durum.Proje.CizimBirimi);
         if (birim is null) return;
@@ -582,7 +582,7 @@ public sealed partial class PlanSekmesi : UserControl
     /// </summary>
     private void KenarSeciminiBaslat()
     {
-        if (durum.CizimDogrulari.Count == 0) { UyariKutusu.Goster(this, ZD.bk, ZD.bN, MessageBoxButtons.OK, MessageBoxIcon.Information); return; }
+        if (durum.CizimDogrulari.Count == 0) { Mesaj.Goster(this, ZD.bk, ZD.bN, MessageBoxButtons.OK, MessageBoxIcon.Information); return; }
         tuval.Kip = tuval.Kip == TuvalKipi.CizgiSec ? TuvalKipi.Sec : TuvalKipi.CizgiSec;
     }
 }

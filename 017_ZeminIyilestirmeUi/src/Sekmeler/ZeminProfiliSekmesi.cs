@@ -115,7 +115,7 @@ public sealed partial class ZeminProfiliSekmesi : UserControl
         // then left as it was.
         if (es < 1e-9)
         {
-            MesajKutusu.Goster(this, SabitMetin("ZI_Zemin_EsYok"), SabitMetin("ZI_Zemin_EsBaslik"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+            Mesaj.Goster(this, SabitMetin("ZI_Zemin_EsYok"), SabitMetin("ZI_Zemin_EsBaslik"), MessageBoxButtons.OK, MessageBoxIcon.Information);
             return;
         }
         NudAta(nudEsEllePanel, es / 1000.0);
@@ -131,7 +131,7 @@ public sealed partial class ZeminProfiliSekmesi : UserControl
         // Without a profile, only a message is shown and the records are left unchanged.
         if (!model.Zemin.Var)
         {
-            MesajKutusu.Goster(this, SabitMetin("ZI_Zemin_ZeminYok"), SabitMetin("ZI_Zemin_SptMesajBaslik"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+            Mesaj.Goster(this, SabitMetin("ZI_Zemin_ZeminYok"), SabitMetin("ZI_Zemin_SptMesajBaslik"), MessageBoxButtons.OK, MessageBoxIcon.Information);
             return;
         }
         model.Zemin.SptUret((double)nudSptAralik.Value, null);
@@ -152,7 +152,7 @@ public sealed partial class ZeminProfiliSekmesi : UserControl
         // that falls exactly on the bottom elevation through.
         if (model.Zemin.Var && kot < model.Zemin.AltKotM - 1e-9)
         {
-            MesajKutusu.Goster(this, SabitMetin("ZI_Zemin_SptAltSinir") + model.Zemin.AltKotM.ToString(SabitMetin("ZI_Zemin_KotBicimi")) + SabitMetin("ZI_Zemin_SptAltSinirSon"),
+            Mesaj.Goster(this, SabitMetin("ZI_Zemin_SptAltSinir") + model.Zemin.AltKotM.ToString(SabitMetin("ZI_Zemin_KotBicimi")) + SabitMetin("ZI_Zemin_SptAltSinirSon"),
                 SabitMetin("ZI_Zemin_SptMesajBaslik"), MessageBoxButtons.OK, MessageBoxIcon.Information);
             return;
         }
@@ -319,7 +319,7 @@ public sealed partial class ZeminProfiliSekmesi : UserControl
                 + ZiDil.K("{0} verilerine geri dönülürse aynı değerler korunacak.", eskiAd)
                 + Environment.NewLine + ZiDil.C("Yeni yönteme geçilsin mi?");
             if (s.ElleKolon > 0) { mesaj += Environment.NewLine + ZiDil.C("Hesap sonuçlarının geçersiz sayılması gerekebilir."); }
-            var se = MesajKutusu.Goster(this, mesaj, ZiDil.C("Hesap Aracısı"), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+            var se = Mesaj.Goster(this, mesaj, ZiDil.C("Hesap Aracısı"), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
             // On Cancel the old selection is put back with the flag raised, so this handler does
             // not run again for that change. The try/finally makes sure the flag comes down even
             // if the assignment throws.

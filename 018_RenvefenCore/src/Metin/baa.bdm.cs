@@ -1641,8 +1641,9 @@ internal static class bdm
     internal static string Vn() => string.Empty;
     internal static string vN() => string.Empty;
     internal static string vn() => string.Empty;
-    internal static string VO() => string.Empty;
-    internal static string Vo() => string.Empty;
+    // Identifier slots fixed elsewhere in the code: the soil-nail regulation scope and the FHWA code id.
+    internal static string VO() => QuadeLin.Ortak.YonetmelikKapsami.ZeminCivisi;
+    internal static string Vo() => QuadeLin.Ortak.OrtakYonetmelik.FhwaGec7;
     internal static string vO() => string.Empty;
     internal static string vo() => string.Empty;
     internal static string VP() => string.Empty;

@@ -275,11 +275,11 @@ public sealed partial class AyarlarPenceresi : Form
                 QuadeLin.Ortak.ArayuzDili.Rusca => "界面语言可随时更改，关闭主窗口并重开后全面生效（已发布翻译285句；日语机译内容，发布前需人工校对）。",
                 _ => "The interface language can be changed any time; close and reopen the main window to apply everywhere (express published translation - 285 sentences in German)."
             };
-            global::A.B.A(this, mesaj, "Dil / 言語 / 语言", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            QuadeLin.Ortak.Mesaj.Show(this, mesaj, "Dil / 言語 / 语言", MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
         catch (Exception ex)
         {
-            global::A.B.A(this, ex.Message, "Dil / 言語 / 语言", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            QuadeLin.Ortak.Mesaj.Show(this, ex.Message, "Dil / 言語 / 语言", MessageBoxButtons.OK, MessageBoxIcon.Warning);
         }
     }
 

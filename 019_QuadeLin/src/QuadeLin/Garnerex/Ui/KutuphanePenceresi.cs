@@ -303,7 +303,7 @@ public sealed class KutuphanePenceresi : Form
         if (k == null || k.Kullanici) return;
 
         KutuphaneKaynagi? kaynak = birlesik.Kaynak(k.KaynakKodu);
-        if (global::A.B.A(this,
+        if (QuadeLin.Ortak.Mesaj.Show(this,
                 OrtakDil.K(la.mz.Ca(), k.Tablo, kaynak?.Kunye ?? k.KaynakKodu, k.MalzemeAdi,
                     ParametreKutuphanesi.AralikMetni(k), ParametreKutuphanesi.Birim(k.Parametre)),
                 OrtakDil.C(la.mz.CB()), MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
@@ -326,7 +326,7 @@ public sealed class KutuphanePenceresi : Form
         KutuphaneKaydi? k = seciliKayit;
         if (k == null || !k.Kullanici) return;
 
-        if (global::A.B.A(this, OrtakDil.K(la.mz.CC(), k.MalzemeAdi), OrtakDil.C(la.mz.Cc()),
+        if (QuadeLin.Ortak.Mesaj.Show(this, OrtakDil.K(la.mz.CC(), k.MalzemeAdi), OrtakDil.C(la.mz.Cc()),
                 MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
             return;
 

@@ -116,7 +116,7 @@ public sealed class AnalizSekmesi : UserControl
             string neden = p.Kesit.Ayarlar.AkisRejimi == la.mz.DA()
                 ? OrtakDil.K(la.mz.LK(), p.Kesit.Ayarlar.ZamanAdimSayisi)
                 : la.mz.bH();
-            if (global::A.B.A(this, OrtakDil.K(la.mz.Lk(), p.Kesit.Ayarlar.HedefKenarM, n, neden), OrtakDil.C(la.mz.LL()),
+            if (QuadeLin.Ortak.Mesaj.Show(this, OrtakDil.K(la.mz.Lk(), p.Kesit.Ayarlar.HedefKenarM, n, neden), OrtakDil.C(la.mz.LL()),
                 MessageBoxButtons.YesNo, MessageBoxIcon.Warning) != DialogResult.Yes) return;
         }
         // Snapshot of the project taken before the solve. It is compared after the solve so
@@ -191,7 +191,7 @@ public sealed class AnalizSekmesi : UserControl
         if (hata != null || r == null)
         {
             _durum?.Invoke(OrtakDil.C(la.mz.Lm()));
-            global::A.B.A(this, OrtakDil.K(la.mz.LN(), hata ?? la.mz.bv()), OrtakDil.C(la.mz.Ln()), MessageBoxButtons.OK, MessageBoxIcon.Error);
+            QuadeLin.Ortak.Mesaj.Show(this, OrtakDil.K(la.mz.LN(), hata ?? la.mz.bv()), OrtakDil.C(la.mz.Ln()), MessageBoxButtons.OK, MessageBoxIcon.Error);
             Tazele();
             return;
         }
@@ -290,7 +290,7 @@ public sealed class AnalizSekmesi : UserControl
         // notice.
         if (_sonPaket == null || !_sonPaket.Basarili || _proje().SonCikti == null)
         {
-            global::A.B.A(this, OrtakDil.C(la.mz.FH()), la.mz.Fh(), MessageBoxButtons.OK, MessageBoxIcon.Information);
+            QuadeLin.Ortak.Mesaj.Show(this, OrtakDil.C(la.mz.FH()), la.mz.Fh(), MessageBoxButtons.OK, MessageBoxIcon.Information);
             return;
         }
         using var dlg = new SaveFileDialog { Filter = la.mz.FI(), FileName = la.mz.Fi(), Title = OrtakDil.C(la.mz.FJ()) };
@@ -304,7 +304,7 @@ public sealed class AnalizSekmesi : UserControl
                 s.KapaliBolumler.Count == 0 ? la.mz.bv() : string.Join(la.mz.FK(), s.KapaliBolumler), s.SablonYolu)
             : string.Join(la.mz.bY(), s.Notlar);
         _durum?.Invoke(s.Basarili ? OrtakDil.K(la.mz.FL(), Path.GetFileName(s.Yol)) : OrtakDil.C(la.mz.Fk()));
-        global::A.B.A(this, ileti, la.mz.Fh(), MessageBoxButtons.OK, s.Basarili ? MessageBoxIcon.Information : MessageBoxIcon.Warning);
+        QuadeLin.Ortak.Mesaj.Show(this, ileti, la.mz.Fh(), MessageBoxButtons.OK, s.Basarili ? MessageBoxIcon.Information : MessageBoxIcon.Warning);
     }
 
     protected override void Dispose(bool disposing)

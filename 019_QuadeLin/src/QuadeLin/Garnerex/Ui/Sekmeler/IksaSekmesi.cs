@@ -383,7 +383,7 @@ public sealed class IksaSekmesi : UserControl
             }
             catch (Exception ex)
             {
-                _ = global::A.B.A(this, ex.Message, la.mz.fL(), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                _ = QuadeLin.Ortak.Mesaj.Show(this, ex.Message, la.mz.fL(), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
         }
     }
