@@ -186,4 +186,55 @@ public class IksaTests
         Assert.NotEqual(WallType.DiaphragmWall, WallType.DiaphragmWallU);
         Assert.Equal(SurchargeType.Strip, SurchargeType.Stride);
     }
+    [Fact]
+    public void AnchorCapacityGivesOneRowPerActiveAnchor()
+    {
+        var proje = Proje();
+        proje.ActiveSection.Anchors.Add(AnchorModel.CreateDefault(1, 2.0));
+        proje.ActiveSection.Anchors.Add(AnchorModel.CreateDefault(2, 4.5));
+
+        var sonuc = AnchorCapacityEngine.Calculate(proje, proje.ActiveSection, new AnchorCapacityInput());
+
+        Assert.Equal(2, sonuc.Rows.Count);
+    }
+
+    [Fact]
+    public void AnchorTakeoffDrillsFreeAndRootLengths()
+    {
+        var proje = Proje();
+        var ankraj = AnchorModel.CreateDefault(1, 2.0);
+        proje.ActiveSection.Anchors.Add(ankraj);
+
+        var sonuc = AnchorTakeoffEngine.Calculate(proje, proje.ActiveSection, new AnchorTakeoffInput { FrontageLengthM = 24.0 });
+
+        var satir = Assert.Single(sonuc.Rows);
+        Assert.Equal(satir.CountAlongFrontage * (ankraj.FreeLength + ankraj.RootLength), sonuc.TotalDrillLengthM, 6);
+        Assert.True(sonuc.TotalSteelWeightKg > 0);
+    }
+
+    [Fact]
+    public void BaseHeaveAndSandBoilingUseTheExcavationDepth()
+    {
+        var proje = Proje();
+        var kesit = proje.ActiveSection;
+        kesit.Excavation.HasGroundwater = true;
+        kesit.Excavation.BackWaterDepth = 2.0;
+
+        var kabarma = BaseHeaveEngine.Calculate(proje, kesit, new BaseHeaveInput());
+        var kaynama = SandBoilingEngine.Calculate(proje, kesit, new SandBoilingInput());
+
+        Assert.Equal(6.0, kabarma.ExcavationDepthM, 3);
+        Assert.Equal(6.0, kaynama.ExcavationDepthM, 3);
+    }
+
+    [Fact]
+    public void OverallStabilityRunsThroughTheSlopeEngine()
+    {
+        var proje = Proje();
+
+        var sonuc = ShoringStability.Run(OverallStabilityAdapter.Build(proje, proje.ActiveSection));
+
+        Assert.True(sonuc.Success, sonuc.Message);
+        Assert.True(sonuc.FactorOfSafety > 0);
+    }
 }

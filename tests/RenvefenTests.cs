@@ -235,22 +235,25 @@ public class RenvefenTests
     }
 
     [Fact]
-    public void SoilNailWizard_BuildRunDesignAndWordReport()
+    public void SoilNailWizard_BuildRunAndDesign()
     {
-        var g = new ZeminCivisiSihirbazGirdisi { Ad = "Duvar", KaziDerinligiM = 6, BoyM = 6, DuvarUzunluguM = 20 };
+        var g = new ZeminCivisiSihirbazGirdisi { Ad = "Duvar", KaziDerinligiM = 6, BoyM = 6, DuvarUzunluguM = 20, Yontem = SolverChoice.WallWedge };
         g.Tabakalar.Add(new SihirbazTabakasi { Ad = "Kum", KalinlikM = 20, GammaKnM3 = 19, GammaDoygunKnM3 = 20, KohezyonKpa = 5,
-            SurtunmeAcisiDerece = 32, TauBuKpa = 100, Kaynak = QsKaynagi.Elle, KaynakNotu = "elle", Model = StrengthModel.MohrCoulomb });
+            SurtunmeAcisiDerece = 32, TauBuKpa = 100, Kaynak = QsKaynagi.Elle, KaynakNotu = "elle", Model = StrengthModel.MohrCoulomb, EoedKpa = 20000 });
         var kurulan = ZeminCivisiSihirbazi.Kur(g);
-        Assert.Empty(kurulan.Hatalar);
+        Assert.True(kurulan.Hatalar.Count == 0, string.Join(" | ", kurulan.Hatalar));
         Assert.NotEmpty(kurulan.Duvar.Siralar);
         var kosum = ZeminCivisiKosum.Kos(kurulan.Taban, kurulan.Duvar, AnalysisCase.Static, Hizli(), disStabilite: false);
         Assert.NotEmpty(kosum.Kademeler);
         var cikti = ZeminCivisiTasarim.Hazirla(g, kurulan, kosum, AnalysisCase.Static, Hizli(), gerekliKuvvetHesapla: false);
         Assert.NotNull(cikti.Uls);
-        string yol = Path.Combine(Path.GetTempPath(), "civi_" + Guid.NewGuid().ToString("N") + ".docx");
-        ZeminCivisiRaporu.Yaz(yol, g, kurulan, kosum, cikti);
-        using var zip = ZipFile.OpenRead(yol);
-        Assert.NotNull(zip.GetEntry("word/document.xml"));
+        Assert.NotNull(cikti.Kabarma);
+        Assert.True(cikti.Metraj != null);
+        string pafta = ZeminCivisiPaftasi.Uret(new ZeminCivisiPaftasiGirdi { Girdi = g, Kurulan = kurulan, Kosum = kosum, Cikti = cikti });
+        Assert.Contains("ENTITIES", pafta);
+        var plaxis = ZeminCivisiPlaxis.Uret(g, kurulan);
+        Assert.True(plaxis.Uretildi, string.Join(" | ", plaxis.Engeller));
+        Assert.False(string.IsNullOrWhiteSpace(plaxis.Komutlar));
     }
 
     [Fact]
@@ -259,13 +262,42 @@ public class RenvefenTests
         var m = Model(Sev());
         var girdi = new GeriAnalizGirdisi
         {
-            Model = m, MalzemeIndeksi = 0, Kip = GeriAnalizKipi.GlobalDairesel, Bilinmeyen = GeriAnalizBilinmeyen.C,
+            Model = m, MalzemeIndeksi = 0, Kip = GeriAnalizKipi.GlobalDairesel, Bilinmeyen = GeriAnalizBilinmeyen.Koheziyon,
             Hedefler = new[] { 1.0 }, PhiBas = 20, PhiSon = 30, PhiAdim = 5, CMax = 200, Arama = Hizli(),
         };
         var sonuc = GeriAnalizMotoru.Calistir(girdi);
         var nokta = sonuc.Noktalar.FirstOrDefault(n => n.Ulasildi);
-        Assert.NotNull(nokta);
+        Assert.True(nokta != null, sonuc.Noktalar.Count + " nokta; " + string.Join(" | ", sonuc.Noktalar.Select(n => n.Hedef + ":" + n.C + "/" + n.Phi + "/" + n.Ulasildi)));
         double fs = GeriAnalizMotoru.IleriGk(girdi, nokta!.C, nokta.Phi, out _);
         Assert.InRange(fs, 0.9, 1.1);
+    }
+
+    [Fact]
+    public void StagedReport_WritesOneDocumentForSavedStages()
+    {
+        var st = Sev();
+        var asama = new RenvefenAsama { No = 1, Aciklama = "Kazı", ProjeJson = ProjectStore.SaveToString(st, "a1") };
+        string dir = Path.Combine(Path.GetTempPath(), "renvefen_kademe_" + Guid.NewGuid().ToString("N"));
+        var hatalar = new List<string>();
+        var kademeler = KademeliRaporHazirla.Coz(new ReportProjectInfo(), new List<ReportPhoto>(), new[] { asama }, dir, null, hatalar);
+        Assert.True(kademeler.Count == 1, string.Join(" | ", hatalar));
+        string yol = Path.Combine(dir, "kademeli.docx");
+        ReportBuilder.WriteStaged(yol, kademeler);
+        using var zip = ZipFile.OpenRead(yol);
+        Assert.NotNull(zip.GetEntry("word/document.xml"));
+    }
+
+    [Fact]
+    public void Sensitivity_HigherFrictionRaisesFactor()
+    {
+        var m = Model(Sev());
+        var ayar = new SensitivitySettings { MaximumPercent = 20 };
+        ayar.Parameters.Clear();
+        ayar.Parameters.Add(SensitivityParameter.FrictionAngle);
+        var r = SensitivityAnalysis.Run(m, Hizli(), ayar);
+        var egri = Assert.Single(r.Curves);
+        var gecerli = egri.Points.Where(p => p.Valid).OrderBy(p => p.Percent).ToList();
+        Assert.True(gecerli.Count >= 2);
+        Assert.True(gecerli.Last().FactorOfSafety > gecerli.First().FactorOfSafety);
     }
 }

@@ -306,6 +306,25 @@ public class VeriRaporuTests
         Assert.Equal("CL", Assert.Single(gs.Tabakalar).Uscs);
     }
 
+    // ---- Geri alma ----
+
+    [Fact]
+    public void ProjeDurumu_GeriAlVeYinele()
+    {
+        var durum = new VeriRaporu.Ui.ProjeDurumu();
+        durum.ProjeyiAl(new VeriRaporuProjesi());
+        durum.AnlikGoruntuAl();
+        durum.Proje.Kunye.ProjeAdi = "Yeni ad";
+        durum.DegisikligiYayinla();
+
+        Assert.True(durum.GeriAlinabilir);
+        durum.GeriAl();
+        Assert.Equal("", durum.Proje.Kunye.ProjeAdi);
+        Assert.True(durum.YinelenebilirMi);
+        durum.Yinele();
+        Assert.Equal("Yeni ad", durum.Proje.Kunye.ProjeAdi);
+    }
+
     // ---- Log görünümü ----
 
     [Fact]
@@ -323,16 +342,19 @@ public class VeriRaporuTests
     public void ModulPenceresi_GomuluAcilirVeProjeMetniniKorur()
     {
         using var kok = new GeciciKullaniciKoku();
-        string metin = VeriRaporuProjeDosyasi.MetneYaz(OrnekProje.Kur());
+        var p = new VeriRaporuProjesi();
+        p.Kunye.ProjeAdi = "Gömülü";
+        p.Muellifler.JeolojiMuhendisi = "Müh. Jeo. Deneme";
         using var modul = VeriRaporu.Ui.MainForm.GomuluOlarakOlustur(() => null);
         bool degisti = false;
         modul.ModulDegisti += (_, _) => degisti = true;
 
-        modul.ProjeyiMetindenOku(metin);
+        modul.ProjeyiMetindenOku(VeriRaporuProjeDosyasi.MetneYaz(p));
         var geri = VeriRaporuProjeDosyasi.MetindenOku(modul.ProjeyiMetneYaz());
 
         Assert.NotNull(geri);
-        Assert.Equal(OrnekProje.Kur().Sondajlar.Select(s => s.Ad), geri!.Sondajlar.Select(s => s.Ad));
+        Assert.Equal("Gömülü", geri!.Kunye.ProjeAdi);
+        Assert.Equal("Müh. Jeo. Deneme", geri.Muellifler.JeolojiMuhendisi);
         Assert.False(degisti);
     }
 }

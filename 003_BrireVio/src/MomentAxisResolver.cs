@@ -1,3 +1,4 @@
+using static BrireVio.SimpleXlsx;
 
 namespace BrireVio;
 

@@ -5,10 +5,6 @@ using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 using BrireVio.Models;
 using System.Runtime.InteropServices;
-using RadyeBetonu = BrireVio.RadyeRijitliği.RadyeBetonu;
-using AnalysisMath = BrireVio.RadyeRijitliği.AnalysisMath;
-using R2D = BrireVio.Renvefen.Reports.TwoDSettlementReports;
-using R2DC = BrireVio.Renvefen.Reports.TwoDSettlementContent;
 
 namespace BrireVio;
 

@@ -2,6 +2,7 @@ using System.ComponentModel;
 using System.Drawing.Drawing2D;
 using BrireVio.Models;
 using QuadeLin.Ortak;
+using static BrireVio.AnalysisMath;
 namespace BrireVio;
 
 public partial class TwoDSettlementForm : Form

@@ -5,6 +5,9 @@ using System.Linq;
 namespace Renvefen.Core;
 
 public sealed partial class GeometryGraph {
+    /// <summary>Düğüme değen bölgeler (düğüm çevriminde bulunanlar).</summary>
+    public IEnumerable<Region> RegionsTouching(int node) => regionsContaining(node);
+
     /// <summary>Düğüm çevriminde e düğümü bulunan bölgeleri döndürür.</summary>
     private IEnumerable<Region> regionsContaining(int e) {
         foreach (var reg in Regions)

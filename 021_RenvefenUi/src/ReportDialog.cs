@@ -414,7 +414,7 @@ public sealed class ReportDialog : Form {
             _photos.Add(new Core.Uygulama.ReportPhoto {
                 Path      = file,
                 Caption = Path.GetFileNameWithoutExtension(file),
-                Section   = Core.Uygulama.ReportSection.Analysis,
+                Section   = Core.Uygulama.ReportSection.Results,
                 Order     = _photos.Count,
                 WidthPercent = 100,
             });

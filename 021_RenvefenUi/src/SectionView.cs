@@ -1446,7 +1446,7 @@ public sealed partial class SectionView : Control
         {
             if (_surchargeStart.HasValue)
             {
-                CancelPendingOperations();
+                CancelSurcharge();
                 SetStatus(U.Pick("Yük çizimi iptal edildi.", "Surcharge drawing cancelled."));
                 return;
             }

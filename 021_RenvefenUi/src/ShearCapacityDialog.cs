@@ -49,7 +49,7 @@ public sealed class ShearCapacityDialog : Form
         subtype = tip;
         // The section shape follows the subtype alone. The single-argument constructor uses
         // KazikRabitali.
-        rectangular = DestekKesme.KesitTuru(tip) == KesmeKesitTuru.Dikdortgen;
+        rectangular = DestekKesme.KesitTuru(tip) == KesmeKesitTuru.DikdortgenBetonarme;
         InitializeComponent();
         // InitializeComponent already selects index 1. This only restores C25/S420 if nothing is
         // selected.

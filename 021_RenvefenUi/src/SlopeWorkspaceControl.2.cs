@@ -369,7 +369,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl
     {
         brf.Mode = mod;
         brf.Draft.Clear();
-        bvw.CancelPendingOperations();
+        bvw.CancelSurcharge();
         bsz.Checked = false;
         bta.Checked = false;
         btb.Checked = false;

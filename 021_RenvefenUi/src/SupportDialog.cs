@@ -345,7 +345,7 @@ public sealed class SupportDialog : Form
         this.shearSpacingBox.ReadOnly = num;
         this.shearCapacityButton.Text = DestekKesme.KesitTuru(destekAltTipi) switch
         {
-            KesmeKesitTuru.KadiriBoru => U.Pick(ama.apx.aaR(), ama.apx.aaR()),
+            KesmeKesitTuru.DaireselBetonarme => U.Pick(ama.apx.aaR(), ama.apx.aaR()),
             KesmeKesitTuru.Celik => U.Pick(ama.apx.aar(), ama.apx.aaS()),
             _ => U.Pick(ama.apx.aaI(), ama.apx.aai()),
         };
@@ -581,7 +581,7 @@ public sealed class SupportDialog : Form
         anlage.Kind = this.SelectedKind;
         // A blank or whitespace-only name is replaced by a fallback.
         anlage.Name = ((this.nameBox.Text.Trim().Length > 0) ? this.nameBox.Text.Trim() : ama.apx.aBm());
-        anlage.PassiveApplication = Anchor.TureGorePasifMi(this.SelectedKind);
+        anlage.PassiveApplication = Renvefen.Core.Anchor.TureGorePasifMi(this.SelectedKind);
         // Kind-specific fields are cleared first so values from a previous kind do not stay on the
         // support.
         anlage.SubType = string.Empty;

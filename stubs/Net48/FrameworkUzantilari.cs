@@ -1,6 +1,7 @@
 // Stand-in: .NET 8 static members that the code calls and net48 lacks, written as C# 14
 // extension members on the framework types (called members only).
 using System.Runtime.CompilerServices;
+using System.Text;
 
 namespace System;
 
@@ -24,6 +25,32 @@ public static class Net48Uzantilari
     {
         public static bool IsFinite(double d) => !double.IsNaN(d) && !double.IsInfinity(d);
     }
+
+    extension(Math)
+    {
+        /// <summary>Cube root, negative for a negative value.</summary>
+        public static double Cbrt(double d) => d < 0 ? -Math.Pow(-d, 1.0 / 3.0) : Math.Pow(d, 1.0 / 3.0);
+    }
+
+    extension(Array)
+    {
+        /// <summary>Clears every element of the array.</summary>
+        public static void Clear(Array array) => Array.Clear(array, 0, array.Length);
+    }
+
+    extension(string)
+    {
+        /// <summary>Formats the interpolated text with the given culture.</summary>
+        public static string Create(IFormatProvider? provider, FormattableString text) => text.ToString(provider);
+    }
+
+    /// <summary>Appends the interpolated text formatted with the given culture.</summary>
+    public static StringBuilder Append(this StringBuilder builder, IFormatProvider? provider, FormattableString text)
+        => builder.Append(text.ToString(provider));
+
+    /// <summary>Adds the items in order (the .NET 8 params form).</summary>
+    public static void AddRange(this System.Windows.Forms.ComboBox.ObjectCollection items, params object[] values)
+        => items.AddRange(values);
 
     extension(System.Windows.Forms.FolderBrowserDialog dialog)
     {

@@ -2,7 +2,6 @@ using System.Globalization;
 using QuadeLin.Ortak;
 using VeriRaporu.Hesap;
 using VeriRaporu.Model;
-using BekciBulgusu = VeriRaporu.Hesap.BekciBulgusu;
 
 namespace VeriRaporu.Rapor;
 

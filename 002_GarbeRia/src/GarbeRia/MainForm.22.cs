@@ -171,13 +171,13 @@ public partial class MainForm
                 return false;
             }
             // Written as !(x > 0) so that NaN is rejected along with zero and negatives.
-            if (!(layer.GetYield() > 0.0) || !(layer.Distance > 0.0))
+            if (!(layer.GetYield() > 0.0) || !(layer.Distance() > 0.0))
             {
                 error = "Offset veya coil/geofon aralığı yok.";
                 return false;
             }
 
-            double ratio = layer.Distance / layer.GetYield();
+            double ratio = layer.Distance() / layer.GetYield();
             if (!double.IsFinite(ratio) || ratio <= 1e-12)
             {
                 error = "Menzil/offset > 0 olmalı.";
@@ -207,16 +207,16 @@ public partial class MainForm
             {
                 // Depth is the start frequency divided by 100, for example 250 gives 2.5.
                 double depth = sample.GetStartFrequency() / 100.0;
-                var arrival = ComputeArrival(depth, layer.GetYield(), layer.Distance, ratio, v1, dih, h, kat, exponent);
+                var arrival = ComputeArrival(depth, layer.GetYield(), layer.Distance(), ratio, v1, dih, h, kat, exponent);
                 double range = arrival.Range, time = arrival.Time;
-                double modelError = ComputeModelError(depth, layer.GetYield(), layer.Distance, ratio, v1, dih, h, kat, exponent);
+                double modelError = ComputeModelError(depth, layer.GetYield(), layer.Distance(), ratio, v1, dih, h, kat, exponent);
                 modelRows.Add((sample, time, range, modelError));
             }
 
             double surfaceDepth = 0.0;
             // An explicit SoilFactor takes priority over the shallowest sample. Either way the
             // result is at least zero.
-            double minDepth = Math.Max(surfaceDepth, layer.SoilFactor ?? layer.Layers().Min(DelegateCache.Instance.GetSampleDepth));
+            double minDepth = Math.Max(surfaceDepth, layer.SoilFactor() ?? layer.Layers().Min(DelegateCache.Instance.GetSampleDepth));
             var located = FindLayerAt(modelRows, minDepth);
             double maxDepth = located.Item1;
             double fourth = located.Item2;
@@ -234,13 +234,13 @@ public partial class MainForm
 
         private static AnalysisResult4 CreateInversionResult(SoilLayer3 layer, ModelParameters parameters, double minDepth, double maxDepth, double limit, bool fallback, bool locked)
         {
-            var solution = ChartCalculations.BuildSummary(ToQuadruples(layer), layer.GetYield(), layer.Distance, parameters, maxDepth, limit);
+            var solution = ChartCalculations.BuildSummary(ToQuadruples(layer), layer.GetYield(), layer.Distance(), parameters, maxDepth, limit);
             var modes = solution.Modes().Select<ModeShape, ColumnSample>(DelegateCache.Instance.ToColumnSample).ToList();
             double coverage = solution.Coverage();
             var item = new AnalysisResult4();
             item.LayerIndex = layer.GetLayerNumber();
             // Distance over spacing as a percentage: distance 30 and spacing 2 give 1500.
-            item.Thickness = layer.Distance / layer.GetYield() * 100.0;
+            item.Thickness = layer.Distance() / layer.GetYield() * 100.0;
             item.ShearModulus = parameters.Coefficient1();
             item.Density = parameters.Coefficient2();
             item.Depth = parameters.Coefficient3();
@@ -497,7 +497,7 @@ public partial class MainForm
             {
                 double depth = sample.GetStartFrequency() / 100.0;
                 if (depth <= 0d) continue;
-                double time = ComputeArrival(depth, layer.GetYield(), layer.Distance, ratio, first, second, scaleA, scaleB, exponent).Time;
+                double time = ComputeArrival(depth, layer.GetYield(), layer.Distance(), ratio, first, second, scaleA, scaleB, exponent).Time;
                 // One non-finite arrival rejects the whole candidate instead of dropping that
                 // sample.
                 if (!double.IsFinite(time)) return double.PositiveInfinity;
@@ -505,7 +505,7 @@ public partial class MainForm
                 sum += residual * residual; count++;
             }
             if (count == 0) return double.PositiveInfinity;
-            double rangeRatio = ComputeArrival(0.1, layer.GetYield(), layer.Distance, ratio, first, second, scaleA, scaleB, exponent).Range / Math.Max(1e-15, layer.Distance);
+            double rangeRatio = ComputeArrival(0.1, layer.GetYield(), layer.Distance(), ratio, first, second, scaleA, scaleB, exponent).Range / Math.Max(1e-15, layer.Distance());
             // The modeled range at depth 0.1 must reach 95% of the borehole distance, with 1e-10
             // slack.
             if (!double.IsFinite(rangeRatio) || rangeRatio + 1e-10 < 0.95) return double.PositiveInfinity;

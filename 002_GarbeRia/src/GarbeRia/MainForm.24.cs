@@ -52,7 +52,7 @@ namespace GarbeRia
                     values[key] = TryParseInvariant(gridRow.Cells[2].Value, out var parsed) ? parsed : double.NaN;
                 }
                 var parameters = new ModelParameters(values[ParameterKey.ShearModulus], values[ParameterKey.Density], values[ParameterKey.Depth], values[ParameterKey.Velocity], values[ParameterKey.Damping], values[ParameterKey.Porosity], values[ParameterKey.Saturation], values[ParameterKey.YieldStrain]);
-                var warnings = ChartCalculations.CollectWarnings(parameters, layer.GetYield(), layer.Distance);
+                var warnings = ChartCalculations.CollectWarnings(parameters, layer.GetYield(), layer.Distance());
                 // Fill and error text are reset on every row before this pass's warnings are
                 // applied, so the marks from an earlier click clear.
                 foreach (var row in rows.Values)
@@ -91,8 +91,8 @@ namespace GarbeRia
             var form = this;
             // SoilFactor wins when set. Otherwise the smallest sample center frequency is used,
             // and Min throws on a layer with no samples. The result is floored at zero.
-            var minimum = Math.Max(0.0, layer.SoilFactor ?? layer.Layers().Min(sample => sample.GetCenterFrequency()));
-            var fitValue = ChartCalculations.ComputeSingleResult(GetLayerPoints(layer), layer.GetYield(), layer.Distance, parameters);
+            var minimum = Math.Max(0.0, layer.SoilFactor() ?? layer.Layers().Min(sample => sample.GetCenterFrequency()));
+            var fitValue = ChartCalculations.ComputeSingleResult(GetLayerPoints(layer), layer.GetYield(), layer.Distance(), parameters);
             var damping = Math.Clamp(form.dampingFactor, 0.01, 10.0);
             // A column-info entry marks the layer as holding a stored fit. It enables the
             // recalculate button and triggers the discard and remove prompts.
@@ -102,7 +102,7 @@ namespace GarbeRia
                 SampleCount = layer.GetLayerNumber(),
                 StartTime = layer.GetTopDepth(),
                 EndTime = layer.GetBottomDepth(),
-                Label = layer.Label,
+                Label = layer.Label(),
                 Matrix = parameters
             };
             form.RefreshAllViews2();
@@ -223,15 +223,15 @@ namespace GarbeRia
                 // The negated comparisons also reject NaN yield and distance. A layer that is
                 // gone, has fewer than four samples or still draws warnings loses its stored fit,
                 // and its number is returned.
-                if (layer == null || layer.Layers().Count < 4 || !(layer.GetYield() > 0.0) || !(layer.Distance > 0.0)
-                    || ChartCalculations.CollectWarnings(info.Matrix, layer.GetYield(), layer.Distance).Count > 0)
+                if (layer == null || layer.Layers().Count < 4 || !(layer.GetYield() > 0.0) || !(layer.Distance() > 0.0)
+                    || ChartCalculations.CollectWarnings(info.Matrix, layer.GetYield(), layer.Distance()).Count > 0)
                 {
                     failedIds.Add(info.SampleCount);
                     this.columnInfoById.Remove(info.SampleCount);
                     continue;
                 }
-                var minimum = Math.Max(0.0, layer.SoilFactor ?? layer.Layers().Min(sample => sample.GetCenterFrequency()));
-                var fitValue = ChartCalculations.ComputeSingleResult(this.GetLayerPoints(layer), layer.GetYield(), layer.Distance, info.Matrix);
+                var minimum = Math.Max(0.0, layer.SoilFactor() ?? layer.Layers().Min(sample => sample.GetCenterFrequency()));
+                var fitValue = ChartCalculations.ComputeSingleResult(this.GetLayerPoints(layer), layer.GetYield(), layer.Distance(), info.Matrix);
                 this.resultsById[layer.GetLayerNumber()] = this.CreateLayerResult(layer, info.Matrix, minimum, fitValue, Math.Clamp(this.dampingFactor, 0.01, 10.0), false, true);
             }
             return failedIds;

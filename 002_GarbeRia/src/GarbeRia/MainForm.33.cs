@@ -72,7 +72,7 @@ public partial class MainForm : Form
                 Bias = record.Weight,
                 LowerBound = record.Factor,
                 UpperBound = GetSummaryValueOrFallback(layer) ?? layer.SoilFactor().GetValueOrDefault(),
-                Period = layer.Distance,
+                Period = layer.Distance(),
                 Unit = status
             });
         }

@@ -793,7 +793,7 @@ namespace GarbeRia
                 // function never sees zero strain.
                 double peakStrain = Math.Max(1e-12, context.PeakPercent[index] / 100d);
                 double referenceStrain = model.Thickness / 100d;
-                double modulusRatio = global::Dialogs.SegmentMath.SolveEquivalentLinear(peakStrain, layer.GetYield(), layer.Distance, referenceStrain, model.ShearModulus, model.Density, model.Depth, model.Velocity, model.Damping).Item2;
+                double modulusRatio = global::Dialogs.SegmentMath.SolveEquivalentLinear(peakStrain, layer.GetYield(), layer.Distance(), referenceStrain, model.ShearModulus, model.Density, model.Depth, model.Velocity, model.Damping).Item2;
                 modulusRatio = Math.Clamp(modulusRatio, 0.001, 1d);
                 analysis.Frequencies.Add(modulusRatio);
                 analysis.Phases.Add(layer.GetVelocity() * Math.Sqrt(modulusRatio));

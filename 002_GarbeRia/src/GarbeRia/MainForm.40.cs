@@ -338,33 +338,33 @@ namespace GarbeRia
             SoilLayer3 w = Layers[idx];
             if (w.Layers().Count == 0) { PrintFormatLabel.Text = Lang.Translate("Seçilen tabaka hesap tablosunda bir sonuç içermiyor."); resultsGrid.Rows.Add("Tabaka", w.Label, "—", "—"); return; }
             // When Distance is near zero the average stays null and the column shows "—".
-            double? avgG0 = w.Stiffness().HasValue && w.Distance > 1e-9 ? w.Stiffness / w.Distance : (double?)null;
+            double? avgG0 = w.Stiffness().HasValue && w.Distance() > 1e-9 ? w.Stiffness() / w.Distance : (double?)null;
             bool isHe = w.Label().StartsWith("HE", StringComparison.OrdinalIgnoreCase);
             bool isIngil = w.Label().StartsWith("İNGİLTEAR", StringComparison.OrdinalIgnoreCase);
             if (ShowInputDetails(w)) return;
             PrintFormatLabel.ForeColor = Color.DimGray;
-            PrintFormatLabel.Text = Lang.Translate("Katman: " + w.Label + " | Kalınlık: " + w.GetMidpoint().ToString("0.##", b()) + " m. Derinlik bazlı değerler aşağıdaki tabloda gösterilmektedir. " + "Toplam tabaka kütlesi: " + FormatValue(w.Stiffness, "0.0") + " kPa. Üzerinde kalan toplam düşey efektif gerilme: " + w.Distance().ToString("0.0", b()) + " kPa." + Resources.Messages.WR());
+            PrintFormatLabel.Text = Lang.Translate("Katman: " + w.Label + " | Kalınlık: " + w.GetMidpoint().ToString("0.##", b()) + " m. Derinlik bazlı değerler aşağıdaki tabloda gösterilmektedir. " + "Toplam tabaka kütlesi: " + FormatValue(w.Stiffness(), "0.0") + " kPa. Üzerinde kalan toplam düşey efektif gerilme: " + w.Distance().ToString("0.0", b()) + " kPa." + Resources.Messages.WR());
             resultsGrid.Rows.Add("Tabaka", w.Label, "—", "—");
             resultsGrid.Rows.Add(Resources.Messages.adu(), w.Notes, "—", "—");
             resultsGrid.Rows.Add(Resources.Messages.rg(), w.GetMidpoint().ToString("0.00", b()) + Resources.Messages.BCP(), "—", "—");
             resultsGrid.Rows.Add(Resources.Messages.Bvq(), w.GetFrictionAngle().ToString("0.##", b()) + Resources.Messages.BQz(), "—", "—");
             resultsGrid.Rows.Add(Resources.Messages.BKk(), w.GetCompaction().ToString("0.00", b()), "—", "—");
-            resultsGrid.Rows.Add(Resources.Messages.BKX(), FormatValue(w.Period, "0") + Resources.Messages.BDm(), "—", "—");
-            resultsGrid.Rows.Add(Resources.Messages.BfM(), FormatValue(w.Damping, "0"), "—", "—");
-            resultsGrid.Rows.Add(Resources.Messages.Bru(), FormatValue(w.SoilFactor, "0.00") + Resources.Messages.BDm(), "—", "—");
-            resultsGrid.Rows.Add(isHe ? Resources.Messages.BvR() : Resources.Messages.BHS(), FormatValue(w.Frequency, "0"), "—", "—");
+            resultsGrid.Rows.Add(Resources.Messages.BKX(), FormatValue(w.Period(), "0") + Resources.Messages.BDm(), "—", "—");
+            resultsGrid.Rows.Add(Resources.Messages.BfM(), FormatValue(w.Damping(), "0"), "—", "—");
+            resultsGrid.Rows.Add(Resources.Messages.Bru(), FormatValue(w.SoilFactor(), "0.00") + Resources.Messages.BDm(), "—", "—");
+            resultsGrid.Rows.Add(isHe ? Resources.Messages.BvR() : Resources.Messages.BHS(), FormatValue(w.Frequency(), "0"), "—", "—");
             resultsGrid.Rows.Add(Resources.Messages.Bkb(), w.GetYield().ToString("0.0", b()) + Resources.Messages.BQz(), "—", "—");
             resultsGrid.Rows.Add(isIngil ? Resources.Messages.aZI() : Resources.Messages.Bvr(), w.Distance().ToString("0.##", b()) + Resources.Messages.BQz(), "—", "—");
-            resultsGrid.Rows.Add(Resources.Messages.BvS(), FormatValue(w.Stiffness, "0.##") + Resources.Messages.BQz(), "—", avgG0.HasValue ? (avgG0.Value - 1.0).ToString(Resources.Messages.Bvs(), b()) : "—");
-            resultsGrid.Rows.Add(Resources.Messages.BvT(), FormatValue(w.Weight, "0.00"), "—", "—");
+            resultsGrid.Rows.Add(Resources.Messages.BvS(), FormatValue(w.Stiffness(), "0.##") + Resources.Messages.BQz(), "—", avgG0.HasValue ? (avgG0.Value - 1.0).ToString(Resources.Messages.Bvs(), b()) : "—");
+            resultsGrid.Rows.Add(Resources.Messages.BvT(), FormatValue(w.Weight(), "0.00"), "—", "—");
             // The sample count is used as a row index into del. An index outside the grid gives an
             // empty source, so the "Onay" text needs that row's cell 32 to read "Var".
             string resonanceSource = del != null && w.GetSampleCount() >= 0 && w.GetSampleCount() < del.Rows.Count
                 ? Convert.ToString(del.Rows[w.GetSampleCount()].Cells[32].Value)?.Trim() ?? string.Empty
                 : string.Empty;
             bool resonanceCheck = isIngil && string.Equals(resonanceSource, "Var", StringComparison.OrdinalIgnoreCase);
-            resultsGrid.Rows.Add("σv' depth", FormatValue(w.Height, "0.0") + Resources.Messages.BeK(), "—", resonanceCheck ? "Onay" : "Hesap Tablosu'nda Uzağı: Sæåf");
-            resultsGrid.Rows.Add("Vs rezonans", FormatValue(w.Width, "0.0") + Resources.Messages.BeK(), "—", "Hesap Tablosu'nda Uzağı: vss");
+            resultsGrid.Rows.Add("σv' depth", FormatValue(w.Height(), "0.0") + Resources.Messages.BeK(), "—", resonanceCheck ? "Onay" : "Hesap Tablosu'nda Uzağı: Sæåf");
+            resultsGrid.Rows.Add("Vs rezonans", FormatValue(w.Width(), "0.0") + Resources.Messages.BeK(), "—", "Hesap Tablosu'nda Uzağı: vss");
             if (isHe) resultsGrid.Rows.Add(Resources.Messages.CQ(), "vs_c = Gmax_ardıl (Eq. 3-27)", "—", "—");
             if (isIngil) resultsGrid.Rows.Add(Resources.Messages.CQ(), "Hata A, 3-4", "—", "—");
             resultsGrid.Rows.Add("Formül", "ADI et al. Eq. 3-31, γ_0-3-28e olarak", Resources.Messages.alf(), "ADI et al. Eq. 3-28e");

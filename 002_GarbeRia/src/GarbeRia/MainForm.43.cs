@@ -131,39 +131,6 @@ public partial class MainForm : Form
         var settings = new AnalysisSettings
         {
             TasarimYonetmeligi = defaultTitle,
-            Iterations = Math.Max(0, ModeSelector.SelectedIndex),
-            SampleStep = PrintQualityCombo.SelectedIndex < 0 ? 0 : PrintQualityCombo.SelectedIndex,
-            Rounds = Math.Max(0, OrientationCombo.SelectedIndex),
-            Retries = Math.Max(0, PrinterCombo.SelectedIndex),
-            UseCache = AutoDepthCheck.Checked,
-            Tolerance = (double)thresholdInput.Value,
-            Viscosity = (double)CurveSmoothingBox.Value,
-            Gravity = (double)IterationLimitBox.Value,
-            Stiffness = (double)DampingOffsetBox.Value,
-            Mass = (double)PrintScaleInput.Value,
-            MaxLoad = (double)PrintSheetRowsInput.Value,
-            MinLoad = (double)ExtraDepthBox.Value,
-            ScaleFactor = (double)PrintSheetGapInput.Value,
-            Passes = Math.Max(0, PrintSheetLayoutCombo.SelectedIndex),
-            Ratio = (double)PrintSheetScaleInput.Value,
-            Tables = ReadGridRows(sheetRowsGrid),
-            Offset = chartState.FirstMin, Spacing = chartState.FirstMax, Span = chartState.SecondMin, Elevation = chartState.SecondMax,
-            IsEnabled = PrintSheetShowCheck.Checked,
-            Threshold = (double)PrintSheetMarginInput.Value,
-            Limit = (double)PrintSheetOffsetInput.Value,
-            Multiplier = (double)PrintSheetIndexInput.Value,
-            IsStrict = ModeEnabledCheck.Checked,
-            StartIndex = Math.Max(0, ModeCombo.SelectedIndex),
-            EndIndex2 = Math.Max(0, PrintColorCombo.SelectedIndex),
-            Bias = PrintDeviceCountInput is not null ? (double)PrintDeviceCountInput.Value : 0.05,
-            Weight = PrintMediaCountInput is not null ? (double)PrintMediaCountInput.Value : 0.02,
-            Scale = ConfidenceInput is not null ? (double)ConfidenceInput.Value : 0.95,
-            Headers = ReadGridRows(layerGrid),
-            Rows = ReadGridRows(PointGrid),
-            Columns = LayerSelector.SelectedIndex,
-            LineDepth = MaterialSelector.SelectedIndex,
-            Precision = (double)PrintFontSizeInput.Value,
-            Verbose = PrintBoldCheck.Checked,
             ProjectTitle = PrintFooterNoteBox.Text,
             PeakGroundAcceleration = (double)PrintLineInput.Value,
             SoilFactor = (double)PrintSpacingInput.Value,
@@ -186,8 +153,44 @@ public partial class MainForm : Form
             StartIndex2 = ShortcutTabs.SelectedIndex,
             EndIndex = PrintTabs.SelectedIndex,
             Priority = ExportTabs.SelectedIndex,
-            Boreholes = CaptureSnapshots()
+            Boreholes = CaptureSnapshots(),
         };
+        settings.SetIterations(Math.Max(0, ModeSelector.SelectedIndex));
+        settings.SetSampleStep(PrintQualityCombo.SelectedIndex < 0 ? 0 : PrintQualityCombo.SelectedIndex);
+        settings.SetRounds(Math.Max(0, OrientationCombo.SelectedIndex));
+        settings.SetRetries(Math.Max(0, PrinterCombo.SelectedIndex));
+        settings.SetUseCache(AutoDepthCheck.Checked);
+        settings.SetTolerance((double)thresholdInput.Value);
+        settings.SetViscosity((double)CurveSmoothingBox.Value);
+        settings.SetGravity((double)IterationLimitBox.Value);
+        settings.SetStiffness((double)DampingOffsetBox.Value);
+        settings.SetMass((double)PrintScaleInput.Value);
+        settings.SetMaxLoad((double)PrintSheetRowsInput.Value);
+        settings.SetMinLoad((double)ExtraDepthBox.Value);
+        settings.SetScaleFactor((double)PrintSheetGapInput.Value);
+        settings.SetPasses(Math.Max(0, PrintSheetLayoutCombo.SelectedIndex));
+        settings.SetRatio((double)PrintSheetScaleInput.Value);
+        settings.SetTables(ReadGridRows(sheetRowsGrid));
+        settings.SetOffset(chartState.FirstMin);
+        settings.SetSpacing(chartState.FirstMax);
+        settings.SetSpan(chartState.SecondMin);
+        settings.SetElevation(chartState.SecondMax);
+        settings.SetIsEnabled(PrintSheetShowCheck.Checked);
+        settings.SetThreshold((double)PrintSheetMarginInput.Value);
+        settings.SetLimit((double)PrintSheetOffsetInput.Value);
+        settings.SetMultiplier((double)PrintSheetIndexInput.Value);
+        settings.SetIsStrict(ModeEnabledCheck.Checked);
+        settings.SetStartIndex(Math.Max(0, ModeCombo.SelectedIndex));
+        settings.SetEndIndex2(Math.Max(0, PrintColorCombo.SelectedIndex));
+        settings.SetBias(PrintDeviceCountInput is not null ? (double)PrintDeviceCountInput.Value : 0.05);
+        settings.SetWeight(PrintMediaCountInput is not null ? (double)PrintMediaCountInput.Value : 0.02);
+        settings.SetScale(ConfidenceInput is not null ? (double)ConfidenceInput.Value : 0.95);
+        settings.SetHeaders(ReadGridRows(layerGrid));
+        settings.SetRows(ReadGridRows(PointGrid));
+        settings.SetColumns(LayerSelector.SelectedIndex);
+        settings.SetLineDepth(MaterialSelector.SelectedIndex);
+        settings.SetPrecision((double)PrintFontSizeInput.Value);
+        settings.SetVerbose(PrintBoldCheck.Checked);
 
         // Zones follow the list order. An item without a record is saved with its name and checked
         // state only, and restoring it recreates the list entry without a record.
@@ -228,39 +231,39 @@ public partial class MainForm : Form
         isLoading = true;
         try
         {
-        SetComboIndex(ModeSelector, settings.Iterations);
-        SetComboIndex(OrientationCombo, settings.Rounds);
-        SetComboIndex(PrinterCombo, settings.Retries);
-        AutoDepthCheck.Checked = settings.UseCache;
-        SetNumericValue(thresholdInput, settings.Tolerance);
-        SetNumericValue(CurveSmoothingBox, settings.Viscosity);
-        SetNumericValue(IterationLimitBox, settings.Gravity);
-        SetNumericValue(DampingOffsetBox, settings.Stiffness);
-        SetNumericValue(PrintScaleInput, settings.Mass);
+        SetComboIndex(ModeSelector, settings.Iterations());
+        SetComboIndex(OrientationCombo, settings.Rounds());
+        SetComboIndex(PrinterCombo, settings.Retries());
+        AutoDepthCheck.Checked = settings.UseCache();
+        SetNumericValue(thresholdInput, settings.Tolerance());
+        SetNumericValue(CurveSmoothingBox, settings.Viscosity());
+        SetNumericValue(IterationLimitBox, settings.Gravity());
+        SetNumericValue(DampingOffsetBox, settings.Stiffness());
+        SetNumericValue(PrintScaleInput, settings.Mass());
         // SampleCount gates which stored fields are read. When it is below a threshold, the value
         // is not read and the default or current control value applies instead.
-        if (settings.SampleCount >= 5)
+        if (settings.SampleCount() >= 5)
         {
-            SetNumericValue(PrintSheetRowsInput, settings.MaxLoad > 0 ? settings.MaxLoad : 10);
-            SetNumericValue(ExtraDepthBox, Math.Max(0, settings.MinLoad));
-            SetNumericValue(PrintSheetGapInput, settings.ScaleFactor > 0 ? settings.ScaleFactor : 1);
-            SetNumericValue(PrintSheetScaleInput, Math.Max(0.8, settings.Ratio));
-            SetComboIndex(PrintSheetLayoutCombo, settings.Passes);
-            if (settings.Tables().Count > 0) WriteGridRows(sheetRowsGrid, settings.Tables);
+            SetNumericValue(PrintSheetRowsInput, settings.MaxLoad() > 0 ? settings.MaxLoad : 10);
+            SetNumericValue(ExtraDepthBox, Math.Max(0, settings.MinLoad()));
+            SetNumericValue(PrintSheetGapInput, settings.ScaleFactor() > 0 ? settings.ScaleFactor : 1);
+            SetNumericValue(PrintSheetScaleInput, Math.Max(0.8, settings.Ratio()));
+            SetComboIndex(PrintSheetLayoutCombo, settings.Passes());
+            if (settings.Tables().Count > 0) WriteGridRows(sheetRowsGrid, settings.Tables());
         }
 
         // Chart limits are taken only as positive pairs. Otherwise the current limits are kept
         // before validation.
-        if (settings.Offset > 0 && settings.Spacing > 0) { chartState.FirstMin = settings.Offset; chartState.FirstMax = settings.Spacing; }
-        if (settings.Span > 0 && settings.Elevation > 0) { chartState.SecondMin = settings.Span; chartState.SecondMax = settings.Elevation; }
+        if (settings.Offset() > 0 && settings.Spacing() > 0) { chartState.FirstMin = settings.Offset(); chartState.FirstMax = settings.Spacing(); }
+        if (settings.Span() > 0 && settings.Elevation() > 0) { chartState.SecondMin = settings.Span(); chartState.SecondMax = settings.Elevation(); }
         chartState.EnsureValidLimits();
 
-        if (settings.SampleCount >= 6)
+        if (settings.SampleCount() >= 6)
         {
-            PrintSheetShowCheck.Checked = settings.IsEnabled;
-            SetNumericValue(PrintSheetMarginInput, Math.Max(0, settings.Threshold));
-            SetNumericValue(PrintSheetOffsetInput, Math.Max(0, settings.Limit));
-            SetNumericValue(PrintSheetIndexInput, settings.Multiplier > 0 ? settings.Multiplier : 1);
+            PrintSheetShowCheck.Checked = settings.IsEnabled();
+            SetNumericValue(PrintSheetMarginInput, Math.Max(0, settings.Threshold()));
+            SetNumericValue(PrintSheetOffsetInput, Math.Max(0, settings.Limit()));
+            SetNumericValue(PrintSheetIndexInput, settings.Multiplier() > 0 ? settings.Multiplier : 1);
         }
         else
         {
@@ -271,41 +274,41 @@ public partial class MainForm : Form
         }
         UpdateSheetPreview();
 
-        ModeEnabledCheck.Checked = settings.SampleCount >= 9 && settings.IsStrict;
+        ModeEnabledCheck.Checked = settings.SampleCount() >= 9 && settings.IsStrict;
         // Only positive stored values overwrite these inputs. Otherwise the inputs keep their
         // current values.
-        if (settings.Bias > 0) SetNumericValue(PrintDeviceCountInput, settings.Bias);
-        if (settings.Weight > 0) SetNumericValue(PrintMediaCountInput, settings.Weight);
-        if (settings.Scale > 0) SetNumericValue(ConfidenceInput, settings.Scale);
-        ModeCombo.SelectedIndex = settings.SampleCount >= 10 ? Math.Clamp(settings.StartIndex, 0, Math.Max(0, ModeCombo.Items.Count - 1)) : 0;
-        PrintColorCombo.SelectedIndex = Math.Clamp(settings.EndIndex2, 0, Math.Max(0, PrintColorCombo.Items.Count - 1));
+        if (settings.Bias() > 0) SetNumericValue(PrintDeviceCountInput, settings.Bias());
+        if (settings.Weight() > 0) SetNumericValue(PrintMediaCountInput, settings.Weight());
+        if (settings.Scale() > 0) SetNumericValue(ConfidenceInput, settings.Scale());
+        ModeCombo.SelectedIndex = settings.SampleCount() >= 10 ? Math.Clamp(settings.StartIndex(), 0, Math.Max(0, ModeCombo.Items.Count - 1)) : 0;
+        PrintColorCombo.SelectedIndex = Math.Clamp(settings.EndIndex2(), 0, Math.Max(0, PrintColorCombo.Items.Count - 1));
 
-        WriteGridRows(layerGrid, settings.Headers);
-        if (settings.SampleCount < 11)
+        WriteGridRows(layerGrid, settings.Headers());
+        if (settings.SampleCount() < 11)
         {
             foreach (DataGridViewRow row in layerGrid.Rows)
             {
                 if (row.Cells.Count > 28) row.Cells[28].Value = Resources.Messages.aDF();
             }
         }
-        SetComboIndex(PrintQualityCombo, settings.SampleCount >= 13 ? settings.SampleStep : 1);
+        SetComboIndex(PrintQualityCombo, settings.SampleCount() >= 13 ? settings.SampleStep : 1);
         UpdateTypeLabel();
         FillPointTable(settings);
         // Only when SampleCount is exactly 1 are the print values also written into one layer row.
         // That row is chosen by Columns, clamped to the existing rows.
-        if (settings.SampleCount == 1 && layerGrid.Rows.Count > 0)
+        if (settings.SampleCount() == 1 && layerGrid.Rows.Count > 0)
         {
-            var rowIndex = Math.Clamp(settings.Columns, 0, layerGrid.Rows.Count - 1);
+            var rowIndex = Math.Clamp(settings.Columns(), 0, layerGrid.Rows.Count - 1);
             var row = layerGrid.Rows[rowIndex];
             FillDefaultCells2(row);
             row.Cells[17].Value = settings.Precision().ToString(Resources.Messages.cI(), GetNumberFormat());
-            row.Cells[18].Value = settings.Verbose ? Resources.Messages.ez() : Resources.Messages.eX();
+            row.Cells[18].Value = settings.Verbose() ? Resources.Messages.ez() : Resources.Messages.eX();
             row.Cells[19].Value = ParseDouble(settings.ProjectTitle, 0.5).ToString(Resources.Messages.es(), GetNumberFormat());
             row.Cells[20].Value = settings.PeakGroundAcceleration.ToString(Resources.Messages.eX(), GetNumberFormat());
             row.Cells[21].Value = Math.Max(0.1, settings.SoilFactor).ToString(Resources.Messages.cI(), GetNumberFormat());
         }
-        SetNumericValue(PrintFontSizeInput, settings.Precision);
-        PrintBoldCheck.Checked = settings.Verbose;
+        SetNumericValue(PrintFontSizeInput, settings.Precision());
+        PrintBoldCheck.Checked = settings.Verbose();
         PrintFooterNoteBox.Text = string.IsNullOrWhiteSpace(settings.ProjectTitle) ? Resources.Messages.aGG() : settings.ProjectTitle;
         SetNumericValue(PrintLineInput, settings.PeakGroundAcceleration);
         SetNumericValue(PrintSpacingInput, settings.SoilFactor);
@@ -317,19 +320,19 @@ public partial class MainForm : Form
         SetNumericValue(DampingRatioBox, settings.Damping);
         SetNumericValue(PrintPaddingInput, settings.Period);
 
-        OverrideCheck.Checked = settings.SampleCount < 3 || settings.IsLocalSoil;
+        OverrideCheck.Checked = settings.SampleCount() < 3 || settings.IsLocalSoil;
         // The value is used only from SampleCount 3 onward and only when positive. Otherwise it is
         // 0.001.
-        SetNumericValue(OverrideValueInput, settings.SampleCount >= 3 && settings.ShearWaveSpeed > 0 ? settings.ShearWaveSpeed : 0.001);
-        PrimaryModeCombo.SelectedIndex = settings.SampleCount >= 4 ? Math.Clamp(settings.SampleCount2, 0, Math.Max(0, PrimaryModeCombo.Items.Count - 1)) : 0;
-        SetNumericValue(LimitInput, settings.SampleCount >= 4 && settings.Ratio2 > 0 ? settings.Ratio2 : 0.005);
+        SetNumericValue(OverrideValueInput, settings.SampleCount() >= 3 && settings.ShearWaveSpeed > 0 ? settings.ShearWaveSpeed : 0.001);
+        PrimaryModeCombo.SelectedIndex = settings.SampleCount() >= 4 ? Math.Clamp(settings.SampleCount2, 0, Math.Max(0, PrimaryModeCombo.Items.Count - 1)) : 0;
+        SetNumericValue(LimitInput, settings.SampleCount() >= 4 && settings.Ratio2 > 0 ? settings.Ratio2 : 0.005);
         // A non-positive LayerCount gives 64, and other values are clamped to 8–2048. bufferSize
         // is read back from the control, so the control's own range also applies.
         SetNumericValue(PrintDepthInput, settings.LayerCount > 0 ? Math.Clamp(settings.LayerCount, 8, 2048) : 64);
         bufferSize = (int)PrintDepthInput.Value;
         // For SampleCount below 4, the second item is selected when it exists, otherwise the
         // first.
-        PrintFlagCombo.SelectedIndex = settings.SampleCount >= 4 ? Math.Clamp(settings.MinIndex, 0, Math.Max(0, PrintFlagCombo.Items.Count - 1)) : Math.Min(1, Math.Max(0, PrintFlagCombo.Items.Count - 1));
+        PrintFlagCombo.SelectedIndex = settings.SampleCount() >= 4 ? Math.Clamp(settings.MinIndex, 0, Math.Max(0, PrintFlagCombo.Items.Count - 1)) : Math.Min(1, Math.Max(0, PrintFlagCombo.Items.Count - 1));
         UpdateOverrideState();
         // Exactly one radio is checked for MaxIndex 0–3. Any other value leaves none checked.
         PrintLandscapeRadio.Checked = settings.MaxIndex == 0;
@@ -401,7 +404,7 @@ public partial class MainForm : Form
         int exportTab = settings.Priority;
         // For SampleCount below 9, a stored export tab of 10 or more is shifted up by one, so 10
         // selects tab 11.
-        if (settings.SampleCount < 9 && exportTab >= 10) exportTab++;
+        if (settings.SampleCount() < 9 && exportTab >= 10) exportTab++;
         SetTabIndex(ExportTabs, exportTab);
         }
         finally
@@ -410,8 +413,8 @@ public partial class MainForm : Form
         }
         RecalculateLayers();
 
-        if (LayerSelector.Items.Count > 0) LayerSelector.SelectedIndex = Math.Clamp(settings.Columns, 0, LayerSelector.Items.Count - 1);
-        SetComboIndex(MaterialSelector, settings.LineDepth);
+        if (LayerSelector.Items.Count > 0) LayerSelector.SelectedIndex = Math.Clamp(settings.Columns(), 0, LayerSelector.Items.Count - 1);
+        SetComboIndex(MaterialSelector, settings.LineDepth());
         ApplyModeState();
         OnAutoDepthChanged(null, EventArgs.Empty);
         UpdateControlStates();
@@ -458,7 +461,7 @@ public partial class MainForm : Form
         PointGrid.Rows.Clear();
         if (settings.Rows().Count == 0) return;
 
-        if (settings.SampleCount >= 8)
+        if (settings.SampleCount() >= 8)
         {
             foreach (var row in settings.Rows)
                 if (row.Count >= 2) PointGrid.Rows.Add(row[0], row[1]);

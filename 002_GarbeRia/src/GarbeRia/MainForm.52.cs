@@ -178,7 +178,7 @@ public partial class MainForm : Form
                                     // rest are sorted by depth. At least two valid points are
                                     // needed to draw.
                                     List<(double z, double vs)> points = (from pair in (from r in PointGrid.Rows.Cast<DataGridViewRow>()
-                                                                                        select ReadRowPairB(r)).Where(((double z, double vs) pair) => !double.IsNaN(pair.z) && !double.IsNaN(pair.vs) && pair.vs > 0.0)
+                                                                                        select DelegateCache.Instance.ReadRowPairB(r)).Where(((double z, double vs) pair) => !double.IsNaN(pair.z) && !double.IsNaN(pair.vs) && pair.vs > 0.0)
                                                                           orderby pair.z
                                                                           select pair).ToList();
                                     if (points.Count >= 2)

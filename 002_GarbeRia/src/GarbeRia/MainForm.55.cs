@@ -552,35 +552,35 @@ public partial class MainForm : Form
 
         private double delta;
 
-        private readonly double density;
+        private double density;
 
-        private readonly double stiffness;
+        private double stiffness;
 
-        private readonly double eta;
+        private double eta;
 
-        private readonly double frequency;
+        private double frequency;
 
-        private readonly double iota;
+        private double iota;
 
-        private readonly int sampleCount;
+        private int sampleCount;
 
-        private readonly bool isEnabled;
+        private bool isEnabled;
 
-        private readonly double scale;
+        private double scale;
 
-        private readonly bool isAutoScale;
+        private bool isAutoScale;
 
-        private readonly double minX;
+        private double minX;
 
-        private readonly double maxX;
+        private double maxX;
 
-        private readonly double minY;
+        private double minY;
 
-        private readonly double maxY;
+        private double maxY;
 
-        private readonly double bias;
+        private double bias;
 
-        private readonly bool enabled;
+        private bool enabled;
 
         public SeismicRecord First
         {

@@ -135,11 +135,11 @@ public partial class MainForm : Form
 
         private readonly double amplitude;
 
-        private readonly double frequency;
+        private double frequency;
 
         private readonly double velocity;
 
-        private readonly int sampleCount;
+        private int sampleCount;
 
         private readonly List<double> times = new List<double>();
 
@@ -157,7 +157,7 @@ public partial class MainForm : Form
 
         private readonly bool isReversed;
 
-        private readonly bool isEnabled;
+        private bool isEnabled;
 
         /// <summary>
         /// NaN marks a depth that was not supplied, and every ordered comparison with NaN is false.
@@ -168,13 +168,13 @@ public partial class MainForm : Form
 
         private readonly double gain;
 
-        private readonly double bias;
+        private double bias;
 
         private readonly bool isLocked;
 
         private readonly double tolerance;
 
-        private readonly double scale;
+        private double scale;
 
         private readonly double ratio;
 
@@ -994,21 +994,21 @@ public partial class MainForm : Form
     {
         private readonly double porosity;
 
-        private readonly double coefficient1;
+        private double coefficient1;
 
-        private readonly double coefficient2;
+        private double coefficient2;
 
-        private readonly double coefficient3;
+        private double coefficient3;
 
-        private readonly double coefficient4;
+        private double coefficient4;
 
-        private readonly double coefficient5;
+        private double coefficient5;
 
-        private readonly double coefficient6;
+        private double coefficient6;
 
-        private readonly double coefficient7;
+        private double coefficient7;
 
-        private readonly double coefficient8;
+        private double coefficient8;
 
         public double Porosity
         {

@@ -103,10 +103,10 @@ public partial class MainForm : Form
         private Dictionary<int, List<ListRecord>> assignments = new();
         private int mode;
         private double acceleration;
-        private readonly AnalysisSummary settings;
+        private AnalysisSummary settings;
         private List<BandResult> rows = new();
-        private readonly SeismicRecord origin;
-        private readonly SeismicRecord target;
+        private SeismicRecord origin;
+        private SeismicRecord target;
         private bool isVisible;
         private bool isValid;
         /// <summary>

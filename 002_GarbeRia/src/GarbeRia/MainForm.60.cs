@@ -15,13 +15,13 @@ public partial class MainForm : Form
         /// The arrays start empty rather than null, so Length is 0 before anything else happens.
         /// Readonly keeps each field on the same array, but its elements can still be written.
         /// </summary>
-        private readonly double[] primaryValues = Array.Empty<double>();
-        private readonly double[] secondaryValues = Array.Empty<double>();
+        private double[] primaryValues = Array.Empty<double>();
+        private double[] secondaryValues = Array.Empty<double>();
         /// <summary>
         /// Dictionary.Add throws on a key that already exists, while the indexer overwrites the old
         /// Series.
         /// </summary>
-        private readonly Dictionary<int, Series> layerMap = new Dictionary<int, Series>();
+        private Dictionary<int, Series> layerMap = new Dictionary<int, Series>();
     }
 
     /// <summary>
@@ -42,7 +42,7 @@ public partial class MainForm : Form
         private readonly double damping = 5.0;
         public double Damping { get { return damping; } init { damping = value; } }
 
-        private readonly double frequency;
+        private double frequency;
         public double Frequency { get { return frequency; } init { frequency = value; } }
 
         private readonly bool converged;
@@ -51,13 +51,13 @@ public partial class MainForm : Form
         private readonly double depth;
         public double Depth { get { return depth; } init { depth = value; } }
 
-        private readonly double density;
+        private double density;
         public double Density { get { return density; } init { density = value; } }
 
         private readonly double velocity;
         public double Velocity { get { return velocity; } init { velocity = value; } }
 
-        private readonly double stiffness;
+        private double stiffness;
         public double Stiffness { get { return stiffness; } init { stiffness = value; } }
 
         private readonly SortedSet<double> frequencies = new SortedSet<double>();
@@ -88,13 +88,13 @@ public partial class MainForm : Form
         private readonly string note = string.Empty;
         public string Note { get { return note; } init { note = value; } }
 
-        private readonly bool isEnabled;
+        private bool isEnabled;
         public bool IsEnabled { get { return isEnabled; } init { isEnabled = value; } }
 
         private readonly bool showGrid;
         public bool ShowGrid { get { return showGrid; } init { showGrid = value; } }
 
-        private readonly double scale;
+        private double scale;
         public double Scale { get { return scale; } init { scale = value; } }
 
         private readonly double offset;
@@ -219,7 +219,7 @@ public partial class MainForm : Form
         private readonly double friction;
         public double Friction { get { return friction; } init { friction = value; } }
 
-        private readonly FilterKind settings;
+        private FilterKind settings;
         public FilterKind Settings { get { return settings; } init { settings = value; } }
 
         public double Amplitude { get { return amplitude; } init { amplitude = value; } }

@@ -305,11 +305,11 @@ double.IsFinite(record.MomentTop) ? (object)record.MomentTop : null, record.Titl
         }
         public double GetMeasurementM(SoilLayer3 layer)
         {
-            return layer.Depth;
+            return layer.Depth();
         }
         public string GetMeasurementText(SoilLayer3 layer)
         {
-            return layer.Label;
+            return layer.Label();
         }
         public string GetGroupKey(IGrouping<string, SoilLayer3> group)
         {
@@ -397,7 +397,7 @@ double.IsFinite(record.MomentTop) ? (object)record.MomentTop : null, record.Titl
         }
         public ValueTuple<double, double, double> ToTripleAOM(SoilLayer3 layer)
         {
-            return (layer.GetTopDepth(), layer.GetBottomDepth(), layer.Depth);
+            return (layer.GetTopDepth(), layer.GetBottomDepth(), layer.Depth());
         }
         public bool HasThirdValue(ValueTuple<double, double, double?> x)
         {
@@ -419,7 +419,7 @@ double.IsFinite(record.MomentTop) ? (object)record.MomentTop : null, record.Titl
         }
         public ValueTuple<double, double, double, double> ToQuadAOBK(SoilLayer3 layer)
         {
-            return (layer.GetTopDepth(), layer.GetBottomDepth(), layer.VerticalAcceleration, layer.Magnitude);
+            return (layer.GetTopDepth(), layer.GetBottomDepth(), layer.VerticalAcceleration(), layer.Magnitude());
         }
         public bool HasThirdValueC(ValueTuple<double, double, double?> x)
         {
@@ -440,7 +440,7 @@ double.IsFinite(record.MomentTop) ? (object)record.MomentTop : null, record.Titl
             // The third item divides by GetStiffness with no guard here. Use this only on layers
             // that pass IsMeasurementEPositive, which tests the same value against 1e-09. A zero
             // stiffness would give an infinity or NaN.
-            return (layer.GetTopDepth(), layer.GetBottomDepth(), layer.Distance / layer.GetStiffness());
+            return (layer.GetTopDepth(), layer.GetBottomDepth(), layer.Distance() / layer.GetStiffness());
         }
         public bool HasThirdValueD(ValueTuple<double, double, double?> x)
         {
@@ -769,8 +769,8 @@ double.IsFinite(record.MomentTop) ? (object)record.MomentTop : null, record.Titl
         {
             // Blank Notes are replaced by the Es() message. The nullable values go through
             // FormatValue.
-            return new[] { layer.GetLayerNumber().ToString(b()), layer.Label, string.IsNullOrWhiteSpace(layer.Notes) ? Resources.Messages.Es() : layer.Notes, 
-                FormatValue(layer.Period, Resources.Messages.gd()), FormatValue(layer.Damping, Resources.Messages.es()), FormatValue(layer.SoilFactor, Resources.Messages.es()), FormatValue(layer.Frequency, Resources.Messages.es()) };
+            return new[] { layer.GetLayerNumber().ToString(b()), layer.Label(), string.IsNullOrWhiteSpace(layer.Notes()) ? Resources.Messages.Es() : layer.Notes, 
+                FormatValue(layer.Period(), Resources.Messages.gd()), FormatValue(layer.Damping(), Resources.Messages.es()), FormatValue(layer.SoilFactor(), Resources.Messages.es()), FormatValue(layer.Frequency(), Resources.Messages.es()) };
         }
         public bool IsResultLocked(AnalysisResult4 result)
         {

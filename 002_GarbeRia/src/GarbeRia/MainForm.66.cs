@@ -814,7 +814,7 @@ public partial class MainForm : Form
             return layer.GetLayerNumber() == Key.SampleCount
                 && Math.Abs(layer.GetTopDepth() - Key.StartTime) < 1e-06
                 && Math.Abs(layer.GetBottomDepth() - Key.EndTime) < 1e-06
-                && string.Equals(layer.Label, Key.Label, StringComparison.Ordinal);
+                && string.Equals(layer.Label(), Key.Label, StringComparison.Ordinal);
         }
     }
 

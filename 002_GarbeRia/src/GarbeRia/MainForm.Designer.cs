@@ -27,20 +27,6 @@ public partial class MainForm
     private DataGridView CacheGrid;
     private Panel CacheHostPanel;
     private NumericUpDown CacheSizeInput;
-    private Panel ChartBitmap1;
-    private Panel ChartBitmap10;
-    private Panel ChartBitmap11;
-    private Panel ChartBitmap12;
-    private Panel ChartBitmap13;
-    private Panel ChartBitmap14;
-    private Panel ChartBitmap2;
-    private Panel ChartBitmap3;
-    private Panel ChartBitmap4;
-    private Panel ChartBitmap5;
-    private Panel ChartBitmap6;
-    private Panel ChartBitmap7;
-    private Panel ChartBitmap8;
-    private Panel ChartBitmap9;
     private Panel ChartHostPanel;
     private Panel ChartPanel1;
     private Panel ChartPanel2;
@@ -537,6 +523,20 @@ public partial class MainForm
     private bool IsSelectionLocked;
     private Func<DisZeminProfili> ProfileFactory;
     private EventHandler? ProgressChangedHandler;
+    private Bitmap? ChartBitmap1;
+    private Bitmap? ChartBitmap10;
+    private Bitmap? ChartBitmap11;
+    private Bitmap? ChartBitmap12;
+    private Bitmap? ChartBitmap13;
+    private Bitmap? ChartBitmap14;
+    private Bitmap? ChartBitmap2;
+    private Bitmap? ChartBitmap3;
+    private Bitmap? ChartBitmap4;
+    private Bitmap? ChartBitmap5;
+    private Bitmap? ChartBitmap6;
+    private Bitmap? ChartBitmap7;
+    private Bitmap? ChartBitmap8;
+    private Bitmap? ChartBitmap9;
 
     private void InitializeComponent()
     {
@@ -556,20 +556,6 @@ public partial class MainForm
         CacheGrid = new DataGridView();
         CacheHostPanel = new Panel();
         CacheSizeInput = new NumericUpDown();
-        ChartBitmap1 = new Panel();
-        ChartBitmap10 = new Panel();
-        ChartBitmap11 = new Panel();
-        ChartBitmap12 = new Panel();
-        ChartBitmap13 = new Panel();
-        ChartBitmap14 = new Panel();
-        ChartBitmap2 = new Panel();
-        ChartBitmap3 = new Panel();
-        ChartBitmap4 = new Panel();
-        ChartBitmap5 = new Panel();
-        ChartBitmap6 = new Panel();
-        ChartBitmap7 = new Panel();
-        ChartBitmap8 = new Panel();
-        ChartBitmap9 = new Panel();
         ChartHostPanel = new Panel();
         ChartPanel1 = new Panel();
         ChartPanel2 = new Panel();

@@ -243,7 +243,7 @@ public partial class MainForm
         /// Distance.
         /// </summary>
         public static Coefficients FromPoint(SoilLayer3 point, double time)
-            => new(point.GetYield(), point.Distance, time, false);
+            => new(point.GetYield(), point.Distance(), time, false);
 
         /// <summary>
         /// Polyline entries are always marked IsSurface true.

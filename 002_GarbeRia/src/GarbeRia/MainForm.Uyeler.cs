@@ -2,6 +2,8 @@
 // A getter reads the field its setter writes; where the first commit already has one of the pair,
 // the other uses the same field.
 using System;
+using System.Globalization;
+using System.Linq;
 using System.Collections.Generic;
 using Dialogs;
 
@@ -18,12 +20,16 @@ public partial class MainForm
             private bool _d;
             private bool _accepted;
             public void a(double value) => _aValue = value;
-            public void A(int value) => _aValue = value;
+            private int _AUpperValue;
+            public void A(int value) => _AUpperValue = value;
             public double b() => _b;
-            public void B(double value) => _bValue = value;
+            private double _BUpperValue;
+            public void B(double value) => _BUpperValue = value;
             public bool c() => _c;
-            public double C() => _c;
-            public bool D() => _d;
+            private double _CUpper;
+            public double C() => _CUpper;
+            private bool _DUpper;
+            public bool D() => _DUpper;
             public void SetAccepted(bool value) => _accepted = value;
     }
 
@@ -64,7 +70,8 @@ public partial class MainForm
             private double _highCutoff;
             private double _noiseThreshold;
             public bool a() => _a;
-            public double A() => _a;
+            private double _AUpper;
+            public double A() => _AUpper;
             public bool GetCalibrated() => _calibrated;
             public double GetConfidenceLevel() => _confidenceLevel;
             public double GetDamping() => _damping;
@@ -214,42 +221,53 @@ public partial class MainForm
             public double AssemblyTime { get; set; }
             public void b(long value) => _bValue = value;
             public void c(double value) => _cValue = value;
-            public void C(double value) => _cValue = value;
+            private double _CUpperValue;
+            public void C(double value) => _CUpperValue = value;
             public double CacheHits { get; set; }
             public double CacheMisses { get; set; }
             public double CallCount { get; set; }
             public double CandidateCount() => _candidateCount;
             public double ConvergencePeriod { get; set; }
             public void d(double value) => _dValue = value;
-            public void D(double value) => _dValue = value;
+            private double _DUpperValue;
+            public void D(double value) => _DUpperValue = value;
             public void e(double value) => _eValue = value;
-            public void E(double value) => _eValue = value;
+            private double _EUpperValue;
+            public void E(double value) => _EUpperValue = value;
             public double EvaluationCount() => _evaluationCount;
             public double ExportTime { get; set; }
             public void f(double value) => _fValue = value;
-            public void F(double value) => _fValue = value;
+            private double _FUpperValue;
+            public void F(double value) => _FUpperValue = value;
             public int FailedCount { get; set; }
             public double FitError() => _fitError;
             public double FitQuality() => _fitQuality;
             public double FundamentalPeriod { get; set; }
             public void g(double value) => _gValue = value;
-            public void G(double value) => _gValue = value;
+            private double _GUpperValue;
+            public void G(double value) => _GUpperValue = value;
             public void h(int value) => _hValue = value;
-            public void H(double value) => _hValue = value;
+            private double _HUpperValue;
+            public void H(double value) => _HUpperValue = value;
             public void i(double value) => _iValue = value;
-            public void I(double value) => _iValue = value;
+            private double _IUpperValue;
+            public void I(double value) => _IUpperValue = value;
             public int IterationCount { get; set; }
             public void j(double value) => _jValue = value;
-            public void J(double value) => _jValue = value;
+            private double _JUpperValue;
+            public void J(double value) => _JUpperValue = value;
             public void k(double value) => _kValue = value;
-            public void K(double value) => _kValue = value;
+            private double _KUpperValue;
+            public void K(double value) => _KUpperValue = value;
             public void l(double value) => _lValue = value;
-            public void L(double value) => _lValue = value;
+            private double _LUpperValue;
+            public void L(double value) => _LUpperValue = value;
             public double LayerCount() => _layerCount;
             public double LayerDepth() => _layerDepth;
             public double LoadTime { get; set; }
             public void m(double value) => _mValue = value;
-            public void M(double value) => _mValue = value;
+            private double _MUpperValue;
+            public void M(double value) => _MUpperValue = value;
             public double MaxDamping { get; set; }
             public double MaxError { get; set; }
             public double MaxFactor { get; set; }
@@ -279,13 +297,16 @@ public partial class MainForm
             public double ModeScore() => _modeScore;
             public double ModeValue() => _modeValue;
             public void n(double value) => _nValue = value;
-            public void N(double value) => _nValue = value;
+            private double _NUpperValue;
+            public void N(double value) => _NUpperValue = value;
             public void o(double value) => _oValue = value;
-            public void O(double value) => _oValue = value;
+            private double _OUpperValue;
+            public void O(double value) => _OUpperValue = value;
             public double OutputTime { get; set; }
             public double OutputTimeMs() => _outputTimeMs;
             public void p(double value) => _pValue = value;
-            public void P(double value) => _pValue = value;
+            private double _PUpperValue;
+            public void P(double value) => _PUpperValue = value;
             public double Parameter1 { get; set; }
             public double Parameter10 { get; set; }
             public double Parameter11 { get; set; }
@@ -304,9 +325,11 @@ public partial class MainForm
             public double PeakRatio() => _peakRatio;
             public double PeakValue() => _peakValue;
             public void q(double value) => _qValue = value;
-            public void Q(double value) => _qValue = value;
+            private double _QUpperValue;
+            public void Q(double value) => _QUpperValue = value;
             public void r(double value) => _rValue = value;
-            public void R(double value) => _rValue = value;
+            private double _RUpperValue;
+            public void R(double value) => _RUpperValue = value;
             public double RangeLowerA() => _rangeLowerA;
             public double RangeLowerB() => _rangeLowerB;
             public double RangeMiddle() => _rangeMiddle;
@@ -320,7 +343,8 @@ public partial class MainForm
             public double RejectedCount() => _rejectedCount;
             public double RenderTime { get; set; }
             public void s(double value) => _sValue = value;
-            public void S(double value) => _sValue = value;
+            private double _SUpperValue;
+            public void S(double value) => _SUpperValue = value;
             public double SampleSum { get; set; }
             public long SampleTotal { get; set; }
             public double ScoreA() => _scoreA;
@@ -331,7 +355,8 @@ public partial class MainForm
             public double SolveTimeMs() => _solveTimeMs;
             public double StepCount() => _stepCount;
             public void t(double value) => _tValue = value;
-            public void T(double value) => _tValue = value;
+            private double _TUpperValue;
+            public void T(double value) => _TUpperValue = value;
             public double TotalThickness { get; set; }
             public double TotalTime { get; set; }
             public double TotalTimeMs() => _totalTimeMs;
@@ -351,11 +376,14 @@ public partial class MainForm
             private double _ratio;
             private double _surfaceRms;
             public double a() => _a;
-            public double A() => _a;
+            private double _AUpper;
+            public double A() => _AUpper;
             public double b() => _b;
-            public double B() => _b;
+            private double _BUpper;
+            public double B() => _BUpper;
             public double c() => _c;
-            public double D() => _d;
+            private double _DUpper;
+            public double D() => _DUpper;
             public double HighFrequency { get; set; }
             public double LowFrequency { get; set; }
             public double MeanAmplification { get; set; }
@@ -395,8 +423,107 @@ public partial class MainForm
             public void SetStartFrequency(double value) => _startFrequency = value;
     }
 
+    /// <summary>
+    /// The intensity measures of a record in the order the record processing sets them (settingNN).
+    /// The short getters A, a, B, b, … read the same fields in that order; W, w and X are the three
+    /// values set after them.
+    /// </summary>
     private sealed partial class CurveStatistics
     {
+        public void SetDuration(double value) => setting01 = value;
+        public void SetPeakAcceleration(double value) => setting02 = value;
+        public void SetMaxAcceleration(double value) => setting03 = value;
+        public void SetMinAcceleration(double value) => setting04 = value;
+        public void SetPeakVelocity(double value) => setting05 = value;
+        public void SetPeakDisplacement(double value) => setting06 = value;
+        public void SetVelocityToAccelerationRatio(double value) => setting07 = value;
+        public void SetRmsAcceleration(double value) => setting08 = value;
+        public void SetRmsVelocity(double value) => setting09 = value;
+        public void SetRmsDisplacement(double value) => setting10 = value;
+        public void SetThirdPeakAcceleration(double value) => setting11 = value;
+        public void SetFifthPeakAcceleration(double value) => setting12 = value;
+        public void SetThirdPeakVelocity(double value) => setting13 = value;
+        public void SetFifthPeakVelocity(double value) => setting14 = value;
+        public void SetThirdPeakDisplacement(double value) => setting15 = value;
+        public void SetFifthPeakDisplacement(double value) => setting16 = value;
+        public void SetAriasIntensity(double value) => setting17 = value;
+        public void SetTime5(double value) => setting18 = value;
+        public void SetTime50(double value) => setting19 = value;
+        public void SetTime75(double value) => setting20 = value;
+        public void SetTime95(double value) => setting21 = value;
+        public void SetDuration575(double value) => setting22 = value;
+        public void SetDuration595(double value) => setting23 = value;
+        public void SetBracketThreshold(double value) => setting24 = value;
+        public void SetBracketStart(double value) => setting25 = value;
+        public void SetBracketEnd(double value) => setting26 = value;
+        public void SetBracketedDuration(double value) => setting27 = value;
+        public void SetCumulativeAbsoluteVelocity(double value) => setting28 = value;
+        public void SetSpecificEnergy(double value) => setting29 = value;
+        public void SetCharacteristicIntensity(double value) => setting30 = value;
+        public void SetAreaPeak(double value) => setting31 = value;
+        public void SetPathLength(double value) => setting32 = value;
+        public void SetStandardizedCav(double value) => setting33 = value;
+        public void SetThresholdCav(double value) => setting34 = value;
+        public void SetEnergyAmplitude(double value) => setting35 = value;
+        public void SetFilteredPeak(double value) => setting36 = value;
+        public void SetEnergyDuration(double value) => setting37 = value;
+        public void SetEnergyStart(double value) => setting38 = value;
+        public void SetEnergyEnd(double value) => setting39 = value;
+        public void SetSummaryValue1(double value) => setting40 = value;
+        public void SetSummaryValue2(double value) => setting41 = value;
+        public void SetSummaryValue3(double value) => setting42 = value;
+        public void SetSummaryValue4(double value) => setting43 = value;
+        public double A() => setting01;
+        public double a() => setting02;
+        public double B() => setting03;
+        public double b() => setting04;
+        public double C() => setting05;
+        public double c() => setting06;
+        public double D() => setting07;
+        public double d() => setting08;
+        public double E() => setting09;
+        public double e() => setting10;
+        public double F() => setting11;
+        public double f() => setting12;
+        public double G() => setting13;
+        public double g() => setting14;
+        public double H() => setting15;
+        public double h() => setting16;
+        public double I() => setting17;
+        public double i() => setting18;
+        public double J() => setting19;
+        public double j() => setting20;
+        public double K() => setting21;
+        public double k() => setting22;
+        public double L() => setting23;
+        public double l() => setting24;
+        public double M() => setting25;
+        public double m() => setting26;
+        public double N() => setting27;
+        public double n() => setting28;
+        public double O() => setting29;
+        public double o() => setting30;
+        public double P() => setting31;
+        public double p() => setting32;
+        public double Q() => setting33;
+        public double q() => setting34;
+        public double R() => setting35;
+        public double r() => setting36;
+        public double S() => setting37;
+        public double s() => setting38;
+        public double T() => setting39;
+        public double t() => setting40;
+        public double U() => setting41;
+        public double u() => setting42;
+        public double V() => setting43;
+        public double v() => setting44;
+        public double W() => setting45;
+        public double w() => setting46;
+        public double X() => setting47;
+        public void p(double value) => setting32 = value;
+        public void w(double value) => setting46 = value;
+        public void W(double value) => setting45 = value;
+        public void X(double value) => setting47 = value;
             private double _a;
             private double _b;
             private double _accelerationIntensity;
@@ -455,83 +582,41 @@ public partial class MainForm
             private double _velocityToAccelerationRatio;
             private double _wValue;
             private double _xValue;
-            public double A() => _a;
-            public double b() => _b;
+            private double _AUpper;
             public double GetAccelerationIntensity() => _accelerationIntensity;
-            public double GetAriasIntensity() => _ariasIntensity;
-            public double GetBracketEnd() => _bracketEnd;
-            public double GetBracketStart() => _bracketStart;
-            public double GetBracketThreshold() => _bracketThreshold;
-            public double GetDuration() => _duration;
+            public double GetAriasIntensity() => setting17;
+            public double GetBracketEnd() => setting26;
+            public double GetBracketStart() => setting25;
+            public double GetBracketThreshold() => setting24;
+            public double GetDuration() => setting01;
             public double GetIntensity() => _intensity;
             public double GetMean() => _mean;
             public double GetMeanSpectralAcceleration() => _meanSpectralAcceleration;
             public double GetPeak() => _peak;
-            public double GetPeakAcceleration() => _peakAcceleration;
+            public double GetPeakAcceleration() => setting02;
             public double GetRms() => _rms;
-            public double GetRmsAcceleration() => _rmsAcceleration;
-            public double GetTime5() => _time5;
-            public double GetTime75() => _time75;
-            public double GetTime95() => _time95;
+            public double GetRmsAcceleration() => setting08;
+            public double GetTime5() => setting18;
+            public double GetTime75() => setting20;
+            public double GetTime95() => setting21;
             public double GetVelocityIntensity() => _velocityIntensity;
-            public double k() => _k;
-            public double N() => _n;
-            public void p(double value) => _pValue = value;
+            private double _NUpper;
             public void SetAccelerationIntensity(double value) => _accelerationIntensity = value;
-            public void SetAreaPeak(double value) => _areaPeak = value;
-            public void SetAriasIntensity(double value) => _ariasIntensity = value;
-            public void SetBracketedDuration(double value) => _bracketedDuration = value;
-            public void SetBracketEnd(double value) => _bracketEnd = value;
-            public void SetBracketStart(double value) => _bracketStart = value;
-            public void SetBracketThreshold(double value) => _bracketThreshold = value;
-            public void SetCharacteristicIntensity(double value) => _characteristicIntensity = value;
-            public void SetCumulativeAbsoluteVelocity(double value) => _cumulativeAbsoluteVelocity = value;
-            public void SetDuration(double value) => _duration = value;
-            public void SetDuration575(double value) => _duration575 = value;
-            public void SetDuration595(double value) => _duration595 = value;
-            public void SetEnergyAmplitude(double value) => _energyAmplitude = value;
-            public void SetEnergyDuration(double value) => _energyDuration = value;
-            public void SetEnergyEnd(double value) => _energyEnd = value;
-            public void SetEnergyStart(double value) => _energyStart = value;
-            public void SetFifthPeakAcceleration(double value) => _fifthPeakAcceleration = value;
-            public void SetFifthPeakDisplacement(double value) => _fifthPeakDisplacement = value;
-            public void SetFifthPeakVelocity(double value) => _fifthPeakVelocity = value;
-            public void SetFilteredPeak(double value) => _filteredPeak = value;
-            public void SetMaxAcceleration(double value) => _maxAcceleration = value;
             public void SetMeanSpectralAcceleration(double value) => _meanSpectralAcceleration = value;
-            public void SetMinAcceleration(double value) => _minAcceleration = value;
-            public void SetPathLength(double value) => _pathLength = value;
-            public void SetPeakAcceleration(double value) => _peakAcceleration = value;
-            public void SetPeakDisplacement(double value) => _peakDisplacement = value;
-            public void SetPeakVelocity(double value) => _peakVelocity = value;
             public void SetRanges(List<SeriesRange> value) => _ranges = value;
-            public void SetRmsAcceleration(double value) => _rmsAcceleration = value;
-            public void SetRmsDisplacement(double value) => _rmsDisplacement = value;
-            public void SetRmsVelocity(double value) => _rmsVelocity = value;
-            public void SetSpecificEnergy(double value) => _specificEnergy = value;
-            public void SetStandardizedCav(double value) => _standardizedCav = value;
-            public void SetSummaryValue1(double value) => _summaryValue1 = value;
-            public void SetSummaryValue2(double value) => _summaryValue2 = value;
-            public void SetSummaryValue3(double value) => _summaryValue3 = value;
-            public void SetSummaryValue4(double value) => _summaryValue4 = value;
-            public void SetThirdPeakAcceleration(double value) => _thirdPeakAcceleration = value;
-            public void SetThirdPeakDisplacement(double value) => _thirdPeakDisplacement = value;
-            public void SetThirdPeakVelocity(double value) => _thirdPeakVelocity = value;
-            public void SetThresholdCav(double value) => _thresholdCav = value;
-            public void SetTime5(double value) => _time5 = value;
-            public void SetTime50(double value) => _time50 = value;
-            public void SetTime75(double value) => _time75 = value;
-            public void SetTime95(double value) => _time95 = value;
             public void SetVelocityIntensity(double value) => _velocityIntensity = value;
-            public void SetVelocityToAccelerationRatio(double value) => _velocityToAccelerationRatio = value;
-            public void w(double value) => _wValue = value;
-            public void W(double value) => _wValue = value;
-            public void X(double value) => _xValue = value;
-        public double p() => _pValue;
-        public double w() => _wValue;
-        public double W() => _wValue;
-        public double X() => _xValue;
+            private double _WUpperValue;
+            private double _XUpperValue;
+        private double _WUpper;
+        private double _XUpper;
+        private double setting37 = double.NaN;
+        private double setting40 = double.NaN;
+        private double setting41 = double.NaN;
+        private double setting42 = double.NaN;
+        private double setting43 = double.NaN;
+        private double setting44 = double.NaN;
     }
+
 
     private sealed partial class Integrator
     {
@@ -539,7 +624,8 @@ public partial class MainForm
             private double _b;
             public bool a() => _a;
             public double[] Amplitudes { get; set; }
-            public double B() => _b;
+            private double _BUpper;
+            public double B() => _BUpper;
             public int Factor { get; set; }
             public bool IsUpsampled { get; set; }
             public double[] Offsets { get; set; }
@@ -763,5 +849,191 @@ public partial class MainForm
         public static Func<AnalysisResult5, string> ItemLabel12;
         public static Func<Layer, double> ItemValue26;
         public static Func<BoreholeSample, double> ItemValue27;
+    }
+
+    /// <summary>
+    /// The small selectors the partial files hand to LINQ and to the chart and table builders.
+    /// Record series: Offsets/Amplitudes/Residuals are the acceleration (m/s²), velocity (m/s) and
+    /// displacement (m) of the record, Readings/ArrivalTimes/Velocities those of its first
+    /// component; charts show g (÷ 9.807) and cm (× 100).
+    /// </summary>
+    private sealed partial class DelegateCache
+    {
+        private const double Gravity = 9.807;
+
+        public List<double> AlternateSign(SeismicRecord r) => r.Offsets;
+        public List<double> Halve(SeismicRecord r) => r.Amplitudes;
+        public List<double> SquareSum(SeismicRecord r) => r.Residuals;
+        public List<double> GetSampleValues10(SeismicRecord r) => r.Readings;
+        public List<double> GetSampleValues11(SeismicRecord r) => r.ArrivalTimes;
+        public List<double> GetSampleValues12(SeismicRecord r) => r.Velocities;
+        public List<double> GetSampleValues13(SeismicRecord r) => r.Offsets;
+        public List<double> GetSampleValues14(SeismicRecord r) => r.Amplitudes;
+        public List<double> GetSampleValues15(SeismicRecord r) => r.Residuals;
+        public List<double> GetSampleValues16(SeismicRecord r) => r.Readings;
+        public List<double> GetSampleValues17(SeismicRecord r) => r.ArrivalTimes;
+        public List<double> GetSampleValues18(SeismicRecord r) => r.Velocities;
+        public List<double> GetSampleValues19(SeismicRecord r) => r.Offsets;
+        public List<double> GetSampleValues20(SeismicRecord r) => r.Amplitudes;
+        public List<double> GetSampleValues21(SeismicRecord r) => r.Residuals;
+        public bool IsRecordReady(SeismicRecord r) => r != null && r.Samples.Count > 1 && r.Offsets.Count > 1;
+
+        public double DivideByGravityValue(double v) => v / Gravity;
+        public double ConvertOffset1(double v) => v / Gravity;
+        public double ConvertOffset2(double v) => v / Gravity;
+        public double ConvertOffset3(double v) => v / Gravity;
+        public double ConvertAmplitude1(double v) => v * 100.0;
+        public double ConvertAmplitude2(double v) => v * 100.0;
+        public double ConvertResidual1(double v) => v * 100.0;
+        public double ConvertResidual2(double v) => v * 100.0;
+        public double MapLeftAmplitude(double v) => v * 100.0;
+        public double MapRightAmplitude(double v) => v * 100.0;
+        public double MapRightResidual(double v) => v * 100.0;
+        public double PeakValue1(double v) => Math.Abs(v);
+        public double PeakValue2(double v) => Math.Abs(v);
+        public double PeakValue3(double v) => Math.Abs(v);
+        public double PeakValue4(double v) => Math.Abs(v);
+        public double PeakValue5(double v) => Math.Abs(v);
+        public double KeyOf(double v) => v;
+        public double ValueOf(double v) => v;
+        public int Identity(int v) => v;
+        public bool IsWithinRange(double period) => period > 0 && double.IsFinite(period);
+
+        // Scaling results (records2): Beta is the scale factor, Delta the misfit.
+        public double GetFirstAverage(AnalysisResult2 r) => r.Alpha;
+        public double GetSecondAverage(AnalysisResult2 r) => r.Beta;
+        public bool IsSegmentAccepted(AnalysisResult2 r) => r.Enabled;
+        public double GetSegmentValue4(AnalysisResult2 r) => r.Beta;
+        public double GetSegmentValue5(AnalysisResult2 r) => r.Delta;
+        public double GetSegmentCount1(AnalysisResult2 r) => r.Iterations;
+        public double GetTopDepth(AnalysisResult2 r) => r.Delta;
+        public double GetUpperValue(AnalysisResult2 r) => r.Delta;
+        public double GetBottomDepth(AnalysisResult2 r) => r.Delta;
+        public bool IsScaleFlagged(AnalysisResult2 r) => r.Beta < 0.25 || r.Beta > 4.0;
+        public bool HasNotes(AnalysisResult2 r) => !string.IsNullOrWhiteSpace(r.Notes);
+        public bool SelectsNotes(AnalysisResult2 r) => !string.IsNullOrWhiteSpace(r.Notes);
+
+        // Layer inversions (AnalysisResult4).
+        public bool HasWarning(AnalysisResult4 r) => !r.IsAcceptable;
+        public bool HasShallowReversal(AnalysisResult4 r) => r.IsMeasured;
+        public bool HasHighRms(AnalysisResult4 r) => !r.IsValid;
+        public double GetRms(AnalysisResult4 r) => r.ErrorRatio;
+        public int GetIndex(AnalysisResult4 r) => r.LayerIndex;
+        public bool IsLayerProcessed(AnalysisResult4 r) => r.IsValid;
+        public int GetLayerOrder(AnalysisResult4 r) => r.LayerIndex;
+        public string GetLayerLabel(AnalysisResult4 r) => r.LayerIndex.ToString(CultureInfo.CurrentCulture);
+        public string GetLayerLabelEnglish(AnalysisResult4 r) => r.LayerIndex.ToString(CultureInfo.InvariantCulture);
+        public int LayerGroupKey(SoilLayer3 layer) => layer.GetLayerNumber();
+
+        // A scored point of a layer fit becomes a column sample: the level and the eight values.
+        public ColumnSample ToColumnSample(ModeShape m) => new ColumnSample
+        {
+            Porosity = m.A(),
+            Coefficient1 = m.a(),
+            Coefficient2 = m.B(),
+            Coefficient3 = m.b(),
+            Coefficient4 = m.C(),
+            Coefficient5 = m.c(),
+            Coefficient6 = m.D(),
+            Coefficient7 = m.d(),
+            Coefficient8 = m.E(),
+        };
+        public double ColumnValue1(ColumnSample c) => c.Porosity;
+        public double ColumnValue2(ColumnSample c) => c.Coefficient1;
+        public double ColumnValue3(ColumnSample c) => c.Porosity;
+        public double ColumnValue4(ColumnSample c) => c.Coefficient2;
+        public double ColumnValue5(ColumnSample c) => c.Porosity;
+        public double ColumnValue6(ColumnSample c) => c.Coefficient3;
+        public double ColumnValue7(ColumnSample c) => c.Porosity;
+        public double ColumnValue8(ColumnSample c) => c.Coefficient5;
+        public double ColumnValue9(ColumnSample c) => c.Porosity;
+        public double ColumnValue10(ColumnSample c) => c.Coefficient8;
+        public double ColumnValue11(ColumnSample c) => c.Porosity;
+        public double ColumnValue12(ColumnSample c) => c.Coefficient6;
+
+        // A borehole sample as the four values of a fit point.
+        public Quadruple ToQuadruple(BoreholeSample s) => new Quadruple(s.GetStartFrequency(), s.GetEndFrequency(), s.GetCenterFrequency(), s.GetFrequencyStep());
+        public double GetSampleDepth(BoreholeSample s) => s.GetCenterFrequency();
+
+        public double GetScenarioLowerValue(AlternativeScenario s) => s.Values.Count > 0 ? s.Values.Min() : double.NaN;
+        public double GetScenarioUpperValue(AlternativeScenario s) => s.Values.Count > 0 ? s.Values.Max() : double.NaN;
+        public string GetPairingLabel(CurvePairing p) => p.Label;
+
+        public IReadOnlyList<string> ToScenarioRow(AlternativeScenario s) => new[]
+        {
+            s.Edge?.Label ?? string.Empty,
+            s.Scale.ToString("0.###", CultureInfo.CurrentCulture),
+            (s.Values.Count > 0 ? s.Values.Min() : double.NaN).ToString("0.###", CultureInfo.CurrentCulture),
+            (s.Values.Count > 0 ? s.Values.Max() : double.NaN).ToString("0.###", CultureInfo.CurrentCulture),
+            s.Edge?.Tag ?? string.Empty,
+            s.WeightedScale.ToString("0.###", CultureInfo.CurrentCulture),
+            s.Weight.ToString("0.###", CultureInfo.CurrentCulture),
+        };
+
+        public IReadOnlyList<string> DescribeBlockRecord(BlockRecord r) => new[]
+        {
+            r.Label, r.SampleCount.ToString(CultureInfo.CurrentCulture), r.MinFrequency.ToString("0.###", CultureInfo.CurrentCulture),
+            r.MaxFrequency.ToString("0.###", CultureInfo.CurrentCulture), r.Amplitude.ToString("0.###", CultureInfo.CurrentCulture),
+            r.Damping.ToString("0.###", CultureInfo.CurrentCulture), r.Period.ToString("0.###", CultureInfo.CurrentCulture), r.Unit ?? string.Empty,
+        };
+
+        public IReadOnlyList<string> DescribeLayerRow(SoilLayer3 l) => new[]
+        {
+            l.GetLayerNumber().ToString(CultureInfo.CurrentCulture), l.GetTopDepth().ToString("0.##", CultureInfo.CurrentCulture),
+            l.GetBottomDepth().ToString("0.##", CultureInfo.CurrentCulture), l.GetThickness().ToString("0.##", CultureInfo.CurrentCulture),
+            l.GetVelocity().ToString("0.#", CultureInfo.CurrentCulture), l.GetStiffness().ToString("0.###", CultureInfo.CurrentCulture),
+            l.GetYield().ToString("0.###", CultureInfo.CurrentCulture), l.GetSampleCount().ToString(CultureInfo.CurrentCulture),
+        };
+
+        public IReadOnlyList<string> DescribeLayerDetail(SoilLayer3 l) => new[]
+        {
+            l.GetLayerNumber().ToString(CultureInfo.CurrentCulture), l.GetMidpoint().ToString("0.##", CultureInfo.CurrentCulture),
+            l.GetFrictionAngle().ToString("0.#", CultureInfo.CurrentCulture), l.GetAttenuation().ToString("0.###", CultureInfo.CurrentCulture),
+            l.GetStiffness().ToString("0.###", CultureInfo.CurrentCulture), l.GetYield().ToString("0.###", CultureInfo.CurrentCulture),
+            l.GetSampleCount().ToString(CultureInfo.CurrentCulture),
+        };
+
+        public IReadOnlyList<string> DescribeEntry(KeyValuePair<double, SoilLayer> e) => new[]
+        {
+            e.Key.ToString("0.###", CultureInfo.CurrentCulture), e.Value?.ToString() ?? string.Empty,
+            string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty,
+        };
+
+        // The intensity-measure table rows (BuildParameterDefinitions) read the measures in order.
+        public double GetParameterA(CurveStatistics s) => s.A();
+        public double GetParameterB(CurveStatistics s) => s.b();
+        public double GetParameterC(CurveStatistics s) => s.C();
+        public double GetParameterD(CurveStatistics s) => s.c();
+        public double GetParameterE(CurveStatistics s) => s.D();
+        public double GetParameterF(CurveStatistics s) => s.d();
+        public double GetParameterG(CurveStatistics s) => s.E();
+        public double GetParameterH(CurveStatistics s) => s.e();
+        public double GetParameterI(CurveStatistics s) => s.F();
+        public double GetParameterJ(CurveStatistics s) => s.f();
+        public double GetParameterK(CurveStatistics s) => s.G();
+        public double GetParameterL(CurveStatistics s) => s.g();
+        public double GetParameterM(CurveStatistics s) => s.H();
+        public double GetParameterN(CurveStatistics s) => s.h();
+        public double GetParameterO(CurveStatistics s) => s.m();
+        public double GetParameterP(CurveStatistics s) => s.N();
+        public double GetParameterQ(CurveStatistics s) => s.n();
+        public double GetParameterR(CurveStatistics s) => s.O();
+        public double GetParameterS(CurveStatistics s) => s.o();
+        public double GetParameterT(CurveStatistics s) => s.P();
+        public double GetParameterU(CurveStatistics s) => s.p();
+        public double GetParameterV(CurveStatistics s) => s.Q();
+        public double GetParameterW(CurveStatistics s) => s.R();
+        public double GetParameterX(CurveStatistics s) => s.q();
+        public double GetParameterY(CurveStatistics s) => s.R();
+        public double GetParameterZ(CurveStatistics s) => s.r();
+        public double GetParameterAA(CurveStatistics s) => s.S();
+        public double GetParameterAB(CurveStatistics s) => s.s();
+        public double GetParameterAC(CurveStatistics s) => s.T();
+        public double GetParameterAD(CurveStatistics s) => s.t();
+        public double GetParameterAE(CurveStatistics s) => s.U();
+        public double GetParameterAF(CurveStatistics s) => s.u();
+        public double GetParameterAG(CurveStatistics s) => s.V();
+        public double GetParameterAH(CurveStatistics s) => s.v();
+        public double GetParameterAI(CurveStatistics s) => s.W();
     }
 }

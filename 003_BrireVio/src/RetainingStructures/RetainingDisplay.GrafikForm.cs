@@ -134,7 +134,7 @@ internal sealed class RetainingGrafikForm:Form
             var b = RetainingGeometry.WallBounds(_wall);
             // A height of at least 0.5 m keeps the strip charts from getting a zero or inverted
             // scale.
-            double H2 = Math.Max(0.5, b.TopZ - b.BaseZ);
+            double H2 = Math.Max(0.5, b.MaxY - b.MinY);
             var cizim = new RetainingMseIcCizim { Dock = DockStyle.Fill };
             cizim.Goster(ic, _wall.MseStripLength, H2);
             var seritCizim = new RetainingMseSeritCizim { Dock = DockStyle.Fill };

@@ -140,6 +140,7 @@ public static partial class RetainingDxfExport
         else
             baslik = new[] { Dl("KALEM", "ITEM"), Dl("BİRİM", "UNIT"), Dl("1 m DUVAR", "PER 1 m WALL") };
         var satirlar = new List<string[]>();
+        string bpn(double? d, string bicim) => d is double x ? x.ToString(bicim, Inv) : "-";
         // d is the number of decimals, so d = 2 builds the format "0.00". A null per-metre value
         // shows as "-".
         void Satir(string ad, string birim, double? birim1, double? toplam, int d)
@@ -373,7 +374,7 @@ public static partial class RetainingDxfExport
         const int sutun = 3;                       // 3 kesit yan yana
         // Each cell is the wall's horizontal extent plus 7.0 m of margin, and H + 4.6 m tall.
         // Stages fill three cells per row and then wrap downward.
-        double hucreG = geo.MaxX - geo.XMinEffective + 7.0;
+        double hucreG = geo.MaxX - geo.MinX + 7.0;
         double hucreY = v.H + 4.6;
 
         // The front-ground level and front boundary are looked up once and drawn identically in
@@ -386,10 +387,10 @@ public static partial class RetainingDxfExport
         foreach (var asama in asamalar)
         {
             // No is 1-based, so for example stage 4 goes to column 0 of the second row. ox removes
-            // XMinEffective so each cell's left edge falls at kolon × hucreG.
+            // MinX so each cell's left edge falls at kolon × hucreG.
             int kolon = (asama.No - 1) % sutun, sira = (asama.No - 1) / sutun;
-            double ox = kolon * hucreG - geo.XMinEffective, oy = -sira * hucreY;
-            p.Text(ox + geo.XMinEffective, oy + v.TopY + 1.1, yazi * 1.1, "YAZI",
+            double ox = kolon * hucreG - geo.MinX, oy = -sira * hucreY;
+            p.Text(ox + geo.MinX, oy + v.TopY + 1.1, yazi * 1.1, "YAZI",
                 $"{Dl("AŞAMA", "STAGE")} {asama.No}: {Dl(asama.BaslikTr, asama.BaslikEn)}", 0, true);
 
             // 1) Kesit çerçevesi — duvar poligonu kesikli çizgiyle; ön zemin, taban ve dolgu taraması
@@ -443,7 +444,7 @@ public static partial class RetainingDxfExport
 
             // 3) Aşama açıklaması — kesitin tabanının 1,4 m altından başlayarak
             double oyl = oy + (v.TabanY - 1.4);
-            double oxl = ox + geo.XMinEffective;
+            double oxl = ox + geo.MinX;
             var tr = OrtakDil.IngilizceMi ? asama.En : asama.Tr;
             foreach (var ad in tr)
             {
@@ -475,7 +476,7 @@ public static partial class RetainingDxfExport
             baglati.Add(new[] { (k + 1).ToString(Inv), "S" + v.No(k), MseKot(wall, y, v.TopY), Say(y - v.TabanY, 2), "P" + pno, an.ToString(Inv) });
         }
         double ySonTablo = yDip - 2.5;
-        double ySonTablo2 = MseTablo(p, geo.XMinEffective - geo.XMinEffective, ySonTablo,
+        double ySonTablo2 = MseTablo(p, geo.MinX - geo.MinX, ySonTablo,
             Dl("ŞERİT SERİM SIRASI (alttan üste)", "STRIP PLACEMENT SEQUENCE (bottom to top)"),
             new[] { Dl("İMALAT SIRASI", "SEQUENCE"), Dl("ŞERİT", "STRIP"), Dl("KOT (m)", "LEVEL (m)"),
                     Dl("TABANDAN YÜKS. (m)", "HEIGHT ABOVE BASE (m)"), Dl("PANEL SIRASI", "PANEL COURSE"),

@@ -202,7 +202,7 @@ namespace BrireVio.RetainingStructures
             // The crest gap is clamped at zero, so a top strip above TopY is drawn on the crest
             // line rather than above it. Last() throws on an empty sequence, so at least one strip
             // row is required.
-            double serOrtuY = cuy - Max(0.0, (v.TopY - v.Seritler.Last().z));
+            double serOrtuY = cuy - Max(0.0, (v.TopY - v.Seritler.Last().Y));
             p.Line(cx5 + t + 0.14, py5, cx5 + 2.4, py5 - 0.08, "ZEMIN");          // şematik kret zemini
             p.Kesikli(cx5 + t, py5 - topO, cx5 + 3.6, py5 - topO, "MSE_YASTIK");  // üst örtü bandı (şematik)
             // The ditch trapezoid lies between cx5+2.4 and cx5+3.0 and reaches down to the cover
@@ -214,13 +214,13 @@ namespace BrireVio.RetainingStructures
             // Marks the strip connection at the back face of the top panel.
             p.Circle(cx5 + t, serOrtuY, yazi * 0.20, "MSE_SERIT");
             p.OlcuDusey(serOrtuY, py5, cx5 + 3.9, cx5 + 3.6,
-                "= " + Say(v.TopY - v.Seritler.Last().z, 2) + " m");
+                "= " + Say(v.TopY - v.Seritler.Last().Y, 2) + " m");
             p.OlcuYatay(cx5, cx5 + t, py5 - 1.4 - 0.4, py5 - 1.4, "t = " + CmS(t));
             double ax5 = cx5 + 4.2;
             jyn(ax5, py5 + 0.65, "BAŞLIK ELEMANI (şematik; tip ve ölçü: proje şartnamesine göre)", $"COPING (schematic; type and size: {MseSartMetni})", "MSE_DETAY");
             jyn(ax5, py5 - 0.7, "ÜST ÖRTÜ / KAPLAMA (şematik band; kalınlık: proje şartnamesine göre)", $"TOP COVER / PAVEMENT (schematic band; thickness: {MseSartMetni})", "MSE_YASTIK");
             jyn(ax5, py5 - 1.1, "YÜZEY SUYU HENDEĞİ – kret suyu donatılı bölgeye verilmez", "SURFACE DITCH – crest water must not reach the reinforced zone", "DRENAJ");
-            jyn(ax5, serOrtuY - 0.55, $"EN ÜST ŞERİT SIRASI S{v.N} ({MseKot(wall, v.Seritler.Last().z, v.TopY)})", $"TOP STRIP ROW S{v.N} ({MseKot(wall, v.Seritler.Last().z, v.TopY)})", "MSE_SERIT");
+            jyn(ax5, serOrtuY - 0.55, $"EN ÜST ŞERİT SIRASI S{v.N} ({MseKot(wall, v.Seritler.Last().Y, v.TopY)})", $"TOP STRIP ROW S{v.N} ({MseKot(wall, v.Seritler.Last().Y, v.TopY)})", "MSE_SERIT");
             jyn(cx5 - 0.1, py5 - 1.4 - 0.9, "SON PANEL SIRASI", "LAST PANEL COURSE", "MSE_PANEL");
 
             // ---------------------------------------------------------- 6 --
@@ -283,7 +283,7 @@ namespace BrireVio.RetainingStructures
             int cizilen = 0;
             for (int i = 0; i < v.N; i++)
             {
-                double zS = y0 + (v.Seritler[i].z - v.TabanY);
+                double zS = y0 + (v.Seritler[i].Y - v.TabanY);
                 // Since gWidth is at least 4·Sh, every centre up to 3.5·Sh fits inside the frame
                 // when Sh is not negative, so cizilen ends at 4·N. For example, 6 rows give 24
                 // points in the label.

@@ -215,7 +215,7 @@ public static partial class RetainingDxfExport
                     p.Line(iuc, y, irc - Math.Sign(irc - iuc) * pas, y, "DONATI");
                     ortaNok ??= new RPoint(0.5 * (iuc + irc), y);
                 }
-                if (ortaNok != null) Etiket(ortaNok.X, ortaNok.Y, poz);
+                if (ortaNok != null) jvl(ortaNok.X, ortaNok.Y, poz);
                 return;
             }
             if (poz.Yuz.StartsWith("Etriye", StringComparison.Ordinal))
@@ -241,7 +241,7 @@ public static partial class RetainingDxfExport
                     // the plate.
                     if (k == n / 2) ortaC = new RPoint(x, plakUst + 0.5 * (Math.Min(ust, plakUst + 0.3) - plakUst));
                 }
-                if (ortaC != null) Etiket(ortaC.X, ortaC.Y, poz);
+                if (ortaC != null) jvl(ortaC.X, ortaC.Y, poz);
                 return;
             }
             if (poz.Yuz.StartsWith("ÇEKME", StringComparison.Ordinal))
@@ -267,9 +267,9 @@ public static partial class RetainingDxfExport
                 // The end hook turns one way when the wall has a heel and the other way when it
                 // does not.
                 nk.Add(new RPoint(nk[^1].X + (dik ? 1 : -1) * h, td0));
-                p.PolyLine(Kosele(nk, KademeKose(poz.CapMm)), "DONATI");
+                p.PolyLine(KoseleriYuvarla(nk, KademeKose(poz.CapMm)), "DONATI");
                 var mid = nk[Math.Max(0, nk.Count / 2)];
-                Etiket(mid.X, mid.Y, poz);
+                jvl(mid.X, mid.Y, poz);
                 return;
             }
             double dx = nok[1].X - nok[0].X, dy = nok[1].Y - nok[0].Y;
@@ -302,8 +302,8 @@ public static partial class RetainingDxfExport
                 nokta[1] = new RPoint(xAbove0, yb);
                 nokta.Insert(2, zirve);
             }
-            p.PolyLine(Kosele(nokta, KademeKose(poz.CapMm)), "DONATI");
-            Etiket(0.5 * (iz1.X + up.X), 0.5 * (iz1.Y + up.Y), poz);
+            p.PolyLine(KoseleriYuvarla(nokta, KademeKose(poz.CapMm)), "DONATI");
+            jvl(0.5 * (iz1.X + up.X), 0.5 * (iz1.Y + up.Y), poz);
         }
 
         internal double jvt(string yuz)

@@ -46,7 +46,8 @@ public static partial class RetainingDxfExport
     /// </summary>
     private sealed class MseVeri
     {
-        public List<(double, double, double)> Seritler { get; set; } = new();
+        /// <summary>Strips bottom up: level Y, front end X0 at the facing, back end X1.</summary>
+        public List<(double Y, double X0, double X1)> Seritler { get; set; } = new();
         public List<RPoint[]> Paneller { get; set; } = new();
         public double TopY { get; set; }
         public double TabanY { get; set; }
@@ -59,6 +60,9 @@ public static partial class RetainingDxfExport
         public RetainingMseIcSonucu? IcSonuc { get; set; }
         public RetainingMseSira?[] Ic { get; set; } = Array.Empty<RetainingMseSira?>();
         public int N => Seritler.Count;
+
+        /// <summary>Label number of strip i: strips count from the bottom, so the top strip is S{N}.</summary>
+        public int No(int i) => i + 1;
     }
 
     /// <summary>3D vector of the isometric view.</summary>

@@ -11,6 +11,20 @@ public static partial class RetainingDxfExport
     private static (double x0, double x1) CepheAcilimiCiz(Pafta p, RetainingWallAlternative wall, RetainingModuleSettings s, IReadOnlyList<RetainingDonatiPoz> pozlar, DemirListesiSonucu dl, bool yatayDonati = false, int anoIdx = -1, double yOfs = 0)
     {
         var yazi = p.Yazi;
+        // Level texts, horizontal bar rows and their stacked labels go through the shared facade
+        // helpers.
+        string KotMetni(double goreli) => new abs { wall = wall }.jxu(goreli);
+        void YatayDonatiSira(Pafta pp, double sonX, double pasM, double y, int capMm, bool tek, bool konumI, int sira)
+        {
+            var a = new abv { net = Math.Max(0, sonX - 2 * pasM), stok = Math.Max(1.0, s.DonatiTicariBoyM), pas = pasM };
+            new abs { wall = wall, p = pp, s = s, yazi = yazi }.jxx(y, capMm, tek, konumI, sira, ref a);
+        }
+        void PendekiYazi(Pafta pp, double ankX, double ankY, string metin, double etX, ref double etY)
+        {
+            var a = new abv { etiketY = etY };
+            new abs { p = pp, yazi = yazi, etiketX = etX }.jxy(ankX, ankY, metin, ref a);
+            etY = a.etiketY;
+        }
         var (_, _, fy0, _) = RetainingGeometry.WallBounds(wall);
         // All levels are shifted by yOfs. Level texts are differences from z, so the offset never
         // changes the printed values.

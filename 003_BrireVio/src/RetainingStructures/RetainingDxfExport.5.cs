@@ -13,6 +13,10 @@ public static partial class RetainingDxfExport
         string M(double d) => Say(d, 2) + " m";
 
         var wb = RetainingGeometry.WallBounds(wall);
+        // A placed text box counts as under the base when it lies below the base line and within
+        // the wall's horizontal band (widened for the labels on the back).
+        bool TabanAltindaMi(YaziKutusu k, (double MinX, double MaxX, double MinY, double MaxY) w, double ty)
+            => k.Y1 < ty && k.X1 > w.MinX - p.Yazi * 2.0 && k.X0 < w.MaxX + p.Yazi * 12.0;
         var kirpik = KirpikSinir(wall);
         // The drawing height is floored at 0.5 so every offset derived from it stays positive even
         // for a very flat crop. All chain gaps scale with it.

@@ -18,6 +18,44 @@ public static partial class RetainingDxfExport
         double xDusey, double yYatay, RetainingModuleSettings? ayar = null)
     {
         double h = p.Yazi; double hB = h * 0.75;
+        // Bar shapes are drawn leg by leg from their start point, each leg's length written at its
+        // middle; the box of the shape is returned.
+        (double xMin, double yMin, double xMax, double yMax) PoseYaz(DemirSatiri r, double x0, double y0)
+        {
+            double x = x0, y = y0, xMin = x0, xMax = x0, yMin = y0, yMax = y0;
+            foreach (var k in r.Kollar)
+            {
+                double a = k.AciDeg * Math.PI / 180.0;
+                double x1 = x + k.BoyM * Math.Cos(a), y1 = y + k.BoyM * Math.Sin(a);
+                p.Line(x, y, x1, y1, "DONATI");
+                if (k.BoyM > 1e-6)
+                    p.Text((x + x1) / 2 + (Math.Abs(Math.Sin(a)) > 0.7 ? hB * 0.4 : 0), (y + y1) / 2 + (Math.Abs(Math.Sin(a)) > 0.7 ? 0 : hB * 0.3), hB * 0.8, "POZ", (k.BoyM * 100).ToString("0", Inv));
+                x = x1; y = y1;
+                xMin = Math.Min(xMin, x); xMax = Math.Max(xMax, x); yMin = Math.Min(yMin, y); yMax = Math.Max(yMax, y);
+            }
+            return (xMin, yMin, xMax, yMax);
+        }
+        // A tie (çiroz) is drawn from its legs like any bar.
+        (double xMin, double yMin, double xMax, double yMax) FilizeYaz(DemirSatiri r, double x0, double y0) => PoseYaz(r, x0, y0);
+        string DemirAdi(DemirSatiri r) => FormattableString.Invariant($"{r.Poz}  Φ{r.CapMm}  L = {r.TekBoyM:0.00} m");
+        string AdetAciklama(DemirSatiri r) => r.AralikCm > 1e-9
+            ? FormattableString.Invariant($"/{r.AralikCm:0.#} cm  ({r.AdetM:0.##} adet/m)")
+            : FormattableString.Invariant($"{r.AdetM:0.##} adet/m");
+        void DisKopru(double x, double y, string ad, string adet)
+        {
+            p.YaziYerlestir(x, y, hB, "POZ", ad, 0, 0, h * 0.9);
+            p.YaziYerlestir(x, y - h * 1.1, hB * 0.9, "POZ", adet, 0, 0, h * 0.9);
+        }
+        // Vertical bars stand at their real elevation: the start is the row's bottom level and the
+        // tip adds the legs' vertical reach.
+        double FilizUstuneNokta(DemirSatiri r) => r.AltKotM;
+        double FilizUcu(DemirSatiri r)
+        {
+            double y = r.AltKotM, enUst = y;
+            foreach (var k in r.Kollar) { y += k.BoyM * Math.Sin(k.AciDeg * Math.PI / 180.0); enUst = Math.Max(enUst, y); }
+            return enUst;
+        }
+        string YatayEtiket(DemirSatiri r) => r.Poz;
         double xMax = xDusey; double yEn = yYatay;
         // When the sheet already has content, the vertical bars start right of it, not at the
         // given x.

@@ -109,9 +109,9 @@ public static partial class RetainingDxfExport
             foreach (var c in ag.Cisimler)
             {
                 var pr = ag.Parcalar[c.Parca];
-                // Only wall, buttress and stem parts are drawn; profiles with fewer than three
-                // points are skipped.
-                if (!(pr.Tur == KesitParcaTuru.Duvar || pr.Tur == KesitParcaTuru.Payanda || pr.Tur == KesitParcaTuru.Dikme)) continue;
+                // Only wall, buttress and concrete base parts are drawn; profiles with fewer than
+                // three points are skipped.
+                if (!(pr.Tur == KesitParcaTuru.Duvar || pr.Tur == KesitParcaTuru.Payanda || pr.Tur == KesitParcaTuru.BetonTemel)) continue;
                 var poly = pr.Poligon; if (poly.Count < 3) continue;
                 var yz = new List<IzoYuz>();
                 yz.Add(new IzoYuz(poly.Select(q => new V3(q.X, q.Y, c.Z0)).Reverse().ToArray(), new V3(0, 0, -1), false));
@@ -192,6 +192,10 @@ public static partial class RetainingDxfExport
             var ekran = izYuz.Select(f => f.kos.Select(q => (q.Nokta(sag), q.Nokta(yuk))).ToArray()).ToList();
             var kutular = ekran.Select(IzoKutu).ToList();
             double bb = Math.Max(maxx - minx, ymax - ymin), eps = Math.Max(bb * 1e-6, 1e-9), hatch = bb / 70.0;
+            // Each screen segment is clipped against the faces drawn after it and written shifted.
+            var gorunum = new abo { onden = onden, c = c, sag = sag, yuk = yuk, ekran = ekran, kutular = kutular, eps = eps, gx = gx, gy = gy };
+            var cizici = new abl { p = p };
+            void Yaz((double, double) a1, (double, double) b1, int ilkOrten, string katman) => gorunum.jxq(a1, b1, ilkOrten, katman, ref cizici);
             // Donatılı dolgunun tel kafes kenarları
             foreach (var (a, b) in temel) Yaz((a.Nokta(sag), a.Nokta(yuk)), (b.Nokta(sag), b.Nokta(yuk)), 0, "IZO_DOLGU");
             for (int k = 0; k < izYuz.Count; k++)

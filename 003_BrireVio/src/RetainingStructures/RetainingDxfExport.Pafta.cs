@@ -140,3 +140,55 @@ public static partial class RetainingDxfExport
         }
     }
 }
+
+public static partial class RetainingDxfExport
+{
+    /// <summary>Estimated width of a dimension or level text written at 0.8 of the text height.</summary>
+    private static double YaziGenisligi(string metin, double yazi) => Pafta.Harf(metin) * 0.72 * yazi * 0.8;
+
+    /// <summary>Level text of a point goreli metres above the wall top (absolute when the wall has a datum).</summary>
+    private static string KotYazisi(RetainingWallAlternative wall, double goreli) => new abs { wall = wall }.jxu(goreli);
+}
+
+public static partial class RetainingDxfExport
+{
+    /// <summary>Half the drawn thickness of a bar: half its diameter in metres, at least 5 mm.</summary>
+    private static double YariKalinlik(int capMm) => Math.Max(0.005, capMm / 2000.0);
+
+    /// <summary>
+    /// A bar drawn with its thickness: the centreline offset by ±yari on both sides, joined at the
+    /// ends into one closed outline. A line shorter than two points is returned as it is.
+    /// </summary>
+    private static List<RPoint> CapliCizgi(List<RPoint> merkez, double yari)
+    {
+        if (merkez == null || merkez.Count < 2 || !(yari > 0)) return merkez ?? new List<RPoint>();
+        var sol = new List<RPoint>();
+        var sag = new List<RPoint>();
+        for (int i = 0; i < merkez.Count; i++)
+        {
+            // Normal at a vertex: the mean of the adjoining segment normals.
+            double nx = 0, ny = 0;
+            foreach (int k in new[] { i - 1, i })
+            {
+                if (k < 0 || k + 1 >= merkez.Count) continue;
+                double dx = merkez[k + 1].X - merkez[k].X, dy = merkez[k + 1].Y - merkez[k].Y;
+                double L = Math.Sqrt(dx * dx + dy * dy);
+                if (L < 1e-12) continue;
+                nx += -dy / L; ny += dx / L;
+            }
+            double m = Math.Sqrt(nx * nx + ny * ny);
+            if (m < 1e-12) { nx = 0; ny = 1; m = 1; }
+            nx /= m; ny /= m;
+            sol.Add(new RPoint(merkez[i].X + nx * yari, merkez[i].Y + ny * yari));
+            sag.Add(new RPoint(merkez[i].X - nx * yari, merkez[i].Y - ny * yari));
+        }
+        sag.Reverse();
+        var cevre = new List<RPoint>(sol);
+        cevre.AddRange(sag);
+        cevre.Add(sol[0]);
+        return cevre;
+    }
+
+    /// <summary>Inner bend radius of a bar in metres: 2Φ up to Φ16, 3.5Φ above (mandrel 4Φ / 7Φ).</summary>
+    private static double KademeKose(int capMm) => (capMm <= 16 ? 2.0 : 3.5) * capMm / 1000.0;
+}

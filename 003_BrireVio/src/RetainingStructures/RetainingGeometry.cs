@@ -1099,7 +1099,7 @@ public static class RetainingGeometry
     /// <summary>
     /// Returns (min x, max x, found) of the polygon at level y.
     /// </summary>
-    public static (double, double, bool) YatayKesim(RetainingWallAlternative wall, double y)
+    public static (double Sol, double Sag, bool Var) YatayKesim(RetainingWallAlternative wall, double y)
     {
         if (wall.WallPolygon.Count < 3)
             return (0, 0, false);

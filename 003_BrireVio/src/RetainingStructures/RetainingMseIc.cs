@@ -10,7 +10,7 @@ namespace BrireVio.RetainingStructures;
 /// Toprakarme (MSE) duvarın iç stabilitesi, FHWA basitleştirilmiş yöntemi: her donatı sırasında
 /// σH = (K/Ka)·Ka·σv, Tmax = σH·Svt·Sh; kopma Tmax/Ta, sıyrılma Tmax/Pr (Pr = F*·α·σv·2·Le·b).
 /// Şerit ve hasır çelik için Rankine doğrusal olmayan (iki doğrulu) kopma yüzeyi, geosentetik
-/// için Rankine düzlemi. Depremde AASHTO ek itkisi (Pi = kh·WA) sıralara Le oranında dağıtılır.
+/// için Rankine düzlemi. Sıralar alttan numaralanır (en üst sıra N), DXF şerit etiketleriyle aynı. Depremde AASHTO ek itkisi (Pi = kh·WA) sıralara Le oranında dağıtılır.
 /// </summary>
 public static class RetainingMseIc
 {
@@ -143,7 +143,7 @@ public static class RetainingMseIc
             gerekliL = Math.Max(gerekliL, Math.Max(0.7 * H, r.La + Math.Max(0.9, leGerekli)));
             enKop = Math.Max(enKop, kop); enSiy = Math.Max(enSiy, siy);
             enSisKop = Math.Max(enSisKop, sisKop); enSisSiy = Math.Max(enSisSiy, sisSiy); enBag = Math.Max(enBag, bagOran);
-            siralar.Add(new RetainingMseSira(i + 1, r.Z, r.SigmaV, r.K, r.SigmaH, r.Tmax, ta, kop, r.La, r.Le, fYildiz, pr, siy,
+            siralar.Add(new RetainingMseSira(ara.Count - i, r.Z, r.SigmaV, r.K, r.SigmaH, r.Tmax, ta, kop, r.La, r.Le, fYildiz, pr, siy,
                 Tmd: tmd, SismikKopmaOrani: sisKop, SismikSiyrilmaOrani: sisSiy, BaglantiOrani: bagOran,
                 SigmaVPr: sigmaVPr, Y: topY - r.Z, ZUst: r.ZUst, ZAlt: r.ZAlt, Svt: r.Svt,
                 SigmaHUst: r.K * ka * (gammaR * r.ZUst + q), SigmaHAlt: r.K * ka * (gammaR * r.ZAlt + q), SigmaHOrt: r.SigmaH,

@@ -325,7 +325,7 @@ internal sealed class RetainingKesitTesirCizim : GrafikKontrol
         {
             // Values run horizontally, and s runs vertically with the free end at 0.
             var ex = GrafikEksen.Kur(r, baslik, "s [m]  (0 = serbest uç)", -xMax * 0.05, xMax,
-                0, Math.Max(0.01, sMax), alt: true);
+                0, Math.Max(0.01, sMax), dikeyTers: true);
             ex.Cerceve(g);
 
             var nokta = e.Diyagram.Select(p => ex.P(deger(p), p.S)).ToArray();

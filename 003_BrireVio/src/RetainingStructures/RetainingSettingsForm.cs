@@ -431,16 +431,16 @@ public sealed partial class RetainingSettingsForm : Form
         // The dictionary indexer throws KeyNotFoundException for an absent key. This lookup has to
         // stay after the SayiBagla call that uses the "tdOzel" key.
         var tdKutu = _boxes["tdOzel"];
-        // The box for a custom tan δ is enabled only when the fourth interface option (index 3) is
+        // The box for a custom tan δ is enabled only when the user-defined interface option (index 4) is
         // selected. If the option list is reordered, this index must change with it.
-        void arayuzDegisti(object? _, EventArgs __) => tdKutu.Enabled = _cmbArayuz.SelectedIndex == 3;
+        void arayuzDegisti(object? _, EventArgs __) => tdKutu.Enabled = _cmbArayuz.SelectedIndex == (int)RetainingTabanArayuzu.KullaniciTanimli;
         _cmbArayuz.SelectedIndexChanged += arayuzDegisti;
         // Run once now so the enabled state matches the initially selected interface. Otherwise it
         // would only update after the first selection change.
         arayuzDegisti(null, EventArgs.Empty);
         // Leaving the box writes the value into _settings at once, before any save. Cancelling the
         // dialog does not undo a value written here.
-        tdKutu.Leave += (_, __) => _settings.TabanArayuzuTanDeltaOzel = OkuDeger("tdOzel", _settings.TabanArayuzuTanDeltaOzel);
+        tdKutu.Leave += (_, __) => _settings.TabanArayuzuTanDeltaOzel = V("tdOzel", _settings.TabanArayuzuTanDeltaOzel);
     }
 
     private void TasDuvarBagla()

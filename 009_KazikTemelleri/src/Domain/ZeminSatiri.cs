@@ -35,10 +35,10 @@ public static class ZeminSatiri
         ("Em",       "Kaya modülü, MPa"),
         ("SPT",      "N, darbe/30 cm"),
         ("qc",       "Elektrikli konik uç direnci, MPa"),
-        ("negatif_surtunme", "0/1"),
-        ("sivilasmis",       "0/1"),
         ("durum",            "otomatik | drenajli | drenajsiz (kum/kil için zorla seçim)"),
         ("py_model",         "pyAdlari tablosu (bkz. pyAdi)"),
+        ("negatif_surtunme", "0/1"),
+        ("sivilasmis",       "0/1"),
     };
 
     public static string PyAdi(PyModel m)

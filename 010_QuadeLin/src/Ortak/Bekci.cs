@@ -32,7 +32,7 @@ public sealed class BekciBulgusu
     public List<string> Oneriler { get; } = new(); public List<string> Basliklar { get; } = new();
     public List<BekciSatiri> Satirlar { get; } = new();
     /// <summary>Bekçinin fikrini bir cümleye indiren yazılı özet.</summary>
-    public string Serh { get; init; } = string.Empty;
+    public string Serh { get; set; } = string.Empty;
 }
 
 /// <summary>

@@ -28,7 +28,20 @@ public enum BekciSeviyesi
     Denetlenmedi,
     Uygun,
     Sinirda,
-    Riskli
+    Riskli,
+    // Eski adlar (005'in bekçileri bunları kullanır).
+    Bilgi = Denetlenmedi,
+    Normal = Uygun,
+    Dikkat = Sinirda,
+    Kritik = Riskli,
+    Engel = Riskli,
+    Uyari = Sinirda
+}
+
+/// <summary>Her tasarım yönetmeliğinin seçilebildiği modül kapsamı (İksa).</summary>
+public static class YonetmelikKapsamlari
+{
+    public const string Tum = "Tum";
 }
 
 public enum YonetmelikDurumu

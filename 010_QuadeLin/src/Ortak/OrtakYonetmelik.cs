@@ -116,6 +116,8 @@ public static class OrtakYonetmelik
         Modul(YonetmelikKapsami.Iksa, "İksa", "Excavation support", [Ts500]),
         Modul(YonetmelikKapsami.Sismik, "Sahaya özel davranış", "Site-specific response", []),
         Modul(YonetmelikKapsami.VeriRaporu, "Veri raporu", "Data report", [Teblig2019]),
+        new(YonetmelikKapsamlari.Tum, "İksa (tüm yönetmelikler)", "Excavation support (all codes)",
+            Tbdy2018, [new(Tbdy2018, "", ""), new(Kdyy2026, "", ""), new(En1997_1, "", "")], []),
     ];
 
     /// <summary>TBDY 2018 varsayılanlı, Eurocode 7 seçenekli bir modül kapsamı.</summary>

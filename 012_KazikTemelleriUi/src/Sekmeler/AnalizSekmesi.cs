@@ -368,7 +368,7 @@ public sealed partial class AnalizSekmesi : UserControl
             kapanis.bqv = this;
             gosterilenAdimlar.Add(num);
             kapanis.bqu = num;
-            Button button = Tema.Dugme(adimBasliklari[num], new EventHandler(kapanis.A), 250);
+            Button button = Tema.Dugme(bjl[num], new EventHandler(kapanis.A), 250);
             button.Height = 26;
             button.TextAlign = ContentAlignment.MiddleLeft;
             // GizliAdimlariGuncelle finds the step through Tag and skips controls whose Tag is not

@@ -27,15 +27,15 @@ public sealed partial class KazikPlanSekmesi : UserControl
         };
         if (pencere.ShowDialog(this) != DialogResult.OK) { return; }
 
-        var sonuc = byz.DxfYukle(pencere.FileName);
-        bzl.Text = sonuc.Mesaj;
+        var sonuc = durum.DxfYukle(pencere.FileName);
+        planDurumEtiketi.Text = sonuc.Mesaj;
         if (!sonuc.Basarili) { return; }
 
         // Çizim geldi; buradan sonrası alanın yargısı: birim ve kapalı zincir iki ayrı karar.
-        bzk.Kip = TuvalKipi.CizgiSec;
-        bzk.PencereyeSigdir();
+        planTuvali.Kip = TuvalKipi.CizgiSec;
+        planTuvali.PencereyeSigdir();
 
-        CizimOkumaSonucu? cizim = byz.HamCizim;
+        CizimOkumaSonucu? cizim = durum.HamCizim;
         if (cizim is not null)
         {
             (double sol, double alt, double sag, double ust) = cizim.HamKutu();
@@ -62,52 +62,52 @@ public sealed partial class KazikPlanSekmesi : UserControl
                 // suggestion that differs from the read unit still rescales the drawing.
                 if (secilen != okunan)
                 {
-                    byz.BirimiDegistir(secilen);
-                    bzk.PencereyeSigdir();
+                    durum.BirimiDegistir(secilen);
+                    planTuvali.PencereyeSigdir();
                     // Extents are in raw drawing units, so a width of 12000 with a factor of 0.001
                     // reports 12.
-                    bzl.Text = OrtakDil.K(ahl.akr.XK(), secilen.Ad(), (sag - sol) * secilen.MetreCarpani(), (ust - alt) * secilen.MetreCarpani());
+                    planDurumEtiketi.Text = OrtakDil.K(ahl.akr.XK(), secilen.Ad(), (sag - sol) * secilen.MetreCarpani(), (ust - alt) * secilen.MetreCarpani());
                 }
             }
         }
 
         if (sonuc.KapaliZincir is not null)
         {
-            string yargi = ahl.akr.Xk() + byz.Altlik.Count + ahl.akr.XL() + ahl.akr.Xl()
+            string yargi = ahl.akr.Xk() + durum.Altlik.Count + ahl.akr.XL() + ahl.akr.Xl()
                 + sonuc.KapaliZincir.Noktalar.Count + ahl.akr.XM()
                 + Geometri.Alan(sonuc.KapaliZincir.Noktalar).ToString(ahl.akr.ai()) + ahl.akr.Xm()
                 + Environment.NewLine + Environment.NewLine + ahl.akr.XN()
                 + Environment.NewLine + ahl.akr.Xn();
             // && short-circuits, so the area is built only after a Yes, and the follow-up steps
             // run only if the chain is valid.
-            if (WinFormsBaslat.Sor(this, yargi, ahl.akr.Bm(), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes
-                && byz.AlaniTumCizimdenKur().Gecerli)
+            if (Mesaj.Show(this, yargi, ahl.akr.Bm(), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes
+                && durum.AlaniTumCizimdenKur().Gecerli)
             {
-                bzk.Kip = TuvalKipi.Sec;
-                bzl.Text = OrtakDil.K(ahl.akr.XO(), byz.Proje.Alan.AlanM2);
-                H();
-                bzk.PencereyeSigdir();
+                planTuvali.Kip = TuvalKipi.Sec;
+                planDurumEtiketi.Text = OrtakDil.K(ahl.akr.XO(), durum.Proje.Alan.AlanM2);
+                OzetiGuncelle();
+                planTuvali.PencereyeSigdir();
                 SayfayaGit(2);
-                bza?.Invoke(this, EventArgs.Empty);
+                ProjeDegisti?.Invoke(this, EventArgs.Empty);
             }
         }
         else
         {
             // Without a closed chain, the largest polygon is offered instead, and the user must
             // still confirm it.
-            CizimPoligonu? en = byz.EnBuyukPoligonOnerisi();
+            CizimPoligonu? en = durum.EnBuyukPoligonOnerisi();
             if (en is not null)
             {
                 string sorular = OrtakDil.K(ahl.akr.Xo(), en.Noktalar.Count, Geometri.Alan(en.Noktalar), en.Katman) + Environment.NewLine + Environment.NewLine + OrtakDil.K(ahl.akr.XP());
-                if (WinFormsBaslat.Sor(this, sorular, ahl.akr.Bm(), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes
-                    && byz.AlaniEnBuyukPoligondanKur())
+                if (Mesaj.Show(this, sorular, ahl.akr.Bm(), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes
+                    && durum.AlaniEnBuyukPoligondanKur())
                 {
-                    bzk.Kip = TuvalKipi.Sec;
-                    bzl.Text = OrtakDil.K(ahl.akr.XO(), byz.Proje.Alan.AlanM2);
-                    H();
-                    bzk.PencereyeSigdir();
+                    planTuvali.Kip = TuvalKipi.Sec;
+                    planDurumEtiketi.Text = OrtakDil.K(ahl.akr.XO(), durum.Proje.Alan.AlanM2);
+                    OzetiGuncelle();
+                    planTuvali.PencereyeSigdir();
                     SayfayaGit(2);
-                    bza?.Invoke(this, EventArgs.Empty);
+                    ProjeDegisti?.Invoke(this, EventArgs.Empty);
                 }
             }
         }
@@ -115,172 +115,172 @@ public sealed partial class KazikPlanSekmesi : UserControl
 
     private void AlaniTuvaldenAl()
     {
-        Geometri.ZincirSonucu sonuc = byz.AlaniSecimdenKur();
+        Geometri.ZincirSonucu sonuc = durum.AlaniSecimdenKur();
         if (!sonuc.Gecerli)
         {
-            bzl.Text = ahl.akr.Xp() + string.Join(ahl.akr.B(), sonuc.Notlar) + ahl.akr.XQ();
+            planDurumEtiketi.Text = ahl.akr.Xp() + string.Join(ahl.akr.B(), sonuc.Notlar) + ahl.akr.XQ();
             return;
         }
-        bzk.Kip = TuvalKipi.Sec;
-        bzl.Text = OrtakDil.K(ahl.akr.XO(), byz.Proje.Alan.AlanM2);
+        planTuvali.Kip = TuvalKipi.Sec;
+        planDurumEtiketi.Text = OrtakDil.K(ahl.akr.XO(), durum.Proje.Alan.AlanM2);
         SayfayaGit(2);
-        H();
-        bzk.PencereyeSigdir();
-        bza?.Invoke(this, EventArgs.Empty);
+        OzetiGuncelle();
+        planTuvali.PencereyeSigdir();
+        ProjeDegisti?.Invoke(this, EventArgs.Empty);
     }
 
     private void YerlesimiKur()
     {
-        KazikProjeModeli proje = byz.Proje;
+        KazikProjeModeli proje = durum.Proje;
         double ustKot = proje.Zemin.Var ? proje.Zemin.UstKotM : 0.0;
 
         // The control value is divided by 100, so 80 gives 0.8.
-        double cap = (double)cbr.Value / 100.0;
-        proje.Kazik.Tip = Enum.TryParse(cbo.SelectedItem as string, out KazikTipi kt) ? kt : KazikTipi.KirariBetonFore;
+        double cap = (double)kritikDonatiTopNum.Value / 100.0;
+        proje.Kazik.Tip = Enum.TryParse(urunCb.SelectedItem as string, out KazikTipi kt) ? kt : KazikTipi.ForeKazik;
         proje.Kazik.CapM = cap;
         // Pile top is the ground top minus one value, and the bottom is a further length below.
         // Ground 0, 1.5 and 20 give top -1.5 and bottom -21.5. Without ground data the top is
         // taken from 0.
-        proje.Kazik.UstKotM = ustKot - (double)cbu.Value;
-        proje.Kazik.AltKotM = proje.Kazik.UstKotM - (double)cbx.Value;
-        proje.Kazik.BetonSinifi = cca.SelectedItem?.ToString() ?? ahl.akr.Xa();
-        C(proje);
-        a(proje);
-        bzl.Text = proje.Kazik.BetonSinifiUygula();
-        b(proje);
+        proje.Kazik.UstKotM = ustKot - (double)kazikNum2.Value;
+        proje.Kazik.AltKotM = proje.Kazik.UstKotM - (double)kazikNum3.Value;
+        proje.Kazik.BetonSinifi = sinifCb.SelectedItem?.ToString() ?? ahl.akr.Xa();
+        CelikKazigiUygula(proje);
+        MikroBoruyuUygula(proje);
+        planDurumEtiketi.Text = proje.Kazik.BetonSinifiUygula();
+        ElleKesitiUygula(proje);
         DonatiyiKur(proje);
 
         KazikYerlesimKurali kural = proje.Kural;
-        string? yerlesim = ceq.SelectedItem as string;
+        string? yerlesim = kesitSecimCb.SelectedItem as string;
         kural.Tip = yerlesim == ahl.akr.Xq() ? KazikYerlesimTipi.KitaSekiz :
                     yerlesim == ahl.akr.XR() ? KazikYerlesimTipi.KitaKatmerli : KazikYerlesimTipi.Izgara;
-        proje.Kural.Halkalar = g();
-        proje.Kural.HalkaIlkAciDerece = (double)cfk.Value;
-        proje.Kural.MerkezKazigi = cfl.Checked;
+        proje.Kural.Halkalar = CemberlerdenOku();
+        proje.Kural.HalkaIlkAciDerece = (double)tekilNum.Value;
+        proje.Kural.MerkezKazigi = tekilChk.Checked;
         proje.Kural.CapM = cap;
-        proje.Kural.AralikXM = (double)cet.Value;
-        proje.Kural.AralikYM = (double)cew.Value;
+        proje.Kural.AralikXM = (double)kesitNum1.Value;
+        proje.Kural.AralikYM = (double)kesitNum2.Value;
         // The triangle side uses the same control as the X spacing.
-        proje.Kural.UcgenKenariM = (double)cet.Value;
-        proje.Kural.AciDerece = (double)cez.Value;
-        proje.Kural.EnAzNetAciklikM = (double)cfc.Value;
-        proje.Kural.Dayanak = Dayanak(cff.SelectedIndex);
+        proje.Kural.UcgenKenariM = (double)kesitNum1.Value;
+        proje.Kural.AciDerece = (double)kesitNum3.Value;
+        proje.Kural.EnAzNetAciklikM = (double)kesitNum4.Value;
+        proje.Kural.Dayanak = Dayanak(dayanakCb.SelectedIndex);
 
         // Without an area, a rectangle from the template sizes is set before the layout is
         // generated.
         if (!proje.Alan.Var)
         {
-            byz.AlaniSablondanKur(TemelAlani.Dikdortgen((double)cah.Value, (double)cak.Value));
+            durum.AlaniSablondanKur(TemelAlani.Dikdortgen((double)dikdortgenGenislikNum.Value, (double)dikdortgenBoyNum.Value));
         }
 
-        byz.YerlesimUret();
+        durum.YerlesimUret();
 
-        bzl.Text = byz.SonNotlar.Count > 0 ? byz.SonNotlar[0] : ahl.akr.bf();
-        H();
-        bzk.PencereyeSigdir();
+        planDurumEtiketi.Text = durum.SonNotlar.Count > 0 ? durum.SonNotlar[0] : ahl.akr.bf();
+        OzetiGuncelle();
+        planTuvali.PencereyeSigdir();
         Tazele();
-        bza?.Invoke(this, EventArgs.Empty);
+        ProjeDegisti?.Invoke(this, EventArgs.Empty);
     }
 
     private void SeciliKaziklaraOlcuUygula()
     {
-        var secili = byz.SeciliKaziklar;
+        var secili = durum.SeciliKaziklar;
         if (secili.Count == 0)
         {
-            aK.Text = ahl.akr.Xr();
+            gizliPanelNotEtiketi.Text = ahl.akr.Xr();
             return;
         }
         // The snapshot is taken only after the empty-selection check, so a rejected call records
         // nothing.
-        byz.AnlikGoruntuAl();
-        double cap = (double)cgb.Value / 100.0;
-        double boy = (double)cgd.Value;
+        durum.AnlikGoruntuAl();
+        double cap = (double)gizliPanelNum1.Value / 100.0;
+        double boy = (double)gizliPanelNum2.Value;
         // Only selected piles still in the project list are changed, but the message counts the
         // whole selection.
-        foreach (KazikYeri kazik in byz.Proje.Kaziklar.Where(k => secili.Contains(k)))
+        foreach (KazikYeri kazik in durum.Proje.Kaziklar.Where(k => secili.Contains(k.No)))
         {
             kazik.CapM = cap;
             kazik.BoyM = boy;
             kazik.ElleTasindi = true;
         }
-        aK.Text = OrtakDil.K(ahl.akr.XS(), secili.Count, cap * 100.0, boy);
-        bzk.Invalidate();
-        bza?.Invoke(this, EventArgs.Empty);
+        gizliPanelNotEtiketi.Text = OrtakDil.K(ahl.akr.XS(), secili.Count, cap * 100.0, boy);
+        planTuvali.Invalidate();
+        ProjeDegisti?.Invoke(this, EventArgs.Empty);
     }
 
     private void InkluzyonlariUret()
     {
-        KazikProjeModeli proje = byz.Proje;
+        KazikProjeModeli proje = durum.Proje;
         // Fewer than four piles: inclusions are not generated and the existing list is left
         // untouched.
         if (proje.Kaziklar.Count < 4)
         {
-            ah.Text = ahl.akr.Xs();
+            aralikNotEtiketi.Text = ahl.akr.Xs();
             return;
         }
-        byz.AnlikGoruntuAl();
+        durum.AnlikGoruntuAl();
         (List<RijitInkluzyon> inkluzyonlar, string not) = RijitInkluzyonlar.GozOrtalari(
-            proje.Kaziklar, (double)cfs.Value / 100.0, (double)cfu.Value, proje.Kazik.UstKotM,
-            (double)cfw.Value / 100.0, ahl.akr.XT());
+            proje.Kaziklar, (double)aralikNum1.Value / 100.0, (double)aralikNum2.Value, proje.Kazik.UstKotM,
+            (double)aralikNum3.Value / 100.0, ahl.akr.XT());
         // New inclusions replace the old ones rather than adding to them.
         proje.Inkluzyonlar.Clear();
         proje.Inkluzyonlar.AddRange(inkluzyonlar);
         InkluzyonOzeti ozet = RijitInkluzyonlar.Ozet(inkluzyonlar, proje.Kaziklar, proje.Kazik.CapM);
         var satirlar = new List<string> { not };
         satirlar.AddRange(ozet.Uyarilar);
-        ah.Text = string.Join(ahl.akr.lm(), satirlar);
-        bzk.Invalidate();
-        bza?.Invoke(this, EventArgs.Empty);
+        aralikNotEtiketi.Text = string.Join(ahl.akr.lm(), satirlar);
+        planTuvali.Invalidate();
+        ProjeDegisti?.Invoke(this, EventArgs.Empty);
     }
 
     private void InkluzyonlariTemizle()
     {
-        if (byz.Proje.Inkluzyonlar.Count == 0)
+        if (durum.Proje.Inkluzyonlar.Count == 0)
         {
-            ah.Text = ahl.akr.Xt();
+            aralikNotEtiketi.Text = ahl.akr.Xt();
             return;
         }
-        byz.AnlikGoruntuAl();
+        durum.AnlikGoruntuAl();
         // The count is read before Clear so the message reports how many were removed.
-        int adet = byz.Proje.Inkluzyonlar.Count;
-        byz.Proje.Inkluzyonlar.Clear();
-        ah.Text = OrtakDil.K(ahl.akr.XU(), adet);
-        bzk.Invalidate();
-        bza?.Invoke(this, EventArgs.Empty);
+        int adet = durum.Proje.Inkluzyonlar.Count;
+        durum.Proje.Inkluzyonlar.Clear();
+        aralikNotEtiketi.Text = OrtakDil.K(ahl.akr.XU(), adet);
+        planTuvali.Invalidate();
+        ProjeDegisti?.Invoke(this, EventArgs.Empty);
     }
 
     private void SeciliKaziklariVarsayilanaDondur()
     {
-        var secili = byz.SeciliKaziklar;
+        var secili = durum.SeciliKaziklar;
         if (secili.Count == 0)
         {
-            aK.Text = ahl.akr.Xu();
+            gizliPanelNotEtiketi.Text = ahl.akr.Xu();
             return;
         }
-        byz.AnlikGoruntuAl();
+        durum.AnlikGoruntuAl();
         // The rule diameter is used when it is above 1e-9, otherwise the pile type diameter.
-        double cap = byz.Proje.Kural.CapM > 1e-9 ? byz.Proje.Kural.CapM : byz.Proje.Kazik.CapM;
-        foreach (KazikYeri kazik in byz.Proje.Kaziklar.Where(k => secili.Contains(k)))
+        double cap = durum.Proje.Kural.CapM > 1e-9 ? durum.Proje.Kural.CapM : durum.Proje.Kazik.CapM;
+        foreach (KazikYeri kazik in durum.Proje.Kaziklar.Where(k => secili.Contains(k.No)))
         {
             kazik.CapM = cap;
             kazik.BoyM = 0.0;
         }
-        aK.Text = OrtakDil.K(ahl.akr.XV(), secili.Count, cap * 100.0);
-        bzk.Invalidate();
-        bza?.Invoke(this, EventArgs.Empty);
+        gizliPanelNotEtiketi.Text = OrtakDil.K(ahl.akr.XV(), secili.Count, cap * 100.0);
+        planTuvali.Invalidate();
+        ProjeDegisti?.Invoke(this, EventArgs.Empty);
     }
 
     private void DonatiyiKur(KazikProjeModeli proje)
     {
         KazikDonatisi donati = proje.Kazik.Donati;
-        donati.Var = cds.Checked;
-        donati.CubukAdedi = (int)cdv.Value;
+        donati.Var = cizimAyarChk.Checked;
+        donati.CubukAdedi = (int)cizimAyarDeger1Num.Value;
         // If the selected text does not parse, 20 is used for bars and 10 for ties.
-        donati.CubukCapiMm = ZeminSekmesi.a(cdy.SelectedItem?.ToString() ?? ahl.akr.UW()).GetValueOrDefault(20.0);
-        donati.FretCapiMm = ZeminSekmesi.a(ceb.SelectedItem?.ToString() ?? ahl.akr.uE()).GetValueOrDefault(10.0);
-        donati.FretAraligiCm = (double)cee.Value;
+        donati.CubukCapiMm = ZeminSekmesi.a(autoCb.SelectedItem?.ToString() ?? ahl.akr.UW()).GetValueOrDefault(20.0);
+        donati.FretCapiMm = ZeminSekmesi.a(designerCb.SelectedItem?.ToString() ?? ahl.akr.uE()).GetValueOrDefault(10.0);
+        donati.FretAraligiCm = (double)cizimAyarDeger2Num.Value;
         donati.PaspayiCm = proje.Ayarlar.PaspayiCm;
-        donati.CelikSinifi = ceh.SelectedItem?.ToString() ?? ahl.akr.sX();
+        donati.CelikSinifi = ekSecimCb.SelectedItem?.ToString() ?? ahl.akr.sX();
         donati.Kaynak = DonatiKaynagi.Elle;
     }
 
@@ -309,9 +309,9 @@ public sealed partial class KazikPlanSekmesi : UserControl
 
     private void DonatiUygulamasiniGoster()
     {
-        KazikProjeModeli proje = byz.Proje;
-        double cap = (double)cbr.Value / 100.0;
-        double fretCapi = ZeminSekmesi.a(ceb.SelectedItem?.ToString() ?? ahl.akr.uE()).GetValueOrDefault(10.0);
+        KazikProjeModeli proje = durum.Proje;
+        double cap = (double)kritikDonatiTopNum.Value / 100.0;
+        double fretCapi = ZeminSekmesi.a(designerCb.SelectedItem?.ToString() ?? ahl.akr.uE()).GetValueOrDefault(10.0);
         string dts = proje.Dts;
         bool yuksekOran = dts == ahl.akr.af() || dts == ahl.akr.To() || dts == ahl.akr.TP() || dts == ahl.akr.Tp();
         // Minimum ratio is 1% for the four listed Dts values and 0.8% for any other.
@@ -346,28 +346,28 @@ public sealed partial class KazikPlanSekmesi : UserControl
     private void DonatiOzetiniYaz()
     {
         // With reinforcement off, the summary is hidden and cleared.
-        cej.Visible = cds.Checked;
-        if (!cds.Checked)
+        cizimAyarNotEtiketi.Visible = cizimAyarChk.Checked;
+        if (!cizimAyarChk.Checked)
         {
-            cej.Text = string.Empty;
+            cizimAyarNotEtiketi.Text = string.Empty;
             return;
         }
-        double cap = (double)cbr.Value / 100.0;
+        double cap = (double)kritikDonatiTopNum.Value / 100.0;
         // A separate instance is built from the controls, so the summary does not change the
         // project's reinforcement.
         var donati = new KazikDonatisi
         {
             Var = true,
-            CubukAdedi = (int)cdv.Value,
-            CubukCapiMm = ZeminSekmesi.a(cdy.SelectedItem?.ToString() ?? ahl.akr.UW()).GetValueOrDefault(20.0),
-            FretCapiMm = ZeminSekmesi.a(ceb.SelectedItem?.ToString() ?? ahl.akr.uE()).GetValueOrDefault(10.0),
-            FretAraligiCm = (double)cee.Value,
-            PaspayiCm = byz.Proje.Ayarlar.PaspayiCm,
+            CubukAdedi = (int)cizimAyarDeger1Num.Value,
+            CubukCapiMm = ZeminSekmesi.a(autoCb.SelectedItem?.ToString() ?? ahl.akr.UW()).GetValueOrDefault(20.0),
+            FretCapiMm = ZeminSekmesi.a(designerCb.SelectedItem?.ToString() ?? ahl.akr.uE()).GetValueOrDefault(10.0),
+            FretAraligiCm = (double)cizimAyarDeger2Num.Value,
+            PaspayiCm = durum.Proje.Ayarlar.PaspayiCm,
         };
         double oran = donati.Oran(cap);
-        string? uyari = donati.YerlesimUyarisi(cap, byz.Proje.Ayarlar.EnAzNetAralikCm);
-        int enCokCubuk = DonatiUygulama.EnCokCubuk(cap, byz.Proje.Ayarlar.PaspayiCm, donati.FretCapiMm, donati.CubukCapiMm, byz.Proje.Ayarlar.EnAzNetAralikCm);
-        cej.Text = ahl.akr.xD() + donati.AsCm2.ToString(ahl.akr.BM()) + ahl.akr.xd()
+        string? uyari = donati.YerlesimUyarisi(cap, durum.Proje.Ayarlar.EnAzNetAralikCm);
+        int enCokCubuk = DonatiUygulama.EnCokCubuk(cap, durum.Proje.Ayarlar.PaspayiCm, donati.FretCapiMm, donati.CubukCapiMm, durum.Proje.Ayarlar.EnAzNetAralikCm);
+        cizimAyarNotEtiketi.Text = ahl.akr.xD() + donati.AsCm2.ToString(ahl.akr.BM()) + ahl.akr.xd()
             + (oran * 100.0).ToString(ahl.akr.av()) + ahl.akr.BZ() + ahl.akr.xE() + ahl.akr.xe()
             + enCokCubuk + ahl.akr.xF()
             + (uyari == null ? ahl.akr.bf() : ahl.akr.xf() + uyari);

@@ -18,80 +18,80 @@ public sealed partial class KazikPlanSekmesi : UserControl
         ahl.akr.aBQ()
     ];
 
-    private void OrnekIcinCikisYerleriniSil(object? sender, EventArgs e) => CikisYerleriniSil();
+    private void OrnekIcinCikisYerleriniSil(object? sender, EventArgs e) => TipGorunumunuGuncelle();
 
-    private void OrnekCikisYerleriOneri(object? sender, EventArgs e) => CikisYerleriOner();
+    private void OrnekCikisYerleriOneri(object? sender, EventArgs e) => CelikKesitOzetiniGuncelle();
 
-    private void FarkliKazikTemasiNumuneSecimiDegisti(object? sender, EventArgs e) => AyarlariUygula();
+    private void FarkliKazikTemasiNumuneSecimiDegisti(object? sender, EventArgs e) => ElastisiteModulunuGoster();
 
-    private void FarkliKazikTemasiOrnegiRenginiSecimiDegisti(object? sender, EventArgs e) => CikisYerleriOner();
+    private void FarkliKazikTemasiOrnegiRenginiSecimiDegisti(object? sender, EventArgs e) => CelikKesitOzetiniGuncelle();
 
-    private void FarkliKazikTemasiArkaPlanPikselAraligiSecimiDegisti(object? sender, EventArgs e) => CikisYerleriOner();
+    private void FarkliKazikTemasiArkaPlanPikselAraligiSecimiDegisti(object? sender, EventArgs e) => CelikKesitOzetiniGuncelle();
 
-    private void OrnekMeshBoyutSecimi(object? sender, EventArgs e) => CikisYerleriOner();
+    private void OrnekMeshBoyutSecimi(object? sender, EventArgs e) => CelikKesitOzetiniGuncelle();
 
-    private void OrnekKanvasStiliSecimi(object? sender, EventArgs e) => CizimAyarlariniUygula();
+    private void OrnekKanvasStiliSecimi(object? sender, EventArgs e) => DonatiOzetiniYaz();
 
-    private void OrnekKatmanAdiSecimi(object? sender, EventArgs e) => CizimAyarlariniUygula();
+    private void OrnekKatmanAdiSecimi(object? sender, EventArgs e) => DonatiOzetiniYaz();
 
-    private void OrnekDurumSecimiDegisti(object? sender, EventArgs e) => CizimAyarlariniUygula();
+    private void OrnekDurumSecimiDegisti(object? sender, EventArgs e) => DonatiOzetiniYaz();
 
-    private void OrnekCizimAyariDegisti(object? sender, EventArgs e) => CizimAyarlariniUygula();
+    private void OrnekCizimAyariDegisti(object? sender, EventArgs e) => DonatiOzetiniYaz();
 
-    private void OrnekCizimGorunumuDegisti(object? sender, EventArgs e) => CizimAyarlariniUygula();
+    private void OrnekCizimGorunumuDegisti(object? sender, EventArgs e) => DonatiOzetiniYaz();
 
-    private void OrnekCizimOlcusuDegisti(object? sender, EventArgs e) => CizimAyarlariniUygula();
+    private void OrnekCizimOlcusuDegisti(object? sender, EventArgs e) => DonatiOzetiniYaz();
 
-    private void TasarımKirmiziKanvasDegisti(object? sender, EventArgs e) => TasarimKanvasTemasiUygula();
+    private void TasarımKirmiziKanvasDegisti(object? sender, EventArgs e) => MikroBoruOzetiniGuncelle();
 
-    private void TasarimKanvasRengiDegisti(object? sender, EventArgs e) => TasarimKanvasTemasiUygula();
+    private void TasarimKanvasRengiDegisti(object? sender, EventArgs e) => MikroBoruOzetiniGuncelle();
 
-    private void TasarimKanvasCizgisiDegisti(object? sender, EventArgs e) => TasarimKanvasTemasiUygula();
+    private void TasarimKanvasCizgisiDegisti(object? sender, EventArgs e) => MikroBoruOzetiniGuncelle();
 
-    private void TasarimKanvasYazisiDegisti(object? sender, EventArgs e) => TasarimKanvasTemasiUygula();
+    private void TasarimKanvasYazisiDegisti(object? sender, EventArgs e) => MikroBoruOzetiniGuncelle();
 
-    private void TasarimKanvasAyariDegisti(object? sender, EventArgs e) => TasarimKanvasTemasiUygula();
+    private void TasarimKanvasAyariDegisti(object? sender, EventArgs e) => MikroBoruOzetiniGuncelle();
 
     private void OrnekDurumMesaji(object? sender, string e)
     {
-        ((Control)etiketBilgi).Text = e;
-        DurumMesajiDegisti?.Invoke(this, e);
+        ((Control)planDurumEtiketi).Text = e;
+        DurumMetni?.Invoke(this, e);
     }
 
     private void OrnekAdimMesaji(object? sender, string e)
     {
-        ((Control)etiketBilgi).Text = ahl.akr.Xp() + e;
+        ((Control)planDurumEtiketi).Text = ahl.akr.Xp() + e;
     }
 
     private void OrnekYerlesimDegisti(object? sender, EventArgs e)
     {
-        FarkliKazikTemasiniUygula();
+        OzetiGuncelle();
         kesitTuvali.Invalidate();
-        SonucDegisti?.Invoke(this, EventArgs.Empty);
+        ProjeDegisti?.Invoke(this, EventArgs.Empty);
     }
 
     private void OrnekSonucDegisti(object? sender, EventArgs e)
     {
-        FarkliKazikTemasiniUygula();
+        OzetiGuncelle();
         // Jumps to page 2 only once an area exists.
-        if (plan.Proje.Alan.Var)
+        if (durum.Proje.Alan.Var)
         {
             SayfayaGit(2);
         }
 
-        SonucDegisti?.Invoke(this, EventArgs.Empty);
+        ProjeDegisti?.Invoke(this, EventArgs.Empty);
     }
 
     private void OrnekVarsayilanOlcektYenilendi(object? sender, int olcek)
     {
-        OlcekDegeriniAyarla(olcek);
+        SatiriSec(olcek);
     }
 
     private void OrnekTuvalYenilendi()
     {
         kesitTuvali.Invalidate();
         // Returns to page 1 when no area exists, unless automatic processing is running.
-        if (!plan.Proje.Alan.Var && !zemin.OtomatikIsleniyor)
+        if (!durum.Proje.Alan.Var && !zeminSekmesi.OtomatikIsleniyor)
         {
             SayfayaGit(1);
         }
@@ -99,16 +99,16 @@ public sealed partial class KazikPlanSekmesi : UserControl
 
     private void OrnekDegisti()
     {
-        FarkliKazikTemasiniUygula();
+        OzetiGuncelle();
         EkranaYukle();
-        tuval.Invalidate();
+        planTuvali.Invalidate();
         kesitTuvali.Invalidate();
-        YerlesimDegisti?.Invoke(this, EventArgs.Empty);
+        ProjeDegisti?.Invoke(this, EventArgs.Empty);
     }
 
     private void OrnekKesitKazikSecimiDegisti(object? sender, DataGridViewCellEventArgs e)
     {
-        FarkliKazikSatirliKesitSeciminiUygula(e.RowIndex, e.ColumnIndex);
+        CemberEldenDegisti(e.RowIndex, e.ColumnIndex);
     }
 
     private void BuFarkliKazikBaasSatirEkle(object? sender, EventArgs e)
@@ -116,31 +116,31 @@ public sealed partial class KazikPlanSekmesi : UserControl
         // Length for a new row: the last row's length minus 6, never below 2. If the last length
         // cell can't be read it counts as 12, and an empty table counts as 18. For example, an
         // empty table gives 12, and a last length of 5 gives 2.
-        var sonUz = tabloKaziklar.Rows.Count > 0 ? Sayi(tabloKaziklar.Rows[tabloKaziklar.Rows.Count - 1].Cells[ahl.akr.xh()].Value) ?? 12 : 18;
+        var sonUz = sonucGridi.Rows.Count > 0 ? DoubleOku(sonucGridi.Rows[sonucGridi.Rows.Count - 1].Cells[ahl.akr.xh()].Value) ?? 12 : 18;
         var uz = Math.Max(2, sonUz - 6);
-        var r = tabloKaziklar.Rows.Add();
-        tabloKaziklar.Rows[r].Cells[ahl.akr.xh()].Value = Yaz(uz);
-        tabloKaziklar.Rows[r].Cells[ahl.akr.xi()].Value = ahl.akr.aBq();
+        var r = sonucGridi.Rows.Add();
+        sonucGridi.Rows[r].Cells[ahl.akr.xh()].Value = SayiYaz(uz);
+        sonucGridi.Rows[r].Cells[ahl.akr.xi()].Value = ahl.akr.aBq();
         // Selects column 2 of the new row.
-        FarkliKazikSatirliKesitSeciminiUygula(r, 2);
+        CemberEldenDegisti(r, 2);
     }
 
     private void IslemKontrolluFarkliSeçili(object? sender, EventArgs e)
     {
         // With no current row, nothing is removed.
-        if (tabloKaziklar.CurrentRow == null)
+        if (sonucGridi.CurrentRow == null)
         {
             return;
         }
 
-        tabloKaziklar.Rows.Remove(tabloKaziklar.CurrentRow);
+        sonucGridi.Rows.Remove(sonucGridi.CurrentRow);
         // The same refresh used after adding also runs after a removal.
-        KazikSatiriEklendi();
+        SiraNumaralariniYaz();
     }
 
     private void OrnekYenile(object? sender, EventArgs e)
     {
-        FarkliSecimiYenile();
+        PlandaToplamGuncelle();
     }
 
     /// <summary>
@@ -208,22 +208,22 @@ public sealed partial class KazikPlanSekmesi : UserControl
             var sec = sonuc.Secenekler[secenekListesi.SelectedIndex];
             // The index is read before Uygula and written back from its result afterwards, so this
             // order must hold.
-            var es = KazikPlanSekmesi.FarkliGerekliDepoGenisligiKusur(sekme!.dayanakSecimi.SelectedIndex);
-            sekme.BuFarkliCizgiAzalt();
+            var es = KazikPlanSekmesi.Dayanak(sekme!.dayanakCb.SelectedIndex);
+            sekme.durum.AnlikGoruntuAl();
             KazikYerlesimSihirbazi.Uygula(proje!.Kural, sec, es);
-            sekme.dayanakSecimi.SelectedIndex = KazikPlanSekmesi.FarkliGerekliDepoGenisligiKusur(es);
+            sekme.dayanakCb.SelectedIndex = KazikPlanSekmesi.DayanakIndeksi(es);
             // The suggestion's spacing is used only when it has more than one pile in that
             // direction; otherwise the rule's spacing is kept. It is rounded to 3 decimals and
             // clamped to 0.5–30, so 0.12345 becomes 0.5.
-            sekme.aralikXKutusu.Value = (decimal)Math.Clamp(Math.Round(sec.NX > 1 ? sec.AralikXM : proje.Kural.AralikXM, 3), 0.5, 30d);
-            sekme.aralikYKutusu.Value = (decimal)Math.Clamp(Math.Round(sec.NY > 1 ? sec.AralikYM : proje.Kural.AralikYM, 3), 0.5, 30d);
+            sekme.kesitNum1.Value = (decimal)Math.Clamp(Math.Round(sec.NX > 1 ? sec.AralikXM : proje.Kural.AralikXM, 3), 0.5, 30d);
+            sekme.kesitNum2.Value = (decimal)Math.Clamp(Math.Round(sec.NY > 1 ? sec.AralikYM : proje.Kural.AralikYM, 3), 0.5, 30d);
             // The layout is regenerated before the theme and redraws so they see the new piles.
-            sekme.plan.YerlesimUret();
-            sekme.FarkliKazikTemasiniUygula();
-            sekme.tuval.PencereyeSigdir();
-            ((Control)sekme.tuval).Invalidate();
+            sekme.durum.YerlesimUret();
+            sekme.OzetiGuncelle();
+            sekme.planTuvali.PencereyeSigdir();
+            ((Control)sekme.planTuvali).Invalidate();
             sekme.kesitTuvali.Invalidate();
-            ((Control)sekme.etiketBilgi).Text = ahl.akr.ahi() + sec.Satir + ahl.akr.KE() + (sekme.plan.SonNotlar.Count > 0 ? sekme.plan.SonNotlar[0] : ahl.akr.ahJ());
+            ((Control)sekme.planDurumEtiketi).Text = ahl.akr.ahi() + sec.Satir + ahl.akr.KE() + (sekme.durum.SonNotlar.Count > 0 ? sekme.durum.SonNotlar[0] : ahl.akr.ahJ());
             // Only the apply path sets OK. The cancel handler closes without it.
             pencere!.DialogResult = DialogResult.OK;
             pencere.Close();
@@ -243,7 +243,7 @@ public sealed partial class KazikPlanSekmesi : UserControl
             return;
         }
 
-        e.Value = KazikPlanSekmesi.OrnekDepoOgesiKurtar(o);
+        e.Value = Enum.TryParse(o, out KazikTipi tip) ? tip.Ad() : o;
     }
 
     private static void DepoOgeTipiYolGuncelle(object? sender, ListControlConvertEventArgs e)

@@ -281,20 +281,20 @@ public sealed partial class KazikPlanSekmesi : UserControl
             kontrol.Visible = false;
         }
 
-        YerlesimiDuzenle();
+        BolucuKonumlariniAyarla(this, EventArgs.Empty);
 
         // Index 0 relies on the items InitializeComponent already added; an empty list would make
         // this throw.
         urunCb.SelectedIndex = 0;
         urunCb.FormattingEnabled = true;
-        urunCb.Format += UrunBicimle;
+        urunCb.Format += FarkliDepoOgeOtomatik;
         foreach (var sinif in Beton.Siniflar)
         {
             sinifCb.Items.Add(sinif);
         }
 
         sinifCb.SelectedItem = Varsayilanlar.MalzemeKalitesi;
-        sinifCb.SelectedIndexChanged += SinifSecimDegisti;
+        sinifCb.SelectedIndexChanged += FarkliKazikTemasiNumuneSecimiDegisti;
         foreach (var hazir in CelikSinifleri.Adlar)
         {
             donatiSinifCb.Items.Add(hazir);
@@ -304,16 +304,16 @@ public sealed partial class KazikPlanSekmesi : UserControl
         // first preset. With no presets, index 0 is "Elle Gir" itself.
         donatiSinifCb.Items.Add("Elle Gir");
         donatiSinifCb.SelectedIndex = 0;
-        donatiSinifCb.SelectedIndexChanged += DonatiSinifiDegisti;
+        donatiSinifCb.SelectedIndexChanged += OrnekCikisYerleriOneri;
 
         // The selection-changed handlers here and below are attached only after each combo box
         // already has its starting selection, so filling the lists and choosing defaults runs no
         // handler during construction. Moving a subscription above its default selection would run
         // that handler before the rest of the control is set up.
-        urunCb.SelectedIndexChanged += UrunDegisti;
-        anaCapNum.ValueChanged += DiziOzetiGuncelle;
-        yatayOlusturChk.CheckedChanged += YatayOlusturDegisti;
-        gizliNum2.ValueChanged += GizliDegerDegisti;
+        urunCb.SelectedIndexChanged += OrnekIcinCikisYerleriniSil;
+        anaCapNum.ValueChanged += FarkliKazikTemasiOrnegiRenginiSecimiDegisti;
+        yatayOlusturChk.CheckedChanged += FarkliKazikTemasiArkaPlanPikselAraligiSecimiDegisti;
+        gizliNum2.ValueChanged += OrnekMeshBoyutSecimi;
 
         foreach (var hazir in CelikSinifleri.Adlar)
         {
@@ -328,40 +328,40 @@ public sealed partial class KazikPlanSekmesi : UserControl
         {
             if (k is CheckBox cb)
             {
-                cb.CheckedChanged += PasoSecenegiDegisti;
+                cb.CheckedChanged += TasarimKanvasRengiDegisti;
             }
         }
 
-        genisletMaksNum.ValueChanged += GenisletMaksDegisti;
-        yatayToleransNum.ValueChanged += YatayToleransDegisti;
-        etriyeSinifCb.SelectedIndexChanged += EtriyeSinifiDegisti;
-        kritikDonatiTopNum.ValueChanged += KritikDonatiTopDegisti;
+        genisletMaksNum.ValueChanged += TasarimKanvasCizgisiDegisti;
+        yatayToleransNum.ValueChanged += TasarimKanvasYazisiDegisti;
+        etriyeSinifCb.SelectedIndexChanged += TasarimKanvasAyariDegisti;
+        kritikDonatiTopNum.ValueChanged += OrnekKanvasStiliSecimi;
         // sinifCb now has two SelectedIndexChanged handlers. They run in subscription order:
         // SinifSecimDegisti first, then KritikSinifDegisti.
-        sinifCb.SelectedIndexChanged += KritikSinifDegisti;
+        sinifCb.SelectedIndexChanged += TasarımKirmiziKanvasDegisti;
         autoCb.SelectedItem = Secenekler.VarsayilanKazikAutoCAD;
         designerCb.SelectedItem = Secenekler.AutoCADDesigner;
         ekSecimCb.SelectedItem = "Varsayılan";
-        cizimAyarChk.CheckedChanged += CizimAyarOnayDegisti;
+        cizimAyarChk.CheckedChanged += OrnekKatmanAdiSecimi;
 
         foreach (Control k in new Control[] { cizimAyarDeger1Num, cizimAyarDeger2Num })
         {
             // TextChanged on a NumericUpDown fires on every keystroke, before Value is committed
             // on Enter or on leaving the box, so these handlers see typed text ahead of
             // ValueChanged.
-            k.TextChanged += CizimAyarMetniDegisti;
+            k.TextChanged += OrnekDurumSecimiDegisti;
         }
 
-        autoCb.SelectedIndexChanged += AutoSecimDegisti;
-        designerCb.SelectedIndexChanged += DesignerSecimDegisti;
+        autoCb.SelectedIndexChanged += OrnekCizimAyariDegisti;
+        designerCb.SelectedIndexChanged += OrnekCizimGorunumuDegisti;
         // kritikDonatiTopNum is also wired to ValueChanged above, so one edit can reach both
         // KritikDonatiTopMetniDegisti and KritikDonatiTopDegisti.
-        kritikDonatiTopNum.TextChanged += KritikDonatiTopMetniDegisti;
-        KazikSecenekleriniHazirla();
+        kritikDonatiTopNum.TextChanged += OrnekCizimOlcusuDegisti;
+        PlanGridi();
 
         kesitSecimCb.SelectedIndex = 0;
         kesitSecimCb.FormattingEnabled = true;
-        kesitSecimCb.Format += KesitSecimBicimle;
+        kesitSecimCb.Format += DepoOgeTipiYolGuncelle;
         foreach (var dayanak in bzd)
         {
             dayanakCb.Items.Add(dayanak);
@@ -414,12 +414,12 @@ public sealed partial class KazikPlanSekmesi : UserControl
 
         planTuvali.Bagla(durum);
         kesitTuvali.Durum = durum;
-        planTuvali.DurumMetni += TuvalDurumMetni;
-        planTuvali.HareketEngellendi += TuvalHareketEngellendi;
-        planTuvali.ModelDegisti += TuvalModelDegisti;
-        planTuvali.CizimBitti += TuvalCizimBitti;
-        planTuvali.KenarSecildi += TuvalKenarSecildi;
-        zeminSekmesi.Degisti += ZeminDegistiginde;
+        planTuvali.DurumMetni += OrnekDurumMesaji;
+        planTuvali.HareketEngellendi += OrnekAdimMesaji;
+        planTuvali.ModelDegisti += OrnekYerlesimDegisti;
+        planTuvali.CizimBitti += OrnekSonucDegisti;
+        planTuvali.KenarSecildi += OrnekVarsayilanOlcektYenilendi;
+        zeminSekmesi.Degisti += OrnekTuvalYenilendi;
     }
 
     /// <summary>
@@ -431,7 +431,7 @@ public sealed partial class KazikPlanSekmesi : UserControl
     public void ProjeyiBagla(KazikPlanDurumu durum)
     {
         this.durum = durum;
-        this.durum.ProjeNesnesiDegisti += ProjeNesnesiDegistiginde;
+        this.durum.ProjeNesnesiDegisti += OrnekDegisti;
         planTuvali.Bagla(this.durum);
         kesitTuvali.Durum = this.durum;
         zeminSekmesi.Bagla(this.durum);
@@ -501,7 +501,7 @@ public sealed partial class KazikPlanSekmesi : UserControl
 
     private void KaziklariDizClick(object? sender, EventArgs e)
     {
-        KaziklariDiz();
+        YerlesimiKur();
     }
 
     private void CizimiKaldirClick(object? sender, EventArgs e)
@@ -558,7 +558,7 @@ public sealed partial class KazikPlanSekmesi : UserControl
 
     private void AlaniDondurClick(object? sender, EventArgs e)
     {
-        AlaniDondur();
+        AlaniTuvaldenAl();
     }
 
     private void KaziklariDogrulaClick(object? sender, EventArgs e)
@@ -586,17 +586,17 @@ public sealed partial class KazikPlanSekmesi : UserControl
 
     private void IceAktarClick(object? sender, EventArgs e)
     {
-        IceAktar();
+        AlaniCiziftenAl();
     }
 
     private void RaporuGosterClick(object? sender, EventArgs e)
     {
-        RaporuGoster();
+        DonatiUygulamasiniGoster();
     }
 
     private void OzellikleriUygulaClick(object? sender, EventArgs e)
     {
-        OzellikleriUygula();
+        SeciliKaziklaraOlcuUygula();
     }
 
     private void KaziklariNumaralaClick(object? sender, EventArgs e)
@@ -606,23 +606,23 @@ public sealed partial class KazikPlanSekmesi : UserControl
 
     private void SolaKaydirClick(object? sender, EventArgs e)
     {
-        SecilenleriKaydir(-1, 0);
+        KazikTasi(-1, 0);
     }
 
     private void YukariKaydirClick(object? sender, EventArgs e)
     {
         // Up passes +1 on y, so plan y grows upward, the opposite of screen coordinates.
-        SecilenleriKaydir(0, 1);
+        KazikTasi(0, 1);
     }
 
     private void AsagiKaydirClick(object? sender, EventArgs e)
     {
-        SecilenleriKaydir(0, -1);
+        KazikTasi(0, -1);
     }
 
     private void SagaKaydirClick(object? sender, EventArgs e)
     {
-        SecilenleriKaydir(1, 0);
+        KazikTasi(1, 0);
     }
 
     private void KaziklariHizalaClick(object? sender, EventArgs e)

@@ -42,9 +42,9 @@ public sealed partial class ZeminSekmesi : UserControl
 
     {
 
-        "UcaDerinligi","DurumSecimi","CuKpa","PhiDerece",
+        "UcaDerinligi","durum","c","phi",
 
-        "PyModeli","Sivilasmis","NegatifSurtunme"
+        "py_model","sivilasmis","negatif_surtunme"
 
     };
 
@@ -70,7 +70,7 @@ public sealed partial class ZeminSekmesi : UserControl
 
         // The bottom grid gets its own read-only copy of Tür so each row can be identified;
         // UstTabloHucreDegisti keeps it in step.
-        DataGridViewColumn tur = KolonOlustur("Tür", ZeminSatiri.Sutunlar[0].Item2);
+        DataGridViewColumn tur = KolonOlustur("ad", ZeminSatiri.Sutunlar[0].Item2);
 
         tur.ReadOnly = true;
 
@@ -546,14 +546,14 @@ public sealed partial class ZeminSekmesi : UserControl
 
         string kol = ustTablo.Columns[e.ColumnIndex].Name;
 
-        if (kol == "Tür" || kol == "SivilasmaKaynagi")
+        if (kol == "ad" || kol == "SivilasmaKaynagi")
 
         {
 
             // The flag stops AltTabloHucreDegisti from copying the value straight back.
             eslemeSuruyor = true;
 
-            try { altTablo.Rows[e.RowIndex].Cells["Tür"].Value = ustTablo.Rows[e.RowIndex].Cells["Tür"].Value; }
+            try { altTablo.Rows[e.RowIndex].Cells["ad"].Value = ustTablo.Rows[e.RowIndex].Cells["ad"].Value; }
 
             finally { eslemeSuruyor = false; }
 
@@ -579,7 +579,7 @@ public sealed partial class ZeminSekmesi : UserControl
 
         string kol = altTablo.Columns[e.ColumnIndex].Name;
 
-        if (kol == "Tür")
+        if (kol == "ad")
 
         {
 
@@ -693,7 +693,7 @@ public sealed partial class ZeminSekmesi : UserControl
 
         }
 
-        else if (ad == "DurumSecimi")
+        else if (ad == "durum")
 
         {
 
@@ -709,7 +709,7 @@ public sealed partial class ZeminSekmesi : UserControl
 
         }
 
-        else if (ad == "PyModeli")
+        else if (ad == "py_model")
 
         {
 
@@ -725,13 +725,13 @@ public sealed partial class ZeminSekmesi : UserControl
 
         }
 
-        else if (ad == "Sivilasmis" || ad == "NegatifSurtunme")
+        else if (ad == "sivilasmis" || ad == "negatif_surtunme")
 
         {
 
             // The Sıvılaşmış box is read-only in the grid; its value comes from the profile and is
             // written back as it is.
-            k = new DataGridViewCheckBoxColumn { ReadOnly = ad == "Sivilasmis" };
+            k = new DataGridViewCheckBoxColumn { ReadOnly = ad == "sivilasmis" };
 
         }
 
@@ -745,11 +745,11 @@ public sealed partial class ZeminSekmesi : UserControl
 
         k.Name = ad;
 
-        k.HeaderText = BaslikMetni(ad == "Sivilasmis" ? baslik + " (Sıvılaşmış)" : baslik);
+        k.HeaderText = BaslikMetni(ad == "sivilasmis" ? baslik + " (Sıvılaşmış)" : baslik);
 
-        k.MinimumWidth = ad == "Tür" ? 110 : ad == "DurumSecimi" ? 170 : ad == "PyModeli" ? 200 : ad == "SivilasmaKaynagi" ? 70 : 58;
+        k.MinimumWidth = ad == "ad" ? 110 : ad == "durum" ? 170 : ad == "py_model" ? 200 : ad == "SivilasmaKaynagi" ? 70 : 58;
 
-        k.FillWeight = ad == "Tür" ? 150 : ad == "DurumSecimi" ? 190 : ad == "PyModeli" ? 230 : 60;
+        k.FillWeight = ad == "ad" ? 150 : ad == "durum" ? 190 : ad == "py_model" ? 230 : 60;
 
         return k;
 

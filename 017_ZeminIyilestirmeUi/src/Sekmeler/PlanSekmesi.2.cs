@@ -37,7 +37,7 @@ public sealed partial class PlanSekmesi : UserControl
         TazeleTumu();
         Guncelle();
         alanEtiketi8.Text = string.Join(Dil.Bolucu(), z.Notlar);
-        AlanDegisti?.Invoke(this, EventArgs.Empty);
+        ProjeDegisti?.Invoke(this, EventArgs.Empty);
     }
 
     /// <summary>Şablon kapısı (D3 #G17): "Kolonlardan Tahmin Et" / "Manuel Şablon".</summary>
@@ -52,7 +52,7 @@ public sealed partial class PlanSekmesi : UserControl
         tuval.PencereyeSigdir();
         TazeleTumu();
         Guncelle();
-        AlanDegisti?.Invoke(this, EventArgs.Empty);
+        ProjeDegisti?.Invoke(this, EventArgs.Empty);
     }
 
     /// <summary>
@@ -92,7 +92,7 @@ public sealed partial class PlanSekmesi : UserControl
         tuval.PencereyeSigdir();
         TazeleTumu();
         Guncelle();
-        AlanDegisti?.Invoke(this, EventArgs.Empty);
+        ProjeDegisti?.Invoke(this, EventArgs.Empty);
     }
 
     /// <summary>
@@ -123,7 +123,7 @@ public sealed partial class PlanSekmesi : UserControl
         durum.KullanilabilirAlaniTazele();
         TazeleTumu();
         Guncelle();
-        AlanDegisti?.Invoke(this, EventArgs.Empty);
+        ProjeDegisti?.Invoke(this, EventArgs.Empty);
     }
 
     #endregion
@@ -183,7 +183,7 @@ public sealed partial class PlanSekmesi : UserControl
         // the geometry changes.
         KuralParametreleriniOku();
         Guncelle();
-        AlanDegisti?.Invoke(this, EventArgs.Empty);
+        ProjeDegisti?.Invoke(this, EventArgs.Empty);
     }
 
     #endregion
@@ -343,7 +343,7 @@ public sealed partial class PlanSekmesi : UserControl
         }
         durum.KuraliSec(durum.Proje.Kurallar[0].No, false);
         tuval.Yenile();
-        SecimiGoster();
+        ElemanListesiniTazele();
     }
 
     /// <summary>Değeri kutunun sınırları içine kırparak yazar.</summary>
@@ -554,7 +554,7 @@ public sealed partial class PlanSekmesi : UserControl
         ElemanListesiniTazele();
         Guncelle();
         tuval.Yenile();
-        AlanDegisti?.Invoke(this, EventArgs.Empty);
+        ProjeDegisti?.Invoke(this, EventArgs.Empty);
         OfsetSonucu sonuc = alan.KullanilabilirAlan();
         // The net area is reported as 0 when the offset polygon is invalid or has fewer than 3
         // corners.
@@ -677,7 +677,7 @@ public sealed partial class PlanSekmesi : UserControl
         ElemanListesiniTazele();
         Guncelle();
         tuval.Yenile();
-        AlanDegisti?.Invoke(this, EventArgs.Empty);
+        ProjeDegisti?.Invoke(this, EventArgs.Empty);
         _kurallarModDegisiyor = false;
         KuralModuDurumuGoster();
     }

@@ -18,7 +18,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler;
 
 public sealed partial class PlanSekmesi : UserControl
 {
-    private void L()
+    private void KoordinataTasi()
     {
         // Moving to typed coordinates needs exactly one selected column.
         if (durum.SeciliKolonlar.Count != 1)
@@ -39,13 +39,13 @@ public sealed partial class PlanSekmesi : UserControl
             Mesaj.Show(this, denetim.Sebep, ua.vw.Ip(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
             return;
         }
-        n();
-        P();
+        Guncelle();
+        KesitiTazele();
         tuval.Yenile();
         ProjeDegisti?.Invoke(this, EventArgs.Empty);
     }
 
-    private void l()
+    private void SihirbazUygula()
     {
         if (!durum.Proje.Alan.Var || !durum.Proje.Zemin.Var)
         {
@@ -79,8 +79,8 @@ public sealed partial class PlanSekmesi : UserControl
         {
             durum.Proje.Kurallar[0].YasakNoktalar.Clear();
         }
-        K();
-        G();
+        KuraliUygula();
+        KurallariAl();
         // The diameter is stored in metres and shown ×100, so 0.6 becomes 60.
         kenarBandi.Text = OrtakDil.K(ua.vw.IR(), ZiDil.C(YontemAdlari.Ad(sihirbaz.Girdi.Yontem)), sihirbaz.Girdi.CapM * 100.0, aralik);
         SihirbazUygulandi?.Invoke(this, EventArgs.Empty);
@@ -93,7 +93,7 @@ public sealed partial class PlanSekmesi : UserControl
         {
             List<Nk> noktalar = new();
             noktalar.AddRange(durum.Proje.Alan.Koseler);
-            noktalar.AddRange(durum.Proje.Kolonlar.Select(kolon => kolon.Merkez));
+            noktalar.AddRange(durum.Proje.Kolonlar.Select(kolon => kolon.Nokta));
             // Height follows the site's aspect at a fixed width of 2200. For example, a 40 m by 20
             // m box gives 0.5 and a height of 1100. With fewer than two points the ratio stays
             // 0.66, giving 1452.
@@ -108,7 +108,7 @@ public sealed partial class PlanSekmesi : UserControl
                 oran = Math.Clamp(Math.Max(1e-6, maxY - minY) / genislik, 0.3, 2.5);
             }
             int yukseklik = (int)Math.Clamp(2200.0 * oran, 700.0, 3200.0);
-            using PlanTuvali tuval = new()
+            using PlanTuvali cizici = new()
             {
                 Size = new Size(2200, yukseklik),
                 SaltOkunur = true,
@@ -117,11 +117,11 @@ public sealed partial class PlanSekmesi : UserControl
                 IzgaraGoster = false,
                 CekmeGoster = tuval.CekmeGoster
             };
-            tuval.Bagla(durum);
+            cizici.Bagla(durum);
             // The fit runs after binding, so it measures the bound project.
-            tuval.PencereyeSigdir();
+            cizici.PencereyeSigdir();
             using Bitmap bitmap = new(2200, yukseklik);
-            tuval.DrawToBitmap(bitmap, new Rectangle(0, 0, 2200, yukseklik));
+            cizici.DrawToBitmap(bitmap, new Rectangle(0, 0, 2200, yukseklik));
             using MemoryStream akim = new();
             bitmap.Save(akim, ImageFormat.Png);
             return akim.ToArray();
@@ -150,13 +150,13 @@ public sealed partial class PlanSekmesi : UserControl
         catch { return null; }
     }
 
-    private void M()
+    private void YerlesimiTemizle()
     {
         ProjeModeli proje = durum.Proje;
         // These counts are taken before clearing, so the summary reports what was removed. After a
         // Yes, Kurallar.Count in that summary is already zero.
-        int eldeSayisi = proje.Kolonlar.Count(kolon => kolon.Elde);
-        int digerSayisi = proje.Kolonlar.Count(kolon => !kolon.Elde);
+        int eldeSayisi = proje.Kolonlar.Count(kolon => kolon.ElleTasindi);
+        int digerSayisi = proje.Kolonlar.Count(kolon => !kolon.ElleTasindi);
         int yasakSayisi = proje.Kurallar.Sum(kural => kural.YasakNoktalar.Count);
         // With no columns and no rules there is nothing to clear, so no question is asked and no
         // snapshot is taken.
@@ -177,14 +177,14 @@ public sealed partial class PlanSekmesi : UserControl
         if (cevap == DialogResult.Yes) { proje.Kurallar.Clear(); }
         durum.SecimiTemizle();
         TazeleTumu();
-        P();
+        KesitiTazele();
         kenarBandi.Text = cevap == DialogResult.Yes
             ? $"{ua.vw.IX()}{eldeSayisi + digerSayisi}{ua.vw.Ix()}{proje.Kurallar.Count}{ua.vw.IY()}{yasakSayisi}{ua.vw.Iw()}"
             : $"{ua.vw.IV()}{eldeSayisi + digerSayisi}{ua.vw.Iv()}{proje.Kurallar.Count}{ua.vw.IW()}{yasakSayisi}{ua.vw.Iw()}";
         ProjeDegisti?.Invoke(this, EventArgs.Empty);
     }
 
-    private void m()
+    private void IclerdekiBoslugaKapat()
     {
         // Only the first rule is considered.
         YerlesimKurali? kural = durum.Proje.Kurallar.Count > 0 ? durum.Proje.Kurallar[0] : null;
@@ -200,13 +200,13 @@ public sealed partial class PlanSekmesi : UserControl
         ProjeDegisti?.Invoke(this, EventArgs.Empty);
     }
 
-    private void N()
+    private void SecilenleriSil()
     {
         int silinen = durum.SecilenleriSil();
         // When nothing was deleted, no refresh or event follows.
         if (silinen == 0) { return; }
         kenarBandi.Text = OrtakDil.K(ua.vw.Iz(), silinen);
-        n(); P(); tuval.Yenile();
+        Guncelle(); KesitiTazele(); tuval.Yenile();
         ProjeDegisti?.Invoke(this, EventArgs.Empty);
     }
 
@@ -216,27 +216,27 @@ public sealed partial class PlanSekmesi : UserControl
         // the refresh calls below.
         sayisalAyarlariGuncelleniyor = true;
         TemelGeometrisi temel = durum.Proje.Temel;
-        A(ayar3, temel.AraziKotuM);
-        A(ayar1, temel.TemelAltKotuM);
-        A(ayar2, temel.GomulmeDerinligiM);
-        A(ayar4, temel.TemelKalinligiM);
+        OndalikAyarla(ayar3, temel.AraziKotuM);
+        OndalikAyarla(ayar1, temel.TemelAltKotuM);
+        OndalikAyarla(ayar2, temel.GomulmeDerinligiM);
+        OndalikAyarla(ayar4, temel.TemelKalinligiM);
         yerlesimSecenegi1.Checked = temel.BodrumVar;
-        A(ayar9, temel.BodrumKatYuksekligiM);
-        A(ayar10, temel.BodrumKatAdedi);
-        A(ayar5, temel.AmpatmanSolM);
-        A(ayar6, temel.AmpatmanSagM);
-        A(ayar7, temel.AmpatmanUzunKenarM);
-        A(ayar8, temel.AmpatmanKisaKenarM);
+        OndalikAyarla(ayar9, temel.BodrumKatYuksekligiM);
+        OndalikAyarla(ayar10, temel.BodrumKatAdedi);
+        OndalikAyarla(ayar5, temel.AmpatmanSolM);
+        OndalikAyarla(ayar6, temel.AmpatmanSagM);
+        OndalikAyarla(ayar7, temel.AmpatmanUzunKenarM);
+        OndalikAyarla(ayar8, temel.AmpatmanKisaKenarM);
         yerlesimSecenegi2.Checked = temel.DolguVar;
-        A(ayar11, temel.DolguKalinligiM);
+        OndalikAyarla(ayar11, temel.DolguKalinligiM);
         // This depends on the combo items being in the same order as the DolguYerlesim values.
         hucreKipi.SelectedIndex = (int)temel.DolguYerlesim;
         hucreKipi.Enabled = temel.DolguVar;
         yerlesimSecenegi3.Checked = temel.GeotekstilVar;
-        A(ayar12, temel.GeotekstilCekmeKnM);
+        OndalikAyarla(ayar12, temel.GeotekstilCekmeKnM);
         yerlesimSecenegi4.Checked = temel.GeogridVar;
-        A(ayar13, temel.GeogridKatAdedi);
-        A(ayar14, temel.GeogridCekmeKnM);
+        OndalikAyarla(ayar13, temel.GeogridKatAdedi);
+        OndalikAyarla(ayar14, temel.GeogridCekmeKnM);
         // Reinforcement options need fill, and their strength and layer fields also need their own
         // checkbox.
         yerlesimSecenegi3.Enabled = temel.DolguVar;
@@ -252,48 +252,48 @@ public sealed partial class PlanSekmesi : UserControl
         ayar8.Enabled = temel.BodrumVar;
         ayar11.Enabled = temel.DolguVar;
         sayisalAyarlariGuncelleniyor = false;
-        h();
-        G();
-        n();
+        TipListesiniKur();
+        KurallariAl();
+        Guncelle();
         tuval.Yenile();
     }
 
-    private void n()
+    private void Guncelle()
     {
-        h();
-        A();
+        TipListesiniKur();
+        KenarTablosunuTazele();
         alanEtiketi2.Text = durum.HamCizim is not null
             ? $"{durum.Proje.CizimDosyasi}{ua.vw.Bl()}{durum.CizimDogrulari.Count}{ua.vw.iA()}{CizimBirimiUzantilari.Ad(durum.Proje.CizimBirimi)}"
             : ua.vw.ia();
         TemelAlani alan = durum.Proje.Alan;
-        alanEtiketi5.Text = !alan.Var ? ua.vw.iB() : $"{alan.Koseler.Count}{ua.vw.ib()}{alan.AlanM2.ToString(ua.vw.aA())}{ua.vw.Cn()}{alan.CevreM.ToString(ua.vw.aA())}{ua.vw.iC()}{ua.vw.ic()}{A(alan.Kaynak)}";
+        alanEtiketi5.Text = !alan.Var ? ua.vw.iB() : $"{alan.Koseler.Count}{ua.vw.ib()}{alan.AlanM2.ToString(ua.vw.aA())}{ua.vw.Cn()}{alan.CevreM.ToString(ua.vw.aA())}{ua.vw.iC()}{ua.vw.ic()}{KaynakAdi(alan.Kaynak)}";
         List<string> uyarilar = alan.TasirmaUyarilari();
         alanEtiketi8.Text = uyarilar.Count == 0 ? string.Empty : string.Join(ua.vw.Bl(), uyarilar);
-        O();
-        o();
+        ElemanListesiniTazele();
+        KipDugmeleriniTazele();
     }
 
-    private static string A(AlanKaynagi kaynak) => kaynak switch
+    private static string KaynakAdi(AlanKaynagi kaynak) => kaynak switch
     {
-        AlanKaynagi.Elle => ua.vw.iD(),
-        AlanKaynagi.DwgKesisim => ua.vw.id(),
-        AlanKaynagi.DwgDis => ua.vw.iE(),
-        AlanKaynagi.DwgIc => ua.vw.ie(),
+        AlanKaynagi.ElleKoordinat => ua.vw.iD(),
+        AlanKaynagi.Cizimden => ua.vw.id(),
+        AlanKaynagi.Dikdortgen => ua.vw.iE(),
+        AlanKaynagi.Daire => ua.vw.ie(),
         _ => ua.vw.iF()
     };
 
-    private void O()
+    private void ElemanListesiniTazele()
     {
         ProjeModeli proje = durum.Proje;
         // A usable-area polygon needs at least three vertices, otherwise the site area is used.
         double kullanilabilirAlan = durum.KullanilabilirAlan.Count >= 3 ? Geometri.Alan(durum.KullanilabilirAlan) : proje.Alan.AlanM2;
         // Footprint coverage in percent: 50 m² of footprints over 200 m² gives 25. A near-zero
         // area gives 0.
-        double oran = kullanilabilirAlan > 1e-9 ? proje.Kolonlar.Sum(kolon => kolon.EtekAlanM2) / kullanilabilirAlan * 100.0 : 0;
+        double oran = kullanilabilirAlan > 1e-9 ? proje.Kolonlar.Sum(kolon => kolon.AlanM2) / kullanilabilirAlan * 100.0 : 0;
         gorunumEtiketi5.Text = OrtakDil.K(ua.vw.@if(), proje.Kolonlar.Count, proje.ToplamImalatBoyuM, proje.ToplamDelgiBoyuM, proje.ToplamHacimM3, kullanilabilirAlan, oran, durum.SeciliKolonlar.Count);
     }
 
-    private void o()
+    private void KipDugmeleriniTazele()
     {
         bool cizgiSecKipi = tuval.Kip == TuvalKipi.CizgiSec;
         alanDugmesi4.BackColor = cizgiSecKipi ? Tema.Vurgu : Tema.Yuzey;
@@ -305,5 +305,5 @@ public sealed partial class PlanSekmesi : UserControl
         alanDugmesi9.Text = elleCizKipi ? ua.vw.iH() : ua.vw.Ia();
     }
 
-    private void P() { kesit.SahneyiAyarla(durum.Kesit()); }
+    private void KesitiTazele() { kesit.SahneyiAyarla(durum.Kesit()); }
 }

@@ -559,7 +559,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             alanDugmesi1.Name = ua.vw.iP();
             alanDugmesi1.Size = new Size(150, 28);
             alanDugmesi1.TabIndex = 1;
-            alanDugmesi1.Click += genelSolButon1_Click;
+            alanDugmesi1.Click += DxfAc_Click;
 
             alanDugmesi2.Text = ua.vw.ip();
             alanDugmesi2.FlatStyle = FlatStyle.Flat;
@@ -574,7 +574,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             alanDugmesi2.Name = ua.vw.iQ();
             alanDugmesi2.Size = new Size(150, 28);
             alanDugmesi2.TabIndex = 2;
-            alanDugmesi2.Click += genelSolButon2_Click;
+            alanDugmesi2.Click += BirimDegistir_Click;
 
             alanDugmesi3.Text = ua.vw.iq();
             alanDugmesi3.FlatStyle = FlatStyle.Flat;
@@ -589,7 +589,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             alanDugmesi3.Name = ua.vw.iR();
             alanDugmesi3.Size = new Size(150, 28);
             alanDugmesi3.TabIndex = 3;
-            alanDugmesi3.Click += genelSolButon3_Click;
+            alanDugmesi3.Click += CizimKaldir_Click;
 
             // No Text is set here, so this label starts blank. With AutoSize off it keeps its 296
             // x 34 box, wraps longer text and cuts off whatever doesn't fit.
@@ -624,7 +624,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             alanDugmesi4.Name = ua.vw.iT();
             alanDugmesi4.Size = new Size(150, 28);
             alanDugmesi4.TabIndex = 6;
-            alanDugmesi4.Click += genelSolButon4_Click;
+            alanDugmesi4.Click += KenarSec_Click;
 
             alanDugmesi5.Text = ua.vw.it();
             alanDugmesi5.FlatStyle = FlatStyle.Flat;
@@ -641,7 +641,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             alanDugmesi5.Name = ua.vw.iU();
             alanDugmesi5.Size = new Size(150, 28);
             alanDugmesi5.TabIndex = 7;
-            alanDugmesi5.Click += genelSolButon5_Click;
+            alanDugmesi5.Click += KenarlariOlustur_Click;
 
             alanDugmesi6.Text = ua.vw.iu();
             alanDugmesi6.FlatStyle = FlatStyle.Flat;
@@ -656,7 +656,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             alanDugmesi6.Name = ua.vw.iV();
             alanDugmesi6.Size = new Size(150, 28);
             alanDugmesi6.TabIndex = 8;
-            alanDugmesi6.Click += genelSolButon6_Click;
+            alanDugmesi6.Click += TipYukari_Click;
 
             alanDugmesi7.Text = ua.vw.iv();
             alanDugmesi7.FlatStyle = FlatStyle.Flat;
@@ -671,7 +671,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             alanDugmesi7.Name = ua.vw.iW();
             alanDugmesi7.Size = new Size(150, 28);
             alanDugmesi7.TabIndex = 9;
-            alanDugmesi7.Click += genelSolButon7_Click;
+            alanDugmesi7.Click += TipAsagi_Click;
 
             alanDugmesi8.Text = ua.vw.iw();
             alanDugmesi8.FlatStyle = FlatStyle.Flat;
@@ -686,7 +686,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             alanDugmesi8.Name = ua.vw.iX();
             alanDugmesi8.Size = new Size(150, 28);
             alanDugmesi8.TabIndex = 10;
-            alanDugmesi8.Click += genelSolButon8_Click;
+            alanDugmesi8.Click += KoseGiris_Click;
 
             alanDugmesi9.Text = ua.vw.Ia();
             alanDugmesi9.FlatStyle = FlatStyle.Flat;
@@ -701,7 +701,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             alanDugmesi9.Name = ua.vw.ix();
             alanDugmesi9.Size = new Size(150, 28);
             alanDugmesi9.TabIndex = 11;
-            alanDugmesi9.Click += genelSolButon9_Click;
+            alanDugmesi9.Click += NumIzinKapat_Click;
 
             alanSecenegi.Text = ua.vw.iY();
             alanSecenegi.AutoSize = true;
@@ -740,7 +740,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             alanDugmesi10.Name = ua.vw.JA();
             alanDugmesi10.Size = new Size(150, 28);
             alanDugmesi10.TabIndex = 14;
-            alanDugmesi10.Click += genelSolButon10_Click;
+            alanDugmesi10.Click += KenarlariSifirla_Click;
 
             alanEtiketi5.AutoSize = false;
             alanEtiketi5.ForeColor = Color.FromArgb(118, 126, 136);
@@ -794,7 +794,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             alanDugmesi11.Name = ua.vw.JD();
             alanDugmesi11.Size = new Size(150, 28);
             alanDugmesi11.TabIndex = 1;
-            alanDugmesi11.Click += genelOrtaButon1_Click;
+            alanDugmesi11.Click += KenarSecKipi_Click;
 
             // Each value row is a plain 300 x 27 panel with absolute child positions. The label
             // spans x 0–138, the value box x 142–220, and the unit label x 224–264, so everything
@@ -853,7 +853,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             // buttons in this tab.
             alanDugmesi12.Size = new Size(190, 28);
             alanDugmesi12.TabIndex = 3;
-            alanDugmesi12.Click += genelOrtaButon2_Click;
+            alanDugmesi12.Click += NumSiniriGeri_Click;
 
             alanSatiri2.Controls.Add(alanAdi2);
             alanSatiri2.Controls.Add(alanSayisi2);
@@ -904,7 +904,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             alanDugmesi13.Name = ua.vw.JK();
             alanDugmesi13.Size = new Size(190, 28);
             alanDugmesi13.TabIndex = 5;
-            alanDugmesi13.Click += genelOrtaButon3_Click;
+            alanDugmesi13.Click += NumSiniriIleri_Click;
 
             alanEtiketi7.AutoSize = false;
             alanEtiketi7.Text = ua.vw.Jk();
@@ -1128,9 +1128,9 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             ayar1.Size = new Size(78, 23);
             ayar1.TabIndex = 1;
             // The handler is subscribed only after Value is set to -3, so assigning the starting
-            // value does not call ikinciSolUstGirdi_Changed; every later change does. All inputs
+            // value does not call TemelGirdisiDegisti; every later change does. All inputs
             // in the upper part of this flow route to that one handler.
-            ayar1.ValueChanged += ikinciSolUstGirdi_Changed;
+            ayar1.ValueChanged += TemelGirdisiDegisti;
 
             ayarBirimi1.Text = ua.vw.EN();
             ayarBirimi1.Font = new Font(ua.vw.K(), 8f);
@@ -1167,7 +1167,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             ayar2.Name = ua.vw.Jx();
             ayar2.Size = new Size(78, 23);
             ayar2.TabIndex = 1;
-            ayar2.ValueChanged += ikinciSolUstGirdi_Changed;
+            ayar2.ValueChanged += TemelGirdisiDegisti;
 
             ayarBirimi2.Text = ua.vw.EN();
             ayarBirimi2.Font = new Font(ua.vw.K(), 8f);
@@ -1194,7 +1194,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             ayarAdi3.TabIndex = 0;
 
             // This control is disabled and has no ValueChanged handler. The user sees its value
-            // but cannot edit it, and changes made by code do not call ikinciSolUstGirdi_Changed.
+            // but cannot edit it, and changes made by code do not call TemelGirdisiDegisti.
             ayar3.Enabled = false;
             ayar3.DecimalPlaces = 2;
             ayar3.Minimum = -200m;
@@ -1246,7 +1246,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             ayar4.Name = ua.vw.jc();
             ayar4.Size = new Size(78, 23);
             ayar4.TabIndex = 1;
-            ayar4.ValueChanged += ikinciSolUstGirdi_Changed;
+            ayar4.ValueChanged += TemelGirdisiDegisti;
 
             ayarBirimi4.Text = ua.vw.EN();
             ayarBirimi4.Font = new Font(ua.vw.K(), 8f);
@@ -1256,14 +1256,14 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             ayarBirimi4.Size = new Size(40, 23);
             ayarBirimi4.TabIndex = 2;
 
-            // This box starts unchecked, and every toggle calls ikinciSolUstGirdi_Changed.
+            // This box starts unchecked, and every toggle calls TemelGirdisiDegisti.
             yerlesimSecenegi1.Text = ua.vw.jd();
             yerlesimSecenegi1.AutoSize = true;
             yerlesimSecenegi1.Location = new Point(8, 0);
             yerlesimSecenegi1.Name = ua.vw.jE();
             yerlesimSecenegi1.Size = new Size(150, 19);
             yerlesimSecenegi1.TabIndex = 5;
-            yerlesimSecenegi1.CheckedChanged += ikinciSolUstGirdi_Changed;
+            yerlesimSecenegi1.CheckedChanged += TemelGirdisiDegisti;
 
             ayarSatiri5.Controls.Add(ayarAdi5);
             ayarSatiri5.Controls.Add(ayar5);
@@ -1295,7 +1295,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             ayar5.Name = ua.vw.jG();
             ayar5.Size = new Size(78, 23);
             ayar5.TabIndex = 1;
-            ayar5.ValueChanged += ikinciSolUstGirdi_Changed;
+            ayar5.ValueChanged += TemelGirdisiDegisti;
 
             ayarBirimi5.Text = ua.vw.EN();
             ayarBirimi5.Font = new Font(ua.vw.K(), 8f);
@@ -1331,7 +1331,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             ayar6.Name = ua.vw.ji();
             ayar6.Size = new Size(78, 23);
             ayar6.TabIndex = 1;
-            ayar6.ValueChanged += ikinciSolUstGirdi_Changed;
+            ayar6.ValueChanged += TemelGirdisiDegisti;
 
             ayarBirimi6.Text = ua.vw.EN();
             ayarBirimi6.Font = new Font(ua.vw.K(), 8f);
@@ -1367,7 +1367,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             ayar7.Name = ua.vw.jL();
             ayar7.Size = new Size(78, 23);
             ayar7.TabIndex = 1;
-            ayar7.ValueChanged += ikinciSolUstGirdi_Changed;
+            ayar7.ValueChanged += TemelGirdisiDegisti;
 
             ayarBirimi7.Text = ua.vw.EN();
             ayarBirimi7.Font = new Font(ua.vw.K(), 8f);
@@ -1403,7 +1403,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             ayar8.Name = ua.vw.jn();
             ayar8.Size = new Size(78, 23);
             ayar8.TabIndex = 1;
-            ayar8.ValueChanged += ikinciSolUstGirdi_Changed;
+            ayar8.ValueChanged += TemelGirdisiDegisti;
 
             ayarBirimi8.Text = ua.vw.EN();
             ayarBirimi8.Font = new Font(ua.vw.K(), 8f);
@@ -1442,7 +1442,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             ayar9.Name = ua.vw.jQ();
             ayar9.Size = new Size(78, 23);
             ayar9.TabIndex = 1;
-            ayar9.ValueChanged += ikinciSolUstGirdi_Changed;
+            ayar9.ValueChanged += TemelGirdisiDegisti;
 
             ayarBirimi9.Text = ua.vw.EN();
             ayarBirimi9.Font = new Font(ua.vw.K(), 8f);
@@ -1480,7 +1480,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             ayar10.Name = ua.vw.js();
             ayar10.Size = new Size(78, 23);
             ayar10.TabIndex = 1;
-            ayar10.ValueChanged += ikinciSolUstGirdi_Changed;
+            ayar10.ValueChanged += TemelGirdisiDegisti;
 
             ayarBirimi10.Text = ua.vw.BI();
             ayarBirimi10.Font = new Font(ua.vw.K(), 8f);
@@ -1496,7 +1496,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             yerlesimSecenegi2.Name = ua.vw.jU();
             yerlesimSecenegi2.Size = new Size(150, 19);
             yerlesimSecenegi2.TabIndex = 8;
-            yerlesimSecenegi2.CheckedChanged += ikinciSolUstGirdi_Changed;
+            yerlesimSecenegi2.CheckedChanged += TemelGirdisiDegisti;
 
             ayarSatiri11.Controls.Add(ayarAdi11);
             ayarSatiri11.Controls.Add(ayar11);
@@ -1526,7 +1526,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             ayar11.Name = ua.vw.jW();
             ayar11.Size = new Size(78, 23);
             ayar11.TabIndex = 1;
-            ayar11.ValueChanged += ikinciSolUstGirdi_Changed;
+            ayar11.ValueChanged += TemelGirdisiDegisti;
 
             ayarBirimi11.Text = ua.vw.EN();
             ayarBirimi11.Font = new Font(ua.vw.K(), 8f);
@@ -1558,13 +1558,13 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             hucreKipi.Items.AddRange(new object[] { ua.vw.jy(), ua.vw.jZ() });
             // SelectedIndex is set after AddRange because on an empty list index 0 would throw
             // ArgumentOutOfRangeException. It is also set before the handler is subscribed, so
-            // this starting choice does not call ikinciSolUstGirdi_Changed.
+            // this starting choice does not call TemelGirdisiDegisti.
             hucreKipi.SelectedIndex = 0;
             hucreKipi.Location = new Point(142, 2);
             hucreKipi.Name = ua.vw.jz();
             hucreKipi.Size = new Size(200, 23);
             hucreKipi.TabIndex = 1;
-            hucreKipi.SelectedIndexChanged += ikinciSolUstGirdi_Changed;
+            hucreKipi.SelectedIndexChanged += TemelGirdisiDegisti;
 
             hucreKipiBirimi.Text = ua.vw.BI();
             hucreKipiBirimi.Font = new Font(ua.vw.K(), 8f);
@@ -1580,7 +1580,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             yerlesimSecenegi3.Name = ua.vw.KB();
             yerlesimSecenegi3.Size = new Size(150, 19);
             yerlesimSecenegi3.TabIndex = 11;
-            yerlesimSecenegi3.CheckedChanged += ikinciSolUstGirdi_Changed;
+            yerlesimSecenegi3.CheckedChanged += TemelGirdisiDegisti;
 
             ayarSatiri12.Controls.Add(ayarAdi12);
             ayarSatiri12.Controls.Add(ayar12);
@@ -1611,7 +1611,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             ayar12.Name = ua.vw.KD();
             ayar12.Size = new Size(78, 23);
             ayar12.TabIndex = 1;
-            ayar12.ValueChanged += ikinciSolUstGirdi_Changed;
+            ayar12.ValueChanged += TemelGirdisiDegisti;
 
             ayarBirimi12.Text = ua.vw.Kd();
             ayarBirimi12.Font = new Font(ua.vw.K(), 8f);
@@ -1621,12 +1621,11 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             ayarBirimi12.Size = new Size(40, 23);
             ayarBirimi12.TabIndex = 2;
 
-            // No CheckedChanged handler is attached, so toggling this box calls neither
-            // ikinciSolUstGirdi_Changed nor ikinciAltGirdi_Changed.
             yerlesimSecenegi4.Text = ua.vw.Ke();
             yerlesimSecenegi4.AutoSize = true;
             yerlesimSecenegi4.Location = new Point(8, 0);
             yerlesimSecenegi4.Name = ua.vw.KF();
+            yerlesimSecenegi4.CheckedChanged += TemelGirdisiDegisti;
             yerlesimSecenegi4.Size = new Size(150, 19);
             yerlesimSecenegi4.TabIndex = 13;
 
@@ -1646,8 +1645,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             ayarAdi13.Size = new Size(138, 23);
             ayarAdi13.TabIndex = 0;
 
-            // Whole numbers from 1 to 10, starting at 2. Neither this control nor
-            // ayar14 has a ValueChanged handler attached here.
+            // Whole numbers from 1 to 10, starting at 2.
             ayar13.DecimalPlaces = 0;
             ayar13.Minimum = 1m;
             ayar13.Maximum = 10m;
@@ -1657,6 +1655,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             ayar13.Value = 2m;
             ayar13.Location = new Point(142, 2);
             ayar13.Name = ua.vw.KH();
+            ayar13.ValueChanged += TemelGirdisiDegisti;
             ayar13.Size = new Size(78, 23);
             ayar13.TabIndex = 1;
 
@@ -1694,6 +1693,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             ayar14.Value = 40m;
             ayar14.Location = new Point(142, 2);
             ayar14.Name = ua.vw.KK();
+            ayar14.ValueChanged += TemelGirdisiDegisti;
             ayar14.Size = new Size(78, 23);
             ayar14.TabIndex = 1;
 
@@ -1754,8 +1754,8 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             ayar15.Size = new Size(78, 23);
             ayar15.TabIndex = 1;
             // From this row onward, the inputs in this flow and in the right-hand column route to
-            // ikinciAltGirdi_Changed instead of ikinciSolUstGirdi_Changed.
-            ayar15.ValueChanged += ikinciAltGirdi_Changed;
+            // KuralKutusuDegisti instead of TemelGirdisiDegisti.
+            ayar15.ValueChanged += KuralKutusuDegisti;
 
             ayarBirimi15.Text = ua.vw.EN();
             ayarBirimi15.Font = new Font(ua.vw.K(), 8f);
@@ -1792,7 +1792,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             ayar16.Name = ua.vw.KR();
             ayar16.Size = new Size(78, 23);
             ayar16.TabIndex = 1;
-            ayar16.ValueChanged += ikinciAltGirdi_Changed;
+            ayar16.ValueChanged += KuralKutusuDegisti;
 
             ayarBirimi16.Text = ua.vw.EN();
             ayarBirimi16.Font = new Font(ua.vw.K(), 8f);
@@ -1951,7 +1951,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             secim1.Name = ua.vw.kD();
             secim1.Size = new Size(165, 23);
             secim1.TabIndex = 1;
-            secim1.SelectedIndexChanged += ikinciAltGirdi_Changed;
+            secim1.SelectedIndexChanged += KuralKutusuDegisti;
 
             secimBirimi1.Text = ua.vw.BI();
             secimBirimi1.Font = new Font(ua.vw.K(), 8f);
@@ -1984,7 +1984,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             secim2.Name = ua.vw.kI();
             secim2.Size = new Size(165, 23);
             secim2.TabIndex = 1;
-            secim2.SelectedIndexChanged += ikinciAltGirdi_Changed;
+            secim2.SelectedIndexChanged += KuralKutusuDegisti;
 
             secimBirimi2.Text = ua.vw.BI();
             secimBirimi2.Font = new Font(ua.vw.K(), 8f);
@@ -2032,7 +2032,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             ayar20.Name = ua.vw.kl();
             ayar20.Size = new Size(78, 23);
             ayar20.TabIndex = 1;
-            ayar20.ValueChanged += ikinciAltGirdi_Changed;
+            ayar20.ValueChanged += KuralKutusuDegisti;
 
             ayarBirimi20.Text = ua.vw.BI();
             ayarBirimi20.Font = new Font(ua.vw.K(), 8f);
@@ -2071,7 +2071,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             ayar21.Name = ua.vw.kO();
             ayar21.Size = new Size(78, 23);
             ayar21.TabIndex = 1;
-            ayar21.ValueChanged += ikinciAltGirdi_Changed;
+            ayar21.ValueChanged += KuralKutusuDegisti;
 
             ayarBirimi21.Text = ua.vw.dO();
             ayarBirimi21.Font = new Font(ua.vw.K(), 8f);
@@ -2110,7 +2110,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             ayar22.Name = ua.vw.kq();
             ayar22.Size = new Size(78, 23);
             ayar22.TabIndex = 1;
-            ayar22.ValueChanged += ikinciAltGirdi_Changed;
+            ayar22.ValueChanged += KuralKutusuDegisti;
 
             ayarBirimi22.Text = ua.vw.EN();
             ayarBirimi22.Font = new Font(ua.vw.K(), 8f);
@@ -2147,7 +2147,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             ayar23.Name = ua.vw.kT();
             ayar23.Size = new Size(78, 23);
             ayar23.TabIndex = 1;
-            ayar23.ValueChanged += ikinciAltGirdi_Changed;
+            ayar23.ValueChanged += KuralKutusuDegisti;
 
             ayarBirimi23.Text = ua.vw.EN();
             ayarBirimi23.Font = new Font(ua.vw.K(), 8f);
@@ -2189,7 +2189,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             ayar24.Name = ua.vw.kv();
             ayar24.Size = new Size(78, 23);
             ayar24.TabIndex = 1;
-            ayar24.ValueChanged += ikinciAltGirdi_Changed;
+            ayar24.ValueChanged += KuralKutusuDegisti;
 
             ayarBirimi24.Text = ua.vw.EN();
             ayarBirimi24.Font = new Font(ua.vw.K(), 8f);
@@ -2227,7 +2227,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             ayar25.Name = ua.vw.kY();
             ayar25.Size = new Size(78, 23);
             ayar25.TabIndex = 1;
-            ayar25.ValueChanged += ikinciAltGirdi_Changed;
+            ayar25.ValueChanged += KuralKutusuDegisti;
 
             ayarBirimi25.Text = ua.vw.EN();
             ayarBirimi25.Font = new Font(ua.vw.K(), 8f);
@@ -2306,7 +2306,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             secim3.Name = ua.vw.LD();
             secim3.Size = new Size(165, 23);
             secim3.TabIndex = 1;
-            secim3.SelectedIndexChanged += ikinciSagSatir1Secim_SelectedIndexChanged;
+            secim3.SelectedIndexChanged += TipDegisti;
 
             secimBirimi3.Text = ua.vw.BI();
             secimBirimi3.Font = new Font(ua.vw.K(), 8f);
@@ -2345,7 +2345,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             ayar26.Name = ua.vw.Lf();
             ayar26.Size = new Size(78, 23);
             ayar26.TabIndex = 1;
-            ayar26.ValueChanged += ikinciAltGirdi_Changed;
+            ayar26.ValueChanged += KuralKutusuDegisti;
 
             ayarBirimi26.Text = ua.vw.Ef();
             ayarBirimi26.Font = new Font(ua.vw.K(), 8f);
@@ -2413,7 +2413,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             ayar27.Name = ua.vw.LJ();
             ayar27.Size = new Size(78, 23);
             ayar27.TabIndex = 1;
-            ayar27.ValueChanged += ikinciAltGirdi_Changed;
+            ayar27.ValueChanged += KuralKutusuDegisti;
 
             ayarBirimi27.Text = ua.vw.Ef();
             ayarBirimi27.Font = new Font(ua.vw.K(), 8f);
@@ -2450,7 +2450,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             ayar28.Name = ua.vw.Ll();
             ayar28.Size = new Size(78, 23);
             ayar28.TabIndex = 1;
-            ayar28.ValueChanged += ikinciAltGirdi_Changed;
+            ayar28.ValueChanged += KuralKutusuDegisti;
 
             ayarBirimi28.Text = ua.vw.Ef();
             ayarBirimi28.Font = new Font(ua.vw.K(), 8f);
@@ -2501,7 +2501,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             ayar29.Name = ua.vw.Lo();
             ayar29.Size = new Size(78, 23);
             ayar29.TabIndex = 1;
-            ayar29.ValueChanged += ikinciAltGirdi_Changed;
+            ayar29.ValueChanged += KuralKutusuDegisti;
 
             ayarBirimi29.Text = ua.vw.Ef();
             ayarBirimi29.Font = new Font(ua.vw.K(), 8f);
@@ -2564,7 +2564,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             ayar30.Name = ua.vw.Ls();
             ayar30.Size = new Size(78, 23);
             ayar30.TabIndex = 1;
-            ayar30.ValueChanged += ikinciAltGirdi_Changed;
+            ayar30.ValueChanged += KuralKutusuDegisti;
 
             ayarBirimi30.Text = ua.vw.Ef();
             ayarBirimi30.Font = new Font(ua.vw.K(), 8f);
@@ -2577,14 +2577,14 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             yerlesimSecenegi5.Text = ua.vw.Lt();
             yerlesimSecenegi5.AutoSize = true;
             // Checked is set before CheckedChanged is subscribed, so the starting tick does not
-            // call ikinciAltGirdi_Changed. yerlesimSecenegi6 starts unchecked.
+            // call KuralKutusuDegisti. yerlesimSecenegi6 starts unchecked.
             yerlesimSecenegi5.Checked = true;
             yerlesimSecenegi5.CheckState = CheckState.Checked;
             yerlesimSecenegi5.Location = new Point(0, 0);
             yerlesimSecenegi5.Name = ua.vw.LU();
             yerlesimSecenegi5.Size = new Size(150, 19);
             yerlesimSecenegi5.TabIndex = 1;
-            yerlesimSecenegi5.CheckedChanged += ikinciAltGirdi_Changed;
+            yerlesimSecenegi5.CheckedChanged += KuralKutusuDegisti;
 
             yerlesimSecenegi6.Text = ua.vw.Lu();
             yerlesimSecenegi6.AutoSize = true;
@@ -2592,7 +2592,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             yerlesimSecenegi6.Name = ua.vw.LV();
             yerlesimSecenegi6.Size = new Size(150, 19);
             yerlesimSecenegi6.TabIndex = 2;
-            yerlesimSecenegi6.CheckedChanged += ikinciAltGirdi_Changed;
+            yerlesimSecenegi6.CheckedChanged += KuralKutusuDegisti;
 
             yerlesimEtiketi10.AutoSize = false;
             yerlesimEtiketi10.Text = ua.vw.Lv();
@@ -2619,7 +2619,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             // row. Their heights of 36, 38 and 32 px differ.
             yerlesimDugmesi1.Size = new Size(300, 36);
             yerlesimDugmesi1.TabIndex = 8;
-            yerlesimDugmesi1.Click += ikinciSagButon1_Click;
+            yerlesimDugmesi1.Click += BtBoslukUygula_Click;
 
             yerlesimEtiketi11.AutoSize = false;
             yerlesimEtiketi11.ForeColor = Color.FromArgb(196, 76, 20);
@@ -2642,7 +2642,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             yerlesimDugmesi2.Name = ua.vw.Hk();
             yerlesimDugmesi2.Size = new Size(300, 38);
             yerlesimDugmesi2.TabIndex = 10;
-            yerlesimDugmesi2.Click += ikinciSagButon2_Click;
+            yerlesimDugmesi2.Click += Analiz_Click;
 
             yerlesimDugmesi3.Text = ua.vw.Ly();
             yerlesimDugmesi3.FlatStyle = FlatStyle.Flat;
@@ -2657,7 +2657,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             yerlesimDugmesi3.Name = ua.vw.LZ();
             yerlesimDugmesi3.Size = new Size(300, 32);
             yerlesimDugmesi3.TabIndex = 11;
-            yerlesimDugmesi3.Click += ikinciSagButon3_Click;
+            yerlesimDugmesi3.Click += SihirbazUygula_Click;
 
             yerlesimEtiketi12.AutoSize = false;
             yerlesimEtiketi12.Text = ua.vw.Lz();
@@ -2762,7 +2762,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             gorunumDugmesi1.Name = ua.vw.lf();
             gorunumDugmesi1.Size = new Size(150, 28);
             gorunumDugmesi1.TabIndex = 1;
-            gorunumDugmesi1.Click += ucuncuSolButon1_Click;
+            gorunumDugmesi1.Click += TipEkle_Click;
 
             gorunumDugmesi2.Text = ua.vw.lG();
             gorunumDugmesi2.FlatStyle = FlatStyle.Flat;
@@ -2777,7 +2777,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             gorunumDugmesi2.Name = ua.vw.lg();
             gorunumDugmesi2.Size = new Size(150, 28);
             gorunumDugmesi2.TabIndex = 2;
-            gorunumDugmesi2.Click += ucuncuSolButon2_Click;
+            gorunumDugmesi2.Click += TipSil_Click;
 
             gorunumDugmesi3.Text = ua.vw.lH();
             gorunumDugmesi3.FlatStyle = FlatStyle.Flat;
@@ -2792,7 +2792,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             gorunumDugmesi3.Name = ua.vw.lh();
             gorunumDugmesi3.Size = new Size(150, 28);
             gorunumDugmesi3.TabIndex = 3;
-            gorunumDugmesi3.Click += ucuncuSolButon3_Click;
+            gorunumDugmesi3.Click += KoordinataTasi_Click;
 
             gorunumDugmesi4.Text = ua.vw.lI();
             gorunumDugmesi4.FlatStyle = FlatStyle.Flat;
@@ -2807,7 +2807,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             gorunumDugmesi4.Name = ua.vw.li();
             gorunumDugmesi4.Size = new Size(150, 28);
             gorunumDugmesi4.TabIndex = 4;
-            gorunumDugmesi4.Click += ucuncuSolButon4_Click;
+            gorunumDugmesi4.Click += NumaralariYenile_Click;
 
             gorunumDugmesi5.Text = ua.vw.lJ();
             gorunumDugmesi5.FlatStyle = FlatStyle.Flat;
@@ -2822,7 +2822,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             gorunumDugmesi5.Name = ua.vw.lj();
             gorunumDugmesi5.Size = new Size(150, 28);
             gorunumDugmesi5.TabIndex = 5;
-            gorunumDugmesi5.Click += ucuncuSolButon5_Click;
+            gorunumDugmesi5.Click += BtBoslukGeri_Click;
 
             gorunumDugmesi6.Text = ua.vw.lK();
             gorunumDugmesi6.FlatStyle = FlatStyle.Flat;
@@ -2837,7 +2837,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             gorunumDugmesi6.Name = ua.vw.lk();
             gorunumDugmesi6.Size = new Size(150, 28);
             gorunumDugmesi6.TabIndex = 6;
-            gorunumDugmesi6.Click += ucuncuSolButon6_Click;
+            gorunumDugmesi6.Click += YerlesimiTemizle_Click;
 
             gorunumDugmesi7.Text = ua.vw.lL();
             gorunumDugmesi7.FlatStyle = FlatStyle.Flat;
@@ -2852,7 +2852,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             gorunumDugmesi7.Name = ua.vw.ll();
             gorunumDugmesi7.Size = new Size(150, 28);
             gorunumDugmesi7.TabIndex = 7;
-            gorunumDugmesi7.Click += ucuncuSolButon7_Click;
+            gorunumDugmesi7.Click += GeriAl_Click;
 
             gorunumDugmesi8.Text = ua.vw.lM();
             gorunumDugmesi8.FlatStyle = FlatStyle.Flat;
@@ -2867,7 +2867,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             gorunumDugmesi8.Name = ua.vw.lm();
             gorunumDugmesi8.Size = new Size(150, 28);
             gorunumDugmesi8.TabIndex = 8;
-            gorunumDugmesi8.Click += ucuncuSolButon8_Click;
+            gorunumDugmesi8.Click += Yinele_Click;
 
             gorunumEtiketi2.AutoSize = false;
             gorunumEtiketi2.Text = ua.vw.lN();
@@ -2900,7 +2900,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             // Checked is set before CheckedChanged is subscribed, so this box and
             // cbxKuyruk start ticked without calling their handlers. cbxNumaralar
             // starts unchecked.
-            cbxIzgara.CheckedChanged += ucuncuSolSecenek1_CheckedChanged;
+            cbxIzgara.CheckedChanged += CbxIzgara_CheckedChanged;
 
             cbxNumaralar.Text = ua.vw.lQ();
             cbxNumaralar.AutoSize = true;
@@ -2908,7 +2908,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             cbxNumaralar.Name = ua.vw.lq();
             cbxNumaralar.Size = new Size(150, 19);
             cbxNumaralar.TabIndex = 12;
-            cbxNumaralar.CheckedChanged += ucuncuSolSecenek2_CheckedChanged;
+            cbxNumaralar.CheckedChanged += CbxNumaralar_CheckedChanged;
 
             cbxKuyruk.Text = ua.vw.lR();
             cbxKuyruk.AutoSize = true;
@@ -2918,7 +2918,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             cbxKuyruk.Name = ua.vw.lr();
             cbxKuyruk.Size = new Size(150, 19);
             cbxKuyruk.TabIndex = 13;
-            cbxKuyruk.CheckedChanged += ucuncuSolSecenek3_CheckedChanged;
+            cbxKuyruk.CheckedChanged += CbxKuyruk_CheckedChanged;
 
             duzlukSatiri.Controls.Add(duzlukAdi);
             duzlukSatiri.Controls.Add(numDuzluk);
@@ -2951,8 +2951,8 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             numDuzluk.Size = new Size(78, 23);
             numDuzluk.TabIndex = 1;
             // Subscribed after Value is set to 1, so the starting value does not call
-            // ucuncuSolSatir1Deger_ValueChanged.
-            numDuzluk.ValueChanged += ucuncuSolSatir1Deger_ValueChanged;
+            // NumDuzluk_ValueChanged.
+            numDuzluk.ValueChanged += NumDuzluk_ValueChanged;
 
             duzlukBirimi.Text = ua.vw.FP();
             duzlukBirimi.Font = new Font(ua.vw.K(), 8f);
@@ -2975,7 +2975,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler
             gorunumDugmesi9.Name = ua.vw.lV();
             gorunumDugmesi9.Size = new Size(150, 28);
             gorunumDugmesi9.TabIndex = 15;
-            gorunumDugmesi9.Click += ucuncuSolButon9_Click;
+            gorunumDugmesi9.Click += Sigdir_Click;
 
             gorunumAkisi2.Controls.Add(gorunumEtiketi4);
             gorunumAkisi2.Controls.Add(gorunumEtiketi5);

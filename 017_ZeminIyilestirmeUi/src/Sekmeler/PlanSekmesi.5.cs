@@ -1,4 +1,5 @@
 using System.Globalization;
+using QuadeLin.Ortak;
 using ZeminIyilestirme.Domain;
 
 namespace ZeminIyilestirme.Ui.Sekmeler;
@@ -7,15 +8,15 @@ public sealed partial class PlanSekmesi : UserControl
 {
     private void HesaplaVeBildir(object? sender, EventArgs e)
     {
-        n();
-        P();
-        // Raised last, so subscribers see state after n() and P() have run.
+        Guncelle();
+        KesitiTazele();
+        // Raised last, so subscribers see state after Guncelle() and KesitiTazele() have run.
         ProjeDegisti?.Invoke(this, EventArgs.Empty);
     }
 
     private void CizimIstendi(object? sender, EventArgs e)
     {
-        O();
+        ElemanListesiniTazele();
     }
 
     private void DurumMetniGeldi(object? sender, string metin)
@@ -25,23 +26,23 @@ public sealed partial class PlanSekmesi : UserControl
 
     private void IslemIstendi(object? sender, EventArgs e)
     {
-        o();
+        KipDugmeleriniTazele();
     }
 
     private void SayiGeldi(object? sender, int deger)
     {
-        A(deger);
+        SeciliKenaraGit(deger);
     }
 
     private void OnEkliDurumGeldi(object? sender, string metin)
     {
-        kenarBandi.Text = K.DurumOnEki + metin;
+        kenarBandi.Text = DurumOnEki + metin;
     }
 
     private void TumuTazelendi(object? sender, EventArgs e)
     {
         TazeleTumu();
-        P();
+        KesitiTazele();
         ProjeDegisti?.Invoke(this, EventArgs.Empty);
     }
 
@@ -61,27 +62,27 @@ public sealed partial class PlanSekmesi : UserControl
             TemelKenari kenar = alan.Kenarlar[i];
             // Rows.Add() returns the new row's index, which is used to fetch that row.
             DataGridViewRow satir = kenarTablosu.Rows[kenarTablosu.Rows.Add()];
-            satir.Cells[K.Kenar].Value = kenar.Ad;
+            satir.Cells[KENAR].Value = kenar.Ad;
             // Numeric cells hold current-culture strings, so reading them back must use the same
             // culture.
-            satir.Cells[K.Uzunluk].Value = alan.KenarBoyuM(i).ToString(K.MetreB, CultureInfo.CurrentCulture);
-            satir.Cells[K.Komsu].Value = kenar.BitisikNizam;
-            satir.Cells[K.Yola].Value = kenar.YolaSifir;
-            satir.Cells[K.Cekme].Value = kenar.CekmeMesafesiM.ToString(K.Hassas, CultureInfo.CurrentCulture);
-            satir.Cells[K.DisTasirim].Value = kenar.DisariTasirmaM.ToString(K.Hassas, CultureInfo.CurrentCulture);
+            satir.Cells[UZUNLUK].Value = alan.KenarBoyuM(i).ToString(OrtakDil.M, CultureInfo.CurrentCulture);
+            satir.Cells[BITISIK].Value = kenar.BitisikNizam;
+            satir.Cells[YOLA_SIFIR].Value = kenar.YolaSifir;
+            satir.Cells[TUKME_METRE].Value = kenar.CekmeMesafesiM.ToString(OrtakDil.N3, CultureInfo.CurrentCulture);
+            satir.Cells[GERI_METRE].Value = kenar.DisariTasirmaM.ToString(OrtakDil.N3, CultureInfo.CurrentCulture);
         }
     }
 
     private void SeciliUygulaTiklandi(object? sender, EventArgs e)
     {
-        A(I());
-        // h is called directly with a null sender.
-        h(null, EventArgs.Empty);
+        SeciliKenaraGit(SeciliKenarIndeksi());
+        // TipDegisti is called directly with a null sender.
+        TipDegisti(null, EventArgs.Empty);
     }
 
     private void SeciliUygulaDegisti(object? sender, EventArgs e)
     {
-        A(I());
-        h(null, EventArgs.Empty);
+        SeciliKenaraGit(SeciliKenarIndeksi());
+        TipDegisti(null, EventArgs.Empty);
     }
 }

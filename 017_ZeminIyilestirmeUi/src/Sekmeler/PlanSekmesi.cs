@@ -323,6 +323,7 @@ public sealed partial class PlanSekmesi : UserControl
     public PlanSekmesi()
     {
         InitializeComponent();
+        IcAgPaneliniKur();
         TemaUygula();
         Tema.SekmeBelirgin(sekmeler);
         // Ensures a cell mode is selected when the designer left none.
@@ -432,7 +433,7 @@ public sealed partial class PlanSekmesi : UserControl
 
     /// <summary>
     /// Replaces the whole plan state for a new project. The handler is attached before
-    /// ProjeyiDegistir, so changes raised while the project loads reach KenarVerisiDegisti. The
+    /// ProjeyiDegistir, so changes raised while the project loads reach EkOlayiBildir. The
     /// canvas must be rebound, or it keeps drawing the previous state object.
     /// </summary>
     public void ProjeyiBagla(ProjeModeli proje)
@@ -452,7 +453,7 @@ public sealed partial class PlanSekmesi : UserControl
         // EkranTablolariniYenile repopulates the edge grid, and that fires
         // TarayiciKenarlariDegisti. The flag turns those callbacks into no-ops.
         sayisalAyarlariGuncelleniyor = true;
-        TabloDavranisi.Koruyarak(kenarTablosu, EkranTablolariniYenile);
+        TabloDavranisi.Koruyarak(kenarTablosu, KenarlariDoldur);
         sayisalAyarlariGuncelleniyor = false;
     }
 
@@ -557,11 +558,11 @@ public sealed partial class PlanSekmesi : UserControl
     /// </summary>
     private CizimBirimi? CizimBirimBelirle(CizimOkumaSonucu sonuc, CizimBirimi varsayilan)
     {
-        var kutu = sonuc.HamKutu();
+        var (minX, minY, maxX, maxY) = sonuc.HamKutu();
         var birimler = Enum.GetValues<CizimBirimi>();
         var secenekler = birimler.Select(BirimSecenegi.ETek).ToList();
         var not = new List<string> { string.Format(ZD.bu, sonuc.DosyaAdi, sonuc.Dogrular.Count), sonuc.BirimDosyadanOkundu ? ZD.bv : ZD.bi };
-        using var secim = new BirimSecimiFormu(kutu.maxX - kutu.minX, kutu.maxY - kutu.minY, secenekler,
+        using var secim = new BirimSecimiFormu(maxX - minX, maxY - minY, secenekler,
             Array.IndexOf(birimler, varsayilan), ZD.bj, 3, 500, not,
             false);
         // The returned index is clamped, so any value from the dialog maps to a valid unit.

@@ -35,6 +35,12 @@ namespace Renvefen.Core.Uygulama
         /// </summary>
         public static bool English => AppOptions.Language == AppLanguage.English;
 
+        /// <summary>Arayüz yazı tipi ailesi (sistemin ileti kutusu yazı tipi).</summary>
+        public static string Ui => SystemFonts.MessageBoxFont.FontFamily.Name;
+
+        /// <summary>Başlık yazı tipi ailesi (sistemin varsayılan yazı tipi).</summary>
+        public static string Fontu => SystemFonts.DefaultFont.FontFamily.Name;
+
         /// <summary>
         /// For text pairs not kept in T. Follows the same language rule as Ut.ToString.
         /// </summary>

@@ -252,7 +252,7 @@ public static partial class ReportBuilder
         doc.Caption(R.T.FigureWord.S, caption, false);
     }
 
-    private static void Photos(DocxWriter doc, ReportContent c, ReportSection section, Dictionary<ReportPhoto, int> numbers)
+    private static void Photos(DocxWriter doc, ReportContent c, ReportSection section)
     {
         foreach (var p in c.PhotosOf(section))
         {
@@ -261,23 +261,22 @@ public static partial class ReportBuilder
             string caption = string.IsNullOrWhiteSpace(p.Caption) ? p.FileName : p.Caption;
             doc.Image(new DocxImage { Data = data, Extension = Path.GetExtension(p.Path).TrimStart('.'), PixelWidth = Math.Max(1, w), PixelHeight = Math.Max(1, h) },
                 string.Empty, 16.0 * Math.Max(10, Math.Min(100, p.WidthPercent)) / 100.0, caption);
-            doc.Caption(R.Pick("Fotoğraf", "Photo"), (numbers.TryGetValue(p, out int n) ? string.Empty : string.Empty) + caption, false);
+            doc.Caption(R.Pick("Fotoğraf", "Photo"), caption, false);
         }
     }
 
     private static void Body(DocxWriter doc, ReportContent c, string prefix, Action<double, string>? progress)
     {
-        var numbers = c.NumberPhotos();
         string H(Rt t) => prefix + t.S;
 
         doc.Heading(H(R.T.SecIntro), 1);
         doc.Paragraph(string.IsNullOrWhiteSpace(c.Info.Scope) ? R.T.MethodIntro.S : c.Info.Scope, DocxAlign.Justify, false, false, 11, string.Empty, 120);
-        Photos(doc, c, ReportSection.ProjectInformation, numbers);
+        Photos(doc, c, ReportSection.ProjectInformation);
 
         doc.Heading(H(R.T.SecSite), 1);
         if (!string.IsNullOrWhiteSpace(c.Info.SoilReportReference))
             doc.Paragraph(R.T.SoilReport.S + ": " + c.Info.SoilReportReference, DocxAlign.Left, false, false, 11, string.Empty, 120);
-        Photos(doc, c, ReportSection.SiteAndGeology, numbers);
+        Photos(doc, c, ReportSection.SiteAndGeology);
 
         progress?.Invoke(0.2, R.T.SecGeometry.S);
         doc.Heading(H(R.T.SecGeometry), 1);
@@ -291,7 +290,7 @@ public static partial class ReportBuilder
             doc.Caption(R.T.TableWord.S, R.T.GroundCoordinates.S, true);
             doc.Table(ground, new[] { 20, 40, 40 }, true, 9);
         }
-        Photos(doc, c, ReportSection.Geometry, numbers);
+        Photos(doc, c, ReportSection.Geometry);
 
         doc.Heading(H(R.T.SecMaterials), 1);
         if (c.Model is { } m2)
@@ -304,7 +303,7 @@ public static partial class ReportBuilder
             doc.Caption(R.T.TableWord.S, R.T.SecMaterials.S, true);
             doc.Table(mats, new[] { 6, 22, 12, 12, 11, 10, 11, 16 }, true, 9);
         }
-        Photos(doc, c, ReportSection.SoilParameters, numbers);
+        Photos(doc, c, ReportSection.SoilParameters);
 
         doc.Heading(H(R.T.SecWater), 1);
         if (c.Model?.Water is { Enabled: true } w && w.Level.Count >= 2)
@@ -339,7 +338,7 @@ public static partial class ReportBuilder
         if (c.KaplamaSatirlari.Count > 0)
             foreach (string k in c.KaplamaSatirlari)
                 doc.Paragraph(k, DocxAlign.Justify, false, false, 10, string.Empty, 60);
-        Photos(doc, c, ReportSection.Support, numbers);
+        Photos(doc, c, ReportSection.Support);
 
         progress?.Invoke(0.5, R.T.SecMethod.S);
         doc.Heading(H(R.T.SecMethod), 1);
@@ -411,7 +410,7 @@ public static partial class ReportBuilder
                     rows.Add(new[] { curve.Name, F(p.Percent, "0"), F(p.FactorOfSafety, "0.000") });
             doc.Table(rows, new[] { 40, 30, 30 }, true, 9);
         }
-        Photos(doc, c, ReportSection.Results, numbers);
+        Photos(doc, c, ReportSection.Results);
 
         if (c.Notes.Count > 0)
         {
@@ -433,7 +432,7 @@ public static partial class ReportBuilder
         }
         if (!string.IsNullOrWhiteSpace(c.Info.Assessment))
             doc.Paragraph(c.Info.Assessment, DocxAlign.Justify, false, false, 11, string.Empty, 120);
-        Photos(doc, c, ReportSection.Assessment, numbers);
-        Photos(doc, c, ReportSection.Appendix, numbers);
+        Photos(doc, c, ReportSection.Assessment);
+        Photos(doc, c, ReportSection.Appendix);
     }
 }

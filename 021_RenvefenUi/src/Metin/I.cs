@@ -45,4 +45,7 @@ internal static class I
     internal static string C80 => string.Empty;
     internal static string Cancel => string.Empty;
     internal static string End => string.Empty;
+    internal static string C1 => string.Empty;
+    internal static string C3 => string.Empty;
+    internal static string C67 => string.Empty;
 }

@@ -1,5 +1,3 @@
-using Renvefen.Core.Uygulama;
-using Renvefen.Core;
 namespace ama;
 
 /// <summary>
@@ -210,7 +208,27 @@ internal static class apx
     internal static string aBy() => string.Empty;
     internal static string aBZ() => string.Empty;
     internal static string aBz() => string.Empty;
+    internal static string ach() => string.Empty;
+    internal static string aci() => string.Empty;
+    internal static string acj() => string.Empty;
+    internal static string ack() => string.Empty;
+    internal static string acl() => string.Empty;
+    internal static string acN() => string.Empty;
+    internal static string acO() => string.Empty;
+    internal static string acP() => string.Empty;
+    internal static string acQ() => string.Empty;
+    internal static string acR() => string.Empty;
+    internal static string acS() => string.Empty;
     internal static string aCT() => string.Empty;
+    internal static string acW() => string.Empty;
+    internal static string acw() => string.Empty;
+    internal static string acX() => string.Empty;
+    internal static string acx() => string.Empty;
+    internal static string acY() => string.Empty;
+    internal static string acy() => string.Empty;
+    internal static string acZ() => string.Empty;
+    internal static string acz() => string.Empty;
+    internal static string aDA() => string.Empty;
     internal static string aDa() => string.Empty;
     internal static string adA() => string.Empty;
     internal static string ada() => string.Empty;
@@ -719,6 +737,7 @@ internal static class apx
     internal static string FF() => string.Empty;
     internal static string Ff() => string.Empty;
     internal static string fG() => string.Empty;
+    internal static string fk() => string.Empty;
     internal static string fL() => string.Empty;
     internal static string fO() => string.Empty;
     internal static string fo() => string.Empty;
@@ -749,6 +768,7 @@ internal static class apx
     internal static string GM() => string.Empty;
     internal static string gY() => string.Empty;
     internal static string hQ() => string.Empty;
+    internal static string hr() => string.Empty;
     internal static string hU() => string.Empty;
     internal static string hV() => string.Empty;
     internal static string Hy() => string.Empty;

@@ -1,0 +1,12 @@
+namespace BrireVio.RetainingStructures;
+
+public sealed partial class RetainingWorkspaceControl
+{
+    /// <summary>The control's input and menu event handlers; mpl is the control they act on.</summary>
+    private sealed partial class InputHandlers
+    {
+        public InputHandlers(RetainingWorkspaceControl owner) => mpl = owner;
+
+        internal readonly RetainingWorkspaceControl mpl;
+    }
+}

@@ -1,0 +1,114 @@
+using System.IO.Compression;
+using Dialogs;
+using GarbeRia;
+using Xunit;
+
+namespace BrireVio.Tests;
+
+/// <summary>Seismic site-response workbench (part 002): the computations the jobs run on.</summary>
+[Collection("Genel")]
+public class GarbeRiaTests
+{
+    [Fact]
+    public void TargetSpectrum_Tbdy2018_HasRampPlateauAndDecay()
+    {
+        var (ta, tb) = SismikTasarimSpektrumu.Koseler(1.0, 0.5);
+        Assert.Equal(0.1, ta, 9);
+        Assert.Equal(0.5, tb, 9);
+        Assert.Equal(0.4, SismikTasarimSpektrumu.TbdySa(0.0, 1.0, 0.5), 9);
+        Assert.Equal(1.0, SismikTasarimSpektrumu.TbdySa(0.3, 1.0, 0.5), 9);
+        Assert.Equal(0.5, SismikTasarimSpektrumu.TbdySa(1.0, 1.0, 0.5), 9);
+
+        var (t, sa) = SismikTasarimSpektrumu.Uret(1.0, 0.5);
+        Assert.Equal(t.Count, sa.Count);
+        Assert.True(t.Zip(t.Skip(1), (a, b) => b > a).All(x => x));
+        Assert.Equal(1.0, sa.Max(), 9);
+    }
+
+    [Fact]
+    public void ResponseSpectrum_ShortPeriodFollowsPga_ResonanceAmplifies()
+    {
+        const double dt = 0.01;
+        var accel = Enumerable.Range(0, 2000).Select(i => Math.Sin(2 * Math.PI * 1.0 * i * dt)).ToList();
+        var sa = ResponseSpectra.ComputeResponseSpectrum(accel, dt, new[] { 0.02, 1.0 }, 5.0);
+
+        Assert.Equal(2, sa.Count);
+        Assert.InRange(sa[0], 0.95, 1.05);
+        Assert.True(sa[1] > 3.0, $"resonant Sa {sa[1]} should exceed the input amplitude several times");
+    }
+
+    [Fact]
+    public void Scaling_BetaIsTheLeastSquaresFactor()
+    {
+        Assert.Equal(2.0, PortfolioSelector.ComputeBeta(new[] { 1.0, 2.0 }, new[] { 2.0, 4.0 }), 9);
+        Assert.Equal(0.02, PortfolioSelector.ComputeRelativeError(new[] { 1.0, 2.0 }, new[] { 2.0, 5.0 }, 2.0), 9);
+        Assert.True(double.IsNaN(PortfolioSelector.ComputeBeta(new[] { 0.0 }, new[] { 1.0 })));
+    }
+
+    [Fact]
+    public void ValidationRunner_ComputedCasesPass_MissingDataIsAnError()
+    {
+        string empty = Path.Combine(Path.GetTempPath(), "garberia-validation-" + Guid.NewGuid().ToString("N"));
+        Report report = ValidationRunner.RunValidation(empty);
+
+        Assert.NotEmpty(report.Entries);
+        Assert.Contains(report.Entries, e => e.Kind == ResultStatus.Pass);
+        Assert.DoesNotContain(report.Entries, e => e.Kind == ResultStatus.Fail);
+        // The benchmark case reads its record from the data folder; without it the case is an error.
+        Assert.Contains(report.Entries, e => e.Kind == ResultStatus.Error);
+    }
+
+    [Fact]
+    public void SpreadsheetExport_WritesAWorkbookWithOneSheetPerSection()
+    {
+        var exporter = new SpreadsheetExporter();
+        exporter.AddSheets("Ozet", new[] { "T (s)", "Sa (g)" }, new List<IReadOnlyList<object>> { new object[] { 0.2, 1.05 }, new object[] { 1.0, "n/a" } });
+        exporter.AddSheets("Ozet", new[] { "A" }, new List<IReadOnlyList<object>>());
+        string path = Path.Combine(Path.GetTempPath(), "garberia-" + Guid.NewGuid().ToString("N") + ".xlsx");
+        try
+        {
+            exporter.Save(path);
+            using var zip = ZipFile.OpenRead(path);
+            Assert.NotNull(zip.GetEntry("xl/workbook.xml"));
+            string sheet = new StreamReader(zip.GetEntry("xl/worksheets/sheet1.xml")!.Open()).ReadToEnd();
+            Assert.Contains("<v>1.05</v>", sheet);
+            Assert.Contains("n/a", sheet);
+            string workbook = new StreamReader(zip.GetEntry("xl/workbook.xml")!.Open()).ReadToEnd();
+            Assert.Contains("Ozet (2)", workbook);
+        }
+        finally
+        {
+            File.Delete(path);
+        }
+    }
+
+    [Fact]
+    public void ReportExport_WritesADocxWithTextTablesAndFigures()
+    {
+        var report = new ReportBuilder();
+        report.SetTitle("Rapor");
+        report.AddHeader("Sismik etüt");
+        report.AddWarning("1. Genel");
+        report.AddTable(new[] { "Parametre", "Değer" }, new List<IReadOnlyList<string>> { new[] { "SDS", "1.0" } }, new[] { 2800, 6500 });
+        using (var bmp = new Bitmap(20, 10))
+        using (var ms = new MemoryStream())
+        {
+            bmp.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+            report.AddImage(ms.ToArray(), 20, 10, 6.65, "Şekil");
+        }
+        string path = Path.Combine(Path.GetTempPath(), "garberia-" + Guid.NewGuid().ToString("N") + ".docx");
+        try
+        {
+            report.SaveDocument(path);
+            using var zip = ZipFile.OpenRead(path);
+            string doc = new StreamReader(zip.GetEntry("word/document.xml")!.Open()).ReadToEnd();
+            Assert.Contains("Sismik etüt", doc);
+            Assert.Contains("SDS", doc);
+            Assert.Contains(zip.Entries, e => e.FullName.StartsWith("word/media/", StringComparison.Ordinal));
+        }
+        finally
+        {
+            File.Delete(path);
+        }
+    }
+}
