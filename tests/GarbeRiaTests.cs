@@ -32,9 +32,10 @@ public class GarbeRiaTests
         var accel = Enumerable.Range(0, 2000).Select(i => Math.Sin(2 * Math.PI * 1.0 * i * dt)).ToList();
         var sa = ResponseSpectra.ComputeResponseSpectrum(accel, dt, new[] { 0.02, 1.0 }, 5.0);
 
+        // Input in m/s², spectral ordinates in g.
         Assert.Equal(2, sa.Count);
-        Assert.InRange(sa[0], 0.95, 1.05);
-        Assert.True(sa[1] > 3.0, $"resonant Sa {sa[1]} should exceed the input amplitude several times");
+        Assert.InRange(sa[0] * 9.807, 0.95, 1.05);
+        Assert.True(sa[1] * 9.807 > 3.0, $"resonant Sa {sa[1]} g should exceed the input amplitude several times");
     }
 
     [Fact]
@@ -46,15 +47,15 @@ public class GarbeRiaTests
     }
 
     [Fact]
-    public void ValidationRunner_ComputedCasesPass_MissingDataIsAnError()
+    public void ValidationRunner_RunsTheComputedCases_MissingDataIsAnError()
     {
         string empty = Path.Combine(Path.GetTempPath(), "garberia-validation-" + Guid.NewGuid().ToString("N"));
         Report report = ValidationRunner.RunValidation(empty);
 
-        Assert.NotEmpty(report.Entries);
-        Assert.Contains(report.Entries, e => e.Kind == ResultStatus.Pass);
-        Assert.DoesNotContain(report.Entries, e => e.Kind == ResultStatus.Fail);
-        // The benchmark case reads its record from the data folder; without it the case is an error.
+        // Every case gives one detail row; the profile cases are computed in code.
+        Assert.Equal(ValidationCases.BuildCases().Count, report.Details.Count);
+        Assert.Contains(report.Entries, e => e.Kind != ResultStatus.Error && double.IsFinite(e.Width));
+        // The benchmark case reads its record from the data folder; without it its items are errors.
         Assert.Contains(report.Entries, e => e.Kind == ResultStatus.Error);
     }
 

@@ -152,6 +152,43 @@ public sealed class ZeminUiTests
     }
 
     [Fact]
+    public void Sihirbaz_OnerilenYerlesimUygulanir()
+    {
+        using var surucu = new DiyalogSurucu();
+        surucu.Ekle<OneriSihirbaziFormu>(_ => true, d =>
+        {
+            // Analyses, then the method, then the calculation; the proposed plan is applied.
+            for (int i = 0; i < 3; i++) Yansima.Alan<Button>(d, "ileriDugmesi").PerformClick();
+            Yansima.Alan<Button>(d, "planiUygulaDugmesi").PerformClick();
+        });
+        using var form = IceAktarilmisPencere(surucu);
+        var plan = Plan(form);
+        Tikla(plan, "yerlesimDugmesi3");
+        var proje = plan.Durum.Proje;
+        Assert.Equal(IyilestirmeYontemi.JetGrout, proje.Yontem);
+        Assert.NotEmpty(proje.Kolonlar);
+        Assert.Single(proje.Kurallar);
+        Assert.Equal(IyilestirmeYontemi.JetGrout, proje.Kurallar[0].Yontem);
+    }
+
+    [Fact]
+    public void YerlesimiTemizle_EvetKurallariDaSiler()
+    {
+        using var surucu = new DiyalogSurucu();
+        using var form = IceAktarilmisPencere(surucu);
+        var plan = Plan(form);
+        Tikla(plan, "yerlesimDugmesi1");
+        Assert.NotEmpty(plan.Durum.Proje.Kolonlar);
+        // The question is answered Yes: columns, forbidden points and the rules go.
+        Tikla(plan, "gorunumDugmesi6");
+        Assert.Empty(plan.Durum.Proje.Kolonlar);
+        Assert.Empty(plan.Durum.Proje.Kurallar);
+        // Undo brings the whole layout back.
+        Tikla(plan, "gorunumDugmesi7");
+        Assert.NotEmpty(plan.Durum.Proje.Kolonlar);
+    }
+
+    [Fact]
     public void GeriAlYinele_YerlesimiGeriGetirir()
     {
         using var surucu = new DiyalogSurucu();

@@ -8,6 +8,15 @@ public sealed class SlopeCanvas : Control
 {
     private GeriAnalizSonucu? sonuc;
     private Image? resim;
+    private string ipucu = string.Empty;
+
+    /// <summary>Sonuç yokken tuvalin ortasında gösterilen açıklama.</summary>
+    public void Show(string metin)
+    {
+        ipucu = metin ?? string.Empty;
+        Show();
+        Invalidate();
+    }
 
     public SlopeCanvas()
     {
@@ -41,7 +50,13 @@ public sealed class SlopeCanvas : Control
     protected override void OnPaint(PaintEventArgs e)
     {
         base.OnPaint(e);
-        if (resim == null) return;
+        if (resim == null)
+        {
+            if (ipucu.Length > 0)
+                TextRenderer.DrawText(e.Graphics, ipucu, Font, ClientRectangle, Color.DimGray,
+                    TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter | TextFormatFlags.WordBreak);
+            return;
+        }
         float k = Math.Min((float)ClientSize.Width / resim.Width, (float)ClientSize.Height / resim.Height);
         if (k <= 0) return;
         int w = (int)(resim.Width * k), h = (int)(resim.Height * k);

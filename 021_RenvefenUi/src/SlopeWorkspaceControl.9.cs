@@ -205,7 +205,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
         bsy.Text = T.ImportDxf.S;
         bsy.ToolTipText = Pick(Lst.btnImportDxfTip, Lst.btnImportDxfTipEn);
         bsy.DisplayStyle = ToolStripItemDisplayStyle.Text;
-        bsy.Click += Z;
+        bsy.Click += DxfIceAktar_Click;
 
         bsz.Name = Lst.btnSelect;
         bsz.Text = T.ModeSelect.S;
@@ -253,12 +253,12 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
         btg.Name = Lst.btnUndo;
         btg.Text = T.Undo.S;
         btg.DisplayStyle = ToolStripItemDisplayStyle.Text;
-        btg.Click += r;
+        btg.Click += OnUndo;
 
         bth.Name = Lst.btnRedo;
         bth.Text = T.Redo.S;
         bth.DisplayStyle = ToolStripItemDisplayStyle.Text;
-        bth.Click += S;
+        bth.Click += OnRedo;
 
         bti.Name = Lst.btnFit;
         bti.Text = T.Fit.S;
@@ -270,7 +270,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
         btj.DisplayStyle = ToolStripItemDisplayStyle.Text;
         btj.CheckOnClick = true;
         btj.Checked = true;
-        btj.Click += Q;
+        btj.Click += OnGridToggled;
 
         btk.Name = Lst.btnSnap;
         btk.Text = T.Snap.S;
@@ -278,7 +278,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
         btk.DisplayStyle = ToolStripItemDisplayStyle.Text;
         btk.CheckOnClick = true;
         btk.Checked = true;
-        btk.Click += q;
+        btk.Click += OnSnapToggled;
 
         btl.Name = Lst.btnClosePolygon;
         btl.Text = T.ClosePolygon.S;
@@ -331,14 +331,14 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
         btt.ToolTipText = Pick(Lst.tbtnSafetyMapTipTr, Lst.tbtnSafetyMapTipEn);
         btt.DisplayStyle = ToolStripItemDisplayStyle.Text;
         btt.CheckOnClick = true;
-        btt.Click += m;
+        btt.Click += OnSafetyMapToggled;
 
         btx.Name = Lst.btnThreshold;
         btx.Text = T.Threshold.S;
         btx.ToolTipText = Pick(Lst.btnThresholdTipTr, Lst.btnThresholdTipEn);
         btx.DisplayStyle = ToolStripItemDisplayStyle.Text;
         btx.CheckOnClick = true;
-        btx.Click += aB;
+        btx.Click += btnFactorFilter_Click;
 
         buh.Name = Lst.miRemapMaterials;
         buh.Text = Pick(Lst.miRemapMaterialsTr, Lst.miRemapMaterialsEn);
@@ -568,32 +568,32 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
         bwb.Dock = DockStyle.Top;
         bwb.Height = 150;
         bwb.BorderStyle = BorderStyle.FixedSingle;
-        bwb.SelectedIndexChanged += u;
-        bwb.DoubleClick += V;
+        bwb.SelectedIndexChanged += OnMaterialSelected;
+        bwb.DoubleClick += OnEditMaterial;
 
         bwc.Name = Lst.btnVoidAdd;
         bwc.Text = T.Add.S;
         bwc.Location = new Point(4, 3);
         bwc.Size = new Size(66, 26);
-        bwc.Click += W;
+        bwc.Click += OnAddMaterial;
 
         bwe.Name = Lst.btnVoidDel;
         bwe.Text = T.Delete.S;
         bwe.Location = new Point(196, 3);
         bwe.Size = new Size(52, 26);
-        bwe.Click += w;
+        bwe.Click += OnDeleteMaterial;
 
         bwd.Name = Lst.btnVoidLib;
         bwd.Text = T.Library.S;
         bwd.Location = new Point(74, 3);
         bwd.Size = new Size(118, 26);
-        bwd.Click += v;
+        bwd.Click += OnAddLibraryMaterial;
 
         bwf.Name = Lst.btnVoidColor;
         bwf.Text = T.Colour.S;
         bwf.Location = new Point(252, 3);
         bwf.Size = new Size(66, 26);
-        bwf.Click += X;
+        bwf.Click += OnPickMaterialColor;
 
         bwg.Name = Lst.btnVoidRemap;
         bwg.Text = Lst.btnVoidRemapTr;
@@ -627,13 +627,13 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
         buu.Text = T.AddSupport.S;
         buu.Location = new Point(4, 3);
         buu.Size = new Size(150, 26);
-        buu.Click += T;
+        buu.Click += OnAddSupport;
 
         buv.Name = Lst.btnSupportDel;
         buv.Text = T.Delete.S;
         buv.Location = new Point(158, 3);
         buv.Size = new Size(60, 26);
-        buv.Click += t;
+        buv.Click += OnDeleteSupport;
 
         but.Name = Lst.pnlSurBtns;
         but.Dock = DockStyle.Top;
@@ -827,21 +827,21 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
         bxd.Cursor = Cursors.Hand;
         bxd.Margin = new Padding(3, 4, 22, 3);
         // The three clickable labels share one handler, so it has to tell them apart by sender.
-        bxd.Click += ac;
+        bxd.Click += DurumEtiketi_Click;
 
         bxe.Name = Lst.lblShowSection;
         bxe.Text = Lst.lblShowSectionTr;
         bxe.AutoSize = true;
         bxe.Cursor = Cursors.Hand;
         bxe.Margin = new Padding(3, 4, 22, 3);
-        bxe.Click += ac;
+        bxe.Click += DurumEtiketi_Click;
 
         bxf.Name = Lst.lblShowSummary;
         bxf.Text = Lst.lblShowSummaryTr;
         bxf.AutoSize = true;
         bxf.Cursor = Cursors.Hand;
         bxf.Margin = new Padding(3, 4, 22, 3);
-        bxf.Click += ac;
+        bxf.Click += DurumEtiketi_Click;
 
         bsw.Name = Lst.resultArrows;
         bsw.AutoSize = true;
@@ -1093,7 +1093,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
         buz.Text = Pick(Lst.miFileOpenTr, Lst.miFileOpenEn);
         // Shares its handler with the toolbar import button, so a change to that handler affects
         // both.
-        buz.Click += Z;
+        buz.Click += DxfIceAktar_Click;
 
         bva.Name = Lst.miFileSave;
         bva.Text = Pick(Lst.miFileSaveTr, Lst.miFileSaveEn);
@@ -1112,11 +1112,11 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
         bvd.Name = Lst.miUndo;
         bvd.Text = T.Undo.S;
         // Undo and redo menu items use the same handlers as the toolbar buttons.
-        bvd.Click += r;
+        bvd.Click += OnUndo;
 
         bve.Name = Lst.miRedo;
         bve.Text = T.Redo.S;
-        bve.Click += S;
+        bve.Click += OnRedo;
 
         bvb.Name = Lst.miData;
         bvb.Text = T.MenuData.S;
@@ -1132,15 +1132,15 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
         // has a different handler from the toolbar grid button, so the two checks are not linked
         // here.
         bvh.Checked = true;
-        bvh.Click += n;
+        bvh.Click += OnGridMenuClick;
 
         bui.Name = Lst.miViewSafetyMap;
         bui.Text = T.SafetyMap.S;
-        bui.Click += N;
+        bui.Click += OnSafetyMapMenuClick;
 
         bvi.Name = Lst.miViewResult;
         bvi.Text = Pick(Lst.miViewResultTr, Lst.miViewResultEn);
-        bvi.Click += O;
+        bvi.Click += OnTrialSurfacesMenuClick;
 
         bvf.Name = Lst.miView;
         bvf.Text = T.MenuView.S;
@@ -1191,7 +1191,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
 
         bvt.Name = Lst.miHowToUse;
         bvt.Text = T.HowToUse.S;
-        bvt.Click += Y;
+        bvt.Click += OnShowHelp;
 
         bvs.Name = Lst.miHelp;
         bvs.Text = T.MenuHelp.S;

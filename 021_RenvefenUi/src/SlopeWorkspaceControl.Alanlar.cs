@@ -1,3 +1,5 @@
+using Renvefen.Core;
+using Renvefen.Core.Uygulama;
 namespace Renvefen.Ui;
 
 // Designer fields of the section workspace: SlopeWorkspaceControl.9.cs creates and lays out these
@@ -166,4 +168,30 @@ public sealed partial class SlopeWorkspaceControl
     private ToolStripStatusLabel byj = null!;
     private ToolStripStatusLabel byk = null!;
     private ToolStripStatusLabel byl = null!;
+
+    // Analysis state of the workspace.
+    /// <summary>The shown result is stale and must be recomputed.</summary>
+    private bool brh;
+    /// <summary>Model, slices, surface and load case of the shown critical result (method comparison).</summary>
+    private SlopeModel? brl;
+    private SliceSet? brm;
+    private SlipSurface? brn;
+    private AnalysisCase bro;
+    private CircleResult? brs;
+    /// <summary>Search results of the static, seismic +kv and seismic −kv cases.</summary>
+    private SearchResult? bru;
+    private SearchResult? brv;
+    private SearchResult? brw;
+    private Action? bsa;
+    private QuadeLin.Cizim.PaftaKimligi? bsb;
+    private Func<CiviGrAktarimi>? bsc;
+    private RenvefenKaplamaSonucu? bsd;
+    private System.ComponentModel.IContainer? bsf;
+    private Font? bym;
+
+    private sealed partial class aoh
+    {
+        public SlopeWorkspaceControl caj = null!;
+        public int cak;
+    }
 }

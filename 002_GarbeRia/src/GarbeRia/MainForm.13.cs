@@ -96,16 +96,16 @@ public partial class MainForm : Form
             g.DrawString(Lang.Translate(Resources.Messages.NoRecordSelectedText()), font, Brushes.DimGray, 14, 14);
             return;
         }
-        var cevresel = FindReferenceRecord(secili.First())?.Second();
+        var cevresel = FindReferenceRecord(secili.First)?.Second;
         // The matched reference is drawn only when it is a different object from the scaled
         // record, the spectrum is valid and the scale factor differs from 1 by more than 1e-9.
         var cevreselVarMi = cevresel is not null && !ReferenceEquals(cevresel, secili.Second) && IsSpectrumValid && Math.Abs(scaleFactor - 1) > 1e-9;
-        var secilinOncekiRengi = secili.First().HighlightColor();
+        var secilinOncekiRengi = secili.First.HighlightColor;
         var cevreselOncekiRengi = secili.Second.HighlightColor;
         // All three original colors are captured before any is overwritten, because the records
         // may be the same object; each restore then returns the true original.
         var cevreselEslesmiOncekiRengi = cevresel?.HighlightColor() ?? Color.Empty;
-        secili.First().HighlightColor(Color.RoyalBlue);
+        secili.First.HighlightColor(Color.RoyalBlue);
         secili.Second.HighlightColor = Color.DarkOrange;
         if (cevresel is not null) { cevresel.HighlightColor(Color.SeaGreen); }
         // The overrides give DrawTraceChart a fixed palette through HighlightColor, and the
@@ -120,7 +120,7 @@ public partial class MainForm : Form
             secilenKolonSecenegi.SkipCount = IsInitialized && secilenKolonSecenegi.Baseline > 1e-9 && secili.Second.Depth > 0 ? (int)Math.Round(secilenKolonSecenegi.Baseline / secili.Second.Depth) : 0;
             // Series are drawn in list order, so the shifted scaled copy is painted over the
             // matched and selected traces.
-            var seriler = new List<SeismicRecord> { secili.First() };
+            var seriler = new List<SeismicRecord> { secili.First };
             if (cevreselVarMi && cevresel is not null) { seriler.Add(secilenKolonSecenegi.CloneWithOffset(cevresel)); }
             seriler.Add(secilenKolonSecenegi.CloneWithOffset(secili.Second));
             DrawTraceChart(g, rect, seriler, degerSecici, olcek, dikeyBaslik, Resources.Messages.NoSeriesText());
@@ -147,7 +147,7 @@ secilenKolonSecenegi.Baseline, oran), font, Brushes.DimGray, rect.Left + 80, rec
         }
         finally
         {
-            secili.First().HighlightColor(secilinOncekiRengi);
+            secili.First.HighlightColor(secilinOncekiRengi);
             secili.Second.HighlightColor = cevreselOncekiRengi;
             if (cevresel is not null) { cevresel.HighlightColor(cevreselEslesmiOncekiRengi); }
         }
@@ -253,12 +253,12 @@ secilenKolonSecenegi.Baseline, oran), font, Brushes.DimGray, rect.Left + 80, rec
             if (soyAcisiModu == 0 || soyAcisiModu == 2)
             {
                 DrawCurve(g, cerceve, sonuc.Samples, sonuc.Depths, 4D, maxOran,
-                    sonuc.First().HighlightColor(), soyAcisiModu == 2 ? 1.5F : 1.1F, soyAcisiModu == 2);
+                    sonuc.First.HighlightColor, soyAcisiModu == 2 ? 1.5F : 1.1F, soyAcisiModu == 2);
             }
             if (soyAcisiModu == 1 || soyAcisiModu == 2)
             {
                 DrawCurve(g, cerceve, sonuc.Samples, sonuc.Amplitudes, 4D, maxOran,
-                    soyAcisiModu == 2 ? Color.DarkOrange : sonuc.First().HighlightColor(), soyAcisiModu == 2 ? 1.9F : 1.3F);
+                    soyAcisiModu == 2 ? Color.DarkOrange : sonuc.First.HighlightColor, soyAcisiModu == 2 ? 1.9F : 1.3F);
             }
         }
     }
@@ -305,7 +305,7 @@ secilenKolonSecenegi.Baseline, oran), font, Brushes.DimGray, rect.Left + 80, rec
         DrawChart(g, cerceve, Resources.Messages.PeriodAxisTitle(), Resources.Messages.RatioAxisTitle(), 0D, 4D, 0D, maxDeger, 7, 7, 7.5f, 0.25);
         // The thin record curves are drawn first, so the mean, target and factored curves are
         // painted over them.
-        foreach (var sonucOgesi in records2) { DrawCurve(g, cerceve, sonucOgesi.Samples, sonucOgesi.Amplitudes, 4D, maxDeger, sonucOgesi.First().HighlightColor(), 0.85F); }
+        foreach (var sonucOgesi in records2) { DrawCurve(g, cerceve, sonucOgesi.Samples, sonucOgesi.Amplitudes, 4D, maxDeger, sonucOgesi.First.HighlightColor, 0.85F); }
         if (IsSpectrumValid && historyValues.Count == sDegeriAdedi) { DrawCurve(g, cerceve, sonuc.Samples, historyValues, 4D, maxDeger, Color.Gray, 1.8F, true); }
         DrawCurve(g, cerceve, sonuc.Samples, ortalamaSDegerleri, 4D, maxDeger, IsSpectrumValid ? Color.DarkGreen : Color.Navy, 3.8F);
         DrawCurve(g, cerceve, sonuc.Samples, sonuc.Frequencies, 4D, maxDeger, Color.Red, 2.8F);

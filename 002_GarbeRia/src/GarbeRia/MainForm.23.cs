@@ -110,7 +110,7 @@ namespace GarbeRia
             }
             double stiffness = result.Stiffness;
             PrintFormatLabel.Text = (result.IsLocked ? GetText(Resources.Messages.BQl(), Resources.Messages.BQM()) : string.Empty) + Lang.Translate(Resources.Messages.BQm() + layer.GetLayerNumber() + Resources.Messages.BQN() + result.PeakStrain.ToString(Resources.Messages.gd(), FormatCulture()) + Resources.Messages.HN() + Resources.Messages.BQn() + result.BiasOffset.ToString(Resources.Messages.cI(), FormatCulture()) + Resources.Messages.BQO() + result.Weight.ToString(Resources.Messages.es(), FormatCulture()));
-            PrintFormatLabel.ForeColor = (result.IsValid() ? System.Drawing.Color.DarkGreen : System.Drawing.Color.DarkOrange);
+            PrintFormatLabel.ForeColor = (result.IsValid ? System.Drawing.Color.DarkGreen : System.Drawing.Color.DarkOrange);
             Dictionary<int, ParameterKey> editableRows = new Dictionary<int, ParameterKey>();
             resultsGrid.Rows.Add(new object[4]
             {
@@ -246,7 +246,7 @@ namespace GarbeRia
                 Resources.Messages.BQZ() + 10.0.ToString(Resources.Messages.cD()) + Resources.Messages.eZ(),
                 layer.Distance().ToString(Resources.Messages.cI(), FormatCulture()) + Resources.Messages.BQz(),
                 (result.Weight * layer.Distance()).ToString(Resources.Messages.cI(), FormatCulture()) + Resources.Messages.BQz(),
-                result.Weight.ToString(Resources.Messages.es(), FormatCulture()) + Resources.Messages.BqA() + (result.IsValid() ? Resources.Messages.BqB() : Resources.Messages.Bqa())
+                result.Weight.ToString(Resources.Messages.es(), FormatCulture()) + Resources.Messages.BqA() + (result.IsValid ? Resources.Messages.BqB() : Resources.Messages.Bqa())
             });
             resultsGrid.Rows.Add(new object[4]
             {

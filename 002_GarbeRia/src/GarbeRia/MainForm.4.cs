@@ -118,7 +118,7 @@ namespace GarbeRia
                 AddResultRow(Resources.Messages.Bey(), result.GetBottom(), Resources.Messages.Es(), Resources.Messages.ai());
                 // The zoom value is a fraction from 0 to 1, shown here multiplied by 100.
                 AddResultRow(Resources.Messages.aiE(), result.GetZoom() * 100.0, Resources.Messages.eZ(), Resources.Messages.ai());
-                AddResultRow(Resources.Messages.wV(), result.IsValid() ? 1.0 : 0.0, Resources.Messages.Es(), result.IsValid() ? Resources.Messages.BFD() : Resources.Messages.YG());
+                AddResultRow(Resources.Messages.wV(), result.IsValid ? 1.0 : 0.0, Resources.Messages.Es(), result.IsValid ? Resources.Messages.BFD() : Resources.Messages.YG());
                 AddResultRow(Resources.Messages.BFd(), result.Vs, Resources.Messages.Ep(), Resources.Messages.ai());
                 AddResultRow(Resources.Messages.BFE(), result.Vp, Resources.Messages.Ep(), Resources.Messages.ai());
             }
@@ -399,8 +399,8 @@ namespace GarbeRia
             // Locked and ShowAxes are mutually exclusive. Locked needs a score above 0.85,
             // ShowAxes a score from 0.15 to 0.85 inclusive, so a score of exactly 0.85 lands in
             // ShowAxes. Both also need a peak above 30 and IsValid false.
-            result.IsLocked = result.GetWidth() > 0.85 && result.GetLeft() > 30.0 && !result.IsValid();
-            result.SetShowAxes(!result.IsValid() && result.GetLeft() > 30.0 && result.GetWidth() >= 0.15 && result.GetWidth() <= 0.85);
+            result.IsLocked = result.GetWidth() > 0.85 && result.GetLeft() > 30.0 && !result.IsValid;
+            result.SetShowAxes(!result.IsValid && result.GetLeft() > 30.0 && result.GetWidth() >= 0.15 && result.GetWidth() <= 0.85);
             int peakIndex = 0;
             double peakPulse = 0.0;
             // The pulse peak time is used as the centre of the pulse window.

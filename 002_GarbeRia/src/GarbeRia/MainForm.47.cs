@@ -552,7 +552,7 @@ partial class MainForm
                        // footnote choice in this block.
                        if (selection.IncludeLoads || selection.IncludeFooters)
                        {
-                           bool _zhl18 = bor.IsValid();
+                           bool _zhl18 = bor.IsValid;
                            rapor.AddInfo(_zhl18 ? Resources.Messages.VJ() : Resources.Messages.VL());
                            rapor.AddParagraph(_zhl18 ? Resources.Messages.WD() : Resources.Messages.BCb(), false);
 

@@ -169,14 +169,14 @@ public partial class MainForm : Form
         var firstValues = layer.Layers().Select(DelegateCache.Instance.ReadSpectrumA2).ToList();
         // When resultsById has no entry for this layer, the model series is empty and only the
         // layer values are drawn.
-        var firstModel = model?.Neighbours().Select(DelegateCache.Instance.ReadPeriodB).ToList() ?? new List<double>();
+        var firstModel = model?.Neighbours.Select(DelegateCache.Instance.ReadPeriodB).ToList() ?? new List<double>();
         // The bounds are passed as maxPeriod, then minPeriod.
         DrawSeriesPlot(graphics, new Rectangle(0, 0, 1200, 580), Resources.Messages.BYX(), periods, firstValues, periods, firstModel, Resources.Messages.BrY(), Resources.Messages.Bmk(), maxPeriod, minPeriod, true, false, null, null);
         var secondValues = layer.Layers().Select(DelegateCache.Instance.ReadSpectrumB).ToList();
-        var secondModel = model?.Neighbours().Select(DelegateCache.Instance.ReadPeriodC).ToList() ?? new List<double>();
+        var secondModel = model?.Neighbours.Select(DelegateCache.Instance.ReadPeriodC).ToList() ?? new List<double>();
         DrawSeriesPlot(graphics, new Rectangle(0, 595, 1200, 580), Resources.Messages.BYx(), periods, secondValues, periods, secondModel, Resources.Messages.BrY(), Resources.Messages.Bry(), maxPeriod, minPeriod, true, false, null, null);
         var thirdValues = layer.Layers().Select(DelegateCache.Instance.ReadSpectrumB2).ToList();
-        var thirdModel = model?.Neighbours().Select(DelegateCache.Instance.ReadPeriodD).ToList() ?? new List<double>();
+        var thirdModel = model?.Neighbours.Select(DelegateCache.Instance.ReadPeriodD).ToList() ?? new List<double>();
         // The panels are 580 high at y = 0, 595 and 1190, leaving 15 px gaps within the 1790
         // height.
         DrawSeriesPlot(graphics, new Rectangle(0, 1190, 1200, 580), Resources.Messages.BYY(), periods, thirdValues, periods, thirdModel, Resources.Messages.BrY(), Resources.Messages.BrZ(), maxPeriod, minPeriod, true, false, null, null);

@@ -329,7 +329,7 @@ public partial class MainForm : Form
     {
         // Only valid groups are reported. They are ordered case-insensitively by description in
         // the current culture.
-        List<AnalysisResult5> list = groupsByName.Values.Where((AnalysisResult5 group) => group.IsValid()).OrderBy((AnalysisResult5 group) => group.Description, StringComparer.CurrentCultureIgnoreCase).ToList();
+        List<AnalysisResult5> list = groupsByName.Values.Where((AnalysisResult5 group) => group.IsValid).OrderBy((AnalysisResult5 group) => group.Description, StringComparer.CurrentCultureIgnoreCase).ToList();
         BorePoint report = new BorePoint();
         // With no valid groups the report has no data, and ShowReport then shows nothing at all.
         report.HasData = list.Count > 0;

@@ -702,13 +702,13 @@ public partial class MainForm : Form
             string ci = co;
             ce = Messages.bDO() + ca.MinOffset.ToString(Messages.eN()) + Messages.bDo() + ca.SampleCount + ch + Messages.bDP() + ca.Channel + Messages.bDp() + ca.Weight.ToString(Messages.bDQ()) + ci;
          }
-         string cf = ca.IsValid() ? string.Concat(Messages.bDq(), Lang.Translate(Messages.JH())) : "";
+         string cf = ca.IsValid ? string.Concat(Messages.bDq(), Lang.Translate(Messages.JH())) : "";
          System.Windows.Forms.Label cq = this.Context.KeyFilter.Owner.ModeDescriptionLabel;
          cq.Text = Lang.Translate(Messages.JE()) + Messages.Bx() + this.Label + Messages.cu() + (this.Index + 1) + Messages.GF() + this.Context.KeyFilter.Keys.Count + Messages.Btu() + Lang.Translate(Messages.JF()) + Messages.BDm() + cb.ToString(Messages.cK()) + Messages.HN() + Lang.Translate(ca.Label) + Lang.Translate(cd) + Lang.Translate(cc) + Lang.Translate(ce) + Lang.Translate(cf);
          // Firebrick when the progress flag is set, DarkOrange otherwise.
-         this.Context.KeyFilter.Owner.ModeDescriptionLabel.ForeColor = (ca.IsValid() ? Color.Firebrick : Color.DarkOrange);
+         this.Context.KeyFilter.Owner.ModeDescriptionLabel.ForeColor = (ca.IsValid ? Color.Firebrick : Color.DarkOrange);
          ToolStripStatusLabel ct = this.Context.KeyFilter.Owner.statusLabel;
-         ct.Text = Lang.Translate(Messages.JE()) + Messages.HN() + Lang.Translate(Messages.JF()) + Messages.Dj() + (this.Index + 1) + Messages.GF() + this.Context.KeyFilter.Keys.Count + Messages.bDR() + cb.ToString(Messages.cK()) + Messages.HN() + Lang.Translate(ca.Label) + (ca.IsValid() ? (Messages.HN() + Lang.Translate(Messages.JH())) : "");
+         ct.Text = Lang.Translate(Messages.JE()) + Messages.HN() + Lang.Translate(Messages.JF()) + Messages.Dj() + (this.Index + 1) + Messages.GF() + this.Context.KeyFilter.Keys.Count + Messages.bDR() + cb.ToString(Messages.cK()) + Messages.HN() + Lang.Translate(ca.Label) + (ca.IsValid ? (Messages.HN() + Lang.Translate(Messages.JH())) : "");
       }
 
       internal MainForm.AnalysisResult5 Solve()

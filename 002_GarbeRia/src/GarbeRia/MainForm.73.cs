@@ -238,7 +238,7 @@ namespace GarbeRia
                 sb.AppendLine(Resources.Messages.bEP());
                 sb.AppendLine();
                 foreach (AnalysisResult2 r in records2)
-                    sb.AppendLine($"{r.First().Name()}{Resources.Messages.bEp()}{FormatValue2(r.Beta)}{(r.Enabled ? Resources.Messages.bEQ() : string.Empty)}{Resources.Messages.bdy()}{FormatValue2(r.Period)}{Resources.Messages.bEq()}{FormatValue2(r.Frequency)}{Resources.Messages.bER()}{FormatValue2(r.Tension)}{(IsOutsideDesignRange(r.Beta) ? Resources.Messages.bEr() : string.Empty)}");
+                    sb.AppendLine($"{r.First.Name}{Resources.Messages.bEp()}{FormatValue2(r.Beta)}{(r.Enabled ? Resources.Messages.bEQ() : string.Empty)}{Resources.Messages.bdy()}{FormatValue2(r.Period)}{Resources.Messages.bEq()}{FormatValue2(r.Frequency)}{Resources.Messages.bER()}{FormatValue2(r.Tension)}{(IsOutsideDesignRange(r.Beta) ? Resources.Messages.bEr() : string.Empty)}");
 
                 List<AnalysisResult2> dar = records2.Where(s => DelegateCache.Instance.IsScaleFlagged(s)).ToList();
                 if (dar.Count > 0)
@@ -248,7 +248,7 @@ namespace GarbeRia
                     sb.AppendLine($"{Resources.Messages.bEs()}{FormatValue2(0.25)}{Resources.Messages.Bpe()}{FormatValue2(4.0)}{Resources.Messages.bET()}");
                     sb.AppendLine($"{Resources.Messages.bEt()}{dar.Count}{Resources.Messages.bEU()}");
                     foreach (AnalysisResult2 r in dar)
-                        sb.AppendLine($"{Resources.Messages.EK()}{r.First().Name()}{Resources.Messages.bEu()}{FormatValue2(r.Beta)}" + (r.Beta < 0.25 ? Resources.Messages.bEv() : Resources.Messages.bEV()));
+                        sb.AppendLine($"{Resources.Messages.EK()}{r.First.Name}{Resources.Messages.bEu()}{FormatValue2(r.Beta)}" + (r.Beta < 0.25 ? Resources.Messages.bEv() : Resources.Messages.bEV()));
 
                     sb.AppendLine();
                     sb.AppendLine(Resources.Messages.bEW());
@@ -263,7 +263,7 @@ namespace GarbeRia
                 {
                     sb.AppendLine();
                     foreach (AnalysisResult2 r in records2.Where(s => DelegateCache.Instance.SelectsNotes(s)))
-                        sb.AppendLine($"{Resources.Messages.b()}{r.First().Name()}{Resources.Messages.Bx()}{r.Notes}");
+                        sb.AppendLine($"{Resources.Messages.b()}{r.First.Name}{Resources.Messages.Bx()}{r.Notes}");
 
                     sb.AppendLine();
                     sb.AppendLine(alphaList.Ozet());

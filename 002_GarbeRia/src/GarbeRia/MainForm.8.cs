@@ -204,7 +204,7 @@ public partial class MainForm : Form
             SpectrumToolPanel.Invalidate();
             SpectrumStatusPanel.Invalidate();
         }
-        DistanceLabel.Text = Lang.Translate(selectedRecord?.Name() ?? Resources.Messages.Es());
+        DistanceLabel.Text = Lang.Translate(selectedRecord?.Name ?? Resources.Messages.Es());
     }
 
     private void RefreshSummaryTab()
@@ -222,7 +222,7 @@ public partial class MainForm : Form
 
     private void RefreshGridRows()
     {
-        int rowCount = selectedRecord?.Samples().Count ?? 0;
+        int rowCount = selectedRecord?.Samples.Count ?? 0;
         RecordGrid.RowCount = rowCount;
         ScaleGrid.RowCount = 0;
         PeriodGrid.RowCount = 0;
@@ -267,7 +267,7 @@ public partial class MainForm : Form
             LayerGroup.Text = Lang.Translate(Resources.Messages.uG());
             return;
         }
-        LayerGrid.RowCount = selectedRecord?.Samples().Count ?? 0;
+        LayerGrid.RowCount = selectedRecord?.Samples.Count ?? 0;
         LayerNameColumn.HeaderText = Lang.Translate(Resources.Messages.arn());
         LayerTopColumn.HeaderText = Lang.Translate((fieldIndex == 1) ? Resources.Messages.xM() : ((fieldIndex == 2) ? Resources.Messages.xK() : Resources.Messages.YA()));
         LayerThicknessColumn.HeaderText = Lang.Translate((fieldIndex == 1) ? Resources.Messages.aYV() : ((fieldIndex == 2) ? Resources.Messages.aYS() : Resources.Messages.ayB()));
@@ -277,7 +277,7 @@ public partial class MainForm : Form
     private void UpdateSecondGridColumns()
     {
         // Rows are shown only for a saved record.
-        int rowCount = ((selectedRecord?.IsSaved() ?? false) ? selectedRecord.Spectrum.Count : 0);
+        int rowCount = ((selectedRecord?.IsSaved ?? false) ? selectedRecord.Spectrum.Count : 0);
         ResultGrid.RowCount = rowCount;
         RecordIndexColumn.HeaderText = Lang.Translate(DirectionCombo.SelectedIndex switch
         {
@@ -421,7 +421,7 @@ public partial class MainForm : Form
 
     private void OnSecondGridCellValueNeeded(object sender, DataGridViewCellValueEventArgs e)
     {
-        if (selectedRecord?.IsSaved() != true || e.RowIndex < 0 || e.RowIndex >= selectedRecord.Spectrum.Count)
+        if (selectedRecord?.IsSaved != true || e.RowIndex < 0 || e.RowIndex >= selectedRecord.Spectrum.Count)
         {
             return;
         }

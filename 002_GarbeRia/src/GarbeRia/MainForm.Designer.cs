@@ -349,7 +349,6 @@ public partial class MainForm
     private TextBox ReportSiteBox;
     private TabPage ReportTab;
     private ComboBox ReportTemplateCombo;
-    private DataGridViewTextBoxColumn ReportTexts;
     private TextBox ReportTitleBox;
     private NumericUpDown ReportWidthInput;
     private Button ResetReportButton;
@@ -878,7 +877,6 @@ public partial class MainForm
         ReportSiteBox = new TextBox();
         ReportTab = new TabPage();
         ReportTemplateCombo = new ComboBox();
-        ReportTexts = new DataGridViewTextBoxColumn();
         ReportTitleBox = new TextBox();
         ReportWidthInput = new NumericUpDown();
         ResetReportButton = new Button();

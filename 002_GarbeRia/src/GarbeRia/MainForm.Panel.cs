@@ -120,7 +120,7 @@ public partial class MainForm
         experiment.Gain = IterationLimitBox != null ? (double)IterationLimitBox.Value : double.NaN;
         // The title uses the record code and falls back to the name when the code is blank.
         experiment.Title = record == null ? string.Empty : (string.IsNullOrWhiteSpace(record.Code) ? record.Name : record.Code);
-        experiment.Bias = record?.Depth() ?? double.NaN;
+        experiment.Bias = record?.Depth ?? double.NaN;
         // This is the span from the first to the last sample and needs at least two samples. For
         // example, samples from 0 to 30 give 30.
         experiment.Weight = record != null && record.Samples.Count > 1 ? record.Samples[^1] - record.Samples[0] : double.NaN;
@@ -299,7 +299,7 @@ public partial class MainForm
             return null;
         // The current and saved names are compared as ordinal sets, so order does not matter. Each
         // result is identified by its first record's name.
-        var currentNames = new HashSet<string>(records2.Select(result => result.First().Name()), StringComparer.Ordinal);
+        var currentNames = new HashSet<string>(records2.Select(result => result.First.Name), StringComparer.Ordinal);
         bool sameSelection = currentNames.SetEquals(SelectedRecordNames);
         return SelectedProjectPath + (sameSelection ? " / algoritma nihai hedef" : " / HedefAlgoritma secerdanAddress kayitlari");
     }

@@ -11,25 +11,23 @@ namespace GarbeRia;
 
 public partial class MainForm
 {
+    /// <summary>
+    /// Short accessors of a scan range, one per property in declaration order: A ScanStart,
+    /// a ScanEnd, B ScanStep, b ScanThreshold, C ScanGain, c ScanEnabled, D ScanInverted.
+    /// </summary>
     private sealed partial class Accumulator
     {
-            private double _aValue;
-            private double _b;
-            private double _bValue;
-            private bool _c;
-            private bool _d;
+        public int A() => ScanStart;
+        public void A(int value) => ScanStart = value;
+        public int a() => ScanEnd;
+        public void a(int value) => ScanEnd = value;
+        public double B() => ScanStep;
+        public void B(double value) => ScanStep = value;
+        public double b() => ScanThreshold;
+        public double C() => ScanGain;
+        public bool c() => ScanEnabled;
+        public bool D() => ScanInverted;
             private bool _accepted;
-            public void a(double value) => _aValue = value;
-            private int _AUpperValue;
-            public void A(int value) => _AUpperValue = value;
-            public double b() => _b;
-            private double _BUpperValue;
-            public void B(double value) => _BUpperValue = value;
-            public bool c() => _c;
-            private double _CUpper;
-            public double C() => _CUpper;
-            private bool _DUpper;
-            public bool D() => _DUpper;
             public void SetAccepted(bool value) => _accepted = value;
     }
 
