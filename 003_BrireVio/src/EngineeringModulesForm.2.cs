@@ -174,7 +174,7 @@ public partial class EngineeringModulesForm : Form
             decimal segmentTop = Math.Max(0, layer.TopElevation);
             decimal segmentBottom = Math.Min(depth, layer.BottomElevation);
             if (segmentBottom <= segmentTop) continue;
-            if (!groundWater.HasGroundWater && groundWater.Elevation < segmentBottom)
+            if (!groundWater.Dry && groundWater.Elevation < segmentBottom)
             {
                 if (groundWater.Elevation <= segmentTop)
                     stress += (segmentBottom - segmentTop) * layer.SaturatedUnitWeight;
@@ -190,7 +190,7 @@ public partial class EngineeringModulesForm : Form
             // layers add nothing.
             if (segmentBottom >= depth) break;
         }
-        decimal waterLoss = groundWater.HasGroundWater ? 0 : Math.Max(0, depth - groundWater.Elevation);
+        decimal waterLoss = groundWater.Dry ? 0 : Math.Max(0, depth - groundWater.Elevation);
         // The result is clamped at 0 so the water deduction can never produce a negative stress.
         return Math.Max(0, stress - waterLoss);
     }
@@ -313,7 +313,7 @@ public partial class EngineeringModulesForm : Form
         bool reduced = cmbSpectrumExportCurve.SelectedIndex == 1;
         var lines = _spectrum.Select(item =>
         {
-            var value = reduced ? item.Sar : item.Sae;
+            var value = reduced ? item.SaR : item.Sae;
             return pair
                 ? $"{item.T.ToString("0.00", culture)}\t{value.ToString("0.#####", culture)}"
                 : value.ToString("0.#####", culture);
@@ -358,7 +358,7 @@ public partial class EngineeringModulesForm : Form
         {
             decimal netZ = z - df;
             decimal delta = AnalysisMath.CalculateFoundationStressIncrease(
-                q, B, L, ftInput.foundationDepth, _project.Building.FoundationType, netZ, methodTag);
+                q, B, L, ftInput.Area, _project.Building.FoundationType, netZ, methodTag);
             decimal pressure = depthEffectiveStress(z);
             decimal criterion = 0.10m * pressure;
             _depthCurve.Add((z, delta, criterion));
@@ -369,7 +369,7 @@ public partial class EngineeringModulesForm : Form
         // The finer 0.1 m search replaces the grid depth only when it finds a crossing. Foundation
         // depth is floored at a tiny positive value.
         var depthResult = AnalysisMath.FindEffectiveDepth(
-            q, B, L, Math.Max(0.000001m, ftInput.foundationDepth), _project.Building.FoundationType, df, depthEffectiveStress, nudDepthMax.Value, 0.1m, methodTag);
+            q, B, L, Math.Max(0.000001m, ftInput.Area), _project.Building.FoundationType, df, depthEffectiveStress, nudDepthMax.Value, 0.1m, methodTag);
         if (depthResult.Found) effectiveDepth = depthResult.Depth;
         var effectiveGeometry = _project.Building.FoundationType?.Trim() switch
         {

@@ -14,10 +14,10 @@ public partial class EngineeringModulesForm : Form
     private string _loadedPmProfileName = string.Empty;
     private bool _loadingPmProfile;
     private bool _restoringCalculatedViews;
-    private readonly List<(decimal Depth, decimal Sigma0, decimal DeltaSigma)> _spectrum = [];
-    private readonly List<(decimal ZOverB, decimal InfluenceFactor, decimal Stress)> _depthCurve = [];
-    private readonly List<(decimal Depth, decimal Gamma, decimal Qnet0, decimal Sigma0)> _stressProfile = [];
-    private readonly List<(decimal Depth, decimal Gamma, decimal Qnet0, decimal Spt, decimal Sigma0)> _sptProfile = [];
+    private readonly List<(decimal T, decimal Sae, decimal SaR)> _spectrum = [];
+    private readonly List<(decimal Depth, decimal DeltaStress, decimal LimitStress)> _depthCurve = [];
+    private readonly List<(decimal Depth, decimal Total, decimal Pore, decimal EffectiveVertical)> _stressProfile = [];
+    private readonly List<(decimal Elevation, decimal N, decimal N60, decimal N1, decimal N1F)> _sptProfile = [];
 
     private System.ComponentModel.IContainer? components;
     private TabControl tabModules;
@@ -391,7 +391,7 @@ public partial class EngineeringModulesForm : Form
         return (rectangularShortSide, rectangularLongSide, rectangularShortSide * rectangularLongSide, false);
     }
 
-    private (bool GwlVar, decimal Gwl) GroundWaterFor(BoreholeData borehole) => YeraltiSuyu.Durum(_project, borehole);
+    private (bool Dry, decimal Elevation) GroundWaterFor(BoreholeData borehole) => YeraltiSuyu.Durum(_project, borehole);
 
     private void AddReportSections(params string[] ids)
     {

@@ -240,6 +240,23 @@ namespace BrireVio
             DrawProfileAxes(g, plot, md, mv, "SPT değeri", labels, colors);
         }
 
+        /// <summary>Curve s of the stress profile in the legend order σv, u, σ′v.</summary>
+        private static decimal GetMetric((decimal Depth, decimal Total, decimal Pore, decimal EffectiveVertical) p, int s) => s switch
+        {
+            0 => p.Total,
+            1 => p.Pore,
+            _ => p.EffectiveVertical
+        };
+
+        /// <summary>Curve s of the SPT profile in the legend order N, N60, N1,60, N1,60f.</summary>
+        private static decimal GetSptMetric((decimal Elevation, decimal N, decimal N60, decimal N1, decimal N1F) p, int s) => s switch
+        {
+            0 => p.N,
+            1 => p.N60,
+            2 => p.N1,
+            _ => p.N1F
+        };
+
         private void DrawProfileAxes(Graphics g, Rectangle plot, double maxDepth, double maxValue, string xTitle, string[] labels, Color[] colors)
         {
             for (var i = 0; i <= 5; i++)
@@ -291,8 +308,8 @@ namespace BrireVio
             if (cmbSptBorehole == null || nudSptDf == null) return;
             SetValue(nudSptDf, _project.Building.FoundationDepth);
             var geometry = GetFoundationGeometry();
-            SetValue(nudSptB, geometry.FoundationWidth);
-            SetValue(nudSptL, geometry.FoundationLength);
+            SetValue(nudSptB, geometry.ShortSide);
+            SetValue(nudSptL, geometry.LongSide);
             var borehole = CurrentSptBorehole();
             var type = (_project.Building.FoundationType ?? "").Trim();
             var isPad = type is "Tekil" or "Sürekli" or "Dairesel Tekil";

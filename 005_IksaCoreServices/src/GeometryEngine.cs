@@ -37,6 +37,28 @@ public sealed class GeometryEngine
         }
 
         reinforcement.TotalSteelArea = barAreaCm2 * section.LongitudinalBarCount;
+
+        // The inner ring (pile cages) is a second circle of bars at InnerBarRadius, numbered on
+        // from the outer bars; it is left out when its count or radius is not positive.
+        if (section.InnerBarCount > 0 && section.InnerBarRadius > 0)
+        {
+            double innerDiameterCm = section.InnerBarDiameterMmEtkin / 10.0;
+            double innerAreaCm2 = Math.PI * innerDiameterCm * innerDiameterCm / 4.0;
+            for (int i = 0; i < section.InnerBarCount; i++)
+            {
+                double angle = 2.0 * Math.PI * i / section.InnerBarCount;
+                reinforcement.Bars.Add(new BarCoordinate
+                {
+                    Index = section.LongitudinalBarCount + i + 1,
+                    Angle = angle,
+                    X = section.InnerBarRadius * Math.Cos(angle),
+                    Y = section.InnerBarRadius * Math.Sin(angle),
+                    Area = innerAreaCm2
+                });
+            }
+
+            reinforcement.TotalSteelArea += innerAreaCm2 * section.InnerBarCount;
+        }
         double grossArea = Math.PI * section.Diameter * section.Diameter / 4.0;
         // The ratio is 0 when the diameter is zero.
         reinforcement.SteelRatio = grossArea > 0

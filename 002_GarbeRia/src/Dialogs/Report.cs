@@ -128,41 +128,18 @@ internal sealed class Report
     /// </summary>
     public string FormatCounts()
     {
-        DefaultInterpolatedStringHandler handler;
         if (!InvariantCulture)
         {
-            // The two constructor numbers only size the initial buffer; the resource literals may
-            // be longer without harm.
-            handler = new DefaultInterpolatedStringHandler(63, 6);
-            handler.AppendLiteral(Resources.Messages.bO());
-            handler.AppendFormatted(CountTypeA);
-            handler.AppendLiteral(Resources.Messages.bo());
-            handler.AppendFormatted(CountTypeLowerA);
-            handler.AppendLiteral(Resources.Messages.bP());
-            handler.AppendFormatted(CountTypeB);
-            handler.AppendLiteral(Resources.Messages.bp());
-            handler.AppendFormatted(CountTypeLowerB);
-            handler.AppendLiteral(Resources.Messages.bQ());
-            handler.AppendFormatted(CountTypeC);
-            handler.AppendLiteral(Resources.Messages.bq());
-            handler.AppendFormatted<string>(HasOnlyCategoryA ? Resources.Messages.br() : Resources.Messages.bR());
-            return handler.ToStringAndClear();
+            return Resources.Messages.bO() + CountTypeA + Resources.Messages.bo() + CountTypeLowerA
+                + Resources.Messages.bP() + CountTypeB + Resources.Messages.bp() + CountTypeLowerB
+                + Resources.Messages.bQ() + CountTypeC + Resources.Messages.bq()
+                + (HasOnlyCategoryA ? Resources.Messages.br() : Resources.Messages.bR());
         }
 
-        handler = new DefaultInterpolatedStringHandler(67, 6);
-        handler.AppendLiteral(Resources.Messages.bS());
-        handler.AppendFormatted(CountTypeA);
-        handler.AppendLiteral(Resources.Messages.bs());
-        handler.AppendFormatted(CountTypeLowerA);
-        handler.AppendLiteral(Resources.Messages.bT());
-        handler.AppendFormatted(CountTypeB);
-        handler.AppendLiteral(Resources.Messages.bt());
-        handler.AppendFormatted(CountTypeLowerB);
-        handler.AppendLiteral(Resources.Messages.bU());
-        handler.AppendFormatted(CountTypeC);
-        handler.AppendLiteral(Resources.Messages.bu());
-        handler.AppendFormatted<string>(HasOnlyCategoryA ? Resources.Messages.bv() : Resources.Messages.bV());
-        return handler.ToStringAndClear();
+        return Resources.Messages.bS() + CountTypeA + Resources.Messages.bs() + CountTypeLowerA
+            + Resources.Messages.bT() + CountTypeB + Resources.Messages.bt() + CountTypeLowerB
+            + Resources.Messages.bU() + CountTypeC + Resources.Messages.bu()
+            + (HasOnlyCategoryA ? Resources.Messages.bv() : Resources.Messages.bV());
     }
 
     /// <summary>

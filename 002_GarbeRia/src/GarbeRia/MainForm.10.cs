@@ -55,7 +55,7 @@ namespace GarbeRia
                 Code = selected.Code,
                 Depth = pipe.IndexStep,
                 Remark = selected.Remark,
-                Labels = Enumerable.Range(0, processed.Coefficients.Length).Select(i => pipe.ScaleIndex(i)).ToList(),
+                Samples = Enumerable.Range(0, processed.Coefficients.Length).Select(i => pipe.ScaleIndex(i)).ToList(),
                 Offsets = processed.Coefficients.ToList(),
                 Readings = processed.Coefficients.ToList(),
                 HighlightColor = selected.HighlightColor
@@ -96,7 +96,7 @@ namespace GarbeRia
                 Stiffness = processed.Budget,
                 Period = processed.Penalty,
                 Frequency = processed.Gap,
-                Title = processed.UpperBound,
+                Limit = processed.UpperBound,
                 MethodLabel = opt.Rounds == 1 ? Resources.Messages.apV() : Resources.Messages.apU(),
                 SampleCount = processed.VariableCount,
                 IsEnabled = converged,
@@ -152,7 +152,7 @@ namespace GarbeRia
         {
             // Uses the application's number format, whereas the stored note formats the same pair
             // with the invariant culture.
-            return SpectrumMatcher.FormatPair(r.IsEnabled, r.Title, r.Frequency, GetNumberFormat());
+            return SpectrumMatcher.FormatPair(r.IsEnabled, r.Limit, r.Frequency, GetNumberFormat());
         }
 
         /// <summary>

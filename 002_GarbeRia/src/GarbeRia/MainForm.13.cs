@@ -104,10 +104,10 @@ public partial class MainForm : Form
         var cevreselOncekiRengi = secili.Second.HighlightColor;
         // All three original colors are captured before any is overwritten, because the records
         // may be the same object; each restore then returns the true original.
-        var cevreselEslesmiOncekiRengi = cevresel?.HighlightColor() ?? Color.Empty;
-        secili.First.HighlightColor(Color.RoyalBlue);
+        var cevreselEslesmiOncekiRengi = cevresel?.HighlightColor ?? Color.Empty;
+        secili.First.HighlightColor = Color.RoyalBlue;
         secili.Second.HighlightColor = Color.DarkOrange;
-        if (cevresel is not null) { cevresel.HighlightColor(Color.SeaGreen); }
+        if (cevresel is not null) { cevresel.HighlightColor = Color.SeaGreen; }
         // The overrides give DrawTraceChart a fixed palette through HighlightColor, and the
         // finally block restores the records' colors even if drawing throws.
         try
@@ -147,9 +147,9 @@ secilenKolonSecenegi.Baseline, oran), font, Brushes.DimGray, rect.Left + 80, rec
         }
         finally
         {
-            secili.First.HighlightColor(secilinOncekiRengi);
+            secili.First.HighlightColor = secilinOncekiRengi;
             secili.Second.HighlightColor = cevreselOncekiRengi;
-            if (cevresel is not null) { cevresel.HighlightColor(cevreselEslesmiOncekiRengi); }
+            if (cevresel is not null) { cevresel.HighlightColor = cevreselEslesmiOncekiRengi; }
         }
         using var gosterge = new Font(Resources.Messages.UiFontName(), 8F);
         var oklar = new List<(Color Renk, string Ad)>

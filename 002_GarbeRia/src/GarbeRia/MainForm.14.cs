@@ -129,7 +129,7 @@ namespace GarbeRia
                 _                           => [' ', '\t', ';']
             };
 
-            foreach (var raw in text.Split(delimiters, StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
+            foreach (var raw in text.Split(delimiters, StringSplitOptions.RemoveEmptyEntries).Select(part => part.Trim()).Where(part => part.Length > 0))
             {
                 // Surrounding quotes are stripped, so "\"0.25\"" yields 0.25.
                 string trimmed = raw.Trim().Trim('"', '\'');

@@ -203,7 +203,7 @@ public partial class MainForm
             bool fallback = model.Expected;
 
             var modelRows = new List<(BoreholeSample Data, double Model, double Range, double Error)>(layer.Layers().Count);
-            foreach (var sample in layer.Layers)
+            foreach (var sample in layer.Layers())
             {
                 // Depth is the start frequency divided by 100, for example 250 gives 2.5.
                 double depth = sample.GetStartFrequency() / 100.0;

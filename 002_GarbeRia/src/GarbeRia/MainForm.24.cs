@@ -360,7 +360,7 @@ namespace GarbeRia
                 // Otherwise it uses SoilFactor, then the first sample's center frequency, then
                 // 2.0. Alpha starts at 1, the unreduced modulus ratio.
                 var initialDamping = !this.resultsById.TryGetValue(layer.GetLayerNumber(), out var layerResult) || layerResult == null
-                    ? (layer.SoilFactor is not null ? layer.SoilFactor()!.Value : (layer.Layers().Count > 0 ? layer.Layers[0].GetCenterFrequency() : 2.0))
+                    ? (layer.SoilFactor() is not null ? layer.SoilFactor()!.Value : (layer.Layers().Count > 0 ? layer.Layers()[0].GetCenterFrequency() : 2.0))
                     : layerResult.MassFactor;
                 states.Add(new MainForm.LayerState()
                 {

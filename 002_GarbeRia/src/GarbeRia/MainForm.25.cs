@@ -609,7 +609,7 @@ public partial class MainForm : Form
         sourceData.Remark = Resources.Messages.BRd();
         // The source sample values are kept when the count matches; otherwise linear values are
         // built from the count and step.
-        sourceData.Labels = (ca.Samples.Count == cc.Count) ? new List<double>(ca.Samples) : BuildLinearValues(cc.Count, ca.Depth);
+        sourceData.Samples = (ca.Samples.Count == cc.Count) ? new List<double>(ca.Samples) : BuildLinearValues(cc.Count, ca.Depth);
         // Readings and Offsets each get their own copy of cc.
         sourceData.Readings = new List<double>(cc);
         sourceData.Offsets = new List<double>(cc);

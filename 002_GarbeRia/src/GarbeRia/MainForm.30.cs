@@ -646,7 +646,7 @@ public partial class MainForm : Form
         // A layer with no samples adds no rows.
         foreach (SoilLayer3 item in Layers)
         {
-            foreach (BoreholeSample value in item.Layers)
+            foreach (BoreholeSample value in item.Layers())
                 list.Add(new object[7]
                 {
                     item.GetLayerNumber(),

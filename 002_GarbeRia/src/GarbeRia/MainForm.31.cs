@@ -162,7 +162,7 @@ namespace GarbeRia
                 {
                     var deger = i < blok.Damping.Count ? blok.Damping[i] : double.NaN;
                     var katmanRijitligi = i < Layers.Count ? Layers[i].GetStiffness() : double.NaN;
-                    var katmanMesafesi = i < Layers.Count ? Layers[i].Distance : double.NaN;
+                    var katmanMesafesi = i < Layers.Count ? Layers[i].Distance() : double.NaN;
                     // A stiffness of NaN or of 1e-12 or below leaves the ratio NaN, which is
                     // written as a null cell.
                     var oran = katmanRijitligi > 1e-12 ? deger / katmanRijitligi : double.NaN;

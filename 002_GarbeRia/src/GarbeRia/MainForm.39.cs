@@ -138,7 +138,7 @@ namespace GarbeRia
             // upsampled step.
             resampled.Depth = record.Depth / upsampling;
             resampled.Remark = Messages.BRd();
-            resampled.Labels = BuildLinearValues(values.Length, record.Depth / upsampling);
+            resampled.Samples = BuildLinearValues(values.Length, record.Depth / upsampling);
             resampled.Readings = values.ToList();
             resampled.Offsets = values.ToList();
             var upsampled = resampled;
@@ -215,7 +215,7 @@ namespace GarbeRia
             record.Code = source.Code;
             record.Depth = step;
             record.Remark = Messages.BRd();
-            record.Labels = resampledTimes;
+            record.Samples = resampledTimes;
             // Readings and Offsets each get their own copy of the list.
             record.Readings = new List<double>(resampledValues);
             record.Offsets = new List<double>(resampledValues);

@@ -338,7 +338,7 @@ namespace GarbeRia
             SoilLayer3 w = Layers[idx];
             if (w.Layers().Count == 0) { PrintFormatLabel.Text = Lang.Translate("Seçilen tabaka hesap tablosunda bir sonuç içermiyor."); resultsGrid.Rows.Add("Tabaka", w.Label, "—", "—"); return; }
             // When Distance is near zero the average stays null and the column shows "—".
-            double? avgG0 = w.Stiffness().HasValue && w.Distance() > 1e-9 ? w.Stiffness() / w.Distance : (double?)null;
+            double? avgG0 = w.Stiffness().HasValue && w.Distance() > 1e-9 ? w.Stiffness() / w.Distance() : (double?)null;
             bool isHe = w.Label().StartsWith("HE", StringComparison.OrdinalIgnoreCase);
             bool isIngil = w.Label().StartsWith("İNGİLTEAR", StringComparison.OrdinalIgnoreCase);
             if (ShowInputDetails(w)) return;
@@ -368,7 +368,7 @@ namespace GarbeRia
             if (isHe) resultsGrid.Rows.Add(Resources.Messages.CQ(), "vs_c = Gmax_ardıl (Eq. 3-27)", "—", "—");
             if (isIngil) resultsGrid.Rows.Add(Resources.Messages.CQ(), "Hata A, 3-4", "—", "—");
             resultsGrid.Rows.Add("Formül", "ADI et al. Eq. 3-31, γ_0-3-28e olarak", Resources.Messages.alf(), "ADI et al. Eq. 3-28e");
-            foreach (BoreholeSample row in w.Layers)
+            foreach (BoreholeSample row in w.Layers())
             {
                 resultsGrid.Rows.Add("z=" + row.GetStartFrequency().ToString("0.0", b()) + " m", row.GetEndFrequency().ToString("0", b()), row.GetCenterFrequency().ToString("0.00", b()), row.GetFrequencyStep().ToString("0.00", b()));
             }

@@ -60,7 +60,7 @@ public partial class MainForm : Form
                     // Stored depths are used only when there is one depth per value. Otherwise
                     // depths are spaced evenly by Thickness. For example, 4 values at thickness
                     // 0.02 give 0, 0.02, 0.04 and 0.06.
-                    record.Labels = entry.Depths.Count == entry.Values.Count
+                    record.Samples = entry.Depths.Count == entry.Values.Count
                         ? new List<double>(entry.Depths)
                         : BuildLinearValues(entry.Values.Count, entry.Thickness);
                     record.Readings = new List<double>(entry.Values);
@@ -371,7 +371,7 @@ public partial class MainForm : Form
                     record.HighlightColor = entry.Index == 0
                         ? seriesColors[Math.Max(0, itemIndex) % seriesColors.Length]
                         : Color.FromArgb(entry.Index);
-                    record.Labels = entry.Depths.Count == entry.Values.Count
+                    record.Samples = entry.Depths.Count == entry.Values.Count
                         ? new List<double>(entry.Depths)
                         : BuildLinearValues(entry.Values.Count, entry.Thickness);
                     record.Readings = new List<double>(entry.Values);
@@ -589,7 +589,7 @@ public partial class MainForm : Form
         clone.Code = record.Code;
         clone.Depth = record.Depth;
         clone.Remark = record.Remark;
-        clone.Labels = new List<double>(record.Samples);
+        clone.Samples = new List<double>(record.Samples);
         clone.Readings = new List<double>(time);
         clone.Offsets = new List<double>(time);
         clone.HighlightColor = record.HighlightColor;

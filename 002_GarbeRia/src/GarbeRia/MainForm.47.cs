@@ -517,7 +517,7 @@ partial class MainForm
                            new[] { Resources.Messages.Bxn(), (hso.MinTimeMs() / 1000d).ToString(Resources.Messages.cI(), ReportCulture()) + Resources.Messages.Bcl() },
                            new[] { Resources.Messages.uD(), hso.Sequence.ToString(ReportCulture()) },
                            new[] { Resources.Messages.Pe(), hso.Pressure.ToString(Resources.Messages.BRf(), ReportCulture()) + Resources.Messages.BxO() },
-                           new[] { Resources.Messages.TK(), hso.Index().ToString(ReportCulture()) },
+                           new[] { Resources.Messages.TK(), hso.Index.ToString(ReportCulture()) },
                            new[] { Resources.Messages.ph(), hso.Rank2.ToString(ReportCulture()) },
                            new[] { Resources.Messages.Bxo(), hso.Retries.ToString(ReportCulture()) },
                            new[] { Resources.Messages.aNL(), hso.Status.ToString(Resources.Messages.cg(), ReportCulture()) + Resources.Messages.BxP() },
@@ -741,15 +741,15 @@ partial class MainForm
 
                 rapor.AddParagraph(Resources.Messages.BYm() + currentResult.RangeStart().ToString(Resources.Messages.Cw()) + Resources.Messages.Es() + currentResult.RangeEnd().ToString(Resources.Messages.Cw()) + Resources.Messages.BYN() + currentResult.Step().ToString(Resources.Messages.Cw()) + Resources.Messages.BYn() + currentResult.Spacing().ToString(Resources.Messages.Cw(), ReportCulture()) + Resources.Messages.BYO(), false);
                 rapor.AddParagraph(Resources.Messages.BCf(), false);
-                rapor.AddParagraph(Resources.Messages.BYo() + currentResult.Count() + Resources.Messages.BYP(), false);
+                rapor.AddParagraph(Resources.Messages.BYo() + currentResult.Count + Resources.Messages.BYP(), false);
                 rapor.AddParagraph(Resources.Messages.BYp() + currentResult.RangeStart().ToString(Resources.Messages.Cw()) + Resources.Messages.BYQ(), false);
 
                 // The extra paragraph is written only when fewer than 11 items were produced.
-                if (currentResult.Count() < 11)
-                    rapor.AddParagraph(Resources.Messages.BYq() + currentResult.Count() + Resources.Messages.BYR(), false);
+                if (currentResult.Count < 11)
+                    rapor.AddParagraph(Resources.Messages.BYq() + currentResult.Count + Resources.Messages.BYR(), false);
 
                 using (var bil = RenderExportBitmap()) rapor.AddImage(EncodeBitmapToPng(bil), bil.Width, bil.Height, 6.4, Resources.Messages.axd());
-                rapor.AddInfo(Resources.Messages.BYr() + currentResult.Count() + Resources.Messages.BYS());
+                rapor.AddInfo(Resources.Messages.BYr() + currentResult.Count + Resources.Messages.BYS());
                 rapor.AddTable(new[] { Resources.Messages.rf(), Resources.Messages.BYs(), Resources.Messages.BYT() }, BuildExportRows(), new[] { 2400, 3400, 2800 });
 
                 // Each sheet gives a heading from the first item and a two-column table from the

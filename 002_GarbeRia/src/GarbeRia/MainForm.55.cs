@@ -620,8 +620,8 @@ public partial class MainForm : Form
 
         /// <summary>
         /// Returns the input list object itself, not a copy, so changes made through Samples change
-        /// this object's data.
+        /// this object's data. Setting it replaces the input list.
         /// </summary>
-        public List<double> Samples => input;
+        public List<double> Samples { get => input; set => input = value; }
     }
 }

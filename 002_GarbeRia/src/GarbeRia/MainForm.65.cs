@@ -769,7 +769,7 @@ double.IsFinite(record.MomentTop) ? (object)record.MomentTop : null, record.Titl
         {
             // Blank Notes are replaced by the Es() message. The nullable values go through
             // FormatValue.
-            return new[] { layer.GetLayerNumber().ToString(b()), layer.Label(), string.IsNullOrWhiteSpace(layer.Notes()) ? Resources.Messages.Es() : layer.Notes, 
+            return new[] { layer.GetLayerNumber().ToString(b()), layer.Label(), string.IsNullOrWhiteSpace(layer.Notes()) ? Resources.Messages.Es() : layer.Notes(), 
                 FormatValue(layer.Period(), Resources.Messages.gd()), FormatValue(layer.Damping(), Resources.Messages.es()), FormatValue(layer.SoilFactor(), Resources.Messages.es()), FormatValue(layer.Frequency(), Resources.Messages.es()) };
         }
         public bool IsResultLocked(AnalysisResult4 result)

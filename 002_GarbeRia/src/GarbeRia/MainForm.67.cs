@@ -566,7 +566,7 @@ public partial class MainForm : Form
 
       internal bool MatchesPhase(MainForm.SoilLayer3 ca)
       {
-         return ca.GetLayerNumber() == this.Phase.Index();
+         return ca.GetLayerNumber() == this.Phase.Index;
       }
    }
 

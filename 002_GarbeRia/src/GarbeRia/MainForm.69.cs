@@ -94,7 +94,7 @@ public partial class MainForm : Form
                 copy.Name = record.Name;
                 copy.Depth = record.Depth;
                 copy.HighlightColor = record.HighlightColor;
-                copy.Labels = record.Samples.Skip(SkipCount).Select(SubtractBaseline).ToList();
+                copy.Samples = record.Samples.Skip(SkipCount).Select(SubtractBaseline).ToList();
                 copy.Readings = record.Readings.Skip(SkipCount).ToList();
                 // Offsets, Amplitudes and Residuals are assigned as they are, not trimmed, so
                 // their lengths can differ from the trimmed lists.

@@ -27,7 +27,7 @@ namespace GarbeRia
             TargetSpectrumDefinition target = targetSpectrum!;
             ElapsedLabel.Text = Lang.Translate(!target.Source.StartsWith(Resources.Messages.bCr(), StringComparison.OrdinalIgnoreCase)
                 ? $"{target.Source}{Resources.Messages.HN()}{target.Periods.Count}{Resources.Messages.bEh()}{FormatValue2(target.DampingPercent)}"
-                : $"{Resources.Messages.bCZ()}{target.SoilClass}{Resources.Messages.bCz()}{FormatValue2(target.Sds)}{Resources.Messages.BPA()}{FormatValue2(target.Sd1)}{Resources.Messages.bEI()}{FormatValue2(target.DampingPercent)}");
+                : $"{Resources.Messages.bCZ()}{target.SoilClass}{Resources.Messages.bCz()}{FormatValue2(target.DesignShortAcceleration)}{Resources.Messages.BPA()}{FormatValue2(target.DesignOneSecondAcceleration)}{Resources.Messages.bEI()}{FormatValue2(target.DampingPercent)}");
             RefreshResultsView();
             await ComputeAsync();
             AppendStatus(Resources.Messages.bEi() + Lang.Key(ElapsedLabel.Text));

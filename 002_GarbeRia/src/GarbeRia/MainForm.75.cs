@@ -37,7 +37,7 @@ namespace GarbeRia {
             this.CalculateButton.Enabled = false; this.statusLabel.Text = Lang.Translate($"{this.selectedRecord.Name}{Resources.Messages.beE()}");
             SeismicRecord record = this.selectedRecord;
             // Snapshot taken before the background run and compared after the await.
-            int version = record.Count();
+            int version = record.Count;
             // Damping is copied now so the background run uses the value at click time, even if
             // the input changes meanwhile.
             double dampingRatio = this.maxDepthStep;
@@ -47,7 +47,7 @@ namespace GarbeRia {
                 var (first, second, third) = await Task.Run(() => (ComputeResponseByMethod(record, 0, dampingRatio), ComputeResponseByMethod(record, 1, dampingRatio), ComputeResponseByMethod(record, 2, dampingRatio)));
                 // If record.Count() changed while the background work ran, all three results are
                 // dropped unstored and no report is written.
-                if (record.Count() != version) return;
+                if (record.Count != version) return;
                 StoreResponseResult(record, 0, first); StoreResponseResult(record, 1, second); StoreResponseResult(record, 2, third);
                 StringBuilder report = new StringBuilder();
                 report.AppendLine(Resources.Messages.amH());

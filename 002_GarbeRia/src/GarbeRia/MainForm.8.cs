@@ -160,7 +160,7 @@ public partial class MainForm : Form
         // one keeps it.
         if (selectedRecord != site)
         {
-            ClearSelection();
+            ClearSelectedItems();
         }
         selectedRecord = site;
         RefreshAllViews4();
@@ -727,7 +727,7 @@ public partial class MainForm : Form
             record.Code = path;
             record.Depth = timeStep;
             record.Remark = accelerationUnit;
-            record.Labels = times;
+            record.Samples = times;
             // Readings and Offsets each get their own copy, so later edits to one list do not show
             // in the other.
             record.Readings = new List<double>(values);

@@ -757,7 +757,7 @@ namespace GarbeRia
             scaled.Code = record.Code;
             scaled.Depth = record.Depth;
             scaled.Remark = record.Remark;
-            scaled.Labels = new List<double>(record.Samples);
+            scaled.Samples = new List<double>(record.Samples);
             scaled.Readings = record.Readings.Select(value => value * factor).ToList();
             scaled.Offsets = record.Offsets.Select(value => value * factor).ToList();
             scaled.HighlightColor = record.HighlightColor;

@@ -418,7 +418,7 @@ public partial class MainForm
     private Button runButton;
     private DataGridView sheetRowsGrid;
     private NumericUpDown sismikPeriyotMinNud;
-    private Label statusLabel;
+    private ToolStripStatusLabel statusLabel;
     private Panel summaryPanel;
     private NumericUpDown thresholdInput;
 
@@ -459,7 +459,7 @@ public partial class MainForm
     private Dictionary<Panel, (string, string)> PanelLabelMap = new();
     private double PeakDisplacement;
     private SeismicRecord PendingMode;
-    private double PendingScaleValue;
+    private double? PendingScaleValue;
     private (string, string)? PendingSelection;
     private double PeriodLimit;
     private double PeriodOverride;
@@ -946,7 +946,7 @@ public partial class MainForm
         runButton = new Button();
         sheetRowsGrid = new DataGridView();
         sismikPeriyotMinNud = new NumericUpDown();
-        statusLabel = new Label();
+        statusLabel = new ToolStripStatusLabel();
         summaryPanel = new Panel();
         thresholdInput = new NumericUpDown();
         PrintCancelButton = new Button();

@@ -73,7 +73,7 @@ public partial class MainForm
         public string Text;
         public Font Font;
         public Brush Brush;
-        public Rectangle TextBounds;
+        public RectangleF TextBounds;
     }
 
     /// <summary>A pair of values.</summary>

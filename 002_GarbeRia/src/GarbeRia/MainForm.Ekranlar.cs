@@ -24,7 +24,7 @@ public partial class MainForm
             return PeriodSeriesSet;
 
         var copy = new SeismicRecord();
-        copy.Depth = record.Depth; copy.Labels = record.Samples; copy.Readings = record.Readings; copy.Offsets = record.Readings;
+        copy.Depth = record.Depth; copy.Samples = record.Samples; copy.Readings = record.Readings; copy.Offsets = record.Readings;
         var reference = copy;
         var previousCursor = Cursor.Current;
         Cursor.Current = Cursors.WaitCursor;

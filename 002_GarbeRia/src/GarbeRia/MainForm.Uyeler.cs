@@ -55,7 +55,7 @@ public partial class MainForm
             private double _maxFrequency;
             private double _minFrequency;
             private AnalysisMode2 _options;
-            private double _referenceDepth;
+            private double? _referenceDepth;
             private bool _relativeOutput;
             private bool _showGrid;
             private bool _showMarkers;
@@ -80,7 +80,7 @@ public partial class MainForm
             public double GetMaxFrequency() => _maxFrequency;
             public double GetMinFrequency() => _minFrequency;
             public AnalysisMode2 GetOptions() => _options;
-            public double GetReferenceDepth() => _referenceDepth;
+            public double? GetReferenceDepth() => _referenceDepth;
             public bool GetRelativeOutput() => _relativeOutput;
             public bool GetShowGrid() => _showGrid;
             public bool GetShowMarkers() => _showMarkers;
@@ -103,7 +103,7 @@ public partial class MainForm
             public void SetMinFrequency(double value) => _minFrequency = value;
             public void SetNoiseThreshold(double value) => _noiseThreshold = value;
             public void SetOptions(AnalysisMode2 value) => _options = value;
-            public void SetReferenceDepth(double value) => _referenceDepth = value;
+            public void SetReferenceDepth(double? value) => _referenceDepth = value;
             public void SetShowGrid(bool value) => _showGrid = value;
             public void SetShowMarkers(bool value) => _showMarkers = value;
             public void SetSmoothingFactor(double value) => _smoothingFactor = value;
@@ -145,7 +145,7 @@ public partial class MainForm
             public string Status { get; set; }
             public double Target { get; set; }
             public List<double> TargetValues { get; set; }
-            public double Tip { get; set; }
+            public CombinationType Tip { get; set; }
     }
 
     private sealed partial class AnalysisResult3
@@ -155,9 +155,10 @@ public partial class MainForm
 
     private sealed partial class AnalysisResult5
     {
-            private MainForm _isSelectedInValue;
-            public double IsAnalyzed { get; set; }
-            public void IsSelectedIn(MainForm value) => _isSelectedInValue = value;
+            public bool IsAnalyzed { get; set; }
+            /// <summary>True when this group's record is checked in the form's record list.</summary>
+            public bool IsSelectedIn(MainForm form) => form.PrintSectionList.CheckedItems.Cast<object>()
+                .Any(item => string.Equals(item?.ToString(), Description, StringComparison.OrdinalIgnoreCase));
     }
 
     private sealed partial class AnalysisSummary
@@ -807,13 +808,13 @@ public partial class MainForm
 
     private sealed partial class SpectrumPoint
     {
-            private int _residuals;
-            private List<double> _samples;
-            private int _timestamps;
+            private List<double> _residuals = new List<double>();
+            private List<double> _samples = new List<double>();
+            private List<double> _timestamps = new List<double>();
             private double _baseLevel;
-            public int GetResiduals() => _residuals;
+            public List<double> GetResiduals() => _residuals;
             public List<double> GetSamples() => _samples;
-            public int GetTimestamps() => _timestamps;
+            public List<double> GetTimestamps() => _timestamps;
             public void SetBaseLevel(double value) => _baseLevel = value;
     }
 

@@ -181,6 +181,54 @@ public sealed class PMGenerator
     }
 
     /// <summary>
+    /// Üst (en çok basınçlı) lifte <paramref name="ustLifEps"/>, eğrilik <paramref name="egrilik"/>
+    /// (1/cm) ile doğrusal şekil değiştirme: ε(y) = ε_üst − κ·(R − y). Beton ve çelik gerilmeleri
+    /// verilen ilişkilerden alınır; donatının yerini aldığı beton alanı düşülmez. Moment-eğrilik
+    /// eğrisi (kazık) bu profili kullanır.
+    /// </summary>
+    public PMPoint EvaluateStrainProfile(double ustLifEps, double egrilik,
+        Func<double, double> betonGerilmesi, Func<double, double> celikGerilmesi)
+    {
+        double r = _section.Diameter / 2.0;
+        double nBeton = 0, mBeton = 0;
+        foreach (var fiber in _fibers)
+        {
+            double eps = ustLifEps - egrilik * (r - fiber.Y);
+            double s = betonGerilmesi(eps);
+            if (s == 0.0) continue;
+            double f = s * fiber.Area * 0.1;
+            nBeton += f;
+            mBeton += f * fiber.Y / 100.0;
+        }
+        double nCelik = 0, mCelik = 0, maxEps = double.MinValue, minEps = double.MaxValue;
+        foreach (var bar in _reinforcement.Bars)
+        {
+            double eps = ustLifEps - egrilik * (r - bar.Y);
+            double f = celikGerilmesi(eps) * bar.Area * 0.1;
+            nCelik += f;
+            mCelik += f * bar.Y / 100.0;
+            maxEps = Math.Max(maxEps, eps);
+            minEps = Math.Min(minEps, eps);
+        }
+        if (_reinforcement.Bars.Count == 0) { maxEps = minEps = 0; }
+        return new PMPoint
+        {
+            NeutralAxis = egrilik > 1e-15 ? ustLifEps / egrilik : 0.0,
+            AxialForce = nBeton + nCelik,
+            Moment = Math.Abs(mBeton + mCelik),
+            ConcreteForce = nBeton,
+            SteelForce = nCelik,
+            ConcreteMoment = mBeton,
+            SteelMoment = mCelik,
+            MaxConcreteStrain = ustLifEps,
+            MaxSteelStrain = maxEps,
+            MinSteelStrain = minEps,
+            Curvature = egrilik,
+            SteelYielded = Math.Max(Math.Abs(maxEps), Math.Abs(minEps)) >= _material.EpsilonSy,
+        };
+    }
+
+    /// <summary>
     /// Rings sit at radii 0.5, 1.5, … cm, and each ring carries area 2πr·step. For D = 60 the 30
     /// rings sum to π·30² ≈ 2827 cm². Only Y is kept because bending is about the horizontal axis.
     /// </summary>

@@ -1,5 +1,6 @@
 ﻿using QuadeLin.Ortak;
-using KazikTemelleri.Betonarme;
+using Iksa.Core.Models.ConcreteDesign;
+using Iksa.Core.Services.ConcreteDesign;
 using KazikTemelleri.Domain;
 using KazikTemelleri.Plan;
 using static QuadeLin.Ortak.OrtakDil;

@@ -1,8 +1,9 @@
 using QuadeLin.Ortak;
 using KazikTemelleri;
-using KazikTemelleri.Betonarme;
+using Iksa.Core.Models.ConcreteDesign;
+using Iksa.Core.Services;
 using KazikTemelleri.Domain;
-using KTBetonarme = KazikTemelleri.Betonarme;
+using KTBetonarme = Iksa.Core.Services.ConcreteDesign;
 
 namespace KazikTemelleri.Hesap;
 

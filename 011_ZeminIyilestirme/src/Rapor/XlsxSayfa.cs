@@ -9,4 +9,10 @@ public sealed class XlsxSayfa
     /// Each call appends one row. A call with no arguments adds an empty spacer row.
     /// </summary>
     public void Satir(params object?[] hucreler) => Satirlar.Add(hucreler);
+
+    /// <summary>Charts described on this sheet (the pile report adds them); the record is 001's.</summary>
+    public List<VeriRaporu.Rapor.XlsxGrafik> Grafikler { get; } = [];
+
+    public void GrafikEkle(string baslik, string xBaslik, string yBaslik, int kategoriSutun, params int[] seriSutunlari)
+        => Grafikler.Add(new VeriRaporu.Rapor.XlsxGrafik(baslik, xBaslik, yBaslik, kategoriSutun, seriSutunlari));
 }

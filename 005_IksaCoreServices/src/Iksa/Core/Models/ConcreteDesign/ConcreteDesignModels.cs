@@ -21,6 +21,23 @@ public sealed class SectionModel
 
     public string ShearRegion { get; set; } = RequirementReference.MiddlePortion;
 
+    public int InnerBarCount { get; set; }
+
+    public double InnerBarDiameter { get; set; }
+
+    public double InnerRingClearGapCm { get; set; } = 4;
+
+    /// <summary>
+    /// A zero inner diameter falls back to the outer bar diameter.
+    /// </summary>
+    public double InnerBarDiameterMmEtkin => InnerBarDiameter > 0 ? InnerBarDiameter : LongitudinalBarDiameter;
+
+    /// <summary>
+    /// The clear gap between rings is at least one outer bar diameter. With the defaults: 34 − 1 −
+    /// 4 − 1 = 28 cm.
+    /// </summary>
+    public double InnerBarRadius => BarRadius - LongitudinalBarDiameterCm / 2.0 - Math.Max(InnerRingClearGapCm, Math.Max(LongitudinalBarDiameterCm, InnerBarDiameterMmEtkin / 10.0)) - InnerBarDiameterMmEtkin / 20.0;
+
     /// <summary>
     /// Bar diameters are entered in mm; 10 mm becomes 1.0 cm.
     /// </summary>

@@ -1,0 +1,258 @@
+using System.IO.Compression;
+using System.Text.Json;
+using BrireVio.RetainingStructures;
+using QuadeLin.Ortak;
+using Xunit;
+
+namespace BrireVio.Tests;
+
+/// <summary>Retaining walls (003 RetainingStructures): analysis, design, outputs, saving.</summary>
+[Collection("Genel")]
+public sealed class RetainingTests
+{
+    private static RetainingWallAlternative Duvar(RetainingTemplate sablon, double h = 4.0, double sds = 0.6)
+    {
+        var veri = new RetainingModuleData();
+        veri.EnsureDefaults(sds);
+        var w = veri.Alternatives[0];
+        w.Height = h;
+        w.Sds = sds;
+        RetainingGeometry.ApplyTemplate(w, sablon);
+        RetainingGeometry.EnsureGround(w);
+        RetainingGeometry.ProjectSoils(w);
+        return w;
+    }
+
+    [Theory]
+    [InlineData(RetainingTemplate.RcCantilever, RetainingWallType.ReinforcedConcrete)]
+    [InlineData(RetainingTemplate.StoneKgm, RetainingWallType.Stone)]
+    [InlineData(RetainingTemplate.GabionStack, RetainingWallType.Gabion)]
+    [InlineData(RetainingTemplate.MseStrip, RetainingWallType.ReinforcedSoil)]
+    [InlineData(RetainingTemplate.KuyuTemel, RetainingWallType.ReinforcedConcrete)]
+    public void Sablon_duvar_tipini_ve_kesitini_kurar_ve_uc_durum_cozulur(RetainingTemplate sablon, RetainingWallType tip)
+    {
+        var w = Duvar(sablon);
+        Assert.Equal(tip, w.WallType);
+        Assert.True(w.WallPolygon.Count >= 3);
+        var sonuc = RetainingAnalysisService.AnalyzeAll(w, new RetainingModuleSettings());
+        Assert.Equal(3, sonuc.Count);
+        Assert.All(sonuc, r => Assert.True(double.IsFinite(r.SlidingRatio) && double.IsFinite(r.OverturningRatio)));
+    }
+
+    [Fact]
+    public void Coulomb_ve_Mononobe_Okabe_katsayilari()
+    {
+        // Vertical wall, level fill, no friction: Ka = tan²(45 − φ/2) = 1/3 for φ = 30°.
+        Assert.Equal(1.0 / 3.0, RetainingAnalysisService.ActiveCoefficient(30, 0, 0, 0), 3);
+        // The seismic angle raises the coefficient, passive exceeds active.
+        Assert.True(RetainingAnalysisService.ActiveCoefficient(30, 20, 0, 11.3) > RetainingAnalysisService.ActiveCoefficient(30, 20, 0, 0));
+        Assert.True(RetainingAnalysisService.PassiveCoefficient(30, 0, 0) > 2.9);
+        var s = RetainingAnalysisService.Seismic(1.0, 2.0);
+        Assert.Equal(0.2, s.Kh, 6);
+        Assert.Equal(0.1, s.Kv, 6);
+    }
+
+    [Fact]
+    public void Topuk_buyuyunce_devrilme_ve_kayma_artar_tasima_denetlenir()
+    {
+        var ayar = new RetainingModuleSettings();
+        var kisa = Duvar(RetainingTemplate.RcCantilever);
+        kisa.RcHeelWidth = 0.8;
+        RetainingGeometry.ApplyTemplate(kisa, RetainingTemplate.RcCantilever);
+        var uzun = Duvar(RetainingTemplate.RcCantilever);
+        uzun.RcHeelWidth = 2.4;
+        RetainingGeometry.ApplyTemplate(uzun, RetainingTemplate.RcCantilever);
+        var a = RetainingAnalysisService.AnalyzeAll(kisa, ayar)[0];
+        var b = RetainingAnalysisService.AnalyzeAll(uzun, ayar)[0];
+        Assert.True(b.OverturningRatio > a.OverturningRatio);
+        Assert.True(b.SlidingRatio > a.SlidingRatio);
+        Assert.True(b.QMax > 0 && double.IsFinite(b.BearingUtilization));
+    }
+
+    [Fact]
+    public void Toptan_gocme_018_motoruyla_cozulur()
+    {
+        var w = Duvar(RetainingTemplate.RcCantilever, 3.0, 0);
+        var r = RetainingGlobalStability.Run(w, new RetainingModuleSettings());
+        Assert.True(r.Success, r.Message);
+        Assert.True(r.FactorOfSafety > 0.3 && r.FactorOfSafety < 20);
+        Assert.True(r.CriticalSurface.Count >= 2);
+    }
+
+    [Fact]
+    public void Oturma_hesaplanir()
+    {
+        var w = Duvar(RetainingTemplate.RcCantilever);
+        foreach (var z in w.Soils) { z.Mv = 0.01; z.Es = 5000; }
+        var r = RetainingSettlement.Hesapla(w, new RetainingModuleSettings());
+        Assert.True(r.Basarili, r.Mesaj);
+        Assert.True(r.OrtaMm >= 0 && double.IsFinite(r.OrtaMm));
+    }
+
+    [Fact]
+    public void Newmark_kritik_ivme_ve_otelenme()
+    {
+        var ayar = new RetainingModuleSettings();
+        var w = Duvar(RetainingTemplate.RcCantilever, 4.0, 1.0);
+        w.R = 1.5;
+        var r = RetainingNewmark.Hesapla(w, ayar, false);
+        Assert.True(r.Basarili, r.Mesaj);
+        Assert.True(r.Kc > 0 && r.Kc <= 1);
+        Assert.Equal(0.4, r.Kmax, 6);
+        Assert.Equal(300.0, r.IzinVerilenMm, 6);
+        Assert.Same(r, RetainingNewmark.OnbellektenAl(w, ayar, false));
+        // Displacement falls as kc/kmax rises and vanishes at 1.
+        Assert.True(RetainingNewmark.AmbraseysMm(0.2) > RetainingNewmark.AmbraseysMm(0.6));
+        Assert.Equal(0, RetainingNewmark.JibsonMm(1.0));
+        var depremsiz = RetainingNewmark.Hesapla(Duvar(RetainingTemplate.RcCantilever, 4.0, 0), ayar, false);
+        Assert.False(depremsiz.Basarili);
+    }
+
+    [Fact]
+    public void TS500_detay_pozlari_ve_metraj()
+    {
+        var ayar = new RetainingModuleSettings();
+        var w = Duvar(RetainingTemplate.RcCantilever);
+        var rc = RetainingRcDetay.Hesapla(w, ayar);
+        Assert.True(rc.Basarili, rc.Mesaj);
+        var pozlar = RetainingDonati.Pozlar(w, rc, ayar);
+        Assert.NotEmpty(pozlar);
+        Assert.All(pozlar, p => Assert.Equal(RetainingDonatiSecimi.AsCm2PerM(p.CapMm, p.AralikCm), p.AsSaglanan, 6));
+        // A user choice replaces the design's bar for that face.
+        var ilk = pozlar[0];
+        RetainingDonati.SecimKaydet(w, ilk.Anahtar, 20, 10);
+        var secili = RetainingDonati.Pozlar(w, rc, ayar).First(p => p.Anahtar == ilk.Anahtar);
+        Assert.Equal(20, secili.CapMm);
+        Assert.True(secili.Kullanici);
+        var m = RetainingDonati.Metraj(w, ayar, pozlar);
+        Assert.Equal(System.Math.Abs(RetainingGeometry.PolygonAreaCentroid(w.WallPolygon).Area), m.BetonM3, 6);
+        Assert.True(m.DonatiKg > 0 && m.KalipM2 > 0 && m.GrobetonM3 > 0);
+        Assert.Equal(20.0, RetainingDonati.AralikYuvarla(22.6, true));
+        Assert.Equal(22.0, RetainingDonati.AralikYuvarla(22.6, false));
+    }
+
+    [Fact]
+    public void Maliyet_ve_sihirbaz_kesit_bulur()
+    {
+        var ayar = new RetainingModuleSettings();
+        var zemin = Duvar(RetainingTemplate.RcCantilever).Soils;
+        var girdi = new RetainingSihirbazGirdi(RetainingWallType.ReinforcedConcrete, 3.0, 0.4, 1.0, true, true, 0, 0, true);
+        var s = RetainingSihirbaz.Coz(girdi, ayar, zemin);
+        Assert.True(s.Basarili, s.Mesaj);
+        Assert.NotEmpty(s.Adimlar);
+        var son = s.Adimlar[^1];
+        Assert.True(son.Kayma >= 1 && son.Devrilme >= 1 && son.Tasima <= 1);
+        var mm = RetainingMaliyet.Hesapla(s.Duvar, ayar);
+        Assert.NotEmpty(mm.Metraj);
+    }
+
+    [Fact]
+    public void Toprakarme_ic_stabilite()
+    {
+        var w = Duvar(RetainingTemplate.MseStrip, 5.0, 0);
+        var r = RetainingMseIc.Hesapla(w, new RetainingModuleSettings());
+        Assert.True(r.Basarili, r.Mesaj);
+        Assert.Equal(RetainingGeometry.BuildMseStrips(w).Count, r.Siralar.Count);
+        // Deeper rows carry more tension.
+        var sirali = r.Siralar.OrderBy(x => x.Z).ToList();
+        Assert.True(sirali[^1].Tmax > sirali[0].Tmax);
+    }
+
+    [Fact]
+    public void DXF_paftalari_uretilir()
+    {
+        using var _ = new GeciciKullaniciKoku();
+        var w = Duvar(RetainingTemplate.RcCantilever);
+        var r = RetainingDxfExport.Olustur(w, new RetainingModuleSettings());
+        Assert.StartsWith("0\nSECTION", r.Icerik);
+        Assert.EndsWith("EOF\n", r.Icerik);
+        Assert.Contains("\nLINE\n", r.Icerik);
+        Assert.True(r.VarlikSayisi > 100);
+        Assert.Contains("DONATI PAFTASI", r.Paftalar!);
+    }
+
+    [Fact]
+    public void Excel_duvar_listesi_sablonu_yazilir_ve_okunur()
+    {
+        using var _ = new GeciciKullaniciKoku();
+        string yol = Path.Combine(Path.GetTempPath(), "dayanma-" + Guid.NewGuid().ToString("N") + ".xlsx");
+        try
+        {
+            var sayfalar = RetainingExcelListeSema.SablonSayfalari(3, false, null, null);
+            RetainingXlsx.Yaz(yol, sayfalar);
+            using (var zip = ZipFile.OpenRead(yol))
+                Assert.NotNull(zip.GetEntry("xl/workbook.xml"));
+            var kitap = RetainingXlsx.Oku(yol);
+            Assert.Equal(sayfalar.Count, kitap.Sayfalar.Count);
+            var okuma = RetainingExcelListeSema.Oku(kitap);
+            Assert.NotNull(okuma);
+            Assert.True(RetainingXlsx.SayiCoz("12,5", out double d) && d == 12.5);
+            Assert.False(RetainingXlsx.SayiCoz("", out double bos));
+        }
+        finally { File.Delete(yol); }
+    }
+
+    [Fact]
+    public void Word_raporu_sablondan_uretilir()
+    {
+        using var _ = new GeciciKullaniciKoku();
+        string klasor = Path.Combine(Path.GetTempPath(), "dayanma-word-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(klasor);
+        try
+        {
+            string sablon = Path.Combine(klasor, "sablon.docx");
+            using (var zip = ZipFile.Open(sablon, ZipArchiveMode.Create))
+            {
+                void Yaz(string ad, string icerik) { using var sw = new StreamWriter(zip.CreateEntry(ad).Open()); sw.Write(icerik); }
+                Yaz("[Content_Types].xml", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><Types xmlns=\"http://schemas.openxmlformats.org/package/2006/content-types\"><Default Extension=\"rels\" ContentType=\"application/vnd.openxmlformats-package.relationships+xml\"/><Default Extension=\"xml\" ContentType=\"application/xml\"/><Override PartName=\"/word/document.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.wordprocessingml.document.main+xml\"/></Types>");
+                Yaz("_rels/.rels", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relationship Id=\"rId1\" Type=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships/officeDocument\" Target=\"word/document.xml\"/></Relationships>");
+                Yaz("word/_rels/document.xml.rels", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"></Relationships>");
+                Yaz("word/document.xml", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><w:document xmlns:w=\"http://schemas.openxmlformats.org/wordprocessingml/2006/main\"><w:body>" +
+                    "<w:p><w:r><w:t>|d_duvarAdi|</w:t></w:r></w:p><w:p><w:r><w:t>|d_duvarTipi|</w:t></w:r></w:p></w:body></w:document>");
+            }
+            var w = Duvar(RetainingTemplate.RcCantilever);
+            w.Name = "D-7";
+            var paket = RetainingRaporVeri.Hazirla(new BrireVio.Models.ProjectData(), w, new RetainingModuleSettings());
+            Assert.Equal("D-7", paket.Tekil["|d_duvarAdi|"]);
+            string cikis = Path.Combine(klasor, "rapor.docx");
+            var r = RetainingRaporMotoru.Uret(sablon, cikis, paket);
+            Assert.True(r.Basarili, r.Mesaj);
+            using var z = ZipFile.OpenRead(cikis);
+            using var sr = new StreamReader(z.GetEntry("word/document.xml")!.Open());
+            string xml = sr.ReadToEnd();
+            Assert.Contains("D-7", xml);
+            Assert.DoesNotContain("|d_duvarAdi|", xml);
+        }
+        finally { try { Directory.Delete(klasor, true); } catch (IOException) { } }
+    }
+
+    [Fact]
+    public void Proje_verisi_kaydedilir_ve_geri_yuklenir()
+    {
+        var veri = new RetainingModuleData();
+        veri.EnsureDefaults(0.8);
+        var w = veri.Alternatives[0];
+        w.Name = "Kıyı duvarı";
+        w.Height = 5.5;
+        RetainingGeometry.ApplyTemplate(w, RetainingTemplate.GabionStack);
+        string json = JsonSerializer.Serialize(veri);
+        var geri = JsonSerializer.Deserialize<RetainingModuleData>(json)!;
+        geri.EnsureDefaults();
+        var g = Assert.Single(geri.Alternatives);
+        Assert.Equal("Kıyı duvarı", g.Name);
+        Assert.Equal(RetainingWallType.Gabion, g.WallType);
+        Assert.Equal(RetainingTemplate.GabionStack, g.Template);
+        Assert.Equal(w.WallPolygon.Count, g.WallPolygon.Count);
+    }
+
+    [Fact]
+    public void Girdi_denetimi_yuksekliksiz_duvari_hata_sayar()
+    {
+        var w = Duvar(RetainingTemplate.RcCantilever);
+        w.Height = 0;
+        w.WallPolygon.Clear();
+        var bulgular = RetainingGirdiDenetim.Denetle(w, new RetainingModuleSettings());
+        Assert.Contains(bulgular, b => b.Duzey == RetainingBulguDuzeyi.Hata);
+        Assert.Equal(BekciSeviyesi.Riskli, RetainingGirdiDenetim.OrtakBulgu(bulgular).Seviye);
+    }
+}
