@@ -112,4 +112,28 @@ public class GarbeRiaTests
             File.Delete(path);
         }
     }
+
+    [Theory]
+    [InlineData("0.01 0.5")]
+    [InlineData("0,01;0,5")]
+    [InlineData("0.01\t0.5")]
+    public void RecordImport_DetectsSeparatorAndDecimalMark(string line)
+    {
+        var lines = new[] { line, line, line };
+        var format = MainForm.DetectFormat(lines, 0, default);
+        var values = MainForm.ParseValues(lines[0], format);
+        Assert.Equal(new[] { 0.01, 0.5 }, values.ToArray());
+    }
+
+    [Fact]
+    public void EmbeddedWorkbench_WritesItsStateIntoTheProjectText()
+    {
+        using var form = MainForm.GomuluOlarakOlustur(() => new DisZeminProfili());
+        string text = form.ProjeyiMetneYaz();
+        Assert.StartsWith("GPSISMIK", text);
+        using var json = System.Text.Json.JsonDocument.Parse(QuadeLin.Ortak.OrtakSismikBlok.Ac(text));
+        Assert.Equal(System.Text.Json.JsonValueKind.Object, json.RootElement.ValueKind);
+        // Without an analysis there is nothing to hand to the pile module.
+        Assert.Empty(form.KazikKinematikZarflari(out _, out _));
+    }
 }

@@ -246,13 +246,85 @@ public sealed class RetainingTests
     }
 
     [Fact]
-    public void Girdi_denetimi_yuksekliksiz_duvari_hata_sayar()
+    public void Yuksekliksiz_duvar_ve_dayanimsiz_zemin_denetimlerde_hata_verir()
     {
+        var ayar = new RetainingModuleSettings();
         var w = Duvar(RetainingTemplate.RcCantilever);
         w.Height = 0;
-        w.WallPolygon.Clear();
-        var bulgular = RetainingGirdiDenetim.Denetle(w, new RetainingModuleSettings());
-        Assert.Contains(bulgular, b => b.Duzey == RetainingBulguDuzeyi.Hata);
+        var on = RetainingRaporOnKontrol.Kontrol(w, ayar);
+        Assert.True(on.HataSayisi > 0);
+        Assert.Contains(on.Bulgular, b => b.Bolum == "Geometri");
+
+        var z = Duvar(RetainingTemplate.RcCantilever);
+        foreach (var s in z.RetainedSoils.Concat(z.Soils)) { s.Phi = 0; s.Cohesion = 0; s.Cu = 0; }
+        var bulgular = RetainingGirdiDenetim.Denetle(z, ayar);
+        Assert.Contains(bulgular, b => b.Duzey == RetainingBulguDuzeyi.Hata && b.Alan == "Zemin");
         Assert.Equal(BekciSeviyesi.Riskli, RetainingGirdiDenetim.OrtakBulgu(bulgular).Seviye);
+    }
+    [Fact]
+    public void Ankraj_hukmu_kapasite_ve_serbest_boy()
+    {
+        var a = new RetainingAnkrajSirasi { DerinlikM = 1.5, SerbestBoyM = 8, KokBoyuM = 8, OngermeTon = 20, CelikAlaniCm2 = 5.6, CelikFykTonCm2 = 16, AderansTonM2 = 15, DelgiCapiM = 0.15 };
+        var h = RetainingAnkraj.Hukum(a, 6.0, 30);
+        Assert.True(h.Aktif);
+        Assert.True(h.TasarimKapasitesiTon > 0);
+        Assert.Equal(h.KullanimOrani <= 1.0 + 1e-9, h.AktifUygun);
+        Assert.Equal(h.SerbestBoyYeterli, h.Uygun);
+        // A free length shorter than the active wedge needs fails the free-length check.
+        var kisa = RetainingAnkraj.Hukum(new RetainingAnkrajSirasi { DerinlikM = 1.5, SerbestBoyM = 0.5, KokBoyuM = 8, OngermeTon = 20, CelikAlaniCm2 = 5.6, CelikFykTonCm2 = 16, AderansTonM2 = 15, DelgiCapiM = 0.15 }, 6.0, 30);
+        Assert.False(kisa.Uygun);
+    }
+
+    [Fact]
+    public void Toplu_toptan_gocme_her_duvari_cozer()
+    {
+        var ayar = new RetainingModuleSettings();
+        var duvarlar = new[] { Duvar(RetainingTemplate.RcCantilever, 3.0, 0), Duvar(RetainingTemplate.GabionStack, 2.0, 0) };
+        var plan = RetainingTopluToptanGocme.Planla(duvarlar, ayar, true);
+        Assert.Equal(2, plan.Hesaplanacak.Count);
+        var sonuc = RetainingTopluToptanGocme.Kos(plan, ayar, paralelDerece: 1);
+        Assert.Equal(2, sonuc.Count);
+        Assert.All(sonuc, r => Assert.Equal(RetainingTopluToptanDurum.Hesaplandi, r.Durum));
+    }
+
+    [Fact]
+    public void Uc_boyutlu_ag_duvar_boyunca_kurulur()
+    {
+        var w = Duvar(RetainingTemplate.RcCantilever);
+        w.HasRearButtress = true;
+        RetainingGeometry.ApplyTemplate(w, RetainingTemplate.RcCantilever);
+        var ag = RetainingUcBoyutAg.Kur(w);
+        Assert.Contains(ag.Parcalar, p => p.Tur == KesitParcaTuru.Duvar);
+        Assert.Contains(ag.Parcalar, p => p.Tur == KesitParcaTuru.Payanda);
+        Assert.NotEmpty(ag.Cisimler);
+        Assert.All(ag.Cisimler, c => Assert.True(c.Z1 > c.Z0));
+    }
+
+    [Fact]
+    public void Tas_kesiti_DXF_den_okunur_ve_uygulanir()
+    {
+        string yol = Path.Combine(Path.GetTempPath(), "tas-" + Guid.NewGuid().ToString("N") + ".dxf");
+        try
+        {
+            // A trapezoid 4 m high, 2 m at the base, 0.6 m at the crest, as LINE entities in metres.
+            var n = new[] { (0.0, 0.0), (2.0, 0.0), (2.0, 4.0), (1.4, 4.0) };
+            var sb = new System.Text.StringBuilder("0\nSECTION\n2\nENTITIES\n");
+            for (int i = 0; i < n.Length; i++)
+            {
+                var a = n[i]; var b = n[(i + 1) % n.Length];
+                sb.Append(System.FormattableString.Invariant($"0\nLINE\n8\nDUVAR\n10\n{a.Item1}\n20\n{a.Item2}\n30\n0\n11\n{b.Item1}\n21\n{b.Item2}\n31\n0\n"));
+            }
+            sb.Append("0\nENDSEC\n0\nEOF\n");
+            File.WriteAllText(yol, sb.ToString());
+            var okuma = RetainingDxfIceAktar.Oku(yol);
+            Assert.True(okuma.Gecerli);
+            Assert.Equal(4.0, okuma.YukseklikM, 3);
+            Assert.Equal(2.0, okuma.TabanGenisligiM, 3);
+            var w = Duvar(RetainingTemplate.StoneManual);
+            RetainingDxfIceAktar.Uygula(w, okuma);
+            Assert.Equal(RetainingTemplate.Dxf, w.Template);
+            Assert.Equal(3, RetainingAnalysisService.AnalyzeAll(w, new RetainingModuleSettings()).Count);
+        }
+        finally { File.Delete(yol); }
     }
 }

@@ -158,8 +158,10 @@ public sealed class ZeminUiTests
         surucu.Ekle<OneriSihirbaziFormu>(_ => true, d =>
         {
             // Analyses, then the method, then the calculation; the proposed plan is applied.
+            Yansima.Alan<CheckBox>(d, "sivilasmaKutusu").Checked = true;
             for (int i = 0; i < 3; i++) Yansima.Alan<Button>(d, "ileriDugmesi").PerformClick();
             Yansima.Alan<Button>(d, "planiUygulaDugmesi").PerformClick();
+            if (!d.Uygula) d.Close();
         });
         using var form = IceAktarilmisPencere(surucu);
         var plan = Plan(form);
@@ -357,7 +359,9 @@ public sealed class DiyalogSurucu : IDisposable
                 {
                     if (!uyar(f)) continue;
                     _gorulen.Add(f);
-                    isi(f);
+                    // Posted, so the tick returns first: Mono does not tick a timer again while its
+                    // handler runs, and the action may open a modal dialog of its own.
+                    f.BeginInvoke(new Action(() => isi(f)));
                     break;
                 }
             }

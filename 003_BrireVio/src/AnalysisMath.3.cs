@@ -724,7 +724,7 @@ namespace BrireVio
             return (decimal)Math.Clamp(1.0 - sum, 0.0, 1.0);
         }
 
-        internal static (decimal Settlement, string Ocr) CalculateCompressionIndexSettlement(
+        internal static (decimal SettlementM, string Path) CalculateCompressionIndexSettlement(
             decimal thicknessM,
             decimal initialEffectiveStressTm2,
             decimal finalEffectiveStressTm2,

@@ -50,7 +50,7 @@ public partial class EngineeringModulesForm : Form
         // overrides it.
         decimal n60Bearing = bearingRecords.Count == 0
             ? 0m
-            : bearingRecords.Average(r => r.N);
+            : bearingRecords.Average(r => (decimal)r.N);
         decimal bearingN = chkSptManualN.Checked ? Math.Max(0m, nudSptManualN.Value) : n60Bearing;
         var bearingCalc = AnalysisMath.CalculateSptBearing(bearingN, B, df, zoneTop, zoneBottom);
 

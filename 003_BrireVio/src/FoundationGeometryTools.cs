@@ -205,6 +205,27 @@ internal static class FoundationGeometryTools
         return (polygon.Min(p => p.X), polygon.Max(p => p.X), polygon.Min(p => p.Y), polygon.Max(p => p.Y));
     }
 
+    /// <summary>
+    /// Squared distance from (x, y) to the nearest edge of the polygon; 0 inside it. An empty
+    /// polygon gives decimal.MaxValue.
+    /// </summary>
+    internal static decimal PolygonDistanceSquared(decimal x, decimal y, IReadOnlyList<FoundationPlanPoint> polygon)
+    {
+        if (polygon == null || polygon.Count == 0) return decimal.MaxValue;
+        if (polygon.Count >= 3 && PointInPolygon(x, y, polygon)) return 0m;
+        double px = (double)x, py = (double)y, best = double.MaxValue;
+        for (int i = 0, j = polygon.Count - 1; i < polygon.Count; j = i++)
+        {
+            double ax = (double)polygon[j].X, ay = (double)polygon[j].Y;
+            double dx = (double)polygon[i].X - ax, dy = (double)polygon[i].Y - ay;
+            double len2 = dx * dx + dy * dy;
+            double t = len2 <= 0 ? 0 : Math.Clamp(((px - ax) * dx + (py - ay) * dy) / len2, 0, 1);
+            double ex = ax + t * dx - px, ey = ay + t * dy - py;
+            best = Math.Min(best, ex * ex + ey * ey);
+        }
+        return (decimal)best;
+    }
+
     internal static bool PointInPolygon(decimal x, decimal y, IReadOnlyList<FoundationPlanPoint> polygon)
     {
         bool inside = false;

@@ -21,7 +21,7 @@ internal static class GorselSikistirmaAyari
     private static readonly object Kilit = new();
     private static bool _yuklendi;
 
-    private static string Yol => Path.Combine(BridaLin.Conf, DosyaAdi);
+    private static string Yol => Path.Combine(GeoGurur.Conf, DosyaAdi);
 
     /// <summary>Geçerli en uzun kenar alt sınırı. Gerekirse önce kayıtlı ayarı yükler.</summary>
     public static int Deger
@@ -62,7 +62,7 @@ internal static class GorselSikistirmaAyari
         {
             _yuklendi = true;
             Uygula(px);
-            Directory.CreateDirectory(BridaLin.Conf);
+            Directory.CreateDirectory(GeoGurur.Conf);
             // The file holds the clamped value, not the raw px argument.
             File.WriteAllText(
                 Yol,

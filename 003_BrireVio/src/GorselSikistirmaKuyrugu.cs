@@ -42,7 +42,7 @@ internal sealed class GorselSikistirmaKuyrugu : IDisposable
             // unchanged signature skips the rescan, and clearing it forces the next Tara to scan
             // again.
             string imza = string.Join("|",
-                    ProjeGorselleri.Yollar(proje).Select(x => x.Anahtar + "=" + x.TamYol))
+                    ProjeGorselleri.Yollar(proje).Select(x => x.Anahtar + "=" + x.Yol))
                 + "#" + proje.SikistirilmisYollar.Count;
             if (imza == _sonImza)
                 return;
@@ -127,8 +127,8 @@ internal sealed class GorselSikistirmaKuyrugu : IDisposable
                 // the new extension.
                 if (sonuc.Veri != veri)
                 {
-                    yol = Path.Combine(BridaLin.CalismaKlasoru(is_.KalYol),
-                        BridaLin.TemizAd(is_.Anahtar.Replace(':', '_')) + "_k"
+                    yol = Path.Combine(GeoGurur.CalismaKlasoru(is_.KalYol),
+                        GeoGurur.TemizAd(is_.Anahtar.Replace(':', '_')) + "_k"
                         + Path.GetExtension(sonuc.DosyaAdi));
                     QuadeLin.Ortak.OrtakDosyaYaz.Bayt(yol, sonuc.Veri);
                 }

@@ -88,10 +88,10 @@ namespace BrireVio
 
         // Yeraltı suyu yoksa kaldırma kontrolü yapılmaz.
         private bool SuYokMu(BoreholeData? borehole)
-            => YeraltiSuyu.Durum(_project, borehole).soYok;
+            => YeraltiSuyu.Durum(_project, borehole).Bulunamadi;
 
         private decimal SuDerinligi(BoreholeData? borehole)
-            => YeraltiSuyu.Durum(_project, borehole).derinlik;
+            => YeraltiSuyu.Durum(_project, borehole).DerinlikM;
 
         private void SyncProjectValues()
         {

@@ -137,9 +137,9 @@ internal sealed class ModulMenuBaglayici(
                     foreach (ToolStripItem alt in item.DropDownItems.Cast<ToolStripItem>().ToList())
                         rapor.DropDownItems.Add(alt);
                 }
-                else if (tur is MenuSiniflandirici.Tur.Tema
-                        or MenuSiniflandirici.Tur.RaporBolumu
-                        or MenuSiniflandirici.Tur.CizimBolumu)
+                else if (tur is MenuSiniflandirici.Tur.Rapor
+                        or MenuSiniflandirici.Tur.Cizim
+                        or MenuSiniflandirici.Tur.Cikti)
                 {
                     rapor.DropDownItems.Add(item);
                 }

@@ -123,7 +123,7 @@ public class SettingsForm : Form
     private void YonetmelikSeciminiKur()
     {
         var grup = new GroupBox { Location = new Point(16, 454), Size = new Size(790, 150), Text = "Tasarım yönetmeliği" };
-        _yonetmelik = new QuadeLin.Ortak.OrtakYonetmelikSecici("gr", Settings.TasarimYonetmeligi, 750, compact: false)
+        _yonetmelik = new QuadeLin.Ortak.OrtakYonetmelikSecici("gr", Settings.TasarimYonetmeligi, 750, baslikGoster: true)
         {
             Location = new Point(20, 28),
         };
@@ -423,7 +423,7 @@ public class SettingsForm : Form
         OndalikSeciminiKaydet();
         try
         {
-            var conf = BridaLin.Conf;
+            var conf = GeoGurur.Conf;
             Directory.CreateDirectory(conf);
             var filePath = Path.Combine(conf, "BrireVio.settings.json");
             File.WriteAllText(filePath, JsonSerializer.Serialize(Settings, _jsonOptions));

@@ -286,8 +286,8 @@ public partial class TwoDSettlementForm : Form
     {
         var g = FoundationGeometry();
         // A non-positive entry falls back to the gross pressure at depth df.
-        var q = nudUniformQ0.Value > 0 ? nudUniformQ0.Value : GrossPressure(g.df);
-        LoadSurfaceGrid(g.b, g.l, q, new TwoDSettlementResult { AppliedSurfacePoints = DefaultSurfaceGrid(g.b, g.l, q) });
+        var q = nudUniformQ0.Value > 0 ? nudUniformQ0.Value : GrossPressure(g.Area);
+        LoadSurfaceGrid(g.Width, g.Length, q, new TwoDSettlementResult { AppliedSurfacePoints = DefaultSurfaceGrid(g.Width, g.Length, q) });
     }
 
     private void btnSurfaceImport_Click(object? sender, EventArgs e)
@@ -317,8 +317,8 @@ public partial class TwoDSettlementForm : Form
             .Select(r => (X: ParseOrZero(r.Cells[0].Value), Y: ParseOrZero(r.Cells[1].Value), P: ParseOrZero(r.Cells[2].Value))).ToList();
         if (rows.Count == 0)
         {
-            var q = nudUniformQ0.Value > 0 ? nudUniformQ0.Value : GrossPressure(g.df);
-            rows = DefaultSurfaceGrid(g.b, g.l, q).Select(p => (p.X, p.Y, p.Pressure)).ToList();
+            var q = nudUniformQ0.Value > 0 ? nudUniformQ0.Value : GrossPressure(g.Area);
+            rows = DefaultSurfaceGrid(g.Width, g.Length, q).Select(p => (p.X, p.Y, p.Pressure)).ToList();
         }
         using var dialog = new SaveFileDialog { Filter = OrtakDil.Metin("Excel dosyası (*.xlsx)|*.xlsx"), FileName = "Radye_Yuzey_Yuk_Haritasi.xlsx" };
         if (dialog.ShowDialog(this) != DialogResult.OK) return;

@@ -129,8 +129,8 @@ public partial class TwoDSettlementForm : Form
             // midpoint.
             var interior = FoundationGeometryTools.FindInteriorPoint(footprint);
             centerCalc = CalculateAtPoint(interior.X, interior.Y, footingB, footingL, df, analysisH, q, qNet, dz,
-                includeCenterProfile: true, years: timeYears, timeDataAvailable: timeDataAvailable,
-                includeUltimateProfile: true, activeLoadPatches: _ultimateLoadPatches);
+                variableLoad: true, timeYears: timeYears, timeDataAvailable: timeDataAvailable,
+                collectLayers: true, patches: _ultimateLoadPatches);
             _centerContributions.AddRange(centerCalc.Layers);
 
             // The time profile runs only with Cv data and at least one time load patch; otherwise
@@ -138,9 +138,9 @@ public partial class TwoDSettlementForm : Form
             if (timeDataAvailable && _timeLoadPatches.Count > 0)
             {
                 var centerTimeCalc = CalculateAtPoint(interior.X, interior.Y, footingB, footingL, df,
-                    analysisH, q, qNet, dz, includeCenterProfile: true, years: timeYears,
-                    timeDataAvailable: true, includeUltimateProfile: true,
-                    activeLoadPatches: _timeLoadPatches);
+                    analysisH, q, qNet, dz, variableLoad: true, timeYears: timeYears,
+                    timeDataAvailable: true, collectLayers: true,
+                    patches: _timeLoadPatches);
                 _centerTimeContributions.AddRange(centerTimeCalc.Layers);
             }
         }

@@ -65,7 +65,7 @@ public partial class TwoDSettlementForm : Form
         return (bestB, bestL);
     }
 
-    private (decimal TotalLoad, decimal ResultantXFoundation, decimal ResultantYFoundation, decimal PeakPressure, string LoadDescription) BuildMindlinRaftPatches(
+    private (decimal N, decimal Mx, decimal My, decimal AverageGrossPressure, string Model) BuildMindlinRaftPatches(
         decimal b, decimal l, decimal df, decimal h, decimal dzTarget, decimal target, decimal timeYears, bool timeDataAvailable)
     {
         // All stored results are cleared first. A throw further down then leaves no results from

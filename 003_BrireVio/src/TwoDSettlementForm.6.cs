@@ -358,7 +358,7 @@ public partial class TwoDSettlementForm : Form
         if (Enumerable.Range(0, n).All(i => flexibility[i, i] <= 0m))
             throw new InvalidOperationException("Rijit radye uyumluluğu için temel altında pozitif E ve geçerli ν bulunan tabaka yok.");
         var solution = AnalysisMath.CalculateRigidRaftCompatibility(cells, flexibility, serviceN, serviceMx, serviceMy);
-        if (rigidTarget != RigidCompatibilityTarget.Elastic)
+        if (rigidTarget != RigidCompatibilityTarget.Immediate)
         {
             // Secant refinement runs at most 10 times. It stops early when the largest pressure
             // change, relative to max(1, |q|), drops below 0.05%.
@@ -449,7 +449,7 @@ public partial class TwoDSettlementForm : Form
                         for (int source = 0; source < n; source++)
                             result[observer, source] += load[source] / modulus * dz;
                 }
-                if (target != RigidCompatibilityTarget.Elastic && SoilLayerRules.SupportsConsolidation(layer.SoilCode))
+                if (target != RigidCompatibilityTarget.Immediate && SoilLayerRules.SupportsConsolidation(layer.SoilCode))
                 {
                     decimal totalDeltaC = 0m;
                     var netLoad = new decimal[n];

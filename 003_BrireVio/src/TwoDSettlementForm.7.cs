@@ -230,7 +230,7 @@ public partial class TwoDSettlementForm : Form
         int iy1 = Math.Min(_finiteCellsY - 1, iy0 + 1);
         decimal tx = fx - ix0;
         decimal ty = fy - iy0;
-        decimal Value(int ix, int iy) => values[FlexibleSettlementResult.CellIndex(ix, iy, _finiteCellsY)];
+        decimal Value(int ix, int iy) => values[FlexibleSettlementResult.CellIndex(ix, iy, _finiteCellsX)];
         decimal top = Value(ix0, iy0) * (1m - tx) + Value(ix1, iy0) * tx;
         decimal bottom = Value(ix0, iy1) * (1m - tx) + Value(ix1, iy1) * tx;
         return top * (1m - ty) + bottom * ty;

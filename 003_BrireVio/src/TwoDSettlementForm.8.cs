@@ -65,12 +65,12 @@ namespace BrireVio
             return FoundationGeometryTools.Rectangle(Math.Max(0.10m, b), Math.Max(0.10m, l));
         }
 
-        private (decimal width, decimal length, decimal area) FoundationGeometry()
+        private (decimal Width, decimal Length, decimal Area) FoundationGeometry()
         {
             var polygon = FoundationPolygon();
             var bounds = FoundationGeometryTools.Bounds(polygon);
-            decimal width = Math.Max(0.10m, bounds.maxX - bounds.minX);
-            decimal length = Math.Max(0.10m, bounds.maxY - bounds.minY);
+            decimal width = Math.Max(0.10m, bounds.MaxX - bounds.MinX);
+            decimal length = Math.Max(0.10m, bounds.MaxY - bounds.MinY);
             // The absolute value keeps the area positive whichever way the vertices run. The
             // floors keep later divisions finite.
             decimal area = Math.Max(0.01m, Math.Abs(FoundationGeometryTools.PolygonArea(polygon)));
@@ -86,7 +86,7 @@ namespace BrireVio
 
             var bounds = FoundationGeometryTools.Bounds(polygon);
             // The floor on box area keeps the ratio finite for a degenerate polygon.
-            decimal boxArea = Math.Max(0.0001m, (bounds.maxX - bounds.minX) * (bounds.maxY - bounds.minY));
+            decimal boxArea = Math.Max(0.0001m, (bounds.MaxX - bounds.MinX) * (bounds.MaxY - bounds.MinY));
             // The plan is rejected if its area differs from the bounding box area by more than
             // 0.1%. Vertices must also lie on the box edges.
             if (Math.Abs(Math.Abs(FoundationGeometryTools.PolygonArea(polygon)) - boxArea) / boxArea > 0.001m)
@@ -97,11 +97,11 @@ namespace BrireVio
             // The tolerance scales with plan size, 1e-6 of the longer span with a floor of 1e-5. A
             // 20 m plan gets 0.00002 m.
             decimal tol = Math.Max(0.00001m,
-                Math.Max(bounds.maxX - bounds.minX, bounds.maxY - bounds.minY) * 0.000001m);
-            return polygon.All(p => Math.Abs(p.X - bounds.minX) <= tol ||
-                                    Math.Abs(p.X - bounds.maxX) <= tol ||
-                                    Math.Abs(p.Y - bounds.minY) <= tol ||
-                                    Math.Abs(p.Y - bounds.maxY) <= tol);
+                Math.Max(bounds.MaxX - bounds.MinX, bounds.MaxY - bounds.MinY) * 0.000001m);
+            return polygon.All(p => Math.Abs(p.X - bounds.MinX) <= tol ||
+                                    Math.Abs(p.X - bounds.MaxX) <= tol ||
+                                    Math.Abs(p.Y - bounds.MinY) <= tol ||
+                                    Math.Abs(p.Y - bounds.MaxY) <= tol);
         }
 
         private bool UsesMaskedFoundationGeometry()
@@ -261,11 +261,7 @@ namespace BrireVio
             // Every reported result carries the same rigid tilts, so the grid can show them beside
             // each β.
             System.Func<AngularDistortionResult, AngularDistortionResult> Tag = r =>
-            {
-                r.TiltAlongB = tiltB;
-                r.TiltAlongL = tiltL;
-                return r;
-            };
+                r with { TiltAlongB = tiltB, TiltAlongL = tiltL };
 
             var corner = Tag(AnalysisMath.CalculateCornerToCenterDistortion(decomposedSurface));
             var spanRes = AnalysisMath.CalculateColumnSpanDistortion(decomposedSurface, GetColumnSpanM());
@@ -398,6 +394,25 @@ namespace BrireVio
             pnlSectionLChart.Invalidate();
         }
 
+        /// <summary>
+        /// Adds the soil displacement profile under plan point (x, y) to a section: one sample per
+        /// slice midpoint, depth measured below the base. Immediate values come from the service
+        /// load patches, consolidation from the ultimate ones, as in the point profile grid.
+        /// </summary>
+        private void AppendVertical(List<SectionDepthPoint> target, decimal x, decimal y, decimal coordinate)
+        {
+            var service = CalculateAtPoint(x, y, _lastB, _lastL, _lastDf, _lastH, _lastAverageQ, _lastUniformQnet, _lastDz, _lastVariableLoad, 0m, false, true, _loadPatches);
+            var ultimate = CalculateAtPoint(x, y, _lastB, _lastL, _lastDf, _lastH, _lastAverageQ, _lastUniformQnet, _lastDz, _lastVariableLoad, _lastTimeYears, _lastTimeDataAvailable, true, _ultimateLoadPatches);
+            int count = Math.Min(service.Layers.Count, ultimate.Layers.Count);
+            for (int i = 0; i < count; i++)
+            {
+                var layer = ultimate.Layers[i];
+                decimal immediate = service.Layers[i].SoilDisplacementImmediateCm;
+                decimal consolidation = layer.SoilDisplacementConsolidationCm;
+                target.Add(new SectionDepthPoint(coordinate, Math.Max(0m, (layer.Top + layer.Bottom) / 2m - _lastDf), immediate, consolidation, immediate + consolidation));
+            }
+        }
+
         private void BuildSectionDepthData(decimal centerY, decimal centerX)
         {
             // Old data is cleared first so that an early return leaves empty sections rather than
@@ -485,8 +500,8 @@ namespace BrireVio
             y = 0m;
 
             var foundationGeometry = FoundationGeometry();
-            decimal rectW = foundationGeometry.width;
-            decimal rectL = foundationGeometry.length;
+            decimal rectW = foundationGeometry.Width;
+            decimal rectL = foundationGeometry.Length;
 
             float leftPad = 75f;
             float topPad = 34f;

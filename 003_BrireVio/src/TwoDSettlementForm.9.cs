@@ -77,10 +77,26 @@ namespace BrireVio
             // The depth axis reaches at least _lastH and the deepest sample, with a floor of 0.01
             // m so it is never zero.
             decimal maxDepth = Math.Max(0.01M, Math.Max(_lastH, sectionDepths.Max()));
-            decimal[] sectionValues = depthData.Select(p => p.Settlement).ToArray();
+            // Plan coordinate to screen x, depth below the base to screen y, and the settlement
+            // that the chosen view shows.
+            float ToX(decimal v) => left + (float)((v - minX) / spanX) * plotW;
+            float ToY(decimal depth) => soilTop + (float)(depth / maxDepth) * soilH;
+            decimal ValueOfSection(GridPointCalculation p) => _sectionSettlementView switch
+            {
+                SectionSettlementView.Immediate => p.ImmediateCm,
+                SectionSettlementView.Consolidation => p.ConsolidationCm,
+                _ => p.TotalCm
+            };
+            decimal DepthValue(SectionDepthPoint p) => _sectionSettlementView switch
+            {
+                SectionSettlementView.Immediate => p.ImmediateCm,
+                SectionSettlementView.Consolidation => p.ConsolidationCm,
+                _ => p.TotalCm
+            };
+            decimal[] sectionValues = depthData.Select(DepthValue).ToArray();
             decimal minValue = sectionValues.Min(); decimal maxValue = sectionValues.Max(); decimal range = Math.Max(0.000001M, maxValue - minValue);
             // Duplicate samples at the same coordinate and depth are averaged into a single value.
-            Dictionary<(decimal X, decimal Depth), decimal> lookup = depthData.GroupBy(p => (p.Coordinate, p.DepthBelowBase)).ToDictionary(gp => gp.Key, gp => gp.Average(p => p.Settlement));
+            Dictionary<(decimal X, decimal Depth), decimal> lookup = depthData.GroupBy(p => (p.Coordinate, p.DepthBelowBase)).ToDictionary(gp => gp.Key, gp => gp.Average(DepthValue));
             // A fixed 260 x 150 raster is computed, then stretched over the plot by DrawImage,
             // which uses the bicubic interpolation set above.
             using var component = new Bitmap(260, 150);

@@ -42,8 +42,8 @@ public partial class TwoDSettlementForm : Form
     private LoadDistributionMode _activeLoadMode = LoadDistributionMode.Resultants;
     private SectionSettlementView _sectionSettlementView = SectionSettlementView.Total;
     private bool _suppressInputInvalidation;
-    private AngularDistortionResult? _criticalInfinite;
-    private AngularDistortionResult? _criticalTime;
+    private AngularDistortionResult _criticalInfinite;
+    private AngularDistortionResult _criticalTime;
     private TwoBeta _twoBetaInfinite;
     private TwoBeta _twoBetaTime;
     private List<TwoDPressureProfilePoint> _profileBPoints = [];
@@ -241,16 +241,18 @@ public partial class TwoDSettlementForm : Form
         var saved = _project.TwoDSettlement;
         // A non-positive saved time becomes 1 year.
         SetValue(nudTimeYears, saved.TimeYears > 0 ? saved.TimeYears : 1);
-        // The combo index must match the LoadDistributionMode values. Several stored names map to
-        // one mode. An empty or unknown name gives Resultants if a result was calculated,
-        // otherwise Uniform.
+        // The combo index follows CurrentLoadMode: 0 Uniform, 1 StructuralReactions, 2 the load
+        // surface (reference points, linear profiles, surface grid), 3 Resultants. Several stored
+        // names map to one item. An empty or unknown name gives Resultants if a result was
+        // calculated, otherwise Uniform.
+        const int resultantsIndex = 3;
         cmbLoadMode.SelectedIndex = saved.LoadMode switch
         {
             "Uniform" or "UniformQ0" or "UniformP0" => (int)LoadDistributionMode.Uniform,
             "StructuralReactions" => (int)LoadDistributionMode.StructuralReactions,
-            "ReferencePoints" or "LinearProfiles" or "SurfaceGrid" => (int)LoadDistributionMode.Grid,
-            "Resultants" => (int)LoadDistributionMode.Resultants,
-            _ => saved.Calculated ? (int)LoadDistributionMode.Resultants : (int)LoadDistributionMode.Uniform
+            "ReferencePoints" or "LinearProfiles" or "SurfaceGrid" => (int)LoadDistributionMode.ReferencePoints,
+            "Resultants" => resultantsIndex,
+            _ => saved.Calculated ? resultantsIndex : (int)LoadDistributionMode.Uniform
         };
         // No rigid target is preselected.
         cmbRigidTarget.SelectedIndex = -1;

@@ -11,7 +11,7 @@ namespace BrireVio;
 public static class YeraltiSuyu
 {
     /// <summary>(su yok mu, sondaj ağzından su derinliği m). Sondaj yoksa proje ayarları döner.</summary>
-    public static (bool soYok, decimal derinlik) Durum(ProjectData project, BoreholeData? borehole)
+    public static (bool Bulunamadi, decimal DerinlikM) Durum(ProjectData project, BoreholeData? borehole)
     {
         var soil = project?.Soil ?? new SoilSettings();
         if (borehole == null || borehole.UseProjectGroundWater)

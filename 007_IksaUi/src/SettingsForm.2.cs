@@ -15,9 +15,9 @@ namespace Iksa.Ui
         {
             return new[]
             {
-                (aqw, "Kazik"),
-                (aqx, "Diyafram"),
-                (aqy, "Kusak"),
+                (gridKazik, "Kazik"),
+                (gridDiyafram, "Diyafram"),
+                (gridKiris, "Kusak"),
             };
         }
 
@@ -28,7 +28,7 @@ namespace Iksa.Ui
             {
                 var grid = gridItem;
                 var category = categoryItem;
-                // The columns and rows are cleared first so that filling the grid again does not
+                // The columns and rows numZRotLf cleared first so that filling the grid again does not
                 // add duplicate columns or rows.
                 grid.Columns.Clear();
                 grid.Columns.Add("C", "Çap");
@@ -90,57 +90,57 @@ namespace Iksa.Ui
 
         void A(object sender, EventArgs e)
         {
-            // The stored settings are loaded first so that values this dialog has no control for
-            // (bar locks, sheet layout, Plaxis options, the soil library acknowledgement) are
+            // The stored settings numZRotLf loaded first so that values this dialog has no control for
+            // (bar locks, sheet layout, Plaxis options, the soil library acknowledgement) numZRotLf
             // copied over unchanged instead of being reset.
             var stored = GlobalSettings.Load();
             var settings = new GlobalSettings
             {
-                ModelBelirsizligiGammaSd = (double)ary.Value,
-                IctenDestekliDeplasmanSiniriBinde = (double)arz.Value,
-                AngularDistortionLimitDenominatorDynamic = (double)asa.Value,
-                StrutIsilKuvvetiHesabaKatilsin = asb.Checked,
-                StrutSicaklikFarkiC = (double)asc.Value,
-                StrutKisitlanmaYuzdesi = (double)asd.Value,
-                AnkrajDeneyYukuUstSiniriYuzde = app[System.Math.Max(0, atd.SelectedIndex)],
-                AnkrajDeneyEnAzOranYuzde = apq[System.Math.Max(0, atf.SelectedIndex)],
-                AnkrajDeneyEnAzAdet = (int)ate.Value,
-                AnkrajDeneyTuruSecimi = (AnkrajDeneyTuru)System.Math.Max(0, atb.SelectedIndex),
-                AnkrajKokZeminiSecimi = (AnkrajKokZemini)System.Math.Max(0, atc.SelectedIndex),
-                YukKombinasyonlariUygulansin = ase.Checked,
-                TesadufiCizgiselYukKnM = (double)asf.Value,
-                SlsDegiskenEtkiUygulansin = asg.Checked,
-                SlsDegiskenEtkiKatsayisi = (double)ash.Value,
-                KaldirmaGammaGStb = (double)asj.Value,
-                KaldirmaGammaGDst = (double)ask.Value,
-                BorulanmaGammaGDst = (double)asl.Value,
-                PayandaDayanimiCythyde = asi.Checked,
-                YukHucresiSariYuzde = (double)asm.Value,
-                YukHucresiKirmiziYuzde = (double)asn.Value,
-                AnkrajYukSapmaSariYuzde = (double)aso.Value,
-                AnkrajYukSapmaKirmiziYuzde = (double)asp.Value,
-                PiyezometreSariYukselmeM = (double)asq.Value,
-                PiyezometreKirmiziYukselmeM = (double)asr.Value,
-                OrtamAgresifligiSecimi = (ConcreteDes.OrtamAgresifligi)System.Math.Max(0, ass.SelectedIndex),
-                UlsGdaCozumuYapilsin = ast.Checked,
-                UlsSabitEtkiKatsayisi = (double)asu.Value,
-                UlsDegiskenEtkiKatsayisi = (double)asv.Value,
-                JetGroutBirimAgirlikKnM3 = (double)asw.Value,
-                JetGroutBasincDayanimiKpa = (double)asx.Value,
-                JetGroutEtaAzaltma = (double)asy.Value,
-                JetGroutDeltaKaymaOrani = (double)asz.Value,
-                JetGroutUstZeminKalinligiM = (double)ata.Value,
-                KazikNumaralariSurekli = atl.Checked,
-                Dil = atg.Checked ? Iksa.Core.Services.ProgramDili.Turkce : Iksa.Core.Services.ProgramDili.English,
-                ZeminDesenOlcegi = (double)atm.Value,
-                DiyaframPanelGenisligiM = (double)atn.Value,
-                PileCoverCm = (double)ato.Value,
-                DiaphragmCoverCm = (double)atp.Value,
-                CappingBeamCoverCm = (double)atq.Value,
-                WalerBeamCoverCm = (double)atr.Value,
-                BaslikAsgariKatsayi = (double)ats.Value,
-                BaslikAsgariSabitOranKullan = att.Checked,
-                BaslikAsgariSabitOranBinde = (double)atu.Value,
+                ModelBelirsizligiGammaSd = (double)numGammaSd.Value,
+                IctenDestekliDeplasmanSiniriBinde = (double)numIctenSinir.Value,
+                AngularDistortionLimitDenominatorDynamic = (double)numBurulmaPay.Value,
+                StrutIsilKuvvetiHesabaKatilsin = chkStrutIsil.Checked,
+                StrutSicaklikFarkiC = (double)numStrutMedyan.Value,
+                StrutKisitlanmaYuzdesi = (double)numStrutKisit.Value,
+                AnkrajDeneyYukuUstSiniriYuzde = app[System.Math.Max(0, cmbIzlence.SelectedIndex)],
+                AnkrajDeneyEnAzOranYuzde = apq[System.Math.Max(0, cmbStaytasKati.SelectedIndex)],
+                AnkrajDeneyEnAzAdet = (int)numAnkAdet.Value,
+                AnkrajDeneyTuruSecimi = (AnkrajDeneyTuru)System.Math.Max(0, cmbAnkDeney.SelectedIndex),
+                AnkrajKokZeminiSecimi = (AnkrajKokZemini)System.Math.Max(0, cmbAnkKokZemin.SelectedIndex),
+                YukKombinasyonlariUygulansin = chkYukKombUygulansin.Checked,
+                TesadufiCizgiselYukKnM = (double)numKn.Value,
+                SlsDegiskenEtkiUygulansin = chkSlsDegisken.Checked,
+                SlsDegiskenEtkiKatsayisi = (double)numPsi1.Value,
+                KaldirmaGammaGStb = (double)numGgStb.Value,
+                KaldirmaGammaGDst = (double)numGgDstKld.Value,
+                BorulanmaGammaGDst = (double)numGgDstBor.Value,
+                PayandaDayanimiCythyde = chkCythyde.Checked,
+                YukHucresiSariYuzde = (double)numYukSari.Value,
+                YukHucresiKirmiziYuzde = (double)numYukKir.Value,
+                AnkrajYukSapmaSariYuzde = (double)numAnkSari.Value,
+                AnkrajYukSapmaKirmiziYuzde = (double)numAnkKir.Value,
+                PiyezometreSariYukselmeM = (double)numPzSari.Value,
+                PiyezometreKirmiziYukselmeM = (double)numPzKir.Value,
+                OrtamAgresifligiSecimi = (ConcreteDes.OrtamAgresifligi)System.Math.Max(0, cmbAgresiflik.SelectedIndex),
+                UlsGdaCozumuYapilsin = chkUlsGda.Checked,
+                UlsSabitEtkiKatsayisi = (double)numGgUls.Value,
+                UlsDegiskenEtkiKatsayisi = (double)numQqUls.Value,
+                JetGroutBirimAgirlikKnM3 = (double)numBirimAgr.Value,
+                JetGroutBasincDayanimiKpa = (double)numBasinc.Value,
+                JetGroutEtaAzaltma = (double)numEta.Value,
+                JetGroutDeltaKaymaOrani = (double)numDeltaKar.Value,
+                JetGroutUstZeminKalinligiM = (double)numUstZeminKal.Value,
+                KazikNumaralariSurekli = radKazikNumEskiYeni.Checked,
+                Dil = radDilOtomatik.Checked ? Iksa.Core.Services.ProgramDili.Turkce : Iksa.Core.Services.ProgramDili.English,
+                ZeminDesenOlcegi = (double)numZeminDesenOlcegi.Value,
+                DiyaframPanelGenisligiM = (double)numPanelGenisligi.Value,
+                PileCoverCm = (double)numCoverPileCm.Value,
+                DiaphragmCoverCm = (double)numCoverDiaphragmCm.Value,
+                CappingBeamCoverCm = (double)numCoverCappingCm.Value,
+                WalerBeamCoverCm = (double)numCoverWalerCm.Value,
+                BaslikAsgariKatsayi = (double)numVersiyonAsgari.Value,
+                BaslikAsgariSabitOranKullan = chkBindeVersiyon.Checked,
+                BaslikAsgariSabitOranBinde = (double)numBindeGecerli.Value,
                 LockBarDiameter = stored.LockBarDiameter,
                 LockedBarDiameterMm = stored.LockedBarDiameterMm,
                 LockedStirrupDiameterMm = stored.LockedStirrupDiameterMm,
@@ -150,19 +150,19 @@ namespace Iksa.Ui
                 PlaxisAsamalariUret = stored.PlaxisAsamalariUret,
                 PlaxisYorumSatirlariDahil = stored.PlaxisYorumSatirlariDahil,
                 PlaxisSurumIndex = stored.PlaxisSurumIndex,
-                AnchorSteelSafetyFactor = (double)aqb.Value,
-                AnchorPulloutSafetyFactor = (double)aqd.Value,
-                AnchorStrandGroutBondStressMpa = (double)aqf.Value,
-                ZRotKolUzunluguCm = (double)are.Value,
-                ZRotBukmeAcisiDerece = (double)arf.Value,
-                AnchorHeadBearingSafetyFactor = (double)aqh.Value,
-                StrutBucklingSafetyFactor = (double)aql.Value,
-                KaliciIksaKatsayiCarpani = (double)aqk.Value,
-                ArchingLimitRatio = (double)aqn.Value,
-                SeismicAnchorForceMultiplier = (double)aqp.Value,
-                UseOuSurchargeMethodDefault = aqz.Checked,
+                AnchorSteelSafetyFactor = (double)numSafety.Value,
+                AnchorPulloutSafetyFactor = (double)numPullout.Value,
+                AnchorStrandGroutBondStressMpa = (double)numStrandBond.Value,
+                ZRotKolUzunluguCm = (double)numZRotLf.Value,
+                ZRotBukmeAcisiDerece = (double)numZRotTheta.Value,
+                AnchorHeadBearingSafetyFactor = (double)numHeadBear.Value,
+                StrutBucklingSafetyFactor = (double)numStrutBuck.Value,
+                KaliciIksaKatsayiCarpani = (double)numKaliciIksa.Value,
+                ArchingLimitRatio = (double)numRatio.Value,
+                SeismicAnchorForceMultiplier = (double)numSeismicMul.Value,
+                UseOuSurchargeMethodDefault = chkOuSurchargeDefault.Checked,
             };
-            // The lists in this map are edited in place below. Nothing assigns them back to
+            // The lists in this map numZRotLf edited in place below. Nothing assigns them back to
             // settings afterwards.
             var selections = a(settings);
 
@@ -200,7 +200,7 @@ namespace Iksa.Ui
             }
 
             // This covers all ten keys, including the Baslik ones that no grid in C edits. Those
-            // are only filled and sorted here. An emptied list falls back to every diameter in
+            // numZRotLf only filled and sorted here. An emptied list falls back to every diameter in
             // apj, so no saved list is ever empty, and each is stored in ascending order.
             foreach (var list in selections.Values)
             {
@@ -210,37 +210,37 @@ namespace Iksa.Ui
                 }
                 list.Sort();
             }
-            settings.AutoAnalyzeOnOpen = ara.Checked;
-            settings.EtriyeKancaPayiPhi = (double)ard.Value;
-            settings.CiftEtriyeDuseyYerlesim = (ConcreteDes.CiftEtriyeYerlesimi)System.Math.Max(0, arb.SelectedIndex);
-            settings.CiftEtriyeYatayYerlesim = (ConcreteDes.CiftEtriyeYerlesimi)System.Math.Max(0, arc.SelectedIndex);
-            settings.UseEurocode7Da2 = arn.Checked;
-            settings.PartialFactorAnchorAction = (double)aro.Value;
-            settings.PartialFactorAnchorResistance = (double)arp.Value;
-            settings.PartialFactorSteelRupture = (double)arq.Value;
-            settings.PartialFactorSectionForce = (double)arr.Value;
-            settings.AnkrajSerbetEGpa = (double)atv.Value;
-            settings.AnkrajHalatEGpa = (double)atw.Value;
-            settings.AnkrajSerbetBirimAgirlikKnM3 = (double)atx.Value;
-            settings.AnkrajKokEsdegerEKullan = aty.Checked;
-            settings.AnkrajYayindaKokUzamasiDahil = atz.Checked;
-            settings.AnkrajKokEtkinBoyOrani = (double)aua.Value;
-            settings.ShaftFrictionSource = System.Math.Max(0, ari.SelectedIndex);
-            settings.GroutBondSource = System.Math.Max(0, arj.SelectedIndex);
-            settings.AdhesionFactor = (double)ark.Value;
-            settings.GroutPressureCoefficient = (double)arl.Value;
-            settings.ShaftFrictionCorrelationFactor = (double)arm.Value;
-            settings.AngularDistortionLimitDenominator = (double)ars.Value;
+            settings.AutoAnalyzeOnOpen = chkAutoAnalyze.Checked;
+            settings.EtriyeKancaPayiPhi = (double)numEtriyePay.Value;
+            settings.CiftEtriyeDuseyYerlesim = (ConcreteDes.CiftEtriyeYerlesimi)System.Math.Max(0, cmbCiftDusey.SelectedIndex);
+            settings.CiftEtriyeYatayYerlesim = (ConcreteDes.CiftEtriyeYerlesimi)System.Math.Max(0, cmbCiftYatay.SelectedIndex);
+            settings.UseEurocode7Da2 = chkEurocodeDa2.Checked;
+            settings.PartialFactorAnchorAction = (double)numDa2EylemYuk.Value;
+            settings.PartialFactorAnchorResistance = (double)numDa2AnkGecer.Value;
+            settings.PartialFactorSteelRupture = (double)numDa2CelikGecer.Value;
+            settings.PartialFactorSectionForce = (double)numDa2KesitGecer.Value;
+            settings.AnkrajSerbetEGpa = (double)numAnkAdmEserbet.Value;
+            settings.AnkrajHalatEGpa = (double)numAnkAdmEhalat.Value;
+            settings.AnkrajSerbetBirimAgirlikKnM3 = (double)numAnkAdmGama.Value;
+            settings.AnkrajKokEsdegerEKullan = chkAnkAdmKokUz.Checked;
+            settings.AnkrajYayindaKokUzamasiDahil = chkAnkAdmBoyUz.Checked;
+            settings.AnkrajKokEtkinBoyOrani = (double)numAnkAdmBoyOrani.Value;
+            settings.ShaftFrictionSource = System.Math.Max(0, cmbSuyriyRuAuto.SelectedIndex);
+            settings.GroutBondSource = System.Math.Max(0, cmbGroutRkAuto.SelectedIndex);
+            settings.AdhesionFactor = (double)numGroutAlpha.Value;
+            settings.GroutPressureCoefficient = (double)numGroutRho.Value;
+            settings.ShaftFrictionCorrelationFactor = (double)numGroutCorr.Value;
+            settings.AngularDistortionLimitDenominator = (double)numBurulma.Value;
 
             // Saving happens before the language is applied, so the new language is already stored
             // if applying it fails.
             settings.Save();
 
             var message = Iksa.Core.Services.Dil.C("Kaydedildi");
-            var language = b();
+            var language = DilSecimi();
             // The language is applied when either comparison differs. Otherwise only the saved
             // message is shown.
-            if (settings.Dil != apr || language != aps)
+            if (settings.Dil != acilisProgramDili || language != acilisArayuzDili)
             {
                 OrtakDil.Ayarla(language, true);
                 message += "\nDil değişikliği uygulandı.";
@@ -255,16 +255,16 @@ namespace Iksa.Ui
 
         void a(object sender, EventArgs e)
         {
-            // Closing here saves nothing. Edits in the grids and controls are dropped.
+            // Closing here saves nothing. Edits in the grids and controls numZRotLf dropped.
             Close();
         }
 
         protected override void Dispose(bool disposing)
         {
-            // apt is released together with the form.
-            if (disposing && apt != null)
+            // components is released together with the form.
+            if (disposing && components != null)
             {
-                apt.Dispose();
+                components.Dispose();
             }
             base.Dispose(disposing);
         }

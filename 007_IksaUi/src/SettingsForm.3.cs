@@ -9,11 +9,11 @@ public sealed partial class SettingsForm : Form
     /// and 10% it gives 4; with enAz 5 it gives 5; with toplam 3 it gives 3, even though enAz is
     /// higher.
     /// </summary>
-    internal static int A(int toplam, double yuzde, int enAz) => Math.Min(toplam, Math.Max(enAz, (int)Math.Ceiling(toplam * yuzde / 100.0)));
+    internal static int GerekliDeneySayisi(int toplam, double yuzde, int enAz) => Math.Min(toplam, Math.Max(enAz, (int)Math.Ceiling(toplam * yuzde / 100.0)));
 
     private static readonly int[] apj = { 8, 10, 12, 14, 16, 18, 20, 22, 25, 28, 32 };
 
-    private static readonly (string ba, string bb, string bc)[] apo =
+    private static readonly (string Key, string Label, string Category)[] apo =
     {
         ("Tümsek A", Iksa.Core.Localization.Strings.adz, Iksa.Core.Localization.Strings.adv),
         ("Tümsek B", Iksa.Core.Localization.Strings.ady, Iksa.Core.Localization.Strings.adv),
@@ -28,32 +28,62 @@ public sealed partial class SettingsForm : Form
     };
 
     /// <summary>
-    /// aua is editable only while atz is checked.
+    /// numAnkAdmBoyOrani is editable only while chkAnkAdmBoyUz is checked.
     /// </summary>
-    private void B(object? sender, EventArgs e) => ((Control)aua).Enabled = atz.Checked;
+    private void chkAnkAdmBoyUz_CheckedChanged(object? sender, EventArgs e) => ((Control)numAnkAdmBoyOrani).Enabled = chkAnkAdmBoyUz.Checked;
 
     /// <summary>
-    /// att switches between atu and ats, so exactly one of them is enabled.
+    /// chkBindeVersiyon switches between numBindeGecerli and numVersiyonAsgari, so exactly one of them is enabled.
     /// </summary>
-    private void b(object? sender, EventArgs e)
+    private void chkBindeVersiyon_CheckedChanged(object? sender, EventArgs e)
     {
-        ((Control)atu).Enabled = att.Checked;
-        ((Control)ats).Enabled = !att.Checked;
+        ((Control)numBindeGecerli).Enabled = chkBindeVersiyon.Checked;
+        ((Control)numVersiyonAsgari).Enabled = !chkBindeVersiyon.Checked;
     }
 
     /// <summary>
-    /// These handlers do nothing but rerun A(), so any of the bound controls changing refreshes the
+    /// These handlers do nothing but rerun AnkrajDeneyProgramiOzetiniCiz(), so any of the bound controls changing refreshes the
     /// same state.
     /// </summary>
-    private void C(object? sender, EventArgs e) => A();
-    private void c(object? sender, EventArgs e) => A();
+    private void cmbAnkDeney_SelectedIndexChanged(object? sender, EventArgs e) => AnkrajDeneyProgramiOzetiniCiz();
+    private void cmbAnkKokZemin_SelectedIndexChanged(object? sender, EventArgs e) => AnkrajDeneyProgramiOzetiniCiz();
 
     private static readonly double[] app = { 10, 15, 20, 25 };
     private static readonly double[] apq = { 1, 2, 3, 4, 5 };
 
-    private void D(object? sender, EventArgs e) => A();
+    private void cmbIzlence_SelectedIndexChanged(object? sender, EventArgs e) => AnkrajDeneyProgramiOzetiniCiz();
 
-    private void d(object? sender, EventArgs e) => A();
+    private void cmbStaytasKati_SelectedIndexChanged(object? sender, EventArgs e) => AnkrajDeneyProgramiOzetiniCiz();
 
-    private void E(object? sender, EventArgs e) => A();
+    private void numAnkAdet_ValueChanged(object? sender, EventArgs e) => AnkrajDeneyProgramiOzetiniCiz();
+
+    /// <summary>One load step of the test programme: its number and load ratio.</summary>
+    private static string KademeMetni(DeneyKademesi kademe) => $"{kademe.No}: {kademe.YukOrani:0.##}";
+
+    /// <summary>The controls placed at or below the notes' top (Y 384) move down with the notes.</summary>
+    private static bool NotlarinAltindaMi(Control kontrol) => kontrol.Top >= 384;
+
+    private static int KontrolUstu(Control kontrol) => kontrol.Top;
+
+    /// <summary>
+    /// Moves the controls so the highest of them sits 8 px under the notes; kaydirma carries the
+    /// offset already applied, so each call moves them only by the change.
+    /// </summary>
+    private static void KontrolleriNotlarinAltinaKaydir(List<Control> kontroller, int ilkUst, Label notlar, ref int kaydirma)
+    {
+        int gereken = Math.Max(0, notlar.Bottom + 8 - ilkUst);
+        int fark = gereken - kaydirma;
+        if (fark == 0) return;
+        foreach (Control kontrol in kontroller)
+            kontrol.Top += fark;
+        kaydirma = gereken;
+    }
+
+    /// <summary>
+    /// Called with the loaded settings after the soil-friction page is filled; the page holds no
+    /// yield-action text of its own (gap: its text is not in the repository).
+    /// </summary>
+    private void AkmaEyelemMetnuKur(GlobalSettings ayarlar)
+    {
+    }
 }

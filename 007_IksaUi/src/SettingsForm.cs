@@ -462,9 +462,9 @@ public sealed partial class SettingsForm : Form
         // The saved percentage is matched to an entry of app within 0.01, so a stored 24.999 still
         // selects the 25 entry. With no match, FindIndex returns -1 and the first entry is
         // selected.
-        cmbIzlence.SelectedIndex = Math.Max(0, Array.FindIndex(app, v => Math.Abs(v - cur.StaytasIzlemeSapmaYuzdesi) < 0.01));
+        cmbIzlence.SelectedIndex = Math.Max(0, Array.FindIndex(app, v => Math.Abs(v - cur.AnkrajDeneyYukuUstSiniriYuzde) < 0.01));
 
-        cmbStaytasKati.SelectedIndex = Math.Max(0, Array.FindIndex(apq, v => Math.Abs(v - cur.StaytasKatsayiYuzde) < 0.01));
+        cmbStaytasKati.SelectedIndex = Math.Max(0, Array.FindIndex(apq, v => Math.Abs(v - cur.AnkrajDeneyEnAzOranYuzde) < 0.01));
         numAnkAdet.Value = (decimal)Math.Clamp(cur.AnkrajDeneyEnAzAdet, 1, 50);
         cmbAnkDeney.SelectedIndex = (int)cur.AnkrajDeneyTuruSecimi;
         cmbAnkKokZemin.SelectedIndex = (int)cur.AnkrajKokZeminiSecimi;
@@ -477,7 +477,7 @@ public sealed partial class SettingsForm : Form
         // radio then follows the active OrtakDil language; any other saved language selects
         // Automatic.
         var isTurkA = cur.Dil == Iksa.Core.Services.ProgramDili.Turkce;
-        radDilEn.Checked = isTurkA && (effLangA == QuadeLin.Ortak.ArayuzDili.English);
+        radDilEn.Checked = isTurkA && (effLangA == QuadeLin.Ortak.ArayuzDili.Ingilizce);
         radDilDe.Checked = isTurkA && (effLangA == QuadeLin.Ortak.ArayuzDili.Deutsch);
         // This reads radDilEn and radDilDe after they are set. Turkish is therefore selected when
         // the active language is neither English nor German, including Otomatik.
@@ -535,7 +535,7 @@ public sealed partial class SettingsForm : Form
         if (radDilOtomatik.Checked)
             return ArayuzDili.Otomatik;
         if (radDilEn.Checked)
-            return ArayuzDili.English;
+            return ArayuzDili.Ingilizce;
         if (radDilDe.Checked)
             return ArayuzDili.Deutsch;
         return ArayuzDili.Turkce;

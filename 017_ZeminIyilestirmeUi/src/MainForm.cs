@@ -316,16 +316,16 @@ public sealed class MainForm : Form
             Mesaj.Goster(this,
                 "Dışarı aktaracak henüz bir sonuç yok. " +
                 "Önce Hesapla denin.",
-                "Excel",
+                "DXF",
                 MessageBoxButtons.OK, MessageBoxIcon.Information); return;
         }
         using SaveFileDialog dlg = new SaveFileDialog
         {
-            Title = OrtakDil.Metin("Excel dosyası kaydet"),
-            Filter = OrtakDil.Metin("Excel Dosyaları|*.xlsx|Tüm Dosyalar|*.*"),
+            Title = OrtakDil.Metin("DXF dosyası kaydet"),
+            Filter = OrtakDil.Metin("DXF Dosyaları|*.dxf|Tüm Dosyalar|*.*"),
             FileName = YontemAdlari.Ad(proje.Yontem)
                 .Replace(" – ", "-")
-                + ".xlsx",
+                + ".dxf",
         };
 
         if (dlg.ShowDialog(this) != DialogResult.OK)
@@ -340,15 +340,15 @@ public sealed class MainForm : Form
         {
             DxfYazici.Kaydet(dlg.FileName, PaftaUretici.Uret(proje));
             Mesaj.Goster(this,
-                "Excel dosyası kaydedildi.\n\n" + dlg.FileName,
-                "Excel", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                "DXF dosyası kaydedildi.\n\n" + dlg.FileName,
+                "DXF", MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
         catch (Exception ex)
         {
             Mesaj.Goster(this,
-                    "Excel dosyasının okunamadı!" +
+                    "DXF dosyası yazılamadı! " +
                     ex.Message,
-                "Excel", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                "DXF", MessageBoxButtons.OK, MessageBoxIcon.Warning);
         }
     }
 
@@ -1020,38 +1020,38 @@ public sealed class MainForm : Form
 
         dosyaMenusu = new ToolStripMenuItem("Dosya") { Name = "dosyaMenusu" };
         // Ctrl+Z and Ctrl+Y go to the plan tab's undo and redo.
-        geriAlMenuOgesi = new ToolStripMenuItem("Yeni")
+        geriAlMenuOgesi = new ToolStripMenuItem("Geri al")
         {
             Name = "geriAlMenuOgesi",
             ShortcutKeys = Keys.Control | Keys.Z,
         };
-        yineleMenuOgesi = new ToolStripMenuItem("İşlenim")
+        yineleMenuOgesi = new ToolStripMenuItem("Yinele")
         {
             Name = "yineleMenuOgesi",
             ShortcutKeys = Keys.Control | Keys.Y,
         };
         dosyaMenusu.DropDownItems.AddRange(new ToolStripItem[] { geriAlMenuOgesi, yineleMenuOgesi });
 
-        raporMenusu = new ToolStripMenuItem("Araçlar") { Name = "raporMenusu" };
-        raporMenuOgesi = new ToolStripMenuItem("Ayarları aç") { Name = "raporMenuOgesi" };
-        dxfMenuOgesi = new ToolStripMenuItem("Ayarlara dön") { Name = "dxfMenuOgesi" };
+        raporMenusu = new ToolStripMenuItem("Rapor") { Name = "raporMenusu" };
+        raporMenuOgesi = new ToolStripMenuItem("Rapor (kapak + sonuçlar)") { Name = "raporMenuOgesi" };
+        dxfMenuOgesi = new ToolStripMenuItem("DXF pafta kaydet") { Name = "dxfMenuOgesi" };
         raporMenusu.DropDownItems.AddRange(new ToolStripItem[] { raporMenuOgesi, dxfMenuOgesi });
 
-        aktarimMenusu = new ToolStripMenuItem("Sihirbaz") { Name = "aktarimMenusu" };
-        iyilestirmeMenuOgesi = new ToolStripMenuItem("Otomatik tespit") { Name = "iyilestirmeMenuOgesi" };
-        excelMenuOgesi = new ToolStripMenuItem("Zemin profili getir") { Name = "excelMenuOgesi" };
-        csvMenuOgesi = new ToolStripMenuItem("Analizi yeniden yapılan") { Name = "csvMenuOgesi" };
+        aktarimMenusu = new ToolStripMenuItem("Çıktı") { Name = "aktarimMenusu" };
+        iyilestirmeMenuOgesi = new ToolStripMenuItem("Kolon iyileştirme") { Name = "iyilestirmeMenuOgesi" };
+        excelMenuOgesi = new ToolStripMenuItem("Excel aktar") { Name = "excelMenuOgesi" };
+        csvMenuOgesi = new ToolStripMenuItem("CSV aktar") { Name = "csvMenuOgesi" };
         aktarimMenusu.DropDownItems.AddRange(new ToolStripItem[] { iyilestirmeMenuOgesi, excelMenuOgesi, csvMenuOgesi });
 
-        ayarlarMenusu = new ToolStripMenuItem("Çiktı") { Name = "ayarlarMenusu" };
-        ayarlarMenuOgesi = new ToolStripMenuItem("Excel aktar") { Name = "ayarlarMenuOgesi" };
+        ayarlarMenusu = new ToolStripMenuItem("Ayarlar") { Name = "ayarlarMenusu" };
+        ayarlarMenuOgesi = new ToolStripMenuItem("Ayarları aç") { Name = "ayarlarMenuOgesi" };
         ayarlarAyirici = new ToolStripSeparator { Name = "ayarlarAyirici" };
-        genelAyarMenuOgesi = new ToolStripMenuItem("Rapor (kapak + sonuçlar)") { Name = "genelAyarMenuOgesi" };
-        zeminAyarMenuOgesi = new ToolStripMenuItem("Raporu üret") { Name = "zeminAyarMenuOgesi" };
-        raporlamaAyarMenuOgesi = new ToolStripMenuItem("Kapak resmi (geçilen achtahtarıla)") { Name = "raporlamaAyarMenuOgesi" };
-        cizimAyarMenuOgesi = new ToolStripMenuItem("Plan resmi ekle (geçilen achtahtarıla)") { Name = "cizimAyarMenuOgesi" };
-        lisansAyarMenuOgesi = new ToolStripMenuItem("Kesit resmi ekle (geçilen achtahtarıla)") { Name = "lisansAyarMenuOgesi" };
-        maliyetAyarMenuOgesi = new ToolStripMenuItem("Gömli planı kaydır") { Name = "maliyetAyarMenuOgesi" };
+        genelAyarMenuOgesi = new ToolStripMenuItem("Genel") { Name = "genelAyarMenuOgesi" };
+        zeminAyarMenuOgesi = new ToolStripMenuItem("Zemin") { Name = "zeminAyarMenuOgesi" };
+        raporlamaAyarMenuOgesi = new ToolStripMenuItem("Raporlama") { Name = "raporlamaAyarMenuOgesi" };
+        cizimAyarMenuOgesi = new ToolStripMenuItem("Çizim") { Name = "cizimAyarMenuOgesi" };
+        lisansAyarMenuOgesi = new ToolStripMenuItem("Lisans") { Name = "lisansAyarMenuOgesi" };
+        maliyetAyarMenuOgesi = new ToolStripMenuItem("Maliyet") { Name = "maliyetAyarMenuOgesi" };
         ayarlarMenusu.DropDownItems.AddRange(new ToolStripItem[]
         {
                    ayarlarMenuOgesi,
@@ -1064,8 +1064,8 @@ public sealed class MainForm : Form
                    maliyetAyarMenuOgesi,
         });
 
-        yardimMenusu = new ToolStripMenuItem("Lisans") { Name = "yardimMenusu" };
-        bilgiMenuOgesi = new ToolStripMenuItem("Lot bağla...") { Name = "bilgiMenuOgesi" };
+        yardimMenusu = new ToolStripMenuItem("Yardım") { Name = "yardimMenusu" };
+        bilgiMenuOgesi = new ToolStripMenuItem("Bilgi") { Name = "bilgiMenuOgesi" };
         yardimMenusu.DropDownItems.AddRange(new ToolStripItem[] { bilgiMenuOgesi });
 
         anaMenu.Items.AddRange(new ToolStripItem[] { dosyaMenusu, raporMenusu, aktarimMenusu, ayarlarMenusu, yardimMenusu });

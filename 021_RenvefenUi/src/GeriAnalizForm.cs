@@ -3,6 +3,7 @@ using Renvefen.Core;
 using Renvefen.Core.Uygulama;
 using QuadeLin.Ortak;
 using static QuadeLin.Ortak.OrtakDil;
+using U = Renvefen.Core.Uygulama.U;
 
 namespace Renvefen.Ui;
 

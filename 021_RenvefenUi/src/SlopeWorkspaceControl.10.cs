@@ -175,7 +175,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl
     /// <summary>
     /// A stored analysis counts as current only when c() also returns true.
     /// </summary>
-    public bool SizmaIcinAnalizGuncel => bru != null && c();
+    public bool SizmaIcinAnalizGuncel => bru != null && GirdiGuncel();
 
     /// <summary>
     /// Runs the same handler as the button, with a null sender.
@@ -205,7 +205,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl
         e.Handled = true;
         // Stops the Enter key press from also reaching the control as a character.
         e.SuppressKeyPress = true;
-        p(bup, EventArgs.Empty);
+        OnApplyNodeCoordinates(bup, EventArgs.Empty);
     }
 
     private void Bolge_MalzemeAta(object? sender, Renvefen.Core.Region bolge)
@@ -232,10 +232,10 @@ public sealed partial class SlopeWorkspaceControl : UserControl
         brf.Materials[indeks].Cohesion = kohezyon;
         brf.Materials[indeks].FrictionAngle = icSurtunmeAcisi;
         brf.IsDirty = true;
-        f();
+        ZeminleriYenile();
         // A change in strength makes the shown results stale, so the result scene is dropped.
         bvw.ResultScene = null;
-        h();
+        SonuclariTemizle();
         bvw.Invalidate();
     }
 
@@ -279,7 +279,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl
         ankraj.Number = brf.Anchors.Count + 1;
         brf.Anchors.Add(ankraj);
         brf.IsDirty = true;
-        N();
+        RefreshAnchorList();
         bvw.Invalidate();
         byj.Text = ankraj.Name + ama.apx.zX();
     }
@@ -287,19 +287,19 @@ public sealed partial class SlopeWorkspaceControl : UserControl
     private void Ankrajlar_Degisti(object? sender, EventArgs e)
     {
         brf.IsDirty = true;
-        N();
+        RefreshAnchorList();
         bvw.Invalidate();
     }
 
     private void Malzeme_Eklendi(object? sender, SoilLayer malzeme)
     {
         malzeme.Number = brf.Materials.Count + 1;
-        malzeme.ArgbColor = C();
+        malzeme.ArgbColor = SonrakiZeminRengi();
         brf.Materials.Add(malzeme);
         // The new material becomes the selected one.
         brf.SelectedMaterialIndex = brf.Materials.Count - 1;
-        f();
-        g();
+        ZeminleriYenile();
+        BolgeleriYenile();
         byj.Text = U.English ? malzeme.Name + ama.apx.zY() : malzeme.Name + ama.apx.zx();
     }
 

@@ -22,8 +22,8 @@ public sealed partial class SlopeWorkspaceControl : UserControl
                 caj.brf.SetRole(new[] { cak }, SegmentRole.Anchored, U.Pick(ama.apx.alO(), ama.apx.alo()));
             }
             caj.brf.IsDirty = true;
-            caj.N();
-            caj.g();
+            caj.RefreshAnchorList();
+            caj.BolgeleriYenile();
             caj.bvw.Invalidate();
             caj.byj.Text = U.English
                 ? string.Concat(anchor.Name, ama.apx.alp())
@@ -38,8 +38,8 @@ public sealed partial class SlopeWorkspaceControl : UserControl
 
         internal void OnEdited(object sender, EventArgs e)
         {
-            Owner.f();
-            Owner.g();
+            Owner.ZeminleriYenile();
+            Owner.BolgeleriYenile();
             Owner.bvw.Invalidate();
             Owner.byj.Text = U.English
                 ? string.Concat(Layer.Name, ama.apx.alq())

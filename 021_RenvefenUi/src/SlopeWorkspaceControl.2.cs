@@ -20,7 +20,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl
         // asked for.
         if (asamalar.Count == 0)
         {
-            QuadeLin.Ortak.U.Bilgi(U.Pick(ama.apx.SD(), ama.apx.Sd()),
+            QuadeLin.Ortak.Mesaj.Show(U.Pick(ama.apx.SD(), ama.apx.Sd()),
                 U.Pick(ama.apx.SE(), ama.apx.Se()), MessageBoxButtons.OK, MessageBoxIcon.Information);
             return;
         }
@@ -94,7 +94,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl
         ozet += Environment.NewLine + Environment.NewLine + U.Pick(ama.apx.Mq(), ama.apx.MR());
         // The icon turns to a warning when any stage failed. Answering Yes starts a process with
         // the selected folder path wrapped in kW() on both sides.
-        if (QuadeLin.Ortak.U.Bilgi(ozet, U.Pick(ama.apx.SE(), ama.apx.Se()), MessageBoxButtons.YesNo,
+        if (QuadeLin.Ortak.Mesaj.Show(ozet, U.Pick(ama.apx.SE(), ama.apx.Se()), MessageBoxButtons.YesNo,
                 bozuklar.Count > 0 ? MessageBoxIcon.Warning : MessageBoxIcon.Information) == DialogResult.Yes)
             Process.Start(ama.apx.Ms(), ama.apx.kW() + klasor.SelectedPath + ama.apx.kW());
     }
@@ -177,21 +177,21 @@ public sealed partial class SlopeWorkspaceControl : UserControl
         K();
         l();
         UreticiListesiniKur();
-        R();
+        SutunBasliklariniYaz();
         foreach (TextBox kutu in new[] { bum, buo })
-            kutu.KeyDown += A;
+            kutu.KeyDown += Giris_KeyDown;
         bvw.State = brf;
-        bvw.StatusChanged += A;
-        bvw.ModelChanged += s;
-        bvw.RegionSelected += A;
-        bvw.RegionContextRequested += A;
-        bvw.SegmentContextRequested += A;
-        bvw.RegionPaintRequested += a;
+        bvw.StatusChanged += OnSectionStatus;
+        bvw.ModelChanged += OnGeometryChanged;
+        bvw.RegionSelected += OnRegionSelected;
+        bvw.RegionContextRequested += OnRegionContextMenu;
+        bvw.SegmentContextRequested += OnSegmentContextMenu;
+        bvw.RegionPaintRequested += Bolge_MalzemeAta;
         bvw.SurchargeDrawn += A;
         bvw.SurchargeLengthRequested += A;
         ModSec(EditMode.Select, bsz);
         ZeminleriYenile();
-        N();
+        RefreshAnchorList();
         BolgeleriYenile();
         byj.Text = U.Pick(ama.apx.SM(), ama.apx.Sm());
     }
@@ -440,9 +440,9 @@ public sealed partial class SlopeWorkspaceControl : UserControl
         bool kirli = brf.IsDirty;
         AyarlariYaz();
         ZeminleriYenile();
-        N();
+        RefreshAnchorList();
         BolgeleriYenile();
-        A();
+        SonuclariTemizle();
         bvw.Invalidate();
         brf.IsDirty = kirli;
     }

@@ -67,7 +67,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl {
 
         // Secondary labels are refreshed after the main toolbar and menu.
         J();
-        R();
+        SutunBasliklariniYaz();
         l();
     }
 
@@ -178,11 +178,11 @@ public sealed partial class SlopeWorkspaceControl : UserControl {
                 break;
             }
         }
-        H();
+        AyarlariYaz();
         // Clearing the result scene stops the view from showing results computed under the
         // previous settings.
         bvw.ResultScene = null;
-        h();
+        SonuclariTemizle();
         bvw.Invalidate();
         // Under LRFD the status text gains an extra part only when SingleSourceAssumption is set.
         // Every other basis shows a single fixed text.
@@ -233,8 +233,8 @@ public sealed partial class SlopeWorkspaceControl : UserControl {
             num = ag.X;
             num2 = ag2.X;
         }
-        using (GeriAnalizForm ai = new GeriAnalizForm(() => t(), brf.Search, brf.Materials, brf.GeriAnaliz, delegate (int i, double o, double p) {
-            A(i, o, p);
+        using (GeriAnalizForm ai = new GeriAnalizForm(() => ModelOlustur(), brf.Search, brf.Materials, brf.GeriAnaliz, delegate (int i, double o, double p) {
+            MalzemeDayanimiUygula(i, o, p);
         }, num, num2) { RaporBilgisi = brf.Report }) {
             ai.ShowDialog(FindForm());
             // The project is marked modified only when the form's result differs from the stored
@@ -370,7 +370,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl {
                     SaturatedUnitWeight = 20.0,
                     Cohesion = 10.0,
                     FrictionAngle = 25.0,
-                    ArgbColor = C()
+                    ArgbColor = SonrakiZeminRengi()
                 });
             }
             // Every region gets material index 0. That index exists because the list is non-empty
@@ -380,10 +380,10 @@ public sealed partial class SlopeWorkspaceControl : UserControl {
                 region.MaterialIndex = 0;
             }
             brf.IsDirty = true;
-            f();
-            N();
-            g();
-            h();
+            ZeminleriYenile();
+            RefreshAnchorList();
+            BolgeleriYenile();
+            SonuclariTemizle();
             bvw.ResultScene = null;
             // Zoom-to-fit runs after the regions are rebuilt, so it covers the new geometry.
             bvw.ZoomToFit();
@@ -401,15 +401,15 @@ public sealed partial class SlopeWorkspaceControl : UserControl {
             QuadeLin.Ortak.Mesaj.Show(U.Pick(ama.apx.ub(), ama.apx.uC()), ama.apx.uc(), MessageBoxButtons.OK, MessageBoxIcon.Information);
             return;
         }
-        if (d()) {
-            QuadeLin.Ortak.Mesaj.Show(D(), U.Pick(ama.apx.uc(), ama.apx.uD()), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+        if (SonucEskimis()) {
+            QuadeLin.Ortak.Mesaj.Show(EskimisNedeni(), U.Pick(ama.apx.uc(), ama.apx.uD()), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             return;
         }
         // The list is shown modeless and is not disposed here. The A handlers deal with selection
         // and closing.
         SurfaceListDialog surfaceListDialog = new SurfaceListDialog(brk, brt);
-        surfaceListDialog.SurfaceSelected += A;
-        surfaceListDialog.FormClosing += A;
+        surfaceListDialog.SurfaceSelected += Aday_Secildi;
+        surfaceListDialog.FormClosing += AdayPenceresi_Kapaniyor;
         surfaceListDialog.Show(FindForm());
     }
 }

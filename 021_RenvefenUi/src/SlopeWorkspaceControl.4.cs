@@ -17,9 +17,9 @@ public sealed partial class SlopeWorkspaceControl : UserControl
             MessageBox.Show(U.Pick(ama.apx.ud(), ama.apx.uE()), ama.apx.uc(), MessageBoxButtons.OK, MessageBoxIcon.Information);
             return;
         }
-        if (d())
+        if (SonucEskimis())
         {
-            MessageBox.Show(D(), U.Pick(ama.apx.uc(), ama.apx.uD()), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            MessageBox.Show(EskimisNedeni(), U.Pick(ama.apx.uc(), ama.apx.uD()), MessageBoxButtons.OK, MessageBoxIcon.Warning);
             return;
         }
         using var dialog = new MethodComparisonDialog(brl, brm, brn, bro, brp, brr, brf.Search.Solver);
@@ -108,10 +108,10 @@ public sealed partial class SlopeWorkspaceControl : UserControl
             MessageBox.Show(U.Pick(ama.apx.ui(), ama.apx.uJ()), U.Pick(ama.apx.uj(), ama.apx.uK()), MessageBoxButtons.OK, MessageBoxIcon.Information);
             return;
         }
-        double x = a(bum.Text, brf.Graph.Nodes[brf.SelectedNode].X);
-        double y = a(buo.Text, brf.Graph.Nodes[brf.SelectedNode].Y);
+        double x = ParseDouble(bum.Text, brf.Graph.Nodes[brf.SelectedNode].X);
+        double y = ParseDouble(buo.Text, brf.Graph.Nodes[brf.SelectedNode].Y);
         brf.MoveNode(brf.SelectedNode, x, y, true);
-        g();
+        BolgeleriYenile();
         // The editor is refreshed so the boxes show the coordinates as stored after the move.
         RefreshNodeEditor();
         string format = ama.apx.bJ();
@@ -232,7 +232,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl
     {
         if (brf.Undo())
         {
-            g();
+            BolgeleriYenile();
             byj.Text = U.Pick(ama.apx.uU(), ama.apx.uu());
         }
     }
@@ -241,7 +241,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl
     {
         if (brf.Redo())
         {
-            g();
+            BolgeleriYenile();
             byj.Text = U.Pick(ama.apx.uV(), ama.apx.uv());
         }
     }
@@ -256,7 +256,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl
 
     private void OnGeometryChanged(object? sender, EventArgs e)
     {
-        g();
+        BolgeleriYenile();
     }
 
     private void OnRegionSelected(object? sender, Region region)
@@ -309,10 +309,10 @@ public sealed partial class SlopeWorkspaceControl : UserControl
         menu.Items.Add(new ToolStripSeparator());
         var gapItem = new ToolStripMenuItem(U.T.Gap.S) { Checked = region.Kind == RegionKind.Gap };
         // Gap and excluded regions carry no material, so index -1 and pressure 0 are passed.
-        gapItem.Click += (_, _) => A(region, RegionKind.Gap, -1, 0d);
+        gapItem.Click += (_, _) => AssignRegion(region, RegionKind.Gap, -1, 0d);
         menu.Items.Add(gapItem);
         var excludedItem = new ToolStripMenuItem(ama.apx.SW()) { Checked = region.Kind == RegionKind.Excluded };
-        excludedItem.Click += (_, _) => A(region, RegionKind.Excluded, -1, 0d);
+        excludedItem.Click += (_, _) => AssignRegion(region, RegionKind.Excluded, -1, 0d);
         menu.Items.Add(excludedItem);
         menu.Items.Add(new ToolStripSeparator());
         var detachItem = new ToolStripMenuItem(U.Pick(ama.apx.uz(), ama.apx.VA()));
@@ -397,7 +397,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl
         for (int i = segmentIndices.Count - 1; i >= 0; i--)
             brf.Segments.RemoveAt(segmentIndices[i]);
         brf.RebuildRegions(0.0001, 0.5);
-        g();
+        BolgeleriYenile();
         // Results and trial surfaces belong to the old geometry, so they are cleared once regions
         // are rebuilt.
         bvw.ResultScene = null;
@@ -446,7 +446,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl
                     return;
                 if (answer == DialogResult.Yes)
                 {
-                    A(stack, material, materialIndex);
+                    AssignMaterialToRegions(stack, material, materialIndex);
                     return;
                 }
             }
@@ -455,7 +455,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl
         switch (material.Kind)
         {
             case MaterialKind.Water:
-                A(region, RegionKind.Water, materialIndex, 0d);
+                AssignRegion(region, RegionKind.Water, materialIndex, 0d);
                 return;
             case MaterialKind.Surcharge:
                 // A region without a positive surcharge pressure is offered 100 as the starting
@@ -464,11 +464,11 @@ public sealed partial class SlopeWorkspaceControl : UserControl
                 using (var dialog = new SurchargeDialog(region.Label, pressure))
                 {
                     if (dialog.ShowDialog() == DialogResult.OK)
-                        A(region, RegionKind.Surcharge, materialIndex, dialog.Pressure);
+                        AssignRegion(region, RegionKind.Surcharge, materialIndex, dialog.Pressure);
                 }
                 break;
             default:
-                A(region, RegionKind.Soil, materialIndex, 0d);
+                AssignRegion(region, RegionKind.Soil, materialIndex, 0d);
                 break;
         }
     }

@@ -41,7 +41,7 @@ namespace Renvefen.Ui
             }
 
             brf.IsDirty = true;
-            g();
+            BolgeleriYenile();
             byj.Text = string.Format(U.English ? "{0} region(s) assigned to '{1}'." : "{0} bölgeye '{1}' malzemesi atandı.", regions.Count, material.Name);
         }
 
@@ -60,7 +60,7 @@ namespace Renvefen.Ui
             menu.Items.Add(new ToolStripSeparator());
 
             var focusItem = new ToolStripMenuItem(U.Pick("Bu doğruyu boyuna açılacak destek noktası olarak işaretle", "Mark this segment as an anchored node for the supports"));
-            focusItem.Click += delegate { brf.FocusedSegmentIndex = e.Index; g(); };
+            focusItem.Click += delegate { brf.FocusedSegmentIndex = e.Index; BolgeleriYenile(); };
             menu.Items.Add(focusItem);
             var faceItem = new ToolStripMenuItem(U.Pick("Bu doğrudan yüz oluştur (yamaç ↔ üzeri boş)", "Create a face from this segment (slope ↔ open space above)"));
             faceItem.Click += delegate
@@ -74,11 +74,11 @@ namespace Renvefen.Ui
             menu.Items.Add(new ToolStripSeparator());
             var rightSlopeItem = new ToolStripMenuItem(U.Pick("Etkin doğruyu SAĞ yamaç olarak seç", "Set the active line as the RIGHT slope"))
             { Checked = segment.Role == SegmentRole.RightSlope };
-            rightSlopeItem.Click += delegate { brf.SetRoleOfSegment(e.Index, SegmentRole.RightSlope); g(); };
+            rightSlopeItem.Click += delegate { brf.SetRoleOfSegment(e.Index, SegmentRole.RightSlope); BolgeleriYenile(); };
             menu.Items.Add(rightSlopeItem);
             var leftSlopeItem = new ToolStripMenuItem(U.Pick("Etkin doğruyu SOL yamaç olarak seç", "Set the active line as the LEFT slope"))
             { Checked = segment.Role == SegmentRole.LeftSlope };
-            leftSlopeItem.Click += delegate { brf.SetRoleOfSegment(e.Index, SegmentRole.LeftSlope); g(); };
+            leftSlopeItem.Click += delegate { brf.SetRoleOfSegment(e.Index, SegmentRole.LeftSlope); BolgeleriYenile(); };
             menu.Items.Add(leftSlopeItem);
             menu.Items.Add(new ToolStripSeparator());
             foreach (var entry in new[]
@@ -187,14 +187,14 @@ namespace Renvefen.Ui
             // The dialog starts with the segment's end points. It is modal and disposed when it
             // closes.
             using var dlg = SupportDialog.FromLine(kind, segment.X1, segment.Y1, segment.X2, segment.Y2);
-            dlg.SupportAdded += A;
+            dlg.SupportAdded += Ankraj_Eklendi;
             dlg.ShowDialog();
         }
 
         private void AssignRegion(Renvefen.Core.Region region, RegionKind kind, int materialIndex, double surcharge)
         {
             brf.AssignRegion(region, kind, materialIndex, surcharge);
-            g();
+            BolgeleriYenile();
             // The material name is appended only for an index inside Materials. A negative index
             // shows the kind alone.
             byj.Text = "Bölge " + region.Label + ": " + A(kind) + (materialIndex >= 0 && materialIndex < brf.Materials.Count ? " · " + brf.Materials[materialIndex].Name : string.Empty);
@@ -235,13 +235,13 @@ namespace Renvefen.Ui
             bur.Text = $"  {U.T.SupportElements} ({brf.Anchors.Count})";
             // brh is cleared before E runs, so E sees a normal state.
             brh = false;
-            E();
+            EskimeUyarisiniGoster();
         }
 
         private void OnAddSupport(object? sender, EventArgs e)
         {
             using var dlg = new SupportDialog();
-            dlg.SupportAdded += A;
+            dlg.SupportAdded += Ankraj_Eklendi;
             dlg.ShowDialog();
         }
 
@@ -275,7 +275,7 @@ namespace Renvefen.Ui
                 return;
             }
             using var dlg = new SupportDialog(anchor);
-            dlg.SupportEdited += ad;
+            dlg.SupportEdited += Ankrajlar_Degisti;
             dlg.ShowDialog();
         }
         private void OnMaterialSelected(object? sender, EventArgs e)
@@ -331,7 +331,7 @@ namespace Renvefen.Ui
                 var material = record.ToMaterial(brf.Materials.Count + 1);
                 material.Name = ad;
                 // Each library material gets its colour from C, not from the record.
-                material.ArgbColor = this.C();
+                material.ArgbColor = SonrakiZeminRengi();
                 this.brf.Materials.Add(material);
                 eklenen.Add(ad);
             }
@@ -344,7 +344,7 @@ namespace Renvefen.Ui
         private void OnAddMaterial(object? sender, EventArgs e)
         {
             using var dlg = new MaterialDialog();
-            dlg.MaterialAdded += A;
+            dlg.MaterialAdded += Malzeme_Eklendi;
             dlg.ShowDialog();
         }
 
@@ -367,8 +367,8 @@ namespace Renvefen.Ui
             }
 
             this.brf.Materials.RemoveAt(index);
-            this.f();
-            this.g();
+            this.ZeminleriYenile();
+            this.BolgeleriYenile();
         }
 
         private void OnPickMaterialColor(object? sender, EventArgs e)
@@ -427,8 +427,8 @@ namespace Renvefen.Ui
         {
             this.buq.Visible = false;
             global::A.D.A(this.brf);
-            this.f();
-            this.g();
+            this.ZeminleriYenile();
+            this.BolgeleriYenile();
             // Old results are dropped and the view is fitted after the lists are refreshed from
             // brf.
             this.bvw.ResultScene = null;

@@ -75,7 +75,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl
         bvw.Invalidate();
 
         string baslik = gosterilenZaten
-            ? $"{ama.apx.XB()}{b(gosterilen.Case)}{ama.apx.Xb()}{kritik.FactorOfSafety.ToString(ama.apx.eb())}{ama.apx.DF()}"
+            ? $"{ama.apx.XB()}{CaseName(gosterilen.Case)}{ama.apx.Xb()}{kritik.FactorOfSafety.ToString(ama.apx.eb())}{ama.apx.DF()}"
             : OrtakDil.K(ama.apx.Xa(), RenvefenDurumGosterimi.DurumAdi(gosterilen.Case), RenvefenDurumGosterimi.DurumAdi(secilen.Case), kritik.FactorOfSafety) + ama.apx.DF();
         string aralik = !U.English
             ? $"{ama.apx.XC()}{result.RequiredFactor.ToString(ama.apx.CC())}{ama.apx.Xc()}{kritik.XEntry.ToString(ama.apx.CB())}{ama.apx.XD()}{kritik.XExit.ToString(ama.apx.CB())}{ama.apx.Xd()}"
@@ -126,21 +126,21 @@ public sealed partial class SlopeWorkspaceControl : UserControl
             bool cuAmousal = layer?.StrengthModel == StrengthModel.LimitedUndrainedStrength;
             bxh.Rows.Add(
                 r.Slice.Number,
-                A(r.Slice.Width, ama.apx.bJ()),
-                A(r.Slice.AlphaDeg, ama.apx.CB()),
-                A(r.BaseLength, ama.apx.bJ()),
-                A(r.Slice.Weight, ama.apx.CB()),
-                A(r.EffectiveWeight, ama.apx.CB()),
-                A(r.Cohesion, ama.apx.CB()) + (cuAmousal ? ama.apx.Xm() : ""),
-                cuAmousal ? ama.apx.ed() : A(r.FrictionAngleDeg, ama.apx.CB()),
-                cuAmousal ? ama.apx.ed() : A(r.TanPhi, ama.apx.Dr()),
-                A(hu, ama.apx.CB()),
-                A(r.Slice.PoreWaterPressure, ama.apx.CB()),
-                A(r.PoreForce, ama.apx.CB()),
-                A(r.CohesionTerm, ama.apx.CB()),
-                A(r.EffectiveNormalTerm, ama.apx.CB()),
-                A(r.MAlpha, ama.apx.Dr()),
-                A(r.DrivingForce, ama.apx.bJ()), A(r.ResistingForce, ama.apx.bJ()),
+                Elle(r.Slice.Width, ama.apx.bJ()),
+                Elle(r.Slice.AlphaDeg, ama.apx.CB()),
+                Elle(r.BaseLength, ama.apx.bJ()),
+                Elle(r.Slice.Weight, ama.apx.CB()),
+                Elle(r.EffectiveWeight, ama.apx.CB()),
+                Elle(r.Cohesion, ama.apx.CB()) + (cuAmousal ? ama.apx.Xm() : ""),
+                cuAmousal ? ama.apx.ed() : Elle(r.FrictionAngleDeg, ama.apx.CB()),
+                cuAmousal ? ama.apx.ed() : Elle(r.TanPhi, ama.apx.Dr()),
+                Elle(hu, ama.apx.CB()),
+                Elle(r.Slice.PoreWaterPressure, ama.apx.CB()),
+                Elle(r.PoreForce, ama.apx.CB()),
+                Elle(r.CohesionTerm, ama.apx.CB()),
+                Elle(r.EffectiveNormalTerm, ama.apx.CB()),
+                Elle(r.MAlpha, ama.apx.Dr()),
+                Elle(r.DrivingForce, ama.apx.bJ()), Elle(r.ResistingForce, ama.apx.bJ()),
                 layerName);
         }
         if (result.SliceResults.Count > 0)

@@ -215,25 +215,25 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
         // changes only where code sets it. Select mode starts checked.
         bsz.CheckOnClick = false;
         bsz.Checked = true;
-        bsz.Click += D;
+        bsz.Click += ModButonu_Click;
 
         bta.Name = Lst.btnPaint;
         bta.Text = T.ModePaint.S;
         bta.ToolTipText = Pick(Lst.btnPaintTip, Lst.btnPaintTipEn);
         bta.DisplayStyle = ToolStripItemDisplayStyle.Text;
-        bta.Click += D;
+        bta.Click += ModButonu_Click;
 
         btb.Name = Lst.btnDraw;
         btb.Text = T.ModeDraw.S;
         btb.ToolTipText = Pick(Lst.btnDrawTip, Lst.btnDrawTipEn);
         btb.DisplayStyle = ToolStripItemDisplayStyle.Text;
-        btb.Click += D;
+        btb.Click += ModButonu_Click;
 
         btc.Name = Lst.btnWater;
         btc.Text = T.ModeWater.S;
         btc.ToolTipText = Pick(Lst.btnWaterTip, Lst.btnWaterTipEn);
         btc.DisplayStyle = ToolStripItemDisplayStyle.Text;
-        btc.Click += D;
+        btc.Click += ModButonu_Click;
 
         bte.Name = Lst.btnExtend;
         bte.Text = T.ModeExtend.S;
@@ -242,13 +242,13 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
             + Pick(Lst.btnExtendTipStep2Tr, Lst.btnExtendTipStep2En);
         bte.CheckOnClick = false;
         bte.DisplayStyle = ToolStripItemDisplayStyle.Text;
-        bte.Click += D;
+        bte.Click += ModButonu_Click;
 
         btd.Name = Lst.btnIgnore;
         btd.Text = T.ModeIgnore.S;
         btd.ToolTipText = Pick(Lst.btnIgnoreTipTr, Lst.btnIgnoreTipEn);
         btd.DisplayStyle = ToolStripItemDisplayStyle.Text;
-        btd.Click += D;
+        btd.Click += ModButonu_Click;
 
         btg.Name = Lst.btnUndo;
         btg.Text = T.Undo.S;
@@ -286,7 +286,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
         btl.DisplayStyle = ToolStripItemDisplayStyle.Text;
         btl.CheckOnClick = true;
         btl.Checked = true;
-        btl.Click += R;
+        btl.Click += OnCloseDraftToggled;
 
         btn.Name = Lst.btnSettings;
         btn.Text = T.Settings.S;
@@ -703,7 +703,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
         bup.Text = T.Move.S;
         bup.Location = new Point(242, 20);
         bup.Size = new Size(58, 24);
-        bup.Click += p;
+        bup.Click += OnApplyNodeCoordinates;
 
         buj.Name = Lst.voidOffsetPanel;
         buj.Dock = DockStyle.Bottom;
@@ -719,7 +719,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
         buq.Dock = DockStyle.Bottom;
         buq.Height = 116;
         buq.Visible = false;
-        buq.Paint += A;
+        buq.Paint += OnLegendPaint;
 
         bwn.Name = Lst.lblSurOpt;
         bwn.Text = Pick(Lst.lblSurOptTr, Lst.lblSurOptEn);
@@ -865,7 +865,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
         bxc.Dock = DockStyle.Top;
         bxc.Height = 58;
 
-        bxc.Layout += A;
+        bxc.Layout += DurumPaneli_Layout;
         // This group is placed in the result header, not in the toolbar panel, so it moves with
         // the results area.
         bxc.Controls.Add(bsm);

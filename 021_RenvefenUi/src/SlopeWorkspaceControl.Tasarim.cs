@@ -37,7 +37,7 @@ public sealed partial class SlopeWorkspaceControl
         // The 1e-06 tolerance matches the one used by LoadSectionFromPlan and
         // RemoveDuplicateSegments.
         brf.AddSegments(yeniler, aciklama, 1e-06);
-        g();
+        BolgeleriYenile();
         bvw.Invalidate();
         return yeniler.Count;
     }
@@ -75,7 +75,7 @@ public sealed partial class SlopeWorkspaceControl
                 SaturatedUnitWeight = 20d,
                 Cohesion = 10d,
                 FrictionAngle = 25d,
-                ArgbColor = C()
+                ArgbColor = SonrakiZeminRengi()
             });
         }
         // Every region becomes soil with material 0, overriding any earlier assignment.
@@ -85,10 +85,10 @@ public sealed partial class SlopeWorkspaceControl
             bolge.MaterialIndex = 0;
         }
         brf.IsDirty = true;
-        f();
-        N();
-        g();
-        h();
+        ZeminleriYenile();
+        RefreshAnchorList();
+        BolgeleriYenile();
+        SonuclariTemizle();
         // The old result scene belongs to the replaced geometry.
         bvw.ResultScene = null;
         bvw.ZoomToFit();
@@ -105,7 +105,7 @@ public sealed partial class SlopeWorkspaceControl
             QuadeLin.Ortak.Mesaj.Show(U.Pick(ama.apx.sc(), ama.apx.sD()), ama.apx.sd(), MessageBoxButtons.OK, MessageBoxIcon.Information);
             return;
         }
-        g();
+        BolgeleriYenile();
         bvw.ResultScene = null;
         bvw.Invalidate();
         string ozet = !U.English
@@ -204,7 +204,7 @@ public sealed partial class SlopeWorkspaceControl
                 brf.LineLoads.Remove(dlg.Removed);
                 brf.IsDirty = true;
                 bvw.ResultScene = null;
-                h();
+                SonuclariTemizle();
                 bvw.Invalidate();
                 byj.Text = U.Pick(ama.apx.sT(), ama.apx.st());
                 return;
@@ -234,7 +234,7 @@ public sealed partial class SlopeWorkspaceControl
         dlg.Result.Number = brf.LineLoads.Count + 1;
         brf.LineLoads.Add(dlg.Result);
         brf.IsDirty = true;
-        h();
+        SonuclariTemizle();
         bvw.ResultScene = null;
         bvw.Invalidate();
         string baslangic = !U.English
@@ -278,10 +278,10 @@ public sealed partial class SlopeWorkspaceControl
 
     private void g(object sender, EventArgs args)
     {
-        // When d() is true, the export goes ahead only after Yes. It then ignores brl, brn, brm
+        // When SonucEskimis() is true, the export goes ahead only after Yes. It then ignores brl, brn, brm
         // and brp: the model is rebuilt, no critical surface or slices are drawn, and Gk is NaN.
-        bool sonucEski = d();
-        if (sonucEski && QuadeLin.Ortak.Mesaj.Show(D() + Environment.NewLine + Environment.NewLine + U.Pick(ama.apx.sz(), ama.apx.TA()),
+        bool sonucEski = SonucEskimis();
+        if (sonucEski && QuadeLin.Ortak.Mesaj.Show(EskimisNedeni() + Environment.NewLine + Environment.NewLine + U.Pick(ama.apx.sz(), ama.apx.TA()),
                 U.Pick(ama.apx.cG(), ama.apx.Ta()), MessageBoxButtons.YesNo, MessageBoxIcon.Warning) != DialogResult.Yes)
             return;
         SlopeModel? model = sonucEski ? null : brl;
@@ -417,10 +417,10 @@ public sealed partial class SlopeWorkspaceControl
                 return;
             List<string> notlar = ZeminCivisiRenvefenAktarimi.Aktar(brf, sonuc);
             bvw.ResultScene = null;
-            f();
-            N();
-            g();
-            h();
+            ZeminleriYenile();
+            RefreshAnchorList();
+            BolgeleriYenile();
+            SonuclariTemizle();
             bvw.ZoomToFit();
             bvw.Invalidate();
             QuadeLin.Ortak.Mesaj.Show(string.Join(Environment.NewLine + Environment.NewLine, notlar), U.Pick(ama.apx.TL(), ama.apx.Tl()),
@@ -448,9 +448,9 @@ public sealed partial class SlopeWorkspaceControl
         bts.Items.Clear();
         F();
         bts.SelectedIndex = secili >= 0 && secili < bts.Items.Count ? secili : 0;
-        f();
-        g();
-        N();
+        ZeminleriYenile();
+        BolgeleriYenile();
+        RefreshAnchorList();
         e();
         byk.Text = U.T.Mode.S + ama.apx.Si() + U.T.ModeSelect.S;
     }

@@ -249,7 +249,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl
     {
         // A step needs a critical static result, because its static safety factor and its picture
         // both come from it.
-        if (staticResult?.Critical is null || !c())
+        if (staticResult?.Critical is null || !GirdiGuncel())
         {
             stepInfoLabel.Text = U.Pick(ama.apx.rf(), ama.apx.rG());
             return;
@@ -394,11 +394,11 @@ public sealed partial class SlopeWorkspaceControl : UserControl
         bri.Clear();
         SectionViewControl.TrialSurfaces = Array.Empty<(IReadOnlyList<Pt> Points, SurfaceGenerator Generator, double Gs)>();
         ResultsCombo.Enabled = false;
-        H();
-        f();
-        N();
-        g();
-        h();
+        AyarlariYaz();
+        ZeminleriYenile();
+        RefreshAnchorList();
+        BolgeleriYenile();
+        SonuclariTemizle();
         SectionViewControl.ZoomToFit();
         RefreshStepList();
         stepInfoLabel.Text = U.Pick(ama.apx.rg() + step.No + ama.apx.rV(), ama.apx.rH() + step.No + ama.apx.rv());

@@ -18,7 +18,7 @@ namespace Renvefen.Ui
     {
         private void Z()
         {
-            ZeminCivisiSihirbazSonucu? sonuc = this.cig;
+            ZeminCivisiSihirbazSonucu? sonuc = this.sonuc;
             // Without a valid result, the command does nothing and shows no message.
             if (sonuc == null || !sonuc.Gecerli)
             {
@@ -27,7 +27,7 @@ namespace Renvefen.Ui
 
             using SaveFileDialog dialog = new SaveFileDialog();
             dialog.Filter = ama.apx.aKJ();
-            dialog.FileName = (string.IsNullOrWhiteSpace(this.ceh.Ad) ? ama.apx.aKi() : this.ceh.Ad) + ama.apx.rY();
+            dialog.FileName = (string.IsNullOrWhiteSpace(this.girdi.Ad) ? ama.apx.aKi() : this.girdi.Ad) + ama.apx.rY();
             dialog.RestoreDirectory = true;
             if (dialog.ShowDialog(this) != DialogResult.OK)
             {
@@ -38,13 +38,13 @@ namespace Renvefen.Ui
             {
                 ZeminCivisiPaftasiGirdi paftaGirdisi = new ZeminCivisiPaftasiGirdi
                 {
-                    Girdi = this.ceh,
-                    Kurulan = this.cig,
-                    Kosum = this.cih,
-                    Cikti = this.cja
+                    Girdi = this.girdi,
+                    Kurulan = this.sonuc,
+                    Kosum = this.kosumSonucu,
+                    Cikti = this.tasarimCiktisi
                 };
                 // When no title-block identity is set, an empty one is used.
-                paftaGirdisi.Kimlik = this.cje ?? new PaftaKimligi();
+                paftaGirdisi.Kimlik = this.paftaKimligi ?? new PaftaKimligi();
                 string dxf = ZeminCivisiPaftasi.Uret(paftaGirdisi);
                 // The text is written as bytes from Cp1254Bytes, not through WriteAllText's
                 // default encoding.
@@ -69,7 +69,7 @@ namespace Renvefen.Ui
         private void z()
         {
             ZeminCivisiSihirbaziForm.apr kapsam = new ZeminCivisiSihirbaziForm.apr();
-            ZeminCivisiSihirbazSonucu? sonuc = this.cig;
+            ZeminCivisiSihirbazSonucu? sonuc = this.sonuc;
             if (sonuc == null || !sonuc.Gecerli)
             {
                 return;
@@ -78,7 +78,7 @@ namespace Renvefen.Ui
             this.q();
             // The result is kept on kapsam so the copy button's handler can still reach it after
             // this method returns.
-            kapsam.coo = ZeminCivisiPlaxis.Uret(this.ceh, this.cig);
+            kapsam.coo = ZeminCivisiPlaxis.Uret(this.girdi, this.sonuc);
             // When generation fails, the blocking reasons are listed and no preview window opens.
             if (!kapsam.coo.Uretildi)
             {
@@ -86,8 +86,8 @@ namespace Renvefen.Ui
                     + string.Join(Environment.NewLine, kapsam.coo.Engeller.Select((string d) => "• " + d)), this.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
-            List<ZeminCivisiKademesi> kademeler = ZeminCivisiKurucu.Kademeler(this.cig.Taban.GroundSurface, this.cig.Duvar);
-            string fazPlani = string.Join(Environment.NewLine, ZeminCivisiCikti.FazPlaniMetni(this.cig.Duvar, kademeler));
+            List<ZeminCivisiKademesi> kademeler = ZeminCivisiKurucu.Kademeler(this.sonuc.Taban.GroundSurface, this.sonuc.Duvar);
+            string fazPlani = string.Join(Environment.NewLine, ZeminCivisiCikti.FazPlaniMetni(this.sonuc.Duvar, kademeler));
             using Form form = new Form();
             form.Text = U.Pick("PLAXIS komut XML (.p2dat)", "PLAXIS command XML (.p2dat)");
             form.Size = new Size(960, 720);
@@ -123,7 +123,7 @@ namespace Renvefen.Ui
         /// <summary>Hesaplanmış tasarımı Renvefen'e aktarma sinyaliyle formu kapatır.</summary>
         private void aA()
         {
-            ZeminCivisiSihirbazSonucu? sonuc = this.cig;
+            ZeminCivisiSihirbazSonucu? sonuc = this.sonuc;
             if (sonuc == null || !sonuc.Gecerli)
             {
                 return;
@@ -138,7 +138,7 @@ namespace Renvefen.Ui
 
         private void a(Graphics g)
         {
-            ZeminCivisiSihirbaziForm.A(g, this.cht.ClientSize, this.cig, this.cih, ZeminCivisiSihirbaziForm.aov.A);
+            ZeminCivisiSihirbaziForm.A(g, this.cht.ClientSize, this.sonuc, this.kosumSonucu, ZeminCivisiSihirbaziForm.aov.A);
         }
 
         private static void A(Graphics g, Size boyut, ZeminCivisiSihirbazSonucu? sonuc, ZeminCivisiKosumSonucu? kosum, ZeminCivisiSihirbaziForm.aov gorunum)
@@ -428,10 +428,10 @@ namespace Renvefen.Ui
         }
         protected override void Dispose(bool disposing)
         {
-            // cjh is disposed only on an explicit dispose, not from a finalizer.
-            if (disposing && this.cjh != null)
+            // components is disposed only on an explicit dispose, not from a finalizer.
+            if (disposing && this.components != null)
             {
-                this.cjh.Dispose();
+                this.components.Dispose();
             }
             base.Dispose(disposing);
         }

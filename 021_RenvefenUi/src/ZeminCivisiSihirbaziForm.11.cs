@@ -11,180 +11,180 @@ namespace Renvefen.Ui;
 public sealed partial class ZeminCivisiSihirbaziForm : Form
 {
     /// <summary>
-    /// cji is added before cjs and cjv because docking runs in reverse order. The bottom bar then
+    /// sekmeler is added before ustPanel and altPanel because docking runs in reverse order. The bottom bar then
     /// spans the full width and the tabs fill what remains.
     /// </summary>
     private void InitializeComponent()
     {
-        cji = new TabControl();
-        cjj = new TabPage();
-        cjk = new TabPage();
-        cjl = new TabPage();
-        cjm = new TabPage();
-        cjn = new TabPage();
-        cjo = new TabPage();
-        cjp = new TabPage();
-        cjq = new TabPage();
-        cjr = new TabPage();
-        cjs = new Panel();
-        cjt = new Panel();
-        cju = new Label();
-        cjv = new Panel();
-        cjw = new Label();
-        cjx = new Button();
-        cjy = new Button();
-        cji.SuspendLayout();
-        cjj.SuspendLayout();
-        cjk.SuspendLayout();
-        cjl.SuspendLayout();
-        cjm.SuspendLayout();
-        cjn.SuspendLayout();
-        cjo.SuspendLayout();
-        cjp.SuspendLayout();
-        cjq.SuspendLayout();
-        cjr.SuspendLayout();
-        cjs.SuspendLayout();
-        cjt.SuspendLayout();
-        cjv.SuspendLayout();
+        sekmeler = new TabControl();
+        profilSekmesi = new TabPage();
+        konsolidasyonSekmesi = new TabPage();
+        dolguSekmesi = new TabPage();
+        gradyanSekmesi = new TabPage();
+        guclendirmeSekmesi = new TabPage();
+        sivilasmaSekmesi = new TabPage();
+        kosumSekmesi = new TabPage();
+        deneySekmesi = new TabPage();
+        oturmaSekmesi = new TabPage();
+        ustPanel = new Panel();
+        cizimPaneli = new Panel();
+        baslikEtiketi = new Label();
+        altPanel = new Panel();
+        adimEtiketi = new Label();
+        geriDugmesi = new Button();
+        ileriDugmesi = new Button();
+        sekmeler.SuspendLayout();
+        profilSekmesi.SuspendLayout();
+        konsolidasyonSekmesi.SuspendLayout();
+        dolguSekmesi.SuspendLayout();
+        gradyanSekmesi.SuspendLayout();
+        guclendirmeSekmesi.SuspendLayout();
+        sivilasmaSekmesi.SuspendLayout();
+        kosumSekmesi.SuspendLayout();
+        deneySekmesi.SuspendLayout();
+        oturmaSekmesi.SuspendLayout();
+        ustPanel.SuspendLayout();
+        cizimPaneli.SuspendLayout();
+        altPanel.SuspendLayout();
         SuspendLayout();
-        // cji
-        cji.Controls.Add(cjj);
-        cji.Controls.Add(cjk);
-        cji.Controls.Add(cjl);
-        cji.Controls.Add(cjm);
-        cji.Controls.Add(cjn);
-        cji.Controls.Add(cjo);
-        cji.Controls.Add(cjp);
-        cji.Controls.Add(cjq);
-        cji.Controls.Add(cjr);
-        cji.Dock = DockStyle.Fill;
-        cji.Location = new Point(0, 0);
-        cji.Size = new Size(984, 695);
-        cji.Name = ama.apx.aKT();
-        cji.TabIndex = 0;
-        cji.SelectedIndexChanged += A;
-        // cjj
-        cjj.Location = new Point(4, 24);
-        cjj.Size = new Size(976, 667);
-        cjj.Text = ama.apx.aDf();
-        cjj.Padding = new Padding(10);
-        cjj.Name = ama.apx.aKt();
-        cjj.TabIndex = 0;
-        // cjk
-        cjk.Location = new Point(4, 24);
-        cjk.Size = new Size(976, 667);
-        cjk.Text = ama.apx.aDg();
-        cjk.Padding = new Padding(10);
-        cjk.Name = ama.apx.aKU();
-        cjk.TabIndex = 1;
-        // cjl
-        cjl.Location = new Point(4, 24);
-        cjl.Size = new Size(976, 667);
-        cjl.Text = ama.apx.aDh();
-        cjl.Padding = new Padding(10);
-        cjl.Name = ama.apx.aKu();
-        cjl.TabIndex = 2;
-        // cjm
-        cjm.Location = new Point(4, 24);
-        cjm.Size = new Size(976, 667);
-        cjm.Text = ama.apx.aDi();
-        cjm.Padding = new Padding(10);
-        cjm.Name = ama.apx.aKV();
-        cjm.TabIndex = 3;
-        // cjn
-        cjn.Location = new Point(4, 24);
-        cjn.Size = new Size(976, 667);
-        cjn.Text = ama.apx.aDj();
-        cjn.Padding = new Padding(10);
-        cjn.Name = ama.apx.aKv();
-        cjn.TabIndex = 4;
-        // cjo
-        cjo.Location = new Point(4, 24);
-        cjo.Size = new Size(976, 667);
-        cjo.Text = ama.apx.aDk();
-        cjo.Padding = new Padding(10);
-        cjo.Name = ama.apx.aKW();
-        cjo.TabIndex = 5;
-        // cjp
-        cjp.Location = new Point(4, 24);
-        cjp.Size = new Size(976, 667);
-        cjp.Text = ama.apx.aDl();
-        cjp.Padding = new Padding(10);
-        cjp.Name = ama.apx.aKw();
-        cjp.TabIndex = 6;
-        // cjq
-        cjq.Location = new Point(4, 24);
-        cjq.Size = new Size(976, 667);
-        cjq.Text = ama.apx.aDm();
-        cjq.Padding = new Padding(10);
-        cjq.Name = ama.apx.aKX();
-        cjq.TabIndex = 7;
-        // cjr
-        cjr.Location = new Point(4, 24);
-        cjr.Size = new Size(976, 667);
-        cjr.Text = ama.apx.aDn();
-        cjr.Padding = new Padding(10);
-        cjr.Name = ama.apx.aKx();
-        cjr.TabIndex = 8;
-        // cjs
-        cjs.Controls.Add(cjt);
-        cjs.Controls.Add(cju);
-        cjs.Dock = DockStyle.Right;
-        cjs.Location = new Point(984, 0);
-        cjs.Size = new Size(300, 695);
-        cjs.Padding = new Padding(4);
-        cjs.Name = ama.apx.aKY();
-        cjs.TabIndex = 1;
-        // cjt
-        cjt.Dock = DockStyle.Fill;
-        cjt.Location = new Point(4, 40);
-        cjt.Size = new Size(292, 651);
-        cjt.BackColor = Color.White;
-        cjt.BorderStyle = BorderStyle.FixedSingle;
-        cjt.Name = ama.apx.aKy();
-        cjt.TabIndex = 0;
-        cjt.Paint += A;
-        cjt.Resize += b;
-        // cju
-        cju.Dock = DockStyle.Top;
-        cju.Location = new Point(4, 4);
-        cju.Size = new Size(292, 36);
-        cju.TextAlign = ContentAlignment.MiddleLeft;
-        cju.Name = ama.apx.aKZ();
-        cju.TabIndex = 1;
-        // cjv
-        cjv.Controls.Add(cjw);
-        cjv.Controls.Add(cjx);
-        cjv.Controls.Add(cjy);
-        cjv.Dock = DockStyle.Bottom;
-        cjv.Location = new Point(0, 695);
-        cjv.Size = new Size(1284, 46);
-        cjv.Padding = new Padding(10, 8, 10, 8);
-        cjv.Name = ama.apx.aKz();
-        cjv.TabIndex = 2;
-        // cjw
-        cjw.Dock = DockStyle.Fill;
-        cjw.Location = new Point(120, 8);
-        cjw.Size = new Size(1044, 30);
-        cjw.TextAlign = ContentAlignment.MiddleCenter;
-        cjw.Name = ama.apx.akA();
-        cjw.TabIndex = 0;
-        // cjx
-        cjx.Text = ama.apx.aDo();
-        cjx.Dock = DockStyle.Left;
-        cjx.Location = new Point(10, 8);
-        cjx.Size = new Size(110, 30);
-        cjx.Name = ama.apx.aka();
-        cjx.TabIndex = 1;
-        cjx.Click += a;
-        // cjy
-        cjy.Text = ama.apx.aDp();
-        cjy.Dock = DockStyle.Right;
-        cjy.Location = new Point(1164, 8);
-        cjy.Size = new Size(110, 30);
-        cjy.Name = ama.apx.akB();
-        cjy.TabIndex = 2;
-        cjy.Click += B;
+        // sekmeler
+        sekmeler.Controls.Add(profilSekmesi);
+        sekmeler.Controls.Add(konsolidasyonSekmesi);
+        sekmeler.Controls.Add(dolguSekmesi);
+        sekmeler.Controls.Add(gradyanSekmesi);
+        sekmeler.Controls.Add(guclendirmeSekmesi);
+        sekmeler.Controls.Add(sivilasmaSekmesi);
+        sekmeler.Controls.Add(kosumSekmesi);
+        sekmeler.Controls.Add(deneySekmesi);
+        sekmeler.Controls.Add(oturmaSekmesi);
+        sekmeler.Dock = DockStyle.Fill;
+        sekmeler.Location = new Point(0, 0);
+        sekmeler.Size = new Size(984, 695);
+        sekmeler.Name = ama.apx.aKT();
+        sekmeler.TabIndex = 0;
+        sekmeler.SelectedIndexChanged += A;
+        // profilSekmesi
+        profilSekmesi.Location = new Point(4, 24);
+        profilSekmesi.Size = new Size(976, 667);
+        profilSekmesi.Text = ama.apx.aDf();
+        profilSekmesi.Padding = new Padding(10);
+        profilSekmesi.Name = ama.apx.aKt();
+        profilSekmesi.TabIndex = 0;
+        // konsolidasyonSekmesi
+        konsolidasyonSekmesi.Location = new Point(4, 24);
+        konsolidasyonSekmesi.Size = new Size(976, 667);
+        konsolidasyonSekmesi.Text = ama.apx.aDg();
+        konsolidasyonSekmesi.Padding = new Padding(10);
+        konsolidasyonSekmesi.Name = ama.apx.aKU();
+        konsolidasyonSekmesi.TabIndex = 1;
+        // dolguSekmesi
+        dolguSekmesi.Location = new Point(4, 24);
+        dolguSekmesi.Size = new Size(976, 667);
+        dolguSekmesi.Text = ama.apx.aDh();
+        dolguSekmesi.Padding = new Padding(10);
+        dolguSekmesi.Name = ama.apx.aKu();
+        dolguSekmesi.TabIndex = 2;
+        // gradyanSekmesi
+        gradyanSekmesi.Location = new Point(4, 24);
+        gradyanSekmesi.Size = new Size(976, 667);
+        gradyanSekmesi.Text = ama.apx.aDi();
+        gradyanSekmesi.Padding = new Padding(10);
+        gradyanSekmesi.Name = ama.apx.aKV();
+        gradyanSekmesi.TabIndex = 3;
+        // guclendirmeSekmesi
+        guclendirmeSekmesi.Location = new Point(4, 24);
+        guclendirmeSekmesi.Size = new Size(976, 667);
+        guclendirmeSekmesi.Text = ama.apx.aDj();
+        guclendirmeSekmesi.Padding = new Padding(10);
+        guclendirmeSekmesi.Name = ama.apx.aKv();
+        guclendirmeSekmesi.TabIndex = 4;
+        // sivilasmaSekmesi
+        sivilasmaSekmesi.Location = new Point(4, 24);
+        sivilasmaSekmesi.Size = new Size(976, 667);
+        sivilasmaSekmesi.Text = ama.apx.aDk();
+        sivilasmaSekmesi.Padding = new Padding(10);
+        sivilasmaSekmesi.Name = ama.apx.aKW();
+        sivilasmaSekmesi.TabIndex = 5;
+        // kosumSekmesi
+        kosumSekmesi.Location = new Point(4, 24);
+        kosumSekmesi.Size = new Size(976, 667);
+        kosumSekmesi.Text = ama.apx.aDl();
+        kosumSekmesi.Padding = new Padding(10);
+        kosumSekmesi.Name = ama.apx.aKw();
+        kosumSekmesi.TabIndex = 6;
+        // deneySekmesi
+        deneySekmesi.Location = new Point(4, 24);
+        deneySekmesi.Size = new Size(976, 667);
+        deneySekmesi.Text = ama.apx.aDm();
+        deneySekmesi.Padding = new Padding(10);
+        deneySekmesi.Name = ama.apx.aKX();
+        deneySekmesi.TabIndex = 7;
+        // oturmaSekmesi
+        oturmaSekmesi.Location = new Point(4, 24);
+        oturmaSekmesi.Size = new Size(976, 667);
+        oturmaSekmesi.Text = ama.apx.aDn();
+        oturmaSekmesi.Padding = new Padding(10);
+        oturmaSekmesi.Name = ama.apx.aKx();
+        oturmaSekmesi.TabIndex = 8;
+        // ustPanel
+        ustPanel.Controls.Add(cizimPaneli);
+        ustPanel.Controls.Add(baslikEtiketi);
+        ustPanel.Dock = DockStyle.Right;
+        ustPanel.Location = new Point(984, 0);
+        ustPanel.Size = new Size(300, 695);
+        ustPanel.Padding = new Padding(4);
+        ustPanel.Name = ama.apx.aKY();
+        ustPanel.TabIndex = 1;
+        // cizimPaneli
+        cizimPaneli.Dock = DockStyle.Fill;
+        cizimPaneli.Location = new Point(4, 40);
+        cizimPaneli.Size = new Size(292, 651);
+        cizimPaneli.BackColor = Color.White;
+        cizimPaneli.BorderStyle = BorderStyle.FixedSingle;
+        cizimPaneli.Name = ama.apx.aKy();
+        cizimPaneli.TabIndex = 0;
+        cizimPaneli.Paint += A;
+        cizimPaneli.Resize += b;
+        // baslikEtiketi
+        baslikEtiketi.Dock = DockStyle.Top;
+        baslikEtiketi.Location = new Point(4, 4);
+        baslikEtiketi.Size = new Size(292, 36);
+        baslikEtiketi.TextAlign = ContentAlignment.MiddleLeft;
+        baslikEtiketi.Name = ama.apx.aKZ();
+        baslikEtiketi.TabIndex = 1;
+        // altPanel
+        altPanel.Controls.Add(adimEtiketi);
+        altPanel.Controls.Add(geriDugmesi);
+        altPanel.Controls.Add(ileriDugmesi);
+        altPanel.Dock = DockStyle.Bottom;
+        altPanel.Location = new Point(0, 695);
+        altPanel.Size = new Size(1284, 46);
+        altPanel.Padding = new Padding(10, 8, 10, 8);
+        altPanel.Name = ama.apx.aKz();
+        altPanel.TabIndex = 2;
+        // adimEtiketi
+        adimEtiketi.Dock = DockStyle.Fill;
+        adimEtiketi.Location = new Point(120, 8);
+        adimEtiketi.Size = new Size(1044, 30);
+        adimEtiketi.TextAlign = ContentAlignment.MiddleCenter;
+        adimEtiketi.Name = ama.apx.akA();
+        adimEtiketi.TabIndex = 0;
+        // geriDugmesi
+        geriDugmesi.Text = ama.apx.aDo();
+        geriDugmesi.Dock = DockStyle.Left;
+        geriDugmesi.Location = new Point(10, 8);
+        geriDugmesi.Size = new Size(110, 30);
+        geriDugmesi.Name = ama.apx.aka();
+        geriDugmesi.TabIndex = 1;
+        geriDugmesi.Click += a;
+        // ileriDugmesi
+        ileriDugmesi.Text = ama.apx.aDp();
+        ileriDugmesi.Dock = DockStyle.Right;
+        ileriDugmesi.Location = new Point(1164, 8);
+        ileriDugmesi.Size = new Size(110, 30);
+        ileriDugmesi.Name = ama.apx.akB();
+        ileriDugmesi.TabIndex = 2;
+        ileriDugmesi.Click += B;
         // ZeminCivisiSihirbaziForm
         AutoScaleDimensions = new SizeF(7F, 15F);
         AutoScaleMode = AutoScaleMode.Inherit;
@@ -193,35 +193,35 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         MinimumSize = new Size(900, 600);
         Font = new Font(ama.apx.K(), 9F);
         Text = ama.apx.aDe();
-        Controls.Add(cji);
-        Controls.Add(cjs);
-        Controls.Add(cjv);
+        Controls.Add(sekmeler);
+        Controls.Add(ustPanel);
+        Controls.Add(altPanel);
         Name = ama.apx.akb();
-        cjj.ResumeLayout(false);
-        cjj.PerformLayout();
-        cjk.ResumeLayout(false);
-        cjk.PerformLayout();
-        cjl.ResumeLayout(false);
-        cjl.PerformLayout();
-        cjm.ResumeLayout(false);
-        cjm.PerformLayout();
-        cjn.ResumeLayout(false);
-        cjn.PerformLayout();
-        cjo.ResumeLayout(false);
-        cjo.PerformLayout();
-        cjp.ResumeLayout(false);
-        cjp.PerformLayout();
-        cjq.ResumeLayout(false);
-        cjq.PerformLayout();
-        cjr.ResumeLayout(false);
-        cjr.PerformLayout();
-        cjt.ResumeLayout(false);
-        cjt.PerformLayout();
-        cji.ResumeLayout(false);
-        cjs.ResumeLayout(false);
-        cjs.PerformLayout();
-        cjv.ResumeLayout(false);
-        cjv.PerformLayout();
+        profilSekmesi.ResumeLayout(false);
+        profilSekmesi.PerformLayout();
+        konsolidasyonSekmesi.ResumeLayout(false);
+        konsolidasyonSekmesi.PerformLayout();
+        dolguSekmesi.ResumeLayout(false);
+        dolguSekmesi.PerformLayout();
+        gradyanSekmesi.ResumeLayout(false);
+        gradyanSekmesi.PerformLayout();
+        guclendirmeSekmesi.ResumeLayout(false);
+        guclendirmeSekmesi.PerformLayout();
+        sivilasmaSekmesi.ResumeLayout(false);
+        sivilasmaSekmesi.PerformLayout();
+        kosumSekmesi.ResumeLayout(false);
+        kosumSekmesi.PerformLayout();
+        deneySekmesi.ResumeLayout(false);
+        deneySekmesi.PerformLayout();
+        oturmaSekmesi.ResumeLayout(false);
+        oturmaSekmesi.PerformLayout();
+        cizimPaneli.ResumeLayout(false);
+        cizimPaneli.PerformLayout();
+        sekmeler.ResumeLayout(false);
+        ustPanel.ResumeLayout(false);
+        ustPanel.PerformLayout();
+        altPanel.ResumeLayout(false);
+        altPanel.PerformLayout();
         ResumeLayout(false);
         PerformLayout();
     }
@@ -251,7 +251,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         try
         {
             q();
-            KayitJson = ZeminCivisiTasarim.KayitYaz(ceh);
+            KayitJson = ZeminCivisiTasarim.KayitYaz(girdi);
         }
         catch
         {
@@ -264,7 +264,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         {
             // The token source may already be disposed. The exception is ignored so that cib is
             // still stopped.
-            cic?.Cancel();
+            iptalKaynagi?.Cancel();
         }
         catch (ObjectDisposedException)
         {
@@ -392,7 +392,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
 
     private bool YaklasimdaYok(string metin)
     {
-        return cja.Yaklasim is null || metin != cja.Yaklasim.Gerekce && !cja.Yaklasim.Uyarilar.Contains(metin);
+        return tasarimCiktisi.Yaklasim is null || metin != tasarimCiktisi.Yaklasim.Gerekce && !tasarimCiktisi.Yaklasim.Uyarilar.Contains(metin);
     }
 
     internal static decimal SinirlanmisDeger(double deger, NumericUpDown kutu)

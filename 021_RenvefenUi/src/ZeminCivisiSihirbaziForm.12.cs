@@ -17,6 +17,12 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
 {
     private sealed partial class aox
     {
+        /// <summary>The one instance whose methods the form passes as list filters and maps.</summary>
+        internal static readonly aox cjz = new();
+
+        /// <summary>Cached delegate of <see cref="f"/>.</summary>
+        private static Func<string, bool>? cle;
+
         internal string d(string metin) => ama.apx.St() + OrtakDil.Metin(metin);
 
         internal string E(string metin) =>
@@ -169,7 +175,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
             // Cancel throws ObjectDisposedException once the token source has been disposed. That
             // happens when the button is pressed after the run has ended, so the exception is
             // ignored.
-            try { this.cmn.cic?.Cancel();
+            try { this.cmn.iptalKaynagi?.Cancel();
             }
             catch (ObjectDisposedException) { }
 
@@ -497,7 +503,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
                 ZeminCivisiTauYardimci.Spt(
                     (SptZeminSinifi)this.cnt!.SelectedIndex,
                     this.cno!.SptN160,
-                    this.cnu!.ceh.DelgiCapiM);
+                    this.cnu!.girdi.DelgiCapiM);
             // The SPT note is appended only to a valid result with a non-blank note. The result is
             // rebuilt with the same values plus the longer note.
             if (sonuc.Gecerli && !string.IsNullOrWhiteSpace(this.cnv!.SptNotu))

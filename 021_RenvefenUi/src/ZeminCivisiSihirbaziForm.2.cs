@@ -196,12 +196,12 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         cfl.Enabled = false;
         flowLayoutPanel.Controls.Add(cfk);
         flowLayoutPanel.Controls.Add(cfl);
-        // These buttons appear only when cjc or cjd is set when the page is built.
-        if (cjc != null)
+        // These buttons appear only when grTabakalariKaynagi or renvefenModeliKaynagi is set when the page is built.
+        if (grTabakalariKaynagi != null)
         {
             flowLayoutPanel.Controls.Add(A(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeF(), ama.apx.aef()), U, 190));
         }
-        if (cjd != null)
+        if (renvefenModeliKaynagi != null)
         {
             flowLayoutPanel.Controls.Add(A(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeG(), ama.apx.aeg()), u, 160));
         }

@@ -10,8 +10,8 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
     private void TmaksKaynaginaGoreGorunumuGuncelle()
     {
         // A missing settings provider, or one returning null, falls back to the source stored in
-        // ceh.
-        TmaksKaynagi tmaksKaynagi = (AyarKaynagi?.Invoke()?.TmaksKaynagi) ?? ceh.TmaksKaynagi;
+        // girdi.
+        TmaksKaynagi tmaksKaynagi = (AyarKaynagi?.Invoke()?.TmaksKaynagi) ?? girdi.TmaksKaynagi;
         // The demand columns are meaningful only for computed forces, so they are hidden for every
         // other source.
         bool hesaplanan = tmaksKaynagi == TmaksKaynagi.Hesaplanan;
@@ -35,18 +35,18 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         var hatalar = new List<string>();
         hatalar.AddRange(sonuc.Hatalar.Select(Lokalizasyon.MetniCevir));
         hatalar.Add(U.Pick(Dil.ZeminCivisiSihirbaziForm.Eil_Leo(sonuc.Satirlar.Count, sonuc.EnBuyuk.Count), Dil.ZeminCivisiSihirbaziForm.Eil_Dnk(sonuc.Satirlar.Count, sonuc.EnBuyuk.Count)));
-        // ceh must reflect the current inputs before manual rows and spacing are read from it.
+        // girdi must reflect the current inputs before manual rows and spacing are read from it.
         GirdiyiTopla();
         // Sorting by depth is what lets key N map to the N-th shallowest manual row, whatever
         // order the rows were entered in.
-        var elle = ceh.ElleSiralar.Count > 0 ? ceh.ElleSiralar.OrderBy(kural => kural.DerinlikM).ToList() : new List<SihirbazCiviSirasi>();
+        var elle = girdi.ElleSiralar.Count > 0 ? girdi.ElleSiralar.OrderBy(kural => kural.DerinlikM).ToList() : new List<SihirbazCiviSirasi>();
         foreach (var kv in sonuc.EnBuyuk.OrderBy(entry => entry.Key))
         {
             // Peak keys are used as 1-based row numbers against the depth-sorted manual rows. A
             // key past the end of that list falls back to the global spacing, so with two manual
-            // rows, key 3 uses ceh.YatayAralikM. The last value is peak times spacing, e.g. 40 ×
+            // rows, key 3 uses girdi.YatayAralikM. The last value is peak times spacing, e.g. 40 ×
             // 1.5 = 60.
-            double yatayAralikM = kv.Key - 1 < elle.Count ? elle[kv.Key - 1].YatayAralikM : ceh.YatayAralikM;
+            double yatayAralikM = kv.Key - 1 < elle.Count ? elle[kv.Key - 1].YatayAralikM : girdi.YatayAralikM;
             hatalar.Add(U.Pick(Dil.ZeminCivisiSihirbaziForm.Eil_Bqo(kv.Key, kv.Value.Item1.ToString(Dil.ZeminCivisiSihirbaziForm.Yyl_Vfs(), kultur), kv.Value.Item2!, yatayAralikM.ToString(Dil.ZeminCivisiSihirbaziForm.Yyl_Wfs(), kultur), (kv.Value.Item1 * yatayAralikM).ToString(Dil.ZeminCivisiSihirbaziForm.Yyl_Vfs(), kultur)),
                 Dil.ZeminCivisiSihirbaziForm.Eil_Cqo(kv.Key, kv.Value.Item1.ToString(Dil.ZeminCivisiSihirbaziForm.Yyl_Vfs(), kultur), kv.Value.Item2!, yatayAralikM.ToString(Dil.ZeminCivisiSihirbaziForm.Yyl_Wfs(), kultur), (kv.Value.Item1 * yatayAralikM).ToString(Dil.ZeminCivisiSihirbaziForm.Yyl_Vfs(), kultur))));
         }
@@ -63,7 +63,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
     private void OtomatikSiralariOlustur()
     {
         GirdiyiTopla();
-        var otomatikSiralar = ZeminCivisiSihirbazi.OtomatikSiralar(ceh, out var tamamlanmamis);
+        var otomatikSiralar = ZeminCivisiSihirbazi.OtomatikSiralar(girdi, out var tamamlanmamis);
         // An empty result never clears the table. The reasons are shown, or a default message when
         // there are none.
         if (otomatikSiralar.Count == 0)
@@ -223,10 +223,10 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
 
     private void HasirDegerlendirmeleriniGuncelle()
     {
-        KaplamaSonucu? duseyKaplama = cja?.Kaplama;
-        // A missing cja leaves both results null. The horizontal check reads the bending result of
+        KaplamaSonucu? duseyKaplama = tasarimCiktisi?.Kaplama;
+        // A missing tasarimCiktisi leaves both results null. The horizontal check reads the bending result of
         // the final facing, not the facing result used for the vertical check.
-        KaplamaSonucu? yatayKaplama = cja?.NihaiKaplama?.Egilme;
+        KaplamaSonucu? yatayKaplama = tasarimCiktisi?.NihaiKaplama?.Egilme;
         // Index 1 of the mode list turns requirement checking off for that mesh. Index 0, the
         // default, keeps it on.
         HasirDegerlendirmesiniGoster(cgq, cgr, cgs, duseyKaplama, cgt.SelectedIndex != 1);

@@ -84,13 +84,13 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
 
     private void OkumalariKaydet()
     {
-        if (chr == null)
+        if (cekmeDeneyiKaydi == null)
         {
             return;
         }
         // The list is rebuilt from the grid on every save, so deleted grid rows also leave the
         // test.
-        chr.Okumalar.Clear();
+        cekmeDeneyiKaydi.Okumalar.Clear();
         foreach (DataGridViewRow row in cho.Rows)
         {
             if (row.IsNewRow)
@@ -104,20 +104,20 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
             double d = Sayi(row.Cells["D"].Value, double.NaN);
             if (!double.IsNaN(y) && !double.IsNaN(z) && !double.IsNaN(d))
             {
-                chr.Okumalar.Add(new DeneyOkumasi { YukKn = y, ZamanDk = z, DeplasmanMm = d });
+                cekmeDeneyiKaydi.Okumalar.Add(new DeneyOkumasi { YukKn = y, ZamanDk = z, DeplasmanMm = d });
             }
         }
     }
 
     private void SeciliDeneyiGoster()
     {
-        // Saves the grid into the previously shown test before chr is switched to the newly
+        // Saves the grid into the previously shown test before cekmeDeneyiKaydi is switched to the newly
         // selected one.
         OkumalariKaydet();
         DataGridViewRow secili = chn.CurrentRow;
         if (secili == null || secili.IsNewRow)
         {
-            chr = null;
+            cekmeDeneyiKaydi = null;
             cho.Rows.Clear();
             return;
         }
@@ -125,7 +125,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         // now stay with that row.
         CekmeDeneyiKaydi kayit = secili.Tag as CekmeDeneyiKaydi ?? new CekmeDeneyiKaydi();
         secili.Tag = kayit;
-        chr = kayit;
+        cekmeDeneyiKaydi = kayit;
         CultureInfo ci = CultureInfo.CurrentCulture;
         cho.Rows.Clear();
         foreach (DeneyOkumasi o in kayit.Okumalar)
@@ -139,7 +139,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         // Readings still in the grid are written to the current test first, or the last edits
         // would be lost.
         OkumalariKaydet();
-        ceh.CekmeDeneyleri.Clear();
+        girdi.CekmeDeneyleri.Clear();
         foreach (DataGridViewRow row in chn.Rows)
         {
             if (row.IsNewRow)
@@ -164,7 +164,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
             // less.
             if (k.Ad.Length > 0 || k.Okumalar.Count > 0 || !(k.KokBoyuM <= 0))
             {
-                ceh.CekmeDeneyleri.Add(k);
+                girdi.CekmeDeneyleri.Add(k);
             }
         }
     }
@@ -172,9 +172,9 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
     private void DeneyleriYukle(IEnumerable<CekmeDeneyiKaydi> deneyler)
     {
         CultureInfo ci = CultureInfo.CurrentCulture;
-        // chr is cleared first so that no later save writes the emptied readings grid into the
+        // cekmeDeneyiKaydi is cleared first so that no later save writes the emptied readings grid into the
         // previously shown test.
-        chr = null;
+        cekmeDeneyiKaydi = null;
         chn.Rows.Clear();
         cho.Rows.Clear();
         foreach (CekmeDeneyiKaydi k in deneyler)
@@ -187,17 +187,17 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
     private void Degerlendir()
     {
         GirdileriTopla();
-        if (ceh.CekmeDeneyleri.Count == 0)
+        if (girdi.CekmeDeneyleri.Count == 0)
         {
             chp.Text = U.Pick("Сначала нужно ввести хотя бы одно испытание на одноосное сжатие.", "Önce en az bir eksenel basma deneyi gerekir.");
             // The old result is cleared so a transfer cannot use an evaluation of tests that are
             // no longer present.
-            chs = null;
+            deneyDegerlendirmesi = null;
             return;
         }
 
-        chs = ZeminCivisiDeneyDegerlendirme.Takim(ceh.CekmeDeneyleri, ceh.DeneyKsi, ceh.DeneyDegerlendirmeZemini, ceh.DeneyGammaD);
-        chp.Text = string.Join(Environment.NewLine, ZeminCivisiDeneyDegerlendirme.Metin(chs).Select(Diller.Metin));
+        deneyDegerlendirmesi = ZeminCivisiDeneyDegerlendirme.Takim(girdi.CekmeDeneyleri, girdi.DeneyKsi, girdi.DeneyDegerlendirmeZemini, girdi.DeneyGammaD);
+        chp.Text = string.Join(Environment.NewLine, ZeminCivisiDeneyDegerlendirme.Metin(deneyDegerlendirmesi).Select(Diller.Metin));
         HedefleriDoldur();
     }
 
@@ -224,21 +224,21 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
 
     private void TabakayaAktar()
     {
-        if (chs == null)
+        if (deneyDegerlendirmesi == null)
         {
             Degerlendir();
         }
         int index = chq.SelectedIndex;
-        // chs is checked again because the evaluation above leaves it null when there are no
+        // deneyDegerlendirmesi is checked again because the evaluation above leaves it null when there are no
         // tests.
-        if (chs == null || index < 0 || index >= cfj.Rows.Count || cfj.Rows[index].IsNewRow)
+        if (deneyDegerlendirmesi == null || index < 0 || index >= cfj.Rows.Count || cfj.Rows[index].IsNewRow)
         {
             QuadeLin.Ortak.Mesaj.Uyari(U.Pick("Выберите целевую работу или пласт.", "Hedef çalışma veya tabaka seçin."), Text);
             return;
         }
         SihirbazTabakasi hedef = TabakaAl(cfj.Rows[index]);
         // When the transfer is refused, the layer row is left unchanged.
-        if (!ZeminCivisiDeneyDegerlendirme.TabakayaAktar(hedef, chs))
+        if (!ZeminCivisiDeneyDegerlendirme.TabakayaAktar(hedef, deneyDegerlendirmesi))
         {
             QuadeLin.Ortak.Mesaj.Uyari(U.Pick("Перенести на зону можно только в справочнике «Горный массив».", "Yalnız Kaya kütlesi referanslarında alana aktarım yapılabilir."), Text);
             return;

@@ -213,35 +213,35 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
 
     private void CiktiButonlariniGuncelle()
     {
-        // The detailed report needs both cih and cja; the other four outputs need only a valid
-        // cig. While cii is set, all five stay disabled.
-        bool hazir = cih != null && cja != null && !cii;
+        // The detailed report needs both kosumSonucu and tasarimCiktisi; the other four outputs need only a valid
+        // sonuc. While kosumSuruyor is set, all five stay disabled.
+        bool hazir = kosumSonucu != null && tasarimCiktisi != null && !kosumSuruyor;
         ciw.Enabled = hazir;
-        ciy.Enabled = cig is { Gecerli: true } && !cii;
-        cix.Enabled = cig is { Gecerli: true } && !cii;
-        civ.Enabled = cig is { Gecerli: true } && !cii;
-        ciz.Enabled = cig is { Gecerli: true } && !cii;
+        ciy.Enabled = sonuc is { Gecerli: true } && !kosumSuruyor;
+        cix.Enabled = sonuc is { Gecerli: true } && !kosumSuruyor;
+        civ.Enabled = sonuc is { Gecerli: true } && !kosumSuruyor;
+        ciz.Enabled = sonuc is { Gecerli: true } && !kosumSuruyor;
     }
 
     private void SekmeDegisti()
     {
         // s is zero-based; the label shows it one-based, e.g. index 0 of 5 tabs gives "Step 1 /
         // 5".
-        int s = cji.SelectedIndex;
-        cjx.Enabled = s > 0;
-        cjy.Text = s == cji.TabCount - 1 ? U.Pick("Bitir", "Finish") : U.Pick("İleri ->", "Next ->");
-        cjw.Text = U.Pick($"Adım {s + 1} / {cji.TabCount}", $"Step {s + 1} / {cji.TabCount}");
+        int s = sekmeler.SelectedIndex;
+        geriDugmesi.Enabled = s > 0;
+        ileriDugmesi.Text = s == sekmeler.TabCount - 1 ? U.Pick("Bitir", "Finish") : U.Pick("İleri ->", "Next ->");
+        adimEtiketi.Text = U.Pick($"Adım {s + 1} / {sekmeler.TabCount}", $"Step {s + 1} / {sekmeler.TabCount}");
         C();
         F();
         // l runs on entering the second-to-last tab and R on the last. The preview panel is hidden
         // on the last tab.
-        if (s == cji.TabCount - 2)
+        if (s == sekmeler.TabCount - 2)
             l();
-        if (s == cji.TabCount - 1)
+        if (s == sekmeler.TabCount - 1)
             R();
         // The preview may not be parented yet, so its parent is checked before it is hidden.
-        if (cjt.Parent != null)
-            cjt.Parent.Visible = s < cji.TabCount - 1;
+        if (cizimPaneli.Parent != null)
+            cizimPaneli.Parent.Visible = s < sekmeler.TabCount - 1;
         OnizlemeyiGuncelle();
     }
 
@@ -285,7 +285,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
     }
 
     /// <summary>Secili sekmeye gore onizleme modunu verir.</summary>
-    private ZeminCivisiSihirbaziForm.aov OnizlemeModu() => cji.SelectedIndex switch
+    private ZeminCivisiSihirbaziForm.aov OnizlemeModu() => sekmeler.SelectedIndex switch
     {
         1 => ZeminCivisiSihirbaziForm.aov.a,
         2 => ZeminCivisiSihirbaziForm.aov.B,
@@ -299,37 +299,37 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
     private void OnizlemeyiGuncelle()
     {
         // The last tab never shows a preview, so no model is built there.
-        if (cji.SelectedIndex >= cji.TabCount - 1)
+        if (sekmeler.SelectedIndex >= sekmeler.TabCount - 1)
             return;
         try
         {
             q();
-            chv = ZeminCivisiSihirbazi.Kur(ceh);
+            chv = ZeminCivisiSihirbazi.Kur(girdi);
         }
         catch (System.Exception ex)
         {
             // A failed build clears chv so drawing gets no stale model. Heave controls are left as
             // they were.
             chv = null;
-            cju.Text = U.Pick("Model kurulamadı: ", "Could not build the model: ") + ex.Message;
-            cjt.Invalidate();
+            baslikEtiketi.Text = U.Pick("Model kurulamadı: ", "Could not build the model: ") + ex.Message;
+            cizimPaneli.Invalidate();
             return;
         }
         KabarmaDenetimleriniGuncelle();
         // Only the first error is shown, even when the model reports several.
         var uyari = chv.Hatalar.FirstOrDefault();
-        cju.ForeColor = uyari is null ? SystemColors.ControlText : Color.Firebrick;
-        cju.Text = uyari is not null
+        baslikEtiketi.ForeColor = uyari is null ? SystemColors.ControlText : Color.Firebrick;
+        baslikEtiketi.Text = uyari is not null
             ? "Önizleme: " + uyari
             : U.Pick($"Duvar geçerli: {chv.Duvar.Siralar.Count} sıra, {chv.Duvar.KademeKotlari.Count} kademe.", $"Duvar valid: {chv.Duvar.Siralar.Count} rows, {chv.Duvar.KademeKotlari.Count} kontrol line(s).");
-        cjt.Invalidate();
+        cizimPaneli.Invalidate();
     }
 
     private void KabarmaDenetimleriniGuncelle()
     {
         // An empty wall stands in when there is no model, so this can run before a successful
         // build.
-        var kabarma = ZeminCivisiTasarim.KabarmaGirdisiKur(ceh, chv?.Duvar ?? new ZeminCivisiDuvari());
+        var kabarma = ZeminCivisiTasarim.KabarmaGirdisiKur(girdi, chv?.Duvar ?? new ZeminCivisiDuvari());
         cff.Enabled = cfg.Enabled = cfh.Enabled = kabarma.Uygulanir;
         // cfi needs both an applicable heave check and cfh ticked.
         cfi.Enabled = kabarma.Uygulanir && cfh.Checked;
@@ -340,7 +340,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
     }
 
     private void OnizlemeyiCiz(Graphics g) =>
-        A(g, cjt.ClientSize, chv, (ZeminCivisiKosumSonucu?)null, OnizlemeModu());
+        A(g, cizimPaneli.ClientSize, chv, (ZeminCivisiKosumSonucu?)null, OnizlemeModu());
 
     /// <summary>Tabaka tablosuna iki ornek satir ekler.</summary>
     private void OrnekTabakalariEkle()

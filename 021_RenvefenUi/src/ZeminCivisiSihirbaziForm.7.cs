@@ -78,7 +78,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         }
 
         cim.Rows.Clear();
-        GerekliCiviKuvveti? gerekliKuvvet = cja?.GerekliKuvvet;
+        GerekliCiviKuvveti? gerekliKuvvet = tasarimCiktisi?.GerekliKuvvet;
         if (gerekliKuvvet != null)
         {
             foreach (KademeGerekliKuvvet kademe in gerekliKuvvet.Kademeler)
@@ -100,26 +100,26 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         TabloGuvenliginiGuncelle();
         OzDenetimiGuncelle(sonuc);
         i();
-        cin.Text = cja == null
+        cin.Text = tasarimCiktisi == null
             ? string.Empty
             : string.Join(Environment.NewLine,
-                cja.Notlar.Select(Renvefen.Ui.Dil.Dil.caw)
-                    .Concat(cja.RaporOzeti.Replace(" ; ", "; ").Split('\n').Select(OrtakDil.Metin)));
+                tasarimCiktisi.Notlar.Select(aox.cjz.d)
+                    .Concat(tasarimCiktisi.RaporOzeti.Replace(" ; ", "; ").Split('\n').Select(OrtakDil.Metin)));
     }
 
 
     /// <summary>
     /// Builds the self-check list from run errors, invalid or failing stages, failing nail rows,
     /// required-force stages and the overall verdict. The overall verdict is added only when both
-    /// cja and cih exist.
+    /// tasarimCiktisi and kosumSonucu exist.
     /// </summary>
     private void OzDenetimiGuncelle(ZeminCivisiKosumSonucu sonuc)
     {
         CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
         List<string> satirlar = new();
-        satirlar.AddRange(sonuc.Hatalar.Select(Renvefen.Ui.Dil.Dil.caj));
+        satirlar.AddRange(sonuc.Hatalar.Select(aox.cjz.E));
 
-        foreach (KademeKosumSonucu kademe in sonuc.Kademeler.Where(Renvefen.Ui.Dil.Dil.ccb))
+        foreach (KademeKosumSonucu kademe in sonuc.Kademeler.Where(aox.cjz.A))
         {
             string satir;
             if (kademe.Gecerli)
@@ -137,22 +137,22 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
             satirlar.Add(satir);
         }
 
-        foreach (CiviSirasiSonucu sira in (sonuc.Belirleyen?.SiraSonuclari ?? new List<CiviSirasiSonucu>()).Where(Renvefen.Ui.Dil.Dil.cak))
+        foreach (CiviSirasiSonucu sira in (sonuc.Belirleyen?.SiraSonuclari ?? new List<CiviSirasiSonucu>()).Where(aox.cjz.A))
             satirlar.Add($"{Renvefen.Ui.Dil.Dil.cbQ()}{sira.No}{Renvefen.Ui.Dil.Dil.cbR()}" + OrtakDil.Metin(sira.KdyyHukumMetni));
 
-        GerekliCiviKuvveti? gerekliKuvvet = cja?.GerekliKuvvet;
+        GerekliCiviKuvveti? gerekliKuvvet = tasarimCiktisi?.GerekliKuvvet;
         if (gerekliKuvvet != null)
         {
-            foreach (KademeGerekliKuvvet kademe in gerekliKuvvet.Kademeler.Where(Renvefen.Ui.Dil.Dil.cal))
+            foreach (KademeGerekliKuvvet kademe in gerekliKuvvet.Kademeler.Where(aox.cjz.A))
                 satirlar.Add(U.Pick(
                     $"{Renvefen.Ui.Dil.Dil.cbS()}{kademe.Etiket}{Renvefen.Ui.Dil.Dil.cbT()}{kademe.Lambda.ToString(Fmt, culture)}{Renvefen.Ui.Dil.Dil.cbV()}",
                     $"{Renvefen.Ui.Dil.Dil.cbS()}{kademe.Etiket}{Renvefen.Ui.Dil.Dil.cbU()}{kademe.Lambda.ToString(Fmt, culture)}{Renvefen.Ui.Dil.Dil.cbV()}"));
         }
 
-        if (cja != null && cih != null)
+        if (tasarimCiktisi != null && kosumSonucu != null)
         {
-            ZeminCivisiGenelHukum hukum = ZeminCivisiTablolari.GenelHukum(ceh, cih, cja);
-            satirlar.AddRange(hukum.Yetersizler.Select(Renvefen.Ui.Dil.Dil.cam));
+            ZeminCivisiGenelHukum hukum = ZeminCivisiTablolari.GenelHukum(girdi, kosumSonucu, tasarimCiktisi);
+            satirlar.AddRange(hukum.Yetersizler.Select(aox.cjz.e));
         }
 
         // The same failure can arrive from several sources, such as a run error and the overall
@@ -198,7 +198,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         }
         foreach (string[] satir in satirlar.Skip(1))
         {
-            tablo.Rows.Add(satir.Select(Renvefen.Ui.Dil.Dil.cjI).Cast<object>().ToArray());
+            tablo.Rows.Add(satir.Select(aox.cjz.F).Cast<object>().ToArray());
         }
     }
 
@@ -206,7 +206,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
     /// Skips the header entry, so only data rows become text.
     /// </summary>
     private static string SatirlariMetneDok(List<string[]> satirlar)
-        => string.Join(Environment.NewLine, satirlar.Skip(1).Select(Renvefen.Ui.Dil.Dil.caO));
+        => string.Join(Environment.NewLine, satirlar.Skip(1).Select(aox.cjz.A));
 
 
     // ---------- §10 Tablo Güvenliği ----------
@@ -221,10 +221,10 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
 
         // All outputs were cleared above. Returning here leaves every safety table empty when
         // either input is missing.
-        if (cja == null || cih == null)
+        if (tasarimCiktisi == null || kosumSonucu == null)
             return;
 
-        UlsOzeti? uls = cja.Uls;
+        UlsOzeti? uls = tasarimCiktisi.Uls;
         if (uls != null)
         {
             TabloyuDoldur(cio, ZeminCivisiTablolari.UlsSatirlari(uls, culture));
@@ -240,19 +240,19 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
                         : Color.FromArgb(253, 236, 234);
             }
 
-            ZeminCivisiGenelHukum hukum = ZeminCivisiTablolari.GenelHukum(ceh, cih, cja);
+            ZeminCivisiGenelHukum hukum = ZeminCivisiTablolari.GenelHukum(girdi, kosumSonucu, tasarimCiktisi);
             // The conditional operator binds looser than +, so the joined list of failing checks
             // is appended only in the insufficient branch.
             List<string> satirlar = new() { hukum.Yeterli ? U.Pick(Renvefen.Ui.Dil.Dil.ca9(), Renvefen.Ui.Dil.Dil.caz()) : U.Pick(Renvefen.Ui.Dil.Dil.ca8(), Renvefen.Ui.Dil.Dil.ca7()) + string.Join(Renvefen.Ui.Dil.Dil.cbe(), hukum.Yetersizler.Select(QuadeLin.Ortak.OrtakDil.Metin)) };
             if (hukum.Edilmeyenler.Count > 0)
                 satirlar.Add(U.Pick(Renvefen.Ui.Dil.Dil.ccc(), Renvefen.Ui.Dil.Dil.cay()) + string.Join(Renvefen.Ui.Dil.Dil.cbe(), hukum.Edilmeyenler.Select(QuadeLin.Ortak.OrtakDil.Metin)));
             satirlar.Add(QuadeLin.Ortak.OrtakDil.Metin(hukum.SlsCumlesi));
-            SlsTahminSonucu? sls = cja.Sls;
+            SlsTahminSonucu? sls = tasarimCiktisi.Sls;
             if (sls != null && sls.Gecerli)
                 satirlar.Add(U.Pick(
                     $"{Renvefen.Ui.Dil.Dil.cau()}{sls.DdefM.ToString(Culture, culture)}{Renvefen.Ui.Dil.Dil.caq()}{(sls.DeltaHM * 1000.0).ToString(Kn, culture)}{Renvefen.Ui.Dil.Dil.ccd()}",
                     $"{Renvefen.Ui.Dil.Dil.cau()}{sls.DdefM.ToString(Culture, culture)}{Renvefen.Ui.Dil.Dil.caq()}{(sls.DeltaHM * 1000.0).ToString(Kn, culture)}{Renvefen.Ui.Dil.Dil.ccd()}"));
-            HesapYaklasimiSonucu? yaklasim = cja.Yaklasim;
+            HesapYaklasimiSonucu? yaklasim = tasarimCiktisi.Yaklasim;
             if (yaklasim != null)
             {
                 satirlar.Add(QuadeLin.Ortak.OrtakDil.Metin(yaklasim.Gerekce));
@@ -264,67 +264,67 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
 
         List<string> gerilme = new();
 
-        TabandaKaymaSonucu? kayma = cja.TabandaKayma;
+        TabandaKaymaSonucu? kayma = tasarimCiktisi.TabandaKayma;
         if (kayma != null)
         {
             gerilme.Add(U.Pick(Renvefen.Ui.Dil.Dil.ca2(), Renvefen.Ui.Dil.Dil.cac()));
             gerilme.Add(SatirlariMetneDok(ZeminCivisiTablolari.KaymaAyrintilari(
-                kayma, cja.TabandaKaymaGirdisi, culture)));
-            gerilme.AddRange(kayma.Notlar.Select(Renvefen.Ui.Dil.Dil.cbD));
+                kayma, tasarimCiktisi.TabandaKaymaGirdisi, culture)));
+            gerilme.AddRange(kayma.Notlar.Select(aox.cjz.G));
             // A "; " line separates this section from the next one in the same text box.
             gerilme.Add("; ");
         }
 
         // Tabandan çıkma (KCİ) — CTAN 017 Ek 2. Yalnız bulunmuşsa.
-        TabanKabarmasiSonucu? kabarma = cja.Kabarma;
+        TabanKabarmasiSonucu? kabarma = tasarimCiktisi.Kabarma;
         if (kabarma != null)
         {
             gerilme.Add(U.Pick(
                 "TABANDAN ÇIKMA (KCİ) — CTAN 017 Ek 2 — eğri boyunca τₘₐₓ",
                 "HEAVE CHECK (KCİ) — CTAN 017 Appendix 2 — τₘₐₓ along arc"));
             gerilme.Add(SatirlariMetneDok(ZeminCivisiTablolari.KabarmaAyrintilari(
-                kabarma, cja.KabarmaGirdisi, culture)));
-            gerilme.AddRange(kabarma.Notlar.Select(Renvefen.Ui.Dil.Dil.cbE));
+                kabarma, tasarimCiktisi.KabarmaGirdisi, culture)));
+            gerilme.AddRange(kabarma.Notlar.Select(aox.cjz.g));
             gerilme.Add("; ");
         }
 
-        SlsTahminSonucu? sls2 = cja.Sls;
+        SlsTahminSonucu? sls2 = tasarimCiktisi.Sls;
         if (sls2 != null)
         {
             gerilme.Add(U.Pick(Renvefen.Ui.Dil.Dil.caB(), Renvefen.Ui.Dil.Dil.caj()));
             gerilme.Add(SatirlariMetneDok(ZeminCivisiTablolari.SlsSatirlari(
-                sls2, cja.Yaklasim, culture)));
-            gerilme.AddRange(sls2.Notlar.Select(Renvefen.Ui.Dil.Dil.cbF));
+                sls2, tasarimCiktisi.Yaklasim, culture)));
+            gerilme.AddRange(sls2.Notlar.Select(aox.cjz.H));
         }
         ciq.Text = string.Join(Environment.NewLine, gerilme);
 
         // Deney programı
-        DeneyProgrami? deney = cja.Deney;
+        DeneyProgrami? deney = tasarimCiktisi.Deney;
         if (deney != null)
         {
             TabloyuDoldur(cir, ZeminCivisiTablolari.DeneyProgramiSatirlari(deney, culture));
 
             cit.Text = SatirlariMetneDok(ZeminCivisiTablolari.DeneySayimi(deney, culture))
                 + Environment.NewLine
-                + string.Join(Environment.NewLine, deney.Notlar.Select(Renvefen.Ui.Dil.Dil.cbC));
+                + string.Join(Environment.NewLine, deney.Notlar.Select(aox.cjz.h));
             // The load schedule depends on the test-programme grid filled just above, so it runs
             // after that grid is populated.
             CizelgeyiGuncelle();
         }
 
         // Nihai projede kaplama kontrolü
-        ciu.Text = (ceh.Kullanim == CiviKullanim.NihaiProje)
-            ? (cja.NihaiKaplama is not { } nihai
+        ciu.Text = (girdi.Kullanim == CiviKullanim.NihaiProje)
+            ? (tasarimCiktisi.NihaiKaplama is not { } nihai
                 ? U.Pick(Renvefen.Ui.Dil.Dil.caw(), Renvefen.Ui.Dil.Dil.cap())
-                : SatirlariMetneDok(ZeminCivisiTablolari.NihaiKaplamaSatirlari(nihai, ceh.Kaplama, culture))
+                : SatirlariMetneDok(ZeminCivisiTablolari.NihaiKaplamaSatirlari(nihai, girdi.Kaplama, culture))
                   + Environment.NewLine
-                  + string.Join(Environment.NewLine, nihai.Notlar.Select(Renvefen.Ui.Dil.Dil.cbG)))
+                  + string.Join(Environment.NewLine, nihai.Notlar.Select(aox.cjz.I)))
             : U.Pick(Renvefen.Ui.Dil.Dil.cce(), Renvefen.Ui.Dil.Dil.cav());
     }
 
     private void CizelgeyiGuncelle()
     {
-        DeneyProgrami? deney = cja?.Deney;
+        DeneyProgrami? deney = tasarimCiktisi?.Deney;
         if (deney == null)
         {
             cis.Rows.Clear();

@@ -232,12 +232,12 @@ namespace Renvefen.Ui
         private void ProfildenAktar()
         {
             // Without a profile callback the import does nothing and shows no message.
-            if (cjc == null)
+            if (grTabakalariKaynagi == null)
                 return;
             CiviGrAktarimi aktarim;
             // A failing profile callback is reported with its message, and the table is not
             // changed.
-            try { aktarim = cjc(); }
+            try { aktarim = grTabakalariKaynagi(); }
             catch (System.Exception ex) { MessageBox.Show(ex.Message, U.Pick("Panel design profile", "Panel design profile")); return; }
             var kaynakAdi = string.IsNullOrWhiteSpace(aktarim.SondajAdi) ? U.Pick("select a borehole", "select a borehole") : aktarim.SondajAdi;
             string arayuzSatiri;
@@ -270,7 +270,7 @@ namespace Renvefen.Ui
         {
             // A missing model callback and a callback returning null are both reported as no
             // active model.
-            SlopeModel? modeli = cjd?.Invoke();
+            SlopeModel? modeli = renvefenModeliKaynagi?.Invoke();
             if (modeli is null)
             {
                 MessageBox.Show(U.Pick("Active geometry model was not found.", "Active geometry model was not found."), U.Pick("Refine panel design", "Refine panel design"), MessageBoxButtons.OK, MessageBoxIcon.Information);

@@ -31,8 +31,8 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         // A layer is taken only when the cell value (read with 0 as the fallback argument) is
         // positive and the index falls inside the list. Otherwise the message is shown and no
         // window opens.
-        SihirbazTabakasi? tabaka = SayiOku(satir.Cells[ama.apx.Rb()].Value, 0d) > 0d && tabakaSirasi < ceh!.Tabakalar.Count
-            ? ceh.Tabakalar[tabakaSirasi]
+        SihirbazTabakasi? tabaka = SayiOku(satir.Cells[ama.apx.Rb()].Value, 0d) > 0d && tabakaSirasi < girdi!.Tabakalar.Count
+            ? girdi.Tabakalar[tabakaSirasi]
             : null;
         if (tabaka is null)
         {
@@ -65,7 +65,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         NumericUpDown gerilmeKatsayisi = Sayi(0.75m, 0.75m, 1.00m, 2);
         ComboBox civiKutusu = new() { DropDownStyle = ComboBoxStyle.DropDownList, Width = 330 };
         List<double> gerilmeler = [];
-        ZeminCivisiSihirbazSonucu kurulum = ZeminCivisiSihirbazi.Kur(ceh);
+        ZeminCivisiSihirbazSonucu kurulum = ZeminCivisiSihirbazi.Kur(girdi);
         // Nails whose mid-nail stress is not finite are skipped in both lists. This keeps
         // gerilmeler and the box items aligned index by index for GerilmeIleTauUygula.
         foreach (CiviSirasi civi in kurulum.Duvar.Siralar)
@@ -108,8 +108,8 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         sptKutusu.Enabled = sptDugmesi.Enabled = sptVar;
         string sptMetni = sptVar
             ? U.Pick(
-                $"{ama.apx.ajg()}{tabaka.SptN160.ToString(ama.apx.Cb(), ci)}{ama.apx.ajH()}{(ceh.DelgiCapiM * 1000d).ToString(ama.apx.Cg(), ci)}{ama.apx.pd()}",
-                $"{ama.apx.ajg()}{tabaka.SptN160.ToString(ama.apx.Cb(), ci)}{ama.apx.ajh()}{(ceh.DelgiCapiM * 1000d).ToString(ama.apx.Cg(), ci)}{ama.apx.pd()}")
+                $"{ama.apx.ajg()}{tabaka.SptN160.ToString(ama.apx.Cb(), ci)}{ama.apx.ajH()}{(girdi.DelgiCapiM * 1000d).ToString(ama.apx.Cg(), ci)}{ama.apx.pd()}",
+                $"{ama.apx.ajg()}{tabaka.SptN160.ToString(ama.apx.Cb(), ci)}{ama.apx.ajh()}{(girdi.DelgiCapiM * 1000d).ToString(ama.apx.Cg(), ci)}{ama.apx.pd()}")
             : U.Pick(ama.apx.ajf(), ama.apx.ajG());
         Izgarayasetir(tablo, sptMetni, Butonlar([sptKutusu, sptDugmesi]));
 
@@ -246,7 +246,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         {
             Text = U.Pick(ama.apx.ajY(), ama.apx.ajy()),
             AutoSize = true,
-            Checked = ceh!.RDeseni is not null,
+            Checked = girdi!.RDeseni is not null,
         };
         tablo.Controls.Add(onayKutusu);
         tablo.SetColumnSpan(onayKutusu, 2);
@@ -262,12 +262,12 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         NumericUpDown rKutusu = Sayi(0.30m, 0.15m, 0.45m, 2);
         rKutusu.Increment = 0.01m;
 
-        bool tabakaVar = ceh.Tabakalar.Count > 0 && Tabakalar().All(t => t.Tur == SihirbazTabakaTuru.Zemin);
+        bool tabakaVar = girdi.Tabakalar.Count > 0 && Tabakalar().All(t => t.Tur == SihirbazTabakaTuru.Zemin);
         // A saved pattern's soil enum value is used directly as the list index. Without one, the
         // fourth entry is chosen when there is at least one layer and all are soil layers;
         // otherwise the second entry is chosen.
-        zemin.SelectedIndex = ceh.RDeseni is { } kayitli ? (int)kayitli.Zemin : tabakaVar ? 3 : 1;
-        if (ceh.RDeseni is { R: { } kayitliR } && double.IsFinite(kayitliR))
+        zemin.SelectedIndex = girdi.RDeseni is { } kayitli ? (int)kayitli.Zemin : tabakaVar ? 3 : 1;
+        if (girdi.RDeseni is { R: { } kayitliR } && double.IsFinite(kayitliR))
         {
             // The saved ratio is clamped because assigning a value outside Minimum..Maximum makes
             // NumericUpDown throw.
@@ -397,7 +397,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
     private void RaporuKaydet()
     {
         // Without all three results there is nothing to report, so the method returns silently.
-        if (cig is null || cih is null || cja is null)
+        if (sonuc is null || kosumSonucu is null || tasarimCiktisi is null)
         {
             return;
         }
@@ -405,7 +405,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         using SaveFileDialog file = new()
         {
             Filter = DosyaSecimi.Filtre(ama.apx.aKI()),
-            FileName = (string.IsNullOrWhiteSpace(ceh!.Ad) ? ama.apx.aKi() : ceh.Ad) + ama.apx.G(),
+            FileName = (string.IsNullOrWhiteSpace(girdi!.Ad) ? ama.apx.aKi() : girdi.Ad) + ama.apx.G(),
             RestoreDirectory = true,
         };
 
@@ -421,9 +421,9 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         {
             kesitPngYolu = KesitPngYolu();
             ZeminCivisiRaporu.Yaz(
-                DosyaSecimi.Yol(file), ceh, cig, cih, cja, kesitPngYolu,
+                DosyaSecimi.Yol(file), girdi, sonuc, kosumSonucu, tasarimCiktisi, kesitPngYolu,
                 Path.ChangeExtension(Path.GetFileName(file.FileName), ama.apx.rY()),
-                AyarKaynagi?.Invoke()?.TasarimYonetmeligi ?? TasarimYonetmeligi, cje);
+                AyarKaynagi?.Invoke()?.TasarimYonetmeligi ?? TasarimYonetmeligi, paftaKimligi);
             string raporDosyasi = DosyaSecimi.KayitYolu(this, file);
             Mesaj.Goster(U.Pick(ama.apx.eS(), ama.apx.es()) + raporDosyasi, Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
@@ -445,7 +445,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         // written.
         using (Graphics grafik = Graphics.FromImage(bitmap))
         {
-            Ciz(grafik, bitmap.Size, cig, cih, CizimHedefi.Rapor);
+            Ciz(grafik, bitmap.Size, sonuc, kosumSonucu, CizimHedefi.Rapor);
         }
 
         bitmap.Save(dosya, ImageFormat.Png);

@@ -70,6 +70,9 @@ internal sealed class EnvelopeSelectionDialog : Form
 
     public string Summary { get; private set; } = "";
 
+    /// <summary>Each sample's fit measure from the selection run, indexed like the samples.</summary>
+    public double[] Scores() => result?.Samples ?? Array.Empty<double>();
+
     public string[] SampleNames => points.Select(point => point.Subtitle).ToArray();
 
     public EnvelopeSelectionDialog(List<Bounds> points, double[] leftBound, double[] rightBound,

@@ -144,7 +144,7 @@ namespace GarbeRia
                 + Resources.Messages.BGd() + processed.VariableCount
                 + Resources.Messages.BfY() + SpectrumMatcher.FormatPair(converged, processed.UpperBound, processed.Gap, CultureInfo.InvariantCulture)
                 + Resources.Messages.BfY() + processed.Label);
-            output.Notes = notes;
+            output.Notes = string.Join(Environment.NewLine, notes);
             return output;
         }
 

@@ -357,15 +357,15 @@ namespace GarbeRia
             result.Samples = gridPeriods;
             result.Depths = gridSpectrum;
             result.Frequencies = gridTarget;
-            result.Density = gridScaled;
+            result.ScaledTargets = gridScaled;
             result.Tolerance = sumSquares;
             // Math.Max keeps the RMS from dividing by zero. The percent statistics fall back to 0
             // when no period had a usable target.
-            result.MaxSamples = Math.Sqrt(sumSquares / Math.Max(1, periods.Count));
-            result.Residuals = percentCount > 0 ? Math.Sqrt(sumSquaredPercent / percentCount) : 0d;
-            result.Layers = percentCount > 0 ? sumPercent / percentCount : 0d;
-            result.Predictions = maxPercent;
-            result.Offset = Resources.Messages.WY();
+            result.Threshold = Math.Sqrt(sumSquares / Math.Max(1, periods.Count));
+            result.Ratio = percentCount > 0 ? Math.Sqrt(sumSquaredPercent / percentCount) : 0d;
+            result.Weight = percentCount > 0 ? sumPercent / percentCount : 0d;
+            result.Spacing = maxPercent;
+            result.Unit = Resources.Messages.WY();
             result.TargetValues = targetValues;
             result.Note = Resources.Messages.LP();
             return result;

@@ -513,7 +513,7 @@ namespace GarbeRia
 
         private List<string> BuildKeyReport()
         {
-            return ProfileDigest.SelectByStamp(resultsByKey.Values.Select((AnalysisResult3 v) => (v.Name, v.Notes)), LastErrorMessage);
+            return ProfileDigest.SelectByStamp(resultsByKey.Values.Select((AnalysisResult3 v) => (v.Name, (string?)string.Join(Environment.NewLine, v.Notes))), LastErrorMessage);
         }
 
         private string BuildChangeSummary()

@@ -453,9 +453,9 @@ namespace GarbeRia
             var profile = transfer.Item1;
             var transferValues = transfer.Item2;
             var transferRatios = transfer.Item3;
-            var frequencies = this.DefaultFrequencyList();
+            var frequencies = DefaultFrequencyList();
             var frequencySpectrum = ComputeRecordSpectrum(record, frequencies, options.Damping);
-            var referenceFrequencies = this.ReferenceFrequencyList();
+            var referenceFrequencies = ReferenceFrequencyList();
             // The reference spectrum always uses a damping of 5.0, while the record spectrum above
             // uses the option's damping.
             var referenceSpectrum = ComputeRecordSpectrum(record, referenceFrequencies, 5.0);
@@ -468,7 +468,7 @@ namespace GarbeRia
                 Scale = optionDepth,
                 IsLocked = converged,
                 Count = iterationsRun,
-                Boreholes = states,
+                Layers = states,
                 Points = iterationLog,
                 SampleSets = profile,
                 Xs = transferValues,

@@ -185,7 +185,12 @@ public partial class MainForm : Form
     {
         var evaluations = Layers
             .Where(layer => layer.GetSampleCount() == category)
-            .Select(layer => LayerResponseAt(layer, offset))
+            .Select(layer =>
+            {
+                // Limited marks a layer read from the tabulated curve because it has no fitted model.
+                (double, double) response = LayerResponseAt(layer, offset);
+                return (response.Item1, response.Item2, Limited: !resultsById.ContainsKey(layer.GetLayerNumber()));
+            })
             .ToList();
         // Only evaluations flagged Limited are aggregated. The rest are ignored here.
         var capped = evaluations.Where(tuple => tuple.Limited).ToList();

@@ -758,13 +758,13 @@ namespace GarbeRia
             analysis.Mode = maxIterations;
             analysis.Acceleration = context.MinValue;
             analysis.Settings = summary;
-            analysis.Points = bandRatios;
+            analysis.Rows = bandRatios;
             analysis.Origin = resampled;
             analysis.Target = filtered;
             analysis.IsVisible = context.Options.GetIsLocked();
             analysis.IsValid = context.Options.GetOptions() == AnalysisMode2.Detailed;
             analysis.Code = context.Options.GetOptions().ToString();
-            analysis.Layers = context.StageByKey;
+            analysis.Lookup = context.StageByKey;
 
             for (int index = 0; index < context.ColumnCount; index++)
             {

@@ -395,7 +395,7 @@ namespace GarbeRia
             result.Vp = ComputeEnergyTime(pulse, timeStep, 0.1) + startTime;
             // IsValid compares two ComputeEnergyTime values, fraction 0.2 on the signal and 0.1 on
             // the pulse, both offset by startTime.
-            result.IsValid(result.Vs < result.Vp);
+            result.IsValid = result.Vs < result.Vp;
             // Locked and ShowAxes are mutually exclusive. Locked needs a score above 0.85,
             // ShowAxes a score from 0.15 to 0.85 inclusive, so a score of exactly 0.85 lands in
             // ShowAxes. Both also need a peak above 30 and IsValid false.

@@ -222,7 +222,7 @@ namespace GarbeRia
             }
             if (panel == LayerBarPanel)
             {
-                List<(double, double, double)> barSeries = Layers.Select(GetLayerRowWithC).Where(DelegateCache.Instance.GetSecond()).Select(DelegateCache.Instance.CopyTriple).ToList();
+                List<(double, double, double)> barSeries = Layers.Select(GetLayerRowWithC).Where(DelegateCache.Instance.GetSecond).Select(DelegateCache.Instance.CopyTriple).ToList();
                 if (barSeries.Count > 0)
                 {
                     DrawCurveSeries(graphics, area, font, brush, barSeries, Resources.Messages.es());
@@ -232,7 +232,7 @@ namespace GarbeRia
             }
             if (panel == DualStripPanel)
             {
-                List<(double, double, double)> mainSeries = Layers.Select(GetLayerRowWithD).Where(DelegateCache.Instance.GetPairFirst()).Select(DelegateCache.Instance.GetLeadingValue).ToList();
+                List<(double, double, double)> mainSeries = Layers.Select(GetLayerRowWithD).Where(DelegateCache.Instance.GetPairFirst).Select(DelegateCache.Instance.GetLeadingValue).ToList();
                 List<(double, double, double, double)> rangeSeries = Layers.Select(DelegateCache.Instance.ToQuadAOBK).ToList();
                 // Dual charts need at least one main point. The range or band series may be empty.
                 if (mainSeries.Count > 0)
@@ -244,7 +244,7 @@ namespace GarbeRia
             }
             if (panel == BandPanel)
             {
-                List<(double, double, double)> mainSeries = Layers.Select(GetLayerRowWithDepth).Where(DelegateCache.Instance.GetQuadMax()).Select(DelegateCache.Instance.GetTripleThird).ToList();
+                List<(double, double, double)> mainSeries = Layers.Select(GetLayerRowWithDepth).Where(DelegateCache.Instance.GetQuadMax).Select(DelegateCache.Instance.GetTripleThird).ToList();
                 List<(double, double, double)> bandSeries = Layers.Where(DelegateCache.Instance.IsMeasurementEPositive).Select(DelegateCache.Instance.ToTripleAOLE).ToList();
                 if (mainSeries.Count > 0)
                 {
@@ -255,7 +255,7 @@ namespace GarbeRia
             }
             if (panel == PrintZone13Panel)
             {
-                List<(double, double, double)> mainSeries = Layers.Select(GetLayerRowWithE).Where(DelegateCache.Instance.GetQuadFirstAlt()).Select(DelegateCache.Instance.GetQuadMinAlt).ToList();
+                List<(double, double, double)> mainSeries = Layers.Select(GetLayerRowWithE).Where(DelegateCache.Instance.GetQuadFirstAlt).Select(DelegateCache.Instance.GetQuadMinAlt).ToList();
                 List<(double, double, double)> optionalSeries = Layers.Where(DelegateCache.Instance.HasOptionalR).Select(DelegateCache.Instance.ToTripleAOR).ToList();
                 if (mainSeries.Count > 0)
                 {

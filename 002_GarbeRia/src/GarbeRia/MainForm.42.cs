@@ -383,7 +383,7 @@ public partial class MainForm : Form
                 entry.Code = data.Code;
                 entry.Thickness = data.Depth;
                 entry.Unit = data.Remark;
-                entry.Index(data.HighlightColor.ToArgb());
+                entry.Index = data.HighlightColor.ToArgb();
                 entry.IsSaturated = false;
                 // Depths is written empty when the samples already match the evenly spaced
                 // sequence, copied when their count matches the depth list, and otherwise rebuilt

@@ -107,7 +107,7 @@ public partial class MainForm : Form
         var errors = new Exception?[records.Count];
         Parallel.For(0, records.Count, index =>
         {
-            try { errors[index] = ComputeSiteResponse(records[index]); }
+            try { ComputeSiteResponse(records[index]); errors[index] = null; }
             catch (Exception ex) { errors[index] = ex; }
         });
         return errors;
@@ -121,7 +121,7 @@ public partial class MainForm : Form
     private void OnRegulationClick(
         object? sender, EventArgs e)
     {
-        using var dialog = new RegulationDialog(Resources.Messages.BWD(), defaultTitle);
+        using var dialog = new RegulationForm(Resources.Messages.BWD(), defaultTitle);
         // The title changes only when the dialog is confirmed.
         if (dialog.ShowDialog(this) == DialogResult.OK) defaultTitle = dialog.GetSelectedValue();
     }
@@ -244,9 +244,9 @@ public partial class MainForm : Form
         // is not read and the default or current control value applies instead.
         if (settings.SampleCount() >= 5)
         {
-            SetNumericValue(PrintSheetRowsInput, settings.MaxLoad() > 0 ? settings.MaxLoad : 10);
+            SetNumericValue(PrintSheetRowsInput, settings.MaxLoad() > 0 ? settings.MaxLoad() : 10);
             SetNumericValue(ExtraDepthBox, Math.Max(0, settings.MinLoad()));
-            SetNumericValue(PrintSheetGapInput, settings.ScaleFactor() > 0 ? settings.ScaleFactor : 1);
+            SetNumericValue(PrintSheetGapInput, settings.ScaleFactor() > 0 ? settings.ScaleFactor() : 1);
             SetNumericValue(PrintSheetScaleInput, Math.Max(0.8, settings.Ratio()));
             SetComboIndex(PrintSheetLayoutCombo, settings.Passes());
             if (settings.Tables().Count > 0) WriteGridRows(sheetRowsGrid, settings.Tables());
@@ -263,7 +263,7 @@ public partial class MainForm : Form
             PrintSheetShowCheck.Checked = settings.IsEnabled();
             SetNumericValue(PrintSheetMarginInput, Math.Max(0, settings.Threshold()));
             SetNumericValue(PrintSheetOffsetInput, Math.Max(0, settings.Limit()));
-            SetNumericValue(PrintSheetIndexInput, settings.Multiplier() > 0 ? settings.Multiplier : 1);
+            SetNumericValue(PrintSheetIndexInput, settings.Multiplier() > 0 ? settings.Multiplier() : 1);
         }
         else
         {
@@ -274,7 +274,7 @@ public partial class MainForm : Form
         }
         UpdateSheetPreview();
 
-        ModeEnabledCheck.Checked = settings.SampleCount() >= 9 && settings.IsStrict;
+        ModeEnabledCheck.Checked = settings.SampleCount() >= 9 && settings.IsStrict();
         // Only positive stored values overwrite these inputs. Otherwise the inputs keep their
         // current values.
         if (settings.Bias() > 0) SetNumericValue(PrintDeviceCountInput, settings.Bias());
@@ -291,7 +291,7 @@ public partial class MainForm : Form
                 if (row.Cells.Count > 28) row.Cells[28].Value = Resources.Messages.aDF();
             }
         }
-        SetComboIndex(PrintQualityCombo, settings.SampleCount() >= 13 ? settings.SampleStep : 1);
+        SetComboIndex(PrintQualityCombo, settings.SampleCount() >= 13 ? settings.SampleStep() : 1);
         UpdateTypeLabel();
         FillPointTable(settings);
         // Only when SampleCount is exactly 1 are the print values also written into one layer row.
@@ -463,7 +463,7 @@ public partial class MainForm : Form
 
         if (settings.SampleCount() >= 8)
         {
-            foreach (var row in settings.Rows)
+            foreach (var row in settings.Rows())
                 if (row.Count >= 2) PointGrid.Rows.Add(row[0], row[1]);
             return;
         }
@@ -490,7 +490,7 @@ public partial class MainForm : Form
             return;
         }
 
-        foreach (var row in settings.Rows)
+        foreach (var row in settings.Rows())
             if (row.Count >= 2) PointGrid.Rows.Add(row[0], row[1]);
     }
 

@@ -377,7 +377,7 @@ partial class MainForm
                // used as the reference record for the coordinate comparison.
                var _sa2 = bor.SampleSets.OrderBy(DelegateCache.Instance.GetEntryKey).First();
                var yer = _sa2.Value;
-               var mah = yer.Source();
+               var mah = yer.Source;
                SyncRecordData(mah);
 
                if (selection.IncludeCoordinates)

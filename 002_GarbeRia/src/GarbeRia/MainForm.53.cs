@@ -69,7 +69,7 @@ namespace GarbeRia
         /// Divides by the layer's Distance, not its stiffness, and uses the same NaN guard for
         /// out-of-range indexes and near-zero divisors.
         /// </summary>
-        private double ComputeRatio(double value, int index) => index >= Layers.Count || Layers[index].Distance() <= 1e-9 ? double.NaN : value() / Layers[index].Distance();
+        private double ComputeRatio(double value, int index) => index >= Layers.Count || Layers[index].Distance() <= 1e-9 ? double.NaN : value / Layers[index].Distance();
 
         /// <summary>
         /// Piecewise-linear lookup in a table of (X, Y) points. The points may be in any order, and

@@ -230,7 +230,7 @@ public partial class MainForm
         }
     }
 
-    private sealed class ChannelSettings
+    private sealed partial class ChannelSettings
     {
         public int Channel { get; set; }
 

@@ -468,7 +468,7 @@ public partial class MainForm : Form
             return value.ToString() ?? string.Empty;
         }
 
-        internal (double, double) ReadRowPairB(DataGridViewRow row)
+        internal (double z, double vs) ReadRowPairB(DataGridViewRow row)
         {
             return (MainForm.ParseDouble(row.Cells[0].Value, double.NaN), MainForm.ParseDouble(row.Cells[1].Value, double.NaN));
         }

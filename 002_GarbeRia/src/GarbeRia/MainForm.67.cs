@@ -873,7 +873,7 @@ public partial class MainForm : Form
          cx.Damping = cn;
          cx.Polarity = co;
          cx.Energy = cp;
-         cx.IsValid(ct);
+         cx.IsValid = ct;
          this.ProgressSink.Report(cx);
       }
 

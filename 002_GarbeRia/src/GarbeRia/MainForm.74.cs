@@ -226,7 +226,7 @@ public partial class MainForm : Form
             {
                 return;
             }
-            await RunAnalysisAsync();
+            await RunBatchAnalysisAsync();
             return;
         }
         // Any layer with zero shear velocity blocks the run.

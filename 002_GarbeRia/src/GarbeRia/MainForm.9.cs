@@ -727,7 +727,7 @@ namespace GarbeRia
             result.Alpha = ratio;
             result.Beta = alpha;
             result.Enabled = decision.Elle;
-            result.SampleCount = decision.Satir;
+            result.Label = decision.Satir;
             result.Gamma = periods.Min();
             result.Delta = periods.Max();
             result.Samples = grid;

@@ -462,7 +462,7 @@ public partial class MainForm
     private double? PendingScaleValue;
     private (string, string)? PendingSelection;
     private double PeriodLimit;
-    private double PeriodOverride;
+    private double? PeriodOverride;
     private (List<double> Periods, List<double> TargetAcceleration, List<double> SourceAcceleration)? PeriodSeriesSet;
     private double[] PreconditionedBuffer;
     private ViewBounds PreviousLayerSnapshot;
@@ -471,7 +471,7 @@ public partial class MainForm
     private IEnumerable<string>? RecentFiles;
     private double ReferenceDepth;
     private double[] ResidualBuffer;
-    private double ScaleFactorOverride;
+    private double? ScaleFactorOverride;
     private SeismicRecord SecondMode;
     private string SelectedProjectPath;
     private HashSet<string> SelectedRecordNames = new();
@@ -536,6 +536,7 @@ public partial class MainForm
     private Bitmap? ChartBitmap7;
     private Bitmap? ChartBitmap8;
     private Bitmap? ChartBitmap9;
+    private SeismicRecord PendingPayload;
 
     private void InitializeComponent()
     {

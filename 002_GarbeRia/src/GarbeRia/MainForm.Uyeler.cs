@@ -12,21 +12,26 @@ namespace GarbeRia;
 public partial class MainForm
 {
     /// <summary>
-    /// Short accessors of a scan range, one per property in declaration order: A ScanStart,
-    /// a ScanEnd, B ScanStep, b ScanThreshold, C ScanGain, c ScanEnabled, D ScanInverted.
+    /// Short accessors of a scan range. Getters follow the declaration order: A ScanStart, a ScanEnd,
+    /// B ScanStep, b ScanThreshold, C ScanGain, c ScanEnabled, D ScanInverted. The setters are
+    /// overloaded by value type and write the same properties (int: ScanStart/ScanEnd, double:
+    /// ScanStep/ScanThreshold/ScanGain, bool: ScanEnabled), as the integrator's step update uses them.
     /// </summary>
     private sealed partial class Accumulator
     {
         public int A() => ScanStart;
-        public void A(int value) => ScanStart = value;
         public int a() => ScanEnd;
-        public void a(int value) => ScanEnd = value;
         public double B() => ScanStep;
-        public void B(double value) => ScanStep = value;
         public double b() => ScanThreshold;
         public double C() => ScanGain;
         public bool c() => ScanEnabled;
         public bool D() => ScanInverted;
+        public void A(int value) => ScanStart = value;
+        public void a(int value) => ScanEnd = value;
+        public void A(double value) => ScanStep = value;
+        public void a(double value) => ScanThreshold = value;
+        public void B(double value) => ScanGain = value;
+        public void A(bool value) => ScanEnabled = value;
             private bool _accepted;
             public void SetAccepted(bool value) => _accepted = value;
     }
@@ -361,6 +366,8 @@ public partial class MainForm
             public double TotalTimeMs() => _totalTimeMs;
     }
 
+    /// <summary>A band's values read in short form: A/a start and end, B/b base and surface RMS,
+    /// C their ratio, c/D the anti-aliased RMS and ratio.</summary>
     private sealed partial class BandResult
     {
             private double _a;
@@ -374,15 +381,16 @@ public partial class MainForm
             private double _baseRms;
             private double _ratio;
             private double _surfaceRms;
-            public double a() => _a;
+            public double a() => _bandEnd;
             private double _AUpper;
-            public double A() => _AUpper;
-            public double b() => _b;
+            public double A() => _bandStart;
+            public double b() => _surfaceRms;
             private double _BUpper;
-            public double B() => _BUpper;
-            public double c() => _c;
+            public double B() => _baseRms;
+            public double c() => _antiAliasedRms;
             private double _DUpper;
-            public double D() => _DUpper;
+            public double C() => _ratio;
+            public double D() => _antiAliasedRatio;
             public double HighFrequency { get; set; }
             public double LowFrequency { get; set; }
             public double MeanAmplification { get; set; }
@@ -617,19 +625,24 @@ public partial class MainForm
     }
 
 
+    /// <summary>
+    /// The names the solver and the record builder use for the integrator's parts: Record the
+    /// source record, TimeStep the spacing, Factor the point count, Offsets/Amplitudes the dense
+    /// depth and value arrays, IsUpsampled the flag that they are usable; Evaluate and A read a
+    /// point between two samples.
+    /// </summary>
     private sealed partial class Integrator
     {
-            private bool _a;
-            private double _b;
-            public bool a() => _a;
-            public double[] Amplitudes { get; set; }
-            private double _BUpper;
-            public double B() => _BUpper;
-            public int Factor { get; set; }
-            public bool IsUpsampled { get; set; }
-            public double[] Offsets { get; set; }
-            public SeismicRecord Record { get; set; }
-            public double TimeStep { get; set; }
+        public SeismicRecord Record { get => Source; set => Source = value; }
+        public double TimeStep { get => Spacing; set => Spacing = value; }
+        public int Factor { get => PointCount; set => PointCount = value; }
+        public double[] Offsets { get => DepthValues; set => DepthValues = value; }
+        public double[] Amplitudes { get => ValueSeries; set => ValueSeries = value; }
+        public bool IsUpsampled { get => IsValid; set => IsValid = value; }
+        public bool a() => IsValid;
+        public int B() => PointCount;
+        public (double, double) Evaluate(int requested, double fraction) => PointAt(requested, fraction);
+        public (double, double) A(int requested, double fraction) => PointAt(requested, fraction);
     }
 
     private sealed partial class SoilLayer2
@@ -735,7 +748,7 @@ public partial class MainForm
             private double _topDepth;
             private double _velocity;
             private double _bottomShearStrength;
-            private double _description;
+            private string _description;
             private double _drainage;
             private double? _firstParameter;
             private double? _fourthParameter;
@@ -775,7 +788,7 @@ public partial class MainForm
             public void SetBottomShearStrength(double value) => _bottomShearStrength = value;
             public void SetCohesion(double value) => _cohesion = value;
             public void SetCompaction(double value) => _compaction = value;
-            public void SetDescription(double value) => _description = value;
+            public void SetDescription(string value) => _description = value;
             public void SetDrainage(double value) => _drainage = value;
             public void SetElasticity(double value) => _elasticity = value;
             public void SetFirstParameter(double? value) => _firstParameter = value;
@@ -1034,5 +1047,75 @@ public partial class MainForm
         public double GetParameterAG(CurveStatistics s) => s.V();
         public double GetParameterAH(CurveStatistics s) => s.v();
         public double GetParameterAI(CurveStatistics s) => s.W();
+    }
+
+    private sealed partial class DelegateCache
+    {
+        // Row filters of the layer charts: a row is drawn when its value is known.
+        public bool GetSecond((double top, double bottom, double? speed) row) => row.speed.HasValue;
+        public bool GetPairFirst((double top, double bottom, double? speed) row) => row.speed.HasValue;
+        public bool GetQuadMax((double top, double bottom, double? speed) row) => row.speed.HasValue;
+        public bool GetQuadFirstAlt((double top, double bottom, double? speed) row) => row.speed.HasValue;
+        public double GetSecond((double First, double Second, double Exponent, double Error) candidate) => candidate.Second;
+        public IEnumerable<double> GetSecond((SeismicRecord Record, ProfileSection Curve) item) => item.Curve.Secondary;
+        public SoilLayer EntryHasRecords(KeyValuePair<double, SoilLayer> entry) => entry.Value;
+        public double GetEntryKey(KeyValuePair<double, SoilLayer> entry) => entry.Key;
+    }
+
+    private sealed partial class AnalysisOptions4
+    {
+        public void SetTraces(Dictionary<int, AnalysisOptions3> value) => _traces = value;
+    }
+
+    private sealed partial class AnalysisSummary
+    {
+        /// <summary>The run number the summary belongs to; -1 when it has none.</summary>
+        public int RunCount { get; set; } = -1;
+
+        public void h(double value) => _hDouble = value;
+        private double _hDouble;
+    }
+
+    private sealed partial class DelegateCache
+    {
+        // Point makers of the layer charts: a kept row as (top, bottom, value).
+        public (double, double, double) CopyTriple((double top, double bottom, double? speed) row) => (row.top, row.bottom, row.speed ?? double.NaN);
+        public (double, double, double) GetLeadingValue((double top, double bottom, double? speed) row) => (row.top, row.bottom, row.speed ?? double.NaN);
+        public (double, double, double) GetTripleThird((double top, double bottom, double? speed) row) => (row.top, row.bottom, row.speed ?? double.NaN);
+        public (double, double, double) GetQuadMinAlt((double top, double bottom, double? speed) row) => (row.top, row.bottom, row.speed ?? double.NaN);
+        // Layer groups (by layer number): the key, and the group's mid depth.
+        public int GetGroupKey(IGrouping<int, SoilLayer3> group) => group.Key;
+        public double DescribeGroup(IGrouping<int, SoilLayer3> group) => group.Average(layer => layer.GetMidpoint());
+    }
+
+    /// <summary>Channel settings rebuilt from a stored layer fit (the inverse of ExtractPeaks).</summary>
+    private sealed partial class ChannelSettings
+    {
+        public ChannelSettings()
+        {
+        }
+
+        public ChannelSettings(ColumnInfo info)
+        {
+            Channel = info.SampleCount;
+            Gain = info.StartTime;
+            Offset = info.EndTime;
+            Unit = info.Label;
+            MinValue = info.Matrix.ShearModulus;
+            MaxValue = info.Matrix.Density;
+            StepSize = info.Matrix.Depth;
+            Resolution = info.Matrix.Velocity;
+            Threshold = info.Matrix.Damping;
+            Window = info.Matrix.Porosity;
+            Smoothing = info.Matrix.Saturation;
+            Delay = info.Matrix.YieldStrain;
+        }
+    }
+
+    /// <summary>The start and end of the range both series cover (min and max over both).</summary>
+    private static (double, double) TryGetRange(List<double> first, List<double> second)
+    {
+        var all = first.Concat(second).Where(double.IsFinite).ToList();
+        return all.Count == 0 ? (double.NaN, double.NaN) : (all.Min(), all.Max());
     }
 }

@@ -554,7 +554,7 @@ namespace BrireVio.Models
             // The side limit never drops below 400 pixels, whatever is passed or set in
             // EnUzunKenarAltSiniri.
             int altSinirKenar = System.Math.Max(400, altSinir ?? EnUzunKenarAltSiniri);
-            int kenar = System.Math.Max(boyut.Value.Genislik, boyut.Value.Yukseklik);
+            int kenar = System.Math.Max(boyut.Value.Item1, boyut.Value.Item2);
             int kalite = BaslangicKalite;
 
             byte[] Dene()

@@ -80,6 +80,10 @@ public sealed partial class RetainingWorkspaceControl : UserControl
         t.RowCount += 6;
         while (t.RowStyles.Count > 0 && t.RowStyles.Count < t.RowCount) t.RowStyles.Add(new RowStyle());
 
+        // Value rows are built by the shared parameter-table builder, which also registers each box.
+        var satirKurucu = new ParameterTableBuilder { t = t, owner = this };
+        void BetonarmeSatiriEkle(int satir, string anahtar, string etiket, double deger) => satirKurucu.AddRow(satir, anahtar, etiket, deger);
+        void PayandaBaglantisiniUygula() => satirKurucu.OnBaglantiBolgesiChanged(this, EventArgs.Empty);
         _chkFbBaglanti = Kutu("_chkFbBaglanti", "Ön payanda uç bağlantı bölgesi (basamak + tab)");
         // The checkbox takes the first freed row and spans both columns. Its two value rows follow
         // directly below it, at 13–14 here and 20–21 for the rear counterfort.
@@ -169,9 +173,9 @@ public sealed partial class RetainingWorkspaceControl : UserControl
         // always present in the other's items.
         foreach (var sinif in RetainingMalzeme.BetonSiniflari) { _cmbBeton.Items.Add(sinif); _cmbHatilBeton.Items.Add(sinif); }
         foreach (var sinif in RetainingMalzeme.DonatiSiniflari) _cmbDonati.Items.Add(sinif);
-        _cmbBeton.SelectedIndexChanged += (_, _) => MlYaz();
-        _cmbDonati.SelectedIndexChanged += (_, _) => MlYaz();
-        _cmbHatilBeton.SelectedIndexChanged += (_, _) => HrYaz();
+        _cmbBeton.SelectedIndexChanged += (_, _) => MalzemeSinifiDegisti();
+        _cmbDonati.SelectedIndexChanged += (_, _) => MalzemeSinifiDegisti();
+        _cmbHatilBeton.SelectedIndexChanged += (_, _) => HatilBetonuDegisti();
     }
 
     private void HatilKutusunuYaz()

@@ -8,5 +8,8 @@ public sealed partial class RetainingWorkspaceControl
         public InputHandlers(RetainingWorkspaceControl owner) => mpl = owner;
 
         internal readonly RetainingWorkspaceControl mpl;
+
+        /// <summary>Set while one anchor grid's selection is copied to the other.</summary>
+        private bool esleniyor;
     }
 }

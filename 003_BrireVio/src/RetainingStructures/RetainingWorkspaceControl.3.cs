@@ -140,6 +140,13 @@ public sealed partial class RetainingWorkspaceControl : UserControl
                 _tip.SetToolTip(l, metin);
             }
         }
+        // Combo boxes and check boxes take the same hint on the control and its label.
+        void cxz(string anahtar, Control[] kontroller)
+        {
+            var ipucu = RetainingMseIpuclari.Metin(anahtar);
+            if (string.IsNullOrEmpty(ipucu)) return;
+            foreach (var k in kontroller) _tip.SetToolTip(k, ipucu);
+        }
         cxz("mseFacing", [_cmbMseFacing, lblCmbMseFacing]);
         cxz("mseDonati", [_cmbMseDonati, lblCmbMseDonati]);
         cxz("mseYontem", [_cmbMseYontem, lblMseYontem]);

@@ -12,6 +12,9 @@ public sealed partial class RetainingWorkspaceControl : UserControl
 			return;
 		}
 		List<RetainingAnkrajSirasi> ankrajlar = new List<RetainingAnkrajSirasi>();
+		// A cell of the lower grid as text; a missing row or column reads as null.
+		static string? AltHucreMetni(int sutun, DataGridViewRow? satir)
+			=> satir == null || sutun < 0 || sutun >= satir.Cells.Count ? null : Convert.ToString(satir.Cells[sutun].Value);
 		int no = 1;
 		for (int r = 0; r < _ankrajRows.Rows.Count; r++)
 		{
@@ -298,513 +301,157 @@ public sealed partial class RetainingWorkspaceControl : UserControl
 
 	private void Wire()
 	{
+		var h = new InputHandlers(this);
+		// Cephe şeridi: seçim, yeni, kopya, silme ve ad değiştirme o duvar etkin yapılarak yürür.
 		_cephe.Secildi += delegate(Guid id)
 		{
 			// Pending cell edits are flushed while _wall still points at the old wall. Selecting
 			// first would commit them into the newly chosen wall.
 			BekleyenTabloDuzenlemeleriniIsle();
-			_data.ActiveWallId = id;
-			LoadSelectedWall();
+			SecVeYap(id, () => RefreshAll(false));
 		};
 		_cephe.YeniIstendi += AddAlternative;
-		_cephe.KopyalaIstendi += delegate(Guid id)
-		{
-			Yonet(CopyWall(id));
-		};
-		_cephe.SilIstendi += delegate(Guid id)
-		{
-			Yonet(DeleteWall(id));
-		};
+		_cephe.KopyalaIstendi += delegate(Guid id) { SecVeYap(id, CopyAlternative); };
+		_cephe.SilIstendi += delegate(Guid id) { SecVeYap(id, DeleteAlternative); };
 		_cephe.AdDegistirIstendi += AdDegistir;
 		_cmbKotRef.SelectedIndexChanged += delegate
 		{
-			if (!_loading && _wall != null)
-			{
-				_wall.KotRef = (RetainingKotRef)_cmbKotRef.SelectedIndex;
-				Dirty();
-				RefreshAll();
-			}
+			if (_loading || _wall == null) return;
+			_wall.KotReferansi = (RetainingKotReferansi)Math.Max(0, _cmbKotRef.SelectedIndex);
+			Dirty();
+			RefreshAll(true);
 		};
 		_cmbType.SelectedIndexChanged += delegate
 		{
-			if (!_loading && _wall != null)
-			{
-				// Changing type resets the template to the type's default, and stone walls also
-				// return to the Rastgele motif.
-				RetainingWallType yeni = TipCoz(_cmbType.SelectedIndex);
-				_wall.WallType = yeni;
-				_wall.Template = VarsayilanSablon(yeni);
-				if (yeni == RetainingWallType.Stone)
-				{
-					_wall.TasMotifi = RetainingTasMotifi.Rastgele;
-				}
-				RetainingGeometry.ApplyTemplate(_wall);
-				InvalidateResults();
-				LoadSelectedWall();
-				_section.FitToWalls();
-			}
+			if (_loading || _wall == null) return;
+			// Changing type resets the template to the type's default.
+			RetainingWallType yeni = TipCoz(_cmbType.SelectedIndex);
+			if (yeni == _wall.WallType) return;
+			_wall.WallType = yeni;
+			if (yeni == RetainingWallType.Gabion) GabionVarsayilaniUygula(_wall);
+			RetainingTemplate sablon = VarsayilanSablon(yeni);
+			SablonGeometrisiniDegistir(sablon);
+			RetainingGeometry.ApplyTemplate(_wall, sablon);
+			LoadWallToInputs(false);
+			Dirty();
+			RefreshAll(false);
 		};
 		_cmbMseFacing.SelectedIndexChanged += delegate
 		{
-			if (!_loading && _wall != null)
+			if (_loading || _wall == null) return;
+			_wall.MseFacingType = _cmbMseFacing.SelectedIndex switch
 			{
-				_wall.MseCepheYuzeyi = (RetainingMseCepheYuzeyi)_cmbMseFacing.SelectedIndex;
-				RetainingGeometry.ApplyTemplate(_wall, RetainingTemplate.MseStrip);
-				InvalidateResults();
-				LoadSelectedWall();
-				_section.FitToWalls();
-			}
+				1 => RetainingMseFacing.BlockFacing,
+				2 => RetainingMseFacing.WrapAround,
+				_ => RetainingMseFacing.Panel,
+			};
+			if (_wall.Template == RetainingTemplate.MseStrip) RetainingGeometry.ApplyTemplate(_wall, RetainingTemplate.MseStrip);
+			LoadWallToInputs(true);
+			Dirty();
+			RefreshAll(true);
 		};
-		_cmbKgmOn.SelectedIndexChanged += delegate
+		// KGM abak seçenekleri: ön/arka eğim 1:3–1:5, taban eğik ya da düz, abak şekli.
+		void KgmDegisti(object? _, EventArgs __)
 		{
-			if (!_loading && _wall != null)
-			{
-				_wall.KgmOnCepheTipi = (RetainingKgmOnCepheTipi)_cmbKgmOn.SelectedIndex;
-				// The rear-type choices depend on the front type, so they are reloaded before the
-				// template is reapplied.
-				LoadFacingKgmCombo(_cmbKgmArka, _wall.KgmOnCepheTipi, _wall.KgmArka);
-				RetainingGeometry.ApplyTemplate(_wall, RetainingTemplate.StoneKgm);
-				InvalidateResults();
-				_section.FitToWalls();
-			}
-		};
-		_cmbKgmArka.SelectedIndexChanged += delegate
+			if (_loading || _wall == null) return;
+			_wall.KgmOnEgim = 3 + Math.Max(0, _cmbKgmOn.SelectedIndex);
+			_wall.KgmArkaEgim = 3 + Math.Max(0, _cmbKgmArka.SelectedIndex);
+			_wall.KgmTabanEgik = _cmbKgmTaban.SelectedIndex == 0;
+			_wall.KgmAbak = KgmAbakSirasi[Math.Clamp(_cmbKgmAbak.SelectedIndex, 0, KgmAbakSirasi.Length - 1)];
+			if (_wall.Template == RetainingTemplate.StoneKgm) RetainingGeometry.ApplyTemplate(_wall, RetainingTemplate.StoneKgm);
+			LoadWallToInputs(true);
+			Dirty();
+			RefreshAll(true);
+		}
+		_cmbKgmOn.SelectedIndexChanged += KgmDegisti;
+		_cmbKgmArka.SelectedIndexChanged += KgmDegisti;
+		_cmbKgmTaban.SelectedIndexChanged += KgmDegisti;
+		_cmbKgmAbak.SelectedIndexChanged += KgmDegisti;
+		// Beton temel ve donatısız temel seçenekleri üretilen kesitlerde şablonu yeniden kurar.
+		void TemelDegisti(object? _, EventArgs __)
 		{
-			// The value is applied only when the parsed type differs, so a selection change that
-			// yields the current type does nothing.
-			if (!_loading && _wall != null && Constants.TryParseKgmArkaTipi(_cmbKgmArka.SelectedItem as string, _wall.KgmOnCepheTipi, out var tip) && _wall.KgmArka != tip)
-			{
-				_wall.KgmArka = tip;
-				RetainingGeometry.ApplyTemplate(_wall, RetainingTemplate.StoneKgm);
-				InvalidateResults();
-				_section.FitToWalls();
-			}
-		};
-		_cmbKgmTaban.SelectedIndexChanged += delegate
-		{
-			if (!_loading && _wall != null && Constants.TryParseKgmTabanDetayi(_cmbKgmTaban.SelectedItem as string, out var ayar))
-			{
-				_wall.KgmTabanArkaDetay = ayar;
-				RetainingGeometry.ApplyTemplate(_wall, RetainingTemplate.StoneKgm);
-				InvalidateResults();
-				_section.FitToWalls();
-			}
-		};
-		_cmbKgmAbak.SelectedIndexChanged += delegate
-		{
-			if (!_loading && _wall != null)
-			{
-				_wall.KgmArkaAbak = (RetainingKgmArkaAbak)_cmbKgmAbak.SelectedIndex;
-				RetainingGeometry.ApplyTemplate(_wall, RetainingTemplate.StoneKgm);
-				InvalidateResults();
-				_section.FitToWalls();
-			}
-		};
-		_chkConcreteBase.CheckedChanged += delegate
-		{
-			if (!_loading && _wall != null)
-			{
-				_wall.KgmTabanBeton = _chkConcreteBase.Checked;
-				RetainingGeometry.ApplyTemplate(_wall, RetainingTemplate.StoneKgm);
-				// Turning the concrete base off also clears reinforced footings.
-				if (!_wall.KgmTabanBeton)
-				{
-					_wall.TemellerDonatili = false;
-					_chkTemelDonatisiz.Checked = false;
-				}
-				InvalidateResults();
-				_section.FitToWalls();
-			}
-		};
-		_chkTemelDonatisiz.CheckedChanged += delegate
-		{
-			if (!_loading && _wall != null)
-			{
-				_wall.TemellerDonatili = !_chkTemelDonatisiz.Checked;
-				RetainingGeometry.ApplyTemplate(_wall, RetainingTemplate.StoneKgm);
-				InvalidateResults();
-				_section.FitToWalls();
-			}
-		};
+			if (_loading || _wall == null) return;
+			_wall.HasConcreteBase = _chkConcreteBase.Checked;
+			_wall.BetonTemelDonatisiz = _chkTemelDonatisiz.Checked;
+			if (_wall.Template is not RetainingTemplate.Manual and not RetainingTemplate.Dxf)
+				RetainingGeometry.ApplyTemplate(_wall, _wall.Template);
+			LoadWallToInputs(true);
+			Dirty();
+			RefreshAll(true);
+		}
+		_chkConcreteBase.CheckedChanged += TemelDegisti;
+		_chkTemelDonatisiz.CheckedChanged += TemelDegisti;
 		_cmbGround.SelectedIndexChanged += delegate
 		{
-			if (!_loading && _wall != null)
+			if (_loading || _wall == null) return;
+			_wall.GroundShape = _cmbGround.SelectedIndex switch
 			{
-				_wall.NoGroundwater = _cmbGround.SelectedIndex == 1;
-				// The combo and _chkNoGroundwater mirror each other, and each handler sets the
-				// other. The echo ends because setting an unchanged value raises no change event.
-				_chkNoGroundwater.Checked = _wall.NoGroundwater;
-				RetainingGeometry.ApplyTemplate(_wall, RetainingTemplate.StoneKgm);
-				InvalidateResults();
-				_section.Invalidate();
-			}
-		};
-		_cmbBfDelta.SelectedIndexChanged += delegate
-		{
-			if (!_loading && _wall != null)
-			{
-				// The combo items must be boxed doubles for this cast to succeed.
-				_wall.BackfillStrengthRatio = (double)_cmbBfDelta.SelectedItem;
-				InvalidateResults();
-			}
-		};
-		_cmbGecirimlilik.SelectedIndexChanged += delegate
-		{
-			if (!_loading && _wall != null)
-			{
-				_wall.Gecirimlilik = (RetainingInternalWaterProfile)_cmbGecirimlilik.SelectedIndex;
-				InvalidateResults();
-			}
-		};
-		_cmbSaha.SelectedIndexChanged += delegate
-		{
-			if (!_loading && _wall != null)
-			{
-				_wall.PerdeSaha = (RetainingPerdeSahaInterpolasyonu)_cmbSaha.SelectedIndex;
-				InvalidateResults();
-			}
-		};
-		_cmbTabanDrenaj.SelectedIndexChanged += delegate
-		{
-			if (!_loading && _wall != null)
-			{
-				_wall.TabanDrenaji = (RetainingTabanDrenajKatsayisi)_cmbTabanDrenaj.SelectedIndex;
-				InvalidateResults();
-			}
-		};
-		_chkBackfill.CheckedChanged += delegate
-		{
-			if (!_loading && _wall != null)
-			{
-				_wall.BackfillCompaction = (_chkBackfill.Checked ? RetainingBackfillCompactionMode.Enabled : RetainingBackfillCompactionMode.Disabled);
-				InvalidateResults();
-			}
-		};
-		_cmbTemplate.SelectedIndexChanged += delegate
-		{
-			if (!_loading && _wall != null)
-			{
-				// The reference check stops a re-selection of the same template from swapping
-				// geometry again.
-				if (!ReferenceEquals(_wall.KgmSablonu, _cmbTemplate.SelectedItem))
-				{
-					SablonGeometrisiniDegistir(((RetainingKgmTaslakSablonu)_cmbTemplate.SelectedItem).Sablon);
-				}
-				_wall.KgmSablonu = (RetainingKgmTaslakSablonu)_cmbTemplate.SelectedItem;
-				RetainingGeometry.ApplyTemplate(_wall, _wall.KgmSablonu.Sablon);
-				InvalidateResults();
-				LoadSelectedWall();
-				_section.FitToWalls();
-			}
-		};
-		_cmbR.SelectedIndexChanged += delegate
-		{
-			if (!_loading && _wall != null)
-			{
-				_wall.GonyeR = _cmbR.Text;
-				RetainingGeometry.ApplyTemplate(_wall, RetainingTemplate.StoneKgm);
-				InvalidateResults();
-				_section.FitToWalls();
-			}
-		};
-		_cmbGabionProfile.SelectedIndexChanged += delegate
-		{
-			if (!_loading && _wall != null)
-			{
-				RetainingGabionGeometryProfile profile = (RetainingGabionGeometryProfile)_cmbGabionProfile.SelectedIndex;
-				bool changed = _wall.GabionProfile != profile;
-				_wall.GabionProfile = profile;
-				// Base and recommended rows are regenerated only on a real profile change, so
-				// re-selecting the current profile keeps edited rows.
-				if (changed)
-				{
-					RetainingGabionStandards.ApplyBase(_wall);
-					_wall.GabionRows = RetainingGabionStandards.RecommendedRows(_wall, profile);
-				}
-				RetainingGeometry.ApplyTemplate(_wall, RetainingTemplate.GabionStack);
-				LoadGabionRows();
-				InvalidateResults();
-				_section.FitToWalls();
-			}
-		};
-		_chkNoGroundwater.CheckedChanged += delegate
-		{
-			if (!_loading && _wall != null)
-			{
-				_wall.NoGroundwater = _chkNoGroundwater.Checked;
-				_cmbGround.SelectedIndex = (_wall.NoGroundwater ? 1 : 0);
-				RetainingGeometry.ApplyTemplate(_wall, RetainingTemplate.StoneKgm);
-				InvalidateResults();
-				_section.Invalidate();
-			}
-		};
-		_chkFrontButtress.CheckedChanged += delegate
-		{
-			YapiElemanlariDegisti();
-		};
-		_chkRearButtress.CheckedChanged += delegate
-		{
-			YapiElemanlariDegisti();
-		};
-		_chkRelief.CheckedChanged += delegate
-		{
-			YapiElemanlariDegisti();
-		};
-		// This is a second handler on the same event. It runs after YapiElemanlariDegisti, in
-		// subscription order.
-		_chkRelief.CheckedChanged += delegate
-		{
-			if (!_loading && _wall != null)
-			{
-				_wall.LPlakVarligi = _chkRelief.Checked;
-				RetainingGeometry.ApplyTemplate(_wall, RetainingTemplate.StoneKgm);
-				RetainingGeometry.ApplyTemplate(_wall);
-				InvalidateResults();
-				_section.FitToWalls();
-			}
-		};
-		// This second handler runs after YapiElemanlariDegisti, in subscription order.
-		_chkRearButtress.CheckedChanged += delegate
-		{
-			if (!_loading && _wall != null)
-			{
-				_wall.ArkadaDestekVarligi = _chkRearButtress.Checked;
-				RetainingGeometry.ApplyTemplate(_wall, RetainingTemplate.StoneKgm);
-				InvalidateResults();
-				_section.FitToWalls();
-			}
-		};
-		_chkBaseKey.CheckedChanged += delegate
-		{
-			YapiElemanlariDegisti();
-		};
-		_chkTasPasifAnkraj.CheckedChanged += ChkTasPasifAnkraj_CheckedChanged;
-		_chkHatil.CheckedChanged += delegate
-		{
-			YapiElemanlariDegisti();
-		};
-		_gabionRows.CellEndEdit += delegate(object? s, DataGridViewCellEventArgs e)
-		{
-			// Column 5 is the alignment combo. It goes through GabionHucresiDuzelt instead of
-			// committing all rows.
-			if (e.ColumnIndex != 5)
-			{
-				CommitGabionRows();
-			}
-			else
-			{
-				GabionHucresiDuzelt(s as DataGridView, e.RowIndex);
-			}
-		};
-		_gabionRows.CurrentCellDirtyStateChanged += delegate(object? s, EventArgs e)
-		{
-			// The edit is committed at once so a combo choice takes effect without leaving the
-			// cell.
-			if (s is DataGridView { IsCurrentCellDirty: true } dgm && dgm.CurrentCell != null)
-			{
-				dgm.CommitEdit(DataGridViewDataErrorContexts.Commit);
-				if (dgm.CurrentCell.ColumnIndex != 5)
-				{
-					CommitGabionRows();
-				}
-			}
-		};
-		// The empty handler keeps DataGridView from showing its default error dialog for invalid
-		// cell values.
-		_gabionRows.DataError += delegate
-		{
-		};
-		_ankrajRows.CellEndEdit += delegate
-		{
-			CommitAnkrajRows();
-		};
-		_ankrajAlt.CellEndEdit += delegate
-		{
-			CommitAnkrajRows();
-		};
-		_ankrajAlt.CurrentCellDirtyStateChanged += delegate(object? s, EventArgs e)
-		{
-			if (s is DataGridView { IsCurrentCellDirty: true } dgm2 && dgm2.CurrentCell != null)
-			{
-				dgm2.CommitEdit(DataGridViewDataErrorContexts.Commit);
-				CommitAnkrajRows();
-			}
-		};
-		_ankrajAlt.DataError += delegate
-		{
-		};
-		_ankrajRows.Enter += delegate
-		{
-			AltAnkrajTabIndexleriniGuncelle(true);
-		};
-		_ankrajAlt.Enter += delegate
-		{
-			AltAnkrajTabIndexleriniGuncelle(false);
-		};
-		// Both SelectionChanged handlers share this flag. Setting CurrentCell on the other grid
-		// raises that grid's SelectionChanged, and the flag stops the echo from bouncing back.
-		// Both grids must have a row and a column at the same index.
-		bool esleniyor = false;
-		_ankrajRows.SelectionChanged += delegate
-		{
-			if (esleniyor)
-			{
-				return;
-			}
-			try
-			{
-				esleniyor = true;
-				_ankrajAlt.ClearSelection();
-				if (_ankrajRows.CurrentCell != null)
-				{
-					DataGridViewCell hedef = _ankrajAlt.Rows[_ankrajRows.CurrentCell.RowIndex].Cells[_ankrajRows.CurrentCell.ColumnIndex];
-					_ankrajAlt.CurrentCell = hedef;
-				}
-			}
-			finally
-			{
-				esleniyor = false;
-			}
-		};
-		_ankrajAlt.SelectionChanged += delegate
-		{
-			if (esleniyor)
-			{
-				return;
-			}
-			try
-			{
-				esleniyor = true;
-				_ankrajRows.ClearSelection();
-				if (_ankrajAlt.CurrentCell != null)
-				{
-					DataGridViewCell hedef2 = _ankrajRows.Rows[_ankrajAlt.CurrentCell.RowIndex].Cells[_ankrajAlt.CurrentCell.ColumnIndex];
-					_ankrajRows.CurrentCell = hedef2;
-				}
-			}
-			finally
-			{
-				esleniyor = false;
-			}
-		};
-		_kuyuRows.CellEndEdit += delegate
-		{
-			CommitKuyuRows();
+				1 => RetainingGroundShape.Egimli,
+				2 => RetainingGroundShape.DuzSonraEgimli,
+				3 => RetainingGroundShape.EgimliSonraDuz,
+				_ => RetainingGroundShape.Duz,
+			};
+			UpdateGroundInputState();
+			RetainingGeometry.EnsureGround(_wall);
+			Dirty();
+			RefreshAll(true);
 		};
 		_chkKuyuPasifTavan.CheckedChanged += delegate
 		{
-			if (!_loading && _wall != null)
-			{
-				_wall.KuyuPasifTavan = _chkKuyuPasifTavan.Checked;
-				RetainingGeometry.ApplyTemplate(_wall, RetainingTemplate.KuyuTemel);
-				Dirty();
-				RefreshAll();
-			}
+			if (_loading || _wall == null) return;
+			_wall.KuyuPasifTavan = _chkKuyuPasifTavan.Checked;
+			Dirty();
+			RefreshAll(true);
 		};
-		_ankrajRows.DataError += delegate
-		{
-		};
-		_soilLayers.CellDoubleClick += delegate(object? _, DataGridViewCellEventArgs e)
-		{
-			if (e.ColumnIndex == 0)
-			{
-				OpenLayerEditor();
-			}
-		};
-		_soilLayers.CurrentCellDirtyStateChanged += delegate(object? s, EventArgs e)
-		{
-			if (s is DataGridView { IsCurrentCellDirty: true } dg && dg.CurrentCell != null)
-			{
-				dg.CommitEdit(DataGridViewDataErrorContexts.Commit);
-				QueueLayerCommit();
-			}
-		};
-		_soilLayers.CellEndEdit += delegate
-		{
-			CommitLayerGrid();
-		};
-		_loads.CellEndEdit += delegate
-		{
-			CommitLoads();
-		};
-		_soilLayers.DataError += delegate
-		{
-		};
-		_loads.DataError += delegate
-		{
-		};
-		_section.ModelChanged += delegate
-		{
-			if (_wall != null)
-			{
-				// Loads are cloned so the wall does not share instances with the section model.
-				_wall.Loads = _section.Model.ManualLoads.Select((RetainingManualLoad value) => (RetainingManualLoad)value.Clone()).ToList();
-				Dirty();
-				RefreshAll(updateViewer: true);
-			}
-		};
-		_btnFit.Click += delegate
-		{
-			_section.FitToWalls();
-		};
-		_btnAnalyze.Click += delegate
-		{
-			RunSelectedCompletely();
-		};
-		_btnAll.Click += delegate
-		{
-			RunAllCompletely();
-		};
-		_btnGlobal.Click += delegate
-		{
-			RefreshAll();
-			if (_wall != null)
-			{
-				_ = _data.Settings.DogrusalmaGlobalCalisabilir(_wall);
-				Yonet((RunGlobal(), new string[1] { "Genel duraylılık" }, includeMessage: false, completeInsufficient: true));
-			}
-		};
-		_btnGlobalTumu.Click += delegate
-		{
-			Yonet((RunGlobal(), new string[1] { "Genel duraylılık" }, includeMessage: false, true));
-		};
-		_btnBilanco.Click += delegate
-		{
-			// The analysis buttons do nothing while no wall is active.
-			if (_data.ActiveWallId is Guid loadGuid)
-			{
-				RunMaterialBalance(loadGuid);
-			}
-		};
-		_btnOturma.Click += delegate
-		{
-			if (_data.ActiveWallId is Guid loadGuid)
-			{
-				RunSettlement(loadGuid);
-			}
-		};
-		_btnGrafik.Click += delegate
-		{
-			if (_data.ActiveWallId is Guid id)
-			{
-				OpenGraph(id);
-			}
-		};
-		_btnBetonarme.Click += delegate
-		{
-			if (_data.ActiveWallId is Guid loadGuid)
-			{
-				ReinforcementOrShear(ahsapKusak: false, loadGuid);
-			}
-		};
-		_btnPlaxis.Click += delegate
-		{
-			if (_data.ActiveWallId is Guid loadGuid)
-			{
-				RunPlaxisXls(loadGuid);
-			}
-		};
+		_cmbBfDelta.SelectedIndexChanged += h.OnBackfillDeltaChanged;
+		_cmbGecirimlilik.SelectedIndexChanged += h.OnGecirimlilikChanged;
+		_cmbSaha.SelectedIndexChanged += h.OnSahaTarihcesiChanged;
+		_cmbTabanDrenaj.SelectedIndexChanged += h.OnTabanDrenajChanged;
+		_chkBackfill.CheckedChanged += h.OnBackfillCheckedChanged;
+		_cmbTemplate.SelectedIndexChanged += h.OnTemplateChanged;
+		_cmbR.SelectedIndexChanged += h.OnRChanged;
+		_cmbGabionProfile.SelectedIndexChanged += h.OnGabionProfileChanged;
+		_chkNoGroundwater.CheckedChanged += h.OnNoGroundwaterChanged;
+		// A relief slab and a rear buttress exclude each other; the exclusion runs before the
+		// structural options are read.
+		_chkRelief.CheckedChanged += h.OnReliefChecked;
+		_chkRearButtress.CheckedChanged += h.OnRearButtressChecked;
+		_chkRelief.CheckedChanged += h.OnStructuralOptionsChanged;
+		_chkRearButtress.CheckedChanged += h.OnStructuralOptionsChanged;
+		_chkFrontButtress.CheckedChanged += h.OnStructuralOptionsChanged;
+		_chkBaseKey.CheckedChanged += h.OnStructuralOptionsChanged;
+		_chkHatil.CheckedChanged += h.OnStructuralOptionsChanged;
+		_chkTasPasifAnkraj.CheckedChanged += ChkTasPasifAnkraj_CheckedChanged;
+		_gabionRows.CellEndEdit += h.OnGabionCellEdited;
+		_gabionRows.CurrentCellDirtyStateChanged += h.OnGabionCurrentCellDirtyStateChanged;
+		_ankrajRows.CellEndEdit += h.OnAnkrajRowsCellEdited;
+		_ankrajAlt.CellEndEdit += h.OnAnkrajAltCellEdited;
+		_ankrajAlt.CurrentCellDirtyStateChanged += h.OnAnkrajAltCurrentCellDirtyStateChanged;
+		_ankrajRows.Enter += h.OnAnkrajRowsEnter;
+		_ankrajAlt.Enter += h.OnAnkrajAltEnter;
+		_ankrajRows.SelectionChanged += h.OnAnkrajRowsSelectionChanged;
+		_ankrajAlt.SelectionChanged += h.OnAnkrajAltSelectionChanged;
+		_kuyuRows.CellEndEdit += h.OnKuyuCellEdited;
+		_kuyuRows.RowsRemoved += h.OnKuyuRowsChanged;
+		_soilLayers.CellDoubleClick += h.OnSoilLayerCellClick;
+		_soilLayers.CurrentCellDirtyStateChanged += h.OnSoilLayerCurrentCellDirtyStateChanged;
+		_soilLayers.CellEndEdit += h.OnSoilLayerCellChanged;
+		_loads.CellEndEdit += h.OnLoadCellChanged;
+		// A value the grid cannot convert is left in the cell instead of raising a dialog.
+		foreach (var g in new[] { _gabionRows, _ankrajRows, _ankrajAlt, _soilLayers, _loads })
+			g.DataError += (_, e) => e.ThrowException = false;
+		_btnFit.Click += h.OnFitClick;
+		_btnAnalyze.Click += h.OnAnalyzeClick;
+		_btnAll.Click += h.OnAllResultsClick;
+		_btnGlobal.Click += h.OnGlobalStabilityClick;
+		_btnGlobalTumu.Click += h.OnAllWallsGlobalStabilityClick;
+		_btnBilanco.Click += h.OnBilancoClick;
+		_btnOturma.Click += h.OnOturmaClick;
+		_btnGrafik.Click += h.OnGrafiklerClick;
+		_btnBetonarme.Click += h.OnBetonarmeClick;
+		_btnPlaxis.Click += h.OnPlaxisExportClick;
 	}
+
 
 	/// <summary>
 	/// Tablolarda bekleyen hücre düzenlemelerini bitirip modele işler.

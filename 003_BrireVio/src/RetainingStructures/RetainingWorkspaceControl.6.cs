@@ -424,8 +424,8 @@ public sealed partial class RetainingWorkspaceControl : UserControl
 
         // An input error outranks pass or fail for the facade status.
         RetainingCepheDurum cepheDurumu = girdiHatasi > 0
-            ? RetainingCepheDurum.GirdiHatasi
-            : hepsiTamam ? RetainingCepheDurum.Uygun : RetainingCepheDurum.Uygunsuz;
+            ? RetainingCepheDurum.Bilinmiyor
+            : hepsiTamam ? RetainingCepheDurum.Saglandi : RetainingCepheDurum.Kaldi;
         _cephe.DurumYaz(_wall.Id, cepheDurumu);
         _cephe.Kur(_data.Alternatives, _wall.Id);
 

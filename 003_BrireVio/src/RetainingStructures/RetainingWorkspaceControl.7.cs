@@ -15,6 +15,9 @@ public sealed partial class RetainingWorkspaceControl : UserControl
         // A stored global-stability result is used only if it succeeded and its input stamp
         // matches the current wall and settings. Otherwise no factor of safety is shown.
         bool gsGuncel = gs != null && gs.Success && gs.InputStamp == RetainingGlobalStability.InputStamp(wall, _data.Settings);
+        // The global factor of a case comes from the current stability result only.
+        double? ToptanGocmeGk(RetainingWallAlternative _, IReadOnlyList<RetainingAnalysisResult> __, RetainingGlobalStabilityResult? sonuc, bool guncel, int durum)
+            => sonuc == null ? null : new ResultsDialogState { gs = sonuc, gsGuncel = guncel }.GlobalGuvenlik(durum);
         // This is used only to choose the prompt text when no current factor of safety is
         // available.
         bool gsEski = DayanmaGirdiDamgasi.ToptanGocmeEskimis(wall, _data.Settings);
@@ -134,9 +137,9 @@ public sealed partial class RetainingWorkspaceControl : UserControl
         var btn = new Button { Text = "Kapat", Dock = DockStyle.Right, Width = 110 };
         btn.Click += (_, _) => f.Close();
         var btnDetay = new Button { Text = "Ayrıntılı Tablo", Dock = DockStyle.Right, Width = 140 };
-        btnDetay.Click += (_, _) => ResultLedgerForm.OpenResultLedgerForm(this, wall, results);
+        btnDetay.Click += (_, _) => ShowResults(wall.Name, results);
         var btnB = new Button { Text = "Bilanço", Dock = DockStyle.Right, Width = 120 };
-        btnB.Click += (_, _) => RetainingHaluk.ShowHalukModel(wall, results, this);
+        btnB.Click += (_, _) => ShowBilanco();
         // The add order of these right-docked buttons sets their left-to-right order.
         bar.Controls.Add(btn);
         bar.Controls.Add(btnDetay);

@@ -309,7 +309,7 @@ public sealed partial class RetainingWorkspaceControl : UserControl
         // both are applied again on Shown.
         form.Shown += (_, _) =>
         {
-            SplitterMesafesiAyarla(dikeyBolme, 300, 360, (int)(dikeyBolme.Width * 0.42));
+            BolucuyuAyarla(dikeyBolme, 300, 360, (int)(dikeyBolme.Width * 0.42));
             if (katmanTablo.Rows.Count > 0)
             {
                 int h = katmanTablo.Rows[0].Height;

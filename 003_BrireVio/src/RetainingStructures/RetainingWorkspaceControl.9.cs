@@ -342,7 +342,7 @@ public sealed partial class RetainingWorkspaceControl : UserControl
             // Each alternative's façade status is set from its governing result, with bearing,
             // sliding and overturning all required to pass.
             _cephe.DurumYaz(wall.Id, result.BearingOk && result.SlidingOk && result.OverturningOk(gammaR)
-                ? RetainingCepheDurum.Uygun : RetainingCepheDurum.Uygunsuz);
+                ? RetainingCepheDurum.Saglandi : RetainingCepheDurum.Kaldi);
         }
         // The list is refreshed once, after the loop, so it shows every status written above.
         RefreshAlternativeList();

@@ -9,14 +9,14 @@ namespace Iksa
 internal static class RequirementReference
 {
     internal const string AxialCompressionLimitExceeded = "";
-    internal const string AxialLimitPoint = "";
-    internal const string BalancedPoint = "";
+    internal const string AxialLimitPoint = nameof(AxialLimitPoint);
+    internal const string BalancedPoint = nameof(BalancedPoint);
     internal const string BalancedPointLabel = "";
     internal const string Code = "";
     internal const string ConfinementThresholdNotExceeded = "";
     internal const string ConfinementVolumeNotSatisfied = "";
     internal const string ConsiderSectionOrReinforcementOptimization = "";
-    internal const string DesignAxialPoint = "";
+    internal const string DesignAxialPoint = nameof(DesignAxialPoint);
     internal const string ElasticPerfectlyPlasticSteelModel = "";
     internal const string Failed = "";
     internal const string FailedBelowThreshold = "";
@@ -47,9 +47,9 @@ internal static class RequirementReference
     internal const string ParabolaRectangleConcreteModel = "";
     internal const string PlacementRadialClearanceInsufficient = "";
     internal const string PmCapacityExceeded = "";
-    internal const string PureCompressionPoint = "";
-    internal const string PureFlexurePoint = "";
-    internal const string PureTensionPoint = "";
+    internal const string PureCompressionPoint = nameof(PureCompressionPoint);
+    internal const string PureFlexurePoint = nameof(PureFlexurePoint);
+    internal const string PureTensionPoint = nameof(PureTensionPoint);
     internal const string ReduceAxialOrSteelRatio = "";
     internal const string ReduceSteelRatioOrIncreaseSection = "";
     internal const string ReduceStirrupSpacingForConfinement = "";

@@ -12,21 +12,21 @@ public sealed partial class ReportBuilder
     {
         // Only enabled anchors with a tendon definition count. If none qualify, the section gets
         // neither the waler sizing nor the anchor head checks.
-        var anchors = section.Anchors.Where(a => a.Enabled
-            && !string.IsNullOrWhiteSpace(a.TendonDefinition)).ToArray();
+        var anchors = section.Anchors.Where(a => a.StrandCount > 0
+            && !string.IsNullOrWhiteSpace(a.StrandDiameter)).ToArray();
         if (anchors.Length == 0) return;
 
         // Kapak kirişi destek uyuşumu: maksimum yükü taşıyan ankrajın değerleri.
         var reactions = staged is null
             ? null
-            : DestekKuvvetleri.Hesapla(cgh, section, staged);
+            : DestekKuvvetleri.Hesapla(this.project, section, staged);
         // When staged results are given, their reactions and stage override the force and stage
         // stored on each anchor. The waler is sized for the anchor with the largest force. On a
         // tie, the anchor listed first wins, because OrderByDescending keeps the original order.
         // First() cannot throw because the list is known to be non-empty.
         var critical = anchors
-            .Select(a => (Anchor: a, Force: reactions?.Anchor(a.Number) ?? a.Results.MaximumForce,
-                          Stage: reactions?.AnchorStage(a.Number) ?? a.Results.Stage ?? "-"))
+            .Select(a => (Anchor: a, Force: AnchorForce(reactions, a.Number) ?? a.PrestressForce,
+                          Stage: AnchorStage(reactions, a.Number) ?? "-"))
             .OrderByDescending(t => t.Force).First();
         var anchor = critical.Anchor;
         var b = anchor.BeamWidth;
@@ -44,7 +44,7 @@ public sealed partial class ReportBuilder
         var longitudinalArea = (rein.WalerTopCount + rein.WalerBottomCount) * areaPerBar;
         // Design yield strength applies a material factor of 1.15. For example, 420 / 1.15 ≈
         // 365.2.
-        var fyd = cgh.Materials.RebarFyk / 1.15;
+        var fyd = this.project.Materials.RebarFyk / 1.15;
         // Capacity uses a lever arm of 0.9·d, times fyd, times the combined top and bottom steel
         // area. Side bars are listed in the table but are not counted here.
         var walerCapacity = 0.9 * d * fyd * longitudinalArea;
@@ -83,7 +83,7 @@ public sealed partial class ReportBuilder
 
         // The head check runs on its own, separately from the critical-anchor choice above. When
         // it is unavailable, only the waler part of the report is written.
-        var check = AnchorHeadCheckEngine.Calculate(cgh, section, staged);
+        var check = AnchorHeadCheckEngine.Calculate(this.project, section, staged);
         if (!check.Available) return;
 
         addColonHeading(Dil.C(Rap.Yg, sectionNo));
@@ -94,9 +94,9 @@ public sealed partial class ReportBuilder
         reportFormula(Rap.Pf);
         table(
             row(Rap.Y, Rap.Yj, Rap.Yh, Rap.Yv, Rap.Yc, Rap.Yz, Rap.Cd),
-            check.Rows.Select(r => row(r.AnchorNumber.ToString(CultureInfo.CurrentCulture), r.Zone,
-                                       r.StripWidthM, r.StripForceKn, r.MomentKnm,
-                                       r.CapacityKnm, Rap.Ik(r.Accepted))),
+            check.Rows.Select(r => row(r.AnchorNumber.ToString(CultureInfo.CurrentCulture), r.CantileverMm.ToString(Rap.ValueFormat),
+                                       r.LoadKn.ToString(Rap.ValueFormat), r.PlateMomentKnmPerM.ToString(Rap.ValueFormat), r.RequiredThicknessMm.ToString(Rap.ValueFormat),
+                                       r.ProvidedThicknessMm.ToString(Rap.ValueFormat), Rap.Ik(r.PlateSatisfied))),
             Rap.Al
         );
 
@@ -106,9 +106,9 @@ public sealed partial class ReportBuilder
         table(
             row(Rap.Y, Rap.M, Rap.Mh, Rap.Ma, Rap.Mm, Rap.Cd),
             check.Rows.Select(r => row(r.AnchorNumber.ToString(CultureInfo.CurrentCulture),
-                                       r.BearingPressureKnPerM2Text, r.UnitCapacityText,
-                                       r.ActiveHeightText, r.CapacityKnPerMeter,
-                                       Rap.Ik(r.Accepted))),
+                                       r.BearingStressKpa.ToString(Rap.ValueFormat), r.AllowableBearingKpa.ToString(Rap.ValueFormat),
+                                       r.SpreadFactor.ToString(Rap.RatioFormat), r.PlateAreaM2.ToString(Rap.RatioFormat),
+                                       Rap.Ik(r.BearingSatisfied))),
             Rap.Al
         );
 
@@ -117,22 +117,22 @@ public sealed partial class ReportBuilder
         reportFormula(Rap.Sf);
         table(
             row(Rap.Y, Rap.Km, Rap.Kh, Rap.Ka, Rap.Kc, Rap.Cd),
-            check.Rows.Select(r => row(r.AnchorNumber.ToString(CultureInfo.CurrentCulture), r.Location,
-                                       r.ShearKn, r.CapacityKn,
-                                       r.DesignStrengthText,
-                                       Rap.Ik(r.Accepted))),
+            check.Rows.Select(r => row(r.AnchorNumber.ToString(CultureInfo.CurrentCulture), r.CriticalPerimeterM.ToString(Rap.LengthFormat),
+                                       r.PunchingStressKpa.ToString(Rap.ValueFormat), r.AllowablePunchingKpa.ToString(Rap.ValueFormat),
+                                       r.EffectiveDepthM.ToString(Rap.LengthFormat),
+                                       Rap.Ik(r.PunchingSatisfied))),
             Rap.Al
         );
 
         // Rows that fail any of the three checks are collected into one warning that lists their
         // anchor numbers.
-        var failed = check.Rows.Where(r => !r.Accepted).ToList();
+        var failed = check.Rows.Where(r => !r.AllSatisfied).ToList();
         if (failed.Count > 0)
             warning(Rap.Ya,
                     string.Join(Rap.Hy, failed.Select(r => r.AnchorNumber.ToString(CultureInfo.CurrentCulture)))
                     + Rap.Xa);
         // A separate warning names anchors whose shear result depends on the punching moment.
-        var punching = check.Rows.Where(r => r.ShearDependsOnPunchingMoment).ToList();
+        var punching = check.Rows.Where(r => !r.PunchingSatisfied).ToList();
         if (punching.Count > 0)
             warning(Rap.Kz,
                     string.Join(Rap.Hy, punching.Select(r => r.AnchorNumber.ToString(CultureInfo.CurrentCulture)))
@@ -143,20 +143,20 @@ public sealed partial class ReportBuilder
 
     private void outputs()
     {
-        // Numbering continues from cgn. The counter is incremented before use, so the first
-        // section is numbered cgn + 1.
-        cgu = cgn;
+        // Numbering continues from this._sectionIdx. The counter is incremented before use, so the first
+        // section is numbered this._sectionIdx + 1.
+        cgu = this._sectionIdx;
 
-        foreach (var ps in cgh.Sections)
+        foreach (var ps in this.project.Sections)
         {
             cgu++;
             var index = cgu;
-            cgv = cgk.IncludeStageResults ? 6 : 5;
+            cgv = this.opts.IncludeStageResults ? 6 : 5;
             cgw = cgv + 1;
-            cgx = cgw + (cgk.IncludeChecks ? 1 : 0);
+            cgx = cgw + (this.opts.IncludeChecks ? 1 : 0);
             // The outcome is matched by reference, so a section with no outcome object is reported
             // as failed.
-            var outcome = cgi.FirstOrDefault(o => ReferenceEquals(o.Section, ps));
+            var outcome = this.outcomes.FirstOrDefault(o => ReferenceEquals(o.Section, ps));
 
             rule(ReportBlock.Break());
             heading($"{index}. {ps.Name.ToUpperInvariant()}");
@@ -176,12 +176,12 @@ public sealed partial class ReportBuilder
             }
 
             solution(index, ps, outcome.Result);
-            if (cgk.IncludeStageResults)
+            if (this.opts.IncludeStageResults)
                 stageResults(index, ps, outcome.Result);
             envelope(index, ps, outcome.Result);
-            if (cgk.IncludeChecks)
+            if (this.opts.IncludeChecks)
                 checks(index, ps, outcome.Result);
-            if (cgk.IncludeStability)
+            if (this.opts.IncludeStability)
                 stability(index, ps);
             supportSystem(index, ps);
         }
@@ -248,7 +248,7 @@ public sealed partial class ReportBuilder
 
         table(row(Rap.p, Rap.Q), rows, Rap.Al);
 
-        var data = WallSectionCalculator.Calculate(cgh, section);
+        var data = WallSectionCalculator.Calculate(this.project, section);
 
         addColonHeading(Dil.C(Rap.Yl, sectionNo));
         table(row(Rap.Tg, Rap.Q, Rap.P), new[]
@@ -273,8 +273,8 @@ public sealed partial class ReportBuilder
                 ? Rap.Id : Rap.X),
         }, Rap.Al);
 
-        reportImage(ReportImageBuilder.SectionDrawing(cgh, section, false));
-        reportImage(ReportImageBuilder.PerspectiveDrawing(cgh, section));
+        reportImage(ReportImageBuilder.SectionDrawing(this.project, section, false));
+        reportImage(ReportImageBuilder.PerspectiveDrawing(this.project, section));
         rule(sectionNo, section);
     }
 }

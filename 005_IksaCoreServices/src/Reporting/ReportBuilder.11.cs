@@ -99,7 +99,7 @@ public sealed partial class ReportBuilder
         if (ankrajlar.Count == 0) return;
 
         C(Dil.C(Metin.cB, ayarlar.AnkrajHalatEGpaGecerli, ayarlar.AnkrajSerbetEGpaGecerli,
-            ayarlar.AnkrajSerbetBirimAgirlikGecerli, cgh.Materials.RebarE));
+            ayarlar.AnkrajSerbetBirimAgirlikGecerli, this.project.Materials.RebarE));
         // The formula text is built from the first anchor only, so it describes the settings
         // rather than each row.
         var aciklama = AnkrajRijitligi.YayHesapla(ankrajlar[0], ayarlar);
@@ -145,7 +145,7 @@ public sealed partial class ReportBuilder
             sec.SizmaSu!.Kullan);
         if (blokyon.Count == 0) return;
         // The seepage heading number moves up by one when stability is included.
-        var numara = cgx + (cgk.IncludeStability ? 1 : 0);
+        var numara = cgx + (this.opts.IncludeStability ? 1 : 0);
         A(new ReportBlock
         {
             Kind = BlockKind.Heading2,
@@ -193,7 +193,7 @@ public sealed partial class ReportBuilder
                     var boyut = OlcuPng(kazik.Png);
                     var gorsel = new ReportImage
                     {
-                        Key = $"sizma-{bolumNo}-{altyn}-{cgm.Count}",
+                        Key = $"sizma-{bolumNo}-{altyn}-{this.blocks.Count}",
                         Caption = kazik.Metin,
                         Png = kazik.Png,
                         Width = boyut.Genislik,
@@ -216,9 +216,9 @@ public sealed partial class ReportBuilder
     }
     private void JeoteknikBolumu()
     {
-        var dosyacık = cgh.Dossier;
-        cgn++;
-        var bolum = cgn;
+        var dosyacık = this.project.Dossier;
+        this._sectionIdx++;
+        var bolum = this._sectionIdx;
         a(Dil.C(Metin.Oq, bolum));
         B(Dil.C(Metin.im, bolum));
         var jeoteknik = A(new[] { Metin.QT, Metin.mQ });
@@ -232,7 +232,7 @@ public sealed partial class ReportBuilder
         };
         A(jeoteknik, jtsatirlar, Metin.al);
 
-        var enDerinSu = cgh.Sections.Count > 0 ? cgh.Sections.Max(s => s.ExcavationDepth) : 0d;
+        var enDerinSu = this.project.Sections.Count > 0 ? this.project.Sections.Max(s => s.ExcavationDepth) : 0d;
         // A borehole depth of 0 is taken as unknown, so the warning only fires when a known depth
         // is shallower than the deepest excavation.
         if (dosyacık.MaximumBoreholeDepth > 0 && dosyacık.MaximumBoreholeDepth < enDerinSu)
@@ -241,7 +241,7 @@ public sealed partial class ReportBuilder
             B(Metin.Oo, Metin.xg + EngineeringLibrary.SoilLibraryFallbackReason + Metin.Wb);
 
         B(Dil.C(Metin.Hu, bolum));
-        var bolumKatmanlari = cgh.Sections
+        var bolumKatmanlari = this.project.Sections
             .Select(s => (Bolum: s, Katmanlar: s.LayersOverride ?? EngineeringLibrary.ResolveLayers(s.SoilTypeName)))
             .ToList();
         var tüm = bolumKatmanlari.Count > 0 && bolumKatmanlari.All(t => t.Katmanlar.Count > 0);
@@ -266,7 +266,7 @@ public sealed partial class ReportBuilder
         }
 
         B(Dil.C(Metin.iQ, bolum));
-        var parçalar = cgh.Sections.Where(s => s.IsReportedSection).ToList();
+        var parçalar = this.project.Sections.Where(s => s.IsReportedSection).ToList();
         // With no reported sections the chapter ends here, and the closing paragraphs below are
         // not written.
         if (parçalar.Count == 0)

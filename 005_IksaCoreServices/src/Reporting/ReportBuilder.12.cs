@@ -16,13 +16,13 @@ public sealed partial class ReportBuilder
     /// </summary>
     private void TasarimGirdileri()
     {
-        var analiz = _project.AnalysisOptions;
+        var analiz = this.project.AnalysisOptions;
         // Settings are loaded once here and used both for the anchor material rows and for the two
         // anchor safety-factor inputs further down.
         var ankrajSettings = GlobalSettings.Load();
         // The counter is advanced once per chapter. Taking it again for a subheading would move
         // the later chapters on by one.
-        int bolumNo = ++_bolumSayaci;
+        int bolumNo = ++this._sectionIdx;
         AddHeading(Dil.C(aya.bcb.zD(), bolumNo));
         AddParagraph(OrtakYonetmelik.RaporSatiri(analiz));
         AddSubHeading(Dil.C(aya.bcb.zd(), bolumNo));
@@ -31,20 +31,20 @@ public sealed partial class ReportBuilder
         // only be appended after them.
         var malzemeler = new List<IReadOnlyList<string>>
         {
-            Satir(aya.bcb.zE(), _project.Materials.ConcreteGrade,
-                $"{aya.bcb.ze()}{_project.Materials.ConcreteFck.ToString(aya.bcb.CD())}{aya.bcb.fo()}",
-                $"{_project.Materials.ConcreteE.ToString(aya.bcb.CD())}{aya.bcb.fo()}"),
-            Satir(aya.bcb.zF(), _project.Materials.RebarGrade,
-                $"{aya.bcb.zf()}{_project.Materials.RebarFyk.ToString(aya.bcb.CD())}{aya.bcb.fo()}",
-                $"{_project.Materials.RebarE.ToString(aya.bcb.CD())}{aya.bcb.fo()}"),
-            Satir(aya.bcb.zG(), _project.Materials.SteelGrade,
-                $"{aya.bcb.zg()}{_project.Materials.SteelFy.ToString(aya.bcb.CD())}{aya.bcb.fo()}",
-                $"{_project.Materials.SteelE.ToString(aya.bcb.CD())}{aya.bcb.fo()}")
+            Satir(aya.bcb.zE(), this.project.Materials.ConcreteGrade,
+                $"{aya.bcb.ze()}{this.project.Materials.ConcreteFck.ToString(aya.bcb.CD())}{aya.bcb.fo()}",
+                $"{this.project.Materials.ConcreteE.ToString(aya.bcb.CD())}{aya.bcb.fo()}"),
+            Satir(aya.bcb.zF(), this.project.Materials.RebarGrade,
+                $"{aya.bcb.zf()}{this.project.Materials.RebarFyk.ToString(aya.bcb.CD())}{aya.bcb.fo()}",
+                $"{this.project.Materials.RebarE.ToString(aya.bcb.CD())}{aya.bcb.fo()}"),
+            Satir(aya.bcb.zG(), this.project.Materials.SteelGrade,
+                $"{aya.bcb.zg()}{this.project.Materials.SteelFy.ToString(aya.bcb.CD())}{aya.bcb.fo()}",
+                $"{this.project.Materials.SteelE.ToString(aya.bcb.CD())}{aya.bcb.fo()}")
         };
 
         // The tendon and grout rows appear only when at least one section uses an anchor or a
         // micropile soil nail. A project with no sections gets neither row.
-        bool ankrajVar = _project.Sections.Any(b =>
+        bool ankrajVar = this.project.Sections.Any(b =>
             b.Materials.PileType == PileType.Ankraj
             || b.Materials.PileType == PileType.ZeminCivisiMikropil);
         if (ankrajVar)
@@ -97,16 +97,16 @@ public sealed partial class ReportBuilder
                 new[]
                 {
                     Satir(aya.bcb.zv(), aya.bcb.Ve()),
-                    Satir(aya.bcb.zW(), SeismicDesignFactors.EffectiveSds(_project).ToString(aya.bcb.at())),
+                    Satir(aya.bcb.zW(), SeismicDesignFactors.EffectiveSds(this.project).ToString(aya.bcb.at())),
                     Satir(aya.bcb.zw(),
                         analiz.AutoCalculateKhKv
                         ? string.Join(aya.bcb.ak(),
-                            _project.Sections.Select(b => $"{aya.bcb.QH()}{SeismicDesignFactors.Kh(_project, b):0.###}"))
+                            this.project.Sections.Select(b => $"{aya.bcb.QH()}{SeismicDesignFactors.Kh(this.project, b):0.###}"))
                         : analiz.Kh.ToString(aya.bcb.at())),
                     Satir(aya.bcb.zX(),
                         analiz.AutoCalculateKhKv
                         ? string.Join(aya.bcb.ak(),
-                            _project.Sections.Select(b => $"{aya.bcb.QH()}{SeismicDesignFactors.Kv(_project, b):0.###}"))
+                            this.project.Sections.Select(b => $"{aya.bcb.QH()}{SeismicDesignFactors.Kv(this.project, b):0.###}"))
                         : analiz.Kv.ToString(aya.bcb.at())),
                     Satir(aya.bcb.zx(), analiz.AutoCalculateKhKv
                         ? aya.bcb.zy() : aya.bcb.zY())
@@ -122,7 +122,7 @@ public sealed partial class ReportBuilder
         var bunyanInput = AnkrajGirdisi.Ayarlardan(ankrajSettings, cekmeRaporu: true);
         // Passed to GuvenlikSayisiMetni together with both safety factors, so the safety-factor
         // cells depend on whether any section uses this pile type.
-        bool hiyerekVar = _project.Sections.Any(
+        bool hiyerekVar = this.project.Sections.Any(
             b => b.Materials.PileType == PileType.ZeminCivisiMuadiliHiyerek);
 
         AddPropertyTable(
@@ -403,7 +403,7 @@ public sealed partial class ReportBuilder
     {
         // If several sections share the number, only the first one is used. With no match, the
         // line is never reported as near, whatever its distance.
-        ShoringSection? kesit = _project.Sections.FirstOrDefault(b => b.Number == hat.SectionNumber);
+        ShoringSection? kesit = this.project.Sections.FirstOrDefault(b => b.Number == hat.SectionNumber);
         return kesit != null && hat.DistanceToExcavation < 0.5 * kesit.Excavation.Height;
     }
 }

@@ -9,8 +9,8 @@ public sealed partial class ReportBuilder
 {
     private IReadOnlyList<string> BossluklariOlustur(ShoringSection section)
     {
-        var (fronTable, ev2) = IzlemeDuzeni.AgbGenisligi(cgh, section);
-        var noktalar = IzlemeDuzeni.YuzeyNoktalari(cgh, section);
+        var (fronTable, ev2) = IzlemeDuzeni.AgbGenisligi(this.project, section);
+        var noktalar = IzlemeDuzeni.YuzeyNoktalari(this.project, section);
         return Satir(new[]
         {
             section.Name,
@@ -39,8 +39,8 @@ public sealed partial class ReportBuilder
         AnalysisResult? analysis = null;
         try
         {
-            MaterialModel material = ConcreteDesignAdapter.BuildMaterial(cgh);
-            SectionModel section = ConcreteDesignAdapter.BuildCircularSection(cgh, ctx.Kesit, ctx.Ayarlar.PileCoverCm,
+            MaterialModel material = ConcreteDesignAdapter.BuildMaterial(this.project);
+            SectionModel section = ConcreteDesignAdapter.BuildCircularSection(this.project, ctx.Kesit, ctx.Ayarlar.PileCoverCm,
                 ctx.Ayarlar.PileBarDiameterMm, ctx.Ayarlar.PileBarCount, ctx.Ayarlar.PileStirrupDiameterMm, helixContactAreaPerLegM2,
                 ctx.Ayarlar.PileStirrupLegCount, isGradeBeam);
             analysis = new SectionAnalysisEngine().Analyze(section, material,

@@ -36,15 +36,13 @@ public sealed partial class ReportBuilder
         ReportOptions? options = null,
         Func<ShoringSection, IksaNewmarkSonucu>? newmark = null)
     {
-        cgh = project;
-        cgi = outcomes;
-        // When no stability function is passed, a default delegate is built once, kept in a static
-        // field and reused by later builders.
-        cgj = stability ?? ReportBuilder.azj.cib ?? (ReportBuilder.azj.cib = new Func<ShoringSection, Renvefen.Core.Integration.ShoringStabilityResult>(ReportBuilder.azj.cha.A));
-        cgk = options ?? new ReportOptions();
-        // The Newmark function follows the same rule: it is created once when omitted and reused
-        // afterwards.
-        cgl = newmark ?? ReportBuilder.azj.cic ?? (ReportBuilder.azj.cic = new Func<ShoringSection, IksaNewmarkSonucu>(ReportBuilder.azj.cha.a));
+        this.project = project;
+        this.outcomes = outcomes;
+        // Without a stability function every section reads as having no stability result.
+        this.stabilityResolver = stability ?? (_ => null!);
+        this.opts = options ?? new ReportOptions();
+        // The Newmark function follows the same rule.
+        this.newmarkResolver = newmark ?? (_ => null!);
     }
 
     /// <summary>
@@ -53,14 +51,14 @@ public sealed partial class ReportBuilder
     /// </summary>
     private void AddOverallStabilitySection(int sectionNumber, ShoringSection section)
     {
-        cgg = 0;
+        this._calcCounterInSection = 0;
         // The heading combines the section number with the stability chapter number, which
         // defaults to 8.
         AddHeading2(Dil.C(aya.bcb.Pk(), sectionNumber, stabilityChapterNumber));
         A(SemaKimlik.ToptanGocme);
         // A null result ends the chapter after a single paragraph, so none of the tables or the
         // figure are written.
-        var result = cgj(section);
+        var result = this.stabilityResolver(section);
         if (result == null)
         {
             AddParagraph(aya.bcb.PL());
@@ -135,7 +133,7 @@ public sealed partial class ReportBuilder
             AddNote(aya.bcb.Pq(), Renvefen.Core.ModelSiniri.Uyari + aya.bcb.hX() + result.ModelBoundaryPlace + aya.bcb.HZ());
         }
 
-        foreach (var diagnostic in result.Diagnostics.Where(ReportBuilder.azj.chp ?? (ReportBuilder.azj.chp = new Func<string, bool>(ReportBuilder.azj.cha.A))))
+        foreach (var diagnostic in result.Diagnostics.Where((d => !string.IsNullOrWhiteSpace(d))))
         {
             AddNote(aya.bcb.PR(), diagnostic);
         }
@@ -181,8 +179,8 @@ public sealed partial class ReportBuilder
                 aya.bcb.pA(),
                 aya.bcb.pa(),
                 aya.bcb.pB()
-            }), result.MethodResults.Select(ReportBuilder.azj.chq ?? (ReportBuilder.azj.chq = new Func<MethodResult, IReadOnlyList<string>>(ReportBuilder.azj.cha.A))).ToArray(), aya.bcb.al());
-            var factors = result.MethodResults.Where(ReportBuilder.azj.chr ?? (ReportBuilder.azj.chr = new Func<MethodResult, bool>(ReportBuilder.azj.cha.a))).Select(ReportBuilder.azj.chs ?? (ReportBuilder.azj.chs = new Func<MethodResult, double>(ReportBuilder.azj.cha.B))).ToList();
+            }), result.MethodResults.Select((m => (IReadOnlyList<string>)new[] { m.Method, m.Equilibrium, m.FactorOfSafety.ToString("0.000"), m.Converged ? "+" : "-" })).ToArray(), aya.bcb.al());
+            var factors = result.MethodResults.Where((m => m.Converged && m.Applicable)).Select((m => m.FactorOfSafety)).ToList();
             // A spread needs at least two factors, so a single method gives no comparison.
             if (factors.Count > 1)
             {
@@ -200,7 +198,7 @@ public sealed partial class ReportBuilder
 
         if (result.CriticalSurface.Count > 0)
         {
-            var minY = result.CriticalSurface.Min(ReportBuilder.azj.cht ?? (ReportBuilder.azj.cht = new Func<(double, double), double>(ReportBuilder.azj.cha.A)));
+            var minY = result.CriticalSurface.Min((p => p.Item2));
             // Toe level is the negated greater of excavation height plus 0.5 and wall height. For
             // example, an 8 m excavation with a 10 m wall gives -10, and a 10 m excavation with a
             // 9 m wall gives -10.5.
@@ -232,12 +230,12 @@ public sealed partial class ReportBuilder
             AddNote(aya.bcb.pi(), methodMatches ? Dil.C(aya.bcb.pj(), generatorName) : Dil.C(aya.bcb.pJ(), generatorName));
         }
 
-        if (section.Surcharges.Any(ReportBuilder.azj.chu ?? (ReportBuilder.azj.chu = new Func<SurchargeModel, bool>(ReportBuilder.azj.cha.A))))
+        if (section.Surcharges.Any((s => s.Active && s.IsBuilding)))
         {
             AddNote(aya.bcb.pK(), Dil.C(aya.bcb.pk()));
         }
 
-        var embedment = EmbedmentCheckEngine.Calculate(cgh, section);
+        var embedment = EmbedmentCheckEngine.Calculate(this.project, section);
         // The warning needs a usable embedment factor above zero and an overall factor more than
         // 1.8 times it. For example, 2.0 against 1.0 triggers it, and 1.7 against 1.0 does not.
         if (embedment.Available && embedment.FactorOfSafety > 1e-9 && result.FactorOfSafety > 1.8 * embedment.FactorOfSafety)
@@ -246,7 +244,7 @@ public sealed partial class ReportBuilder
         }
 
         a(sectionNumber, aya.bcb.pM());
-        AddBlock(SlipSurfaceRenderer.Render(result, section.Excavation.Height, section.Wall.Height, Dil.C(aya.bcb.pm(), section.Name) + aya.bcb.pN() + result.FactorOfSafety.ToString(aya.bcb.mW()) + aya.bcb.Hy() + result.Generator + aya.bcb.HZ(), Dil.C(aya.bcb.pn(), section.Number), true));
+        AddFigure(SlipSurfaceRenderer.Render(result, section.Excavation.Height, section.Wall.Height, Dil.C(aya.bcb.pm(), section.Name) + aya.bcb.pN() + result.FactorOfSafety.ToString(aya.bcb.mW()) + aya.bcb.Hy() + result.Generator + aya.bcb.HZ(), Dil.C(aya.bcb.pn(), section.Number), true));
         var detailHeader = A(new[]
         {
             aya.bcb.mp(),
@@ -371,7 +369,7 @@ public sealed partial class ReportBuilder
                 aya.bcb.Qb(),
                 aya.bcb.mw(),
                 aya.bcb.mX()
-            }), result.AllCases.OrderBy(ReportBuilder.azj.chv ?? (ReportBuilder.azj.chv = new Func<KeyValuePair<string, double>, double>(ReportBuilder.azj.cha.A))).Select(ReportBuilder.azj.chw ?? (ReportBuilder.azj.chw = new Func<KeyValuePair<string, double>, IReadOnlyList<string>>(ReportBuilder.azj.cha.a))).ToArray(), aya.bcb.al());
+            }), result.AllCases.OrderBy((kv => kv.Value)).Select((kv => (IReadOnlyList<string>)new[] { kv.Key, kv.Value.ToString("0.000"), kv.Value < 1.0 ? "-" : "+", string.Empty })).ToArray(), aya.bcb.al());
         }
 
         a(sectionNumber, section);
@@ -382,9 +380,9 @@ public sealed partial class ReportBuilder
             AddParagraph(aya.bcb.Qc());
             AddFormula(aya.bcb.QD());
             AddParagraph(aya.bcb.Qd());
-            var sumFirst = result.Slices.Sum(ReportBuilder.azj.chx ?? (ReportBuilder.azj.chx = new Func<SliceGeometry, double>(ReportBuilder.azj.cha.A)));
-            var sumSecond = result.Slices.Sum(ReportBuilder.azj.chy ?? (ReportBuilder.azj.chy = new Func<SliceGeometry, double>(ReportBuilder.azj.cha.a)));
-            var sumThird = result.Slices.Sum(ReportBuilder.azj.chz ?? (ReportBuilder.azj.chz = new Func<SliceGeometry, double>(ReportBuilder.azj.cha.B)));
+            var sumFirst = result.Slices.Sum((s => s.Weight));
+            var sumSecond = result.Slices.Sum((s => s.DrivingForce));
+            var sumThird = result.Slices.Sum((s => s.ResistingForce));
             A(A(new[]
             {
                 aya.bcb.QE(),
@@ -397,7 +395,7 @@ public sealed partial class ReportBuilder
                 aya.bcb.Qh(),
                 aya.bcb.QI(),
                 aya.bcb.Qi()
-            }), result.Slices.Select(ReportBuilder.azj.cia ?? (ReportBuilder.azj.cia = new Func<SliceGeometry, IReadOnlyList<string>>(ReportBuilder.azj.cha.b))).ToArray(), aya.bcb.al());
+            }), result.Slices.Select((s => (IReadOnlyList<string>)new[] { s.Number.ToString(), (s.X2 - s.X1).ToString("0.00"), s.Weight.ToString("0.0"), (s.AlphaRad * 180.0 / Math.PI).ToString("0.0"), s.BaseLength.ToString("0.00"), s.Cohesion.ToString("0.0"), s.TanPhi.ToString("0.000"), s.PoreWaterPressure.ToString("0.0"), s.DrivingForce.ToString("0.0"), s.ResistingForce.ToString("0.0") })).ToArray(), aya.bcb.al());
             var summaryHeader = A(new[]
             {
                 aya.bcb.QJ(),

@@ -28,7 +28,7 @@ namespace Iksa.Core.Services.Reporting
         private void AddMechanismFigure(SemaKimlik o)
         {
             // When mechanism figures are turned off, nothing is looked up or drawn.
-            if (!cgk.IncludeMechanismFigures) return;
+            if (!this.opts.IncludeMechanismFigures) return;
             SemaTanim p = MekanizmaSemasi.Al(o);
             AddFigure(SemaPng.Uret(o));
             A(aya.bcb.QP(), Dil.C(p.Aciklama) + aya.bcb.Qp() + Dil.C(p.Kaynak) + aya.bcb.GQ());
@@ -41,31 +41,31 @@ namespace Iksa.Core.Services.Reporting
             // Build can run more than once, so the block list and section counter start fresh each
             // time. Otherwise blocks would pile up and numbering would carry on from the previous
             // run.
-            cgm.Clear();
-            cgn = 0;
-            ProjectDossier d = cgh.Dossier;
+            this.blocks.Clear();
+            this._sectionIdx = 0;
+            ProjectDossier d = this.project.Dossier;
 
             var content = new ReportContent
             {
                 Title = string.IsNullOrWhiteSpace(d.ProjectTitle) ? Dil.C(aya.bcb.QQ()) : d.ProjectTitle,
                 Subtitle = BuildSubtitle(),
             };
-            // WriteIdentitySection and WriteInventorySection take their numbers from cgn in call
+            // WriteIdentitySection and WriteInventorySection take their numbers from this._sectionIdx in call
             // order, so moving these calls renumbers them.
             L();
-            if (cgk.IncludeIdentity) WriteIdentitySection();
-            if (cgk.IncludeInventory) WriteInventorySection();
-            if (cgk.IncludeSoil) K();
-            if (cgk.IncludeAssumptions) k();
+            if (this.opts.IncludeIdentity) WriteIdentitySection();
+            if (this.opts.IncludeInventory) WriteInventorySection();
+            if (this.opts.IncludeSoil) K();
+            if (this.opts.IncludeAssumptions) k();
             j();
-            if (cgk.IncludeConcreteDesign) this.C();
-            if (cgk.IncludeTakeoff) c();
-            if (cgk.IncludeMonitoring) g();
-            if (cgk.IncludeAppendix) J();
+            if (this.opts.IncludeConcreteDesign) this.C();
+            if (this.opts.IncludeTakeoff) c();
+            if (this.opts.IncludeMonitoring) g();
+            if (this.opts.IncludeAppendix) J();
             G();
             // This needs both the report option and the dossier flag.
-            if (cgk.IncludeEk2A && cgh.Dossier.Ek2AIncluded) D();
-            content.Blocks.AddRange(this.cgm);
+            if (this.opts.IncludeEk2A && this.project.Dossier.Ek2AIncluded) D();
+            content.Blocks.AddRange(this.blocks);
             return content;
         }
 
@@ -76,7 +76,7 @@ namespace Iksa.Core.Services.Reporting
         private static string OrDash(string o, string p = "—") =>
             string.IsNullOrWhiteSpace(o) ? p : o;
 
-        private string BuildSubtitle() { ProjectDossier d = cgh.Dossier;
+        private string BuildSubtitle() { ProjectDossier d = this.project.Dossier;
             var bits = new List<string>();
             if (!string.IsNullOrWhiteSpace(d.Province)) bits.Add(d.Province);
             if (!string.IsNullOrWhiteSpace(d.District)) bits.Add(d.District);
@@ -87,8 +87,8 @@ namespace Iksa.Core.Services.Reporting
             return bits.Count > 0 ? string.Join(aya.bcb.X(), bits) : Dil.C(aya.bcb.Qr());
         }
 
-        private void WriteIdentitySection() { ProjectDossier d = cgh.Dossier;
-            int n = ++this.cgn;
+        private void WriteIdentitySection() { ProjectDossier d = this.project.Dossier;
+            int n = ++this._sectionIdx;
             a(Dil.C(aya.bcb.QS(), n));
             B(Dil.C(aya.bcb.Qs(), n));
             AddTable(Row(aya.bcb.QT(), aya.bcb.mQ()),
@@ -128,20 +128,20 @@ namespace Iksa.Core.Services.Reporting
             if (x.Photo.HasImage) { C(aya.bcb.qE()); }
 
             B(Dil.C(aya.bcb.qe(), n));
-            C(Dil.C(aya.bcb.qF(), cgh.Sections.Count));
+            C(Dil.C(aya.bcb.qF(), this.project.Sections.Count));
             AddTable(Row(aya.bcb.In(), aya.bcb.qf(), aya.bcb.qG(), aya.bcb.qg(), aya.bcb.qH(), aya.bcb.qh(), aya.bcb.qI()),
-              cgh.Sections.Select(s =>
+              this.project.Sections.Select(s =>
                   Row(Dil.C(s.Name), s.Guide.Method.ToDisplayString(), s.Guide.Surcharge.ToDisplayString(), s.Height.ToString("0.00", TrTemel.Kultur), s.Width.ToString("0.00", TrTemel.Kultur), $"{s.Spacing.ToString("0.00", TrTemel.Kultur)} / {s.Guide.RowSpacing.ToString("0.00", TrTemel.Kultur)}", DossierText.Verdict(s.Status))),
               aya.bcb.al());
-            double totalHeight = cgh.Sections.Sum(s => s.Height);
+            double totalHeight = this.project.Sections.Sum(s => s.Height);
             // Max throws on an empty sequence, hence the guard. Sum above already yields 0 when
             // there are no sections.
-            double maxWidth = cgh.Sections.Count > 0 ? cgh.Sections.Max(s => s.Width) : 0;
+            double maxWidth = this.project.Sections.Count > 0 ? this.project.Sections.Max(s => s.Width) : 0;
             C(Dil.C(aya.bcb.qi(), totalHeight, maxWidth));
         }
 
-        private void WriteInventorySection() { ProjectDossier d = cgh.Dossier;
-            int n = ++this.cgn;
+        private void WriteInventorySection() { ProjectDossier d = this.project.Dossier;
+            int n = ++this._sectionIdx;
             a(Dil.C(aya.bcb.qJ(), n));
             // Sub-numbers count only the tables actually written, so with no buildings the roads
             // become n.1.
@@ -158,7 +158,7 @@ namespace Iksa.Core.Services.Reporting
             {
                 B(Dil.C(aya.bcb.qL(), n, ++sub));
                 AddTable(Row(aya.bcb.ql(), aya.bcb.qM(), aya.bcb.qm(), aya.bcb.qN(), aya.bcb.qa(), aya.bcb.qn(), aya.bcb.qO(), aya.bcb.In(), aya.bcb.qo()),
-                    d.Buildings.Select(ab => a(ab)),
+                    d.Buildings.Select(ab => KomsuYapiSatiri(ab)),
                     aya.bcb.al());
                 foreach (NeighbouringBuilding building in d.Buildings)
                 {
@@ -180,8 +180,8 @@ namespace Iksa.Core.Services.Reporting
                         },
                         aya.bcb.al());
                     // Mitigation: the building's foundation against THIS section's own friction angle.
-                    ShoringSection matching = cgh.Sections.FirstOrDefault(s => s.NoktaNo == building.SectionNumber);
-                    // With no section whose NoktaNo matches, no mitigation remark is written. When
+                    ShoringSection matching = this.project.Sections.FirstOrDefault(s => s.Number == building.SectionNumber);
+                    // With no section whose number matches, no mitigation remark is written. When
                     // several match, the first one is used.
                     if (matching != null)
                     {
@@ -213,28 +213,28 @@ namespace Iksa.Core.Services.Reporting
             {
                 B(Dil.C(aya.bcb.qV(), n, ++sub));
                 AddTable(Row(aya.bcb.ql(), aya.bcb.qv(), aya.bcb.qW(), aya.bcb.Qf(), aya.bcb.qw(), aya.bcb.qX(), aya.bcb.qx(), aya.bcb.qY(), aya.bcb.qy(), aya.bcb.qZ(), aya.bcb.In(), aya.bcb.qo()),
-                    d.Roads.Select(r => A(r)),
+                    d.Roads.Select(r => KomsuYolSatiri(r)),
                     aya.bcb.al());
                 // Mitigation: a PASSING connection between a split carriageway and a side ditch.
                 List<NeighbouringRoad> passable = d.Roads.Where(r => r.Carriageway == CarriagewayType.Passing).ToList();
-                if (passable.Count > 0) this.A(aya.bcb.qz(), System.String.Join(aya.bcb.Hy(), passable.Select(r => $"{r.Name} ( {r.Distance:0.0} {aya.bcb.RE()} )")) + aya.bcb.RA());
+                if (passable.Count > 0) this.A(aya.bcb.qz(), System.String.Join(aya.bcb.Hy(), passable.Select(r => $"{r.Name} ( {r.DistanceToExcavation:0.0} {aya.bcb.RE()} )")) + aya.bcb.RA());
                 List<NeighbouringRoad> mid = d.Roads.Where(r => r.Carriageway == CarriagewayType.Middle && r.Sidewalk == SidewalkType.MiddleWithStaircase).ToList();
-                if (mid.Count > 0) this.A(aya.bcb.Ra(), System.String.Join(aya.bcb.Hy(), mid.Select(r => $"{r.Name} ( {r.Distance:0.0} {aya.bcb.RE()} )")) + aya.bcb.RB());
+                if (mid.Count > 0) this.A(aya.bcb.Ra(), System.String.Join(aya.bcb.Hy(), mid.Select(r => $"{r.Name} ( {r.DistanceToExcavation:0.0} {aya.bcb.RE()} )")) + aya.bcb.RB());
                 List<NeighbouringRoad> side = d.Roads.Where(r => r.Carriageway == CarriagewayType.Side && r.Sidewalk == SidewalkType.MiddleWithStaircase).ToList();
-                if (side.Count > 0) this.A(aya.bcb.Rb(), System.String.Join(aya.bcb.Hy(), side.Select(r => $"{r.Name} ( {r.Distance:0.0} {aya.bcb.RE()} )")) + aya.bcb.RC());
-                foreach (NeighbouringRoad r in d.Roads.Where(r => r.HasPhoto)) { this.QueuePhoto(r.Photo, Dil.C(aya.bcb.qu(), r.Name)); }
-                List<NeighbouringRoad> merdiven = d.Roads.Where(r => r.HasPhoto && r.Sidewalk == SidewalkType.MiddleWithStaircase).ToList();
+                if (side.Count > 0) this.A(aya.bcb.Rb(), System.String.Join(aya.bcb.Hy(), side.Select(r => $"{r.Name} ( {r.DistanceToExcavation:0.0} {aya.bcb.RE()} )")) + aya.bcb.RC());
+                foreach (NeighbouringRoad r in d.Roads.Where(r => r.Photo.HasImage)) { this.QueuePhoto(r.Photo, Dil.C(aya.bcb.qu(), r.Name)); }
+                List<NeighbouringRoad> merdiven = d.Roads.Where(r => r.Photo.HasImage && r.Sidewalk == SidewalkType.MiddleWithStaircase).ToList();
                 if (merdiven.Count > 0) this.A(aya.bcb.Rc(), System.String.Join(aya.bcb.Hy(), merdiven.Select(r => r.Name)) + aya.bcb.RD());
             }
             if (d.Utilities.Count > 0)
             {
                 B(Dil.C(aya.bcb.Rd(), n, ++sub));
                 AddTable(Row(aya.bcb.ql(), aya.bcb.qv(), aya.bcb.RE(), aya.bcb.ob(), aya.bcb.In(), aya.bcb.qo()),
-                    d.Utilities.Select(u => A(u)),
+                    d.Utilities.Select(u => AltyapiHattiSatiri(u)),
                     aya.bcb.al());
-                foreach (UtilityLine u in d.Utilities.Where(u => u.HasPhoto)) { this.QueuePhoto(u.Photo, Dil.C(aya.bcb.qu(), u.Name)); }
-                List<UtilityLine> under = d.Utilities.Where(u => a(u)).ToList();
-                if (under.Count > 0) AddWarning(aya.bcb.Re(), System.String.Join(aya.bcb.Hy(), under.Select(u => $"{u.Name} ( {u.Radius:0.0} {aya.bcb.RE()} )")) + aya.bcb.RF());
+                foreach (UtilityLine u in d.Utilities.Where(u => u.Photo.HasImage)) { this.QueuePhoto(u.Photo, Dil.C(aya.bcb.qu(), u.Name)); }
+                List<UtilityLine> under = d.Utilities.Where(u => AltyapiHattiYakinMi(u)).ToList();
+                if (under.Count > 0) AddWarning(aya.bcb.Re(), System.String.Join(aya.bcb.Hy(), under.Select(u => $"{u.Name} ( {u.DistanceToExcavation:0.0} {aya.bcb.RE()} )")) + aya.bcb.RF());
             }
         }
 
@@ -242,8 +242,8 @@ namespace Iksa.Core.Services.Reporting
         {
             // Each photo goes to one of two queues, depending on cgq, and leaves a text line
             // naming it where it was mentioned.
-            if (this.cgq) { this.cgp.Add((o, p)); this.C(Dil.C(aya.bcb.Rf(), p)); return; }
-            this.cgo.Add((o, p)); this.C(Dil.C(aya.bcb.RG(), p));
+            if (cgq) { this.extraPhotoEntries.Add((o, p)); this.C(Dil.C(aya.bcb.Rf(), p)); return; }
+            this.photoEntries.Add((o, p)); this.C(Dil.C(aya.bcb.RG(), p));
         }
 
         private void AppendPhotoFigures(System.Collections.Generic.IReadOnlyList<(Iksa.Core.Domain.SitePhoto Photo, string Label)> liste)
@@ -270,7 +270,7 @@ namespace Iksa.Core.Services.Reporting
         /// wins.
         /// </summary>
         private string SectionName(int o)
-            => cgh.Sections.FirstOrDefault(s => s.NoktaNo == o)?.Name ?? aya.bcb.t();
+            => this.project.Sections.FirstOrDefault(s => s.Number == o)?.Name ?? aya.bcb.t();
 
         /// <summary>
         /// Thickness-weighted friction angle over the top p metres of the section's soil, in layer
@@ -278,7 +278,7 @@ namespace Iksa.Core.Services.Reporting
         /// 31.7.
         /// </summary>
         private double AverageFrictionAngle(ShoringSection o, double p) { double sum = 0, thick = 0, cursor = 0;
-            foreach (SoilLayer l in cgh.SoilFor(o).OrderBy(l => l.Order))
+            foreach (SoilLayer l in this.project.SoilFor(o).OrderBy(l => l.Number))
             {
                 // A negative thickness counts as zero, so the cursor never moves upward.
                 double bottom = cursor + Math.Max(0, l.Thickness);

@@ -14,8 +14,8 @@ public sealed partial class ReportBuilder
     private void b()
     {
         // The 1e-12 floor treats a zero or rounding-level bar area as no reinforcement.
-        List<ShoringSection> bucklingSections = cgh.Sections
-            .Where(section => section.SupportLineCount >= 2 && section.Reinforcement.MainBarArea > 1e-12)
+        List<ShoringSection> bucklingSections = this.project.Sections
+            .Where(section => SupportLineCount(section) >= 2 && MainBarArea(section.Reinforcement) > 1e-12)
             .ToList();
         if (bucklingSections.Count == 0)
         {
@@ -44,8 +44,8 @@ public sealed partial class ReportBuilder
             // can differ between sections.
             double safetyFactor = settings.KaliciIle(settings.StrutBucklingSafetyFactor, section.Wall.PermanentShoring);
             // If no analysis outcome matches the section, a null result is passed to the engine.
-            SectionAnalysisOutcome outcome = cgi.FirstOrDefault(item => SectionAnalysisOutcome.SameSection(item.Section, section));
-            foreach (StrutBucklingRow row in StrutBucklingEngine.Calculate(cgh, section, safetyFactor, outcome?.Result).Rows)
+            SectionAnalysisOutcome outcome = this.outcomes.FirstOrDefault(item => ReferenceEquals(item.Section, section));
+            foreach (StrutBucklingRow row in StrutBucklingEngine.Calculate(this.project, section, safetyFactor, outcome?.Result).Rows)
             {
                 foreach (YukKombinasyonuSonucu combination in row.Combinations)
                 {
@@ -87,19 +87,19 @@ public sealed partial class ReportBuilder
         B(aya.bcb.Rp());
         C(Dil.C(aya.bcb.RQ(), forceFactor));
         c($"{aya.bcb.Rq()}{forceFactor.ToString(aya.bcb.K())}{aya.bcb.RR()}{forceFactor.ToString(aya.bcb.K())}{aya.bcb.Rr()}");
-        A(A(new string[5] { aya.bcb.In(), aya.bcb.RS(), aya.bcb.Rs(), aya.bcb.RT(), aya.bcb.Rt() }), cgh.Sections.Select((ShoringSection section) => new string[5]
+        A(A(new string[5] { aya.bcb.In(), aya.bcb.RS(), aya.bcb.Rs(), aya.bcb.RT(), aya.bcb.Rt() }), this.project.Sections.Select((ShoringSection section) => new string[5]
         {
             section.Name,
             $"{section.Wall.Height:N2}",
-            $"{section.Wall.Width:N2}",
-            $"{section.Wall.EmbedmentDepth:N2}",
-            $"{section.Wall.SelectedToeReactionCoeff:N2}"
+            $"{section.Wall.Thickness:N2}",
+            $"{section.Wall.Height - section.Excavation.Height:N2}",
+            aya.bcb.t()
         }), aya.bcb.al());
         // The buckling block sits between the section summary table and the per-section chapters.
         b();
         A(aya.bcb.RU(), aya.bcb.Ru());
         int sectionNumber = 1;
-        foreach (ShoringSection section in cgh.Sections)
+        foreach (ShoringSection section in this.project.Sections)
         {
             // Incremented before use, so the first section's chapter is numbered 2, the second 3,
             // and so on.
@@ -116,11 +116,11 @@ public sealed partial class ReportBuilder
     {
         A(ReportBlock.Break());
         B(Dil.C(aya.bcb.RV(), sectionNumber, section.Name));
-        SectionAnalysisOutcome outcome = cgi.FirstOrDefault((SectionAnalysisOutcome item) => SectionAnalysisOutcome.SameSection(item.Section, section));
+        SectionAnalysisOutcome outcome = this.outcomes.FirstOrDefault((SectionAnalysisOutcome item) => ReferenceEquals(item.Section, section));
         IReadOnlyList<EnvelopeNodeResult> envelope = outcome?.Result?.Envelope;
         // With no envelope, both extreme moments fall back to 0.0.
-        double maxNegativeMoment = ((envelope != null && envelope.Count > 0) ? envelope.Max((EnvelopeNodeResult n) => n.NegativeMoment) : 0.0);
-        double maxPositiveMoment = ((envelope != null && envelope.Count > 0) ? envelope.Max((EnvelopeNodeResult n) => n.PositiveMoment) : 0.0);
+        double maxNegativeMoment = ((envelope != null && envelope.Count > 0) ? envelope.Max((EnvelopeNodeResult n) => n.MaximumMoment) : 0.0);
+        double maxPositiveMoment = ((envelope != null && envelope.Count > 0) ? envelope.Max((EnvelopeNodeResult n) => n.MaximumShear) : 0.0);
         SectionReinforcement reinforcement = section.Reinforcement;
         C(Dil.C(aya.bcb.Rv(), DisplayText.WallType(section.WallType)) + Dil.C(reinforcement.ManuallyAdjusted ? aya.bcb.Rw() : aya.bcb.RW()));
         // Diaphragm and bored pile walls get the reinforcement overloads, and bored piles also get
@@ -138,8 +138,8 @@ public sealed partial class ReportBuilder
             break;
         }
 
-        A(sectionNumber, section, reinforcement);
-        A(sectionNumber, section, reinforcement, outcome?.Result);
+        AddTableCapitel(sectionNumber, section, reinforcement);
+        anchors(sectionNumber, section, reinforcement, outcome?.Result);
     }
 
     /// <summary>
@@ -157,7 +157,7 @@ public sealed partial class ReportBuilder
         double totalLength = 0.0;
         double totalPileLength = 0.0;
         int totalPileCount = 0;
-        foreach (ShoringSection section in cgh.Sections)
+        foreach (ShoringSection section in this.project.Sections)
         {
             totalLength += section.Length;
             WallType wallType = section.WallType;
@@ -165,7 +165,7 @@ public sealed partial class ReportBuilder
             // rows report area instead.
             if ((wallType == WallType.BoredPileWall || wallType == WallType.BerlinWall) && section.Wall.PileSpacing > 1E-06)
             {
-                int pileCount = KazikDizilimi.Adet(cgh, section);
+                int pileCount = KazikDizilimi.Adet(this.project, section);
                 // For example, 40 piles on a 12 m wall give 480 m of pile.
                 double pileLength = ((double)pileCount * section.Wall.Height);
                 totalPileCount += pileCount;
@@ -210,7 +210,7 @@ public sealed partial class ReportBuilder
         }), wallRows, aya.bcb.al());
         // Pile totals are appended only when at least one pile was counted.
         C(Dil.C(aya.bcb.ra(), totalLength) + ((totalPileCount > 0) ? Dil.C(aya.bcb.rB(), totalPileCount, totalPileLength) : string.Empty));
-        List<ShoringSection> pileSections = cgh.Sections.Where((ShoringSection section) => section.WallType == WallType.BoredPileWall).ToList();
+        List<ShoringSection> pileSections = this.project.Sections.Where((ShoringSection section) => section.WallType == WallType.BoredPileWall).ToList();
         if (pileSections.Count > 0)
         {
             B(Dil.C(aya.bcb.rb(), ++subsection));
@@ -222,7 +222,7 @@ public sealed partial class ReportBuilder
                 // and the total.
                 if (!(section.Wall.PileSpacing <= 1E-06))
                 {
-                    int pileCount = KazikDizilimi.Adet(cgh, section);
+                    int pileCount = KazikDizilimi.Adet(this.project, section);
                     // n·π·D²/4·H. For example, 10 piles, D = 0.8 m and H = 12 m give 10 × 0.5027 ×
                     // 12 ≈ 60.32 m³.
                     double pileVolume = (((double)pileCount * System.Math.PI * System.Math.Pow(section.Wall.PileDiameter, 2.0) / 4.0) * section.Wall.Height);
@@ -253,7 +253,7 @@ public sealed partial class ReportBuilder
             C(Dil.C(aya.bcb.re(), totalConcrete));
         }
 
-        List<ShoringSection> diaphragmSections = cgh.Sections.Where((ShoringSection section) => section.WallType == WallType.Diaphragm).ToList();
+        List<ShoringSection> diaphragmSections = this.project.Sections.Where((ShoringSection section) => section.WallType == WallType.Diaphragm).ToList();
         if (diaphragmSections.Count > 0)
         {
             B(Dil.C(aya.bcb.rF(), ++subsection));
@@ -268,7 +268,7 @@ public sealed partial class ReportBuilder
             }), diaphragmSections.Select(delegate (ShoringSection section)
             {
                 // All panel quantities derive from the section length and its Thickness.
-                double depthn = section.Thickness;
+                double depthn = section.Wall.Thickness;
                 return new string[6]
                 {
                     section.Name,
@@ -282,7 +282,7 @@ public sealed partial class ReportBuilder
         }
 
         // Only MultiAnchor sections with at least one anchor are listed.
-        List<ShoringSection> anchoredSections = cgh.Sections.Where((ShoringSection section) => section.WallType == WallType.MultiAnchor && section.Anchors.Count > 0).ToList();
+        List<ShoringSection> anchoredSections = this.project.Sections.Where((ShoringSection section) => section.WallType == WallType.MultiAnchor && section.Anchors.Count > 0).ToList();
         if (anchoredSections.Count > 0)
         {
             B(Dil.C(aya.bcb.rH(), ++subsection));
@@ -304,7 +304,7 @@ public sealed partial class ReportBuilder
                         continue;
                     }
 
-                    int anchorCount = AnkrajYerlesimi.Adet(cgh, section, anchor);
+                    int anchorCount = AnkrajYerlesimi.Adet(this.project, section, anchor);
                     // The 0.5 here must match the value quoted in the note written after the
                     // table.
                     double anchorLength = AnkrajYerlesimi.AnkrajBoyu(anchor, 0.5);
@@ -356,7 +356,7 @@ public sealed partial class ReportBuilder
                 {
                     if (anchor.Spacing > 1E-06)
                     {
-                        AnkrajYerlesimi.Cakisma? cakisma = AnkrajYerlesimi.KazikCakismasi(cgh, section, anchor);
+                        AnkrajYerlesimi.Cakisma? cakisma = AnkrajYerlesimi.KazikCakismasi(this.project, section, anchor);
                         if (cakisma.HasValue)
                         {
                             b(Dil.C(aya.bcb.rL()), section.Name + aya.bcb.Rg() + AnkrajYerlesimi.CakismaMesaji(section, anchor, cakisma.Value));
@@ -371,7 +371,7 @@ public sealed partial class ReportBuilder
             }
         }
 
-        List<ShoringSection> berlinSections = cgh.Sections.Where((ShoringSection section) => section.WallType == WallType.BerlinWall).ToList();
+        List<ShoringSection> berlinSections = this.project.Sections.Where((ShoringSection section) => section.WallType == WallType.BerlinWall).ToList();
         if (berlinSections.Count > 0)
         {
             B(Dil.C(aya.bcb.rM(), ++subsection));
@@ -386,7 +386,7 @@ public sealed partial class ReportBuilder
             {
                 section.Name,
                 $"{section.Length * section.Wall.Height:N3}" + aya.bcb.qd(),
-                $"{section.Wall.WeightPerMeter:N3}",
+                $"{SoldierWeightPerMeter(section):N3}",
                 Dil.C(aya.bcb.Nw(), section.Length),
                 Dil.C(aya.bcb.Nx(), section.Length * 2.0)
             }), aya.bcb.al());

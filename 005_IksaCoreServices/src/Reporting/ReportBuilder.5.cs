@@ -13,7 +13,7 @@ namespace Iksa.Core.Services.Reporting
         /// </summary>
         private void BuildDossier()
         {
-            var d = cgh.Dossier;
+            var d = this.project.Dossier;
             // Set before any block is added so every block below is produced while cgq is true.
             cgq = true;
             Add(ReportBlock.Break());
@@ -186,10 +186,10 @@ namespace Iksa.Core.Services.Reporting
 
             // The photo heading is emitted only when at least one photo exists, so there is never
             // an empty photo section.
-            if (cgp.Count > 0)
+            if (this.extraPhotoEntries.Count > 0)
             {
                 Heading(aya.bcb.sm());
-                PhotoFigures(cgp);
+                PhotoFigures(this.extraPhotoEntries);
             }
             
             cgq = false;
@@ -210,10 +210,10 @@ namespace Iksa.Core.Services.Reporting
 
         private void ShoringSystemTable()
         {
-            var d = cgh.Dossier;
+            var d = this.project.Dossier;
             // Sorting by section number fixes the column order; the header and every row below use
             // this same list, so cells line up.
-            var g = cgh.Sections
+            var g = this.project.Sections
                 .OrderBy(s => s.SectionNumber)
                 .ToList();
             // Must return here: Sum is harmless on an empty list, but Max below would throw.
@@ -270,7 +270,7 @@ namespace Iksa.Core.Services.Reporting
         /// </summary>
         private string Gap(double gap, int section)
         {
-            var sec = cgh.Sections.FirstOrDefault(s => s.SectionNumber == section);
+            var sec = this.project.Sections.FirstOrDefault(s => s.SectionNumber == section);
             if (sec is null) return Lvl(gap);
             var k = InfluenceDistance(sec);
             if (k <= 1e-9) return Lvl(gap);
@@ -292,7 +292,7 @@ namespace Iksa.Core.Services.Reporting
 
         private string PlotRef()
         {
-            var d = cgh.Dossier;
+            var d = this.project.Dossier;
             // Only non-blank parts are joined, so no empty labels appear. With none, a fixed text
             // replaces the address.
             var parts = new List<string>();
@@ -306,7 +306,7 @@ namespace Iksa.Core.Services.Reporting
 
         private string Inspector()
         {
-            var d = cgh.Dossier;
+            var d = this.project.Dossier;
             // PreparedBy is passed first, with DesignerName as its fallback argument; the title
             // follows the same order.
             var n = Stamp(d.PreparedBy, Stamp(d.DesignerName,aya.bcb.t()));
@@ -316,7 +316,7 @@ namespace Iksa.Core.Services.Reporting
 
         private string GeneralInfoPredetermined()
         {
-            var d = cgh.Dossier;
+            var d = this.project.Dossier;
             var firm = Stamp(d.CompanyName, Dil.C(aya.bcb.Tb()));
             var by   = Stamp(d.InspectionDate, Dil.C(aya.bcb.TC()));
             return Dil.C(aya.bcb.Tc(), Stamp(d.ProjectTitle, aya.bcb.TD()), by, firm);
@@ -324,10 +324,10 @@ namespace Iksa.Core.Services.Reporting
 
         private string GeneralInfoInserted()
         {
-            var d = cgh.Dossier;
+            var d = this.project.Dossier;
             // With no sections the depth is 0 rather than calling Max on an empty sequence, which
             // would throw.
-            var depth = cgh.Sections.Count > 0 ? cgh.Sections.Max(s => s.Excavation.Height) : 0;
+            var depth = this.project.Sections.Count > 0 ? this.project.Sections.Max(s => s.Excavation.Height) : 0;
             return Dil.C(aya.bcb.Td(),
                 Stamp(d.Block,aya.bcb.t()), Stamp(d.Parcel,aya.bcb.t()), Stamp(d.ProjectTitle, Dil.C(aya.bcb.TE())), depth, 2 * depth);
         }

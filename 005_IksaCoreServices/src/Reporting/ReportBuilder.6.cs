@@ -35,7 +35,7 @@ public sealed partial class ReportBuilder
         B(aya.bcb.TW());
         // Sections with zero monitoring points are collected here so they can be named after the
         // total.
-        var flaggedSections = _model.Sections.Where(s => IzlemeDuzeni.Adet(s) == 0).ToList();
+        var flaggedSections = this.project.Sections.Where(s => IzlemeDuzeni.Adet(s) == 0).ToList();
         D(aya.bcb.Tw());
         D(aya.bcb.TX());
         D(aya.bcb.Tx());
@@ -43,9 +43,9 @@ public sealed partial class ReportBuilder
         D(aya.bcb.Ty());
         b(aya.bcb.TZ());
         A(A(new[] { aya.bcb.In(), aya.bcb.Ry(), aya.bcb.NF(), aya.bcb.Tz(), aya.bcb.tA() }),
-            _model.Sections.Select(s => A(new[] { s.Name, s.Type, $"{s.Excavation.Height:F2}", IzlemeDuzeni.Adet(s).ToString(), aya.bcb.t() })),
+            this.project.Sections.Select(s => A(new[] { s.Name, DisplayText.WallType(s.WallType), $"{s.Excavation.Height:F2}", IzlemeDuzeni.Adet(s).ToString(), aya.bcb.t() })),
             aya.bcb.al());
-        int totalPoints = _model.Sections.Sum(s => IzlemeDuzeni.Adet(s));
+        int totalPoints = this.project.Sections.Sum(s => IzlemeDuzeni.Adet(s));
         C(Dil.C(aya.bcb.ta(), new object[] { totalPoints }));
         // The warning appears only when at least one section has no points.
         if (flaggedSections.Count > 0)
@@ -55,7 +55,7 @@ public sealed partial class ReportBuilder
 
         b(aya.bcb.tC());
         A(A(new[] { aya.bcb.In(), aya.bcb.tc(), aya.bcb.tD(), aya.bcb.td() }),
-            _model.Sections.Select(s => A(new[] { s.Name, KotBicimi.Yaz(s.DuvarUstKotu), KotBicimi.Yaz(s.DuvarUstKotu - s.Excavation.Height), IzlemeDuzeni.Adet(s).ToString() })),
+            this.project.Sections.Select(s => A(new[] { s.Name, KotBicimi.Yaz(s.DuvarUstKotu), KotBicimi.Yaz(s.DuvarUstKotu - s.Excavation.Height), IzlemeDuzeni.Adet(s).ToString() })),
             aya.bcb.al());
         C(aya.bcb.tE());
         C(aya.bcb.te());
@@ -64,7 +64,7 @@ public sealed partial class ReportBuilder
         C(aya.bcb.tf());
         C(aya.bcb.tG());
         A(A(new[] { aya.bcb.In(), aya.bcb.NF(), aya.bcb.tg(), aya.bcb.tH(), aya.bcb.th() }),
-            _model.Sections.Select<ShoringSection, IReadOnlyList<string>>(C),
+            this.project.Sections.Select<ShoringSection, IReadOnlyList<string>>(C),
             aya.bcb.al());
         string ratios = string.Join(aya.bcb.X(), IzlemeDuzeni.DiziOranlari.Select(r => r.ToString("0.##")));
         C(Dil.C(aya.bcb.tI(), new object[] { IzlemeDuzeni.DiziOranlari.Length, ratios, 20.0 }));
@@ -87,9 +87,9 @@ public sealed partial class ReportBuilder
         B(aya.bcb.tu());
         A(SemaKimlik.OturmaProfili);
         C(aya.bcb.tV());
-        foreach (var s in _model.Sections)
+        foreach (var s in this.project.Sections)
         {
-            var limit = SeismicDesignFactors.CalculateDisplacementLimit(_model, s);
+            var limit = SeismicDesignFactors.CalculateDisplacementLimit(this.project, s);
             // Limit is a ratio of excavation height, in metres. For example, ratio 0.004 on a 10 m
             // cut gives 0.04 m, so the bands split at 20, 30 and 40 mm.
             double limitM = limit.Ratio * s.Excavation.Height;
@@ -114,7 +114,7 @@ public sealed partial class ReportBuilder
 
         B(aya.bcb.Ud());
         b(aya.bcb.UE());
-        D(Dil.C(aya.bcb.Ue(), new object[] { _model.AnalysisOptions.ExcavationBelowSupport }));
+        D(Dil.C(aya.bcb.Ue(), new object[] { this.project.AnalysisOptions.ExcavationBelowSupport }));
         D(aya.bcb.UF());
         D(aya.bcb.Uf());
         D(aya.bcb.UG());
@@ -124,12 +124,12 @@ public sealed partial class ReportBuilder
         D(aya.bcb.UI());
         b(aya.bcb.Ui());
         // Building and utility notes appear only when the dossier lists such items.
-        if (_model.Dossier.Buildings.Count > 0)
+        if (this.project.Dossier.Buildings.Count > 0)
         {
             D(aya.bcb.UJ());
             D(aya.bcb.Uj());
         }
-        if (_model.Dossier.Utilities.Count > 0)
+        if (this.project.Dossier.Utilities.Count > 0)
         {
             D(aya.bcb.UK());
             D(aya.bcb.Uk());
@@ -149,7 +149,7 @@ public sealed partial class ReportBuilder
         var settings = GlobalSettings.Load();
         // Substring match, ignoring case, so any type name containing either token counts as
         // braced.
-        var withBraces = _model.Sections.Where(s => s.Type.Contains("ZS", StringComparison.OrdinalIgnoreCase) || s.Type.Contains("MODERN", StringComparison.OrdinalIgnoreCase)).ToList();
+        var withBraces = this.project.Sections.Where(s => s.WallType.ToString().Contains("ZS", StringComparison.OrdinalIgnoreCase) || s.WallType.ToString().Contains("MODERN", StringComparison.OrdinalIgnoreCase)).ToList();
 
         if (withBraces.Count > 0)
         {
@@ -159,9 +159,9 @@ public sealed partial class ReportBuilder
             {
                 // Analysis results are matched by section name, and the first match wins. With no
                 // match, a null result goes to the buckling engine.
-                var outcome = _ok.FirstOrDefault(x => x.Section.Name == s.Name);
+                var outcome = this.outcomes.FirstOrDefault(x => x.Section.Name == s.Name);
                 var strutResult = outcome?.Result;
-                var res = Iksa.Core.Services.ConcreteDesign.StrutBucklingEngine.Calculate(_model, s, settings.KaliciIle(settings.StrutBucklingSafetyFactor, s.Wall.PermanentShoring), strutResult);
+                var res = Iksa.Core.Services.ConcreteDesign.StrutBucklingEngine.Calculate(this.project, s, settings.KaliciIle(settings.StrutBucklingSafetyFactor, s.Wall.PermanentShoring), strutResult);
                 foreach (var r in res.Rows)
                 {
                     // Alarm loads are percentages of the design load. For example, 500 kN with 80
@@ -186,7 +186,7 @@ public sealed partial class ReportBuilder
         }
 
         // Ankraj Test Yüke Dayanımı Tablosu
-        var anchoredSections = _model.Sections.Where(s => s.Anchors.Any(a => !a.Passive)).ToList();
+        var anchoredSections = this.project.Sections.Where(s => s.Anchors.Any(a => !a.Passive)).ToList();
         if (anchoredSections.Count > 0)
         {
             b(aya.bcb.US());
@@ -214,7 +214,7 @@ public sealed partial class ReportBuilder
         }
 
         // Only braced-type sections with a slope angle above 0.1 get piezometer rows.
-        var withSlopeStab = _model.Sections.Where(s => s.Excavation.SlopeAngle > 0.1 && (s.Type.Contains("ZS", StringComparison.OrdinalIgnoreCase) || s.Type.Contains("MODERN", StringComparison.OrdinalIgnoreCase))).ToList();
+        var withSlopeStab = this.project.Sections.Where(s => s.Excavation.GroundSlope > 0.1 && (s.WallType.ToString().Contains("ZS", StringComparison.OrdinalIgnoreCase) || s.WallType.ToString().Contains("MODERN", StringComparison.OrdinalIgnoreCase))).ToList();
         if (withSlopeStab.Count > 0)
         {
             b(aya.bcb.Uv());
@@ -241,7 +241,7 @@ public sealed partial class ReportBuilder
     /// </summary>
     private void BuildAnchorTestBlocks()
     {
-        var anchoredPrestressSections = _model.Sections.Where(s => s.Anchors.Any(a => !a.Passive)).ToList();
+        var anchoredPrestressSections = this.project.Sections.Where(s => s.Anchors.Any(a => !a.Passive)).ToList();
         // Returns before loading settings or writing a heading, so no empty anchor chapter
         // appears.
         if (anchoredPrestressSections.Count == 0) return;
@@ -265,7 +265,7 @@ public sealed partial class ReportBuilder
             // above requires an active anchor.
             foreach (var a in s.Anchors.OrderBy(x => x.Depth))
             {
-                int layer = AnkrajYerlesimi.Adet(_model, s, a, null);
+                int layer = AnkrajYerlesimi.Adet(this.project, s, a, null);
                 secAnchors += layer;
             }
             // The test count is taken from the section total, not per anchor level.
@@ -275,13 +275,13 @@ public sealed partial class ReportBuilder
 
             // With no matching analysis result, the support forces stay null and the anchor design
             // load is computed without them.
-            var stagesForForces = _ok.FirstOrDefault(x => x.Section.Name == s.Name)?.Result;
-            DestekKuvvetiSonucu? supF = stagesForForces != null ? DestekKuvvetleri.Hesapla(_model, s, stagesForForces) : null;
+            var stagesForForces = this.outcomes.FirstOrDefault(x => x.Section.Name == s.Name)?.Result;
+            DestekKuvvetiSonucu? supF = stagesForForces != null ? DestekKuvvetleri.Hesapla(this.project, s, stagesForForces) : null;
 
             // Rows are ordered by depth, so each section lists its anchors from the top down.
             foreach (var a in s.Anchors.OrderBy(x => x.Depth))
             {
-                int layer = AnkrajYerlesimi.Adet(_model, s, a, null);
+                int layer = AnkrajYerlesimi.Adet(this.project, s, a, null);
                 double prestDesign = DestekKuvvetleri.AnkrajTasarimYuku(a, supF).Item1;
 
                 heightRows.Add(A(new[]
@@ -312,7 +312,7 @@ public sealed partial class ReportBuilder
 
     private void BuildCorrosionProtectionBlocks()
     {
-        var corrosion = Iksa.Core.Services.ConcreteDesign.KorozyonKorumaEngine.Hesapla(_model);
+        var corrosion = Iksa.Core.Services.ConcreteDesign.KorozyonKorumaEngine.Hesapla(this.project);
         // Returns before the heading when the engine yields no rows.
         if (corrosion.Satirlar.Count == 0) return;
 
@@ -321,7 +321,7 @@ public sealed partial class ReportBuilder
         string environment = GlobalSettings.Load().OrtamAgresifligiSecimi == Iksa.Core.Services.ConcreteDesign.OrtamAgresifligi.Agresif ? aya.bcb.ug() : aya.bcb.uG();
         C(Dil.C(aya.bcb.uH(), new object[] { environment }));
         A(A(new[] { aya.bcb.In(), aya.bcb.y(), aya.bcb.rJ(), aya.bcb.Tk(), aya.bcb.uh(), aya.bcb.uI() }),
-            corrosion.Satirlar.Select(r => A(new[] { r.KesitAdi, r.Eleman, r.Malzeme, r.Parametre, r.Deger, r.Onlem })).ToList(),
+            corrosion.Satirlar.Select(r => A(new[] { r.CepheAdi, r.AnkrajNo.ToString(), r.GerekenSistemAdedi.ToString(), r.Agresiflik.ToString(), r.Duzey.ToString(), string.Join(", ", r.UygunSistemler) })).ToList(),
             aya.bcb.ui());
         foreach (var note in corrosion.Notlar)
         {

@@ -94,10 +94,10 @@ namespace Iksa.Core.Services.Reporting
             this.A(ReportBlock.Break());
             h();
             this.a(Tr.Po);
-            if (cgo.Count > 0)
+            if (this.photoEntries.Count > 0)
             {
                 this.B(Tr.FOekKut);
-                foreach ((SitePhoto photo, string key) in cgo)
+                foreach ((SitePhoto photo, string key) in this.photoEntries)
                 {
                     // Photos without an image are skipped without any message.
                     if (!photo.HasImage)
@@ -158,7 +158,7 @@ namespace Iksa.Core.Services.Reporting
         private void a(int madde, ShoringSection tabaka)
         {
             // Without a Newmark result nothing is written, not even the heading.
-            IksaNewmarkSonucu? n = cgl(tabaka);
+            IksaNewmarkSonucu? n = this.newmarkResolver(tabaka);
             if (n is null)
             {
                 return;
@@ -321,7 +321,7 @@ namespace Iksa.Core.Services.Reporting
             {
                 this.C(Tr.FOekKGscgvgOckesf);
                 System.ValueTuple<Iksa.Core.Services.ConcreteDesign.PileDesignLoads.Forces, Iksa.Core.Services.ConcreteDesign.PileDesignLoads.Forces> fvyrq =
-                    Iksa.Core.Services.ConcreteDesign.PileDesignLoads.Zoned(cgh, tabaka, staged);
+                    Iksa.Core.Services.ConcreteDesign.PileDesignLoads.Zoned(this.project, tabaka, staged);
                 Iksa.Core.Services.ConcreteDesign.PileDesignLoads.Forces yukGozGucluk = fvyrq.Item1;
                 Iksa.Core.Services.ConcreteDesign.PileDesignLoads.Forces yukKarsiTarafk = fvyrq.Item2;
                 this.A(Dil.C(Tr.FOekKGry0025, donati_sirasi),
@@ -336,7 +336,7 @@ namespace Iksa.Core.Services.Reporting
                 this.C(Tr.FOekKGdduNaanAsgcvv);
                 this.A(Dil.C(Tr.FOekKGpDa, donati_sirasi),
                     Iksa.Core.Services.ConcreteDesign.PileDesignLoads.Scale(
-                        Iksa.Core.Services.ConcreteDesign.PileDesignLoads.WholePile(cgh, tabaka, staged), aralik, kalanFlckMm2),
+                        Iksa.Core.Services.ConcreteDesign.PileDesignLoads.WholePile(this.project, tabaka, staged), aralik, kalanFlckMm2),
                     false, secim.PileStirrupSpacingGeneralCm, string.Empty, tabaka, secim, cap, aralik, kalanFlckMm2);
             }
         }

@@ -91,7 +91,7 @@ public sealed partial class ReportBuilder
         // table with a message. The shear page below is still written.
         try
         {
-            var wallInput = ConcreteDesignAdapter.BuildDiaphragmInput(cgh, section, reinforcement.DiaphragmCoverCm, istMomentKnm, istSheardaMkm, 0d, false, reinforcement.DiaphragmVerticalBarDiameterMm, reinforcement.DiaphragmVerticalSpacingCm, false, reinforcement.DiaphragmHorizontalBarDiameterMm, reinforcement.DiaphragmHorizontalSpacingCm);
+            var wallInput = ConcreteDesignAdapter.BuildDiaphragmInput(this.project, section, reinforcement.DiaphragmCoverCm, istMomentKnm, istSheardaMkm, 0d, false, reinforcement.DiaphragmVerticalBarDiameterMm, reinforcement.DiaphragmVerticalSpacingCm, false, reinforcement.DiaphragmHorizontalBarDiameterMm, reinforcement.DiaphragmHorizontalSpacingCm);
             var diaResult = new DiaphragmWallEngine().Analyze(wallInput);
             double macPozitifMomentKnm = diaResult.Capacity.MomentCapacityKnm;
             // Utilisation is shown as 0 when the capacity is zero. The check at the insufficiency
@@ -135,7 +135,7 @@ public sealed partial class ReportBuilder
         b(Dil.C(aya.bcb.Wm(), sectionNo));
         // Effective depth in m is thickness minus cover (cm → m) minus a further 0.02 m. For
         // example, 0.80 − 0.05 − 0.02 = 0.73 m, on a 1 m strip width.
-        A(istSheardaMkm, 1d, durKisim - reinforcement.DiaphragmCoverCm / 100d - 0.02, reinforcement.DiaphragmStirrupDiameterMm, 2, reinforcement.DiaphragmStirrupSpacingCm, Dil.C(aya.bcb.WN()));
+        ShearCapacitySection(istSheardaMkm, 1d, durKisim - reinforcement.DiaphragmCoverCm / 100d - 0.02, reinforcement.DiaphragmStirrupDiameterMm, 2, reinforcement.DiaphragmStirrupSpacingCm, Dil.C(aya.bcb.WN()));
     }
 
     /// <summary>
@@ -146,14 +146,14 @@ public sealed partial class ReportBuilder
     {
         b(Dil.C(aya.bcb.Wn(), sectionNo));
         bool isSheetPile = section.WallType == WallType.SheetPileWall;
-        double adim = cgh.Materials.SteelFy;
+        double adim = this.project.Materials.SteelFy;
         double istMomentKnm = moment * factor;
         double istSheardaMkm = shear * factor;
         if (isSheetPile)
         {
             // First library section whose name matches case-insensitively. If none matches, only a
             // message is written and no table follows.
-            SheetPileSection sheetPileSection = EngineeringLibrary.SheetPileSections.FirstOrDefault((SheetPileSection item) => string.Equals(item.Name, section.RequiredSectionName, StringComparison.OrdinalIgnoreCase));
+            SheetPileSection sheetPileSection = EngineeringLibrary.SheetPileSections.FirstOrDefault((SheetPileSection item) => string.Equals(item.Name, section.Wall.SheetProfile, StringComparison.OrdinalIgnoreCase));
             if (sheetPileSection == null)
             {
                 C(aya.bcb.WO());
@@ -217,7 +217,7 @@ public sealed partial class ReportBuilder
             }
             return;
         }
-        SteelBeamSection steelBeamSection = EngineeringLibrary.SoldierProfileSections.FirstOrDefault((SteelBeamSection item) => string.Equals(item.Name, section.RequiredSectionName, StringComparison.OrdinalIgnoreCase));
+        SteelBeamSection steelBeamSection = EngineeringLibrary.SoldierProfileSections.FirstOrDefault((SteelBeamSection item) => string.Equals(item.Name, section.Wall.SheetProfile, StringComparison.OrdinalIgnoreCase));
         if (steelBeamSection == null)
         {
             C(aya.bcb.WX());

@@ -13,10 +13,10 @@ public sealed partial class ReportBuilder
     private void ShearCapacitySection(double vEdKn, double b, double d, double barDiaMm, int legs,
         double s, string locationLabel)
     {
-        double fck = cgh.Materials.ConcreteFck;
+        double fck = this.project.Materials.ConcreteFck;
         double fcd = fck / 1.5;
         double vRdc = 0.35 * Math.Sqrt(Math.Max(1, fck / 1000.0)) * 1000.0 / 1.5;
-        double fywd = cgh.Materials.RebarFyk / 1.15;
+        double fywd = this.project.Materials.RebarFyk / 1.15;
         double vRdc1 = 0.52 * vRdc * b * d;
         // Total stirrup area in m² over all legs. For example, Ø10 with 2 legs gives 2·π·0.01²/4 =
         // 1.571e-4 m², shown as 1.571 cm².
@@ -100,13 +100,13 @@ public sealed partial class ReportBuilder
         double d = hEff - r.CappingCoverCm / 100.0 - 0.02;
         double ab = Math.PI * Math.Pow(r.CappingBarDiameterMm / 1000.0, 2) / 4.0;
         double asMevcut = r.CappingTopBarCount * ab;
-        double fyd = cgh.Materials.RebarFyk / 1.15;
+        double fyd = this.project.Materials.RebarFyk / 1.15;
         // Capacity uses a lever arm of 0.9·d and only the top bars.
         double mRdMevcut = 0.9 * d * fyd * asMevcut;
         // This factor scales the design moment and is never below 1.
         double mEd = Math.Max(1, GlobalSettings.Load().PartialFactorSectionForce);
-        var (mRdGereken, _, asMin, asDesign, bwMin, hMin, _, minKaynak, asSargin, sarginUygulandi)
-            = ReinforcementDesigner.BaslikKirisiGereksinimi(cgh, section, r.CappingCoverCm, r.DesignMomentKnm * mEd, null);
+        var (mRdGereken, _, asMin, asDesign, bwMin, hMin, _, (minKaynak, asSargin, sarginUygulandi))
+            = ReinforcementDesigner.BaslikKirisiGereksinimi(this.project, section, r.CappingCoverCm, r.DesignMomentKnm * mEd, null);
         bool flexRequired = r.DesignMomentKnm > 1e-6;
         // With no design moment, the flexure check passes and its table cell shows a dash.
         bool flexOk = !flexRequired || mRdMevcut >= mRdGereken - 1e-9;
@@ -114,7 +114,7 @@ public sealed partial class ReportBuilder
         double topMin = Math.Max(asMin, asSargin);
         bool areaOk = asMevcut >= topMin - 1e-12;
         var ts500 = ReinforcementDesigner.BaslikKirisiTs500(
-            cgh, section, r.CappingCoverCm, r.CappingStirrupDiameterMm, r.CappingStirrupSpacingCm);
+            this.project, section, r.CappingCoverCm, r.CappingStirrupDiameterMm, r.CappingStirrupSpacingCm);
 
         Callout(Dil.C(TP().IndividualCapCaption, i));
         Subheading(TP().CapSectionCaption);

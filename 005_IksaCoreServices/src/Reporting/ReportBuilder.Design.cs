@@ -31,7 +31,7 @@ namespace Iksa.Core.Services.Reporting
             Paragraph(aya.bcb.mO());
             AddCode(aya.bcb.mo());
             AddCode(aya.bcb.mP());
-            var embedment = EmbedmentCheckEngine.Calculate(_project, section, finalStage?.Analysis);
+            var embedment = EmbedmentCheckEngine.Calculate(this.project, section, finalStage?.Analysis);
             if (embedment.Available)
             {
                 Paragraph(embedment.Note);
@@ -162,7 +162,7 @@ namespace Iksa.Core.Services.Reporting
 
             // When the socket-length method does not apply, only the engine's reason is printed
             // and no sub-section heading is added.
-            var broms = BromsSoketBoyu.Hesapla(_project, section);
+            var broms = BromsSoketBoyu.Hesapla(this.project, section);
             if (broms.UygulanabilirMi)
             {
                 AddSubSectionForAdditionalStage(sectionNumber, aya.bcb.NI());
@@ -202,7 +202,7 @@ namespace Iksa.Core.Services.Reporting
             AddSubSectionForAdditionalStage(sectionNumber, aya.bcb.NS());
             // Runs with a default-constructed input, so only project and section data drive this
             // check.
-            var sandBoiling = SandBoilingEngine.Calculate(_project, section, new SandBoilingInput());
+            var sandBoiling = SandBoilingEngine.Calculate(this.project, section, new SandBoilingInput());
             if (sandBoiling.IsApplicable)
             {
                 AddDesignStageCharts(SemaKimlik.Borulanma);
@@ -268,7 +268,7 @@ namespace Iksa.Core.Services.Reporting
 
             // No sub-section is added here, so the uplift output prints under the seepage
             // sub-section heading.
-            var uplift = KaldirmaCheckEngine.Hesapla(_project, section);
+            var uplift = KaldirmaCheckEngine.Hesapla(this.project, section);
             if (uplift.UygulanabilirMi)
             {
                 Paragraph(aya.bcb.nG());
@@ -306,7 +306,7 @@ namespace Iksa.Core.Services.Reporting
 
             // The plug is always calculated, but it is only reported as a remedy when it applies
             // and either uplift or factored piping has failed.
-            var jetCap = JetGroutTapaEngine.Hesapla(_project, section);
+            var jetCap = JetGroutTapaEngine.Hesapla(this.project, section);
             // Uplift counts as failed only when the check applied. A non-applicable result never
             // triggers the plug.
             bool kaldirmaBasarisiz = uplift.UygulanabilirMi && !uplift.Saglandi;
@@ -348,7 +348,7 @@ namespace Iksa.Core.Services.Reporting
 
             // Returns one result per nearby footing. An empty list skips the whole block,
             // including its heading.
-            var sigResults = SigTemelTasimaGucu.Hesapla(_project, section);
+            var sigResults = SigTemelTasimaGucu.Hesapla(this.project, section);
             if (sigResults.Count > 0)
             {
                 AddSubSectionForAdditionalStage(sectionNumber, aya.bcb.ny());
@@ -398,7 +398,7 @@ namespace Iksa.Core.Services.Reporting
             }
 
             // Uses a default-constructed input and adds no sub-section of its own.
-            var baseHeave = BaseHeaveEngine.Calculate(_project, section, new BaseHeaveInput());
+            var baseHeave = BaseHeaveEngine.Calculate(this.project, section, new BaseHeaveInput());
             if (baseHeave.IsApplicable)
             {
                 AddDesignStageCharts(SemaKimlik.TabanKabarmasi);
@@ -445,7 +445,7 @@ namespace Iksa.Core.Services.Reporting
                 // The permanent-shoring flag of the wall selects which factor set is built from
                 // the global settings.
                 var anchorInput = AnkrajGirdisi.Ayarlardan(settings, section.Wall.PermanentShoring);
-                var anchorResult = AnchorCapacityEngine.Calculate(_project, section, anchorInput, staged);
+                var anchorResult = AnchorCapacityEngine.Calculate(this.project, section, anchorInput, staged);
                 // This setting switches the row labels and the factor row between two presentation
                 // modes. It also sets _isRusse2023 below.
                 bool da2 = settings.UseEurocode7Da2;
@@ -512,7 +512,7 @@ namespace Iksa.Core.Services.Reporting
                 Paragraph(Dil.C(aya.bcb.oG(), new object[]{sectionNumber}));
                 // Internal stability uses the same required pullout factor as the anchor capacity
                 // tables, so both checks share one criterion.
-                var internalStability = AnchorInternalStabilityEngine.Calculate(_project, section, anchorInput.RequiredSafetyFactorPullout, staged);
+                var internalStability = AnchorInternalStabilityEngine.Calculate(this.project, section, anchorInput.RequiredSafetyFactorPullout, staged);
                 if (internalStability.Rows.Count > 0)
                 {
                     AddCode(aya.bcb.og());
@@ -551,7 +551,7 @@ namespace Iksa.Core.Services.Reporting
                 AddCode(aya.bcb.om());
                 // Passes 2.5 together with the wall's permanent flag to build the settings used
                 // for the pile check.
-                var pile = PileAxialEngine.Calculate(_project, section, finalStage.Analysis, GlobalSettings.Load().KaliciIle(2.5, section.Wall.PermanentShoring));
+                var pile = PileAxialEngine.Calculate(this.project, section, finalStage.Analysis, GlobalSettings.Load().KaliciIle(2.5, section.Wall.PermanentShoring));
                 // A total capacity of 1e-6 kN or less is treated as no capacity. A paragraph then
                 // replaces both tables.
                 if (pile.TotalCapacityKn > 1e-6)
@@ -628,7 +628,7 @@ namespace Iksa.Core.Services.Reporting
             {
                 AddSubSectionForAdditionalStage(sectionNumber, aya.bcb.PA());
                 AddDesignStageCharts(SemaKimlik.KaplamaTahtasi);
-                var lagging = LaggingDesignEngine.Calculate(_project, section, finalStage.Analysis, LaggingMaterial.Timber, 80.0, null);
+                var lagging = LaggingDesignEngine.Calculate(this.project, section, finalStage.Analysis, LaggingMaterial.Timber, 80.0, null);
                 if (lagging.Available)
                 {
                     Paragraph(aya.bcb.Pa());

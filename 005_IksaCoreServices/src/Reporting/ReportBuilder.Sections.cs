@@ -12,7 +12,7 @@ public sealed partial class ReportBuilder
     /// </summary>
     private void AddMechanismFigures(int number, ShoringSection section)
     {
-        if (!_options.IncludeMechanismFigures)
+        if (!this.opts.IncludeMechanismFigures)
         {
             return;
         }
@@ -205,7 +205,7 @@ public sealed partial class ReportBuilder
 
             // The free-zone geometry is built once per section and reused for every anchor row
             // through Check.
-            var freeZone = AnchorFreeZoneCalculator.Build(_model, section);
+            var freeZone = AnchorFreeZoneCalculator.Build(this.project, section);
             AddSubheading(Dil.C(aya.bcb.Yo(), number));
             AddParagraph(aya.bcb.YP());
             AddNote(Dil.C(aya.bcb.Yp(), freeZone.WedgeAngleDegrees));
@@ -240,7 +240,7 @@ public sealed partial class ReportBuilder
 
             // The section drawing is added only inside the anchor branch, so a section with struts
             // alone gets no drawing here.
-            AddImage(ReportImageBuilder.SectionDrawing(_model, section, true));
+            AddImage(ReportImageBuilder.SectionDrawing(this.project, section, true));
         }
 
         if (section.Struts.Count > 0)
@@ -303,7 +303,7 @@ public sealed partial class ReportBuilder
         AddSubheading(Dil.C(aya.bcb.YY(), number));
         AddParagraph(aya.bcb.Yy());
         AddNote(aya.bcb.YZ());
-        AddImage(ReportImageBuilder.StageResults(_model, section, nihai, [aya.bcb.Yz()])
+        AddImage(ReportImageBuilder.StageResults(this.project, section, nihai, [aya.bcb.Yz()])
             .FirstOrDefault());
 
         var retained = nihai.Analysis.RetainedSide;
@@ -337,9 +337,9 @@ public sealed partial class ReportBuilder
 
         AddSubheading(Dil.C(aya.bcb.yC(), number));
         AddParagraph(aya.bcb.yc());
-        AddParagraph(Dil.C(aya.bcb.yD(), DisplayText.PressureMethod(_model.AnalysisOptions.DrainedActiveMethod),
-            DisplayText.PressureMethod(_model.AnalysisOptions.DrainedPassiveMethod),
-            DisplayText.PressureMethod(_model.AnalysisOptions.UndrainedMethod)));
+        AddParagraph(Dil.C(aya.bcb.yD(), DisplayText.PressureMethod(this.project.AnalysisOptions.DrainedActiveMethod),
+            DisplayText.PressureMethod(this.project.AnalysisOptions.DrainedPassiveMethod),
+            DisplayText.PressureMethod(this.project.AnalysisOptions.UndrainedMethod)));
         AddNote(aya.bcb.yd());
         AddTable
         (
@@ -352,7 +352,7 @@ public sealed partial class ReportBuilder
                 aya.bcb.yG(),
                 aya.bcb.yg()
             ),
-            from layer in _model.SoilFor(section).OrderBy(static item => item.TopElevation)
+            from layer in this.project.SoilFor(section).OrderBy(static item => item.TopElevation)
             select Values(
                 layer.Name,
                 Format(layer.TopElevation),
@@ -360,9 +360,9 @@ public sealed partial class ReportBuilder
                 layer.WallFriction.ToString(),
                 Format(layer.Bedding.SubgradeReaction),
                 layer.SubgradeModulus.ToString(aya.bcb.BD())), Dil.C(aya.bcb.yH(), section.Name));
-        AddImage(ReportImageBuilder.StageResults(_model, section, nihai, [aya.bcb.yh()])
+        AddImage(ReportImageBuilder.StageResults(this.project, section, nihai, [aya.bcb.yh()])
             .FirstOrDefault());
-        AddImage(ReportImageBuilder.StageResults(_model, section, nihai, [aya.bcb.yI()])
+        AddImage(ReportImageBuilder.StageResults(this.project, section, nihai, [aya.bcb.yI()])
             .FirstOrDefault());
     }
 
@@ -373,8 +373,8 @@ public sealed partial class ReportBuilder
 
         // A non-empty StageResultNames option replaces the default image list entirely, and the
         // two lists are not merged.
-        List<string> imageNames = _options.StageResultNames.Count > 0
-            ? _options.StageResultNames
+        List<string> imageNames = this.opts.StageResultNames.Count > 0
+            ? this.opts.StageResultNames
             : ReportImageBuilder.StageResultNames.ToList();
         List<StageAnalysisResult> activeStages = result.Stages
             .Where(static item => item.Included)
@@ -474,7 +474,7 @@ public sealed partial class ReportBuilder
 
             // Each image name may yield zero or more images, and every one returned is added in
             // order.
-            foreach (ReportImage image in ReportImageBuilder.StageResults(_model, section, stage, imageNames))
+            foreach (ReportImage image in ReportImageBuilder.StageResults(this.project, section, stage, imageNames))
             {
                 AddImage(image);
             }
@@ -533,7 +533,7 @@ public sealed partial class ReportBuilder
             ], aya.bcb.al());
 
         DisplacementLimitResult displacementLimit =
-            SeismicDesignFactors.CalculateDisplacementLimit(_model, section);
+            SeismicDesignFactors.CalculateDisplacementLimit(this.project, section);
         // The allowed displacement is a ratio of the excavation height. For example, Ratio 0.005
         // and Height 8 give 0.04, which shows as 40 after the ×1000 scaling.
         double allowed = displacementLimit.Ratio * section.Excavation.Height;

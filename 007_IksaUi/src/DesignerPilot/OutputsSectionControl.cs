@@ -72,7 +72,7 @@ public sealed class OutputsSectionControl : UserControl
         // Rapor öncesi son kontrol — kullanıcı durdurursa rapor üretilmez.
         var outcomes = _getOutcomes?.Invoke() ?? Array.Empty<SectionAnalysisOutcome>();
         var onKontrol = IksaRaporOnKontrol.Kontrol(_project, outcomes, _getStability, _getNewmark, true);
-        if (!RaporOnKontrolPenceresi.Onay(this, "rapor.onKontrol.baslik", onKontrol))
+        if (!OnKontrolMesaj.Goster(this, "rapor.onKontrol.baslik", onKontrol))
             return;
 
         // The guard callback runs only after the pre-check window has been accepted, and a refusal

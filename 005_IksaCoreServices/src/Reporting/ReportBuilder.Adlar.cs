@@ -1,0 +1,195 @@
+using System.Globalization;
+using System.Text.RegularExpressions;
+using Iksa.Core.Domain;
+
+namespace Iksa.Core.Services.Reporting;
+
+/// <summary>
+/// The chapter files of the builder call its block helpers and state under several names (short
+/// names, English and Turkish ones); each name here hands on to the one helper or field that
+/// <see cref="ReportBuilder"/> declares for it.
+/// </summary>
+public sealed partial class ReportBuilder
+{
+    // State read under other names by the chapter files.
+    /// <summary>True while the dossier (Ek-2A) is written: its photos are queued apart.</summary>
+    private bool cgq;
+    private int cgu;
+    private int cgv;
+    private int cgw;
+    private int cgx;
+    /// <summary>Guidance items listed by <c>OrderedGuidance</c>, in print order.</summary>
+    private static readonly string[] cgt = Array.Empty<string>();
+    /// <summary>A combination label holding one factor ("… 1,5 …").</summary>
+    private static readonly Regex cgr = new(@"^\D*?(\d+(?:[.,]\d+)?)\D*$");
+    /// <summary>A combination label of two parts joined by a plus sign.</summary>
+    private static readonly Regex cgs = new(@"^(.+?)\s*\+\s*(.+)$");
+
+    // Blocks.
+    private void A(ReportBlock block) => AddBlock(block);
+    private void Add(ReportBlock block) => AddBlock(block);
+    private void A(SemaKimlik kimlik) => AddMechanismFigure(kimlik);
+    private void A(string title, string text) => AddNote(title, text);
+    private void A(IReadOnlyList<string> headers, IEnumerable<IReadOnlyList<string>> rows, string caption = "") => AddTable(headers, rows, caption);
+
+    // Headings.
+    private void a(string text) => AddHeading1(text);
+    private void a(int sectionNumber, string text) => AddHeading3($"{sectionNumber}.{stabilityChapterNumber}.{++_calcCounterInSection} {text}");
+    private void Title(string text) => AddHeading1(text);
+    private void Heading(string text) => AddHeading1(text);
+    private void AddHeading(string text) => AddHeading1(text);
+    private void B(string text) => AddHeading2(text);
+    private void SubHeading(string text) => AddHeading2(text);
+    private void Subheading(string text) => AddHeading2(text);
+    private void AddSubHeading(string text) => AddHeading2(text);
+    private void AddSubheading(string text) => AddHeading2(text);
+    private void addColonHeading(string text) => AddHeading2(text);
+    private void AltBaslik(string text) => AddHeading3(text);
+
+    // Text.
+    private void C(string text) => AddParagraph(text);
+    private void Paragraph(string text) => AddParagraph(text);
+    private void paragraph(string text) => AddParagraph(text);
+    private void Paragraf(string text) => AddParagraph(text);
+    private void c(string text) => AddListItem(text);
+    private void b(string text) => AddFormula(text);
+    private void AddEquation(string text) => AddFormula(text);
+    private void AddCode(string text) => AddFormula(text);
+    private void reportFormula(string text) => AddFormula(text);
+
+    // Notes and warnings.
+    private void B(string title, string text) => AddNote(title, text);
+    private void note(string title, string text) => AddNote(title, text);
+    private void Bilgi(string title, string text) => AddNote(title, text);
+    private void ReplaceableNote(string title, string text) => AddNote(title, text);
+    private void b(string title, string text) => AddWarning(title, text);
+    private void warning(string title, string text) => AddWarning(title, text);
+    private void Uyari(string title, string text) => AddWarning(title, text);
+    private void Callout(string title, string text) => AddWarning(title, text);
+    private void AddCriticalWarning(string title, string text) => AddWarning(title, text);
+
+    // Tables and rows.
+    private static IReadOnlyList<string> A(string[] cells) => cells;
+    private static IReadOnlyList<string> Satir(params string[] cells) => cells;
+    private static IReadOnlyList<string> Cells(params string[] cells) => cells;
+    private static IReadOnlyList<string> row(params string[] cells) => cells;
+    private static IReadOnlyList<string> Values(params string[] cells) => cells;
+    private void Table(IReadOnlyList<string> headers, IEnumerable<IReadOnlyList<string>> rows, string caption = "") => AddTable(headers, rows, caption);
+    private void table(IReadOnlyList<string> headers, IEnumerable<IReadOnlyList<string>> rows, string caption = "") => AddTable(headers, rows, caption);
+    private void AddTable1(IReadOnlyList<string> headers, IEnumerable<IReadOnlyList<string>> rows, string caption = "") => AddTable(headers, rows, caption);
+    private void AddPropertyTable(IReadOnlyList<string> headers, IEnumerable<IReadOnlyList<string>> rows, string caption = "") => AddTable(headers, rows, caption);
+
+    // Figures.
+    private void AddImage(ReportImage? image) => AddFigure(image!);
+    private void AddDesignStageCharts(SemaKimlik kimlik) => AddMechanismFigure(kimlik);
+    private void PhotoFigures(IReadOnlyList<(SitePhoto Photo, string Label)> photos) => AppendPhotoFigures(photos);
+    private void PhotoBlock(SitePhoto photo, string label) => QueuePhoto(photo, label);
+
+    // Cell texts.
+    private static string Stamp(string value, string fallback) => OrDash(value, fallback);
+    private static string VeyaVarsayilan(string value, string fallback) => OrDash(value, fallback);
+    private string SectionLabel(int number) => SectionName(number);
+    private string KesitAdi(int number) => SectionName(number);
+}
+
+public sealed partial class ReportBuilder
+{
+    private void D(string text) => AddListItem(text);
+    private void AddSubSectionForAdditionalStage(int sectionNumber, string text) => a(sectionNumber, text);
+    private static string Format(double value) => value.ToString("0.00", CultureInfo.InvariantCulture);
+    private static string FormatAxialForce(double value) => value.ToString("0.0", CultureInfo.InvariantCulture);
+    private static string SafeStageName(string name) => OrDash(name);
+
+    /// <summary>Number formats of the dossier tables.</summary>
+    private static class Ferf
+    {
+        internal static readonly IFormatProvider Dec = CultureInfo.InvariantCulture;
+    }
+
+    /// <summary>Turkish number formatting of the inventory tables.</summary>
+    private static class TrTemel
+    {
+        internal static readonly CultureInfo Kultur = CultureInfo.GetCultureInfo("tr-TR");
+    }
+}
+
+public sealed partial class ReportBuilder
+{
+    private void AddNote(string text) => AddNote(string.Empty, text);
+    private void Not(string text) => AddNote(string.Empty, text);
+    private void AddKeyVal(string title, string text) => AddNote(title, text);
+    private void Callout(string text) => AddHeading3(text);
+    private void Reporting(string title, string text) => AddWarning(title, text);
+    private void BosluksuzTablo(IReadOnlyList<string> headers, IEnumerable<IReadOnlyList<string>> rows, string caption = "") => AddTable(headers, rows, caption);
+    private void GorselEkle(ReportImage? image) => AddFigure(image!);
+    private void KesmeVeMinDonatiRaporu(double vEdKn, double b, double d, double barDiaMm, int legs, double s, string locationLabel)
+        => ShearCapacitySection(vEdKn, b, d, barDiaMm, legs, s, locationLabel);
+}
+
+public sealed partial class ReportBuilder
+{
+    /// <summary>Support levels of a section: its anchor rows and strut rows.</summary>
+    private static int SupportLineCount(ShoringSection section) => section.Anchors.Count + section.Struts.Count;
+
+    /// <summary>Area of the pile's main bars, m².</summary>
+    private static double MainBarArea(SectionReinforcement r) => r.PileBarCount * Math.PI * Math.Pow(r.PileBarDiameterMm / 1000.0, 2) / 4.0;
+
+    /// <summary>Mass of the soldier profile per metre, kg/m (steel 7850 kg/m³).</summary>
+    private static double SoldierWeightPerMeter(ShoringSection section) => section.Wall.SoldierSectionArea * 7850.0;
+}
+
+public sealed partial class ReportBuilder
+{
+    /// <summary>Inclinometer row of one section: name, excavation height, count and pile numbers, wall height.</summary>
+    private static IReadOnlyList<string> C(ShoringSection s) => new[]
+    {
+        s.Name,
+        s.Excavation.Height.ToString("F2", CultureInfo.InvariantCulture),
+        s.InklinometreKazikNolari.Count.ToString(CultureInfo.InvariantCulture),
+        string.Join(", ", s.InklinometreKazikNolari),
+        s.Wall.Height.ToString("F2", CultureInfo.InvariantCulture)
+    };
+}
+
+/// <summary>The per-section chapter (<c>outputs</c>) calls its parts by these names.</summary>
+public sealed partial class ReportBuilder
+{
+    private void rule(ReportBlock block) => AddBlock(block);
+    private void rule(int sectionNo, ShoringSection section) => AddMechanismFigures(sectionNo, section);
+    private void heading(string text) => AddHeading1(text);
+    private void addHeading(string text) => AddHeading2(text);
+    private void paragraph(string title, string text) => AddWarning(title, text);
+    private void reportImage(ReportImage? image) => AddFigure(image!);
+    private static string describe(ExcavationGeometry g) => Json(g);
+    private static string describe(GroundGeometry g) => Json(g);
+    private static string profile(string name, string fallback) => OrDash(name, fallback);
+    private void soil(int sectionNo, ShoringSection section) => AddInputSectionTables(sectionNo, section);
+    private void stages(int sectionNo, ShoringSection section) => AddConstructionStageTable(sectionNo, section);
+    private void solution(int sectionNo, ShoringSection section, StagedAnalysisResult result) => AddStageSteps(sectionNo, section, result);
+    private void stageResults(int sectionNo, ShoringSection section, StagedAnalysisResult result) => AddAnalysisStage(sectionNo, section, result);
+    private void envelope(int sectionNo, ShoringSection section, StagedAnalysisResult result) => AddSummaryTable(sectionNo, section, result);
+    private void checks(int sectionNo, ShoringSection section, StagedAnalysisResult result) => AddDesignInputs(sectionNo, section, result);
+    private void stability(int sectionNo, ShoringSection section) => AddOverallStabilitySection(sectionNo, section);
+    private void supportSystem(int sectionNo, ShoringSection section) => AnkrajRijitlikTablosu(section);
+
+    /// <summary>The anchor's force from the support-force solution (ULS when solved, else SLS); null without one.</summary>
+    private static double? AnchorForce(DestekKuvvetiSonucu? reactions, int number)
+    {
+        var k = reactions?.Kuvvetler.FirstOrDefault(d => d.Tur == "Ankraj" && d.No == number);
+        return k is null ? null : (k.UlsHesaplandi ? k.UlsKn : k.SlsKn);
+    }
+
+    /// <summary>The stage that governs the anchor's force; null without a solution.</summary>
+    private static string? AnchorStage(DestekKuvvetiSonucu? reactions, int number)
+        => reactions?.Kuvvetler.FirstOrDefault(d => d.Tur == "Ankraj" && d.No == number)?.BelirleyiciAsama;
+
+    // Chapters that Build writes, by the names it calls them.
+    private void L() => OrderedGuidance();
+    private void K() => JeoteknikBolumu();
+    private void k() => TasarimGirdileri();
+    private void j() => outputs();
+    private void g() => BuildMonitoringPlanBlocks();
+    private void h() => BuildAnchorTestBlocks();
+    private void G() => ComlekMuadiliZeminCivisi();
+    private void D() => BuildDossier();
+}
