@@ -39,6 +39,18 @@ public class GarbeRiaTests
     }
 
     [Fact]
+    public void RecordProcessing_IntegratesAccelerationToVelocityAndDisplacement()
+    {
+        var time = Enumerable.Range(0, 101).Select(i => i * 0.01).ToList();
+        var accel = time.Select(_ => 2.0).ToList();
+        var (velocity, displacement) = ResponseSpectra.IntegrateTwice(time, accel);
+
+        Assert.Equal(2.0, velocity[100], 9);
+        Assert.Equal(1.0, displacement[100], 6);
+        Assert.Equal(0.01, ResponseSpectra.MedianPositiveStep(new List<double> { 0, 0.01, 0.01, 0.02, 0.03 }), 12);
+    }
+
+    [Fact]
     public void Scaling_BetaIsTheLeastSquaresFactor()
     {
         Assert.Equal(2.0, PortfolioSelector.ComputeBeta(new[] { 1.0, 2.0 }, new[] { 2.0, 4.0 }), 9);

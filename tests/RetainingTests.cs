@@ -327,4 +327,14 @@ public sealed class RetainingTests
         }
         finally { File.Delete(yol); }
     }
+    [Fact]
+    public void Rapor_gorselleri_PNG_olarak_cizilir()
+    {
+        var w = Duvar(RetainingTemplate.RcCantilever);
+        var p = RetainingRaporCizim.TumPaftalar(w, new RetainingModuleSettings(), new[] { "kesit", "basincdiyagrami", "toptangocme" });
+        Assert.True(p.ContainsKey("kesit") && p.ContainsKey("basincdiyagrami"));
+        // No global-stability result yet, so that field is left out.
+        Assert.False(p.ContainsKey("toptangocme"));
+        Assert.All(p.Values, png => Assert.Equal(new byte[] { 0x89, 0x50, 0x4E, 0x47 }, png.Take(4).ToArray()));
+    }
 }

@@ -191,6 +191,56 @@ public sealed class ZeminUiTests
     }
 
     [Fact]
+    public void Analiz_HizliSonucPlanSekmesineYazilir()
+    {
+        using var surucu = new DiyalogSurucu();
+        // The watch findings open one dialog each; they are closed as they come.
+        surucu.Ekle<Form>(f => f.GetType().Name == "BekciFormu", f => f.Close());
+        using var form = IceAktarilmisPencere(surucu);
+        var plan = Plan(form);
+        Tikla(plan, "yerlesimDugmesi1");
+        var sonuc = Yansima.Alan<Label>(plan, "hizliSonuc");
+        sonuc.Text = string.Empty;
+        Tikla(plan, "yerlesimDugmesi2");
+        // The window moves to the improvement tab and the plan tab shows the quick result.
+        Assert.Equal(2, Yansima.Alan<TabControl>(form, "sekmeler").SelectedIndex);
+        Assert.NotEqual(string.Empty, sonuc.Text);
+    }
+
+    [Fact]
+    public void AcikCizimdenAlan_ReddedilirVeNotYazilir()
+    {
+        using var surucu = new DiyalogSurucu();
+        var mesajlar = new List<string>();
+        surucu.Ekle<Form>(f => f.GetType().Name.Contains("MessageBox"), f => { mesajlar.Add(f.Text); DiyalogSurucu.Evet(f); });
+        using var gecici = new GeciciKullaniciKoku();
+        string dxf = Path.Combine(gecici.Kok, "acik.dxf");
+        // Three sides of a rectangle: the chain does not close.
+        File.WriteAllText(dxf, "0\nSECTION\n2\nENTITIES\n"
+            + "0\nLINE\n8\n0\n10\n0\n20\n0\n11\n20\n21\n0\n"
+            + "0\nLINE\n8\n0\n10\n20\n20\n0\n11\n20\n21\n10\n"
+            + "0\nLINE\n8\n0\n10\n20\n20\n10\n11\n0\n21\n10\n"
+            + "0\nENDSEC\n0\nEOF\n");
+        using var form = PencereAc(HostVerisi);
+        var plan = Plan(form);
+        plan.Durum.CizimiBagla(ZeminIyilestirme.Plan.DxfOkuyucu.Oku(dxf), ZeminIyilestirme.Plan.CizimBirimi.Metre);
+        for (int i = 0; i < plan.Durum.CizimDogrulari.Count; i++) plan.Durum.SeciliDogrular.Add(i);
+        Tikla(plan, "alanDugmesi5");
+        Assert.Single(mesajlar);
+        Assert.False(plan.Durum.Proje.Alan.Var);
+        Assert.NotEqual(string.Empty, Yansima.Alan<Label>(plan, "alanEtiketi8").Text);
+
+        // Closing the fourth side builds the outline from the same lines.
+        var kapali = ZeminIyilestirme.Plan.DxfOkuyucu.Oku(dxf);
+        kapali.Dogrular.Add(new KazikTemelleri.Plan.Dogru { A = new KazikTemelleri.Plan.Nk(0, 10), B = new KazikTemelleri.Plan.Nk(0, 0) });
+        plan.Durum.CizimiBagla(kapali, ZeminIyilestirme.Plan.CizimBirimi.Metre);
+        for (int i = 0; i < plan.Durum.CizimDogrulari.Count; i++) plan.Durum.SeciliDogrular.Add(i);
+        Tikla(plan, "alanDugmesi5");
+        Assert.Equal(200.0, plan.Durum.Proje.Alan.AlanM2, 6);
+        Assert.Equal(AlanKaynagi.Cizimden, plan.Durum.Proje.Alan.Kaynak);
+    }
+
+    [Fact]
     public void GeriAlYinele_YerlesimiGeriGetirir()
     {
         using var surucu = new DiyalogSurucu();
@@ -310,6 +360,23 @@ public sealed class ZeminUiTests
     }
 
     [Fact]
+    public void DxfPafta_MenudenKaydedilir()
+    {
+        using var surucu = new DiyalogSurucu();
+        using var gecici = new GeciciKullaniciKoku();
+        string yol = Path.Combine(gecici.Kok, "pafta.dxf");
+        surucu.Ekle<Form>(f => !(f is ZeminIyilestirme.Ui.MainForm) && !f.GetType().Name.Contains("MessageBox"), f =>
+        {
+            File.AppendAllText("/tmp/zui/fd.txt", f.GetType().FullName + "\n");
+            foreach (var c in DiyalogSurucu.Tumu(f)) File.AppendAllText("/tmp/zui/fd.txt", c.GetType().Name + " '" + c.Text + "'\n");
+        });
+        using var form = IceAktarilmisPencere(surucu);
+        var plan = Plan(form);
+        Tikla(plan, "yerlesimDugmesi1");
+        Yansima.Alan<ToolStripMenuItem>(form, "dxfMenuOgesi").PerformClick();
+    }
+
+    [Fact]
     public void PlanVeKesitGorseli_RaporIcinPngUretilir()
     {
         using var surucu = new DiyalogSurucu();
@@ -354,6 +421,7 @@ public sealed class DiyalogSurucu : IDisposable
         {
             foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
             {
+                File.AppendAllText("/tmp/zui/all.txt", f.GetType().FullName + " " + f.Visible + "\n");
                 if (_gorulen.Contains(f) || !f.Visible) continue;
                 foreach (var (uyar, isi) in _kurallar)
                 {

@@ -43,7 +43,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl
     {
         DurumEtiketleriniVurgula();
         if (brl == null || bvw.ResultScene == null) return;
-        b(brl);
+        ShowResult(brl);
     }
 
     private void DurumSeciminiGuncelle()
@@ -180,7 +180,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl
     /// <summary>
     /// Runs the same handler as the button, with a null sender.
     /// </summary>
-    public void SizmaIcinAnalizKos() => z(null, EventArgs.Empty);
+    public void SizmaIcinAnalizKos() => AccSim_Click(null!, EventArgs.Empty);
 
     // ---- Durum paneli yerleşimi ve giriş ----
 

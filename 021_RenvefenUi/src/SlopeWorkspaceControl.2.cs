@@ -69,8 +69,8 @@ public sealed partial class SlopeWorkspaceControl : UserControl
                 string yol = RenvefenCizim.BenzersizYol(klasor.SelectedPath,
                     RenvefenCizim.AsamaDosyaAdi(asama), kullanilan);
                 var (fs, yigin) = RenvefenCizim.KesitYaz(yol, model, durum.Search,
-                    RenvefenCizim.Baslik(brf.Report, Analiz(model), asama),
-                    Analiz(durum, model, brf.PlanKuzeyAcisi));
+                    RenvefenCizim.Baslik(brf.Report, PlanSectionLabel(model) ?? string.Empty, asama),
+                    A(durum, model, brf.PlanKuzeyAcisi));
                 // A finite safety factor is appended with the eb() format. Otherwise the yigin
                 // flag picks which of two texts follows the file name.
                 olusanlar.Add(Path.GetFileName(yol)
@@ -103,7 +103,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl
     /// Elle eklenen zemin için sıradaki palet rengi.
     /// </summary>
     int SonrakiZeminRengi()
-        => RenvefenZeminRenkleri.Sonraki(brf.Materials.Select(m => m.Color).ToList());
+        => RenvefenZeminRenkleri.Sonraki(brf.Materials.Select(m => m.ArgbColor).ToList());
 
     /// <summary>
     /// Computes the stamp of the current inputs. A stored result whose stamp fails YeniBicim is

@@ -74,11 +74,11 @@ namespace Renvefen.Ui
             menu.Items.Add(new ToolStripSeparator());
             var rightSlopeItem = new ToolStripMenuItem(U.Pick("Etkin doğruyu SAĞ yamaç olarak seç", "Set the active line as the RIGHT slope"))
             { Checked = segment.Role == SegmentRole.RightSlope };
-            rightSlopeItem.Click += delegate { brf.SetRoleOfSegment(e.Index, SegmentRole.RightSlope); BolgeleriYenile(); };
+            rightSlopeItem.Click += delegate { brf.SetRole(new[] { e.Index }, SegmentRole.RightSlope, rightSlopeItem.Text); BolgeleriYenile(); };
             menu.Items.Add(rightSlopeItem);
             var leftSlopeItem = new ToolStripMenuItem(U.Pick("Etkin doğruyu SOL yamaç olarak seç", "Set the active line as the LEFT slope"))
             { Checked = segment.Role == SegmentRole.LeftSlope };
-            leftSlopeItem.Click += delegate { brf.SetRoleOfSegment(e.Index, SegmentRole.LeftSlope); BolgeleriYenile(); };
+            leftSlopeItem.Click += delegate { brf.SetRole(new[] { e.Index }, SegmentRole.LeftSlope, leftSlopeItem.Text); BolgeleriYenile(); };
             menu.Items.Add(leftSlopeItem);
             menu.Items.Add(new ToolStripSeparator());
             foreach (var entry in new[]
@@ -99,7 +99,7 @@ namespace Renvefen.Ui
 
             // The menu offers either add or remove, never both. The choice depends on whether any
             // existing facing line matches this segment under siniriOrtusurMu.
-            bool isFacingLine = brf.Kaplama.Cizgiler.Any(l => siniriOrtusurMu(l.X1, l.Y1, l.X2, l.Y2, segment.X1, segment.Y1, segment.X2, segment.Y2));
+            bool isFacingLine = brf.Kaplama.Cizgiler.Any(l => l.Ayni(segment.X1, segment.Y1, segment.X2, segment.Y2));
             int facingIndex = e.Index;
             if (!isFacingLine)
             {
@@ -146,7 +146,7 @@ namespace Renvefen.Ui
             var yeni = dlg.Sonuc;
             // The segment is appended only if the dialog result has no line that siniriOrtusurMu
             // matches to it. This avoids a duplicate when the user already entered it.
-            if (!yeni.Cizgiler.Any(l => siniriOrtusurMu(l.X1, l.Y1, l.X2, l.Y2, segment.X1, segment.Y1, segment.X2, segment.Y2)))
+            if (!yeni.Cizgiler.Any(l => l.Ayni(segment.X1, segment.Y1, segment.X2, segment.Y2)))
                 yeni.Cizgiler.Add(new RenvefenKaplamaCizgisi { X1 = segment.X1, Y1 = segment.Y1, X2 = segment.X2, Y2 = segment.Y2 });
             brf.Kaplama = yeni;
             brf.IsDirty = true;
@@ -170,7 +170,7 @@ namespace Renvefen.Ui
             var kap = brf.Kaplama.Kopya();
             // Every facing line that siniriOrtusurMu matches to this segment is removed, which may
             // be more than one.
-            kap.Cizgiler.RemoveAll(l => siniriOrtusurMu(l.X1, l.Y1, l.X2, l.Y2, segment.X1, segment.Y1, segment.X2, segment.Y2));
+            kap.Cizgiler.RemoveAll(l => l.Ayni(segment.X1, segment.Y1, segment.X2, segment.Y2));
             // An empty line list switches the facing off. With lines left it stays as it was.
             if (kap.Cizgiler.Count == 0) kap.Etkin = false;
             brf.Kaplama = kap;
@@ -197,7 +197,7 @@ namespace Renvefen.Ui
             BolgeleriYenile();
             // The material name is appended only for an index inside Materials. A negative index
             // shows the kind alone.
-            byj.Text = "Bölge " + region.Label + ": " + A(kind) + (materialIndex >= 0 && materialIndex < brf.Materials.Count ? " · " + brf.Materials[materialIndex].Name : string.Empty);
+            byj.Text = "Bölge " + region.Label + ": " + BolgeTuruAdi(kind) + (materialIndex >= 0 && materialIndex < brf.Materials.Count ? " · " + brf.Materials[materialIndex].Name : string.Empty);
         }
 
         private void RefreshAnchorList()
@@ -303,7 +303,8 @@ namespace Renvefen.Ui
             dlg.MaterialEdited += (_, _) =>
             {
                 brf.SyncKaplamaMalzemeKenarAdi(material);
-                G();
+                ZeminleriYenile();
+                BolgeleriYenile();
                 byj.Text = U.English ? $"Material '{material.Name}' updated" : $"Malzeme '{material.Name}' güncellendi";
             };
             dlg.ShowDialog();
@@ -337,7 +338,8 @@ namespace Renvefen.Ui
             }
 
             brf.IsDirty = true;
-            this.G();
+            this.ZeminleriYenile();
+                this.BolgeleriYenile();
             byj.Text = eklenen.Count == 1 ? U.English ? $"'{eklenen[0]}' added from Materials Library" : $"'{eklenen[0]}' Malzemeler Kütüphanesi'nden eklendi" : U.English ? $"{eklenen.Count} materials added from the library: {string.Join(", ", eklenen)}" : $"{eklenen.Count} malzeme kütüphaneden eklendi: {string.Join(", ", eklenen)}";
         }
 
@@ -426,7 +428,7 @@ namespace Renvefen.Ui
         private void OnStartDesign(object? sender, EventArgs e)
         {
             this.buq.Visible = false;
-            global::A.D.A(this.brf);
+            Gui.Forms.SampleExampleFactory.FillSlopeExample(this.brf);
             this.ZeminleriYenile();
             this.BolgeleriYenile();
             // Old results are dropped and the view is fitted after the lists are refreshed from

@@ -60,7 +60,7 @@ namespace Renvefen.Ui
                         brf.AddFromDxf(belge.Segments, olcekDialog.ScaleFactor, 0d, 0d);
                         // Runs after the segments are added with the chosen scale factor.
                         int silinen = brf.RemoveDuplicateSegments(1e-06);
-                        AkanD();
+                        BolgeleriYenile();
                         // Old results refer to the replaced geometry.
                         bvw.ResultScene = null;
                         bvw.ZoomToFit();
@@ -161,13 +161,13 @@ namespace Renvefen.Ui
                         // kinds and materials revert as one step.
                         brf.PushUndo(U.Pick("Yapı tutarlılığı düzelt", "Apply structure consistency fix"));
                         foreach (StructureConsistency.Finding bulgu in bulgular)
-                            foreach (Region bolge in bulgu.Regions)
+                            foreach (Renvefen.Core.Region bolge in bulgu.Regions)
                             {
                                 bolge.Kind = bulgu.SuggestedKind;
                                 bolge.MaterialIndex = bulgu.SuggestedMaterialIndex;
                             }
 
-                        AkanD();
+                        BolgeleriYenile();
                         // Rebuilt because the first model came from the regions before the fix.
                         // BuildWarnings is not shown again for this rebuild.
                         model = brf.BuildModel(out hata);
@@ -228,7 +228,7 @@ namespace Renvefen.Ui
                 if (kaplamaCap?.Etkin == true)
                 {
                     ilerlemeDialog.SetTitle(U.Pick("EN 124-2021 §8.8 indeksi...", "EN 124-2021 §8.8 index..."));
-                    bsd = KaplamaAcar(model);
+                    bsd = a(model);
                 }
 
                 ilerlemeDialog.SetTitle(U.Pick("Sonuçlar hazırlanıyor...", "Preparing results..."));
@@ -296,18 +296,18 @@ namespace Renvefen.Ui
 
         private void BuildReports(SlopeModel model)
         {
-            bxd.Text = BuildSummaryTitle(U.T.Static.S, bru);
-            bxe.Text = BuildSummaryTitle(U.T.SeismicUp.S, brv);
-            bxf.Text = BuildSummaryTitle(U.T.SeismicDown.S, brw);
+            bxd.Text = FormatOzet(U.T.Static.S, bru);
+            bxe.Text = FormatOzet(U.T.SeismicUp.S, brv);
+            bxf.Text = FormatOzet(U.T.SeismicDown.S, brw);
             if (bsd is not null)
             {
                 // Notes are appended only when a cladding index was computed in this run.
-                bxd.Text += AciklamaEki(AnalysisCase.StaticTemporary);
-                bxe.Text += AciklamaEki(AnalysisCase.SeismicUp);
-                bxf.Text += AciklamaEki(AnalysisCase.SeismicDown);
+                bxd.Text += a(AnalysisCase.StaticTemporary);
+                bxe.Text += a(AnalysisCase.SeismicUp);
+                bxf.Text += a(AnalysisCase.SeismicDown);
             }
 
-            SearchResult? sonuc = GostermeyiHazirla();
+            SearchResult? sonuc = FindMostCriticalResult();
             // With no critical surface, the previous result scene is removed rather than left on
             // screen.
             if (sonuc?.Critical is null)
@@ -339,7 +339,7 @@ namespace Renvefen.Ui
             brs = circle;
 
             AktifDonatiKumesiniKesitGorunumunuYenile();
-            KesitiYenile(model);
+            ShowResult(model);
             byj.Text = U.Pick("Hesap tamamlandı.", "Analysis completed.");
 
             foreach (var message in sonuc.Messages)

@@ -9,8 +9,8 @@ public sealed partial class SlopeWorkspaceControl : UserControl
 {
     private void ShowResult(SlopeModel model)
     {
-        SearchResult? secilen = o();
-        SearchResult? gosterilen = RenvefenDurumGosterimi.Gosterilecek(brf.GosterilenDurum, B, bru, brv, brw);
+        SearchResult? secilen = FindMostCriticalResult();
+        SearchResult? gosterilen = RenvefenDurumGosterimi.Gosterilecek(brf.GosterilenDurum, FoSRequiredFor, bru, brv, brw);
         if (secilen?.Critical == null || gosterilen?.Critical == null || brm == null || brs == null)
         {
             return;
@@ -27,7 +27,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl
         Scene yetki = SceneBuilder.Build(model, result, sliceSet);
         if (brf.GosterilenDurum == RenvefenGosterilenDurum.ProjeYonetmeligi)
         {
-            var surf = RenvefenDurumGosterimi.Yuzeyler(model, B, bru, brv, brw, null);
+            var surf = RenvefenDurumGosterimi.Yuzeyler(model, FoSRequiredFor, bru, brv, brw, null);
             // The extra surfaces are added to the scene only when there is more than one of them.
             if (surf.Count > 1)
             {
@@ -94,7 +94,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl
             bxg.Text = string.Concat(ama.apx.St(), ModelSiniri.Uyari, ama.apx.na(), sinirAciklamasi, ama.apx.Xj(), bxg.Text);
         }
         var cuArtiyorKatmanlar = model.Layers
-            .Where(oz => oz.ResolvedUndrainedStrengthProfile != null)
+            .Where(oz => oz.CuArtisiUygulanir)
             .Select(oz => oz.Name)
             .ToArray();
         if (cuArtiyorKatmanlar.Length > 0)
@@ -294,6 +294,6 @@ public sealed partial class SlopeWorkspaceControl : UserControl
         {
             btw.Text = brr.ToString(ama.apx.CC(), CultureInfo.CurrentCulture);
         }
-        ab(sender, e);
+        btnFactorFilter_Click(sender!, e);
     }
 }

@@ -27,12 +27,12 @@ public sealed partial class SlopeWorkspaceControl : UserControl
 
         bvw.FactorThreshold = kusset;
         // Fence mode is switched on, and its handler run, only when it was off.
-        if (!btp.Checked) { btp.Checked = true; btnFence_Click(sender, e); }
+        if (!btp.Checked) { btp.Checked = true; OnTrialSurfacesToggled(sender, e); }
 
-        int belowCount = brj.Count(s => s.Factor < kusset);
+        int belowCount = brj.Count(s => s.Item3 < kusset);
         // Min throws on an empty sequence, so it runs only when some factor is below the
         // threshold.
-        double oranMin = belowCount > 0 ? brj.Where(s => s.Factor < kusset).Min(s => s.Factor) : double.NaN;
+        double oranMin = belowCount > 0 ? brj.Where(s => s.Item3 < kusset).Min(s => s.Item3) : double.NaN;
 
         string statusText;
         if (belowCount <= 0)
@@ -40,7 +40,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl
             var head = U.English
                 ? $@"Factor threshold {kusset:0.00} set. No chords below this threshold, minimum factor "
                 : $@"Faktör eşiği {kusset:0.00} ayarlandı. Bu eşiğin altında innerlik yok, en düşük faktör ";
-            statusText = head + (brj.Count > 0 ? brj.Min(s => s.Factor).ToString("0.00") : "-") + ".";
+            statusText = head + (brj.Count > 0 ? brj.Min(s => s.Item3).ToString("0.00") : "-") + ".";
         }
         else
         {

@@ -263,7 +263,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
         bti.Name = Lst.btnFit;
         bti.Text = T.Fit.S;
         bti.DisplayStyle = ToolStripItemDisplayStyle.Text;
-        bti.Click += d;
+        bti.Click += SigdirButonu_Click;
 
         btj.Name = Lst.tbtnGrid;
         btj.Text = T.Grid.S;
@@ -298,7 +298,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
         btm.Name = Lst.btnAnalyze;
         btm.Text = T.Analyze.S;
         btm.DisplayStyle = ToolStripItemDisplayStyle.Text;
-        btm.Click += z;
+        btm.Click += AccSim_Click;
 
         btp.Name = Lst.btnRunAll;
         btp.Text = T.AllSurfaces.S;
@@ -306,7 +306,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
         btp.DisplayStyle = ToolStripItemDisplayStyle.Text;
         // Checks on click, so its Checked state flips before the handler runs.
         btp.CheckOnClick = true;
-        btp.Click += o;
+        btp.Click += OnTrialSurfacesToggled;
 
         btq.Name = Lst.lblGridCaption;
         btq.Text = T.GridCaption.S;
@@ -317,14 +317,14 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
         // the selection starts at −1 and the change handler does not fire during setup.
         btr.DropDownStyle = ComboBoxStyle.DropDownList;
         btr.Items.AddRange(new object[] { Lst.cbGridOffTipTr, Lst.cbGridOffTipEn, Lst.cbGrid1, Lst.cbGrid2, Lst.cbGrid5, Lst.cbGrid10, Lst.cbGrid20 });
-        btr.SelectedIndexChanged += P;
+        btr.SelectedIndexChanged += OnGridStepChanged;
 
         bts.Name = Lst.cbMethod;
         bts.Width = 126;
         bts.DropDownStyle = ComboBoxStyle.DropDownList;
         // Starts disabled with no items; nothing here fills it.
         bts.Enabled = false;
-        bts.SelectedIndexChanged += aa;
+        bts.SelectedIndexChanged += GeneratorFilter_SelectedIndexChanged;
 
         btt.Name = Lst.tbtnSafetyMap;
         btt.Text = T.SafetyMap.S;
@@ -338,7 +338,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
         btx.ToolTipText = Pick(Lst.btnThresholdTipTr, Lst.btnThresholdTipEn);
         btx.DisplayStyle = ToolStripItemDisplayStyle.Text;
         btx.CheckOnClick = true;
-        btx.Click += btnFactorFilter_Click;
+        btx.Click += Setting_FilterToggled;
 
         buh.Name = Lst.miRemapMaterials;
         buh.Text = Pick(Lst.miRemapMaterialsTr, Lst.miRemapMaterialsEn);
@@ -415,13 +415,13 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
         btw.TextBoxTextAlign = HorizontalAlignment.Center;
         // A plain text box: the handler runs on every keystroke and may receive any text,
         // including empty text.
-        btw.TextChanged += ab;
+        btw.TextChanged += btnFactorFilter_Click;
 
         btu.Name = Lst.btnCompare;
         btu.Text = T.CompareMethods.S;
         btu.ToolTipText = Pick(Lst.btnCompareTipTr, Lst.btnCompareTipEn);
         btu.DisplayStyle = ToolStripItemDisplayStyle.Text;
-        btu.Click += M;
+        btu.Click += OnCompareMethods;
 
         bto.Name = Lst.lblStatus;
         bto.Text = Lst.readyTr;
@@ -438,7 +438,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
         bsu.Items.AddRange(new object[] { Lst.sectionUnitMeter, Lst.sectionUnitCm, Lst.sectionUnitMm, Lst.sectionUnitFt, Lst.sectionUnitIn });
         bsu.ToolTipText = Lst.sectionUnitTip;
         bsu.Visible = false;
-        bsu.SelectedIndexChanged += aC;
+        bsu.SelectedIndexChanged += GosterilenDurum_SelectedIndexChanged;
 
         bsv.Name = Lst.sepSectionUnit;
         bsv.Visible = false;
@@ -600,7 +600,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
         bwg.Location = new Point(4, 33);
         bwg.Size = new Size(314, 26);
         bwg.Visible = false;
-        bwg.Click += E;
+        bwg.Click += ZeminAktarButonu_Click;
 
         bvz.Name = Lst.pnlVoidBtns;
         bvz.Dock = DockStyle.Top;
@@ -621,7 +621,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
         bus.Dock = DockStyle.Top;
         bus.Height = 84;
         bus.BorderStyle = BorderStyle.FixedSingle;
-        bus.DoubleClick += U;
+        bus.DoubleClick += OnEditSupport;
 
         buu.Name = Lst.btnSupportAdd;
         buu.Text = T.AddSupport.S;
@@ -656,7 +656,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
         bwi.MultiSelect = false;
         bwi.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
         bwi.BorderStyle = BorderStyle.None;
-        bwi.SelectionChanged += x;
+        bwi.SelectionChanged += OnRegionSelected;
         // These four widths add up to 280 px, the same as the left panel's minimum, so at the
         // minimum width the columns only just fit.
         bwi.Columns.AddRange(new DataGridViewColumn[] { bwj, bwk, bwl, bwm });
@@ -781,7 +781,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
         bxb.Location = new Point(6, 132);
         bxb.Size = new Size(290, 22);
         bxb.AutoSize = false;
-        bxb.CheckedChanged += aA;
+        bxb.CheckedChanged += ChkSizmaAlani_CheckedChanged;
 
         bvy.Name = Lst.surOptPanel;
         bvy.Dock = DockStyle.Bottom;
@@ -859,7 +859,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
         bxg.Size = new Size(900, 20);
         bxg.AutoEllipsis = true;
         // A long text is cut with an ellipsis at 900 px; the handler runs on each text change.
-        bxg.TextChanged += c;
+        bxg.TextChanged += btrAnalizEt_Click;
 
         bxc.Name = Lst.resultHeader;
         bxc.Dock = DockStyle.Top;
@@ -1007,25 +1007,25 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
         bye.Size = new Size(132, 28);
         bye.Text = Lst.btnAddSurTr;
         bye.Font = new Font(Lst.FontTimesNewRoman, 9f, FontStyle.Bold);
-        bye.Click += A;
+        bye.Click += AddStep_Click;
 
         byf.Name = Lst.btnAddV;
         byf.Location = new Point(140, 4);
         byf.Size = new Size(132, 28);
         byf.Text = Lst.btnAddVTr;
-        byf.Click += a;
+        byf.Click += RenameStep_Click;
 
         byg.Name = Lst.btnProp;
         byg.Location = new Point(4, 35);
         byg.Size = new Size(132, 28);
         byg.Text = Lst.btnPropTr;
-        byg.Click += b;
+        byg.Click += DeleteStep_Click;
 
         byh.Name = Lst.btnColor;
         byh.Location = new Point(140, 35);
         byh.Size = new Size(132, 28);
         byh.Text = Lst.btnColorTr;
-        byh.Click += B;
+        byh.Click += RestoreStep_Click;
 
         byd.Name = Lst.btnPanel;
         byd.Dock = DockStyle.Bottom;
@@ -1087,7 +1087,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
 
         buy.Name = Lst.miFileDemo;
         buy.Text = T.SampleModel.S;
-        buy.Click += y;
+        buy.Click += OnStartDesign;
 
         buz.Name = Lst.miFileOpen;
         buz.Text = Pick(Lst.miFileOpenTr, Lst.miFileOpenEn);
@@ -1107,7 +1107,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
         bvc.Name = Lst.miDataIn;
         bvc.Text = Lst.miDataInTr;
         // Same handler as the void Add button.
-        bvc.Click += W;
+        bvc.Click += ZeminAktarButonu_Click;
 
         bvd.Name = Lst.miUndo;
         bvd.Text = T.Undo.S;
@@ -1124,7 +1124,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
 
         bvg.Name = Lst.miViewFit;
         bvg.Text = Pick(Lst.miViewFitTr, Lst.miViewFitEn);
-        bvg.Click += d;
+        bvg.Click += SigdirButonu_Click;
 
         bvh.Name = Lst.miViewGrid;
         bvh.Text = T.Grid.S;
@@ -1149,7 +1149,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
         bvk.Name = Lst.miAnaRun;
         bvk.Text = Lst.miAnaRunTr;
         // Same handler as the toolbar analyse button.
-        bvk.Click += z;
+        bvk.Click += AccSim_Click;
 
         bvj.Name = Lst.miAna;
         bvj.Text = T.MenuAnalysis.S;
@@ -1163,11 +1163,11 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
 
         bvn.Name = Lst.miReportStress;
         bvn.Text = Pick(Lst.miReportStressTr, Lst.miReportStressEn);
-        bvn.Click += aD;
+        bvn.Click += KademeliRapor_Click;
 
         bvo.Name = Lst.miExportEm;
         bvo.Text = Pick(Lst.miExportEmTr, Lst.miExportEmEn);
-        bvo.Click += C;
+        bvo.Click += RenvefenCizim_Click;
 
         bvl.Name = Lst.miRep;
         bvl.Text = Lst.miRepTr;

@@ -23,7 +23,7 @@ public sealed partial class SlopeWorkspaceControl
             return 0;
         // Indices are gathered first and deleted in one call, so the earlier removals can't shift
         // the positions of the later ones.
-        List<int> silinecekler = Enumerable.Range(0, brf.Segments.Count).Where(B).ToList();
+        List<int> silinecekler = Enumerable.Range(0, brf.Segments.Count).Where(SuCizgisiMi).ToList();
         if (silinecekler.Count > 0)
             brf.DeleteSegments(silinecekler, aciklama);
         List<DrawingSegment> yeniler = new();
@@ -122,7 +122,7 @@ public sealed partial class SlopeWorkspaceControl
 
     private void F(object sender, EventArgs args)
     {
-        A(EditMode.Surcharge, buf);
+        ModSec(EditMode.Surcharge, buf);
         byj.Text = U.Pick(ama.apx.sJ(), ama.apx.sj());
     }
 
@@ -180,7 +180,7 @@ public sealed partial class SlopeWorkspaceControl
                 ? ama.apx.nT() + (strip.Item2 - strip.Item1).ToString(ama.apx.CB()) + ama.apx.sN()
                 : ama.apx.nT() + (strip.Item2 - strip.Item1).ToString(ama.apx.CB()) + ama.apx.sn();
             byj.Text = konum + genislik + U.Pick(ama.apx.sO(), ama.apx.so()) + U.Pick(ama.apx.sP(), ama.apx.sp());
-            A(EditMode.Select, bsz);
+            ModSec(EditMode.Select, bsz);
         }
     }
 
@@ -387,12 +387,12 @@ public sealed partial class SlopeWorkspaceControl
 
     private void I()
     {
-        ZeminCivisiSihirbaziForm sihirbaz = new ZeminCivisiSihirbaziForm(brf.ZeminCivisiGirdisiJson, CiviGrTabakalari, r, PaftaKimligi)
+        ZeminCivisiSihirbaziForm sihirbaz = new ZeminCivisiSihirbaziForm(brf.ZeminCivisiGirdisiJson, CiviGrTabakalari, ModelOlustur, PaftaKimligi)
         {
             TasarimYonetmeligi = brf.ZeminCivisiAyarlari.TasarimYonetmeligi,
-            AyarKaynagi = S,
-            CuArtisiVarsayilaniKaynagi = s,
-            AyarlarIstegi = T
+            AyarKaynagi = ZeminCivisiAyarlariniAl,
+            CuArtisiVarsayilaniKaynagi = CuArtisiVarsayilani,
+            AyarlarIstegi = TamYenile
         };
         using (sihirbaz)
         {
@@ -446,12 +446,12 @@ public sealed partial class SlopeWorkspaceControl
         // otherwise it becomes 0.
         int secili = bts.SelectedIndex;
         bts.Items.Clear();
-        F();
+        UreticiListesiniKur();
         bts.SelectedIndex = secili >= 0 && secili < bts.Items.Count ? secili : 0;
         ZeminleriYenile();
         BolgeleriYenile();
         RefreshAnchorList();
-        e();
+        DurumMetinleriniYenile();
         byk.Text = U.T.Mode.S + ama.apx.Si() + U.T.ModeSelect.S;
     }
 }

@@ -208,29 +208,28 @@ public sealed partial class SlopeWorkspaceControl : UserControl
 
     private void RefreshStepList()
     {
-        // The designer fields are assigned through default!, so this guards calls that arrive
-        // before the list box exists.
-        if (stepsListBox is null)
+        // This guards calls that arrive before the designer has created the list box.
+        if (byc is null)
         {
             return;
         }
-        int selectedIndex = stepsListBox.SelectedIndex;
-        stepsListBox.BeginUpdate();
-        stepsListBox.Items.Clear();
+        int selectedIndex = byc.SelectedIndex;
+        byc.BeginUpdate();
+        byc.Items.Clear();
         foreach (RenvefenAsama asama in brf.Asamalar)
         {
             string gsText = double.IsFinite(asama.GsStatik)
                 ? ama.apx.rF() + asama.GsStatik.ToString(ama.apx.eb())
                 : string.Empty;
-            stepsListBox.Items.Add($"{asama.No}{ama.apx.jp()}{asama.Aciklama}{gsText}");
+            byc.Items.Add($"{asama.No}{ama.apx.jp()}{asama.Aciklama}{gsText}");
         }
-        stepsListBox.EndUpdate();
+        byc.EndUpdate();
         if (brf.Asamalar.Count > 0)
         {
             // The previous selection is kept and clamped into range. For example, if index 2 was
             // selected and one of three steps was deleted, index 1 is selected. A previous index
             // of -1 becomes 0.
-            stepsListBox.SelectedIndex = Math.Clamp(selectedIndex, 0, brf.Asamalar.Count - 1);
+            byc.SelectedIndex = Math.Clamp(selectedIndex, 0, brf.Asamalar.Count - 1);
         }
     }
 
@@ -238,11 +237,11 @@ public sealed partial class SlopeWorkspaceControl : UserControl
     {
         // List rows are filled in the same order as Asamalar, so the row index is also the step
         // index.
-        if (stepsListBox.SelectedIndex < 0 || stepsListBox.SelectedIndex >= brf.Asamalar.Count)
+        if (byc.SelectedIndex < 0 || byc.SelectedIndex >= brf.Asamalar.Count)
         {
             return null;
         }
-        return brf.Asamalar[stepsListBox.SelectedIndex];
+        return brf.Asamalar[byc.SelectedIndex];
     }
 
     private void AddStep_Click(object sender, EventArgs e)
@@ -251,7 +250,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl
         // both come from it.
         if (staticResult?.Critical is null || !GirdiGuncel())
         {
-            stepInfoLabel.Text = U.Pick(ama.apx.rf(), ama.apx.rG());
+            byj.Text = U.Pick(ama.apx.rf(), ama.apx.rG());
             return;
         }
 
@@ -268,7 +267,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl
             return;
         }
 
-        List<string> ignored = brf.Segments.Where(renvefenCizgisi => renvefenCizgisi.Disabled).Select(renvefenCizgisi => ama.apx.rj() + renvefenCizgisi.Label).ToList();
+        List<string> ignored = brf.Segments.Where(renvefenCizgisi => renvefenCizgisi.Role == SegmentRole.Ignored).Select(renvefenCizgisi => ama.apx.rj() + renvefenCizgisi.Label).ToList();
         // Only the most recent step is compared against, not the union of all earlier steps. With
         // no earlier step, every ignored label counts as new.
         HashSet<string> previouslyIgnored = brf.Asamalar.Count == 0
@@ -302,19 +301,19 @@ public sealed partial class SlopeWorkspaceControl : UserControl
             GsStatik = staticResult.Critical.FactorOfSafety,
             GsDepremArti = quakePlusResult?.Critical?.FactorOfSafety ?? double.NaN,
             GsDepremEksi = quakeMinusResult?.Critical?.FactorOfSafety ?? double.NaN,
-            GerekliStatik = B(AnalysisCase.Static),
-            GerekliDeprem = B(AnalysisCase.Earthquake),
+            GerekliStatik = FoSRequiredFor(AnalysisCase.Static),
+            GerekliDeprem = FoSRequiredFor(AnalysisCase.Earthquake),
             Yoksayilan = ignored,
             YeniYoksayilan = ignored.Where(previouslyIgnored.Add).ToList(),
-            DestekSayisi = brf.Anchors.Count(anker => anker.IsActive),
+            DestekSayisi = brf.Anchors.Count(anker => anker.Active),
             ResimBase64 = imageBase64,
         };
         brf.Asamalar.Add(step);
         brf.IsDirty = true;
         RefreshStepList();
         // Add appends the step, so the new step is always the last row.
-        stepsListBox.SelectedIndex = brf.Asamalar.Count - 1;
-        stepInfoLabel.Text = U.Pick(ama.apx.rg() + stepNo + ama.apx.rj() + step.Aciklama + ama.apx.rK(), ama.apx.rH() + stepNo + ama.apx.rk() + step.Aciklama + ama.apx.rL());
+        byc.SelectedIndex = brf.Asamalar.Count - 1;
+        byj.Text = U.Pick(ama.apx.rg() + stepNo + ama.apx.rj() + step.Aciklama + ama.apx.rK(), ama.apx.rH() + stepNo + ama.apx.rk() + step.Aciklama + ama.apx.rL());
     }
 
     private void RenameStep_Click(object sender, EventArgs e)
@@ -401,7 +400,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl
         SonuclariTemizle();
         SectionViewControl.ZoomToFit();
         RefreshStepList();
-        stepInfoLabel.Text = U.Pick(ama.apx.rg() + step.No + ama.apx.rV(), ama.apx.rH() + step.No + ama.apx.rv());
+        byj.Text = U.Pick(ama.apx.rg() + step.No + ama.apx.rV(), ama.apx.rH() + step.No + ama.apx.rv());
     }
 
     private void RenvefenCizim_Click(object sender, EventArgs e)
@@ -428,7 +427,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl
                 g(sender, e);
                 break;
             case RenvefenCizimSecimi.Asamalar:
-                b();
+                ToplutaKesitTara();
                 break;
             default:
                 ExportSectionDxf();

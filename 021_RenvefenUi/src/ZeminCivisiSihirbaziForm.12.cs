@@ -106,13 +106,13 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         /// </summary>
         internal bool D(DataGridViewRow satir) =>
             !satir.IsNewRow
-            && ZeminCivisiSihirbaziForm.A(
+            && ZeminCivisiSihirbaziForm.SayiOku(
                    satir.Cells[ama.apx.adW()].Value,
                    0.0)
                > 0.0;
 
         internal double d(DataGridViewRow satir) =>
-            ZeminCivisiSihirbaziForm.A(satir.Cells[ama.apx.adW()].Value, 0.0);
+            ZeminCivisiSihirbaziForm.SayiOku(satir.Cells[ama.apx.adW()].Value, 0.0);
         internal string i(string metin) =>
             ama.apx.alD() + metin;
 
@@ -427,7 +427,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
             !satir.IsNewRow
             && ((DataGridViewBand)satir).Index
                 < ((DataGridViewBand)this.cnk!).Index
-            && ZeminCivisiSihirbaziForm.A(
+            && ZeminCivisiSihirbaziForm.SayiOku(
                    satir.Cells[ama.apx.Rb()].Value,
                    0.0)
                > 0.0;

@@ -11,31 +11,31 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         TableLayoutPanel layout = B();
         cem.Width = 320;
         cem.Text = Renvefen.Core.Uygulama.U.Pick(ama.apx.aDr(), ama.apx.aDS());
-        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.A(), ama.apx.EG()), cem);
-        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.aDs(), ama.apx.Ca()), A(cen, Renvefen.Core.Uygulama.U.Pick(ama.apx.aDT(), ama.apx.aDt()), Renvefen.Core.Uygulama.U.Pick(ama.apx.aDU(), ama.apx.aDu())));
-        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.aDV(), ama.apx.aDv()), A(ceo, Renvefen.Core.Uygulama.U.Pick(ama.apx.aDW(), ama.apx.aDw()), Renvefen.Core.Uygulama.U.Pick(ama.apx.aDX(), ama.apx.aDx()), Renvefen.Core.Uygulama.U.Pick(ama.apx.aDY(), ama.apx.aDy())));
-        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.aDZ(), ama.apx.aDz()), cep);
+        SatirEkle(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.A(), ama.apx.EG()), cem);
+        SatirEkle(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.aDs(), ama.apx.Ca()), SecimKutusuHazirla(cen, Renvefen.Core.Uygulama.U.Pick(ama.apx.aDT(), ama.apx.aDt()), Renvefen.Core.Uygulama.U.Pick(ama.apx.aDU(), ama.apx.aDu())));
+        SatirEkle(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.aDV(), ama.apx.aDv()), SecimKutusuHazirla(ceo, Renvefen.Core.Uygulama.U.Pick(ama.apx.aDW(), ama.apx.aDw()), Renvefen.Core.Uygulama.U.Pick(ama.apx.aDX(), ama.apx.aDx()), Renvefen.Core.Uygulama.U.Pick(ama.apx.aDY(), ama.apx.aDy())));
+        SatirEkle(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.aDZ(), ama.apx.aDz()), cep);
         // Subscribed only after cen has been filled, so any selection made while filling does not
         // call d.
         cen.SelectedIndexChanged += d;
-        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adA(), ama.apx.ada()), A(ceq, Renvefen.Core.Uygulama.U.Pick(ama.apx.adB(), ama.apx.aAG()), Renvefen.Core.Uygulama.U.Pick(ama.apx.adb(), ama.apx.aAH())));
-        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adC(), ama.apx.adc()), A(ces, Renvefen.Core.Uygulama.U.Pick(ama.apx.adD(), ama.apx.@add()), Renvefen.Core.Uygulama.U.Pick(ama.apx.adE(), ama.apx.ade()), Renvefen.Core.Uygulama.U.Pick(ama.apx.adF(), ama.apx.adf())));
+        SatirEkle(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adA(), ama.apx.ada()), SecimKutusuHazirla(ceq, Renvefen.Core.Uygulama.U.Pick(ama.apx.adB(), ama.apx.aAG()), Renvefen.Core.Uygulama.U.Pick(ama.apx.adb(), ama.apx.aAH())));
+        SatirEkle(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adC(), ama.apx.adc()), SecimKutusuHazirla(ces, Renvefen.Core.Uygulama.U.Pick(ama.apx.adD(), ama.apx.@add()), Renvefen.Core.Uygulama.U.Pick(ama.apx.adE(), ama.apx.ade()), Renvefen.Core.Uygulama.U.Pick(ama.apx.adF(), ama.apx.adf())));
         cet.Text = Renvefen.Core.Uygulama.U.Pick(ama.apx.adG(), ama.apx.adg());
         cet.AutoSize = true;
         cet.CheckedChanged += E;
         // Starts disabled. Only the cet check handler E can turn it on.
         ceu.Enabled = false;
-        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adH(), ama.apx.adh()), YanYana(cet, ceu));
+        SatirEkle(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adH(), ama.apx.adh()), YanYana(cet, ceu));
         cev.Text = Renvefen.Core.Uygulama.U.Pick(ama.apx.adI(), ama.apx.adi());
         cev.AutoSize = true;
-        A(layout, ama.apx.aA(), cev);
+        SatirEkle(layout, ama.apx.aA(), cev);
         cew.Text = Renvefen.Core.Uygulama.U.Pick(ama.apx.adJ(), ama.apx.adj());
         cew.AutoSize = true;
         cew.CheckedChanged += e;
         // Starts disabled until cew is checked through handler e.
         cex.Enabled = false;
-        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adK(), ama.apx.adk()), YanYana(cew, cex));
-        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adL(), ama.apx.adl()));
+        SatirEkle(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adK(), ama.apx.adk()), YanYana(cew, cex));
+        AciklamaEkle(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adL(), ama.apx.adl()));
         cer.AutoSize = true;
         // A height of 0 leaves height unlimited, so the auto-sized label wraps at 760 px and grows
         // downward.
@@ -44,13 +44,13 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         cer.Padding = new Padding(0, 6, 0, 6);
         Button button = A(Renvefen.Core.Uygulama.U.Pick(ama.apx.adM(), ama.apx.adm()), new Action(aB), 110);
         button.Visible = true;
-        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adN(), ama.apx.adn()), button);
+        SatirEkle(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adN(), ama.apx.adn()), button);
         layout.Controls.Add(cer);
         // Spans both columns of the label/control grid, so the summary is not squeezed into the
         // control column.
         layout.SetColumnSpan(cer, 2);
-        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adO(), ama.apx.ado()));
-        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adP(), ama.apx.adp()));
+        AciklamaEkle(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adO(), ama.apx.ado()));
+        AciklamaEkle(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adP(), ama.apx.adp()));
         return layout;
     }
 
@@ -92,19 +92,19 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
     private Control TasarimSayfasiniOlustur()
     {
         TableLayoutPanel layout = B();
-        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adR(), ama.apx.adr()), cey);
-        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adS(), ama.apx.ads()), cez);
-        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adT(), ama.apx.adt()), cfb);
-        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adU(), ama.apx.adu()), cfc);
-        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adV(), ama.apx.adv()), cfd);
-        A(cfa);
+        SatirEkle(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adR(), ama.apx.adr()), cey);
+        SatirEkle(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adS(), ama.apx.ads()), cez);
+        SatirEkle(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adT(), ama.apx.adt()), cfb);
+        SatirEkle(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adU(), ama.apx.adu()), cfc);
+        SatirEkle(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adV(), ama.apx.adv()), cfd);
+        TabloyuHazirla(cfa);
         cfa.Columns.Add(ama.apx.adW(), Renvefen.Core.Uygulama.U.Pick(ama.apx.adw(), ama.apx.adX()));
         cfa.Columns.Add(ama.apx.adx(), Renvefen.Core.Uygulama.U.Pick(ama.apx.adY(), ama.apx.ady()));
         cfa.Columns.Add(ama.apx.adZ(), Renvefen.Core.Uygulama.U.Pick(ama.apx.adz(), ama.apx.aEA()));
         cfa.Height = 150;
         cfa.Width = 560;
-        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.aEa(), ama.apx.aEB()), cfa);
-        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.aEb(), ama.apx.aEC()));
+        SatirEkle(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.aEa(), ama.apx.aEB()), cfa);
+        AciklamaEkle(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.aEb(), ama.apx.aEC()));
         Label label = new Label
         {
             Text = Renvefen.Core.Uygulama.U.Pick(ama.apx.aEc(), ama.apx.aED()),
@@ -119,21 +119,21 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         cfe.ForeColor = Color.DimGray;
         layout.Controls.Add(cfe);
         layout.SetColumnSpan(cfe, 2);
-        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.aEd(), ama.apx.aEE()), cff);
-        A(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.aEe(), ama.apx.aEF()), cfg);
+        SatirEkle(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.aEd(), ama.apx.aEE()), cff);
+        SatirEkle(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.aEe(), ama.apx.aEF()), cfg);
         cfh.Text = Renvefen.Core.Uygulama.U.Pick(ama.apx.aEf(), ama.apx.aEG());
         cfh.AutoSize = true;
         cfh.CheckedChanged += F;
         // Starts disabled until cfh is checked through handler F.
         cfi.Enabled = false;
-        A(layout, ama.apx.aEg(), YanYana(cfh, cfi));
+        SatirEkle(layout, ama.apx.aEg(), YanYana(cfh, cfi));
         return layout;
     }
 
     private Control CiviSayfasiniOlustur()
     {
         Panel panel = new Panel();
-        A(cfj);
+        TabloyuHazirla(cfj);
         cfj.Dock = DockStyle.Fill;
         cfj.Columns.Add(ama.apx.cs(), Renvefen.Core.Uygulama.U.Pick(ama.apx.Lj(), ama.apx.LK()));
         cfj.Columns.Add(ama.apx.Rb(), Renvefen.Core.Uygulama.U.Pick(ama.apx.aEH(), ama.apx.aEh()));
@@ -208,7 +208,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         flowLayoutPanel.Controls.Add(A(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeH(), ama.apx.aeh()), V, 140));
         flowLayoutPanel.Controls.Add(A(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeI(), ama.apx.aei()), W, 140));
         flowLayoutPanel.Controls.Add(A(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeJ(), ama.apx.aej()), w, 170));
-        flowLayoutPanel.Controls.Add(A(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeD(), ama.apx.aed()), SeciliCivileriSil, 150));
+        flowLayoutPanel.Controls.Add(ButonOlustur(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeD(), ama.apx.aed()), SeciliCivileriSil, 150));
         Label control = new Label
         {
             Text = Renvefen.Core.Uygulama.U.Pick(ama.apx.aeK(), ama.apx.aek()),
@@ -216,7 +216,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
             Padding = new Padding(12, 8, 0, 0)
         };
         flowLayoutPanel.Controls.Add(control);
-        flowLayoutPanel.Controls.Add(A(cfm, Renvefen.Core.Uygulama.U.Pick(ama.apx.aeL(), ama.apx.ael()), Renvefen.Core.Uygulama.U.Pick(ama.apx.aeM(), ama.apx.aem()), Renvefen.Core.Uygulama.U.Pick(ama.apx.aeN(), ama.apx.aen()), Renvefen.Core.Uygulama.U.Pick(ama.apx.aeO(), ama.apx.aeo())));
+        flowLayoutPanel.Controls.Add(SecimKutusuHazirla(cfm, Renvefen.Core.Uygulama.U.Pick(ama.apx.aeL(), ama.apx.ael()), Renvefen.Core.Uygulama.U.Pick(ama.apx.aeM(), ama.apx.aem()), Renvefen.Core.Uygulama.U.Pick(ama.apx.aeN(), ama.apx.aen()), Renvefen.Core.Uygulama.U.Pick(ama.apx.aeO(), ama.apx.aeo())));
         flowLayoutPanel.Controls.Add(new Label
         {
             AutoSize = true,
@@ -301,7 +301,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         layout.Dock = DockStyle.Top;
         layout.AutoSize = true;
         layout.AutoSizeMode = AutoSizeMode.GrowAndShrink;
-        A(cfz);
+        TabloyuHazirla(cfz);
         cfz.Dock = DockStyle.Fill;
         // Unlike the nail table, the soil table lets users add rows directly in the grid and
         // delete them with the Delete key.

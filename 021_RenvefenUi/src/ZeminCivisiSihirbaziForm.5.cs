@@ -46,7 +46,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         foreach (var b in new[] { civ, ciw, cix, ciy, ciz })
             result.Controls.Add(b);
 
-        A(cif);
+        TabloyuHazirla(cif);
         cif.AllowUserToAddRows = false;
         cif.AllowUserToDeleteRows = false;
         cif.ReadOnly = true;
@@ -60,7 +60,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         cif.Columns.Add("Q kontrolü", U.Pick("Q kontrolü", "Q check"));
         cif.Columns.Add("¥'őf kontrolü", U.Pick("¥'őf kontrolü", "¥'őf check"));
 
-        A(cil);
+        TabloyuHazirla(cil);
         cil.AllowUserToAddRows = false;
         cil.AllowUserToDeleteRows = false;
         cil.ReadOnly = true;
@@ -72,7 +72,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
             ("Sektor Q kontrolu", U.Pick("Q kontrolü", "Q check")), ("Sektor Su kontrolu", U.Pick("¥'őf kontrolü", "¥'őf check")),
         }) cil.Columns.Add(isim, baslik);
 
-        A(cim);
+        TabloyuHazirla(cim);
         cim.AllowUserToAddRows = false;
         cim.AllowUserToDeleteRows = false;
         cim.ReadOnly = true;
@@ -97,11 +97,11 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         chw.Font = new Font("Consolas", 9F);
 
         cij.Dock = DockStyle.Fill;
-        cij.TabPages.Add(A(U.Pick("Desen Sonuçları", "Pattern Results"), cif));
-        cij.TabPages.Add(A(U.Pick("ŐF.Statik kırılımı", "ŐF.Static breakdown"), cil));
-        cij.TabPages.Add(A(U.Pick("Ss / çarpanlar", "Ss / factors"), cim));
+        cij.TabPages.Add(SekmeOlustur(U.Pick("Desen Sonuçları", "Pattern Results"), cif));
+        cij.TabPages.Add(SekmeOlustur(U.Pick("ŐF.Statik kırılımı", "ŐF.Static breakdown"), cil));
+        cij.TabPages.Add(SekmeOlustur(U.Pick("Ss / çarpanlar", "Ss / factors"), cim));
 
-        A(cio);
+        TabloyuHazirla(cio);
         cio.AllowUserToAddRows = false;
         cio.AllowUserToDeleteRows = false;
         cio.ReadOnly = true;
@@ -126,7 +126,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         ciq.Dock = DockStyle.Fill;
         ciq.Font = new Font("Consolas", 9F);
 
-        A(cir);
+        TabloyuHazirla(cir);
         cir.AllowUserToAddRows = false;
         cir.AllowUserToDeleteRows = false;
         cir.ReadOnly = true;
@@ -134,7 +134,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         cir.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
         cir.SelectionChanged += C;
 
-        A(cis);
+        TabloyuHazirla(cis);
         cis.AllowUserToAddRows = false;
         cis.AllowUserToDeleteRows = false;
         cis.ReadOnly = true;
@@ -161,12 +161,12 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         ciu.Dock = DockStyle.Fill;
         ciu.Font = new Font("Consolas", 9F);
 
-        cij.TabPages.Add(A(U.Pick("Sonuç ve Çıktı", "Output"), wp));
-        cij.TabPages.Add(A(U.Pick("Hesap Ayrıntıları", "Calculation Details"), ciq));
-        cij.TabPages.Add(A(U.Pick("Sektör", "Sector"), kp));
-        cij.TabPages.Add(A(U.Pick("Sektör Ayrıntıları", "Sector Details"), ciu));
-        cij.TabPages.Add(A(U.Pick("Dize dağılımları", "String profiles"), cin));
-        cij.TabPages.Add(A(U.Pick("Desen kesitleri", "Pattern sections"), chw));
+        cij.TabPages.Add(SekmeOlustur(U.Pick("Sonuç ve Çıktı", "Output"), wp));
+        cij.TabPages.Add(SekmeOlustur(U.Pick("Hesap Ayrıntıları", "Calculation Details"), ciq));
+        cij.TabPages.Add(SekmeOlustur(U.Pick("Sektör", "Sector"), kp));
+        cij.TabPages.Add(SekmeOlustur(U.Pick("Sektör Ayrıntıları", "Sector Details"), ciu));
+        cij.TabPages.Add(SekmeOlustur(U.Pick("Dize dağılımları", "String profiles"), cin));
+        cij.TabPages.Add(SekmeOlustur(U.Pick("Desen kesitleri", "Pattern sections"), chw));
 
         right.Controls.Add(cij);
         cik.Dock = DockStyle.Top;

@@ -29,7 +29,7 @@ namespace Renvefen.Ui
                 KorozyonKorumasi.Epoxy => 2,
                 _ => 0,
             };
-            this.cep.Value = this.A(yak.ServisOmruYil, this.cep);
+            this.cep.Value = this.SinirlanmisDeger(yak.ServisOmruYil, this.cep);
             this.ceq.SelectedIndex = ((yak.Yon == KaziYonu.TepeArkaKazisi) ? 1 : 0);
             this.ces.SelectedIndex = yak.Kategori switch
             {
@@ -43,7 +43,7 @@ namespace Renvefen.Ui
             this.cet.Checked = double.IsFinite(yak.KomsuYapiMesafesiM);
             if (this.cet.Checked)
             {
-                this.ceu.Value = this.A(yak.KomsuYapiMesafesiM, this.ceu);
+                this.ceu.Value = this.SinirlanmisDeger(yak.KomsuYapiMesafesiM, this.ceu);
             }
 
             this.cev.Checked = yak.DeplasmanaHassasYapi;
@@ -52,20 +52,20 @@ namespace Renvefen.Ui
             if (this.cew.Checked)
             {
                 // For example, 0.025 m is shown as 25.
-                this.cex.Value = this.A(yak.HesaplananYatayDeplasmanM * 1000.0, this.cex);
+                this.cex.Value = this.SinirlanmisDeger(yak.HesaplananYatayDeplasmanM * 1000.0, this.cex);
             }
 
-            this.cey.Value = this.A(yak.KaziDerinligiM, this.cey);
-            this.cez.Value = this.A(yak.YuzAcisiDerece, this.cez);
-            this.cfb.Value = this.A(yak.ArkaEgimDerece, this.cfb);
-            this.cfc.Value = this.A(yak.ArkaEgimUzunlukM, this.cfc);
-            this.cfd.Value = this.A(yak.DuvarUzunluguM, this.cfd);
-            this.cff.Value = this.A(yak.KaziGenisligiM, this.cff);
-            this.cfg.Value = this.A(yak.KaziBoyuM, this.cfg);
+            this.cey.Value = this.SinirlanmisDeger(yak.KaziDerinligiM, this.cey);
+            this.cez.Value = this.SinirlanmisDeger(yak.YuzAcisiDerece, this.cez);
+            this.cfb.Value = this.SinirlanmisDeger(yak.ArkaEgimDerece, this.cfb);
+            this.cfc.Value = this.SinirlanmisDeger(yak.ArkaEgimUzunlukM, this.cfc);
+            this.cfd.Value = this.SinirlanmisDeger(yak.DuvarUzunluguM, this.cfd);
+            this.cff.Value = this.SinirlanmisDeger(yak.KaziGenisligiM, this.cff);
+            this.cfg.Value = this.SinirlanmisDeger(yak.KaziBoyuM, this.cfg);
             this.cfh.Checked = double.IsFinite(yak.SertTabakaDerinligiM);
             if (this.cfh.Checked)
             {
-                this.cfi.Value = this.A(yak.SertTabakaDerinligiM, this.cfi);
+                this.cfi.Value = this.SinirlanmisDeger(yak.SertTabakaDerinligiM, this.cfi);
             }
 
             // Palye satırı 3 sütunlu (derinlik, genişlik, alt yüz açısı); açı yoksa hücre boş kalır.
@@ -82,7 +82,7 @@ namespace Renvefen.Ui
             this.cfk.Checked = !double.IsNaN(yak.YassDerinligiM);
             if (this.cfk.Checked)
             {
-                this.cfl.Value = this.A(yak.YassDerinligiM, this.cfl);
+                this.cfl.Value = this.SinirlanmisDeger(yak.YassDerinligiM, this.cfl);
             }
 
             if (!yak.SlsSinifi.HasValue)
@@ -101,57 +101,57 @@ namespace Renvefen.Ui
                 };
             }
 
-            this.cfn.Value = this.A(yak.IlkSiraDerinligiM, this.cfn);
-            this.cfo.Value = this.A(yak.DuseyAralikM, this.cfo);
-            this.cfp.Value = this.A(yak.YatayAralikM, this.cfp);
-            this.cfq.Value = this.A(yak.TabanaEnAzM, this.cfq);
-            this.cfr.Value = this.A(yak.BoyM, this.cfr);
+            this.cfn.Value = this.SinirlanmisDeger(yak.IlkSiraDerinligiM, this.cfn);
+            this.cfo.Value = this.SinirlanmisDeger(yak.DuseyAralikM, this.cfo);
+            this.cfp.Value = this.SinirlanmisDeger(yak.YatayAralikM, this.cfp);
+            this.cfq.Value = this.SinirlanmisDeger(yak.TabanaEnAzM, this.cfq);
+            this.cfr.Value = this.SinirlanmisDeger(yak.BoyM, this.cfr);
             this.cfs.Text = this.SayiListesiMetni(yak.SiraBoylari, kur);
-            this.cft.Value = this.A(yak.EgimDerece, this.cft);
-            this.cfu.Value = this.A(yak.DelgiCapiM, this.cfu);
-            this.cfv.Value = this.A(yak.DonatiCapiMm, this.cfv);
-            this.cfw.Value = this.A(yak.DonatiFyMpa, this.cfw);
-            this.cfx.Value = this.A(yak.FedaKalinligiMm, this.cfx);
-            this.cfy.Value = this.A(yak.CiviEsdegerEMpa, this.cfy);
-            this.A((IEnumerable<SihirbazCiviSirasi>)yak.ElleSiralar);
+            this.cft.Value = this.SinirlanmisDeger(yak.EgimDerece, this.cft);
+            this.cfu.Value = this.SinirlanmisDeger(yak.DelgiCapiM, this.cfu);
+            this.cfv.Value = this.SinirlanmisDeger(yak.DonatiCapiMm, this.cfv);
+            this.cfw.Value = this.SinirlanmisDeger(yak.DonatiFyMpa, this.cfw);
+            this.cfx.Value = this.SinirlanmisDeger(yak.FedaKalinligiMm, this.cfx);
+            this.cfy.Value = this.SinirlanmisDeger(yak.CiviEsdegerEMpa, this.cfy);
+            this.SiralariTabloyaYaz((IEnumerable<SihirbazCiviSirasi>)yak.ElleSiralar);
             this.cgb.Text = yak.PlaxisKuvvetMetni ?? string.Empty;
-            this.cge.Value = this.A(yak.KademeYuksekligiM, this.cge);
-            this.cgf.Value = this.A(yak.SiraAltiPayM, this.cgf);
+            this.cge.Value = this.SinirlanmisDeger(yak.KademeYuksekligiM, this.cge);
+            this.cgf.Value = this.SinirlanmisDeger(yak.SiraAltiPayM, this.cgf);
             this.cgg.Text = this.SayiListesiMetni(yak.ElleKademeDerinlikleri, kur);
-            this.cgh.Value = this.A(yak.SursarjKpa, this.cgh);
+            this.cgh.Value = this.SinirlanmisDeger(yak.SursarjKpa, this.cgh);
             // The default LoadKind value selects the second item, and every other kind selects the
             // first.
             this.cgi.SelectedIndex = ((yak.SursarjTuru == default(LoadKind)) ? 1 : 0);
-            this.cgj.Value = this.A(yak.SursarjMesafeM, this.cgj);
-            this.cgk.Value = this.A(yak.SursarjGenislikM, this.cgk);
+            this.cgj.Value = this.SinirlanmisDeger(yak.SursarjMesafeM, this.cgj);
+            this.cgk.Value = this.SinirlanmisDeger(yak.SursarjGenislikM, this.cgk);
             this.cgl.Checked = yak.DepremVar;
-            this.cgm.Value = this.A(yak.Sds, this.cgm);
-            this.cgn.Value = this.A(yak.Kaplama.GeciciKalinlikM, this.cgn);
-            this.cgo.Value = this.A(yak.Kaplama.KaliciKalinlikM, this.cgo);
+            this.cgm.Value = this.SinirlanmisDeger(yak.Sds, this.cgm);
+            this.cgn.Value = this.SinirlanmisDeger(yak.Kaplama.GeciciKalinlikM, this.cgn);
+            this.cgo.Value = this.SinirlanmisDeger(yak.Kaplama.KaliciKalinlikM, this.cgo);
             this.cgp.Text = yak.Kaplama.BetonSinifi;
             this.cgq.Text = yak.Kaplama.HasirTanimi;
             // A true flag selects the first item. The final facing below uses the same inversion.
             this.cgt.SelectedIndex = ((!yak.Kaplama.HasirBoyunaDusey) ? 1 : 0);
-            this.cgu.Value = this.A(yak.Kaplama.PlakaKenarM, this.cgu);
-            this.cgv.Value = this.A(yak.Kaplama.PlakaKalinligiMm, this.cgv);
+            this.cgu.Value = this.SinirlanmisDeger(yak.Kaplama.PlakaKenarM, this.cgu);
+            this.cgv.Value = this.SinirlanmisDeger(yak.Kaplama.PlakaKalinligiMm, this.cgv);
             // A missing final facing falls back to a new definition, so its fields show that
             // object's defaults instead of failing.
             NihaiKaplamaTanimi niyat = yak.Kaplama.Nihai ?? new NihaiKaplamaTanimi();
             this.cgw.Text = niyat.BetonSinifi;
             this.cgx.Text = niyat.HasirTanimi;
             this.cha.SelectedIndex = ((!niyat.HasirBoyunaDusey) ? 1 : 0);
-            this.chb.Value = this.A(niyat.PasPayiMm, this.chb);
-            this.chc.Value = this.A(niyat.SaplamaSayisi, this.chc);
-            this.chd.Value = this.A(niyat.SaplamaGovdeCapiMm, this.chd);
-            this.che.Value = this.A(niyat.SaplamaBasCapiMm, this.che);
-            this.chf.Value = this.A(niyat.SaplamaBoyuMm, this.chf);
-            this.chg.Value = this.A(niyat.SaplamaBasKalinligiMm, this.chg);
-            this.chh.Value = this.A(niyat.SaplamaFyMpa, this.chh);
-            this.chi.Value = this.A(niyat.SaplamaAraligiMm, this.chi);
+            this.chb.Value = this.SinirlanmisDeger(niyat.PasPayiMm, this.chb);
+            this.chc.Value = this.SinirlanmisDeger(niyat.SaplamaSayisi, this.chc);
+            this.chd.Value = this.SinirlanmisDeger(niyat.SaplamaGovdeCapiMm, this.chd);
+            this.che.Value = this.SinirlanmisDeger(niyat.SaplamaBasCapiMm, this.che);
+            this.chf.Value = this.SinirlanmisDeger(niyat.SaplamaBoyuMm, this.chf);
+            this.chg.Value = this.SinirlanmisDeger(niyat.SaplamaBasKalinligiMm, this.chg);
+            this.chh.Value = this.SinirlanmisDeger(niyat.SaplamaFyMpa, this.chh);
+            this.chi.Value = this.SinirlanmisDeger(niyat.SaplamaAraligiMm, this.chi);
             this.chk.Checked = double.IsFinite(yak.KbdSerbestBoyM);
             if (this.chk.Checked)
             {
-                this.chl.Value = this.A(yak.KbdSerbestBoyM, this.chl);
+                this.chl.Value = this.SinirlanmisDeger(yak.KbdSerbestBoyM, this.chl);
             }
             this.chm.SelectedIndex = yak.DeneyDegerlendirmeZemini switch
             {
@@ -159,7 +159,7 @@ namespace Renvefen.Ui
                 DeneyZeminSinifi.Granuler => 2,
                 _ => 0,
             };
-            this.A((IEnumerable<CekmeDeneyiKaydi>)yak.CekmeDeneyleri);
+            this.DeneyleriYukle((IEnumerable<CekmeDeneyiKaydi>)yak.CekmeDeneyleri);
             this.c();
         }
 

@@ -266,7 +266,7 @@ private Button ileriDugmesi;
             (sekmeler.TabCount - 1);
             sekmeIndeksi++)
         {
-            A(
+            DegisiklikOlaylariniBagla(
                 (Control)sekmeler.TabPages[sekmeIndeksi]);
         }
 
@@ -287,7 +287,7 @@ private Button ileriDugmesi;
                 girdi =
                     ZeminCivisiTasarim.KayitOku(
                         kayitJson!);
-                A(
+                GirdiyiYukle(
                     girdi);
                 kayitYuklendi =
                     true;
@@ -865,7 +865,7 @@ private static System.Windows.Forms.NumericUpDown SayiGirdisi(
             object?
                 sender,
             PaintEventArgs e) =>
-        A(e.Graphics);
+        OnizlemeyiCiz(e.Graphics);
 
     /// <summary>
     /// Invalidate only queues a repaint. The drawing itself happens in CizimPaneliBoyaniyor when

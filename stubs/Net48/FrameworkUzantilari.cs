@@ -52,6 +52,19 @@ public static class Net48Uzantilari
     public static void AddRange(this System.Windows.Forms.ComboBox.ObjectCollection items, params object[] values)
         => items.AddRange(values);
 
+    extension(nint)
+    {
+        public static nint Zero => IntPtr.Zero;
+    }
+
+    /// <summary>ConditionalWeakTable.AddOrUpdate: adds the key or replaces its value.</summary>
+    public static void AddOrUpdate<TKey, TValue>(this ConditionalWeakTable<TKey, TValue> table, TKey key, TValue value)
+        where TKey : class where TValue : class
+    {
+        table.Remove(key);
+        table.Add(key, value);
+    }
+
     extension(System.Windows.Forms.FolderBrowserDialog dialog)
     {
         /// <summary>.NET Core 3+ option; the net48 dialog has no title of its own, so it is ignored.</summary>

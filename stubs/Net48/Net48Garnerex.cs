@@ -21,7 +21,7 @@ namespace System
 namespace System.Collections.Generic
 {
     /// <summary>Nesneleri başvuru eşitliğiyle karşılaştırır.</summary>
-    public sealed class ReferenceEqualityComparer : IEqualityComparer<object?>
+    public sealed class ReferenceEqualityComparer : IEqualityComparer<object?>, System.Collections.IEqualityComparer
     {
         private ReferenceEqualityComparer() { }
         public static ReferenceEqualityComparer Instance { get; } = new();

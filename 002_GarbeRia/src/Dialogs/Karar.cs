@@ -1,3 +1,4 @@
+using Resources = GarbeRia.Resources;
 using System.Globalization;
 
 namespace Dialogs;

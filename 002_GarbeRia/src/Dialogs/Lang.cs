@@ -3,6 +3,8 @@ using System.Windows.Forms;
 using Dialogs;
 using QuadeLin.Ortak;
 
+namespace Dialogs;
+
 /// <summary>
 /// Language front of the seismic workbench: the texts it is given go through the shared
 /// dictionary (OrtakDil), and forms through the workbench's own translator (UiTranslator).

@@ -1,3 +1,4 @@
+using Resources = GarbeRia.Resources;
 using System;using System.Windows.Forms;
 namespace Dialogs;
 /// <summary>

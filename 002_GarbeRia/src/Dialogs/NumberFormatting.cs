@@ -1,3 +1,4 @@
+using Resources = GarbeRia.Resources;
 #nullable disable
 using System;
 using System.Collections.Generic;

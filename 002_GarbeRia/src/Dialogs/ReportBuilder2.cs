@@ -1,3 +1,4 @@
+using Resources = GarbeRia.Resources;
 namespace Dialogs;
 
 using System;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using Messages = Resources.Messages;
+using Messages = GarbeRia.Resources.Messages;
 
 namespace Dialogs
 {

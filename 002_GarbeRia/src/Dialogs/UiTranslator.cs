@@ -61,11 +61,11 @@ internal static class UiTranslator
     /// </summary>
     private static readonly ConditionalWeakTable<DataGridView, object> colorHookedGrids = new ConditionalWeakTable<DataGridView, object>();
 
-    private static readonly object? paintEventKey = (typeof(Control).GetField(global::Resources.Messages.C(), BindingFlags.Static | BindingFlags.NonPublic) ?? typeof(Control).GetField(global::Resources.Messages.c(), BindingFlags.Static | BindingFlags.NonPublic))?.GetValue(null);
+    private static readonly object? paintEventKey = (typeof(Control).GetField(global::GarbeRia.Resources.Messages.C(), BindingFlags.Static | BindingFlags.NonPublic) ?? typeof(Control).GetField(global::GarbeRia.Resources.Messages.c(), BindingFlags.Static | BindingFlags.NonPublic))?.GetValue(null);
 
-    private static readonly PropertyInfo? eventsProperty = typeof(Component).GetProperty(global::Resources.Messages.D(), BindingFlags.Instance | BindingFlags.NonPublic);
+    private static readonly PropertyInfo? eventsProperty = typeof(Component).GetProperty(global::GarbeRia.Resources.Messages.D(), BindingFlags.Instance | BindingFlags.NonPublic);
 
-    private static readonly MethodInfo? setStyleMethod = typeof(Control).GetMethod(global::Resources.Messages.d(), BindingFlags.Instance | BindingFlags.NonPublic);
+    private static readonly MethodInfo? setStyleMethod = typeof(Control).GetMethod(global::GarbeRia.Resources.Messages.d(), BindingFlags.Instance | BindingFlags.NonPublic);
 
     /// <summary>
     /// Remembers the text a control had right after it was translated, so a later TextChanged
@@ -203,8 +203,8 @@ internal static class UiTranslator
         // the other.
         column.Items.Clear();
         column.DataSource = list;
-        column.DisplayMember = global::Resources.Messages.a();
-        column.ValueMember = global::Resources.Messages.B();
+        column.DisplayMember = global::GarbeRia.Resources.Messages.a();
+        column.ValueMember = global::GarbeRia.Resources.Messages.B();
     }
 
     private static void TranslateChildren(Control parent)
@@ -304,7 +304,7 @@ internal static class UiTranslator
         // A numeric prefix before the separator is kept as it is. For example, if the separator
         // starts at index 2 after "12", characters 0–3 stay unchanged and only the rest is
         // translated. Exactly two characters from the separator onward are kept.
-        int separatorIndex = yazi.IndexOf(global::Resources.Messages.b(), StringComparison.Ordinal);
+        int separatorIndex = yazi.IndexOf(global::GarbeRia.Resources.Messages.b(), StringComparison.Ordinal);
         if (separatorIndex > 0 && yazi.Substring(0, separatorIndex).All((char karakter) => char.IsDigit(karakter)))
         {
             return yazi.Substring(0, separatorIndex + 2) + OrtakDil.Metin(yazi[(separatorIndex + 2)..]);

@@ -4,7 +4,7 @@ using System.Globalization;
 using System.Windows.Forms;
 using Dialogs;
 using GarbeRia;
-using Resources;
+using GarbeRia.Resources;
 
 namespace Estimating;
 

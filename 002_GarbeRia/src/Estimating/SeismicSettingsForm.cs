@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using Dialogs;
 using GarbeRia;
-using Messages = Resources.Messages;
+using Messages = GarbeRia.Resources.Messages;
 namespace Estimating
 {
 	/// <summary>

@@ -5,7 +5,7 @@ using System.Text.Json;
 using System.Text.Json.Serialization;
 using System.Windows.Forms;
 using QuadeLin.Ortak;
-using Resources;
+using GarbeRia.Resources;
 
 namespace Estimating;
 

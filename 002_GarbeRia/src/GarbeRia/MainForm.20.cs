@@ -1,3 +1,4 @@
+using Dialogs;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -84,7 +85,7 @@ public partial class MainForm : Form
     private static void DrawMessage(Graphics g, Rectangle r, string metin)
     {
         g.Clear(Color.White);
-        using var font = new Font(Ortak.Font(), 10);
+        using var font = new Font(QuadeLin.Cizim.Types.Ortak.Font(), 10);
         g.DrawString(Lang.Translate(metin), font, Brushes.DimGray, new RectangleF(18, 18, Math.Max(10, r.Width - 36), Math.Max(10, r.Height - 36)));
     }
 
@@ -118,8 +119,8 @@ public partial class MainForm : Form
 
         var alan = new RectangleF(r.Left + 92, r.Top + 46, Math.Max(80, r.Width - 128), Math.Max(80, r.Height - 104));
 
-        using var titleFont = new Font(Ortak.Font(), 10.5f, FontStyle.Bold);
-        using var tickFont = new Font(Ortak.Font(), 8f);
+        using var titleFont = new Font(QuadeLin.Cizim.Types.Ortak.Font(), 10.5f, FontStyle.Bold);
+        using var tickFont = new Font(QuadeLin.Cizim.Types.Ortak.Font(), 8f);
         using var gridPen = new Pen(Color.FromArgb(222, 227, 232), 1);
         using var axisPen = new Pen(Color.FromArgb(130, 140, 150), 1.1f);
 

@@ -1,3 +1,4 @@
+using Dialogs;
 namespace GarbeRia
 {
     using System;

@@ -1,3 +1,4 @@
+using Dialogs;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -6,7 +7,7 @@ using System.Resources;
 using System.Windows.Forms;
 using QuadeLin.Cizim;
 namespace GarbeRia;
-using Messages = Resources.Messages;
+using Messages = GarbeRia.Resources.Messages;
 public partial class MainForm : Form
     {
         private SoilLayer3? FindSampleAt(double depth)

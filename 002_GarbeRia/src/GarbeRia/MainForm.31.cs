@@ -4,7 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Dialogs;
 using Estimating;
-using Messages = Resources.Messages;
+using Messages = GarbeRia.Resources.Messages;
 
 namespace GarbeRia
 {

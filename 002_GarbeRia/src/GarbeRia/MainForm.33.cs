@@ -1,3 +1,4 @@
+using Dialogs;
 #pragma warning disable CA1416
 using System;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using Dialogs;
 using QuadeLin.Cizim;
 using System.Drawing;
 using System.IO.Compression;

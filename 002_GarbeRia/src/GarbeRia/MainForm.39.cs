@@ -5,7 +5,7 @@ using System.Numerics;
 using System.Windows.Forms;
 using QuadeLin.Cizim;
 using Dialogs;
-using Messages = Resources.Messages;
+using Messages = GarbeRia.Resources.Messages;
 
 namespace GarbeRia
 {

@@ -6,7 +6,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text.Json;
 using System.Windows.Forms;
-using Resources;
+using GarbeRia.Resources;
 
 namespace GarbeRia
 {

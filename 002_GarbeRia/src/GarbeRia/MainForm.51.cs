@@ -8,7 +8,7 @@ using QuadeLin.Ortak;
 
 namespace GarbeRia;
 
-using Messages = Resources.Messages;
+using Messages = GarbeRia.Resources.Messages;
 
 public partial class MainForm : Form
 {

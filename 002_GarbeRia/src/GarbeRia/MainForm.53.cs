@@ -1,9 +1,10 @@
+using Dialogs;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using Messages = global::Resources.Messages;
+using Messages = global::GarbeRia.Resources.Messages;
 using NumberFormatting = global::Dialogs.NumberFormatting;
 using SeriesRange = global::Dialogs.SeriesRange;
 using TickGenerator = global::Dialogs.TickGenerator;

@@ -1,5 +1,5 @@
 using QuadeLin.Cizim;
-using Messages = Resources.Messages;
+using Messages = GarbeRia.Resources.Messages;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using Dialogs;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -8,7 +9,7 @@ using System.Windows.Forms;
 
 namespace GarbeRia;
 
-using Messages = Resources.Messages;
+using Messages = GarbeRia.Resources.Messages;
 
 public partial class MainForm : Form
 {

@@ -6,7 +6,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Dialogs;
-using Messages = Resources.Messages;
+using Messages = GarbeRia.Resources.Messages;
 
 
 namespace GarbeRia

@@ -1,3 +1,4 @@
+using Dialogs;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

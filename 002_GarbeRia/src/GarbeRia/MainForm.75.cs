@@ -1,3 +1,4 @@
+using Dialogs;
 using System; using System.Collections.Generic;
 using System.Linq;
 using System.Text; using System.Threading.Tasks; using System.Windows.Forms;

@@ -1,3 +1,4 @@
+using Dialogs;
 using System.Globalization;
 
 namespace GarbeRia;

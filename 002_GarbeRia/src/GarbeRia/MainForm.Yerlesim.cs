@@ -7,7 +7,6 @@ public partial class MainForm
 {
     private void LayoutControls()
     {
-        Text = "GarbeRia";
         ClientSize = new Size(1280, 860);
         var statusStrip = new StatusStrip();
         statusStrip.Items.Add(statusLabel);
@@ -538,6 +537,7 @@ public partial class MainForm
                 pair.Key.Columns.Add("c" + i.ToString(System.Globalization.CultureInfo.InvariantCulture), string.Empty);
         }
         PrepareControls(this);
+        WireEvents();
     }
 
     private void AddGroupPage(string title, params Control[] controls)

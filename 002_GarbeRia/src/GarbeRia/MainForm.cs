@@ -12,7 +12,7 @@ using System.Windows.Forms;
 using Dialogs;
 using Estimating;
 using QuadeLin.Ortak;
-using Resources;
+using GarbeRia.Resources;
 
 namespace GarbeRia
 {

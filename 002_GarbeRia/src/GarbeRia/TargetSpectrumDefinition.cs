@@ -1,4 +1,4 @@
-using Resources;
+using GarbeRia.Resources;
 
 namespace GarbeRia;
 

@@ -1,7 +1,7 @@
 // Text table of the seismic workbench (Resources.Messages). The first commit calls these accessors
 // but holds no table; as with the other hidden tables (see HIDDEN-TEXT.md), every accessor serves
 // an empty string.
-namespace Resources;
+namespace GarbeRia.Resources;
 
 internal static class Messages
 {

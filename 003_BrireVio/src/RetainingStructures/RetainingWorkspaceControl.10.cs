@@ -235,10 +235,8 @@ public sealed partial class RetainingWorkspaceControl : UserControl
         var cmbBirim = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Location = new Point(250, 8), Width = 330 };
         foreach (var (etiket, deger) in RetainingDxfIceAktar.Birimler)
             cmbBirim.Items.Add($"{OrtakDil.Metin(etiket)}  —  {OrtakDil.Sec("1 birim", "1 unit")} = {deger.ToString("0.####", OrtakDil.Kultur)} m");
-        var varsayilan = Array.FindIndex(RetainingDxfIceAktar.Birimler, x => x.Etiket == RetainingDxfIceAktar.OtomatikBirimEtiketi);
-        // Preselects the automatic unit entry. If that label is missing, index 2 is used, which
-        // assumes Birimler has at least three entries.
-        cmbBirim.SelectedIndex = varsayilan >= 0 ? varsayilan : 2;
+        // The unit the reader settled on (from the file header or the section size) is preselected.
+        var varsayilan = Array.FindIndex(RetainingDxfIceAktar.Birimler, x => Math.Abs(x.Carpan - ham.Carpan) < 1e-12);
         ust.Controls.Add(lbl);
         ust.Controls.Add(cmbBirim);
 
@@ -253,57 +251,41 @@ public sealed partial class RetainingWorkspaceControl : UserControl
 
         var guncel = ham.Okuma;
 
-        void GuncelleOnizleme()
+        // The section is solved again with the chosen unit; the preview, the report text and the
+        // apply button follow it.
+        void Goster()
         {
-            var t = RetainingDxfIceAktar.FormAlan(ham.Segmentler);
-            var k = ham.Okuma.Gecerli ? RetainingDxfIceAktar.OlcekYorumu(t, ham.CizimBirimi, TasKesitOkuma.Olcekle(ham.Okuma, ham.CizimBirimi)) : null;
-            onizleme.Ciz(ham.Segmentler, ham.CizimBirimi, metnere: t, bulgu: k);
+            onizleme.Goster(guncel.Gecerli ? guncel.Poligon : null);
+            var satirlar = new List<string>
+            {
+                guncel.Gecerli
+                    ? FormattableString.Invariant($"H = {guncel.YukseklikM:0.00} m   B = {guncel.TabanGenisligiM:0.00} m   üst = {guncel.UstGenislikM:0.00} m   A = {guncel.AlanM2:0.00} m²")
+                    : "KESİT KABUL EDİLMEDİ",
+                guncel.Gerekce,
+            };
+            satirlar.AddRange(guncel.Uyarilar);
+            metin.Text = string.Join(Environment.NewLine, satirlar.Where(x => !string.IsNullOrWhiteSpace(x)).Select(OrtakDil.Metin));
+            uygula.Enabled = guncel.Gecerli;
         }
 
         cmbBirim.SelectedIndexChanged += (_, _) =>
         {
-            var (_, deger) = RetainingDxfIceAktar.Birimler[cmbBirim.SelectedIndex];
-            // The automatic entry rescales from the drawing's own unit. Any other entry applies
-            // the chosen metres-per-unit factor directly.
-            var olcekli = deger == RetainingDxfIceAktar.AutoUnitToMetre
-                ? TasKesitOkuma.Olcekle(ham.Okuma, ham.CizimBirimi)
-                : RetainingDxfIceAktar.Uygula(ham.Okuma, deger);
-            guncel = olcekli;
-            metin.Text = Raporla(ham.Okuma, olcekli, ham.Segmentler, ham.CizimBirimi);
-            GuncelleOnizleme();
-            VarsayilanKesitOnayHafizasiGuncelle();
-            uygula.Enabled = olcekli.Gecerli && VarsayilanKesitGuveniyor(ham.Kaynak);
+            if (cmbBirim.SelectedIndex < 0) return;
+            var (ad, carpan) = RetainingDxfIceAktar.Birimler[cmbBirim.SelectedIndex];
+            guncel = RetainingDxfIceAktar.Coz(ham.Segmentler, carpan, ad, false, kullaniciSecimi: true);
+            Goster();
         };
-
-        metin.Text = Raporla(guncel, ham.Okuma, ham.Segmentler, ham.CizimBirimi);
-        GuncelleOnizleme();
-        VarsayilanKesitOnayHafizasiGuncelle();
-        uygula.Enabled = guncel.Gecerli && VarsayilanKesitGuveniyor(ham.Kaynak);
+        if (varsayilan >= 0) cmbBirim.SelectedIndex = varsayilan;
+        else Goster();
 
         uygula.Click += (_, _) =>
         {
-            // Apply is gated in order: the source must be trusted, the section must be valid, the
-            // apply check must pass, and the user must confirm. Any failure leaves the dialog
-            // open.
-            if (!VarsayilanKesitGuveniyor(ham.Kaynak))
-            {
-                Mesaj.Show(f, "Otomatik seçilen birimle üretilen kesit önce inceleme/rapor ekiyle doğrulanmadan duvara uygulanmaz.", "Dayanma Yapıları", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                return;
-            }
             if (!guncel.Gecerli)
             {
                 Mesaj.Show(f, guncel.Gerekce, "Kesit KABUL EDİLMEDİ", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
-            // The apply check is run on the section re-parsed for application, not on the preview
-            // outline.
-            var uygulanacakDr = RetainingDxfIceAktar.FormAlan(RetainingDxfIceAktar.AyristirUygulanacakKesitiDxf(ham.Segmentler));
-            if (!KesitMetin.UygulamaOnayIcin(guncel, uygulanacakDr, out var ogus))
-            {
-                Mesaj.Show(f, ogus, "Dayanma Yapıları — DXF kapısı", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                return;
-            }
-            if (Mesaj.Show(f, ogus, "Kesit Tablosu — ONAY", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+            if (Mesaj.Show(f, metin.Text, "Kesit — ONAY", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
                 return;
             RetainingDxfIceAktar.Uygula(_wall, guncel);
             LoadWallToInputs(false);
@@ -311,36 +293,6 @@ public sealed partial class RetainingWorkspaceControl : UserControl
             RefreshAll(true);
             f.DialogResult = DialogResult.OK;
         };
-
-        // Records a confirmation state per source file. It is saved only for a valid scaled
-        // section and deleted otherwise, so a stale state cannot outlive an invalid unit choice.
-        void VarsayilanKesitOnayHafizasiGuncelle()
-        {
-            try
-            {
-            var (birim, deger) = RetainingDxfIceAktar.Birimler[cmbBirim.SelectedIndex];
-            var olcekli = deger == RetainingDxfIceAktar.AutoUnitToMetre
-                ? TasKesitOkuma.Olcekle(ham.Okuma, ham.CizimBirimi)
-                : RetainingDxfIceAktar.Uygula(ham.Okuma, deger);
-            // Only a valid section read with the automatic unit counts as confirmed.
-            var teyitli = olcekli.Gecerli && deger == RetainingDxfIceAktar.AutoUnitToMetre;
-            var statusveSinif = RetainingDxfIceAktar.BirimDurumDiliSonucu(birim, olcekli.Gecerli, teyitli);
-            // When the preview asks for a recheck, the automatic-by-size state is downgraded to
-            // needing review.
-            if (olcekli.Gecerli && onizleme._teyitTekrar && statusveSinif == DxfKalibrasyonDurum.BoyutaGoreOtomatik)
-                statusveSinif = DxfKalibrasyonDurum.TekrarGozden;
-            if (olcekli.Gecerli)
-                VarsayilanKesitOnayDurumu.Kaydet(ham.Kaynak, ham.CizimBirimi, statusveSinif);
-            else
-                VarsayilanKesitOnayDurumu.Sil(ham.Kaynak);
-            if (olcekli.Gecerli)
-                onizleme.Ciz(ham.Segmentler, ham.CizimBirimi, metnere: olcekli.DikmeA, bulgu: RetainingDxfIceAktar.OlcekYorumu(olcekli.DikmeA, ham.CizimBirimi, olcekli));
-            }
-            catch
-            {
-                uygula.Enabled = false;
-            }
-        }
 
         // WinForms docks controls in reverse order of addition. Adding the Fill preview first lets
         // the top and bottom strips take their space before it fills the rest.

@@ -103,8 +103,8 @@ namespace BrireVio.RetainingStructures
                     // This method is called from the background report worker, so the capture is
                     // marshalled to the UI thread once the handle exists. Otherwise it is called
                     // directly.
-                    if (IsHandleCreated && InvokeRequired) Invoke(new Action(() => png = _sakin3B.PngGorseliAl()));
-                    else png = _sakin3B.PngGorseliAl();
+                    if (IsHandleCreated && InvokeRequired) Invoke(new Action(() => png = RetainingRaporCizim.Pafta("model3b", w, ayar)));
+                    else png = RetainingRaporCizim.Pafta("model3b", w, ayar);
                     // When no image comes back, the "model3b" key is simply absent from the
                     // result.
                     if (png != null) paftalar["model3b"] = png;

@@ -597,7 +597,7 @@ public sealed partial class RetainingWorkspaceControl : UserControl
             return; // Drenajsız + cu=0 → onay yoksa hesap durur
         }
 
-        RetainingMethodResult[] results = RetainingAnalysisService.AnalyzeAll(_wall, _data.Settings, true);
+        IReadOnlyList<RetainingAnalysisResult> results = RetainingAnalysisService.AnalyzeAll(_wall, _data.Settings, true);
         ShowOzet(_wall, results);
     }
 

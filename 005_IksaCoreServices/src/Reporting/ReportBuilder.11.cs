@@ -158,7 +158,7 @@ public sealed partial class ReportBuilder
             // Block kinds without a case are skipped.
             switch (kazik.Tur)
             {
-                case QuadeLin.Ortak.SizmaBlokTuru.Baslik:
+                case QuadeLin.Ortak.SizmaBlokTuru.AltBaslik:
                     altlik = kazik.Baslik;
                     A(new ReportBlock
                     {
@@ -189,7 +189,7 @@ public sealed partial class ReportBuilder
                         Rows = kazik.Satirlar.Select(s => (IReadOnlyList<string>)s).ToList()
                     });
                     break;
-                case QuadeLin.Ortak.SizmaBlokTuru.Resim:
+                case QuadeLin.Ortak.SizmaBlokTuru.Sekil:
                     var boyut = OlcuPng(kazik.Png);
                     var gorsel = new ReportImage
                     {
@@ -224,15 +224,15 @@ public sealed partial class ReportBuilder
         var jeoteknik = A(new[] { Metin.QT, Metin.mQ });
         var jtsatirlar = new IReadOnlyList<string>[]
         {
-            A(new[] { Metin.kg, C(dosyacık.SoilReportCompany, Metin.t) }),
-            A(new[] { Metin.QZ, C(dosyacık.SoilReportNumber, Metin.t) }),
-            A(new[] { Metin.Qz, C(dosyacık.SoilReportDate, Metin.t) }),
+            A(new[] { Metin.kg, OrDash(dosyacık.SoilReportCompany, Metin.t) }),
+            A(new[] { Metin.QZ, OrDash(dosyacık.SoilReportNumber, Metin.t) }),
+            A(new[] { Metin.Qz, OrDash(dosyacık.SoilReportDate, Metin.t) }),
             A(new[] { Metin.lh, dosyacık.BoreholeCount > 0 ? $"{dosyacık.BoreholeCount}" : Metin.t }),
             A(new[] { Metin.jj, dosyacık.MaximumBoreholeDepth > 0 ? $"{dosyacık.MaximumBoreholeDepth:F2}{Metin.T}" : Metin.t })
         };
         A(jeoteknik, jtsatirlar, Metin.al);
 
-        var enDerinSu = this.project.Sections.Count > 0 ? this.project.Sections.Max(s => s.ExcavationDepth) : 0d;
+        var enDerinSu = this.project.Sections.Count > 0 ? this.project.Sections.Max(s => s.Excavation.Height) : 0d;
         // A borehole depth of 0 is taken as unknown, so the warning only fires when a known depth
         // is shallower than the deepest excavation.
         if (dosyacık.MaximumBoreholeDepth > 0 && dosyacık.MaximumBoreholeDepth < enDerinSu)
@@ -242,7 +242,7 @@ public sealed partial class ReportBuilder
 
         B(Dil.C(Metin.Hu, bolum));
         var bolumKatmanlari = this.project.Sections
-            .Select(s => (Bolum: s, Katmanlar: s.LayersOverride ?? EngineeringLibrary.ResolveLayers(s.SoilTypeName)))
+            .Select(s => (Bolum: s, Katmanlar: (IReadOnlyList<SoilLayer>)this.project.SoilFor(s).ToList()))
             .ToList();
         var tüm = bolumKatmanlari.Count > 0 && bolumKatmanlari.All(t => t.Katmanlar.Count > 0);
         C(tüm ? Metin.bS : Metin.Ma);
@@ -260,13 +260,13 @@ public sealed partial class ReportBuilder
                 A(A(new[] { Metin.C, Metin.eI, Metin.ja, Metin.mP, Metin.dJ, Metin.fw, Metin.W, Metin.P, Metin.q, Metin.ORH, Metin.rJV, Metin.J1d, Metin.WvJ }),
                    katmanlar.Select(KatmanSatiri),
                    Metin.al);
-                C(Dil.C(Metin.kp, katmanlar.Sum(KatmanKalinligi)) + (tüm ? string.Empty : Metin.hX() + s.Name + Metin.HZ()));
+                C(Dil.C(Metin.kp, katmanlar.Sum(KatmanKalinligi)) + (tüm ? string.Empty : Metin.hX + s.Name + Metin.HZ));
                 C(Dil.C(Metin.Iu));
             }
         }
 
         B(Dil.C(Metin.iQ, bolum));
-        var parçalar = this.project.Sections.Where(s => s.IsReportedSection).ToList();
+        var parçalar = this.project.Sections.Where(s => s.Number > 0).ToList();
         // With no reported sections the chapter ends here, and the closing paragraphs below are
         // not written.
         if (parçalar.Count == 0)

@@ -42,11 +42,10 @@ public sealed partial class ReportBuilder
                 $"{this.project.Materials.SteelE.ToString(aya.bcb.CD())}{aya.bcb.fo()}")
         };
 
-        // The tendon and grout rows appear only when at least one section uses an anchor or a
-        // micropile soil nail. A project with no sections gets neither row.
+        // The tendon and grout rows appear only when at least one section uses an anchor. A
+        // project with no sections gets neither row.
         bool ankrajVar = this.project.Sections.Any(b =>
-            b.Materials.PileType == PileType.Ankraj
-            || b.Materials.PileType == PileType.ZeminCivisiMikropil);
+            b.Anchors.Count > 0);
         if (ankrajVar)
         {
             malzemeler.Add(Satir(aya.bcb.zH(), aya.bcb.t(), Dil.C(aya.bcb.zh()),
@@ -101,12 +100,12 @@ public sealed partial class ReportBuilder
                     Satir(aya.bcb.zw(),
                         analiz.AutoCalculateKhKv
                         ? string.Join(aya.bcb.ak(),
-                            this.project.Sections.Select(b => $"{aya.bcb.QH()}{SeismicDesignFactors.Kh(this.project, b):0.###}"))
+                            this.project.Sections.Select(b => $"{aya.bcb.QH()}{SeismicDesignFactors.KhFor(this.project, b).Kh:0.###}"))
                         : analiz.Kh.ToString(aya.bcb.at())),
                     Satir(aya.bcb.zX(),
                         analiz.AutoCalculateKhKv
                         ? string.Join(aya.bcb.ak(),
-                            this.project.Sections.Select(b => $"{aya.bcb.QH()}{SeismicDesignFactors.Kv(this.project, b):0.###}"))
+                            this.project.Sections.Select(b => $"{aya.bcb.QH()}{SeismicDesignFactors.KhFor(this.project, b).Kv:0.###}"))
                         : analiz.Kv.ToString(aya.bcb.at())),
                     Satir(aya.bcb.zx(), analiz.AutoCalculateKhKv
                         ? aya.bcb.zy() : aya.bcb.zY())
@@ -116,14 +115,13 @@ public sealed partial class ReportBuilder
         }
 
         AddSubHeading(Dil.C(aya.bcb.aAA(), bolumNo));
-        // Both inputs come from the same settings and differ only in the cekmeRaporu flag. Their
+        // Both inputs come from the same settings and differ only in the kaliciSistem flag. Their
         // steel and pullout factors are shown side by side.
-        var akmaInput = AnkrajGirdisi.Ayarlardan(ankrajSettings, cekmeRaporu: false);
-        var bunyanInput = AnkrajGirdisi.Ayarlardan(ankrajSettings, cekmeRaporu: true);
-        // Passed to GuvenlikSayisiMetni together with both safety factors, so the safety-factor
-        // cells depend on whether any section uses this pile type.
-        bool hiyerekVar = this.project.Sections.Any(
-            b => b.Materials.PileType == PileType.ZeminCivisiMuadiliHiyerek);
+        var akmaInput = AnkrajGirdisi.Ayarlardan(ankrajSettings, kaliciSistem: false);
+        var bunyanInput = AnkrajGirdisi.Ayarlardan(ankrajSettings, kaliciSistem: true);
+        // Passed to GuvenlikSayisiMetni together with both safety factors; the section model has
+        // no pile type that would need the second (permanent) factor beside the first.
+        bool hiyerekVar = false;
 
         AddPropertyTable(
             Satir(aya.bcb.OY(), aya.bcb.aAa(), aya.bcb.aAB()),

@@ -100,7 +100,7 @@ public sealed partial class ReportBuilder
     /// <summary>
     /// Labels keep the input order.
     /// </summary>
-    internal static string ZemintemayizBelirle(IEnumerable<SoilLayer> layers) => string.Join(aya.bcb.aCN(), layers.Select(layer => layer.Label));
+    internal static string ZemintemayizBelirle(IEnumerable<SoilLayer> layers) => string.Join(aya.bcb.aCN(), layers.Select(layer => layer.Name));
 
     /// <summary>Values one pile row of the design report is written with.</summary>
     private struct KazikBaglami

@@ -214,13 +214,13 @@ namespace Iksa.Core.Services.Reporting
             // Sorting by section number fixes the column order; the header and every row below use
             // this same list, so cells line up.
             var g = this.project.Sections
-                .OrderBy(s => s.SectionNumber)
+                .OrderBy(s => s.Number)
                 .ToList();
             // Must return here: Sum is harmless on an empty list, but Max below would throw.
             if (g.Count == 0) { Paragraph(aya.bcb.so()); return; }
 
             var chimp = new List<string> { aya.bcb.QT() };
-            chimp.AddRange(g.Select(s => s.Label));
+            chimp.AddRange(g.Select(s => s.Name));
 
             var rows = new List<IReadOnlyList<string>>();
             // Each row is its head cell followed by one cell per section, in header order.
@@ -235,13 +235,13 @@ namespace Iksa.Core.Services.Reporting
             Row(aya.bcb.sQ(), s => s.Excavation.ShoringStation.ToString(aya.bcb.Rf(),Ferf.Dec));
             Row(aya.bcb.sq(), s => s.Excavation.Height.ToString(aya.bcb.Rf(),Ferf.Dec));
             Row(aya.bcb.sR(), WallLabel);
-            Row(aya.bcb.sr(), s => s.Soil.WaterLevel.ToString(aya.bcb.Rf(),Ferf.Dec));
+            Row(aya.bcb.sr(), s => s.Excavation.BackWaterDepth.ToString(aya.bcb.Rf(),Ferf.Dec));
 
             Table(chimp, rows, aya.bcb.sS());
 
             // Total wall length over all sections, and the deepest excavation. The second text
             // uses twice that depth, e.g. 7.5 gives 15.
-            var n1 = g.Sum(s => s.WallLength);
+            var n1 = g.Sum(s => s.Length);
             var n = g.Max(s => s.Excavation.Height);
             Paragraph(Dil.C(aya.bcb.ss(), n1,n) + Dil.C(aya.bcb.sT(), 2*n));
             // The plot line is printed when neighbourhood or block is filled. Parcel alone does
@@ -270,7 +270,7 @@ namespace Iksa.Core.Services.Reporting
         /// </summary>
         private string Gap(double gap, int section)
         {
-            var sec = this.project.Sections.FirstOrDefault(s => s.SectionNumber == section);
+            var sec = this.project.Sections.FirstOrDefault(s => s.Number == section);
             if (sec is null) return Lvl(gap);
             var k = InfluenceDistance(sec);
             if (k <= 1e-9) return Lvl(gap);

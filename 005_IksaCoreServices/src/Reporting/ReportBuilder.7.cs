@@ -38,7 +38,7 @@ namespace Iksa.Core.Services.Reporting
             foreach (DeneyKademesi k in kademeler)
             {
                 // A NaN hold time means the stage has no fixed hold and is shown as a dash.
-                satirlar.Add(A(new[] { k.Dongu.ToString(), k.YukEtiketi,
+                satirlar.Add(A(new[] { k.No.ToString(), k.YukOrani.ToString("0.##"),
                     double.IsNaN(k.BeklemeDk) ? Tr.Tire : k.BeklemeDk.ToString(Tr.K0) }));
             }
 
@@ -286,7 +286,7 @@ namespace Iksa.Core.Services.Reporting
             this.A(SemaKimlik.KesmeGocmesi);
 
             b(Dil.C(Tr.FOekKGbjhuLye, donati_sirasi));
-            this.A(secim);
+            AddReinfSection(secim);
 
             IReadOnlyList<string> baslikLe = A(new[] { Tr.Bc, Tr.AG, Tr.ATe });
             IReadOnlyList<IReadOnlyList<string>> pozisyonlarLe = new IReadOnlyList<string>[]

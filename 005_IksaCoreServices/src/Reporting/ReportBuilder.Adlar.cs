@@ -1,6 +1,7 @@
 using System.Globalization;
 using System.Text.RegularExpressions;
 using Iksa.Core.Domain;
+using Iksa.Core.Services.ConcreteDesign;
 
 namespace Iksa.Core.Services.Reporting;
 
@@ -192,4 +193,49 @@ public sealed partial class ReportBuilder
     private void h() => BuildAnchorTestBlocks();
     private void G() => ComlekMuadiliZeminCivisi();
     private void D() => BuildDossier();
+}
+
+public sealed partial class ReportBuilder
+{
+    /// <summary>A displacement in mm; NaN (no result) shows the dash.</summary>
+    private static string B(double mm) => double.IsNaN(mm) ? Tr.Tire : mm.ToString("0.#", CultureInfo.InvariantCulture);
+
+    /// <summary>One pile design case (the pile chapter calls it with the forces, zone flag, stirrup spacing and label).</summary>
+    private void A(string name, PileDesignLoads.Forces forces, bool isGradeBeam, double helixContactAreaPerLegM2, string bicim,
+        ShoringSection kesit, SectionReinforcement ayarlar, double cap, double aralik, double carpan)
+    {
+        var ctx = new KazikBaglami { Kesit = kesit, Ayarlar = ayarlar, Cap = cap, Aralik = aralik, Carpan = carpan };
+        KazikSatır(name, forces, isGradeBeam, helixContactAreaPerLegM2, bicim, ref ctx);
+    }
+
+    /// <summary>One soil layer of the geotechnical chapter's layer table.</summary>
+    private static IReadOnlyList<string> KatmanSatiri(SoilLayer l) => new[]
+    {
+        l.Number.ToString(CultureInfo.InvariantCulture), l.Name,
+        l.Thickness.ToString("0.00", CultureInfo.InvariantCulture),
+        l.NaturalUnitWeight.ToString("0.0", CultureInfo.InvariantCulture),
+        l.SaturatedUnitWeight.ToString("0.0", CultureInfo.InvariantCulture),
+        l.FrictionAngle.ToString("0.#", CultureInfo.InvariantCulture),
+        l.EffectiveCohesion.ToString("0.#", CultureInfo.InvariantCulture),
+        l.UndrainedShearStrength.ToString("0.#", CultureInfo.InvariantCulture),
+        l.WallFrictionRatio.ToString("0.00", CultureInfo.InvariantCulture),
+        l.PoissonRatio.ToString("0.00", CultureInfo.InvariantCulture),
+        l.Ocr.ToString("0.##", CultureInfo.InvariantCulture),
+        l.OedometricModulus.ToString("0", CultureInfo.InvariantCulture),
+        l.YoungModulus.ToString("0", CultureInfo.InvariantCulture)
+    };
+
+    private static double KatmanKalinligi(SoilLayer l) => Math.Max(0, l.Thickness);
+
+    /// <summary>One section of the geotechnical summary: number and name, wall type, excavation and wall height.</summary>
+    private static IReadOnlyList<string> BolumOzetSatiri(ShoringSection s) => new[]
+    {
+        $"{s.Number} {s.Name}", DisplayText.WallType(s.WallType),
+        s.Excavation.Height.ToString("0.00", CultureInfo.InvariantCulture),
+        s.Wall.Height.ToString("0.00", CultureInfo.InvariantCulture)
+    };
+
+    /// <summary>The required safety factor; with <paramref name="ikisi"/> the permanent-system factor follows it.</summary>
+    private static string GuvenlikSayisiMetni(double gecici, double kalici, bool ikisi)
+        => ikisi ? $"{gecici:0.##} / {kalici:0.##}" : gecici.ToString("0.##", CultureInfo.InvariantCulture);
 }

@@ -200,6 +200,8 @@ public sealed partial class ReportBuilder
         internal static string zb => string.Empty;
     }
 
+    private static string YUTE_CATISI => string.Empty;
+
     private static class LanguagePreference
     {
         internal static string T() => string.Empty;

@@ -15,7 +15,7 @@ public sealed partial class ConcreteSteelDesignSectionControl : UserControl {
         // component, even a negative one, runs the full analysis.
         if (positiveMxx == 0 && positiveMyy == 0 && positiveNz == 0
             && negativeMxx == 0 && negativeMyy == 0 && negativeNz == 0) {
-            ben.Text = ReinforcementSolutionTrLanguage.NoSourceDemandYet;
+            diaphragmResultBox.Text = ReinforcementSolutionTrLanguage.NoSourceDemandYet;
             return;
         }
 
@@ -29,22 +29,22 @@ public sealed partial class ConcreteSteelDesignSectionControl : UserControl {
         double negativeMy = negativeMyy * actualFrameFactor;
         double negativeN = negativeNz * actualFrameFactor;
         // The bool before the horizontal bar arguments is the only input that differs from the
-        // negative call (true here, false there). bed.Text and beh.Text must parse as numbers
+        // negative call (true here, false there). diaphragmBarCombo.Text and diaphragmStirrupCombo.Text must parse as numbers
         // under the current culture, or double.Parse throws.
-        var positiveInput = Iksa.Core.Services.ConcreteDesign.ConcreteDesignAdapter.BuildDiaphragmInput(bcg, bcg.ActiveSection,
-            (double)bdz.Value,
+        var positiveInput = Iksa.Core.Services.ConcreteDesign.ConcreteDesignAdapter.BuildDiaphragmInput(project, project.ActiveSection,
+            (double)diaphragmInputNumeric.Value,
             positiveMx,
             positiveMy,
             positiveN,
-            bea.Checked, double.Parse(bed.Text), (double)bef.Value, true,
-            double.Parse(beh.Text), (double)bej.Value);
-        var negativeInput = Iksa.Core.Services.ConcreteDesign.ConcreteDesignAdapter.BuildDiaphragmInput(bcg, bcg.ActiveSection,
-            (double)bdz.Value,
+            diaphragmFirstCheckbox.Checked, double.Parse(diaphragmBarCombo.Text), (double)diaphragmBarCountNumeric.Value, true,
+            double.Parse(diaphragmStirrupCombo.Text), (double)diaphragmStirrupSpacingNumeric.Value);
+        var negativeInput = Iksa.Core.Services.ConcreteDesign.ConcreteDesignAdapter.BuildDiaphragmInput(project, project.ActiveSection,
+            (double)diaphragmInputNumeric.Value,
             negativeMx,
             negativeMy,
             negativeN,
-            bea.Checked, double.Parse(bed.Text), (double)bef.Value, false,
-            double.Parse(beh.Text), (double)bej.Value);
+            diaphragmFirstCheckbox.Checked, double.Parse(diaphragmBarCombo.Text), (double)diaphragmBarCountNumeric.Value, false,
+            double.Parse(diaphragmStirrupCombo.Text), (double)diaphragmStirrupSpacingNumeric.Value);
 
         // One engine instance serves both analyses, which run in order: positive first, then
         // negative.
@@ -55,23 +55,23 @@ public sealed partial class ConcreteSteelDesignSectionControl : UserControl {
         // Only the positive result drives the automatic bar choice. The inputs above were read
         // before this block, so values written here reach the analysis only on the next run. The
         // bar controls are locked even when the found diameter is not among the list items.
-        if (bea.Checked && positiveResult.Vertical.Found && !beb.Checked) {
+        if (diaphragmFirstCheckbox.Checked && positiveResult.Vertical.Found && !diaphragmSecondCheckbox.Checked) {
             string verticalDiameter = ((int)positiveResult.Vertical.DiameterMm).ToString();
-            if (bed.Items.Contains(verticalDiameter))
-                bed.SelectedItem = verticalDiameter;
-            bed.Enabled = false;
-            // If no horizontal solution is found, beh and bej keep their current values but are
+            if (diaphragmBarCombo.Items.Contains(verticalDiameter))
+                diaphragmBarCombo.SelectedItem = verticalDiameter;
+            diaphragmBarCombo.Enabled = false;
+            // If no horizontal solution is found, diaphragmStirrupCombo and diaphragmStirrupSpacingNumeric keep their current values but are
             // still disabled below.
             if (positiveResult.Horizontal.Found) {
                 string horizontalDiameter = ((int)positiveResult.Horizontal.DiameterMm).ToString();
-                if (beh.Items.Contains(horizontalDiameter))
-                    beh.SelectedItem = horizontalDiameter;
+                if (diaphragmStirrupCombo.Items.Contains(horizontalDiameter))
+                    diaphragmStirrupCombo.SelectedItem = horizontalDiameter;
                 // Spacing is forced into 7.5–30 cm before it is written to the control. For
                 // example, 5.0 becomes 7.5 and 35.0 becomes 30.0.
-                bej.Value = (decimal)Math.Clamp(positiveResult.Horizontal.SpacingCm, 7.5, 30d);
+                diaphragmStirrupSpacingNumeric.Value = (decimal)Math.Clamp(positiveResult.Horizontal.SpacingCm, 7.5, 30d);
             }
-            beh.Enabled = false;
-            bej.Enabled = false;
+            diaphragmStirrupCombo.Enabled = false;
+            diaphragmStirrupSpacingNumeric.Enabled = false;
         }
 
         List<string> lines = new() {
@@ -90,8 +90,8 @@ public sealed partial class ConcreteSteelDesignSectionControl : UserControl {
         lines.Add($"Mxx={negativeMx:F1}; Myy={negativeMy:F1}; N={negativeN:F1} kN/m");
         lines.Add(ReinforcementSolutionTrLanguage.EnvMaxMin);
         lines.Add(DiaphragmResultSummary(negativeResult));
-        ben.Text = string.Join(Environment.NewLine, lines);
-        ProaktifSonuclandirma(ReinforcementSolutionTrLanguage.ReinforcementReasoning, ben.Text);
+        diaphragmResultBox.Text = string.Join(Environment.NewLine, lines);
+        ProaktifSonuclandirma(ReinforcementSolutionTrLanguage.ReinforcementReasoning, diaphragmResultBox.Text);
         // The overall decision passes only when both the positive and the negative result are
         // satisfied.
         ResultSummary(ReinforcementSolutionTrLanguage.Decision,
@@ -116,7 +116,7 @@ public sealed partial class ConcreteSteelDesignSectionControl : UserControl {
             .ToList();
         // Only the positive demand point is plotted against the curve. The negative demand does
         // not appear on the chart.
-        beo.SetCurve(curve, specialPoints,
+        diaphragmInteractionChart.SetCurve(curve, specialPoints,
             positiveMx, positiveN, true,
             ReinforcementSolutionTrLanguage.PropertiesStressBlockInteractionHint);
     }
@@ -142,7 +142,7 @@ public sealed partial class ConcreteSteelDesignSectionControl : UserControl {
         // The third demand component is ignored, so a wall with only that load nonzero shows the
         // no-demand text.
         if (demandMoment == 0 && demandShear == 0) {
-            bdx.Text = ReinforcementSolutionTrLanguage.NoSourceDemandYet;
+            sheetPileResultBox.Text = ReinforcementSolutionTrLanguage.NoSourceDemandYet;
             return;
         }
 
@@ -151,8 +151,8 @@ public sealed partial class ConcreteSteelDesignSectionControl : UserControl {
             DemandMomentKnmPerM = demandMoment * actualFrameFactor,
             DemandShearKnPerM = demandShear * actualFrameFactor
         };
-        // If bch is null, null is passed in place of its result.
-        var result = SteelWallCapacityEngine.Analyze(bcg, bcg.ActiveSection, input, bch?.Invoke());
+        // If getStagedResult is null, null is passed in place of its result.
+        var result = SteelWallCapacityEngine.Analyze(project, project.ActiveSection, input, getStagedResult?.Invoke());
         List<string> lines = new() {
             Dil.C("{0} design → TS-HE moment + EC3 buckling engine active | EnvMax/EnvMin | Source design loads | Depth control={1} m | Md={2:F1} | Vd={3:F1}", result.ElementType, actualFrameFactor, input.DemandMomentKnmPerM, input.DemandShearKnPerM),
             $"Area={result.AreaM2PerUnit * 10000:F1} cm²/m; I={result.InertiaM4PerUnit * 100000000:F1} cm⁴/m; fy={result.Fy:F0} MPa",
@@ -181,46 +181,46 @@ public sealed partial class ConcreteSteelDesignSectionControl : UserControl {
         lines.Add("");
         lines.Add(PicturesAboveControlsSolutionCollectionExpressionLanguage.TrNotes);
         lines.AddRange(result.Warnings.Select(item => $" - {item}"));
-        bdx.Text = string.Join(Environment.NewLine, lines);
-        ProaktifSonuclandirma(ReinforcementSolutionTrLanguage.ReinforcementReasoning, bdx.Text);
+        sheetPileResultBox.Text = string.Join(Environment.NewLine, lines);
+        ProaktifSonuclandirma(ReinforcementSolutionTrLanguage.ReinforcementReasoning, sheetPileResultBox.Text);
     }
 
     private void cxq() {
         // Anchors contribute their inclined demand and struts their DemandKn. Excluded items are
         // dropped from both.
-        var anchors = bcg.ActiveSection.Anchors
+        var anchors = project.ActiveSection.Anchors
             .Where(item => item.Include)
             .Select(item => (Name: item.GlobalName, Force: item.InclinedDemandKn, Elevation: item.Elevation));
-        var struts = bcg.ActiveSection.Struts
+        var struts = project.ActiveSection.Struts
             .Where(item => item.Include)
             .Select(item => (Name: item.GlobalName, Force: item.DemandKn, Elevation: item.Elevation));
         var supports = anchors.Concat(struts).ToList();
         if (supports.Count == 0) {
-            bfk.Text = "Excavation depth controlled ankraj velegi veya destek connector bulunmadigi icin bükülme degisme kontrolu gosterilmiyor.";
-            ProaktifSonuclandirma(ReinforcementSolutionTrLanguage.WalerReasoning, bfk.Text);
+            steelWalerResultBox.Text = "Excavation depth controlled ankraj velegi veya destek connector bulunmadigi icin bükülme degisme kontrolu gosterilmiyor.";
+            ProaktifSonuclandirma(ReinforcementSolutionTrLanguage.WalerReasoning, steelWalerResultBox.Text);
             return;
         }
 
-        // With bfn checked, every support is replaced by one entry: the first support's name and
-        // elevation combined with bfo's force.
-        if (bfn.Checked) {
+        // With walerThirdCheckbox checked, every support is replaced by one entry: the first support's name and
+        // elevation combined with walerInputNumeric's force.
+        if (walerThirdCheckbox.Checked) {
             var firstSupport = supports[0];
             supports = new List<(string Name, double Force, double Elevation)> {
-                (firstSupport.Name + "-Design max", (double)bfo.Value, firstSupport.Elevation)
+                (firstSupport.Name + "-Design max", (double)walerInputNumeric.Value, firstSupport.Elevation)
             };
         }
 
         // Index 1 selects single layer. Any other index, including −1 with no selection, selects
         // double layer.
-        string profileType = bfi.SelectedIndex == 1 ? ReinforcementSolutionTrLanguage.SingleLayerWalerType : ReinforcementSolutionTrLanguage.DoubleLayerWalerType;
+        string profileType = steelTypeCombo.SelectedIndex == 1 ? ReinforcementSolutionTrLanguage.SingleLayerWalerType : ReinforcementSolutionTrLanguage.DoubleLayerWalerType;
         // Falls back to IPE500 when nothing is selected or the item is not a string.
-        string profileName = bfj.SelectedItem as string ?? "IPE500";
+        string profileName = steelSectionCombo.SelectedItem as string ?? "IPE500";
         // These assignments write into the active section's wall, so the model changes on every
         // recalculation, not just on save.
-        bcg.ActiveSection.Wall.SteelWalerProfileType = profileType;
-        bcg.ActiveSection.Wall.SteelWalerProfileName = profileName;
+        project.ActiveSection.Wall.SteelWalerProfileType = profileType;
+        project.ActiveSection.Wall.SteelWalerProfileName = profileName;
 
-        var results = supports.Select(item => (Name: item.Name, Result: WaleBucklingCalculationEngine.Analyze(bcg, profileType, profileName, item.Force))).ToList();
+        var results = supports.Select(item => (Name: item.Name, Result: WaleBucklingCalculationEngine.Analyze(project, profileType, profileName, item.Force))).ToList();
         // The list is non-empty here, so First cannot throw. OrderByDescending is stable, so a tie
         // keeps the earlier support.
         var critical = results.OrderByDescending(item => item.Result.OverallSafetyFactor).First();
@@ -238,8 +238,8 @@ public sealed partial class ConcreteSteelDesignSectionControl : UserControl {
         lines.Add("");
         lines.Add(PicturesAboveControlsSolutionCollectionExpressionLanguage.TrNotes);
         lines.AddRange(selected.Warnings.Select(item => " - " + item));
-        bfk.Text = string.Join(Environment.NewLine, lines);
-        ProaktifSonuclandirma(ReinforcementSolutionTrLanguage.WalerReasoning, bfk.Text);
+        steelWalerResultBox.Text = string.Join(Environment.NewLine, lines);
+        ProaktifSonuclandirma(ReinforcementSolutionTrLanguage.WalerReasoning, steelWalerResultBox.Text);
     }
 
     private static string DiaphragmResultSummary(DiaphragmWallResult result) {

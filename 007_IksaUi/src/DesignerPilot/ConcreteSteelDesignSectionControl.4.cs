@@ -16,43 +16,43 @@ public sealed partial class ConcreteSteelDesignSectionControl : UserControl
         // report reads them back as WidthCm and HeightCm. Bar diameters are parsed with the
         // invariant culture, so a decimal comma in these boxes would throw.
         CappingBeamInput input = ConcreteDesignAdapter.BuildCappingBeamInput(
-            bcg,
-            bcg.ActiveSection,
-            bcg.ActiveSection.Wall.EtkinBaslikB * 100,
-            bcg.ActiveSection.Wall.EtkinBaslikH * 100,
-            beq.Checked,
-            double.Parse(bet.Text, System.Globalization.CultureInfo.InvariantCulture),
-            (int)bev.Value,
-            double.Parse(bex.Text, System.Globalization.CultureInfo.InvariantCulture),
-            (int)bez.Value,
-            double.Parse(bfb.Text, System.Globalization.CultureInfo.InvariantCulture),
-            (double)bfc.Value,
+            project,
+            project.ActiveSection,
+            project.ActiveSection.Wall.EtkinBaslikB * 100,
+            project.ActiveSection.Wall.EtkinBaslikH * 100,
+            cappingFirstCheckbox.Checked,
+            double.Parse(capMainCombo.Text, System.Globalization.CultureInfo.InvariantCulture),
+            (int)capMainCountNumeric.Value,
+            double.Parse(capSideCombo.Text, System.Globalization.CultureInfo.InvariantCulture),
+            (int)capSideCountNumeric.Value,
+            double.Parse(ajCapStirrupCombo.Text, System.Globalization.CultureInfo.InvariantCulture),
+            (double)ajCapStirrupSpacingNumeric.Value,
             0.0,
             0.0,
             0.0);
         CappingBeamResult result = new CappingBeamEngine().Analyze(input);
-        bfe.Text = FormatCappingBeam(result);
-        RememberDesignOutput(Loc.Raporlar, bfe.Text);
-        bff.SetResult(result);
-        // Chosen bars are written back only in automatic mode and only when ber is unchecked. bci
+        cappingResultBox.Text = FormatCappingBeam(result);
+        RememberDesignOutput(Loc.Raporlar, cappingResultBox.Text);
+        cappingSectionDrawing.SetResult(result);
+        // Chosen bars are written back only in automatic mode and only when cappingSecondCheckbox is unchecked. programmaticUpdate
         // is true only while these values are written.
-        if (beq.Checked && !ber.Checked)
+        if (cappingFirstCheckbox.Checked && !cappingSecondCheckbox.Checked)
         {
-            bci = true;
-            SelectBarDiameter(bet, result.TopBottomBars.DiameterMm);
+            programmaticUpdate = true;
+            SelectBarDiameter(capMainCombo, result.TopBottomBars.DiameterMm);
             // A count below 4 leaves the user's count unchanged. Clamping to the control's range
             // is needed because assigning a NumericUpDown value outside Minimum and Maximum
             // throws.
             if (result.TopBottomBars.CountPerFace >= 4)
-                bev.Value = Math.Clamp(result.TopBottomBars.CountPerFace, (int)bev.Minimum, (int)bev.Maximum);
-            SelectBarDiameter(bex, result.SkinBarDiameterMm);
-            SelectBarDiameter(bfb, result.Stirrup.DiameterMm);
-            bci = false;
+                capMainCountNumeric.Value = Math.Clamp(result.TopBottomBars.CountPerFace, (int)capMainCountNumeric.Minimum, (int)capMainCountNumeric.Maximum);
+            SelectBarDiameter(capSideCombo, result.SkinBarDiameterMm);
+            SelectBarDiameter(ajCapStirrupCombo, result.Stirrup.DiameterMm);
+            programmaticUpdate = false;
             // The diameter boxes are locked after an automatic pick, but the bar count stays
             // editable.
-            bet.Enabled = false;
-            bex.Enabled = false;
-            bfb.Enabled = false;
+            capMainCombo.Enabled = false;
+            capSideCombo.Enabled = false;
+            ajCapStirrupCombo.Enabled = false;
         }
     }
 
@@ -130,7 +130,7 @@ public sealed partial class ConcreteSteelDesignSectionControl : UserControl
 
     private void Waler_Design_Click(object? sender, EventArgs e)
     {
-        ProjectModel project = bcg;
+        ProjectModel project = project;
         WallType wallType = project.ActiveSection.WallType;
         // Capping and transfer beams use the capping-beam design instead of the anchor scan.
         if (wallType == WallType.CapingKiriş || wallType == WallType.TransferKiriş)
@@ -150,17 +150,17 @@ public sealed partial class ConcreteSteelDesignSectionControl : UserControl
             .ToList();
         if (definitions.Count == 0)
         {
-            bfx.Text = Loc.NeedA;
-            RememberDesignOutput(Loc.Waler, bfx.Text);
+            walerResultBox.Text = Loc.NeedA;
+            RememberDesignOutput(Loc.Waler, walerResultBox.Text);
             return;
         }
-        if (bfn.Checked)
+        if (walerThirdCheckbox.Checked)
         {
-            // The single-point option keeps only the first point and replaces its force with bfo.
+            // The single-point option keeps only the first point and replaces its force with walerInputNumeric.
             // Every other point is dropped.
             var first = definitions[0];
             definitions = [
-                (first.Name + Loc.NegAngleSuffix, first.XCm, first.YCm, (double)bfo.Value, first.TestForceKn, first.AngleDeg)
+                (first.Name + Loc.NegAngleSuffix, first.XCm, first.YCm, (double)walerInputNumeric.Value, first.TestForceKn, first.AngleDeg)
             ];
         }
         // This list is taken before the angle filter, so it also names points that are removed for
@@ -177,8 +177,8 @@ public sealed partial class ConcreteSteelDesignSectionControl : UserControl
             string names = string.Join(Loc.Cma, withTestLoad.Select(definition => definition.Name));
             // This is reached only when every point is 45 degrees or steeper. If none of them has
             // a test load, the name list is empty.
-            bfx.Text = Dil.C(Loc.NeedTest, names);
-            RememberDesignOutput(Loc.Waler, bfx.Text);
+            walerResultBox.Text = Dil.C(Loc.NeedTest, names);
+            RememberDesignOutput(Loc.Waler, walerResultBox.Text);
             return;
         }
         WalerBeamEngine engine = new();
@@ -186,8 +186,8 @@ public sealed partial class ConcreteSteelDesignSectionControl : UserControl
         // The list is never empty here, so First cannot throw. OrderByDescending is stable, so on
         // equal utilization the earlier point governs.
         var governing = evaluated.OrderByDescending(item => item.Result.UtilizationRatio).First();
-        bfy.SetResult(governing.Result);
-        bfz.SetResult(governing.Result);
+        walerSectionDrawing.SetResult(governing.Result);
+        walerBeamDiagram.SetResult(governing.Result);
         var lines = new List<string> { Dil.C(Loc.WalerScanFmt, evaluated.Count) };
         if (withTestLoad.Count > 0) lines.Add(Loc.WalerScanPts + string.Join(Loc.Cma, withTestLoad.Select(definition => string.Format(Loc.WalerScanPtFmt, definition.Name, definition.XCm, definition.YCm, definition.ForceKn, definition.TestForceKn, definition.AngleDeg))));
         lines.AddRange(evaluated.OrderByDescending(item => item.Result.UtilizationRatio).Select(item =>
@@ -195,26 +195,26 @@ public sealed partial class ConcreteSteelDesignSectionControl : UserControl
         lines.Add(string.Empty);
         lines.Add(Dil.C(Loc.WalerGovFmt, governing.Name));
         lines.Add(FormatResult(governing.Result));
-        bfx.Text = string.Join(Environment.NewLine, lines);
-        RememberDesignOutput(Loc.Waler, bfx.Text);
-        if (bfl.Checked && !bfm.Checked)
+        walerResultBox.Text = string.Join(Environment.NewLine, lines);
+        RememberDesignOutput(Loc.Waler, walerResultBox.Text);
+        if (walerFirstCheckbox.Checked && !walerSecondCheckbox.Checked)
         {
             WalerBeamResult result = governing.Result;
-            bci = true;
-            SelectBarDiameter(bfp, result.TopBottomBars.DiameterMm);
-            // A count below 3 keeps the user's count. The second face (bft) is set to the same
+            programmaticUpdate = true;
+            SelectBarDiameter(ajCapMainCombo, result.TopBottomBars.DiameterMm);
+            // A count below 3 keeps the user's count. The second face (bursternTopNumeric) is set to the same
             // count so both faces stay equal.
             if (result.TopBottomBars.CountPerFace >= 3)
             {
-                bfq.Value = Math.Clamp(result.TopBottomBars.CountPerFace, (int)bfq.Minimum, (int)bfq.Maximum);
-                bft.Value = bfq.Value;
+                ajCapMainCountNumeric.Value = Math.Clamp(result.TopBottomBars.CountPerFace, (int)ajCapMainCountNumeric.Minimum, (int)ajCapMainCountNumeric.Maximum);
+                bursternTopNumeric.Value = ajCapMainCountNumeric.Value;
             }
-            SelectBarDiameter(bfr, result.SideFaceBars.DiameterMm);
-            SelectBarDiameter(bfu, result.Stirrup.DiameterMm);
-            bci = false;
-            bfp.Enabled = false;
-            bfr.Enabled = false;
-            bfu.Enabled = false;
+            SelectBarDiameter(ajCapSideCombo, result.SideFaceBars.DiameterMm);
+            SelectBarDiameter(ajBursternCombo, result.Stirrup.DiameterMm);
+            programmaticUpdate = false;
+            ajCapMainCombo.Enabled = false;
+            ajCapSideCombo.Enabled = false;
+            ajBursternCombo.Enabled = false;
         }
     }
 

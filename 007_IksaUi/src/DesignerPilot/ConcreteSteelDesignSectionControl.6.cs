@@ -42,8 +42,8 @@ public sealed partial class ConcreteSteelDesignSectionControl : UserControl
     {
         // Writes only when the two differ, so no redundant assignment happens once both already
         // match.
-        if (this.bft.Value != this.bfq.Value)
-            this.bft.Value = this.bfq.Value;
+        if (this.bursternTopNumeric.Value != this.ajCapMainCountNumeric.Value)
+            this.bursternTopNumeric.Value = this.ajCapMainCountNumeric.Value;
     }
 
     private void OnWalerInputChanged(object sender, EventArgs e)

@@ -353,7 +353,7 @@ namespace Iksa.Ui.DesignerPilot
         }
         /// <summary>
         /// Stores a result text for the active section under the given key and refreshes that
-        /// section's signature in bck. InvalidateStale then keeps the entry until the section's
+        /// section's signature in savedSelections. InvalidateStale then keeps the entry until the section's
         /// design inputs change.
         /// </summary>
         private void DonatiliLockOnChanged(string key, string currentValue)
@@ -366,15 +366,15 @@ namespace Iksa.Ui.DesignerPilot
             var sec = project.ActiveSection;
             // The per-section map is created on first use; a repeated key overwrites the earlier
             // text.
-            if (!bcj.TryGetValue(sec, out var map))
+            if (!savedFieldValues.TryGetValue(sec, out var map))
             {
                 map = new Dictionary<string, string>();
-                bcj[sec] = map;
+                savedFieldValues[sec] = map;
             }
 
             map[key] = currentValue;
 
-            bck[sec] = InputSignature.Design(project, sec);
+            savedSelections[sec] = InputSignature.Design(project, sec);
         }
         /// <summary>
         /// Static and shared by every instance. Drops cached result texts whose section is no
@@ -389,7 +389,7 @@ namespace Iksa.Ui.DesignerPilot
             // Keys are collected first and removed afterwards, because removing from a Dictionary
             // while its Keys are being enumerated throws InvalidOperationException.
             var silinecek = new List<ShoringSection>();
-            foreach (var anahtar in bcj.Keys)
+            foreach (var anahtar in savedFieldValues.Keys)
             {
                 if (!project.Sections.Contains(anahtar))
                 {
@@ -398,9 +398,9 @@ namespace Iksa.Ui.DesignerPilot
                     continue;
                 }
 
-                // A section with cached text but no signature in bck is treated as stale, so both
+                // A section with cached text but no signature in savedSelections is treated as stale, so both
                 // dictionaries are always cleared together.
-                if (!bck.TryGetValue(anahtar, out var imza)
+                if (!savedSelections.TryGetValue(anahtar, out var imza)
                     || imza != InputSignature.Design(project, anahtar))
                 {
                     silinecek.Add(anahtar);
@@ -409,8 +409,8 @@ namespace Iksa.Ui.DesignerPilot
 
             foreach (var anahtar in silinecek)
             {
-                bcj.Remove(anahtar);
-                bck.Remove(anahtar);
+                savedFieldValues.Remove(anahtar);
+                savedSelections.Remove(anahtar);
             }
 
             return silinecek.Count;
@@ -424,7 +424,7 @@ namespace Iksa.Ui.DesignerPilot
 
             // On first bind, cached texts are restored but nothing is recalculated. Only a refresh
             // re-runs the solid-cap check for a section that has no cached results.
-            if (!bcj.TryGetValue(project.ActiveSection, out var results) || results.Count == 0)
+            if (!savedFieldValues.TryGetValue(project.ActiveSection, out var results) || results.Count == 0)
             {
                 if (isRefresh)
                 {
@@ -476,8 +476,8 @@ namespace Iksa.Ui.DesignerPilot
         /// </summary>
         public static void ClearResultCache()
         {
-            bcj.Clear();
-            bck.Clear();
+            savedFieldValues.Clear();
+            savedSelections.Clear();
         }
         private void LoadPileReinforcementUi()
         {

@@ -7,8 +7,8 @@ public sealed partial class DossierSectionControl : UserControl
     #region Tasarımcı
     protected override void Dispose(bool disposing)
     {
-        // bil is disposed here along with the designer-managed components.
-        if (disposing && bil != null) bil.Dispose();
+        // components is disposed here along with the designer-managed components.
+        if (disposing && components != null) components.Dispose();
         base.Dispose(disposing);
     }
     #endregion
@@ -19,19 +19,19 @@ public sealed partial class DossierSectionControl : UserControl
     /// Null when no row is current or the row's Tag is not a road. Every row built by RefreshRoads
     /// carries its road as Tag.
     /// </summary>
-    private NeighbouringRoad? SelectedRoad => bkv.CurrentRow?.Tag as NeighbouringRoad;
+    private NeighbouringRoad? SelectedRoad => secondItemsGrid.CurrentRow?.Tag as NeighbouringRoad;
 
     private void HookRoadEvents()
     {
-        BuildRoadPanel();
-        bqa.Changed += OnRoadPhotoChanged;
-        bmm.TextChanged += OnRoadNameChanged;
-        foreach (var cmb in new[] { bmn, bmo, bmp })
-            cmb.SelectedIndexChanged += OnRoadComboChanged;
-        foreach (var num in new[] { bmq, bmr, bms })
-            num.ValueChanged += OnRoadValueChanged;
-        foreach (var chk in new[] { bmt, bmu, bmv, bmw })
-            chk.CheckedChanged += OnRoadCheckChanged;
+        WireRoadEvents();
+        secondPhotoPanel.Changed += OnRoadEdited;
+        secondField1TextBox.TextChanged += RoadFieldChangedA;
+        foreach (var cmb in new[] { secondField2ComboBox, secondField4ComboBox, contextSectionComboBox })
+            cmb.SelectedIndexChanged += RoadFieldChangedB;
+        foreach (var num in new[] { secondField3Numeric, secondField5Numeric, secondField7Numeric })
+            num.ValueChanged += RoadFieldChangedC;
+        foreach (var chk in new[] { secondOption1CheckBox, secondOption2CheckBox, secondOption3CheckBox, secondOption4CheckBox })
+            chk.CheckedChanged += RoadFieldChangedD;
     }
 
     private void AddRoad()
@@ -45,7 +45,7 @@ public sealed partial class DossierSectionControl : UserControl
         list.Add(new NeighbouringRoad { Number = num, Name = num + afx.ajt.qf(), SectionNumber = bih.Sections.FirstOrDefault()?.Number ?? 1 });
         RefreshRoads();
         // Moving to the new last row makes it current, so the editor shows it.
-        if (bkv.Rows.Count > 0) bkv.CurrentCell = bkv.Rows[^1].Cells[1];
+        if (secondItemsGrid.Rows.Count > 0) secondItemsGrid.CurrentCell = secondItemsGrid.Rows[^1].Cells[1];
         bii?.Invoke();
     }
 
@@ -76,14 +76,14 @@ public sealed partial class DossierSectionControl : UserControl
         // The flag stays set while rows are rebuilt and is cleared before the editor reloads,
         // since that reload sets the flag itself.
         bik = true;
-        bkv.Rows.Clear();
+        secondItemsGrid.Rows.Clear();
         foreach (var r in bih.Dossier.Roads)
         {
-            int row = bkv.Rows.Add(r.Number, r.Name, DossierText.RoadMaterial(r.Material),
+            int row = secondItemsGrid.Rows.Add(r.Number, r.Name, DossierText.RoadMaterial(r.Material),
                 r.Width.ToString(afx.ajt.hB()), DossierText.Traffic(r.Traffic), r.Slope.ToString(afx.ajt.hB()),
                 r.HasLighting ? afx.ajt.qA() : afx.ajt.qG(), RoadSummary(r), SectionName(r.SectionNumber),
                 r.DistanceToExcavation.ToString(afx.ajt.hB()), r.Photo.HasImage ? afx.ajt.qA() : afx.ajt.hh());
-            bkv.Rows[row].Tag = r;
+            secondItemsGrid.Rows[row].Tag = r;
         }
         bik = false;
         RefreshRoadEditor();
@@ -93,27 +93,27 @@ public sealed partial class DossierSectionControl : UserControl
     {
         var r = SelectedRoad;
         // With nothing selected, the panel is disabled and keeps its last values.
-        blh.Enabled = r is not null;
+        secondItemDetailPanel.Enabled = r is not null;
         if (r is null) return;
         // Loading the controls raises their change events, which would run OnRoadChanged and write
         // half-loaded values back into this road. The flag makes that handler return early until
         // every control holds this road's values.
         bik = true;
-        bmm.Text = r.Name;
-        Select(bmn, (int)r.Material);
+        secondField1TextBox.Text = r.Name;
+        SelectIndex(secondField2ComboBox, (int)r.Material);
         // The value is clamped before assignment. A stored width of 250 shows as 200, and the next
         // edit to any field writes 200 back, because OnRoadChanged copies every control.
-        bmq.Value = (decimal)Math.Clamp(r.Width, 0, 200);
-        Select(bmo, (int)r.Traffic);
-        bmr.Value = (decimal)Math.Clamp(r.Slope, -50, 50);
-        bmt.Checked = r.HasLighting;
-        bmu.Checked = r.HasUnderpass;
-        bmv.Checked = r.HasOverpass;
-        bmw.Checked = r.HasUtilities;
-        SelectSection(bmp, r.SectionNumber);
-        bms.Value = (decimal)Math.Clamp(r.DistanceToExcavation, 0, 1000);
-        bqa.Load(r.Photo);
-        UpdateRoadInfo(r);
+        secondField3Numeric.Value = (decimal)Math.Clamp(r.Width, 0, 200);
+        SelectIndex(secondField4ComboBox, (int)r.Traffic);
+        secondField5Numeric.Value = (decimal)Math.Clamp(r.Slope, -50, 50);
+        secondOption1CheckBox.Checked = r.HasLighting;
+        secondOption2CheckBox.Checked = r.HasUnderpass;
+        secondOption3CheckBox.Checked = r.HasOverpass;
+        secondOption4CheckBox.Checked = r.HasUtilities;
+        SelectSection(contextSectionComboBox, r.SectionNumber);
+        secondField7Numeric.Value = (decimal)Math.Clamp(r.DistanceToExcavation, 0, 1000);
+        secondPhotoPanel.Load(r.Photo);
+        ShowRoad(r);
         bik = false;
     }
 
@@ -123,24 +123,24 @@ public sealed partial class DossierSectionControl : UserControl
         if (bik) return;
         var r = SelectedRoad;
         if (r is null) return;
-        r.Name = bmm.Text;
+        r.Name = secondField1TextBox.Text;
         // A SelectedIndex of -1 (no selection) maps to the first enum value instead of an
         // undefined one.
-        r.Material = (RoadMaterialType)Math.Max(0, bmn.SelectedIndex);
-        r.Width = (double)bmq.Value;
-        r.Traffic = (TrafficLevel)Math.Max(0, bmo.SelectedIndex);
-        r.Slope = (double)bmr.Value;
-        r.HasLighting = bmt.Checked;
-        r.HasUnderpass = bmu.Checked;
-        r.HasOverpass = bmv.Checked;
-        r.HasUtilities = bmw.Checked;
-        r.SectionNumber = SelectedSection(bmp);
-        r.DistanceToExcavation = (double)bms.Value;
-        bqa.Save(r.Photo);
-        ApplyRoadInfo(r);
+        r.Material = (RoadMaterialType)Math.Max(0, secondField2ComboBox.SelectedIndex);
+        r.Width = (double)secondField3Numeric.Value;
+        r.Traffic = (TrafficLevel)Math.Max(0, secondField4ComboBox.SelectedIndex);
+        r.Slope = (double)secondField5Numeric.Value;
+        r.HasLighting = secondOption1CheckBox.Checked;
+        r.HasUnderpass = secondOption2CheckBox.Checked;
+        r.HasOverpass = secondOption3CheckBox.Checked;
+        r.HasUtilities = secondOption4CheckBox.Checked;
+        r.SectionNumber = SelectedSectionNumber(contextSectionComboBox);
+        r.DistanceToExcavation = (double)secondField7Numeric.Value;
+        secondPhotoPanel.Save(r.Photo);
+        ReadRoad(r);
         // Only the edited road's row is updated in place. Rebuilding the grid here would reset the
         // current row while the user is still editing.
-        foreach (DataGridViewRow row in bkv.Rows)
+        foreach (DataGridViewRow row in secondItemsGrid.Rows)
             if (ReferenceEquals(row.Tag, r))
             {
                 row.Cells[afx.ajt.gK()].Value = r.Name;
@@ -169,16 +169,16 @@ public sealed partial class DossierSectionControl : UserControl
 
     private void HookUtilityEvents()
     {
-        BuildUtilityPanel();
-        bqb.Changed += OnUtilityPhotoChanged;
-        bmx.TextChanged += OnUtilityNameChanged;
-        foreach (var cmb in new[] { bmy, bmz })
-            cmb.SelectedIndexChanged += OnUtilityComboChanged;
-        foreach (var num in new[] { bna, bnb })
-            num.ValueChanged += OnUtilityValueChanged;
+        WireUtilityEvents();
+        thirdPhotoPanel.Changed += OnUtilityEdited;
+        thirdField1TextBox.TextChanged += UtilityFieldChangedA;
+        foreach (var cmb in new[] { thirdField2ComboBox, thirdSectionComboBox })
+            cmb.SelectedIndexChanged += UtilityFieldChangedB;
+        foreach (var num in new[] { thirdField3Numeric, thirdField5Numeric })
+            num.ValueChanged += UtilityFieldChangedC;
     }
 
-    private UtilityLine? SelectedUtility => blm.CurrentRow?.Tag as UtilityLine;
+    private UtilityLine? SelectedUtility => thirdItemsGrid.CurrentRow?.Tag as UtilityLine;
 
     private void AddUtility()
     {
@@ -188,7 +188,7 @@ public sealed partial class DossierSectionControl : UserControl
         int num = list.Count == 0 ? 1 : list.Max(u => u.Number) + 1;
         list.Add(new UtilityLine { Number = num, Name = num + afx.ajt.qj(), SectionNumber = bih.Sections.FirstOrDefault()?.Number ?? 1 });
         RefreshUtilities();
-        if (blm.Rows.Count > 0) blm.CurrentCell = blm.Rows[^1].Cells[1];
+        if (thirdItemsGrid.Rows.Count > 0) thirdItemsGrid.CurrentCell = thirdItemsGrid.Rows[^1].Cells[1];
         bii?.Invoke();
     }
 
@@ -204,13 +204,13 @@ public sealed partial class DossierSectionControl : UserControl
     {
         if (bih is null) return;
         bik = true;
-        blm.Rows.Clear();
+        thirdItemsGrid.Rows.Clear();
         foreach (var u in bih.Dossier.Utilities)
         {
-            int row = blm.Rows.Add(u.Number, u.Name, DossierText.Utility(u.Type),
+            int row = thirdItemsGrid.Rows.Add(u.Number, u.Name, DossierText.Utility(u.Type),
                 u.EstimatedDepth.ToString(afx.ajt.hB()), SectionName(u.SectionNumber),
                 u.DistanceToExcavation.ToString(afx.ajt.hB()), u.Photo.HasImage ? afx.ajt.qA() : afx.ajt.hh());
-            blm.Rows[row].Tag = u;
+            thirdItemsGrid.Rows[row].Tag = u;
         }
         bik = false;
         RefreshUtilityEditor();
@@ -219,18 +219,18 @@ public sealed partial class DossierSectionControl : UserControl
     private void RefreshUtilityEditor()
     {
         var u = SelectedUtility;
-        blu.Enabled = u is not null;
+        thirdItemDetailPanel.Enabled = u is not null;
         if (u is null) return;
         bik = true;
-        bmx.Text = u.Name;
-        Select(bmy, (int)u.Type);
+        thirdField1TextBox.Text = u.Name;
+        SelectIndex(thirdField2ComboBox, (int)u.Type);
         // Depth is clamped to 0–100 and distance to 0–1000. Any edit writes the clamped values
         // back.
-        bna.Value = (decimal)Math.Clamp(u.EstimatedDepth, 0, 100);
-        SelectSection(bmz, u.SectionNumber);
-        bnb.Value = (decimal)Math.Clamp(u.DistanceToExcavation, 0, 1000);
-        bqb.Load(u.Photo);
-        UpdateUtilityInfo(u);
+        thirdField3Numeric.Value = (decimal)Math.Clamp(u.EstimatedDepth, 0, 100);
+        SelectSection(thirdSectionComboBox, u.SectionNumber);
+        thirdField5Numeric.Value = (decimal)Math.Clamp(u.DistanceToExcavation, 0, 1000);
+        thirdPhotoPanel.Load(u.Photo);
+        ShowUtility(u);
         bik = false;
     }
 
@@ -243,15 +243,15 @@ public sealed partial class DossierSectionControl : UserControl
         if (bik) return;
         var u = SelectedUtility;
         if (u is null) return;
-        u.Name = bmx.Text;
+        u.Name = thirdField1TextBox.Text;
         // An unselected combo (-1) maps to the first utility type.
-        u.Type = (UtilityType)Math.Max(0, bmy.SelectedIndex);
-        u.EstimatedDepth = (double)bna.Value;
-        u.SectionNumber = SelectedSection(bmz);
-        u.DistanceToExcavation = (double)bnb.Value;
-        bqb.Save(u.Photo);
-        ApplyUtilityInfo(u);
-        foreach (DataGridViewRow row in blm.Rows)
+        u.Type = (UtilityType)Math.Max(0, thirdField2ComboBox.SelectedIndex);
+        u.EstimatedDepth = (double)thirdField3Numeric.Value;
+        u.SectionNumber = SelectedSectionNumber(thirdSectionComboBox);
+        u.DistanceToExcavation = (double)thirdField5Numeric.Value;
+        thirdPhotoPanel.Save(u.Photo);
+        ReadUtility(u);
+        foreach (DataGridViewRow row in thirdItemsGrid.Rows)
             if (ReferenceEquals(row.Tag, u))
             {
                 row.Cells[afx.ajt.gK()].Value = u.Name;

@@ -14,17 +14,17 @@ public sealed partial class DossierSectionControl : UserControl
     /// </summary>
     private void WireBuildingEvents()
     {
-        foreach (var control in new Control[] { bnc, bnd, bne, bnf })
+        foreach (var control in new Control[] { firstField13TextBox, firstField14TextBox, firstField15TextBox, firstField18TextBox })
         {
             control.TextChanged += BuildingTextChanged;
         }
 
-        foreach (var spin in new[] { bng, bnh })
+        foreach (var spin in new[] { firstField16Numeric, firstField17Numeric })
         {
             spin.ValueChanged += BuildingValueChanged;
         }
 
-        foreach (var check in new[] { bni, bnj })
+        foreach (var check in new[] { firstOption2CheckBox, firstOption3CheckBox })
         {
             check.CheckedChanged += BuildingCheckChanged;
         }
@@ -33,112 +33,112 @@ public sealed partial class DossierSectionControl : UserControl
     private void ShowBuilding(NeighbouringBuilding building)
     {
         // Each assignment below raises the change events wired in WireBuildingEvents.
-        bnc.Text = building.DamageState;
-        bnd.Text = building.DesignYear;
-        bne.Text = building.StructuralDescription;
-        bnf.Text = building.Notes;
-        // Stored values are clamped before being assigned to the spin box. For example, an
+        firstField13TextBox.Text = building.DamageState;
+        firstField14TextBox.Text = building.DesignYear;
+        firstField15TextBox.Text = building.StructuralDescription;
+        firstField18TextBox.Text = building.Notes;
+        // Stored values are clamped before being assigned to the spin extraOption4CheckBox. For example, an
         // importance factor of 4.2 shows as 3.
-        bng.Value = (decimal)Math.Clamp(building.ImportanceFactor, 0, 3);
+        firstField16Numeric.Value = (decimal)Math.Clamp(building.ImportanceFactor, 0, 3);
         // A distance of 1500 shows as 1000.
-        bnh.Value = (decimal)Math.Clamp(building.DistanceFar, 0, 1000);
-        bni.Checked = building.HasStructuralProject;
-        bnj.Checked = building.HasArchitecturalProject;
+        firstField17Numeric.Value = (decimal)Math.Clamp(building.DistanceFar, 0, 1000);
+        firstOption2CheckBox.Checked = building.HasStructuralProject;
+        firstOption3CheckBox.Checked = building.HasArchitecturalProject;
     }
 
     private void ReadBuilding(NeighbouringBuilding building)
     {
-        building.DamageState = bnc.Text;
-        building.DesignYear = bnd.Text;
-        building.StructuralDescription = bne.Text;
-        building.Notes = bnf.Text;
-        building.ImportanceFactor = (double)bng.Value;
-        building.DistanceFar = (double)bnh.Value;
-        building.HasStructuralProject = bni.Checked;
-        building.HasArchitecturalProject = bnj.Checked;
+        building.DamageState = firstField13TextBox.Text;
+        building.DesignYear = firstField14TextBox.Text;
+        building.StructuralDescription = firstField15TextBox.Text;
+        building.Notes = firstField18TextBox.Text;
+        building.ImportanceFactor = (double)firstField16Numeric.Value;
+        building.DistanceFar = (double)firstField17Numeric.Value;
+        building.HasStructuralProject = firstOption2CheckBox.Checked;
+        building.HasArchitecturalProject = firstOption3CheckBox.Checked;
     }
 
     private void WireRoadEvents()
     {
-        foreach (var control in new Control[] { bnk, bnl })
+        foreach (var control in new Control[] { secondField8TextBox, secondField10TextBox })
         {
             control.TextChanged += RoadTextChanged;
         }
 
-        bnm.ValueChanged += RoadValueChanged;
+        secondField9Numeric.ValueChanged += RoadValueChanged;
     }
 
     private void ShowRoad(NeighbouringRoad road)
     {
-        bnk.Text = road.LevelDescription;
-        bnl.Text = road.Notes;
-        bnm.Value = (decimal)Math.Clamp(road.DistanceFar, 0, 1000);
+        secondField8TextBox.Text = road.LevelDescription;
+        secondField10TextBox.Text = road.Notes;
+        secondField9Numeric.Value = (decimal)Math.Clamp(road.DistanceFar, 0, 1000);
     }
 
     private void ReadRoad(NeighbouringRoad road)
     {
-        road.LevelDescription = bnk.Text;
-        road.Notes = bnl.Text;
-        road.DistanceFar = (double)bnm.Value;
+        road.LevelDescription = secondField8TextBox.Text;
+        road.Notes = secondField10TextBox.Text;
+        road.DistanceFar = (double)secondField9Numeric.Value;
     }
 
     private void WireUtilityEvents()
     {
-        foreach (var control in new Control[] { bnn, bno })
+        foreach (var control in new Control[] { thirdField6TextBox, thirdField10TextBox })
         {
             control.TextChanged += UtilityTextChanged;
         }
 
-        foreach (var spin in new[] { bnp, bnq, bnr })
+        foreach (var spin in new[] { thirdField7Numeric, thirdField8Numeric, thirdField9Numeric })
         {
             spin.ValueChanged += UtilityValueChanged;
         }
 
-        bns.CheckedChanged += UtilityCheckChanged;
+        thirdOptionCheckBox.CheckedChanged += UtilityCheckChanged;
     }
 
     private void ShowUtility(UtilityLine utility)
     {
-        bnn.Text = utility.Authority;
-        bno.Text = utility.Notes;
+        thirdField6TextBox.Text = utility.Authority;
+        thirdField10TextBox.Text = utility.Notes;
         // Invert levels are held within -200..200 and slopes within -50..50. For example, -250
         // shows as -200.
-        bnp.Value = (decimal)Math.Clamp(utility.InvertLevel, -200, 200);
-        bnq.Value = (decimal)Math.Clamp(utility.Slope, -50, 50);
-        bnr.Value = (decimal)Math.Clamp(utility.DistanceFar, 0, 1000);
-        bns.Checked = utility.HasCulvert;
+        thirdField7Numeric.Value = (decimal)Math.Clamp(utility.InvertLevel, -200, 200);
+        thirdField8Numeric.Value = (decimal)Math.Clamp(utility.Slope, -50, 50);
+        thirdField9Numeric.Value = (decimal)Math.Clamp(utility.DistanceFar, 0, 1000);
+        thirdOptionCheckBox.Checked = utility.HasCulvert;
     }
 
     private void ReadUtility(UtilityLine utility)
     {
-        utility.Authority = bnn.Text;
-        utility.Notes = bno.Text;
-        utility.InvertLevel = (double)bnp.Value;
-        utility.Slope = (double)bnq.Value;
-        utility.DistanceFar = (double)bnr.Value;
-        utility.HasCulvert = bns.Checked;
+        utility.Authority = thirdField6TextBox.Text;
+        utility.Notes = thirdField10TextBox.Text;
+        utility.InvertLevel = (double)thirdField7Numeric.Value;
+        utility.Slope = (double)thirdField8Numeric.Value;
+        utility.DistanceFar = (double)thirdField9Numeric.Value;
+        utility.HasCulvert = thirdOptionCheckBox.Checked;
     }
 
     private void WireParcelEvents()
     {
-        bqe.Click += ParcelAddClicked;
-        bqf.Click += ParcelRemoveClicked;
-        bnt.SelectionChanged += ParcelSelectionChanged;
-        bqg.Changed += OnParcelPhotoChanged;
-        foreach (var control in new Control[] { bof, bog, boh, boi, boj, bok })
+        addFourthItemButton.Click += ParcelAddClicked;
+        removeFourthItemButton.Click += ParcelRemoveClicked;
+        fourthItemsGrid.SelectionChanged += ParcelSelectionChanged;
+        fourthPhotoPanel.Changed += OnParcelPhotoChanged;
+        foreach (var control in new Control[] { fourthField1TextBox, fourthField2TextBox, fourthField3TextBox, fourthField5TextBox, fourthField6TextBox, fourthField10TextBox })
         {
             control.TextChanged += ParcelTextChanged;
         }
 
-        foreach (var spin in new[] { bol, bom, bon })
+        foreach (var spin in new[] { fourthField4Numeric, fourthField8Numeric, fourthField9Numeric })
         {
             spin.ValueChanged += ParcelValueChanged;
         }
 
-        boo.SelectedIndexChanged += ParcelSectionChanged;
+        fifthSectionComboBox.SelectedIndexChanged += ParcelSectionChanged;
     }
 
-    private NeighbouringParcel? SelectedParcel() => bnt.CurrentRow?.Tag as NeighbouringParcel;
+    private NeighbouringParcel? SelectedParcel() => fourthItemsGrid.CurrentRow?.Tag as NeighbouringParcel;
 
     private void ParcelAdd()
     {
@@ -159,11 +159,11 @@ public sealed partial class DossierSectionControl : UserControl
             SectionNumber = bih.Sections.FirstOrDefault()?.Number ?? 1,
         });
         LoadParcelList();
-        if (bnt.Rows.Count > 0)
+        if (fourthItemsGrid.Rows.Count > 0)
         {
             // Column 1 holds Name, following the Rows.Add order. Moving CurrentCell to the new
             // last row raises SelectionChanged, which loads the new parcel into the form.
-            bnt.CurrentCell = bnt.Rows[bnt.Rows.Count - 1].Cells[1];
+            fourthItemsGrid.CurrentCell = fourthItemsGrid.Rows[fourthItemsGrid.Rows.Count - 1].Cells[1];
         }
 
         bii?.Invoke();
@@ -194,32 +194,32 @@ public sealed partial class DossierSectionControl : UserControl
         // While bik is set, ParcelDetailChanged returns at once, so the row rebuild below does not
         // copy the grid or form back into a parcel.
         bik = true;
-        bnt.Rows.Clear();
+        fourthItemsGrid.Rows.Clear();
         foreach (var parcel in bih.Dossier.Parcels)
         {
             // Numbers are written with the invariant culture, so 1234.5 shows as "1234.5" in every
             // locale. This matches the refresh in ParcelDetailChanged. Block "12" and parcel "7"
             // show as "12/7".
-            var row = bnt.Rows.Add(parcel.Number, parcel.Name, parcel.Block + "/" + parcel.Parcel,
+            var row = fourthItemsGrid.Rows.Add(parcel.Number, parcel.Name, parcel.Block + "/" + parcel.Parcel,
                 parcel.Area.ToString(CultureInfo.InvariantCulture), parcel.Usage, parcel.Owner,
-                A(parcel.SectionNumber),
+                SectionName(parcel.SectionNumber),
                 parcel.DistanceToExcavation.ToString(CultureInfo.InvariantCulture),
                 parcel.DistanceFar.ToString(CultureInfo.InvariantCulture),
                 parcel.Photo.HasImage ? "Var" : "Yok");
             // SelectedParcel and the refresh loop in ParcelDetailChanged find the model only
             // through this Tag.
-            bnt.Rows[row].Tag = parcel;
+            fourthItemsGrid.Rows[row].Tag = parcel;
         }
         bik = false;
         // This is called after the rebuild so the form matches the current row. With no row
-        // selected, boe is disabled and the fields keep their old text.
+        // selected, fourthItemDetailPanel is disabled and the fields keep their old text.
         ParcelSelectedChanged();
     }
 
     private void ParcelSelectedChanged()
     {
         var parcel = SelectedParcel();
-        boe.Enabled = parcel is not null;
+        fourthItemDetailPanel.Enabled = parcel is not null;
         if (parcel is null)
         {
             return;
@@ -228,17 +228,17 @@ public sealed partial class DossierSectionControl : UserControl
         // The writes below raise the parcel change events. The bik check in ParcelDetailChanged
         // keeps them from overwriting the parcel while it is being shown.
         bik = true;
-        bof.Text = parcel.Name;
-        bog.Text = parcel.Block;
-        boh.Text = parcel.Parcel;
-        bol.Value = (decimal)Math.Clamp(parcel.Area, 0, 1000000);
-        boi.Text = parcel.Usage;
-        boj.Text = parcel.Owner;
-        bok.Text = parcel.Notes;
-        a(boo, parcel.SectionNumber);
-        bom.Value = (decimal)Math.Clamp(parcel.DistanceToExcavation, 0, 1000);
-        bon.Value = (decimal)Math.Clamp(parcel.DistanceFar, 0, 1000);
-        bqg.Load(parcel.Photo);
+        fourthField1TextBox.Text = parcel.Name;
+        fourthField2TextBox.Text = parcel.Block;
+        fourthField3TextBox.Text = parcel.Parcel;
+        fourthField4Numeric.Value = (decimal)Math.Clamp(parcel.Area, 0, 1000000);
+        fourthField5TextBox.Text = parcel.Usage;
+        fourthField6TextBox.Text = parcel.Owner;
+        fourthField10TextBox.Text = parcel.Notes;
+        SelectSection(fifthSectionComboBox, parcel.SectionNumber);
+        fourthField8Numeric.Value = (decimal)Math.Clamp(parcel.DistanceToExcavation, 0, 1000);
+        fourthField9Numeric.Value = (decimal)Math.Clamp(parcel.DistanceFar, 0, 1000);
+        fourthPhotoPanel.Load(parcel.Photo);
         bik = false;
     }
 
@@ -255,37 +255,37 @@ public sealed partial class DossierSectionControl : UserControl
             return;
         }
 
-        parcel.Name = bof.Text;
-        parcel.Block = bog.Text;
-        parcel.Parcel = boh.Text;
-        parcel.Area = (double)bol.Value;
-        parcel.Usage = boi.Text;
-        parcel.Owner = boj.Text;
-        parcel.Notes = bok.Text;
-        parcel.SectionNumber = A(boo);
-        parcel.DistanceToExcavation = (double)bom.Value;
-        parcel.DistanceFar = (double)bon.Value;
+        parcel.Name = fourthField1TextBox.Text;
+        parcel.Block = fourthField2TextBox.Text;
+        parcel.Parcel = fourthField3TextBox.Text;
+        parcel.Area = (double)fourthField4Numeric.Value;
+        parcel.Usage = fourthField5TextBox.Text;
+        parcel.Owner = fourthField6TextBox.Text;
+        parcel.Notes = fourthField10TextBox.Text;
+        parcel.SectionNumber = SelectedSectionNumber(fifthSectionComboBox);
+        parcel.DistanceToExcavation = (double)fourthField8Numeric.Value;
+        parcel.DistanceFar = (double)fourthField9Numeric.Value;
         // The photo is saved before the row refresh so that the Photo cell shows "Var" or "Yok"
         // for the image just stored.
-        bqg.Save(parcel.Photo);
+        fourthPhotoPanel.Save(parcel.Photo);
         // The row is found by its Tag reference, not by index, and only the first match is
         // updated. The cell names used here must match the grid's column Names.
-        for (var i = 0; i < bnt.Rows.Count; i++)
+        for (var i = 0; i < fourthItemsGrid.Rows.Count; i++)
         {
-            if (!ReferenceEquals(bnt.Rows[i].Tag, parcel))
+            if (!ReferenceEquals(fourthItemsGrid.Rows[i].Tag, parcel))
             {
                 continue;
             }
 
-            bnt.Rows[i].Cells["Malik"].Value = parcel.Name;
-            bnt.Rows[i].Cells["AdaPsf"].Value = parcel.Block + "/" + parcel.Parcel;
-            bnt.Rows[i].Cells["Alan"].Value = parcel.Area.ToString(CultureInfo.InvariantCulture);
-            bnt.Rows[i].Cells["Usage"].Value = parcel.Usage;
-            bnt.Rows[i].Cells["Owner"].Value = parcel.Owner;
-            bnt.Rows[i].Cells["Section"].Value = A(parcel.SectionNumber);
-            bnt.Rows[i].Cells["ToExc"].Value = parcel.DistanceToExcavation.ToString(CultureInfo.InvariantCulture);
-            bnt.Rows[i].Cells["Far"].Value = parcel.DistanceFar.ToString(CultureInfo.InvariantCulture);
-            bnt.Rows[i].Cells["Photo"].Value = parcel.Photo.HasImage ? "Var" : "Yok";
+            fourthItemsGrid.Rows[i].Cells["Malik"].Value = parcel.Name;
+            fourthItemsGrid.Rows[i].Cells["AdaPsf"].Value = parcel.Block + "/" + parcel.Parcel;
+            fourthItemsGrid.Rows[i].Cells["Alan"].Value = parcel.Area.ToString(CultureInfo.InvariantCulture);
+            fourthItemsGrid.Rows[i].Cells["Usage"].Value = parcel.Usage;
+            fourthItemsGrid.Rows[i].Cells["Owner"].Value = parcel.Owner;
+            fourthItemsGrid.Rows[i].Cells["Section"].Value = SectionName(parcel.SectionNumber);
+            fourthItemsGrid.Rows[i].Cells["ToExc"].Value = parcel.DistanceToExcavation.ToString(CultureInfo.InvariantCulture);
+            fourthItemsGrid.Rows[i].Cells["Far"].Value = parcel.DistanceFar.ToString(CultureInfo.InvariantCulture);
+            fourthItemsGrid.Rows[i].Cells["Photo"].Value = parcel.Photo.HasImage ? "Var" : "Yok";
             break;
         }
         bii?.Invoke();
@@ -293,13 +293,13 @@ public sealed partial class DossierSectionControl : UserControl
 
     private void WireEk2AEvents()
     {
-        bqi.Changed += OnSitePlanChanged;
-        boy.CellEndEdit += SectionCellEndEdit;
-        boq.TextChanged += InspectionDateChanged;
-        bor.TextChanged += PreparedByChanged;
-        bos.TextChanged += PreparedByTitleChanged;
-        bot.TextChanged += FindingsChanged;
-        foreach (var check in new[] { bop, bou, bov, bow, box })
+        extraPhotoPanel.Changed += OnSitePlanChanged;
+        extraGrid.CellEndEdit += SectionCellEndEdit;
+        extraField1TextBox.TextChanged += InspectionDateChanged;
+        extraField2TextBox.TextChanged += PreparedByChanged;
+        extraField3TextBox.TextChanged += PreparedByTitleChanged;
+        extraNotesTextBox.TextChanged += FindingsChanged;
+        foreach (var check in new[] { extraEnabledCheckBox, extraOption1CheckBox, extraOption2CheckBox, extraOption3CheckBox, extraOption4CheckBox })
         {
             check.CheckedChanged += Ek2AFlagChanged;
         }
@@ -316,28 +316,28 @@ public sealed partial class DossierSectionControl : UserControl
         // form back into the dossier.
         bik = true;
         var dossier = bih.Dossier;
-        bop.Checked = dossier.Ek2AIncluded;
-        boq.Text = dossier.InspectionDate;
-        bor.Text = dossier.PreparedBy;
-        bos.Text = dossier.PreparedByTitle;
-        bot.Text = dossier.FindingsAndEvaluation;
-        bou.Checked = dossier.NoBuildingsDeclared;
-        bov.Checked = dossier.NoRoadsDeclared;
-        bow.Checked = dossier.NoUtilitiesDeclared;
-        box.Checked = dossier.NoParcelsDeclared;
-        bqi.Load(dossier.SitePlanImage);
+        extraEnabledCheckBox.Checked = dossier.Ek2AIncluded;
+        extraField1TextBox.Text = dossier.InspectionDate;
+        extraField2TextBox.Text = dossier.PreparedBy;
+        extraField3TextBox.Text = dossier.PreparedByTitle;
+        extraNotesTextBox.Text = dossier.FindingsAndEvaluation;
+        extraOption1CheckBox.Checked = dossier.NoBuildingsDeclared;
+        extraOption2CheckBox.Checked = dossier.NoRoadsDeclared;
+        extraOption3CheckBox.Checked = dossier.NoUtilitiesDeclared;
+        extraOption4CheckBox.Checked = dossier.NoParcelsDeclared;
+        extraPhotoPanel.Load(dossier.SitePlanImage);
         // The rows are rebuilt from scratch on every load, so a slope edit still open in the grid
         // is discarded.
-        boy.Rows.Clear();
+        extraGrid.Rows.Clear();
         // Sections are listed by Number. The Tag lets SectionSlopeEdited find the section without
         // relying on row order.
         foreach (var section in bih.Sections.OrderBy(s => s.Number))
         {
-            var row = boy.Rows.Add(section.Number, section.Name,
+            var row = extraGrid.Rows.Add(section.Number, section.Name,
                 section.Length.ToString(CultureInfo.InvariantCulture),
                 section.Excavation.Height.ToString(CultureInfo.InvariantCulture),
                 section.LineSlope);
-            boy.Rows[row].Tag = section;
+            extraGrid.Rows[row].Tag = section;
         }
         bik = false;
     }
@@ -354,149 +354,149 @@ public sealed partial class DossierSectionControl : UserControl
         }
 
         var dossier = bih.Dossier;
-        dossier.Ek2AIncluded = bop.Checked;
-        dossier.InspectionDate = boq.Text;
-        dossier.PreparedBy = bor.Text;
-        dossier.PreparedByTitle = bos.Text;
-        dossier.FindingsAndEvaluation = bot.Text;
-        dossier.NoBuildingsDeclared = bou.Checked;
-        dossier.NoRoadsDeclared = bov.Checked;
-        dossier.NoUtilitiesDeclared = bow.Checked;
-        dossier.NoParcelsDeclared = box.Checked;
-        bqi.Save(dossier.SitePlanImage);
+        dossier.Ek2AIncluded = extraEnabledCheckBox.Checked;
+        dossier.InspectionDate = extraField1TextBox.Text;
+        dossier.PreparedBy = extraField2TextBox.Text;
+        dossier.PreparedByTitle = extraField3TextBox.Text;
+        dossier.FindingsAndEvaluation = extraNotesTextBox.Text;
+        dossier.NoBuildingsDeclared = extraOption1CheckBox.Checked;
+        dossier.NoRoadsDeclared = extraOption2CheckBox.Checked;
+        dossier.NoUtilitiesDeclared = extraOption3CheckBox.Checked;
+        dossier.NoParcelsDeclared = extraOption4CheckBox.Checked;
+        extraPhotoPanel.Save(dossier.SitePlanImage);
     }
 
     private void SectionSlopeEdited(int rowIndex)
     {
         // A row index of -1 or one past the last row is ignored. Edits are also ignored while the
         // grid is being filled.
-        if (bik || rowIndex < 0 || rowIndex >= boy.Rows.Count)
+        if (bik || rowIndex < 0 || rowIndex >= extraGrid.Rows.Count)
         {
             return;
         }
 
-        if (boy.Rows[rowIndex].Tag is not ShoringSection section)
+        if (extraGrid.Rows[rowIndex].Tag is not ShoringSection section)
         {
             return;
         }
 
         // Only the LineSlope cell is copied back to the section. An emptied cell is stored as an
         // empty string, not null.
-        section.LineSlope = Convert.ToString(boy.Rows[rowIndex].Cells["LineSlope"].Value) ?? string.Empty;
+        section.LineSlope = Convert.ToString(extraGrid.Rows[rowIndex].Cells["LineSlope"].Value) ?? string.Empty;
         bii?.Invoke();
     }
 
     private void OnBuildingEdited()
     {
-        f();
+        ApplyBuildingEditor();
         bii?.Invoke();
     }
 
     private void BuildingFieldChangedA(object sender, EventArgs e)
     {
-        f();
+        ApplyBuildingEditor();
     }
 
     private void BuildingFieldChangedB(object sender, EventArgs e)
     {
-        f();
+        ApplyBuildingEditor();
     }
 
     private void BuildingFieldChangedC(object sender, EventArgs e)
     {
-        f();
+        ApplyBuildingEditor();
     }
 
     private void BuildingFieldChangedD(object sender, EventArgs e)
     {
-        f();
+        ApplyBuildingEditor();
     }
 
     private void OnRoadEdited()
     {
-        J();
+        OnRoadChanged();
         bii?.Invoke();
     }
 
     private void RoadFieldChangedA(object sender, EventArgs e)
     {
-        J();
+        OnRoadChanged();
     }
 
     private void RoadFieldChangedB(object sender, EventArgs e)
     {
-        J();
+        OnRoadChanged();
     }
 
     private void RoadFieldChangedC(object sender, EventArgs e)
     {
-        J();
+        OnRoadChanged();
     }
 
     private void RoadFieldChangedD(object sender, EventArgs e)
     {
-        J();
+        OnRoadChanged();
     }
 
     private void OnUtilityEdited()
     {
-        m();
+        OnUtilityChanged();
         bii?.Invoke();
     }
 
     private void UtilityFieldChangedA(object sender, EventArgs e)
     {
-        m();
+        OnUtilityChanged();
     }
 
     private void UtilityFieldChangedB(object sender, EventArgs e)
     {
-        m();
+        OnUtilityChanged();
     }
 
     private void UtilityFieldChangedC(object sender, EventArgs e)
     {
-        m();
+        OnUtilityChanged();
     }
 
     private void BuildingTextChanged(object sender, EventArgs e)
     {
-        f();
+        ApplyBuildingEditor();
     }
 
     private void BuildingValueChanged(object sender, EventArgs e)
     {
-        f();
+        ApplyBuildingEditor();
     }
 
     private void BuildingCheckChanged(object sender, EventArgs e)
     {
-        f();
+        ApplyBuildingEditor();
     }
 
     private void RoadTextChanged(object sender, EventArgs e)
     {
-        J();
+        OnRoadChanged();
     }
 
     private void RoadValueChanged(object sender, EventArgs e)
     {
-        J();
+        OnRoadChanged();
     }
 
     private void UtilityTextChanged(object sender, EventArgs e)
     {
-        m();
+        OnUtilityChanged();
     }
 
     private void UtilityValueChanged(object sender, EventArgs e)
     {
-        m();
+        OnUtilityChanged();
     }
 
     private void UtilityCheckChanged(object sender, EventArgs e)
     {
-        m();
+        OnUtilityChanged();
     }
 
     private void ParcelAddClicked(object sender, EventArgs e)

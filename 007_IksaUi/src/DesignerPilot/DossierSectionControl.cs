@@ -277,13 +277,13 @@ namespace Iksa.Ui.DesignerPilot
         {
             // RegisterDossierFields and WireBuildingEditor dereference control fields, so those
             // controls must already be assigned at this point.
-            N();
+            InitializeComponent();
             RegisterDossierFields();
             WireBuildingEditor();
-            G();
-            j();
-            P();
-            s();
+            HookRoadEvents();
+            HookUtilityEvents();
+            WireParcelEvents();
+            WireEk2AEvents();
 
             // These captions get their own bold Font instances based on the control's Font.
             foreach (Label emphasis in new[] { buildingCaptionLabel13, contextCaptionLabel8, thirdCaptionLabel6, fifthCaptionLabel2, fifthCaptionLabel7, fifthCaptionLabel9, fifthCaptionLabel11, fifthCaptionLabel13 })
@@ -303,10 +303,10 @@ namespace Iksa.Ui.DesignerPilot
             RefreshSectionSelectors();
             LoadDossier();
             RefreshBuildings();
-            I();
-            l();
-            R();
-            T();
+            RefreshRoads();
+            RefreshUtilities();
+            LoadParcelList();
+            LoadEk2AHeaderForm();
         }
 
         /// <summary>The section list changed — refresh every section selector (the dossier has four of them).</summary>
@@ -520,20 +520,20 @@ namespace Iksa.Ui.DesignerPilot
 
         private void WireBuildingEditor()
         {
-            n();
+            WireBuildingEvents();
             // Photo changes count as building edits just like the text and numeric inputs.
-            buildingPhoto.Changed += U;
+            buildingPhoto.Changed += OnBuildingEdited;
 
             foreach (Control text in new Control[] { buildingNameTextBox, buildingBlockTextBox, buildingParcelTextBox, buildingYearTextBox })
-                text.TextChanged += F;
+                text.TextChanged += BuildingFieldChangedA;
 
             foreach (ComboBox combo in new[] { buildingSystemComboBox, buildingFoundationComboBox, buildingSectionComboBox })
-                combo.SelectedIndexChanged += f;
+                combo.SelectedIndexChanged += BuildingFieldChangedB;
 
             foreach (NumericUpDown numeric in new[] { buildingDepthInput, buildingLevelInput, buildingAreaInput, buildingFloorCountInput, buildingDistanceInput })
-                numeric.ValueChanged += G;
+                numeric.ValueChanged += BuildingFieldChangedC;
 
-            buildingBasementCheckBox.CheckedChanged += g;
+            buildingBasementCheckBox.CheckedChanged += BuildingFieldChangedD;
         }
 
         /// <summary>
@@ -650,7 +650,7 @@ namespace Iksa.Ui.DesignerPilot
             SelectSection(buildingSectionComboBox, building.SectionNumber);
             buildingDistanceInput.Value = (decimal)Math.Clamp(building.DistanceToExcavation, 0, 1000);
             buildingPhoto.Load(building.Photo);
-            a(building);
+            ShowBuilding(building);
             // The floors label is rebuilt from the model's FloorDescription, not from the inputs.
             buildingFloorsLabel.Text = afx.ajt.qa() + building.FloorDescription;
             loading = false;
@@ -683,7 +683,7 @@ namespace Iksa.Ui.DesignerPilot
             building.DistanceToExcavation = (double)buildingDistanceInput.Value;
             // The photo panel writes into the building's own Photo instance.
             buildingPhoto.Save(building.Photo);
-            B(building);
+            ReadBuilding(building);
             buildingFloorsLabel.Text = afx.ajt.qa() + building.FloorDescription;
             // Only the matching row is updated. A full RefreshBuildings would rebuild the rows and
             // reload the editor while the user is typing.
@@ -714,10 +714,10 @@ namespace Iksa.Ui.DesignerPilot
             }
         }
 
-        private void OnAddSectionContextClick(object? sender, EventArgs e) => H();
+        private void OnAddSectionContextClick(object? sender, EventArgs e) => AddRoad();
 
-        private void OnRemoveSectionContextClick(object? sender, EventArgs e) => h();
+        private void OnRemoveSectionContextClick(object? sender, EventArgs e) => RemoveRoad();
 
-        private void OnSectionContextSelectionChanged(object? sender, EventArgs e) => i();
+        private void OnSectionContextSelectionChanged(object? sender, EventArgs e) => RefreshRoadEditor();
     }
 }

@@ -2,7 +2,8 @@ namespace Iksa.Ui;
 
 /// <summary>
 /// Text table of the shoring module whose texts are not in the repository: each member that the
-/// callers use serves an empty string (see HIDDEN-TEXT).
+/// callers use serves an empty string (see HIDDEN-TEXT), except the grid column names that the
+/// dossier editors look their cells up by, which serve those names.
 /// </summary>
 internal static class UiStrings
 {
@@ -15,7 +16,7 @@ internal static class UiStrings
     internal static string AddThirdItemButtonName(params object?[] degerler) => string.Empty;
     internal static string AddThirdItemButtonText(params object?[] degerler) => string.Empty;
     internal static string Column2HeaderText(params object?[] degerler) => string.Empty;
-    internal static string Column2Name(params object?[] degerler) => string.Empty;
+    internal static string Column2Name(params object?[] degerler) => "Malik";
     internal static string DossierSectionControlName(params object?[] degerler) => string.Empty;
     internal static string ExtraEnabledCheckBoxName(params object?[] degerler) => string.Empty;
     internal static string ExtraEnabledCheckBoxText(params object?[] degerler) => string.Empty;
@@ -174,15 +175,15 @@ internal static class UiStrings
     internal static string FourthField9LabelName(params object?[] degerler) => string.Empty;
     internal static string FourthField9NumericName(params object?[] degerler) => string.Empty;
     internal static string FourthGridColumn4HeaderText(params object?[] degerler) => string.Empty;
-    internal static string FourthGridColumn4Name(params object?[] degerler) => string.Empty;
+    internal static string FourthGridColumn4Name(params object?[] degerler) => "Alan";
     internal static string FourthGridColumn5HeaderText(params object?[] degerler) => string.Empty;
-    internal static string FourthGridColumn5Name(params object?[] degerler) => string.Empty;
+    internal static string FourthGridColumn5Name(params object?[] degerler) => "Usage";
     internal static string FourthGridColumn6HeaderText(params object?[] degerler) => string.Empty;
-    internal static string FourthGridColumn6Name(params object?[] degerler) => string.Empty;
+    internal static string FourthGridColumn6Name(params object?[] degerler) => "Owner";
     internal static string FourthGridColumn8HeaderText(params object?[] degerler) => string.Empty;
-    internal static string FourthGridColumn8Name(params object?[] degerler) => string.Empty;
+    internal static string FourthGridColumn8Name(params object?[] degerler) => "ToExc";
     internal static string FourthGridColumn9HeaderText(params object?[] degerler) => string.Empty;
-    internal static string FourthGridColumn9Name(params object?[] degerler) => string.Empty;
+    internal static string FourthGridColumn9Name(params object?[] degerler) => "Far";
     internal static string FourthItemDetailPanelName(params object?[] degerler) => string.Empty;
     internal static string FourthItemsGridName(params object?[] degerler) => string.Empty;
     internal static string FourthItemsHintLabelName(params object?[] degerler) => string.Empty;
@@ -323,15 +324,15 @@ internal static class UiStrings
     internal static string SecondSubsectionLabelName(params object?[] degerler) => string.Empty;
     internal static string SharedChoiceText(params object?[] degerler) => string.Empty;
     internal static string SharedColumnAHeaderText(params object?[] degerler) => string.Empty;
-    internal static string SharedColumnAName(params object?[] degerler) => string.Empty;
+    internal static string SharedColumnAName(params object?[] degerler) => "AdaPsf";
     internal static string SharedColumnBHeaderText(params object?[] degerler) => string.Empty;
-    internal static string SharedColumnBName(params object?[] degerler) => string.Empty;
+    internal static string SharedColumnBName(params object?[] degerler) => "Section";
     internal static string SharedColumnCHeaderText(params object?[] degerler) => string.Empty;
     internal static string SharedColumnCName(params object?[] degerler) => string.Empty;
     internal static string SharedColumnDHeaderText(params object?[] degerler) => string.Empty;
-    internal static string SharedColumnDName(params object?[] degerler) => string.Empty;
+    internal static string SharedColumnDName(params object?[] degerler) => "Photo";
     internal static string SharedColumnEName(params object?[] degerler) => string.Empty;
-    internal static string SharedColumnFName(params object?[] degerler) => string.Empty;
+    internal static string SharedColumnFName(params object?[] degerler) => "LineSlope";
     internal static string SharedLabel1Text(params object?[] degerler) => string.Empty;
     internal static string SharedLabel2Text(params object?[] degerler) => string.Empty;
     internal static string SharedLabel3Text(params object?[] degerler) => string.Empty;

@@ -15,14 +15,14 @@ internal static class SampleExampleFactory
         state.Materials.Add(new SoilLayer { Number = 4, Name = "Gevşek kum zon", UnitWeight = 24, SaturatedUnitWeight = 24, Cohesion = 500, FrictionAngle = 45, ArgbColor = unchecked((int)0xFFD3D1C7) });
 
         var geometry = new List<DrawingSegment>();
-        AddDrawingPath(geometry, SegmentRole.Solid,
+        AddDrawingPath(geometry, SegmentRole.Boundary,
             (-26, 0), (-8, 0), (-2, -4), (4, -4), (10, -8), (34, -8));
-        AddDrawingSegment(-26, 0, -26, -26, SegmentRole.Solid, geometry);
-        AddDrawingSegment(34, -8, 34, -26, SegmentRole.Solid, geometry);
-        AddDrawingSegment(-26, -26, 34, -26, SegmentRole.Solid, geometry);
-        AddDrawingPath(geometry, SegmentRole.Solid, (-26, -6.5), (0, -8.5), (16, -12), (34, -13.5));
-        AddDrawingPath(geometry, SegmentRole.Solid, (-26, -15), (6, -17.5), (34, -19.5));
-        AddDrawingPath(geometry, SegmentRole.Dashed, (-26, -9.5), (2, -12), (18, -15), (34, -16.5));
+        AddDrawingSegment(-26, 0, -26, -26, SegmentRole.Boundary, geometry);
+        AddDrawingSegment(34, -8, 34, -26, SegmentRole.Boundary, geometry);
+        AddDrawingSegment(-26, -26, 34, -26, SegmentRole.Boundary, geometry);
+        AddDrawingPath(geometry, SegmentRole.Boundary, (-26, -6.5), (0, -8.5), (16, -12), (34, -13.5));
+        AddDrawingPath(geometry, SegmentRole.Boundary, (-26, -15), (6, -17.5), (34, -19.5));
+        AddDrawingPath(geometry, SegmentRole.Water, (-26, -9.5), (2, -12), (18, -15), (34, -16.5));
 
         AddClosedDrawingPath(geometry, (-22, 0), (-13, 0), (-13, 5), (-22, 5));
         AddClosedDrawingPath(geometry, (4, -4), (6.2, -4), (6.2, -0.6), (4, -0.6));
@@ -81,7 +81,7 @@ internal static class SampleExampleFactory
             // The modulo wraps the last point back to the first, so four points give four
             // segments.
             var next = points[(i + 1) % points.Length];
-            AddDrawingSegment(current.X, current.Y, next.X, next.Y, SegmentRole.Solid, target);
+            AddDrawingSegment(current.X, current.Y, next.X, next.Y, SegmentRole.Boundary, target);
         }
     }
 }

@@ -5,48 +5,48 @@ namespace Iksa.Ui.DesignerPilot
     public sealed partial class ConcreteSteelDesignSectionControl : UserControl
     {
         /// <summary>
-        /// Manual entry stays enabled in every state except bea checked with beb unchecked; the
+        /// Manual entry stays enabled in every state except diaphragmFirstCheckbox checked with diaphragmSecondCheckbox unchecked; the
         /// handlers below use the same rule.
         /// </summary>
         private void HandleReinforcementTensionLayersStateChanged(object sender, System.EventArgs e)
-            => bed.Enabled = beb.Checked || !bea.Checked;
+            => diaphragmBarCombo.Enabled = diaphragmSecondCheckbox.Checked || !diaphragmFirstCheckbox.Checked;
 
         private void HandleReinforcementLayerSpacingStateChanged(object sender, System.EventArgs e)
         {
-            bool allowed = beb.Checked || !bea.Checked;
-            beh.Enabled = allowed;
-            bej.Enabled = allowed;
+            bool allowed = diaphragmSecondCheckbox.Checked || !diaphragmFirstCheckbox.Checked;
+            diaphragmStirrupCombo.Enabled = allowed;
+            diaphragmStirrupSpacingNumeric.Enabled = allowed;
         }
 
         private void HandleReinforcementCompressionLayersStateChanged(object sender, System.EventArgs e)
         {
-            bool allowed = ber.Checked || !beq.Checked;
-            bet.Enabled = allowed;
-            bex.Enabled = allowed;
-            bfb.Enabled = allowed;
+            bool allowed = cappingSecondCheckbox.Checked || !cappingFirstCheckbox.Checked;
+            capMainCombo.Enabled = allowed;
+            capSideCombo.Enabled = allowed;
+            ajCapStirrupCombo.Enabled = allowed;
         }
 
         private void HandleStirrupSpacingStateChanged(object sender, System.EventArgs e)
         {
-            bool allowed = bfm.Checked || !bfl.Checked;
-            bfp.Enabled = allowed;
-            bfr.Enabled = allowed;
-            bfu.Enabled = allowed;
+            bool allowed = walerSecondCheckbox.Checked || !walerFirstCheckbox.Checked;
+            ajCapMainCombo.Enabled = allowed;
+            ajCapSideCombo.Enabled = allowed;
+            ajBursternCombo.Enabled = allowed;
         }
 
         /// <summary>
-        /// bfo tracks bfn alone, ignoring bfl and bfm.
+        /// walerInputNumeric tracks walerThirdCheckbox alone, ignoring walerFirstCheckbox and walerSecondCheckbox.
         /// </summary>
         private void HandleStirrupSpacingFallbackStateChanged(object sender, System.EventArgs e)
-            => bfo.Enabled = bfn.Checked;
+            => walerInputNumeric.Enabled = walerThirdCheckbox.Checked;
 
         protected override void Dispose(bool disposing)
         {
-            // bcm is released only on explicit disposal, never from a finalizer, and only if it
+            // components is released only on explicit disposal, never from a finalizer, and only if it
             // was created.
-            if (disposing && bcm != null)
+            if (disposing && components != null)
             {
-                bcm.Dispose();
+                components.Dispose();
             }
 
             base.Dispose(disposing);
