@@ -65,6 +65,33 @@ public static class Net48Uzantilari
         table.Add(key, value);
     }
 
+    extension(Math)
+    {
+        /// <summary>Magnitude of x with the sign of y (a negative zero counts as negative).</summary>
+        public static double CopySign(double x, double y)
+        {
+            double m = Math.Abs(x);
+            return (y < 0 || (y == 0 && 1.0 / y < 0)) ? -m : m;
+        }
+    }
+
+    /// <summary>Replaces every occurrence of oldValue, compared with the given comparison.</summary>
+    public static string Replace(this string s, string oldValue, string? newValue, StringComparison comparisonType)
+    {
+        if (string.IsNullOrEmpty(oldValue)) throw new ArgumentException("oldValue is empty", nameof(oldValue));
+        var sb = new StringBuilder();
+        int i = 0;
+        while (true)
+        {
+            int j = s.IndexOf(oldValue, i, comparisonType);
+            if (j < 0) break;
+            sb.Append(s, i, j - i).Append(newValue);
+            i = j + oldValue.Length;
+        }
+        sb.Append(s, i, s.Length - i);
+        return sb.ToString();
+    }
+
     extension(System.Windows.Forms.FolderBrowserDialog dialog)
     {
         /// <summary>.NET Core 3+ option; the net48 dialog has no title of its own, so it is ignored.</summary>
