@@ -337,4 +337,51 @@ public sealed class RetainingTests
         Assert.False(p.ContainsKey("toptangocme"));
         Assert.All(p.Values, png => Assert.Equal(new byte[] { 0x89, 0x50, 0x4E, 0x47 }, png.Take(4).ToArray()));
     }
+
+    [Fact]
+    public void PLAXIS_betigi_duvar_kesitinden_kN_birimiyle_yazilir()
+    {
+        using var gecici = new GeciciKullaniciKoku();
+        var w = Duvar(RetainingTemplate.RcCantilever, 3.0, 0);
+        var ayar = new RetainingModuleSettings();
+        // With no stiffness in the layers the export is blocked, and the bridge says which layer.
+        var engel = Assert.Throws<InvalidOperationException>(() => QuadeLin.Korelasyon.Plaxis.PlaxisBridge.RetainingWallToPlaxis(w, ayar));
+        Assert.Contains(w.Soils[0].Name, engel.Message);
+
+        foreach (var s in w.Soils) s.Es = 30;
+        var sonuc = QuadeLin.Korelasyon.Plaxis.PlaxisBridge.RetainingWallToPlaxis(w, ayar);
+        Assert.True(File.Exists(sonuc.ProjeDosyasi));
+        string betik = File.ReadAllText(sonuc.ProjeDosyasi);
+        Assert.Contains("soilmat", betik);
+        Assert.Contains("polygon", betik);
+        Assert.Contains("\"Eref\" 30000", betik);
+        // Unit weights leave the t/m³ forms as kN/m³ (1 t = 9.807 kN).
+        string gamma = (w.Soils[0].Gamma * Birim.TonKuvvetKn).ToString("0.########", System.Globalization.CultureInfo.InvariantCulture);
+        Assert.Contains("\"gammaUnsat\" " + gamma, betik);
+        Assert.Contains("phase Phase_1", betik);
+        Assert.NotEmpty(sonuc.Uyarilar);
+
+        // The clipboard script of the dialog: without the safety phase no phases are written.
+        var yalniz = RetainingPlaxisExport.Build(w, ayar, new RetainingPlaxisExportOptions { IncludeSafetyPhase = false, MeshCoarseness = 0.1 });
+        Assert.DoesNotContain("phase", yalniz.Script);
+        Assert.Contains("mesh 0.1", yalniz.Script);
+    }
+
+    [Fact]
+    public void Tabaka_tablosu_yenilenince_sinif_celiskisi_hucrede_gosterilir()
+    {
+        using var alan = new RetainingWorkspaceControl();
+        var grid = Yansima.Alan<DataGridView>(alan, "_soilLayers");
+        Assert.True(grid.Rows.Count > 0);
+        var yenile = typeof(RetainingWorkspaceControl).GetMethod("CommitLayerGrid", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!;
+
+        grid.Rows[0].Cells[1].Value = "Kil";
+        grid.Rows[0].Cells[14].Value = "GW";
+        yenile.Invoke(alan, null);
+        Assert.Contains("GW", grid.Rows[0].Cells[14].ErrorText);
+
+        grid.Rows[0].Cells[14].Value = "CL";
+        yenile.Invoke(alan, null);
+        Assert.Equal(string.Empty, grid.Rows[0].Cells[14].ErrorText);
+    }
 }

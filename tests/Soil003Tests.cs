@@ -632,4 +632,90 @@ public sealed class Soil003Tests : IDisposable
         Assert.Equal(2, form.Layers.Count);
         Assert.Contains(mesaj.Metinler, m => m.Contains("Bitiş kotu başlangıç kotundan büyük olmalıdır"));
     }
+
+    [Fact]
+    public void Presiyometre_MenardTasimaGucuVeOturmasiProfileVeProjeyeYazilir()
+    {
+        var p = Proje();
+        var profil = new PressuremeterProfile { Name = "PT-1", BoreholeName = "SK-1" };
+        foreach (var (z, em, pln) in new[] { (1.5m, 40m, 6m), (3m, 60m, 8m), (4.5m, 80m, 10m), (6m, 90m, 12m), (7.5m, 100m, 14m) })
+            profil.TestPoints.Add(new PressuremeterTestPoint { Name = $"PMT-{z}", Depth = z, Em = em, Pln = pln, Pl = pln + 2m });
+        p.Pressuremeter.Profiles.Add(profil);
+        p.Pressuremeter.SelectedProfileName = "PT-1";
+        using var form = new EngineeringModulesForm("pressuremeter", p, "SK-1");
+        Tikla(form, "btnPressuremeterCalculate_Click");
+        Assert.True(p.Pressuremeter.DesignResistance > 0m);
+        Assert.True(p.Pressuremeter.UltimateResistance > p.Pressuremeter.DesignResistance);
+        Assert.Equal(p.Pressuremeter.DesignResistance, p.Pressuremeter.Profiles.Single().DesignResistance);
+        Assert.Contains("MENARD", Yansima.Alan<RichTextBox>(form, "rtbPmResult").Text);
+    }
+
+    [Fact]
+    public void YukYuzeyiEditoru_IcBolgeVeUniformYukUygulanirAzNoktaReddedilir()
+    {
+        var plan = FoundationGeometryTools.Rectangle(10m, 6m);
+        using var mesaj = new MesajKapatici();
+        using (var form = new FoundationLoadEditorForm(plan, Array.Empty<TwoDSurfaceLoadPoint>(), 12m))
+        {
+            int ilk = form.ResultPoints.Count;
+            Assert.True(ilk >= 3);
+            Assert.All(form.ResultPoints, n => Assert.Equal(12m, n.Pressure));
+            Tikla(form, "_btnInner_Click");
+            Assert.True(form.ResultPoints.Count > ilk);
+            Assert.All(form.ResultPoints, n => Assert.True(FoundationGeometryTools.PointInPolygon(n.X, n.Y, plan) || FoundationGeometryTools.PolygonDistanceSquared(n.X, n.Y, plan) < 1e-6m));
+            Yaz(form, "_uniformValue", 8m);
+            Tikla(form, "_btnUniform_Click");
+            Assert.All(form.ResultPoints, n => Assert.Equal(8m, n.Pressure));
+            Tikla(form, "_btnOk_Click");
+            Assert.Equal(DialogResult.OK, form.DialogResult);
+        }
+        using (var az = new FoundationLoadEditorForm(plan, new[] { new TwoDSurfaceLoadPoint { X = 0, Y = 0, Pressure = 5 }, new TwoDSurfaceLoadPoint { X = 1, Y = 0, Pressure = 5 } }, 5m))
+        {
+            Tikla(az, "_btnOk_Click");
+            Assert.NotEqual(DialogResult.OK, az.DialogResult);
+            Assert.Contains(mesaj.Metinler, m => m.Contains("En az 3 referans"));
+        }
+    }
+
+    // ── Borehole on the foundation plan (SondajYerlesimFormu) ────────────────
+
+    [Fact]
+    public void SondajYerlesimi_TiklananNoktaPlanKoordinatiOlur()
+    {
+        var plan = FoundationGeometryTools.Rectangle(10m, 10m);
+        var diger = new[] { new SondajYerlesimFormu.SondajNokta("SK-2", -4m, -4m, true) };
+        using var form = new SondajYerlesimFormu(plan, diger, -1, 0m, 0m, false);
+        Assert.Null(form.Sonuc);
+        var ekran = (PointF)form.GetType().GetMethod("Ekran", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!
+            .Invoke(form, new object[] { 2m, 3m })!;
+        void Tik(MouseButtons dugme) => form.GetType().GetMethod("Tikla", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!
+            .Invoke(form, new object?[] { null, new MouseEventArgs(dugme, 1, (int)Math.Round(ekran.X), (int)Math.Round(ekran.Y), 0) });
+
+        Tik(MouseButtons.Right);
+        Assert.Null(form.Sonuc);
+        Tik(MouseButtons.Left);
+        var (x, y) = form.Sonuc!.Value;
+        Assert.InRange(x, 1.9m, 2.1m);
+        Assert.InRange(y, 2.9m, 3.1m);
+    }
+
+    // ── Layer editor: lithology catalogue ────────────────────────────────────
+
+    [Fact]
+    public void LitolojiKatalogu_ZeminKodunaGoreVarsayilanVeKayaSuzgeci()
+    {
+        var kum = LithologyCatalog.DefaultForSoilCode("SM");
+        Assert.NotNull(kum);
+        Assert.Equal("p01_09", kum!.Id);
+        using (var form = new LithologyCatalogForm(kum.Id))
+        {
+            // The entry passed in is preselected; Seç returns it.
+            Tikla(form, "btnSelect_Click");
+            Assert.Equal(kum.Id, form.SelectedEntry?.Id);
+        }
+        using var kaya = new LithologyCatalogForm(rockOnly: true);
+        var liste = Yansima.Alan<ListBox>(kaya, "lstEntries").Items.Cast<LithologyEntry>().ToList();
+        Assert.NotEmpty(liste);
+        Assert.All(liste, e => Assert.Contains("Kayaç", e.Group));
+    }
 }

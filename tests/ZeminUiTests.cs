@@ -1,9 +1,8 @@
-using System.Reflection;
 using Xunit;
 using ZeminIyilestirme.Domain;
 using ZeminIyilestirme.Kopru;
-using ZeminIyilestirme.Ui.Dialoglar;
 using ZeminIyilestirme.Ui;
+using ZeminIyilestirme.Ui.Dialoglar;
 using ZeminIyilestirme.Ui.Sekmeler;
 
 namespace BrireVio.Tests;
@@ -55,13 +54,18 @@ public sealed class ZeminUiTests
 
     private static PlanSekmesi Plan(ZeminIyilestirme.Ui.MainForm form) => Yansima.Alan<PlanSekmesi>(form, "planSekmesi");
 
-    /// <summary>Brings the button's tab pages to the front (a hidden button takes no click) and clicks it.</summary>
+    /// <summary>Brings the control's tab pages to the front (a hidden control takes no input).</summary>
+    private static void OneGetir(Control kontrol)
+    {
+        for (Control? c = kontrol; c != null; c = c.Parent)
+            if (c is TabPage sayfa && sayfa.Parent is TabControl sekmeler) sekmeler.SelectedTab = sayfa;
+        Application.DoEvents();
+    }
+
     private static void Tikla(PlanSekmesi plan, string dugme)
     {
         var b = Yansima.Alan<Button>(plan, dugme);
-        for (Control? c = b; c != null; c = c.Parent)
-            if (c is TabPage sayfa && sayfa.Parent is TabControl sekmeler) sekmeler.SelectedTab = sayfa;
-        Application.DoEvents();
+        OneGetir(b);
         b.PerformClick();
     }
 
@@ -326,9 +330,7 @@ public sealed class ZeminUiTests
         Assert.Equal(plan.Durum.Proje.Alan.Kenarlar.Count, tablo.Rows.Count);
         double onceki = KazikTemelleri.Plan.Geometri.Alan(plan.Durum.KullanilabilirAlan.Count >= 3 ? plan.Durum.KullanilabilirAlan : plan.Durum.Proje.Alan.Koseler);
         // A comma decimal mark is accepted; the setback narrows the usable area.
-        for (Control? c = tablo; c != null; c = c.Parent)
-            if (c is TabPage sayfa && sayfa.Parent is TabControl sekmeler) sekmeler.SelectedTab = sayfa;
-        Application.DoEvents();
+        OneGetir(tablo);
         tablo.CurrentCell = tablo.Rows[0].Cells[4];
         Assert.True(tablo.BeginEdit(true));
         tablo.EditingControl!.Text = "2,5";
@@ -365,15 +367,25 @@ public sealed class ZeminUiTests
         using var surucu = new DiyalogSurucu();
         using var gecici = new GeciciKullaniciKoku();
         string yol = Path.Combine(gecici.Kok, "pafta.dxf");
-        surucu.Ekle<Form>(f => !(f is ZeminIyilestirme.Ui.MainForm) && !f.GetType().Name.Contains("MessageBox"), f =>
+        string onerilen = string.Empty;
+        // Mono's save dialog: the offered name is kept, the typed file name saved.
+        surucu.Ekle<Form>(f => f.GetType().Name == "DialogForm", f =>
         {
-            File.AppendAllText("/tmp/zui/fd.txt", f.GetType().FullName + "\n");
-            foreach (var c in DiyalogSurucu.Tumu(f)) File.AppendAllText("/tmp/zui/fd.txt", c.GetType().Name + " '" + c.Text + "'\n");
+            var ad = DiyalogSurucu.Tumu(f).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown);
+            onerilen = ad.Text;
+            ad.Text = yol;
+            DiyalogSurucu.Tumu(f).OfType<Button>().First(b => b.Text == "Save").PerformClick();
         });
         using var form = IceAktarilmisPencere(surucu);
         var plan = Plan(form);
         Tikla(plan, "yerlesimDugmesi1");
         Yansima.Alan<ToolStripMenuItem>(form, "dxfMenuOgesi").PerformClick();
+        // The sheet is offered and written as a DXF (group code / value lines), not as a workbook.
+        Assert.EndsWith(".dxf", onerilen);
+        Assert.True(File.Exists(yol));
+        string[] satirlar = File.ReadAllLines(yol);
+        Assert.True(satirlar.Length > 100);
+        Assert.Equal("0", satirlar[0].Trim());
     }
 
     [Fact]
@@ -421,7 +433,6 @@ public sealed class DiyalogSurucu : IDisposable
         {
             foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
             {
-                File.AppendAllText("/tmp/zui/all.txt", f.GetType().FullName + " " + f.Visible + "\n");
                 if (_gorulen.Contains(f) || !f.Visible) continue;
                 foreach (var (uyar, isi) in _kurallar)
                 {

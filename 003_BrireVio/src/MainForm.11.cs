@@ -126,7 +126,7 @@ public partial class MainForm : Form
             // current cell sits on a row that is about to be removed.
             dgvSptRaw.EndEdit();
             dgvSptRaw.CurrentCell = null;
-            if (!RemoveSptRowsBeyondBorehole(showMessage: true))
+            if (!RemoveSptRowsBeyondBorehole(showWarning: true))
             {
                 return;
             }

@@ -171,8 +171,8 @@ public partial class MainForm : Form
         var foundationGeometry = GetFoundationGeometry();
         // B is floored at 0.01 m so the zone and the Burland–Burbidge inputs stay positive. The
         // length used is never below B.
-        var b = Math.Max(0.01m, foundationGeometry.Bf);
-        var foundationDimension = Math.Max(b, foundationGeometry.Lf);
+        var b = Math.Max(0.01m, foundationGeometry.B);
+        var foundationDimension = Math.Max(b, foundationGeometry.L);
 
         var records = borehole.SptRecords.OrderBy(item => item.Elevation).ToList();
         var zoneTop = Math.Max(0m, df);
@@ -476,7 +476,7 @@ public partial class MainForm : Form
             CalculateFootprintArea();
             SyncFoundationGeometryUi(false);
             // The settlement B follows Bf whenever the plan dimensions change.
-            SetNumeric(nudSettlementB, GetFoundationGeometry().Bf);
+            SetNumeric(nudSettlementB, GetFoundationGeometry().B);
         }
         if (sender == nudFoundationDepth) SetNumeric(nudSoilFoundationDepth, nudFoundationDepth.Value);
         if ((chkAutomaticWeight.Checked && (sender == nudFootprint || sender == nudFloorCount || sender == nudFoundationThickness))) CalculateAutomaticBuildingWeight();

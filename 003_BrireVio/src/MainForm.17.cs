@@ -103,7 +103,7 @@ public partial class MainForm
         decimal raporTemelDerinligi = Math.Max(0m, foundationDepth);
         var kaymaPasif = TasimaGucuHesabi.KaymaPasifKp(project, selectedBorehole, raporTemelDerinligi, raporTetaT);
         decimal raporKpGenel = kaymaPasif.Kp;
-        string raporKpAciklama = kaymaPasif.Aciklama;
+        string raporKpAciklama = kaymaPasif.Bilgi;
         decimal raporPasifGamma = TasimaGucuHesabi.PasifOrtalamaBirimHacim(project, selectedBorehole, raporTemelDerinligi);
         // Passive resistance per unit width is Kp·(1−kv)·½·γ·D², with (1−kv) clipped at zero. With
         // Kp = 3, kv = 0.2, γ = 1.8 and D = 2, this gives 3·0.8·0.5·1.8·4 = 8.64.
@@ -121,7 +121,7 @@ public partial class MainForm
         decimal raporRSlidingY = slidingInput.BaseResistance + 0.3m * raporCuSlidingShearY;
 
         bool liquefaction = selected.LiquefactionExists;
-        string rGroundWaterText = groundWater.Yok ? "İnceleme alanında yeraltı suyuna rastlanmamıştır." : "Yeraltı su seviyesi zemin yüzeyinden yaklaşık " + FormatReportDecimal(groundWater.DerinlikM) + " m derinlikte kabul edilmiştir.";
+        string rGroundWaterText = groundWater.Absent ? "İnceleme alanında yeraltı suyuna rastlanmamıştır." : "Yeraltı su seviyesi zemin yüzeyinden yaklaşık " + FormatReportDecimal(groundWater.Depth) + " m derinlikte kabul edilmiştir.";
         string rRequestedImprovement = string.IsNullOrWhiteSpace(generalSettings.ImprovementMethod) ? "Yok" : generalSettings.ImprovementMethod.Trim();
         // The profile of the selected borehole is used, else the first profile. With no profiles
         // at all, the project-level pressuremeter values are used.
@@ -265,7 +265,7 @@ public partial class MainForm
             ["|yB|"] = F(building.ShortSide),
             ["|yL|"] = F(building.LongSide),
             ["|yA|"] = F(generalSettings.BuildingFootprint > 0m ? generalSettings.BuildingFootprint : building.FootprintArea),
-            ["|yTA|"] = F(slidingInput.TotalFoundationArea > 0m ? slidingInput.TotalFoundationArea : foundationGeometry.TotalArea > 0m ? foundationGeometry.TotalArea : generalSettings.BuildingFootprint > 0m ? generalSettings.BuildingFootprint : building.FootprintArea),
+            ["|yTA|"] = F(slidingInput.TotalFoundationArea > 0m ? slidingInput.TotalFoundationArea : foundationGeometry.Area > 0m ? foundationGeometry.Area : generalSettings.BuildingFootprint > 0m ? generalSettings.BuildingFootprint : building.FootprintArea),
             ["|rSondaj|"] = string.IsNullOrWhiteSpace(selectedBorehole?.Name) ? "—" : selectedBorehole!.Name.Trim(),
             ["|temel|"] = building.FoundationType ?? string.Empty,
             ["|df|"] = F(building.FoundationDepth),
@@ -274,7 +274,7 @@ public partial class MainForm
             ["|rOg|"] = F(averageBasePressure),
             ["|rMg|"] = F(maximumBasePressure),
             ["|a_sndj|"] = project.Boreholes.Count.ToString(System.Globalization.CultureInfo.GetCultureInfo("tr-TR")),
-            ["|yass|"] = groundWater.Yok ? "Yok" : F(groundWater.DerinlikM),
+            ["|yass|"] = groundWater.Absent ? "Yok" : F(groundWater.Depth),
             ["|sptA|"] = F(soil.SptInterval),
             ["|kA|"] = (selectedBorehole?.Layers.Count ?? 0).ToString(System.Globalization.CultureInfo.GetCultureInfo("tr-TR")),
             ["|kD|"] = F(selectedBorehole?.Depth ?? 0m),
@@ -492,7 +492,7 @@ public partial class MainForm
             ["|ytStt3|"] = slidingInput.HorizontalLoadX <= raporRSlidingX ? "Uygun" : "Yetersiz",
             ["|ytStt4|"] = slidingInput.HorizontalLoadY <= raporRSlidingY ? "Uygun" : "Yetersiz",
             ["|ytPtv|"] = F(building.BuildingWeight),
-            ["|ytA|"] = F(slidingInput.TotalFoundationArea > 0m ? slidingInput.TotalFoundationArea : foundationGeometry.TotalArea > 0m ? foundationGeometry.TotalArea : building.FootprintArea),
+            ["|ytA|"] = F(slidingInput.TotalFoundationArea > 0m ? slidingInput.TotalFoundationArea : foundationGeometry.Area > 0m ? foundationGeometry.Area : building.FootprintArea),
             ["|ytH|"] = F(raporTemelDerinligi),
             ["|ytG|"] = F(raporPasifGamma),
             ["|ytCu|"] = F(slidingInput.UndrainedStrength),
@@ -501,12 +501,12 @@ public partial class MainForm
             ["|ytTt|"] = F(raporTetaT),
             ["|ytTtNeg|"] = F(raporNegatifTetaT),
             ["|ytArayuz|"] = GrRaporKurallari.KaymaArayuzu(slidingInput),
-            ["|ytSuDurum|"] = GrRaporKurallari.KaymaSuDurumu(groundWater.Yok, groundWater.DerinlikM, foundationDepth),
+            ["|ytSuDurum|"] = GrRaporKurallari.KaymaSuDurumu(groundWater.Absent, groundWater.Depth, foundationDepth),
             ["|ytDrenaj|"] = GrRaporKurallari.KaymaDrenaj(slidingInput),
             ["|ytBodrum|"] = GrRaporKurallari.RijitBodrum(building),
             ["|snc_kayma|"] = slidingText,
             ["|snc_temelUygun|"] = foundationSystemText,
-            ["|snc_digerHusus|"] = GrRaporKurallari.DigerHususlarCumlesi(project, groundWater.Yok, groundWater.DerinlikM),
+            ["|snc_digerHusus|"] = GrRaporKurallari.DigerHususlarCumlesi(project, groundWater.Absent, groundWater.Depth),
             ["|snc_imalat|"] = GrRaporKurallari.ImalatCumlesi(project, improvementRequired),
             ["|ytKp|"] = project.Settings.SlidingKpHesapla ? $"{F(raporKpGenel)} ({OrtakDil.Metin(raporKpAciklama)}; {OrtakDil.Metin("pasif direnç γRp=1,40 ile bölünmüştür")})" : F(raporKpGenel),
             ["|snc_N60Form|"] = project.Settings.UseFullN60Correction ? "N60 = N · CE · CR · CS · CB bağıntısı kullanılmıştır." : "N60 = N · CE bağıntısı kullanılmıştır.",
@@ -520,7 +520,7 @@ public partial class MainForm
             ["|snc_kzi|"] = GrRaporKurallari.KaziCumlesi(foundationDepth),
             ["|bd_df|"] = F(foundationDepth),
             ["|bd_tz|"] = F(building.FoundationThickness),
-            ["|bd_ys|"] = groundWater.Yok ? "Yok" : F(groundWater.DerinlikM),
+            ["|bd_ys|"] = groundWater.Absent ? "Yok" : F(groundWater.Depth),
             ["|bd_sds|"] = F(soil.Sds),
             ["|bd_q|"] = F(bodrumSnapshot.Surcharge),
             ["|bd_zmn|"] = bodrumSnapshot.SoilDescription,

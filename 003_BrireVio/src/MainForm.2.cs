@@ -370,7 +370,7 @@ public partial class MainForm : Form
         // neighbouring tab.
         TextRenderer.DrawText(
             e.Graphics,
-            tab.TabPages[e.Index].Text.Metin(),
+            OrtakDil.Metin(tab.TabPages[e.Index].Text),
             font,
             rect,
             foreColor,

@@ -13,7 +13,6 @@ using System.Linq;
 using System.Text.Json;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
-using Rapor = BrireVio.Services.RaporOlusturucu;
 namespace BrireVio
 {
     public partial class MainForm : Form
@@ -26,8 +25,8 @@ namespace BrireVio
         decimal qort = general.AverageBasePressure > 0 ? general.AverageBasePressure : building.AveragePressure;
         decimal qmax = general.MaximumBasePressure > 0 ? general.MaximumBasePressure : building.MaximumPressure;
         var geometry = GetReportFoundationGeometry(project);
-        decimal length = geometry.Length, width = geometry.Width, area = geometry.Area;
-        bool round = geometry.Round;
+        decimal length = geometry.L, width = geometry.B, area = geometry.Area;
+        bool round = geometry.Circular;
         // `&&` binds tighter than `||`. The image is skipped for missing plan dimensions, or when
         // both pressures are missing.
         if (length <= 0 || width <= 0 || qort <= 0 && qmax <= 0) return null;
@@ -285,9 +284,9 @@ namespace BrireVio
         var groundwater = GroundWaterFor(project, borehole);
         // With no groundwater applied, ygs is decimal.MaxValue and hs is 0, so the whole height
         // counts as dry.
-        decimal ygs = groundwater.DepthNotApplied ? decimal.MaxValue : groundwater.GroundWaterDepth;
+        decimal ygs = groundwater.Absent ? decimal.MaxValue : groundwater.Depth;
         // Height of the excavation below the water table. With h=6 and ygs=2, hs=4 and dry=2.
-        decimal hs = groundwater.DepthNotApplied ? 0m : Math.Max(0m, excavationDepth - ygs);
+        decimal hs = groundwater.Absent ? 0m : Math.Max(0m, excavationDepth - ygs);
         decimal h = excavationDepth;
         decimal dry = h - hs;
         // Effective vertical stress at the excavation base. It uses buoyant weight below the water
@@ -303,7 +302,7 @@ namespace BrireVio
         {
             BasementPressurePoint p = BasementPressureSolver.Calculate(
                 depth, h, gamma, gammaWater, surcharge, Math.Max(1, project.Building.BasementCount),
-                behavior, kh, ygs, groundwater.DepthNotApplied);
+                behavior, kh, ygs, groundwater.Absent);
             points.Add(p);
         }
         // Samples every 0.10 m from the top, stopping short of h.

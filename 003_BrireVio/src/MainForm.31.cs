@@ -27,14 +27,20 @@ public partial class MainForm : Form
             // If opening, saving, or anything outside Dene throws, nothing is saved and the
             // message becomes the returned note.
             using var z = new RaporDocx(docxYolu);
+            // A failing step is noted as "name: message" and the later steps still run.
+            void Dene(string ad, Action adim)
+            {
+                try { adim(); }
+                catch (Exception ex) { notlar.Add(ad + ": " + ex.Message); }
+            }
             Dene("Nγ yöntem cümlesi", () => NgammaYontemCumlesi(z, project));
             Dene("rd denklemi", () => RdDenkleminiGuncelle(z, project));
             Dene("Ani oturma H gerekçesi", () => AniOturmaGerekcesi(z, project));
             Dene("Zemin kesitleri", () => KesitleriEkle(z, project));
             Dene("LPI tablosu", () => LpiTablolariEkle(z, project, borehole));
             Dene("Vs sıvılaşma tablosu", () => VsSivilasmaTablosuEkle(z, project, borehole));
-            Dene("Hidrostatik kaldırma", () => HidrostatikKaldirmaEkle(z, project));
-            Dene("2B oturma", () => Oturma2BEkle(z, project));
+            Dene("Hidrostatik kaldırma", () => HidrostatikBolumunuKur(z, project, borehole));
+            Dene("2B oturma", () => IkiBOturmaBolumunuKur(z, project));
             // Runs after every step that inserts captions, because they all carry the placeholder
             // number 1.
             Dene("Şekil/tablo numaraları", () => SeqNumaralariniGuncelle(z));

@@ -88,7 +88,7 @@ public partial class MainForm : Form
         if (rows.Count <= 1) return;var node=para;
         SonrayaEkle(ref node, Yazi("Tablo", borehole.Name + " — Vs ile sıvılaşma hesap tablosu (Andrus–Stokoe 2000)"));
         SonrayaEkle(ref node, Tablo(rows, 1, null, null, 9638));
-        SonrayaEkle(ref node, Par("Vs₁ = Vs·(Pa/σ′v)^0,25 · Vs₁*: ince dane oranına bağlı üst sınır · FS = CRR₇,₅·MSF·Kσ / CSR; FS ≤ 1,10 sıvılaşma riski kabul edilir.", false, false, true, size: 16));
+        SonrayaEkle(ref node, Par("Vs₁ = Vs·(Pa/σ′v)^0,25 · Vs₁*: ince dane oranına bağlı üst sınır · FS = CRR₇,₅·MSF·Kσ / CSR; FS ≤ 1,10 sıvılaşma riski kabul edilir.", false, false, true, punto2: 16));
     }
     /// <summary>
     /// No groundwater takes precedence over both checks. Otherwise the text is "Yeterli" only when
@@ -185,7 +185,7 @@ public partial class MainForm : Form
                 "q: kısa dönemde temel + bodrum perdeleri + döşemelerin ağırlığının temel oturma alanına bölünmesiyle; uzun dönemde yapı ağırlığının temel oturma alanına bölünmesiyle bulunan ORTALAMA basınçtır. u = γsu·hw; hw temel tabanının su seviyesi altındaki derinliğidir. " +
                     $"Kısa dönemde q ≥ GS·u, uzun dönemde kalıcı yapı ağırlığı {RF(creep,"0.00")} ile azaltılarak {RF(creep,"0.00")}·q ≥ GS·u aranır (EC7 UPL yaklaşımı; GS = {RF(gs,"0.00")}). " +
                     "Perde ağırlığı eksen çevresi 2(B+L−2t) ile hesaplanır (köşeler bir kez sayılır).",
-                false, false, true, size: 16));
+                false, false, true, punto2: 16));
         // With no groundwater, the water table is passed as null and no water line is drawn.
         var png=KaldirmaMekanizmasiPng(uplift,gw.Item1?null:gw.Item2);
         SonrayaEkle(ref node,ResimParagrafi(z,png,13.5));

@@ -161,7 +161,7 @@ public partial class MainForm : Form
         {
             // SonrayaEkle advances the reference, so each paragraph lands after the previous one
             // and the figure order is kept.
-            SonrayaEkle(ref after, Par());
+            SonrayaEkle(ref after, Par(string.Empty));
             SonrayaEkle(ref after, ResimParagrafi(z, png, width));
             SonrayaEkle(ref after, Yazi("Şekil", baslik));
         }

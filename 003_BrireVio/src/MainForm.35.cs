@@ -115,9 +115,9 @@ public partial class MainForm : Form
                 Ad = p.Asama,
                 KaziDerinligiM = p.KaziDerinligiM,
                 ArkaZ = p.ArkaU.Select(n => n.Z).ToArray(),
-                ArkaU = p.ArkaU.Select(n => n.BasincKpa).ToArray(),
+                ArkaU = p.ArkaU.Select(n => n.U).ToArray(),
                 OnZ = p.OnU.Select(n => n.Z).ToArray(),
-                OnU = p.OnU.Select(n => n.BasincKpa).ToArray()
+                OnU = p.OnU.Select(n => n.U).ToArray()
             }).ToList()
         };
     }

@@ -86,10 +86,10 @@ public partial class MainForm : Form
     {
         if (_currentBorehole == null) return;
 
-        SetNumeric(nudSettlementB, GetFoundationGeometry().b);
+        SetNumeric(nudSettlementB, GetFoundationGeometry().B);
         RefreshAutomaticSettlementThickness();
         if (chkWeightedSettlementE.Checked)
-            CalculateWeightedSettlementProperties(showWarning: false);
+            CalculateWeightedSettlementProperties(false);
         else
             LoadFoundationLayerSettlementInputs();
         UpdateBearingSoilCaption();

@@ -125,7 +125,7 @@ public partial class MainForm : Form
         // 1.40 is the passive resistance factor γRp shown in the report text; with B = 10 m the
         // example gives Rpk(x) = 86.4 t and Rpt(x) = 61.714 t.
         decimal rptX = rpkX / 1.40m, rptY = rpkY / 1.40m;
-        return new SlidingPassiveCalculation(sds, kh, kv, thetaPositive, thetaNegative, kp, gamma, h, b, l, rpkX, rpkY, rptX, rptY, kpResult.Aciklama);
+        return new SlidingPassiveCalculation(sds, kh, kv, thetaPositive, thetaNegative, kp, gamma, h, b, l, rpkX, rpkY, rptX, rptY, kpResult.Bilgi);
     }
 
     private void RefreshSlidingAutomaticValues()

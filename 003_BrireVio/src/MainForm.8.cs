@@ -52,7 +52,7 @@ public partial class MainForm : Form
         // Depth grows downward here (top < bottom). A layer that straddles the foundation level or
         // the depth limit is kept and clipped to that range at the next two lines.
         foreach (var layer in _currentBorehole.Layers
-                     .Where(item => item.SoilCode.SupportsConsolidation()
+                     .Where(item => SoilLayerRules.SupportsConsolidation(item.SoilCode)
                          && item.BottomElevation > foundationDepth
                          && item.TopElevation < etkinSinir)
                      .OrderBy(item => item.TopElevation))
@@ -62,7 +62,7 @@ public partial class MainForm : Form
             decimal thickness = Math.Max(0, layerBottom - layerTop);
             if (thickness <= 0) continue;
             decimal representativeDepth = (layerTop + layerBottom) / 2m;
-            decimal representativeStress = CalculateStressIncrease(netPressure, foundationB, foundationL, foundationArea, cmbFoundationType.Text.Geri(), representativeDepth - foundationDepth, method);
+            decimal representativeStress = CalculateStressIncrease(netPressure, foundationB, foundationL, foundationArea, OrtakDil.Geri(cmbFoundationType.Text), representativeDepth - foundationDepth, method);
             // The mv method takes one stress at the clipped layer's midpoint. Example: 2 m × mv
             // 0.5 × Δσ 10 × 0.1 = 1.0, which the grid shows as 100 cm.
             decimal settlementMeter = thickness * layer.VolumetricCompressibility * representativeStress * 0.1m;
@@ -88,7 +88,7 @@ public partial class MainForm : Form
                 decimal segmentThickness = segmentBottom - segmentTop;
                 decimal segmentCenter = (segmentTop + segmentBottom) / 2m;
                 decimal effectiveStress = CalculateEffectiveVerticalStress(segmentCenter);
-                decimal stressIncrease = CalculateStressIncrease(netPressure, foundationB, foundationL, foundationArea, cmbFoundationType.Text.Geri(), segmentCenter - foundationDepth, method);
+                decimal stressIncrease = CalculateStressIncrease(netPressure, foundationB, foundationL, foundationArea, OrtakDil.Geri(cmbFoundationType.Text), segmentCenter - foundationDepth, method);
                 decimal finalStress = effectiveStress + stressIncrease;
                 // Rescaled by 9.807 before it is compared with the effective and final stresses in
                 // the NC/OC split. The grid shows the rescaled value.
@@ -121,7 +121,7 @@ public partial class MainForm : Form
         }
 
         string lblConsolidationMethodText;
-        switch (cmbFoundationType.Text.Geri().Trim())
+        switch (OrtakDil.Geri(cmbFoundationType.Text).Trim())
         {
             case "Sürekli": lblConsolidationMethodText = "Şerit temel"; break;
             case "Dairesel Tekil": lblConsolidationMethodText = "Dairesel yüklü alan"; break;
@@ -378,7 +378,7 @@ public partial class MainForm : Form
         // Recounts from the layers rather than the grid, so the filter and condition must match
         // RefreshSwellingGrid.
         int warningCount = (_currentBorehole?.Layers
-            .Where(layer => layer.SoilCode.SupportsConsolidation()) ?? Enumerable.Empty<SoilLayer>())
+            .Where(layer => SoilLayerRules.SupportsConsolidation(layer.SoilCode)) ?? Enumerable.Empty<SoilLayer>())
             .Count(layer => layer.SwellingPressure > 0m && layer.SwellingPressure > pressureLimit);
         lblSwellingSummary.Text = OrtakDil.K("q₀/2 sınırı: {0:0.###} kg/cm²\r\nBasınç uyarısı bulunan tabaka: {1}",
             new object[] { pressureLimit, warningCount });
@@ -391,7 +391,7 @@ public partial class MainForm : Form
         int warningCount = 0;
         decimal pressureLimit = nudSettlementPressure.Value / 20m;
         // Uses the same layer filter as the consolidation run.
-        foreach (SoilLayer layer in _currentBorehole.Layers.Where(item => item.SoilCode.SupportsConsolidation()).OrderBy(item => item.TopElevation))
+        foreach (SoilLayer layer in _currentBorehole.Layers.Where(item => SoilLayerRules.SupportsConsolidation(item.SoilCode)).OrderBy(item => item.TopElevation))
         {
             decimal ll = ParseDecimal(layer.LiquidLimit);
             decimal pi = ParseDecimal(layer.PlasticityIndex);

@@ -246,7 +246,7 @@ q değeri, manuel seçenek kapalıyken Df seviyesindeki efektif düşey gerilmed
     }
 
     private decimal CalculateEffectiveVerticalStress(decimal depth) =>
-        CalculateVerticalStresses(depth).EffectiveVerticalStress;
+        CalculateVerticalStresses(depth).Effective;
 
     private decimal EffectiveUnitWeightAtDepth(SoilLayer? layer, decimal depth, decimal foundationWidth = 0) =>
         TasimaGucuHesabi.NgammaBirimHacim(_project, _currentBorehole, layer, depth, foundationWidth);

@@ -144,8 +144,8 @@ namespace BrireVio
             }
 
             var geometry = GetReportFoundationGeometry(project);
-            decimal width = Math.Max(0.01m, geometry.Width);
-            decimal length = Math.Max(width, geometry.Length);
+            decimal width = Math.Max(0.01m, geometry.B);
+            decimal length = Math.Max(width, geometry.L);
             decimal depth = Math.Max(0m, project.Building.FoundationDepth);
             var borehole = project.Boreholes.FirstOrDefault(item => item.Name.Equals(profile.BoreholeName, StringComparison.OrdinalIgnoreCase))
                 ?? fallbackBorehole
@@ -301,8 +301,8 @@ namespace BrireVio
                 var geometry = GetReportFoundationGeometry(project);
                 // A positive Hoek–Brown B or L overrides the project geometry. Otherwise the same
                 // floors as the pressuremeter path apply.
-                decimal width = rock.HoekB() > 0m ? rock.HoekB() : Math.Max(0.01m, geometry.Width);
-                decimal length = rock.HoekL() > 0m ? rock.HoekL() : Math.Max(width, geometry.Length);
+                decimal width = rock.HoekB() > 0m ? rock.HoekB() : Math.Max(0.01m, geometry.B);
+                decimal length = rock.HoekL() > 0m ? rock.HoekL() : Math.Max(width, geometry.L);
                 // The safety factor defaults to 3 and σ3 to 0,25 when not given.
                 decimal fk = rock.SafetyFactor > 0m ? rock.SafetyFactor : 3m;
                 decimal sigma3 = rock.HoekSigma3Normalized > 0m ? rock.HoekSigma3Normalized : 0.25m;

@@ -17,6 +17,7 @@ using Renvefen.Ui;
 using VeriRaporu.Core;
 using VeriRaporu.Ui;
 using DataGridViewTextBoxColumn = System.Windows.Forms.DataGridViewTextBoxColumn;
+using SoilLayer = BrireVio.Models.SoilLayer;
 
 namespace BrireVio;
 

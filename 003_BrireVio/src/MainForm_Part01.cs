@@ -65,7 +65,7 @@ public partial class MainForm : Form
         SetNumeric(nudFoundationB, project.Building.FoundationShortSide > 0m ? project.Building.FoundationShortSide : project.Building.ShortSide);
         SetNumeric(nudFoundationL, project.Building.FoundationLongSide > 0m ? project.Building.FoundationLongSide : project.Building.LongSide);
         SetNumeric(nudFoundationDiameter, project.Building.CircularFoundationDiameter > 0m ? project.Building.CircularFoundationDiameter : 1m);
-        SyncFoundationGeometryUi(syncLength: false);
+        SyncFoundationGeometryUi(updateProject: false);
 
         SetNumeric(nudGwl, project.Soil.GroundWaterLevel);
         chkNoGwl.Checked = project.Soil.NoGroundWater;
@@ -128,7 +128,7 @@ public partial class MainForm : Form
             : CalculateAutomaticGrossPressure());
         nudSettlementPressure.Enabled = chkManualSettlementPressure.Checked;
         // B is always taken from the current foundation geometry, not from a saved value.
-        SetNumeric(nudSettlementB, GetFoundationGeometry().Dimension);
+        SetNumeric(nudSettlementB, GetFoundationGeometry().B);
         SetNumeric(nudSettlementH, project.Settlement.CompressibleThickness);
         // A zero consolidation time falls back to 1 year.
         SetNumeric(nudConsolidationTimeYears, project.Settlement.ConsolidationTimeYears > 0m ? project.Settlement.ConsolidationTimeYears : 1m);

@@ -26,12 +26,12 @@ public partial class ReportSetupForm : Form
         var aktif = OrtakDil.Geri(cmbAfadLevel.Text);
         // The custom spectrum is never overlaid. Levels with fewer than two cached points are
         // skipped, because a line needs two.
-        var visible = DuzeyRenkleri.Where(d => d.Name != "Özel Deprem Spektrumu")
+        var visible = DuzeyRenkleri.Where(d => d.Key != "Özel Deprem Spektrumu")
             .Select(d => (d.Name, d.Color, Points: DataCache.LoadHazard(d.Name)?.Spectrum ?? new List<(double Period, double Acceleration)>()))
             .Where(x => x.Points.Count > 1).ToList();
         // The 0.1 floor prevents division by zero in P. Every visible curve is included so that
         // none is drawn above the plot.
-        var maxY = Math.Max(0.1, _spectrum.Max(p => p.Acceleration));
+        var maxY = Math.Max(0.1, _spectrum.Max(p => p.Sa));
         foreach (var item in visible) maxY = Math.Max(maxY, item.Points.Max(p => p.Acceleration));
         for (int i = 0; i <= 5; i++)
         {
@@ -51,7 +51,7 @@ public partial class ReportSetupForm : Form
         }
         // If the edited level is not in the color list, the default entry's color is empty, and
         // blue is used instead.
-        var aktifRenk = DuzeyRenkleri.FirstOrDefault(d => d.Name == aktif).Color;
+        var aktifRenk = DuzeyRenkleri.FirstOrDefault(d => d.Key == aktif).Color;
         if (aktifRenk.IsEmpty) aktifRenk = Color.RoyalBlue;
         using var koyu = new Pen(aktifRenk, 2.2f);
         for (int i = 1; i < _spectrum.Count; i++) e.Graphics.DrawLine(koyu, P(_spectrum[i - 1]), P(_spectrum[i]));
@@ -164,7 +164,7 @@ public partial class ReportSetupForm : Form
         _project.Settlement.EffectiveDepth = effective;
         if (!_project.Settlement.UseManualThickness)
         {
-            decimal selectedWidth = ReportFoundationDimensions().Width;
+            decimal selectedWidth = ReportFoundationDimensions().Short;
             // The compressible thickness is the depth below the foundation, capped at 5B and never
             // below 0.01. For example, effective 14, Df 2 and B 2 give min(12, 10) = 10.
             _project.Settlement.CompressibleThickness = Math.Max(0.01m,
@@ -180,7 +180,7 @@ public partial class ReportSetupForm : Form
         if (_project.Settlement.GrossPressure > 0) return _project.Settlement.GrossPressure;
         var foundationArea = ReportFoundationDimensions();
         // The area floor keeps the weight-per-area division from dividing by zero.
-        var area = Math.Max(0.000001m, foundationArea.Width * foundationArea.Length);
+        var area = Math.Max(0.000001m, foundationArea.Short * foundationArea.Long);
         var type = (_project.Building.FoundationType ?? string.Empty).Trim();
         // For these foundation types the average base pressure is used directly. For other types
         // the building weight is spread over the plan area when it is given.
@@ -244,7 +244,7 @@ public partial class ReportSetupForm : Form
             return (decimal)Math.PI * diameter * diameter / 4m;
         }
         var foundationArea = ReportFoundationDimensions();
-        return Math.Max(0.000001m, foundationArea.Width * foundationArea.Length);
+        return Math.Max(0.000001m, foundationArea.Short * foundationArea.Long);
     }
 
     private decimal CalculateEffectiveDepth(BoreholeData borehole)
@@ -253,10 +253,10 @@ public partial class ReportSetupForm : Form
         decimal grossPressure = DepthAnalysisGrossPressure();
         if (grossPressure <= 0 || borehole.Layers.Count == 0) return 0m;
         var foundationArea = ReportFoundationDimensions();
-        decimal foundationWidth = Math.Max(0.01m, foundationArea.Width);
+        decimal foundationWidth = Math.Max(0.01m, foundationArea.Short);
         // Length is raised to at least the width, so width is always the shorter side passed to
         // the search.
-        decimal foundationLength = Math.Max(foundationWidth, foundationArea.Length);
+        decimal foundationLength = Math.Max(foundationWidth, foundationArea.Long);
         decimal foundationArea2 = FoundationAreaForDepthAnalysis();
         // This limits how deep the search may go. It is at least the borehole depth or Df +
         // max(30, 10B), and never more than 300 m. For example, B = 4, Df = 2 and a 20 m borehole
@@ -285,7 +285,7 @@ public partial class ReportSetupForm : Form
         }
         var requiredBasedOnData = _project.Settlement.EffectiveDepth;
 
-        var width = ReportFoundationDimensions().Width;
+        var width = ReportFoundationDimensions().Short;
         decimal oranKural = _project.Building.FoundationDepth + 1.5m * width;
         // Example of the 1.5B rule: Df 2 and B 3 give 2 + 4.5 = 6.5 m, used when it is larger than
         // the computed depth.

@@ -23,10 +23,10 @@ public partial class ReportSetupForm : Form
         var grossPressure = DepthAnalysisGrossPressure();
         var dimensions = ReportFoundationDimensions();
         // Width is floored at 0.01 so the stress routine never gets a zero side.
-        var dimensionOne = Math.Max(0.01m, dimensions.Width);
+        var dimensionOne = Math.Max(0.01m, dimensions.Short);
         // The second side is never shorter than the first. Width 12 with length 10 is passed as 12
         // × 12.
-        var dimensionTwo = Math.Max(dimensionOne, dimensions.Length);
+        var dimensionTwo = Math.Max(dimensionOne, dimensions.Long);
         var analysisFoundationArea = FoundationAreaForDepthAnalysis();
         var foundationDepth = Math.Max(0m, _project.Building.FoundationDepth);
         // The depth axis covers the borehole, and the design depth plus 1 m when one is set.
@@ -571,11 +571,11 @@ public partial class ReportSetupForm : Form
         }
 
         var result = main.ValidateReportTemplateFile(GetSelectedTemplatePath());
-        lblTemplateInfo.Text = result.IsValid
+        lblTemplateInfo.Text = result.Ok
             ? "Şablon kanonik placeholder sözlüğüyle uyumlu. Ayrıntılar doğrulama penceresinde gösterildi."
             : "Şablonda eksik/değiştirilmiş placeholder bulundu. Ayrıntıları kontrol edin.";
-        lblFooterStatus.Text = result.IsValid ? "Şablon doğrulandı." : "Şablon doğrulaması başarısız.";
-        Mesaj.Show(this, result.Message, "Şablonu Doğrula", MessageBoxButtons.OK, result.IsValid ? MessageBoxIcon.Information : MessageBoxIcon.Warning);
+        lblFooterStatus.Text = result.Ok ? "Şablon doğrulandı." : "Şablon doğrulaması başarısız.";
+        Mesaj.Show(this, result.Message, "Şablonu Doğrula", MessageBoxButtons.OK, result.Ok ? MessageBoxIcon.Information : MessageBoxIcon.Warning);
     }
 
     private void btnSaveSettings_Click(object? sender, EventArgs e)

@@ -73,14 +73,14 @@ public partial class ReportSetupForm : Form
                 Application.DoEvents();
             }, reportPath);
 
-            if (!result.Success)
+            if (!result.Ok)
             {
                 lblFooterStatus.Text = "DOCX raporu oluşturulamadı.";
                 Mesaj.Show(this, result.Message, "BrireVio", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
 
-            _lastReportPath = result.ReportPath;
+            _lastReportPath = result.OutputPath;
             btnPreview.Enabled = File.Exists(_lastReportPath);
             btnOpenOutputFolder.Enabled = btnPreview.Enabled;
             prgReport.Value = 100;

@@ -290,7 +290,7 @@ public partial class ReportSetupForm : Form
             var kot = ArsaBoyutKaynagi.Kot(settings.SiteMinElevation,
                 settings.SiteMaxElevation, _project.Boreholes.Select(b => b.TopElevation));
             txtSiteMinElevation.Text = FormatDecimal(kot.Min);
-            txtSiteMaxElevation.Text = FormatDecimal(kot.Max);
+            txtSiteMaxElevation.Text = FormatDecimal(kot.Maks);
             txtSiteShort.Text = FormatDecimal(ArsaBoyutKaynagi.Kisa(
                 settings.SiteShortSide, _project.Site.ParcelShortEdge));
             txtSiteLong.Text = FormatDecimal(ArsaBoyutKaynagi.Uzun(
@@ -417,7 +417,7 @@ public partial class ReportSetupForm : Form
             general.SiteMinElevation, general.SiteMaxElevation,
             _project.Boreholes.Select(b => b.TopElevation));
         general.SiteMinElevation = kot.Min;
-        general.SiteMaxElevation = kot.Max;
+        general.SiteMaxElevation = kot.Maks;
         // The old short and long sides are read here as arguments before the same fields are
         // replaced by the result.
         general.SiteShortSide = ArsaBoyutKaynagi.Sakla(

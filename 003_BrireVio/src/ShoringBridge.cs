@@ -5,6 +5,7 @@ using BrireVio.Models;
 using QuadeLin.Araclar;
 using Iksa.Core.Domain;
 using Iksa.Core.Services;
+using SoilLayer = BrireVio.Models.SoilLayer;
 
 namespace BrireVio
 {

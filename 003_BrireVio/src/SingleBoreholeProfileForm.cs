@@ -68,8 +68,8 @@ public class SingleBoreholeProfileForm : Form
             using var sf = new Font("Segoe UI Semibold", 9, FontStyle.Bold); g.DrawString(QuadeLin.Ortak.OrtakDil.Metin(l.SoilCode), sf, Brushes.Black, r.Left + 8, r.Top + 6);
         }
         var yass = YeraltiSuyu.Durum(_project, b);
-        if (chkYass.Checked && !yass.Kapali && yass.Derinlik <= maxDepth)
-        { float y = Y(yass.Derinlik); using var p = new Pen(Color.DeepSkyBlue, 2) { DashStyle = System.Drawing.Drawing2D.DashStyle.Dash }; g.DrawLine(p, plot.Left, y, plot.Right, y); g.DrawString(QuadeLin.Ortak.OrtakDil.Metin($"YASS {yass.Derinlik:0.##} m"), Font, Brushes.DeepSkyBlue, plot.Left + 5, y - 18); }
+        if (chkYass.Checked && !yass.Bulunamadi && yass.DerinlikM <= maxDepth)
+        { float y = Y(yass.DerinlikM); using var p = new Pen(Color.DeepSkyBlue, 2) { DashStyle = System.Drawing.Drawing2D.DashStyle.Dash }; g.DrawLine(p, plot.Left, y, plot.Right, y); g.DrawString(QuadeLin.Ortak.OrtakDil.Metin($"YASS {yass.DerinlikM:0.##} m"), Font, Brushes.DeepSkyBlue, plot.Left + 5, y - 18); }
         if (chkSpt.Checked)
         {
             g.DrawRectangle(Pens.Gray, spt);

@@ -231,7 +231,7 @@ public static class VeriRaporuBridge
 
         var a = Merkezle(grP);
         (double, double) merkez = default;
-        var goreli = TemelPoligonuEsleme.GoreliYap(vrP, ref merkez);
+        var goreli = TemelPoligonuEsleme.GoreliYap(vrP, out merkez);
         return !TemelPoligonuEsleme.AyniCokgen(a, goreli, 0.05);
     }
 
@@ -316,7 +316,7 @@ public static class VeriRaporuBridge
             // (500100, 4500200) and GR centre (10, 5) give anchor (500090, 4500195).
             var vrP = TemelPoligonuEsleme.Temizle((vr.YapiKoseleri ?? []).Select(q => ((double)q.Y, (double)q.X)).ToList());
             (double, double) vrMerkez = default;
-            if (vrP != null && TemelPoligonuEsleme.AyniCokgen(Merkezle(grPoligon), TemelPoligonuEsleme.GoreliYap(vrP, ref vrMerkez), 0.05))
+            if (vrP != null && TemelPoligonuEsleme.AyniCokgen(Merkezle(grPoligon), TemelPoligonuEsleme.GoreliYap(vrP, out vrMerkez), 0.05))
             {
                 var m = TemelPoligonuEsleme.AlanMerkezi(grPoligon.Select(q => (q.X, q.Y)).ToList());
                 return (vrMerkez.Item1 - m.Item1, vrMerkez.Item2 - m.Item2, OrtakDil.C("GR DXF temel poligonu Veri Raporu yapı köşeleriyle aynı"));
@@ -336,7 +336,7 @@ public static class VeriRaporuBridge
         if (vrPoligon != null)
         {
             (double, double) vrMerkez = default;
-            var goreli = TemelPoligonuEsleme.GoreliYap(vrPoligon, ref vrMerkez);
+            var goreli = TemelPoligonuEsleme.GoreliYap(vrPoligon, out vrMerkez);
             var alan = TemelPoligonuEsleme.Alan(vrPoligon);
 
             if (grPoligon == null)

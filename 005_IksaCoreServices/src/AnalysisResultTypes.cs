@@ -42,3 +42,24 @@ public sealed record SolvedSupportForce(
     double InitialHorizontalLoad,
     double ElasticHorizontalLoad,
     double TotalHorizontalLoad);
+
+/// <summary>What a solved support is, read from its type name ("Anchor…"/"Ankraj…", "Strut…"/"Payanda…").</summary>
+public enum WallSpringSupportKind
+{
+    Other,
+    Anchor,
+    Strut
+}
+
+public static class SolvedSupportForceKind
+{
+    extension(SolvedSupportForce support)
+    {
+        public WallSpringSupportKind Kind =>
+            support.Type.StartsWith("Anchor", StringComparison.OrdinalIgnoreCase) || support.Type.StartsWith("Ankraj", StringComparison.OrdinalIgnoreCase)
+                ? WallSpringSupportKind.Anchor
+                : support.Type.StartsWith("Strut", StringComparison.OrdinalIgnoreCase) || support.Type.StartsWith("Payanda", StringComparison.OrdinalIgnoreCase)
+                    ? WallSpringSupportKind.Strut
+                    : WallSpringSupportKind.Other;
+    }
+}

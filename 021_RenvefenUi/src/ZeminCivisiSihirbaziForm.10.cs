@@ -41,10 +41,10 @@ namespace Renvefen.Ui
                     Girdi = this.girdi,
                     Kurulan = this.sonuc,
                     Kosum = this.kosumSonucu,
-                    Cikti = this.tasarimCiktisi
+                    Cikti = this.tasarimCiktisi,
+                    // When no title-block identity is set, an empty one is used.
+                    Kimlik = this.paftaKimligi ?? new PaftaKimligi()
                 };
-                // When no title-block identity is set, an empty one is used.
-                paftaGirdisi.Kimlik = this.paftaKimligi ?? new PaftaKimligi();
                 string dxf = ZeminCivisiPaftasi.Uret(paftaGirdisi);
                 // The text is written as bytes from Cp1254Bytes, not through WriteAllText's
                 // default encoding.
@@ -75,7 +75,7 @@ namespace Renvefen.Ui
                 return;
             }
 
-            this.q();
+            veriToplaUi();
             // The result is kept on kapsam so the copy button's handler can still reach it after
             // this method returns.
             kapsam.coo = ZeminCivisiPlaxis.Uret(this.girdi, this.sonuc);
@@ -97,15 +97,15 @@ namespace Renvefen.Ui
             {
                 Dock = DockStyle.Fill
             };
-            tabControl.TabPages.Add(A(U.Pick("Komutlar (XML)", "Commands (XML)"), b(kapsam.coo.Komutlar)));
-            tabControl.TabPages.Add(A(U.Pick("Plan ve poz önizleme", "Plan and position preview"), b(kapsam.coo.Onizleme)));
+            tabControl.TabPages.Add(SekmeOlustur(U.Pick("Komutlar (XML)", "Commands (XML)"), SaltOkunurMetinKutusu(kapsam.coo.Komutlar)));
+            tabControl.TabPages.Add(SekmeOlustur(U.Pick("Plan ve poz önizleme", "Plan and position preview"), SaltOkunurMetinKutusu(kapsam.coo.Onizleme)));
             // The Notes tab appears only when there are notes.
             if (kapsam.coo.Notlar.Count > 0)
             {
-                tabControl.TabPages.Add(A(U.Pick("Notlar", "Notes"), b(string.Join(Environment.NewLine, kapsam.coo.Notlar.Select((string d) => "• " + d)))));
+                tabControl.TabPages.Add(SekmeOlustur(U.Pick("Notlar", "Notes"), SaltOkunurMetinKutusu(string.Join(Environment.NewLine, kapsam.coo.Notlar.Select((string d) => "• " + d)))));
             }
 
-            tabControl.TabPages.Add(A(U.Pick("Faz planı", "Phase plan"), b(OrtakDil.Metin(fazPlani))));
+            tabControl.TabPages.Add(SekmeOlustur(U.Pick("Faz planı", "Phase plan"), SaltOkunurMetinKutusu(OrtakDil.Metin(fazPlani))));
             Button button = new Button
             {
                 Text = U.Pick("Panoya Kopyala", "Copy to Clipboard"),

@@ -62,7 +62,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         sekmeler.Size = new Size(984, 695);
         sekmeler.Name = ama.apx.aKT();
         sekmeler.TabIndex = 0;
-        sekmeler.SelectedIndexChanged += A;
+        sekmeler.SelectedIndexChanged += (_, _) => SekmeDegisti();
         // profilSekmesi
         profilSekmesi.Location = new Point(4, 24);
         profilSekmesi.Size = new Size(976, 667);
@@ -143,8 +143,8 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         cizimPaneli.BorderStyle = BorderStyle.FixedSingle;
         cizimPaneli.Name = ama.apx.aKy();
         cizimPaneli.TabIndex = 0;
-        cizimPaneli.Paint += A;
-        cizimPaneli.Resize += b;
+        cizimPaneli.Paint += CizimPaneliBoyaniyor;
+        cizimPaneli.Resize += CizimiYenile;
         // baslikEtiketi
         baslikEtiketi.Dock = DockStyle.Top;
         baslikEtiketi.Location = new Point(4, 4);
@@ -176,7 +176,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         geriDugmesi.Size = new Size(110, 30);
         geriDugmesi.Name = ama.apx.aka();
         geriDugmesi.TabIndex = 1;
-        geriDugmesi.Click += a;
+        geriDugmesi.Click += GeriTiklandi;
         // ileriDugmesi
         ileriDugmesi.Text = ama.apx.aDp();
         ileriDugmesi.Dock = DockStyle.Right;
@@ -184,7 +184,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         ileriDugmesi.Size = new Size(110, 30);
         ileriDugmesi.Name = ama.apx.akB();
         ileriDugmesi.TabIndex = 2;
-        ileriDugmesi.Click += B;
+        ileriDugmesi.Click += IleriTiklandi;
         // ZeminCivisiSihirbaziForm
         AutoScaleDimensions = new SizeF(7F, 15F);
         AutoScaleMode = AutoScaleMode.Inherit;
@@ -228,13 +228,13 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
 
     private void ZamanlayiciTik(object sender, EventArgs e)
     {
-        a();
+        sureEtiketiniGuncelle();
     }
 
     private void GecikmeZamanlayicisiTik(object sender, EventArgs e)
     {
-        chu.Stop();
-        P();
+        gecikmeZamanlayicisi.Stop();
+        OnizlemeyiGuncelle();
     }
 
     private void TumunuYenile(object sender, EventArgs e)
@@ -242,7 +242,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         C();
         F();
         c();
-        P();
+        OnizlemeyiGuncelle();
     }
 
     private void FormKapaniyor(object sender, FormClosingEventArgs e)
@@ -250,7 +250,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         // Saving failures are swallowed, and the form still closes.
         try
         {
-            q();
+            veriToplaUi();
             KayitJson = ZeminCivisiTasarim.KayitYaz(girdi);
         }
         catch
@@ -293,7 +293,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         AyarlarIstegi?.Invoke();
         C();
         F();
-        O();
+        OnizlemeyiErtele();
     }
 
     private void CfhDegisti(object sender, EventArgs e)
@@ -310,12 +310,12 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
             return;
         }
         e.Handled = true;
-        E();
+        SeciliCivileriSil();
     }
 
     private void SilmeIstendi(object sender, EventArgs e)
     {
-        E();
+        SeciliCivileriSil();
     }
 
     private void CfjHucreFareBasildi(object sender, DataGridViewCellMouseEventArgs e)
@@ -362,32 +362,32 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
 
     private void GirdiDegisti1(object sender, EventArgs e)
     {
-        O();
+        OnizlemeyiErtele();
     }
 
     private void GirdiDegisti2(object sender, EventArgs e)
     {
-        O();
+        OnizlemeyiErtele();
     }
 
     private void GirdiDegisti3(object sender, EventArgs e)
     {
-        O();
+        OnizlemeyiErtele();
     }
 
     private void GirdiDegisti4(object sender, EventArgs e)
     {
-        O();
+        OnizlemeyiErtele();
     }
 
     private void GirdiDegisti(object sender, DataGridViewCellEventArgs e)
     {
-        O();
+        OnizlemeyiErtele();
     }
 
     private void GirdiDegisti(object sender, DataGridViewRowsRemovedEventArgs e)
     {
-        O();
+        OnizlemeyiErtele();
     }
 
     private bool YaklasimdaYok(string metin)

@@ -366,7 +366,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
                     : -1;
             if (kutuphaneIndeksi < 0 || civiIndeksi < 0)
             {
-                global::A.B.a(
+                QuadeLin.Ortak.Mesaj.Show(
                     U.Pick(
                         ama.apx.alx(),
                         ama.apx.alY()));
@@ -383,7 +383,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
                 (double)this.cnh.Value);
             if (sira.Kaynak != QsKaynagi.Kutuphane)
             {
-                global::A.B.a(OrtakDil.Metin(mesaj));
+                QuadeLin.Ortak.Mesaj.Show(OrtakDil.Metin(mesaj));
                 return;
             }
 
@@ -536,7 +536,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
                     _ => DeneyZeminSinifi.KilDuraySiniri,
                 };
             // O runs before Close, while the dialog's choices are already stored on the layer.
-            this.cnu!.O();
+            this.cnu!.OnizlemeyiErtele();
             this.cnl!.Close();
         }
     }

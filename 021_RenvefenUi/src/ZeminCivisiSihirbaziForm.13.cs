@@ -30,30 +30,30 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
     /// </summary>
     private async void BoySihirbaziniCalistir()
     {
-        if (_sihirbaz is null || !_sihirbaz.Gecerli || _calisiyor) return;
+        if (sonuc is null || !sonuc.Gecerli || kosumSuruyor) return;
 
         HazirlikYap();
-        if (!RDeseniOku(out var rdeseni)) return;
+        if (!RDeseniniSor(out var rdeseni)) return;
 
-        _depo.RDeseni = rdeseni;
+        girdi.RDeseni = rdeseni;
 
-        // The background run gets the object read back from the saved record of _depo, not _depo
+        // The background run gets the object read back from the saved record of girdi, not girdi
         // itself.
-        var kopya = ZeminCivisiTasarim.KayitOku(ZeminCivisiTasarim.KayitYaz(_depo));
-        AnalysisCase durum = _depo.DepremVar ? AnalysisCase.Seismic : AnalysisCase.Static;
-        _calisiyor = true;
-        btnCalistir.Enabled = false;
-        DugmeleriGuncelle();
+        var kopya = ZeminCivisiTasarim.KayitOku(ZeminCivisiTasarim.KayitYaz(girdi));
+        AnalysisCase durum = girdi.DepremVar ? AnalysisCase.Seismic : AnalysisCase.Static;
+        kosumSuruyor = true;
+        chx.Enabled = false;
+        CiktiButonlariniGuncelle();
 
         CancellationTokenSource kaynak = new CancellationTokenSource();
-        _cts = kaynak;
+        iptalKaynagi = kaynak;
         CancellationToken iptal = kaynak.Token;
         // Progress instances are created on the UI thread, so their callbacks run there and may
         // touch controls.
         IProgress<string> mesaj = new Progress<string>(metin => DurumYaz(metin));
         IProgress<(int, int)> ilerleme = new Progress<(int, int)>(adim => IlerlemeyiGoster(adim));
 
-        ilerlemeCubugu.Value = 0;
+        chy.Value = 0;
         DurumYaz(U.Pick("Cözüm başlıyor…", "Design started…"));
 
         try
@@ -65,7 +65,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
             // The form can close while the search runs. Stop before touching any control.
             if (IsDisposed) return;
 
-            ilerlemeCubugu.Value = ilerlemeCubugu.Maximum;
+            chy.Value = chy.Maximum;
 
             string fr = string.Join(System.Environment.NewLine + System.Environment.NewLine,
                 sonuc.Notlar.Select(OrtakDil.Metin));
@@ -86,7 +86,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
                     MessageBoxIcon.Question) == DialogResult.Yes)
             {
                 RDeseniUygula(sonuc.RDeseniBoylar, sonuc.RDeseniL);
-                OnizlemeyiYenile();
+                OnizlemeyiGuncelle();
                 txtGunluk.Text = U.Pick("Doner aşk EC7 tam deseni seçildi — raporlara zemin çivisi düştü.", "Grond pin EC7 full pattern selected — the reports gained a soil nail.") + "\r\n" + txtGunluk.Text;
                 return;
             }
@@ -124,7 +124,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
                 // Declined or cancelled: no change, so the preview is not refreshed.
                 return;
             }
-            OnizlemeyiYenile();
+            OnizlemeyiGuncelle();
             txtGunluk.Text = U.Pick("Sihirbaz sonucu uygulandı.", "Wizard result applied.") + "\r\n" + txtGunluk.Text;
         }
         catch (OperationCanceledException)
@@ -144,33 +144,33 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
             if (!IsDisposed)
             {
                 // The button comes back only if the wizard result is still valid.
-                btnCalistir.Enabled = _sihirbaz is not null && _sihirbaz.Gecerli;
-                DugmeleriGuncelle();
+                chx.Enabled = sonuc is not null && sonuc.Gecerli;
+                CiktiButonlariniGuncelle();
             }
         }
     }
 
     private async void TasarimiBaslat()
     {
-        if (_sihirbaz is null || !_sihirbaz.Gecerli || _calisiyor) return;
+        if (sonuc is null || !sonuc.Gecerli || kosumSuruyor) return;
 
-        _calisiyor = true;
-        btnCalistir.Enabled = false;
-        DugmeleriGuncelle();
-        ilerlemeCubugu.Value = 0;
+        kosumSuruyor = true;
+        chx.Enabled = false;
+        CiktiButonlariniGuncelle();
+        chy.Value = 0;
 
         // Fields are read into locals here so the background lambda never reads form fields.
-        ZeminCivisiSihirbazSonucu sihirbaz = _sihirbaz;
-        var depo = _depo;
-        var taban = _sihirbaz.Taban;
-        var duvar = _sihirbaz.Duvar;
-        AnalysisCase durum = _depo.DepremVar ? AnalysisCase.Seismic : AnalysisCase.Static;
+        ZeminCivisiSihirbazSonucu sihirbaz = sonuc;
+        var depo = girdi;
+        var taban = sonuc.Taban;
+        var duvar = sonuc.Duvar;
+        AnalysisCase durum = girdi.DepremVar ? AnalysisCase.Seismic : AnalysisCase.Static;
 
         string anahtar;
         try
         {
             // The saved record serves as the key identifying the inputs of this run.
-            anahtar = ZeminCivisiTasarim.KayitYaz(_depo);
+            anahtar = ZeminCivisiTasarim.KayitYaz(girdi);
         }
         catch
         {
@@ -179,7 +179,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         }
 
         CancellationTokenSource kaynak = new CancellationTokenSource();
-        _cts = kaynak;
+        iptalKaynagi = kaynak;
         CancellationToken iptal = kaynak.Token;
         IProgress<(int, int)> ilerleme = new Progress<(int, int)>(adim => IlerlemeyiGoster(adim));
         DurumYaz(U.Pick("Tasarım çalışıyor…", "Design running…"));
@@ -193,16 +193,16 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
 
             if (IsDisposed) return;
 
-            _kosum = kosum;
-            _cikti = cikti;
-            // _kosum and _cikti always take the latest run. Only an error-free run replaces the
+            kosumSonucu = kosum;
+            tasarimCiktisi = cikti;
+            // kosumSonucu and tasarimCiktisi always take the latest run. Only an error-free run replaces the
             // last successful one.
             if (kosum.Hatalar.Count == 0)
             {
                 _sonBasariliKosum = (anahtar, kosum, cikti);
             }
 
-            KosumSonucunuGoster(kosum);
+            SonucuGoster(kosum);
         }
         catch (OperationCanceledException)
         {
@@ -218,9 +218,9 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
             IptalKaynaginiBirak(kaynak);
             if (!IsDisposed)
             {
-                btnCalistir.Enabled = true;
-                DugmeleriGuncelle();
-                pnlCizim.Invalidate();
+                chx.Enabled = true;
+                CiktiButonlariniGuncelle();
+                cizimPaneli.Invalidate();
             }
         }
     }

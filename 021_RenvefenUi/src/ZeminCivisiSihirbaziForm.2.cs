@@ -8,7 +8,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
 {
     private Control GenelSayfasiniOlustur()
     {
-        TableLayoutPanel layout = B();
+        TableLayoutPanel layout = TabloOlustur();
         cem.Width = 320;
         cem.Text = Renvefen.Core.Uygulama.U.Pick(ama.apx.aDr(), ama.apx.aDS());
         SatirEkle(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.A(), ama.apx.EG()), cem);
@@ -22,7 +22,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         SatirEkle(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adC(), ama.apx.adc()), SecimKutusuHazirla(ces, Renvefen.Core.Uygulama.U.Pick(ama.apx.adD(), ama.apx.@add()), Renvefen.Core.Uygulama.U.Pick(ama.apx.adE(), ama.apx.ade()), Renvefen.Core.Uygulama.U.Pick(ama.apx.adF(), ama.apx.adf())));
         cet.Text = Renvefen.Core.Uygulama.U.Pick(ama.apx.adG(), ama.apx.adg());
         cet.AutoSize = true;
-        cet.CheckedChanged += E;
+        cet.CheckedChanged += CetDegisti;
         // Starts disabled. Only the cet check handler E can turn it on.
         ceu.Enabled = false;
         SatirEkle(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adH(), ama.apx.adh()), YanYana(cet, ceu));
@@ -31,7 +31,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         SatirEkle(layout, ama.apx.aA(), cev);
         cew.Text = Renvefen.Core.Uygulama.U.Pick(ama.apx.adJ(), ama.apx.adj());
         cew.AutoSize = true;
-        cew.CheckedChanged += e;
+        cew.CheckedChanged += CewDegisti;
         // Starts disabled until cew is checked through handler e.
         cex.Enabled = false;
         SatirEkle(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adK(), ama.apx.adk()), YanYana(cew, cex));
@@ -42,7 +42,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         cer.MaximumSize = new Size(760, 0);
         cer.ForeColor = Color.FromArgb(31, 56, 100);
         cer.Padding = new Padding(0, 6, 0, 6);
-        Button button = A(Renvefen.Core.Uygulama.U.Pick(ama.apx.adM(), ama.apx.adm()), new Action(aB), 110);
+        Button button = ButonOlustur(Renvefen.Core.Uygulama.U.Pick(ama.apx.adM(), ama.apx.adm()), new Action(AyarlariIste), 110);
         button.Visible = true;
         SatirEkle(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adN(), ama.apx.adn()), button);
         layout.Controls.Add(cer);
@@ -91,7 +91,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
 
     private Control TasarimSayfasiniOlustur()
     {
-        TableLayoutPanel layout = B();
+        TableLayoutPanel layout = TabloOlustur();
         SatirEkle(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adR(), ama.apx.adr()), cey);
         SatirEkle(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adS(), ama.apx.ads()), cez);
         SatirEkle(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adT(), ama.apx.adt()), cfb);
@@ -123,7 +123,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         SatirEkle(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.aEe(), ama.apx.aEF()), cfg);
         cfh.Text = Renvefen.Core.Uygulama.U.Pick(ama.apx.aEf(), ama.apx.aEG());
         cfh.AutoSize = true;
-        cfh.CheckedChanged += F;
+        cfh.CheckedChanged += CfhDegisti;
         // Starts disabled until cfh is checked through handler F.
         cfi.Enabled = false;
         SatirEkle(layout, ama.apx.aEg(), YanYana(cfh, cfi));
@@ -175,11 +175,11 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         {
             item.SortMode = DataGridViewColumnSortMode.NotSortable;
         }
-        cfj.KeyDown += A;
+        cfj.KeyDown += CfjTusaBasildi;
         ContextMenuStrip contextMenuStrip = new ContextMenuStrip();
-        contextMenuStrip.Items.Add(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeD(), ama.apx.aed()), null, f);
+        contextMenuStrip.Items.Add(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeD(), ama.apx.aed()), null, SilmeIstendi);
         cfj.ContextMenuStrip = contextMenuStrip;
-        cfj.CellMouseDown += A;
+        cfj.CellMouseDown += CfjHucreFareBasildi;
 
         // Eylemler
         FlowLayoutPanel flowLayoutPanel = new FlowLayoutPanel
@@ -191,7 +191,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         };
         cfk.Text = Renvefen.Core.Uygulama.U.Pick(ama.apx.aeE(), ama.apx.aee());
         cfk.AutoSize = true;
-        cfk.CheckedChanged += G;
+        cfk.CheckedChanged += CfkDegisti;
         // Starts disabled until cfk is checked through handler G.
         cfl.Enabled = false;
         flowLayoutPanel.Controls.Add(cfk);
@@ -199,15 +199,15 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         // These buttons appear only when grTabakalariKaynagi or renvefenModeliKaynagi is set when the page is built.
         if (grTabakalariKaynagi != null)
         {
-            flowLayoutPanel.Controls.Add(A(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeF(), ama.apx.aef()), U, 190));
+            flowLayoutPanel.Controls.Add(ButonOlustur(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeF(), ama.apx.aef()), ProfildenAktar, 190));
         }
         if (renvefenModeliKaynagi != null)
         {
-            flowLayoutPanel.Controls.Add(A(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeG(), ama.apx.aeg()), u, 160));
+            flowLayoutPanel.Controls.Add(ButonOlustur(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeG(), ama.apx.aeg()), ModeldenAktar, 160));
         }
-        flowLayoutPanel.Controls.Add(A(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeH(), ama.apx.aeh()), V, 140));
-        flowLayoutPanel.Controls.Add(A(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeI(), ama.apx.aei()), W, 140));
-        flowLayoutPanel.Controls.Add(A(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeJ(), ama.apx.aej()), w, 170));
+        flowLayoutPanel.Controls.Add(ButonOlustur(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeH(), ama.apx.aeh()), V, 140));
+        flowLayoutPanel.Controls.Add(ButonOlustur(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeI(), ama.apx.aei()), W, 140));
+        flowLayoutPanel.Controls.Add(ButonOlustur(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeJ(), ama.apx.aej()), w, 170));
         flowLayoutPanel.Controls.Add(ButonOlustur(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeD(), ama.apx.aed()), SeciliCivileriSil, 150));
         Label control = new Label
         {
@@ -277,7 +277,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
             return;
         }
         string text = string.Join(ama.apx.Vi(), from satir in list
-            select d(satir));
+            select aox.cjz.d(satir));
         // Rows are removed only on an explicit Yes. Closing the box or answering No leaves the
         // table untouched.
         if (QuadeLin.Ortak.Mesaj.Show(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeT(), ama.apx.aet()) + text + ama.apx.ER(), Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
@@ -290,14 +290,14 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         {
             cfj.Rows.Remove(item);
         }
-        // Stop followed by Start restarts chu after the removal, even if it was already running.
-        chu.Stop();
-        chu.Start();
+        // Stop followed by Start restarts gecikmeZamanlayicisi after the removal, even if it was already running.
+        gecikmeZamanlayicisi.Stop();
+        gecikmeZamanlayicisi.Start();
     }
 
     private Control ZeminSayfasiniOlustur()
     {
-        TableLayoutPanel layout = g();
+        TableLayoutPanel layout = TabloOlustur();
         layout.Dock = DockStyle.Top;
         layout.AutoSize = true;
         layout.AutoSizeMode = AutoSizeMode.GrowAndShrink;
@@ -327,8 +327,8 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         flowLayoutPanel.AutoSizeMode = AutoSizeMode.GrowAndShrink;
         flowLayoutPanel.WrapContents = true;
         FlowLayoutPanel flowLayoutPanel2 = flowLayoutPanel;
-        flowLayoutPanel2.Controls.Add(A(Renvefen.Core.Uygulama.U.Pick(ama.apx.aFg(), ama.apx.aFH()), G, 170));
-        flowLayoutPanel2.Controls.Add(A(Renvefen.Core.Uygulama.U.Pick(ama.apx.aFh(), ama.apx.aFI()), ab, 210));
+        flowLayoutPanel2.Controls.Add(ButonOlustur(Renvefen.Core.Uygulama.U.Pick(ama.apx.aFg(), ama.apx.aFH()), OtomatikSiralariOlustur, 170));
+        flowLayoutPanel2.Controls.Add(ButonOlustur(Renvefen.Core.Uygulama.U.Pick(ama.apx.aFh(), ama.apx.aFI()), ab, 210));
         flowLayoutPanel2.Controls.Add(new Label
         {
             AutoSize = true,
@@ -358,7 +358,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         cgc.WordWrap = false;
         cgc.Dock = DockStyle.Fill;
         cgc.Font = new Font(ama.apx.CS(), 9f);
-        Button button = A(Renvefen.Core.Uygulama.U.Pick(ama.apx.aFk(), ama.apx.aFL()), f, 110);
+        Button button = ButonOlustur(Renvefen.Core.Uygulama.U.Pick(ama.apx.aFk(), ama.apx.aFL()), PlaxisVerisiniOku, 110);
         button.Dock = DockStyle.Left;
         // Inside cga, cgb docks first at the far left, the button docks to its right, and the
         // read-only cgc fills the remaining width.

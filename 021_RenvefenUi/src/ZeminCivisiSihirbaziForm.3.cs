@@ -33,10 +33,10 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         PlaxisAktarimSonucu sonuc = ZeminCivisiTalep.PlaxisOku(cgb.Text);
         CultureInfo kultur = CultureInfo.CurrentCulture;
         var hatalar = new List<string>();
-        hatalar.AddRange(sonuc.Hatalar.Select(Lokalizasyon.MetniCevir));
+        hatalar.AddRange(sonuc.Hatalar.Select(OrtakDil.Metin));
         hatalar.Add(U.Pick(Dil.ZeminCivisiSihirbaziForm.Eil_Leo(sonuc.Satirlar.Count, sonuc.EnBuyuk.Count), Dil.ZeminCivisiSihirbaziForm.Eil_Dnk(sonuc.Satirlar.Count, sonuc.EnBuyuk.Count)));
         // girdi must reflect the current inputs before manual rows and spacing are read from it.
-        GirdiyiTopla();
+        veriToplaUi();
         // Sorting by depth is what lets key N map to the N-th shallowest manual row, whatever
         // order the rows were entered in.
         var elle = girdi.ElleSiralar.Count > 0 ? girdi.ElleSiralar.OrderBy(kural => kural.DerinlikM).ToList() : new List<SihirbazCiviSirasi>();
@@ -52,7 +52,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         }
         foreach (string ad in sonuc.Satirlar.Select(satir => satir.VeriSetiAdi).Distinct())
             hatalar.Add(U.Pick(Dil.ZeminCivisiSihirbaziForm.Cyl_Ktr(), Dil.ZeminCivisiSihirbaziForm.Cyl_Usq()) + ad);
-        hatalar.AddRange(sonuc.Notlar.Select(Lokalizasyon.MetniCevir));
+        hatalar.AddRange(sonuc.Notlar.Select(OrtakDil.Metin));
         hatalar.Add(Dil.ZeminCivisiSihirbaziForm.Eil_Gqo() + OrtakDil.Metin(ZeminCivisiTalep.PlaxisBirimUyarisi));
         hatalar.Add(U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Pqc(), Dil.ZeminCivisiSihirbaziForm.Yyl_Wqc()));
         // Parser errors, counts, peaks, data set names, notes and the unit warning all end up in
@@ -62,7 +62,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
 
     private void OtomatikSiralariOlustur()
     {
-        GirdiyiTopla();
+        veriToplaUi();
         var otomatikSiralar = ZeminCivisiSihirbazi.OtomatikSiralar(girdi, out var tamamlanmamis);
         // An empty result never clears the table. The reasons are shown, or a default message when
         // there are none.
@@ -109,7 +109,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
 
     private TableLayoutPanel BirinciPaneliOlustur()
     {
-        TableLayoutPanel panel = YeniPanel();
+        TableLayoutPanel panel = TabloOlustur();
         SatirEkle(panel, U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Na, Dil.ZeminCivisiSihirbaziForm.Yyl_Zfj), cfn);
         SatirEkle(panel, U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Oa, Dil.ZeminCivisiSihirbaziForm.Yyl_Agj), cfo);
         SatirEkle(panel, U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Pa, Dil.ZeminCivisiSihirbaziForm.Yyl_Bgj), cfp);
@@ -123,37 +123,37 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         SatirEkle(panel, U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Wa, Dil.ZeminCivisiSihirbaziForm.Yyl_Igj), cfw);
         SatirEkle(panel, U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Xa, Dil.ZeminCivisiSihirbaziForm.Yyl_Jgj), cfx);
         SatirEkle(panel, U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Ya, Dil.ZeminCivisiSihirbaziForm.Yyl_Kgj), cfy);
-        SatirEkle(panel, U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Lqv, Dil.ZeminCivisiSihirbaziForm.Yyl_Mqv)); return panel;
+        AciklamaEkle(panel, U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Lqv, Dil.ZeminCivisiSihirbaziForm.Yyl_Mqv)); return panel;
     }
 
     private Control IkinciPaneliOlustur()
     {
-        TableLayoutPanel panel = YeniPanel();
+        TableLayoutPanel panel = TabloOlustur();
         SatirEkle(panel, U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Ab, Dil.ZeminCivisiSihirbaziForm.Yyl_Nb), cge);
         SatirEkle(panel, U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Bb, Dil.ZeminCivisiSihirbaziForm.Yyl_Ob), cgf);
         cgg.Width = 420;
         SatirEkle(panel, U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Cb, Dil.ZeminCivisiSihirbaziForm.Yyl_Pb), cgg);
         var button = U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Yg, Dil.ZeminCivisiSihirbaziForm.Yyl_Vgj);
-        SatirEkle(panel, button);
+        AciklamaEkle(panel, button);
         return panel;
     }
 
     private Control UcuncuPaneliOlustur()
     {
-        TableLayoutPanel panel = YeniPanel();
+        TableLayoutPanel panel = TabloOlustur();
         SatirEkle(panel, U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Bc, Dil.ZeminCivisiSihirbaziForm.Yyl_Wgj), cgh);
-        SatirEkle(panel, U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Cc, Dil.ZeminCivisiSihirbaziForm.Yyl_Xgj), SecimKutusu(cgi, new[] { U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Uz, Dil.ZeminCivisiSihirbaziForm.Yyl_Ygj), U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Dc, Dil.ZeminCivisiSihirbaziForm.Yyl_Zgj) }));
+        SatirEkle(panel, U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Cc, Dil.ZeminCivisiSihirbaziForm.Yyl_Xgj), SecimKutusuHazirla(cgi, new[] { U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Uz, Dil.ZeminCivisiSihirbaziForm.Yyl_Ygj), U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Dc, Dil.ZeminCivisiSihirbaziForm.Yyl_Zgj) }));
         SatirEkle(panel, U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Ec, Dil.ZeminCivisiSihirbaziForm.Yyl_Ahj), cgj);
         SatirEkle(panel, U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Fc, Dil.ZeminCivisiSihirbaziForm.Yyl_Bhj), cgk);
         cgl.Text = U.Pick(Dil.ZeminCivisiSihirbaziForm.Gyl_So, Dil.ZeminCivisiSihirbaziForm.Gyl_Po); cgl.AutoSize = true;
-        cgl.CheckedChanged += OnayKutusu_CheckedChanged;
+        cgl.CheckedChanged += CglDegisti;
         cgm.Enabled = false;
         SatirEkle(panel, Dil.ZeminCivisiSihirbaziForm.Yyl_Aa(), cgl); SatirEkle(panel, Dil.ZeminCivisiSihirbaziForm.Yyl_Rq, cgm); return panel;
     }
 
     private Control KaplamaPaneliOlustur()
     {
-        TableLayoutPanel panel = YeniPanel();
+        TableLayoutPanel panel = TabloOlustur();
         SatirEkle(panel, U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Gc, Dil.ZeminCivisiSihirbaziForm.Yyl_Thj), cgn);
         SatirEkle(panel, U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Hc, Dil.ZeminCivisiSihirbaziForm.Yyl_Uhj), cgo);
         cgp.Text = Dil.ZeminCivisiSihirbaziForm.Yyl_Oh();
@@ -180,20 +180,20 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         panel.SetColumnSpan(egilmeBaslik, 2);
         cgw.Width = 160;
         HasirSecimiHazirla(cgx, cgy, cgz, cha);
-        EgilmeSatiriEkle(U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Vk, Dil.ZeminCivisiSihirbaziForm.Yyl_Bij), cgw, panel);
-        EgilmeSatiriEkle(U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Wk, Dil.ZeminCivisiSihirbaziForm.Yyl_Cij), YanYana(new Control[] { cgx, cgz }), panel);
-        EgilmeSatiriEkle(U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Sk, Dil.ZeminCivisiSihirbaziForm.Yyl_Xhj), cha, panel);
-        EgilmeSatiriEkle(Dil.ZeminCivisiSihirbaziForm.Yyl_Aa(), cgy, panel);
-        EgilmeSatiriEkle(U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Xk, Dil.ZeminCivisiSihirbaziForm.Yyl_Dij), chb, panel);
-        EgilmeSatiriEkle(U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Yk, Dil.ZeminCivisiSihirbaziForm.Yyl_Eij), chc, panel);
-        EgilmeSatiriEkle(U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Zk, Dil.ZeminCivisiSihirbaziForm.Yyl_Fij), chd, panel);
-        EgilmeSatiriEkle(U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Al, Dil.ZeminCivisiSihirbaziForm.Yyl_Gij), che, panel);
-        EgilmeSatiriEkle(U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Bl, Dil.ZeminCivisiSihirbaziForm.Yyl_Hij), chf, panel);
-        EgilmeSatiriEkle(U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Cl, Dil.ZeminCivisiSihirbaziForm.Yyl_Iij), chg, panel);
-        EgilmeSatiriEkle(U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Dl, Dil.ZeminCivisiSihirbaziForm.Yyl_Jij), chh, panel);
-        EgilmeSatiriEkle(U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_El, Dil.ZeminCivisiSihirbaziForm.Yyl_Kij), chi, panel);
-        SatirEkle(panel, U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Gl, Dil.ZeminCivisiSihirbaziForm.Lij));
-        SatirEkle(panel, U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Hl, Dil.ZeminCivisiSihirbaziForm.Mij) + HasirKatalogu.Durum()); return panel;
+        SatirEkle(panel, U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Vk, Dil.ZeminCivisiSihirbaziForm.Yyl_Bij), cgw);
+        SatirEkle(panel, U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Wk, Dil.ZeminCivisiSihirbaziForm.Yyl_Cij), YanYana(new Control[] { cgx, cgz }));
+        SatirEkle(panel, U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Sk, Dil.ZeminCivisiSihirbaziForm.Yyl_Xhj), cha);
+        SatirEkle(panel, Dil.ZeminCivisiSihirbaziForm.Yyl_Aa(), cgy);
+        SatirEkle(panel, U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Xk, Dil.ZeminCivisiSihirbaziForm.Yyl_Dij), chb);
+        SatirEkle(panel, U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Yk, Dil.ZeminCivisiSihirbaziForm.Yyl_Eij), chc);
+        SatirEkle(panel, U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Zk, Dil.ZeminCivisiSihirbaziForm.Yyl_Fij), chd);
+        SatirEkle(panel, U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Al, Dil.ZeminCivisiSihirbaziForm.Yyl_Gij), che);
+        SatirEkle(panel, U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Bl, Dil.ZeminCivisiSihirbaziForm.Yyl_Hij), chf);
+        SatirEkle(panel, U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Cl, Dil.ZeminCivisiSihirbaziForm.Yyl_Iij), chg);
+        SatirEkle(panel, U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Dl, Dil.ZeminCivisiSihirbaziForm.Yyl_Jij), chh);
+        SatirEkle(panel, U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_El, Dil.ZeminCivisiSihirbaziForm.Yyl_Kij), chi);
+        AciklamaEkle(panel, U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Gl, Dil.ZeminCivisiSihirbaziForm.Lij));
+        AciklamaEkle(panel, U.Pick(Dil.ZeminCivisiSihirbaziForm.Yyl_Hl, Dil.ZeminCivisiSihirbaziForm.Mij) + HasirKatalogu.Durum()); return panel;
     }
 
     private void HasirSecimiHazirla(ComboBox comboBox, Label etiket, Button oneriDugmesi, ComboBox modComboBox)
@@ -205,7 +205,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         // The default index is set before the handler is attached, so setup does not trigger
         // HasirSecimiDegisti.
         modComboBox.SelectedIndex = 0;
-        modComboBox.SelectedIndexChanged += delegate { HasirSecimiDegisti(); };
+        modComboBox.SelectedIndexChanged += delegate { HasirDegerlendirmeleriniGuncelle(); };
         comboBox.DropDownStyle = ComboBoxStyle.DropDown;
         comboBox.Width = 200;
         foreach (HasirTipi hasir in HasirKatalogu.Hasirlar())
@@ -217,7 +217,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         oneriDugmesi.AutoSize = true; oneriDugmesi.Enabled = false;
         // The handler is attached after the catalog names are added. Because of the DropDown
         // style, the user may type a name outside the catalog, and every keystroke re-evaluates.
-        comboBox.TextChanged += delegate { HasirSecimiDegisti(); };
+        comboBox.TextChanged += delegate { HasirDegerlendirmeleriniGuncelle(); };
         oneriDugmesi.Click += OneriDugmesi_Click;
     }
 
@@ -267,5 +267,14 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         // The button is enabled only when a suggestion exists and its name differs from the
         // current mesh name, compared ordinally and so case-sensitively.
         oneriDugmesi.Enabled = degerlendirme.Oneri != null && !string.Equals(degerlendirme.Oneri.Ad, degerlendirme.Okuma.Hasir?.Ad, StringComparison.Ordinal);
+    }
+
+    /// <summary>Writes the suggested mesh (the button's Tag) into the mesh box of the same row.</summary>
+    private void OneriDugmesi_Click(object? sender, EventArgs e)
+    {
+        if (sender is not Button { Tag: string ad })
+            return;
+        ComboBox hedef = sender == cgz ? cgx : cgq;
+        hedef.Text = ad;
     }
 }

@@ -21,13 +21,13 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
 
         chk.Text = U.Pick("Законные одноплоскостные испытания на одноосное сжатие (ГОСТ 12248.9-2010)", "GOST 12248.9-2010 yalın tek düzlemli eksenel basma deneyleri");
         chk.AutoSize = true;
-        chk.CheckedChanged += KisaUzunDegisti;
+        chk.CheckedChanged += ChkDegisti;
         chl.Enabled = false;
-        Add(ustTablo, U.Pick("Краткосрочное/долгосрочное испытание", "Kısa/uzun süreli deney"), Add(new Control[] { chk, chl }));
-        Add(ustTablo, U.Pick("Область проекта", "Proje bölgesi"), Add(chm, new[] { U.Pick("Вспучивающийся грунт", "Şişen / kabaran zemin"), U.Pick("Оттаявший грунт", "Çözülmüş zemin"), U.Pick("Скальный грунт", "Kaya zemini") }));
-        Add(ustTablo, U.Pick("Таблица испытаний на одноосное сжатие", "Eksenel basma deney tablosu"));
+        SatirEkle(ustTablo, U.Pick("Краткосрочное/долгосрочное испытание", "Kısa/uzun süreli deney"), YanYana(new Control[] { chk, chl }));
+        SatirEkle(ustTablo, U.Pick("Область проекта", "Proje bölgesi"), SecimKutusuHazirla(chm, new[] { U.Pick("Вспучивающийся грунт", "Şişen / kabaran zemin"), U.Pick("Оттаявший грунт", "Çözülmüş zemin"), U.Pick("Скальный грунт", "Kaya zemini") }));
+        AciklamaEkle(ustTablo, U.Pick("Таблица испытаний на одноосное сжатие", "Eksenel basma deney tablosu"));
 
-        Add(chn);
+        TabloyuHazirla(chn);
         chn.Dock = DockStyle.Fill;
         chn.MultiSelect = false;
         chn.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
@@ -39,9 +39,9 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         chn.Columns.Add("KokM", "Taban L m");
         chn.Columns.Add("SerbestM", "Serbest H m");
         chn.Columns.Add("AlanMm2", "Yuvarlak alan cm², mm²");
-        chn.SelectionChanged += DeneySecimiDegisti;
+        chn.SelectionChanged += (_, _) => SeciliDeneyiGoster();
 
-        Add(cho);
+        TabloyuHazirla(cho);
         cho.Dock = DockStyle.Fill;
         cho.Columns.Add("Y", U.Pick("Нагрузка", "Yük"));
         cho.Columns.Add("Z", U.Pick("Время", "Zaman"));
@@ -56,12 +56,12 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         chp.Font = new Font("Consolas", 9F);
 
         FlowLayoutPanel ust = new() { Dock = DockStyle.Top, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, WrapContents = true };
-        ust.Controls.Add(Add(U.Pick("Вырезать грунтовый образец в лабораторной", "Laboratuvarda numune ayır"), Degerlendir, 110));
+        ust.Controls.Add(ButonOlustur(U.Pick("Вырезать грунтовый образец в лабораторной", "Laboratuvarda numune ayır"), Degerlendir, 110));
         ust.Controls.Add(new Label { Text = U.Pick("→", "→"), AutoSize = true, Padding = new Padding(10, 8, 0, 0) });
         chq.DropDownStyle = ComboBoxStyle.DropDownList;
         chq.Width = 220;
         ust.Controls.Add(chq);
-        ust.Controls.Add(Add(U.Pick("Нанесение предела прочности на сжатие в обороты", "Basma dayanımını katmana uygula"), TabakayaAktar, 220));
+        ust.Controls.Add(ButonOlustur(U.Pick("Нанесение предела прочности на сжатие в обороты", "Basma dayanımını katmana uygula"), TabakayaAktar, 220));
 
         // In each panel the Fill control is added before the Top one; WinForms docks in reverse
         // add order, so the Top control takes its strip and the Fill control gets the rest.
@@ -99,9 +99,9 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
             }
             // A reading is kept only when load, time and displacement all parse; a row with any
             // blank or invalid cell is skipped.
-            double y = Sayi(row.Cells["Y"].Value, double.NaN);
-            double z = Sayi(row.Cells["Z"].Value, double.NaN);
-            double d = Sayi(row.Cells["D"].Value, double.NaN);
+            double y = SayiOku(row.Cells["Y"].Value, double.NaN);
+            double z = SayiOku(row.Cells["Z"].Value, double.NaN);
+            double d = SayiOku(row.Cells["D"].Value, double.NaN);
             if (!double.IsNaN(y) && !double.IsNaN(z) && !double.IsNaN(d))
             {
                 cekmeDeneyiKaydi.Okumalar.Add(new DeneyOkumasi { YukKn = y, ZamanDk = z, DeplasmanMm = d });
@@ -156,10 +156,10 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
             k.Tur = ((row.Cells["Tur"].Value?.ToString() ?? "Daire/plaka") == "Silindir") ? CiviDeneyTuru.Silindir : CiviDeneyTuru.DaireselPlaka;
             // The grid shows the diameter in mm and the record stores metres, e.g. 76 mm becomes
             // 0.076 m.
-            k.DelgiCapiM = Sayi(row.Cells["DomMm"].Value, 0) / 1000.0;
-            k.KokBoyuM = Sayi(row.Cells["KokM"].Value, 0);
-            k.SerbestBoyM = Sayi(row.Cells["SerbestM"].Value, 0);
-            k.DonatiAlaniMm2 = Sayi(row.Cells["AlanMm2"].Value, 0);
+            k.DelgiCapiM = SayiOku(row.Cells["DomMm"].Value, 0) / 1000.0;
+            k.KokBoyuM = SayiOku(row.Cells["KokM"].Value, 0);
+            k.SerbestBoyM = SayiOku(row.Cells["SerbestM"].Value, 0);
+            k.DonatiAlaniMm2 = SayiOku(row.Cells["AlanMm2"].Value, 0);
             // A row is dropped only when it has no name, no readings and a root length of zero or
             // less.
             if (k.Ad.Length > 0 || k.Okumalar.Count > 0 || !(k.KokBoyuM <= 0))
@@ -186,7 +186,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
 
     private void Degerlendir()
     {
-        GirdileriTopla();
+        veriToplaUi();
         if (girdi.CekmeDeneyleri.Count == 0)
         {
             chp.Text = U.Pick("Сначала нужно ввести хотя бы одно испытание на одноосное сжатие.", "Önce en az bir eksenel basma deneyi gerekir.");

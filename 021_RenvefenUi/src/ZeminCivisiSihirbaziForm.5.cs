@@ -12,16 +12,16 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
 
         cht.Dock = DockStyle.Fill;
         cht.BackColor = Color.White;
-        cht.Paint += A;
+        cht.Paint += (_, e) => a(e.Graphics);
         // Resize uses the same handler as Paint, so the chart is redrawn at its new size.
-        cht.Resize += A;
+        cht.Resize += (_, _) => cht.Invalidate();
         sc.Panel1.Controls.Add(cht);
 
         var right = new Panel { Dock = DockStyle.Fill };
         var buttons = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, WrapContents = true };
         chx.Text = U.Pick("Desen Hesabı (15 yöntem)", "15 Pattern Calculation");
         chx.Size = new Size(210, 30);
-        chx.Click += a;
+        chx.Click += (_, _) => BoySihirbaziniCalistir();
         chy.Size = new Size(200, 22);
         buttons.Controls.Add(chx);
         buttons.Controls.Add(chy);
@@ -29,16 +29,16 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         chz.AutoSize = true;
         chz.MinimumSize = new Size(80, 28);
         chz.Enabled = false;
-        chz.Click += B;
+        chz.Click += (_, _) => TasarimiBaslat();
         cia.AutoSize = true;
         cia.ForeColor = Color.FromArgb(31, 56, 100);
         cia.Padding = new Padding(6, 7, 0, 0);
-        cib.Tick += b;
+        cib.Tick += ZamanlayiciTik;
         buttons.Controls.Add(chz);
         buttons.Controls.Add(cia);
 
         var result = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, WrapContents = true };
-        ButonHazirla(civ, U.Pick("Özet Raporu…", "Summary Report…"), X, 150);
+        ButonHazirla(civ, U.Pick("Özet Raporu…", "Summary Report…"), RaporuKaydet, 150);
         ButonHazirla(ciw, U.Pick("Ayrıntılı Rapor…", "Detailed Report…"), y, 120);
         ButonHazirla(cix, U.Pick("Excel'e Aktar…", "Export to Excel…"), Z, 120);
         ButonHazirla(ciy, U.Pick("Önizleme…", "Preview…"), z, 150);
@@ -251,23 +251,23 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         {
             if (c is NumericUpDown nud)
             {
-                nud.ValueChanged += I;
+                nud.ValueChanged += GirdiDegisti1;
                 // A NumericUpDown's own child controls are not walked, so only its ValueChanged is
                 // hooked and not the inner controls' events.
                 continue;
             }
             else if (c is ComboBox cb)
-                cb.SelectedIndexChanged += i;
+                cb.SelectedIndexChanged += GirdiDegisti2;
             else if (c is CheckBox cbx)
-                cbx.CheckedChanged += J;
+                cbx.CheckedChanged += GirdiDegisti3;
             else if (c is TextBox tb)
-                tb.TextChanged += j;
+                tb.TextChanged += GirdiDegisti4;
             else if (c is DataGridView dg)
             {
                 // Row removal is hooked as well as cell edits, so deleting a row also counts as a
                 // change. Added rows are not hooked.
-                dg.CellValueChanged += A;
-                dg.RowsRemoved += A;
+                dg.CellValueChanged += GirdiDegisti;
+                dg.RowsRemoved += GirdiDegisti;
             }
 
             DegisiklikOlaylariniBagla(c);
@@ -280,8 +280,8 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
     /// </summary>
     private void OnizlemeyiErtele()
     {
-        chu.Stop();
-        chu.Start();
+        gecikmeZamanlayicisi.Stop();
+        gecikmeZamanlayicisi.Start();
     }
 
     /// <summary>Secili sekmeye gore onizleme modunu verir.</summary>
@@ -303,7 +303,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
             return;
         try
         {
-            q();
+            veriToplaUi();
             chv = ZeminCivisiSihirbazi.Kur(girdi);
         }
         catch (System.Exception ex)

@@ -8,44 +8,44 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
 {
     private void veriToplaUi()
     {
-        girdi.Ad = civiAdTextBox.Text.Trim();
-        girdi.Kullanim = kullanimComboBox.SelectedIndex == 1 ? CiviKullanim.Nihai : CiviKullanim.YariKalici;
-        girdi.Koruma = korumaComboBox.SelectedIndex switch { 1 => KorozyonKorumasi.Beton, 2 => KorozyonKorumasi.BetonVeIsil, _ => KorozyonKorumasi.Yok };
-        girdi.ServisOmruYil = (double)omurUpDown.Value;
-        girdi.Yon = yonComboBox.SelectedIndex == 1 ? KaziYonu.AsagiKot : KaziYonu.YukariKot;
-        girdi.Kategori = kategoriComboBox.SelectedIndex switch { 1 => KaziKategorisi.HassasZemin, 2 => KaziKategorisi.DeformasyonaHassasYapi, _ => KaziKategorisi.YapisalNormal };
+        girdi.Ad = cem.Text.Trim();
+        girdi.Kullanim = cen.SelectedIndex == 1 ? CiviKullanim.Nihai : CiviKullanim.YariKalici;
+        girdi.Koruma = ceo.SelectedIndex switch { 1 => KorozyonKorumasi.Beton, 2 => KorozyonKorumasi.BetonVeIsil, _ => KorozyonKorumasi.Yok };
+        girdi.ServisOmruYil = (double)cep.Value;
+        girdi.Yon = ceq.SelectedIndex == 1 ? KaziYonu.AsagiKot : KaziYonu.YukariKot;
+        girdi.Kategori = ces.SelectedIndex switch { 1 => KaziKategorisi.HassasZemin, 2 => KaziKategorisi.DeformasyonaHassasYapi, _ => KaziKategorisi.YapisalNormal };
         // NaN marks "no neighbouring structure". The spec check below tests this with
         // double.IsFinite.
-        girdi.KomsuYapiMesafesiM = komsuYapiCheckBox.Checked ? (double)komsuYapiNumeric.Value : double.NaN;
-        girdi.DeplasmanaHassasYapi = deplasmanaHassasCheckBox.Checked;
+        girdi.KomsuYapiMesafesiM = cet.Checked ? (double)ceu.Value : double.NaN;
+        girdi.DeplasmanaHassasYapi = cev.Checked;
         // The field is entered in millimetres and stored in metres, so 25 mm becomes 0.025 m. An
         // unchecked box gives NaN, meaning "not given".
-        girdi.HesaplananYatayDeplasmanM = hesapDeplasmanCheckBox.Checked ? (double)hesapDeplasmanNumeric.Value / 1000d : double.NaN;
-        girdi.KaziDerinligiM = (double)kaziDerinligiNumeric.Value;
-        girdi.YuzAcisiDerece = (double)yuzAcisiNumeric.Value;
-        girdi.ArkaEgimDerece = (double)arkaEgimNumeric.Value;
-        girdi.ArkaEgimUzunlukM = (double)arkaEgimUzunlukNumeric.Value;
-        girdi.DuvarUzunluguM = (double)duvarUzunluguNumeric.Value;
-        girdi.KaziGenisligiM = (double)genislikNumeric.Value;
-        girdi.KaziBoyuM = (double)boyNumeric.Value;
+        girdi.HesaplananYatayDeplasmanM = cew.Checked ? (double)cex.Value / 1000d : double.NaN;
+        girdi.KaziDerinligiM = (double)cey.Value;
+        girdi.YuzAcisiDerece = (double)cez.Value;
+        girdi.ArkaEgimDerece = (double)cfb.Value;
+        girdi.ArkaEgimUzunlukM = (double)cfc.Value;
+        girdi.DuvarUzunluguM = (double)cfd.Value;
+        girdi.KaziGenisligiM = (double)cff.Value;
+        girdi.KaziBoyuM = (double)cfg.Value;
         // NaN means no hard layer was entered, as with the other optional depths read from check
         // boxes.
-        girdi.SertTabakaDerinligiM = sertTabakaCheckBox.Checked ? (double)sertTabakaNumeric.Value : double.NaN;
+        girdi.SertTabakaDerinligiM = cfh.Checked ? (double)cfi.Value : double.NaN;
         girdi.Palyeler.Clear();
-        foreach (DataGridViewRow red in palyeGrid.Rows)
+        foreach (DataGridViewRow red in cfa.Rows)
         {
             if (red.IsNewRow)
             {
                 continue;
             }
 
-            double derinlik = D(red.Cells["P1Derinlik"].Value, 0d);
-            double genislik = D(red.Cells["P2Genislik"].Value, 0d);
+            double derinlik = SayiOku(red.Cells["P1Derinlik"].Value, 0d);
+            double genislik = SayiOku(red.Cells["P2Genislik"].Value, 0d);
             // A blank cell gives null. Zero or negative slopes are also turned into null just
             // below.
             double? talus = string.IsNullOrEmpty(Convert.ToString(red.Cells["P3Talus"].Value)?.Trim())
                 ? null
-                : D(red.Cells["P3Talus"].Value, 0d);
+                : SayiOku(red.Cells["P3Talus"].Value, 0d);
             if (talus is <= 0d)
             {
                 talus = null;
@@ -66,14 +66,14 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         }
 
         girdi.Tabakalar.Clear();
-        foreach (DataGridViewRow red in tabakaGrid.Rows)
+        foreach (DataGridViewRow red in cfj.Rows)
         {
             if (red.IsNewRow)
             {
                 continue;
             }
 
-            double kalinlik = D(red.Cells["TKalinlik"].Value, 0d);
+            double kalinlik = SayiOku(red.Cells["TKalinlik"].Value, 0d);
             // Layers with no positive thickness are skipped, which keeps the layer stack made only
             // of real thicknesses.
             if (kalinlik <= 0d)
@@ -90,7 +90,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
                 : kaynakMetni == Uygulama.U.Pick("Deney/SPT notu", "Deney/SPT notu") ? QsKaynagi.DeneySptNotu
                 : kaynakMetni == Uygulama.U.Pick("Konsolidasyon", "Konsolidasyon") ? QsKaynagi.KonsolidasyonMenevresi
                 : QsKaynagi.Kullanici;
-            double tauBu = D(red.Cells["TBu"].Value, 0d);
+            double tauBu = SayiOku(red.Cells["TBu"].Value, 0d);
             // The row's Tag holds the layer the row was loaded from. It carries the test fields
             // that have no grid column (DeneyKsi, DeneyZemini, SptNotu). Rows typed in by hand
             // have no Tag and get defaults.
@@ -100,54 +100,54 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
                 DeneyKsi = kaynakTabaka?.DeneyKsi ?? default,
                 DeneyZemini = kaynakTabaka?.DeneyZemini ?? default,
                 SptNotu = kaynakTabaka?.SptNotu ?? string.Empty,
-                PlastisiteIndisi = D(red.Cells["TPi"].Value, double.NaN),
-                LikitlikIndisi = D(red.Cells["TLl"].Value, double.NaN),
-                SptN160 = D(red.Cells["TN"].Value, double.NaN),
-                KayaUcsKpa = D(red.Cells["TKayaUcs"].Value, double.NaN) * 1000d,
+                PlastisiteIndisi = SayiOku(red.Cells["TPi"].Value, double.NaN),
+                LikitlikIndisi = SayiOku(red.Cells["TLl"].Value, double.NaN),
+                SptN160 = SayiOku(red.Cells["TN"].Value, double.NaN),
+                KayaUcsKpa = SayiOku(red.Cells["TKayaUcs"].Value, double.NaN) * 1000d,
                 Ad = red.Cells["TAd"].Value?.ToString() ?? string.Empty,
                 KalinlikM = kalinlik,
-                GammaKnM3 = D(red.Cells["TGamma"].Value, 19d),
-                GammaDoygunKnM3 = D(red.Cells["TGammaDoygun"].Value, 20d),
-                KohezyonKpa = D(red.Cells["TC"].Value, 0d),
-                SurtunmeAcisiDerece = D(red.Cells["TFi"].Value, 30d),
-                CuKpa = D(red.Cells["TCu"].Value, 0d),
-                CuArtisiKpaM = Math.Max(0d, D(red.Cells["TCuArtis"].Value, 0d)),
+                GammaKnM3 = SayiOku(red.Cells["TGamma"].Value, 19d),
+                GammaDoygunKnM3 = SayiOku(red.Cells["TGammaDoygun"].Value, 20d),
+                KohezyonKpa = SayiOku(red.Cells["TC"].Value, 0d),
+                SurtunmeAcisiDerece = SayiOku(red.Cells["TFi"].Value, 30d),
+                CuKpa = SayiOku(red.Cells["TCu"].Value, 0d),
+                CuArtisiKpaM = Math.Max(0d, SayiOku(red.Cells["TCuArtis"].Value, 0d)),
                 Model = (red.Cells["TModel"].Value?.ToString() ?? string.Empty)
                     == Uygulama.U.Pick("Drenajsız toplam", "Drenajsız toplam") ? StrengthModel.DrenajsizToplam : StrengthModel.DrenajliEfektif,
                 TauBuKpa = tauBu,
                 Kaynak = tauBu > 0d ? kaynak : QsKaynagi.Kullanici,
                 KaynakNotu = red.Cells["TKaynakNotu"].Value?.ToString() ?? string.Empty,
-                ElastisiteModuluKpa = D(red.Cells["TE"].Value, 0d) * 1000d,
-                PoissonOrani = D(red.Cells["TNu"].Value, 0.3d),
-                EoedKpa = D(red.Cells["TEoed"].Value, 0d) * 1000d,
+                ElastisiteModuluKpa = SayiOku(red.Cells["TE"].Value, 0d) * 1000d,
+                PoissonOrani = SayiOku(red.Cells["TNu"].Value, 0.3d),
+                EoedKpa = SayiOku(red.Cells["TEoed"].Value, 0d) * 1000d,
             });
         }
 
-        girdi.YassDerinligiM = yassCheckBox.Checked ? (double)yassNumeric.Value : double.NaN;
+        girdi.YassDerinligiM = cfk.Checked ? (double)cfl.Value : double.NaN;
 
-        girdi.SlsSinifi = slsComboBox.SelectedIndex switch
+        girdi.SlsSinifi = cfm.SelectedIndex switch
         {
             1 => SlsZeminSinifi.Kaya,
             2 => SlsZeminSinifi.Orta,
             3 => SlsZeminSinifi.Zayif,
             _ => (SlsZeminSinifi?)null,
         };
-        girdi.IlkSiraDerinligiM = (double)ilkSiraNumeric.Value;
-        girdi.DuseyAralikM = (double)duseyAralikNumeric.Value;
-        girdi.YatayAralikM = (double)yatayAralikNumeric.Value;
-        girdi.TabanaEnAzM = (double)tabanEnAzNumeric.Value;
-        girdi.BoyM = (double)boyNumericCivi.Value;
+        girdi.IlkSiraDerinligiM = (double)cfn.Value;
+        girdi.DuseyAralikM = (double)cfo.Value;
+        girdi.YatayAralikM = (double)cfp.Value;
+        girdi.TabanaEnAzM = (double)cfq.Value;
+        girdi.BoyM = (double)cfr.Value;
         girdi.SiraBoylari.Clear();
-        girdi.SiraBoylari.AddRange(SayilariAyristir(boySirasiTextBox.Text));
-        girdi.EgimDerece = (double)egimNumeric.Value;
-        girdi.DelgiCapiM = (double)delgiNumeric.Value;
-        girdi.DonatiCapiMm = (double)donatiCapNumeric.Value;
-        girdi.DonatiFyMpa = (double)donatiFyNumeric.Value;
-        girdi.FedaKalinligiMm = (double)fedaNumeric.Value;
-        girdi.CiviEsdegerEMpa = (double)esdegerENumeric.Value;
+        girdi.SiraBoylari.AddRange(SayiListesiOku(cfs.Text));
+        girdi.EgimDerece = (double)cft.Value;
+        girdi.DelgiCapiM = (double)cfu.Value;
+        girdi.DonatiCapiMm = (double)cfv.Value;
+        girdi.DonatiFyMpa = (double)cfw.Value;
+        girdi.FedaKalinligiMm = (double)cfx.Value;
+        girdi.CiviEsdegerEMpa = (double)cfy.Value;
 
         girdi.ElleSiralar.Clear();
-        foreach (DataGridViewRow red in elleSiraGrid.Rows)
+        foreach (DataGridViewRow red in cfz.Rows)
         {
             if (red.IsNewRow)
             {
@@ -156,7 +156,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
 
             // The manual-row grid is read by these column names. Every blank cell falls back to
             // the global value read above, so the global fields must be filled before this loop.
-            double ustKot = D(red.Cells["P1Derinlik"].Value, 0d);
+            double ustKot = SayiOku(red.Cells["P1Derinlik"].Value, 0d);
             if (ustKot <= 0d)
             {
                 continue;
@@ -165,59 +165,59 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
             girdi.ElleSiralar.Add(new SihirbazCiviSirasi
             {
                 DerinlikM = ustKot,
-                BoyM = D(red.Cells["EBoy"].Value, girdi.BoyM),
-                EgimDerece = D(red.Cells["P3Talus"].Value, girdi.EgimDerece),
-                DelgiCapiM = D(red.Cells["EDelgi"].Value, girdi.DelgiCapiM * 1000d) / 1000d,
-                DonatiCapiMm = D(red.Cells["TFi"].Value, girdi.DonatiCapiMm),
-                DonatiFyMpa = D(red.Cells["EDonatiFy"].Value, girdi.DonatiFyMpa),
-                YatayAralikM = D(red.Cells["EYatay"].Value, girdi.YatayAralikM),
-                EsdegerEMpa = D(red.Cells["EEsdegerE"].Value, girdi.CiviEsdegerEMpa),
-                TalepTmaksKn = D(red.Cells["ETalepM"].Value, 0d),
-                TalepTiMaksKn = D(red.Cells["ETalepI"].Value, 0d),
+                BoyM = SayiOku(red.Cells["EBoy"].Value, girdi.BoyM),
+                EgimDerece = SayiOku(red.Cells["P3Talus"].Value, girdi.EgimDerece),
+                DelgiCapiM = SayiOku(red.Cells["EDelgi"].Value, girdi.DelgiCapiM * 1000d) / 1000d,
+                DonatiCapiMm = SayiOku(red.Cells["TFi"].Value, girdi.DonatiCapiMm),
+                DonatiFyMpa = SayiOku(red.Cells["EDonatiFy"].Value, girdi.DonatiFyMpa),
+                YatayAralikM = SayiOku(red.Cells["EYatay"].Value, girdi.YatayAralikM),
+                EsdegerEMpa = SayiOku(red.Cells["EEsdegerE"].Value, girdi.CiviEsdegerEMpa),
+                TalepTmaksKn = SayiOku(red.Cells["ETalepM"].Value, 0d),
+                TalepTiMaksKn = SayiOku(red.Cells["ETalepI"].Value, 0d),
             });
         }
 
-        girdi.PlaxisKuvvetMetni = plaxisTextBox.Text;
-        girdi.KademeYuksekligiM = (double)kademeYuksekligiNumeric.Value;
-        girdi.SiraAltiPayM = (double)siraAltiPayNumeric.Value;
+        girdi.PlaxisKuvvetMetni = cgb.Text;
+        girdi.KademeYuksekligiM = (double)cge.Value;
+        girdi.SiraAltiPayM = (double)cgf.Value;
         girdi.ElleKademeDerinlikleri.Clear();
-        girdi.ElleKademeDerinlikleri.AddRange(SayilariAyristir(kademeSirasiTextBox.Text));
-        girdi.SursarjKpa = (double)sursarjNumeric.Value;
-        girdi.SursarjTuru = sursarjTuruComboBox.SelectedIndex == 1 ? LoadKind.LineStrip : LoadKind.UniformRectangular;
-        girdi.SursarjMesafeM = (double)sursarjMesafeNumeric.Value;
-        girdi.SursarjGenislikM = (double)sursarjGenislikNumeric.Value;
-        girdi.DepremVar = depremCheckBox.Checked;
-        girdi.Sds = (double)sdsNumeric.Value;
+        girdi.ElleKademeDerinlikleri.AddRange(SayiListesiOku(cgg.Text));
+        girdi.SursarjKpa = (double)cgh.Value;
+        girdi.SursarjTuru = cgi.SelectedIndex == 1 ? LoadKind.LineStrip : LoadKind.UniformRectangular;
+        girdi.SursarjMesafeM = (double)cgj.Value;
+        girdi.SursarjGenislikM = (double)cgk.Value;
+        girdi.DepremVar = cgl.Checked;
+        girdi.Sds = (double)cgm.Value;
 
         var kaplama = girdi.Kaplama;
         // If Kaplama is null, a new facing is created and stored on the input before its fields
         // are set.
         kaplama ??= girdi.Kaplama = new PuskurtmeBetonKaplama();
-        kaplama.GeciciKalinlikM = (double)geciciKalinlikNumeric.Value;
-        kaplama.KaliciKalinlikM = (double)kaliciKalinlikNumeric.Value;
-        kaplama.BetonSinifi = geciciBetonTextBox.Text.Trim();
-        kaplama.HasirTanimi = geciciHasirTextBox.Text.Trim();
-        kaplama.HasirBoyunaDusey = geciciHasirDirComboBox.SelectedIndex != 1;
-        kaplama.PlakaKenarM = (double)plakaNumeric.Value;
-        kaplama.PlakaKalinligiMm = (double)plakaKalinlikNumeric.Value;
+        kaplama.GeciciKalinlikM = (double)cgn.Value;
+        kaplama.KaliciKalinlikM = (double)cgo.Value;
+        kaplama.BetonSinifi = cgp.Text.Trim();
+        kaplama.HasirTanimi = cgq.Text.Trim();
+        kaplama.HasirBoyunaDusey = cgt.SelectedIndex != 1;
+        kaplama.PlakaKenarM = (double)cgu.Value;
+        kaplama.PlakaKalinligiMm = (double)cgv.Value;
         // The final facing is created on first use, so its fields are always written even for
         // temporary use.
         NihaiKaplamaTanimi nihai = kaplama.Nihai ??= new NihaiKaplamaTanimi();
-        nihai.BetonSinifi = nihaiBetonTextBox.Text.Trim();
-        nihai.HasirTanimi = nihaiHasirTextBox.Text.Trim();
-        nihai.HasirBoyunaDusey = nihaiHasirDirComboBox.SelectedIndex != 1;
-        nihai.PasPayiMm = (double)pasPayiNumeric.Value;
-        nihai.SaplamaSayisi = (int)saplamaSayisiNumeric.Value;
-        nihai.SaplamaGovdeCapiMm = (double)saplamaGovdeNumeric.Value;
-        nihai.SaplamaBasCapiMm = (double)saplamaBasNumeric.Value;
-        nihai.SaplamaBoyuMm = (double)saplamaBoyuNumeric.Value;
-        nihai.SaplamaBasKalinligiMm = (double)saplamaBasKalinlikNumeric.Value;
-        nihai.SaplamaFyMpa = (double)saplamaFyNumeric.Value;
-        nihai.SaplamaAraligiMm = (double)saplamaAraligiNumeric.Value;
+        nihai.BetonSinifi = cgw.Text.Trim();
+        nihai.HasirTanimi = cgx.Text.Trim();
+        nihai.HasirBoyunaDusey = cha.SelectedIndex != 1;
+        nihai.PasPayiMm = (double)chb.Value;
+        nihai.SaplamaSayisi = (int)chc.Value;
+        nihai.SaplamaGovdeCapiMm = (double)chd.Value;
+        nihai.SaplamaBasCapiMm = (double)che.Value;
+        nihai.SaplamaBoyuMm = (double)chf.Value;
+        nihai.SaplamaBasKalinligiMm = (double)chg.Value;
+        nihai.SaplamaFyMpa = (double)chh.Value;
+        nihai.SaplamaAraligiMm = (double)chi.Value;
 
-        girdi.KbdSerbestBoyM = kbdDevamCheckBox.Checked ? (double)kbdDevamNumeric.Value : double.NaN;
+        girdi.KbdSerbestBoyM = chk.Checked ? (double)chl.Value : double.NaN;
 
-        girdi.DeneyDegerlendirmeZemini = dayanimCaydakKumComboBox.SelectedIndex switch
+        girdi.DeneyDegerlendirmeZemini = chm.SelectedIndex switch
         {
             1 => DeneyZeminSinifi.Caydak,
             2 => DeneyZeminSinifi.Kum,
@@ -276,7 +276,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         // Item1 is that record, Item2 the result and Item3 its record object.
         if (cozum.Gecerli
             && bekleyenTasarim is { } oncedenHesaplandi
-            && !tasarimHesaplaniyor)
+            && !kosumSuruyor)
         {
             string parmak;
             // If writing the record throws, the empty string can never match because of the length
@@ -301,7 +301,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         }
 
         // Placing is allowed only for a valid layout and never while a scan is running.
-        yerlestirMakroButton.Enabled = cozum.Gecerli && !tasarimHesaplaniyor;
+        yerlestirMakroButton.Enabled = cozum.Gecerli && !kosumSuruyor;
         durumuGuncelle();
         grafikPictureBox.Invalidate();
     }
@@ -394,10 +394,10 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
     private void taramaBaslat(string durum)
     {
         // The start time is wall-clock time and is used only for the elapsed-time label.
-        taramaBaslangici = DateTime.Now;
-        taramaDurumu = durum;
+        kosumBaslangici = DateTime.Now;
+        cie = durum;
         tabanTaramaIptalBtn.Enabled = true;
-        sureZamanlayici.Start();
+        cib.Start();
         sureEtiketiniGuncelle();
     }
 
@@ -405,12 +405,12 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
     {
         // The flag is cleared before the disposal check, so it is reset even when the form is
         // closing.
-        tasarimHesaplaniyor = false;
+        kosumSuruyor = false;
         // The field is cleared only if it still holds this source. A newer scan started in the
         // meantime keeps its own source. This source is disposed either way.
-        if (taramaIptalKaynagi == kaynak)
+        if (iptalKaynagi == kaynak)
         {
-            taramaIptalKaynagi = null;
+            iptalKaynagi = null;
         }
 
         kaynak.Dispose();
@@ -421,9 +421,9 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
             return;
         }
 
-        sureZamanlayici.Stop();
+        cib.Stop();
         tabanTaramaIptalBtn.Enabled = false;
-        TimeSpan gecen = DateTime.Now - taramaBaslangici;
+        TimeSpan gecen = DateTime.Now - kosumBaslangici;
         // The "mm" format is the minutes component only, so a scan of 1 h 05 min 10 s shows as
         // 05:10.
         sureEtiketi.Text = Uygulama.U.Pick($"Tarama tamamlandı, süre {gecen:mm\\:ss}.", $"Scan finished in {gecen:mm\\:ss}.");
@@ -433,12 +433,12 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
     {
         // Timer ticks can still arrive after the form closes or the scan ends, so they are ignored
         // here.
-        if (base.IsDisposed || base.Disposing || !tasarimHesaplaniyor)
+        if (base.IsDisposed || base.Disposing || !kosumSuruyor)
         {
             return;
         }
 
-        TimeSpan gecen = DateTime.Now - taramaBaslangici;
-        sureEtiketi.Text = $"{gecen:mm\\:ss}, {taramaDurumu}";
+        TimeSpan gecen = DateTime.Now - kosumBaslangici;
+        sureEtiketi.Text = $"{gecen:mm\\:ss}, {cie}";
     }
 }

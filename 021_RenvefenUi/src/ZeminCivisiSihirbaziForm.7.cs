@@ -52,7 +52,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         }
 
         List<string> satirlar = new();
-        satirlar.AddRange(sonuc.Hatalar.Select(ZeminCivisiKosum.D));
+        satirlar.AddRange(sonuc.Hatalar.Select(OrtakDil.Metin));
         satirlar.AddRange(ZeminCivisiKosum.Ozet(sonuc).Select(OrtakDil.Metin));
         satirlar.AddRange(sonuc.Notlar.Select(OrtakDil.Metin));
 
@@ -258,7 +258,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
                 satirlar.Add(QuadeLin.Ortak.OrtakDil.Metin(yaklasim.Gerekce));
                 satirlar.AddRange(yaklasim.Uyarilar.Select(QuadeLin.Ortak.OrtakDil.Metin));
             }
-            satirlar.AddRange(uls.Notlar.Where(B).Select(QuadeLin.Ortak.OrtakDil.Metin));
+            satirlar.AddRange(uls.Notlar.Where(aox.cjz.f).Select(QuadeLin.Ortak.OrtakDil.Metin));
             cip.Text = string.Join(Environment.NewLine, satirlar);
         }
 

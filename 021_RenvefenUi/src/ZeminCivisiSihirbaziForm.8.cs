@@ -29,7 +29,7 @@ namespace Renvefen.Ui
                 KorozyonKorumasi.Epoxy => 2,
                 _ => 0,
             };
-            this.cep.Value = this.SinirlanmisDeger(yak.ServisOmruYil, this.cep);
+            this.cep.Value = SinirlanmisDeger(yak.ServisOmruYil, this.cep);
             this.ceq.SelectedIndex = ((yak.Yon == KaziYonu.TepeArkaKazisi) ? 1 : 0);
             this.ces.SelectedIndex = yak.Kategori switch
             {
@@ -43,7 +43,7 @@ namespace Renvefen.Ui
             this.cet.Checked = double.IsFinite(yak.KomsuYapiMesafesiM);
             if (this.cet.Checked)
             {
-                this.ceu.Value = this.SinirlanmisDeger(yak.KomsuYapiMesafesiM, this.ceu);
+                this.ceu.Value = SinirlanmisDeger(yak.KomsuYapiMesafesiM, this.ceu);
             }
 
             this.cev.Checked = yak.DeplasmanaHassasYapi;
@@ -52,20 +52,20 @@ namespace Renvefen.Ui
             if (this.cew.Checked)
             {
                 // For example, 0.025 m is shown as 25.
-                this.cex.Value = this.SinirlanmisDeger(yak.HesaplananYatayDeplasmanM * 1000.0, this.cex);
+                this.cex.Value = SinirlanmisDeger(yak.HesaplananYatayDeplasmanM * 1000.0, this.cex);
             }
 
-            this.cey.Value = this.SinirlanmisDeger(yak.KaziDerinligiM, this.cey);
-            this.cez.Value = this.SinirlanmisDeger(yak.YuzAcisiDerece, this.cez);
-            this.cfb.Value = this.SinirlanmisDeger(yak.ArkaEgimDerece, this.cfb);
-            this.cfc.Value = this.SinirlanmisDeger(yak.ArkaEgimUzunlukM, this.cfc);
-            this.cfd.Value = this.SinirlanmisDeger(yak.DuvarUzunluguM, this.cfd);
-            this.cff.Value = this.SinirlanmisDeger(yak.KaziGenisligiM, this.cff);
-            this.cfg.Value = this.SinirlanmisDeger(yak.KaziBoyuM, this.cfg);
+            this.cey.Value = SinirlanmisDeger(yak.KaziDerinligiM, this.cey);
+            this.cez.Value = SinirlanmisDeger(yak.YuzAcisiDerece, this.cez);
+            this.cfb.Value = SinirlanmisDeger(yak.ArkaEgimDerece, this.cfb);
+            this.cfc.Value = SinirlanmisDeger(yak.ArkaEgimUzunlukM, this.cfc);
+            this.cfd.Value = SinirlanmisDeger(yak.DuvarUzunluguM, this.cfd);
+            this.cff.Value = SinirlanmisDeger(yak.KaziGenisligiM, this.cff);
+            this.cfg.Value = SinirlanmisDeger(yak.KaziBoyuM, this.cfg);
             this.cfh.Checked = double.IsFinite(yak.SertTabakaDerinligiM);
             if (this.cfh.Checked)
             {
-                this.cfi.Value = this.SinirlanmisDeger(yak.SertTabakaDerinligiM, this.cfi);
+                this.cfi.Value = SinirlanmisDeger(yak.SertTabakaDerinligiM, this.cfi);
             }
 
             // Palye satırı 3 sütunlu (derinlik, genişlik, alt yüz açısı); açı yoksa hücre boş kalır.
@@ -82,7 +82,7 @@ namespace Renvefen.Ui
             this.cfk.Checked = !double.IsNaN(yak.YassDerinligiM);
             if (this.cfk.Checked)
             {
-                this.cfl.Value = this.SinirlanmisDeger(yak.YassDerinligiM, this.cfl);
+                this.cfl.Value = SinirlanmisDeger(yak.YassDerinligiM, this.cfl);
             }
 
             if (!yak.SlsSinifi.HasValue)
@@ -101,57 +101,57 @@ namespace Renvefen.Ui
                 };
             }
 
-            this.cfn.Value = this.SinirlanmisDeger(yak.IlkSiraDerinligiM, this.cfn);
-            this.cfo.Value = this.SinirlanmisDeger(yak.DuseyAralikM, this.cfo);
-            this.cfp.Value = this.SinirlanmisDeger(yak.YatayAralikM, this.cfp);
-            this.cfq.Value = this.SinirlanmisDeger(yak.TabanaEnAzM, this.cfq);
-            this.cfr.Value = this.SinirlanmisDeger(yak.BoyM, this.cfr);
-            this.cfs.Text = this.SayiListesiMetni(yak.SiraBoylari, kur);
-            this.cft.Value = this.SinirlanmisDeger(yak.EgimDerece, this.cft);
-            this.cfu.Value = this.SinirlanmisDeger(yak.DelgiCapiM, this.cfu);
-            this.cfv.Value = this.SinirlanmisDeger(yak.DonatiCapiMm, this.cfv);
-            this.cfw.Value = this.SinirlanmisDeger(yak.DonatiFyMpa, this.cfw);
-            this.cfx.Value = this.SinirlanmisDeger(yak.FedaKalinligiMm, this.cfx);
-            this.cfy.Value = this.SinirlanmisDeger(yak.CiviEsdegerEMpa, this.cfy);
+            this.cfn.Value = SinirlanmisDeger(yak.IlkSiraDerinligiM, this.cfn);
+            this.cfo.Value = SinirlanmisDeger(yak.DuseyAralikM, this.cfo);
+            this.cfp.Value = SinirlanmisDeger(yak.YatayAralikM, this.cfp);
+            this.cfq.Value = SinirlanmisDeger(yak.TabanaEnAzM, this.cfq);
+            this.cfr.Value = SinirlanmisDeger(yak.BoyM, this.cfr);
+            this.cfs.Text = SayiListesiMetni(yak.SiraBoylari, kur);
+            this.cft.Value = SinirlanmisDeger(yak.EgimDerece, this.cft);
+            this.cfu.Value = SinirlanmisDeger(yak.DelgiCapiM, this.cfu);
+            this.cfv.Value = SinirlanmisDeger(yak.DonatiCapiMm, this.cfv);
+            this.cfw.Value = SinirlanmisDeger(yak.DonatiFyMpa, this.cfw);
+            this.cfx.Value = SinirlanmisDeger(yak.FedaKalinligiMm, this.cfx);
+            this.cfy.Value = SinirlanmisDeger(yak.CiviEsdegerEMpa, this.cfy);
             this.SiralariTabloyaYaz((IEnumerable<SihirbazCiviSirasi>)yak.ElleSiralar);
             this.cgb.Text = yak.PlaxisKuvvetMetni ?? string.Empty;
-            this.cge.Value = this.SinirlanmisDeger(yak.KademeYuksekligiM, this.cge);
-            this.cgf.Value = this.SinirlanmisDeger(yak.SiraAltiPayM, this.cgf);
-            this.cgg.Text = this.SayiListesiMetni(yak.ElleKademeDerinlikleri, kur);
-            this.cgh.Value = this.SinirlanmisDeger(yak.SursarjKpa, this.cgh);
+            this.cge.Value = SinirlanmisDeger(yak.KademeYuksekligiM, this.cge);
+            this.cgf.Value = SinirlanmisDeger(yak.SiraAltiPayM, this.cgf);
+            this.cgg.Text = SayiListesiMetni(yak.ElleKademeDerinlikleri, kur);
+            this.cgh.Value = SinirlanmisDeger(yak.SursarjKpa, this.cgh);
             // The default LoadKind value selects the second item, and every other kind selects the
             // first.
             this.cgi.SelectedIndex = ((yak.SursarjTuru == default(LoadKind)) ? 1 : 0);
-            this.cgj.Value = this.SinirlanmisDeger(yak.SursarjMesafeM, this.cgj);
-            this.cgk.Value = this.SinirlanmisDeger(yak.SursarjGenislikM, this.cgk);
+            this.cgj.Value = SinirlanmisDeger(yak.SursarjMesafeM, this.cgj);
+            this.cgk.Value = SinirlanmisDeger(yak.SursarjGenislikM, this.cgk);
             this.cgl.Checked = yak.DepremVar;
-            this.cgm.Value = this.SinirlanmisDeger(yak.Sds, this.cgm);
-            this.cgn.Value = this.SinirlanmisDeger(yak.Kaplama.GeciciKalinlikM, this.cgn);
-            this.cgo.Value = this.SinirlanmisDeger(yak.Kaplama.KaliciKalinlikM, this.cgo);
+            this.cgm.Value = SinirlanmisDeger(yak.Sds, this.cgm);
+            this.cgn.Value = SinirlanmisDeger(yak.Kaplama.GeciciKalinlikM, this.cgn);
+            this.cgo.Value = SinirlanmisDeger(yak.Kaplama.KaliciKalinlikM, this.cgo);
             this.cgp.Text = yak.Kaplama.BetonSinifi;
             this.cgq.Text = yak.Kaplama.HasirTanimi;
             // A true flag selects the first item. The final facing below uses the same inversion.
             this.cgt.SelectedIndex = ((!yak.Kaplama.HasirBoyunaDusey) ? 1 : 0);
-            this.cgu.Value = this.SinirlanmisDeger(yak.Kaplama.PlakaKenarM, this.cgu);
-            this.cgv.Value = this.SinirlanmisDeger(yak.Kaplama.PlakaKalinligiMm, this.cgv);
+            this.cgu.Value = SinirlanmisDeger(yak.Kaplama.PlakaKenarM, this.cgu);
+            this.cgv.Value = SinirlanmisDeger(yak.Kaplama.PlakaKalinligiMm, this.cgv);
             // A missing final facing falls back to a new definition, so its fields show that
             // object's defaults instead of failing.
             NihaiKaplamaTanimi niyat = yak.Kaplama.Nihai ?? new NihaiKaplamaTanimi();
             this.cgw.Text = niyat.BetonSinifi;
             this.cgx.Text = niyat.HasirTanimi;
             this.cha.SelectedIndex = ((!niyat.HasirBoyunaDusey) ? 1 : 0);
-            this.chb.Value = this.SinirlanmisDeger(niyat.PasPayiMm, this.chb);
-            this.chc.Value = this.SinirlanmisDeger(niyat.SaplamaSayisi, this.chc);
-            this.chd.Value = this.SinirlanmisDeger(niyat.SaplamaGovdeCapiMm, this.chd);
-            this.che.Value = this.SinirlanmisDeger(niyat.SaplamaBasCapiMm, this.che);
-            this.chf.Value = this.SinirlanmisDeger(niyat.SaplamaBoyuMm, this.chf);
-            this.chg.Value = this.SinirlanmisDeger(niyat.SaplamaBasKalinligiMm, this.chg);
-            this.chh.Value = this.SinirlanmisDeger(niyat.SaplamaFyMpa, this.chh);
-            this.chi.Value = this.SinirlanmisDeger(niyat.SaplamaAraligiMm, this.chi);
+            this.chb.Value = SinirlanmisDeger(niyat.PasPayiMm, this.chb);
+            this.chc.Value = SinirlanmisDeger(niyat.SaplamaSayisi, this.chc);
+            this.chd.Value = SinirlanmisDeger(niyat.SaplamaGovdeCapiMm, this.chd);
+            this.che.Value = SinirlanmisDeger(niyat.SaplamaBasCapiMm, this.che);
+            this.chf.Value = SinirlanmisDeger(niyat.SaplamaBoyuMm, this.chf);
+            this.chg.Value = SinirlanmisDeger(niyat.SaplamaBasKalinligiMm, this.chg);
+            this.chh.Value = SinirlanmisDeger(niyat.SaplamaFyMpa, this.chh);
+            this.chi.Value = SinirlanmisDeger(niyat.SaplamaAraligiMm, this.chi);
             this.chk.Checked = double.IsFinite(yak.KbdSerbestBoyM);
             if (this.chk.Checked)
             {
-                this.chl.Value = this.SinirlanmisDeger(yak.KbdSerbestBoyM, this.chl);
+                this.chl.Value = SinirlanmisDeger(yak.KbdSerbestBoyM, this.chl);
             }
             this.chm.SelectedIndex = yak.DeneyDegerlendirmeZemini switch
             {
@@ -185,7 +185,7 @@ namespace Renvefen.Ui
                 // Values must follow the layer grid's column order. Stiffness and rock strength
                 // are held in kPa and shown in MPa, e.g. 25000 kPa shows as 25. A τbu, E or Eoed
                 // of zero or less, and a non-finite UCS, leave their cells empty.
-                int yeniSatırIndeksi = this.cfj.Rows.Add(v.Ad, this.SayiMetni(v.KalinlikM, kur), this.SayiMetni(v.GammaKnM3, kur), this.SayiMetni(v.GammaDoygunKnM3, kur), this.SayiMetni(v.KohezyonKpa, kur), this.SayiMetni(v.SurtunmeAcisiDerece, kur), this.SayiMetni(v.CuKpa, kur), (v.Model == StrengthModel.Undrained) ? U.Pick("Phi=0 (drained)", "Phi=0 (drained)") : U.Pick("c'–φ (drained)", "c'–φ (drained)"), (v.TauBuKpa > 0.0) ? this.SayiMetni(v.TauBuKpa, kur) : string.Empty, s, v.KaynakNotu, (v.ElastisiteModuluKpa > 0.0) ? this.SayiMetni(v.ElastisiteModuluKpa / 1000.0, kur) : string.Empty, this.SayiMetni(v.PoissonOrani, kur), (v.EoedKpa > 0.0) ? this.SayiMetni(v.EoedKpa / 1000.0, kur) : string.Empty, this.BosOlabilirSayiMetni(v.PlastisiteIndisi, kur), this.BosOlabilirSayiMetni(v.LikitlikIndisi, kur), this.BosOlabilirSayiMetni(v.SptN160, kur), double.IsFinite(v.KayaUcsKpa) ? this.SayiMetni(v.KayaUcsKpa / 1000.0, kur) : string.Empty, this.SayiMetni(v.CuArtisiKpaM, kur));
+                int yeniSatırIndeksi = this.cfj.Rows.Add(v.Ad, SayiMetni(v.KalinlikM, kur), SayiMetni(v.GammaKnM3, kur), SayiMetni(v.GammaDoygunKnM3, kur), SayiMetni(v.KohezyonKpa, kur), SayiMetni(v.SurtunmeAcisiDerece, kur), SayiMetni(v.CuKpa, kur), (v.Model == StrengthModel.Undrained) ? U.Pick("Phi=0 (drained)", "Phi=0 (drained)") : U.Pick("c'–φ (drained)", "c'–φ (drained)"), (v.TauBuKpa > 0.0) ? SayiMetni(v.TauBuKpa, kur) : string.Empty, s, v.KaynakNotu, (v.ElastisiteModuluKpa > 0.0) ? SayiMetni(v.ElastisiteModuluKpa / 1000.0, kur) : string.Empty, SayiMetni(v.PoissonOrani, kur), (v.EoedKpa > 0.0) ? SayiMetni(v.EoedKpa / 1000.0, kur) : string.Empty, BosOlabilirSayiMetni(v.PlastisiteIndisi, kur), BosOlabilirSayiMetni(v.LikitlikIndisi, kur), BosOlabilirSayiMetni(v.SptN160, kur), double.IsFinite(v.KayaUcsKpa) ? SayiMetni(v.KayaUcsKpa / 1000.0, kur) : string.Empty, SayiMetni(v.CuArtisiKpaM, kur));
                 // Kaynak telemetrisi görünür hücrelerde değil, satırın Tag'inde taşınır.
                 this.cfj.Rows[yeniSatırIndeksi].Tag = new SihirbazTabakasi
                 {
@@ -336,7 +336,7 @@ namespace Renvefen.Ui
                         OrtakDil.Metin(satir.Hatirlatma));
                 }
 
-                var deger = this.A(decimal.Zero, decimal.Zero, 5000m, 1);
+                var deger = Sayi(decimal.Zero, decimal.Zero, 5000m, 1);
                 tablo.SelectionChanged += (s, e) => this.CeperSatiriSecildi(kutuphane, tablo, deger);
                 FlowLayoutPanel altPanel = new()
                 {

@@ -24,7 +24,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
 
         // Runs before the row count and cell values below are read, so both see the grid as it
         // stands after this call.
-        DuzenlemeyiBitir();
+        cfj.EndEdit();
         // The layer index is the number of grid rows for which OncekiTabakaSatiri holds against
         // the selected row, and it is used directly as an index into the layer list.
         int tabakaSirasi = cfj.Rows.Cast<DataGridViewRow>().Count(r => OncekiTabakaSatiri(r, satir));
@@ -50,18 +50,18 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
             Font = Font,
         };
 
-        TableLayoutPanel tablo = Izgara();
+        TableLayoutPanel tablo = TabloOlustur();
         tablo.Dock = DockStyle.Fill;
 
-        BaslikEkle(tablo, U.Pick(ama.apx.aJt(), ama.apx.aJU()));
+        AciklamaEkle(tablo, U.Pick(ama.apx.aJt(), ama.apx.aJU()));
         NumericUpDown cuKatsayisi = Sayi(0.25m, 0.25m, 0.75m, 2);
-        Izgarayasetir(tablo,
+        SatirEkle(tablo,
             U.Pick(ama.apx.aJu() + tabaka.CuKpa.ToString(ama.apx.Cb(), ci) + ama.apx.EL(),
                 ama.apx.aJV() + tabaka.CuKpa.ToString(ama.apx.Cb(), ci) + ama.apx.EL()),
-            Butonlar([cuKatsayisi,
-                Dugme(U.Pick(ama.apx.bN(), ama.apx.aJv()), () => CuIleTauUygula(satir, tabaka, cuKatsayisi), 90)]));
+            YanYana([cuKatsayisi,
+                ButonOlustur(U.Pick(ama.apx.bN(), ama.apx.aJv()), () => CuIleTauUygula(satir, tabaka, cuKatsayisi), 90)]));
 
-        BaslikEkle(tablo, U.Pick(ama.apx.aJW(), ama.apx.aJw()));
+        AciklamaEkle(tablo, U.Pick(ama.apx.aJW(), ama.apx.aJw()));
         NumericUpDown gerilmeKatsayisi = Sayi(0.75m, 0.75m, 1.00m, 2);
         ComboBox civiKutusu = new() { DropDownStyle = ComboBoxStyle.DropDownList, Width = 330 };
         List<double> gerilmeler = [];
@@ -87,22 +87,22 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
             civiKutusu.SelectedIndex = 0;
         }
 
-        Izgarayasetir(tablo,
+        SatirEkle(tablo,
             U.Pick(ama.apx.aJy() + tabaka.SurtunmeAcisiDerece.ToString(ama.apx.Cb(), ci) + ama.apx.aJZ(),
                 ama.apx.aJz() + tabaka.SurtunmeAcisiDerece.ToString(ama.apx.Cb(), ci) + ama.apx.ajA()),
-            Butonlar([gerilmeKatsayisi, civiKutusu,
-                Dugme(U.Pick(ama.apx.bN(), ama.apx.aJv()),
+            YanYana([gerilmeKatsayisi, civiKutusu,
+                ButonOlustur(U.Pick(ama.apx.bN(), ama.apx.aJv()),
                     () => GerilmeIleTauUygula(satir, tabaka, gerilmeKatsayisi, civiKutusu, gerilmeler), 90)]));
 
-        BaslikEkle(tablo, U.Pick(ama.apx.aja(), ama.apx.ajB()));
-        ComboBox sptKutusu = Kutu(new ComboBox(),
+        AciklamaEkle(tablo, U.Pick(ama.apx.aja(), ama.apx.ajB()));
+        ComboBox sptKutusu = SecimKutusuHazirla(new ComboBox(),
         [
             U.Pick(ama.apx.ajb(), ama.apx.ajC()),
             U.Pick(ama.apx.ajc(), ama.apx.ajD()),
             U.Pick(ama.apx.ajd(), ama.apx.ajE()),
             U.Pick(ama.apx.aje(), ama.apx.ajF()),
         ]);
-        Button sptDugmesi = Dugme(U.Pick(ama.apx.bN(), ama.apx.aJv()), () => SptIleTauUygula(satir, tabaka, sptKutusu), 90);
+        Button sptDugmesi = ButonOlustur(U.Pick(ama.apx.bN(), ama.apx.aJv()), () => SptIleTauUygula(satir, tabaka, sptKutusu), 90);
         // SPT input and its button are disabled when SptN160 is NaN or infinite.
         bool sptVar = double.IsFinite(tabaka.SptN160);
         sptKutusu.Enabled = sptDugmesi.Enabled = sptVar;
@@ -111,9 +111,9 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
                 $"{ama.apx.ajg()}{tabaka.SptN160.ToString(ama.apx.Cb(), ci)}{ama.apx.ajH()}{(girdi.DelgiCapiM * 1000d).ToString(ama.apx.Cg(), ci)}{ama.apx.pd()}",
                 $"{ama.apx.ajg()}{tabaka.SptN160.ToString(ama.apx.Cb(), ci)}{ama.apx.ajh()}{(girdi.DelgiCapiM * 1000d).ToString(ama.apx.Cg(), ci)}{ama.apx.pd()}")
             : U.Pick(ama.apx.ajf(), ama.apx.ajG());
-        Izgarayasetir(tablo, sptMetni, Butonlar([sptKutusu, sptDugmesi]));
+        SatirEkle(tablo, sptMetni, YanYana([sptKutusu, sptDugmesi]));
 
-        BaslikEkle(tablo, U.Pick(ama.apx.ajI(), ama.apx.aji()));
+        AciklamaEkle(tablo, U.Pick(ama.apx.ajI(), ama.apx.aji()));
         // The rock line is built only for a finite, positive UCS. kPa is divided by 1000, so 25000
         // is shown as 25.
         string kayaMetni = double.IsFinite(tabaka.KayaUcsKpa) && tabaka.KayaUcsKpa > 0d
@@ -121,17 +121,17 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
                 $"{ama.apx.ajK()}{(tabaka.KayaUcsKpa / 1000d).ToString(ama.apx.CB(), ci)}{ama.apx.ajk()}{ZeminCivisiTauYardimci.KayaTavani(tabaka.KayaUcsKpa).ToString(ama.apx.Cg(), ci)}{ama.apx.ajL()}",
                 $"{ama.apx.ajK()}{(tabaka.KayaUcsKpa / 1000d).ToString(ama.apx.CB(), ci)}{ama.apx.ajl()}{ZeminCivisiTauYardimci.KayaTavani(tabaka.KayaUcsKpa).ToString(ama.apx.Cg(), ci)}{ama.apx.ajM()}")
             : U.Pick(ama.apx.ajJ(), ama.apx.ajj());
-        Izgarayasetir(tablo, kayaMetni);
+        AciklamaEkle(tablo, kayaMetni);
 
-        BaslikEkle(tablo, U.Pick(ama.apx.ajm(), ama.apx.ajN()));
-        ComboBox ksiKutusu = Kutu(new ComboBox(),
+        AciklamaEkle(tablo, U.Pick(ama.apx.ajm(), ama.apx.ajN()));
+        ComboBox ksiKutusu = SecimKutusuHazirla(new ComboBox(),
         [
             U.Pick(ama.apx.ajn(), ama.apx.ajO()),
             U.Pick(ama.apx.ajo(), ama.apx.ajP()),
         ]);
         // Only Ozel selects the second entry. Every other basis falls back to the first.
         ksiKutusu.SelectedIndex = ayar.DeneyKsi == DeneyKsiEsasi.Ozel ? 1 : 0;
-        ComboBox zeminKutusu = Kutu(new ComboBox(),
+        ComboBox zeminKutusu = SecimKutusuHazirla(new ComboBox(),
         [
             U.Pick(ama.apx.ajp(), ama.apx.ajQ()),
             U.Pick(ama.apx.agA(), ama.apx.aga()),
@@ -144,10 +144,10 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
             DeneyZeminSinifi.Kaya => 2,
             _ => 0,
         };
-        Izgarayasetir(tablo, U.Pick(ama.apx.ajq(), ama.apx.ajR()),
-            Butonlar([ksiKutusu, zeminKutusu,
-                Dugme(U.Pick(ama.apx.ajr(), ama.apx.ajS()), () => DeneyEsasiniUygula(satir, ayar, ksiKutusu, zeminKutusu), 90)]));
-        Izgarayasetir(tablo, U.Pick(ama.apx.ajs(), ama.apx.ajT()));
+        SatirEkle(tablo, U.Pick(ama.apx.ajq(), ama.apx.ajR()),
+            YanYana([ksiKutusu, zeminKutusu,
+                ButonOlustur(U.Pick(ama.apx.ajr(), ama.apx.ajS()), () => DeneyEsasiniUygula(satir, ayar, ksiKutusu, zeminKutusu), 90)]));
+        AciklamaEkle(tablo, U.Pick(ama.apx.ajs(), ama.apx.ajT()));
 
         pencere.Controls.Add(tablo);
         pencere.ShowDialog(this);
@@ -239,7 +239,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
             MinimizeBox = false,
         };
 
-        TableLayoutPanel tablo = Izgara();
+        TableLayoutPanel tablo = TabloOlustur();
         tablo.Dock = DockStyle.Fill;
 
         CheckBox onayKutusu = new()
@@ -251,7 +251,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         tablo.Controls.Add(onayKutusu);
         tablo.SetColumnSpan(onayKutusu, 2);
 
-        ComboBox zemin = Kutu(new ComboBox(),
+        ComboBox zemin = SecimKutusuHazirla(new ComboBox(),
         [
             U.Pick(ama.apx.ajZ(), ama.apx.ajz()),
             U.Pick(ama.apx.aKA(), ama.apx.aKa()),
@@ -316,8 +316,8 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
 
         tablo.Controls.Add(uyari);
         tablo.SetColumnSpan(uyari, 2);
-        Izgarayasetir(tablo, U.Pick(ama.apx.aKE(), ama.apx.aKe()), zemin);
-        Izgarayasetir(tablo, U.Pick(ama.apx.aKF(), ama.apx.aKf()), rKutusu);
+        SatirEkle(tablo, U.Pick(ama.apx.aKE(), ama.apx.aKe()), zemin);
+        SatirEkle(tablo, U.Pick(ama.apx.aKF(), ama.apx.aKf()), rKutusu);
         tablo.Controls.Add(not);
         tablo.SetColumnSpan(not, 2);
         Button tamam = new()
@@ -332,7 +332,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
             DialogResult = DialogResult.Cancel,
             AutoSize = true,
         };
-        Izgarayasetir(tablo, ama.apx.aA(), Butonlar([tamam, iptal]));
+        SatirEkle(tablo, ama.apx.aA(), YanYana([tamam, iptal]));
         pencere.AcceptButton = tamam;
         pencere.CancelButton = iptal;
         pencere.Controls.Add(tablo);
@@ -367,8 +367,8 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         CultureInfo ci = CultureInfo.CurrentCulture;
         // SPT rows are sorted by depth so that results are written in depth order.
         List<DataGridViewRow> sptSatirlari = cfz.Rows.Cast<DataGridViewRow>()
-            .Where(SptSatiriMi)
-            .OrderBy(SptSatirDerinligi)
+            .Where(aox.cjz.D)
+            .OrderBy(aox.cjz.d)
             .ToList();
         if (sptSatirlari.Count > 0)
         {
@@ -404,7 +404,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
 
         using SaveFileDialog file = new()
         {
-            Filter = DosyaSecimi.Filtre(ama.apx.aKI()),
+            Filter = global::A.b.A(ama.apx.aKI()),
             FileName = (string.IsNullOrWhiteSpace(girdi!.Ad) ? ama.apx.aKi() : girdi.Ad) + ama.apx.G(),
             RestoreDirectory = true,
         };
@@ -421,10 +421,10 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         {
             kesitPngYolu = KesitPngYolu();
             ZeminCivisiRaporu.Yaz(
-                DosyaSecimi.Yol(file), girdi, sonuc, kosumSonucu, tasarimCiktisi, kesitPngYolu,
+                global::A.b.a(file), girdi, sonuc, kosumSonucu, tasarimCiktisi, kesitPngYolu,
                 Path.ChangeExtension(Path.GetFileName(file.FileName), ama.apx.rY()),
                 AyarKaynagi?.Invoke()?.TasarimYonetmeligi ?? TasarimYonetmeligi, paftaKimligi);
-            string raporDosyasi = DosyaSecimi.KayitYolu(this, file);
+            string raporDosyasi = global::A.b.A(this, file);
             Mesaj.Goster(U.Pick(ama.apx.eS(), ama.apx.es()) + raporDosyasi, Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
         catch (Exception ex)
@@ -445,7 +445,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         // written.
         using (Graphics grafik = Graphics.FromImage(bitmap))
         {
-            Ciz(grafik, bitmap.Size, sonuc, kosumSonucu, CizimHedefi.Rapor);
+            A(grafik, bitmap.Size, sonuc, kosumSonucu, aov.A);
         }
 
         bitmap.Save(dosya, ImageFormat.Png);

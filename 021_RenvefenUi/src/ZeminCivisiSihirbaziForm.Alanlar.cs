@@ -30,7 +30,7 @@ public sealed partial class ZeminCivisiSihirbaziForm
     private readonly TextBox cit = new();
     private readonly TextBox cip = new();
     private readonly TextBox cin = new();
-    private readonly NumericUpDown chy = new();
+    private readonly ProgressBar chy = new();
     private readonly TextBox chw = new();
     private readonly TextBox cgc = new();
     private readonly NumericUpDown cfl = new();
@@ -45,7 +45,6 @@ public sealed partial class ZeminCivisiSihirbaziForm
     private readonly NumericUpDown cfr = new();
     private readonly NumericUpDown cfi = new();
     private readonly Label cfe = new();
-    private readonly System.Windows.Forms.Timer chu = new();
     private readonly NumericUpDown chl = new();
     private readonly NumericUpDown cgm = new();
     private readonly Label cgd = new();

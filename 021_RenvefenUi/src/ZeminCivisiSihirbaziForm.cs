@@ -196,7 +196,7 @@ private Button ileriDugmesi;
 
         // The tab, panel, label and button fields have no initializers. Everything below that
         // touches them has to stay after this call.
-        aa();
+        InitializeComponent();
 
         Text =
             Uygulama.U.Pick(
@@ -258,7 +258,7 @@ private Button ileriDugmesi;
         Load +=
             C;
         gecikmeZamanlayicisi.Tick +=
-            c;
+            GecikmeZamanlayicisiTik;
         // The loop stops one short of TabCount, so the last tab is never passed to A(Control).
         for (var sekmeIndeksi =
             0;
@@ -323,12 +323,12 @@ private Button ileriDugmesi;
         Shown +=
             D;
         FormClosing +=
-            A;
+            FormKapaniyor;
         FormClosed +=
-            A;
+            FormKapandi;
         // n() runs once here, after girdi is final. Any input change runs it again through
         // GirdiDegisti.
-        n();
+        OnizlemeyiErtele();
     }
     /// <summary>
     /// Field initializers run before the constructor body, so girdi is never null, even inside
@@ -817,7 +817,7 @@ private static System.Windows.Forms.NumericUpDown SayiGirdisi(
             object?
                 sender,
             EventArgs e) =>
-        n();
+        OnizlemeyiErtele();
 
     /// <summary>
     /// On the first tab this does nothing.

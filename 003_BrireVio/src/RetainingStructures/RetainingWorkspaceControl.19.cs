@@ -295,8 +295,9 @@ public sealed partial class RetainingWorkspaceControl : UserControl
 
         internal void OnKuyuRowsChanged(object sender, EventArgs e)
         {
-            // Row additions and removals are committed at once, except during loading.
-            if (!mpl._loading)
+            // Row additions and removals are committed at once, except during loading and while
+            // the control is disposed (Mono's DataGridView clears its columns and rows then).
+            if (!mpl._loading && !mpl.Disposing && !mpl.IsDisposed)
                 mpl.CommitKuyuRows();
         }
 

@@ -344,7 +344,7 @@ public sealed partial class RetainingWorkspaceControl : UserControl
                     if (!Equals(cells[ci].Value, v[ci])) cells[ci].Value = v[ci]!;
                 }
                 ApplyColorCell(cells[0], soils[si].ColorHex);
-                RefreshLayerKesinlik(grid.Rows[si], soils[si]);
+                SinifUyarisiniGuncelle(grid.Rows[si], soils[si]);
             }
             return;
         }
@@ -363,7 +363,7 @@ public sealed partial class RetainingWorkspaceControl : UserControl
             {
                 int ri = grid.Rows.Add(Satir(s));
                 ApplyColorCell(grid.Rows[ri].Cells[0], s.ColorHex);
-                RefreshLayerKesinlik(grid.Rows[ri], s);
+                SinifUyarisiniGuncelle(grid.Rows[ri], s);
             }
             // The current cell is restored only if the grid held focus. Its row is clamped because
             // rows may have been removed. Setting CurrentCell on a hidden column throws, so hidden

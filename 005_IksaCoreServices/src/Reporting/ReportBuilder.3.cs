@@ -131,12 +131,12 @@ namespace Iksa.Core.Services.Reporting
             C(Dil.C(aya.bcb.qF(), this.project.Sections.Count));
             AddTable(Row(aya.bcb.In(), aya.bcb.qf(), aya.bcb.qG(), aya.bcb.qg(), aya.bcb.qH(), aya.bcb.qh(), aya.bcb.qI()),
               this.project.Sections.Select(s =>
-                  Row(Dil.C(s.Name), s.Guide.Method.ToDisplayString(), s.Guide.Surcharge.ToDisplayString(), s.Height.ToString("0.00", TrTemel.Kultur), s.Width.ToString("0.00", TrTemel.Kultur), $"{s.Spacing.ToString("0.00", TrTemel.Kultur)} / {s.Guide.RowSpacing.ToString("0.00", TrTemel.Kultur)}", DossierText.Verdict(s.Status))),
+                  Row(Dil.C(s.Name), DisplayText.WallType(s.WallType), SurchargeSummary(s.Surcharges), s.Excavation.Height.ToString("0.00", TrTemel.Kultur), WallWidth(s).ToString("0.00", TrTemel.Kultur), $"{s.Wall.PileSpacing.ToString("0.00", TrTemel.Kultur)} / {(s.Anchors.Count > 0 ? s.Anchors[0].Spacing.ToString("0.00", TrTemel.Kultur) : OrDash(string.Empty))}", OrDash(string.Empty))),
               aya.bcb.al());
-            double totalHeight = this.project.Sections.Sum(s => s.Height);
+            double totalHeight = this.project.Sections.Sum(s => s.Excavation.Height);
             // Max throws on an empty sequence, hence the guard. Sum above already yields 0 when
             // there are no sections.
-            double maxWidth = this.project.Sections.Count > 0 ? this.project.Sections.Max(s => s.Width) : 0;
+            double maxWidth = this.project.Sections.Count > 0 ? this.project.Sections.Max(WallWidth) : 0;
             C(Dil.C(aya.bcb.qi(), totalHeight, maxWidth));
         }
 

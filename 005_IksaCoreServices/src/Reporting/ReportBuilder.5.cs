@@ -230,9 +230,9 @@ namespace Iksa.Core.Services.Reporting
                 c.AddRange(g.Select(cell));
                 rows.Add(c);
             }
-            Row(aya.bcb.sP(), s => s.Excavation.FlatAreaStation.ToString(aya.bcb.Rf(),Ferf.Dec));
-            Row(aya.bcb.sp(), s => s.Excavation.FlatAreaElevation.ToString(aya.bcb.Rf(),Ferf.Dec));
-            Row(aya.bcb.sQ(), s => s.Excavation.ShoringStation.ToString(aya.bcb.Rf(),Ferf.Dec));
+            Row(aya.bcb.sP(), s => OrDash(string.Empty));
+            Row(aya.bcb.sp(), s => s.DuvarUstKotu.ToString(aya.bcb.Rf(),Ferf.Dec));
+            Row(aya.bcb.sQ(), s => OrDash(string.Empty));
             Row(aya.bcb.sq(), s => s.Excavation.Height.ToString(aya.bcb.Rf(),Ferf.Dec));
             Row(aya.bcb.sR(), WallLabel);
             Row(aya.bcb.sr(), s => s.Excavation.BackWaterDepth.ToString(aya.bcb.Rf(),Ferf.Dec));

@@ -323,7 +323,7 @@ namespace Iksa.Core.Services.Reporting
                 AddCode(aya.bcb.nq());
                 // One row per failure mode the plug engine evaluated, giving its name, symbol and
                 // description.
-                Table(Row(aya.bcb.nR(), aya.bcb.nr(), aya.bcb.nS()), jetCapInput.GocmeTurleri.Select(t => Row(t.Ad, Variable(t.Degisken), t.Aciklama)).ToList(), aya.bcb.ns());
+                Table(Row(aya.bcb.nR(), aya.bcb.nr(), aya.bcb.nS()), jetCapInput.GocmeTurleri.Select(t => Row(t.Ad, t.GerekenHjgM.ToString(aya.bcb.Ib()), t.Aciklama)).ToList(), aya.bcb.ns());
                 var headers = Row(aya.bcb.mp(), aya.bcb.mQ(), aya.bcb.mq());
                 IReadOnlyList<string>[] capRows = {
                     Row(aya.bcb.nT(), jetCapInput.KaziGenisligiBM.ToString(aya.bcb.Ib()), aya.bcb.mr()),

@@ -160,7 +160,7 @@ public sealed partial class ReportBuilder
                 select Values(anchor.Number.ToString(), Format(anchor.ElevationZ), Format(anchor.SpacingX),
                     Format(anchor.HorizontalAngle), Format(anchor.VerticalAngle),
                     FormatAxialForce(anchor.WorkingAxialForce), Format(anchor.FreeLength), Format(anchor.BondLength),
-                    anchor.Activation.ToString(), anchor.RockAnchor ? aya.bcb.t() : aya.bcb.GV()), aya.bcb.al());
+                    section.AnchorActivation(anchor.Number).ToString(), anchor.RockAnchor ? aya.bcb.t() : aya.bcb.GV()), aya.bcb.al());
 
             AddPreStressAnchorageCheckTables(section);
 
@@ -182,22 +182,23 @@ public sealed partial class ReportBuilder
                         aya.bcb.mX()
                     ),
                     from bulgu in anchorConsistencyFindings
+                    let ankraj = section.Anchors.FirstOrDefault(a => a.Number == bulgu.No)
                     select Values
                     (
-                        bulgu.Ankraj.Number.ToString(aya.bcb.Ym()),
-                        Format(bulgu.Ankraj.ElevationZ),
-                        Format(bulgu.Ankraj.WorkingAxialForce),
-                        Format(bulgu.Ankraj.FreeLength),
-                        bulgu.Duzey.ToString()
+                        bulgu.No.ToString(aya.bcb.Ym()),
+                        ankraj is null ? OrDash(string.Empty) : Format(ankraj.ElevationZ),
+                        ankraj is null ? OrDash(string.Empty) : Format(ankraj.WorkingAxialForce),
+                        ankraj is null ? OrDash(string.Empty) : Format(ankraj.FreeLength),
+                        bulgu.Tutarli ? aya.bcb.mx() : aya.bcb.ig()
                     ), aya.bcb.Ym());
 
                 foreach (AnkrajKusakTutarliligi.Bulgu bulgu in anchorConsistencyFindings
-                             .Where(static bulgu => bulgu.Duzey != BulguDuzeyi.Iyi))
+                             .Where(static bulgu => !bulgu.Tutarli))
                 {
                     AddNote(aya.bcb.YN(), bulgu.Mesaj);
                 }
 
-                if (anchorConsistencyFindings.All(static bulgu => bulgu.Duzey == BulguDuzeyi.Iyi))
+                if (anchorConsistencyFindings.All(static bulgu => bulgu.Tutarli))
                 {
                     AddParagraph(aya.bcb.Yn(), aya.bcb.YO());
                 }
@@ -227,7 +228,7 @@ public sealed partial class ReportBuilder
                     Format(anchor.ElevationZ),
                     Format(anchor.SpacingX),
                     Format(anchor.HorizontalAngle),
-                    freeZone.Check(anchor).Message
+                    FreeZoneCheckText(freeZone, anchor)
                 ), aya.bcb.al());
 
             List<AnchorModel> rockAnchors = section.Anchors.Where(static item => item.RockAnchor).ToList();
@@ -260,7 +261,7 @@ public sealed partial class ReportBuilder
             AddTable(Values(strutHeadings), from strut in section.Struts.OrderBy(static item => item.ElevationZ)
                 select Values(strut.Number.ToString(), Format(strut.ElevationZ), Format(strut.SpacingX),
                     Format(strut.LeftLength), Format(strut.RightLength), FormatAxialForce(strut.WorkingAxialForce),
-                    Format(strut.PreStressForce), strut.Activation.ToString()), aya.bcb.al());
+                    Format(strut.PreStressForce), section.StrutActivation(strut.Number).ToString()), aya.bcb.al());
         }
     }
 
@@ -284,7 +285,7 @@ public sealed partial class ReportBuilder
                 .Where(static item => item.Enabled)
                 .OrderBy(static item => item.Sequence)
             select Values(stage.Sequence.ToString(), stage.Name, Format(stage.ExcavationDepth),
-                StageSupportText(stage), SurchargeSummary(stage.Surcharges), WaterSummary(stage.Waters)), aya.bcb.al());
+                StageSupportText(stage), SurchargeSummary(section.Surcharges), WaterSummary(section.Excavation)), aya.bcb.al());
     }
 
     private void AddStageSteps(int number, ShoringSection section, StagedAnalysisResult result)
@@ -313,7 +314,7 @@ public sealed partial class ReportBuilder
         {
             List<double>
                 ratios = new[] { 0.25d, 0.5d, 0.75d, 1d }.Select(item =>
-                    ProfileValueAt(retained, item, static node => node.Z)).ToList();
+                    ProfileValueAt(retained, item, static node => node.Depth)).ToList();
             AddTable
             (
                 Values
@@ -327,11 +328,11 @@ public sealed partial class ReportBuilder
                 select new[]
                 {
                     Format(section.Excavation.Height * item),
-                    (Math.Atan(ProfileSlopeAt(retained, item, static node => node.Z)) * 180 / Math.PI)
+                    (Math.Atan(ProfileSlopeAt(retained, item, static node => node.Depth)) * 180 / Math.PI)
                     .ToString(aya.bcb.Ba()),
-                    Format(ReportTable.Number(ProfileValueAt(retained, item, static node => node.Z))),
+                    Format(ReportTable.Number(ProfileValueAt(retained, item, static node => node.Depth))),
                     Format(ReportTable.Number(ProfileValueAt(retained, item,
-                        static node => node.FactoredStress)))
+                        static node => node.ActiveTotalPressure ?? 0.0)))
                 }, Dil.C(aya.bcb.yb(), section.Name));
         }
 
@@ -352,14 +353,14 @@ public sealed partial class ReportBuilder
                 aya.bcb.yG(),
                 aya.bcb.yg()
             ),
-            from layer in this.project.SoilFor(section).OrderBy(static item => item.TopElevation)
+            from layer in LayerIntervals(this.project.SoilFor(section)).OrderBy(static item => item.TopElevation)
             select Values(
-                layer.Name,
+                layer.Layer.Name,
                 Format(layer.TopElevation),
                 Format(layer.BottomElevation),
-                layer.WallFriction.ToString(),
-                Format(layer.Bedding.SubgradeReaction),
-                layer.SubgradeModulus.ToString(aya.bcb.BD())), Dil.C(aya.bcb.yH(), section.Name));
+                layer.Layer.WallFrictionAngle.ToString(aya.bcb.BD()),
+                SubgradeText(nihai, layer, static node => node.SelectedSubgradeModulus),
+                SubgradeText(nihai, layer, static node => node.NodalSpringStiffness)), Dil.C(aya.bcb.yH(), section.Name));
         AddImage(ReportImageBuilder.StageResults(this.project, section, nihai, [aya.bcb.yh()])
             .FirstOrDefault());
         AddImage(ReportImageBuilder.StageResults(this.project, section, nihai, [aya.bcb.yI()])
@@ -377,7 +378,7 @@ public sealed partial class ReportBuilder
             ? this.opts.StageResultNames
             : ReportImageBuilder.StageResultNames.ToList();
         List<StageAnalysisResult> activeStages = result.Stages
-            .Where(static item => item.Included)
+            .Where(static item => item.Stage.Enabled)
             .OrderBy(static item => item.Stage.Sequence)
             .ToList();
 
@@ -469,7 +470,7 @@ public sealed partial class ReportBuilder
                             WallSpringSupportKind.Anchor => aya.bcb.GV(),
                             WallSpringSupportKind.Strut => aya.bcb.mX(),
                             _ => aya.bcb.Gg()
-                        }, Format(support.ElevationZ), Format(support.AppliedForce)), aya.bcb.al());
+                        }, Format(-support.Depth), Format(support.TotalHorizontalLoad)), aya.bcb.al());
             }
 
             // Each image name may yield zero or more images, and every one returned is added in
@@ -495,9 +496,9 @@ public sealed partial class ReportBuilder
         }
 
         // These take the largest signed value, not the largest absolute value.
-        double envelopeMaxDisplacement = result.Envelope.Max(static node => node.Displacement);
-        double envelopeMaxMoment = result.Envelope.Max(static node => node.Moment);
-        double envelopeMaxShear = result.Envelope.Max(static node => node.Shear);
+        double envelopeMaxDisplacement = result.Envelope.Max(static node => node.MaximumDisplacement);
+        double envelopeMaxMoment = result.Envelope.Max(static node => node.MaximumMoment);
+        double envelopeMaxShear = result.Envelope.Max(static node => node.MaximumShear);
 
         AddTable
         (
@@ -514,21 +515,21 @@ public sealed partial class ReportBuilder
                     aya.bcb.yL(),
                     $"{(envelopeMaxDisplacement * 1000).ToString(aya.bcb.au())}",
                     aya.bcb.oU(),
-                    Format(result, static node => node.Displacement, envelopeMaxDisplacement)
+                    Format(result, static node => node.MaximumDisplacement, envelopeMaxDisplacement)
                 ),
                 Values
                 (
                     aya.bcb.yl(),
                     $"{envelopeMaxMoment.ToString(aya.bcb.au())}",
                     aya.bcb.mu(),
-                    Format(result, static node => node.Moment, envelopeMaxMoment)
+                    Format(result, static node => node.MaximumMoment, envelopeMaxMoment)
                 ),
                 Values
                 (
                     aya.bcb.yM(),
                     $"{envelopeMaxShear.ToString(aya.bcb.au())}",
                     aya.bcb.mT(),
-                    Format(result, static node => node.Shear, envelopeMaxShear)
+                    Format(result, static node => node.MaximumShear, envelopeMaxShear)
                 )
             ], aya.bcb.al());
 

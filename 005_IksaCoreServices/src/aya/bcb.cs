@@ -1661,5 +1661,7 @@ namespace aya
         internal static string zx() => string.Empty;
         internal static string zy() => string.Empty;
         internal static string zz() => string.Empty;
+        internal static string @in() => string.Empty;
+        internal static string @or() => string.Empty;
     }
 }

@@ -91,7 +91,7 @@ public sealed partial class ConcreteSteelDesignSectionControl : UserControl {
         lines.Add(ReinforcementSolutionTrLanguage.EnvMaxMin);
         lines.Add(DiaphragmResultSummary(negativeResult));
         diaphragmResultBox.Text = string.Join(Environment.NewLine, lines);
-        ProaktifSonuclandirma(ReinforcementSolutionTrLanguage.ReinforcementReasoning, diaphragmResultBox.Text);
+        DonatiliLockOnChanged(ReinforcementSolutionTrLanguage.ReinforcementReasoning, diaphragmResultBox.Text);
         // The overall decision passes only when both the positive and the negative result are
         // satisfied.
         ResultSummary(ReinforcementSolutionTrLanguage.Decision,
@@ -107,12 +107,12 @@ public sealed partial class ConcreteSteelDesignSectionControl : UserControl {
         var interactionPoints = positiveResult.Interaction.PositivePoints
             .Concat(Enumerable.Reverse(positiveResult.Interaction.NegativePoints))
             .ToList();
-        var curve = interactionPoints.Select(point => (point.NkNPerM, point.MxKnmPerM)).ToList();
+        var curve = interactionPoints.Select(point => (point.MomentKnm, point.AxialForceKn)).ToList();
         // Only points flagged as balanced are highlighted. An empty list simply draws the curve
         // without markers.
         var specialPoints = interactionPoints
-            .Where(point => point.IsBalancedPoint)
-            .Select(point => new PMChartControl.PMSpecialPoint(point.Name, point.NkNPerM, point.MxKnmPerM, "#FFD166"))
+            .Where(point => point.IsSpecial)
+            .Select(point => new PMChartControl.PMSpecialPoint(point.MomentKnm, point.AxialForceKn, point.Label, "#FFD166", point.NeutralAxisCm))
             .ToList();
         // Only the positive demand point is plotted against the curve. The negative demand does
         // not appear on the chart.
@@ -182,7 +182,7 @@ public sealed partial class ConcreteSteelDesignSectionControl : UserControl {
         lines.Add(PicturesAboveControlsSolutionCollectionExpressionLanguage.TrNotes);
         lines.AddRange(result.Warnings.Select(item => $" - {item}"));
         sheetPileResultBox.Text = string.Join(Environment.NewLine, lines);
-        ProaktifSonuclandirma(ReinforcementSolutionTrLanguage.ReinforcementReasoning, sheetPileResultBox.Text);
+        DonatiliLockOnChanged(ReinforcementSolutionTrLanguage.ReinforcementReasoning, sheetPileResultBox.Text);
     }
 
     private void cxq() {
@@ -197,7 +197,7 @@ public sealed partial class ConcreteSteelDesignSectionControl : UserControl {
         var supports = anchors.Concat(struts).ToList();
         if (supports.Count == 0) {
             steelWalerResultBox.Text = "Excavation depth controlled ankraj velegi veya destek connector bulunmadigi icin bükülme degisme kontrolu gosterilmiyor.";
-            ProaktifSonuclandirma(ReinforcementSolutionTrLanguage.WalerReasoning, steelWalerResultBox.Text);
+            DonatiliLockOnChanged(ReinforcementSolutionTrLanguage.WalerReasoning, steelWalerResultBox.Text);
             return;
         }
 
@@ -239,7 +239,7 @@ public sealed partial class ConcreteSteelDesignSectionControl : UserControl {
         lines.Add(PicturesAboveControlsSolutionCollectionExpressionLanguage.TrNotes);
         lines.AddRange(selected.Warnings.Select(item => " - " + item));
         steelWalerResultBox.Text = string.Join(Environment.NewLine, lines);
-        ProaktifSonuclandirma(ReinforcementSolutionTrLanguage.WalerReasoning, steelWalerResultBox.Text);
+        DonatiliLockOnChanged(ReinforcementSolutionTrLanguage.WalerReasoning, steelWalerResultBox.Text);
     }
 
     private static string DiaphragmResultSummary(DiaphragmWallResult result) {

@@ -32,7 +32,7 @@ public sealed partial class ConcreteSteelDesignSectionControl : UserControl
             0.0);
         CappingBeamResult result = new CappingBeamEngine().Analyze(input);
         cappingResultBox.Text = FormatCappingBeam(result);
-        RememberDesignOutput(Loc.Raporlar, cappingResultBox.Text);
+        DonatiliLockOnChanged(Loc.Raporlar, cappingResultBox.Text);
         cappingSectionDrawing.SetResult(result);
         // Chosen bars are written back only in automatic mode and only when cappingSecondCheckbox is unchecked. programmaticUpdate
         // is true only while these values are written.
@@ -130,7 +130,7 @@ public sealed partial class ConcreteSteelDesignSectionControl : UserControl
 
     private void Waler_Design_Click(object? sender, EventArgs e)
     {
-        ProjectModel project = project;
+        ProjectModel project = this.project;
         WallType wallType = project.ActiveSection.WallType;
         // Capping and transfer beams use the capping-beam design instead of the anchor scan.
         if (wallType == WallType.CapingKiriş || wallType == WallType.TransferKiriş)
@@ -151,7 +151,7 @@ public sealed partial class ConcreteSteelDesignSectionControl : UserControl
         if (definitions.Count == 0)
         {
             walerResultBox.Text = Loc.NeedA;
-            RememberDesignOutput(Loc.Waler, walerResultBox.Text);
+            DonatiliLockOnChanged(Loc.Waler, walerResultBox.Text);
             return;
         }
         if (walerThirdCheckbox.Checked)
@@ -178,25 +178,25 @@ public sealed partial class ConcreteSteelDesignSectionControl : UserControl
             // This is reached only when every point is 45 degrees or steeper. If none of them has
             // a test load, the name list is empty.
             walerResultBox.Text = Dil.C(Loc.NeedTest, names);
-            RememberDesignOutput(Loc.Waler, walerResultBox.Text);
+            DonatiliLockOnChanged(Loc.Waler, walerResultBox.Text);
             return;
         }
         WalerBeamEngine engine = new();
         List<(string Name, WalerBeamResult Result)> evaluated = definitions.Select(Evaluate).ToList();
         // The list is never empty here, so First cannot throw. OrderByDescending is stable, so on
         // equal utilization the earlier point governs.
-        var governing = evaluated.OrderByDescending(item => item.Result.UtilizationRatio).First();
+        var governing = evaluated.OrderByDescending(item => item.Result.CombinedBiaxialUtilization).First();
         walerSectionDrawing.SetResult(governing.Result);
         walerBeamDiagram.SetResult(governing.Result);
         var lines = new List<string> { Dil.C(Loc.WalerScanFmt, evaluated.Count) };
         if (withTestLoad.Count > 0) lines.Add(Loc.WalerScanPts + string.Join(Loc.Cma, withTestLoad.Select(definition => string.Format(Loc.WalerScanPtFmt, definition.Name, definition.XCm, definition.YCm, definition.ForceKn, definition.TestForceKn, definition.AngleDeg))));
-        lines.AddRange(evaluated.OrderByDescending(item => item.Result.UtilizationRatio).Select(item =>
-            string.Format(Loc.WalerScanRowFmt, item.Name, item.Result.UtilizationRatio * 100.0, Yn(item.Result.FinalSatisfied), item.Result.Stirrup.Description)));
+        lines.AddRange(evaluated.OrderByDescending(item => item.Result.CombinedBiaxialUtilization).Select(item =>
+            string.Format(Loc.WalerScanRowFmt, item.Name, item.Result.CombinedBiaxialUtilization * 100.0, Yn(item.Result.FinalSatisfied), item.Result.Stirrup.Description)));
         lines.Add(string.Empty);
         lines.Add(Dil.C(Loc.WalerGovFmt, governing.Name));
         lines.Add(FormatResult(governing.Result));
         walerResultBox.Text = string.Join(Environment.NewLine, lines);
-        RememberDesignOutput(Loc.Waler, walerResultBox.Text);
+        DonatiliLockOnChanged(Loc.Waler, walerResultBox.Text);
         if (walerFirstCheckbox.Checked && !walerSecondCheckbox.Checked)
         {
             WalerBeamResult result = governing.Result;
@@ -242,7 +242,7 @@ public sealed partial class ConcreteSteelDesignSectionControl : UserControl
             Loc.WalFz + result.Input.WidthCm.ToString("0.###") + Loc.Ct +
                 result.Input.HeightCm.ToString("0.###") + Loc.Ev4 + (result.Input.WidthCm > 39 || result.Input.HeightCm > 61 ? Loc.NotOpt : string.Empty),
             Dil.C(Loc.RFz, result.Input.AnchorForceKn),
-            Dil.C(Loc.Tst, OptionText(result.Input.CheckAnchorTestLoad))
+            Dil.C(Loc.Tst, DescribeOption(result.Input.CheckAnchorTestLoad))
         };
         // The test-load force is printed only when the test-load check is on.
         if (result.Input.CheckAnchorTestLoad)

@@ -25,17 +25,17 @@ public sealed partial class ConcreteSteelDesignSectionControl : UserControl
 
     private void OnSectionInputChanged(object sender, EventArgs e)
     {
-        this.C();
+        UpdateWallSection();
     }
 
     private void OnSectionValueChanged(object sender, EventArgs e)
     {
-        this.C();
+        UpdateWallSection();
     }
 
     private void OnSectionOptionChanged(object sender, EventArgs e)
     {
-        this.C();
+        UpdateWallSection();
     }
 
     private void OnCountChanged(object sender, EventArgs e)
@@ -48,27 +48,27 @@ public sealed partial class ConcreteSteelDesignSectionControl : UserControl
 
     private void OnWalerInputChanged(object sender, EventArgs e)
     {
-        this.a();
+        UpdateWallSection();
     }
 
     private void OnWalerValueChanged(object sender, EventArgs e)
     {
-        this.a();
+        UpdateWallSection();
     }
 
     private void OnSteelInputChanged(object sender, EventArgs e)
     {
-        this.d();
+        UpdateWallSection();
     }
 
     private void OnSteelValueChanged(object sender, EventArgs e)
     {
-        this.d();
+        UpdateWallSection();
     }
 
     private void OnSteelOptionChanged(object sender, EventArgs e)
     {
-        this.d();
+        UpdateWallSection();
     }
 
     private static void ApplySavedValue(string key, Control control, Dictionary<string, string> values)

@@ -3,132 +3,45 @@ namespace Iksa.Ui.DesignerPilot;
 /// <summary>Controls that the designer code of this section creates; their field declarations.</summary>
 public partial class ConcreteSteelDesignSectionControl
 {
-    private NumericUpDown beamBarCountInput = null!;
-    private Label beamBarCountLabel = null!;
-    private ComboBox beamConcreteCombo = null!;
-    private Label beamConcreteLabel = null!;
-    private NumericUpDown beamCoverInput = null!;
-    private Label beamCoverLabel = null!;
-    private BeamSectionDrawingControl beamDrawing = null!;
-    private Button beamExtraButton = null!;
-    private GroupBox beamGroup = null!;
-    private CheckBox beamPrimaryCheckBox = null!;
-    private RichTextBox beamResultTextBox = null!;
-    private CheckBox beamSecondaryCheckBox = null!;
-    private ComboBox beamSteelCombo = null!;
-    private Label beamSteelLabel = null!;
-    private NumericUpDown beamStirrupCountInput = null!;
-    private Label beamStirrupCountLabel = null!;
-    private ComboBox beamStirrupSteelCombo = null!;
-    private Label beamStirrupSteelLabel = null!;
-    private ComboBox confinementClassCombo = null!;
-    private Label confinementClassLabel = null!;
-    private NumericUpDown confinementDiameterInput = null!;
-    private Label confinementDiameterLabel = null!;
-    private GroupBox confinementGroup = null!;
-    private Label confinementUnitLabel = null!;
-    private NumericUpDown firstSpacingInput = null!;
-    private Label firstSpacingLabel = null!;
-    private Label firstSpacingUnitLabel = null!;
-    private Button interactionCalculateButton = null!;
-    private PMChartControl interactionChart = null!;
-    private NumericUpDown interactionCoefficientInput = null!;
-    private Label interactionCoefficientLabel = null!;
-    private NumericUpDown interactionCoverInput = null!;
-    private Label interactionCoverLabel = null!;
-    private GroupBox interactionGroup = null!;
-    private NumericUpDown interactionLengthInput = null!;
-    private Label interactionLengthLabel = null!;
-    private ComboBox interactionMainSteelCombo = null!;
-    private Label interactionMainSteelLabel = null!;
-    private NumericUpDown interactionOffsetInput = null!;
-    private Label interactionOffsetLabel = null!;
-    private CheckBox interactionPrimaryCheckBox = null!;
-    private RichTextBox interactionResultTextBox = null!;
-    private CheckBox interactionSecondaryCheckBox = null!;
-    private ComboBox interactionSteelCombo = null!;
-    private Label interactionSteelLabel = null!;
-    private ComboBox mainBarCombo = null!;
-    private Label mainBarLabel = null!;
-    private Button mohrCalculateButton = null!;
-    private NumericUpDown mohrCoefficientInput = null!;
-    private Label mohrCoefficientLabel = null!;
-    private GroupBox mohrGroup = null!;
-    private RichTextBox mohrResultTextBox = null!;
-    private CheckBox reinforcementConfigCheckBox = null!;
-    private GroupBox reinforcementGroup = null!;
-    private NumericUpDown secondSpacingInput = null!;
-    private Label secondSpacingLabel = null!;
-    private Label secondSpacingUnitLabel = null!;
-    private NumericUpDown sectionArea1Input = null!;
-    private Label sectionArea1Label = null!;
-    private NumericUpDown sectionArea2Input = null!;
-    private Label sectionArea2Label = null!;
-    private NumericUpDown sectionArea3Input = null!;
-    private Label sectionArea3Label = null!;
-    private Button sectionCalculateButton = null!;
-    private NumericUpDown sectionCoefficientInput = null!;
-    private Label sectionCoefficientLabel = null!;
-    private ComboBox sectionConcreteCombo = null!;
-    private Label sectionConcreteLabel = null!;
-    private NumericUpDown sectionCoverInput = null!;
-    private Label sectionCoverLabel = null!;
-    private NumericUpDown sectionDiameterInput = null!;
-    private Label sectionDiameterLabel = null!;
-    private GroupBox sectionGroup = null!;
-    private NumericUpDown sectionLengthInput = null!;
-    private Label sectionLengthLabel = null!;
-    private Button sectionMarkButton = null!;
-    private Label sectionMarkLabel = null!;
-    private NumericUpDown sectionOffsetInput = null!;
-    private Label sectionOffsetLabel = null!;
-    private PMChartControl sectionPmChart = null!;
-    private RichTextBox sectionResultTextBox = null!;
-    private ComboBox sectionSteelCombo = null!;
-    private Label sectionSteelLabel = null!;
-    private CheckBox sectionStirrupCheckBox = null!;
-    private SectionStrainChartControl sectionStrainChart = null!;
-    private CheckBox sectionStressCheckBox = null!;
-    private Button sectionUpdateButton = null!;
-    private ComboBox sectionZoneCombo = null!;
-    private Label sectionZoneLabel = null!;
-    private GroupBox spacingGroup = null!;
-    private Label spacingNoteLabel = null!;
-    private ComboBox stirrupBarCombo = null!;
-    private Label stirrupBarLabel = null!;
-    private GroupBox summaryGroup = null!;
-    private ComboBox summaryItemCombo = null!;
-    private Label summaryItemLabel = null!;
-    private ComboBox summaryModeCombo = null!;
-    private Label summaryModeLabel = null!;
-    private RichTextBox summaryTextBox = null!;
-    private ComboBox tieClassCombo = null!;
-    private Label tieClassLabel = null!;
-    private NumericUpDown tieDiameterInput = null!;
-    private Label tieDiameterLabel = null!;
-    private Label tieNoteLabel = null!;
-    private NumericUpDown walerBarCountInput = null!;
-    private Label walerBarCountLabel = null!;
-    private ComboBox walerConcreteCombo = null!;
-    private Label walerConcreteLabel = null!;
-    private NumericUpDown walerCoverInput = null!;
-    private Label walerCoverLabel = null!;
-    private WalerBeamDiagramControl walerDiagram = null!;
-    private BeamSectionDrawingControl walerDrawing = null!;
-    private Button walerExtraButton = null!;
-    private GroupBox walerGroup = null!;
-    private CheckBox walerManualCheckBox = null!;
-    private NumericUpDown walerManualInput = null!;
-    private Label walerManualLabel = null!;
-    private CheckBox walerPrimaryCheckBox = null!;
-    private RichTextBox walerResultTextBox = null!;
-    private NumericUpDown walerSecondBarCountInput = null!;
-    private Label walerSecondBarCountLabel = null!;
-    private CheckBox walerSecondaryCheckBox = null!;
-    private ComboBox walerSteelCombo = null!;
-    private Label walerSteelLabel = null!;
-    private NumericUpDown walerStirrupCountInput = null!;
-    private Label walerStirrupCountLabel = null!;
-    private ComboBox walerStirrupSteelCombo = null!;
-    private Label walerStirrupSteelLabel = null!;
+}
+
+/// <summary>Handlers that the constructor and the designer attach, by the names they attach them.</summary>
+public partial class ConcreteSteelDesignSectionControl
+{
+    private void LockBarCheckbox_CheckedChanged(object? sender, EventArgs e) => SaveLockState();
+    private void LockedBarCombo_SelectedIndexChanged(object? sender, EventArgs e) => SaveLockState();
+    private void LockedStirrupCombo_SelectedIndexChanged(object? sender, EventArgs e) => SaveLockState();
+    private void BoreCapDiameter_SelectedIndexChanged(object? sender, EventArgs e) => SaveBoreCapUi();
+    private void BoreCapInterval_ValueChanged(object? sender, EventArgs e) => SaveBoreCapUi();
+
+    /// <summary>Steel sheet-pile wall check (its design runs in <c>cxp</c>).</summary>
+    private void SacLangiDuvar(object? sender, EventArgs e) => cxp();
+
+    /// <summary>Diaphragm wall check: the section design, then the steel waler beside it.</summary>
+    private void DgmtKapasitesi(object? sender, EventArgs e)
+    {
+        cxo();
+        cxq();
+    }
+}
+
+public partial class ConcreteSteelDesignSectionControl
+{
+    /// <summary>Bar diameters (mm) offered by the bar combos; the code parses the chosen text as a number.</summary>
+    private static readonly object[] steelGradeItems = { "8", "10", "12", "14", "16", "18", "20", "22", "25", "28", "32" };
+
+    /// <summary>Bar diameters (mm) offered by the stirrup combos.</summary>
+    private static readonly object[] concreteGradeItems = steelGradeItems;
+
+    private static string YesNo(bool value) => value ? "Evet" : "Hayır";
+    private static string Yn(bool value) => YesNo(value);
+    private static string CheckText(bool satisfied) => satisfied ? "Sağlanıyor" : "Sağlanmıyor";
+    private static string Oran(bool satisfied) => CheckText(satisfied);
+
+    /// <summary>Raised after the result details are shown or hidden.</summary>
+    public event EventHandler? DetailsToggled;
+
+    private void UpdateResultVisibility() => RefreshPanelVisibility();
+    private void RaiseDetailsToggled(object sender, EventArgs e) => DetailsToggled?.Invoke(sender, e);
+    private void RefreshDetailsLayout(object sender, EventArgs e) => PerformLayout();
 }

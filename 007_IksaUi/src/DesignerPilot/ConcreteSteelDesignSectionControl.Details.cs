@@ -125,7 +125,7 @@ namespace Iksa.Ui.DesignerPilot
                 Dil.C("Absolute max s = {0:0.0} cm", shear.AbsoluteMaximumSpacing),
                 Dil.C("TS500 7.4.5(1) genel limit = {0:0.0} cm", shear.Ts500ColumnSpacingLimit),
                 Dil.C("Orta etriye donatı koşulları üst sınırı = {0:0.0} cm", shear.ShearDetailSpacingLimit),
-                "  Kesme nedeni sınırı = " + FormatNumber(shear.SpacingFromShearCalculation, "0.0") + " cm",
+                "  Kesme nedeni sınırı = " + FormatLimit(shear.SpacingFromShearCalculation, "0.0") + " cm",
             };
 
             // A positive-infinity limit means this source sets no spacing bound, so its line is
@@ -196,16 +196,16 @@ namespace Iksa.Ui.DesignerPilot
             lines.Add(Dil.C("Eğri bütünlüğü: {0}", Oran(diagnostics.CurveIntegritySatisfied)));
             // Max and Min over an empty diagram throw for non-nullable values, so the report needs
             // at least one curve point before it is formatted.
-            lines.Add($"Nbasınç-max = {result.Diagram.Max(point => point.Nd):0.0} kN");
-            lines.Add($"Nçekme-min = {result.Diagram.Min(point => point.Nd):0.0} kN");
-            lines.Add($"Mmak = {result.Diagram.Max(point => point.Md):0.0} kNm");
+            lines.Add($"Nbasınç-max = {result.Diagram.Max(point => point.AxialForce):0.0} kN");
+            lines.Add($"Nçekme-min = {result.Diagram.Min(point => point.AxialForce):0.0} kN");
+            lines.Add($"Mmak = {result.Diagram.Max(point => point.Moment):0.0} kNm");
             // The heading is added only when there is at least one reason, so a passing section
             // shows no empty block.
             if (result.Assessment.FailureReasons.Count > 0)
             {
                 lines.Add("");
                 lines.Add("Başarısızlık gerekçeleri");
-                lines.AddRange(result.Assessment.FailureReasons.Select(reason => Program.LocalizeDisplayDomainIdentifier(reason)));
+                lines.AddRange(result.Assessment.FailureReasons.Select(reason => Dil.C(reason)));
             }
             // The recommendations block follows the same rule and appears only when the list is
             // non-empty.
@@ -213,7 +213,7 @@ namespace Iksa.Ui.DesignerPilot
             {
                 lines.Add("");
                 lines.Add("Öneriler");
-                lines.AddRange(result.Assessment.Recommendations.Select(recommendation => Program.LocalizeDisplayDomainIdentifier(recommendation)));
+                lines.AddRange(result.Assessment.Recommendations.Select(recommendation => Dil.C(recommendation)));
             }
 
             // Environment.NewLine is CRLF on Windows, the line break a multi-line TextBox expects.

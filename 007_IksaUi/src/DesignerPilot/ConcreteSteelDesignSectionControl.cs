@@ -159,7 +159,7 @@ namespace Iksa.Ui.DesignerPilot
             // Runs after the lock handlers are attached; LoadLockState sets programmaticUpdate,
             // which SaveLockState checks before saving.
             LoadLockState();
-            ajCapMainCountNumeric.ValueChanged += AjCapMainCountNumeric_ValueChanged;
+            ajCapMainCountNumeric.ValueChanged += OnCountChanged;
             foreach (var ctrl in new Control[] { ringCapDiameterCombo, zRodDiameterCombo })
                 ((ComboBox)ctrl).SelectedIndexChanged += BoreCapDiameter_SelectedIndexChanged;
             foreach (var num in new NumericUpDown[] { ringCapIntervalNumeric, zRodIntervalNumeric,
@@ -169,13 +169,13 @@ namespace Iksa.Ui.DesignerPilot
                 pileStirrupSpacingConfinementNumeric, capMainCountNumeric,
                 capSideCountNumeric, bursternTopNumeric, ajCapMainCountNumeric,
                 ajCapSideCountNumeric, ajBursternTopNumeric, ajCapStirrupSpacingNumeric })
-                num.ValueChanged += OnInputChanged;
+                num.ValueChanged += OnSectionValueChanged;
             foreach (var combo in new ComboBox[] { pileBarCombo, pileStirrupCombo,
                 capMainCombo, capSideCombo,
                 ajCapMainCombo, ajCapSideCombo,
                 ajBursternCombo, ajCapStirrupCombo })
-                combo.SelectedIndexChanged += OnInputSelectionChanged;
-            createConfinementZoneCheckbox.CheckedChanged += CreateConfinementZoneCheckbox_CheckedChanged;
+                combo.SelectedIndexChanged += OnSectionInputChanged;
+            createConfinementZoneCheckbox.CheckedChanged += OnSectionOptionChanged;
         }
         public ConcreteSteelDesignSectionControl(ProjectModel project, Func<StagedAnalysisResult?> getStagedResult)
             : this()
@@ -641,7 +641,7 @@ namespace Iksa.Ui.DesignerPilot
             var listToUse = steelTypeCombo.SelectedIndex != 1
                 ? EngineeringLibrary.SteelBoxSections
                 : EngineeringLibrary.SteelBeamSections;
-            var descriptions = listToUse.Select(s => s.Description).ToArray();
+            var descriptions = listToUse.Select(s => s.Name).ToArray();
             // The list is rebuilt and reset to its first entry, so an earlier section pick is
             // lost.
             steelSectionCombo.Items.Clear();
@@ -741,9 +741,9 @@ namespace Iksa.Ui.DesignerPilot
         private void BoruKazikKapasitesi(object? sender, EventArgs e)
         {
             // Pile, capping beam and waler checks run in this order.
-            PileCapacity();
-            CappingBeamCapacity(sender, e);
-            WalerCapacity(sender, e);
+            CalculateCircularDesign();
+            CappingRun_Click(sender, e);
+            Waler_Design_Click(sender, e);
         }
     }
 }

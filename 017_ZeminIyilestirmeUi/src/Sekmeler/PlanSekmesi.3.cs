@@ -212,8 +212,8 @@ public sealed partial class PlanSekmesi : UserControl
 
     public void TazeleTumu()
     {
-        // sayisalAyarlariGuncelleniyor stays true only while controls are written from the model, and it is cleared before
-        // the refresh calls below.
+        // sayisalAyarlariGuncelleniyor stays true only while controls are written from the model,
+        // and it is cleared before the refresh calls below.
         sayisalAyarlariGuncelleniyor = true;
         TemelGeometrisi temel = durum.Proje.Temel;
         OndalikAyarla(ayar3, temel.AraziKotuM);

@@ -14,120 +14,10 @@ public static partial class ShoringStability
     private static ShoringStabilityResult Execute(ShoringStabilityRequest istek, List<string> tani)
     {
         istek.Iptal.ThrowIfCancellationRequested();
-        tani.AddRange(istek.AdapterWarnings);
-        var state = new WorkspaceState();
-
-        // 1) Geometry: explicit segments win; otherwise the wall geometry is drawn.
-        var segmentler = new List<DxfSegment>();
-        var su = new List<(Pt, Pt)>();
-        bool geometriden = istek.Segments.Count == 0;
-        double ustKot = double.NaN;
-        if (!geometriden)
-        {
-            foreach (var s in istek.Segments)
-            {
-                var rol = Enum(s.Role, SegmentRole.Boundary);
-                if (rol is SegmentRole.Water or SegmentRole.WaterTable)
-                    su.Add((new Pt(s.X1, s.Y1), new Pt(s.X2, s.Y2)));
-                else if (rol is not SegmentRole.Ignored)
-                    segmentler.Add(new DxfSegment(s.X1, s.Y1, s.X2, s.Y2, "GEOMETRY"));
-            }
-        }
-        else
-        {
-            (_, _, _, ustKot) = ProfilCiz(istek.Geometry, segmentler, su, tani);
-        }
-        state.AddFromDxf(segmentler, 1.0, 0.0, 0.0);
-        if (su.Count > 0)
-        {
-            int ilk = state.Segments.Count;
-            state.AddSegments(su.Select(w => new DrawingSegment(w.Item1.X, w.Item1.Y, w.Item2.X, w.Item2.Y, SegmentRole.Water)), "Su");
-            state.SetRole(Enumerable.Range(ilk, state.Segments.Count - ilk), SegmentRole.Water, "Su");
-        }
-        if (state.Graph == null || state.Graph.Regions.Count == 0)
-            return Failure(Diagnostics.Pick("Kesitte kapalı bölge oluşmadı.", "The section forms no closed region."), tani);
-
-        // 2) Materials, settings and region assignments.
-        foreach (var m in istek.Materials)
-        {
-            state.Materials.Add(new SoilLayer
-            {
-                Number = state.Materials.Count + 1,
-                Name = m.Name,
-                Kind = Enum(m.Kind, MaterialKind.Soil),
-                UnitWeight = m.UnitWeight,
-                SaturatedUnitWeight = m.SaturatedUnitWeight,
-                Cohesion = m.Cohesion,
-                FrictionAngle = m.FrictionAngle,
-                UndrainedShearStrength = m.UndrainedShearStrength,
-                StrengthModel = Enum(m.StrengthModel, StrengthModel.MohrCoulomb),
-                UndrainedStrengthIncrease = m.UndrainedStrengthIncrease,
-                IsImpenetrable = m.IsImpenetrable,
-            });
-        }
-        var spec = istek.Settings;
-        state.Seismic.Enabled = spec.SeismicEnabled;
-        state.Seismic.Sds = spec.Sds;
-        state.Seismic.St = spec.St;
-        state.Seismic.KhOverride = spec.KhOverride;
-        state.Seismic.KvOverride = spec.KvOverride;
-        state.WaterUnitWeight = spec.WaterUnitWeight;
-        state.Settings.MinimumSliceCount = spec.MinimumSliceCount;
-        state.Settings.RequiredFactorStaticTemporary = spec.RequiredFactorStatic;
-        state.Settings.RequiredFactorSeismic = spec.RequiredFactorSeismic;
-        state.Settings.CuArtisiVarsayilan = spec.CuArtisiVarsayilan;
-
-        foreach (var a in istek.Assignments)
-        {
-            var bolge = state.Graph.RegionAt(a.X, a.Y);
-            if (bolge == null)
-            {
-                tani.Add(string.Format(CultureInfo.InvariantCulture, "no region at ({0:F2}, {1:F2}) for an assignment.", a.X, a.Y));
-                continue;
-            }
-            state.AssignRegion(bolge, Enum(a.Kind, RegionKind.Soil), a.MaterialIndex, a.SurchargePressure);
-        }
-        if (geometriden && istek.Geometry.WallMaterialIndex >= 0 && double.IsFinite(ustKot))
-        {
-            var duvar = state.Graph.RegionAt(istek.Geometry.WallX, 0.5 * (ustKot + istek.Geometry.WallToeY));
-            if (duvar != null && duvar.Kind == RegionKind.None)
-                state.AssignRegion(duvar, RegionKind.Soil, istek.Geometry.WallMaterialIndex);
-        }
-        if (istek.DefaultSoilMaterialIndex >= 0)
-        {
-            foreach (var r in state.Graph.Regions.Where(r => r.Kind == RegionKind.None))
-                state.AssignRegion(r, RegionKind.Soil, istek.DefaultSoilMaterialIndex);
-        }
-
-        foreach (var d in istek.Reinforcements)
-        {
-            var kind = Enum(d.Kind, SupportKind.GroutInjection);
-            state.Anchors.Add(new Anchor
-            {
-                Number = state.Anchors.Count + 1, Name = d.Name, Kind = kind, Active = true,
-                PassiveApplication = d.PassiveApplication || Anchor.TureGorePasifMi(kind),
-                HeadX = d.HeadX, HeadY = d.HeadY, AngleDeg = d.AngleDeg, PointsLeft = d.PointsLeft,
-                FreeLength = d.FreeLength, BondLength = d.BondLength, DesignForce = d.DesignForce,
-                HorizontalSpacing = d.HorizontalSpacing, ShearCapacity = d.ShearCapacity,
-                ShearAnchorageLength = d.ShearAnchorageLength, BondResistancePerMetre = d.BondResistancePerMetre,
-                SubType = d.SubType, MomentCapacity = d.MomentCapacity, HingeSpacing = d.HingeSpacing,
-                SoilLimitTopY = d.SoilLimitTopY, Compression = d.Compression, WallToeY = d.WallToeY,
-            });
-        }
-        foreach (var y in istek.Surcharges)
-        {
-            state.LineLoads.Add(new Surcharge
-            {
-                Number = state.LineLoads.Count + 1, Name = y.Name, StartX = y.StartX, EndX = y.EndX,
-                Q1 = y.Q1, Q2 = y.Q2 ?? y.Q1, RijitTemel = y.RijitTemel, Kind = y.Kind, Active = true,
-            });
-        }
-
-        var model = state.BuildModel(out string neden);
+        var model = BuildModel(istek, tani, out string neden);
         if (model == null)
-            return Failure(string.IsNullOrEmpty(neden) ? Diagnostics.Pick("Model kurulamadı.", "The model could not be built.") : neden, tani);
-        tani.AddRange(state.BuildWarnings);
-        tani.AddRange(state.YapiYukUyarilari);
+            return Failure(neden, tani);
+        bool geometriden = istek.Segments.Count == 0;
 
         // 3) Load cases and searches.
         var vakalar = new List<AnalysisCase> { AnalysisCase.Static };
@@ -137,7 +27,7 @@ public static partial class ShoringStability
             vakalar.Add(AnalysisCase.SeismicMinusKv);
         }
         bool elle = istek.ElleVerilenCember.HasValue || istek.ElleVerilenYuzey is { Count: >= 2 };
-        bool duvarMi = DuvarYogunlugu(spec);
+        bool duvarMi = DuvarYogunlugu(istek.Settings);
         var tbdySonuc = new Dictionary<AnalysisCase, SearchResult>();
         var sonuclar = new Dictionary<AnalysisCase, SearchResult>();
         var spencerSonuc = new Dictionary<AnalysisCase, SearchResult>();
@@ -280,5 +170,135 @@ public static partial class ShoringStability
             Diagnostics = tani,
             KritikAdaylar = kritikler,
         };
+    }
+
+    /// <summary>
+    /// İstekten (çizgiler ya da duvar geometrisi, malzemeler, atamalar, destekler, yükler) bölge
+    /// modelini kurar; kurulamazsa null döner ve nedeni <paramref name="neden"/>'e yazar.
+    /// </summary>
+    public static SlopeModel? BuildModel(ShoringStabilityRequest istek, List<string> tani, out string neden)
+    {
+        neden = string.Empty;
+        tani.AddRange(istek.AdapterWarnings);
+        var state = new WorkspaceState();
+
+        // 1) Geometry: explicit segments win; otherwise the wall geometry is drawn.
+        var segmentler = new List<DxfSegment>();
+        var su = new List<(Pt, Pt)>();
+        bool geometriden = istek.Segments.Count == 0;
+        double ustKot = double.NaN;
+        if (!geometriden)
+        {
+            foreach (var s in istek.Segments)
+            {
+                var rol = Enum(s.Role, SegmentRole.Boundary);
+                if (rol is SegmentRole.Water or SegmentRole.WaterTable)
+                    su.Add((new Pt(s.X1, s.Y1), new Pt(s.X2, s.Y2)));
+                else if (rol is not SegmentRole.Ignored)
+                    segmentler.Add(new DxfSegment(s.X1, s.Y1, s.X2, s.Y2, "GEOMETRY"));
+            }
+        }
+        else
+        {
+            (_, _, _, ustKot) = ProfilCiz(istek.Geometry, segmentler, su, tani);
+        }
+        state.AddFromDxf(segmentler, 1.0, 0.0, 0.0);
+        if (su.Count > 0)
+        {
+            int ilk = state.Segments.Count;
+            state.AddSegments(su.Select(w => new DrawingSegment(w.Item1.X, w.Item1.Y, w.Item2.X, w.Item2.Y, SegmentRole.Water)), "Su");
+            state.SetRole(Enumerable.Range(ilk, state.Segments.Count - ilk), SegmentRole.Water, "Su");
+        }
+        if (state.Graph == null || state.Graph.Regions.Count == 0)
+        {
+            neden = Diagnostics.Pick("Kesitte kapalı bölge oluşmadı.", "The section forms no closed region.");
+            return null;
+        }
+
+        // 2) Materials, settings and region assignments.
+        foreach (var m in istek.Materials)
+        {
+            state.Materials.Add(new SoilLayer
+            {
+                Number = state.Materials.Count + 1,
+                Name = m.Name,
+                Kind = Enum(m.Kind, MaterialKind.Soil),
+                UnitWeight = m.UnitWeight,
+                SaturatedUnitWeight = m.SaturatedUnitWeight,
+                Cohesion = m.Cohesion,
+                FrictionAngle = m.FrictionAngle,
+                UndrainedShearStrength = m.UndrainedShearStrength,
+                StrengthModel = Enum(m.StrengthModel, StrengthModel.MohrCoulomb),
+                UndrainedStrengthIncrease = m.UndrainedStrengthIncrease,
+                IsImpenetrable = m.IsImpenetrable,
+            });
+        }
+        var spec = istek.Settings;
+        state.Seismic.Enabled = spec.SeismicEnabled;
+        state.Seismic.Sds = spec.Sds;
+        state.Seismic.St = spec.St;
+        state.Seismic.KhOverride = spec.KhOverride;
+        state.Seismic.KvOverride = spec.KvOverride;
+        state.WaterUnitWeight = spec.WaterUnitWeight;
+        state.Settings.MinimumSliceCount = spec.MinimumSliceCount;
+        state.Settings.RequiredFactorStaticTemporary = spec.RequiredFactorStatic;
+        state.Settings.RequiredFactorSeismic = spec.RequiredFactorSeismic;
+        state.Settings.CuArtisiVarsayilan = spec.CuArtisiVarsayilan;
+
+        foreach (var a in istek.Assignments)
+        {
+            var bolge = state.Graph.RegionAt(a.X, a.Y);
+            if (bolge == null)
+            {
+                tani.Add(string.Format(CultureInfo.InvariantCulture, "no region at ({0:F2}, {1:F2}) for an assignment.", a.X, a.Y));
+                continue;
+            }
+            state.AssignRegion(bolge, Enum(a.Kind, RegionKind.Soil), a.MaterialIndex, a.SurchargePressure);
+        }
+        if (geometriden && istek.Geometry.WallMaterialIndex >= 0 && double.IsFinite(ustKot))
+        {
+            var duvar = state.Graph.RegionAt(istek.Geometry.WallX, 0.5 * (ustKot + istek.Geometry.WallToeY));
+            if (duvar != null && duvar.Kind == RegionKind.None)
+                state.AssignRegion(duvar, RegionKind.Soil, istek.Geometry.WallMaterialIndex);
+        }
+        if (istek.DefaultSoilMaterialIndex >= 0)
+        {
+            foreach (var r in state.Graph.Regions.Where(r => r.Kind == RegionKind.None))
+                state.AssignRegion(r, RegionKind.Soil, istek.DefaultSoilMaterialIndex);
+        }
+
+        foreach (var d in istek.Reinforcements)
+        {
+            var kind = Enum(d.Kind, SupportKind.GroutInjection);
+            state.Anchors.Add(new Anchor
+            {
+                Number = state.Anchors.Count + 1, Name = d.Name, Kind = kind, Active = true,
+                PassiveApplication = d.PassiveApplication || Anchor.TureGorePasifMi(kind),
+                HeadX = d.HeadX, HeadY = d.HeadY, AngleDeg = d.AngleDeg, PointsLeft = d.PointsLeft,
+                FreeLength = d.FreeLength, BondLength = d.BondLength, DesignForce = d.DesignForce,
+                HorizontalSpacing = d.HorizontalSpacing, ShearCapacity = d.ShearCapacity,
+                ShearAnchorageLength = d.ShearAnchorageLength, BondResistancePerMetre = d.BondResistancePerMetre,
+                SubType = d.SubType, MomentCapacity = d.MomentCapacity, HingeSpacing = d.HingeSpacing,
+                SoilLimitTopY = d.SoilLimitTopY, Compression = d.Compression, WallToeY = d.WallToeY,
+            });
+        }
+        foreach (var y in istek.Surcharges)
+        {
+            state.LineLoads.Add(new Surcharge
+            {
+                Number = state.LineLoads.Count + 1, Name = y.Name, StartX = y.StartX, EndX = y.EndX,
+                Q1 = y.Q1, Q2 = y.Q2 ?? y.Q1, RijitTemel = y.RijitTemel, Kind = y.Kind, Active = true,
+            });
+        }
+
+        var model = state.BuildModel(out neden);
+        if (model == null)
+        {
+            if (string.IsNullOrEmpty(neden)) neden = Diagnostics.Pick("Model kurulamadı.", "The model could not be built.");
+            return null;
+        }
+        tani.AddRange(state.BuildWarnings);
+        tani.AddRange(state.YapiYukUyarilari);
+        return model;
     }
 }

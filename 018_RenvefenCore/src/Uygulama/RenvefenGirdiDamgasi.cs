@@ -60,6 +60,7 @@ public static class RenvefenGirdiDamgasi
         nameof(WorkspaceState.WorkspaceResultsEditCount),
         nameof(WorkspaceState.LastMutationWasResultInvalidating),
         nameof(WorkspaceState.RestoredMutationToken),
+        nameof(ProjectFile.SavedAt),
         nameof(WorkspaceState.SeismicStatusKey),
         nameof(WorkspaceState.SeismicWarningKey),
         nameof(WorkspaceState.BoardPath),
