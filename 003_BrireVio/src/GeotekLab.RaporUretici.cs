@@ -251,7 +251,7 @@ namespace BrireVio
                 // only when that is also missing does the report stop.
                 string sablonYolu = SablonBolumleri.SablonYolu(proje.Report?.SelectedTemplateName);
                 if (!File.Exists(sablonYolu))
-                    sablonYolu = BridaLin.SablonYolu("AAQuadeLin.docx");
+                    sablonYolu = GeoGurur.SablonYolu("AAQuadeLin.docx");
                 if (!File.Exists(sablonYolu))
                 {
                     Mesaj.Show(this, "AAQuadeLin.docx şablonu bulunamadı. Templates klasörünü kontrol edin.", baslikMetni, MessageBoxButtons.OK, MessageBoxIcon.Warning);

@@ -28,6 +28,9 @@ public static class Net48Uzantilari
 
     extension(Math)
     {
+        /// <summary>Inverse hyperbolic sine: ln(x + √(x² + 1)), odd in x.</summary>
+        public static double Asinh(double x) => x < 0 ? -Math.Log(-x + Math.Sqrt(x * x + 1)) : Math.Log(x + Math.Sqrt(x * x + 1));
+
         /// <summary>Cube root, negative for a negative value.</summary>
         public static double Cbrt(double d) => d < 0 ? -Math.Pow(-d, 1.0 / 3.0) : Math.Pow(d, 1.0 / 3.0);
     }
