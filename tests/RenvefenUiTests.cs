@@ -112,4 +112,13 @@ public class RenvefenUiTests
             uygula();
         }
     }
+    private static IEnumerable<Control> Denetimler(Control kok)
+    {
+        foreach (Control c in kok.Controls)
+        {
+            yield return c;
+            foreach (var alt in Denetimler(c)) yield return alt;
+        }
+    }
+
 }

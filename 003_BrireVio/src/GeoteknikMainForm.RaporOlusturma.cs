@@ -231,7 +231,7 @@ namespace BrireVio
             return builder.ToString().Replace("katman", "tabaka", StringComparison.Ordinal);
         }
 
-        private (int placeholders, int replaced) ReplaceReportImageShapes(string docxPath, ProjectData project, BoreholeData borehole)
+        private (int ImageShapesFound, int ImagesReplaced) ReplaceReportImageShapes(string docxPath, ProjectData project, BoreholeData borehole)
         {
             var images = new Dictionary<string, byte[]>(StringComparer.OrdinalIgnoreCase);
             // An image that can't be loaded adds no entry, so its placeholder keeps the template

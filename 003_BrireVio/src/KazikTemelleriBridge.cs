@@ -266,11 +266,11 @@ public static class KazikTemelleriBridge
                                 StringComparison.OrdinalIgnoreCase))
                             .OrderByDescending(h => h.Alan)
                             .Select(h => FormattableString.Invariant($"{h.SondajAdi} %{h.Alan / atama.SinirAlani * 100:0}"));
-                        kdv.Uyarilar.Add(FormattableString.Invariant(
-                            $"SONDAJ KAPSAMASI: '{sondaj.Name}' temelin yalnız %{kendiOrani:0}'ini kapsıyor " +
-                            $"(kalanı: {string.Join(", ", onceler)}). Kazık çözümü BÜTÜN kazıkları bu profille " +
-                            $"koşar; farklı bölgedeki kazıkların zemini başka bir sondajdan gelir. Kritik bölgeyi " +
-                            $"ayrıca o sondajla koşup karşılaştırın."));
+                        kdv.Uyarilar.Add(
+                            FormattableString.Invariant($"SONDAJ KAPSAMASI: '{sondaj.Name}' temelin yalnız %{kendiOrani:0}'ini kapsıyor ") +
+                            FormattableString.Invariant($"(kalanı: {string.Join(", ", onceler)}). Kazık çözümü BÜTÜN kazıkları bu profille ") +
+                            FormattableString.Invariant($"koşar; farklı bölgedeki kazıkların zemini başka bir sondajdan gelir. Kritik bölgeyi ") +
+                            FormattableString.Invariant($"ayrıca o sondajla koşup karşılaştırın."));
                     }
                 }
             }

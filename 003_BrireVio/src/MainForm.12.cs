@@ -187,7 +187,7 @@ public partial class MainForm : Form
             return;
         }
 
-        var automaticN = zoneRecords.Count == 0 ? 0m : zoneRecords.Average(item => item.N);
+        var automaticN = zoneRecords.Count == 0 ? 0m : (decimal)zoneRecords.Average(item => item.N);
         var bearingN = bearingUseManualN ? Math.Max(0m, bearingManualN) : automaticN;
         var bearing = AnalysisMath.CalculateSptBearing(bearingN, b, df, zoneTop, zoneBottom);
 

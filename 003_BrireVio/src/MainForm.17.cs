@@ -54,6 +54,10 @@ public partial class MainForm
         // choice falls back to the larger of the two, and it may still be zero.
         decimal checkPressure = generalSettings.UseMaximumBasePressure || !generalSettings.UseAverageBasePressure ? maximumBasePressure : averageBasePressure;
         if (checkPressure <= 0m) checkPressure = Math.Max(maximumBasePressure, averageBasePressure);
+        // Verdict that follows a capacity in the results text: compared with the checked base pressure.
+        string PressureText(decimal kapasite) => kapasite <= 0m
+            ? string.Empty
+            : kapasite >= checkPressure ? "taşıma gücü yeterlidir." : "taşıma gücü yetersizdir.";
 
         var (rN60Ort, rN60Min, rN60Kod) = CalculateReportN60Statistics(project, selectedBorehole);
         var (rVsOrt, rVsMin, rVsKod) = CalculateReportVsStatistics(project);
@@ -125,7 +129,7 @@ public partial class MainForm
         string rRequestedImprovement = string.IsNullOrWhiteSpace(generalSettings.ImprovementMethod) ? "Yok" : generalSettings.ImprovementMethod.Trim();
         // The profile of the selected borehole is used, else the first profile. With no profiles
         // at all, the project-level pressuremeter values are used.
-        var selectedPresurProfile = project.Pressuremeter.Profiles.FirstOrDefault(z => z.BoreholeId == project.SelectedBoreholeId) ?? project.Pressuremeter.Profiles.FirstOrDefault();
+        var selectedPresurProfile = project.Pressuremeter.Profiles.FirstOrDefault(z => selectedBorehole != null && string.Equals(z.BoreholeName, selectedBorehole.Name, StringComparison.OrdinalIgnoreCase)) ?? project.Pressuremeter.Profiles.FirstOrDefault();
         decimal raporMenardPL = selectedPresurProfile?.DesignResistance ?? project.Pressuremeter.DesignResistance;
         decimal raporMenardS = selectedPresurProfile?.MenardSettlementCm ?? project.Pressuremeter.MenardSettlementCm;
         decimal raporKayaBearingDesign = project.RockBearing.DesignResistance;
@@ -187,7 +191,7 @@ public partial class MainForm
             // corner influence factor times four for the whole rectangle. With q0 = 10 t/m² (98.07
             // kPa), B = 2, ν = 0.3, E scaled to 20000, Ip = 0.5 and IF = 0.8, this gives 0.00714
             // m, which becomes 0.71 cm on the next line.
-            decimal yzSettlement = yzQ0Kpa * yzHalfB * (1m - yzPoissonRatio * yzPoissonRatio) / yzEsScaled * 4m * (decimal)yzInfluence.Average * (decimal)yzFox.Factor;
+            decimal yzSettlement = yzQ0Kpa * yzHalfB * (1m - yzPoissonRatio * yzPoissonRatio) / yzEsScaled * 4m * (decimal)yzInfluence.Is * (decimal)yzFox.Factor;
             rIceri = Math.Max(0m, yzSettlement * 100m);
             // The undrained result replaces the elastic one only when the setting is on, a control
             // layer exists, that layer is classed as undrained clay, and the undrained calculation
@@ -444,7 +448,7 @@ public partial class MainForm
             ["|otrE|"] = F(yzMaxEsKpa),
             ["|otrEtm|"] = F(yzEsTm2),
             ["|otrQ0|"] = F(yzQ0),
-            ["|otrIp|"] = F((decimal)yzInfluence.Average),
+            ["|otrIp|"] = F((decimal)yzInfluence.Is),
             ["|otrIs|"] = F(rIceri),
             ["|otrZH|"] = F(yzComputedOrManualThickness),
             ["|ob1_|"] = F((decimal)yzFox.Beta1),
@@ -468,7 +472,7 @@ public partial class MainForm
             ["|ol2u_|"] = F(yzL / 2m),
             ["|oI1_|"] = F((decimal)yzInfluence.I1),
             ["|oI2_|"] = F((decimal)yzInfluence.I2),
-            ["|oIs_|"] = F((decimal)yzInfluence.Average),
+            ["|oIs_|"] = F((decimal)yzInfluence.Is),
             ["|oIf_|"] = F((decimal)yzFox.Factor),
             ["|otrkislem|"] = "Σ(mvᵢ · Δσᵢ · Hᵢ)",
             ["|ytVthX|"] = F(slidingInput.HorizontalLoadX),

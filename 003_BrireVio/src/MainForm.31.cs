@@ -34,8 +34,8 @@ public partial class MainForm : Form
                 catch (Exception ex) { notlar.Add(ad + ": " + ex.Message); }
             }
             Dene("Nγ yöntem cümlesi", () => NgammaYontemCumlesi(z, project));
-            Dene("rd denklemi", () => RdDenkleminiGuncelle(z, project));
-            Dene("Ani oturma H gerekçesi", () => AniOturmaGerekcesi(z, project));
+            Dene("rd denklemi", () => GrRaporBelge.RdDenklemleri(z.Body, project.Settings.LiquefactionMethod));
+            Dene("Ani oturma H gerekçesi", () => GrRaporBelge.AniOturmaHParagrafi(z.Body, SikisabilirKalinlik.RaporMetni(project)));
             Dene("Zemin kesitleri", () => KesitleriEkle(z, project));
             Dene("LPI tablosu", () => LpiTablolariEkle(z, project, borehole));
             Dene("Vs sıvılaşma tablosu", () => VsSivilasmaTablosuEkle(z, project, borehole));
@@ -43,7 +43,7 @@ public partial class MainForm : Form
             Dene("2B oturma", () => IkiBOturmaBolumunuKur(z, project));
             // Runs after every step that inserts captions, because they all carry the placeholder
             // number 1.
-            Dene("Şekil/tablo numaraları", () => SeqNumaralariniGuncelle(z));
+            Dene("Şekil/tablo numaraları", () => YazilariNumarala(z));
             z.Kaydet();
         }
         catch (Exception ex)

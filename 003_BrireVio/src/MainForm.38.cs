@@ -26,7 +26,7 @@ namespace BrireVio
             string Id,
             string Title,
             int Level,
-            bool Available);
+            bool Available = true);
 
         /// <summary>
         /// Each flag is stored on its own, so any mix of them can be true.

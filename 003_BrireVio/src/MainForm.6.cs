@@ -430,7 +430,7 @@ namespace BrireVio
                 (trStatus ? SikisabilirKalinlik.TaramaCumlesi(Math.Max(Math.Min(hSecimi.HSigma, hSecimi.BesB), hSecimi.H), _project.Settlement.SensitivityMaximumSettlementCm, _project.Settlement.SensitivityCriticalThickness) + "\n" : string.Empty) +
                 $"E     = {nudSettlementE.Value:0.###} MPa = {E:0.###} kPa\n" +
                 $"ν     = {nudSettlementNu.Value:0.###}\n" +
-                $"M=L′/B′={iVals.MVal:0.#####}; N=H/B′={iVals.NVal:0.#####}\n" +
+                $"M=L′/B′={iVals.M:0.#####}; N=H/B′={iVals.N:0.#####}\n" +
                 $"I₁={iVals.I1:0.#####}; I₂={iVals.I2:0.#####}\n" +
                 $"Is={iVals.Is:0.#####}; If (Fox 1948)={IfVal:0.#####}; m={4:0}\n" +
                 $"β1={fox.Beta1:0.#####}; β2={fox.Beta2:0.#####}; β3={fox.Beta3:0.#####}; β4={fox.Beta4:0.#####}; β5={fox.Beta5:0.#####}\n" +

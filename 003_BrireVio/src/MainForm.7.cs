@@ -475,7 +475,7 @@ public partial class MainForm : Form
         return OrtakYatakKatsayisi.TerzaghiT(settlementCm);
     }
 
-    private static (double Steinbrenner, double Beta1, double Beta2, double Beta3, double Beta4) CalculateImmediateInfluenceFactors(double b, double l, double h, double poisson)
+    private static (double I1, double I2, double Is, double M, double N) CalculateImmediateInfluenceFactors(double b, double l, double h, double poisson)
     {
         return SikisabilirKalinlik.Steinbrenner(b, l, h, poisson);
     }

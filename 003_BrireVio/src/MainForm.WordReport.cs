@@ -20,11 +20,11 @@ namespace BrireVio
             values["|upliftShortRatio|"] = F(up.ShortRatio);
             // When the uplift result is calculated, the verdict is rebuilt from the pressures.
             // Otherwise the stored status text is printed.
-            values["|upliftShortStatus|"] = up.Calculated ? KaldirmaDurumMetni(up, longTerm: false) : up.ShortStatus;
+            values["|upliftShortStatus|"] = up.Calculated ? KaldirmaDurumMetni(up, uzunDonem: false) : up.ShortStatus;
             values["|upliftLongQ|"] = F(up.LongStabilizingPressure);
             values["|upliftLongU|"] = F(up.LongWaterPressure);
             values["|upliftLongRatio|"] = F(up.LongRatio);
-            values["|upliftLongStatus|"] = up.Calculated ? KaldirmaDurumMetni(up, longTerm: true) : up.LongStatus;
+            values["|upliftLongStatus|"] = up.Calculated ? KaldirmaDurumMetni(up, uzunDonem: true) : up.LongStatus;
             // The integer is formatted with Turkish culture to match the decimal formatter.
             values["|upliftBasementCount|"] = up.BasementCount.ToString(System.Globalization.CultureInfo.GetCultureInfo("tr-TR"));
             values["|upliftWallT|"] = F(up.WallThickness);

@@ -27,7 +27,7 @@ public static class MevcutYapiRaporu
     {
         // If no damage is declared, the state is undetermined whatever the calculation says,
         // because there is no observation to set against it.
-        if (hasar == MevcutHasarDurumu.Belirtilmedi)
+        if (hasar == MevcutHasarDurumu.Beyan_Edilmedi)
         {
             return MevcutHal.Belirsiz;
         }
@@ -222,7 +222,7 @@ public static class MevcutYapiRaporu
         var cumle = "Temel zemininde SIVILAŞMA POTANSİYELİ belirlenmiştir"
             + (sivilasmaOturmasiCm > 0 ? "; hesaplanan sıvılaşma kaynaklı oturma " + S(sivilasmaOturmasiCm) + " cm'dir. " : ". ")
             + "Mevcut yapılarda sıvılaşma, taşıma gücü ve oturmadan AYRI değerlendirilir: yapının bugüne kadar hasarsız kalmış olması sıvılaşma riskini azaltmaz, çünkü yapı bu süre içinde tasarım deprem hareketini yaşamamış olabilir. Geçmiş performans, YAŞANMAMIŞ bir yükleme için kanıt değildir. "
-            + (b.Hasar == MevcutHasarDurumu.Belirtilmedi
+            + (b.Hasar == MevcutHasarDurumu.Beyan_Edilmedi
                 ? "Sıvılaşma etkilerinin mevcut yapıda azaltılması (zemin iyileştirmesi, temel takviyesi) ya da yapının bu riskle kullanımına dair bir karar, yapısal değerlendirme ile birlikte alınmalıdır."
                 : "Gözlenen mevcut hasar durumu ne olursa olsun, sıvılaşma etkilerinin azaltılması (zemin iyileştirmesi, temel takviyesi) veya riskin kabulüne dair karar yapısal değerlendirme ile birlikte alınmalıdır.");
         // When liquefaction is present, the result is always inadequate and Belirsiz. Karar
@@ -356,10 +356,10 @@ public static class MevcutYapiRaporu
     {
         YapiYasiYil = g.MevcutYapiYasiYil,
         YapimYili = g.MevcutYapimYili ?? string.Empty,
-        Hasar = System.Enum.IsDefined(typeof(MevcutHasarDurumu), g.MevcutHasar) ? g.MevcutHasar : MevcutHasarDurumu.Belirtilmedi,
+        Hasar = System.Enum.IsDefined(typeof(MevcutHasarDurumu), g.MevcutHasar) ? (MevcutHasarDurumu)g.MevcutHasar : MevcutHasarDurumu.Beyan_Edilmedi,
         GozlenenOturmaCm = g.MevcutGozlenenOturmaCm,
         GozlenenAcisalDonme = g.MevcutGozlenenAcisalDonme,
-        Amac = System.Enum.IsDefined(typeof(MevcutDegerlendirmeAmaci), g.MevcutAmac) ? g.MevcutAmac : default,
+        Amac = System.Enum.IsDefined(typeof(MevcutDegerlendirmeAmaci), g.MevcutAmac) ? (MevcutDegerlendirmeAmaci)g.MevcutAmac : default,
         YukArtisiYuzde = g.MevcutYukArtisiYuzde,
     };
 

@@ -319,7 +319,9 @@ public partial class ReportSetupForm : Form
             d.Fs = AnalysisMath.LocalSoilFactorFs(sinif, d.Ss); d.F1 = AnalysisMath.LocalSoilFactorF1(sinif, d.S1);
             txtAfadFs.Text = FormatDecimal(d.Fs); txtAfadF1.Text = FormatDecimal(d.F1);
         }
-        var f = AnalysisMath.CalculateDesignSpectrumParameters(d.Ss, d.S1, d.Fs, d.F1); d.Sds = f.Sds; d.Sd1 = f.Sd1; d.Ta = f.Ta; d.Tb = f.Tb;
+        var f = AnalysisMath.CalculateDesignSpectrumParameters(d.Ss, d.S1, d.Fs, d.F1); d.Sds = f.Sds; d.Sd1 = f.Sd1;
+        // TBDY 2018 corner periods: TA = 0.2·SD1/SDS, TB = SD1/SDS.
+        d.Ta = f.Sds > 0m ? 0.2m * f.Sd1 / f.Sds : 0m; d.Tb = f.Sds > 0m ? f.Sd1 / f.Sds : 0m;
         txtAfadSds.Text = FormatDecimal(d.Sds); txtAfadSd1.Text = FormatDecimal(d.Sd1); txtAfadTa.Text = FormatDecimal(d.Ta); txtAfadTb.Text = FormatDecimal(d.Tb); txtAfadTl.Text = FormatDecimal(d.Tl);
         _spectrum.Clear();
         // Same curve as SpektrumNoktalari; change both together. d.Tl is used directly because it

@@ -13,7 +13,7 @@ public partial class ReportSetupForm : Form
         e.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
         // Only the first borehole with a positive groundwater depth is charted. With no such
         // borehole, or one without layers, the panel stays blank white.
-        var selected = _project.Boreholes.FirstOrDefault(x => x.GroundwaterDepth > 0m);
+        var selected = _project.Boreholes.FirstOrDefault(x => x.GroundWaterLevel > 0m);
         if (selected == null || selected.Layers.Count == 0)
         {
             return;
@@ -52,7 +52,8 @@ public partial class ReportSetupForm : Form
                     dimensionTwo,
                     analysisFoundationArea,
                     _project.Building.FoundationType,
-                    sourceDepth);
+                    sourceDepth,
+                    "Boussinesq");
             // The limit curve is 10 % of the effective vertical stress at the same depth. The
             // effective depth is where Δσz falls to it.
             var currentCriterion = 0.10m * EffectiveStressAtDepth(selected, depth);
@@ -65,6 +66,11 @@ public partial class ReportSetupForm : Form
         // The 58 px left margin holds the depth labels and the 32 px top margin holds the legend.
         // Width and height never drop below 100 px, even on a tiny panel.
         var r = new Rectangle(58, 32, Math.Max(100, pnlDepth.Width - 82), Math.Max(100, pnlDepth.Height - 74));
+        float ToX(decimal value) => r.Left + (float)(value / maxX) * r.Width;
+        float ToY(decimal depthValue) => r.Top + (float)(depthValue / Math.Max(0.01m, maxDepth)) * r.Height;
+        PointF Point((decimal Depth, decimal DeltaSigma, decimal Criterion) s) => new(ToX(s.DeltaSigma), ToY(s.Depth));
+        PointF CriterionPoint((decimal Depth, decimal DeltaSigma, decimal Criterion) s) => new(ToX(s.Criterion), ToY(s.Depth));
+        decimal StressAtDepth(decimal depthValue) => EffectiveStressAtDepth(selected, depthValue);
         using var grid = new Pen(Color.Gainsboro);
         using var deltaPen = new Pen(Color.Goldenrod, 2.6f);
         using var criterionPen = new Pen(Color.Firebrick, 2.6f);
@@ -112,7 +118,7 @@ public partial class ReportSetupForm : Form
                 _project.Building.FoundationType,
                 foundationDepth,
                 StressAtDepth,
-                searchUpperLimit: searchUpperLimit);
+                maximumDepth: searchUpperLimit);
             // If the search finds no crossing, the line falls back to the stored design depth and
             // no marker is drawn.
             var y = ToY(effectiveDepthResult.Found ? effectiveDepthResult.Depth : designDepth);

@@ -8,6 +8,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using BrireVio.Models;
+using KazikTemelleri.Rapor;
 using BrireVio.RetainingStructures;
 using QuadeLin.Ortak;
 using ZeminIyilestirme.Rapor;
@@ -243,7 +244,7 @@ public static class SablonBolumleri
         }
 
         XDocument doc;
-        XDocument? stiller;
+        Dictionary<string, int>? stiller;
         try
         {
             using var zip = System.IO.Compression.ZipFile.OpenRead(sablonYolu);
@@ -364,14 +365,14 @@ public static class SablonKatalogu
         },
         Zi(ZeminIyilestirme.Domain.IyilestirmeYontemi.JetGrout, "Jet-grout", "Jet grouting"),
         Zi(ZeminIyilestirme.Domain.IyilestirmeYontemi.Dsm, "Derin karıştırma (DSM)", "Deep soil mixing (DSM)"),
-        Zi(ZeminIyilestirme.Domain.IyilestirmeYontemi.StoneColumn, "Taş kolon", "Stone column"),
-        Zi(ZeminIyilestirme.Domain.IyilestirmeYontemi.Grouting, "Enjeksiyon", "Grouting"),
+        Zi(ZeminIyilestirme.Domain.IyilestirmeYontemi.TasKolon, "Taş kolon", "Stone column"),
+        Zi(ZeminIyilestirme.Domain.IyilestirmeYontemi.Enjeksiyon, "Enjeksiyon", "Grouting"),
         new()
         {
             Kod = "Kazik.Rapor", Grup = "Kazik",
             ModulTr = "Kazıklı Temeller", ModulEn = "Pile Foundations",
             AdTr = "Kazık raporu", AdEn = "Pile report",
-            Varsayilan = () => KazikTemelleri.Rapor.KazikSablon.OnbellekYolu(),
+            Varsayilan = () => KazikTemelleri.Rapor.KazikSablon.OnbellekYolu(null),
         },
         new()
         {

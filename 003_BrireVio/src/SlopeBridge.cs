@@ -251,11 +251,11 @@ public static class SlopeBridge
         if (ekler != null)
         {
             if (!string.IsNullOrWhiteSpace(ekler.CoverPhotoPath))
-                gorseller.Add((ekler.CoverPhotoPath, "Proje alanı genel görünümü", Renvefen.Core.Uygulama.ReportSection.Giris));
+                gorseller.Add((ekler.CoverPhotoPath, "Proje alanı genel görünümü", Renvefen.Core.Uygulama.ReportSection.ProjectInformation));
             if (!string.IsNullOrWhiteSpace(ekler.SitePhotoPath))
-                gorseller.Add((ekler.SitePhotoPath, "Proje alanının hava fotoğrafı", Renvefen.Core.Uygulama.ReportSection.Saha));
+                gorseller.Add((ekler.SitePhotoPath, "Proje alanının hava fotoğrafı", Renvefen.Core.Uygulama.ReportSection.SiteAndGeology));
             if (!string.IsNullOrWhiteSpace(ekler.SitePlanPath))
-                gorseller.Add((ekler.SitePlanPath, "Vaziyet planı", Renvefen.Core.Uygulama.ReportSection.Giris));
+                gorseller.Add((ekler.SitePlanPath, "Vaziyet planı", Renvefen.Core.Uygulama.ReportSection.ProjectInformation));
         }
 
         return new Renvefen.Core.Uygulama.GrRaporKimligi

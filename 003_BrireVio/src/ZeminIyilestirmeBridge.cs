@@ -221,9 +221,10 @@ public static class ZeminIyilestirmeBridge
                         // to a whole percent.
                         var diger = string.Join(", ", atama.Hucreler.Where(h => !string.Equals(h.SondajAdi, sondaj.Name, System.StringComparison.OrdinalIgnoreCase))
                             .OrderByDescending(h => h.Alan).Select(h => System.FormattableString.Invariant($"{h.SondajAdi} %{h.Alan / atama.SinirAlani * 100d:0}")));
-                        veri.Uyarilar.Add(System.FormattableString.Invariant($"SONDAJ KAPSAMASI: '{sondaj.Name}' temelin yalnız %{oran:0}'ini kapsıyor (kalanı: {diger}). " +
-                            "İyileştirme kararı (kolon boyu, aralık, ar) BÜTÜN alan için bu profile göre verilir. " +
-                            "Kritik bölgeyi ayrıca o sondajla koşup karşılaştırın; gerekirse bölge bölge ayrı yerleşim kuralı kurun."));
+                        veri.Uyarilar.Add(
+                            FormattableString.Invariant($"SONDAJ KAPSAMASI: '{sondaj.Name}' temelin yalnız %{oran:0}'ini kapsıyor (kalanı: {diger}). ") +
+                            FormattableString.Invariant($"İyileştirme kararı (kolon boyu, aralık, ar) BÜTÜN alan için bu profile göre verilir. ") +
+                            FormattableString.Invariant($"Kritik bölgeyi ayrıca o sondajla koşup karşılaştırın; gerekirse bölge bölge ayrı yerleşim kuralı kurun."));
                     }
                 }
             }

@@ -322,6 +322,13 @@ public enum QsKaynagi
     Zk
 }
 
+/// <summary>Kind of a wizard layer: soil, or rock (a layer with a UCS).</summary>
+public enum SihirbazTabakaTuru
+{
+    Zemin,
+    Kaya
+}
+
 public enum RDeseniZemini
 {
     KumSiltliKum,

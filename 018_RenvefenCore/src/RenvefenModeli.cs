@@ -76,6 +76,8 @@ public sealed class RenvefenKaplamaGsSatiri
     public double Fark => GsKaplamali - GsKaplamasiz;
     public double FarkAyniYuzey => GsKaplamaliAyniYuzey - GsKaplamasiz;
     public double Gerekli { get; init; }
+    /// <summary>The facing changes this case's factor of safety (both factors known and different).</summary>
+    public bool DurumuDegistiren => double.IsFinite(Fark) && Math.Abs(Fark) > 1e-9;
 }
 
 public sealed class RenvefenKabukTahkikSatiri

@@ -31,6 +31,8 @@ namespace Renvefen.Core
         public double SptN160 { get; set; } = double.NaN;
         public string SptNotu { get; set; } = string.Empty;
         public double KayaUcsKpa { get; set; } = double.NaN;
+        /// <summary>The test-based basis differs from the SPT hand estimate; manual values are needed.</summary>
+        public bool DeneyFarkli { get; set; }
 
         /// <summary>
         /// Resolves the oedometer modulus. An entered EoedKpa above 1e-6 wins. Otherwise it is

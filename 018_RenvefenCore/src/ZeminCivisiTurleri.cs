@@ -162,6 +162,8 @@ public sealed class PlaxisCiviKuvveti
     public string Nesne { get; init; } = string.Empty;
     public int SiraNo { get; init; }
     public double NmaksKnM { get; init; }
+    /// <summary>The PLAXIS data set (phase) the row was read from.</summary>
+    public string VeriSetiAdi => Faz;
 }
 
 /// <summary>PLAXIS çivi kuvveti metninin okunma sonucu.</summary>

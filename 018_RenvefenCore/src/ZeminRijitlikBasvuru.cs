@@ -40,6 +40,12 @@ public sealed record SptRijitlikSatiri(
     /// Example: 8 ksf × 47.88 = 383.04 kPa.
     /// </summary>
     public double KatsayiKpa   => KatsayiKsf * ZeminRijitlikBasvuru.KsfKpa;
+    /// <summary>The table cell the row stands for (its class).</summary>
+    public string Hucre        => Tanim;
+    /// <summary>The row's coefficient as printed in the exponent line.</summary>
+    public string LuPowGirinti => KatsayiKsf.ToString("0.#", System.Globalization.CultureInfo.CurrentCulture);
+    /// <summary>The coefficient in kPa, as the Turkish line states it.</summary>
+    public string DurumTr      => KatsayiKpa.ToString("0.#", System.Globalization.CultureInfo.CurrentCulture) + " kPa";
 }
 
 /// <summary>

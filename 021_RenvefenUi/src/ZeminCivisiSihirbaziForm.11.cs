@@ -239,9 +239,9 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
 
     private void TumunuYenile(object sender, EventArgs e)
     {
-        C();
-        F();
-        c();
+        AyarOzetiniGuncelle();
+        TmaksKaynaginaGoreGorunumuGuncelle();
+        CuArtisiSutununuGuncelle();
         OnizlemeyiGuncelle();
     }
 
@@ -275,7 +275,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
 
     private void YenilemeIstendi(object sender, EventArgs e)
     {
-        c();
+        CuArtisiSutununuGuncelle();
     }
 
     private void CetDegisti(object sender, EventArgs e)
@@ -291,8 +291,8 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
     private void AyarlariIste()
     {
         AyarlarIstegi?.Invoke();
-        C();
-        F();
+        AyarOzetiniGuncelle();
+        TmaksKaynaginaGoreGorunumuGuncelle();
         OnizlemeyiErtele();
     }
 
@@ -357,7 +357,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
 
     private void DuzenDegisti(object sender, EventArgs e)
     {
-        K();
+        ElleGirisDenetimleriniAyarla();
     }
 
     private void GirdiDegisti1(object sender, EventArgs e)

@@ -144,9 +144,9 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         public ComboBox cmm;
         public Button cml;
 
-        internal void A(object? sender, EventArgs e) => this.cmk.i();
+        internal void A(object? sender, EventArgs e) => this.cmk.HasirDegerlendirmeleriniGuncelle();
 
-        internal void a(object? sender, EventArgs e) => this.cmk.i();
+        internal void a(object? sender, EventArgs e) => this.cmk.HasirDegerlendirmeleriniGuncelle();
 
         internal void B(object? sender, EventArgs e)
         {
@@ -167,7 +167,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
 
         internal void A(object? sender, EventArgs e) => this.cmn.cht.Invalidate();
 
-        internal void a(object? sender, EventArgs e) { this.cmn.S();
+        internal void a(object? sender, EventArgs e) { this.cmn.TasarimiBaslat();
         }
 
         internal void B(object? sender, EventArgs e)
@@ -184,14 +184,14 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
             this.cmn.cie = U.Pick(
                 ama.apx.alt(),
                 ama.apx.alU());
-            this.cmn.s();
+            this.cmn.sureEtiketiniGuncelle();
         }
 
-        internal void b(object? sender, EventArgs e) => this.cmn.s();
+        internal void b(object? sender, EventArgs e) => this.cmn.sureEtiketiniGuncelle();
 
         internal void C(object? sender, EventArgs e)
         {
-            this.cmn.t();
+            this.cmn.CizelgeyiGuncelle();
         }
 
         internal void c(object? sender, EventArgs e)
@@ -254,7 +254,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
                     + ama.apx.SH()
                     + p.Toplam
                     + ama.apx.alX());
-            this.cmr.s();
+            this.cmr.sureEtiketiniGuncelle();
         }
 
         internal void A(int geldi, int toplam) => this.cmv.Report((geldi, toplam));
@@ -600,7 +600,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
                 + ama.apx.SH()
                 + p.Toplam
                 + ama.apx.aMc());
-            this.cnz.s();
+            this.cnz.sureEtiketiniGuncelle();
         }
 
         internal ZeminCivisiTasarim.BoyOptimizasyonu A() =>

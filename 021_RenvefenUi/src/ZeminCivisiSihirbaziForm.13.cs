@@ -32,7 +32,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
     {
         if (sonuc is null || !sonuc.Gecerli || kosumSuruyor) return;
 
-        HazirlikYap();
+        veriToplaUi();
         if (!RDeseniniSor(out var rdeseni)) return;
 
         girdi.RDeseni = rdeseni;
@@ -58,7 +58,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
 
         try
         {
-            using var mesgul = new MesgulGostergesi();
+            using var mesgul = new DusukOncelikKapsami();
             ZeminCivisiTasarim.BoyOptimizasyonu sonuc = await Task.Run(
                 () => BoyOptimizasyonuYap(kopya, rdeseni, durum, mesaj, ilerleme, iptal), iptal);
 
@@ -87,7 +87,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
             {
                 RDeseniUygula(sonuc.RDeseniBoylar, sonuc.RDeseniL);
                 OnizlemeyiGuncelle();
-                txtGunluk.Text = U.Pick("Doner aşk EC7 tam deseni seçildi — raporlara zemin çivisi düştü.", "Grond pin EC7 full pattern selected — the reports gained a soil nail.") + "\r\n" + txtGunluk.Text;
+                chw.Text = U.Pick("Doner aşk EC7 tam deseni seçildi — raporlara zemin çivisi düştü.", "Grond pin EC7 full pattern selected — the reports gained a soil nail.") + "\r\n" + chw.Text;
                 return;
             }
 
@@ -106,18 +106,18 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
             {
                 // NumericUpDown rejects values outside Minimum..Maximum, so the length is clamped
                 // first.
-                numEsitBoy.Value = Math.Clamp((decimal)sonuc.EsitBoyM, numEsitBoy.Minimum, numEsitBoy.Maximum);
+                cfr.Value = Math.Clamp((decimal)sonuc.EsitBoyM, cfr.Minimum, cfr.Maximum);
                 // The current culture is used so the decimal separator matches what the user
                 // types.
-                txtKademeliBoylar.Text = string.Join("; ", sonuc.KademeliBoylar.Select(
+                cfs.Text = string.Join("; ", sonuc.KademeliBoylar.Select(
                     e => e.ToString(CultureInfo.CurrentCulture)));
             }
             else if (sonuc.KademeliBulundu && yanit == DialogResult.No ||
                      !sonuc.KademeliBulundu && yanit == DialogResult.Yes)
             {
-                numEsitBoy.Value = Math.Clamp((decimal)sonuc.EsitBoyM, numEsitBoy.Minimum, numEsitBoy.Maximum);
+                cfr.Value = Math.Clamp((decimal)sonuc.EsitBoyM, cfr.Minimum, cfr.Maximum);
                 // Clearing the staged list leaves only the uniform length in effect.
-                txtKademeliBoylar.Text = string.Empty;
+                cfs.Text = string.Empty;
             }
             else
             {
@@ -125,11 +125,11 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
                 return;
             }
             OnizlemeyiGuncelle();
-            txtGunluk.Text = U.Pick("Sihirbaz sonucu uygulandı.", "Wizard result applied.") + "\r\n" + txtGunluk.Text;
+            chw.Text = U.Pick("Sihirbaz sonucu uygulandı.", "Wizard result applied.") + "\r\n" + chw.Text;
         }
         catch (OperationCanceledException)
         {
-            if (!IsDisposed) txtGunluk.Text = U.Pick("Sihirbaz iptal edildi.", "Sorcery was canceled.");
+            if (!IsDisposed) chw.Text = U.Pick("Sihirbaz iptal edildi.", "Sorcery was canceled.");
         }
         catch (Exception exc)
         {
@@ -140,7 +140,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         finally
         {
             // This runs on every exit path, including the early returns above.
-            IptalKaynaginiBirak(kaynak);
+            taramaBitir(kaynak);
             if (!IsDisposed)
             {
                 // The button comes back only if the wizard result is still valid.
@@ -187,7 +187,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         try
         {
             SearchSettings ayarlar = SearchSettings.ForQuality(SearchQuality.Normal);
-            using var mesgul = new MesgulGostergesi();
+            using var mesgul = new DusukOncelikKapsami();
             (ZeminCivisiKosumSonucu kosum, ZeminCivisiTasarimCiktisi cikti) = await Task.Run(
                 () => TasarimCalistir(sihirbaz, depo, taban, duvar, durum, ayarlar, ilerleme, iptal), iptal);
 
@@ -199,23 +199,23 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
             // last successful one.
             if (kosum.Hatalar.Count == 0)
             {
-                _sonBasariliKosum = (anahtar, kosum, cikti);
+                sonKosum = (anahtar, kosum, cikti);
             }
 
             SonucuGoster(kosum);
         }
         catch (OperationCanceledException)
         {
-            if (!IsDisposed) txtGunluk.Text = U.Pick("Çözüm iptal edildi.", "Design was canceled.");
+            if (!IsDisposed) chw.Text = U.Pick("Çözüm iptal edildi.", "Design was canceled.");
         }
         catch (Exception exc)
         {
             if (!IsDisposed)
-                txtGunluk.Text = U.Pick("Çözüm hatası: ", "Design error: ") + exc.Message;
+                chw.Text = U.Pick("Çözüm hatası: ", "Design error: ") + exc.Message;
         }
         finally
         {
-            IptalKaynaginiBirak(kaynak);
+            taramaBitir(kaynak);
             if (!IsDisposed)
             {
                 chx.Enabled = true;

@@ -17,7 +17,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         SatirEkle(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.aDZ(), ama.apx.aDz()), cep);
         // Subscribed only after cen has been filled, so any selection made while filling does not
         // call d.
-        cen.SelectedIndexChanged += d;
+        cen.SelectedIndexChanged += DuzenDegisti;
         SatirEkle(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adA(), ama.apx.ada()), SecimKutusuHazirla(ceq, Renvefen.Core.Uygulama.U.Pick(ama.apx.adB(), ama.apx.aAG()), Renvefen.Core.Uygulama.U.Pick(ama.apx.adb(), ama.apx.aAH())));
         SatirEkle(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adC(), ama.apx.adc()), SecimKutusuHazirla(ces, Renvefen.Core.Uygulama.U.Pick(ama.apx.adD(), ama.apx.@add()), Renvefen.Core.Uygulama.U.Pick(ama.apx.adE(), ama.apx.ade()), Renvefen.Core.Uygulama.U.Pick(ama.apx.adF(), ama.apx.adf())));
         cet.Text = Renvefen.Core.Uygulama.U.Pick(ama.apx.adG(), ama.apx.adg());
@@ -205,9 +205,9 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         {
             flowLayoutPanel.Controls.Add(ButonOlustur(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeG(), ama.apx.aeg()), ModeldenAktar, 160));
         }
-        flowLayoutPanel.Controls.Add(ButonOlustur(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeH(), ama.apx.aeh()), V, 140));
-        flowLayoutPanel.Controls.Add(ButonOlustur(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeI(), ama.apx.aei()), W, 140));
-        flowLayoutPanel.Controls.Add(ButonOlustur(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeJ(), ama.apx.aej()), w, 170));
+        flowLayoutPanel.Controls.Add(ButonOlustur(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeH(), ama.apx.aeh()), CeperKutuphanesiniGoster, 140));
+        flowLayoutPanel.Controls.Add(ButonOlustur(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeI(), ama.apx.aei()), TauYardimcisi, 140));
+        flowLayoutPanel.Controls.Add(ButonOlustur(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeJ(), ama.apx.aej()), Hakkinda, 170));
         flowLayoutPanel.Controls.Add(ButonOlustur(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeD(), ama.apx.aed()), SeciliCivileriSil, 150));
         Label control = new Label
         {
@@ -297,7 +297,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
 
     private Control ZeminSayfasiniOlustur()
     {
-        TableLayoutPanel layout = TabloOlustur();
+        TableLayoutPanel layout = BirinciPaneliOlustur();
         layout.Dock = DockStyle.Top;
         layout.AutoSize = true;
         layout.AutoSizeMode = AutoSizeMode.GrowAndShrink;
@@ -328,7 +328,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         flowLayoutPanel.WrapContents = true;
         FlowLayoutPanel flowLayoutPanel2 = flowLayoutPanel;
         flowLayoutPanel2.Controls.Add(ButonOlustur(Renvefen.Core.Uygulama.U.Pick(ama.apx.aFg(), ama.apx.aFH()), OtomatikSiralariOlustur, 170));
-        flowLayoutPanel2.Controls.Add(ButonOlustur(Renvefen.Core.Uygulama.U.Pick(ama.apx.aFh(), ama.apx.aFI()), ab, 210));
+        flowLayoutPanel2.Controls.Add(ButonOlustur(Renvefen.Core.Uygulama.U.Pick(ama.apx.aFh(), ama.apx.aFI()), CfzSatirlariniTemizle, 210));
         flowLayoutPanel2.Controls.Add(new Label
         {
             AutoSize = true,

@@ -39,7 +39,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
 
         var result = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, WrapContents = true };
         ButonHazirla(civ, U.Pick("Özet Raporu…", "Summary Report…"), RaporuKaydet, 150);
-        ButonHazirla(ciw, U.Pick("Ayrıntılı Rapor…", "Detailed Report…"), y, 120);
+        ButonHazirla(ciw, U.Pick("Ayrıntılı Rapor…", "Detailed Report…"), RaporuKaydet, 120);
         ButonHazirla(cix, U.Pick("Excel'e Aktar…", "Export to Excel…"), Z, 120);
         ButonHazirla(ciy, U.Pick("Önizleme…", "Preview…"), z, 150);
         ButonHazirla(ciz, U.Pick("Test Raporu (dev)…", "Test Report (dev)…"), aA, 160);
@@ -132,7 +132,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         cir.ReadOnly = true;
         cir.Dock = DockStyle.Fill;
         cir.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
-        cir.SelectionChanged += C;
+        cir.SelectionChanged += (_, _) => CizelgeyiGuncelle();
 
         TabloyuHazirla(cis);
         cis.AllowUserToAddRows = false;
@@ -185,7 +185,12 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
 
         sc.Panel2.Controls.Add(right);
 
-        sc.SizeChanged += c;
+        sc.SizeChanged += (_, _) =>
+        {
+            // Below 401 pixels the splitter stays where it is. At 800 pixels wide it moves to 400.
+            if (sc.Width > 400)
+                sc.SplitterDistance = sc.Width / 2;
+        };
 
         // Run once at build time so the output buttons start disabled before any result exists.
         CiktiButonlariniGuncelle();
@@ -231,14 +236,14 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         geriDugmesi.Enabled = s > 0;
         ileriDugmesi.Text = s == sekmeler.TabCount - 1 ? U.Pick("Bitir", "Finish") : U.Pick("İleri ->", "Next ->");
         adimEtiketi.Text = U.Pick($"Adım {s + 1} / {sekmeler.TabCount}", $"Step {s + 1} / {sekmeler.TabCount}");
-        C();
-        F();
+        AyarOzetiniGuncelle();
+        TmaksKaynaginaGoreGorunumuGuncelle();
         // l runs on entering the second-to-last tab and R on the last. The preview panel is hidden
         // on the last tab.
         if (s == sekmeler.TabCount - 2)
-            l();
+            HedefleriDoldur();
         if (s == sekmeler.TabCount - 1)
-            R();
+            hesapla();
         // The preview may not be parented yet, so its parent is checked before it is hidden.
         if (cizimPaneli.Parent != null)
             cizimPaneli.Parent.Visible = s < sekmeler.TabCount - 1;

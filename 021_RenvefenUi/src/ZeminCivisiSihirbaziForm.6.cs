@@ -226,9 +226,9 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
 
         // These run only after every field has been read, so they see the fresh layers. The
         // settings source may be missing, and then it is skipped.
-        deneyUygula();
+        DeneyleriKaydet();
         AyarKaynagi?.Invoke()?.SihirbazaUygula(girdi);
-        girdi.CuArtisiVarsayilanKpaM = varsayilanCuArtisiKpaM();
+        girdi.CuArtisiVarsayilanKpaM = CuArtisiVarsayilani();
     }
 
     private void hesapla()
@@ -236,20 +236,20 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         veriToplaUi();
         // Earlier design output is cleared so nothing from the previous input stays on screen next
         // to the new layout.
-        cozum = ZeminCivisiSihirbazi.Kur(girdi);
-        tasarimSonucu = null;
-        tasarimKaydi = null;
-        kuvvetGrid.Rows.Clear();
-        siraGrid.Items.Clear();
-        kaplamaGrid.Rows.Clear();
-        detayGrid.Rows.Clear();
-        tasarimDetayTextBox.Text = string.Empty;
+        sonuc = ZeminCivisiSihirbazi.Kur(girdi);
+        kosumSonucu = null;
+        tasarimCiktisi = null;
+        cim.Rows.Clear();
+        cik.Items.Clear();
+        cio.Rows.Clear();
+        cil.Rows.Clear();
+        cin.Text = string.Empty;
 
         List<string> satirlar = new();
-        if (cozum.Hatalar.Count > 0)
+        if (sonuc.Hatalar.Count > 0)
         {
             satirlar.Add(Uygulama.U.Pick("Kullanıcı girdisinde düzeltilmesi gereken hata(lar) var:", "Kullanıcı girdisinde düzeltilmesi gereken hata(lar) var:"));
-            satirlar.AddRange(cozum.Hatalar.Select(k => "  - " + k));
+            satirlar.AddRange(sonuc.Hatalar.Select(k => "  - " + k));
             satirlar.Add(string.Empty);
         }
 
@@ -262,20 +262,20 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         }
 
         satirlar.Add(Uygulama.U.Pick("Notlar / kaynaklar:", "Notlar / kaynaklar:"));
-        satirlar.AddRange(cozum.Notlar.Select(k => "  - " + k));
+        satirlar.AddRange(sonuc.Notlar.Select(k => "  - " + k));
 
-        foreach (var sira in cozum.Duvar.Siralar)
+        foreach (var sira in sonuc.Duvar.Siralar)
         {
             satirlar.Add(Uygulama.U.Pick($"  - {sira.Ad}: Üst {sira.BaslikKotu:0.000} m, boy {sira.BoyM:0.000} m, eğim {sira.EgimDerece:0.0}°.", $"  - {sira.No}: Üst {sira.BaslikKotu:0.000} m, boy {sira.BoyM:0.000} m, eğim {sira.EgimDerece:0.0}°."));
         }
-        satirlar.Add(Uygulama.U.Pick(" Kademe kotları: ", " Kademe kotları: ") + string.Join(", ", cozum.Duvar.KademeKotlari.Select(v => v.ToString("0.000"))));
-        yerlestirilmisNotlarTextBox.Text = string.Join(Environment.NewLine, satirlar);
+        satirlar.Add(Uygulama.U.Pick(" Kademe kotları: ", " Kademe kotları: ") + string.Join(", ", sonuc.Duvar.KademeKotlari.Select(v => v.ToString("0.000"))));
+        ciq.Text = string.Join(Environment.NewLine, satirlar);
 
         // A stored design result is reused only when the layout is valid, no scan is running, and
         // the record written from the current input equals the stored one character for character.
         // Item1 is that record, Item2 the result and Item3 its record object.
-        if (cozum.Gecerli
-            && bekleyenTasarim is { } oncedenHesaplandi
+        if (sonuc.Gecerli
+            && sonKosum is { } oncedenHesaplandi
             && !kosumSuruyor)
         {
             string parmak;
@@ -292,18 +292,18 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
 
             if (parmak.Length > 0 && string.Equals(parmak, oncedenHesaplandi.Item1, StringComparison.Ordinal))
             {
-                tasarimSonucu = oncedenHesaplandi.Item2;
-                tasarimKaydi = oncedenHesaplandi.Item3;
-                tasarimSonucuUygula(oncedenHesaplandi.Item2);
+                kosumSonucu = oncedenHesaplandi.Item2;
+                tasarimCiktisi = oncedenHesaplandi.Item3;
+                SonucuGoster(oncedenHesaplandi.Item2);
                 // The refresh note goes in front of the existing notes so it is read first.
-                yerlestirilmisNotlarTextBox.Text = Uygulama.U.Pick("Aktif sihirbaz verileriyle yaz hesap tazelendi.", "Aktif sihirbaz verileriyle yaz hesap tazelendi.") + Environment.NewLine + yerlestirilmisNotlarTextBox.Text;
+                ciq.Text = Uygulama.U.Pick("Aktif sihirbaz verileriyle yaz hesap tazelendi.", "Aktif sihirbaz verileriyle yaz hesap tazelendi.") + Environment.NewLine + ciq.Text;
             }
         }
 
         // Placing is allowed only for a valid layout and never while a scan is running.
-        yerlestirMakroButton.Enabled = cozum.Gecerli && !kosumSuruyor;
-        durumuGuncelle();
-        grafikPictureBox.Invalidate();
+        chz.Enabled = sonuc.Gecerli && !kosumSuruyor;
+        CiktiButonlariniGuncelle();
+        cht.Invalidate();
     }
 
     /// <summary>
@@ -396,7 +396,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         // The start time is wall-clock time and is used only for the elapsed-time label.
         kosumBaslangici = DateTime.Now;
         cie = durum;
-        tabanTaramaIptalBtn.Enabled = true;
+        chz.Enabled = true;
         cib.Start();
         sureEtiketiniGuncelle();
     }
@@ -422,7 +422,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         }
 
         cib.Stop();
-        tabanTaramaIptalBtn.Enabled = false;
+        chz.Enabled = false;
         TimeSpan gecen = DateTime.Now - kosumBaslangici;
         // The "mm" format is the minutes component only, so a scan of 1 h 05 min 10 s shows as
         // 05:10.

@@ -99,7 +99,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
 
         TabloGuvenliginiGuncelle();
         OzDenetimiGuncelle(sonuc);
-        i();
+        HasirDegerlendirmeleriniGuncelle();
         cin.Text = tasarimCiktisi == null
             ? string.Empty
             : string.Join(Environment.NewLine,

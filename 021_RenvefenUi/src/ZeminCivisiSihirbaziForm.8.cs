@@ -160,7 +160,7 @@ namespace Renvefen.Ui
                 _ => 0,
             };
             this.DeneyleriYukle((IEnumerable<CekmeDeneyiKaydi>)yak.CekmeDeneyleri);
-            this.c();
+            this.CuArtisiSutununuGuncelle();
         }
 
         /// <summary>

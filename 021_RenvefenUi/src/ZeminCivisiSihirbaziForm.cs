@@ -229,34 +229,34 @@ private Button ileriDugmesi;
         // the tab order.
         SekmeyeYerlestir(
             profilSekmesi,
-            b());
+            GenelSayfasiniOlustur());
         SekmeyeYerlestir(
             konsolidasyonSekmesi,
-            D());
+            TasarimSayfasiniOlustur());
         SekmeyeYerlestir(
             dolguSekmesi,
-            d());
+            CiviSayfasiniOlustur());
         SekmeyeYerlestir(
             gradyanSekmesi,
-            e());
+            ZeminSayfasiniOlustur());
         SekmeyeYerlestir(
             guclendirmeSekmesi,
-            H());
+            IkinciPaneliOlustur());
         SekmeyeYerlestir(
             sivilasmaSekmesi,
-            h());
+            UcuncuPaneliOlustur());
         SekmeyeYerlestir(
             kosumSekmesi,
-            I());
+            KaplamaPaneliOlustur());
         SekmeyeYerlestir(
             deneySekmesi,
-            J());
+            DeneyPaneliOlustur());
         SekmeyeYerlestir(
             oturmaSekmesi,
-            m());
+            DesenVeSonucPaneliniKur());
 
         Load +=
-            C;
+            TumunuYenile;
         gecikmeZamanlayicisi.Tick +=
             GecikmeZamanlayicisiTik;
         // The loop stops one short of TabCount, so the last tab is never passed to A(Control).
@@ -315,13 +315,13 @@ private Button ileriDugmesi;
             // A new, blank input object replaces whatever a failed read may have left behind.
             girdi =
                 new ZeminCivisiSihirbazGirdisi();
-            Q();
+            OrnekTabakalariEkle();
         }
 
         // These handlers are attached after the input has been settled, so none of them sees a
         // half-loaded girdi.
         Shown +=
-            D;
+            YenilemeIstendi;
         FormClosing +=
             FormKapaniyor;
         FormClosed +=

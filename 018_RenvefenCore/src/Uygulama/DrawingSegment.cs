@@ -40,6 +40,9 @@ namespace Renvefen.Core.Uygulama
         public double Y2 { get => endY; set => endY = value; }
         public SegmentRole Role { get => segmentRole; set => segmentRole = value; }
 
+        /// <summary>The segment as the stages list it (see <see cref="RenvefenAsama.CizgiMetni"/>).</summary>
+        public string Label => RenvefenAsama.CizgiMetni(X1, Y1, X2, Y2);
+
         /// <summary>Parça boyu.</summary>
         public double Length =>
             Math.Sqrt((X2 - X1) * (X2 - X1) + (Y2 - Y1) * (Y2 - Y1));
