@@ -184,9 +184,8 @@ public static class OrtakDil
     public static bool TurkceMi(string? metin) =>
         !string.IsNullOrEmpty(metin) && metin.IndexOfAny("çğıöşüÇĞİÖŞÜ".ToCharArray()) >= 0;
 
-    /// <summary>Sağlama sonucunu etkin dilde yazar.</summary>
-    public static string Yeterlilik(bool yeterli) =>
-        yeterli ? Sec("YETERLİ", "SUFFICIENT") : Sec("YETERSİZ", "INSUFFICIENT");
+    /// <summary>Hesabın yazdığı sağlama sonucu metnini etkin dile çevirir.</summary>
+    public static string Yeterlilik(string? sonuc) => Metin(sonuc);
 
     /// <summary>Ondalık tercihi nokta ise metindeki sayıların ondalık virgülünü noktaya çevirir.</summary>
     public static string OndalikNokta(string? metin)
