@@ -132,15 +132,15 @@ public class GarbeRiaTests
     public void RecordImport_DetectsSeparatorAndDecimalMark(string line)
     {
         var lines = new[] { line, line, line };
-        var format = MainForm.DetectFormat(lines, 0, default);
-        var values = MainForm.ParseValues(lines[0], format);
+        var format = global::GarbeRia.MainForm.DetectFormat(lines, 0, default);
+        var values = global::GarbeRia.MainForm.ParseValues(lines[0], format);
         Assert.Equal(new[] { 0.01, 0.5 }, values.ToArray());
     }
 
     [Fact]
     public void EmbeddedWorkbench_WritesItsStateIntoTheProjectText()
     {
-        using var form = MainForm.GomuluOlarakOlustur(() => new DisZeminProfili());
+        using var form = global::GarbeRia.MainForm.GomuluOlarakOlustur(() => new DisZeminProfili());
         string text = form.ProjeyiMetneYaz();
         Assert.StartsWith("GPSISMIK", text);
         using var json = System.Text.Json.JsonDocument.Parse(QuadeLin.Ortak.OrtakSismikBlok.Ac(text));

@@ -1,3 +1,4 @@
+using QuadeLin.Ortak;
 using System.IO.Compression;
 using System.Xml.Linq;
 using BrireVio.Models;
@@ -10,6 +11,125 @@ internal static class GrRaporKurallari
     /// <summary>Projedeki herhangi bir sondajda kaya adlı (dolgu olmayan) tabaka varsa true.</summary>
     internal static bool ProfildeKayaVar(ProjectData project) =>
         project?.Boreholes?.Any(b => b.Layers?.Any(SikisabilirKalinlik.KayaAdli) == true) == true;
+
+    private static string F(decimal d) => d.ToString("0.##", System.Globalization.CultureInfo.GetCultureInfo("tr-TR"));
+
+    /// <summary>Rapor üretimi öncesi önkontrol: sondaj yoksa hata, iyileştirme gerekiyorsa uyarı.</summary>
+    internal static QuadeLin.Cizim.RaporOnKontrol OnKontrol(ProjectData project, string sablonAdi, bool iyilestirmeGerekli)
+    {
+        var k = new QuadeLin.Cizim.RaporOnKontrol();
+        if (project?.Boreholes?.Any() != true)
+            k.Hata(sablonAdi, OrtakDil.Sec("Projede sondaj yok.", "The project has no boreholes."), OrtakDil.Sec("Sondaj", "Borehole"));
+        if (iyilestirmeGerekli)
+            k.Uyari(sablonAdi, OrtakDil.Sec("Zemin iyileştirmesi gerekiyor; iyileştirme bölümünü kontrol edin.", "Ground improvement is required; check the improvement section."));
+        return k;
+    }
+
+    /// <summary>Sıvılaşma, taşıma gücü ve oturma sorunlarının virgüllü özeti; sorun yoksa boş.</summary>
+    internal static string SorunOzeti(bool sivilasma, bool tasimaYetersiz, bool oturmaAsildi) =>
+        string.Join(", ", new[]
+        {
+            sivilasma ? OrtakDil.Sec("sıvılaşma", "liquefaction") : null,
+            tasimaYetersiz ? OrtakDil.Sec("yetersiz taşıma gücü", "insufficient bearing capacity") : null,
+            oturmaAsildi ? OrtakDil.Sec("sınırı aşan oturma", "settlement above the limit") : null
+        }.Where(x => x != null));
+
+    internal static string IyilestirmeCumlesi(string sorunOzeti, bool gerekli, string yontem) => gerekli
+        ? OrtakDil.K("Zeminde {0} beklendiğinden zemin iyileştirmesi gereklidir (önerilen yöntem: {1}).", sorunOzeti, yontem)
+        : OrtakDil.Sec("Zemin iyileştirmesine gerek görülmemiştir.", "No ground improvement is required.");
+
+    internal static string DerinTemelCumlesi(bool kazikli, bool iyilestirmeGerekli) => kazikli
+        ? OrtakDil.Sec("Yapı kazıklı (derin) temel üzerine oturtulacaktır.", "The structure will rest on a piled (deep) foundation.")
+        : iyilestirmeGerekli
+            ? OrtakDil.Sec("Derin temel, zemin iyileştirmesine seçenek olarak değerlendirilebilir.", "A deep foundation may be considered as an alternative to ground improvement.")
+            : string.Empty;
+
+    /// <summary>Yatay yük girilmemişse null (değerlendirilmedi); yoksa iki yönde yük ≤ direnç.</summary>
+    internal static bool? KaymaYeterli(SlidingSettings kayma, decimal direncX, decimal direncY) =>
+        kayma == null || (kayma.HorizontalLoadX <= 0m && kayma.HorizontalLoadY <= 0m)
+            ? null
+            : kayma.HorizontalLoadX <= direncX && kayma.HorizontalLoadY <= direncY;
+
+    internal static string KaymaSonucCumlesi(bool? yeterli, bool xYeterli, bool yYeterli) => yeterli switch
+    {
+        null => OrtakDil.Sec("Kayma tahkiki yapılmamıştır.", "No sliding check was made."),
+        true => OrtakDil.Sec("Temel her iki yönde kaymaya karşı güvenlidir.", "The foundation is safe against sliding in both directions."),
+        false => OrtakDil.K("Temel kaymaya karşı güvenli değildir (X: {0}, Y: {1}).",
+            xYeterli ? OrtakDil.Sec("yeterli", "sufficient") : OrtakDil.Sec("yetersiz", "insufficient"),
+            yYeterli ? OrtakDil.Sec("yeterli", "sufficient") : OrtakDil.Sec("yetersiz", "insufficient"))
+    };
+
+    internal static string TemelSistemiCumlesi(bool kapasiteVar, bool tasimaYetersiz, bool oturmaAsildi, bool sivilasma, bool? kaymaYeterli, string iyilestirme)
+    {
+        if (!kapasiteVar) return OrtakDil.Sec("Taşıma gücü hesaplanmadığından temel sistemi değerlendirilmemiştir.", "The foundation system was not assessed because bearing capacity was not calculated.");
+        if (tasimaYetersiz || oturmaAsildi || sivilasma || kaymaYeterli == false)
+            return OrtakDil.K("Seçilen temel sistemi tek başına yeterli değildir; {0} ile birlikte uygulanmalıdır.", iyilestirme);
+        return OrtakDil.Sec("Seçilen temel sistemi yeterlidir.", "The selected foundation system is sufficient.");
+    }
+
+    /// <summary>Yük hesapta kullanılıyorsa değeri, kullanılmıyorsa "—".</summary>
+    internal static string YukDegeri(decimal deger, bool kullaniliyor) => kullaniliyor ? F(deger) : "—";
+
+    internal static string ToplamOturmaDegerlendirmesi(decimal toplamCm, decimal sinirCm) => sinirCm <= 0m
+        ? OrtakDil.Sec("Oturma sınırı tanımlanmamıştır.", "No settlement limit is defined.")
+        : toplamCm <= sinirCm
+            ? OrtakDil.K("Toplam oturma {0} cm, sınır değer {1} cm'nin altındadır.", F(toplamCm), F(sinirCm))
+            : OrtakDil.K("Toplam oturma {0} cm, sınır değer {1} cm'yi aşmaktadır.", F(toplamCm), F(sinirCm));
+
+    internal static string PresiyometreOturmaDegerlendirmesi(decimal oturmaCm, decimal sinirCm) => sinirCm <= 0m || oturmaCm <= 0m
+        ? OrtakDil.Sec("Presiyometre oturması değerlendirilmemiştir.", "The pressuremeter settlement was not assessed.")
+        : oturmaCm <= sinirCm
+            ? OrtakDil.K("Presiyometre oturması {0} cm, sınır değer {1} cm'nin altındadır.", F(oturmaCm), F(sinirCm))
+            : OrtakDil.K("Presiyometre oturması {0} cm, sınır değer {1} cm'yi aşmaktadır.", F(oturmaCm), F(sinirCm));
+
+    internal static string KaymaArayuzu(SlidingSettings kayma) => OrtakDil.K("{0} (tan δ = {1})", kayma.InterfaceCondition, F(kayma.InterfaceFriction));
+
+    internal static string KaymaSuDurumu(bool suYok, decimal suDerinligi, decimal temelDerinligi) =>
+        suYok ? OrtakDil.Sec("Yeraltı suyuna rastlanmamıştır.", "No groundwater was encountered.")
+        : suDerinligi <= temelDerinligi
+            ? OrtakDil.K("Yeraltı suyu {0} m'de, temel tabanının ({1} m) üstündedir.", F(suDerinligi), F(temelDerinligi))
+            : OrtakDil.K("Yeraltı suyu {0} m'de, temel tabanının ({1} m) altındadır.", F(suDerinligi), F(temelDerinligi));
+
+    internal static string KaymaDrenaj(SlidingSettings kayma) => kayma.Drained
+        ? OrtakDil.Sec("Drenajlı (Coulomb sürtünmesi)", "Drained (Coulomb friction)")
+        : OrtakDil.Sec("Drenajsız (Cu)", "Undrained (Cu)");
+
+    internal static string RijitBodrum(BuildingInfo yapi) => yapi.BasementCount > 0
+        ? OrtakDil.K("{0} katlı bodrum rijit kutu olarak çalışır.", yapi.BasementCount)
+        : OrtakDil.Sec("Bodrum kat yoktur.", "There is no basement.");
+
+    internal static string DigerHususlarCumlesi(ProjectData project, bool suYok, decimal suDerinligi) => suYok
+        ? OrtakDil.Sec("Sondajlarda yeraltı suyuna rastlanmamıştır; mevsimsel değişimler göz önünde tutulmalıdır.", "No groundwater was found in the boreholes; seasonal changes should be borne in mind.")
+        : OrtakDil.K("Yeraltı suyu {0} m derinlikte ölçülmüştür; kazı ve temel imalatında drenaj sağlanmalıdır.", F(suDerinligi));
+
+    internal static string ImalatCumlesi(ProjectData project, bool iyilestirmeGerekli) => iyilestirmeGerekli
+        ? OrtakDil.Sec("Temel imalatına zemin iyileştirmesi tamamlandıktan sonra başlanmalıdır.", "Foundation works should start after the ground improvement is completed.")
+        : OrtakDil.Sec("Temel imalatı, temel tabanı kontrol edildikten sonra yapılmalıdır.", "Foundation works should be done after the foundation base is inspected.");
+
+    internal static string KaziCumlesi(decimal temelDerinligi) =>
+        OrtakDil.K("Temel kazısı {0} m derinliğe kadar yapılacaktır.", F(temelDerinligi));
+
+    /// <summary>Şablona yazılan değerlerden boş kalanların notları.</summary>
+    internal static IReadOnlyList<string> CaprazDenetim(IReadOnlyDictionary<string, string> degerler) =>
+        degerler.Where(d => string.IsNullOrWhiteSpace(d.Value))
+            .Select(d => OrtakDil.K("{0} alanı boş.", d.Key)).ToList();
+
+    /// <summary>Şablon adı mevcut yapı şablonunu gösteriyorsa true.</summary>
+    internal static bool MevcutYapiSablonu(string sablonAdi) =>
+        (sablonAdi ?? string.Empty).IndexOf("MevcutYapi", StringComparison.OrdinalIgnoreCase) >= 0;
+
+    internal static string KaldirmaDegerlendirmesi(bool kisaDonemYetersiz, bool uzunDonemYetersiz) =>
+        kisaDonemYetersiz && uzunDonemYetersiz
+            ? OrtakDil.Sec("Hidrostatik kaldırmaya karşı kısa ve uzun dönem güvenliği yetersizdir.", "Short- and long-term safety against hydrostatic uplift is insufficient.")
+            : kisaDonemYetersiz
+                ? OrtakDil.Sec("Hidrostatik kaldırmaya karşı kısa dönem güvenliği yetersizdir.", "Short-term safety against hydrostatic uplift is insufficient.")
+                : OrtakDil.Sec("Hidrostatik kaldırmaya karşı uzun dönem güvenliği yetersizdir.", "Long-term safety against hydrostatic uplift is insufficient.");
+
+    internal static string PmtZonCumlesi(int zon, decimal pln) =>
+        OrtakDil.K("{0}. zonda net limit basınç Pl* = {1} kg/cm²'dir.", zon, F(pln));
+
+    internal static string PmtEsdegerCumlesi(decimal pln1, decimal pln2, decimal pln3, decimal esdeger) =>
+        OrtakDil.K("Eşdeğer net limit basınç Ple* = ∛({0}·{1}·{2}) = {3} kg/cm²'dir.", F(pln1), F(pln2), F(pln3), F(esdeger));
 }
 
 /// <summary>Word belgesinin bütünlük işleri.</summary>

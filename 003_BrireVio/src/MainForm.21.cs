@@ -141,6 +141,17 @@ namespace BrireVio
             float PY(double eValue) => plot.Bottom - (float)((eValue - minE) / Math.Max(1e-9, maxE - minE)) * plot.Height;
             // This draws e = slope·log σ′ + intercept across the full padded x range. Its ends may
             // fall outside the plot frame.
+            // The line e = slope·log σ′ + intercept through two of the points; null for indices
+            // outside the list, the same index twice, or equal pressures.
+            (decimal Slope, decimal Intercept)? GetSelection(int first, int second)
+            {
+                if (first < 0 || second < 0 || first >= points.Count || second >= points.Count || first == second) return null;
+                double logFirst = Math.Log10((double)points[first].PressureKpa);
+                double logSecond = Math.Log10((double)points[second].PressureKpa);
+                if (Math.Abs(logSecond - logFirst) < 1e-12) return null;
+                double slope = ((double)points[second].VoidRatio - (double)points[first].VoidRatio) / (logSecond - logFirst);
+                return ((decimal)slope, (decimal)((double)points[first].VoidRatio - slope * logFirst));
+            }
             void AxisLine(Pen pen, decimal slope, decimal intercept)
             {
                 double x1 = minX, x2 = maxX;
@@ -205,8 +216,8 @@ namespace BrireVio
                 Marker(layer.ConsolidationCrPoint2Index, "Cr2", r1Pen, Brushes.DarkGreen);
                 if (vLine.HasValue)
                 {
-                    double x1 = Math.Log10((double)points[layer.ConsolidationVirginPoint1Index!.Value].PressureKpa);
-                    double x2 = Math.Log10((double)points[layer.ConsolidationVirginPoint2Index!.Value].PressureKpa);
+                    double x1 = Math.Log10((double)points[layer.ConsolidationVirginPoint1Index].PressureKpa);
+                    double x2 = Math.Log10((double)points[layer.ConsolidationVirginPoint2Index].PressureKpa);
                     // The bisector is anchored at the midpoint, in log σ′, of V1 and V2 on the
                     // virgin line. From there a horizontal dash runs to the right edge, and a line
                     // with BisectorSlope passes through the same point.

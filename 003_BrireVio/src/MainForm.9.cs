@@ -18,9 +18,9 @@ public partial class MainForm : Form
     {
         layer.CorrelationBasis = "Rapor korelasyon seti (otomatik)";
         var tabakaSpt = borehole.SptRecords.Where(r => layer.ContainsExclusive(r.Elevation)).OrderBy(r => r.Elevation).ToList();
-        var nMean = tabakaSpt.Count == 0 ? 0m : tabakaSpt.Average(r => r.N);
-        var n60Mean = tabakaSpt.Count == 0 ? 0m : tabakaSpt.Average(r => AnalysisMath.CorrectSpt(r.N, r.SamplerType, r.DrillingEquipmentType));
-        var n160Values = tabakaSpt.Select(r => AnalysisMath.CalculateNCorr(r.N, r.DepthFromSurface, r.SamplerType)).ToList();
+        var nMean = tabakaSpt.Count == 0 ? 0m : tabakaSpt.Average(r => (decimal)r.N);
+        var n60Mean = tabakaSpt.Count == 0 ? 0m : tabakaSpt.Average(r => r.N60);
+        var n160Values = tabakaSpt.Select(r => r.N1_60).ToList();
         var n160Mean = n160Values.Count == 0 ? 0m : n160Values.Average();
         var midElevation = (layer.TopElevation + layer.BottomElevation) / 2m;
         // Scaled by 9.807 to kPa, the same factor used below to turn Cu in kPa back into t/m².

@@ -73,7 +73,7 @@ public partial class ReportSetupForm : Form
             && l.ConsolidationLaboratoryPoints.Count >= 4
             && (l.ConsolidationLaboratorySelectionMode == "Manuel"
                 || l.ConsolidationLaboratorySelectionMode == "Otomatik öneri kabul edildi"
-                || ElogSecimiDogrulandi(l))));
+                || KonsolidasyonSecimiGecerli(l))));
         var hasFieldOrLabSummary = anySpt | vs | pressuremeterTest | labMvTestPoints | labConsolidationForMvSection;
         var corrPhi = _project.Boreholes.Any(b => b.Layers.Any(l => l.AutoFrictionAngle));
         var corrCu = _project.Boreholes.Any(b => b.Layers.Any(l => l.AutoUndrainedStrength));
@@ -88,7 +88,7 @@ public partial class ReportSetupForm : Form
             && (l.ConsolidationLaboratoryPoints.Count < 4
                 || (l.ConsolidationLaboratorySelectionMode != "Manuel"
                     && l.ConsolidationLaboratorySelectionMode != "Otomatik öneri kabul edildi"
-                    && !ElogSecimiDogrulandi(l)))));
+                    && !KonsolidasyonSecimiGecerli(l)))));
         var anyCorrelation = corrPhi | corrCu | corrC | corrE | corrNu | corrMv | corrCc;
         var anyBearingAnalysis = bearing | pressuremeterBearingResult | rockHoek | rockPoint | rockUcs | sptBearing;
         var anySettlementAnalysis = immediate | pressuremeterSettlement | sptSettlement | mv | idx;

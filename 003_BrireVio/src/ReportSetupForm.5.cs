@@ -27,7 +27,7 @@ public partial class ReportSetupForm : Form
         // The custom spectrum is never overlaid. Levels with fewer than two cached points are
         // skipped, because a line needs two.
         var visible = DuzeyRenkleri.Where(d => d.Key != "Özel Deprem Spektrumu")
-            .Select(d => (Name: d.Key, d.Color, Points: DataCache.LoadHazard(d.Key)?.Spectrum ?? new List<(double Period, double Acceleration)>()))
+            .Select(d => (Name: d.Key, d.Color, Points: SpektrumNoktalari(LevelData(d.Key)).Select(p => (Period: p.T, Acceleration: p.A)).ToList()))
             .Where(x => x.Points.Count > 1).ToList();
         // The 0.1 floor prevents division by zero in P. Every visible curve is included so that
         // none is drawn above the plot.

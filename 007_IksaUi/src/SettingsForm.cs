@@ -502,7 +502,7 @@ public sealed partial class SettingsForm : Form
         numDa2EylemYuk.Value = (decimal)cur.PartialFactorAnchorAction;
         numDa2AnkGecer.Value = (decimal)cur.PartialFactorAnchorResistance;
         numDa2CelikGecer.Value = (decimal)cur.PartialFactorSteelRupture;
-        numDa2KesitGecer.Value = (decimal)cur.PartialFactorSectionForce;
+        numDa2KesitGecer.Value = (decimal)Math.Clamp(cur.PartialFactorSectionForce, 1.15, 2.0);
         numAnkAdmEserbet.Value = (decimal)cur.AnkrajSerbetEGpaGecerli;
         numAnkAdmEhalat.Value = (decimal)cur.AnkrajHalatEGpaGecerli;
         numAnkAdmGama.Value = (decimal)cur.AnkrajSerbetBirimAgirlikGecerli;

@@ -319,7 +319,9 @@ public enum QsKaynagi
     HoekBrown,
     Ksi,
     KayaIndeksi,
-    Zk
+    Zk,
+    /// <summary>Tabakanın kendi zemin parametrelerinden (geoteknik aktarım).</summary>
+    Parametrelerden
 }
 
 /// <summary>Kind of a wizard layer: soil, or rock (a layer with a UCS).</summary>

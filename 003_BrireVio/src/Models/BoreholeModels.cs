@@ -413,6 +413,8 @@ public sealed class SoilLayer
 {
     public decimal TopElevation { get; set; }
     public decimal BottomElevation { get; set; }
+    /// <summary>Derinlik tabakanın içindeyse true: üst sınır dahil, alt sınır hariç.</summary>
+    public bool ContainsExclusive(decimal depth) => depth >= TopElevation && depth < BottomElevation;
     public bool UseEscs { get; set; }
     public string SoilCode { get; set; } = "GW";
     public string Description { get; set; } = "İyi derecelenmiş çakıl";

@@ -27,7 +27,7 @@ namespace Iksa.Core.Services.Reporting
             // A section counts as supported if it has any anchor or strut at all, whatever stage
             // it is installed in. This choice only picks which chart set is drawn.
             var hasSupport = section.Anchors.Count > 0 || section.Struts.Count > 0;
-            AddDesignStageCharts(hasSupport ? SemaKimlik.DestekliDuvar : SemaKimlik.KonsolDuvar);
+            AddDesignStageCharts(hasSupport ? SemaKimlik.OtelemeAnkrajli : SemaKimlik.DonmeKonsol);
             Paragraph(aya.bcb.mO());
             AddCode(aya.bcb.mo());
             AddCode(aya.bcb.mP());
