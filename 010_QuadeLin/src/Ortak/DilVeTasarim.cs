@@ -8,7 +8,11 @@ public enum ArayuzDili
     Turkce,
     Ingilizce,
     Ispanyolca,
-    Rusca
+    Rusca,
+    // İksa ayar sayfasının seçenekleri.
+    Deutsch,
+    Otomatik,
+    English = Ingilizce
 }
 
 public enum YonetmelikTuru
