@@ -515,6 +515,11 @@ namespace BrireVio
             }
         }
 
+        private void mnuReportCpt_Click(object sender, EventArgs e)
+        {
+            CptBagimsizRaporUret();
+        }
+
         private void CptBagimsizRaporUret()
         {
             try

@@ -679,6 +679,7 @@ public partial class MainForm : Form
         tabDashBoard.UseVisualStyleBackColor = true;
         textBox1.Location = new Point(8, 3);
         textBox1.Name = "textBox1";
+        textBox1.ReadOnly = true;
         textBox1.Size = new Size(660, 23);
         textBox1.TabIndex = 0;
         statusMain.BackColor = Color.FromArgb(25, 43, 64);

@@ -562,12 +562,13 @@ public partial class MainForm
         mnuReportDrawing.DropDownItems.AddRange(new ToolStripItem[] { mnuReportBagimsiz, mnuReportFreePhotos });
         mnuReportDrawing.Name = "mnuReportDrawing";
         mnuReportDrawing.Text = "Rapor / Çizim";
-        mnuReportBagimsiz.DropDownItems.AddRange(new ToolStripItem[] { mnuReportBagimsizSpt, mnuReportBagimsizPresiyometre, mnuReportBagimsizKayac });
+        mnuReportBagimsiz.DropDownItems.AddRange(new ToolStripItem[] { mnuReportBagimsizSpt, mnuReportBagimsizPresiyometre, mnuReportBagimsizKayac, mnuReportCpt });
         mnuReportBagimsiz.Name = "mnuReportBagimsiz";
         mnuReportBagimsiz.Text = "Bağımsız Raporlar";
         MenuOgesi(mnuReportBagimsizSpt, "mnuReportBagimsizSpt", "SPT Raporu", mnuReportBagimsizSpt_Click, Keys.None);
         MenuOgesi(mnuReportBagimsizPresiyometre, "mnuReportBagimsizPresiyometre", "Presiyometre Raporu", mnuReportBagimsizPresiyometre_Click, Keys.None);
         MenuOgesi(mnuReportBagimsizKayac, "mnuReportBagimsizKayac", "Kaya Raporu", mnuReportBagimsizKayac_Click, Keys.None);
+        MenuOgesi(mnuReportCpt, "mnuReportCpt", "CPT Raporu", mnuReportCpt_Click, Keys.None);
         MenuOgesi(mnuReportFreePhotos, "mnuReportFreePhotos", "Serbest Fotoğraflar...", mnuReportFreePhotos_Click, Keys.None);
 
         mnuTools.Name = "mnuTools";

@@ -337,7 +337,10 @@ public sealed partial class VeriSekmesi : UserControl
 
     private void gridOkumalar_RowsRemoved(object? sender, DataGridViewRowsRemovedEventArgs e)
     {
-        if (!yuklemeVar) IzgaraDegisti();
+        // Mono removes the new-entry row when the grid's handle is created (the window is filled
+        // before it is shown) and meanwhile counts the last reading as that row; a removal past
+        // the last row is that placeholder, not a reading, and must not drop the deepest reading.
+        if (!yuklemeVar && e.RowIndex < gridOkumalar.Rows.Count) IzgaraDegisti();
     }
 
     private void gridOkumalar_DataError(object? sender, DataGridViewDataErrorEventArgs e)
