@@ -202,6 +202,11 @@ namespace BrireVio
             BolumRaporuUret(BolumRaporuMotoru.Spt);
         }
 
+        private void mnuReportCpt_Click(object sender, EventArgs e)
+        {
+            CptBagimsizRaporUret();
+        }
+
         private void BolumRaporuUret(BolumRaporuMotoru.Tanim tanim)
         {
             BolumRaporuUret(tanim.Baslik, tanim.DosyaOnEki, tanim.Bolumler.Select(b => b.Id).ToArray());
@@ -513,11 +518,6 @@ namespace BrireVio
                 uyarilar.Add("Kayıttaki CPT verisinden çıktı paketi kurulamadı: " + ex.Message + " — Modüller > CPT penceresini açıp HESAPLA ile paketi yeniden üretin.");
                 return null;
             }
-        }
-
-        private void mnuReportCpt_Click(object sender, EventArgs e)
-        {
-            CptBagimsizRaporUret();
         }
 
         private void CptBagimsizRaporUret()

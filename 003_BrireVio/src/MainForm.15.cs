@@ -35,6 +35,7 @@ namespace BrireVio
         {
             // Ordinal comparison, so placeholder keys are never matched by case or culture rules.
             var result = new Dictionary<string, List<Dictionary<string, string>>>(StringComparer.Ordinal);
+            void SetReportRepeatRows(string[] keys, List<Dictionary<string, string>> rows) => result[BuildReportRepeatSignature(keys)] = rows;
 
             // Points _currentBorehole at the borehole being reported while the tables are built.
             // The finally block puts the previous value back, even when a table throws, so
@@ -71,8 +72,8 @@ namespace BrireVio
                     {
                         sptRows.Add(ReportCells(
                             ("|*D_tur|", "Arazi"), ("|*D_veri|", "SPT-N"), ("|*D_deney|", "Standart Penetrasyon Testi"),
-                            ("|*D_min|", FormatNumber(sptValues.Min())), ("|*D_maks|", FormatNumber(sptValues.Max())),
-                            ("|*D_ort|", FormatNumber(sptValues.Average())), ("|*D_deger|", FormatNumber(sptValues.Average()))));
+                            ("|*D_min|", FormatReportDecimal(sptValues.Min())), ("|*D_maks|", FormatReportDecimal(sptValues.Max())),
+                            ("|*D_ort|", FormatReportDecimal(sptValues.Average())), ("|*D_deger|", FormatReportDecimal(sptValues.Average()))));
                     }
                 }
 
@@ -86,23 +87,23 @@ namespace BrireVio
                 {
                     sptRows.Add(ReportCells(
                         ("|*D_tur|", "Jeofizik"), ("|*D_veri|", "Vs (m/s)"), ("|*D_deney|", "Kayma Dalgası Hızı Profili"),
-                        ("|*D_min|", FormatNumber(vsValues.Min())), ("|*D_maks|", FormatNumber(vsValues.Max())),
-                        ("|*D_ort|", FormatNumber(vsValues.Average())), ("|*D_deger|", project.Soil.Vs30 > 0M ? FormatNumber(project.Soil.Vs30) : FormatNumber(vsValues.Average()))));
+                        ("|*D_min|", FormatReportDecimal(vsValues.Min())), ("|*D_maks|", FormatReportDecimal(vsValues.Max())),
+                        ("|*D_ort|", FormatReportDecimal(vsValues.Average())), ("|*D_deger|", project.Soil.Vs30 > 0M ? FormatReportDecimal(project.Soil.Vs30) : FormatReportDecimal(vsValues.Average()))));
                 }
 
                 // Lookup order: this borehole's profile, then the first profile of any borehole,
                 // then the project-level points. If the chosen profile's TestPoints is null, the
                 // project-level points are used too. The PMT point table further down repeats this
                 // lookup, so change both together.
-                var pressuremeterProfile = project.Pressuremeter.Profiles.FirstOrDefault(profile => profile.BoreholeId == borehole.Id)
+                var pressuremeterProfile = project.Pressuremeter.Profiles.FirstOrDefault(profile => profile.BoreholeName == borehole.Name)
                     ?? project.Pressuremeter.Profiles.FirstOrDefault();
                 var pressuremeterPoints = pressuremeterProfile?.TestPoints ?? project.Pressuremeter.TestPoints ?? new List<PressuremeterTestPoint>();
                 var pmtEm = pressuremeterPoints.Where(point => point.Em > 0M).Select(point => point.Em).ToList();
                 if (pmtEm.Count > 0)
-                    sptRows.Add(ReportCells(("|*D_tur|", "Arazi"), ("|*D_veri|", "EM (kg/cm²)"), ("|*D_deney|", "Presiyometre Deneyi"), ("|*D_min|", FormatNumber(pmtEm.Min())), ("|*D_maks|", FormatNumber(pmtEm.Max())), ("|*D_ort|", FormatNumber(pmtEm.Average())), ("|*D_deger|", FormatNumber(pmtEm.Average()))));
+                    sptRows.Add(ReportCells(("|*D_tur|", "Arazi"), ("|*D_veri|", "EM (kg/cm²)"), ("|*D_deney|", "Presiyometre Deneyi"), ("|*D_min|", FormatReportDecimal(pmtEm.Min())), ("|*D_maks|", FormatReportDecimal(pmtEm.Max())), ("|*D_ort|", FormatReportDecimal(pmtEm.Average())), ("|*D_deger|", FormatReportDecimal(pmtEm.Average()))));
                 var pmtPln = pressuremeterPoints.Where(point => point.Pln > 0M).Select(point => point.Pln).ToList();
                 if (pmtPln.Count > 0)
-                    sptRows.Add(ReportCells(("|*D_tur|", "Arazi"), ("|*D_veri|", "PLN (kg/cm²)"), ("|*D_deney|", "Presiyometre Deneyi"), ("|*D_min|", FormatNumber(pmtPln.Min())), ("|*D_maks|", FormatNumber(pmtPln.Max())), ("|*D_ort|", FormatNumber(pmtPln.Average())), ("|*D_deger|", FormatNumber(pmtPln.Average()))));
+                    sptRows.Add(ReportCells(("|*D_tur|", "Arazi"), ("|*D_veri|", "PLN (kg/cm²)"), ("|*D_deney|", "Presiyometre Deneyi"), ("|*D_min|", FormatReportDecimal(pmtPln.Min())), ("|*D_maks|", FormatReportDecimal(pmtPln.Max())), ("|*D_ort|", FormatReportDecimal(pmtPln.Average())), ("|*D_deger|", FormatReportDecimal(pmtPln.Average()))));
 
                 // Covers only layers with laboratory mv. Zero mv points are kept here (>= 0),
                 // unlike the strictly positive filters above. The design cell shows the layer's
@@ -115,8 +116,8 @@ namespace BrireVio
                     var avg = points.Average();
                     sptRows.Add(ReportCells(
                         ("|*D_tur|", "Laboratuvar"), ("|*D_veri|", "mv (K" + GetReportLayerNo(layer) + ")"), ("|*D_deney|", "Tek Yönlü Konsolidasyon"),
-                        ("|*D_min|", FormatNumber(points.Min())), ("|*D_maks|", FormatNumber(points.Max())),
-                        ("|*D_ort|", FormatNumber(avg)), ("|*D_deger|", FormatCompressibility(layer.VolumetricCompressibility))));
+                        ("|*D_min|", FormatReportDecimal(points.Min())), ("|*D_maks|", FormatReportDecimal(points.Max())),
+                        ("|*D_ort|", FormatReportDecimal(avg)), ("|*D_deger|", FormatCompressibility(layer.VolumetricCompressibility))));
                 }
 
                 // Cc, Cr/Cs, σ′p and e₀ come from a single selected e-logσ′ evaluation. They have
@@ -125,10 +126,10 @@ namespace BrireVio
                 {
                     var selected = consolidationLabSnapshot.Calculation;
                     var layerRef = $"K{consolidationLabSnapshot.LayerNumber}-{consolidationLabSnapshot.Layer.SoilCode}";
-                    sptRows.Add(ReportCells(("|*D_tur|", "Laboratuvar"), ("|*D_veri|", "Cc (" + layerRef + ")"), ("|*D_deney|", "Tek Yönlü Konsolidasyon e-logσ′"), ("|*D_min|", "—"), ("|*D_maks|", "—"), ("|*D_ort|", "—"), ("|*D_deger|", FormatNumber(selected.CompressionIndex))));
-                    sptRows.Add(ReportCells(("|*D_tur|", "Laboratuvar"), ("|*D_veri|", "Cr/Cs (" + layerRef + ")"), ("|*D_deney|", "Tek Yönlü Konsolidasyon e-logσ′"), ("|*D_min|", "—"), ("|*D_maks|", "—"), ("|*D_ort|", "—"), ("|*D_deger|", FormatNumber(selected.RecompressionIndex))));
+                    sptRows.Add(ReportCells(("|*D_tur|", "Laboratuvar"), ("|*D_veri|", "Cc (" + layerRef + ")"), ("|*D_deney|", "Tek Yönlü Konsolidasyon e-logσ′"), ("|*D_min|", "—"), ("|*D_maks|", "—"), ("|*D_ort|", "—"), ("|*D_deger|", FormatReportDecimal(selected.CompressionIndex))));
+                    sptRows.Add(ReportCells(("|*D_tur|", "Laboratuvar"), ("|*D_veri|", "Cr/Cs (" + layerRef + ")"), ("|*D_deney|", "Tek Yönlü Konsolidasyon e-logσ′"), ("|*D_min|", "—"), ("|*D_maks|", "—"), ("|*D_ort|", "—"), ("|*D_deger|", FormatReportDecimal(selected.RecompressionIndex))));
                     sptRows.Add(ReportCells(("|*D_tur|", "Laboratuvar"), ("|*D_veri|", "σ′p (kPa) (" + layerRef + ")"), ("|*D_deney|", "Casagrande / Seçilen Doğrular"), ("|*D_min|", "—"), ("|*D_maks|", "—"), ("|*D_ort|", "—"), ("|*D_deger|", FormatPressure(selected.PreconsolidationPressureKpa))));
-                    sptRows.Add(ReportCells(("|*D_tur|", "Laboratuvar"), ("|*D_veri|", "e₀ (" + layerRef + ")"), ("|*D_deney|", "e-logσ′ Eğrisi"), ("|*D_min|", "—"), ("|*D_maks|", "—"), ("|*D_ort|", "—"), ("|*D_deger|", FormatNumber(selected.InitialVoidRatio))));
+                    sptRows.Add(ReportCells(("|*D_tur|", "Laboratuvar"), ("|*D_veri|", "e₀ (" + layerRef + ")"), ("|*D_deney|", "e-logσ′ Eğrisi"), ("|*D_min|", "—"), ("|*D_maks|", "—"), ("|*D_ort|", "—"), ("|*D_deger|", FormatReportDecimal(selected.InitialVoidRatio))));
                 }
 
                 SetReportRepeatRows(
@@ -155,7 +156,7 @@ namespace BrireVio
                             : $"K{GetReportLayerNo(layer)}-{index + 1}";
                         mvRows.Add(ReportCells(
                             ("|*mv_no|", pointNumber),
-                            ("|*mv_dp|", FormatNumber(point.DeltaSigmaKgCm2)),
+                            ("|*mv_dp|", FormatReportDecimal(point.DeltaSigmaKgCm2)),
                             ("|*mv_mv|", FormatCompressibility(point.MvCm2Kg))));
                     }
                 }
@@ -171,7 +172,7 @@ namespace BrireVio
                         .Select(layer => ReportCells(
                             ("|*mvDKN|", GetReportLayerNo(layer)),
                             ("|*mvDZ|", layer.SoilCode),
-                            ("|*mvDG|", FormatNumber(GetVolumetricCompressibilityGroup(layer.VolumetricCompressibility))),
+                            ("|*mvDG|", FormatReportDecimal(GetVolumetricCompressibilityGroup(layer.VolumetricCompressibility))),
                             ("|*mvDMV|", FormatCompressibility(layer.VolumetricCompressibility))))
                         .ToList());
 
@@ -186,8 +187,8 @@ namespace BrireVio
                         var pressure = point.PressureKpa > 0M ? point.PressureKpa : point.LoadKn;
                         if (pressure <= 0M || point.VoidRatio < 0M) continue;
                         elogPointRows.Add(ReportCells(
-                            ("|*elogP|", FormatNumber(pressure)),
-                            ("|*elogE|", FormatNumber(point.VoidRatio))));
+                            ("|*elogP|", FormatReportDecimal(pressure)),
+                            ("|*elogE|", FormatReportDecimal(point.VoidRatio))));
                     }
                 }
 
@@ -219,16 +220,16 @@ namespace BrireVio
                             : FormatPressure(first.Pressure);
                         var e1Text = (!hasSeparateIndexes || !hasDifferentCoordinates)
                             ? "—"
-                            : FormatNumber(first.VoidRatio);
+                            : FormatReportDecimal(first.VoidRatio);
                         var p2Text = (!hasSeparateIndexes || !hasDifferentCoordinates)
                             ? "—"
                             : FormatPressure(second.Pressure);
                         var e2Text = (!hasSeparateIndexes || !hasDifferentCoordinates)
                             ? "—"
-                            : FormatNumber(second.VoidRatio);
+                            : FormatReportDecimal(second.VoidRatio);
                         var resultText = (!hasSeparateIndexes || !hasDifferentCoordinates)
                             ? legacyText
-                            : (first.Slope == 0M ? "—" : FormatNumber(first.Slope));
+                            : (first.Slope == 0M ? "—" : FormatReportDecimal(first.Slope));
 
                         elogLineRows.Add(ReportCells(
                             ("|*elogSelLine|", lineLabel),
@@ -244,8 +245,8 @@ namespace BrireVio
                     if (consolidationLabSnapshot.Mode == "Manuel")
                     {
                         AddLine("Virgin / teğet", layer.ConsolidationVirginPoint1Index, layer.ConsolidationVirginPoint2Index, "Casagrande açıortayı için seçilen teğet");
-                        AddLine("Cc doğrusu", layer.ConsolidationCcPoint1Index, layer.ConsolidationCcPoint2Index, "Cc = " + FormatNumber(selection.CompressionIndex));
-                        AddLine("Cr / Cs doğrusu", layer.ConsolidationCrPoint1Index, layer.ConsolidationCrPoint2Index, "Cr/Cs = " + FormatNumber(selection.RecompressionIndex));
+                        AddLine("Cc doğrusu", layer.ConsolidationCcPoint1Index, layer.ConsolidationCcPoint2Index, "Cc = " + FormatReportDecimal(selection.CompressionIndex));
+                        AddLine("Cr / Cs doğrusu", layer.ConsolidationCrPoint1Index, layer.ConsolidationCrPoint2Index, "Cr/Cs = " + FormatReportDecimal(selection.RecompressionIndex));
                     }
                     else
                     {
@@ -253,8 +254,8 @@ namespace BrireVio
                         // shows dashes and the given text, whatever GetConsolidationLabPointValue
                         // returns for -1.
                         AddLine("Virgin / teğet", -1, -1, "Otomatik öneri");
-                        AddLine("Cc doğrusu", -1, -1, "Cc = " + FormatNumber(selection.CompressionIndex) + " — otomatik öneri");
-                        AddLine("Cr / Cs doğrusu", -1, -1, "Cr/Cs = " + FormatNumber(selection.RecompressionIndex) + " — otomatik öneri");
+                        AddLine("Cc doğrusu", -1, -1, "Cc = " + FormatReportDecimal(selection.CompressionIndex) + " — otomatik öneri");
+                        AddLine("Cr / Cs doğrusu", -1, -1, "Cr/Cs = " + FormatReportDecimal(selection.RecompressionIndex) + " — otomatik öneri");
                     }
                 }
 
@@ -277,11 +278,11 @@ namespace BrireVio
                         ("|*elogSec3|", sourceText)));
                     elogSelectionRows.Add(ReportCells(
                         ("|*elogSec1|", "Cc"),
-                        ("|*elogSec2|", FormatNumber(selected.CompressionIndex)),
+                        ("|*elogSec2|", FormatReportDecimal(selected.CompressionIndex)),
                         ("|*elogSec3|", "Virgin doğrusu eğiminden seçilen sıkışma indisi")));
                     elogSelectionRows.Add(ReportCells(
                         ("|*elogSec1|", "Cr / Cs"),
-                        ("|*elogSec2|", FormatNumber(selected.RecompressionIndex)),
+                        ("|*elogSec2|", FormatReportDecimal(selected.RecompressionIndex)),
                         ("|*elogSec3|", "Yeniden yükleme/boşaltma doğrusu eğiminden seçilen indis")));
                     elogSelectionRows.Add(ReportCells(
                         ("|*elogSec1|", "σ′p (kPa)"),
@@ -289,7 +290,7 @@ namespace BrireVio
                         ("|*elogSec3|", "Casagrande yaklaşımı ile belirlenen ön konsolidasyon basıncı")));
                     elogSelectionRows.Add(ReportCells(
                         ("|*elogSec1|", "e₀"),
-                        ("|*elogSec2|", FormatNumber(selected.InitialVoidRatio)),
+                        ("|*elogSec2|", FormatReportDecimal(selected.InitialVoidRatio)),
                         ("|*elogSec3|", "Başlangıç boşluk oranı")));
                 }
 
@@ -306,10 +307,10 @@ namespace BrireVio
                         .Select(layer => ReportCells(
                             ("|*KtmNo|", GetReportLayerNo(layer)),
                             ("|*zeminUSCS|", layer.SoilCode),
-                            ("|*sptNOrt|", FormatNumber(layer.AverageSpt)),
-                            ("|*sgKpa|", FormatNumber(layer.AverageTotalStress)),
-                            ("|*PIz|", FormatNumber(ParsePlasticityIndex(layer.PlasticityIndex))),
-                            ("|*fi|", FormatNumber(layer.FrictionAngle)),
+                            ("|*sptNOrt|", FormatReportDecimal(ReportLayerAverageSpt(project, borehole, layer))),
+                            ("|*sgKpa|", FormatReportDecimal(ReportLayerTotalStressKpa(project, borehole, layer))),
+                            ("|*PIz|", FormatReportDecimal(ParsePlasticityIndex(layer.PlasticityIndex))),
+                            ("|*fi|", FormatReportDecimal(layer.FrictionAngle)),
                             ("|*fiOto|", ReportYesNo(layer.AutoFrictionAngle))))
                         .ToList());
 
@@ -322,9 +323,9 @@ namespace BrireVio
                         .Select(layer => ReportCells(
                             ("|*KtmNo|", GetReportLayerNo(layer)),
                             ("|*zeminUSCS|", layer.SoilCode),
-                            ("|*sptN60Ort|", FormatNumber(layer.AverageSpt)),
-                            ("|*cu|", FormatNumber(layer.UndrainedStrength)),
-                            ("|*cuTm2|", FormatNumber(Math.Round(layer.UndrainedStrength * 0.001M, 2, MidpointRounding.AwayFromZero))),
+                            ("|*sptN60Ort|", FormatReportDecimal(ReportLayerAverageSpt(project, borehole, layer))),
+                            ("|*cu|", FormatReportDecimal(layer.UndrainedStrength)),
+                            ("|*cuTm2|", FormatReportDecimal(Math.Round(layer.UndrainedStrength * 0.001M, 2, MidpointRounding.AwayFromZero))),
                             ("|*cuOto|", ReportYesNo(layer.AutoUndrainedStrength))))
                         .ToList());
 
@@ -337,9 +338,9 @@ namespace BrireVio
                         .Select(layer => ReportCells(
                             ("|*KtmNo|", GetReportLayerNo(layer)),
                             ("|*zeminUSCS|", layer.SoilCode),
-                            ("|*cu|", FormatNumber(layer.UndrainedStrength)),
-                            ("|*cKpa|", FormatNumber(layer.Cohesion)),
-                            ("|*c|", FormatNumber(Math.Round(layer.Cohesion / 1000M, 2, MidpointRounding.AwayFromZero))),
+                            ("|*cu|", FormatReportDecimal(layer.UndrainedStrength)),
+                            ("|*cKpa|", FormatReportDecimal(layer.Cohesion)),
+                            ("|*c|", FormatReportDecimal(Math.Round(layer.Cohesion / 1000M, 2, MidpointRounding.AwayFromZero))),
                             ("|*cOto|", ReportYesNo(layer.AutoCohesion))))
                         .ToList());
 
@@ -350,9 +351,9 @@ namespace BrireVio
                         .Select(layer => ReportCells(
                             ("|*KtmNo|", GetReportLayerNo(layer)),
                             ("|*zeminUSCS|", layer.SoilCode),
-                            ("|*sptN60Ort|", FormatNumber(layer.AverageSpt)),
-                            ("|*PIz|", FormatNumber(ParsePlasticityIndex(layer.PlasticityIndex))),
-                            ("|*E|", FormatNumber(layer.ElasticModulus)),
+                            ("|*sptN60Ort|", FormatReportDecimal(ReportLayerAverageSpt(project, borehole, layer))),
+                            ("|*PIz|", FormatReportDecimal(ParsePlasticityIndex(layer.PlasticityIndex))),
+                            ("|*E|", FormatReportDecimal(layer.ElasticModulus)),
                             ("|*eOto|", ReportYesNo(layer.AutoElasticModulus))))
                         .ToList());
 
@@ -366,9 +367,9 @@ namespace BrireVio
                         .Select(layer => ReportCells(
                             ("|*mvKKN|", GetReportLayerNo(layer)),
                             ("|*mvKZ|", layer.SoilCode),
-                            ("|*mvKOS|", FormatNumber(layer.AverageSpt)),
-                            ("|*mvKPI|", FormatNumber(ParsePlasticityIndex(layer.PlasticityIndex))),
-                            ("|*mvKF2|", FormatNumber(GetVolumetricCompressibilityGroup(layer.VolumetricCompressibility))),
+                            ("|*mvKOS|", FormatReportDecimal(ReportLayerAverageSpt(project, borehole, layer))),
+                            ("|*mvKPI|", FormatReportDecimal(ParsePlasticityIndex(layer.PlasticityIndex))),
+                            ("|*mvKF2|", FormatReportDecimal(GetVolumetricCompressibilityGroup(layer.VolumetricCompressibility))),
                             ("|*mvKMV|", FormatCompressibility(layer.VolumetricCompressibility))))
                         .ToList());
 
@@ -384,17 +385,17 @@ namespace BrireVio
                             var fallback = CalculateConsolidationFallbackCompressionParameters(
                                 layer.SoilCode,
                                 plasticityIndex,
-                                layer.AverageSpt,
+                                ReportLayerAverageSpt(project, borehole, layer),
                                 layer.MoistureContent);
                             return ReportCells(
                                 ("|*cccrKKN|", GetReportLayerNo(layer)),
                                 ("|*cccrZMN|", layer.SoilCode),
-                                ("|*cccrPI|", FormatNumber(plasticityIndex)),
-                                ("|*cccrSPTN|", FormatNumber(layer.AverageSpt)),
-                                ("|*cccrWN|", layer.MoistureContent > 0M ? FormatNumber(layer.MoistureContent) : "—"),
-                                ("|*cccrCC|", FormatNumber(fallback.CompressionIndex)),
-                                ("|*cccrCR|", FormatNumber(fallback.RecompressionIndex)),
-                                ("|*cccrE0|", FormatNumber(fallback.InitialVoidRatio)));
+                                ("|*cccrPI|", FormatReportDecimal(plasticityIndex)),
+                                ("|*cccrSPTN|", FormatReportDecimal(ReportLayerAverageSpt(project, borehole, layer))),
+                                ("|*cccrWN|", layer.MoistureContent > 0M ? FormatReportDecimal(layer.MoistureContent) : "—"),
+                                ("|*cccrCC|", FormatReportDecimal(fallback.CompressionIndex)),
+                                ("|*cccrCR|", FormatReportDecimal(fallback.RecompressionIndex)),
+                                ("|*cccrE0|", FormatReportDecimal(fallback.InitialVoidRatio)));
                         })
                         .ToList());
 
@@ -423,13 +424,13 @@ namespace BrireVio
                             ("|*Zemin|", layer.SoilCode),
                             ("|*Kot1|", FormatElevation(layer.TopElevation)),
                             ("|*kot2|", FormatElevation(layer.BottomElevation)),
-                            ("|*dg_bha|", dryUnitWeight.HasValue ? FormatNumber(dryUnitWeight.Value) : "—"),
-                            ("|*dy_bha|", layer.UnitWeight.HasValue ? FormatNumber(layer.UnitWeight.Value) : "—"),
-                            ("|*Wn|", layer.MoistureContent > 0M ? FormatNumber(layer.MoistureContent) : "—"),
+                            ("|*dg_bha|", dryUnitWeight.HasValue ? FormatReportDecimal(dryUnitWeight.Value) : "—"),
+                            ("|*dy_bha|", layer.UnitWeight.HasValue ? FormatReportDecimal(layer.UnitWeight.Value) : "—"),
+                            ("|*Wn|", layer.MoistureContent > 0M ? FormatReportDecimal(layer.MoistureContent) : "—"),
                             ("|*LL|", string.IsNullOrWhiteSpace(layer.LiquidLimit) ? "—" : layer.LiquidLimit),
                             ("|*PL|", string.IsNullOrWhiteSpace(layer.PlasticLimit) ? "—" : layer.PlasticLimit),
                             ("|*PIz|", string.IsNullOrWhiteSpace(layer.PlasticityIndex) ? "—" : layer.PlasticityIndex),
-                            ("|*IDI|", FormatNumber(idi)));
+                            ("|*IDI|", FormatReportDecimal(idi)));
                     }).ToList());
 
                 SetReportRepeatRows(
@@ -447,21 +448,21 @@ namespace BrireVio
                         return ReportCells(
                             ("|*KtmNo|", GetReportLayerNo(layer)),
                             ("|*Zemin|", layer.SoilCode),
-                            ("|*fi|", FormatNumber(layer.FrictionAngle)),
-                            ("|*c|", FormatNumber(Math.Round(layer.Cohesion / 1000M, 1, MidpointRounding.AwayFromZero))),
-                            ("|*cu|", FormatNumber(Math.Round(layer.UndrainedStrength / 10000M, 2, MidpointRounding.AwayFromZero))),
-                            ("|*E|", FormatNumber(layer.ElasticModulus)),
-                            ("|*P|", FormatNumber(pressureKpa)),
+                            ("|*fi|", FormatReportDecimal(layer.FrictionAngle)),
+                            ("|*c|", FormatReportDecimal(Math.Round(layer.Cohesion / 1000M, 1, MidpointRounding.AwayFromZero))),
+                            ("|*cu|", FormatReportDecimal(Math.Round(layer.UndrainedStrength / 10000M, 2, MidpointRounding.AwayFromZero))),
+                            ("|*E|", FormatReportDecimal(layer.ElasticModulus)),
+                            ("|*P|", FormatReportDecimal(pressureKpa)),
                             ("|*Mv|", FormatCompressibility(layer.VolumetricCompressibility)),
-                            ("|*G|", FormatNumber(GetVolumetricCompressibilityGroup(layer.VolumetricCompressibility))));
+                            ("|*G|", FormatReportDecimal(GetVolumetricCompressibilityGroup(layer.VolumetricCompressibility))));
                     }).ToList());
 
                 // Marking SPT as not performed empties every SPT-based table below, including the
                 // h/N and liquefaction tables. Sorting by depth makes "SPT-n" numbering follow
                 // depth.
                 var sptRecords = borehole.SptNotPerformed
-                    ? new List<SptRecord>()
-                    : borehole.SptRecords.OrderBy(item => item.Elevation).ToList();
+                    ? new List<ReportSptRow>()
+                    : borehole.SptRecords.OrderBy(item => item.Elevation).Select(ReportSptRowOf).ToList();
 
                 // The raw blow, correction and IDI tables all number SPT-n over the same sorted
                 // list, so each number means the same test in every table.
@@ -479,27 +480,27 @@ namespace BrireVio
                     sptRecords.Select((record, index) => ReportCells(
                         ("|*SPTNO|", $"SPT-{index + 1}"),
                         ("|*kot|", FormatElevation(record.Elevation)),
-                        ("|*Nt|", FormatNumber(record.N)),
-                        ("|*cr_|", FormatNumber(record.Cr)),
-                        ("|*Cs_|", FormatNumber(record.Cs)),
-                        ("|*cb_|", FormatNumber(record.Cb)),
-                        ("|*ce_|", FormatNumber(record.Ce)),
-                        ("|*cn_|", FormatNumber(record.Cn)),
-                        ("|*top_ger|", FormatNumber(record.TotalStress)),
-                        ("|*efekt_ger|", FormatNumber(record.EffectiveStress)),
-                        ("|*N60_|", FormatNumber(record.N60)),
-                        ("|*N160_|", FormatNumber(record.N160)))).ToList());
+                        ("|*Nt|", FormatReportDecimal((decimal)record.N)),
+                        ("|*cr_|", FormatReportDecimal(record.Cr)),
+                        ("|*Cs_|", FormatReportDecimal(record.Cs)),
+                        ("|*cb_|", FormatReportDecimal(record.Cb)),
+                        ("|*ce_|", FormatReportDecimal(record.Ce)),
+                        ("|*cn_|", FormatReportDecimal(record.Cn)),
+                        ("|*top_ger|", FormatReportDecimal(record.TotalStress)),
+                        ("|*efekt_ger|", FormatReportDecimal(record.EffectiveStress)),
+                        ("|*N60_|", FormatReportDecimal(record.N60)),
+                        ("|*N160_|", FormatReportDecimal(record.N160)))).ToList());
 
                 SetReportRepeatRows(
                     ["|*SPTNO|", "|*kot|", "|*N160_|", "|*IDI2|", "|*IDI_a|", "|*IDI_b|", "|*N160F_|"],
                     sptRecords.Select((record, index) => ReportCells(
                         ("|*SPTNO|", $"SPT-{index + 1}"),
                         ("|*kot|", FormatElevation(record.Elevation)),
-                        ("|*N160_|", FormatNumber(record.N160)),
-                        ("|*IDI2|", FormatNumber(record.IDI)),
-                        ("|*IDI_a|", project.Soil.GravelyLayerPresent ? "0.1314" : "0.1966"),
-                        ("|*IDI_b|", project.Soil.GravelyLayerPresent ? "9.0625" : "9.5113"),
-                        ("|*N160F_|", FormatNumber(record.N160F)))).ToList());
+                        ("|*N160_|", FormatReportDecimal(record.N160)),
+                        ("|*IDI2|", FormatReportDecimal(record.IDI)),
+                        ("|*IDI_a|", ReportGravellyLayerPresent(borehole) ? "0.1314" : "0.1966"),
+                        ("|*IDI_b|", ReportGravellyLayerPresent(borehole) ? "9.0625" : "9.5113"),
+                        ("|*N160F_|", FormatReportDecimal(record.N160F)))).ToList());
 
                 // The h/N, h/Vs and h/cu tables use a window from the foundation depth (negatives
                 // clamped to 0) down to 30 m below it. Each layer or record is clipped to this
@@ -531,9 +532,9 @@ namespace BrireVio
                         ("|*KtmNo|", GetReportLayerNo(layer)),
                         ("|*s_h1|", FormatElevation(top)),
                         ("|*s_h2|", FormatElevation(bottom)),
-                        ("|*s_h|", FormatNumber(thickness)),
-                        ("|*s_SPT|", FormatNumber(averageSpt)),
-                        ("|*s_h/spt|", FormatNumber(thickness / averageSpt))));
+                        ("|*s_h|", FormatReportDecimal(thickness)),
+                        ("|*s_SPT|", FormatReportDecimal(averageSpt)),
+                        ("|*s_h/spt|", FormatReportDecimal(thickness / averageSpt))));
                 }
 
                 SetReportRepeatRows(
@@ -557,9 +558,9 @@ namespace BrireVio
                         ("|*v_no|", vsNo++.ToString()),
                         ("|*v_h1|", FormatElevation(top)),
                         ("|*v_h2|", FormatElevation(bottom)),
-                        ("|*v_h|", FormatNumber(thickness)),
-                        ("|*v_Vs|", FormatNumber(record.ShearWaveVelocity)),
-                        ("|*v_h/Vs|", FormatNumber(thickness / record.ShearWaveVelocity))));
+                        ("|*v_h|", FormatReportDecimal(thickness)),
+                        ("|*v_Vs|", FormatReportDecimal(record.ShearWaveVelocity)),
+                        ("|*v_h/Vs|", FormatReportDecimal(thickness / record.ShearWaveVelocity))));
                 }
 
                 SetReportRepeatRows(["|*v_no|", "|*v_h1|", "|*v_h2|", "|*v_h|", "|*v_Vs|", "|*v_h/Vs|"], vsRows);
@@ -576,9 +577,9 @@ namespace BrireVio
                         ("|*KtmNo|", GetReportLayerNo(layer)),
                         ("|*c_h1|", FormatElevation(top)),
                         ("|*c_h2|", FormatElevation(bottom)),
-                        ("|*c_h|", FormatNumber(thickness)),
-                        ("|*c_Cu|", FormatNumber(layer.UndrainedStrength)),
-                        ("|*c_h/Cu|", FormatNumber(thickness / layer.UndrainedStrength))));
+                        ("|*c_h|", FormatReportDecimal(thickness)),
+                        ("|*c_Cu|", FormatReportDecimal(layer.UndrainedStrength)),
+                        ("|*c_h/Cu|", FormatReportDecimal(thickness / layer.UndrainedStrength))));
                 }
 
                 SetReportRepeatRows(["|*KtmNo|", "|*c_h1|", "|*c_h2|", "|*c_h|", "|*c_Cu|", "|*c_h/Cu|"], suData);
@@ -594,11 +595,11 @@ namespace BrireVio
                         ("|*N160_F|", InvariantNumberString(record.N160F, 0)),
                         ("|*SPT_KOT|", FormatElevation(record.Elevation)),
                         ("|*CRRM|", InvariantNumberString(record.Crr, 2)),
-                        ("|*SIGMA_E|", FormatNumber(record.EffectiveStress)),
-                        ("|*SIGMA|", FormatNumber(record.TotalStress)),
+                        ("|*SIGMA_E|", FormatReportDecimal(record.EffectiveStress)),
+                        ("|*SIGMA|", FormatReportDecimal(record.TotalStress)),
                         ("|*RD|", InvariantNumberString(record.Rd, 2)),
-                        ("|*TO|", FormatNumber(record.NaturalPeriod)),
-                        ("|*TO_DEPREM|", FormatNumber(record.EarthquakePeriod)),
+                        ("|*TO|", FormatReportDecimal(record.NaturalPeriod)),
+                        ("|*TO_DEPREM|", FormatReportDecimal(record.EarthquakePeriod)),
                         ("|*SIVILASMA|", InvariantNumberString(record.LiquefactionResistance, 3)),
                         ("|*DURUM|", record.Result),
                         ("|*ZEMIN_CINSI|", string.IsNullOrWhiteSpace(record.SoilType) ? "" : record.SoilType),
@@ -618,7 +619,7 @@ namespace BrireVio
                     if (calculation.Result != "Sıvılaşma riski")
                         continue;
 
-                    var thickness = CalculateRepresentativeSptThickness(sptReportRows, index);
+                    var thickness = CalculateRepresentativeSptThickness(sptReportRows.Select(row => row.Record).ToList(), index);
                     // CSR = τ_eq / σ′v / Cm. Example: τ = 30, σ′v = 100 and Cm = 1.2 give 0.25. It
                     // becomes 0 when σ′v or Cm is not positive.
                     var tauCsr = calculation.EffectiveStress > 0M && calculation.Cm > 0M
@@ -631,15 +632,15 @@ namespace BrireVio
                     ssOtrRows.Add(ReportCells(
                         ("|*ssOtr1|", $"SPT-{index + 1}"),
                         ("|*ssOtr2|", FormatElevation(record.Elevation)),
-                        ("|*ssOtr3|", FormatNumber(thickness)),
-                        ("|*ssOtr4|", FormatNumber(calculation.N1_60)),
-                        ("|*ssOtr5|", FormatNumber(calculation.N1_60F)),
-                        ("|*ssOtr6|", FormatNumber(tauCsr)),
-                        ("|*ssOtr7|", FormatNumber(calculation.TotalStress)),
-                        ("|*ssOtr8|", FormatNumber(calculation.EffectiveStress)),
-                        ("|*ssOtr9|", FormatNumber(calculation.Rd)),
-                        ("|*ssOtr10|", FormatNumber(volumetricStrainPercent)),
-                        ("|*ssOtr11|", FormatNumber(settlementCm))));
+                        ("|*ssOtr3|", FormatReportDecimal(thickness)),
+                        ("|*ssOtr4|", FormatReportDecimal(calculation.N1_60)),
+                        ("|*ssOtr5|", FormatReportDecimal(calculation.N1_60F)),
+                        ("|*ssOtr6|", FormatReportDecimal(tauCsr)),
+                        ("|*ssOtr7|", FormatReportDecimal(calculation.TotalStress)),
+                        ("|*ssOtr8|", FormatReportDecimal(calculation.EffectiveStress)),
+                        ("|*ssOtr9|", FormatReportDecimal(calculation.Rd)),
+                        ("|*ssOtr10|", FormatReportDecimal(volumetricStrainPercent)),
+                        ("|*ssOtr11|", FormatReportDecimal(settlementCm))));
                 }
 
                 SetReportRepeatRows(
@@ -649,7 +650,7 @@ namespace BrireVio
                 // A null Pressuremeter result is treated as empty before repeating the profile
                 // lookup used for the summary rows.
                 var pmtData = project.Pressuremeter ?? new PressuremeterResult();
-                var pmtTestPoints = (pmtData.Profiles.FirstOrDefault(profile => profile.BoreholeId == borehole.Id)
+                var pmtTestPoints = (pmtData.Profiles.FirstOrDefault(profile => profile.BoreholeName == borehole.Name)
                     ?? pmtData.Profiles.FirstOrDefault())
                     ?.TestPoints
                     ?? pmtData.TestPoints
@@ -663,9 +664,9 @@ namespace BrireVio
                         .Select((point, index) => ReportCells(
                             ("|*pno|", string.IsNullOrWhiteSpace(point.Name) ? $"PMT-{index + 1}" : point.Name),
                             ("|*ph|", FormatElevation(point.Depth)),
-                            ("|*pem|", FormatNumber(point.Em)),
-                            ("|*ppln|", FormatNumber(point.Pln)),
-                            ("|*ppl|", FormatNumber(point.Pl))))
+                            ("|*pem|", FormatReportDecimal(point.Em)),
+                            ("|*ppln|", FormatReportDecimal(point.Pln)),
+                            ("|*ppl|", FormatReportDecimal(point.Pl))))
                         .ToList());
 
                 // Foundation types are matched exactly after trimming, and a null type counts as
@@ -677,7 +678,7 @@ namespace BrireVio
                 // footings get 0, and other foundation types use the building's average pressure
                 // clamped at 0.
                 var rawPressure = project.Settlement.GrossPressure > 0M ? project.Settlement.GrossPressure : (isPoint ? 0M : Math.Max(0M, project.Building.AveragePressure));
-                var overburden = CalculateVerticalStresses(settlementFoundationDepth).TotalKpa;
+                var overburden = CalculateVerticalStresses(settlementFoundationDepth).Total * 9.807M;
                 // A positive net pressure from the settlement input wins. Otherwise it is gross
                 // pressure minus total overburden at foundation depth, never below 0. Example: 150
                 // − 36 = 114.
@@ -696,7 +697,7 @@ namespace BrireVio
                     : decimal.MaxValue;
                 // Both the soil-code rule (when the list was built) and the layer's own
                 // SupportsConsolidation flag must hold, and mv must be positive.
-                foreach (var layer in consolidationLayerData.Where(item => item.SupportsConsolidation && item.VolumetricCompressibility > 0M))
+                foreach (var layer in consolidationLayerData.Where(item => SoilLayerRules.SupportsConsolidation(item.SoilCode) && item.VolumetricCompressibility > 0M))
                 {
                     var top = Math.Max(settlementFoundationDepth, layer.TopElevation);
                     var bottom = Math.Min(layer.BottomElevation, raporEtkinSinir);
@@ -706,19 +707,19 @@ namespace BrireVio
                     // the depth below the foundation base, not the depth from the surface.
                     var midpoint = (top + bottom) / 2M;
                     var midStrength = CalculateVerticalStresses(midpoint);
-                    var increase = CalculateStressIncrease(effectivePressure, width, length, geometry.H, project.Building.FoundationType, midpoint - settlementFoundationDepth, method);
+                    var increase = CalculateStressIncrease(effectivePressure, width, length, geometry.Area, project.Building.FoundationType, midpoint - settlementFoundationDepth, method);
                     // h · mv · Δσ / 10, then multiplied by 100 in the cell. Example: 4 · 0.02 · 50
                     // / 10 = 0.4, shown as 40.
                     var immediateSettlement = thickness * layer.VolumetricCompressibility * increase / 10M;
                     settlementPointRows.Add(ReportCells(
                         ("|*kns1|", GetReportLayerNo(layer)),
                         ("|*kns2|", layer.SoilCode),
-                        ("|*kns6|", FormatNumber(thickness)),
-                        ("|*kns7|", FormatNumber(midStrength.TotalKpa)),
-                        ("|*kns10|", FormatNumber(midpoint)),
-                        ("|*kns9|", FormatNumber(increase)),
-                        ("|*kns11|", FormatNumber(layer.VolumetricCompressibility)),
-                        ("|*kns12|", FormatNumber(immediateSettlement * 100M))));
+                        ("|*kns6|", FormatReportDecimal(thickness)),
+                        ("|*kns7|", FormatReportDecimal(midStrength.Total * 9.807M)),
+                        ("|*kns10|", FormatReportDecimal(midpoint)),
+                        ("|*kns9|", FormatReportDecimal(increase)),
+                        ("|*kns11|", FormatReportDecimal(layer.VolumetricCompressibility)),
+                        ("|*kns12|", FormatReportDecimal(immediateSettlement * 100M))));
                 }
 
                 SetReportRepeatRows(["|*kns1|", "|*kns2|", "|*kns6|", "|*kns7|", "|*kns10|", "|*kns9|", "|*kns11|", "|*kns12|"], settlementPointRows);
@@ -740,7 +741,7 @@ namespace BrireVio
                         var fallback = CalculateConsolidationFallbackCompressionParameters(
                             layer.SoilCode,
                             plasticityIndex,
-                            layer.AverageSpt,
+                            ReportLayerAverageSpt(project, borehole, layer),
                             layer.MoistureContent);
                         // Laboratory Cc and Cr are used only when they are accepted. Otherwise the
                         // fallback values are used, the same ones shown in the automatic Cc/Cr
@@ -755,14 +756,14 @@ namespace BrireVio
                         return ReportCells(
                             ("|*cccr1|", GetReportLayerNo(layer)),
                             ("|*cccr2|", layer.SoilCode),
-                            ("|*cccr3|", FormatNumber(plasticityIndex)),
-                            ("|*cccr4|", FormatNumber(layer.AverageSpt)),
-                            ("|*cccr5|", FormatNumber(layer.MoistureContent)),
-                            ("|*cccr6|", FormatNumber(cc)),
-                            ("|*cccr7|", FormatNumber(cr)),
-                            ("|*cccr8|", FormatNumber(e0)),
-                            ("|*cccr9|", FormatNumber(gammaWSiskpa)),
-                            ("|*cccr10|", FormatNumber(gammaWSis)));
+                            ("|*cccr3|", FormatReportDecimal(plasticityIndex)),
+                            ("|*cccr4|", FormatReportDecimal(ReportLayerAverageSpt(project, borehole, layer))),
+                            ("|*cccr5|", FormatReportDecimal(layer.MoistureContent)),
+                            ("|*cccr6|", FormatReportDecimal(cc)),
+                            ("|*cccr7|", FormatReportDecimal(cr)),
+                            ("|*cccr8|", FormatReportDecimal(e0)),
+                            ("|*cccr9|", FormatReportDecimal(gammaWSiskpa)),
+                            ("|*cccr10|", FormatReportDecimal(gammaWSis)));
                     }).ToList());
 
                 var consolidationDetailRows = new List<Dictionary<string, string>>();
@@ -780,8 +781,8 @@ namespace BrireVio
                         var subBottom = Math.Min(bottom, subTop + 0.50M);
                         var subThickness = subBottom - subTop;
                         var subMidpoint = (subTop + subBottom) / 2M;
-                        var initialStress = CalculateVerticalStresses(subMidpoint).TotalKpa;
-                        var stressIncrease = CalculateStressIncrease(effectivePressure, width, length, geometry.H, project.Building.FoundationType, subMidpoint - settlementFoundationDepth, method);
+                        var initialStress = CalculateVerticalStresses(subMidpoint).Total * 9.807M;
+                        var stressIncrease = CalculateStressIncrease(effectivePressure, width, length, geometry.Area, project.Building.FoundationType, subMidpoint - settlementFoundationDepth, method);
                         var finalStress = initialStress + stressIncrease;
                         // The preconsolidation pressure is divided by 9.807 before the settlement
                         // call, while the table cell shows the stored value. Example: 196.14 is
@@ -792,14 +793,14 @@ namespace BrireVio
                             ("|*cccrS1|", $"{GetReportLayerNo(layer)}.{subLayerNo++}"),
                             ("|*cccrS2|", FormatElevation(subTop)),
                             ("|*cccrS3|", FormatElevation(subBottom)),
-                            ("|*cccrS4|", FormatNumber(subThickness)),
-                            ("|*cccrS5|", FormatNumber(Math.Max(0M, subMidpoint - settlementFoundationDepth))),
-                            ("|*cccrS6|", FormatNumber(initialStress)),
-                            ("|*cccrS7|", FormatNumber(stressIncrease)),
-                            ("|*cccrS8|", FormatNumber(finalStress)),
+                            ("|*cccrS4|", FormatReportDecimal(subThickness)),
+                            ("|*cccrS5|", FormatReportDecimal(Math.Max(0M, subMidpoint - settlementFoundationDepth))),
+                            ("|*cccrS6|", FormatReportDecimal(initialStress)),
+                            ("|*cccrS7|", FormatReportDecimal(stressIncrease)),
+                            ("|*cccrS8|", FormatReportDecimal(finalStress)),
                             ("|*cccrS9|", FormatPressure(layer.PreconsolidationPressure)),
                             ("|*cccrS10|", stateText),
-                            ("|*cccrS11|", FormatNumber(subSettlement))));
+                            ("|*cccrS11|", FormatReportDecimal(subSettlement))));
                         subTop = subBottom;
                     }
                 }
@@ -837,12 +838,12 @@ namespace BrireVio
                         ("|*sism1|", GetReportLayerNo(layer)),
                         ("|*sism2|", layer.SoilCode),
                         ("|*sism3|", !swelling.Evaluated ? "Değerlendirilmedi (kil yüzdesi girilmedi)" : activityValue > 0M || swellPercent > 0M ? "Şişme Potansiyeli Mevcut" : "Şişme Potansiyeli Yok"),
-                        ("|*sism6|", FormatNumber(layer.BottomElevation - layer.TopElevation)),
+                        ("|*sism6|", FormatReportDecimal(layer.BottomElevation - layer.TopElevation)),
                         ("|*sism7|", string.IsNullOrWhiteSpace(layer.LiquidLimit) ? "—" : layer.LiquidLimit),
                         ("|*sism8|", string.IsNullOrWhiteSpace(layer.PlasticityIndex) ? "—" : layer.PlasticityIndex),
-                        ("|*sism9|", swelling.Evaluated ? FormatNumber(clayPercent) : "—"),
-                        ("|*sism10|", swelling.Evaluated ? FormatNumber(activityValue) : "—"),
-                        ("|*sism11|", swelling.Evaluated ? FormatNumber(swellPercent) : "—")
+                        ("|*sism9|", swelling.Evaluated ? FormatReportDecimal(clayPercent) : "—"),
+                        ("|*sism10|", swelling.Evaluated ? FormatReportDecimal(activityValue) : "—"),
+                        ("|*sism11|", swelling.Evaluated ? FormatReportDecimal(swellPercent) : "—")
                     ));
 
                     swellingSummaryRows.Add(ReportCells(
@@ -862,12 +863,12 @@ namespace BrireVio
                     ["|*Kot|", "|*Statik Basınç|", "|*P su|", "|*Bileşke Statik Basınç|", "|*Δp|", "|*Δp su|", "|*Bileşke Dinamik Basınç|"],
                     basementReport.Points.Select(point => ReportCells(
                         ("|*Kot|", FormatElevation(point.Depth)),
-                        ("|*Statik Basınç|", FormatNumber(point.StaticSoil)),
-                        ("|*P su|", FormatNumber(point.StaticWater)),
-                        ("|*Bileşke Statik Basınç|", FormatNumber(point.StaticCombined)),
-                        ("|*Δp|", FormatNumber(point.DynamicSoil)),
-                        ("|*Δp su|", FormatNumber(point.DynamicWater)),
-                        ("|*Bileşke Dinamik Basınç|", FormatNumber(point.DynamicCombined)))).ToList());
+                        ("|*Statik Basınç|", FormatReportDecimal(point.StaticSoil)),
+                        ("|*P su|", FormatReportDecimal(point.StaticWater)),
+                        ("|*Bileşke Statik Basınç|", FormatReportDecimal(point.StaticCombined)),
+                        ("|*Δp|", FormatReportDecimal(point.DynamicSoil)),
+                        ("|*Δp su|", FormatReportDecimal(point.DynamicWater)),
+                        ("|*Bileşke Dinamik Basınç|", FormatReportDecimal(point.DynamicCombined)))).ToList());
 
                 var afadSettings = project.Report.Afad ?? new AfadReportSettings();
                 // If no DD level is selected for the report, DD-2 alone is shown.
@@ -886,20 +887,20 @@ namespace BrireVio
                     {
                         ddRowsA.Add(ReportCells(
                             ("|*ddALvl|", levelName),
-                            ("|*ddASs|", FormatNumber(parameters.Ss)),
-                            ("|*ddAS1|", FormatNumber(parameters.S1)),
-                            ("|*ddAFs|", FormatNumber(parameters.Fs)),
-                            ("|*ddAF1|", FormatNumber(parameters.F1)),
-                            ("|*ddASds|", FormatNumber(parameters.Sds)),
-                            ("|*ddASd1|", FormatNumber(parameters.Sd1))));
+                            ("|*ddASs|", FormatReportDecimal(parameters.Ss)),
+                            ("|*ddAS1|", FormatReportDecimal(parameters.S1)),
+                            ("|*ddAFs|", FormatReportDecimal(parameters.Fs)),
+                            ("|*ddAF1|", FormatReportDecimal(parameters.F1)),
+                            ("|*ddASds|", FormatReportDecimal(parameters.Sds)),
+                            ("|*ddASd1|", FormatReportDecimal(parameters.Sd1))));
 
                         ddRowsB.Add(ReportCells(
                             ("|*ddBLvl|", levelName),
-                            ("|*ddBPga|", FormatNumber(parameters.Pga)),
-                            ("|*ddBPgv|", FormatNumber(parameters.Pgv)),
-                            ("|*ddBTa|", FormatNumber(parameters.Ta)),
-                            ("|*ddBTb|", FormatNumber(parameters.Tb)),
-                            ("|*ddBTl|", FormatNumber(parameters.Tl))));
+                            ("|*ddBPga|", FormatReportDecimal(parameters.Pga)),
+                            ("|*ddBPgv|", FormatReportDecimal(parameters.Pgv)),
+                            ("|*ddBTa|", FormatReportDecimal(parameters.Ta)),
+                            ("|*ddBTb|", FormatReportDecimal(parameters.Tb)),
+                            ("|*ddBTl|", FormatReportDecimal(parameters.Tl))));
                     }
                 }
 

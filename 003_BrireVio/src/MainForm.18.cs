@@ -283,6 +283,31 @@ namespace BrireVio
             }
         }
 
+        /// <summary>Geoteknik Word raporu: ekrandaki değerler projeye alınır, rapor ayarları bu pencerenin sahipliğinde açılır.</summary>
+        private void mnuReportGeotechnical_Click(object? sender, EventArgs e)
+        {
+            CaptureScreenToProject();
+            using var form = new ReportSetupForm(_project);
+            form.ShowDialog(this);
+        }
+
+        /// <summary>Seçili sondajın tek sondaj kesiti; rapora kesit görseli seçilirse proje değişmiş sayılır.</summary>
+        private void mnuDrawingSingleBorehole_Click(object? sender, EventArgs e)
+        {
+            CaptureScreenToProject();
+            using var form = new SingleBoreholeProfileForm(_project, _currentBorehole?.Name);
+            form.ProjectChanged += (_, _) => { _dirty = true; UpdateWindowTitle(); };
+            form.ShowDialog(this);
+        }
+
+        /// <summary>Sondajlar arası zemin kesitleri.</summary>
+        private void mnuDrawingBoreholeSection_Click(object? sender, EventArgs e)
+        {
+            CaptureScreenToProject();
+            using var form = new BoreholeSectionForm(_project);
+            form.ShowDialog(this);
+        }
+
         private void mnuReportFreePhotos_Click(object? sender, EventArgs e)
         {
             if (_project is null)

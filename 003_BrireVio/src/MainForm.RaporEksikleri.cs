@@ -110,33 +110,6 @@ public partial class MainForm
         return ms.ToArray();
     }
 
-    private static readonly Regex ReportRowPlaceholder = new(@"\|\*[^|]+\|", RegexOptions.Compiled);
-
-    /// <summary>
-    /// Tekrarlı satır şablonlarını (|*Ad| yer tutuculu tablo satırları) sayar. Satır verisini bağlayan
-    /// kurallar bu dosyada yoktur: örnek satırlar veri bağlanmadan kaldırılır.
-    /// </summary>
-    private static (int TemplateTableRows, int TemplateTableSections, int RenderedRows, int RemovedSampleRows, int TablePlaceholders)
-        ExpandReportRepeatingTableRows(string outputPath, ProjectData project, BoreholeData borehole)
-    {
-        XNamespace w = "http://schemas.openxmlformats.org/wordprocessingml/2006/main";
-        using var zip = ZipFile.Open(outputPath, ZipArchiveMode.Update);
-        var entry = zip.GetEntry("word/document.xml");
-        if (entry == null) return (0, 0, 0, 0, 0);
-        XDocument doc;
-        using (var s = entry.Open()) doc = XDocument.Load(s);
-        var rows = doc.Descendants(w + "tr")
-            .Select(tr => (Row: tr, Names: ReportRowPlaceholder.Matches(string.Concat(tr.Descendants(w + "t").Select(t => t.Value))).Cast<Match>().Select(m => m.Value).ToList()))
-            .Where(x => x.Names.Count > 0).ToList();
-        if (rows.Count == 0) return (0, 0, 0, 0, 0);
-        int sections = rows.Select(x => BuildReportRepeatSignature(x.Names)).Distinct().Count();
-        int placeholders = rows.Sum(x => x.Names.Count);
-        foreach (var x in rows) x.Row.Remove();
-        entry.Delete();
-        using (var yaz = zip.CreateEntry("word/document.xml").Open()) doc.Save(yaz);
-        return (rows.Count, sections, 0, rows.Count, placeholders);
-    }
-
     /// <summary>Bodrum perdesinde bir derinlikteki statik ve dinamik basınçlar (t/m²).</summary>
     private static class BasementPressureSolver
     {

@@ -559,15 +559,20 @@ public partial class MainForm
         MenuOgesi(mnuSettings, "mnuSettings", "Ayarlar...", mnuSettings_Click, Keys.None);
         MenuOgesi(mnuExit, "mnuExit", "Çıkış", mnuExit_Click, Keys.None);
 
-        mnuReportDrawing.DropDownItems.AddRange(new ToolStripItem[] { mnuReportBagimsiz, mnuReportFreePhotos });
+        mnuReportDrawing.DropDownItems.AddRange(new ToolStripItem[] { mnuReportGeotechnical, mnuReportBagimsiz, mnuReportFreePhotos, mnuReportDrawingMenu });
         mnuReportDrawing.Name = "mnuReportDrawing";
         mnuReportDrawing.Text = "Rapor / Çizim";
+        MenuOgesi(mnuReportGeotechnical, "mnuReportGeotechnical", "Geoteknik Rapor...", mnuReportGeotechnical_Click, Keys.None);
         mnuReportBagimsiz.DropDownItems.AddRange(new ToolStripItem[] { mnuReportBagimsizSpt, mnuReportBagimsizPresiyometre, mnuReportBagimsizKayac, mnuReportCpt });
         mnuReportBagimsiz.Name = "mnuReportBagimsiz";
         mnuReportBagimsiz.Text = "Bağımsız Raporlar";
         MenuOgesi(mnuReportBagimsizSpt, "mnuReportBagimsizSpt", "SPT Raporu", mnuReportBagimsizSpt_Click, Keys.None);
         MenuOgesi(mnuReportBagimsizPresiyometre, "mnuReportBagimsizPresiyometre", "Presiyometre Raporu", mnuReportBagimsizPresiyometre_Click, Keys.None);
         MenuOgesi(mnuReportBagimsizKayac, "mnuReportBagimsizKayac", "Kaya Raporu", mnuReportBagimsizKayac_Click, Keys.None);
+        mnuReportDrawingMenu.Name = "mnuReportDrawingMenu";
+        mnuReportDrawingMenu.Text = "Çizim";
+        mnuReportDrawingMenu.DropDownItems.Add(new ToolStripMenuItem("Tek Sondaj Kesiti...", null, mnuDrawingSingleBorehole_Click) { Name = "mnuDrawingSingleBorehole" });
+        mnuReportDrawingMenu.DropDownItems.Add(new ToolStripMenuItem("Sondaj Kesitleri...", null, mnuDrawingBoreholeSection_Click) { Name = "mnuDrawingBoreholeSection" });
         MenuOgesi(mnuReportCpt, "mnuReportCpt", "CPT Raporu", mnuReportCpt_Click, Keys.None);
         MenuOgesi(mnuReportFreePhotos, "mnuReportFreePhotos", "Serbest Fotoğraflar...", mnuReportFreePhotos_Click, Keys.None);
 
