@@ -328,7 +328,7 @@ public class ReportsTests
                 kesit.Close();
             };
             zamanlayici.Start();
-            Menu(form, "mnuDrawingSingleBorehole").PerformClick();
+            Menu(form, "mnuSingleBoreholeSection").PerformClick();
             zamanlayici.Dispose();
             Assert.Equal("SK-RAPOR", secili);
             Assert.True(ciziliyor);

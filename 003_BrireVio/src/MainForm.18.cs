@@ -292,7 +292,7 @@ namespace BrireVio
         }
 
         /// <summary>Seçili sondajın tek sondaj kesiti; rapora kesit görseli seçilirse proje değişmiş sayılır.</summary>
-        private void mnuDrawingSingleBorehole_Click(object? sender, EventArgs e)
+        private void mnuSingleBoreholeSection_Click(object? sender, EventArgs e)
         {
             CaptureScreenToProject();
             using var form = new SingleBoreholeProfileForm(_project, _currentBorehole?.Name);
@@ -301,7 +301,7 @@ namespace BrireVio
         }
 
         /// <summary>Sondajlar arası zemin kesitleri.</summary>
-        private void mnuDrawingBoreholeSection_Click(object? sender, EventArgs e)
+        private void mnuMultiBoreholeSection_Click(object? sender, EventArgs e)
         {
             CaptureScreenToProject();
             using var form = new BoreholeSectionForm(_project);

@@ -571,8 +571,10 @@ public partial class MainForm
         MenuOgesi(mnuReportBagimsizKayac, "mnuReportBagimsizKayac", "Kaya Raporu", mnuReportBagimsizKayac_Click, Keys.None);
         mnuReportDrawingMenu.Name = "mnuReportDrawingMenu";
         mnuReportDrawingMenu.Text = "Çizim";
-        mnuReportDrawingMenu.DropDownItems.Add(new ToolStripMenuItem("Tek Sondaj Kesiti...", null, mnuDrawingSingleBorehole_Click) { Name = "mnuDrawingSingleBorehole" });
-        mnuReportDrawingMenu.DropDownItems.Add(new ToolStripMenuItem("Sondaj Kesitleri...", null, mnuDrawingBoreholeSection_Click) { Name = "mnuDrawingBoreholeSection" });
+        mnuReportDrawingMenu.DropDownItems.AddRange(new ToolStripItem[] { mnuSingleBoreholeSection, mnuMultiBoreholeSection, mnuLiquefactionSection });
+        MenuOgesi(mnuSingleBoreholeSection, "mnuSingleBoreholeSection", "Tek Sondaj Kesiti...", mnuSingleBoreholeSection_Click, Keys.None);
+        MenuOgesi(mnuMultiBoreholeSection, "mnuMultiBoreholeSection", "Sondaj Kesitleri...", mnuMultiBoreholeSection_Click, Keys.None);
+        ModulOgesi(mnuLiquefactionSection, "mnuLiquefactionSection", "liquefaction-map", "Sıvılaşma Kesiti...");
         MenuOgesi(mnuReportCpt, "mnuReportCpt", "CPT Raporu", mnuReportCpt_Click, Keys.None);
         MenuOgesi(mnuReportFreePhotos, "mnuReportFreePhotos", "Serbest Fotoğraflar...", mnuReportFreePhotos_Click, Keys.None);
 
