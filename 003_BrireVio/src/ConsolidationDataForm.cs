@@ -674,13 +674,15 @@ public partial class ConsolidationDataForm : Form
     /// </summary>
     private void dgvMv_RowsChanged(object? sender, EventArgs e)
     {
-        if (_loading) return;
+        // BeginInvoke needs a window handle; Mono clears the grids while the form is disposed.
+        if (_loading || !IsHandleCreated) return;
         BeginInvoke(new Action(RenumberMvRows));
     }
 
     private void dgvCcCr_RowsChanged(object? sender, EventArgs e)
     {
-        if (_loading) return;
+        // BeginInvoke needs a window handle; Mono clears the grids while the form is disposed.
+        if (_loading || !IsHandleCreated) return;
         BeginInvoke(new Action(() =>
         {
             RenumberCcCrRows();

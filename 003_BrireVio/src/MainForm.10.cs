@@ -411,9 +411,11 @@ public partial class MainForm : Form
         // While rebinding, SelectedIndexChanged would commit the controls into the wrong borehole;
         // _loading blocks that. The borehole is then loaded explicitly.
         _loading = true;
-        // Clearing DataSource first forces the list to reread names after a rename or delete.
+        // Clearing DataSource first forces the list to reread names after a rename or delete. A
+        // fresh copy is bound, because Mono keeps the old list's CurrencyManager position and
+        // selects past the end after a delete.
         lstBoreholes!.DataSource = null;
-        lstBoreholes.DataSource = _project.Boreholes;
+        lstBoreholes.DataSource = _project.Boreholes.ToList();
         lstBoreholes.DisplayMember = nameof(BoreholeData.Name);
         lstBoreholes.SelectedItem = selected;
         _loading = false;
