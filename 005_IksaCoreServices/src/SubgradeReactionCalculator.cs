@@ -90,7 +90,7 @@ public static class SubgradeReactionCalculator
         }
 
         var undrainedModulusNote = layer.StressState == StressState.Undrained
-            ? Environment.NewLine + Dil.C("Kısa süreli kildeki Eoed yy katsayısı drenajsız Nc ile denetlenir: Nc={0:0.0}, Eoed≥{1:N0}×Nc={2:N0} kN/m².", Math.Max(1, layer.UndrainedModulusFactor), effectiveOedometric)
+            ? Environment.NewLine + Dil.C("Kısa süreli kildeki Eoed yy katsayısı drenajsız Nc ile denetlenir: Nc={0:0.0}, Eoed≥{1:N0}×Nc={2:N0} kN/m².", Math.Max(1, layer.UndrainedModulusFactor), layer.OedometricModulus, effectiveOedometric)
             : string.Empty;
         // Range warnings apply only when Schmitt is selected and produced a value. The 250,000
         // band is tested first, so a layer gets at most one of them.

@@ -131,7 +131,7 @@ namespace Iksa.Ui
                 JetGroutDeltaKaymaOrani = (double)numDeltaKar.Value,
                 JetGroutUstZeminKalinligiM = (double)numUstZeminKal.Value,
                 KazikNumaralariSurekli = radKazikNumEskiYeni.Checked,
-                Dil = radDilOtomatik.Checked ? Iksa.Core.Services.ProgramDili.Turkce : Iksa.Core.Services.ProgramDili.English,
+                Dil = !radDilOtomatik.Checked ? Iksa.Core.Services.ProgramDili.Turkce : Iksa.Core.Services.ProgramDili.English,
                 ZeminDesenOlcegi = (double)numZeminDesenOlcegi.Value,
                 DiyaframPanelGenisligiM = (double)numPanelGenisligi.Value,
                 PileCoverCm = (double)numCoverPileCm.Value,

@@ -22,7 +22,7 @@ namespace Iksa.Core.Services.Reporting
             // Takes the last stage flagged for the final envelope, or null when no stage is
             // flagged. The embedment engine then receives a null analysis, and the pile and
             // lagging blocks are skipped.
-            var finalStage = staged.Stages.LastOrDefault(s => s.Stage.IncludeInFinalEnvelope);
+            var finalStage = staged.Stages.LastOrDefault(s => s.Stage.Active);
             AddSubSectionForAdditionalStage(sectionNumber, aya.bcb.mn());
             // A section counts as supported if it has any anchor or strut at all, whatever stage
             // it is installed in. This choice only picks which chart set is drawn.
@@ -104,7 +104,7 @@ namespace Iksa.Core.Services.Reporting
             var referenceExcavation = 0.0;
             var deformationRows = new List<IReadOnlyList<string>>();
             // Stages run in construction order, so the running maximum follows the build sequence.
-            foreach (var stageResult in staged.Stages.OrderBy(s => s.Stage.Order))
+            foreach (var stageResult in staged.Stages.OrderBy(s => s.Stage.Number))
             {
                 // Ends up as the greatest depth among supports present in this stage, or 0 when
                 // none are present. For example, 9.0 m excavation with the deepest present support

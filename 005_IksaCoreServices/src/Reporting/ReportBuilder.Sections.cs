@@ -157,9 +157,9 @@ public sealed partial class ReportBuilder
             // Anchors are listed by ascending ElevationZ here and in the free-zone table, so rows
             // line up between the two tables.
             AddTable(Values(anchorHeadings), from anchor in section.Anchors.OrderBy(static item => item.ElevationZ)
-                select Values(anchor.Number.ToString(), Format(anchor.ElevationZ), Format(anchor.SpacingX),
-                    Format(anchor.HorizontalAngle), Format(anchor.VerticalAngle),
-                    FormatAxialForce(anchor.WorkingAxialForce), Format(anchor.FreeLength), Format(anchor.BondLength),
+                select Values(anchor.Number.ToString(), Format(anchor.ElevationZ), Format(anchor.Spacing),
+                    Format(anchor.HorizontalAngle), Format(anchor.Inclination),
+                    FormatAxialForce(anchor.PrestressForce), Format(anchor.FreeLength), Format(anchor.RootLength),
                     section.AnchorActivation(anchor.Number).ToString(), anchor.RockAnchor ? aya.bcb.t() : aya.bcb.GV()), aya.bcb.al());
 
             AddPreStressAnchorageCheckTables(section);
@@ -187,7 +187,7 @@ public sealed partial class ReportBuilder
                     (
                         bulgu.No.ToString(aya.bcb.Ym()),
                         ankraj is null ? OrDash(string.Empty) : Format(ankraj.ElevationZ),
-                        ankraj is null ? OrDash(string.Empty) : Format(ankraj.WorkingAxialForce),
+                        ankraj is null ? OrDash(string.Empty) : Format(ankraj.PrestressForce),
                         ankraj is null ? OrDash(string.Empty) : Format(ankraj.FreeLength),
                         bulgu.Tutarli ? aya.bcb.mx() : aya.bcb.ig()
                     ), aya.bcb.Ym());
@@ -226,7 +226,7 @@ public sealed partial class ReportBuilder
                 (
                     anchor.Number.ToString(),
                     Format(anchor.ElevationZ),
-                    Format(anchor.SpacingX),
+                    Format(anchor.Spacing),
                     Format(anchor.HorizontalAngle),
                     FreeZoneCheckText(freeZone, anchor)
                 ), aya.bcb.al());
@@ -259,9 +259,9 @@ public sealed partial class ReportBuilder
                 aya.bcb.Yt()
             ];
             AddTable(Values(strutHeadings), from strut in section.Struts.OrderBy(static item => item.ElevationZ)
-                select Values(strut.Number.ToString(), Format(strut.ElevationZ), Format(strut.SpacingX),
-                    Format(strut.LeftLength), Format(strut.RightLength), FormatAxialForce(strut.WorkingAxialForce),
-                    Format(strut.PreStressForce), section.StrutActivation(strut.Number).ToString()), aya.bcb.al());
+                select Values(strut.Number.ToString(), Format(strut.ElevationZ), Format(strut.Spacing),
+                    Format(strut.LeftLength), Format(strut.RightLength), FormatAxialForce(strut.Preload),
+                    Format(strut.Preload), section.StrutActivation(strut.Number).ToString()), aya.bcb.al());
         }
     }
 
@@ -282,9 +282,9 @@ public sealed partial class ReportBuilder
                 aya.bcb.Yw()
             ),
             from stage in section.Stages
-                .Where(static item => item.Enabled)
-                .OrderBy(static item => item.Sequence)
-            select Values(stage.Sequence.ToString(), stage.Name, Format(stage.ExcavationDepth),
+                .Where(static item => item.Active)
+                .OrderBy(static item => item.Number)
+            select Values(stage.Number.ToString(), stage.Name, Format(stage.ExcavationDepth),
                 StageSupportText(stage), SurchargeSummary(section.Surcharges), WaterSummary(section.Excavation)), aya.bcb.al());
     }
 
@@ -378,8 +378,8 @@ public sealed partial class ReportBuilder
             ? this.opts.StageResultNames
             : ReportImageBuilder.StageResultNames.ToList();
         List<StageAnalysisResult> activeStages = result.Stages
-            .Where(static item => item.Stage.Enabled)
-            .OrderBy(static item => item.Stage.Sequence)
+            .Where(static item => item.Stage.Active)
+            .OrderBy(static item => item.Stage.Number)
             .ToList();
 
         if (activeStages.Count == 0)

@@ -190,10 +190,10 @@ public sealed partial class ConcreteSteelDesignSectionControl : UserControl {
         // dropped from both.
         var anchors = project.ActiveSection.Anchors
             .Where(item => item.Include)
-            .Select(item => (Name: item.GlobalName, Force: item.InclinedDemandKn, Elevation: item.Elevation));
+            .Select(item => (Name: item.GlobalName, Force: item.PrestressForce, Elevation: item.Elevation));
         var struts = project.ActiveSection.Struts
             .Where(item => item.Include)
-            .Select(item => (Name: item.GlobalName, Force: item.DemandKn, Elevation: item.Elevation));
+            .Select(item => (Name: item.GlobalName, Force: item.Preload, Elevation: item.Elevation));
         var supports = anchors.Concat(struts).ToList();
         if (supports.Count == 0) {
             steelWalerResultBox.Text = "Excavation depth controlled ankraj velegi veya destek connector bulunmadigi icin bükülme degisme kontrolu gosterilmiyor.";

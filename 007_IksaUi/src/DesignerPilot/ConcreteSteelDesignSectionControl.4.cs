@@ -143,10 +143,10 @@ public sealed partial class ConcreteSteelDesignSectionControl : UserControl
         List<(string Name, double XCm, double YCm, double ForceKn, double TestForceKn, double AngleDeg)> definitions = project
             .ActiveSection.Anchors
             .Where(anchor => anchor.IsActive && anchor.WallConnected)
-            .Select(anchor => (anchor.Name, anchor.LocalX, anchor.LocalY, anchor.PreLoad, anchor.TestLoad, anchor.EntryPitch))
+            .Select(anchor => (anchor.Name, anchor.LocalX, anchor.LocalY, anchor.PrestressForce, anchor.TestLoad, anchor.Inclination))
             .Concat(project.ActiveSection.Struts
                 .Where(strut => strut.IsActive && strut.WallConnected)
-                .Select(strut => (strut.Name, strut.LocalX, strut.LocalY, strut.PreLoad, strut.TestLoad, 0.0)))
+                .Select(strut => (strut.Name, strut.LocalX, strut.LocalY, strut.Preload, strut.TestLoad, 0.0)))
             .ToList();
         if (definitions.Count == 0)
         {

@@ -13,6 +13,8 @@ public enum WallType
     Diaphragm = DiaphragmWall,
     Diyafram = DiaphragmWall,
     DiaphragmWallH = DiaphragmWall,
+    /// <summary>The callers' name of the concrete diaphragm (concrete unit weight, hatched section, no Broms socket).</summary>
+    Soldier = DiaphragmWall,
     BoredPile = 1,
     BoredPileWall = BoredPile,
     Pile = BoredPile,
@@ -31,7 +33,6 @@ public enum WallType
     SoldierPile = 3,
     BerlinWall = SoldierPile,
     Berlin = SoldierPile,
-    Soldier = SoldierPile,
     SoldierPileWall = SoldierPile,
     SoldierPileLagging = SoldierPile,
     SoldierBeamLagging = SoldierPile,
@@ -87,8 +88,10 @@ public enum SurchargeType
     Earth = 6,
 }
 
-/// <summary>Earth-pressure coefficient method.</summary>
-public enum PressureMethod { Rankine, CoulombVarsayim, Mazindrani, CaquotKerisel, Tbdy2018, TotalStress }
+/// <summary>Earth-pressure coefficient method. The first three are the drained methods that the pressure
+/// calculator works out, in the order of the stage page's lists (their index is cast to this type);
+/// the default is the first.</summary>
+public enum PressureMethod { Mazindrani, CaquotKerisel, TotalStress, Tbdy2018, Rankine, CoulombVarsayim }
 
 /// <summary>Drained (effective) or undrained (total) stress analysis of a layer.</summary>
 public enum StressState

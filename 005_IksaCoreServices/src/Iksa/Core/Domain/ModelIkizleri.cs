@@ -11,12 +11,8 @@ public static class ModelIkizleri
     {
         public double ElevationZ => -a.Depth;
         public double Elevation => -a.Depth;
-        public double SpacingX => a.Spacing;
         /// <summary>The model holds no plan angle: anchors stand square to the wall.</summary>
         public double HorizontalAngle => 0.0;
-        public double VerticalAngle => a.Inclination;
-        public double WorkingAxialForce => a.PrestressForce;
-        public double BondLength => a.RootLength;
         /// <summary>The model holds no rock anchors.</summary>
         public bool RockAnchor => false;
         /// <summary>A passive anchor carries no prestress and takes no part in the design checks.</summary>
@@ -29,13 +25,9 @@ public static class ModelIkizleri
         /// <summary>Waler beam section at the anchor, width and height in cm.</summary>
         public double LocalX => a.BeamWidth * 100.0;
         public double LocalY => a.BeamHeight * 100.0;
-        public double PreLoad => a.PrestressForce;
-        public double EntryPitch => a.Inclination;
         /// <summary>Proof load of the test type chosen in the settings.</summary>
         public double TestLoad => Iksa.Core.Services.AnkrajDeneyProgrami.IspatYuku(
             Iksa.Core.Services.GlobalSettings.Load().AnkrajDeneyTuruSecimi, a.PrestressForce);
-        /// <summary>The design force along the tendon.</summary>
-        public double InclinedDemandKn => a.PrestressForce;
 
         /// <summary>Installed in the stage; with no stage, any anchor that takes part.</summary>
         public bool Present(ConstructionStage? stage)
@@ -46,11 +38,8 @@ public static class ModelIkizleri
     {
         public double ElevationZ => -s.Depth;
         public double Elevation => -s.Depth;
-        public double SpacingX => s.Spacing;
         public double LeftLength => s.Length / 2.0;
         public double RightLength => s.Length / 2.0;
-        public double WorkingAxialForce => s.Preload;
-        public double PreStressForce => s.Preload;
         public bool Include => true;
         public bool IsActive => true;
         public bool WallConnected => true;
@@ -58,21 +47,11 @@ public static class ModelIkizleri
         public string Name => "S" + s.Number;
         public double LocalX => s.BeamWidth * 100.0;
         public double LocalY => s.BeamHeight * 100.0;
-        public double PreLoad => s.Preload;
         /// <summary>Struts are not proof-loaded.</summary>
         public double TestLoad => 0.0;
-        public double DemandKn => s.Preload;
 
         public bool Present(ConstructionStage? stage)
             => stage is null || stage.ActiveStrutNumbers.Contains(s.Number);
-    }
-
-    extension(ConstructionStage st)
-    {
-        public int Order => st.Number;
-        public int Sequence => st.Number;
-        public bool Enabled => st.Active;
-        public bool IncludeInFinalEnvelope => st.Active;
     }
 
     extension(ShoringSection section)
