@@ -451,8 +451,8 @@ public partial class MainForm : Form
     private void dgvLayerSummary_SelectionChanged(object? sender, EventArgs e)
     {
         // Selection events raised while _loading is set are ignored, so bulk loading does not
-        // reload parameters per row.
-        if (_loading || dgvLayerSummary.CurrentRow?.DataBoundItem is not SoilLayer layer) return;
+        // reload parameters per row; so are those Mono raises while the window is disposed.
+        if (_loading || Disposing || dgvLayerSummary.CurrentRow?.DataBoundItem is not SoilLayer layer) return;
         _selectedLayer = layer;
         LoadSelectedLayerParameters(layer);
         pnlSoilProfile.Invalidate();

@@ -1,7 +1,8 @@
 namespace ZeminIyilestirme.Rapor;
 
 /// <summary>
-/// Report texts and number formats. Their texts are in no file of this repository, so every member serves an empty string (an empty format is the general format).
+/// Report texts and number formats. Their texts are in no file of this repository, so every member serves an empty string (an empty format is the general format);
+/// the default regulation is no text but the module's regulation scope, which the report's regulation field is resolved in.
 /// </summary>
 internal static class RaporSablonu
 {
@@ -126,7 +127,7 @@ internal static class RaporSablonu
     internal static string UcgenOzetYukseklikBas => string.Empty;
     internal static string UcgenOzetYukseklikSonu => string.Empty;
     internal static string Varsayilan => string.Empty;
-    internal static string VarsayilanYonetmelik => string.Empty;
+    internal static string VarsayilanYonetmelik => QuadeLin.Ortak.OrtakYonetmelik.DepremYonetmelikleri;
     internal static string VsGosterilemez => string.Empty;
     internal static string VsGuvenli => string.Empty;
     internal static string VsHedefli => string.Empty;
