@@ -276,6 +276,22 @@ public partial class MainForm : Form
         catch (Exception exception) { KayitHazirlanamadi("Veri Raporu", "Veri raporu verisi", exception); }
     }
 
+    /// <summary>Veri › Veri Raporundan Aktar: the filled fields of the report module go into the main project.</summary>
+    private void mnuVeriRaporundanAktar_Click(object? sender, EventArgs e)
+    {
+        ModuluKur(tabVeriRaporu);
+        if (_veriRaporuModul == null) return;
+        // The screen and every built module are captured first, because the project is shown again.
+        CaptureScreenToProject();
+        CaptureSismikProject(); CaptureSlopeProject(); CaptureImprovementProject(); CapturePileProject();
+        CaptureVeriRaporuProject(); CaptureGarnerexProject(); CaptureCptProject(); CaptureShoringProject();
+        var notlar = VeriRaporuBridge.BrireVioaYaz(_project, _veriRaporuModul.DisVeriIhracEt());
+        LoadProjectToScreen(_project, _currentFilePath);
+        _dirty = true;
+        UpdateWindowTitle();
+        QuadeLin.Ortak.Mesaj.Show(this, string.Join(Environment.NewLine, notlar), "Veri Raporundan Aktar", MessageBoxButtons.OK, MessageBoxIcon.Information);
+    }
+
     // ==================== SIZMA (GARNEREX) ====================
 
     private void InitializeGarnerexModule()

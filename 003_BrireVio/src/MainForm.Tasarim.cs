@@ -585,6 +585,7 @@ public partial class MainForm
         mnuData.DropDownItems.Add(mnuVeriRaporundanAktar);
         mnuVeriRaporundanAktar.Name = "mnuVeriRaporundanAktar";
         mnuVeriRaporundanAktar.Text = "Veri Raporundan Aktar";
+        mnuVeriRaporundanAktar.Click += mnuVeriRaporundanAktar_Click;
 
         mnuModules.DropDownItems.AddRange(new ToolStripItem[]
         {

@@ -31,6 +31,8 @@ public partial class MainForm : Form
         public int EndIndex { get => endIndex; set => endIndex = value; }
         public int Priority { get => priority; set => priority = value; }
         public List<ChannelSettings> Boreholes { get => boreholes; set => boreholes = value; }
+        public List<List<string>> Headers2 { get => headers; set => headers = value; }
+        public List<List<string>> Rows2 { get => rows; set => rows = value; }
     }
 
     /// <summary>

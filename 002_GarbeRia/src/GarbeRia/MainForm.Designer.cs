@@ -938,7 +938,8 @@ public partial class MainForm
         dir = new Panel();
         dpi = new NumericUpDown();
         extraSelectCombo = new ComboBox();
-        layerGrid = new DataGridView();
+        // The layer table that the project text keeps is the profile grid that ValidateInput reads.
+        layerGrid = del;
         layerSelectCombo = new ComboBox();
         mainTabs = new TabControl();
         mainTabs2 = new TabControl();

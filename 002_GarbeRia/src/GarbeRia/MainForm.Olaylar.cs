@@ -47,6 +47,7 @@ public partial class MainForm
         commands.Controls.Add(CommandButton(nameof(ExportZip), ExportZip));
         commands.Controls.Add(CommandButton(nameof(OnSelectClick), OnSelectClick));
         commands.Controls.Add(CommandButton(nameof(OnInputChanged2), OnInputChanged2));
+        commands.Controls.Add(CommandButton(nameof(OnImportRecordClick), OnImportRecordClick));
         commands.Controls.Add(CommandButton(nameof(OnRunClick), OnRunClick));
         commands.Controls.Add(CommandButton(nameof(OnRegulationClick), OnRegulationClick));
         commands.Controls.Add(CommandButton(nameof(OnRunAnalysisClick), OnRunAnalysisClick));

@@ -526,8 +526,7 @@ public partial class MainForm
             [SpectrumGrid] = 4,
             [SpectrumSummaryGrid] = 4,
             [TableGrid] = 4,
-            [del] = 33,
-            [layerGrid] = 4,
+            [del] = 34,
             [resultsGrid] = 5,
             [sheetRowsGrid] = 4,
         };
@@ -536,6 +535,9 @@ public partial class MainForm
             for (int i = pair.Key.Columns.Count; i < Math.Max(pair.Value, 12); i++)
                 pair.Key.Columns.Add("c" + i.ToString(System.Globalization.CultureInfo.InvariantCulture), string.Empty);
         }
+        // Grids whose row count the code sets cannot keep the new-row line.
+        foreach (var grid in new[] { CacheGrid, CurveCompareGrid, CurveGrid, CurveOutputGrid, CurveSummaryGrid, GraphGrid, LayerGrid, PeriodGrid, PointGrid, ScaleResultGrid, SpectrumSummaryGrid })
+            grid.AllowUserToAddRows = false;
         PrepareControls(this);
         WireEvents();
     }

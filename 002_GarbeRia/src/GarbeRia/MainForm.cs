@@ -135,7 +135,7 @@ namespace GarbeRia
             }
             // Overwriting existing rows needs an explicit Yes; the default button is No, so
             // pressing Enter cancels.
-            if (this.LayerGrid.Rows.Count > 0 && MessageDialogs.ShowMessage(this, Lang.Translate(Messages.BCM()) + Messages.E() + Lang.Translate(Messages.BCm()), Lang.Translate(Messages.azM()), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2) != DialogResult.Yes)
+            if (this.del.Rows.Count > 0 && MessageDialogs.ShowMessage(this, Lang.Translate(Messages.BCM()) + Messages.E() + Lang.Translate(Messages.BCm()), Lang.Translate(Messages.azM()), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2) != DialogResult.Yes)
             {
                 return;
             }
@@ -170,7 +170,7 @@ namespace GarbeRia
             this.IsSelectionLocked = true;
             try
             {
-                this.LayerGrid.Rows.Clear();
+                this.del.Rows.Clear();
                 double num = 0.0;
                 for (int i = 0; i < profil.Tabakalar.Count; i++)
                 {
@@ -188,7 +188,7 @@ namespace GarbeRia
                     string zeminTuru = text2;
                     string value = NormalizeReferenceCurve(tabaka.ReferansEgrisi);
                     // The positions in this 22-value row must match the grid column order.
-                    int num2 = this.LayerGrid.Rows.Add(new object[22]
+                    int num2 = this.del.Rows.Add(new object[22]
                     {
                         (i + 1).ToString(),
                         text,
@@ -215,7 +215,7 @@ namespace GarbeRia
                     });
                     // FillDefaultCells runs before cells 29 and 30 are written, so valid imported
                     // values override the defaults.
-                    this.FillDefaultCells(this.LayerGrid.Rows[num2]);
+                    this.FillDefaultCells(this.del.Rows[num2]);
                     // Both values must be present, with Cu ≥ 1 and D50 > 0. Otherwise the default
                     // cells stay as they are.
                     if (tabaka.MenqCu.HasValue && tabaka.MenqD50Mm.HasValue)
@@ -224,8 +224,8 @@ namespace GarbeRia
                         double value3 = tabaka.MenqD50Mm.Value;
                         if (value2 >= 1.0 && value3 > 0.0)
                         {
-                            this.LayerGrid.Rows[num2].Cells[29].Value = value2.ToString(Messages.cI(), GetNumberCulture());
-                            this.LayerGrid.Rows[num2].Cells[30].Value = value3.ToString(Messages.es(), GetNumberCulture());
+                            this.del.Rows[num2].Cells[29].Value = value2.ToString(Messages.cI(), GetNumberCulture());
+                            this.del.Rows[num2].Cells[30].Value = value3.ToString(Messages.es(), GetNumberCulture());
                         }
                     }
                     // Negative thicknesses add nothing to the total. For example, 2.5, -1 and 4

@@ -568,7 +568,7 @@ internal static class Messages
     public static string BVz() => string.Empty;
     public static string BW() => string.Empty;
     public static string BWC() => string.Empty;
-    public static string BWD() => string.Empty;
+    public static string BWD() => QuadeLin.Ortak.YonetmelikKapsami.Sismik;
     public static string BWE() => string.Empty;
     public static string BWF() => string.Empty;
     public static string BWG() => string.Empty;
