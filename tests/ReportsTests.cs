@@ -141,6 +141,29 @@ public class ReportsTests
     }
 
     [Fact]
+    public void GeotechnicalReportIsExportedToPdfNextToItsDocx()
+    {
+        // Word is not on this machine: OrtakPdf hands the conversion to LibreOffice (.ci/run installs it).
+        using var kok = new GeciciKullaniciKoku();
+        using var mesajlar = new MesajKapatici();
+        var form = AnaPencere();
+        try
+        {
+            Cagir<object>(form, "LoadProjectToScreen", SondajliProje(), string.Empty);
+            var proje = Yansima.Alan<ProjectData>(form, "_project");
+            var rapor = form.CreatePlaceholderStageReport(proje, GeoGurur.SablonYolu("AAGeoteknikPro.docx"), null, Path.Combine(kok.Kok, "rapor.docx"));
+            Assert.True(rapor.Ok, rapor.Message);
+
+            var pdf = form.TryExportReportToPdf(rapor.OutputPath);
+            Assert.True(pdf.Ok, pdf.Message);
+            Assert.Equal(Path.ChangeExtension(rapor.OutputPath, ".pdf"), pdf.PdfPath);
+            Assert.StartsWith("%PDF", System.Text.Encoding.ASCII.GetString(File.ReadAllBytes(pdf.PdfPath), 0, 4));
+            Assert.False(form.TryExportReportToPdf(Path.Combine(kok.Kok, "yok.docx")).Ok);
+        }
+        finally { Kapat(form); }
+    }
+
+    [Fact]
     public void SectionReportWithNoCalculatedSectionTellsTheUser()
     {
         using var kok = new GeciciKullaniciKoku();
@@ -292,7 +315,8 @@ public class ReportsTests
             string Varsayilan(string kod) => (string)satirlar.Single(r => ((SablonYuva)r.Tag).Kod == kod).Cells[3].Value;
             Assert.Equal("AAGeoteknikPro.docx", Varsayilan("BrireVio.Ana"));
             Assert.Equal("AAGeoteknikProMevcutYapi.docx", Varsayilan("BrireVio.MevcutYapi"));
-            Assert.Equal("—", Varsayilan("BrireVio.EtkinDerinlik"));
+            Assert.Equal("EtkinDerinlikOnRapor.docx", Varsayilan("BrireVio.EtkinDerinlik"));
+            Assert.Equal("—", Varsayilan(SablonKatalogu.DayanmaBirlesikKodu));
             pencere.Close();
         }
         finally { Kapat(form); }

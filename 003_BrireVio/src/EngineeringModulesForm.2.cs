@@ -387,6 +387,9 @@ public partial class EngineeringModulesForm : Form
         pnlDepthGraph.Invalidate();
     }
 
+    /// <summary>Ana pencerenin Rapor menüsünden: bu sekmedeki "ön etkin derinlik raporu" düğmesinin işi.</summary>
+    internal void EtkinDerinlikRaporuAl() => btnDepthReport_Click(btnDepthReport, EventArgs.Empty);
+
     private void btnDepthReport_Click(object? sender, EventArgs e)
     {
         try

@@ -291,6 +291,14 @@ namespace BrireVio
             form.ShowDialog(this);
         }
 
+        /// <summary>Ön etkin derinlik raporu: Sondaj Derinliği modülü açılır ve rapor onun girdileri ve eğrisiyle alınır.</summary>
+        private void mnuReportBoreholeDepth_Click(object? sender, EventArgs e)
+        {
+            mnuModule_Click(mnuModuleBoreholeDepth, e);
+            if (_engineeringModulesForm is { IsDisposed: false } modul)
+                modul.EtkinDerinlikRaporuAl();
+        }
+
         /// <summary>Seçili sondajın tek sondaj kesiti; rapora kesit görseli seçilirse proje değişmiş sayılır.</summary>
         private void mnuSingleBoreholeSection_Click(object? sender, EventArgs e)
         {

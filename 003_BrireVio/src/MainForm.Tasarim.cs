@@ -559,10 +559,12 @@ public partial class MainForm
         MenuOgesi(mnuSettings, "mnuSettings", "Ayarlar...", mnuSettings_Click, Keys.None);
         MenuOgesi(mnuExit, "mnuExit", "Çıkış", mnuExit_Click, Keys.None);
 
-        mnuReportDrawing.DropDownItems.AddRange(new ToolStripItem[] { mnuReportGeotechnical, mnuReportBagimsiz, mnuReportFreePhotos, mnuReportDrawingMenu });
+        mnuReportDrawing.DropDownItems.AddRange(new ToolStripItem[] { mnuReportGeotechnical, mnuReportBoreholeDepth, mnuReportBasement, mnuReportBagimsiz, mnuReportFreePhotos, mnuReportDrawingMenu });
         mnuReportDrawing.Name = "mnuReportDrawing";
         mnuReportDrawing.Text = "Rapor / Çizim";
         MenuOgesi(mnuReportGeotechnical, "mnuReportGeotechnical", "Geoteknik Rapor...", mnuReportGeotechnical_Click, Keys.None);
+        MenuOgesi(mnuReportBoreholeDepth, "mnuReportBoreholeDepth", "Ön Etkin Derinlik Raporu...", mnuReportBoreholeDepth_Click, Keys.None);
+        ModulOgesi(mnuReportBasement, "mnuReportBasement", "basement", "Bodrum Perdesi Basınçları...");
         mnuReportBagimsiz.DropDownItems.AddRange(new ToolStripItem[] { mnuReportBagimsizSpt, mnuReportBagimsizPresiyometre, mnuReportBagimsizKayac, mnuReportCpt });
         mnuReportBagimsiz.Name = "mnuReportBagimsiz";
         mnuReportBagimsiz.Text = "Bağımsız Raporlar";
