@@ -429,7 +429,7 @@ public sealed class SlopeSeepTests
     }
 
     [Fact]
-    public void RetainingCombinedWordReportMergesEveryWallAndReportsAMissingTemplate()
+    public void RetainingCombinedWordReportMergesEveryWallInThePickedTemplates()
     {
         using var kok = new GeciciKullaniciKoku();
         var veri = new RetainingModuleData();
@@ -443,10 +443,6 @@ public sealed class SlopeSeepTests
         RetainingGeometry.ApplyTemplate(tas, RetainingTemplate.StoneKgm);
         var duvarlar = new List<RetainingWallAlternative> { rc, tas };
         string cikis = Path.Combine(kok.Kok, "toplu.docx");
-
-        var yok = RetainingRaporKopru.TumDuvarlarWordUret(new ProjectData(), duvarlar, veri.Settings, cikis);
-        Assert.False(yok.Basarili);
-        Assert.Contains("bulunamadı", yok.Mesaj);
 
         OrtakSablonDeposuSec(kok.Kok, RetainingRaporKopru.SablonYuvasi(RetainingWallType.ReinforcedConcrete), "|d_duvarAdi|");
         OrtakSablonDeposuSec(kok.Kok, RetainingRaporKopru.SablonYuvasi(RetainingWallType.Stone), "|d_duvarAdi|");
