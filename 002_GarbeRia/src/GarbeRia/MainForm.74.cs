@@ -316,6 +316,8 @@ public partial class MainForm : Form
             ModeDescriptionLabel.ForeColor = ((analyzedCount == items.Count) ? Color.DarkGreen : Color.DarkOrange);
             statusLabel.Text = Lang.Translate(Resources.Messages.AnalysisCompletedStatus());
             UpdateControlsEnabled();
+            TopluSpektrumHesabiniGuncelle();
+            SismikCozumUiGuncelle();
             ExportReport();
             ReportProgress();
             ShowReport();

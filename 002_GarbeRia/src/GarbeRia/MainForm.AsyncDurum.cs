@@ -23,6 +23,19 @@ public partial class MainForm
     }
 
     /// <summary>
+    /// Opens the scaling import dialog for several records and hands them to ImportDataAsync
+    /// (the body of FormShownStateMachine).
+    /// </summary>
+    private void StartFormShownImport()
+    {
+        FormShownStateMachine stateMachine = default;
+        stateMachine.Builder = AsyncVoidMethodBuilder.Create();
+        stateMachine.Owner = this;
+        stateMachine.State = -1;
+        stateMachine.Builder.Start(ref stateMachine);
+    }
+
+    /// <summary>
     /// Runs the analysis of the checked records against the target spectrum (the body of
     /// AnalysisRunStateMachine) and completes when every record is done.
     /// </summary>

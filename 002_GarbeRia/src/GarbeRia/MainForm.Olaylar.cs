@@ -39,6 +39,8 @@ public partial class MainForm
         PrintSheetFooterPanel.Paint += PaintSecondChart;
         LayerSelector.SelectedIndexChanged += OnLayerSelectionChanged;
         PointGrid.CellBeginEdit += OnPointCellValidating;
+        runButton.Click += OnRunAnalysisClicked;
+        StartAnalysisButton.Click += OnEnvelopeClick;
         LayerSelector.SelectedIndexChanged += OnMaterialChanged;
         PrintSheetRowPanel.Paint += OnChartPaint;
         var commands = new FlowLayoutPanel { Dock = DockStyle.Fill, AutoScroll = true };
@@ -48,6 +50,8 @@ public partial class MainForm
         commands.Controls.Add(CommandButton(nameof(OnSelectClick), OnSelectClick));
         commands.Controls.Add(CommandButton(nameof(OnInputChanged2), OnInputChanged2));
         commands.Controls.Add(CommandButton(nameof(OnImportRecordClick), OnImportRecordClick));
+        commands.Controls.Add(CommandButton(nameof(StartFormShownImport), (_, _) => StartFormShownImport()));
+        commands.Controls.Add(CommandButton(nameof(SelectTargetSpectrum), (_, _) => SelectTargetSpectrum()));
         commands.Controls.Add(CommandButton(nameof(OnRunClick), OnRunClick));
         commands.Controls.Add(CommandButton(nameof(OnRegulationClick), OnRegulationClick));
         commands.Controls.Add(CommandButton(nameof(OnRunAnalysisClick), OnRunAnalysisClick));

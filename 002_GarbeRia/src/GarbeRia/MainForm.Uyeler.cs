@@ -758,7 +758,6 @@ public partial class MainForm
             private double? _peakAngle;
             private double? _peakRatio;
             private double? _peakValue;
-            private IReadOnlyList<BoreholeSample> _samples;
             private double? _secondParameter;
             private double? _siteAngle;
             private double _siteFrequency;
@@ -803,7 +802,7 @@ public partial class MainForm
             public void SetPeakValue(double? value) => _peakValue = value;
             public void SetPermeability(double value) => _permeability = value;
             public void SetSampleCount(int value) => _sampleCount = value;
-            public void SetSamples(IReadOnlyList<BoreholeSample> value) => _samples = value;
+            public void SetSamples(IReadOnlyList<BoreholeSample> value) => SetLayers(value);
             public void SetSaturation(double value) => _saturation = value;
             public void SetSecondParameter(double? value) => _secondParameter = value;
             public void SetSettlementRate(double value) => _settlementRate = value;
@@ -816,7 +815,7 @@ public partial class MainForm
             public void SetTopDepth(double value) => _topDepth = value;
             public void SetTopShearStrength(double value) => _topShearStrength = value;
             public void SetVelocity(double value) => _velocity = value;
-            public int ShearVelocity { get; set; }
+            public double ShearVelocity => _velocity;
     }
 
     private sealed partial class SpectrumPoint
