@@ -292,6 +292,9 @@ public sealed partial class MainForm : Form
     public MainForm()
     {
         BuildComponents();
+        // The binding context is made before any tab is bound: on Mono its first creation rebinds
+        // every grid and removes rows, which the tabs would then sync back into the project.
+        _ = BindingContext;
         // Saved default settings are applied to the empty project before the tabs are bound, so
         // the tabs start with them. They are read with the same key that VarsayilanAyarlariKaydet
         // writes.
