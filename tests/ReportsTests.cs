@@ -301,7 +301,7 @@ public class ReportsTests
     }
 
     [Fact]
-    public void ReportTemplatesWindowListsTheShippedTemplateAndMarksTheMissingOnes()
+    public void ReportTemplatesWindowListsTheShippedTemplates()
     {
         using var kok = new GeciciKullaniciKoku();
         using var mesajlar = new MesajKapatici();
@@ -316,7 +316,7 @@ public class ReportsTests
             Assert.Equal("AAGeoteknikPro.docx", Varsayilan("BrireVio.Ana"));
             Assert.Equal("AAGeoteknikProMevcutYapi.docx", Varsayilan("BrireVio.MevcutYapi"));
             Assert.Equal("EtkinDerinlikOnRapor.docx", Varsayilan("BrireVio.EtkinDerinlik"));
-            Assert.Equal("—", Varsayilan(SablonKatalogu.DayanmaBirlesikKodu));
+            Assert.Equal("AADayanmaBirlesik.docx", Varsayilan(SablonKatalogu.DayanmaBirlesikKodu));
             pencere.Close();
         }
         finally { Kapat(form); }
