@@ -968,7 +968,7 @@ public sealed partial class ConcreteSteelDesignSectionControl : UserControl
         // 
         capSideCountNumeric.Location = new Point(954, 57);
         capSideCountNumeric.Size = new Size(64, 23);
-        capSideCountNumeric.Minimum = 2m;
+        capSideCountNumeric.Minimum = 0m;
         capSideCountNumeric.Maximum = 10m;
         capSideCountNumeric.Value = 4m;
         // 
