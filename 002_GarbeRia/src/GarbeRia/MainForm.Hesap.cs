@@ -272,6 +272,7 @@ public partial class MainForm
                 slice.SetDrainage(frictionAngle);
                 slice.SetOverburden(cohesion);
                 slice.SetYield(maxShearModulus);
+                slice.SetWeighting(strength);
                 slice.SetElasticity(layerTopStrength);
                 slice.SetLayerBottomStrength(layerBottomStrength);
                 slice.SetTopShearStrength(topStrength);
