@@ -13,9 +13,9 @@ public sealed partial class SlopeWorkspaceControl : UserControl
     private SlipSurface? slipSurface;
     private AnalysisCase analysisCase;
     private CircleResult? circleResult;
-    private SearchResult? staticResult;
-    private SearchResult? quakePlusResult;
-    private SearchResult? quakeMinusResult;
+    private SearchResult? staticResult => bru;
+    private SearchResult? quakePlusResult => brv;
+    private SearchResult? quakeMinusResult => brw;
     private Action<string>? statusCallback;
     private Action? changedCallback;
     private PaftaKimligi? paftaKimligi;
@@ -469,7 +469,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl
         using SaveFileDialog saveDialog = new()
         {
             Title = U.Pick(ama.apx.rX(), ama.apx.rx()),
-            Filter = U.T.DxfFile.S,
+            Filter = U.T.DxfFile.S + "|*.dxf",
             FileName = fileName + ama.apx.rY(),
         };
         if (saveDialog.ShowDialog() != DialogResult.OK)
