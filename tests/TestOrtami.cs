@@ -14,6 +14,12 @@ public sealed class GeciciKullaniciKoku : IDisposable
     {
         Directory.CreateDirectory(Kok);
         OrtakKullaniciKoku.Ezme = Kok;
+        // Mono's file dialogs start in the folder the last one closed in (kept in its MWFConfig);
+        // a dialog closed on its virtual "Desktop://" folder would make the next tests' dialogs save nothing.
+        typeof(Form).Assembly.GetType("System.Windows.Forms.MWFConfig")?
+            .GetMethods(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
+            .FirstOrDefault(m => m.Name == "SetValue" && m.GetParameters().Length == 3)?
+            .Invoke(null, new object[] { "FileDialog", "LastFolder", Kok });
     }
 
     public void Dispose()
