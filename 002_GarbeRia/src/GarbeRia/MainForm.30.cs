@@ -623,7 +623,7 @@ public partial class MainForm : Form
             {
                 item.GetLayerNumber(),
                 item.GetTag(),
-                item.Label,
+                item.Label(),
                 item.GetTopDepth(),
                 item.GetBottomDepth(),
                 item.GetMidpoint(),
@@ -651,7 +651,7 @@ public partial class MainForm : Form
                 {
                     item.GetLayerNumber(),
                     item.GetTag(),
-                    item.Label,
+                    item.Label(),
                     value.GetStartFrequency(),
                     value.GetEndFrequency(),
                     value.GetCenterFrequency(),

@@ -336,16 +336,16 @@ namespace GarbeRia
             int idx = PrintLayoutCombo.SelectedIndex;
             if (!HasData || idx < 0 || idx >= Layers.Count) { PrintFormatLabel.Text = Lang.Translate("Tabakayı select.."); return; }
             SoilLayer3 w = Layers[idx];
-            if (w.Layers().Count == 0) { PrintFormatLabel.Text = Lang.Translate("Seçilen tabaka hesap tablosunda bir sonuç içermiyor."); resultsGrid.Rows.Add("Tabaka", w.Label, "—", "—"); return; }
+            if (w.Layers().Count == 0) { PrintFormatLabel.Text = Lang.Translate("Seçilen tabaka hesap tablosunda bir sonuç içermiyor."); resultsGrid.Rows.Add("Tabaka", w.Label(), "—", "—"); return; }
             // When Distance is near zero the average stays null and the column shows "—".
             double? avgG0 = w.Stiffness().HasValue && w.Distance() > 1e-9 ? w.Stiffness() / w.Distance() : (double?)null;
             bool isHe = w.Label().StartsWith("HE", StringComparison.OrdinalIgnoreCase);
             bool isIngil = w.Label().StartsWith("İNGİLTEAR", StringComparison.OrdinalIgnoreCase);
             if (ShowInputDetails(w)) return;
             PrintFormatLabel.ForeColor = Color.DimGray;
-            PrintFormatLabel.Text = Lang.Translate("Katman: " + w.Label + " | Kalınlık: " + w.GetMidpoint().ToString("0.##", b()) + " m. Derinlik bazlı değerler aşağıdaki tabloda gösterilmektedir. " + "Toplam tabaka kütlesi: " + FormatValue(w.Stiffness(), "0.0") + " kPa. Üzerinde kalan toplam düşey efektif gerilme: " + w.Distance().ToString("0.0", b()) + " kPa." + Resources.Messages.WR());
-            resultsGrid.Rows.Add("Tabaka", w.Label, "—", "—");
-            resultsGrid.Rows.Add(Resources.Messages.adu(), w.Notes, "—", "—");
+            PrintFormatLabel.Text = Lang.Translate("Katman: " + w.Label() + " | Kalınlık: " + w.GetMidpoint().ToString("0.##", b()) + " m. Derinlik bazlı değerler aşağıdaki tabloda gösterilmektedir. " + "Toplam tabaka kütlesi: " + FormatValue(w.Stiffness(), "0.0") + " kPa. Üzerinde kalan toplam düşey efektif gerilme: " + w.Distance().ToString("0.0", b()) + " kPa." + Resources.Messages.WR());
+            resultsGrid.Rows.Add("Tabaka", w.Label(), "—", "—");
+            resultsGrid.Rows.Add(Resources.Messages.adu(), w.Notes(), "—", "—");
             resultsGrid.Rows.Add(Resources.Messages.rg(), w.GetMidpoint().ToString("0.00", b()) + Resources.Messages.BCP(), "—", "—");
             resultsGrid.Rows.Add(Resources.Messages.Bvq(), w.GetFrictionAngle().ToString("0.##", b()) + Resources.Messages.BQz(), "—", "—");
             resultsGrid.Rows.Add(Resources.Messages.BKk(), w.GetCompaction().ToString("0.00", b()), "—", "—");

@@ -81,6 +81,8 @@ public partial class MainForm
         commands.Controls.Add(CommandButton(nameof(OnSettingsChanged), OnSettingsChanged));
         commands.Controls.Add(CommandButton(nameof(OnLayerChanged), OnLayerChanged));
         commands.Controls.Add(CommandButton(nameof(OnReportRequested), OnReportRequested));
+        commands.Controls.Add(CommandButton(nameof(ExportResultData), (_, _) => ExportResultData()));
+        commands.Controls.Add(CommandButton(nameof(ExportCalculationReport), (_, _) => ExportCalculationReport()));
         commands.Controls.Add(CommandButton(nameof(OnModeChanged3), OnModeChanged3));
         commands.Controls.Add(CommandButton(nameof(OnShowClick), OnShowClick));
         commands.Controls.Add(CommandButton(nameof(CommitGridEdit), CommitGridEdit));

@@ -669,7 +669,6 @@ public partial class MainForm
             private string _source;
             private double _spacingFactor;
             private double _stiffnessFactor;
-            private double _thickness;
             private double _topDepth;
             private double _unitWeight;
             private double _voidRatio;
@@ -696,7 +695,7 @@ public partial class MainForm
             public string GetSource() => _source;
             public double GetSpacingFactor() => _spacingFactor;
             public double GetStiffnessFactor() => _stiffnessFactor;
-            public double GetThickness() => _thickness;
+            public double GetThickness() => _bottomDepth - _topDepth;
             public double GetTopDepth() => _topDepth;
             public double GetUnitWeight() => _unitWeight;
             public double GetVoidRatio() => _voidRatio;
@@ -737,14 +736,12 @@ public partial class MainForm
             private double _elasticity;
             private double _frictionAngle;
             private int _layerNumber;
-            private double _midpoint;
             private double _permeability;
             private int _sampleCount;
             private double _saturation;
             private double _settlementRate;
             private double _stiffness;
             private string _tag;
-            private double _thickness;
             private double _topDepth;
             private double _velocity;
             private double _bottomShearStrength;
@@ -771,14 +768,14 @@ public partial class MainForm
             public double GetElasticity() => _elasticity;
             public double GetFrictionAngle() => _frictionAngle;
             public int GetLayerNumber() => _layerNumber;
-            public double GetMidpoint() => _midpoint;
+            public double GetMidpoint() => 0.5 * (_topDepth + _bottomDepth);
             public double GetPermeability() => _permeability;
             public int GetSampleCount() => _sampleCount;
             public double GetSaturation() => _saturation;
             public double GetSettlementRate() => _settlementRate;
             public double GetStiffness() => _stiffness;
             public string GetTag() => _tag;
-            public double GetThickness() => _thickness;
+            public double GetThickness() => _bottomDepth - _topDepth;
             public double GetTopDepth() => _topDepth;
             public double GetVelocity() => _velocity;
             public double GetYield() => reliability;
