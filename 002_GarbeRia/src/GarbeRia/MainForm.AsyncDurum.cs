@@ -36,6 +36,19 @@ public partial class MainForm
     }
 
     /// <summary>
+    /// Opens the record import dialog, reads the record into the record list and runs its
+    /// analysis (the body of ImportAsyncState).
+    /// </summary>
+    private void StartRecordImport()
+    {
+        ImportAsyncState stateMachine = default;
+        stateMachine.Builder = AsyncVoidMethodBuilder.Create();
+        stateMachine.Owner = this;
+        stateMachine.State = -1;
+        stateMachine.Builder.Start(ref stateMachine);
+    }
+
+    /// <summary>
     /// Runs the analysis of the checked records against the target spectrum (the body of
     /// AnalysisRunStateMachine) and completes when every record is done.
     /// </summary>

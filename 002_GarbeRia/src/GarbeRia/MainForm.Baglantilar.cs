@@ -159,7 +159,13 @@ public partial class MainForm
         if (record == null)
         {
             ShowError(Lang.Translate(message));
+            return null;
         }
+        // The record joins the record list under a name of its own and becomes the selected one.
+        record.Name = MakeUniqueFileName(record.Name);
+        records.Add(record);
+        AddDataset(record, true);
+        SelectDataset(record);
         return record;
     }
 

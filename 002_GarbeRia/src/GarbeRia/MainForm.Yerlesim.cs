@@ -536,7 +536,7 @@ public partial class MainForm
                 pair.Key.Columns.Add("c" + i.ToString(System.Globalization.CultureInfo.InvariantCulture), string.Empty);
         }
         // Grids whose row count the code sets cannot keep the new-row line.
-        foreach (var grid in new[] { CacheGrid, CurveCompareGrid, CurveGrid, CurveOutputGrid, CurveSummaryGrid, GraphGrid, LayerGrid, PeriodGrid, PointGrid, ScaleResultGrid, SpectrumSummaryGrid, del })
+        foreach (var grid in new[] { CacheGrid, CurveCompareGrid, CurveGrid, CurveOutputGrid, CurveSummaryGrid, GraphGrid, LayerGrid, PeriodGrid, PointGrid, ScaleResultGrid, SpectrumSummaryGrid, del, RecordGrid, ResultGrid, ScaleGrid, TableGrid })
             grid.AllowUserToAddRows = false;
         PrepareControls(this);
         WireEvents();
