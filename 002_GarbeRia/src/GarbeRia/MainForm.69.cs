@@ -378,11 +378,11 @@ public partial class MainForm : Form
         }
         if (UsesPrimarySource())
         {
-            await GetPlotArea(record);
+            await ProcessSiteAsync(record);
         }
         else
         {
-            await ProcessSiteAsync(record);
+            await GetPlotArea(record);
         }
     }
 

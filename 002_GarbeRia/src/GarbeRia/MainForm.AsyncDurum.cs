@@ -49,6 +49,19 @@ public partial class MainForm
     }
 
     /// <summary>
+    /// Runs the pulse analysis of the compared record again, with the method chosen in the scale
+    /// page, and logs its result (the body of CalculationReportStateMachine).
+    /// </summary>
+    private void StartPulseReanalysis()
+    {
+        CalculationReportStateMachine stateMachine = default;
+        stateMachine.Builder = AsyncVoidMethodBuilder.Create();
+        stateMachine.Owner = this;
+        stateMachine.State = -1;
+        stateMachine.Builder.Start(ref stateMachine);
+    }
+
+    /// <summary>
     /// Runs the analysis of the checked records against the target spectrum (the body of
     /// AnalysisRunStateMachine) and completes when every record is done.
     /// </summary>

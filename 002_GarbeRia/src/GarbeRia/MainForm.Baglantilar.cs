@@ -161,8 +161,11 @@ public partial class MainForm
             ShowError(Lang.Translate(message));
             return null;
         }
-        // The record joins the record list under a name of its own and becomes the selected one.
+        // The record's velocity and displacement are integrated as on every other import; it then
+        // joins the record list under a name of its own and becomes the selected one.
         record.Name = MakeUniqueFileName(record.Name);
+        RebuildSeries(record);
+        SyncRecordData(record);
         records.Add(record);
         AddDataset(record, true);
         SelectDataset(record);

@@ -53,6 +53,8 @@ public partial class MainForm
         commands.Controls.Add(CommandButton(nameof(OnImportRecordClick), OnImportRecordClick));
         commands.Controls.Add(CommandButton(nameof(StartFormShownImport), (_, _) => StartFormShownImport()));
         commands.Controls.Add(CommandButton(nameof(StartRecordImport), (_, _) => StartRecordImport()));
+        commands.Controls.Add(CommandButton(nameof(StartPulseReanalysis), (_, _) => StartPulseReanalysis()));
+        commands.Controls.Add(CommandButton(nameof(OnExportClick), OnExportClick));
         commands.Controls.Add(CommandButton(nameof(SelectTargetSpectrum), (_, _) => SelectTargetSpectrum()));
         commands.Controls.Add(CommandButton(nameof(OnRunClick), OnRunClick));
         commands.Controls.Add(CommandButton(nameof(OnRegulationClick), OnRegulationClick));
