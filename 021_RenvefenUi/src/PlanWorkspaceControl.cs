@@ -106,7 +106,7 @@ public sealed class PlanWorkspaceControl : UserControl
         using var dlg = new OpenFileDialog
         {
             Title = U.Pick("Open DXF map", "DXF haritası aç"),
-            Filter = U.T.DxfFile.S + @"|*.dxf;*.dwg|" + U.T.AllFiles.S,
+            Filter = U.T.DxfFile.S + @"|*.dxf;*.dwg|" + U.T.AllFiles.S + "|*.*",
         };
         if (dlg.ShowDialog() != DialogResult.OK) return;
         try

@@ -14,7 +14,7 @@ namespace Renvefen.Ui
             var secici = new OpenFileDialog
             {
                 Title = U.Pick("DXF içe aktar", "Import DXF"),
-                Filter = U.T.DxfFile.S + "|" + U.T.AllFiles.S,
+                Filter = U.T.DxfFile.S + "|*.dxf|" + U.T.AllFiles.S + "|*.*",
                 RestoreDirectory = true,
             };
 
