@@ -81,17 +81,9 @@ public sealed class PileZiTests
         var s = new DiyalogSurucu();
         s.Ekle<Form>(f => f.GetType().Name.Contains("MessageBox"), DiyalogSurucu.Evet);
         // A dialog that no rule closes is closed after 30 s, so a failing step cannot hang the run.
+        // As a rule of the driver, so it stops with it.
         var acilis = new Dictionary<Form, DateTime>();
-        var bekci = new System.Windows.Forms.Timer { Interval = 1000 };
-        bekci.Tick += (_, _) =>
-        {
-            foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-            {
-                if (!acilis.ContainsKey(f)) acilis[f] = DateTime.Now;
-                else if ((DateTime.Now - acilis[f]).TotalSeconds > 30) f.Close();
-            }
-        };
-        bekci.Start();
+        s.Ekle<Form>(f => f.Modal && (DateTime.Now - (acilis.TryGetValue(f, out var t) ? t : acilis[f] = DateTime.Now)).TotalSeconds > 30, f => f.Close());
         return s;
     }
 

@@ -160,13 +160,13 @@ public sealed partial class GeometryGraph
         var unmatched = new List<Region>();
         foreach (var old in previous)
         {
-            // Only non-soil assignments are carried over.
-            if (old.Kind == RegionKind.Soil) continue;
+            // Only assigned regions are carried over.
+            if (old.Kind == RegionKind.None) continue;
             var p = old.InteriorPoint();
             var target = RegionAt(p.X, p.Y);
-            // A target must still be soil. Since CopyAssignment sets a non-soil kind, each new
-            // region receives at most one assignment: the first one that claims it.
-            if (target != null && target.Kind == RegionKind.Soil)
+            // A target must still be unassigned. Since CopyAssignment sets an assigned kind, each
+            // new region receives at most one assignment: the first one that claims it.
+            if (target != null && target.Kind == RegionKind.None)
                 CopyAssignment(old, target);
             else
                 unmatched.Add(old);
@@ -178,7 +178,7 @@ public sealed partial class GeometryGraph
             double bestScore = double.MaxValue;
             foreach (var candidate in _regions)
             {
-                if (candidate.Kind != RegionKind.Soil) continue;
+                if (candidate.Kind != RegionKind.None) continue;
                 // Relative area difference; regions differing by more than 35% are ruled out.
                 // Example: old area 100 and candidate area 120 give 0.2. Interior points 3 apart
                 // with an old size of 10 add 0.3, for a score of 0.5.

@@ -510,8 +510,8 @@ public sealed partial class GeriAnalizForm : Form
                 malzemeKutusu.SelectedIndex = i;
         }
 
-        (onceki.Kip == GeriAnalizKipi.OlculenYuzey ? yuzeyRadyo : kritikRadyo).Checked = true;
-        (onceki.Bilinmeyen == GeriAnalizBilinmeyen.Phi ? sabitCRadyo : egriRadyo).Checked = true;
+        (onceki.Kip == GeriAnalizKipi.GirisCikis ? yuzeyRadyo : kritikRadyo).Checked = true;
+        (onceki.Bilinmeyen == GeriAnalizBilinmeyen.ResidueSurtunme ? sabitCRadyo : egriRadyo).Checked = true;
 
         // Non-finite stored coordinates keep the values already in the boxes.
         if (double.IsFinite(onceki.GirisX)) girisXSayisi.Value = Sinir(girisXSayisi, onceki.GirisX);
@@ -640,8 +640,8 @@ public sealed partial class GeriAnalizForm : Form
         {
             Model = model.Clone(),
             MalzemeIndeksi = secenek.Indeks,
-            Kip = yuzeyKipi ? GeriAnalizKipi.OlculenYuzey : GeriAnalizKipi.KritikYuzey,
-            Bilinmeyen = sabitCRadyo.Checked ? GeriAnalizBilinmeyen.Phi : GeriAnalizBilinmeyen.C,
+            Kip = yuzeyKipi ? GeriAnalizKipi.GirisCikis : GeriAnalizKipi.GlobalDairesel,
+            Bilinmeyen = sabitCRadyo.Checked ? GeriAnalizBilinmeyen.ResidueSurtunme : GeriAnalizBilinmeyen.Koheziyon,
             GirisX = (double)girisXSayisi.Value,
             CikisX = (double)cikisXSayisi.Value,
             Derinlik = yuzeyKipi && derinlikOnay.Checked ? (double)derinlikSayisi.Value : double.NaN,
@@ -756,7 +756,7 @@ public sealed partial class GeriAnalizForm : Form
         if (sonuc is null || sonuc.Noktalar.Count == 0)
             return;
 
-        bool phiBilinmeyen = sonuc.Bilinmeyen == GeriAnalizBilinmeyen.Phi;
+        bool phiBilinmeyen = sonuc.Bilinmeyen == GeriAnalizBilinmeyen.ResidueSurtunme;
         var hedefler = sonuc.Hedefler.OrderBy(h => h).ToList();
 
         if (phiBilinmeyen)
@@ -839,7 +839,7 @@ public sealed partial class GeriAnalizForm : Form
         if (sonuc is null)
             return (double.NaN, double.NaN, double.NaN);
 
-        if (sonuc.Bilinmeyen == GeriAnalizBilinmeyen.Phi)
+        if (sonuc.Bilinmeyen == GeriAnalizBilinmeyen.ResidueSurtunme)
         {
             // When φ is the unknown, the pair comes from the reached point whose target is closest
             // to 1. c is the fixed value SabitC.
@@ -892,7 +892,7 @@ public sealed partial class GeriAnalizForm : Form
         if (sonuc is null)
             return;
 
-        if (sonuc.Bilinmeyen == GeriAnalizBilinmeyen.Phi)
+        if (sonuc.Bilinmeyen == GeriAnalizBilinmeyen.ResidueSurtunme)
         {
             var (hedef, phi, c) = SeciliCift();
             if (!double.IsFinite(phi))
@@ -1044,7 +1044,7 @@ public sealed partial class GeriAnalizForm : Form
         using var parametreDlg = new SaveFileDialog
         {
             Title = U.Pick(TR.RaporBaslik, EN.RaporBaslik),
-            Filter = U.T.WordFile.S,
+            Filter = U.T.WordFile.S + "|*.docx",
             FileName = TR.RaporDosyaAdi + DateTime.Now.ToString("yyyy-MM-dd-HHmm", CultureInfo.InvariantCulture) + ".docx"
         };
 

@@ -32,7 +32,7 @@ public sealed partial class SlopeWorkspaceControl
         for (int k = 1; k < noktalar.Count; k++)
         {
             yeniler.Add(new DrawingSegment(noktalar[k - 1].Item1, noktalar[k - 1].Item2,
-                noktalar[k].Item1, noktalar[k].Item2, SegmentRole.WaterTable, false));
+                noktalar[k].Item1, noktalar[k].Item2, SegmentRole.Water, false));
         }
         // The 1e-06 tolerance matches the one used by LoadSectionFromPlan and
         // RemoveDuplicateSegments.
