@@ -416,11 +416,27 @@ public partial class MainForm : Form
         return veri;
     }
 
-    /// <summary>Sızma sonucunu kaynağına geri verir: İksa cephesine su seviyeleri ve u(z) profili.</summary>
+    /// <summary>Sızma sonucunu kaynağına geri verir: İksa cephesine su seviyeleri ve u(z) profili,
+    /// Şev kesitine freatik çizgi (su çizgisi) ve u alanı (kullanımı Şev'de seçilir).</summary>
     private void SizmaGeriAktar(GarnerexKaynakSecimi secim)
     {
         if (secim.Modul == GarnerexKaynakModulKodu.Iksa)
             SizmadanIksayaAktar();
+        else if (secim.Modul == GarnerexKaynakModulKodu.Renvefen)
+        {
+            ModuluHazirla(tabSlope);
+            if (_slopeWorkspace is null) return;
+            var c = SizmaCiktisi();
+            var kesit = _slopeWorkspace.Kesit;
+            var arazi = kesit.Durum.BuildGroundSurface()?.Points.Select(p => (p.X, p.Y)).ToList() ?? new List<(double, double)>();
+            var su = GarnerexBridge.RenvefenSuCizgisi(c, arazi, out var notlar);
+            if (su != null)
+            {
+                kesit.SuCizgisiniDistanAl(su, "Sızma → Şev");
+                kesit.SizmaUAlaniniAl(RenvefenUAlani(c), false);
+            }
+            QuadeLin.Ortak.Mesaj.Show(this, string.Join("\r\n\r\n", notlar), "Sızma → Şev", MessageBoxButtons.OK, MessageBoxIcon.Information);
+        }
     }
 
     private QuadeLin.Garnerex.Kopru.GarnerexCikti? SizmaCiktisi() =>

@@ -635,7 +635,7 @@ public partial class MainForm
         LayerThicknessColumn = new DataGridViewTextBoxColumn();
         LayerTopColumn = new DataGridViewTextBoxColumn();
         LeftPanel = new Panel();
-        LimitInput = new NumericUpDown();
+        LimitInput = new NumericUpDown { DecimalPlaces = 3, Value = 0.005m };
         LogGrid = new DataGridView();
         LogHostPanel = new Panel();
         LogLevelColumn = new DataGridViewTextBoxColumn();

@@ -40,6 +40,7 @@ public partial class MainForm
         LayerSelector.SelectedIndexChanged += OnLayerSelectionChanged;
         PointGrid.CellBeginEdit += OnPointCellValidating;
         runButton.Click += OnRunAnalysisClicked;
+        ModeSelector.SelectedIndexChanged += OnRefreshRequested;
         PrintSheetShowCheck.CheckedChanged += OnSismikDepremSecimiDegisti;
         StartAnalysisButton.Click += OnEnvelopeClick;
         LayerSelector.SelectedIndexChanged += OnMaterialChanged;

@@ -50,7 +50,6 @@ public partial class MainForm
 
     private sealed partial class AnalysisOptions4
     {
-            private bool _a;
             private bool _calibrated;
             private double _confidenceLevel;
             private double _damping;
@@ -61,7 +60,6 @@ public partial class MainForm
             private double _minFrequency;
             private AnalysisMode2 _options;
             private double? _referenceDepth;
-            private bool _relativeOutput;
             private bool _showGrid;
             private bool _showMarkers;
             private double _smoothingFactor;
@@ -72,9 +70,11 @@ public partial class MainForm
             private double _filterFrequency;
             private double _highCutoff;
             private double _noiseThreshold;
-            public bool a() => _a;
-            private double _AUpper;
-            public double A() => _AUpper;
+            // The elastic base (manual bedrock; its node motions are then total ones) and the
+            // spectral damping (%) are what BuildAnalysisOptions sets as calibrated and as filter
+            // frequency.
+            public bool a() => _calibrated;
+            public double A() => _filterFrequency;
             public bool GetCalibrated() => _calibrated;
             public double GetConfidenceLevel() => _confidenceLevel;
             public double GetDamping() => _damping;
@@ -86,7 +86,7 @@ public partial class MainForm
             public double GetMinFrequency() => _minFrequency;
             public AnalysisMode2 GetOptions() => _options;
             public double? GetReferenceDepth() => _referenceDepth;
-            public bool GetRelativeOutput() => _relativeOutput;
+            public bool GetRelativeOutput() => _calibrated;
             public bool GetShowGrid() => _showGrid;
             public bool GetShowMarkers() => _showMarkers;
             public double GetSmoothingFactor() => _smoothingFactor;
