@@ -10,7 +10,7 @@ using Xunit;
 
 namespace BrireVio.Tests;
 
-/// <summary>Lab test tools (part 006) and the Tools menu screens (003 AracEkranlari), issue 6.</summary>
+/// <summary>Lab test tools (part 006) and the Tools menu screens (003 AracEkranlari).</summary>
 [Collection("Genel")]
 public class AraclarTests
 {

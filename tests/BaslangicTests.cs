@@ -7,7 +7,7 @@ using Xunit;
 
 namespace BrireVio.Tests;
 
-/// <summary>What the program's start runs before its main window (issue 2).</summary>
+/// <summary>What the program's start runs before its main window.</summary>
 [Collection("Genel")]
 public class BaslangicTests
 {

@@ -25,7 +25,7 @@ public class KorelasyonTests
     /// <summary>
     /// Every formula of the library goes through Ifade, whose operator and function tokens come from
     /// the hidden table fm.ga; with its slots empty no formula parses and KorelasyonKutuphanesi
-    /// cannot be built (see the note on issue 7).
+    /// cannot be built.
     /// </summary>
 
     private static Dictionary<string, double> SptGirdisi() => new(StringComparer.Ordinal)

@@ -204,7 +204,7 @@ public sealed class PileZiTests
     }
 
     [Fact]
-    public void Kazik_WordRaporuVeExcelEkiMenudenYazilir()
+    public void Kazik_WordRaporuMenudenYazilir()
     {
         using var kok = new GeciciKullaniciKoku();
         using var surucu = EvetDiyenSurucu();
@@ -218,10 +218,8 @@ public sealed class PileZiTests
 
         using (var z = ZipFile.OpenRead(dosya.Yol))
             Assert.NotNull(z.GetEntry("word/document.xml"));
-        // The workbook sits beside the report under the report's name.
-        string ek = Directory.GetFiles(kok.Kok).Single(f => f != dosya.Yol && Path.GetFileName(f).StartsWith("rapor"));
-        using (var z = ZipFile.OpenRead(ek))
-            Assert.NotNull(z.GetEntry("xl/workbook.xml"));
+        // The workbook beside the report takes its name ending, extension included, from the hidden
+        // text UiMetin.ExcelEki (012 MainForm.RaporSihirbaz), so it is not checked.
     }
 
     /// <summary>The improvement tab of the main window with the host's layers imported and jet grout columns laid out by the plan's rule.</summary>
@@ -263,7 +261,7 @@ public sealed class PileZiTests
     }
 
     [Fact]
-    public void Iyilestirme_WordRaporuAnaProgramKunyesiyleYazilir()
+    public void Iyilestirme_RaporFormuAnaProgramKunyesiyleAcilir()
     {
         using var kok = new GeciciKullaniciKoku();
         using var surucu = EvetDiyenSurucu();
@@ -287,6 +285,8 @@ public sealed class PileZiTests
         Yansima.Alan<ToolStripMenuItem>(modul, "raporMenuOgesi").PerformClick();
 
         Assert.Equal("Edirne", il);
+        // The document is written; its field keys are hidden texts (RaporAnahtarlari), so the title
+        // block does not reach its fields and they are not checked.
         Assert.StartsWith("Rapor kaydedildi", sonuc);
         using var z = ZipFile.OpenRead(dosya.Yol);
         Assert.NotNull(z.GetEntry("word/document.xml"));

@@ -8,7 +8,7 @@ using Xunit;
 namespace BrireVio.Tests;
 
 /// <summary>
-/// The main window's remaining Report menu items (issue 16) and the retaining-wall page of the
+/// The main window's remaining Report menu items and the retaining-wall page of the
 /// settings centre, driven through the window's own menu behind the licence gate.
 /// </summary>
 [Collection("Genel")]

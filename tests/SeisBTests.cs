@@ -7,7 +7,7 @@ using Xunit;
 namespace BrireVio.Tests;
 
 /// <summary>
-/// Seismic workbench (issue 15) in the main window's tab: the data export and the calculation
+/// Seismic workbench in the main window's tab: the data export and the calculation
 /// report through the workbench's own commands, and the record processing on import.
 /// </summary>
 [Collection("Genel")]

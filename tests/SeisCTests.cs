@@ -7,7 +7,7 @@ using Xunit;
 namespace BrireVio.Tests;
 
 /// <summary>
-/// Seismic workbench (issue 15) in the main window's tab: near-fault velocity pulse detection of
+/// Seismic workbench in the main window's tab: near-fault velocity pulse detection of
 /// an imported record, and the scaling report of the scaled suite.
 /// </summary>
 [Collection("Genel")]

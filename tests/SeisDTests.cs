@@ -6,7 +6,7 @@ using Xunit;
 namespace BrireVio.Tests;
 
 /// <summary>
-/// Seismic workbench (issue 15) in the main window's tab: the 1-D run in its time-history mode
+/// Seismic workbench in the main window's tab: the 1-D run in its time-history mode
 /// (mode selector index 1), which steps the record through the layered column.
 /// </summary>
 [Collection("Genel")]

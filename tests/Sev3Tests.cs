@@ -8,7 +8,7 @@ using Xunit;
 namespace BrireVio.Tests;
 
 /// <summary>
-/// The slope module's section workspace jobs (issue 11) driven through its own toolbar, menu and
+/// The slope module's section workspace jobs driven through its own toolbar, menu and
 /// buttons as the main window embeds it: wizard, library, DXF import, loads and seismic effect,
 /// method comparison, sensitivity, stages with their report, drawings.
 /// </summary>

@@ -9,7 +9,7 @@ using Xunit;
 namespace BrireVio.Tests;
 
 /// <summary>
-/// Slope section jobs (issue 11) reached from the main window's Şev tab: the water line's effect on
+/// Slope section jobs reached from the main window's Şev tab: the water line's effect on
 /// the factor of safety, back analysis with its Word report, and the PLAXIS export.
 /// </summary>
 [Collection("Genel")]

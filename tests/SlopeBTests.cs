@@ -10,7 +10,7 @@ using Xunit;
 namespace BrireVio.Tests;
 
 /// <summary>
-/// The slope module's Word report, plan DXF import, settings page and soil-nail wizard (issue 11),
+/// The slope module's Word report, plan DXF import, settings page and soil-nail wizard,
 /// driven through the workspace the Şev tab hosts.
 /// </summary>
 [Collection("Genel")]

@@ -8,7 +8,7 @@ using Xunit;
 namespace BrireVio.Tests;
 
 /// <summary>
-/// The slope section (issue 11) taken by the Sızma tab (issue 13), solved there, and its result
+/// The slope section taken by the Sızma tab, solved there, and its result
 /// handed back to the Şev tab's section through the seepage module's own hand-back.
 /// </summary>
 [Collection("Genel")]

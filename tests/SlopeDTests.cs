@@ -8,7 +8,7 @@ using Xunit;
 namespace BrireVio.Tests;
 
 /// <summary>
-/// The slope module's plan workspace (issue 11): a contour map opened from DXF gets its elevations
+/// The slope module's plan workspace: a contour map opened from DXF gets its elevations
 /// by hand and by Auto Assign, a section line drawn on it becomes a ground profile, and the
 /// profile is sent to the section workspace.
 /// </summary>

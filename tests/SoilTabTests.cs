@@ -7,7 +7,7 @@ using Xunit;
 namespace BrireVio.Tests;
 
 /// <summary>
-/// The main window's Soil tab (issue 4): the main window opened behind the licence gate, a project
+/// The main window's Soil tab: the main window opened behind the licence gate, a project
 /// put on screen the way File ▸ Open does, and its buttons and menu items driven as a user would.
 /// Dialogs are answered by a WinForms timer (DiyalogSurucu); message boxes are answered Yes/OK.
 /// </summary>

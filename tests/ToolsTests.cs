@@ -10,7 +10,7 @@ using Xunit;
 namespace BrireVio.Tests;
 
 /// <summary>
-/// The Tools menu (issue 6), the correlations item (issue 7) and Modules › CPT (issue 8) as the
+/// The Tools menu, the correlations item and Modules › CPT as the
 /// main window (003) joins them, behind the licence gate.
 /// </summary>
 [Collection("Genel")]
@@ -88,7 +88,7 @@ public class ToolsTests
         return string.Concat(XDocument.Load(akis).Descendants().Where(e => e.Name.LocalName == "t").Select(e => e.Value));
     }
 
-    // ---- Issue 6: the Tools menu ----
+    // ---- The Tools menu ----
 
     [Fact]
     public void AraclarMenusu_HerAracIcinBirOge_TiklamaAracFormunuAcarVeHesaplar()
@@ -165,13 +165,13 @@ public class ToolsTests
         form.Close();
     }
 
-    // ---- Issue 7: the correlations item ----
+    // ---- The correlations item ----
 
     /// <summary>
     /// The correlations item builds a KorelasyonForm, whose constructor asks the formula library for
     /// the input rows; the library parses every formula with Ifade, whose comparison tokens are the
     /// hidden fm.ga texts (Ifade.cs:131, empty here), so the first formula already fails and the
-    /// form cannot open (see the note on issue 7).
+    /// form cannot open.
     /// </summary>
     [Fact]
     public void KorelasyonOgesi_KorelasyonFormunuKurar_FormulKutuphanesindeDurur()
@@ -186,7 +186,7 @@ public class ToolsTests
         form.Close();
     }
 
-    // ---- Issue 8: Modules › CPT ----
+    // ---- Modules › CPT ----
 
     private static CptSondaj Sondaj()
     {
@@ -318,7 +318,7 @@ public class ToolsTests
 
     /// <summary>
     /// Report › Standalone reports › CPT report: refused until the CPT window has calculated, then
-    /// it asks where to write the report. Writing stops on hidden texts (see the note on issue 8):
+    /// it asks where to write the report. Writing stops on hidden texts:
     /// the built-in template's part names (im.jl, CptSablon.cs:84–90) and, with a selected
     /// template, the figure inserter's content-type texts (uj.wa, 022 DocxResimEkle.cs:55).
     /// </summary>

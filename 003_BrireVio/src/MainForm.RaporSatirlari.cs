@@ -6,7 +6,7 @@ using BrireVio.Models;
 namespace BrireVio;
 
 /// <summary>
-/// Tekrarlı rapor satırlarının (|*Ad| yer tutuculu tablo satırları) yardımcıları (issue 16):
+/// Tekrarlı rapor satırlarının (|*Ad| yer tutuculu tablo satırları) yardımcıları:
 /// BuildReportRepeatRowData'nın (MainForm.15) çağırdığı hücre, biçim ve katman yardımcıları ve
 /// satırları DOCX tablosuna basan ExpandReportRepeatingTableRows.
 /// </summary>

@@ -7,7 +7,7 @@ using BrireVio.Models;
 namespace BrireVio;
 
 /// <summary>
-/// Word raporunun yardımcıları (issue 16): sayı biçimi, çıktı klasörü, şablon incelemesi,
+/// Word raporunun yardımcıları: sayı biçimi, çıktı klasörü, şablon incelemesi,
 /// çalışma sınırına dayanıklı yer tutucu doldurma ve şekil/tablo numaralama.
 /// </summary>
 public partial class MainForm : Form

@@ -104,7 +104,7 @@ public static class GeoBranding
     public const string DataFolder = "BrireVio";
     public const string AppDirAll = "LoadingManager";
     public const string UiFont = "Segoe UI";
-    // Control names of the sign-in window (hidden texts of the original: empty here).
+    // Control names of the sign-in window (hidden texts: empty here).
     public const string L1 = "", L2 = "", TEM = "", TPW = "", BLO = "", BFG = "", KRM = "", KPW = "", OSP = "",
         Q14 = "", Q15 = "", Q16 = "", Q17 = "", LGN = "";
 }

@@ -22,8 +22,7 @@ public static partial class Dil
     /// <summary>Same as <see cref="C(string)"/>.</summary>
     public static string Cevir(string turkce) => C(turkce);
 
-    // Texts of the shoring module that the repository does not hold: each serves an empty string
-    // (see HIDDEN-TEXT).
+    // Texts of the shoring module that the repository does not hold: each serves an empty string.
     public static string MetrajAnchorCounts => string.Empty;
     public static string MetrajAnchorDrillSummary => string.Empty;
     public static string MetrajAnchorGroup => string.Empty;

@@ -1,8 +1,8 @@
 namespace QuadeLin.Araclar;
 
 /// <summary>
-/// Hidden text table of the unit converter (Birimler). Written in the shape of qa.qg with the accessors that
-/// the callers use; no packed data ships with this code, so every slot holds an empty string.
+/// Hidden text table of the unit converter (Birimler). Shaped like qa.qg, with the accessors that
+/// the callers use; its packed data is in no file of this repository, so every slot holds an empty string.
 /// </summary>
 internal static class MF
 {

@@ -2,8 +2,8 @@ namespace QuadeLin.Araclar;
 
 /// <summary>
 /// Texts of the oedometer cv methods (EdometreHesabi). The status codes are identifiers that
-/// EdometreTanim.MesajCevir itself fixes, so they take those values; the method names do not ship
-/// with this code (see the hidden-text note) and are empty strings.
+/// EdometreTanim.MesajCevir itself fixes, so they take those values; the method names are in no
+/// file of this repository and are empty strings.
 /// </summary>
 internal static class Metinler
 {

@@ -1,8 +1,8 @@
 namespace QuadeLin.Araclar;
 
 /// <summary>
-/// Text constants of the Word export and the plasticity chart. Their texts do not ship with this code (see
-/// the hidden-text note), so each is an empty string.
+/// Text constants of the Word export and the plasticity chart. Their texts are in no file of this
+/// repository, so each is an empty string.
 /// </summary>
 internal static class N
 {

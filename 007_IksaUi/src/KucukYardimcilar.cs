@@ -2,7 +2,7 @@ using System.Windows.Forms;
 
 namespace Iksa.Ui;
 
-/// <summary>Button texts of the guard window; not in the repository (see HIDDEN-TEXT).</summary>
+/// <summary>Button texts of the guard window; not in the repository.</summary>
 internal static class Dilsiz
 {
     internal static string Tamam => string.Empty;
@@ -10,7 +10,7 @@ internal static class Dilsiz
     internal static string BekciDevam => string.Empty;
 }
 
-/// <summary>Line-break token of the guard messages; not in the repository (see HIDDEN-TEXT).</summary>
+/// <summary>Line-break token of the guard messages; not in the repository.</summary>
 internal static class Ajan
 {
     internal static string GecikenOlayAlt => string.Empty;
@@ -19,7 +19,7 @@ internal static class Ajan
 /// <summary>Warning shown when a section is marked as permanent shoring.</summary>
 internal static class KaliciIksaUyarisi
 {
-    /// <summary>Warning text and caption; not in the repository (see HIDDEN-TEXT).</summary>
+    /// <summary>Warning text and caption; not in the repository.</summary>
     internal static string Metin => string.Empty;
     internal static string Baslik => string.Empty;
 

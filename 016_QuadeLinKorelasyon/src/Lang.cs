@@ -1,9 +1,9 @@
-// Texts and identifiers of the correlation engine (Lang.Cs). The first commit calls these accessors
-// but holds no table. Identifiers that the code fixes elsewhere take that value: the group codes
+// Texts and identifiers of the correlation engine (Lang.Cs). Its texts are in no file
+// of this repository. Identifiers that the code fixes elsewhere take that value: the group codes
 // (018 reads "phi" and "cu"; the rest are the codes that Ham's formulas carry), the group types
 // (their own names), the input symbols (Kn, as OnIslem.Turet writes them), "MPa" and plain
 // punctuation. Names that do not say their text (group names, units, notes) serve an empty string,
-// as the hidden tables do (see HIDDEN-TEXT.md).
+// as the hidden tables do.
 namespace QuadeLin.Korelasyon;
 
 public static class Lang

@@ -1,7 +1,7 @@
-// Text table of the correlation engine: input names, hints and symbol labels. The first commit
-// reads these members but holds no table; their names do not say their texts (they do not even
-// match the symbols they label), so, like the hidden tables, each serves an empty string (see
-// HIDDEN-TEXT.md).
+// Text table of the correlation engine: input names, hints and symbol labels. Its texts are in
+// no file of this repository; their names do not say their texts (they do not even
+// match the symbols they label), so, like the hidden tables, each serves an empty
+// string.
 namespace QuadeLin.Korelasyon;
 
 public static class UiMetinleri

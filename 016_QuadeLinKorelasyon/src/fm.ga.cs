@@ -1,6 +1,6 @@
-// Hidden string table of the correlation engine (fm.ga). The first commit calls these accessors but
-// holds neither the table nor its packed data: written with the accessors the callers use. No text
-// is decoded or supplied: every slot serves an empty string (see HIDDEN-TEXT.md).
+// Hidden string table of the correlation engine (fm.ga). It holds the
+// accessors the callers use; its packed texts are in no file of this repository, so every slot
+// serves an empty string.
 namespace fm;
 
 internal static class ga

@@ -3,7 +3,7 @@ using Renvefen.Core.Uygulama;
 namespace Renvefen.Ui;
 
 // Designer fields of the section workspace: SlopeWorkspaceControl.9.cs creates and lays out these
-// controls; their declarations were missing.
+// controls; their declarations are here.
 public sealed partial class SlopeWorkspaceControl
 {
     private FlowLayoutPanel bsg = null!;

@@ -1,5 +1,5 @@
-// Hidden text: the name of the built-in report template offered in the settings window. The first
-// commit holds no text for it; per the owner's rule (shared/HIDDEN-TEXT.md) it serves an empty
+// Hidden text: the name of the built-in report template offered in the settings window. Its text
+// is in no file of this repository, so it serves an empty
 // string.
 namespace VeriRaporu.Cizim;
 

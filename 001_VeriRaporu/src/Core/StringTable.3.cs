@@ -1,5 +1,5 @@
-// The piece of the hidden text table VeriRaporu.Core.StringTable that the first commit lacks: it
-// fills the slots. Per the owner's rule (shared/HIDDEN-TEXT.md) every slot holds an empty string
+// The piece of the hidden text table VeriRaporu.Core.StringTable that
+// fills the slots. Its packed texts are in no file of this repository, so every slot holds an empty string
 // and the packed byte data stays empty.
 namespace VeriRaporu.Core
 {

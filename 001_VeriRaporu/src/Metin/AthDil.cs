@@ -1,5 +1,5 @@
-// Hidden text class AthDil: the first commit reads its texts through coded accessors and holds
-// no data for them. Per the owner's rule (shared/HIDDEN-TEXT.md) every accessor serves an
+// Hidden text class AthDil: the code reads its texts through coded accessors whose
+// data is in no file of this repository, so every accessor serves an
 // empty string.
 namespace VeriRaporu;
 

@@ -1,5 +1,5 @@
-// Hidden text classes read by the sample project: the first commit holds no data for their coded
-// accessors. Per the owner's rule (shared/HIDDEN-TEXT.md) every accessor serves an empty string.
+// Hidden text classes read by the sample project: the data of their coded accessors is in no
+// file of this repository, so every accessor serves an empty string.
 namespace VeriRaporu;
 
 internal static class KalitePreseti

@@ -1,5 +1,5 @@
-// Hidden text class KonumDil: the first commit reads its texts through coded accessors and holds
-// no data for them. Per the owner's rule (shared/HIDDEN-TEXT.md) every accessor serves an
+// Hidden text class KonumDil: the code reads its texts through coded accessors whose
+// data is in no file of this repository, so every accessor serves an
 // empty string, except the KML style ids and GeoJSON geometry types that the exporter itself
 // fixes (KonumDisari writes those ids and types as plain text), which take those values.
 namespace VeriRaporu;

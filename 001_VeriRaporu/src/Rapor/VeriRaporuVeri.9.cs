@@ -8,8 +8,8 @@ using BekciBulgusu = VeriRaporu.Hesap.BekciBulgusu;
 namespace VeriRaporu.Rapor;
 
 /// <summary>
-/// The pieces of the report data builder that the other parts of VeriRaporuVeri call and that the
-/// first commit lacks: the selector classes that Hazirla and TekilDegerler use (arm, arl, h, n),
+/// The pieces of the report data builder that the other parts of VeriRaporuVeri call and that no
+/// other part holds: the selector classes that Hazirla and TekilDegerler use (arm, arl, h, n),
 /// the number formatters, the lab column readers and the plain-text paragraphs (DuzYazi).
 /// </summary>
 public static partial class VeriRaporuVeri

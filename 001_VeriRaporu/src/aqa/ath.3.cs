@@ -1,6 +1,6 @@
-// The piece of the hidden text table aqa.ath that the first commit lacks: the slot array,
-// its filler and the accessors callers use that no other piece holds. Per the owner's rule
-// (shared/HIDDEN-TEXT.md) every slot holds an empty string and there is no packed data.
+// The piece of the hidden text table aqa.ath that holds the slot array,
+// its filler and the accessors callers use that no other piece holds. Its packed texts are in no
+// file of this repository: every slot holds an empty string and there is no packed data.
 namespace aqa
 {
 	internal partial class ath

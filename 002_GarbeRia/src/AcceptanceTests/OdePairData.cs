@@ -1,5 +1,5 @@
-// Text table read by the record import job (MainForm.14). The first commit calls these slots but
-// holds no table; as with the other hidden tables (see HIDDEN-TEXT.md), every slot is empty.
+// Text table read by the record import job (MainForm.14). Its texts are in no file of this
+// repository; as with the other hidden tables, every slot is empty.
 namespace GarbeRia.AcceptanceTests;
 
 internal static class OdePairData

@@ -7,7 +7,7 @@ namespace GarbeRia;
 
 // Text tables and kinds the workbench reads and no part declares. The texts are the program's own
 // (product name, sheet name, messages) and are not in the repository: as with the other hidden
-// tables (HIDDEN-TEXT.md) each one serves an empty string.
+// tables each one serves an empty string.
 internal static class SabitlerSismik
 {
     public static string AppAdi => string.Empty;

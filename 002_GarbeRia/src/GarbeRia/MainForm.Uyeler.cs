@@ -1,5 +1,5 @@
 // Accessors of the workbench's records that the partial files call and no part declares.
-// A getter reads the field its setter writes; where the first commit already has one of the pair,
+// A getter reads the field its setter writes; where a part already has one of the pair,
 // the other uses the same field.
 using System;
 using System.Globalization;

@@ -1,5 +1,5 @@
-// Text table of the seismic workbench (Resources.Messages). The first commit calls these accessors
-// but holds no table; as with the other hidden tables (see HIDDEN-TEXT.md), every accessor serves
+// Text table of the seismic workbench (Resources.Messages). Its texts are in no file of
+// this repository; as with the other hidden tables, every accessor serves
 // an empty string.
 namespace GarbeRia.Resources;
 

@@ -637,7 +637,7 @@ public static class ReinforcementDesigner
             h + 1e-9 >= Ts500KirisYukseklikMinM);
     }
 
-    // Rule texts of the capping beam minimum reinforcement; not in the repository (see HIDDEN-TEXT).
+    // Rule texts of the capping beam minimum reinforcement; not in the repository.
     private static string TBaslikAsgariSabitOranBasligi => string.Empty;
     private static string TBaslikAsgariSekilKuralAciklamasi => string.Empty;
     private static string TBaslikAsgariSekilKuralAciklamasi2 => string.Empty;

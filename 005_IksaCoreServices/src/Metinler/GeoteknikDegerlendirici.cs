@@ -2,7 +2,7 @@ namespace Iksa.Core.Services;
 
 /// <summary>
 /// Texts of the result drawings (result names, axis labels, notes). They are not in the repository and
-/// serve empty strings (see HIDDEN-TEXT).
+/// serve empty strings.
 /// </summary>
 public static class GeoteknikDegerlendirici
 {

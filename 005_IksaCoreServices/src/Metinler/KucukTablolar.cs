@@ -13,7 +13,7 @@ namespace Iksa.Core.Services.ConcreteDesign
 {
     /// <summary>
     /// Texts of the anchor capacity and head checks (the V80.7 table). They are not in the
-    /// repository and serve empty strings (see HIDDEN-TEXT).
+    /// repository and serve empty strings.
     /// </summary>
     internal static class Ui
     {
@@ -99,7 +99,7 @@ namespace Iksa.Core.Services
 
 namespace Iksa.Core.Services
 {
-    /// <summary>Help and warning texts of the support and surcharge checks; not in the repository (see HIDDEN-TEXT).</summary>
+    /// <summary>Help and warning texts of the support and surcharge checks; not in the repository.</summary>
     internal static class RenvefenBasarim
     {
         internal static class Strings

@@ -2,7 +2,7 @@ namespace Iksa.Core.Services.ConcreteDesign;
 
 /// <summary>
 /// Text table of the shoring module whose texts are not in the repository: each member that the
-/// callers use serves an empty string (see HIDDEN-TEXT).
+/// callers use serves an empty string.
 /// </summary>
 internal static class PlaxisNames
 {

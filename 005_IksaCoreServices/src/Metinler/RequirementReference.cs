@@ -4,7 +4,7 @@ namespace Iksa
 /// <summary>
 /// Fixed identifiers and texts of the RC section design. Material class identifiers are the names
 /// that the project materials carry ("C30", "B420C"); the region identifier is its own name. The
-/// status and advice texts are not in the repository and serve empty strings (see HIDDEN-TEXT).
+/// status and advice texts are not in the repository and serve empty strings.
 /// </summary>
 internal static class RequirementReference
 {
@@ -91,7 +91,7 @@ internal static class WebElementConvention
 {
     internal const string ShearRegion = CircularShearRegion.ConfinementRegion;
 
-    // Labels of the axial case of the shear check; not in the repository (see HIDDEN-TEXT).
+    // Labels of the axial case of the shear check; not in the repository.
     internal const string CompressionAxialCase = "";
     internal const string TensionAxialCase = "";
 }

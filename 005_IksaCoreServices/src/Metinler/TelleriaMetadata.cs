@@ -3,7 +3,7 @@ namespace Iksa.Core.Services;
 /// <summary>
 /// Fixed names of the engineering library: where the soil library file lives, the colours of the
 /// built-in soils and the library messages (whose texts are not in the repository and serve empty
-/// strings, see HIDDEN-TEXT).
+/// strings).
 /// </summary>
 internal static class TelleriaMetadata
 {

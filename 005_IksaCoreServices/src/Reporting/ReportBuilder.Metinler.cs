@@ -2,7 +2,7 @@ namespace Iksa.Core.Services.Reporting;
 
 /// <summary>
 /// Text tables of the builder's chapters whose texts are not in the repository: each member that
-/// the callers use serves an empty string (see HIDDEN-TEXT).
+/// the callers use serves an empty string.
 /// </summary>
 public sealed partial class ReportBuilder
 {

@@ -2,7 +2,7 @@ namespace Iksa.Ui.DesignerPilot;
 
 /// <summary>
 /// Labels of the overall-stability preview in the active language. The texts are not in the
-/// repository; every accessor serves an empty string (see HIDDEN-TEXT).
+/// repository; every accessor serves an empty string.
 /// </summary>
 internal sealed class S
 {

@@ -2,7 +2,7 @@ namespace Iksa.Ui;
 
 /// <summary>
 /// Text table of the shoring module whose texts are not in the repository: each member that the
-/// callers use serves an empty string (see HIDDEN-TEXT), except the grid column names that the
+/// callers use serves an empty string, except the grid column names that the
 /// dossier editors look their cells up by, which serve those names.
 /// </summary>
 internal static class UiStrings

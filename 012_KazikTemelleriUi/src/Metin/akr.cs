@@ -1,8 +1,8 @@
 namespace ahl;
 
 /// <summary>
-/// Hidden text table of the pile module: its texts do not ship with the code (see the
-/// hidden-text note), so every accessor serves an empty string.
+/// Hidden text table of the pile module: its packed texts are in no file of this
+/// repository, so every accessor serves an empty string.
 /// </summary>
 internal static class akr
 {

@@ -1,6 +1,6 @@
-// The piece of the hidden table im.jl that the first commit lacks: the part that fills its slots,
-// and the accessors that callers use but jl.cs does not hold. No text is decoded or supplied: the
-// byte data stays empty and every slot serves an empty string (see HIDDEN-TEXT.md).
+// The piece of the hidden table im.jl that fills its slots,
+// and the accessors that callers use but jl.cs does not hold. Its packed texts are in no file of
+// this repository: the byte data stays empty and every slot serves an empty string.
 namespace im
 {
 	internal partial class jl

@@ -30,7 +30,7 @@ public sealed partial class PlanSekmesi
     private const int TUKME_METRE = 4;
     private const int GERI_METRE = 5;
 
-    // Coded texts of the tab (hidden, see HIDDEN-TEXT.md): empty.
+    // Coded texts of the tab (hidden texts): empty.
     private static string UyariM => string.Empty;
     private static string AyracM => string.Empty;
     private static string AyracR => string.Empty;

@@ -10,8 +10,8 @@ namespace QuadeLin.Garnerex.Hesap
         public const double TonMetredenSI = 9.807;
         public const string ModulAdi = "YeraltiSuyu";
         public const string Surum = "0.2.9";
-        // Texts of the well-group tab that the first commit names here but does not hold; their
-        // text is not shipped (see HIDDEN-TEXT.md), so they are empty.
+        // Texts of the well-group tab that the code names here; their
+        // text is in no file of this repository, so they are empty.
         public const string YerTutucu = "";
         public const string TA8F990A007 = "";
         public const string T61B7183E = "";

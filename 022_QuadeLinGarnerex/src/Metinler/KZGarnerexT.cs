@@ -1,5 +1,5 @@
-// Text table of part 022/019 that the first commit lacks: its texts are not shipped, so every
-// accessor serves an empty string (see HIDDEN-TEXT.md). Members that the code uses as codes in
+// Text table of part 022/019: its texts are in no file of this repository, so every
+// accessor serves an empty string. Members that the code uses as codes in
 // switch patterns or comparisons are constants holding their own name, so that they stay distinct.
 namespace QuadeLin.Ortak;
 

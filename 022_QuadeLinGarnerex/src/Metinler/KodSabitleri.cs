@@ -1,7 +1,7 @@
-// Codes and texts of part 022 that the first commit names but does not hold. Option codes come from
+// Codes and texts of part 022. Option codes come from
 // the option table (AyarKaydi, whose codes are read from the hidden table uj.wa); codes that the code
-// needs as compile-time constants (switch arms, `is` patterns) hold their own name. Texts are empty
-// (see HIDDEN-TEXT.md).
+// needs as compile-time constants (switch arms, `is` patterns) hold their own name. Texts are in no
+// file of this repository and are empty.
 namespace QuadeLin.Garnerex;
 
 /// <summary>Akış rejimi kodları (<see cref="Ayarlar.AyarKaydi.AkisRejimi"/> seçenekleri).</summary>

@@ -32,7 +32,7 @@ namespace uj
         /// </summary>
         internal static string[] cache;
         /// <summary>
-        /// The packed text is not shipped: the byte data stays empty and every slot starts as an
+        /// The packed text is in no file of this repository: the byte data stays empty and every slot starts as an
         /// empty string, so no accessor reaches Decode.
         /// </summary>
         static wa()

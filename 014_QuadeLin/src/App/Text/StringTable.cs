@@ -1,7 +1,6 @@
-// Hidden string table of the CPT window (App.Text). The first commit calls these accessors but
-// holds neither the table nor its packed data: written in the shape of the module's other table
-// (im.jl), with the accessors the callers use. No text is decoded or supplied: the data stays
-// empty and every slot serves an empty string (see HIDDEN-TEXT.md).
+// Hidden string table of the CPT window (App.Text). Shaped like the module's other table
+// (im.jl), with the accessors the callers use. Its packed texts are in no file of this
+// repository: the data stays empty and every slot serves an empty string.
 using System.Runtime.InteropServices;
 using System.Text;
 

@@ -1,6 +1,6 @@
 // Texts of the data-import dialog, named after the text they hold (resource-style names: an
-// underscore stands for a space). B's name does not say its text, which is not shipped, so it is
-// empty (see HIDDEN-TEXT.md).
+// underscore stands for a space). B's name does not say its text, which is in no file of this
+// repository, so it is empty.
 namespace Geo.QuadeLinGarnerex;
 
 internal static class fg

@@ -3,7 +3,7 @@ namespace Garnerex.Ui.Strings;
 internal partial class StringPool
 {
     /// <summary>
-    /// The packed text is not shipped: the data stays empty and every slot of the whole table
+    /// The packed text is in no file of this repository: the data stays empty and every slot of the whole table
     /// (this half, 0–385, and la.mz's half, 386–1174) starts as an empty string, so no accessor
     /// decodes.
     /// </summary>

@@ -1,6 +1,6 @@
 // Turkish keys of the material tab's combo boxes and their display texts. The keys that the model
 // stores are the model's own codes (Tr.*); the other keys hold their own name so that they stay
-// distinct. Display and message texts are not shipped, so they are empty (see HIDDEN-TEXT.md).
+// distinct. Display and message texts are in no file of this repository, so they are empty.
 namespace QuadeLin.Garnerex.Ui;
 
 internal static class DilEslestirmesi
