@@ -120,9 +120,7 @@ namespace BrireVio
                     // kayıtlı kullanıcı silinecek
                     try
                     {
-                        var kimlikYolu = Path.Combine(
-                            Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
-                            "GeoteknikPro Studio", "Ayarlar", "userPass.txt");
+                        var kimlikYolu = LoadingManager.Login.RememberFile();
                         if (File.Exists(kimlikYolu)) File.Delete(kimlikYolu);
                     }
                     catch { }

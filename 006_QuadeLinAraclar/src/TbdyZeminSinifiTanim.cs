@@ -58,7 +58,10 @@ public sealed class TbdyZeminSinifiTanim : AracTanimBase
             // reported as row 2.
             if (r.All(string.IsNullOrWhiteSpace)) continue;
             satir++;
-            var h = D.Ayristir(r.ElementAtOrDefault(0));
+            // A depth range "üst – alt" (as in the sample rows) gives its thickness; a single
+            // number is the thickness itself.
+            var aralik = (r.ElementAtOrDefault(0) ?? "").Split('–', '-');
+            var h = aralik.Length == 2 ? D.Ayristir(aralik[1]) - D.Ayristir(aralik[0]) : D.Ayristir(r.ElementAtOrDefault(0));
             // A thickness that is missing, unreadable, zero or negative drops the whole row,
             // including its N, N90 and Cu values.
             if (h is null or <= 0)
@@ -85,7 +88,7 @@ public sealed class TbdyZeminSinifiTanim : AracTanimBase
         // over the value derived from the table for that parameter.
         if (katmanlar.Count > 0)
         {
-            (double? vs, double? N, double? cu, double kalinlik) ort = TbdyZeminSinifi.Ortalamalar(katmanlar.Select(k => (k.h, k.N, k.N90, k.cu, k.geri)).ToList());
+            (double? vs, double? N, double? cu, double kalinlik) ort = TbdyZeminSinifi.Ortalamalar(katmanlar.Select(k => (k.h, (double?)null, k.N, k.cu, k.geri)).ToList());
             // The 29.99 tolerance keeps a 30 m profile from warning when summed thicknesses come
             // out a hair under 30, for example 29.9999999.
             if (ort.kalinlik < 29.99) c.Uyar(D.F("Zemin profili derinliği {0} m < 30 m: güvenli gerilme yaklaşımı (ile sıvılaşma) yapı zemini sınıfını etkileyeceğinden ölçme/araştırma derinliği 30 m'ye uzatılmalıdır. Bu durumda Y5155 kapsamı dışında ek kontroller gerekebilir.", "Soil profile depth {0} m < 30 m: the investigation depth should be extended to 30 m, since it affects the site class. Additional checks outside Y5155 may be needed.", D.S(ort.kalinlik, "0.0")));

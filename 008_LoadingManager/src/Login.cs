@@ -128,7 +128,7 @@ public class Login : Form
     /// This creates the folder as a side effect on every call; CreateDirectory does nothing if the
     /// folder already exists.
     /// </summary>
-    private string RememberFile()
+    internal static string RememberFile()
     {
         var dir = Path.Combine(
             Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),

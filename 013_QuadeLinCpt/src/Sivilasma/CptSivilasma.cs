@@ -238,7 +238,7 @@ public static class CptSivilasma
         {
             sonuc.Uyarilar.Add(
                 $"{anlamsizIcSatirlari} satır kum-kil geçiş aralığında (Ic 2.4-2.6);" +
-                " CPT değeri softsoil/artefakt sayılıp Ic ≤ {icEsik}" +
+                $" CPT değeri softsoil/artefakt sayılıp Ic ≤ {icEsik}" +
                 " eşiğiyle anlamlı hesap yapılmadı (Idriss-Boulanger 2008 yaklaşımı).");
         }
         if (bi2014)
