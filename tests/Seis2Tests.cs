@@ -196,8 +196,13 @@ public class Seis2Tests
         {
             var modul = SismikModul(form);
             using var mesajlar = new MesajKapatici();
-            // The dialog opens with Ss = 1.0, S1 = 0.3 and soil class ZC; the user picks ZD.
-            using (DiyalogOnayla<GarbeRia.TargetSpectrumForm>(d => Yansima.Alan<ComboBox>(d, "_soilComboBox").SelectedItem = "ZD", "_applyButton"))
+            // The dialog opens with Ss = 1.0, S1 = 0.3 and soil class ZC; the user enters Ss = 0.8
+            // and picks ZD.
+            using (DiyalogOnayla<GarbeRia.TargetSpectrumForm>(d =>
+            {
+                Yansima.Alan<NumericUpDown>(d, "_ssNumeric").Value = 0.8m;
+                Yansima.Alan<ComboBox>(d, "_soilComboBox").SelectedItem = "ZD";
+            }, "_applyButton"))
             {
                 Tikla(Komut(modul, "SelectTargetSpectrum"));
                 Assert.True(Yansima.Bekle(() => Yansima.Alan<GarbeRia.TargetSpectrumDefinition>(modul, "targetSpectrum") != null));
@@ -205,9 +210,10 @@ public class Seis2Tests
             var hedef = Yansima.Alan<GarbeRia.TargetSpectrumDefinition>(modul, "targetSpectrum");
             Assert.Equal("ZD", hedef.SoilClass);
             Assert.Equal(hedef.Periods.Count, hedef.SpectralAccelerations.Count);
-            // ZD at Ss = 1.0: Fs = 1.1, so the plateau is SDS = 1.1 g; at T = 0 it is 0.4·SDS.
-            Assert.Equal(1.1, hedef.SpectralAccelerations.Max(), 3);
-            Assert.Equal(0.44, hedef.SpectralAccelerations[0], 3);
+            // ZD at Ss = 0.8: Fs = 1.18 (between 1.2 at 0.75 and 1.1 at 1.0), so the plateau is
+            // SDS = 0.944 g; at T = 0 it is 0.4·SDS.
+            Assert.Equal(0.944, hedef.SpectralAccelerations.Max(), 3);
+            Assert.Equal(0.3776, hedef.SpectralAccelerations[0], 4);
         }
         finally { Kapat(form); }
     }

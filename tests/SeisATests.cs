@@ -88,6 +88,7 @@ public class SeisATests
             Yansima.Alan<ComboBox>(d, "cboImportMode").SelectedIndex = 1;
             Yansima.Alan<NumericUpDown>(d, "nudTimeColumn").Value = 1;
             Yansima.Alan<NumericUpDown>(d, "nudAccelerationColumn").Value = 2;
+            Yansima.Alan<ComboBox>(d, "cboUnit").SelectedItem = "m/sn²";
             Yansima.Alan<Button>(d, "btnOk").PerformClick();
             return true;
         }))

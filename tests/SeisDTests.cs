@@ -73,6 +73,7 @@ public class SeisDTests
             Yansima.Alan<ComboBox>(d, "modeComboBox").SelectedIndex = 1;
             Yansima.Alan<NumericUpDown>(d, "timeColumnNumeric").Value = 1;
             Yansima.Alan<NumericUpDown>(d, "accelerationColumnNumeric").Value = 2;
+            Yansima.Alan<ComboBox>(d, "accelerationUnitComboBox").SelectedItem = "m/s²";
             Yansima.Alan<Button>(d, "okButton").PerformClick();
         };
         zamanlayici.Start();

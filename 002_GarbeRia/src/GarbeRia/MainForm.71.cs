@@ -122,6 +122,8 @@ namespace GarbeRia
                     ModeDescriptionLabel.ForeColor = Color.DarkOrange;
                 }
                 UpdateControlsEnabled();
+                TopluSpektrumHesabiniGuncelle();
+                SismikCozumUiGuncelle();
                 int okCount = groupsByName.Values.Count(DelegateCache.Instance.IsRecordCheckedFlag);
                 if (runOptions.GetIsLocked() && !flag)
                 {

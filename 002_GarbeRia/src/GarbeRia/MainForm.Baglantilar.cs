@@ -88,9 +88,8 @@ public partial class MainForm
     /// <summary>A new run replaces the results that are there; with none, it starts at once.</summary>
     private bool ConfirmAnalysisStart(bool askUser) => !askUser || !HasResults || ConfirmDiscardChanges(Text);
 
-    /// <summary>Output depths of the column: the layer tops above the base, and the base.</summary>
-    private IEnumerable<double> BuildVelocityPoints(double bottomDepth)
-        => Layers.Select(layer => layer.GetTopDepth()).Where(depth => depth >= 0 && depth < bottomDepth).Append(bottomDepth).Distinct().OrderBy(depth => depth).ToList();
+    /// <summary>Depths of the kinematic envelope, as the equivalent-linear run takes them (BuildPeriodSet).</summary>
+    private IEnumerable<double> BuildVelocityPoints(double bottomDepth) => BuildIntervalPeriods(bottomDepth);
 
     private string BuildThresholdText(bool positive) => string.Empty;
 

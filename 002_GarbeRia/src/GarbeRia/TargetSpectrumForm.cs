@@ -206,8 +206,8 @@ public class TargetSpectrumForm : Form
         double f1 = F1Factor(soilClass, s1);
         double sds = ss * fs;
         double sd1 = s1 * f1;
-        // Worked example with the defaults (Ss=1, S1=0.3, ZC): Fs=1.1, F1=2.0, SDS=1.1, SD1=0.6,
-        // Ta=0.2·0.6/1.1≈0.109 s and Tb=0.6/1.1≈0.545 s. A zero Ss gives SDS=0, so both corners
+        // Worked example with the defaults (Ss=1, S1=0.3, ZC): Fs=1.2, F1=1.5, SDS=1.2, SD1=0.45,
+        // Ta=0.2·0.45/1.2=0.075 s and Tb=0.45/1.2=0.375 s. A zero Ss gives SDS=0, so both corners
         // fall back to 0 rather than dividing by zero.
         double ta = sds > 0 ? Math.Round(0.2 * sd1 / sds, 3, MidpointRounding.AwayFromZero) : 0;
         double tb = sds > 0 ? Math.Round(sd1 / sds, 3, MidpointRounding.AwayFromZero) : 0;
@@ -374,8 +374,8 @@ public class TargetSpectrumForm : Form
             "A.sert Kaya" => new[] { .8, .8, .8, .8, .8, .8 },
             "B.Kaya" => new[] { .9, .9, .9, .9, .9, .9 },
             "C.Çok Sıkı Zemin/Yumuşak Kaya" => new[] { 1.3, 1.3, 1.2, 1.2, 1.2, 1.2 },
-            "ZC" => new[] { 1.6, 1.4, 1.2, 1.1, 1.0, 1.0 },
-            "ZD" => new[] { 2.4, 1.7, 1.3, 1.1, .9, .8 },
+            "ZC" => new[] { 1.3, 1.3, 1.2, 1.2, 1.2, 1.2 },
+            "ZD" => new[] { 1.6, 1.4, 1.2, 1.1, 1.0, 1.0 },
             _ => throw new InvalidOperationException("Zemin sınıfı için Fs tablosu desteklenmiyor.")
         };
         return Interpolate(ss, thresholds, factors);
@@ -392,16 +392,16 @@ public class TargetSpectrumForm : Form
             "A.sert Kaya" => new[] { .8, .8, .8, .8, .8, .8 },
             "B.Kaya" => new[] { .8, .8, .8, .8, .8, .8 },
             "C.Çok Sıkı Zemin/Yumuşak Kaya" => new[] { 1.5, 1.5, 1.5, 1.5, 1.5, 1.4 },
-            "ZC" => new[] { 2.4, 2.2, 2.0, 1.9, 1.8, 1.7 },
-            "ZD" => new[] { 4.2, 3.3, 2.8, 2.4, 2.2, 2.0 },
+            "ZC" => new[] { 1.5, 1.5, 1.5, 1.5, 1.5, 1.4 },
+            "ZD" => new[] { 2.4, 2.2, 2.0, 1.9, 1.8, 1.7 },
             _ => throw new InvalidOperationException("Zemin sınıfı için F1 tablosu desteklenmiyor.")
         };
         return Interpolate(s1, thresholds, factors);
     }
     /// <summary>
     /// Linear interpolation, held at the end values outside the table; xs must be ascending and as
-    /// long as ys. Example: Ss=0.6 on ZD lies 0.4 of the way from 0.5 (1.7) to 0.75 (1.3), giving
-    /// 1.54.
+    /// long as ys. Example: Ss=0.6 on ZD lies 0.4 of the way from 0.5 (1.4) to 0.75 (1.2), giving
+    /// 1.32.
     /// </summary>
     private static double Interpolate(double x, IReadOnlyList<double> xs, IReadOnlyList<double> ys)
     {
