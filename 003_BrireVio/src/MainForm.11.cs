@@ -444,7 +444,10 @@ public partial class MainForm : Form
 
     private void dgvSptRaw_RowsRemoved(object? sender, DataGridViewRowsRemovedEventArgs e)
     {
-        if (_loadingSpt)
+        // Mono removes the new-entry row when the grid's handle is created and meanwhile counts
+        // the last SPT row as that row; a removal past the last row is that placeholder, not a
+        // test, and must not drop the deepest SPT row.
+        if (_loadingSpt || e.RowIndex >= dgvSptRaw.Rows.Count)
         {
             return;
         }

@@ -448,13 +448,13 @@ namespace BrireVio
                 var toRemove = new List<XElement>();
                 XElement e = heading.Element;
                 // Collects the heading and every following sibling until a paragraph with a
-                // heading level at or above the rule's level. Tables and other non-paragraph
-                // elements, and plain paragraphs (level 99), never stop the run.
+                // heading level at or above the rule's level. Tables and plain paragraphs (level
+                // 99) never stop the run; the body's sectPr does, as it must stay its last child.
                 while (true)
                 {
                     toRemove.Add(e);
                     XElement? next = e.ElementsAfterSelf().FirstOrDefault();
-                    if (next is null)
+                    if (next is null || next.Name == WordprocessingNamespace + "sectPr")
                         break;
                     if (next.Name == WordprocessingNamespace + "p")
                     {

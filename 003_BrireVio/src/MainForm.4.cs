@@ -130,6 +130,8 @@ public partial class MainForm : Form
         if (_loadingSpt || _currentBorehole == null) return;
         // The grid is the source: records are cleared and rebuilt from the non-empty rows, and
         // N60, N1_60 and N1_60F are recomputed.
+        Func<SptRecord, object> satir = r => (r.Elevation, r.N0_15, r.N15_30, r.N30_45, r.Refusal, r.N60, r.N1_60, r.N1_60F);
+        List<object> onceki = _currentBorehole.SptRecords.Select(satir).ToList();
         _currentBorehole.SptRecords.Clear();
         foreach (DataGridViewRow row in dgvSptRaw.Rows)
         {
@@ -156,7 +158,9 @@ public partial class MainForm : Form
         lblSptCountValue.Text = _currentBorehole.SptRecords.Count.ToString(CultureInfo.CurrentCulture);
         ApplyStoredCorrelationsToBorehole(_currentBorehole);
         RefreshCorrectedSptGrid();
-        MarkCurrentAnalysisStale("SPT verisi değişti");
+        // Only a real change to the records makes the borehole's results stale.
+        if (!onceki.SequenceEqual(_currentBorehole.SptRecords.Select(satir)))
+            MarkCurrentAnalysisStale("SPT verisi değişti");
     }
 
     private bool RemoveSptRowsBeyondBorehole(bool showWarning)

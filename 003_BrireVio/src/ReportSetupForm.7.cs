@@ -81,11 +81,15 @@ public partial class ReportSetupForm : Form
             }
 
             _lastReportPath = result.OutputPath;
+            // The PDF is made beside the DOCX; when that fails the DOCX stays and the reason is shown.
+            var pdf = main.TryExportReportToPdf(_lastReportPath);
+            _lastPdfPath = pdf.PdfPath;
             btnPreview.Enabled = File.Exists(_lastReportPath);
+            btnPreviewPdf.Enabled = pdf.Ok;
             btnOpenOutputFolder.Enabled = btnPreview.Enabled;
             prgReport.Value = 100;
             lblFooterStatus.Text = "DOCX raporu hazır.";
-            Mesaj.Show(this, result.Message, "BrireVio", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            Mesaj.Show(this, result.Message + (pdf.Ok ? string.Empty : "\n\n" + pdf.Message), "BrireVio", MessageBoxButtons.OK, MessageBoxIcon.Information);
             await Task.CompletedTask;
         }
         finally

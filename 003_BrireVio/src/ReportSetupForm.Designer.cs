@@ -895,14 +895,14 @@ public partial class ReportSetupForm
         this.btnBuildReport = new System.Windows.Forms.Button { Name = "btnBuildReport", Text = "Rapor Oluştur", Size = new System.Drawing.Size(130, 36) };
         this.btnSaveSettings = new System.Windows.Forms.Button { Name = "btnSaveSettings", Text = "Kaydet", Size = new System.Drawing.Size(95, 36) };
         this.btnPreview = new System.Windows.Forms.Button { Name = "btnPreview", Text = "DOCX Aç", Size = new System.Drawing.Size(90, 36), Enabled = false };
-        this.btnPreviewPdf = new System.Windows.Forms.Button { Name = "btnPreviewPdf", Text = "PDF Aç", Size = new System.Drawing.Size(80, 36), Enabled = false, Visible = false };
+        this.btnPreviewPdf = new System.Windows.Forms.Button { Name = "btnPreviewPdf", Text = "PDF Aç", Size = new System.Drawing.Size(80, 36), Enabled = false };
         this.btnOpenOutputFolder = new System.Windows.Forms.Button { Name = "btnOpenOutputFolder", Text = "Klasörü Aç", Size = new System.Drawing.Size(95, 36), Enabled = false };
 
         this.btnBuildReport.Location = new System.Drawing.Point(10, 10);
         this.btnSaveSettings.Location = new System.Drawing.Point(148, 10);
         this.btnPreview.Location = new System.Drawing.Point(251, 10);
         this.btnPreviewPdf.Location = new System.Drawing.Point(349, 10);
-        this.btnOpenOutputFolder.Location = new System.Drawing.Point(349, 10);
+        this.btnOpenOutputFolder.Location = new System.Drawing.Point(437, 10);
 
         this.btnBuildReport.Click += new System.EventHandler(this.btnBuildReport_Click);
         this.btnSaveSettings.Click += new System.EventHandler(this.btnSaveSettings_Click);
