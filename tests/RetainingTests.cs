@@ -99,7 +99,7 @@ public sealed class RetainingTests
         Assert.True(r.Basarili, r.Mesaj);
         Assert.True(r.Kc > 0 && r.Kc <= 1);
         Assert.Equal(0.4, r.Kmax, 6);
-        Assert.Equal(300.0, r.IzinVerilenMm, 6);
+        Assert.Equal(ayar.Tablo167_R15, r.IzinVerilenMm, 6);
         Assert.Same(r, RetainingNewmark.OnbellektenAl(w, ayar, false));
         // Displacement falls as kc/kmax rises and vanishes at 1.
         Assert.True(RetainingNewmark.AmbraseysMm(0.2) > RetainingNewmark.AmbraseysMm(0.6));

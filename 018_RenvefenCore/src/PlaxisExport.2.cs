@@ -148,11 +148,11 @@ public static partial class PlaxisExport
 
     /// <summary>
     /// PLAXIS'e yazılacak kullanılan zemin tabakaları. Bölge profili olmayan modellerde
-    /// tüm zemin tabakaları döner.
+    /// tüm zemin tabakaları döner. A retaining structure's body material is written with them.
     /// </summary>
     public static List<SoilLayer> UsedSoilLayers(SlopeModel model)
     {
-        var tum = model.Layers.Where(e => e.Kind == MaterialKind.Soil).ToList();
+        var tum = model.Layers.Where(e => e.Kind is MaterialKind.Soil or MaterialKind.RetainingStructure).ToList();
         if (model.Profile is not RegionProfile profil)
         {
             return tum;
@@ -174,7 +174,7 @@ public static partial class PlaxisExport
             }
 
             if (region.MaterialIndex >= 0 && region.MaterialIndex < profil.Materials.Count &&
-                profil.Materials[region.MaterialIndex].Kind == MaterialKind.Soil)
+                tum.Contains(profil.Materials[region.MaterialIndex]))
             {
                 kullanilan.Add(profil.Materials[region.MaterialIndex]);
             }

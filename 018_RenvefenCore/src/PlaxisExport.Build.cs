@@ -45,7 +45,8 @@ public static partial class PlaxisExport
             double nu = l.HasPoissonRatio ? l.PoissonRatio : SoilLayer.VarsayilanPoissonExport;
             double gSat = l.SaturatedUnitWeight > 1e-9 ? l.SaturatedUnitWeight : l.UnitWeight;
             bool drenajsiz = l.StrengthModel == StrengthModel.Undrained;
-            C($"soilmat \"Identification\" \"{adlar[l]}\" \"SoilModel\" {options.SoilModel} \"DrainageType\" {(drenajsiz ? 2 : 0)} " +
+            // A retaining structure's body is linear elastic (SoilModel 1).
+            C($"soilmat \"Identification\" \"{adlar[l]}\" \"SoilModel\" {(l.Kind == MaterialKind.RetainingStructure ? 1 : options.SoilModel)} \"DrainageType\" {(drenajsiz ? 2 : 0)} " +
               $"\"gammaUnsat\" {Num(l.UnitWeight)} \"gammaSat\" {Num(gSat)} \"Eref\" {Num(eKpa)} \"nu\" {Num(nu)} " +
               $"\"cref\" {Num(drenajsiz ? l.UndrainedShearStrength : l.Cohesion)} \"phi\" {Num(drenajsiz ? 0 : l.FrictionAngle)} \"psi\" {Num(l.DilatancyForExport())}");
         }

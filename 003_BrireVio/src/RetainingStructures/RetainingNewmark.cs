@@ -8,8 +8,8 @@ namespace BrireVio.RetainingStructures;
 /// <summary>
 /// Newmark kayan blok ötelenmesi: kritik ivme katsayısı kc, depremli kayma oranını 1,00 yapan kh
 /// değeridir (ikiye bölme ile); kmax = 0,4·SDS. Ötelenme Ambraseys–Menu (1988) ve Jibson (2007)
-/// bağıntılarıyla, büyüğü tasarım değeri; izin TBDY Tablo 16.7'den (r = 1 → 0, r = 1,5 → 300·SDS,
-/// r = 2 → 600·SDS mm).
+/// bağıntılarıyla, büyüğü tasarım değeri; izin TBDY Tablo 16.7'den (r = 1 → 0, r = 1,5 ve r = 2 için
+/// ayarlardaki katsayı·SDS mm).
 /// </summary>
 public static class RetainingNewmark
 {
@@ -30,8 +30,8 @@ public static class RetainingNewmark
     public static double JibsonMm(double oran) => oran >= 1 ? 0 : 10.0 * Math.Pow(10, 0.215 + 2.341 * Math.Log10(1 - oran) - 1.438 * Math.Log10(Math.Max(1e-4, oran)));
 
     /// <summary>TBDY Tablo 16.7: r katsayısına karşılık izin verilen ötelenme (mm).</summary>
-    public static double IzinVerilenMm(double r, double sds)
-        => r <= 1.0 + 1e-9 ? 0 : (r <= 1.5 + 1e-9 ? 300.0 * Math.Max(0, sds) : 600.0 * Math.Max(0, sds));
+    public static double IzinVerilenMm(double r, double sds, RetainingModuleSettings settings)
+        => r <= 1.0 + 1e-9 ? 0 : (r <= 1.5 + 1e-9 ? settings.Tablo167_R15 * Math.Max(0, sds) : settings.Tablo167_R20 * Math.Max(0, sds));
 
     /// <summary>
     /// Depremli kayma oranını 1 yapan kh; statikte bile kayma sağlanmıyorsa 0, kh = 1'de hâlâ
@@ -69,7 +69,7 @@ public static class RetainingNewmark
         bool doygunRiskli = wall.HasGroundwater && wall.RetainedSoils.Concat(wall.Soils).Any(s => s.YuksekBoslukSuyu);
         double rEnBuyuk = doygunRiskli ? 1.0 : double.PositiveInfinity;
         bool rAykiri = wall.R > rEnBuyuk + 1e-9;
-        double izin = IzinVerilenMm(wall.R, sds);
+        double izin = IzinVerilenMm(wall.R, sds, settings);
         RetainingNewmarkSonucu sonuc;
         if (kmax <= 1e-9 || wall.WallPolygon.Count < 3)
         {

@@ -54,6 +54,9 @@ public static class RetainingPlaxisExport
                     "{0}: the wall form has no Poisson's ratio; ν = {1:0.00} was used."), katman.Name, SoilLayer.VarsayilanPoissonExport));
             }
         }
+        // The wall body (material 0) is linear elastic concrete of the wall's class (ν = 0.20).
+        model.Layers[0].ElasticModulusMpa = RetainingMalzeme.EcMpa(settings.MalzemeIle(wall).Fck);
+        model.Layers[0].PoissonRatio = 0.2;
         foreach (var katman in model.Layers)
         {
             katman.UnitWeight = Birim.TonM3ToKnM3(katman.UnitWeight);

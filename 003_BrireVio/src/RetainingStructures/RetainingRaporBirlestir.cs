@@ -127,8 +127,10 @@ public static class RetainingRaporBirlestir
             Yaz(zip, relsGirdi, "word/_rels/document.xml.rels", anaRels);
             Yaz(zip, anaGirdi, "word/document.xml", anaBelge);
 
+            // The first document is the backbone (the combined report's cover); the wall reports
+            // are the ones appended to it.
             return new RetainingBirlestirmeSonucu(true,
-                $"{kaynaklar.Count} duvar raporu tek belgede birleştirildi.\n" +
+                $"{kaynaklar.Count - 1} duvar raporu tek belgede birleştirildi.\n" +
                 $"Taşınan görsel: {tasinan}\n\n{cikisYolu}",
                 cikisYolu, kaynaklar.Count, tasinan);
         }

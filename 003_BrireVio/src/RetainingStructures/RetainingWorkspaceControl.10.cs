@@ -47,8 +47,9 @@ public sealed partial class RetainingWorkspaceControl : UserControl
         RetainingMalzeme.YeniDuvaraUygula(w);
         RetainingGeometry.ApplyTemplate(w, RetainingTemplate.StoneKgm);
         _data.Alternatives.Add(w);
-        _data.ActiveAlternativeId = w.Id;
-        RefreshAlternativeList();
+        // Pending cell edits go to the old wall before the new one is loaded into the editor.
+        BekleyenTabloDuzenlemeleriniIsle();
+        SecVeYap(w.Id, () => RefreshAll(false));
         Dirty();
     }
 
@@ -60,8 +61,8 @@ public sealed partial class RetainingWorkspaceControl : UserControl
         // name already in use.
         copy.Name = NextCopyName(_wall.Name);
         _data.Alternatives.Add(copy);
-        _data.ActiveAlternativeId = copy.Id;
-        RefreshAlternativeList();
+        BekleyenTabloDuzenlemeleriniIsle();
+        SecVeYap(copy.Id, () => RefreshAll(false));
         Dirty();
     }
 

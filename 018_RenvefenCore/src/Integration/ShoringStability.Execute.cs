@@ -92,12 +92,16 @@ public static partial class ShoringStability
         bool degiyor = ModelSiniri.Degiyor(model, kritik.Surface, kritik.XEntry, kritik.XExit, out string yer);
         bool tbdyDegiyor = tbdyKritik != null && ModelSiniri.Degiyor(model, tbdyKritik.Surface, tbdyKritik.XEntry, tbdyKritik.XExit, out _);
         var set = Slicer.Build(model, kritik.Surface);
+        // Per-slice terms of the critical surface come from the TBDY 2018 solver on that surface.
+        var ayrinti = set.IsValid ? Tbdy2018Solver.SolveAuto(model, kritik.Surface, bv).SliceResults : Array.Empty<SliceResult>();
         var dilimler = set.IsValid
-            ? set.Slices.Select(s => new SliceGeometry
+            ? set.Slices.Select((s, i) => new SliceGeometry
             {
                 Number = s.Number, X1 = s.X1, X2 = s.X2, YTopLeft = s.YTopLeft, YTopRight = s.YTopRight,
                 YBaseLeft = s.YBaseLeft, YBaseRight = s.YBaseRight, Weight = s.SoilWeight + s.SurchargeWeight,
-                AlphaRad = s.AlphaRad,
+                AlphaRad = s.AlphaRad, Cohesion = s.Cohesion, TanPhi = s.TanPhi, PoreWaterPressure = s.PoreWaterPressure,
+                BaseLength = i < ayrinti.Count ? ayrinti[i].BaseLength : 0, MAlpha = i < ayrinti.Count ? ayrinti[i].MAlpha : 0,
+                DrivingForce = i < ayrinti.Count ? ayrinti[i].DrivingForce : 0, ResistingForce = i < ayrinti.Count ? ayrinti[i].ResistingForce : 0,
             }).ToList()
             : new List<SliceGeometry>();
         var yontemler = new List<MethodResult>();

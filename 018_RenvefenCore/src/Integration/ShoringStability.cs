@@ -540,9 +540,9 @@ public static partial class ShoringStability
 
     private static string Etiket(AnalysisCase vaka) => vaka switch
     {
-        AnalysisCase.Static => Diagnostics.Pick("static", "durağan"),
-        AnalysisCase.SeismicPlusKv => Diagnostics.Pick("seismic +kv", "deprem +kv"),
-        _ => Diagnostics.Pick("seismic -kv", "deprem -kv")
+        AnalysisCase.Static => Diagnostics.Pick("statik", "static"),
+        AnalysisCase.SeismicPlusKv => Diagnostics.Pick("deprem +kv", "seismic +kv"),
+        _ => Diagnostics.Pick("deprem -kv", "seismic -kv")
     };
 
     private static SearchResult AileAnalizi(SlopeModel zemin, AnalysisCase vaka,
