@@ -46,7 +46,7 @@ public static class CekmeCatlagi
                 if (mi < 0 || mi >= model.Profile.Materials.Count) return 0.0;
                 double f = s.Basis == DesignBasis.PartialFactors
                     ? Math.Max(s.Factors.EarthResistance, 1.0)
-                    : s.RequiredFactorFor(AnalysisCase.StaticTransient);
+                    : s.RequiredFactorFor(AnalysisCase.Static);
                 return GelisenDerinlik(model.Profile.Materials[mi], f);
             }
             default:

@@ -6,19 +6,10 @@ public enum AnalysisCase
     Static,
     SeismicPlusKv,
     SeismicMinusKv,
-    Persistent,
-    StaticTransient,
-    FullSeismic,
-    Seismic,
-    Uplift,
-    StaticTemporary,
-    SeismicUp,
-    SeismicDown,
     BaskıaltıTrakor,
     TamDrenajTrakor,
     Drained,
-    Undrained,
-    Earthquake
+    Undrained
 }
 
 public enum CekmeCatlagiKipi
@@ -262,12 +253,7 @@ public enum LimitEquilibriumMethod
     Spencer,
     MorgensternPrice,
     CorpsOfEngineers,
-    Simplified,
-    Bishop,
-    LoweKarafiath,
-    Morgenstern,
-    BishopModified,
-    GeneralLimitEquilibrium
+    LoweKarafiath
 }
 
 public enum LoadKind

@@ -273,7 +273,7 @@ public static class ZeminCivisiTalep
             }
         }
 
-        bool gecici = durum != AnalysisCase.Persistent;
+        bool gecici = durum != AnalysisCase.Static;
         foreach (var kosumK in kosum.Kademeler
             .Where(k => k.Gecerli && k.KritikYuzey is not null))
         {
@@ -290,7 +290,7 @@ public static class ZeminCivisiTalep
             kosumK.SiraSonuclari.AddRange(satirlar);
         }
         // Etki katsayısı; tasarım değeri olmayan talepleri tasarım düzeyine getirir.
-        double ek = duvar.Katsayilar.EtkiKatsayisi(durum != AnalysisCase.Persistent);
+        double ek = duvar.Katsayilar.EtkiKatsayisi(durum != AnalysisCase.Static);
 
         foreach (var s in duvar.Siralar)
         {

@@ -21,12 +21,12 @@ public sealed class AnalysisSettings
     /// <summary>Verilen analiz durumu için gereken güvenlik sayısı.</summary>
     public double RequiredFactorFor(AnalysisCase analysisCase)
     {
-        // Under the partial-factor basis this returns 1.0. Otherwise StaticTransient uses
+        // Under the partial-factor basis this returns 1.0. Otherwise Static uses
         // RequiredFactorStaticTemporary (1.5 by default), and every other case uses
         // RequiredFactorSeismic (1.1).
         if (Basis == DesignBasis.PartialFactors)
             return 1.0;
-        return analysisCase == AnalysisCase.StaticTransient
+        return analysisCase == AnalysisCase.Static
             ? RequiredFactorStaticTemporary
             : RequiredFactorSeismic;
     }

@@ -425,9 +425,9 @@ public sealed class AnalysisSettingsDialog : Form
         _ngZeminDirenci.SelectedIndex = ayar.ZeminDirenci == ZeminDirenciKatsayisi.Deney ? 1 : 0;
         _ngAnormalRisk.Checked = ayar.AnormalRisk;
         _ngGammaSd.Value = ToRange(ayar.GammaSd, _ngGammaSd);
-        // Any stored method other than PlaneFailure shows as index 0, and SaveSoilNail writes
-        // index 0 back as FullNonCircular.
-        _ngYontem.SelectedIndex = ayar.Yontem == SolverChoice.PlaneFailure ? 1 : 0;
+        // Any stored method other than WallWedge shows as index 0, and SaveSoilNail writes
+        // index 0 back as WallTwoWedge.
+        _ngYontem.SelectedIndex = ayar.Yontem == SolverChoice.WallWedge ? 1 : 0;
         _ngSozlesme.SelectedIndex = ayar.Sozlesme == KademeSozlesmesi.EmniyetGerilmesi ? 1 : 0;
         _ngCekmeKipi.SelectedIndex = ayar.CekmeCatlagi switch
         {
@@ -474,7 +474,7 @@ public sealed class AnalysisSettingsDialog : Form
         ayar.ZeminDirenci = _ngZeminDirenci.SelectedIndex == 1 ? ZeminDirenciKatsayisi.Deney : ZeminDirenciKatsayisi.Tablo;
         ayar.AnormalRisk = _ngAnormalRisk.Checked;
         ayar.GammaSd = (double)_ngGammaSd.Value;
-        ayar.Yontem = _ngYontem.SelectedIndex == 1 ? SolverChoice.PlaneFailure : SolverChoice.FullNonCircular;
+        ayar.Yontem = _ngYontem.SelectedIndex == 1 ? SolverChoice.WallWedge : SolverChoice.WallTwoWedge;
         ayar.Sozlesme = _ngSozlesme.SelectedIndex == 1 ? KademeSozlesmesi.EmniyetGerilmesi : KademeSozlesmesi.Geoteknik;
         ayar.CekmeCatlagi = _ngCekmeKipi.SelectedIndex switch
         {

@@ -55,8 +55,8 @@ public sealed class MethodComparisonDialog : Form
         }
         else if (solver == SolverChoice.Auto && !momentCentreKnown)
         {
-            tbdyMethod = GleSolver.NameOf(LimitEquilibriumMethod.Morgenstern) + U.Pick(" (önizleme)", " (preview)");
-            tbdyEquilibrium = GleSolver.EquilibriumOf(LimitEquilibriumMethod.Morgenstern);
+            tbdyMethod = GleSolver.NameOf(LimitEquilibriumMethod.MorgensternPrice) + U.Pick(" (önizleme)", " (preview)");
+            tbdyEquilibrium = GleSolver.EquilibriumOf(LimitEquilibriumMethod.MorgensternPrice);
             tbdyConvergence = U.Pick("md", "md");
         }
         else
@@ -92,9 +92,8 @@ public sealed class MethodComparisonDialog : Form
                 {
                     LimitEquilibriumMethod.Fellenius => U.Pick(U.Pick("Aynı kesit '5. Çubuk' altgrup tanımları üzerinden Fellenius", "Fellenius through the same-section 'Bar 5' subgroup definitions"), "Fellenius through the same-section 'Bar 5' subgroup definitions"),
                     LimitEquilibriumMethod.BishopSimplified => U.Pick("Aynı kesitte Bishop", "Bishop on the same section"),
-                    LimitEquilibriumMethod.BishopModified => U.Pick("Aynı kesitte Bishop", "Bishop on the same section"),
                     LimitEquilibriumMethod.Spencer => U.Pick("Aynı kesit için dönüşlü/poligonal-bantlı iterasyon", "Iteration with turnover/polygonal strips for the same section"),
-                    LimitEquilibriumMethod.GeneralLimitEquilibrium => U.Pick("Aynı kesit için dönüşlü/poligonal-bantlı iterasyon", "Iteration with turnover/polygonal strips for the same section"),
+                    LimitEquilibriumMethod.MorgensternPrice => U.Pick("Aynı kesit için dönüşlü/poligonal-bantlı iterasyon", "Iteration with turnover/polygonal strips for the same section"),
                     _ => string.Empty
                 };
             // The warning is added only when the user chose one method, that method gave no

@@ -250,7 +250,7 @@ public sealed partial class SensitivityDialog : Form
         Color.FromArgb(31, 119, 180), Color.FromArgb(214, 39, 40), Color.FromArgb(44, 160, 44),
         Color.FromArgb(255, 127, 14), Color.FromArgb(148, 103, 189), Color.FromArgb(140, 86, 75)
     ];
-    private SensitivityResult ComputeSensitivity() => SensitivityAnalysis.Run(model, search, settings, AnalysisCase.FullSeismic, ReportProgress);
+    private SensitivityResult ComputeSensitivity() => SensitivityAnalysis.Run(model, search, settings, AnalysisCase.SeismicPlusKv, ReportProgress);
 
     private void ReportProgress(double fraction, string message)
     {

@@ -210,7 +210,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl
 
     private void Bolge_MalzemeAta(object? sender, Renvefen.Core.Region bolge)
     {
-        A(bolge, brf.SelectedMaterialIndex);
+        AssignMaterial(bolge, brf.SelectedMaterialIndex);
     }
 
     private bool SuCizgisiMi(int indeks) => brf.Segments[indeks].Role == SegmentRole.Water;

@@ -387,19 +387,19 @@ public sealed partial class SlopeWorkspaceControl : UserControl
         if (sender == bsz)
             ModSec(EditMode.Select, bsz);
         else if (sender == bta)
-            ModSec(EditMode.DrawRegion, bta);
+            ModSec(EditMode.Paint, bta);
         else if (sender == btb)
-            ModSec(EditMode.DrawLine, btb);
+            ModSec(EditMode.Draw, btb);
         else if (sender == btc)
-            ModSec(EditMode.Paint, btc);
+            ModSec(EditMode.Water, btc);
         else if (sender == bte)
         {
-            // Surcharge mode replaces the hint text in byj after the mode switch.
-            ModSec(EditMode.Surcharge, bte);
+            // Extend mode replaces the hint text in byj after the mode switch.
+            ModSec(EditMode.Extend, bte);
             byj.Text = U.Pick(ama.apx.Sw(), ama.apx.SX()) + U.Pick(ama.apx.Sx(), ama.apx.SY());
         }
         else if (sender == btd)
-            ModSec(EditMode.Water, btd);
+            ModSec(EditMode.Ignore, btd);
     }
 
     void SigdirButonu_Click(object? sender, EventArgs e)

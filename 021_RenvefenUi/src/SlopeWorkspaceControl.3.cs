@@ -273,10 +273,10 @@ public sealed partial class SlopeWorkspaceControl : UserControl {
             dictionary[AnalysisCase.Static] = bru;
         }
         if (brv != null) {
-            dictionary[AnalysisCase.Seismic] = brv;
+            dictionary[AnalysisCase.SeismicPlusKv] = brv;
         }
         if (brw != null) {
-            dictionary[AnalysisCase.Uplift] = brw;
+            dictionary[AnalysisCase.SeismicMinusKv] = brw;
         }
         return RenvefenKaplama.Hesapla(ae, ag, brf.Search, dictionary);
     }

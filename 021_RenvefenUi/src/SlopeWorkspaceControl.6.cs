@@ -206,7 +206,7 @@ namespace Renvefen.Ui
 
             try
             {
-                bru = SurfaceSearch.Run(model, AnalysisCase.StaticTemporary, brf.Search);
+                bru = SurfaceSearch.Run(model, AnalysisCase.Static, brf.Search);
                 // Seismic results are reset first so that a static-only run never shows seismic
                 // summaries left over from an earlier run.
                 brv = null;
@@ -215,10 +215,10 @@ namespace Renvefen.Ui
                 {
                     tamamlananAdim = 1;
                     ilerlemeDialog.SetTitle("Deprem yüklü · yukarı toprak haraketi...");
-                    brv = SurfaceSearch.Run(model, AnalysisCase.SeismicUp, brf.Search);
+                    brv = SurfaceSearch.Run(model, AnalysisCase.SeismicPlusKv, brf.Search);
                     tamamlananAdim = 2;
                     ilerlemeDialog.SetTitle("Deprem yüklü · aşağı toprak haraketi...");
-                    brw = SurfaceSearch.Run(model, AnalysisCase.SeismicDown, brf.Search);
+                    brw = SurfaceSearch.Run(model, AnalysisCase.SeismicMinusKv, brf.Search);
                 }
 
                 // The cladding result is reset for the same reason. It stays null unless the model
@@ -302,9 +302,9 @@ namespace Renvefen.Ui
             if (bsd is not null)
             {
                 // Notes are appended only when a cladding index was computed in this run.
-                bxd.Text += a(AnalysisCase.StaticTemporary);
-                bxe.Text += a(AnalysisCase.SeismicUp);
-                bxf.Text += a(AnalysisCase.SeismicDown);
+                bxd.Text += a(AnalysisCase.Static);
+                bxe.Text += a(AnalysisCase.SeismicPlusKv);
+                bxf.Text += a(AnalysisCase.SeismicMinusKv);
             }
 
             SearchResult? sonuc = FindMostCriticalResult();

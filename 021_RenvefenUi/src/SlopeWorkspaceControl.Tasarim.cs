@@ -435,7 +435,7 @@ public sealed partial class SlopeWorkspaceControl
         {
             AnalysisCase.Drained => ama.apx.TM(),
             AnalysisCase.Undrained => ama.apx.Tm(),
-            AnalysisCase.Seismic => ama.apx.TN(),
+            AnalysisCase.SeismicPlusKv => ama.apx.TN(),
             _ => durum.ToString()
         };
     }

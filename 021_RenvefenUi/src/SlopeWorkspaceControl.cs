@@ -302,7 +302,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl
             GsDepremArti = quakePlusResult?.Critical?.FactorOfSafety ?? double.NaN,
             GsDepremEksi = quakeMinusResult?.Critical?.FactorOfSafety ?? double.NaN,
             GerekliStatik = FoSRequiredFor(AnalysisCase.Static),
-            GerekliDeprem = FoSRequiredFor(AnalysisCase.Earthquake),
+            GerekliDeprem = FoSRequiredFor(AnalysisCase.SeismicPlusKv),
             Yoksayilan = ignored,
             YeniYoksayilan = ignored.Where(previouslyIgnored.Add).ToList(),
             DestekSayisi = brf.Anchors.Count(anker => anker.Active),

@@ -107,12 +107,12 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         internal bool D(DataGridViewRow satir) =>
             !satir.IsNewRow
             && ZeminCivisiSihirbaziForm.SayiOku(
-                   satir.Cells[ama.apx.adW()].Value,
+                   satir.Cells["P1Derinlik"].Value,
                    0.0)
                > 0.0;
 
         internal double d(DataGridViewRow satir) =>
-            ZeminCivisiSihirbaziForm.SayiOku(satir.Cells[ama.apx.adW()].Value, 0.0);
+            ZeminCivisiSihirbaziForm.SayiOku(satir.Cells["P1Derinlik"].Value, 0.0);
         internal string i(string metin) =>
             ama.apx.alD() + metin;
 
@@ -388,14 +388,14 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
             }
 
             DataGridViewRow hedef = this.cni.cfj.Rows[civiIndeksi];
-            hedef.Cells[ama.apx.aEl()].Value = sira.TauBuKpa.ToString(
+            hedef.Cells["TBu"].Value = sira.TauBuKpa.ToString(
                 ama.apx.Cb(),
                 CultureInfo.CurrentCulture);
             // This is the same source label used below for non-SPT, non-rock results.
-            hedef.Cells[ama.apx.aEm()].Value = U.Pick(
+            hedef.Cells["TKaynak"].Value = U.Pick(
                 ama.apx.aEO(),
                 ama.apx.aEo());
-            hedef.Cells[ama.apx.aET()].Value = sira.KaynakNotu;
+            hedef.Cells["TKaynakNotu"].Value = sira.KaynakNotu;
             // The library window closes only after a value has been written. Both failure paths
             // leave it open.
             this.cnj.Close();
@@ -420,7 +420,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         public ComboBox? cnx;
 
         /// <summary>
-        /// Matches rows above the current row, by smaller index, whose Rb cell reads above zero.
+        /// Matches rows above the current row, by smaller index, whose TKalinlik cell reads above zero.
         /// The new-row placeholder is excluded.
         /// </summary>
         internal bool A(DataGridViewRow satir) =>
@@ -428,7 +428,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
             && ((DataGridViewBand)satir).Index
                 < ((DataGridViewBand)this.cnk!).Index
             && ZeminCivisiSihirbaziForm.SayiOku(
-                   satir.Cells[ama.apx.Rb()].Value,
+                   satir.Cells["TKalinlik"].Value,
                    0.0)
                > 0.0;
 
@@ -442,20 +442,20 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
                 return;
             }
 
-            this.cnk!.Cells[ama.apx.aEl()].Value =
+            this.cnk!.Cells["TBu"].Value =
                 sonuc.TauBuKpa.ToString(
                     ama.apx.Cb(),
                     this.cnm!);
             // SPT and rock UCS each get their own label. Every other source gets the library
             // label.
-            this.cnk.Cells[ama.apx.aEm()].Value =
+            this.cnk.Cells["TKaynak"].Value =
                 sonuc.Kaynak switch
                 {
                     QsKaynagi.Spt     => U.Pick(ama.apx.aER(), ama.apx.aEr()),
                     QsKaynagi.KayaUcs => U.Pick(ama.apx.aES(), ama.apx.aEs()),
                     _                 => U.Pick(ama.apx.aEO(), ama.apx.aEo())
                 };
-            this.cnk.Cells[ama.apx.aET()].Value = sonuc.KaynakNotu;
+            this.cnk.Cells["TKaynakNotu"].Value = sonuc.KaynakNotu;
             this.cnl!.Close();
         }
 

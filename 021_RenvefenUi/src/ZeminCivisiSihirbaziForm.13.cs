@@ -40,7 +40,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         // The background run gets the object read back from the saved record of girdi, not girdi
         // itself.
         var kopya = ZeminCivisiTasarim.KayitOku(ZeminCivisiTasarim.KayitYaz(girdi));
-        AnalysisCase durum = girdi.DepremVar ? AnalysisCase.Seismic : AnalysisCase.Static;
+        AnalysisCase durum = girdi.DepremVar ? AnalysisCase.SeismicPlusKv : AnalysisCase.Static;
         kosumSuruyor = true;
         chx.Enabled = false;
         CiktiButonlariniGuncelle();
@@ -164,7 +164,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         var depo = girdi;
         var taban = sonuc.Taban;
         var duvar = sonuc.Duvar;
-        AnalysisCase durum = girdi.DepremVar ? AnalysisCase.Seismic : AnalysisCase.Static;
+        AnalysisCase durum = girdi.DepremVar ? AnalysisCase.SeismicPlusKv : AnalysisCase.Static;
 
         string anahtar;
         try

@@ -98,9 +98,9 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         SatirEkle(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adU(), ama.apx.adu()), cfc);
         SatirEkle(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adV(), ama.apx.adv()), cfd);
         TabloyuHazirla(cfa);
-        cfa.Columns.Add(ama.apx.adW(), Renvefen.Core.Uygulama.U.Pick(ama.apx.adw(), ama.apx.adX()));
-        cfa.Columns.Add(ama.apx.adx(), Renvefen.Core.Uygulama.U.Pick(ama.apx.adY(), ama.apx.ady()));
-        cfa.Columns.Add(ama.apx.adZ(), Renvefen.Core.Uygulama.U.Pick(ama.apx.adz(), ama.apx.aEA()));
+        cfa.Columns.Add("P1Derinlik", Renvefen.Core.Uygulama.U.Pick(ama.apx.adw(), ama.apx.adX()));
+        cfa.Columns.Add("P2Genislik", Renvefen.Core.Uygulama.U.Pick(ama.apx.adY(), ama.apx.ady()));
+        cfa.Columns.Add("P3Talus", Renvefen.Core.Uygulama.U.Pick(ama.apx.adz(), ama.apx.aEA()));
         cfa.Height = 150;
         cfa.Width = 560;
         SatirEkle(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.aEa(), ama.apx.aEB()), cfa);
@@ -135,38 +135,38 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         Panel panel = new Panel();
         TabloyuHazirla(cfj);
         cfj.Dock = DockStyle.Fill;
-        cfj.Columns.Add(ama.apx.cs(), Renvefen.Core.Uygulama.U.Pick(ama.apx.Lj(), ama.apx.LK()));
-        cfj.Columns.Add(ama.apx.Rb(), Renvefen.Core.Uygulama.U.Pick(ama.apx.aEH(), ama.apx.aEh()));
-        cfj.Columns.Add(ama.apx.kR(), ama.apx.aEI());
-        cfj.Columns.Add(ama.apx.aEi(), ama.apx.aEJ());
-        cfj.Columns.Add(ama.apx.Eg(), ama.apx.aEj());
-        cfj.Columns.Add(ama.apx.kY(), ama.apx.aEK());
-        cfj.Columns.Add(ama.apx.hQ(), ama.apx.aEk());
+        cfj.Columns.Add("TAd", Renvefen.Core.Uygulama.U.Pick(ama.apx.Lj(), ama.apx.LK()));
+        cfj.Columns.Add("TKalinlik", Renvefen.Core.Uygulama.U.Pick(ama.apx.aEH(), ama.apx.aEh()));
+        cfj.Columns.Add("TGamma", ama.apx.aEI());
+        cfj.Columns.Add("TGammaDoygun", ama.apx.aEJ());
+        cfj.Columns.Add("TC", ama.apx.aEj());
+        cfj.Columns.Add("TFi", ama.apx.aEK());
+        cfj.Columns.Add("TCu", ama.apx.aEk());
         DataGridViewComboBoxColumn dataGridViewComboBoxColumn = new DataGridViewComboBoxColumn
         {
-            Name = ama.apx.KS(),
+            Name = "TModel",
             HeaderText = Renvefen.Core.Uygulama.U.Pick(ama.apx.aEL(), ama.apx.aEL())
         };
         dataGridViewComboBoxColumn.Items.AddRange(Renvefen.Core.Uygulama.U.Pick(ama.apx.Gk(), ama.apx.GL()), Renvefen.Core.Uygulama.U.Pick(ama.apx.Gl(), ama.apx.GM()));
         cfj.Columns.Add(dataGridViewComboBoxColumn);
-        cfj.Columns.Add(ama.apx.aEl(), ama.apx.aEM());
+        cfj.Columns.Add("TBu", ama.apx.aEM());
         DataGridViewComboBoxColumn dataGridViewComboBoxColumn2 = new DataGridViewComboBoxColumn
         {
-            Name = ama.apx.aEm(),
+            Name = "TKaynak",
             HeaderText = Renvefen.Core.Uygulama.U.Pick(ama.apx.aEN(), ama.apx.aEn())
         };
         dataGridViewComboBoxColumn2.Items.AddRange(Renvefen.Core.Uygulama.U.Pick(ama.apx.aEO(), ama.apx.aEo()), Renvefen.Core.Uygulama.U.Pick(ama.apx.aEP(), ama.apx.aEp()), Renvefen.Core.Uygulama.U.Pick(ama.apx.aEQ(), ama.apx.aEq()), Renvefen.Core.Uygulama.U.Pick(ama.apx.aER(), ama.apx.aEr()), Renvefen.Core.Uygulama.U.Pick(ama.apx.aES(), ama.apx.aEs()));
         cfj.Columns.Add(dataGridViewComboBoxColumn2);
-        cfj.Columns.Add(ama.apx.aET(), Renvefen.Core.Uygulama.U.Pick(ama.apx.aEt(), ama.apx.aEU()));
-        cfj.Columns.Add(ama.apx.aEu(), ama.apx.aEV());
-        cfj.Columns.Add(ama.apx.kx(), ama.apx.LR());
-        cfj.Columns.Add(ama.apx.aEv(), ama.apx.aEW());
-        cfj.Columns.Add(ama.apx.aEw(), ama.apx.aEX());
-        cfj.Columns.Add(ama.apx.aEx(), ama.apx.aEY());
-        cfj.Columns.Add(ama.apx.aEy(), ama.apx.aEZ());
-        cfj.Columns.Add(ama.apx.aEz(), Renvefen.Core.Uygulama.U.Pick(ama.apx.aeA(), ama.apx.aea()));
-        cfj.Columns.Add(ama.apx.aDa(), Renvefen.Core.Uygulama.U.Pick(ama.apx.aeB(), ama.apx.aeb()));
-        cfj.Columns[ama.apx.aDa()].ToolTipText = Renvefen.Core.Uygulama.U.Pick(ama.apx.aeC(), ama.apx.aec());
+        cfj.Columns.Add("TKaynakNotu", Renvefen.Core.Uygulama.U.Pick(ama.apx.aEt(), ama.apx.aEU()));
+        cfj.Columns.Add("TE", ama.apx.aEV());
+        cfj.Columns.Add("TNu", ama.apx.LR());
+        cfj.Columns.Add("TEoed", ama.apx.aEW());
+        cfj.Columns.Add("TPi", ama.apx.aEX());
+        cfj.Columns.Add("TLl", ama.apx.aEY());
+        cfj.Columns.Add("TN", ama.apx.aEZ());
+        cfj.Columns.Add("TKayaUcs", Renvefen.Core.Uygulama.U.Pick(ama.apx.aeA(), ama.apx.aea()));
+        cfj.Columns.Add("TCuArtis", Renvefen.Core.Uygulama.U.Pick(ama.apx.aeB(), ama.apx.aeb()));
+        cfj.Columns["TCuArtis"].ToolTipText = Renvefen.Core.Uygulama.U.Pick(ama.apx.aeC(), ama.apx.aec());
         cfj.ColumnHeadersDefaultCellStyle.WrapMode = DataGridViewTriState.True;
         cfj.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
         // Runs after every column, including both combo columns, has been added. Header clicks
@@ -307,16 +307,16 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         // delete them with the Delete key.
         cfz.AllowUserToAddRows = true;
         cfz.AllowUserToDeleteRows = true;
-        cfz.Columns.Add(ama.apx.adW(), Renvefen.Core.Uygulama.U.Pick(ama.apx.aeU(), ama.apx.aeu()));
-        cfz.Columns.Add(ama.apx.aeV(), Renvefen.Core.Uygulama.U.Pick(ama.apx.aev(), ama.apx.aeW()));
-        cfz.Columns.Add(ama.apx.adZ(), Renvefen.Core.Uygulama.U.Pick(ama.apx.aew(), ama.apx.aeX()));
-        cfz.Columns.Add(ama.apx.aex(), Renvefen.Core.Uygulama.U.Pick(ama.apx.aeY(), ama.apx.aey()));
-        cfz.Columns.Add(ama.apx.kY(), Renvefen.Core.Uygulama.U.Pick(ama.apx.aeZ(), ama.apx.aez()));
-        cfz.Columns.Add(ama.apx.aFA(), ama.apx.aFa());
-        cfz.Columns.Add(ama.apx.aFB(), ama.apx.aFb());
-        cfz.Columns.Add(ama.apx.aFC(), Renvefen.Core.Uygulama.U.Pick(ama.apx.aFc(), ama.apx.aFD()));
-        cfz.Columns.Add(ama.apx.aFd(), Renvefen.Core.Uygulama.U.Pick(ama.apx.aFE(), ama.apx.aFe()));
-        cfz.Columns.Add(ama.apx.aFF(), Renvefen.Core.Uygulama.U.Pick(ama.apx.aFf(), ama.apx.aFG()));
+        cfz.Columns.Add("P1Derinlik", Renvefen.Core.Uygulama.U.Pick(ama.apx.aeU(), ama.apx.aeu()));
+        cfz.Columns.Add("EBoy", Renvefen.Core.Uygulama.U.Pick(ama.apx.aev(), ama.apx.aeW()));
+        cfz.Columns.Add("P3Talus", Renvefen.Core.Uygulama.U.Pick(ama.apx.aew(), ama.apx.aeX()));
+        cfz.Columns.Add("EDelgi", Renvefen.Core.Uygulama.U.Pick(ama.apx.aeY(), ama.apx.aey()));
+        cfz.Columns.Add("TFi", Renvefen.Core.Uygulama.U.Pick(ama.apx.aeZ(), ama.apx.aez()));
+        cfz.Columns.Add("EDonatiFy", ama.apx.aFa());
+        cfz.Columns.Add("EYatay", ama.apx.aFb());
+        cfz.Columns.Add("EEsdegerE", Renvefen.Core.Uygulama.U.Pick(ama.apx.aFc(), ama.apx.aFD()));
+        cfz.Columns.Add("ETalepM", Renvefen.Core.Uygulama.U.Pick(ama.apx.aFE(), ama.apx.aFe()));
+        cfz.Columns.Add("ETalepI", Renvefen.Core.Uygulama.U.Pick(ama.apx.aFf(), ama.apx.aFG()));
         cfz.ColumnHeadersDefaultCellStyle.WrapMode = DataGridViewTriState.True;
         cfz.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
 

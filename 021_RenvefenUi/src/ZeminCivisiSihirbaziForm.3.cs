@@ -15,9 +15,9 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         // The demand columns are meaningful only for computed forces, so they are hidden for every
         // other source.
         bool hesaplanan = tmaksKaynagi == TmaksKaynagi.Hesaplanan;
-        DataGridViewColumn? kolonTalepTmaks = cfz.Columns[Dil.ZeminCivisiSihirbaziForm.Yyl_Up()];
+        DataGridViewColumn? kolonTalepTmaks = cfz.Columns["ETalepM"];
         if (kolonTalepTmaks != null) kolonTalepTmaks.Visible = hesaplanan;
-        DataGridViewColumn? kolonTalepTi = cfz.Columns[Dil.ZeminCivisiSihirbaziForm.Yyl_Iq()];
+        DataGridViewColumn? kolonTalepTi = cfz.Columns["ETalepI"];
         if (kolonTalepTi != null) kolonTalepTi.Visible = hesaplanan;
         cga.Visible = tmaksKaynagi == TmaksKaynagi.PlaxisCsv;
         cgd.Text = tmaksKaynagi switch

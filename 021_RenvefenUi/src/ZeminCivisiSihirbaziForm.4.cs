@@ -211,7 +211,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
             {
                 // Only the new row is skipped, and it is last, so an item's index equals its layer
                 // row index, which TabakayaAktar relies on.
-                chq.Items.Add((row.Index + 1).ToString(CultureInfo.InvariantCulture) + ". " + (row.Cells["Ad"].Value?.ToString() ?? ""));
+                chq.Items.Add((row.Index + 1).ToString(CultureInfo.InvariantCulture) + ". " + (row.Cells["TAd"].Value?.ToString() ?? ""));
             }
         }
         if (chq.Items.Count > 0)

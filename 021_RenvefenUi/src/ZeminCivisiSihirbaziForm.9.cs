@@ -31,7 +31,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         // A layer is taken only when the cell value (read with 0 as the fallback argument) is
         // positive and the index falls inside the list. Otherwise the message is shown and no
         // window opens.
-        SihirbazTabakasi? tabaka = SayiOku(satir.Cells[ama.apx.Rb()].Value, 0d) > 0d && tabakaSirasi < girdi!.Tabakalar.Count
+        SihirbazTabakasi? tabaka = SayiOku(satir.Cells["TKalinlik"].Value, 0d) > 0d && tabakaSirasi < girdi!.Tabakalar.Count
             ? girdi.Tabakalar[tabakaSirasi]
             : null;
         if (tabaka is null)
@@ -376,7 +376,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
             // untouched.
             for (int i = 0; i < sptSatirlari.Count && i < sonuc.Count; i++)
             {
-                sptSatirlari[i].Cells[ama.apx.aeV()].Value
+                sptSatirlari[i].Cells["EBoy"].Value
                     = sonuc[i].ToString(ama.apx.Cb(), ci);
             }
         }

@@ -56,5 +56,5 @@ public sealed partial class ZeminCivisiSihirbaziForm
     private static bool OncekiTabakaSatiri(DataGridViewRow satir, DataGridViewRow secili)
         => !satir.IsNewRow
            && satir.Index < secili.Index
-           && SayiOku(satir.Cells[ama.apx.Rb()].Value, 0.0) > 0.0;
+           && SayiOku(satir.Cells["TKalinlik"].Value, 0.0) > 0.0;
 }

@@ -592,7 +592,7 @@ public static partial class ShoringStability
                 foreach (var gle in GleSolver.SolveAll(zemin, çözüm, surface, vaka, gleAyari))
                     diagnostics.Add("this surface is examined with " +
                         GleSolver.NameOf(gle.Method) + " method: " +
-                        (gle.Method is LimitEquilibriumMethod.Simplified or LimitEquilibriumMethod.Bishop ? "DC2 = 1.500 found by rule" :
+                        (gle.Method is LimitEquilibriumMethod.JanbuSimplified or LimitEquilibriumMethod.BishopSimplified ? "DC2 = 1.500 found by rule" :
                              gle.Converged && !double.IsNaN(gle.FactorOfSafety) ? gle.FactorOfSafety.ToString("F3", CultureInfo.CurrentCulture) :
                              "not converged"));
             }

@@ -15,9 +15,7 @@ public enum EditMode
     Extend,
     Surcharge,
     Water,
-    Ignore,
-    DrawRegion,
-    DrawLine
+    Ignore
 }
 
 public enum RenvefenCizgiTuru

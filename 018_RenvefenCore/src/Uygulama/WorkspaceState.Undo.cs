@@ -76,6 +76,8 @@ public sealed partial class WorkspaceState
         {
             Segments.Add(new DrawingSegment(x1, y1, x2, y2, role, fromDxf));
         }
+        // The current assignments are not carried over: the regions hold the snapshot's alone.
+        Graph = null;
         RebuildRegions();
         if (Graph == null)
         {
@@ -84,8 +86,8 @@ public sealed partial class WorkspaceState
         // Atamalar iç noktaya göre yeniden bağlanır (bölge numaraları değişmiş olabilir).
         foreach ((double px, double py, RegionKind kind, int material, double pressure) in snap.Assignments)
         {
-            // An assignment whose point falls in no region is dropped. Regions not listed keep
-            // what RebuildRegions transferred to them.
+            // An assignment whose point falls in no region is dropped. Regions not listed stay
+            // unassigned.
             Region? target = Graph.RegionAt(px, py);
             if (target != null)
             {
