@@ -2,7 +2,8 @@ namespace Iksa.Core.Localization;
 
 /// <summary>
 /// Interface and report texts of the shoring module whose texts are not in the repository: each
-/// member that the callers use serves an empty string (see HIDDEN-TEXT).
+/// member that the callers use serves an empty string (see HIDDEN-TEXT), except the surcharge
+/// grids' column names that the surcharge editor looks its cells up by, which serve those names.
 /// </summary>
 internal static class Strings
 {
@@ -11,24 +12,24 @@ internal static class Strings
     internal static string Button_AddTriangle => string.Empty;
     internal static string Button_AddUniform => string.Empty;
     internal static string Button_Remove => string.Empty;
-    internal static string Column_Name => string.Empty;
-    internal static string Columns_Building => string.Empty;
-    internal static string Columns_Enabled => string.Empty;
+    internal static string Column_Name => "Column_Name";
+    internal static string Columns_Building => "Columns_Building";
+    internal static string Columns_Enabled => "Columns_Enabled";
     internal static string Control_SurchargeSection => string.Empty;
     internal static string Grid_Building => string.Empty;
-    internal static string Grid_Depth => string.Empty;
+    internal static string Grid_Depth => "Grid_Depth";
     internal static string Grid_Depth2 => string.Empty;
-    internal static string Grid_Distance => string.Empty;
+    internal static string Grid_Distance => "Grid_Distance";
     internal static string Grid_Distance2 => string.Empty;
     internal static string Grid_Enabled => string.Empty;
-    internal static string Grid_Load => string.Empty;
+    internal static string Grid_Load => "Grid_Load";
     internal static string Grid_Load2 => string.Empty;
     internal static string Grid_MaxLoad => string.Empty;
     internal static string Grid_Name => string.Empty;
     internal static string Grid_No => string.Empty;
     internal static string Grid_No2 => string.Empty;
     internal static string Grid_TrapezoidLoad => string.Empty;
-    internal static string Grid_Width => string.Empty;
+    internal static string Grid_Width => "Grid_Width";
     internal static string Grid_Width2 => string.Empty;
     internal static string Group_Stride => string.Empty;
     internal static string Group_Trapezoid => string.Empty;

@@ -2,12 +2,15 @@ namespace aya
 {
     /// <summary>
     /// Text table of the shoring module. Its packed text is not in the repository: as with the
-    /// program's other coded tables, every accessor that the callers use serves an empty string.
+    /// program's other coded tables, every accessor that the callers use serves an empty string,
+    /// save the support type noted at BM.
     /// </summary>
     internal static class bcb
     {
         internal static string BD() => string.Empty;
-        internal static string BM() => string.Empty;
+        // The support type of a strut's force, as DestekKuvvetleri writes it; the buckling check
+        // looks the strut's force up by it.
+        internal static string BM() => "Payanda";
         internal static string Ba() => string.Empty;
         internal static string CD() => string.Empty;
         internal static string CL() => string.Empty;

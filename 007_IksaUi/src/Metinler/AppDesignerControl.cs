@@ -2,19 +2,20 @@ namespace Iksa.Ui;
 
 /// <summary>
 /// Text table of the shoring module whose texts are not in the repository: each member that the
-/// callers use serves an empty string (see HIDDEN-TEXT).
+/// callers use serves an empty string (see HIDDEN-TEXT), except the strut grid's column names
+/// that the strut editor looks its cells up by, which serve those names.
 /// </summary>
 internal static class AppDesignerControl
 {
-    internal static string ColBeam => string.Empty;
-    internal static string ColBeamH => string.Empty;
-    internal static string ColBeamW => string.Empty;
-    internal static string ColCenter => string.Empty;
-    internal static string ColDepth => string.Empty;
-    internal static string ColDiameter => string.Empty;
-    internal static string ColElastic => string.Empty;
-    internal static string ColSpacing => string.Empty;
-    internal static string ColStrutLength => string.Empty;
-    internal static string ColThickness => string.Empty;
-    internal static string ColYield => string.Empty;
+    internal static string ColBeam => "ColBeam";
+    internal static string ColBeamH => "ColBeamH";
+    internal static string ColBeamW => "ColBeamW";
+    internal static string ColCenter => "ColCenter";
+    internal static string ColDepth => "ColDepth";
+    internal static string ColDiameter => "ColDiameter";
+    internal static string ColElastic => "ColElastic";
+    internal static string ColSpacing => "ColSpacing";
+    internal static string ColStrutLength => "ColStrutLength";
+    internal static string ColThickness => "ColThickness";
+    internal static string ColYield => "ColYield";
 }

@@ -36,7 +36,7 @@ public sealed class KazikYerlesimKurali
     /// </summary>
     public double EnKucukAralikM()
     {
-        if (Tip == KazikYerlesimTipi.Dortgen) return Math.Min(AralikXM, AralikYM);
+        if (Tip is KazikYerlesimTipi.Karelaj or KazikYerlesimTipi.Dortgen or KazikYerlesimTipi.Izgara) return Math.Min(AralikXM, AralikYM);
         if (Tip == KazikYerlesimTipi.Ucgenleme) return UcgenKenariM;
         double v = double.MaxValue;
         // r≈0 olan ya da kazıksız halkalar ölçüye girmez

@@ -65,8 +65,8 @@ public static class KazikExcelAktarimi
             {
                 I18n.T("Oturma (mm)", "Settlement (mm)"), I18n.T("Yük (kN)", "Load (kN)"),
             });
-            foreach (var (oturma, yuk) in eksenel.Egri)
-                sayfa.Satir(new object?[] { oturma, yuk * 1000.0 });
+            foreach (var (yuk, oturma) in eksenel.Egri)
+                sayfa.Satir(new object?[] { oturma * 1000.0, yuk });
             // The numbers pick sheet columns by zero-based position in the header row above.
             // Reordering the headers means updating them.
             sayfa.GrafikEkle(

@@ -2,15 +2,16 @@ namespace KazikTemelleri.Ui.Sekmeler;
 
 /// <summary>
 /// Hidden text table of the pile module: its texts do not ship with the code (see the
-/// hidden-text note), so every accessor serves an empty string.
+/// hidden-text note), so every accessor serves an empty string, except the load grid's column
+/// names that the loads tab looks its cells up by, which serve those names.
 /// </summary>
 internal static class Sabitler
 {
     public static string aba => "";
     public static string abb => "";
-    public static string aBv => "";
-    public static string aBw => "";
-    public static string aBx => "";
+    public static string aBv => "aBv";
+    public static string aBw => "aBw";
+    public static string aBx => "aBx";
     public static string acN => "";
     public static string acn => "";
     public static string acO => "";
@@ -19,14 +20,14 @@ internal static class Sabitler
     public static string aeM => "";
     public static string aeX => "";
     public static string aeY => "";
-    public static string aeZ => "";
+    public static string aeZ => "aeZ";
     public static string aez => "";
     public static string afA => "";
     public static string afa => "";
-    public static string aFB => "";
+    public static string aFB => "aFB";
     public static string afB => "";
     public static string afb => "";
-    public static string aFC => "";
+    public static string aFC => "aFC";
     public static string afC => "";
     public static string afc => "";
     public static string aFd => "";
@@ -232,7 +233,7 @@ internal static class Sabitler
     public static string uX => "";
     public static string ux => "";
     public static string uy => "";
-    public static string Vd => "";
+    public static string Vd => "Vd";
     public static string Vf => "";
     public static string vK => "";
     public static string WZ => "";

@@ -7,8 +7,11 @@ namespace QuadeLin.Garnerex;
 /// <summary>Akış rejimi kodları (<see cref="Ayarlar.AyarKaydi.AkisRejimi"/> seçenekleri).</summary>
 public static class AkisRejimi
 {
-    /// <summary>Doygun (serbest yüzeysiz) kararlı akış.</summary>
-    public static string Doymus => uj.wa.jO();
+    /// <summary>
+    /// Kararlı akış, serbest yüzeyle: sızma yüzlü kesitlerin rejimi (KesitUretici sızma yüzünde
+    /// serbest yüzeye geçer; baraj örnekleri bu rejimle kurulur).
+    /// </summary>
+    public static string Doymus => uj.wa.jC();
     public static string Kapali => uj.wa.jO();
     /// <summary>Serbest yüzeyli kararlı akış.</summary>
     public static string Sabit => uj.wa.jC();

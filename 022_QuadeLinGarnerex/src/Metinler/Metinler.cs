@@ -29,8 +29,9 @@ internal static class Metinler
     public static string IcSuKirpildi() => string.Empty;
     public static string KaziIciSu() => string.Empty;
     public static string KaziIciSuBilgisi() => string.Empty;
-    public static string RejimDoygun() => string.Empty;
-    public static string RejimSerbestYuzey() => string.Empty;
+    // Flow-regime codes of the option table (AyarKaydi.AkisRejimi), compared with the project's.
+    public static string RejimDoygun() => uj.wa.jO();
+    public static string RejimSerbestYuzey() => uj.wa.jC();
     public static string RejimIcSuIcinDegisti() => string.Empty;
     public static string RejimKaziYuzuIcinDegisti() => string.Empty;
     public static string Ozet() => string.Empty;

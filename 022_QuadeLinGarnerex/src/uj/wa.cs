@@ -774,7 +774,9 @@ namespace uj
         public static string FG() => cache[532] ?? Decode(532, 14575, 58);
         public static string Fg() => cache[533] ?? Decode(533, 14633, 36);
         public static string FH() => cache[534] ?? Decode(534, 14669, 34);
-        public static string Fh() => cache[535] ?? Decode(535, 14703, 11);
+        // A flow-regime code that the code only compares with the other regime codes: it serves
+        // its own name, so that the regimes stay apart.
+        public static string Fh() => "Fh";
         public static string FI() => cache[536] ?? Decode(536, 14714, 59);
         public static string Fi() => cache[537] ?? Decode(537, 14773, 56);
         public static string FJ() => cache[538] ?? Decode(538, 14829, 73);
@@ -1330,7 +1332,9 @@ namespace uj
         public static string ja() => cache[989] ?? Decode(989, 36665, 23);
         public static string jB() => cache[990] ?? Decode(990, 36688, 96);
         public static string jb() => cache[991] ?? Decode(991, 36784, 12);
-        public static string jC() => cache[992] ?? Decode(992, 36796, 19);
+        // A flow-regime code that the code only compares with the other regime codes: it serves
+        // its own name, so that the regimes stay apart.
+        public static string jC() => "jC";
         public static string jc() => cache[993] ?? Decode(993, 36815, 23);
         public static string jD() => cache[994] ?? Decode(994, 36838, 30);
         public static string jd() => cache[995] ?? Decode(995, 36868, 43);
@@ -1354,7 +1358,9 @@ namespace uj
         public static string jm() => cache[1013] ?? Decode(1013, 37431, 40);
         public static string jN() => cache[1014] ?? Decode(1014, 37471, 73);
         public static string jn() => cache[1015] ?? Decode(1015, 37544, 9);
-        public static string jO() => cache[1016] ?? Decode(1016, 37553, 13);
+        // A flow-regime code that the code only compares with the other regime codes: it serves
+        // its own name, so that the regimes stay apart.
+        public static string jO() => "jO";
         public static string jo() => cache[1017] ?? Decode(1017, 37566, 43);
         public static string jP() => cache[1018] ?? Decode(1018, 37609, 74);
         public static string jp() => cache[1019] ?? Decode(1019, 37683, 9);

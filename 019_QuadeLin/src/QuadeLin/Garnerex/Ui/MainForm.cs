@@ -626,9 +626,9 @@ public sealed class MainForm : Form
             double sonGun = pencere.Sonuc.SelectMany(p => p.Noktalar).Max(n => n.ZamanGun);
             // Level programs need time-dependent flow, so the regime is switched and the user is
             // told.
-            if (kesit.Ayarlar.AkisRejimi != la.mz.DA())
+            if (kesit.Ayarlar.AkisRejimi != AkisRejimi.DarcyGenisletilmis)
             {
-                kesit.Ayarlar.AkisRejimi = la.mz.DA();
+                kesit.Ayarlar.AkisRejimi = AkisRejimi.DarcyGenisletilmis;
                 mesaj = string.Concat(mesaj, la.mz.bi(), OrtakDil.C(la.mz.Da()));
             }
             // The total time is extended when it is under 1.5 times the last program day. It

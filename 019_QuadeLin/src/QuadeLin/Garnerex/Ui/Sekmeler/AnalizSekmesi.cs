@@ -113,7 +113,7 @@ public sealed class AnalizSekmesi : UserControl
         // the solve.
         if (n > 40000)
         {
-            string neden = p.Kesit.Ayarlar.AkisRejimi == la.mz.DA()
+            string neden = p.Kesit.Ayarlar.AkisRejimi == AkisRejimi.DarcyGenisletilmis
                 ? OrtakDil.K(la.mz.LK(), p.Kesit.Ayarlar.ZamanAdimSayisi)
                 : la.mz.bH();
             if (QuadeLin.Ortak.Mesaj.Show(this, OrtakDil.K(la.mz.Lk(), p.Kesit.Ayarlar.HedefKenarM, n, neden), OrtakDil.C(la.mz.LL()),
