@@ -9,8 +9,8 @@ namespace BrireVio.Tests;
 
 /// <summary>
 /// The Soil tab and its reports (part 003) with two boreholes of three layers and 7–8 SPT rows:
-/// the report window's PDF, the stand-alone SPT report, the calculated flag across a save and the
-/// SPT rows of an opened project. Driven from the main window behind the licence gate.
+/// the report window's PDF, the stand-alone SPT and rock reports, the calculated flag across a save
+/// and the SPT rows of an opened project. Driven from the main window behind the licence gate.
 /// </summary>
 [Collection("Genel")]
 public sealed class Rapor3Tests : IDisposable
@@ -63,8 +63,8 @@ public sealed class Rapor3Tests : IDisposable
         if (_hatalar.Count > 0) throw new AggregateException(_hatalar);
     }
 
-    /// <summary>Raft 10 × 20 m at 2 m, water at 1 m; SK-1 with 8 SPT rows, SK-2 with 7.</summary>
-    private static ProjectData Proje()
+    /// <summary>Raft 10 × 20 m at 2 m, water at 1 m; SK-1 with 8 SPT rows, SK-2 with 7; the deepest layer rock if asked.</summary>
+    private static ProjectData Proje(bool kaya = false)
     {
         var p = new ProjectData { Boreholes = new() };
         p.Site.ProjectName = "Rapor Parseli";
@@ -80,7 +80,7 @@ public sealed class Rapor3Tests : IDisposable
             b.Layers.Add(new SoilLayer { TopElevation = 4m, BottomElevation = 9m, SoilCode = "SP", Description = "Kum", FrictionAngle = 33m, ElasticModulus = 30m, FineContent = 5m });
             b.Layers.Add(new SoilLayer
             {
-                TopElevation = 9m, BottomElevation = 15m, SoilCode = "CL", Description = "Kil", NaturalUnitWeight = 1.9m, SaturatedUnitWeight = 2.0m,
+                TopElevation = 9m, BottomElevation = 15m, SoilCode = "CL", Description = kaya ? "Kireçtaşı kaya" : "Kil", NaturalUnitWeight = 1.9m, SaturatedUnitWeight = 2.0m,
                 UndrainedStrength = 60m, ElasticModulus = 10m, FineContent = 80m, VolumetricCompressibility = 0.02m,
                 LiquidLimit = "45", PlasticLimit = "22", PlasticityIndex = "23",
             });
@@ -92,13 +92,13 @@ public sealed class Rapor3Tests : IDisposable
     }
 
     /// <summary>The main window with the project put on screen as File ▸ Open does.</summary>
-    private void Ac(bool zeminSekmesi = true)
+    private void Ac(bool zeminSekmesi = true, bool kaya = false)
     {
         var lisans = new LicenseSession(new StoredSession("a@b.c", "t"),
             new SessionInfo { SessionRemainingSec = 3600, Role = "betaUser", Modules = new ModulesDto { Geo = 1 } });
         _pencere = new MainForm(lisans);
         _pencere.Show();
-        Cagir(_pencere, "LoadProjectToScreen", Proje(), null);
+        Cagir(_pencere, "LoadProjectToScreen", Proje(kaya), null);
         if (zeminSekmesi) A<TabControl>("tabMain").SelectedTab = A<TabPage>("tabSoil");
         Application.DoEvents();
     }
@@ -170,6 +170,35 @@ public sealed class Rapor3Tests : IDisposable
         Assert.DoesNotContain("|spt", metin);
         // The pressuremeter report's two headings are in the same template.
         var kabuk = BolumRaporuMotoru.KabukKur(GeoGurur.SablonYolu("AAGeoteknikPro.docx"), Path.Combine(_kok.Kok, "pmt.docx"), "PMT", BolumRaporuMotoru.Presiyometre.Bolumler);
+        Assert.Empty(kabuk.Bulunamayan);
+    }
+
+    [Fact]
+    public void RockSectionReportFindsItsHeadingsInTheShippedTemplate()
+    {
+        Ac(kaya: true);
+        A<ToolStripMenuItem>("mnuRockHoekBrown").PerformClick();
+        var modul = A<EngineeringModulesForm>("_engineeringModulesForm");
+        Cagir(modul, "btnHoekCalculate_Click", null, EventArgs.Empty);
+        decimal hoek = P.RockBearing.DesignResistance;
+        A<ToolStripMenuItem>("mnuRockUcs").PerformClick();
+        Yansima.Alan<NumericEntry>(modul, "nudUcs").Value = 300m;
+        Cagir(modul, "btnRockSimpleCalculate_Click", null, EventArgs.Empty);
+        Assert.True(hoek > 0m && P.RockBearing.UcsKgCm2 == 300m);
+        modul.Hide();
+
+        _dosya = Path.Combine(_kok.Kok, "kaya.docx");
+        A<ToolStripMenuItem>("mnuReportBagimsizKayac").PerformClick();
+        Assert.DoesNotContain(_mesajlar, m => m.Contains("bölüm başlıkları bulunamadı"));
+        Assert.Contains(_mesajlar, m => m.Contains("(2 bölüm)"));
+        var metin = BelgeMetni(_dosya);
+        Assert.Contains("Hoek-Brown", metin);
+        Assert.Contains("Tek Eksenli", metin);
+        Assert.Contains(MainForm.FormatReportDecimal(hoek), metin);
+        Assert.DoesNotContain("|hB", metin);
+        Assert.DoesNotContain("|T_kA", metin);
+        // The point-load and Eurocode 7 headings are in the same template.
+        var kabuk = BolumRaporuMotoru.KabukKur(GeoGurur.SablonYolu("AAGeoteknikPro.docx"), Path.Combine(_kok.Kok, "k.docx"), "Kaya", BolumRaporuMotoru.Kayac.Bolumler);
         Assert.Empty(kabuk.Bulunamayan);
     }
 
