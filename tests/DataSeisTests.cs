@@ -55,17 +55,12 @@ public class DataSeisTests
         return Yansima.Alan<T>(form, alan);
     }
 
-    /// <summary>
-    /// Disposes the main window. On Mono the layer summary grid raises SelectionChanged while it
-    /// is disposed (MainForm.9.cs dgvLayerSummary_SelectionChanged), and the data report's log
-    /// view redraws on the row removals (SondajLoguPlani.GovdeCiz, whose column keys are hidden
-    /// texts); neither is what these tests prove.
-    /// </summary>
+    /// <summary>Disposes the main window.</summary>
     private static void Kapat(MainForm? form)
     {
         if (form == null) return;
         typeof(MainForm).GetField("_loading", BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(form, true);
-        try { form.Dispose(); } catch (ArgumentException) { }
+        form.Dispose();
     }
 
     /// <summary>Saves through the main window and opens the file in a new main window.</summary>
@@ -128,8 +123,8 @@ public class DataSeisTests
         {
             var modul = Sekme<VeriRaporu.Ui.MainForm>(form, "tabVeriRaporu", "_veriRaporuModul");
             Assert.NotNull(modul);
-            // The import is applied before the log view redraws; the redraw stops on the hidden
-            // column keys of SondajLoguPlani.GovdeCiz.
+            // The import is applied before the log view redraws; the redraw stops on a layer in
+            // SondajLoguPlani.Sar, whose hidden line-break text is empty.
             using (new EvetDiyen())
                 Record.Exception(() => Yansima.Alan<ToolStripMenuItem>(modul, "hiddenImportItem").PerformClick());
             var gelen = VeriRaporuProjeDosyasi.MetindenOku(modul.ProjeyiMetneYaz())!;
@@ -141,8 +136,8 @@ public class DataSeisTests
             ikinci = KaydetVeYenidenAc(form, yol);
             var kayitli = VeriRaporuProjeDosyasi.MetindenOku(Yansima.Alan<ProjectData>(ikinci, "_project").VeriRaporuModuleJson)!;
             Assert.Equal(2, Assert.Single(kayitli.Sondajlar).Tabakalar.Count);
-            // The reopened module gets the borehole; its first redraw stops on the same hidden
-            // column keys, so its layer table is not checked here.
+            // The reopened module gets the borehole; its first redraw stops in the same
+            // SondajLoguPlani.Sar, so its layer table is not checked here.
             var geri = Sekme<VeriRaporu.Ui.MainForm>(ikinci, "tabVeriRaporu", "_veriRaporuModul");
             Assert.Equal("SK-7", Assert.Single(VeriRaporuProjeDosyasi.MetindenOku(geri.ProjeyiMetneYaz())!.Sondajlar).Ad);
         }
@@ -170,11 +165,10 @@ public class DataSeisTests
         vr.Sondajlar.Add(s);
         Record.Exception(() => modul.ProjeyiMetindenOku(VeriRaporuProjeDosyasi.MetneYaz(vr)));
 
-        using var mesajlar = new MesajKapatici();
-        // The main project is written before the screen shows it again; on Mono the disposed data
-        // report module redraws its log (SondajLoguPlani.GovdeCiz, hidden column keys) and stops there.
-        var hata = Record.Exception(() => Yansima.Alan<ToolStripMenuItem>(form, "mnuVeriRaporundanAktar").PerformClick());
-        Assert.True(hata is null or ArgumentException, hata?.ToString());
+        // The rebuilt module's first redraw stops in SondajLoguPlani.Sar (hidden line-break text);
+        // that error reaches the message loop, which the program's own handler takes.
+        using var mesajlar = new EvetDiyen();
+        Yansima.Alan<ToolStripMenuItem>(form, "mnuVeriRaporundanAktar").PerformClick();
 
         var proje = Yansima.Alan<ProjectData>(form, "_project");
         Assert.Equal("Aktarılan", proje.Site.ProjectName);

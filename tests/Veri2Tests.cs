@@ -14,8 +14,8 @@ public class Veri2Tests
 {
     /// <summary>
     /// Builds the module as MainForm.InitializeVeriRaporuModule does and reads the project text.
-    /// The read ends in the log redraw, which stops on the hidden column keys of
-    /// SondajLoguPlani.GovdeCiz; the project is loaded before that.
+    /// The read ends in the log redraw, which stops on a layer in SondajLoguPlani.Sar (its hidden
+    /// line-break text is empty); the project is loaded before that.
     /// </summary>
     private static VeriRaporu.Ui.MainForm Modul(VeriRaporuProjesi p)
     {
@@ -25,11 +25,7 @@ public class Veri2Tests
         return modul;
     }
 
-    /// <summary>On Mono the disposed grids remove their rows and the log redraws (hidden column keys).</summary>
-    private static void Kapat(Form modul)
-    {
-        try { modul.Dispose(); } catch (ArgumentException) { }
-    }
+    private static void Kapat(Form modul) => modul.Dispose();
 
     private static VeriRaporuProjesi Geri(VeriRaporu.Ui.MainForm modul) => VeriRaporuProjeDosyasi.MetindenOku(modul.ProjeyiMetneYaz())!;
 

@@ -26,10 +26,7 @@ public class Veri3Tests
         return modul;
     }
 
-    private static void Kapat(Form modul)
-    {
-        try { modul.Dispose(); } catch (ArgumentException) { }
-    }
+    private static void Kapat(Form modul) => modul.Dispose();
 
     private static VeriRaporuProjesi Geri(VeriRaporu.Ui.MainForm modul) => VeriRaporuProjeDosyasi.MetindenOku(modul.ProjeyiMetneYaz())!;
 

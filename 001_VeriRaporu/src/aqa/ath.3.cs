@@ -1,12 +1,25 @@
-// The piece of the hidden text table aqa.ath that the first commit lacks: the slot array,
-// its filler and the accessors callers use that no other piece holds. Per the owner's rule
-// (shared/HIDDEN-TEXT.md) every slot holds an empty string and there is no packed data.
+// The piece of the hidden text table aqa.ath that the other pieces lack: the slot array,
+// its filler and the accessors callers use that no other piece holds. There is no packed data:
+// every slot holds an empty string, save the key-only names that the static constructor sets.
 namespace aqa
 {
 	internal partial class ath
 	{
-		/// <summary>One slot per accessor (0 to 4043); every slot is filled with an empty string.</summary>
+		/// <summary>One slot per accessor (0 to 4043), filled with an empty string.</summary>
 		private static readonly string[] dig = Enumerable.Repeat(string.Empty, 4044).ToArray();
+
+		/// <summary>
+		/// The log column names (SondajLoguPlani.Sutunlar) are keys only, never drawn: GovdeCiz keys a
+		/// dictionary on them and SutunBasliklariCiz looks columns up by them. Each serves its own name.
+		/// </summary>
+		static ath()
+		{
+			foreach (var (n, ad) in new[] { (3738, nameof(ajX)), (3982, nameof(aMP)), (3985, nameof(aMq)), (3988, nameof(aMS)), (706, nameof(bd)),
+				(3993, nameof(aMu)), (3994, nameof(aMV)), (3995, nameof(aMv)), (3996, nameof(aMW)), (3997, nameof(aMw)), (4000, nameof(aMY)),
+				(4003, nameof(aMz)), (4006, nameof(amB)), (4007, nameof(amb)), (4008, nameof(amC)), (4009, nameof(amc)), (4010, nameof(amD)),
+				(4013, nameof(ame)), (4014, nameof(amF)), (3754, nameof(aKF)), (3740, nameof(ajY)) })
+				dig[n] = ad;
+		}
 
 		/// <summary>Fills slot <paramref name="n"/>; with no packed data the slot holds an empty string.</summary>
 		private static string A(int n, int baslangic, int uzunluk) => dig[n] = string.Empty;

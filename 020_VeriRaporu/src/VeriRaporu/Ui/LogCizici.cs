@@ -154,7 +154,9 @@ public static class LogCizici
         if (y.SinirGenislikMm > 0)
         {
             float maxPx = (float)(y.SinirGenislikMm * pxPerMm);
-            while (m.Length > 2 && g.MeasureString(m, fnt).Width > maxPx) m = m[..^2] + "..";
+            // Each round cuts three characters and adds "..", so after the first round it also
+            // removes the previous ".." and the text loses one character: "Kumlu" → "Ku.." → "K..".
+            while (m.Length > 2 && g.MeasureString(m, fnt).Width > maxPx) m = m[..^3] + "..";
         }
         var olcu = g.MeasureString(m, fnt);
         if (y.Dikey)

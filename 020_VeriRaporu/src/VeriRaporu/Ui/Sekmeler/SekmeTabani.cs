@@ -20,6 +20,16 @@ public class SekmeTabani : UserControl
     /// <summary>Paylaşılan proje durumundan ızgarayı doldurur.</summary>
     public virtual void Yukle() { }
 
+    /// <summary>
+    /// On Mono a grid being disposed removes its rows and raises RowsRemoved; the loading flag makes
+    /// the tab ignore those events instead of writing the emptied grids into the project.
+    /// </summary>
+    protected override void Dispose(bool disposing)
+    {
+        _yukleniyor = true;
+        base.Dispose(disposing);
+    }
+
     protected void Degisti()
     {
         // Nothing is published while a grid is loading or before a project state is bound.
