@@ -143,7 +143,7 @@ public class Seis4Tests
     }
 
     [Fact]
-    public void SismikSekmesi_HedefSpektrum_VarsayilanZcSinifiTbdyKatsayilariniAlir()
+    public void SismikSekmesi_HedefSpektrum_ZeminSiniflariTbdyKatsayilariniAlir()
     {
         using var kok = new GeciciKullaniciKoku();
         var form = AnaPencere();
@@ -151,12 +151,23 @@ public class Seis4Tests
         {
             var modul = SismikModul(form);
             using var mesajlar = new MesajKapatici();
-            // The dialog opens with Ss = 1.0, S1 = 0.3 and soil class ZC; the user applies it.
-            using (Diyalogda<GarbeRia.TargetSpectrumForm>(d => { Yansima.Alan<Button>(d, "_applyButton").PerformClick(); return true; }))
+            // The dialog opens with Ss = 1.0, S1 = 0.3 and soil class ZC; the rock class gives its
+            // own Fs, then the user goes back to ZC and applies it.
+            string? kayaFs = null;
+            using (Diyalogda<GarbeRia.TargetSpectrumForm>(d =>
+            {
+                var sinif = Yansima.Alan<ComboBox>(d, "_soilComboBox");
+                sinif.SelectedItem = "A.sert Kaya";
+                kayaFs = Yansima.Alan<TextBox>(d, "_fsTextBox").Text;
+                sinif.SelectedItem = "ZC";
+                Yansima.Alan<Button>(d, "_applyButton").PerformClick();
+                return true;
+            }))
             {
                 Tikla(Komut(modul, "SelectTargetSpectrum"));
                 Assert.True(Yansima.Bekle(() => Yansima.Alan<GarbeRia.TargetSpectrumDefinition>(modul, "targetSpectrum") != null));
             }
+            Assert.Equal(0.8, double.Parse(kayaFs!.Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture), 3);
             var hedef = Yansima.Alan<GarbeRia.TargetSpectrumDefinition>(modul, "targetSpectrum");
             // ZC: Fs = 1.2 at Ss = 1.0 and F1 = 1.5 at S1 = 0.3, so SDS = 1.2 g and SD1 = 0.45 g;
             // past the plateau (TB = 0.375 s) Sa = SD1 / T.

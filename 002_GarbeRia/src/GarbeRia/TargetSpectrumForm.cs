@@ -179,7 +179,7 @@ public class TargetSpectrumForm : Form
     }
     private void RecalculateDesign()
     {
-        string soilClass = _soilComboBox.Text.Trim().ToUpperInvariant();
+        string soilClass = _soilComboBox.Text.Trim();
         double ss = (double)_ssNumeric.Value;
         double s1 = (double)_s1Numeric.Value;
         double damping = ReadDamping();
