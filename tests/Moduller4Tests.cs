@@ -179,6 +179,19 @@ public sealed class Moduller4Tests
     }
 
     [Fact]
+    public void Kazik_YerlesimTipiSecimiKuralaGider()
+    {
+        using var kok = new GeciciKullaniciKoku();
+        using var surucu = EvetDiyenSurucu();
+        using var ana = AnaPencere(HostProjesi());
+        var (_, plan) = KazikSekmesi(ana, surucu);
+
+        Yansima.Alan<ComboBox>(plan, "kesitSecimCb").SelectedItem = nameof(KazikTemelleri.Domain.KazikYerlesimTipi.KitaKatmerli);
+        Yansima.Alan<Button>(plan, "diziDugmesi1").PerformClick();
+        Assert.Equal(KazikTemelleri.Domain.KazikYerlesimTipi.KitaKatmerli, plan.Durum.Proje.Kural.Tip);
+    }
+
+    [Fact]
     public void Kazik_RaporExcelEkiEksenelOturmaSayfasiOturmaVeYukuKendiSutunundaVerir()
     {
         using var kok = new GeciciKullaniciKoku();

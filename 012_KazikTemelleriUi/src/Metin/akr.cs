@@ -2,7 +2,8 @@ namespace ahl;
 
 /// <summary>
 /// Hidden text table of the pile module: its packed texts are in no file of this
-/// repository, so every accessor serves an empty string.
+/// repository, so every accessor serves an empty string, except the layout-type codes that the
+/// plan tab compares with its layout list's items (KazikYerlesimTipi names), which serve those names.
 /// </summary>
 internal static class akr
 {
@@ -1374,8 +1375,8 @@ internal static class akr
     public static string XP(params object?[] degerler) => "";
     public static string Xp(params object?[] degerler) => "";
     public static string XQ(params object?[] degerler) => "";
-    public static string Xq(params object?[] degerler) => "";
-    public static string XR(params object?[] degerler) => "";
+    public static string Xq(params object?[] degerler) => "KitaSekiz";
+    public static string XR(params object?[] degerler) => "KitaKatmerli";
     public static string Xr(params object?[] degerler) => "";
     public static string XS(params object?[] degerler) => "";
     public static string Xs(params object?[] degerler) => "";
