@@ -126,10 +126,10 @@ internal static class GrRaporKurallari
                 : OrtakDil.Sec("Hidrostatik kaldırmaya karşı uzun dönem güvenliği yetersizdir.", "Long-term safety against hydrostatic uplift is insufficient.");
 
     internal static string PmtZonCumlesi(int zon, decimal pln) =>
-        OrtakDil.K("{0}. zonda net limit basınç Pl* = {1} kg/cm²'dir.", zon, F(pln));
+        OrtakDil.K("{0}. zonda net limit basınç Pl* = {1} t/m²'dir.", zon, F(pln));
 
     internal static string PmtEsdegerCumlesi(decimal pln1, decimal pln2, decimal pln3, decimal esdeger) =>
-        OrtakDil.K("Eşdeğer net limit basınç Ple* = ∛({0}·{1}·{2}) = {3} kg/cm²'dir.", F(pln1), F(pln2), F(pln3), F(esdeger));
+        OrtakDil.K("Eşdeğer net limit basınç Ple* = ∛({0}·{1}·{2}) = {3} t/m²'dir.", F(pln1), F(pln2), F(pln3), F(esdeger));
 }
 
 /// <summary>Word belgesinin bütünlük işleri.</summary>
