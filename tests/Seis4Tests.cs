@@ -93,7 +93,7 @@ public class Seis4Tests
             var modul = SismikModul(form);
             var liste = Yansima.Alan<CheckedListBox>(modul, "RecordCheckList");
             using var mesajlar = new MesajKapatici();
-            foreach (var (dosya, birim) in new[] { (dosyalar[0], "g"), (dosyalar[1], "mm/s²") })
+            foreach (var (dosya, birim, tepe) in new[] { (dosyalar[0], "g", 0.2), (dosyalar[1], "mm/s²", 0.0153) })
             {
                 double onizleme = double.NaN;
                 int onceki = liste.Items.Count;
@@ -113,7 +113,8 @@ public class Seis4Tests
                     Tikla(Komut(modul, "StartRecordImport"));
                     Assert.True(Yansima.Bekle(() => liste.Items.Count == onceki + 1), string.Join(" | ", mesajlar.Metinler));
                 }
-                // The preview shows the record in g; the stored record (m/s²) has that peak.
+                // The preview shows the record in g (150 mm/s² is 0.0153 g); the stored record (m/s²) has that peak.
+                Assert.Equal(tepe, onizleme, 4);
                 Assert.Equal(1.0, EnBuyuk(liste.Items[onceki]!) / 9.807 / onizleme, 3);
             }
 

@@ -717,7 +717,7 @@ public partial class MainForm : Form
             }
             // The unit factor is applied after the multiplier. Multiplier 2 with factor 9.807
             // turns a raw 0.1 into 1.9614.
-            double unitFactor = (accelerationUnit == "g") ? 9.807 : ((accelerationUnit == "cm/sn²" || accelerationUnit == "mm/s²") ? 0.01 : 1);
+            double unitFactor = (accelerationUnit == "g") ? 9.807 : (accelerationUnit == "cm/sn²") ? 0.01 : (accelerationUnit == "mm/s²") ? 0.001 : 1;
             for (int sample = 0; sample < values.Count; sample++)
             {
                 values[sample] *= unitFactor;

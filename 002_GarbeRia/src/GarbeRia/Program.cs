@@ -369,7 +369,7 @@ public class RecordImportForm : Form
             double unitFactor = AccelerationUnit switch
             {
                 "m/s²" => 1.0 / 9.80665,
-                "mm/s²" => 1.0 / 980.665,
+                "mm/s²" => 1.0 / 9806.65,
                 _ => 1.0
             };
             // This guards against the time and acceleration lists having different lengths.
