@@ -186,14 +186,15 @@ public sealed partial class ConcreteSteelDesignSectionControl : UserControl {
     }
 
     private void cxq() {
-        // Anchors contribute their inclined demand and struts their DemandKn. Excluded items are
-        // dropped from both.
+        // Anchors contribute their prestress and struts the force the staged solution gives them
+        // (their preload when it gives none). Excluded items are dropped from both.
+        var kuvvetler = DestekKuvvetleri.Hesapla(project, project.ActiveSection, getStagedResult?.Invoke());
         var anchors = project.ActiveSection.Anchors
             .Where(item => item.Include)
             .Select(item => (Name: item.GlobalName, Force: item.PrestressForce, Elevation: item.Elevation));
         var struts = project.ActiveSection.Struts
             .Where(item => item.Include)
-            .Select(item => (Name: item.GlobalName, Force: item.Preload, Elevation: item.Elevation));
+            .Select(item => (Name: item.GlobalName, Force: kuvvetler.Kuvvetler.FirstOrDefault(k => k.Tur == "Payanda" && k.No == item.Number) is { SlsKn: > 1e-9 } kuvvet ? kuvvet.SlsKn : item.Preload, Elevation: item.Elevation));
         var supports = anchors.Concat(struts).ToList();
         if (supports.Count == 0) {
             steelWalerResultBox.Text = "Excavation depth controlled ankraj velegi veya destek connector bulunmadigi icin bükülme degisme kontrolu gosterilmiyor.";

@@ -139,14 +139,16 @@ public sealed partial class ConcreteSteelDesignSectionControl : UserControl
             return;
         }
         // Anchors come before struts, so the single-point option below takes the first anchor when
-        // there is one. Struts enter with a 0 degree angle, so the angle filter always keeps them.
+        // there is one. Struts enter with a 0 degree angle, so the angle filter always keeps them,
+        // and with the force the staged solution gives them (their preload when it gives none).
+        var kuvvetler = DestekKuvvetleri.Hesapla(project, project.ActiveSection, getStagedResult?.Invoke());
         List<(string Name, double XCm, double YCm, double ForceKn, double TestForceKn, double AngleDeg)> definitions = project
             .ActiveSection.Anchors
             .Where(anchor => anchor.IsActive && anchor.WallConnected)
             .Select(anchor => (anchor.Name, anchor.LocalX, anchor.LocalY, anchor.PrestressForce, anchor.TestLoad, anchor.Inclination))
             .Concat(project.ActiveSection.Struts
                 .Where(strut => strut.IsActive && strut.WallConnected)
-                .Select(strut => (strut.Name, strut.LocalX, strut.LocalY, strut.Preload, strut.TestLoad, 0.0)))
+                .Select(strut => (strut.Name, strut.LocalX, strut.LocalY, kuvvetler.Kuvvetler.FirstOrDefault(k => k.Tur == "Payanda" && k.No == strut.Number) is { SlsKn: > 1e-9 } kuvvet ? kuvvet.SlsKn : strut.Preload, strut.TestLoad, 0.0)))
             .ToList();
         if (definitions.Count == 0)
         {
