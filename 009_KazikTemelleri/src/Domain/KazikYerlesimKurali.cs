@@ -30,14 +30,16 @@ public sealed class KazikYerlesimKurali
     public bool MerkezKazigi { get; set; }
 
     /// <summary>
-    /// Smallest centre spacing. For rings this is the minimum of three things: the neighbour chord
-    /// 2r·sin(π/n), the gap between adjacent rings, and the centre pile to the innermost ring.
+    /// Smallest centre spacing of the layout as it is laid: the smaller grid spacing for Karelaj,
+    /// the triangle side for the types laid as triangles. For rings this is the minimum of three
+    /// things: the neighbour chord 2r·sin(π/n), the gap between adjacent rings, and the centre
+    /// pile to the innermost ring.
     /// Example: r=3, n=6 gives 3. Returns 0 when nothing can be measured.
     /// </summary>
     public double EnKucukAralikM()
     {
-        if (Tip is KazikYerlesimTipi.Karelaj or KazikYerlesimTipi.Dortgen or KazikYerlesimTipi.Izgara) return Math.Min(AralikXM, AralikYM);
-        if (Tip == KazikYerlesimTipi.Ucgenleme) return UcgenKenariM;
+        if (Tip == KazikYerlesimTipi.Karelaj) return Math.Min(AralikXM, AralikYM);
+        if (Tip != KazikYerlesimTipi.Halka) return UcgenKenariM;
         double v = double.MaxValue;
         // r≈0 olan ya da kazıksız halkalar ölçüye girmez
         var halkalar = Halkalar.Where(h => h.YaricapM > 1e-9 && h.AdetBul() >= 1).OrderByDescending(h => h.YaricapM).ToList();

@@ -32,7 +32,7 @@ namespace KazikTemelleri.Ui.Sekmeler
             // Deplasman eğrisi (derinlik × deplasman)
             var sonuc = EksenelYukOturma.Hesapla(a, pd, bagliPlan.Proje.Ayarlar.KilKaliciOran, 20, bagliPlan.Proje.Ayarlar.KayaZKritM);
             // Metres become millimetres, e.g. 0.0125 m is shown as 12.5 mm.
-            var depPts = sonuc.Egri.Select(p => (p.Item1 * 1000.0, p.Item2)).ToList(); // m → mm
+            var depPts = sonuc.Egri.Select(p => (p.Item2 * 1000.0, p.Item1)).ToList(); // m → mm
             egriTuvali.SeriEkle(new EgriTuvali.Seri("Derinlik–deplasman Pd =", depPts, bjv[0]));
 
             // Yük–oturma eğrisi (yük × oturma)
@@ -50,7 +50,7 @@ namespace KazikTemelleri.Ui.Sekmeler
             notlar.AddRange(ysN);
 
             // With an empty curve this is 0, and the maximum-settlement text is left out.
-            double maxDep = ysEgri.Count > 0 ? ysEgri.Max(p => p.Item1) : 0;
+            double maxDep = ysEgri.Count > 0 ? ysEgri.Max(p => p.Item2) * 1000.0 : 0;
             string ust = Pet_kN > 1e-9 ? $"Yük–oturma (min Pd): Pd = {Pet_kN:0.0} kN" : "Analiz girdileri";
             string oturma = $"  |  {sonuc.OturmaBasM * 1000.0:0.00} mm baş oturma  |  ";
             string maks = maxDep > 1e-9 ? $"maks. oturma {maxDep:0.0} mm (yük–oturma)" : "";
