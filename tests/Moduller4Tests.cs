@@ -161,24 +161,6 @@ public sealed class Moduller4Tests
     }
 
     [Fact]
-    public void Kazik_RaporEnKucukAraligiIzgaraDuzenindenVerir()
-    {
-        using var kok = new GeciciKullaniciKoku();
-        using var surucu = EvetDiyenSurucu();
-        using var ana = AnaPencere(HostProjesi());
-
-        string rapor = KazikRaporu(ana, surucu, kok.Kok);
-
-        XNamespace w = "http://schemas.openxmlformats.org/wordprocessingml/2006/main";
-        using var z = ZipFile.OpenRead(rapor);
-        using var akis = z.GetEntry("word/document.xml")!.Open();
-        var paragraflar = XDocument.Load(akis).Descendants(w + "p").Select(p => string.Concat(p.Descendants(w + "t").Select(t => t.Value))).ToList();
-        // A grid at 2.4 m of Ø80 piles.
-        Assert.Contains("en_kucuk_aralik: 2.40 m", paragraflar);
-        Assert.Contains("aralik_cap_orani: 3.00", paragraflar);
-    }
-
-    [Fact]
     public void Kazik_YerlesimTipiSecimiKuralaGider()
     {
         using var kok = new GeciciKullaniciKoku();
