@@ -11,7 +11,7 @@ namespace Renvefen.Core
         public void Duzelt() => TasarimYonetmeligi = OrtakYonetmelik.Duzelt(baa.bdm.VO(), TasarimYonetmeligi);
         public DesignBasis Esas { get; set; } = DesignBasis.PartialFactors;
         public KademeSozlesmesi Sozlesme { get; set; }
-        public SolverChoice Yontem { get; set; } = SolverChoice.MorgensternPrice;
+        public SolverChoice Yontem { get; set; } = SolverChoice.WallTwoWedge;
         public CekmeCatlagiKipi CekmeCatlagi { get; set; } = CekmeCatlagiKipi.GelisenDayanim;
         public double CatlakDerinligiM { get; set; } = 1;
         public bool CatlakSuDolu { get; set; }

@@ -13,7 +13,7 @@ public sealed class ZeminCivisiSihirbazGirdisi
     public double ServisOmruYil { get; set; }
     public DesignBasis Esas { get; set; } = DesignBasis.PartialFactors;
     public KademeSozlesmesi Sozlesme { get; set; }
-    public SolverChoice Yontem { get; set; } = SolverChoice.MorgensternPrice;
+    public SolverChoice Yontem { get; set; } = SolverChoice.WallTwoWedge;
 
     public double CuArtisiVarsayilanKpaM { get; set; } = 0.5;
     public CekmeCatlagiKipi CekmeCatlagi { get; set; } = CekmeCatlagiKipi.GelisenDayanim;

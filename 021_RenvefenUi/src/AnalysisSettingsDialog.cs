@@ -313,7 +313,7 @@ public sealed class AnalysisSettingsDialog : Form
             _availableSolvers.Add(değer);
             _solver.Items.Add(metin);
         };
-        alan(SolverChoice.StandardSlices, U.Pick("Standard slices", "Standart dilim"));
+        alan(SolverChoice.Tbdy2018Only, U.Pick("Standard slices", "Standart dilim"));
         alan(SolverChoice.BishopSimplified, U.Pick("Bishop (simplified)", "Bishop (basitleştirilmiş)"));
         alan(SolverChoice.JanbuSimplified, "Janbu");
         alan(SolverChoice.JanbuCorrected, U.Pick("Janbu (corrected)", "Janbu (düzeltilmiş)"));
@@ -420,8 +420,8 @@ public sealed class AnalysisSettingsDialog : Form
     {
         ZeminCivisiAyarlari ayar = _state.ZeminCivisiAyarlari;
         // The soil-nail basis list is ordered LRFD first (index 0), then ASD (index 1). That is
-        // the reverse of _basis on the design tab. Any value other than Lrfd loads as ASD.
-        _ngEsas.SelectedIndex = ayar.Esas != DesignBasis.Lrfd ? 1 : 0;
+        // the reverse of _basis on the design tab. Any value other than PartialFactors loads as ASD.
+        _ngEsas.SelectedIndex = ayar.Esas != DesignBasis.PartialFactors ? 1 : 0;
         _ngZeminDirenci.SelectedIndex = ayar.ZeminDirenci == ZeminDirenciKatsayisi.Deney ? 1 : 0;
         _ngAnormalRisk.Checked = ayar.AnormalRisk;
         _ngGammaSd.Value = ToRange(ayar.GammaSd, _ngGammaSd);
@@ -470,7 +470,7 @@ public sealed class AnalysisSettingsDialog : Form
     private void SaveSoilNail()
     {
         ZeminCivisiAyarlari ayar = _state.ZeminCivisiAyarlari;
-        ayar.Esas = _ngEsas.SelectedIndex == 1 ? DesignBasis.Asd : DesignBasis.Lrfd;
+        ayar.Esas = _ngEsas.SelectedIndex == 1 ? DesignBasis.Asd : DesignBasis.PartialFactors;
         ayar.ZeminDirenci = _ngZeminDirenci.SelectedIndex == 1 ? ZeminDirenciKatsayisi.Deney : ZeminDirenciKatsayisi.Tablo;
         ayar.AnormalRisk = _ngAnormalRisk.Checked;
         ayar.GammaSd = (double)_ngGammaSd.Value;
@@ -518,7 +518,7 @@ public sealed class AnalysisSettingsDialog : Form
     private void UpdateRegulationLabel()
     {
         // Index 1 maps to LRFD and 0 to ASD, as in LoadState and SaveState.
-        string kimlik = WorkspaceState.GenelYonetmelikKimligi(_basis.SelectedIndex == 1 ? DesignBasis.Lrfd : DesignBasis.Asd);
+        string kimlik = WorkspaceState.GenelYonetmelikKimligi(_basis.SelectedIndex == 1 ? DesignBasis.PartialFactors : DesignBasis.Asd);
         _regulationLabel.Text = OrtakYonetmelik.KisaAdEslikcili(kimlik, U.English);
     }
 
@@ -527,7 +527,7 @@ public sealed class AnalysisSettingsDialog : Form
         AnalysisSettings settings = _state.Settings;
         PartialFactors factors = settings.Factors;
 
-        _basis.SelectedIndex = settings.Basis == DesignBasis.Lrfd ? 1 : 0;
+        _basis.SelectedIndex = settings.Basis == DesignBasis.PartialFactors ? 1 : 0;
         _singleSource.Checked = factors.SingleSourceAssumption;
         // _availableSolvers holds only the visible solvers. A stored solver that is hidden selects
         // the first visible entry instead.
@@ -574,14 +574,13 @@ public sealed class AnalysisSettingsDialog : Form
         AnalysisSettings settings = _state.Settings;
         PartialFactors factors = settings.Factors;
 
-        settings.Basis = _basis.SelectedIndex == 1 ? DesignBasis.Lrfd : DesignBasis.Asd;
+        settings.Basis = _basis.SelectedIndex == 1 ? DesignBasis.PartialFactors : DesignBasis.Asd;
         factors.SingleSourceAssumption = _singleSource.Checked;
-        // Without a valid selection this falls back to StandardSlices, even if that entry is
-        // hidden.
+        // Without a valid selection this falls back to Tbdy2018Only, the first entry.
         _state.Search.Solver = _solver.SelectedIndex >= 0 && _solver.SelectedIndex < _availableSolvers.Count
             ? _availableSolvers[_solver.SelectedIndex]
-            : SolverChoice.StandardSlices;
-        settings.KohezyonTerimi = _cohesion.SelectedIndex == 1 ? CohezyonTerimi.CekmeMukavemeti : CohezyonTerimi.KayviDirencle;
+            : SolverChoice.Tbdy2018Only;
+        settings.KohezyonTerimi = _cohesion.SelectedIndex == 1 ? CohezyonTerimi.CekmeMukavemeti : CohezyonTerimi.Tbdy2018;
 
         factors.PermanentUnfavourable = AnalysisSettingsDialog.ParseFactor(_permUnf.Text, factors.PermanentUnfavourable);
         factors.PermanentFavourable = AnalysisSettingsDialog.ParseFactor(_permFav.Text, factors.PermanentFavourable);

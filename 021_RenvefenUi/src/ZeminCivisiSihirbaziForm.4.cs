@@ -244,9 +244,8 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
             return;
         }
         DataGridViewRow row = cfj.Rows[index];
-        row.Cells["Pjh"].Value = hedef.TauBuKpa.ToString("0.#", CultureInfo.CurrentCulture);
-        row.Cells["vV"].Value = U.Pick("Когезия τбу, угол внутреннего трения не переносятся на нагрузку на сжимающее давление.", "Basma dayanımı katmanın c ve φ değerlerine aktarılmaz.");
-        row.Cells["Pzf"].Value = hedef.KaynakNotu;
+        row.Cells["TBu"].Value = hedef.TauBuKpa.ToString("0.#", CultureInfo.CurrentCulture);
+        row.Cells["TKaynakNotu"].Value = hedef.KaynakNotu;
         // This warning comes after the values are written; the transfer itself is not undone.
         if (hedef.DeneyZemini == DeneyZeminSinifi.Cozulmus)
         {
