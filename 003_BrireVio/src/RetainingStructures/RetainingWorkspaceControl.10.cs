@@ -74,10 +74,11 @@ public sealed partial class RetainingWorkspaceControl : UserControl
         if (!Onayla($"\"{_wall.Name}\" duvarı ve bütün girdileri silinecek.\n\nSilinsin mi?")) return;
         _data.Alternatives.Remove(_wall);
         // After removal, the first remaining alternative becomes active, whichever position the
-        // deleted one had.
+        // deleted one had, and its inputs are loaded into the editor.
         _wall = _data.Alternatives[0];
         _data.ActiveAlternativeId = _wall.Id;
-        RefreshAlternativeList();
+        LoadWallToInputs(false);
+        RefreshAll(false);
         Dirty();
     }
 

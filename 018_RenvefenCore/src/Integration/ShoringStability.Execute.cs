@@ -71,8 +71,8 @@ public static partial class ShoringStability
             double oran = c.FactorOfSafety / Math.Max(model.Settings.RequiredFactorFor(kv.Key), 1e-9);
             if (oran < enOran) { enOran = oran; belirleyen = kv.Key; }
         }
-        var tumDurumlar = sonuclar.ToDictionary(kv => Etiket(kv.Key), kv => kv.Value.Critical?.FactorOfSafety ?? double.NaN);
-        var tbdyDurumlar = tbdySonuc.ToDictionary(kv => Etiket(kv.Key), kv => kv.Value.Critical?.FactorOfSafety ?? double.NaN);
+        var tumDurumlar = sonuclar.ToDictionary(kv => Anahtar(kv.Key), kv => kv.Value.Critical?.FactorOfSafety ?? double.NaN);
+        var tbdyDurumlar = tbdySonuc.ToDictionary(kv => Anahtar(kv.Key), kv => kv.Value.Critical?.FactorOfSafety ?? double.NaN);
         if (belirleyen is not { } bv)
         {
             return new ShoringStabilityResult
@@ -91,50 +91,69 @@ public static partial class ShoringStability
         double gerekli = model.Settings.RequiredFactorFor(bv);
         bool degiyor = ModelSiniri.Degiyor(model, kritik.Surface, kritik.XEntry, kritik.XExit, out string yer);
         bool tbdyDegiyor = tbdyKritik != null && ModelSiniri.Degiyor(model, tbdyKritik.Surface, tbdyKritik.XEntry, tbdyKritik.XExit, out _);
-        var set = Slicer.Build(model, kritik.Surface);
-        // Per-slice terms of the critical surface come from the TBDY 2018 solver on that surface.
-        var ayrinti = set.IsValid ? Tbdy2018Solver.SolveAuto(model, kritik.Surface, bv).SliceResults : Array.Empty<SliceResult>();
-        var dilimler = set.IsValid
-            ? set.Slices.Select((s, i) => new SliceGeometry
-            {
-                Number = s.Number, X1 = s.X1, X2 = s.X2, YTopLeft = s.YTopLeft, YTopRight = s.YTopRight,
-                YBaseLeft = s.YBaseLeft, YBaseRight = s.YBaseRight, Weight = s.SoilWeight + s.SurchargeWeight,
-                AlphaRad = s.AlphaRad, Cohesion = s.Cohesion, TanPhi = s.TanPhi, PoreWaterPressure = s.PoreWaterPressure,
-                BaseLength = i < ayrinti.Count ? ayrinti[i].BaseLength : 0, MAlpha = i < ayrinti.Count ? ayrinti[i].MAlpha : 0,
-                DrivingForce = i < ayrinti.Count ? ayrinti[i].DrivingForce : 0, ResistingForce = i < ayrinti.Count ? ayrinti[i].ResistingForce : 0,
-            }).ToList()
-            : new List<SliceGeometry>();
-        var yontemler = new List<MethodResult>();
-        if (set.IsValid)
-        {
-            foreach (var g in GleSolver.SolveAll(model, set, kritik.Surface, bv, SpencerAyari(model, false)))
-                yontemler.Add(new MethodResult
-                {
-                    Method = GleSolver.NameOf(g.Method), Equilibrium = GleSolver.EquilibriumOf(g.Method),
-                    Converged = g.Converged, FactorOfSafety = g.FactorOfSafety,
-                    Applicable = g.Converged && double.IsFinite(g.FactorOfSafety),
-                });
-        }
-        string yontemAdi = duvarMi && spencerSonuc.ContainsKey(bv) && ReferenceEquals(sonuc, spencerSonuc[bv])
-            ? GleSolver.NameOf(LimitEquilibriumMethod.Spencer)
-            : "TBDY 2018";
+        // Every case is detailed the way the governing one is: the slices and methods of its own
+        // critical surface, its verdict and its search counts. The result shows the governing
+        // case's detail.
         var detaylar = new Dictionary<string, CaseDetail>();
         foreach (var kv in sonuclar)
         {
             var c = kv.Value.Critical;
             var t = tbdySonuc[kv.Key].Critical;
             double req = model.Settings.RequiredFactorFor(kv.Key);
-            detaylar[Etiket(kv.Key)] = new CaseDetail
+            var set = c != null ? Slicer.Build(model, c.Surface) : null;
+            bool gecerli = set is { IsValid: true };
+            // Per-slice terms of the critical surface come from the TBDY 2018 solver on that surface.
+            var ayrinti = gecerli ? Tbdy2018Solver.SolveAuto(model, c!.Surface, kv.Key).SliceResults : Array.Empty<SliceResult>();
+            var dilimler = gecerli
+                ? set!.Slices.Select((s, i) => new SliceGeometry
+                {
+                    Number = s.Number, X1 = s.X1, X2 = s.X2, YTopLeft = s.YTopLeft, YTopRight = s.YTopRight,
+                    YBaseLeft = s.YBaseLeft, YBaseRight = s.YBaseRight, Weight = s.SoilWeight + s.SurchargeWeight,
+                    AlphaRad = s.AlphaRad, Cohesion = s.Cohesion, TanPhi = s.TanPhi, PoreWaterPressure = s.PoreWaterPressure,
+                    BaseLength = i < ayrinti.Count ? ayrinti[i].BaseLength : 0, MAlpha = i < ayrinti.Count ? ayrinti[i].MAlpha : 0,
+                    DrivingForce = i < ayrinti.Count ? ayrinti[i].DrivingForce : 0, ResistingForce = i < ayrinti.Count ? ayrinti[i].ResistingForce : 0,
+                }).ToList()
+                : new List<SliceGeometry>();
+            var yontemler = new List<MethodResult>();
+            if (gecerli)
             {
-                Case = Etiket(kv.Key),
+                foreach (var g in GleSolver.SolveAll(model, set!, c!.Surface, kv.Key, SpencerAyari(model, false)))
+                    yontemler.Add(new MethodResult
+                    {
+                        Method = GleSolver.NameOf(g.Method), Equilibrium = GleSolver.EquilibriumOf(g.Method),
+                        Converged = g.Converged, FactorOfSafety = g.FactorOfSafety,
+                        Applicable = g.Converged && double.IsFinite(g.FactorOfSafety),
+                    });
+            }
+            string yontemAdi = duvarMi && spencerSonuc.ContainsKey(kv.Key) && ReferenceEquals(kv.Value, spencerSonuc[kv.Key])
+                ? GleSolver.NameOf(LimitEquilibriumMethod.Spencer)
+                : "TBDY 2018";
+            string yerC = string.Empty;
+            detaylar[Anahtar(kv.Key)] = new CaseDetail
+            {
+                Case = Anahtar(kv.Key),
                 GoverningMethod = yontemAdi,
                 TbdyFactorOfSafety = t?.FactorOfSafety ?? double.NaN,
                 TbdyCriticalSurface = t != null ? Parca(t.Surface, t.XEntry, t.XExit, 0.25, 600) : new List<(double, double)>(),
-                TouchesModelBoundary = c != null && ModelSiniri.Degiyor(model, c.Surface, c.XEntry, c.XExit, out _),
+                TouchesModelBoundary = c != null && ModelSiniri.Degiyor(model, c.Surface, c.XEntry, c.XExit, out yerC),
+                ModelBoundaryPlace = yerC,
                 FactorOfSafety = c?.FactorOfSafety ?? double.NaN,
                 RequiredFactor = req,
+                Passed = c != null && c.FactorOfSafety >= req - 1e-9,
+                XEntry = c?.XEntry ?? double.NaN,
+                XExit = c?.XExit ?? double.NaN,
+                Generator = c?.Generator.ToString() ?? string.Empty,
+                SliceCount = c?.SliceCount ?? 0,
+                TotalGenerated = kv.Value.TotalGenerated,
+                TotalValid = kv.Value.TotalValid,
+                CriticalSurface = c != null ? Parca(c.Surface, c.XEntry, c.XExit, 0.25, 600) : new List<(double, double)>(),
+                AllSurfaces = kv.Value.Best.Where(b => b.IsValid && double.IsFinite(b.FactorOfSafety)).Take(50)
+                    .Select(b => (b.FactorOfSafety, (IReadOnlyList<(double X, double Y)>)Parca(b.Surface, b.XEntry, b.XExit, 0.5, 200))).ToList(),
+                Slices = dilimler,
+                MethodResults = yontemler,
             };
         }
+        var yd = detaylar[Anahtar(bv)];
 
         return new ShoringStabilityResult
         {
@@ -142,7 +161,7 @@ public static partial class ShoringStability
             Message = string.Format(CultureInfo.CurrentCulture, Diagnostics.Pick("{0}: GS = {1:0.000} (gerekli {2:0.00})", "{0}: FS = {1:0.000} (required {2:0.00})"),
                 Etiket(bv), kritik.FactorOfSafety, gerekli),
             FactorOfSafety = kritik.FactorOfSafety,
-            GoverningMethod = yontemAdi,
+            GoverningMethod = yd.GoverningMethod,
             TbdyFactorOfSafety = tbdyKritik?.FactorOfSafety ?? double.NaN,
             TbdyCriticalSurface = tbdyKritik != null ? Parca(tbdyKritik.Surface, tbdyKritik.XEntry, tbdyKritik.XExit, 0.25, 600) : new List<(double, double)>(),
             TbdyTouchesModelBoundary = tbdyDegiyor,
@@ -150,7 +169,7 @@ public static partial class ShoringStability
             TouchesModelBoundary = degiyor,
             ModelBoundaryPlace = degiyor ? yer : string.Empty,
             ModelBoundaryWarning = degiyor ? ModelSiniri.Uyari : string.Empty,
-            GoverningCase = Etiket(bv),
+            GoverningCase = Anahtar(bv),
             RequiredFactor = gerekli,
             Passed = kritik.FactorOfSafety >= gerekli - 1e-9,
             XEntry = kritik.XEntry,
@@ -164,11 +183,10 @@ public static partial class ShoringStability
             BestPerGenerator = sonuc.BestPerGenerator.ToDictionary(kv => kv.Key.ToString(), kv => kv.Value),
             TotalGenerated = sonuc.TotalGenerated,
             TotalValid = sonuc.TotalValid,
-            CriticalSurface = Parca(kritik.Surface, kritik.XEntry, kritik.XExit, 0.25, 600),
-            AllSurfaces = sonuc.Best.Where(b => b.IsValid && double.IsFinite(b.FactorOfSafety)).Take(50)
-                .Select(b => (b.FactorOfSafety, (IReadOnlyList<(double X, double Y)>)Parca(b.Surface, b.XEntry, b.XExit, 0.5, 200))).ToList(),
-            Slices = dilimler,
-            MethodResults = yontemler,
+            CriticalSurface = yd.CriticalSurface,
+            AllSurfaces = yd.AllSurfaces,
+            Slices = yd.Slices,
+            MethodResults = yd.MethodResults,
             CaseDetails = detaylar,
             AllCases = tumDurumlar,
             Diagnostics = tani,
@@ -247,6 +265,8 @@ public static partial class ShoringStability
         state.Settings.MinimumSliceCount = spec.MinimumSliceCount;
         state.Settings.RequiredFactorStaticTemporary = spec.RequiredFactorStatic;
         state.Settings.RequiredFactorSeismic = spec.RequiredFactorSeismic;
+        // The required factors above are the ones the cases are judged against.
+        state.Settings.Basis = DesignBasis.Asd;
         state.Settings.CuArtisiVarsayilan = spec.CuArtisiVarsayilan;
 
         foreach (var a in istek.Assignments)

@@ -545,6 +545,16 @@ public static partial class ShoringStability
         _ => Diagnostics.Pick("deprem -kv", "seismic -kv")
     };
 
+    /// <summary>
+    /// The key of a case in the result's case tables; it does not follow the display language.
+    /// </summary>
+    private static string Anahtar(AnalysisCase vaka) => vaka switch
+    {
+        AnalysisCase.Static => "statik",
+        AnalysisCase.SeismicPlusKv => "deprem +kv",
+        _ => "deprem -kv"
+    };
+
     private static SearchResult AileAnalizi(SlopeModel zemin, AnalysisCase vaka,
         ShoringStabilityRequest istek, List<string> diagnostics, bool spencer = false)
     {
