@@ -149,12 +149,16 @@ public sealed class Sev5Tests
         Menu(kesit, U.T.Analyze.S);
         double once = Al<SearchResult>(kesit, "bru").Critical!.FactorOfSafety;
         var durum = kesit.Durum;
-        var ayarlar = (durum.Settings.Basis, durum.Search.Solver, durum.Settings.KohezyonTerimi, durum.ZeminCivisiAyarlari.Esas);
+        var ayarlar = (durum.Settings.Basis, durum.Search.Solver, durum.Settings.KohezyonTerimi);
+        Func<List<string>> civiAyarlari = () => typeof(ZeminCivisiAyarlari).GetProperties()
+            .Select(p => p.Name + "=" + p.GetValue(durum.ZeminCivisiAyarlari)).ToList();
+        var civi = civiAyarlari();
 
         Al<ToolStripMenuItem>(sev.Form, "mnuSettings").PerformClick();
 
         Assert.Contains("AyarMerkeziForm", d.Acilanlar);
-        Assert.Equal(ayarlar, (durum.Settings.Basis, durum.Search.Solver, durum.Settings.KohezyonTerimi, durum.ZeminCivisiAyarlari.Esas));
+        Assert.Equal(ayarlar, (durum.Settings.Basis, durum.Search.Solver, durum.Settings.KohezyonTerimi));
+        Assert.Equal(civi, civiAyarlari());
         Menu(kesit, U.T.Analyze.S);
         Assert.Equal(once, Al<SearchResult>(kesit, "bru").Critical!.FactorOfSafety, 6);
     }

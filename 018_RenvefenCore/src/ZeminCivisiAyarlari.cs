@@ -19,9 +19,9 @@ namespace Renvefen.Core
         public bool AnormalRisk { get; set; }
         public double GammaSd { get; set; } = 1;
         public TmaksKaynagi TmaksKaynagi { get; set; } = TmaksKaynagi.Cozucu;
-        public KaymaDepremKipi KaymaDepremKipi { get; set; }
+        public KaymaDepremKipi KaymaDepremKipi { get; set; } = KaymaDepremKipi.Yok;
         public KaymaKaYontemi KaymaKaYontemi { get; set; }
-        public KabarmaSuresi KabarmaSuresi { get; set; }
+        public KabarmaSuresi KabarmaSuresi { get; set; } = KabarmaSuresi.Belirsiz;
         public double KabarmaNc { get; set; } = 5.14;
         public string KabarmaNcNotu { get; set; } = string.Empty;
         public double DeneyGammaD { get; set; } = 2;

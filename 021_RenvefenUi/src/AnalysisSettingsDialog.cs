@@ -471,16 +471,16 @@ public sealed class AnalysisSettingsDialog : Form
     {
         ZeminCivisiAyarlari ayar = _state.ZeminCivisiAyarlari;
         ayar.Esas = _ngEsas.SelectedIndex == 1 ? DesignBasis.Asd : DesignBasis.PartialFactors;
-        ayar.ZeminDirenci = _ngZeminDirenci.SelectedIndex == 1 ? ZeminDirenciKatsayisi.Deney : ZeminDirenciKatsayisi.Tablo;
+        ayar.ZeminDirenci = _ngZeminDirenci.SelectedIndex == 1 ? ZeminDirenciKatsayisi.Deney : ZeminDirenciKatsayisi.UstDeger;
         ayar.AnormalRisk = _ngAnormalRisk.Checked;
         ayar.GammaSd = (double)_ngGammaSd.Value;
         ayar.Yontem = _ngYontem.SelectedIndex == 1 ? SolverChoice.WallWedge : SolverChoice.WallTwoWedge;
-        ayar.Sozlesme = _ngSozlesme.SelectedIndex == 1 ? KademeSozlesmesi.EmniyetGerilmesi : KademeSozlesmesi.Geoteknik;
+        ayar.Sozlesme = _ngSozlesme.SelectedIndex == 1 ? KademeSozlesmesi.EmniyetGerilmesi : KademeSozlesmesi.Yapim;
         ayar.CekmeCatlagi = _ngCekmeKipi.SelectedIndex switch
         {
             1 => CekmeCatlagiKipi.SabitDerinlik,
             2 => CekmeCatlagiKipi.Yok,
-            _ => CekmeCatlagiKipi.Kritik
+            _ => CekmeCatlagiKipi.GelisenDayanim
         };
         // The depth is saved even when its box is disabled.
         ayar.CatlakDerinligiM = (double)_ngDerinlik.Value;
@@ -491,9 +491,9 @@ public sealed class AnalysisSettingsDialog : Form
         {
             1 => TmaksKaynagi.CekmeDeneyi,
             2 => TmaksKaynagi.KucukCapliDelik,
-            _ => TmaksKaynagi.Dolayli
+            _ => TmaksKaynagi.Cozucu
         };
-        ayar.KaymaKaYontemi = _ngKaymaYontemi.SelectedIndex == 1 ? KaymaKaYontemi.Istatistik : KaymaKaYontemi.Ortalama;
+        ayar.KaymaKaYontemi = _ngKaymaYontemi.SelectedIndex == 1 ? KaymaKaYontemi.Istatistik : KaymaKaYontemi.Geoteknik;
         ayar.KaymaDepremKipi = _ngKaymaDeprem.SelectedIndex switch
         {
             1 => KaymaDepremKipi.PsodoStatik,
@@ -504,14 +504,14 @@ public sealed class AnalysisSettingsDialog : Form
         {
             1 => KabarmaSuresi.Gecici,
             2 => KabarmaSuresi.Kalici,
-            _ => KabarmaSuresi.Tasarim
+            _ => KabarmaSuresi.Belirsiz
         };
         // This writes back exactly 5.7 or 5.14 and clears the note, so a value that was snapped on
         // load is replaced on save.
         ayar.KabarmaNc = _ngKabarmaNc.SelectedIndex == 1 ? 5.7 : 5.14;
         ayar.KabarmaNcNotu = string.Empty;
         ayar.DeneyGammaD = (double)_ngDenGammaD.Value;
-        ayar.DeneyKsi = _ngDenKsi.SelectedIndex == 1 ? DeneyKsiEsasi.Proje : DeneyKsiEsasi.Standart;
+        ayar.DeneyKsi = _ngDenKsi.SelectedIndex == 1 ? DeneyKsiEsasi.Proje : DeneyKsiEsasi.Ortalama;
         ayar.DeneyK = (double)_ngDenK.Value;
     }
 
