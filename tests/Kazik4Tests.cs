@@ -159,5 +159,8 @@ public sealed class Kazik4Tests
         var eksenel = EksenelYukOturma.Hesapla(a, 0, m.Ayarlar.KilKaliciOran, 20, m.Ayarlar.KayaZKritM);
         Assert.NotEmpty(eksenel.Egri);
         Assert.Equal(eksenel.Egri.Select(p => Math.Round(p.OturmaM * 1000.0, 6)), seri.Noktalar.Select(p => Math.Round(p.Item1, 6)));
+        // So does the load–settlement series.
+        var ysSeri = Yansima.Alan<List<KazikTemelleri.Ui.EgriTuvali.Seri>>(Yansima.Alan<KazikTemelleri.Ui.EgriTuvali>(analiz, "chartCanvas"), "seriler")[1];
+        Assert.Equal(egri.Select(p => Math.Round(p.WmaseM * 1000.0, 6)), ysSeri.Noktalar.Select(p => Math.Round(p.Item1, 6)));
     }
 }

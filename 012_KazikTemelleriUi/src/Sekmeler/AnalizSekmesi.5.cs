@@ -39,7 +39,7 @@ namespace KazikTemelleri.Ui.Sekmeler
             var (ysEgri, ysN) = EksenelYukOturma.DeplasmanEgrisi(a, 0, 30, bagliPlan.Proje.Ayarlar.KilKaliciOran, bagliPlan.Proje.Ayarlar.KayaZKritM);
             if (ysEgri.Count > 0)
             {
-                var ysPts = ysEgri.Select(p => (p.Item1, p.Item2)).ToList();
+                var ysPts = ysEgri.Select(p => (p.Item2 * 1000.0, p.Item1)).ToList(); // m → mm
                 egriTuvali.SeriEkle(new EgriTuvali.Seri("Yük–oturma (15 seg.)", ysPts, bjv[1]));
             }
 
