@@ -154,13 +154,16 @@ public sealed class Kazik4Tests
         Assert.NotEmpty(egri);
         // The largest head settlement of the curve is 0.1·D = 80 mm, not its largest load in kN.
         Assert.Contains($"maks. oturma {egri.Max(p => p.WmaseM) * 1000.0:0.0} mm", Yansima.Alan<Label>(analiz, "summaryLabel").Text);
-        // The depth–displacement series puts the head settlement in mm on the displacement axis.
-        var seriler = Yansima.Alan<List<KazikTemelleri.Ui.EgriTuvali.Seri>>(Yansima.Alan<KazikTemelleri.Ui.EgriTuvali>(analiz, "chartCanvas"), "seriler");
+        // The first load–settlement series puts the head settlement in mm on the displacement axis.
+        var tuval = Yansima.Alan<KazikTemelleri.Ui.EgriTuvali>(analiz, "chartCanvas");
+        var seriler = Yansima.Alan<List<KazikTemelleri.Ui.EgriTuvali.Seri>>(tuval, "seriler");
         var seri = seriler[0];
         var eksenel = EksenelYukOturma.Hesapla(a, 0, m.Ayarlar.KilKaliciOran, 20, m.Ayarlar.KayaZKritM);
         Assert.NotEmpty(eksenel.Egri);
         Assert.Equal(eksenel.Egri.Select(p => Math.Round(p.OturmaM * 1000.0, 6)), seri.Noktalar.Select(p => Math.Round(p.Item1, 6)));
-        // So does the load–settlement series.
+        // So does the 15-step load–settlement series.
         Assert.Equal(egri.Select(p => Math.Round(p.WmaseM * 1000.0, 6)), seriler[1].Noktalar.Select(p => Math.Round(p.Item1, 6)));
+        // The vertical axis holds the load, drawn growing downward.
+        Assert.Equal(("Deplasman (mm)", "Yük (kN) — pozitif aşağı", "Yük–oturma Pd ="), (tuval.BaslikX, tuval.BaslikY, seri.Ad));
     }
 }

@@ -21,7 +21,7 @@ namespace KazikTemelleri.Ui.Sekmeler
             egriTuvali.Temizle();
             var a = bagliPlan.Proje.HesapProjesi();
             egriTuvali.BaslikX = "Deplasman (mm)";
-            egriTuvali.BaslikY = "Derinlik (m) — pozitif aşağı";
+            egriTuvali.BaslikY = "Yük (kN) — pozitif aşağı";
             egriTuvali.YAsagiPozitif = true;
 
             var z = bagliPlan.SonYukZarfi;
@@ -29,11 +29,11 @@ namespace KazikTemelleri.Ui.Sekmeler
             // Without an envelope or a positive service load, the load comes from c().
             double pd = Pet_kN > 1e-9 ? Pet_kN : c();
 
-            // Deplasman eğrisi (derinlik × deplasman)
+            // Yük–oturma eğrisi (yük × oturma), Pd altında
             var sonuc = EksenelYukOturma.Hesapla(a, pd, bagliPlan.Proje.Ayarlar.KilKaliciOran, 20, bagliPlan.Proje.Ayarlar.KayaZKritM);
             // Metres become millimetres, e.g. 0.0125 m is shown as 12.5 mm.
             var depPts = sonuc.Egri.Select(p => (p.Item2 * 1000.0, p.Item1)).ToList(); // m → mm
-            egriTuvali.SeriEkle(new EgriTuvali.Seri("Derinlik–deplasman Pd =", depPts, bjv[0]));
+            egriTuvali.SeriEkle(new EgriTuvali.Seri("Yük–oturma Pd =", depPts, bjv[0]));
 
             // Yük–oturma eğrisi (yük × oturma)
             var (ysEgri, ysN) = EksenelYukOturma.DeplasmanEgrisi(a, 0, 30, bagliPlan.Proje.Ayarlar.KilKaliciOran, bagliPlan.Proje.Ayarlar.KayaZKritM);
