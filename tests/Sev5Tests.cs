@@ -184,7 +184,7 @@ public sealed class Sev5Tests
         string? beklenenNot = null;
         var notlar = Sihirbazda(2, f =>
         {
-            // The test grid offers no creep test, so the evaluation of one is handed to the page.
+            // The evaluation of a creep test is handed to the page as it is.
             typeof(ZeminCivisiSihirbaziForm).GetField("deneyDegerlendirmesi", BindingFlags.NonPublic | BindingFlags.Instance)!
                 .SetValue(f, degerlendirme);
             var hedef = Al<ComboBox>(f, "egriTipiSecimi");

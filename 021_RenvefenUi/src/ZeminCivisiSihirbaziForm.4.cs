@@ -33,7 +33,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         chn.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
         chn.Columns.Add("Ad", U.Pick("Название испытания", "Deney adı"));
         DataGridViewComboBoxColumn tur = new() { Name = "Tur", HeaderText = U.Pick("Тип", "Tür") };
-        tur.Items.AddRange(new object[] { "Daire/plaka", "Silindir" });
+        tur.Items.AddRange(new object[] { "Daire/plaka", "Silindir", "Kripli" });
         chn.Columns.Add(tur);
         chn.Columns.Add("DomMm", U.Pick("Plaka/Çap mm", "Plaka/Çap mm"));
         chn.Columns.Add("KokM", "Taban L m");
@@ -151,9 +151,9 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
             CekmeDeneyiKaydi k = row.Tag as CekmeDeneyiKaydi ?? new CekmeDeneyiKaydi();
             row.Tag = k;
             k.Ad = row.Cells["Ad"].Value?.ToString() ?? "";
-            // Any type text other than "Silindir", including an empty cell, is stored as a
-            // circular plate.
-            k.Tur = ((row.Cells["Tur"].Value?.ToString() ?? "Daire/plaka") == "Silindir") ? CiviDeneyTuru.Silindir : CiviDeneyTuru.DaireselPlaka;
+            // Any type text other than "Silindir" or "Kripli", including an empty cell, is stored
+            // as a circular plate.
+            k.Tur = (row.Cells["Tur"].Value?.ToString() ?? "Daire/plaka") switch { "Silindir" => CiviDeneyTuru.Silindir, "Kripli" => CiviDeneyTuru.Kd, _ => CiviDeneyTuru.DaireselPlaka };
             // The grid shows the diameter in mm and the record stores metres, e.g. 76 mm becomes
             // 0.076 m.
             k.DelgiCapiM = SayiOku(row.Cells["DomMm"].Value, 0) / 1000.0;
@@ -179,7 +179,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         cho.Rows.Clear();
         foreach (CekmeDeneyiKaydi k in deneyler)
         {
-            int index = chn.Rows.Add(k.Ad, k.Tur == CiviDeneyTuru.Silindir ? "Silindir" : "Daire/plaka", (k.DelgiCapiM * 1000.0).ToString("0.#", ci), k.KokBoyuM.ToString("0.###", ci), k.SerbestBoyM.ToString("0.###", ci), k.DonatiAlaniMm2.ToString("0.#", ci));
+            int index = chn.Rows.Add(k.Ad, k.Tur == CiviDeneyTuru.Silindir ? "Silindir" : k.Tur == CiviDeneyTuru.Kd ? "Kripli" : "Daire/plaka", (k.DelgiCapiM * 1000.0).ToString("0.#", ci), k.KokBoyuM.ToString("0.###", ci), k.SerbestBoyM.ToString("0.###", ci), k.DonatiAlaniMm2.ToString("0.#", ci));
             chn.Rows[index].Tag = k;
         }
     }
