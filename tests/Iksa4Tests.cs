@@ -100,9 +100,9 @@ public sealed class Iksa4Tests
 
             var metin = Yansima.Alan<TextBoxBase>(sayfa, "steelWalerResultBox").Text;
             var proje = Yansima.Alan<ProjectModel>(sayfa, "project");
-            foreach (var kuvvet in kuvvetler)
+            foreach (var (kuvvet, payanda) in kuvvetler.Zip(proje.ActiveSection.Struts, (k, p) => (k, p)))
             {
-                var celik = WaleBucklingCalculationEngine.Analyze(proje, proje.ActiveSection.Wall.SteelWalerProfileType, proje.ActiveSection.Wall.SteelWalerProfileName, kuvvet);
+                var celik = WaleBucklingCalculationEngine.Analyze(proje, proje.ActiveSection.Wall.SteelWalerProfileType, proje.ActiveSection.Wall.SteelWalerProfileName, kuvvet, payanda.Spacing);
                 Assert.Contains($"M_w={celik.MomentSafetyFactor:F3}, V_w={celik.ShearSafetyFactor:F3}", metin);
             }
             form.Close();

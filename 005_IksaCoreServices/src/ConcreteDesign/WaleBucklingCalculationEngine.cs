@@ -33,18 +33,17 @@ public sealed class WaleBucklingResult
 }
 
 /// <summary>
-/// The waler spans between supports at the section's widest support spacing and takes the support
+/// The waler spans between supports at the support's own horizontal spacing and takes the support
 /// force as a uniform line load (M = F·L/8, V = F/2) and as axial thrust. Bending and shear
 /// capacities come from <see cref="SteelWalerEngine"/>; the axial capacity is the smaller of the
 /// squash load A·fy and the Euler load π²·E·I_weak/L².
 /// </summary>
 public static class WaleBucklingCalculationEngine
 {
-    public static WaleBucklingResult Analyze(ProjectModel project, string profileType, string profileName, double forceKn)
+    public static WaleBucklingResult Analyze(ProjectModel project, string profileType, string profileName, double forceKn, double spacing)
     {
         var section = project.ActiveSection;
-        double span = section.Anchors.Select(a => a.Spacing).Concat(section.Struts.Select(s => s.Spacing))
-            .Where(s => s > 0).DefaultIfEmpty(2.4).Max();
+        double span = spacing > 0 ? spacing : 2.4;
         double force = Math.Abs(forceKn);
         var input = new SteelWalerInput
         {

@@ -191,10 +191,10 @@ public sealed partial class ConcreteSteelDesignSectionControl : UserControl {
         var kuvvetler = DestekKuvvetleri.Hesapla(project, project.ActiveSection, getStagedResult?.Invoke());
         var anchors = project.ActiveSection.Anchors
             .Where(item => item.Include)
-            .Select(item => (Name: item.GlobalName, Force: item.PrestressForce, Elevation: item.Elevation));
+            .Select(item => (Name: item.GlobalName, Force: item.PrestressForce, Elevation: item.Elevation, Spacing: item.Spacing));
         var struts = project.ActiveSection.Struts
             .Where(item => item.Include)
-            .Select(item => (Name: item.GlobalName, Force: kuvvetler.Kuvvetler.FirstOrDefault(k => k.Tur == "Payanda" && k.No == item.Number) is { SlsKn: > 1e-9 } kuvvet ? kuvvet.SlsKn : item.Preload, Elevation: item.Elevation));
+            .Select(item => (Name: item.GlobalName, Force: kuvvetler.Kuvvetler.FirstOrDefault(k => k.Tur == "Payanda" && k.No == item.Number) is { SlsKn: > 1e-9 } kuvvet ? kuvvet.SlsKn : item.Preload, Elevation: item.Elevation, Spacing: item.Spacing));
         var supports = anchors.Concat(struts).ToList();
         if (supports.Count == 0) {
             steelWalerResultBox.Text = "Excavation depth controlled ankraj velegi veya destek connector bulunmadigi icin bükülme degisme kontrolu gosterilmiyor.";
@@ -202,12 +202,12 @@ public sealed partial class ConcreteSteelDesignSectionControl : UserControl {
             return;
         }
 
-        // With walerThirdCheckbox checked, every support is replaced by one entry: the first support's name and
-        // elevation combined with walerInputNumeric's force.
+        // With walerThirdCheckbox checked, every support is replaced by one entry: the first support's name,
+        // elevation and spacing combined with walerInputNumeric's force.
         if (walerThirdCheckbox.Checked) {
             var firstSupport = supports[0];
-            supports = new List<(string Name, double Force, double Elevation)> {
-                (firstSupport.Name + "-Design max", (double)walerInputNumeric.Value, firstSupport.Elevation)
+            supports = new List<(string Name, double Force, double Elevation, double Spacing)> {
+                (firstSupport.Name + "-Design max", (double)walerInputNumeric.Value, firstSupport.Elevation, firstSupport.Spacing)
             };
         }
 
@@ -221,7 +221,7 @@ public sealed partial class ConcreteSteelDesignSectionControl : UserControl {
         project.ActiveSection.Wall.SteelWalerProfileType = profileType;
         project.ActiveSection.Wall.SteelWalerProfileName = profileName;
 
-        var results = supports.Select(item => (Name: item.Name, Result: WaleBucklingCalculationEngine.Analyze(project, profileType, profileName, item.Force))).ToList();
+        var results = supports.Select(item => (Name: item.Name, Result: WaleBucklingCalculationEngine.Analyze(project, profileType, profileName, item.Force, item.Spacing))).ToList();
         // The list is non-empty here, so First cannot throw. OrderByDescending is stable, so a tie
         // keeps the earlier support.
         var critical = results.OrderByDescending(item => item.Result.OverallSafetyFactor).First();

@@ -43,7 +43,7 @@ public sealed partial class ConcreteSteelDesignSectionControl
     private (string Name, WalerBeamResult Result) Evaluate((string Name, double XCm, double YCm, double ForceKn, double TestForceKn, double AngleDeg) point)
     {
         var section = project.ActiveSection;
-        double spacing = section.Anchors.Select(a => a.Spacing).Concat(section.Struts.Select(s => s.Spacing))
+        double spacing = section.Anchors.Where(a => a.Name == point.Name).Select(a => a.Spacing).Concat(section.Struts.Where(s => s.Name == point.Name).Select(s => s.Spacing))
             .Where(s => s > 0).DefaultIfEmpty(2.4).Max();
         var input = ConcreteDesignAdapter.BuildWalerBeamInput(project, point.XCm / 100.0, point.YCm / 100.0, point.ForceKn, spacing, point.AngleDeg,
             walerFirstCheckbox.Checked,
