@@ -122,7 +122,10 @@ public sealed class Rapor4Tests : IDisposable
         Assert.DoesNotContain("|T_kA", metin);
         // The limit pressures are printed ten times the module's kg/cm², that is in t/m².
         Assert.Matches(@"2\. zonda net limit basınç Pl\* = [0-9,]+ t/m²", metin);
-        Assert.Matches(@"Ple\* = ∛\([^)]*\) = [0-9,]+ t/m²", metin);
+        // Zone 1 lies above the base (Df < B/2): it has no sentence, and Ple* is the square root
+        // of the two zones the program used, (4·5·6·7)^¼ and √(8·9) kg/cm², with its own value.
+        Assert.DoesNotContain("1. zonda", metin);
+        Assert.Contains($"Ple* = √(53,84·84,85) = {(pmt.EquivalentLimitPressure * 10m).ToString("0.##", new CultureInfo("tr-TR"))} t/m²", metin);
         Assert.DoesNotContain("kg/cm²'dir", metin);
     }
 }

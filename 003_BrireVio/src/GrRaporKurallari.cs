@@ -126,10 +126,15 @@ internal static class GrRaporKurallari
                 : OrtakDil.Sec("Hidrostatik kaldırmaya karşı uzun dönem güvenliği yetersizdir.", "Long-term safety against hydrostatic uplift is insufficient.");
 
     internal static string PmtZonCumlesi(int zon, decimal pln) =>
-        OrtakDil.K("{0}. zonda net limit basınç Pl* = {1} t/m²'dir.", zon, F(pln));
+        pln > 0 ? OrtakDil.K("{0}. zonda net limit basınç Pl* = {1} t/m²'dir.", zon, F(pln)) : string.Empty;
 
-    internal static string PmtEsdegerCumlesi(decimal pln1, decimal pln2, decimal pln3, decimal esdeger) =>
-        OrtakDil.K("Eşdeğer net limit basınç Ple* = ∛({0}·{1}·{2}) = {3} t/m²'dir.", F(pln1), F(pln2), F(pln3), F(esdeger));
+    /// <summary>Ple* hesaptaki gibi yalnız değeri olan zonların geometrik ortalamasıdır: iki zonda √, üçte ∛, tek zonda kendisi.</summary>
+    internal static string PmtEsdegerCumlesi(decimal pln1, decimal pln2, decimal pln3, decimal esdeger)
+    {
+        var zonlar = new[] { pln1, pln2, pln3 }.Where(p => p > 0).Select(F).ToList();
+        string ifade = zonlar.Count < 2 ? string.Empty : (zonlar.Count == 2 ? "√(" : "∛(") + string.Join("·", zonlar) + ") = ";
+        return OrtakDil.K("Eşdeğer net limit basınç Ple* = {0}{1} t/m²'dir.", ifade, F(esdeger));
+    }
 }
 
 /// <summary>Word belgesinin bütünlük işleri.</summary>

@@ -221,7 +221,7 @@ namespace BrireVio
             values["|prSQem|"] = F(result.DesignResistance);
             values["|prTsInfo1|"] = GrRaporKurallari.PmtZonCumlesi(1, pln1);
             values["|prTsInfo2|"] = GrRaporKurallari.PmtZonCumlesi(2, pln2);
-            values["|prTsInfo3|"] = GrRaporKurallari.PmtZonCumlesi(3, pln3) + " " + GrRaporKurallari.PmtEsdegerCumlesi(pln1, pln2, pln3, equivalentPln);
+            values["|prTsInfo3|"] = (GrRaporKurallari.PmtZonCumlesi(3, pln3) + " " + GrRaporKurallari.PmtEsdegerCumlesi(pln1, pln2, pln3, equivalentPln)).TrimStart();
             values["|prEPl|"] = F(result.EmPlnRatio);
             values["|prcmb2|"] = profile.SoilType;
             values["|prcmb3|"] = condition;
