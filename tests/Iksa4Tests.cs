@@ -42,8 +42,8 @@ public sealed class Iksa4Tests
     }
 
     /// <summary>
-    /// A 9 m excavation behind a 17 m wall of the given type (piles Ø0.80 @ 1.0 m), struts at 2.0 and
-    /// 5.5 m, analysed from the tab; returns the design page and the struts' solved forces (kN).
+    /// A 9 m excavation behind a 17 m wall of the given type (piles Ø0.80 @ 1.0 m), struts at 2.0 m
+    /// every 4.0 m and at 5.5 m every 3.5 m, analysed from the tab; returns the design page and the struts' solved forces (kN).
     /// </summary>
     private static (ConcreteSteelDesignSectionControl Sayfa, double[] Kuvvetler) Cozumle(MainForm form, WallType tur)
     {
@@ -59,6 +59,8 @@ public sealed class Iksa4Tests
         kesit.Excavation.Height = 9.0;
         kesit.Struts.Add(StrutModel.CreateDefault(1, 2.0));
         kesit.Struts.Add(StrutModel.CreateDefault(2, 5.5));
+        kesit.Struts[0].Spacing = 4.0;
+        kesit.Struts[1].Spacing = 3.5;
         kesit.RebuildStages(alan.Proje.AnalysisOptions);
         typeof(IksaWorkspaceControl).GetMethod("OnSectionStripChanged", BindingFlags.NonPublic | BindingFlags.Instance)!.Invoke(alan, null);
         alan.SizmaIcinAnalizKos();
@@ -81,10 +83,14 @@ public sealed class Iksa4Tests
         {
             var (sayfa, kuvvetler) = Cozumle(form, WallType.BoredPile);
 
+            // The same bars for every waler, so the larger strut force governs.
+            Goster(Yansima.Alan<CheckBox>(sayfa, "walerFirstCheckbox")).Checked = false;
             Goster(Yansima.Alan<Button>(sayfa, "solidCapProcessButton")).PerformClick();
 
             var kiris = Yansima.Alan<WalerBeamResult>(Yansima.Alan<WalerBeamDiagramControl>(sayfa, "walerBeamDiagram"), "_result");
             Assert.Equal(kuvvetler.Max(), kiris.Input.AnchorForceKn, 6);
+            // Each waler spans at its own strut's spacing.
+            Assert.Equal(kuvvetler[0] > kuvvetler[1] ? 4.0 : 3.5, kiris.Input.AnchorSpacingM, 6);
             form.Close();
         }
         using (var form = AnaPencere())
