@@ -11,7 +11,7 @@ namespace BrireVio.Tests;
 
 /// <summary>
 /// The Şev tab's settings page applied unchanged, the soil-nail wizard's default wall method and
-/// the wizard's test page transferring a test result to a layer row.
+/// a creep test typed on the wizard's test page reaching a layer row.
 /// </summary>
 [Collection("Genel")]
 public sealed class Sev5Tests
@@ -104,12 +104,13 @@ public sealed class Sev5Tests
         Ogeler(kesit).First(o => o.Text == metin).PerformClick();
 
     /// <summary>
-    /// Opens the soil-nail wizard from the section toolbar, gives every layer a bond stress and
-    /// steps forward until <paramref name="kalan"/> tabs are left, then runs <paramref name="adim"/>.
+    /// Opens the soil-nail wizard from the section toolbar once for each step, gives every layer a
+    /// bond stress and steps forward until <paramref name="kalan"/> tabs are left, then runs the step.
     /// </summary>
-    private static List<string> Sihirbazda(int kalan, Action<Form> adim)
+    private static List<string> Sihirbazda(int kalan, params Action<Form>[] adimlar)
     {
         var notlar = new List<string>();
+        int acilis = 0;
         using var d = new Diyaloglar();
         d.Adimlar["ZeminCivisiSihirbaziForm"] = f =>
         {
@@ -120,7 +121,7 @@ public sealed class Sev5Tests
                 var sekmeler = Al<TabControl>(f, "sekmeler");
                 while (sekmeler.SelectedIndex < sekmeler.TabCount - kalan)
                     Al<Button>(f, "ileriDugmesi").PerformClick();
-                adim(f);
+                adimlar[acilis++](f);
             }
             catch (Exception ex)
             {
@@ -129,7 +130,7 @@ public sealed class Sev5Tests
             f.Close();
         };
         using var sev = new SevSekmesi();
-        Al<ToolStripButton>(sev.Kesit, "bud").PerformClick();
+        foreach (var _ in adimlar) Al<ToolStripButton>(sev.Kesit, "bud").PerformClick();
         notlar.AddRange(d.Acilanlar);
         return notlar;
     }
@@ -172,30 +173,35 @@ public sealed class Sev5Tests
         Assert.True(hazir, string.Join("\n", notlar));
     }
 
+    /// <summary>
+    /// A creep test and its readings typed on the test page: the transfer writes its τbu and the
+    /// source note to the first layer row, and the wizard opened again shows the test's type.
+    /// </summary>
     [Fact]
-    public void TestPageTransferWritesTheBondStressAndItsNoteToTheLayerRow()
+    public void CreepTestTypedOnTheTestPageReachesTheLayerAndKeepsItsType()
     {
-        var kayit = new CekmeDeneyiKaydi { Tur = CiviDeneyTuru.Kd, DelgiCapiM = 0.1, KokBoyuM = 3 };
-        kayit.Okumalar.Add(new DeneyOkumasi { YukKn = 0, ZamanDk = 0, DeplasmanMm = 0 });
-        kayit.Okumalar.Add(new DeneyOkumasi { YukKn = 60, ZamanDk = 1, DeplasmanMm = 1.0 });
-        kayit.Okumalar.Add(new DeneyOkumasi { YukKn = 60, ZamanDk = 10, DeplasmanMm = 1.2 });
-        var degerlendirme = ZeminCivisiDeneyDegerlendirme.Takim(new[] { kayit });
-        object? tau = null, not = null;
-        string? beklenenNot = null;
+        object? tau = null, not = null, beklenenNot = null, tur = null;
         var notlar = Sihirbazda(2, f =>
         {
-            // The evaluation of a creep test is handed to the page as it is.
-            typeof(ZeminCivisiSihirbaziForm).GetField("deneyDegerlendirmesi", BindingFlags.NonPublic | BindingFlags.Instance)!
-                .SetValue(f, degerlendirme);
+            var deneyler = Al<DataGridView>(f, "olcumTablosu");
+            deneyler.Rows.Add("K1", "Kripli", "100", "3", "", "");
+            deneyler.CurrentCell = deneyler.Rows[0].Cells[0];
+            var okumalar = Al<DataGridView>(f, "sonucTablosu");
+            okumalar.Rows.Add("0", "0", "0");
+            okumalar.Rows.Add("100", "1", "1");
+            okumalar.Rows.Add("100", "10", "2");
             var hedef = Al<ComboBox>(f, "egriTipiSecimi");
+            var dugmeler = hedef.Parent!.Controls.OfType<Button>().ToList();
+            dugmeler.First().PerformClick();
             hedef.SelectedIndex = 0;
-            hedef.Parent!.Controls.OfType<Button>().Last().PerformClick();
+            dugmeler.Last().PerformClick();
             var satir = Al<DataGridView>(f, "zeminTablosu").Rows[0];
             (tau, not, beklenenNot) = (satir.Cells["TBu"].Value, satir.Cells["TKaynakNotu"].Value, (satir.Tag as SihirbazTabakasi)?.KaynakNotu);
-        });
+        }, f => tur = Al<DataGridView>(f, "olcumTablosu").Rows[0].Cells["Tur"].Value);
 
-        Assert.True(not != null, string.Join("\n", notlar));
-        Assert.Equal(degerlendirme.EsasTauBuKpa.ToString("0.#", CultureInfo.CurrentCulture), tau);
-        Assert.Equal(beklenenNot, not);
+        // 100 kN over D = 0.1 m, L = 3 m gives τbu = 100/(π·0.1·3) ≈ 106.1 kPa.
+        Assert.Equal((100 / (Math.PI * 0.1 * 3)).ToString("0.#", CultureInfo.CurrentCulture), tau);
+        Assert.True(not != null && not.Equals(beklenenNot), string.Join("\n", notlar));
+        Assert.Equal("Kripli", tur);
     }
 }
