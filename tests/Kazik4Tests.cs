@@ -161,7 +161,7 @@ public sealed class Kazik4Tests
         var eksenel = EksenelYukOturma.Hesapla(a, 0, m.Ayarlar.KilKaliciOran, 20, m.Ayarlar.KayaZKritM);
         Assert.NotEmpty(eksenel.Egri);
         Assert.Equal(eksenel.Egri.Select(p => Math.Round(p.OturmaM * 1000.0, 6)), seri.Noktalar.Select(p => Math.Round(p.Item1, 6)));
-        // So does the 15-step load–settlement series.
+        // So does the second load–settlement series.
         Assert.Equal(egri.Select(p => Math.Round(p.WmaseM * 1000.0, 6)), seriler[1].Noktalar.Select(p => Math.Round(p.Item1, 6)));
         // The vertical axis holds the load, drawn growing downward.
         Assert.Equal(("Deplasman (mm)", "Yük (kN) — pozitif aşağı", "Yük–oturma Pd ="), (tuval.BaslikX, tuval.BaslikY, seri.Ad));
