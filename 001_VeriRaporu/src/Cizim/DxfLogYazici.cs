@@ -27,13 +27,15 @@ public sealed class DxfLogYazici
     public static string Uret(IReadOnlyList<CizimSayfasi> sayfalar)
     {
         var y = new DxfLogYazici();
+        double ofset = 0;
         for (var s = 0; s < sayfalar.Count; s++)
         {
-            // The offset is the page index times this page's own width plus the 10 mm gap.
+            // The offset is the sum of the widths of all earlier pages, each plus the 10 mm gap.
             // Example: with 210 mm pages, page 2 starts at x = 440.
-            y.ofsetMm = s * (sayfalar[s].GenislikMm + 10);
+            y.ofsetMm = ofset;
             foreach (var k in sayfalar[s].Komutlar)
                 y.Yaz(k, sayfalar[s].YukseklikMm);
+            ofset += sayfalar[s].GenislikMm + 10;
         }
         return y.Bitir();
     }
@@ -336,7 +338,7 @@ public sealed class DxfLogYazici
     /// four points.
     /// </summary>
     private void Doldur(string katman, IReadOnlyList<(double X, double Y)> q, int r)
-        => entiteler.Append("  0\nLINE\n  8\n").Append(katman).Append("\n 62\n").Append(r)
+        => entiteler.Append("  0\nSOLID\n  8\n").Append(katman).Append("\n 62\n").Append(r)
             .Append("\n 10\n").Append(Sayi(q[0].X)).Append("\n 20\n").Append(Sayi(q[0].Y))
             .Append("\n 11\n").Append(Sayi(q[1].X)).Append("\n 21\n").Append(Sayi(q[1].Y))
             .Append("\n 12\n").Append(Sayi(q[3].X)).Append("\n 22\n").Append(Sayi(q[3].Y))
@@ -347,7 +349,7 @@ public sealed class DxfLogYazici
     /// around the rectangle.
     /// </summary>
     private void Doldur(string katman, double x1, double y1, double x2, double y2, int r)
-        => entiteler.Append("  0\nLINE\n  8\n").Append(katman).Append("\n 62\n").Append(r)
+        => entiteler.Append("  0\nSOLID\n  8\n").Append(katman).Append("\n 62\n").Append(r)
             .Append("\n 10\n").Append(Sayi(x1)).Append("\n 20\n").Append(Sayi(y1))
             .Append("\n 11\n").Append(Sayi(x2)).Append("\n 21\n").Append(Sayi(y1))
             .Append("\n 12\n").Append(Sayi(x1)).Append("\n 22\n").Append(Sayi(y2))
@@ -357,7 +359,7 @@ public sealed class DxfLogYazici
     /// The third point is repeated as the fourth.
     /// </summary>
     private void Doldur(string katman, double x1, double y1, double x2, double y2, double x3, double y3, int r)
-        => entiteler.Append("  0\nLINE\n  8\n").Append(katman).Append("\n 62\n").Append(r)
+        => entiteler.Append("  0\nSOLID\n  8\n").Append(katman).Append("\n 62\n").Append(r)
             .Append("\n 10\n").Append(Sayi(x1)).Append("\n 20\n").Append(Sayi(y1))
             .Append("\n 11\n").Append(Sayi(x2)).Append("\n 21\n").Append(Sayi(y2))
             .Append("\n 12\n").Append(Sayi(x3)).Append("\n 22\n").Append(Sayi(y3))
