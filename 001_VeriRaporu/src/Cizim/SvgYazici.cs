@@ -45,7 +45,7 @@ public static class SvgYazici
             {
                 if (acikKatman is not null) govde.Append("</g>");
                 acikKatman = k.Katman;
-                govde.Append($"<g class=\"{Kac(acikKatman)}\">");
+                if (acikKatman is not null) govde.Append($"<g class=\"{Kac(acikKatman)}\">");
             }
             switch (k)
             {
