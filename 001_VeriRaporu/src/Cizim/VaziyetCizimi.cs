@@ -72,6 +72,7 @@ public static class VaziyetCizimi
     d.Komutlar.Add(new Dikdortgen(Metinler.VP_cerceve, 10, 13, 189, 188, null, true, 0.25));
     string pBaslik = OrtakDil.Sec(Metinler.VP_baslik, Metinler.VP_baslikI);
     d.Komutlar.Add(new Yazi(Metinler.VP_lejant, 104.5, 7.2, 3.6, pBaslik, YaziHiza.Orta, false, true));
+    (double, double)? esNok = YukseltiZemini(d.Proje, d.Pafta, d.Komutlar);
     // ------------------------------------------------------ koordinat ızgara çizgileri --
     double v = new double[] { 5, 10, 20, 25, 50, 100, 200, 250, 500, 1000 }.First(a => a * 1000.0 / d.Olcek >= 22);
     // These are the lower-left and upper-right corners of the inner frame, in ground coordinates,
@@ -105,7 +106,6 @@ public static class VaziyetCizimi
       d.Komutlar.Add(new Yazi(Metinler.VP_izgara, 7.6, ayS, 1.4, Metinler.VP_izgaraDon + PaftaOrtak.F(ay, Metinler.Sifir), YaziHiza.Orta, true));
     }
     // ---------------------------------------------------------------- eş yükseltiler --
-    (double, double)? esNok = YukseltiZemini(d.Proje, d.Pafta, d.Komutlar);
     var egrMVaz = d.Proje.Vaziyet.Topo.Egriler;
     double arMaz = EsYukseltiAraligi(egrMVaz);
     // Up to 12 distinct levels (rounded to 0.01 m) are all labelled; above that, only major
@@ -229,7 +229,7 @@ public static class VaziyetCizimi
     d.Komutlar.Add(new Cokgen(Metinler.VP_cerceve, [(puX, puY + 0.6), (puX + 3, puY + 10.5), (puX, puY + 8.2)], true, (255, 255, 255), 0.15, null, false, false, 255));
     d.Komutlar.Add(new Yazi(Metinler.VP_cerceve, puX, puY - 4.2, 2.8, OrtakDil.Sec(Metinler.VP_kuzey, Metinler.VP_kuzeyI), YaziHiza.Orta, false, true));
     // ----------------------------------------------------------- ölçek çubuğu --
-    double cubukBirim = new double[] { 5, 10, 20, 25, 50, 100, 200, 500 }.Last(a => a * 1000.0 / d.Olcek <= 45);
+    double cubukBirim = new double[] { 5, 10, 20, 25, 50, 100, 200, 500 }.LastOrDefault(a => a * 1000.0 / d.Olcek <= 45, 5);
     double cubukMm = cubukBirim * 1000.0 / d.Olcek;
     double ucSol = 18, ucUst = 193;
     // Four quarters, alternating black and white.
