@@ -122,9 +122,9 @@ public static class Ek5Siniflar
         // Kum/Çakıl Topraklar — sıkılık
         (OrtakDil.Sec("Kum ve çakıl toprakları — sıkılık", "Granular — relative density/firmness"), new (string Kod, string Anlam)[]
         {
-            ("ÇÇ — çok çok gevşek", Sikilik(2)),
-            ("ÇG — çok gevşek", Sikilik(7)),
-            ("G — gevşek", Sikilik(20)),
+            ("ÇG — çok gevşek", Sikilik(2)),
+            ("G — gevşek", Sikilik(7)),
+            ("OrS — orta sıkılık", Sikilik(20)),
             ("SN — sıkı", Sikilik(40)),
             ("ÇS — çok sıkı", Sikilik(60)),
         }),
