@@ -422,7 +422,7 @@ public static class KesitBaglama
             // sin(π·t) envelope keeps the wave at zero at both columns.
             double faz = (endeks * 7919 + c * 104729) % 360 * Math.PI / 180;
             int devir = 1 + (endeks + c) % 2;
-            Func<double, double> yay = x => sehim
+            Func<double, double> yay = x => xA - xS < 1e-12 ? 0 : sehim
                 * Math.Sin(Math.PI * (x - xS) / (xA - xS))
                 * Math.Sin(2 * Math.PI * devir * (x - xS) / (xA - xS) + faz);
 
