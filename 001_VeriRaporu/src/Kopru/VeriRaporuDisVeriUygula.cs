@@ -10,7 +10,7 @@ public static class VeriRaporuDisVeriUygula
     /// <summary>
     /// Replaces the project's boreholes with the incoming ones and returns summary lines for
     /// display. Lab results are removed only when their description starts with the derived-sample
-    /// marker.
+    /// marker or the imported lab-result marker.
     /// </summary>
     public static List<string> Uygula(VeriRaporuProjesi p, VeriRaporuDisVeri v)
     {
@@ -18,7 +18,8 @@ public static class VeriRaporuDisVeriUygula
         p.Kunye = v.Kunye;
         p.Muellifler = v.Muellifler;
         p.Sondajlar.Clear();
-        p.LabSonuclari.RemoveAll(d => d.Aciklama.StartsWith(TR.VeriRaporu_DisVeriiralanmainIcindenAlnanNumune, StringComparison.Ordinal));
+        p.LabSonuclari.RemoveAll(d => d.Aciklama.StartsWith(TR.VeriRaporu_DisVeriiralanmainIcindenAlnanNumune, StringComparison.Ordinal)
+            || d.Aciklama.StartsWith(TR.VeriRaporu_Sindireraldenaknind, StringComparison.Ordinal));
         // Pits are cleared only when the incoming data holds at least one pit. Otherwise the
         // existing pits are kept.
         if (v.Sondajlar.Any(d => d.ArastirmaCukuru))
