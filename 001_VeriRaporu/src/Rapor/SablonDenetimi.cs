@@ -82,8 +82,9 @@ public static class SablonDenetimi
 
             var tekilTokenlar = new HashSet<string>(
                 VeriRaporuSablon.TumTekilTokenlar(), StringComparer.Ordinal);
+            var gruplar = VeriRaporuSablon.TekrarliGruplar();
             var tekrarliTokenlar = new HashSet<string>(
-                VeriRaporuSablon.TekrarliGruplar().Values.SelectMany(isimler => isimler), StringComparer.Ordinal);
+                gruplar.Values.SelectMany(isimler => isimler), StringComparer.Ordinal);
             var gorselTokenlar = new HashSet<string>(
                 VeriRaporuSablon.GorselTokenlari.Select(t => t.Token), StringComparer.Ordinal);
             var dogalTablolar = new HashSet<string>(
@@ -96,10 +97,10 @@ public static class SablonDenetimi
             {
                 // All text runs of the row are joined so a token split across runs is still found.
                 var toplu = string.Concat(satir.Descendants(W + "t").Select(t => t.Value));
-                // Only "{{" tokens are grouped here; tokens with no group name are dropped before
-                // counting.
+                // Each token counts for the repeating group whose row tokens hold it; tokens of no
+                // group are dropped before counting.
                 var birlikler = VeriRaporuSablon.MetinTokenlariBul(toplu)
-                    .Where(m => m.StartsWith("{{")).ToList().Select(VeriRaporuMotoru.GrupAdi)
+                    .Select(m => gruplar.FirstOrDefault(g => g.Value.Contains(m)).Key)
                     .Where(g => g != null).Distinct().ToList();
                 if (birlikler.Count > 1)
                     sonuc.KarisikSatirlar.Add(string.Join(" + ", birlikler));
