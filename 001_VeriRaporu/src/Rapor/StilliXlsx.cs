@@ -336,7 +336,7 @@ public static class StilliXlsx
                 {
                     "0" => 1,
                     "0.00" => 2,
-                    "0.00E+00" => 49,
+                    "0.00E+00" => 11,
                     _ => -1
                 };
                 if (yerlesik >= 0) bid = yerlesik;
