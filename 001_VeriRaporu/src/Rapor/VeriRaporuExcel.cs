@@ -39,7 +39,7 @@ public static class VeriRaporuExcel
         liste.Add(kunye);
         var kuyu = new XlsxSayfa { Ad = listEn ? "Boreholes_Wells" : "01_Kuyu_Sondaj" };
         kuyu.Satir(listEn ? "Point" : "Kuyu/Sondaj", listEn ? "Surface elev. (m)" : "Ağız Kotu(m)", listEn ? "Depth (m)" : "Derinlik (m)",
-            listEn ? "Thickness (m)" : "Tabaka Ka-lınlığı(m)", listEn ? "Latitude" : "Enlem", listEn ? "Longitude" : "Boylam",
+            listEn ? "Bottom elev. (m)" : "Taban Kotu(m)", listEn ? "Latitude" : "Enlem", listEn ? "Longitude" : "Boylam",
             "X", "Y", listEn ? "Start date" : "Başlama",
             listEn ? "End date" : "Bitiş", listEn ? "Drilling machine" : "Makine Tipi", listEn ? "Method" : "Yöntem",
             listEn ? "Well type" : "Kuyu Türü", listEn ? "Driller" : "Sondör", listEn ? "Bit Ø (mm)" : "Delgi Çapı (mm)",
