@@ -276,11 +276,11 @@ public static partial class VeriRaporuVeri
                 new(spt is { } ? SptGosterim.Kademe(spt, 1) : "", null, false, null, 1, true),
                 new(spt is { } ? SptGosterim.Kademe(spt, 2) : "", null, false, null, 1, true),
                 new(spt is { } ? SptGosterim.NMetni(spt) : "", null, spt is { }, null, 1, true),
-                new(presiyo is { } ? Deger(presiyo.EmKgCm2) : "", null, false, null, 1, true),
+                new(araliktaKarot ? Deger(karot.RqdYuzde) : "", null, false, null, 1, true),
+                new("", null, false, null, 1, true),
                 new(presiyo is { } ? DegerKisa(presiyo.PlKgCm2) : "", null, false, null, 1, true),
                 new(araliktaKarot ? Deger(karot.TcrYuzde) : "", null, false, null, 1, true),
                 new(araliktaKarot ? Deger(karot.ScrYuzde) : "", null, false, null, 1, true),
-                new(araliktaKarot ? Deger(karot.RqdYuzde) : "", null, false, null, 1, true),
                 new(lejantKodu, fonRenk, true, vurgu, 1, true),
                 new(tanim, null, false, vurgu, 1, false),
                 new(Miktar(derinlikUst), null, false, null, 1, true),
@@ -290,7 +290,7 @@ public static partial class VeriRaporuVeri
         return new DogalTablo(
             (ingilizce ? "Borehole " : "Sondaj ") + x.Ad + " — " + p.Kunye.ProjeAdi + " — "
                 + (ingilizce ? "Final Depth " : "Son Derinlik ") + Miktar(kH) + " m" + "; "
-                + (ingilizce ? "Ground Water Depth " : "Yeralti Su Derinligi ") + Miktar(x.AgizKotuM) + " m" + "; "
+                + (ingilizce ? "Ground Water Depth " : "Yeralti Su Derinligi ") + (x.SonGarnerexM is null ? TekAtif : Miktar(x.SonGarnerexM.Value) + " m") + "; "
                 + (ingilizce ? "Flush Return " : "Su Kaybi ") + (x.SonGarnerexM is null ? TekAtif : Miktar(x.SonGarnerexM.Value) + " m" ) + " — "
                 + x.BaslamaTarihi + ".." + x.BitisTarihi + " — " + (ingilizce ? "Engineering Geologist: " : "Muhendis: ") + x.SorumluJeolojiMuhendisi,
             genislikler, hucreler, true, 7);
