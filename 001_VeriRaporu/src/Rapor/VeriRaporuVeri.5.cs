@@ -16,7 +16,7 @@ public static partial class VeriRaporuVeri
         bool en = OrtakDil.IngilizceMi;
         string En(string tr, string ing) => en ? ing : tr;
         int karot = x.Numuneler.Count(n => n.Tur == NumuneTuru.Karot);
-        int dk = x.Numuneler.Count(n => n.Tur == NumuneTuru.UD);
+        int dk = x.Numuneler.Count(n => n.Tur == NumuneTuru.DS);
         // Depth falls back to TabakaDerinligiM when DerinlikM is zero or negative. A null SonGarnerexM
         // prints "End"/"Bitti" rather than a level.
         return TabloYap((en ? "BOREHOLE LOG — " : "SONDAJ TUTANAĞI — ") + x.Ad,
@@ -33,8 +33,8 @@ public static partial class VeriRaporuVeri
                 (En("DERİNLİK (m)","DEPTH (m)"), F2o(x.DerinlikM > 0 ? x.DerinlikM : x.TabakaDerinligiM)),
                 (En("KOORDİNAT","COORDS"), x.Enlem + "/" + x.Boylam),
                 (En("ÇAP (mm)","DIAMETER (mm)"), x.DelgiCapiMm + "/" + x.KarotCapi),
-                (En("KAROT NUMUNE","CORE SAMPLES"), dk.ToString()),
-                (En("DİSTÜRBE NUMUNE","DISTURBED SAMPLES"), karot.ToString()),
+                (En("KAROT NUMUNE","CORE SAMPLES"), karot.ToString()),
+                (En("DİSTÜRBE NUMUNE","DISTURBED SAMPLES"), dk.ToString()),
                 (En("SPT","SPT"), x.Sptler.Count.ToString()),
                 (En("PREST.","PRES."), x.Presiyometreler.Count.ToString()),
                 (En("KUYU PROFİL","SONIC LOG"), x.DigerDeneyler.Count(d => d.Tur == KuyuIciDeneyTuru.SonikProfil).ToString()),
