@@ -22,7 +22,7 @@ public static partial class VeriRaporuVeri
         {
             ["no"] = k.No, ["baslangic_m"] = FormatM(k.UstM), ["bitis_m"] = FormatM(k.AltM),
             ["tonaj_m"] = FormatM(k.TonajBoyuM), ["metraj_m"] = FormatM(k.MetrajM),
-            ["rec_yuzde"] = k.KayipYuzde is { } rec ? ((int)Math.Round(rec)).ToString() : ""
+            ["rec_yuzde"] = k.KayipYuzde is { } rec ? ((int)Math.Round(100 - rec)).ToString() : ""
         });
     /// <summary>
     /// Penetration is printed with no decimals in the invariant culture, so 29.6 cm shows as "30".
@@ -66,7 +66,7 @@ public static partial class VeriRaporuVeri
             ["no"] = (i + 1).ToString(), ["ust_m"] = FormatM(t.UstM), ["alt_m"] = FormatM(t.AltM),
             ["vp_mps"] = t.Vp.ToString("0", CultureInfo.InvariantCulture),
             ["vs_mps"] = t.Vs.ToString("0", CultureInfo.InvariantCulture),
-            ["vs30_mps"] = JeofizikHesabi.Vs30Pozitif ?? false ? Tam(JeofizikHesabi.Vs30(s)!.Value) : "",
+            ["vs30_mps"] = (JeofizikHesabi.Vs30Pozitif ?? false) && JeofizikHesabi.Vs30(s) is { } v30 ? Tam(v30) : "",
             ["vp_vs"] = t.VpVsOrani is { } oran ? FormatM(oran) : ""
         });
 
