@@ -138,7 +138,7 @@ public static partial class VeriRaporuVeri
                 ["qu [kPa]"] = Sayi(o.SerbestBasincQuKpa, "0"),
                 ["Cc"] = Sayi(o.KonsolidasyonCc, "0,00"),
                 ["Is50 [MPa]"] = Sayi(o.NoktaYukuIs50Mpa, "0,00"),
-                ["UCS [MPa]"] = Sayi(o.KayaUcsMpa, "%0")
+                ["UCS [MPa]"] = Sayi(o.KayaUcsMpa, "0")
             };
         })];
 }
