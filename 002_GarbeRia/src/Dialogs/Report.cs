@@ -46,21 +46,21 @@ internal sealed class Report
 
     public int CountTypeLowerA => Entries.Count((Shipment aa) => aa.GetKind() == ResultStatus.a);
 
-    public int CountTypeB => Entries.Count((Shipment aa) => aa.GetKind() == ResultStatus.b);
+    public int CountTypeB => Entries.Count((Shipment aa) => aa.GetKind() == ResultStatus.B);
 
-    public int CountTypeLowerB => Entries.Count((Shipment aa) => aa.GetKind() == ResultStatus.B);
+    public int CountTypeLowerB => Entries.Count((Shipment aa) => aa.GetKind() == ResultStatus.b);
 
     public int CountTypeC => Entries.Count((Shipment aa) => aa.GetKind() == ResultStatus.C);
 
     /// <summary>
-    /// True only when at least one ResultStatus.A entry exists and CountTypeLowerA and CountTypeB
+    /// True only when at least one ResultStatus.A entry exists and CountTypeLowerA and CountTypeLowerB
     /// are both zero. The other counts are not consulted, and an empty list gives false.
     /// </summary>
     public bool HasOnlyCategoryA
     {
         get
         {
-            if (CountTypeLowerA == 0 && CountTypeB == 0)
+            if (CountTypeLowerA == 0 && CountTypeLowerB == 0)
             {
                 return CountTypeA > 0;
             }
