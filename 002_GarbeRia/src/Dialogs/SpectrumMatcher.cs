@@ -218,6 +218,14 @@ namespace Dialogs
                             int num20 = (int)Math.Ceiling(num19 / ab);
                             double[] array3 = new double[num20 + V_old.Length];
                             Array.Copy(V_old, 0, array3, num20, V_old.Length);
+                            if (V_old2 == V_old) {
+                                V_old2 = array3;
+                            } else {
+                                double[] paddedBest = new double[num20 + V_old2.Length];
+                                Array.Copy(V_old2, 0, paddedBest, num20, V_old2.Length);
+                                V_old2 = paddedBest;
+                            }
+
                             V_old = array3;
                             num4 += (double)num20 * ab;
                             i--;
