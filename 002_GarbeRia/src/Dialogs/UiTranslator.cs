@@ -569,6 +569,10 @@ internal static class UiTranslator
         if (!trackedControls.Contains(control) && !(control is Form))
         {
             trackedControls.Add(control);
+            control.Disposed += delegate
+            {
+                trackedControls.Remove(control);
+            };
         }
 
         control.ControlAdded += delegate(object? _, ControlEventArgs args)
