@@ -22,7 +22,7 @@ namespace GarbeRia
             if (fmt.Kind != CaseKind.Low && fmt.Component != ColumnSeparator.ClassA)
                 return fmt;
 
-            int samples = 0, semi = 0, tab = 0, space = 0, comma = 0;
+            int samples = 0, semi = 0, tab = 0, space = 0, comma = 0, singleComma = 0;
             int both = 0, dotThenComma = 0, commaThenDot = 0, dotOnly = 0, commaOnly = 0;
 
             // Only lines that contain a digit count toward the 200-sample cap; a negative
@@ -40,6 +40,7 @@ namespace GarbeRia
                 // These count lines, not occurrences, so one line with many spaces still adds 1.
                 if (line.Any(c => c == ' ')) space++;
                 if (line.Contains(',')) comma++;
+                if (line.Count(c => c == ',') == 1 && !line.Contains('.')) singleComma++;
 
                 // Commas are deliberately not split on here, so "1,5" stays one token and counts
                 // toward the decimal-style vote.
@@ -79,7 +80,7 @@ namespace GarbeRia
                 if (semi > 0) layout = ColumnSeparator.ClassB;
                 else if (tab > 0) layout = ColumnSeparator.ClassC;
                 else if (space > 0) layout = ColumnSeparator.ClassAPlus;
-                else if (comma > 0) layout = ColumnSeparator.ClassBPlus;
+                else if (comma > singleComma) layout = ColumnSeparator.ClassBPlus;
                 else layout = ColumnSeparator.ClassAPlus;
             }
 
@@ -182,8 +183,9 @@ namespace GarbeRia
             var result = new List<double>();
             if (string.IsNullOrWhiteSpace(text)) return result;
 
-            string pattern = @"[-+]?\d+(\.\d+)?([eE][-+]?\d+)?"         // 1234.56, 1.5e-3
-                           + @"|[-+]?\d{1,3}([.,]\d{3})*([.,]\d+)?";   // 1.234,56
+            string pattern = @"[-+]?\d{1,3}(\.\d{3})+,\d+(?![.\d])"               // 1.234,56
+                           + @"|[-+]?(?<![\d.,])\d+,\d+([eE][-+]?\d+)?(?![.,]?\d)" // 0,25
+                           + @"|[-+]?\d+(\.\d+)?([eE][-+]?\d+)?";                 // 1234.56, 1.5e-3
 
             // Each match is parsed on its own; unparseable matches are dropped silently.
             foreach (Match m in Regex.Matches(text, pattern))
@@ -214,7 +216,7 @@ namespace GarbeRia
         {
             StringBuilder sb = new();
             sb.AppendLine(
-                "Zaman (s)\tİvme (g)\tHız (cm/s)\tYer Değ. (cm)");
+                "#\tZaman (s)\tİvme (g)\tHız (cm/s)\tYer Değ. (cm)");
             // The row count is capped by both index and Samples.Count; Offsets, Amplitudes and
             // Residuals must be at least that long or indexing throws.
             for (int i = 0; i < System.Math.Min(index, record.Samples.Count); i++)
