@@ -38,7 +38,7 @@ public partial class MainForm : Form
             .Select(item => item.Curve.Samples.Max()).DefaultIfEmpty(1).Max();
         // Ceiling is the highest first-pick offset across the curves plus 8% headroom, floored at
         // 1e-6 so the y division below never divides by zero. Example: peak 2.5 gives 2.7.
-        double maxY = Math.Max(1e-6, curves.Select(item => item.Curve.PrimaryPick.GetOffsets().Max()).DefaultIfEmpty(1).Max() * 1.08);
+        double maxY = Math.Max(1e-6, curves.Where(item => item.Curve.PrimaryPick.GetOffsets().Count > 0).Select(item => item.Curve.PrimaryPick.GetOffsets().Max()).DefaultIfEmpty(1).Max() * 1.08);
         DrawChart(graphics, r, "Perio", "Data porwew", 0, maxT, 0, maxY, 8, 7, 8f, double.NaN);
         foreach (var item in curves)
         {
