@@ -180,6 +180,7 @@ namespace GarbeRia
             // The grid and the pair list are emptied before the rebuild, so no stale rows survive
             // when there are no records.
             markers.Clear();
+            ResetScaling();
             if (ReportDataGrid != null)
             {
                 ReportDataGrid.Rows.Clear();
