@@ -345,7 +345,7 @@ public partial class MainForm
                 return (0.0, 0.0, 1.0, 1.0, 0.0, true);
             }
             // OrderBy is stable, so equal keys keep the lower exponent.
-            var best = candidates.OrderBy<(double, double, double, double), double>(DelegateCache.Instance.GetSecond).First();
+            var best = candidates.OrderBy<(double, double, double, double), double>(candidate => candidate.Item4).First();
             // H and Kat are returned as 1.0 because the misfit was computed with both scales at
             // 1.0.
             return (best.Item1, best.Item2, 1.0, 1.0, best.Item3, false);
