@@ -22,9 +22,9 @@ namespace GarbeRia
             {
                 return (System.Math.Max(0.0, fallbackOffset), 0.65, 0.25, 10.0);
             }
-            // The first parameter is tried at 10, 15, … 65 (12 values), the second at 0.1 to 0.8
+            // The first parameter is tried at 0.10, 0.15, … 0.65 (12 values), the second at 0.1 to 0.8
             // in 0.05 steps, and the third at 0.5 to 20 in 0.5 steps.
-            double[] candidates = Enumerable.ToArray(Enumerable.Select(Enumerable.Range(0, 12), (int q) => 10.0 + 5.0 * (double)q));
+            double[] candidates = Enumerable.ToArray(Enumerable.Select(Enumerable.Range(0, 12), (int q) => (10.0 + 5.0 * (double)q) / 100.0));
             // Every candidate that scores finite is kept, so the list is sized up front for the
             // full grid of 12 × 15 × 40 = 7200 entries.
             List<(double Score, double Offset, double First, double Second, double Third)> fits = new List<(double, double, double, double, double)>(candidates.Length * 15 * 40);
