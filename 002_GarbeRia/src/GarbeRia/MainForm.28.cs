@@ -308,7 +308,7 @@ public partial class MainForm : Form
                 var labelSize = graphics.MeasureString(Lang.Translate(verticalMarkerLabel), labelFont);
                 // The label sits just right of the marker line, but is clamped to stay inside the
                 // plot area near the right edge.
-                float labelX = Math.Clamp(markerPixel + 3f, plotArea.Left + 2f, plotArea.Right - labelSize.Width - 2f);
+                float labelX = Math.Max(plotArea.Left + 2f, Math.Min(markerPixel + 3f, plotArea.Right - labelSize.Width - 2f));
                 graphics.DrawString(Lang.Translate(verticalMarkerLabel), labelFont, Brushes.DarkRed, labelX, plotArea.Top + 3f);
             }
             return true;
