@@ -184,7 +184,7 @@ public partial class MainForm : Form
         {
             if (!row.IsNewRow)
             {
-                builder.AppendLine(string.Join(Resources.Messages.CN(), row.Cells.Cast<DataGridViewCell>().Select(static c => c.Value?.ToString() ?? string.Empty)));
+                builder.AppendLine(string.Join(Resources.Messages.CN(), row.Cells.Cast<DataGridViewCell>().Select(static c => EscapeCsvField(c.Value?.ToString() ?? string.Empty))));
             }
         }
         // UTF-8 with a byte order mark lets spreadsheet programs detect the encoding.
