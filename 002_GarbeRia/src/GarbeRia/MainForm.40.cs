@@ -370,7 +370,7 @@ namespace GarbeRia
             resultsGrid.Rows.Add("Formül", "ADI et al. Eq. 3-31, γ_0-3-28e olarak", Resources.Messages.alf(), "ADI et al. Eq. 3-28e");
             foreach (BoreholeSample row in w.Layers())
             {
-                resultsGrid.Rows.Add("z=" + row.GetStartFrequency().ToString("0.0", b()) + " m", row.GetEndFrequency().ToString("0", b()), row.GetCenterFrequency().ToString("0.00", b()), row.GetFrequencyStep().ToString("0.00", b()));
+                resultsGrid.Rows.Add("z=" + row.GetStartFrequency().ToString("0.0", b()) + " m", row.GetEndFrequency().ToString("0.000", b()), row.GetCenterFrequency().ToString("0.00", b()), row.GetFrequencyStep().ToString("0.00", b()));
             }
         }
 
