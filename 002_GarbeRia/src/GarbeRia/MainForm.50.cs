@@ -127,6 +127,7 @@ public partial class MainForm : Form
         try
         {
             double cum = 0;
+            int sel = LayerSelector.SelectedIndex;
             LayerSelector.Items.Clear();
             for (int i = 0; i < del.Rows.Count; i++)
             {
@@ -152,7 +153,7 @@ public partial class MainForm : Form
             }
             // An existing selection is kept, and the first layer is chosen only when none is
             // selected.
-            if (LayerSelector.Items.Count > 0 && LayerSelector.SelectedIndex < 0) LayerSelector.SelectedIndex = 0;
+            if (LayerSelector.Items.Count > 0 && LayerSelector.SelectedIndex < 0) LayerSelector.SelectedIndex = sel >= 0 && sel < LayerSelector.Items.Count ? sel : 0;
             PrintProgressLabel.Text = Lang.Translate(Resources.Messages.BVu() + cum.ToString(Resources.Messages.cI(), DisplayCulture()) + Resources.Messages.BCP());
             PrintInfoLabel.Text = Lang.Translate(Resources.Messages.md());
             LoadLayerDetails();
