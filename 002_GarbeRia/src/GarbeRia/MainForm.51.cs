@@ -14,7 +14,7 @@ public partial class MainForm : Form
 {
 	private void UpdateControlStates()
 	{
-		string item = MaterialSelector.Text;
+		string item = OrtakDil.Geri(MaterialSelector.Text);
 		bool isPrimaryMode = item.StartsWith(Messages.BVU(), StringComparison.OrdinalIgnoreCase);
 		bool isLayerMode = item.StartsWith(Messages.BVt(), StringComparison.OrdinalIgnoreCase);
 		bool isParameterMode = item.StartsWith(Messages.BvK(), StringComparison.OrdinalIgnoreCase);
