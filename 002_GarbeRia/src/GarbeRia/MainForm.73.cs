@@ -128,7 +128,7 @@ namespace GarbeRia
             // Only a range lying wholly outside the target's period span is rejected; a partial
             // overlap passes. With a target span of 0–4 s, a range of 3.5–6 passes and 4.5–6
             // fails. The 1e-10 margin keeps rounding at the edges from causing a rejection.
-            if (maxP < targetMin - 1e-10 || minP > targetMax + 1e-10)
+            if (minP < targetMin - 1e-10 || maxP > targetMax + 1e-10)
             {
                 ShowError(Resources.Messages.bEj() + FormatValue2(targetMin) + Resources.Messages.HP() + FormatValue2(targetMax) + Resources.Messages.BGH()); return;
             }
