@@ -324,6 +324,9 @@ public partial class MainForm
             HasData = false;
             int invalidNumber = invalidLayer.GetLayerNumber();
             Layers.Clear();
+            FillSegmentGrid();
+            FillSegmentCombo();
+            ReloadLayerCombo();
             DetailLabel.Text = Lang.Translate(Resources.Messages.BVZ() + invalidNumber + Resources.Messages.BVz());
             DetailLabel.ForeColor = Color.Firebrick;
             if (showMessages) MessageDialogs.ShowMessage(this, Lang.Translate(Resources.Messages.aJK()), Lang.Translate(Resources.Messages.aJL()), MessageBoxButtons.OK, MessageBoxIcon.Error);
