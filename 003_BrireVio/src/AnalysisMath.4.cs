@@ -132,8 +132,8 @@ internal static partial class AnalysisMath
     {
         decimal sms = Math.Max(0m, ss) * Math.Max(0m, fs);
         decimal sm1 = Math.Max(0m, s1) * Math.Max(0m, f1);
-        decimal sds = sms > 0m ? 0.2m * sm1 / sms : 0m;
-        decimal sd1 = sms > 0m ? sm1 / sms : 0m;
+        decimal sds = sms;
+        decimal sd1 = sm1;
         return (sms, sm1, sds, sd1);
     }
 
