@@ -79,14 +79,14 @@ namespace BrireVio
             else if (e2 <= 0 || e345 <= 0)
             {
                 // When E2 or E345 is missing, the weights of the zones that are present are
-                // summed. The weights are E1 1, E2 0.5/4.25≈0.118, E345 1, E678 0.4 and E916 0.4.
+                // summed. The weights are E1 1, E2 1/0.85≈1.176, E345 1, E678 0.4 and E916 0.4.
                 // Example: E1 and E678 alone give Ed=1.4/(1/E1+1/(2.5E678)).
                 decimal zoneSum = 1.0m;
                 decimal inverseSum = 1.0m / e1;
                 string expression = "E1";
                 if (e2 > 0)
                 {
-                    zoneSum += 0.5m / 4.25m;
+                    zoneSum += 1.0m / 0.85m;
                     inverseSum += 1.0m / (0.85m * e2);
                     expression += "+E2";
                 }
