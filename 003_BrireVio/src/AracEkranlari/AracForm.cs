@@ -235,7 +235,7 @@ internal sealed class AracForm : Form
                 for (int i = 0; i < satirlar.Length; i++)
                 {
                     var hucre = satirlar[i].Split('\t');
-                    while (dgv.Rows.Count <= r + i + 1 && dgv.Rows.Count <= r + i) dgv.Rows.Add();
+                    while (r + i >= dgv.Rows.Count || dgv.Rows[r + i].IsNewRow) dgv.Rows.Add();
                     if (r + i >= dgv.Rows.Count) dgv.Rows.Add();
                     for (int j = 0; j < hucre.Length && c + j < dgv.Columns.Count; j++)
                         dgv.Rows[r + i].Cells[c + j].Value = hucre[j].Trim();
