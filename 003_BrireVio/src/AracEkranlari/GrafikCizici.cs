@@ -221,7 +221,8 @@ internal static class GrafikCizici
     /// <summary>
     /// Precondition: v is non-empty, because Min and Max throw on an empty list. A log axis widens
     /// to whole decades: 3..450 becomes 1..1000, and 100..100 becomes 100..1000. A linear axis
-    /// widens a zero width by ±1, then snaps to step multiples.
+    /// widens a near-zero width (relative to the values' magnitude) by ±1, or more for very large
+    /// values, then snaps to step multiples.
     /// </summary>
     static Eksen Sinirla(List<double> v, bool log, bool ters)
     {
@@ -235,7 +236,8 @@ internal static class GrafikCizici
         }
         else
         {
-            if (amax - amin < 1e-12) { amin -= 1; amax += 1; }
+            double pay = 1e-12 * Math.Max(1, Math.Max(Math.Abs(amin), Math.Abs(amax)));
+            if (amax - amin < pay) { amin -= Math.Max(1, pay); amax += Math.Max(1, pay); }
             double adim = GuzelAdim(amax - amin, 8);
             e.Min = Math.Floor(amin / adim) * adim;
             e.Max = Math.Ceiling(amax / adim) * adim;
