@@ -568,8 +568,8 @@ internal sealed class AyarMerkeziForm : Form
         // Priority is AcceptButton, then a button returning OK, then a confirm label that is not
         // also a cancel.
         var d = TumDugmeler(f).ToList();
-        return f.AcceptButton as Button
-               ?? d.FirstOrDefault(b => b.DialogResult == DialogResult.OK)
+        return (f.AcceptButton is Button a && !VarsayilanKaydetMi(a) ? a : null)
+               ?? d.FirstOrDefault(b => b.DialogResult == DialogResult.OK && !VarsayilanKaydetMi(b))
                ?? d.FirstOrDefault(b => OnayMi(b, f) && !IptalMi(b, f));
     }
 
