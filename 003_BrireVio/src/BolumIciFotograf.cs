@@ -159,6 +159,9 @@ namespace BrireVio
                     // sahafoto4.
                     string rid = "rId" + (enYuksekRid + sira);
                     string ad = $"sahafoto{sira}.{DocxUzanti(f.Bytes)}";
+                    // Media from an earlier run keeps its name; a free name is chosen instead.
+                    for (int ek = 1; zip.GetEntry("word/media/" + ad) != null; ek++)
+                        ad = $"sahafoto{sira}_{ek}.{DocxUzanti(f.Bytes)}";
 
                     // A media entry with the same name is removed first, so the archive never
                     // holds two entries with that name.
