@@ -998,7 +998,7 @@ public partial class ConsolidationDataForm : Form
     /// </summary>
     private static bool TryParseDecimal(string? text, out decimal value)
     {
-        if (decimal.TryParse(text, NumberStyles.Number, CultureInfo.CurrentCulture, out value)) return true;
+        if (decimal.TryParse(text, NumberStyles.Number & ~NumberStyles.AllowThousands, CultureInfo.CurrentCulture, out value)) return true;
         return decimal.TryParse(text?.Replace(',', '.'), NumberStyles.Number, CultureInfo.InvariantCulture, out value);
     }
 
