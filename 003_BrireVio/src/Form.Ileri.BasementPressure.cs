@@ -66,7 +66,7 @@ public partial class BasementPressureForm : Form
         decimal momentTotal = 0m;
         decimal prevTotal = 0m;
         decimal prevDepth = 0m;
-        for (var z = 0m; z <= h + 0.0001m; z += 0.10m)
+        for (var z = 0m; z < h + 0.10m; z += 0.10m)
         {
             var depthFromTop = Math.Min(z, h);
             // Case numbers follow the order of the combo box items set in the designer.
