@@ -478,7 +478,7 @@ internal static class FoundationGeometryTools
 
     /// <summary>
     /// Greedy simplification. Each pass drops the vertex closest to the line through its
-    /// neighbours, provided the rest stays simple and its area stays within 1.5% of originalArea.
+    /// neighbours, provided the rest stays simple and its area stays within 1% of originalArea.
     /// When no vertex qualifies the loop ends, and the method throws if still over budget.
     /// originalArea must be non-zero.
     /// </summary>
@@ -503,7 +503,7 @@ internal static class FoundationGeometryTools
                     .Select(p => new FoundationPlanPoint { X = p.X, Y = p.Y }).ToList();
                 if (candidate.Count < 3 || !IsSimplePolygon(candidate)) continue;
                 decimal candidateArea = Math.Abs(PolygonArea(candidate));
-                if (Math.Abs(candidateArea - originalArea) / originalArea > 0.015m) continue;
+                if (Math.Abs(candidateArea - originalArea) / originalArea > 0.01m) continue;
                 bestDistance = distance;
                 removeAt = i;
             }
