@@ -279,7 +279,7 @@ internal sealed class FoundationLoadEditorForm : Form
         if (string.IsNullOrWhiteSpace(text)) return false;
         // Tries the current culture first, then each decimal separator swapped, so "1.5" and "1,5"
         // are both accepted.
-        return decimal.TryParse(text, out value) || decimal.TryParse(text.Replace('.', ','), out value) || decimal.TryParse(text.Replace(',', '.'), NumberStyles.Any, CultureInfo.InvariantCulture, out value);
+        return decimal.TryParse(text, NumberStyles.Float, CultureInfo.CurrentCulture, out value) || decimal.TryParse(text.Replace('.', ','), NumberStyles.Float, CultureInfo.CurrentCulture, out value) || decimal.TryParse(text.Replace(',', '.'), NumberStyles.Any, CultureInfo.InvariantCulture, out value);
     }
 
     protected override void Dispose(bool disposing)
@@ -369,6 +369,7 @@ internal sealed class FoundationLoadEditorForm : Form
         _grid.AllowUserToDeleteRows = false;
         _grid.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
         _grid.Columns.AddRange(new DataGridViewColumn[] { colNo, colX, colY, colP });
+        foreach (DataGridViewColumn c in _grid.Columns) c.SortMode = DataGridViewColumnSortMode.NotSortable;
         _grid.Dock = DockStyle.Fill;
         _grid.Location = new Point(13, 85);
         _grid.MultiSelect = false;
