@@ -94,7 +94,8 @@ namespace BrireVio
             {
                 if (form.WindowState == FormWindowState.Minimized)
                     form.WindowState = FormWindowState.Normal;
-                form.Show(this);
+                if (!form.Visible)
+                    form.Show(this);
                 form.BringToFront();
                 form.Focus();
                 return;
