@@ -336,7 +336,7 @@ public partial class LayerEditorForm : Form
         _hasChanges = true;
         NormalizeAndRefresh();
         // The next layer's elevations are recomputed from the remaining layers.
-        SetNextLayerElevations();
+        if (!_editMode) SetNextLayerElevations();
     }
 
     private void dgvLayers_CellContentClick(object? sender, DataGridViewCellEventArgs e)
@@ -358,7 +358,7 @@ public partial class LayerEditorForm : Form
         _layers.Remove(current);
         _hasChanges = true;
         NormalizeAndRefresh();
-        SetNextLayerElevations();
+        if (!_editMode) SetNextLayerElevations();
     }
 
     private void btnSaveClose_Click(object? sender, EventArgs e)
@@ -769,7 +769,7 @@ public partial class LayerEditorForm : Form
         }
         // The current culture is tried first, then the invariant culture after commas are turned
         // into points.
-        return decimal.TryParse(raw, NumberStyles.Number, CultureInfo.CurrentCulture, out value)
+        return decimal.TryParse(raw, NumberStyles.Float, CultureInfo.CurrentCulture, out value)
             || decimal.TryParse(raw.Replace(',', '.'), NumberStyles.Number, CultureInfo.InvariantCulture, out value);
     }
 
