@@ -446,6 +446,9 @@ public partial class MainForm : Form
         if (_loading) return;
         _project.Soil.GroundWaterLevel = nudGwl.Value;
         YassGorunumunuTazele();
+        _dirty = true;
+        MarkCurrentAnalysisStale("YASS durumu değişti");
+        UpdateWindowTitle();
     }
 
     private void YassGorunumunuTazele()
