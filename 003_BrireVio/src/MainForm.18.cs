@@ -143,9 +143,11 @@ namespace BrireVio
         {
             if (string.IsNullOrWhiteSpace(text))
                 return 0m;
-            // Turkish culture is tried first, so "12,5" gives 12.5. The second attempt only runs
-            // if that fails. Blank or unparsable text yields 0.
-            return decimal.TryParse(text, NumberStyles.Any, CultureInfo.GetCultureInfo("tr-TR"), out decimal value)
+            // Turkish culture is tried first, so "12,5" gives 12.5. Text with a dot and no comma,
+            // or text Turkish culture cannot parse, goes to the second attempt. Blank or
+            // unparsable text yields 0.
+            decimal value = 0m;
+            return ((text.Contains(',') || !text.Contains('.')) && decimal.TryParse(text, NumberStyles.Any, CultureInfo.GetCultureInfo("tr-TR"), out value))
                 || decimal.TryParse(text.Replace(',', '.'), NumberStyles.Any, CultureInfo.InvariantCulture, out value)
                 ? value
                 : 0m;
