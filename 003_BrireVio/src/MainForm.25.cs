@@ -67,7 +67,7 @@ namespace BrireVio
         }
 
         private static bool TryParseCoordinate(string text, out decimal result)
-            => decimal.TryParse(text, NumberStyles.Any, CultureInfo.CurrentCulture, out result)
+            => decimal.TryParse(text, NumberStyles.Float, CultureInfo.CurrentCulture, out result)
                 || decimal.TryParse(text.Replace(',', '.'), NumberStyles.Any, CultureInfo.InvariantCulture, out result);
 
         /// <summary>
