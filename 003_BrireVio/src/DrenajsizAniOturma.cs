@@ -153,8 +153,8 @@ public static class DrenajsizAniOturma
     pi = 0;
     if (string.IsNullOrWhiteSpace(metin)) return false;
     // Current culture is tried first, so text valid in both cultures is read the local way.
-    if (!decimal.TryParse(metin.Trim(), out var v) &&
-        !decimal.TryParse(metin.Trim(), NumberStyles.Number, CultureInfo.InvariantCulture, out v))
+    if (!decimal.TryParse(metin.Trim(), NumberStyles.Float, CultureInfo.CurrentCulture, out var v) &&
+        !decimal.TryParse(metin.Trim().Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out v))
       return false;
     // Zero or negative PI counts as not entered.
     if (v <= 0) return false;

@@ -98,7 +98,7 @@ public partial class MainForm : Form
 
         foreach (var layer in borehole.Layers.Where(item => SoilLayerRules.SupportsConsolidation(item.SoilCode)))
         {
-            var plasticity = ParseDecimal(layer.PlasticityIndex);
+            var plasticity = ParsePlasticityIndex(layer.PlasticityIndex);
             var assessment = AnalysisMath.CalculateSwelling(plasticity, layer.ClayContent);
             maximumRank = Math.Max(maximumRank, assessment.Rank);
             // Zero or negative swelling pressures never raise a warning.

@@ -48,7 +48,7 @@ namespace BrireVio
 
             List<(decimal Pi, decimal F2, string Label)> points = ordered
                 .Where(layer => layer.AutoVolumetricCompressibility && !HasLaboratoryMv(layer))
-                .Select(layer => new { Layer = layer, Pi = ParseDecimal(layer.PlasticityIndex) })
+                .Select(layer => new { Layer = layer, Pi = ParsePlasticityIndex(layer.PlasticityIndex) })
                 .Where(item => item.Pi > 0m)
                 .Select(item => (Pi: item.Pi, F2: CorrelationF2FromPi(item.Pi), Label: "K" + (ordered.IndexOf(item.Layer) + 1)))
                 .ToList();

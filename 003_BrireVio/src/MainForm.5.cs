@@ -70,7 +70,7 @@ public partial class MainForm : Form
             // Depth-reduction factor in bands. For example, 5 m gives 1 − 0.038 = 0.962, and
             // anything below 30 m uses 0.5.
             staticStressRatio = depth <= 9.15m ? 1.0m - 0.00765m * depth
-                : depth <= 23.0m ? 1.174m - 0.00267m * depth
+                : depth <= 23.0m ? 1.174m - 0.0267m * depth
                 : depth <= 30.0m ? 0.744m - 0.008m * depth : 0.5m;
             staticStressRatio = Math.Max(0m, staticStressRatio);
             if (AnalysisMath.UsesTbdyRd(_project.Settings.LiquefactionMethod))
@@ -150,7 +150,7 @@ public partial class MainForm : Form
         // Blank or NP counts as 0. Text that cannot be parsed also gives 0, so it never adds the
         // PI note.
         if (string.IsNullOrWhiteSpace(value) || value.Equals("NP", StringComparison.OrdinalIgnoreCase)) return 0m;
-        if (decimal.TryParse(value, NumberStyles.Any, CultureInfo.CurrentCulture, out decimal result)) return result;
+        if (decimal.TryParse(value, NumberStyles.Float, CultureInfo.CurrentCulture, out decimal result)) return result;
         // A second attempt with a comma read as the decimal point.
         return decimal.TryParse(value.Replace(',', '.'), NumberStyles.Any, CultureInfo.InvariantCulture, out result) ? result : 0m;
     }
