@@ -235,9 +235,9 @@ public static class MevcutYapiRaporu
     /// </summary>
     public static string Karar(MevcutYapiBeyani b, MevcutDenetimSonucu tasima, MevcutDenetimSonucu oturma, bool sivilasmaVar)
     {
-        // True when either bearing capacity or settlement has the calculation and observation in
-        // conflict. The two conflict states are Hasar_Zemin_Disi and Aciklanamayan_Pay.
-        bool hesapGeri = new[] { tasima.Hal, oturma.Hal }.Any(h => h == MevcutHal.Hasar_Zemin_Disi || h == MevcutHal.Aciklanamayan_Pay);
+        // True when either bearing capacity or settlement has an inadequate calculation. The two
+        // such states are Performans_Kaybi and Aciklanamayan_Pay.
+        bool hesapGeri = new[] { tasima.Hal, oturma.Hal }.Any(h => h == MevcutHal.Performans_Kaybi || h == MevcutHal.Aciklanamayan_Pay);
         var tasiyiciHasar = b.Hasar == MevcutHasarDurumu.Tasiyici_Hasar;
 
         var temel = "Bu rapor bir tasarım tahkiki değil, " + AmacMetni(b.Amac) + "dir. Aşağıdaki hüküm, hesabın sonuçları ile yapıda gözlenen performansın birlikte okunmasıyla kurulmuştur.\n\n";
