@@ -82,10 +82,13 @@ internal sealed class ModulMenuBaglayici(
     /// </summary>
     public void Bagla(TabPage sekme, Control modul)
     {
-        // Rebinding the same tab first drops its old menu and record, so no tab ever has two
-        // records.
-        Kaldir(sekme); // (yeniden bağlamada eskisi temizlensin)
+        // Rebinding the same tab with another module first drops its old menu and record, so no
+        // tab ever has two records.
         List<MenuStrip> list = SeritleriBul(modul).ToList();
+        // The same module's commands already live in its existing menu, so that menu is kept.
+        if (_kayitlar.Any(x => x.Sekme == sekme && x.Seritler.SequenceEqual(list)))
+            return;
+        Kaldir(sekme); // (yeniden bağlamada eskisi temizlensin)
         // A module with no menu strip gets no menu and no record.
         if (list.Count == 0)
             return;
