@@ -82,10 +82,11 @@ public partial class ReportSetupForm : Form
         var corrNu = _project.Boreholes.Any(b => b.Layers.Any(l => l.AutoPoissonRatio));
         // Layers with laboratory mv points are reported under 7.2.1 instead of the correlation
         // section.
-        var corrMv = _project.Boreholes.Any(b => b.Layers.Any(l => l.AutoVolumetricCompressibility && l.MvLaboratoryPoints.Count == 0));
+        var corrMv = _project.Boreholes.Any(b => b.Layers.Any(l => l.AutoVolumetricCompressibility && (l.MvLaboratoryPoints == null || l.MvLaboratoryPoints.Count == 0)));
         var corrCc = _project.Boreholes.Any(b => b.Layers.Any(l =>
             l.AutoCompressionIndices
-            && (l.ConsolidationLaboratoryPoints.Count < 4
+            && (l.ConsolidationLaboratoryPoints == null
+                || l.ConsolidationLaboratoryPoints.Count < 4
                 || (l.ConsolidationLaboratorySelectionMode != "Manuel"
                     && l.ConsolidationLaboratorySelectionMode != "Otomatik öneri kabul edildi"
                     && !KonsolidasyonSecimiGecerli(l)))));
