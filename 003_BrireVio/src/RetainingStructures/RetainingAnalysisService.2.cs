@@ -165,7 +165,12 @@ public static partial class RetainingAnalysisService
                     var dosemeX = topukBaslangic + topukGenisligi + dosemeUzunlugu / 2;
                     heelX = (heelW * heelX + dosemeW * dosemeX) / Math.Max(1e-9, heelW + dosemeW);
                     heelW += dosemeW;
-                    NoteCentroid(dosemeW / Math.Max(1e-9, earthVertFavorFactor), dosemeDerinligi - minYd);
+                    // The arm is the weighted centre of the soil column above the slab and the slab
+                    // concrete below its top, both taken as depths from the wall top.
+                    var dosemeMerkezDerinligi = ((dosemeDerinligi - surface) * dosemeGama * (dosemeDerinligi + surface) / 2
+                        + dosemeKalinligi * settings.ConcreteUnitWeight * (dosemeDerinligi + dosemeKalinligi / 2))
+                        / Math.Max(1e-9, (dosemeDerinligi - surface) * dosemeGama + dosemeKalinligi * settings.ConcreteUnitWeight);
+                    NoteCentroid(dosemeW / Math.Max(1e-9, earthVertFavorFactor), H - dosemeMerkezDerinligi - minYd);
                 }
             }
         }
