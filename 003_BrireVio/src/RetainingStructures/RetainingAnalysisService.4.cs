@@ -397,9 +397,9 @@ public static partial class RetainingAnalysisService
                 {
                     gq = gg = Math.Pow(Math.Max(0d, 1d - Math.Tan(betaRad)), 2d);
                     // For φ ≈ 0 the slope angle enters in radians. Example: 10° gives gc ≈ 1 −
-                    // 0.1745/5.14 = 0.966.
+                    // 2·0.1745/5.14 = 0.932.
                     gc = phiRad < 1e-6
-                        ? 1d - betaRad / 5.14
+                        ? 1d - 2d * betaRad / 5.14
                         : gq - (1d - gq) / Math.Max(1e-6, nc * tanPhi);
                 }
             }
@@ -415,7 +415,7 @@ public static partial class RetainingAnalysisService
                 {
                     bq = bg = Math.Pow(Math.Max(0d, 1d - etaRad * tanPhi), 2d);
                     bc = phiRad < 1e-6
-                        ? 1d - etaRad / 5.14
+                        ? 1d - 2d * etaRad / 5.14
                         : 1d - 2d * etaRad / (5.14 * tanPhi);
                 }
             }
