@@ -240,7 +240,7 @@ internal sealed class RetainingBetonarmeForm : Form
 
     /// <summary>Eleman şema sekmeleri için grup listesi (detay yoksa boş).</summary>
     private IReadOnlyList<RetainingElemanTesir.Grup> ElemanGruplari()
-        => _detay is null ? Array.Empty<RetainingElemanTesir.Grup>() : RetainingElemanTesir.Gruplar(_wall, RetainingElemanTesir.Satirlar(_detay, _settings), _pozlar);
+        => _detay is null ? Array.Empty<RetainingElemanTesir.Grup>() : RetainingElemanTesir.Gruplar(_wall, RetainingElemanTesir.Satirlar(_detay, _settings.MalzemeIle(_wall)), _pozlar);
 
     private void DetayListesiniYenile()
     {
