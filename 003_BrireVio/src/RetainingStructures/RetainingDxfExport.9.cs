@@ -148,7 +148,7 @@ public static partial class RetainingDxfExport
             var izYuz = new List<(V3[] kos, int gl, List<(V3 a, V3 b)> kenar, bool yan, bool serit)>();
             foreach (var c0 in sirali)
             {
-                var uygun = c0.Yuzler.Where(y => onden ? y.N.Nokta(c) < -0.5385 : y.N.Nokta(c) > 0.8192).ToList();
+                var uygun = c0.Yuzler.Where(y => y.N.Nokta(c) < -0.5385).ToList();
                 // Collects, per undirected edge, the normals of this solid's visible faces that
                 // use it. It is rebuilt for each solid, so edges are never merged across solids.
                 var kenarSay = new Dictionary<string, List<V3>>(StringComparer.Ordinal);
