@@ -82,7 +82,7 @@ public static class RetainingKombinasyon
             uretilmis.Add(new RetainingKombinasyonu
             {
                 Ad = $"K3: {Sayi(gLehte)}G+E ({(i == 1 ? "+kv" : "−kv")})", Wall = wallLe, Ayar = ayarLe, Durum = i,
-                Gama = ayar.YukKatsayisiDeprem, GG = gLehte, GQ = 0.0, Sonuc = sonLe[i],
+                Gama = 1.0, GG = gLehte, GQ = 0.0, Sonuc = sonLe[i],
             });
         // The order is K1, K2 +kv, K2 −kv, K3 +kv, K3 −kv, which gives up to five entries.
         return uretilmis;
