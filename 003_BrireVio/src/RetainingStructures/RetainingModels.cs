@@ -101,7 +101,7 @@ public sealed class RetainingModuleData
                 wall.Template = RetainingTemplate.StoneManual;
             if (SchemaVersion < 5)
             {
-                foreach (var soil in wall.Soils)
+                foreach (var soil in wall.Soils.Concat(wall.RetainedSoils).Concat(wall.PassiveSoils))
                     soil.DeltaSecim = RetainingDeltaSecim.IkiBolucPhi;
                 wall.Backfill.DeltaSecim = RetainingDeltaSecim.IkiBolucPhi;
             }
