@@ -408,9 +408,9 @@ namespace BrireVio.RetainingStructures
                     }
                 }
 
-                // Texture rule for gabion walls: faces within 60° of vertical (|Ny| > 0.5) get the
-                // wire texture. Back caps do not.
-                if (doku == DokuYok && _wall.WallType == RetainingWallType.Gabion
+                // Texture rule for gabion walls: wall-part faces within 60° of vertical (|Ny| > 0.5)
+                // get the wire texture. Back caps do not.
+                if (doku == DokuYok && _wall.WallType == RetainingWallType.Gabion && parca.Tur == KesitParcaTuru.Duvar
                     && yuz.Tur != UcBoyutYuzTuru.ArkaKapak && Math.Abs(yuz.Ny) > 0.5)
                 {
                     doku = DokuGabion; // üst / alt gabyon alın
