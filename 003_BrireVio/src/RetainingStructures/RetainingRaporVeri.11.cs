@@ -59,6 +59,7 @@ public static partial class RetainingRaporVeri
     [
         "UYGUN DEĞİL", "SAĞLANMAMIŞTIR", "SAĞLAMIYOR", "YETERSİZ",
         "güvenilmez", "TAHKİK YAPILAMADI",
+        "NOT SATISFIED", "not reliable", "INADEQUATE",
     ];
 
     /// <summary>Sayı biçimi — <see cref="S"/>'ün sarmalayıcısı.</summary>
