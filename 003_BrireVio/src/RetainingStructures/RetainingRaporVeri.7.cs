@@ -14,9 +14,10 @@ public static partial class RetainingRaporVeri
         Dictionary<string, IReadOnlyList<IReadOnlyDictionary<string, string>>> tablolar,
         RetainingWallAlternative wall, IReadOnlyList<RetainingAnalysisResult> sonuclar)
     {
-        // Only a result whose anchor verdict is false supplies anchor rows. When none has one,
-        // worst is null and both the table and check 100 see no verdicts.
-        var worst = sonuclar.FirstOrDefault(x => x.AnkrajUygun == false);
+        // A result whose anchor verdict is false supplies anchor rows first; otherwise the first
+        // result with verdicts does. When none has any, worst is null and check 100 sees no verdicts.
+        var worst = sonuclar.FirstOrDefault(x => x.AnkrajUygun == false)
+            ?? sonuclar.FirstOrDefault(x => x.AnkrajHukumleri is { Count: > 0 });
         t["|d_ankrajVar|"] = RetainingAnkraj.Etkin(wall) ? "Var" : "Yok";
         t["|d_ankrajAdet|"] = RetainingAnkraj.Etkin(wall) ? wall.Ankrajlar.Count.ToString() : "—";
 
