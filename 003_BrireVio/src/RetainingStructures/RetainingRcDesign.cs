@@ -883,11 +883,11 @@ public static class RetainingRcDesign
             notlar.Add("Payanda modeli: panel payandalar arasında iki doğrultulu plak (EM-27 Durum 1; kapsam dışında sürekli döşeme M=p·s²/10, V=0,6·p·s); payanda s şeridinin konsol ankrajı.");
         }
 
-        // A section counts as failed when KesmeOk is false or its note contains the uppercase
-        // "YETERSİZ" marker.
+        // A section counts as failed when KesmeOk is false, its note contains the uppercase
+        // "YETERSİZ" marker, or its bar text contains the "SIĞMIYOR" marker.
         string ozet = kesitler.Count == 0
             ? "Tasarlanacak betonarme kesit bulunamadı."
-            : kesitler.Any(k => !k.KesmeOk || k.Not.Contains("YETERSİZ"))
+            : kesitler.Any(k => !k.KesmeOk || k.Not.Contains("YETERSİZ") || k.Donati.Contains("SIĞMIYOR"))
                 ? "En az bir kesitte sorun var — tabloya bakın."
                 : "Bütün kesitler tek sıra donatıyla ve etriyesiz kesmeyle sağlanıyor.";
         return new RcTasarimSonucu(kesitler.Count > 0, ozet, zarf, kesitler, aralikTablosu, notlar)
@@ -1089,7 +1089,7 @@ public static class RetainingRcDesign
         double fyd = s.Fyk / 1.15;
         double fck = Math.Max(1, s.Fck);
         double vd = Math.Max(0, vdTon) * 9.807 * 1000;
-        double ac = Math.Max(1, interfaceAlanM2) * 1e6;
+        double ac = Math.Max(0, interfaceAlanM2) * 1e6;
         // The smallest of four crushing limits governs the nominal capacity.
         double sinir1 = 0.2 * fck * ac;
         double sinir2 = (3.3 + 0.08 * fck) * ac;

@@ -710,10 +710,11 @@ public static partial class RetainingRcDetay
             }
         }
 
-        // A face fails if its shear check fails or its note contains YETERSİZ.
+        // A face fails if its shear check fails, its note contains YETERSİZ or its bar text
+        // contains SIĞMIYOR.
         var ozet = liste.Count == 0
             ? "Ayrıntılı tasarıma girecek eleman bulunamadı."
-            : liste.SelectMany(e => e.Yuzler).Any(y => !y.Tasarim.KesmeOk || y.Tasarim.Not.Contains("YETERSİZ"))
+            : liste.SelectMany(e => e.Yuzler).Any(y => !y.Tasarim.KesmeOk || y.Tasarim.Not.Contains("YETERSİZ") || y.Tasarim.Donati.Contains("SIĞMIYOR"))
                 ? "En az bir yüzde sorun var — tabloya bakın."
                 : "Bütün elemanlar ve yüzler tek sıra donatıyla ve etriyesiz kesmeyle sağlanıyor.";
         return new RcDetaySonucu(liste.Count > 0, ozet, liste, notlar);
