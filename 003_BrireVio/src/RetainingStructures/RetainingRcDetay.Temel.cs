@@ -495,7 +495,7 @@ public static partial class RetainingRcDetay
             var pasifUst = RetainingGeometry.PassiveSurfaceDepth(wall);
             var ustK = Math.Max(0, tabanDer - pasifUst);
             var altK = ustK + disDer;
-            var zemin = SoilOn(wall, pasifUst + Math.Max(0.01, (ustK + altK) / 2 - pasifUst));
+            var zemin = SoilOn(wall, pasifUst + Math.Max(0.01, (ustK + altK) / 2));
             // The largest Kp among the analyses is used.
             var kp = sonuclar.Max(r => r.Kp);
             var gamaK = Math.Max(0.1, zemin.Gamma);
