@@ -462,9 +462,16 @@ namespace BrireVio.RetainingStructures
                 if (split.SplitterDistance != wanted) split.SplitterDistance = wanted;
             }
 
-            // Apply always clamps preferredDistance again, so after a drag the splitter returns to
-            // that position within its bounds.
-            split.SplitterMoved += (_, _) => Apply();
+            // A user drag (SplitterMoving comes first) becomes the new preferredDistance, so Apply
+            // keeps the dragged position within its bounds.
+            var surukleniyor = false;
+            split.SplitterMoving += (_, _) => surukleniyor = true;
+            split.SplitterMoved += (_, _) =>
+            {
+                if (surukleniyor) preferredDistance = split.SplitterDistance;
+                surukleniyor = false;
+                Apply();
+            };
             split.SizeChanged += (_, _) => Apply();
             // Deferred until the handle exists and the real size is known. Earlier calls with
             // width 0 return at once.
