@@ -664,7 +664,7 @@ public sealed partial class RetainingWorkspaceControl : UserControl
             gabionLayout.Dock = DockStyle.Fill;
             gabionLayout.Location = new Point(8, 24);
             gabionLayout.RowCount = 2;
-            gabionLayout.RowStyles.Add(new RowStyle(SizeType.Absolute, 144F));
+            gabionLayout.RowStyles.Add(new RowStyle(SizeType.AutoSize));
             gabionLayout.RowStyles.Add(new RowStyle(SizeType.Percent, 100F));
             gabionLayout.Size = new Size(484, 528);
             gabionLayout.Name = "gabionLayout";

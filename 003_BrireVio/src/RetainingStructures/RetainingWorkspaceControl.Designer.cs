@@ -116,7 +116,7 @@ public sealed partial class RetainingWorkspaceControl : UserControl
         kuyuLayout.Location = new Point(8, 24);
         kuyuLayout.RowCount = 3;
         kuyuLayout.RowStyles.Add(new RowStyle(SizeType.Absolute, 92F));
-        kuyuLayout.RowStyles.Add(new RowStyle(SizeType.Absolute, 150F));
+        kuyuLayout.RowStyles.Add(new RowStyle(SizeType.AutoSize));
         kuyuLayout.RowStyles.Add(new RowStyle(SizeType.Percent, 100F));
         kuyuLayout.Size = new Size(484, 398);
         kuyuLayout.Name = "kuyuLayout";
