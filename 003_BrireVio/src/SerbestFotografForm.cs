@@ -143,7 +143,7 @@ internal sealed class SerbestFotografForm : Form {
         var sayac = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
         foreach (DataGridViewRow r in _grid.Rows) {
             var etiket = Convert.ToString(r.Cells["colBolum"].Value) ?? string.Empty;
-            var id = _bolumler.FirstOrDefault(b => b.Etiket == etiket).Id ?? string.Empty;
+            var id = _bolumler.FirstOrDefault(b => b.Etiket == etiket).Id ?? (etiket == "(seçilmedi)" ? string.Empty : etiket);
             var dosya = Convert.ToString(r.Cells["colDosya"].Value) ?? string.Empty;
             var aciklama = Convert.ToString(r.Cells["colAciklama"].Value) ?? string.Empty;
             sayac.TryGetValue(id, out var sira);
