@@ -60,6 +60,7 @@ public static class SikisabilirKalinlik
                     // nothing to any sum.
                     hedef = kalinTab.FirstOrDefault(item => item.TopElevation > cursor) ?? saban;
                     if (cursor < hedef.TopElevation) cursor = hedef.TopElevation;
+                    if (cursor >= istenBitis - Eps) break;
                 }
             }
 
