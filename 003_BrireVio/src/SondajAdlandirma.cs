@@ -55,7 +55,8 @@ public static class SondajAdlandirma
 
         // eski is captured before the rename. References match it trimmed and case-insensitively,
         // so variants stored with different casing or spacing are updated too.
-        bool Eski(string? s) => string.Equals((s ?? string.Empty).Trim(), eski.Trim(), StringComparison.OrdinalIgnoreCase);
+        bool Eski(string? s) => eski.Trim().Length > 0
+            && string.Equals((s ?? string.Empty).Trim(), eski.Trim(), StringComparison.OrdinalIgnoreCase);
 
         if (Eski(p.Report.RaporSondajAdi))
             p.Report.RaporSondajAdi = ad;
