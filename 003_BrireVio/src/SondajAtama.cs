@@ -381,6 +381,7 @@ internal sealed class SondajHaritasiForm : Form
         pnlCizim.Size = new Size(644, 681);
         pnlCizim.TabIndex = 0;
         pnlCizim.Paint += pnlCizim_Paint;
+        pnlCizim.Resize += (s, e) => pnlCizim.Invalidate();
         // 
         // pnlSag
         // 
