@@ -127,14 +127,17 @@ internal static class StructuralReactionImportTools
         foreach (var layer in segments.GroupBy(x => x.Layer, StringComparer.OrdinalIgnoreCase))
         {
             var type = StructuralTypeForLayer(layer.Key);
-            // A layer that already gave a closed LWPOLYLINE is not rebuilt from its segments.
-            // Otherwise the same outline would enter structuralPolygons twice.
-            if (type is null || usedStructuralLayers.Contains(layer.Key)) continue;
+            // On a layer that already gave a closed LWPOLYLINE, a loop rebuilt from its segments is
+            // skipped when it repeats that outline, so it does not enter structuralPolygons twice.
+            if (type is null) continue;
             foreach (var p in BuildClosedPolygons(layer.ToList()))
             {
                 var area = Math.Abs(FoundationGeometryTools.PolygonArea(p));
                 if (area < 0.005m) continue;
                 if (FoundationGeometryTools.PolygonArea(p) < 0) p.Reverse();
+                if (usedStructuralLayers.Contains(layer.Key) && structuralPolygons.Any(s =>
+                        string.Equals(s.Layer, layer.Key, StringComparison.OrdinalIgnoreCase) && SamePolygon(s.Points, p)))
+                    continue;
                 structuralPolygons.Add((type, layer.Key, p));
             }
         }
@@ -861,6 +864,12 @@ internal static class StructuralReactionImportTools
         var dx = x < minX ? minX - x : (x > maxX ? x - maxX : 0m);
         var dy = y < minY ? minY - y : (y > maxY ? y - maxY : 0m);
         return Math.Sqrt((double)(dx * dx + dy * dy));
+    }
+
+    private static bool SamePolygon(List<FoundationPlanPoint> a, List<FoundationPlanPoint> b)
+    {
+        var keys = new HashSet<PointKey>(a.Select(Key));
+        return keys.SetEquals(b.Select(Key));
     }
 
     private static List<FoundationPlanPoint> ShiftPolygon(IEnumerable<FoundationPlanPoint> polygon, decimal dx, decimal dy)
