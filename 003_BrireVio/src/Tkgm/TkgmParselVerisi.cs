@@ -195,7 +195,7 @@ public sealed class TkgmParselVerisi
                 veri.Durum    = Metin(d, DurumAnahtarlari);
 
                 string alanMetni = Metin(d, AlanAnahtarlari);
-                veri.AlanM2 = AlanAyristir(alanMetni);
+                veri.AlanM2 = AlanSayisi(d) ?? AlanAyristir(alanMetni);
 
                 // Geometri. GeoJSON'da ayrı "geometry" üyesi var; yoksa
                 // özellik nesnesinin içindeki geometri alanlarına bakılır.
@@ -437,6 +437,24 @@ public sealed class TkgmParselVerisi
         }
     }
 
+    /// <summary>Alan alanı JSON sayısı ise değerini doğrudan verir; değilse null.</summary>
+    static double? AlanSayisi(Dictionary<string, JsonElement> d)
+    {
+        foreach (string a in AlanAnahtarlari)
+        {
+            if (d.TryGetValue(a, out JsonElement e)
+                || d.TryGetValue(a.Replace("_", ""), out e))
+            {
+                if (string.IsNullOrWhiteSpace(ElemanMetni(e))) continue;
+                if (e.ValueKind == JsonValueKind.Number && e.TryGetDouble(out double v)
+                    && v >= 0 && !double.IsInfinity(v))
+                    return v;
+                return null;
+            }
+        }
+        return null;
+    }
+
     /// <summary>"7331.0" gibi sayıyı "7331" yapar; tam sayı olmayan metni olduğu gibi bırakır.</summary>
     static string SayiMetni(string s)
     {
@@ -658,7 +676,7 @@ public sealed class TkgmParselVerisi
 
         // MULTIPOLYGON çokgenlere bölünür; her parçanın ilk (dış) halkası okunur.
         string[] parcalar = s.Contains("MULTIPOLYGON")
-            ? Regex.Split(wkt, @"\)\s*\)\s*,\s*\(\s*\(")
+            ? Regex.Split(wkt, @"(?<=\))\s*\)\s*,\s*\(\s*(?=\()")
             : new[] { wkt };
         foreach (string parca in parcalar)
         {
