@@ -340,7 +340,7 @@ public partial class TwoDSettlementForm : Form
                 var lines = text.Replace("\r", string.Empty).Split('\n', StringSplitOptions.RemoveEmptyEntries);
                 for (var r = 0; r < lines.Length; r++)
                 {
-                    while (dgvSurfaceLoad.Rows.Count <= startRow + r) dgvSurfaceLoad.Rows.Add();
+                    while (dgvSurfaceLoad.Rows.Count <= startRow + r || dgvSurfaceLoad.Rows[startRow + r].IsNewRow) dgvSurfaceLoad.Rows.Add();
                     var cells = lines[r].Split('\t');
                     // Cells beyond the last column are discarded.
                     for (var c = 0; c < cells.Length && startCol + c < dgvSurfaceLoad.Columns.Count; c++)
