@@ -405,19 +405,22 @@ public partial class TwoDSettlementForm : Form
         var elementPlateNodes = elementPolygons is null
             ? null
             : elementPolygons.Select(q => q.Select(p => new AnalysisMath.PlateNode(p.X, p.Y)).ToArray()).ToArray();
+        var profilePlan = HucreProfilleri.Ata(_project, cells.Select(c => (c.X, c.Y)).ToList(), _borehole);
+        try
+        {
         if (elasticHalfSpace)
         {
             for (int observer = 0; observer < n; observer++)
+            {
+                _aktifHucreSondaji = observer < profilePlan.Sondajlar.Length ? profilePlan.Sondajlar[observer] : null;
                 for (int source = 0; source < n; source++)
                 {
                     result[observer, source] = elementPlateNodes is null || source >= elementPlateNodes.Length
                         ? ElasticHalfSpaceUnitPatchSettlement(cells[observer].X, cells[observer].Y, cells[source].X, cells[source].Y, cellB, cellL, df)
                         : ElasticHalfSpaceUnitElementSettlement(cells[observer].X, cells[observer].Y, elementPlateNodes[source], df);
                 }
+            }
         }
-        var profilePlan = HucreProfilleri.Ata(_project, cells.Select(c => (c.X, c.Y)).ToList(), _borehole);
-        try
-        {
         // The borehole for each observer row is set here and cleared in finally.
         for (int observer = 0; observer < n; observer++)
         {
