@@ -564,7 +564,7 @@ public partial class TwoDSettlementForm : Form
         value = 0m;
         if (string.IsNullOrWhiteSpace(text)) return false;
         // Current culture first. The retry swaps commas for dots and parses invariantly.
-        if (decimal.TryParse(text, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.CurrentCulture, out value)) return true;
+        if (decimal.TryParse(text, System.Globalization.NumberStyles.Number & ~System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.CurrentCulture, out value)) return true;
         return decimal.TryParse(text.Replace(',', '.'), System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out value);
     }
 
