@@ -269,7 +269,7 @@ public class VsLiquefactionForm : Form
         // Blank or "NP" gives 0, which the grid shows as "NP". Parsing tries the current culture
         // first, then retries with a comma read as a decimal point. Unparsable text also gives 0.
         if (string.IsNullOrWhiteSpace(value) || value.Equals("NP", StringComparison.OrdinalIgnoreCase)) return 0m;
-        if (decimal.TryParse(value, NumberStyles.Any, CultureInfo.CurrentCulture, out var parsed)) return parsed;
+        if (decimal.TryParse(value, NumberStyles.Float, CultureInfo.CurrentCulture, out var parsed)) return parsed;
         return decimal.TryParse(value.Replace(',', '.'), NumberStyles.Any, CultureInfo.InvariantCulture, out parsed) ? parsed : 0m;
     }
     private void pnlGraph_Paint(object sender, PaintEventArgs e)
