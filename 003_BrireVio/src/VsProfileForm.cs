@@ -366,7 +366,7 @@ public partial class VsProfileForm : Form
         string text = Convert.ToString(value, CultureInfo.CurrentCulture) ?? string.Empty;
         // Tries the current culture first, then with commas turned into dots. Anything unparseable
         // becomes 0, which fails every end > start and Vs > 0 check.
-        if (decimal.TryParse(text, NumberStyles.Number, CultureInfo.CurrentCulture, out decimal result))
+        if (decimal.TryParse(text, NumberStyles.Number & ~NumberStyles.AllowThousands, CultureInfo.CurrentCulture, out decimal result))
             return result;
         if (decimal.TryParse(text.Replace(',', '.'), NumberStyles.Number, CultureInfo.InvariantCulture, out result))
             return result;
