@@ -197,9 +197,9 @@ public static class AnkrajYerlesimi
 
     public static string? CakismaMesaji(ShoringSection cephe, AnchorModel a, Cakisma c)
         => Dil.C(
-            "Q18 ankraj %d\nplanli kazik dizilimi i§in ankraj ekseni kazik ekseniyle cakisiyor (%d/%d konum).\nKazik aki±lar² %.3f m: ankraj aral²g² %.2f m olmali (%.2f veya %.2f m).\nCephe %d, kazik cap²: %.2f m.",
-            a.Number, c.CakisanAdet, c.ToplamAdet, cephe.Wall.PileDiameter / 2,
-            c.Oneri1M, c.Oneri2M, c.KazikAraligiM);
+            "Q18 ankraj {0}\nplanli kazik dizilimi i§in ankraj ekseni kazik ekseniyle cakisiyor ({1}/{2} konum).\nKazik aki±lar² {3:0.000} m: ankraj aral²g² {4:0.00} m olmali ({5:0.00} veya {6:0.00} m).\nCephe {7}, kazik cap²: {8:0.00} m.",
+            a.Number, c.CakisanAdet, c.ToplamAdet, c.KazikAraligiM, a.Spacing,
+            c.Oneri1M, c.Oneri2M, cephe.Number, cephe.Wall.PileDiameter);
 
     /// <summary>Projede bu cepheye bagli bir plan parcasi var, ancak plan geometrisi
     /// bu cephe icin gorunus uretmiyor mu?</summary>
