@@ -86,10 +86,11 @@ public static class AxialForceCalculator
         var nodes = new List<AxialForceNode>(wallNodes.Count + loadByDepth.Count);
         var notes = new List<string>();
         double axialAccumulator = 0d;
+        var appliedLoadDepths = new HashSet<double>();
 
         // Üst kottaki yükler başlangıç değerine eklenir.
         var axial = new List<string>();
-        if (loadByDepth.TryGetValue(Math.Round(wallNodes[0].Depth, 6), out var hasLoad))
+        if (loadByDepth.TryGetValue(Math.Round(wallNodes[0].Depth, 6), out var hasLoad) && appliedLoadDepths.Add(Math.Round(wallNodes[0].Depth, 6)))
         {
             axialAccumulator += hasLoad.Down;
             axial.AddRange(hasLoad.Definitions);
@@ -139,7 +140,7 @@ public static class AxialForceCalculator
             }
             // A load is added only if its rounded depth equals a wall node depth. A load at a
             // depth with no matching node is never added.
-            if (loadByDepth.TryGetValue(Math.Round(zNext, 6), out var load))
+            if (loadByDepth.TryGetValue(Math.Round(zNext, 6), out var load) && appliedLoadDepths.Add(Math.Round(zNext, 6)))
             {
                 // A loaded depth gets two nodes: the value before the load and the value after it.
                 // This draws the jump as a vertical step.
