@@ -166,8 +166,17 @@ public static class AnchorInternalStabilityEngine
             {
                 continue;
             }
-            // Every other active anchor contributes its per-metre design force, whatever its depth
-            // or position relative to the block.
+            // Only anchors not deeper than this one, with their root midpoint inside the block,
+            // contribute their per-metre design force.
+            if (other.Depth > anchor.Depth)
+            {
+                continue;
+            }
+            var (otherRoot, otherRootDepth) = AnchorGeometry.RootMidPoint(other);
+            if (otherRoot < 0.0 || otherRoot > dx || otherRootDepth > by - otherRoot * dz / dx)
+            {
+                continue;
+            }
             var force = AnchorDesignForce(other, loadResult);
             var other_angle = other.Inclination * Math.PI / 180.0;
             otherHorizontal += force * Math.Cos(other_angle);
@@ -377,6 +386,18 @@ public static class AnchorInternalStabilityEngine
             if (depth >= to)
             {
                 break;
+            }
+        }
+        // Below the layer stack the last layer continues, as in LayerAt.
+        if (depth < to)
+        {
+            var last = project.SoilFor(section).OrderBy(item => item.Number).LastOrDefault();
+            var lo = Math.Max(depth, from);
+            if (last != null && to > lo)
+            {
+                var waterDepth = water ? Math.Clamp(groundwaterDepth, lo, to) : to;
+                total += Math.Max(0.0, waterDepth - lo) * Math.Max(0.0, last.NaturalUnitWeight);
+                total += Math.Max(0.0, to - waterDepth) * Math.Max(0.0, last.SaturatedUnitWeight - GravityKnPerM3);
             }
         }
         var span = to - from;
