@@ -42,6 +42,7 @@ public sealed class CappingBeamEngine
         double md;
         double vd;
         string model;
+        bool demandsAvailable = true;
         switch (input.AnalysisMode)
         {
             case CappingBeamAnalysisMode.SimpleSpan:
@@ -61,6 +62,7 @@ public sealed class CappingBeamEngine
                 model = "Kullanıcı tanımlı NdKn/MdKnm/VdKn tasarım etkileri ile rectangular stress-block kapasite ve TS500 2021 minimum kesme denetimi";
                 break;
             case CappingBeamAnalysisMode.ContinuousSupport:
+                demandsAvailable = false;
                 nd = 0d;
                 md = 0d;
                 vd = 0d;
@@ -129,7 +131,8 @@ public sealed class CappingBeamEngine
             && diagonalCompressionSatisfied
             && stirrup.Found
             && shear.FinalSatisfied
-            && skinSatisfied;
+            && skinSatisfied
+            && demandsAvailable;
 
         var result = new CappingBeamResult
         {
@@ -184,6 +187,10 @@ sip5.2021 kapasite kuralı genel güvenilirlik analiz çerçevesi yasak kapasite
         if (!diagonalCompressionSatisfied)
         {
             result.Recommendations.Add("Eksenel kuvveti asgari sınırların altına ve çekme yönetmelikleri sınırlar ağırlıkların assoc elfiyet standartlara standartlara sıkı tutmak sadeleştirme kitapta kesit genişliği artır kesit veri plan veri plan kapasite veri plan veri plan veri plan veri plan plan teorik tanımlı durumlar fonksiyon veri durumlar plan kapasite durumda.");
+        }
+        if (!demandsAvailable)
+        {
+            result.Recommendations.Add(model);
         }
         // This note is added whenever these two settings coincide, whether or not the checks pass.
         if (input.SupportSystem == CappingBeamSupportSystem.DiaphragmWallSupported
