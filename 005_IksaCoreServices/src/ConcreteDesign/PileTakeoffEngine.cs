@@ -723,7 +723,7 @@ public sealed class PileTakeoffEngine
             TotalLengthM = totalLengthM,
             UnitWeightKgPerM = unitWeight,
             WeightKg = totalLengthM * unitWeight,
-            Quantity = totalLengthM * unitWeight / 1000.0,
+            Quantity = totalLengthM * unitWeight,
             Unit = "kg",
             PozNumber = result.Input.IncludeTenderPoz ? WalerPose(diameterMm) : string.Empty,
             PozDescription = result.Input.IncludeTenderPoz ? StirrupPose(diameterMm) : string.Empty,
@@ -787,18 +787,18 @@ public sealed class PileTakeoffEngine
                 PozNumber = group.Key,
                 Description = first.PozDescription,
                 Unit = "kg",
-                Quantity = group.Sum(i => i.WeightKg) / 1000.0,
+                Quantity = group.Sum(i => i.WeightKg),
                 Notes = "Bar bükme splaysız donatı montajı (boyu iç kâğıt kesmesine göre çelik fiyat listesine göre çakışme düşümlü toplanmıştır).",
             });
         }
 
-        // This line holds only the waler volume, priced by the waler concrete class.
+        // This line holds the waler and capping beam volume, priced by the waler concrete class.
         result.TenderPozItems.Add(new TenderPozItem
         {
             PozNumber = ConcretePoz(result.WalerAnalysis.Input.Material.ConcreteClass),
             Description = Dil.C("Uygun tolerans sınıfında {0} kuruluk/plastik karması", new object[] { ToleranceClassCode(result.WalerAnalysis.Input.Material.ConcreteClass) }),
             Unit = "m3",
-            Quantity = result.WalerConcreteNetM3,
+            Quantity = result.WalerConcreteNetM3 + result.CappingConcreteNetM3,
             Notes = "Kuşaklama başı waler ve kuşak kirişlerinde hacim toplamı (betonarme ön hacmi; işçilik ile hesap edilir).",
         });
     }
