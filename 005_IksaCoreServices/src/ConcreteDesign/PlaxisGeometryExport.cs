@@ -580,7 +580,7 @@ public static class PlaxisGeometryExport
                 {
                     activeAnchorIds.Add(number);
                     var anchor = section.Anchors.FirstOrDefault(x => x.Number == number);
-                    if (anchor != null)
+                    if (anchor != null && !anchor.Passive)
                     {
                         // This position among the non-passive anchors must match the `order`
                         // counter in BuildAnchors. Both count active anchors from 1 in list order.
