@@ -143,7 +143,7 @@ public static class PlaxisSoilExport
             if (layer.StressState == StressState.Undrained)
             {
                 lines.Add($"{aya.bcb.asw()}{ad}{aya.bcb.ath()}{Math.Max(0.0, layer.UndrainedShearStrength):F4}");
-                double rateUstKoh = layer.UndrainedStrengthIncrease > 0 ? layer.UndrainedStrengthIncrease : 0.5;
+                double rateUstKoh = layer.UndrainedStrengthIncrease;
                 if (rateUstKoh > 0)
                 {
                     lines.Add($"{aya.bcb.asw()}{ad}{aya.bcb.atI()}{rateUstKoh:F4}");
