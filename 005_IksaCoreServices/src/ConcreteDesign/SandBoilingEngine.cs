@@ -125,9 +125,15 @@ public static class SandBoilingEngine
             // The 1e-9 tolerance keeps exact equality as satisfied.
             result.KdyySaglandi = result.SizintiTasarimKnM3 <= result.DirencTasarimKnM3 + 1e-9;
         }
+        else if (dh > 1e-6)
+        {
+            // A head difference with no embedment leaves no seepage path, so piping is not satisfied.
+            result.KdyySaglandi = false;
+            result.Warnings.Add("Gömme derinliği D=0 iken su seviyesi farkı var — borulanma kontrolü sağlanmadı.");
+        }
         else
         {
-            // With no head difference or no embedment, piping is marked satisfied.
+            // With no head difference, piping is marked satisfied.
             result.KdyySaglandi = true;
             result.Warnings.Add("ΔH_k=0 — piping kontrol edilemedi (böylece kaynama riski yok).");
         }
