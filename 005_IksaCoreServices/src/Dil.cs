@@ -192,9 +192,9 @@ public static partial class Dil
     public static string CepheAdi(string ad)
     {
         if (string.IsNullOrEmpty(ad) || aktif == ProgramDili.Turkce) return ad ?? string.Empty;
-        var m = Regex.Match(ad, @"^Sınıf(?:ı)?\s+3-");
+        var m = Regex.Match(ad, @"^Sınıf(?:ı)?\s+3-(.*)");
         if (!m.Success) return ad;
-        return C("Sınıf 3-...", m.Groups[1].Value);
+        return C("Sınıf 3-{0}", m.Groups[1].Value);
     }
 
     /// <summary>Bu oturumda çevirisi bulunamayan metinler.</summary>
