@@ -91,8 +91,8 @@ public static class InteractionDiagramRenderer
                 using var fillBrush = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(28, 28, 86, 148));
                 // Closes the sorted curve with two points on the M = 0 axis, at the lowest and
                 // highest diagram N.
-                var fillPath = geom.Append(ToXY(0, analysis.Diagram.Min(d => d.AxialForce)))
-                                   .Append(ToXY(0, analysis.Diagram.Max(d => d.AxialForce))).ToArray();
+                var fillPath = geom.Append(ToXY(0, analysis.Diagram.Max(d => d.AxialForce)))
+                                   .Append(ToXY(0, analysis.Diagram.Min(d => d.AxialForce))).ToArray();
                 g.FillPolygon(fillBrush, fillPath);
                 g.DrawLines(curvePen, geom);
             }
