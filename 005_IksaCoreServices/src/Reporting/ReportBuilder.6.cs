@@ -261,9 +261,9 @@ public sealed partial class ReportBuilder
         foreach (var s in anchoredPrestressSections)
         {
             int secAnchors = 0;
-            // Counts every anchor of the section, passive ones included, since only the filter
-            // above requires an active anchor.
-            foreach (var a in s.Anchors.OrderBy(x => x.Depth))
+            // Counts only the active anchors of the section, since passive anchors are not
+            // tested.
+            foreach (var a in s.Anchors.Where(x => !x.Passive).OrderBy(x => x.Depth))
             {
                 int layer = AnkrajYerlesimi.Adet(this.project, s, a, null);
                 secAnchors += layer;
