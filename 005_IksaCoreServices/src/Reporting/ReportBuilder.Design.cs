@@ -487,7 +487,7 @@ namespace Iksa.Core.Services.Reporting
                     var failedRows = anchorResult.Rows.Where(r => !r.Acceptable).ToList();
                     if (failedRows.Count > 0)
                     {
-                        Table(Row(aya.bcb.y(), aya.bcb.oe(), aya.bcb.oD(), aya.bcb.mX()), failedRows.Select(r => new[]{r.ZoneText,r.FailureText,aya.bcb.mx()}), aya.bcb.al());
+                        Table(Row(aya.bcb.y(), aya.bcb.oe(), aya.bcb.oD(), aya.bcb.mX()), failedRows.Select(r => new[]{r.ZoneText,r.FailureText,aya.bcb.ig()}), aya.bcb.al());
                     }
 
                     Table(Row(aya.bcb.y(), aya.bcb.oF()), anchorResult.Rows.Select(AnchorUsageRow), aya.bcb.al());
@@ -516,7 +516,7 @@ namespace Iksa.Core.Services.Reporting
                 if (internalStability.Rows.Count > 0)
                 {
                     AddCode(aya.bcb.og());
-                    Table(Row(aya.bcb.y(), aya.bcb.ob(), aya.bcb.oH(), aya.bcb.oh(), aya.bcb.oI(), aya.bcb.oi(), aya.bcb.oD(), aya.bcb.mX()), internalStability.Rows.Select(r => new[]{r.ZoneText,r.SliceText,r.FailureText,r.WedgeText,r.ElementText,r.UsageText,r.UsageText}), aya.bcb.al());
+                    Table(Row(aya.bcb.y(), aya.bcb.ob(), aya.bcb.oH(), aya.bcb.oh(), aya.bcb.oI(), aya.bcb.oi(), aya.bcb.oD(), aya.bcb.mX()), internalStability.Rows.Select(r => new[]{r.ZoneText,r.SliceText,r.FailureText,r.WedgeText,r.ElementText,r.UsageText,r.UsageText,r.Acceptable ? aya.bcb.mx() : aya.bcb.ig()}), aya.bcb.al());
                     // At most 8 warnings are printed for internal stability.
                     foreach (var warning in internalStability.Warnings.Take(8))
                     {
