@@ -194,6 +194,7 @@ public static class ReportDocumentWriter
                     f.Append(Tablo(b));
                     break;
                 case BlockKind.Image:
+                    if (b.Image is null) break;
                     resimNo++;
                     f.Append(ImajmEtiket(b.Image!, resimNo));
                     f.Append(Yazi(ResimEtiketi, b.Image!.Caption, "Dipnot"));
