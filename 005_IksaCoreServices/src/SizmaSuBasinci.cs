@@ -27,6 +27,11 @@ public static class SizmaSuBasinci
         // Stages are filtered and chosen by the back-side arrays only, so the front-side arrays
         // are checked separately below.
         var asamalar = s.SizmaSu.Asamalar.Where(a => a.ArkaZ.Length > 1).ToList();
+        if (asamalar.Count == 0)
+        {
+            not = Dil.C("Seçili perdeye saklı su dikdörtgeni tanımlı değil (en az iki örnek gerekir, ön-hesap yapılamadı)");
+            return true;
+        }
         var asama = asamaKaziDerinligi.HasValue
             ? asamalar.OrderBy(a => Math.Abs(a.KaziDerinligiM - asamaKaziDerinligi.Value)).First()
             : asamalar.OrderByDescending(a => a.KaziDerinligiM).First();
