@@ -110,9 +110,9 @@ public static class SurchargeInfluenceCalculator
         double b = a + width;
         double x0 = a + width / 2.0;
         // delta is the angle that the strip, from near edge a to far edge b, subtends at this
-        // depth on the wall line. The cosine term uses the angle to the strip centre x0.
+        // depth on the wall line. The cosine term uses the angle to the bisector of delta.
         double delta = Math.Atan(b / depth) - Math.Atan(a / depth);
-        double pOu = (2.0 * pressure / Math.PI) * (delta - Math.Sin(delta) * Math.Cos(2.0 * Math.Atan(x0 / depth)));
+        double pOu = (2.0 * pressure / Math.PI) * (delta - Math.Sin(delta) * Math.Cos(2.0 * (Math.Atan(a / depth) + delta / 2.0)));
         return 0.5 * pOu;
     }
 
