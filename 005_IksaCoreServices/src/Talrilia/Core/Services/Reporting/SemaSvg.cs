@@ -50,7 +50,7 @@ public static class SemaSvg
         var oran = pikselGenislik / sema.Genislik;
         var piksel = (int)Math.Round(sema.Yukseklik * oran);
         var sb = new System.Text.StringBuilder();
-        sb.Append(Kultur, $"<svg xmlns=\"http://www.w3.org/2000/svg\" role=\"img\" width=\"{pikselGenislik}\" height=\"{piksel}\">");
+        sb.Append(Kultur, $"<svg xmlns=\"http://www.w3.org/2000/svg\" role=\"img\" width=\"{pikselGenislik}\" height=\"{piksel}\" viewBox=\"0 0 {Ondalik(sema.Genislik)} {Ondalik(sema.Yukseklik)}\">");
         sb.Append(Kultur, $"<title>{Ondalik(sema.Genislik)},{Ondalik(sema.Yukseklik)} birim sema</title>");
         // The background is emitted before the items, so every item paints over it.
         sb.Append(Kultur, $"<rect x=\"0\" y=\"0\" width=\"{Ondalik(sema.Genislik)}\" height=\"{Ondalik(sema.Yukseklik)}\" fill=\"#{Renk(SemaRenk.Zemin)!.Value.R:X2}{Renk(SemaRenk.Zemin)!.Value.G:X2}{Renk(SemaRenk.Zemin)!.Value.B:X2}\"/>");
