@@ -100,7 +100,7 @@ public sealed class GerilmeTanim : AracTanimBase
                 double dsv;
                 switch (yukTipi)
                 {
-                    case "nokta":   dsv = Gerilme.Nokta_Boussinesq(yuk, x0, k); break;
+                    case "nokta":   dsv = Gerilme.Nokta_Boussinesq(yuk, Math.Sqrt(x0 * x0 + y0 * y0), k); break;
                     case "cizgi":   dsv = Gerilme.Cizgi_Boussinesq(yuk, x0, k); break;
                     case "serit":   dsv = Gerilme.Serit_Boussinesq(yuk, yukGen, x0, k); break;
                     // This branch handles "dikdortg", and also any other unlisted load type.
