@@ -25,7 +25,7 @@ public static class PlastisiteKarti
         // the A-line.
         if (!yuksek && pi >= 4.0 && pi <= 7.0 && aAltinda) return "CL-ML";
         if (pi < 4.0 || !aAltinda)
-            return yuksek ? "ML / OL / MH / OH" : "CL-ML / OL / MH / OH";
+            return yuksek ? "ML / OL / MH / OH" : "ML / OL";
         return yuksek ? "CH / OH / MH" : "CL / OL";
     }
 
