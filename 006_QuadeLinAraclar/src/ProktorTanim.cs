@@ -97,12 +97,12 @@ public sealed class ProktorTanim : AracTanimBase
         grafik.Ekle("Optimum", new[] { (opt.wopt, gecerli.Min(p => p.g) - (opt.gk - gecerli.Min(p => p.g)) * 0.2), (opt.wopt, opt.gk) }, SeriStili.Kesikli, 4);
         grafik.Etiketler.Add(new GrafikEtiket { X = opt.wopt, Y = opt.gk, Metin = "Optimum " + D.S(opt.wopt, "0.0") + "; " + D.S(opt.gk, "0.00"), Renk = 2 });
         // Elimdeki satırlar
-        var sinav = g.Sayisal("hamac", 3).Where(d => d.Length == 3 && d[0] != null && d[1] != null).ToList();
+        var sinav = g.Sayisal("hamac", 3).Where(d => d.Length == 3).ToList();
         // There is no default here, so an empty threshold turns off pass/fail counting and the
         // summary.
         var esik = g.Sayi("enaz");
         double tolerans = g.Sayi("wTol", 2);
-        if (sinav.Count > 0)
+        if (sinav.Any(d => d[1] != null))
         {
             var etiket = g.Tablo("hamac").Where(s => !s.All(string.IsNullOrWhiteSpace)).ToList();
             var tab = new AracTablo { Baslik = D.T("Satır hesabı", "Line calculations"), Sutunlar = new[] {D.T("Satır","Satır"), "γk (" + bir + ")", D.T("Sıkışma oranı (%)","Relative compaction (%)"), "w (%)", D.T("Δw (%)","Δw (%)"), D.T("Durum", "Status")} };
@@ -114,6 +114,7 @@ public sealed class ProktorTanim : AracTanimBase
                 // 1-based row number is used.
                 string etk = sira >= etiket.Count || etiket[sira].Length == 0 || string.IsNullOrWhiteSpace(etiket[sira][0]) ? (sira + 1).ToString() : etiket[sira][0];
                 sira++;
+                if (s[1] is null) continue;
                 double dens = s[1]!.Value;
                 double? w = s[2];
                 // Relative compaction is field γd / γd,max, both in the same unit. For example,
