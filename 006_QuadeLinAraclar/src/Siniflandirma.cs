@@ -148,9 +148,9 @@ namespace QuadeLin.Araclar
                 string coarseBySize = gravelLed ? S_SinifKumTr : S_SinifCakilTr; // ikincil iri fraksiyonun Türkçe adı
 
                 string wellGrouped = null;
-                // W/P is judged only below 12 % fines. Above that, wellGrouped stays null and the
+                // W/P is judged only up to 12 % fines. Above that, wellGrouped stays null and the
                 // fines-symbol branch does not read it.
-                if (fines < 12.0)
+                if (fines <= 12.0)
                 {
                     if (cu.HasValue && cc.HasValue)
                     {
@@ -176,9 +176,9 @@ namespace QuadeLin.Araclar
 
                 string cohesiveSym = null;
                 bool dualFines = false;
-                // Above 5 % fines the M/C letter comes from the plasticity chart. Without LL/PI it
+                // From 5 % fines upward the M/C letter comes from the plasticity chart. Without LL/PI it
                 // stays null and the result is flagged as not certain.
-                if (fines > 5.0)
+                if (fines >= 5.0)
                 {
                     if (plastClass == null)
                     {
