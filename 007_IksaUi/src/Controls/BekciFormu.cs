@@ -32,7 +32,7 @@ public sealed class BekciFormu : Form
 
         string mesaj = bulgu.Mesaj.Replace(Ajan.GecikenOlayAlt, "\n");
         if (bulgu.Oneriler.Count > 0) mesaj += "\n\nÖneri: " + string.Join("\n", bulgu.Oneriler.Select(o => "• " + o));
-        mesajKutusu.Text = mesaj;
+        mesajKutusu.Text = mesaj.ReplaceLineEndings("\r\n");
 
         // The table shows only when there are both headers and rows; otherwise the note moves up
         // into its space.
