@@ -215,7 +215,7 @@ public sealed class CalculationConsoleControl : UserControl
         _btnClear.TabIndex = 2;
         _btnClear.FlatAppearance.BorderColor = System.Drawing.Color.FromArgb(215, 222, 231);
         _btnClear.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(235, 241, 246);
-        _btnClear.Click += OnCopyClicked;
+        _btnClear.Click += OnClearClicked;
 
         _btnCopy.Text = AppStrings.UiCopy;
         _btnCopy.AutoSize = true;
@@ -232,7 +232,7 @@ public sealed class CalculationConsoleControl : UserControl
         _btnCopy.TabIndex = 3;
         _btnCopy.FlatAppearance.BorderColor = System.Drawing.Color.FromArgb(215, 222, 231);
         _btnCopy.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(235, 241, 246);
-        _btnCopy.Click += OnClearClicked;
+        _btnCopy.Click += OnCopyClicked;
 
         _txtLog.Dock = DockStyle.Fill;
         _txtLog.ReadOnly = true;
