@@ -167,7 +167,7 @@ public sealed class PerspectivePreviewControl : ProjectPreviewControl
             // the base colour.
             if(facing>=.015)continue;float light=Math.Clamp(.72f-(float)lateral*.28f-(float)facing*.12f,.48f,1.18f);faces.Add((depth,new[]{upper[i],upper[j],lower[j],lower[i]},Shade(color,light)));}
         var outline=Shade(color,.38f);var capTop=Shade(color,1.24f);var capBottom=Shade(color,.6f);
-        if(pitchDegrees<=0)FillSolid(g,lower,capBottom);else FillSolid(g,upper,capTop);
+        if(pitchDegrees<=0)FillSolid(g,upper,capTop);else FillSolid(g,lower,capBottom);
         foreach(var face in faces.OrderByDescending(f=>f.Depth))FillSolid(g,face.Points,face.Color);
         int left=0,right=0;
         // The outline goes along the vertical edges with the smallest and largest screen X, judged
@@ -175,8 +175,8 @@ public sealed class PerspectivePreviewControl : ProjectPreviewControl
         for(int i=1;i<segments;i++){float mid=(upper[i].X+lower[i].X)*.5f;float leftMid=(upper[left].X+lower[left].X)*.5f;float rightMid=(upper[right].X+lower[right].X)*.5f;if(mid<leftMid)left=i;if(mid>rightMid)right=i;}
         using var pen=new Pen(outline,1.15f);
         g.DrawLine(pen,upper[left],lower[left]);g.DrawLine(pen,upper[right],lower[right]);
-        if(pitchDegrees<=0){FillSolid(g,upper,capTop);g.DrawPolygon(pen,upper);return;}
-        FillSolid(g,lower,capBottom);g.DrawPolygon(pen,lower);
+        if(pitchDegrees<=0){FillSolid(g,lower,capBottom);g.DrawPolygon(pen,lower);return;}
+        FillSolid(g,upper,capTop);g.DrawPolygon(pen,upper);
     }
 
     /// <summary>
