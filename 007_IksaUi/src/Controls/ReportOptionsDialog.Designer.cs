@@ -112,7 +112,7 @@ partial class ReportOptionsDialog
         this._noneBtn.Location = new System.Drawing.Point(136, 434);
         this._noneBtn.Size = new System.Drawing.Size(110, 28);
         this._noneBtn.Name = "_noneBtn"; this._noneBtn.TabIndex = 9;
-        this._noneBtn.Click += (_, __) => ApplyChecks();
+        this._noneBtn.Click += (_, __) => ApplyChecks(false);
 
         // _create
         this._create.Text = "Rapor oluştur";
