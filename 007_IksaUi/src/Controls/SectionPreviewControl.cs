@@ -28,7 +28,7 @@ public sealed class SectionPreviewControl : ProjectPreviewControl
         using var headerFont = Theme.HeaderFont(9);
         TextRenderer.DrawText(g, Dil.C(Caption), headerFont, new Point(14, 12), Theme.PrimaryDark);
         // This x is the wall centreline, and every Draw method receives it as left.
-        var railWidth = Math.Clamp(Width * 0.26f, 190, Width * 0.40f);
+        var railWidth = Math.Clamp(Width * 0.26f, 190, Math.Max(190, Width * 0.40f));
         const float top = 58;
         var bottom = Height - 50;
         // Soil shown is capped at 1.2 times the wall height, with negative layer thicknesses
@@ -451,7 +451,7 @@ public sealed class SectionPreviewControl : ProjectPreviewControl
         DrawVerticalDimension(g, pen, font, railRight, top, floorY, $"Hazır kaz derinliği H={FormatDimension(s.Excavation.Height)} m");
         DrawVerticalDimension(g, pen, font, left + 31, top, wallBottom, $"Duvar yüksekliği L={FormatDimension(s.Wall.Height)} m");
 
-        if (s.Excavation.ExcavationGeometry != ExcavationGeometry.TopOnly)
+        if (s.Excavation.ExcavationGeometry != ExcavationGeometry.TopOnly && s.Excavation.ExcavationGeometry != ExcavationGeometry.DownSlopeFromLeft)
         {
             var benchHeight = Math.Clamp((float)s.Excavation.BenchHeight * depthScale, 8, 85);
             var benchWidth = Math.Max(14, (float)s.Excavation.BenchWidth * depthScale);
