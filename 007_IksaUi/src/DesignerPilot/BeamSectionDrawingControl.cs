@@ -177,7 +177,7 @@ public sealed class BeamSectionDrawingControl : UserControl
         // Each call moves lineY down, so the panel follows the call order.
         DrawLine(e.Graphics, note, titleBrush, infoArea.Left, ref lineY, OrtakMetinKimlik.DalvolorbPbPbenSExprkelimTord5 + F(model.WidthCm) + OrtakMetinKimlik.DalvolorGenislikYukseklikAyraci + F(model.HeightCm) + OrtakMetinKimlik.WisbchOrtakLabel);
         DrawLine(e.Graphics, note, titleBrush, infoArea.Left, ref lineY, Dil.C(OrtakMetinKimlik.DalvolorbPbPbenSCtdrlpaZpSbunbuagResim6, model.TopBottomBars.Description));
-        DrawLine(e.Graphics, note, titleBrush, infoArea.Left, ref lineY, OrtakMetinKimlik.DalvolorbPbPbenSExprkelimTord1 + model.TopBottomBars.Description);
+        DrawLine(e.Graphics, note, titleBrush, infoArea.Left, ref lineY, OrtakMetinKimlik.DalvolorbPbPbenSExprkelimTord1 + model.SideFaceBars.Description);
         DrawLine(e.Graphics, note, titleBrush, infoArea.Left, ref lineY, Dil.C(OrtakMetinKimlik.DalvolorbPbPbenSetkstsresimKord8, model.SkinReinforcement));
 
         DrawLine(e.Graphics, note, titleBrush, infoArea.Left, ref lineY, OrtakMetinKimlik.DalvolorbPbPbenSetkstarshuPrb8 + F(model.StirrupDiameterMm) + OrtakMetinKimlik.DalvolorEtriyeAralikAyraci + F(model.StirrupSpacingCm) + OrtakMetinKimlik.WisbchOrtakLabel);
