@@ -222,9 +222,9 @@ public sealed partial class ConcreteSteelDesignSectionControl : UserControl {
         project.ActiveSection.Wall.SteelWalerProfileName = profileName;
 
         var results = supports.Select(item => (Name: item.Name, Result: WaleBucklingCalculationEngine.Analyze(project, profileType, profileName, item.Force, item.Spacing))).ToList();
-        // The list is non-empty here, so First cannot throw. OrderByDescending is stable, so a tie
+        // The list is non-empty here, so First cannot throw. OrderBy is stable, so a tie
         // keeps the earlier support.
-        var critical = results.OrderByDescending(item => item.Result.OverallSafetyFactor).First();
+        var critical = results.OrderBy(item => item.Result.OverallSafetyFactor).First();
         List<string> lines = new() {
             Iksa.Core.Services.Dil.C("Graphic support source: {0} → {1} waler group. Designer support loads, no hand-entered reaction; optional filter limits display only, never governing DEMAND.", results.Count, profileName, profileType)
         };
