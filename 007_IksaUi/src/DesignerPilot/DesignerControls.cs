@@ -328,7 +328,7 @@ namespace Iksa.Ui.DesignerPilot
         public SurchargeType SurchargeKind
         {
             get => _type;
-            set => _type = value;
+            set { _type = value; Invalidate(); }
         }
 
         public SurchargeIllustrationControl()
@@ -349,7 +349,7 @@ namespace Iksa.Ui.DesignerPilot
             using var groundPen = new Pen(Color.FromArgb(52, 58, 64), 3f);
             g.DrawLine(groundPen, area.Left + 14, area.Top, area.Left + 14, area.Bottom);
 
-            var simgeFont = new Font(Theme.FontPath, 6.5f);
+            using var simgeFont = new Font(Theme.FontPath, 6.5f);
             TextRenderer.DrawText(g, Dil.C(Tr.t("Designer.01.Reserved.Text.04F5")), simgeFont,
                 new Point(area.Left, area.Bottom - 12), Color.Gray);
 
