@@ -60,6 +60,12 @@ public sealed partial class ExcavationSectionControl : UserControl
         // store 8. Writing the box back runs this handler once more, where the difference is zero.
         var height = Math.Min((double)_height.Value, _project.ActiveSection.Wall.Height);
         _project.ActiveSection.Excavation.Height = height;
+        if (!_loading)
+        {
+            _project.ActiveSection.Excavation.FrontWaterDepth = height + (double)_front.Value;
+            EnforceFrontNotAboveBack();
+        }
+
         if (Math.Abs(height - (double)_height.Value) > 0.001)
         {
             _height.Value = (decimal)height;
@@ -184,7 +190,7 @@ public sealed partial class ExcavationSectionControl : UserControl
         _project.ActiveSection.Excavation.HasGroundwater = _hasWater.Checked;
         // Turning water on moves the diagram off the first item. That raises
         // OnWaterDiagramChanged, which writes the model.
-        if (_hasWater.Checked && _waterDiagram.SelectedIndex == 0)
+        if (!_loading && _hasWater.Checked && _waterDiagram.SelectedIndex == 0)
         {
             _waterDiagram.SelectedIndex = 1;
         }
