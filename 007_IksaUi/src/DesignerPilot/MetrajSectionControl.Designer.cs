@@ -136,7 +136,7 @@ public sealed partial class MetrajSectionControl
         btnRunModeling.Size = new Size(230, 30);
         btnRunModeling.Click += new EventHandler(this.BtnRunModeling);
         gbModeling.Text = Dil.MetrajModelingGroup;
-        gbModeling.Location = new Point(12, 12);
+        gbModeling.Location = new Point(12, 1336);
         gbModeling.Size = new Size(1500, 300);
         txtOutModeling.Location = new Point(16, 60);
         txtOutModeling.Size = new Size(1468, 226);

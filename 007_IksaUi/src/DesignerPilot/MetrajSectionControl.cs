@@ -45,14 +45,14 @@ public sealed partial class MetrajSectionControl : UserControl
             return;
         }
 
-        // Height is shared after a 12 px top margin and a 12 px gap per group. For example, 900 px
-        // with three groups gives (900 - 12 - 36) / 3 = 284 px each.
-        int heightTarget = ClientSize.Height - 12 - (12 * sections.Count);
+        // Height is shared below the 48 px header band (title and height box) and a 12 px gap per
+        // group. For example, 900 px with three groups gives (900 - 48 - 36) / 3 = 272 px each.
+        int heightTarget = ClientSize.Height - 48 - (12 * sections.Count);
         // Each group gets at least 240 px, even when the groups then overflow the client area.
-        // With five groups at 900 px, 828 / 5 = 165 becomes 240, and AutoScroll provides the
+        // With five groups at 900 px, 792 / 5 = 158 becomes 240, and AutoScroll provides the
         // scrolling.
         int subHeight = Math.Max(240, heightTarget / sections.Count);
-        int topY = 12;
+        int topY = 48;
         foreach (var section in sections)
         {
             section.Left = 12;
