@@ -150,8 +150,8 @@ public sealed partial class MetrajSectionControl : UserControl
         // Accessories apply to sheet piles and soldier piles, so for a sheet pile both the sheet
         // and accessories groups are shown.
         gbWallAccessories.Visible = section.WallType is WallType.SheetPile or WallType.SoldierPile;
-        LayoutTops();
         gbAnchor.Visible = section.Anchors.Count > 0;
+        LayoutTops();
 
         var oncesi = _oncekiTip;
         // On the first call no previous type is recorded, so no note is written. The anchor output
@@ -362,12 +362,12 @@ public sealed partial class MetrajSectionControl : UserControl
             KazikAdedi = face.WallType == WallType.BoredPile ? KazikDizilimi.Adet(_project!, face) : null,
             IncludeTenderPoz = false,
             IncludeApproximateCost = false,
-            ZRodDiameterMm = _project!.ActiveSection.Reinforcement.ZRodDiameterMm,
-            ZRodIntervalM = _project.ActiveSection.Reinforcement.ZRodIntervalM,
-            RingDiameterMm = _project.ActiveSection.Reinforcement.RingDiameterMm,
-            RingIntervalM = _project.ActiveSection.Reinforcement.RingIntervalM,
-            RingStartDepthM = _project.ActiveSection.Reinforcement.RingStartDepthM,
-            ZRodStartDepthM = _project.ActiveSection.Reinforcement.ZRodStartDepthM,
+            ZRodDiameterMm = face.Reinforcement.ZRodDiameterMm,
+            ZRodIntervalM = face.Reinforcement.ZRodIntervalM,
+            RingDiameterMm = face.Reinforcement.RingDiameterMm,
+            RingIntervalM = face.Reinforcement.RingIntervalM,
+            RingStartDepthM = face.Reinforcement.RingStartDepthM,
+            ZRodStartDepthM = face.Reinforcement.ZRodStartDepthM,
             CappingBeamWidthM = face.Wall.EtkinBaslikB,
             CappingBeamHeightM = face.Wall.EtkinBaslikH,
             CappingCoverCm = face.Reinforcement.CappingCoverCm,
