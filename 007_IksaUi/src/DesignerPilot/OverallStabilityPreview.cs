@@ -29,6 +29,7 @@ public sealed class OverallStabilityPreview : Panel
         BorderStyle = BorderStyle.FixedSingle;
         // Double buffering avoids flicker on the full redraw that each property change triggers.
         DoubleBuffered = true;
+        ResizeRedraw = true;
     }
 
     public void Bind(ProjectModel project, IReadOnlyList<(double X, double Y)> critical,
