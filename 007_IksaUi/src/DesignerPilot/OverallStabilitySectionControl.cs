@@ -131,6 +131,7 @@ namespace Iksa.Ui.DesignerPilot
             // reflect the project's saved settings.
             LoadOptions();
             // Önce bu bölüm için saklanan sonuç gösterilir.
+            _reinforcementSpec = null;
             _result = _getStored?.Invoke(project.ActiveSection);
             if (_result != null)
             {
@@ -142,6 +143,12 @@ namespace Iksa.Ui.DesignerPilot
             // With no stored result, the seismic box follows the project's earthquake setting. A
             // change here fires OnOptionChanged, which writes it into StabilitySeismic.
             _chkSeismic.Checked = project.AnalysisOptions.EarthquakeEnabled;
+            _gridCases.Rows.Clear();
+            _bannerPanel.BackColor = Color.FromArgb(238, 241, 245);
+            _lblVerdict.ResetForeColor();
+            _lblVerdict.Text = IksaDilMetinleri.LblVerdictIlk;
+            _lblMeta.Text = IksaDilMetinleri.LblMetaIlk;
+            _txtDetail.Text = string.Empty;
             // Binding with no surfaces clears any slip surface left from another section.
             _preview.Bind(project, null, null, null);
             RenderNewmark(project.ActiveSection);
