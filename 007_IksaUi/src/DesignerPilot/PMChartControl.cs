@@ -181,13 +181,13 @@ public sealed class PMChartControl : Control
             new Point((int)plot.Right - 60, (int)plot.Bottom + 4), Color.Gray);
         TextRenderer.DrawText(graphics, Dil.C(CodeLabels.PMNAxis), axisFont,
             new Point(4, (int)plot.Top - 16), Color.Gray);
-        TextRenderer.DrawText(graphics, nMax.ToString(CodeLabels.PMTonUnit), axisFont,
+        TextRenderer.DrawText(graphics, nMax.ToString("0.0"), axisFont,
             new Point(4, (int)plot.Top), Color.Gray);
-        TextRenderer.DrawText(graphics, nMin.ToString(CodeLabels.PMTonUnit), axisFont,
+        TextRenderer.DrawText(graphics, nMin.ToString("0.0"), axisFont,
             new Point(4, (int)plot.Bottom - 12), Color.Gray);
         TextRenderer.DrawText(graphics, Dil.C(CodeLabels.PMTonUnit), axisFont,
             new Point((int)plot.Left - 4, (int)plot.Bottom + 4), Color.Gray);
-        TextRenderer.DrawText(graphics, mRadius.ToString(CodeLabels.PMTonUnit), axisFont,
+        TextRenderer.DrawText(graphics, mRadius.ToString("0.0"), axisFont,
             new Point((int)plot.Right - 24, (int)plot.Bottom + 4), Color.Gray);
 
         var legendItems = new[]
