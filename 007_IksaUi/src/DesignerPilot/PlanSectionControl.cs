@@ -238,7 +238,7 @@ public sealed partial class PlanSectionControl : UserControl
             double.TryParse(metin.Replace('.', ','), NumberStyles.Any, new CultureInfo("tr-TR"), out var kazi) && kazi > 0.01 && kazi < 100
                 ? kazi : 0;
         _dirty?.Invoke();
-        Yenile();
+        BeginInvoke(new Action(Yenile));
     }
 
     private void DgvCepheler_SelectionChanged(object? sender, EventArgs e)
