@@ -90,7 +90,7 @@ namespace Iksa.Ui.DesignerPilot
 				TextRenderer.DrawText(graphics, Dil.C("0"), smallFont, new Point((int)plot.Left - 6, (int)plot.Bottom + 4), Color.Gray);
 				TextRenderer.DrawText(graphics, Dil.C("{0:N1} m", rangeM), smallFont, new Point((int)plot.Right - 60, (int)surfaceY - 34), Color.Gray);
 				TextRenderer.DrawText(graphics, Dil.C("w={0:N2} mm", maxSettlement), smallFont, new Point((int)plot.Left + 6, (int)plot.Bottom - 14), Color.FromArgb(41, 132, 207));
-				string summary = $"Ortalama φ={_result.WeightedFrictionAngleDeg:N1}° | Deforme alan={_result.DeformedAreaM2 * 1000.0:N1} m² | Ese genişliği Ls={_wallHeightM:N2} m";
+				string summary = $"Ortalama φ={_result.WeightedFrictionAngleDeg:N1}° | Deforme alan={_result.DeformedAreaM2:N4} m² | Ese genişliği Ls={_wallHeightM:N2} m";
 				TextRenderer.DrawText(graphics, Dil.C(summary), smallFont, new Point((int)plot.Left, (int)plot.Bottom + 20), Color.FromArgb(58, 65, 72));
 			}
 		}
