@@ -178,7 +178,7 @@ namespace Iksa.Ui.DesignerPilot
             _excavationGroup.Controls.Add(_excavationMargin);
             _excavationGroup.Controls.Add(_excavationMarginUnit);
             _excavationGroup.Location = new Point(754, 12);
-            _excavationGroup.Size = new Size(400, 190);
+            _excavationGroup.Size = new Size(400, 150);
             _excavationGroup.TabStop = false;
             _excavationGroup.Text = "Excavation and calculation";
             // 
@@ -415,7 +415,7 @@ namespace Iksa.Ui.DesignerPilot
             _seismicLimits.Controls.Add(_displacementLimitRatio);
             _seismicLimits.Controls.Add(_limitRatioUnit);
             _seismicLimits.Controls.Add(_displacementLimitInfo);
-            _seismicLimits.Location = new Point(754, 152);
+            _seismicLimits.Location = new Point(754, 172);
             _seismicLimits.Size = new Size(400, 160);
             _seismicLimits.TabStop = false;
             _seismicLimits.Text = "Displacement limit (Miran)";
