@@ -90,6 +90,7 @@ namespace Iksa.Ui.DesignerPilot
             _project!.AnalysisOptions.EarthquakeEnabled = _earthquakeEnabled.Checked;
             // Only the active section is rebuilt here.
             _project.ActiveSection.RebuildStages(_project.AnalysisOptions);
+            if (_updating) FillStageGrid(); else ReloadStages();
             UpdateEnabledState();
             MarkDirty();
         }
@@ -112,7 +113,7 @@ namespace Iksa.Ui.DesignerPilot
         private void UseSds144Formula_Changed(object? sender, EventArgs e)
         {
             _project!.AnalysisOptions.UseSds144Formula = _useSds144Formula.Checked;
-            _sds.Enabled = !_useSds144Formula.Checked && _sds.Enabled;
+            _sds.Enabled = !_useSds144Formula.Checked && _earthquakeEnabled.Checked && _autoKhKv.Checked;
             _sdsDesignSpectrumPeriod02.Enabled = _useSds144Formula.Checked;
             _sdsDesignSpectrumPeriod10.Enabled = _useSds144Formula.Checked;
             UpdateSds144CalculatedFields();
@@ -255,7 +256,7 @@ namespace Iksa.Ui.DesignerPilot
         {
             bool enabled = _earthquakeEnabled.Checked;
             _autoKhKv.Enabled = enabled;
-            _sds.Enabled = enabled && _autoKhKv.Checked;
+            _sds.Enabled = enabled && _autoKhKv.Checked && !_useSds144Formula.Checked;
             _kh.Enabled = enabled && !_autoKhKv.Checked;
             _kv.Enabled = enabled && !_autoKhKv.Checked;
         }
