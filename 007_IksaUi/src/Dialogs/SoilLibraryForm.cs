@@ -231,7 +231,7 @@ public sealed class SoilLibraryForm : Form
         _filterBar.Dock = DockStyle.Fill;
         _filterBar.FlowDirection = FlowDirection.LeftToRight;
         _filterBar.WrapContents = false;
-        _filterBar.AutoScroll = false;
+        _filterBar.AutoScroll = true;
         _filterBar.Margin = new Padding(0);
         _filterBar.Location = new Point(0, 32);
         _filterBar.Size = new Size(370, 34);
