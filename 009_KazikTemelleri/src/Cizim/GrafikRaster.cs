@@ -363,7 +363,7 @@ public sealed class GrafikRaster
         int Cy(double v) => 12 + (int)Math.Round((v - minY) * olcekF);
 
         // Faces are painted farthest first by their mean depth, so nearer faces overwrite them.
-        foreach (var y in sahne.Yuzler.OrderByDescending(yuz => yuz.Koseler.Length != 0 ? yuz.Koseler.Average(derinlik) : 0))
+        foreach (var y in sahne.Yuzler.OrderBy(yuz => yuz.Koseler.Length != 0 ? yuz.Koseler.Average(derinlik) : 0))
         {
             // Faces with fewer than three corners are not drawn, but their corners still count
             // toward the bounds above.
