@@ -541,8 +541,8 @@ public static class KazikDetayPaftasi
         foreach(double xe in x0.Skip(1).Take(5))d.Cizgi(QuadeLin.Cizim.CizimSozlugu.KatmanCerceve,xe,hDaN,xe,y0);
         d.Metin(QuadeLin.Cizim.CizimSozlugu.KatmanYazi,x0[0]+1.5,hDaN-7,2.4,CizimSozlugu.Sira,0,0);
         d.Metin(QuadeLin.Cizim.CizimSozlugu.KatmanYazi,x0[1]+1.5,hDaN-7,2.4,CizimSozlugu.Cap,0,0);
-        d.Metin(QuadeLin.Cizim.CizimSozlugu.KatmanYazi,x0[2] + 1.5, hDaN - 7, 2.4, "Adet", 0, 0);
-        d.Metin(QuadeLin.Cizim.CizimSozlugu.KatmanYazi,x0[3]+1.5,hDaN-7,2.4,"Süreler",0,0);
+        d.Metin(QuadeLin.Cizim.CizimSozlugu.KatmanYazi,x0[3] + 1.5, hDaN - 7, 2.4, "Adet", 0, 0);
+        d.Metin(QuadeLin.Cizim.CizimSozlugu.KatmanYazi,x0[2]+1.5,hDaN-7,2.4,"Süreler",0,0);
         d.Metin(QuadeLin.Cizim.CizimSozlugu.KatmanYazi,(x0[4]+x0[5])/2-6,hDaN-9,2.5,"Boy ",0,0);
         d.Metin(QuadeLin.Cizim.CizimSozlugu.KatmanYazi,x0[5]+3,hDaN-9,2.5,CizimSozlugu.Ag,0,0);
         d.Metin(QuadeLin.Cizim.CizimSozlugu.KatmanYazi,x0[6]+2,hDaN-5,2.4,i.CelikSinifi,0,0);
@@ -599,8 +599,8 @@ public static class KazikDetayPaftasi
         }
         double yT = y - 9; d.Dikdortgen(QuadeLin.Cizim.CizimSozlugu.KatmanCerceve,k,y,tX,yT); d.Cizgi(QuadeLin.Cizim.CizimSozlugu.KatmanCerceve,x0[4]+20,y,x0[4]+20,yT);
         d.Metin(QuadeLin.Cizim.CizimSozlugu.KatmanYazi,k+4,y-6.5,2.8,$"Toplam geometrik kazık Yeri: {x}{CizimSozlugu.TabloAdetSon}",0,0);
-        // Total is the pile count times the per-pile weight.
-        d.Metin(QuadeLin.Cizim.CizimSozlugu.KatmanYazi,x0[4]+24,y-6.5,2.8,$"Kazik Metraji: {x}×{A(top, CizimSozlugu.BicimC)}={A(x*top, CizimSozlugu.BicimC)} {CizimSozlugu.TonBirimi}",0,0);
+        // Total is the pile count times the per-pile weight, turned from kg into tons.
+        d.Metin(QuadeLin.Cizim.CizimSozlugu.KatmanYazi,x0[4]+24,y-6.5,2.8,$"Kazik Metraji: {x}×{A(top, CizimSozlugu.BicimC)}={A(x*top/1000, CizimSozlugu.BicimC)} {CizimSozlugu.TonBirimi}",0,0);
     }
     static void A(DxfYazici d, string e, double f, double g, double h, double i, KazikDonatisi j, KafesDuzeni k, KancaAcilimSonucu kanca, double l)
     {
