@@ -170,7 +170,7 @@ public static class KazikPafta
         foreach (ZeminTabakasi item in zemin.Tabakalar.OrderByDescending((ZeminTabakasi k) => k.UstKotM))
         {
             dxf.Dikdortgen(Per.KesitZemin, 0.0, item.AltKotM, genislikM, item.UstKotM);
-            double kalinlik = ustKotM - item.UstKotM;
+            double kalinlik = item.UstKotM - item.AltKotM;
             dxf.Metin(Per.KesitCizgi, genislikM + 0.4, (item.UstKotM + item.AltKotM) / 2.0, yaziBoyu, $"{item.Ad}{Etk.Kalin}{Sayi(kalinlik, Etk.F)}{Etk.Derinlik}{Sayi(ustKotM - item.AltKotM, Etk.F)}{Etk.MetreSonu}{Etk.Kot}{Sayi(item.UstKotM, Etk.F)}{Etk.Bolu}{Sayi(item.AltKotM, Etk.F)}{Etk.ParantezKapa}");
         }
 
