@@ -60,7 +60,7 @@ public static class BaslikBirlesimi
         k.ZimbalamaOrani = k.ZimbalamaDayanimiKn > 1e-9 ? Math.Abs(nKazikKn) / k.ZimbalamaDayanimiKn : double.PositiveInfinity;
 
         string sinif    = kazik.Donati.Var ? kazik.Donati.CelikSinifi : "";
-        double fyd      = sinif == "" ? 500.0 / 1.15 : 420.0 / 1.15;
+        double fyd      = sinif == "" || sinif?.Contains("500") == true ? 500.0 / 1.15 : 420.0 / 1.15;
         double cubukCapi = kazik.Donati.Var ? kazik.Donati.CubukCapiMm : 0;
         if (cubukCapi > 1e-9)
         {
