@@ -50,9 +50,9 @@ public static class KazikGrupDagitim
         // example, V = 1000 kN at oY = 0.2 m adds 200 kNm to Mx.
         double Mx = yuk.MxKnM + yuk.VKn * oY;
         double My = yuk.MyKnM + yuk.VKn * oX;
-        // Horizontal loads acting away from the stiffness centre cause torsion. For example, Hy =
-        // 100 kN with uX 0.5 m past RijitlikMerkeziX gives Tg = 50 kNm.
-        double Tg = yuk.HyKn * (uX - bt.RijitlikMerkeziX) - yuk.HxKn * (uY - bt.RijitlikMerkeziY);
+        // Horizontal loads acting away from the centroid cause torsion. For example, Hy =
+        // 100 kN with uX 0.5 m past MerkezX gives Tg = 50 kNm.
+        double Tg = yuk.HyKn * oX - yuk.HxKn * oY;
         double Tk = yuk.TKnM + Tg;
         if (notYaz && (Math.Abs(oX) > 1e-6 || Math.Abs(oY) > 1e-6))
             bt.Notlar.Add(OrtakDil.K(baa.bdw.agl(), oX, oY, yuk.VKn * oX, yuk.VKn * oY));
@@ -70,6 +70,8 @@ public static class KazikGrupDagitim
         }
         bool dYonVarMi = J[1, 1] > 1e-9;
         bool dXonVarMi = J[2, 2] > 1e-9;
+        if (dYonVarMi && dXonVarMi && J[1, 1] * J[2, 2] - J[1, 2] * J[2, 1] <= 1e-9 * J[1, 1] * J[2, 2])
+            dYonVarMi = false;
         if (!dXonVarMi && Math.Abs(My) > 1e-6)
             bt.Notlar.Add(OrtakDil.K(baa.bdw.agM()));
         if (!dYonVarMi && Math.Abs(Mx) > 1e-6)
