@@ -106,7 +106,7 @@ public static class KazikMetraji
         if (!Beton.Tanimli(k.BetonSinifi))
             return (a.BindirmeCapKati, OrtakDil.K("Beton sınıfı ({0}) tanınmıyor → Madde 11.4.1.7 yedek değer {1:0.0}d", k.BetonSinifi, a.BindirmeCapKati) + fretBeyan);
         var fckBetonuRadyus = Beton.FckMpa(k.BetonSinifi);
-        var fyd = donati.CelikSinifi == "C420" ? 500.0 : 420.0;
+        var fyd = donati.CelikSinifi?.Contains("500") == true ? 500.0 : 420.0;
         var radyusM = KancaAcilimi.TamLbM(donati.CubukCapiMm, fckBetonuRadyus, fyd);
         var sonuc = Ts500Bindirme(radyusM, donati.CubukCapiMm, a);
         // Converts the lap length in metres to bar diameters. Example: 0.96 m / 0.016 m = 60d.
@@ -125,7 +125,7 @@ public static class KazikMetraji
         if (a.BindirmeKipi != BindirmeKipi.Ts500 || !Beton.Tanimli(k.BetonSinifi) || k.Donati.CubukCapiMm <= 1e-9)
             return FormattableString.Invariant($"{a.BindirmeCapKati:0.0}d (TS 500 Madde 11.4.1.7)");
         var fck = Beton.FckMpa(k.BetonSinifi);
-        var fyd = k.Donati.CelikSinifi == "C420" ? 500.0 : 420.0;
+        var fyd = k.Donati.CelikSinifi?.Contains("500") == true ? 500.0 : 420.0;
         return Ts500Bindirme(KancaAcilimi.TamLbM(k.Donati.CubukCapiMm, fck, fyd), k.Donati.CubukCapiMm, a).Madde;
     }
 
