@@ -137,7 +137,7 @@ public static class KazikTasarimSihirbazi
             foreach (var kb in YukKombinasyonlari.Kur(YukKombinasyonlari.KoluUygula(o).Item1))
             {
                 list.Add(new KombinasyonKaydi(kb.Ad, kb.Yuk,
-                    !kb.Servis && !kb.Ad.StartsWith("DEP:", StringComparison.Ordinal), kb.Servis));
+                    !kb.Servis && kb.Ad.StartsWith("DEP:", StringComparison.Ordinal), kb.Servis));
             }
             notlar.Add(OrtakDil.K("16.3.1 B Zarf + 16.3.1 A KVS birleşik kip: kontrol kütüphanesiyle aynı bileşik kombinasyonlar; kolon çevre sınırı uygulanmaz"));
         }
