@@ -53,7 +53,7 @@ namespace KazikTemelleri.Hesap
         /// </summary>
         [JsonIgnore] public System.Collections.Generic.List<KazikYeri> Kaziklar { get; set; } = new();
         [JsonIgnore] public SihirbazSecenegi? Secenek { get; set; }
-        public string Ozet => OrtakDil.K("Ø{0} cm / {1:0.0} m · {2} adet ({3}x{4}) · metraj {5:0.0} m · kullanım %{6:0}",
+        public string Ozet => OrtakDil.K("{0} Ø{1} cm / {2:0.0} m · {3} adet ({4}x{5}) · metraj {6:0.0} m · kullanım %{7:0}",
             KazikTasarimSihirbazi.TipAdi(Tip), CapM * 100, BoyM, Adet, NX, NY, MetrajM, Kullanim * 100);
     }
     public sealed class TasarimSihirbaziSonucu
