@@ -24,7 +24,7 @@ public static class PCarpani
         if (sira < 1) sira = 1;
         bool sinirDisi = sD < RollinsEnAzSD;
         // SD below 1.5 is evaluated at 1.5.
-        double ln = Math.Log(Math.Max(RollinsEnAzSD, sD));
+        double ln = Math.Log(Math.Min(RollinsEnCokSD, Math.Max(RollinsEnAzSD, sD)));
         // Example at SD = 3 (ln ≈ 1.099): row 1 ≈ 0.79, row 2 ≈ 0.57, row 3 ≈ 0.41.
         double ham = sira == 1 ? 0.26 * ln + 0.5 : (sira == 2 ? 0.52 * ln : 0.6 * ln - 0.25);
         // The result always lies in [0, 1]. The raw value is kept only to report the cap in the
