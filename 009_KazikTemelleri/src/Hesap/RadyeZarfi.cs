@@ -483,6 +483,7 @@ public static class RadyeZarfi
                         }))
                         .ToList();
 
+                    var sonYukler = new List<(double N, double W)>();
                     RadyeSonucu cozum = null;
                     int yakinsamadaTur = 0;
                     bool yakinsama = false;
@@ -501,12 +502,14 @@ public static class RadyeZarfi
                             tekilHucre,
                             momentAgdaki);
                         if (!cozum.Hesaplandi) break;
+                        sonYukler.Clear();
 
                         double maxFark = 0;
                         foreach (var yay in sistemYayiF.Kaziklar)
                         {
                             var w = cozum.W[4 * (yay.J * (ag.Nx + 1) + yay.I)];
                             double n = yay.KvKnM * w;
+                            sonYukler.Add((n, w));
                             // Piles with zero or tensile N, or with no usable target Kv, keep
                             // their current Kv and do not count toward convergence.
                             if (n <= 1e-9) continue;
@@ -544,11 +547,10 @@ public static class RadyeZarfi
                     int sat = ag.Nx + 1;
                     double icerdekiMaksN = 0;
                     double icerdekiMaksW = 0;
-                    for (int i = 0; i < kalibreYaylar.Count; i++)
+                    for (int i = 0; i < sonYukler.Count; i++)
                     {
-                        var yay = kalibreYaylar[i].Yay;
-                        double wi = cozum.W[4 * (yay.J * sat + yay.I)];
-                        icerdekiMaksN = Math.Max(icerdekiMaksN, yay.KvKnM * wi);
+                        double wi = sonYukler[i].W;
+                        icerdekiMaksN = Math.Max(icerdekiMaksN, sonYukler[i].N);
                         icerdekiMaksW = Math.Max(icerdekiMaksW, wi);
                     }
 
