@@ -348,8 +348,8 @@ public static class UcDirenci
     public static (double Alfa, string Kaynak) Alfa(HesapAyarlari ayarlar, KazikTipi tip, double cuKpa, double sigmaVKpa)
     {
         var kil = tip is KazikTipi.ClosedEnded or KazikTipi.DrilledCohesive;
-        // Automatic mode sends types not flagged kil to API. The bored-pile Tomlinson rule is
-        // therefore reached only when Tomlinson is chosen explicitly.
+        // Automatic mode sends types not flagged kil to API. Among the kil types, the drilled
+        // clay pile reaches the bored-pile Tomlinson rule.
         var mevcutYontem = ayarlar.AlfaYontemi == AlfaYontemi.Otomatik ? kil ? AlfaYontemi.Tomlinson : AlfaYontemi.Api : ayarlar.AlfaYontemi;
         var otomatikEk = ayarlar.AlfaYontemi == AlfaYontemi.Otomatik ? UcDirenciDil.Otomatik() : UcDirenciDil.Yok();
 
@@ -369,9 +369,9 @@ public static class UcDirenci
             }
             default:
             {
-                // Within Tomlinson, types flagged kil use the driven-pile table. All other types
-                // use the bored-pile rule with the configured alpha.
-                if (kil)
+                // Within Tomlinson, the closed-ended driven pile uses the driven-pile table. All other
+                // types use the bored-pile rule with the configured alpha.
+                if (tip == KazikTipi.ClosedEnded)
                 {
                     var cakmaAlfa = AlfaTomlinsonCakma(cuKpa);
                     return (cakmaAlfa, UcDirenciDil.AlfaTomlinson(AlfaTomlinsonCakma(cuKpa)) + UcDirenciDil.Parantez() + otomatikEk);
