@@ -152,8 +152,8 @@ public static class YatayPaylasim
       double dx = d.X - xMer, dy = d.Y - yMer;
       maxUzaklik = Math.Max(maxUzaklik, Math.Sqrt(dx * dx + dy * dy));
     }
-    // This bound uses the shears left after base friction.
-    double burulmaUstSiniri = Math.Sqrt(sumVx * sumVx + sumVy * sumVy) * maxUzaklik;
+    // This bound uses the full shears before base friction, like the torsion it is compared with.
+    double burulmaUstSiniri = buyukluk * maxUzaklik;
     s.BurulmaUstSiniriKnM = burulmaUstSiniri;
     // Depremsiz kombinasyonda atılan burulma, üst sınırın ayardaki eşik katıyla
     // belirlenen değeri aşıyorsa tutarsız sayılır; ayar açıksa sıfırlanır.
