@@ -464,9 +464,9 @@ public static class KazikDisVeriUygula
     public static ZeminSinifi SinifEsle(string? kod, double cuKpa, double phiDerece)
     {
         string s = (kod ?? "").Trim().ToUpperInvariant();
-        // Order matters here. Any code containing "R" returns rock before the other prefixes are
+        // Order matters here. A code starting with "R" or "K" returns rock before the other prefixes are
         // tried. A null or blank code falls through to the Cu test.
-        if (s.Contains("R") || s.StartsWith("K")) return ZeminSinifi.Kaya;
+        if (s.StartsWith("R") || s.StartsWith("K")) return ZeminSinifi.Kaya;
         if (s.StartsWith("G")) return ZeminSinifi.Cakil;  // çakıl
         if (s.StartsWith("SA")) return ZeminSinifi.Kum;   // kum
         if (s.StartsWith("SI")) return ZeminSinifi.Silt;
