@@ -128,8 +128,8 @@ namespace KazikTemelleri.Kopru
                     NKn = izCarpan * secili.F[iz] * nkn.Item2,
                     HxKn = s.YerelEksen || yatay.Length < 1 ? 0 : secili.F[yatay[0]] * nkn.Item2,
                     HyKn = s.YerelEksen || yatay.Length < 2 ? 0 : secili.F[yatay[1]] * nkn.Item2,
-                    MxKnM = s.YerelEksen ? 0 : secili.M[1] * mknCift.Item2,
-                    MyKnM = s.YerelEksen ? 0 : secili.M[2] * mknCift.Item2
+                    MxKnM = s.YerelEksen ? 0 : secili.M[iz == 0 ? 1 : 0] * mknCift.Item2,
+                    MyKnM = s.YerelEksen ? 0 : secili.M[iz == 2 ? 1 : 2] * mknCift.Item2
                 });
             }
             s.Hesaplandi = s.Yukler.Count > 0;
