@@ -319,7 +319,6 @@ public static class DxfOkuyucu
                      tip.Equals("ARC", StringComparison.OrdinalIgnoreCase))
             {
                 i = DaireAyristir(s, i, sonuc, kullanilanKatmanlar, donusum, yay: tip.Equals("ARC", StringComparison.OrdinalIgnoreCase));
-                dusurulen++;
             }
             else
             {
