@@ -301,6 +301,7 @@ public sealed class KazikPlanDurumu
         AnlikGoruntuAl();
         var sonucY = KazikYerlesim.Uret(Proje.Kural, Proje.Alan, Proje.Kaziklar);
         Proje.Kaziklar = sonucY.Kaziklar;
+        SeciliKaziklar.Clear();
         KullanilabilirAlan = sonucY.KullanilabilirAlan;
         SonNotlar.Clear();
         SonNotlar.AddRange(sonucY.Notlar);
