@@ -115,7 +115,7 @@ public static class UstYapiPlani
 
     private static void ElemanlariOku(UstYapiPlanSonucu sonuc, List<Dogru> dogrular, List<CizimPoligonu> temelPoligonlari, List<PlanEtiketi> boyDogrulari, string aciklama)
     {
-        if (dogrular.Count == 0) { sonuc.Notlar.Add("Üst yapı çizgileri (eksenler/sınır) yok → eleman bulunamadı."); return; }
+        if (dogrular.Count == 0 && temelPoligonlari.Count == 0) { sonuc.Notlar.Add("Üst yapı çizgileri (eksenler/sınır) yok → eleman bulunamadı."); return; }
         if (boyDogrulari.Count == 0) sonuc.Notlar.Add(OrtakDil.K("Dosyada eleman etiketi yok → eleman adı ve boyutu eşleştirilemez."));
 
         var tekil = Tekilleştir(dogrular, out var yinelenen);
