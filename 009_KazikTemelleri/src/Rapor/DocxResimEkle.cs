@@ -59,9 +59,9 @@ public static class DocxResimEkle
             // Null or data shorter than 16 bytes is skipped and is not counted in the return
             // value.
             if (png is not { Length: >=16 }) continue;
-            // Names and ids use the input position i, not the written count, and rid starts above
+            // Names and ids use the input position i, not the written count, and both start above
             // the largest existing number to stay unique.
-            string uz = zt.T()+(i+1)+zt.t()+Uzanti(png), rid=zt.U()+(basSeri+i+1);
+            string uz = zt.T()+(basSeri+i+1)+zt.t()+Uzanti(png), rid=zt.U()+(basSeri+i+1);
             // CreateEntry does not replace an entry with the same name, so the old one is deleted
             // first.
             z.GetEntry(zt.u()+uz)?.Delete();

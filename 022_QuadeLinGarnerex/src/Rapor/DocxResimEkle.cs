@@ -73,12 +73,12 @@ public static class DocxResimEkle
         for (int i = 0; i < grafikler.Count; i++)
         {
             var (grup, aciklama, ad, bayt) = grafikler[i];
-            // Images under 16 bytes are skipped. Names and ids still use the input position i, so
-            // skips leave gaps.
+            // Images under 16 bytes are skipped. Names and ids use the input position i above the
+            // highest existing id, so skips leave gaps.
             if (bayt is null || bayt.Length < 16) continue;
 
             string uzanti = Uzanti(bayt);
-            string parca = uj.wa.h() + (i + 1) + uj.wa.I() + uzanti;
+            string parca = uj.wa.h() + (taban + i + 1) + uj.wa.I() + uzanti;
             string rid = uj.wa.i() + (taban + i + 1);
 
             // Parçayı ekle (üzerine yazma serbest, mesela kapat-aç yapılırsa).
