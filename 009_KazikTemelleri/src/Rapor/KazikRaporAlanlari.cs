@@ -719,10 +719,10 @@ public sealed class KazikRaporAlanlari
             double nTalep = yukZarfi?.EnBuyukNKn ?? radye?.EnBuyukNKn ?? 0;
             double mTalep = tasarimZarfi is not null && tasarimZarfi.Hesaplandi
                 ? tasarimZarfi.EnBuyukBirlesikKnM
-                : coklu is not null && coklu.Hesaplandi ? coklu.Kaziklar.Max(x => x.MaksMKnM) : 0;
+                : coklu is not null && coklu.Hesaplandi && coklu.Kaziklar is { Count: > 0 } ? coklu.Kaziklar.Max(x => x.MaksMKnM) : 0;
             double vTalep = tasarimZarfi is not null && tasarimZarfi.Hesaplandi
                 ? tasarimZarfi.EnBuyukVBirlesikKn
-                : coklu is not null && coklu.Hesaplandi ? coklu.Kaziklar.Max(x => x.MaksVKn) : 0;
+                : coklu is not null && coklu.Hesaplandi && coklu.Kaziklar is { Count: > 0 } ? coklu.Kaziklar.Max(x => x.MaksVKn) : 0;
             // The negated comparisons treat NaN the same as zero, so NaN demands alone give
             // "Tasarım talebi yok".
             r.Yaz("tasarim_talebi", !(nTalep > 1e-9) && !(mTalep > 1e-9) && !(vTalep > 1e-9)
