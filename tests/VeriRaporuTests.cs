@@ -156,6 +156,24 @@ public class VeriRaporuTests
         Assert.Contains(paftalar, x => x.DosyaAdi == PaftaListesi.KesitAdi(p.Vaziyet.KesitHatlari[0]));
     }
 
+    [Fact]
+    public void VaziyetPaftasi_KucukParseldeBirBolukOlcekleKurulur()
+    {
+        var p = new VeriRaporuProjesi();
+        foreach (var (y, x) in new[] { (500000.0, 4500000.0), (500008.0, 4500000.0), (500008.0, 4500008.0), (500000.0, 4500008.0) })
+            p.Vaziyet.ParselKoseleri.Add(new PlanNoktasi { Ad = "D", Y = y, X = x });
+        var vaziyet = VaziyetCizimi.Kur(p);
+        Assert.Equal(100, vaziyet.Olcek);
+        Assert.NotEmpty(vaziyet.Sayfa.Komutlar);
+    }
+
+    [Fact]
+    public void VaziyetDxf_DoluSekillerSolidOlarakYazilir()
+    {
+        string dxf = DxfLogYazici.Uret(new[] { VaziyetCizimi.Kur(OrnekProje.Kur()).Sayfa });
+        Assert.Contains("  0\nSOLID\n", dxf);
+    }
+
     // ---- Çizimler ve dışa aktarımlar ----
 
     [Fact]
@@ -174,6 +192,17 @@ public class VeriRaporuTests
         var cit = CitDiyagrami.Kur(p);
         Assert.NotNull(cit);
         Assert.True(cit!.PanelSayisi >= 1);
+    }
+
+    [Fact]
+    public void Kesit_AyniKonumdakiKomsuSondajlarlaGeometriSayiKalir()
+    {
+        var p = OrnekProje.Kur();
+        var s01 = p.Sondajlar.Single(s => s.Ad == "S-01");
+        var s03 = p.Sondajlar.Single(s => s.Ad == "S-03");
+        (s03.Enlem, s03.Boylam) = (s01.Enlem, s01.Boylam);
+        var kesit = KesitCizimi.Kur(p, p.Vaziyet.KesitHatlari[0]);
+        Assert.DoesNotContain("NaN", DxfLogYazici.Uret(new[] { kesit.Sayfa }));
     }
 
     [Fact]
@@ -282,6 +311,26 @@ public class VeriRaporuTests
             File.Delete(sablon);
             File.Delete(cikti);
         }
+    }
+
+    [Fact]
+    public void Ek5Tablosu_KarotPresiyometreVeSuDerinligiKendiYerinde()
+    {
+        var p = OrnekProje.Kur();
+        var s01 = p.Sondajlar.Single(s => s.Ad == "S-01");
+        var s02 = p.Sondajlar.Single(s => s.Ad == "S-02");
+        var k = s02.Karotlar[0];
+        (k.TcrYuzde, k.ScrYuzde, k.RqdYuzde) = (80, 60, 40);
+        var t1 = VeriRaporuVeri.Ek5Tablosu(p, s01);
+        var t2 = VeriRaporuVeri.Ek5Tablosu(p, s02);
+        var basliklar = t1.Satirlar[0].Select(h => h.Metin).ToList();
+        string Hucre(DogalTablo t, double ustM, string baslik) => t.Satirlar[1 + (int)(ustM / 0.5)][basliklar.IndexOf(baslik)].Metin;
+        Assert.Contains(s01.SonGarnerexM!.Value.ToString("0.00", QuadeLin.Ortak.OrtakDil.Kultur) + " m; ", t1.Baslik);
+        Assert.Equal(3.2.ToString("0.0", QuadeLin.Ortak.OrtakDil.Kultur), Hucre(t1, 4.0, "Pressuremeter (kg/cm²)"));
+        Assert.Equal("", Hucre(t1, 4.0, "RQD (%)"));
+        Assert.Equal("40", Hucre(t2, 6.0, "RQD (%)"));
+        Assert.Equal("80", Hucre(t2, 6.0, "TCR (%)"));
+        Assert.Equal("60", Hucre(t2, 6.0, "SCR (%)"));
     }
 
     // ---- Ana projeyle veri alışverişi ----
