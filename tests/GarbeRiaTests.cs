@@ -69,6 +69,8 @@ public class GarbeRiaTests
         Assert.Contains(report.Entries, e => e.Kind != ResultStatus.Error && double.IsFinite(e.Width));
         // The benchmark case reads its record from the data folder; without it its items are errors.
         Assert.Contains(report.Entries, e => e.Kind == ResultStatus.Error);
+        // The summary counts the errors under their own category.
+        Assert.Equal(report.Entries.Count(e => e.Kind == ResultStatus.Error), report.CountTypeLowerB);
     }
 
     [Fact]
@@ -135,6 +137,17 @@ public class GarbeRiaTests
         var format = global::GarbeRia.MainForm.DetectFormat(lines, 0, default);
         var values = global::GarbeRia.MainForm.ParseValues(lines[0], format);
         Assert.Equal(new[] { 0.01, 0.5 }, values.ToArray());
+    }
+
+    [Fact]
+    public void RecordImport_CommaDecimalValuesAreReadWhole()
+    {
+        // One comma-decimal value per line is a single column, not two integer columns.
+        var lines = new[] { "0,25", "0,5", "1,25" };
+        var format = global::GarbeRia.MainForm.DetectFormat(lines, 0, default);
+        Assert.Equal(new[] { 0.25 }, global::GarbeRia.MainForm.ParseValues(lines[0], format).ToArray());
+        Assert.Equal(new[] { 0.1, 0.55 }, global::GarbeRia.MainForm.ExtractNumbers("0,10;0,55").ToArray());
+        Assert.Equal(new[] { 0.005, 0.0123 }, global::GarbeRia.MainForm.ExtractNumbers("0.005,0.0123").ToArray());
     }
 
     [Fact]

@@ -107,6 +107,12 @@ public class Seis2Tests
             Assert.Equal(new[] { 0.0, 6.0, 10.0 }, dilimler.Cast<object>().Select(d => (double)Uye(d, "GetTopDepth")!));
             Assert.Equal(15.0, (double)Uye(dilimler[2]!, "GetBottomDepth")!, 9);
             Assert.All(dilimler.Cast<object>(), d => Assert.NotEmpty((System.Collections.ICollection)Uye(d, "Layers")!));
+            // Each slice's fit picks its degradation parameters from the search grid instead of
+            // the defaults (0.65, 0.25, 10) kept for a slice that cannot be fitted.
+            var sonuclar = Yansima.Alan<System.Collections.IDictionary>(modul, "resultsById").Values.Cast<object>().ToList();
+            Assert.Equal(3, sonuclar.Count);
+            Assert.All(sonuclar, s => Assert.NotEqual(new object[] { 0.65, 0.25, 10.0 },
+                new[] { "Porosity", "Saturation", "YieldStrain" }.Select(ad => s.GetType().GetProperty(ad)!.GetValue(s)!)));
         }
         finally { Kapat(form); }
     }
