@@ -301,6 +301,34 @@ public class ReportsTests
     }
 
     [Fact]
+    public void AfadSpectrumGivesTheDesignAccelerationsSsFsAndS1F1()
+    {
+        using var kok = new GeciciKullaniciKoku();
+        using var mesajlar = new MesajKapatici();
+        var proje = SondajliProje();
+        proje.Soil.SelectedSiteClass = "ZC";
+        using var kurulum = new ReportSetupForm(proje);
+        Yansima.Alan<TextBox>(kurulum, "txtAfadSs").Text = "1";
+        Yansima.Alan<TextBox>(kurulum, "txtAfadS1").Text = "0.3";
+        Cagir<object>(kurulum, "CalculateAfad", false);
+        // ZC: Fs = 1.2 at Ss = 1, F1 = 1.5 at S1 = 0.3, so SDS = 1.2 and SD1 = 0.45.
+        var d = proje.Report.Afad.Dd2;
+        Assert.Equal(1.2m, d.Sds);
+        Assert.Equal(0.45m, d.Sd1);
+        Assert.Equal(0.375m, d.Tb);
+    }
+
+    [Fact]
+    public void ExistingBuildingVerdictBlamesTheGroundOnlyWhenItsCalculationFails()
+    {
+        var b = new MevcutYapiBeyani { Hasar = MevcutHasarDurumu.Tasiyici_Hasar };
+        var yeterli = MevcutYapiRaporu.Karar(b, MevcutYapiRaporu.TasimaGucu(30m, 20m, b), MevcutYapiRaporu.Oturma(2m, 5m, b), false);
+        Assert.Contains("Hasarın kaynağı zemin dışında", yeterli);
+        var yetersiz = MevcutYapiRaporu.Karar(b, MevcutYapiRaporu.TasimaGucu(10m, 20m, b), MevcutYapiRaporu.Oturma(2m, 5m, b), false);
+        Assert.Contains("zemin kaynaklı bir performans kaybı", yetersiz);
+    }
+
+    [Fact]
     public void ReportTemplatesWindowListsTheShippedTemplates()
     {
         using var kok = new GeciciKullaniciKoku();

@@ -118,6 +118,17 @@ public sealed class Soil003Tests : IDisposable
         Assert.Contains("ΔPsu : 0.525 t/m", metin);
     }
 
+    [Fact]
+    public void BodrumBasinci_YukseklikOndalikliysaTabanSatiriDaYazilir()
+    {
+        var p = Proje();
+        p.Building.FoundationDepth = 3.85m;
+        using var form = new BasementPressureForm(p);
+        // h = 3.85 − 0.8 = 3.05 m: the rows run every 0.10 m and end at the base.
+        var satirlar = Yansima.Alan<DataGridView>(form, "dgvDistribution").Rows;
+        Assert.Equal("3.05", satirlar[satirlar.Count - 1].Cells[0].Value);
+    }
+
     // ── Modules menu: effective borehole depth (EngineeringModulesForm, tag "borehole") ──
 
     [Fact]
@@ -418,6 +429,32 @@ public sealed class Soil003Tests : IDisposable
         using (new VsLiquefactionForm(siki, "SK-1")) { }
         Assert.True(siki.Boreholes[0].AnalysisResult.VsLiquefactionCalculated);
         Assert.False(siki.Boreholes[0].AnalysisResult.VsLiquefactionExists);
+    }
+
+    [Fact]
+    public void VsSivilasma_NoktaliPiTurkceKulturdeOndalikOkunur()
+    {
+        var p = KumluProje(130m);
+        p.Boreholes[0].Layers[0].PlasticityIndex = "8.5";
+        Thread.CurrentThread.CurrentCulture = new CultureInfo("tr-TR");
+        using (new VsLiquefactionForm(p, "SK-1")) { }
+        // PI 8.5 stays below 12, so the loose sand is still assessed.
+        Assert.True(p.Boreholes[0].AnalysisResult.VsLiquefactionExists);
+    }
+
+    [Fact]
+    public void SikisabilirKalinlik_BosluktanSonrakiDerinSonTabakaOrtalamayaGirmez()
+    {
+        var tabakalar = new[]
+        {
+            new SoilLayer { TopElevation = 0m, BottomElevation = 4m, ElasticModulus = 10m, PoissonRatio = 0.3m },
+            new SoilLayer { TopElevation = 5.5m, BottomElevation = 8m, ElasticModulus = 20m, PoissonRatio = 0.4m },
+        };
+        // H = 5 m ends in the gap above the last layer, so only the 4 m at E = 10 MPa count.
+        var r = SikisabilirKalinlik.AgirlikliOrtalama(tabakalar, 0m, 5m);
+        Assert.True(r.Hesaplandi);
+        Assert.Equal(10m, r.E);
+        Assert.Equal(0.3m, r.Nu);
     }
 
     [Fact]

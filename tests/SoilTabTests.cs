@@ -477,6 +477,15 @@ public sealed class SoilTabTests : IDisposable
     }
 
     [Fact]
+    public void Sivilasma_NceerRdDokuzMetreAltindaDerinlikleAzalir()
+    {
+        Ac(Proje());
+        // NCEER (Youd 2001): rd = 1.174 − 0.0267·z between 9.15 and 23 m.
+        var nokta = Cagir("CalculateSptAtDepth", 12m, 10, false)!;
+        Assert.Equal(1.174m - 0.0267m * 12m, (decimal)nokta.GetType().GetProperty("Rd")!.GetValue(nokta)!);
+    }
+
+    [Fact]
     public void SonucOzeti_RaporKontroluDugmesiyleGuncellenir()
     {
         Ac(Proje());
