@@ -53,6 +53,19 @@ public class AraclarTests
     }
 
     [Fact]
+    public void ElekAnalizi_ACizgisiAltindakiIncelerSiltSayilir()
+    {
+        var t = new ElekAnaliziTanim();
+        var c = t.Hesapla(Girdi(t, g =>
+        {
+            g.P["wd"] = "30";    // LL
+            g.P["w_his"] = "28"; // PL, PI 2: below the A-line
+            g.T["elek_analizi"] = Satirlar(["75", "100"], ["19", "95"], ["4.75", "70"], ["2", "60"], ["0.425", "40"], ["0.075", "25"], ["0.002", "5"]);
+        }));
+        Assert.Equal("SM", c.Sonuclar.First(s => s.Grup.StartsWith("6.3 USCS")).Deger);
+    }
+
+    [Fact]
     public void ElekAnalizi_IncelereDogruArtanGecenUyarir_TekSatirReddeder()
     {
         var t = new ElekAnaliziTanim();
@@ -166,6 +179,16 @@ public class AraclarTests
         Assert.Equal(100 / Math.PI * (Math.PI / 2 + 1), K(tablo.Satirlar[0][7]), 2); // strip q=100, B=2, z=1 under centre
         Assert.Equal(100 * 2 / 3.0, K(tablo.Satirlar[0][8]), 2); // 2:1
         Assert.Equal(2, c.Grafikler.Count);
+    }
+
+    [Fact]
+    public void Gerilme_NoktaYukteYUzakligiHesabaGirer()
+    {
+        var t = new GerilmeTanim();
+        var c = t.Hesapla(Girdi(t, g => { g.P["yukTipi"] = "nokta"; g.P["x"] = "0"; g.P["y"] = "2"; }));
+        double K(string s) => double.Parse(s, QuadeLin.Ortak.OrtakDil.Kultur);
+        // P = 100 at r = 2 m, z = 1 m: 3·P·z³ / (2π·(r² + z²)^2.5)
+        Assert.Equal(3 * 100 / (2 * Math.PI * Math.Pow(5, 2.5)), K(c.Tablolar[0].Satirlar[0][7]), 2);
     }
 
     [Fact]
