@@ -147,6 +147,36 @@ public sealed class Dayanma2Tests
     }
 
     [Fact]
+    public void Yuk_azaltma_dosemesinin_kh_W_kolu_doseme_ustu_zemin_ve_doseme_agirlik_merkezindedir()
+    {
+        var veri = new RetainingModuleData();
+        veri.EnsureDefaults(0.6);
+        var w = Duvar(veri, RetainingTemplate.RcCantilever, "D-YA-kh");
+        w.Height = 6.0;
+        RetainingGeometry.ApplyTemplate(w, RetainingTemplate.RcCantilever);
+        RetainingGeometry.ProjectSoils(w);
+        w.ReliefSlabDepth = 2.0;
+        w.ReliefSlabLength = 2.5;
+        // kh·W and its moment of the +kv case, as switching kh·W on adds them.
+        (double H, double M) KhW(bool doseme)
+        {
+            w.HasReliefSlab = doseme;
+            veri.Settings.AtaletKhWDahil = true;
+            var acik = RetainingAnalysisService.AnalyzeAll(w, veri.Settings)[1];
+            veri.Settings.AtaletKhWDahil = false;
+            var kapali = RetainingAnalysisService.AnalyzeAll(w, veri.Settings)[1];
+            return (acik.HorizontalDemand - kapali.HorizontalDemand, acik.OverturningMoment - kapali.OverturningMoment);
+        }
+        var ile = KhW(true);
+        Assert.True(RetainingYukAzaltma.Yeterli(w).Sayiliyor);
+        var olmadan = KhW(false);
+        // 2 m of soil (γ 1.8) above a 0.3 m slab whose top is 2 m below the 6 m wall top.
+        double gc = veri.Settings.ConcreteUnitWeight;
+        double beklenen = 6.0 - (2 * 1.8 * 1.0 + 0.3 * gc * 2.15) / (2 * 1.8 + 0.3 * gc);
+        Assert.Equal(beklenen, (ile.M - olmadan.M) / (ile.H - olmadan.H), 2);
+    }
+
+    [Fact]
     public void Zayif_alt_tabaka_taban_altinda_kritik_olur()
     {
         var veri = new RetainingModuleData();

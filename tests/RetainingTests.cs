@@ -70,6 +70,17 @@ public sealed class RetainingTests
     }
 
     [Fact]
+    public void Fi_sifir_tabanda_on_egim_ve_taban_egikligi_kohezyon_terimini_azaltir()
+    {
+        // φ = 0: gc = bc = 1 − 2α/(π + 2), so 10° gives 1 − 2·0.1745/5.14 = 0.932.
+        var ayar = new RetainingModuleSettings();
+        var kil = new RetainingSoil { Phi = 0, Cu = 5 };
+        double Q(double beta, double eta) => RetainingAnalysisService.TasimaDirenci(kil, 0, 2, 10, 0, ayar, 0, null, beta, eta);
+        Assert.Equal(0.932, Q(10, 0) / Q(0, 0), 3);
+        Assert.Equal(0.932, Q(0, 10) / Q(0, 0), 3);
+    }
+
+    [Fact]
     public void Toptan_gocme_018_motoruyla_cozulur()
     {
         var w = Duvar(RetainingTemplate.RcCantilever, 3.0, 0);
@@ -169,6 +180,15 @@ public sealed class RetainingTests
         Assert.Contains("\nLINE\n", r.Icerik);
         Assert.True(r.VarlikSayisi > 100);
         Assert.Contains("DONATI PAFTASI", r.Paftalar!);
+    }
+
+    [Fact]
+    public void DXF_izometrik_paftasi_on_ve_arka_gorunusu_cizer()
+    {
+        using var _ = new GeciciKullaniciKoku();
+        var r = RetainingDxfExport.Olustur(Duvar(RetainingTemplate.RcCantilever), new RetainingModuleSettings());
+        Assert.Contains("ON GORUNUS (PASIF TARAF)", r.Icerik);
+        Assert.Contains("ARKA GORUNUS (DOLGU TARAFI)", r.Icerik);
     }
 
     [Fact]
