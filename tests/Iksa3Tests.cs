@@ -190,6 +190,23 @@ public class Iksa3Tests
     }
 
     [Fact]
+    public void DeeperExcavationKeepsTheFrontWaterBelowItsSurface()
+    {
+        using var kok = new GeciciKullaniciKoku();
+        using var mesajlar = new MesajKapatici();
+        using var form = AnaPencere();
+        var alan = IksaSekmesi(form);
+        var kazi = Goster(Bul<ExcavationSectionControl>(alan));
+        Yansima.Alan<CheckBox>(kazi, "_hasWater").Checked = true;
+        Yansima.Alan<NumericUpDown>(kazi, "_front").Value = 1.5m;
+
+        Yansima.Alan<NumericUpDown>(kazi, "_height").Value = 8m;
+
+        Assert.Equal(8.0 + 1.5, alan.Proje.ActiveSection.Excavation.FrontWaterDepth, 6);
+        form.Close();
+    }
+
+    [Fact]
     public void QuantitiesPageTakesOffTheSection()
     {
         using var kok = new GeciciKullaniciKoku();
@@ -203,6 +220,27 @@ public class Iksa3Tests
 
         Assert.NotEqual("", Yansima.Alan<RichTextBox>(metraj, "txtOutPile").Text);
         Assert.Matches(@"\d", Yansima.Alan<RichTextBox>(metraj, "txtOutAnchor").Text);
+        form.Close();
+    }
+
+    [Fact]
+    public void PileQuantitiesGiveBarLinesInKilograms()
+    {
+        using var kok = new GeciciKullaniciKoku();
+        using var mesajlar = new MesajKapatici();
+        using var form = AnaPencere();
+        var alan = IksaSekmesi(form);
+        var metraj = Goster(Bul<MetrajSectionControl>(alan));
+        var tasarim = Bul<ConcreteSteelDesignSectionControl>(alan);
+        alan.Proje.ActiveSection.WallType = WallType.BoredPile;
+
+        var sonuc = (Iksa.Core.Services.ConcreteDesign.PileTakeoffResult)typeof(MetrajSectionControl)
+            .GetMethod("HesapPile", BindingFlags.NonPublic | BindingFlags.Instance)!
+            .Invoke(metraj, new object[] { alan.Proje.ActiveSection, tasarim })!;
+
+        var demirler = sonuc.Items.Where(i => i.WeightKg > 0).ToList();
+        Assert.NotEmpty(demirler);
+        Assert.All(demirler, i => Assert.Equal(i.WeightKg, i.Quantity, 6));
         form.Close();
     }
 

@@ -111,6 +111,11 @@ public sealed class Iksa4Tests
                 var celik = WaleBucklingCalculationEngine.Analyze(proje, proje.ActiveSection.Wall.SteelWalerProfileType, proje.ActiveSection.Wall.SteelWalerProfileName, kuvvet, payanda.Spacing);
                 Assert.Contains($"M_w={celik.MomentSafetyFactor:F3}, V_w={celik.ShearSafetyFactor:F3}", metin);
             }
+            // The least safe waler governs.
+            var kritik = kuvvetler.Zip(proje.ActiveSection.Struts, (k, p) => (Ad: p.GlobalName,
+                Sf: WaleBucklingCalculationEngine.Analyze(proje, proje.ActiveSection.Wall.SteelWalerProfileType, proje.ActiveSection.Wall.SteelWalerProfileName, k, p.Spacing).OverallSafetyFactor))
+                .OrderBy(x => x.Sf).First().Ad;
+            Assert.Contains(Iksa.Core.Services.Dil.C("Critical support: {0}", kritik), metin);
             form.Close();
         }
     }

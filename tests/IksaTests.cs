@@ -199,6 +199,32 @@ public class IksaTests
     }
 
     [Fact]
+    public void PileClashMessageShowsTheAnchorAndPositionCounts()
+    {
+        var proje = Proje();
+        var kesit = proje.ActiveSection;
+        kesit.Length = 20.0;
+        var ankraj = AnchorModel.CreateDefault(7, 2.0);
+        ankraj.Spacing = 2.5;
+        ankraj.IlkKonum = IlkAnkrajKonumu.IkiKazikOrtasi;
+        kesit.Anchors.Add(ankraj);
+
+        var cakisma = AnkrajYerlesimi.KazikCakismasi(proje, kesit, ankraj);
+
+        Assert.NotNull(cakisma);
+        var mesaj = AnkrajYerlesimi.CakismaMesaji(kesit, ankraj, cakisma!.Value);
+        Assert.Contains("ankraj 7", mesaj);
+        Assert.Contains($"({cakisma.Value.CakisanAdet}/{cakisma.Value.ToplamAdet} ", mesaj);
+    }
+
+    [Fact]
+    public void StripSurchargePressureUsesTheAngleBisector()
+    {
+        // 10 kPa strip from 1 m to 3 m behind the wall, at 2 m depth.
+        Assert.Equal(1.4566, SurchargeInfluenceCalculator.StripHorizontalPressureOu(10, 1, 2, 2, 6), 4);
+    }
+
+    [Fact]
     public void AnchorTakeoffDrillsFreeAndRootLengths()
     {
         var proje = Proje();

@@ -208,6 +208,42 @@ public class IksaUiTests
     }
 
     [Fact]
+    public void SettingsPageKeepsTheStoredCappingBeamBarDiameters()
+    {
+        using var kok = new GeciciKullaniciKoku();
+        using var mesajlar = new MesajKapatici();
+        using var koruma = new GirdiDenetimiYaniti();
+        var kayitli = GlobalSettings.Load();
+        kayitli.CappingLongitudinalDiametersMm = new List<int> { 20, 25 };
+        kayitli.Save();
+        using var form = AnaPencere();
+        var (sayfa, sonra) = IksaSekmesi(form).AyarSayfasiOlustur();
+        using var _ = sayfa;
+        sayfa.Show();
+
+        Yansima.Alan<Button>(sayfa, "btnKaydet").PerformClick();
+        sonra();
+
+        Assert.Equal(new List<int> { 20, 25 }, GlobalSettings.Load().CappingLongitudinalDiametersMm);
+        form.Close();
+    }
+
+    [Fact]
+    public void SectionPreviewPaintsInANarrowPane()
+    {
+        using var kok = new GeciciKullaniciKoku();
+        using var mesajlar = new MesajKapatici();
+        using var form = AnaPencere();
+        var onizleme = Bul<SectionPreviewControl>(IksaSekmesi(form));
+        onizleme.Dock = DockStyle.None;
+        onizleme.Size = new System.Drawing.Size(420, 480);
+        using var resim = new System.Drawing.Bitmap(420, 480);
+
+        onizleme.DrawToBitmap(resim, new System.Drawing.Rectangle(0, 0, 420, 480));
+        form.Close();
+    }
+
+    [Fact]
     public void ChecksPageListsTheChecksOfTheAnalysedSection()
     {
         using var kok = new GeciciKullaniciKoku();
