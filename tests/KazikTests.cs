@@ -217,6 +217,37 @@ public class KazikTests
         Assert.Contains(s, x => x.ToplamSira >= 3);
     }
 
+    [Fact]
+    public void GrupDagitim_KosegenDiziliKaziklarDuseyYukuTasir()
+    {
+        var k = new List<KazikYeri>
+        {
+            new() { No = 1, X = 0, Y = 0 }, new() { No = 2, X = 1.8, Y = 1.8 }, new() { No = 3, X = 3.6, Y = 3.6 },
+        };
+        var s = KazikGrupDagitim.Dagit(k, new YapiYuku { VKn = 900 });
+        Assert.True(s.Hesaplandi);
+        Assert.All(s.Paylar, p => Assert.Equal(300, p.NKn, 6));
+    }
+
+    [Fact]
+    public void Bindirme_Ts500CapKatiCelikSinifininAkmasiylaBulunur()
+    {
+        var a = new HesapAyarlari { BindirmeKipi = BindirmeKipi.Ts500 };
+        double Kati(string celik) => KazikMetraji.BoyunaBindirmeCapKati(a,
+            new KazikTanimi { BetonSinifi = "C25", Donati = new KazikDonatisi { CubukCapiMm = 20, CelikSinifi = celik } }).Kati;
+        double Beklenen(double fyk) => KazikMetraji.Ts500Bindirme(KancaAcilimi.TamLbM(20, 25, fyk), 20, a).L0M / 0.020;
+        Assert.Equal(Beklenen(420), Kati("B420C"), 6);
+        Assert.Equal(Beklenen(500), Kati("B500C"), 6);
+    }
+
+    [Fact]
+    public void Birlesim_B500CAnkrajBoyu500AkmasiylaBulunur()
+    {
+        double Boy(string celik) => BaslikBirlesimi.Denetle(new KazikTanimi { CapM = 0.8,
+            Donati = new KazikDonatisi { Var = true, CubukCapiMm = 25, CelikSinifi = celik } }, 1.5, "C30", 1000).DuzAnkrajBoyuM;
+        Assert.Equal(500.0 / 420.0, Boy("B500C") / Boy("B420C"), 6);
+    }
+
     // ---- Radye plak FEM ----
 
     [Fact]
