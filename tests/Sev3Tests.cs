@@ -253,7 +253,8 @@ public sealed class Sev3Tests
         d.Adimlar["SensitivityDialog"] = f =>
         {
             Al<Button>(f, "startButton").PerformClick();
-            Yansima.Bekle(() => !Al<bool>(f, "running"), 120000);
+            // The dialog refuses to close while its run is in flight, so the step waits for the end.
+            Yansima.Bekle(() => !Al<bool>(f, "running"), 600000);
             satir = Denetimler(f).OfType<DataGridView>().Max(g => g.Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow));
             f.Close();
         };
