@@ -308,7 +308,8 @@ public static class SizmaRaporBolumu
 
         // Only the first 12 characters of the stamp are displayed. Comparisons use the full stamp.
         var turDamga = ozet.Damga.Length > 12 ? ozet.Damga[..12] : ozet.Damga;
-        blok.Add(P(OrtakDil.K("Delikli boru sızması hesabı için PENG kesitinden aktarılan pasaport: {0}. Boru kat " +
+        blok.Add(P(OrtakDil.K("Delikli boru sızması hesabı için PENG kesitinden aktarılan pasaport: {0} (damga {1}, " +
+            "aktarım {2}, kesit {3}). Boru kat " +
             "edilen etkin dikey yol, önceden oturtulmuş kabarma üst taban derinliği baz alınarak hesaplanmıştır " +
             "(ObjectARX'ten aktarılmıştır, ARCHITECTURE.md §5).",
             Bos(ozet.Kaynak), Bos(turDamga), ozet.AktarimZamani == default
