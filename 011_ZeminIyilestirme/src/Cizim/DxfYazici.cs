@@ -173,6 +173,7 @@ public sealed class DxfYazici
         Yaz([(100, rn.sz.OK()), (90, liste.Count.ToString()), (70, kapali ? rn.sz.OJ() : rn.sz.aK())]);
         foreach (var (X, Y) in liste)
         {
+            SinirGenislet(X, Y);
             Yaz(new[]
             {
                         (10, Sayi(X)), (20, Sayi(Y)),
