@@ -22,8 +22,8 @@ public static class Oturma
         double q = proje.YapiYukuKpa;
         double ek = KolonModuluKpa(proje);
         double ez = ZeminModuluKpa(proje);
-        // A zero soil modulus gives a ratio of 1, so no stress concentration.
-        double modulOrani = ez < 1e-9 ? 1d : ek / ez;
+        // A zero soil or column modulus gives a ratio of 1, so no stress concentration.
+        double modulOrani = ez < 1e-9 || ek < 1e-9 ? 1d : ek / ez;
         double n = modulOrani;
         bool sinirlandi = false;
         string not = ZiDil.K(rc.Oturma.OtrModulOrani, modulOrani);
@@ -276,7 +276,8 @@ public static class Oturma
             // --- Eşdeğer modül ve eşdeğer ayak oturması ---------------------------
             double arO = AlanOrani(proje);
             double kKol = KolonModuluKpa(proje), zEs = ZeminModuluKpa(proje);
-            s.EsdegerModulKpa = zEs + (kKol - zEs) * arO;
+            // A zero column modulus adds no stiffness, as in the stress sharing above.
+            s.EsdegerModulKpa = kKol < 1e-9 ? zEs : zEs + (kKol - zEs) * arO;
             // Poisson's ratio is fixed at 0.3.
             double pois = 0.3;
             // Elastic footing settlement q·B·(1 − ν²)·I / E in metres, then times 100 for cm. For
