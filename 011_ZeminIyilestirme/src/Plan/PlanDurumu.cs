@@ -117,6 +117,7 @@ public sealed class PlanDurumu
         // Older snapshots belong to the previous project and must not be restored into this one.
         GecmisiTemizle();
         KullanilabilirAlaniTazele();
+        ProjeNesnesiDegisti?.Invoke();
     }
 
     public void SecimiTemizle()
