@@ -59,7 +59,7 @@ public sealed partial class AnalizSekmesi : UserControl
         notlar.Add(AppÇeviri.Bos); notlar.AddRange(bzTablo.Notlar);
 
         notlar.Add(AppÇeviri.Bos); notlar.Add(AppÇeviri.TMOzetVTablo); notlar.AddRange(TasarimZarfi.TabloSatirlari(zarf, 25));
-        var enBuyuk = zarf.Kaziklar.OrderByDescending(e => e.KotM[0]).First();
+        var enBuyuk = zarf.Kaziklar.First(e => e.No == zarf.YonetenKazikNo);
         egriTuvali.Temizle();
         egriTuvali.BaslikX = AppÇeviri.TMXMoment; egriTuvali.BaslikY = AppÇeviri.TMDerinlik;
         egriTuvali.YAsagiPozitif = true;
@@ -191,10 +191,11 @@ public sealed partial class AnalizSekmesi : UserControl
             int enYukluNo = radye.KazikYukleri.OrderByDescending(ky => ky.NKn).First().No;
             kaz = proje.Kaziklar.FirstOrDefault(kz => kz.No == enYukluNo) ?? proje.Kaziklar[0];
         }
-        // Only piles within 5.0 coordinate units of the chosen pile count as neighbours. First()
-        // throws when none is that close.
+        // Only piles within 5.0 coordinate units of the chosen pile count as neighbours. When none
+        // is that close, no beam is solved.
         var diger = proje.Kaziklar.Where(k => k.No != kaz.No && System.Math.Sqrt((k.X - kaz.X) * (k.X - kaz.X) + (k.Y - kaz.Y) * (k.Y - kaz.Y)) <= 5.0)
-            .OrderBy(k => System.Math.Sqrt((k.X - kaz.X) * (k.X - kaz.X) + (k.Y - kaz.Y) * (k.Y - kaz.Y))).First();
+            .OrderBy(k => System.Math.Sqrt((k.X - kaz.X) * (k.X - kaz.X) + (k.Y - kaz.Y) * (k.Y - kaz.Y))).FirstOrDefault();
+        if (diger is null) { A(AppÇeviri.SaglamBaslikEn2, new[] { AppÇeviri.SaglamMevcutKazik }); return; }
         var (aciklik, aciVar) = KazikTemelleri.Hesap.BagKirisi.SerbestAciklik(kaz.X, kaz.Y, diger.X, diger.Y);
         var bag = KazikTemelleri.Hesap.BagKirisi.Coz(colMax, proje.SdsG, aciklik, 0.0, 0.0,
             proje.Kazik.BetonSinifi, proje.Kazik.Donati.CelikSinifi);
