@@ -166,7 +166,7 @@ public sealed partial class AnalizSekmesi : UserControl
         mainSplit.Panel1.Controls.Add(inputPanel);
         mainSplit.Panel2.Controls.Add(resultSplit);
         mainSplit.Dock = DockStyle.Fill;
-        mainSplit.Orientation = Orientation.Horizontal;
+        mainSplit.Orientation = Orientation.Vertical;
         mainSplit.SplitterWidth = 6;
         mainSplit.FixedPanel = FixedPanel.Panel1;
         mainSplit.Size = new Size(150, 100);
