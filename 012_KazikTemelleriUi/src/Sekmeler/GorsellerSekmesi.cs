@@ -35,8 +35,8 @@ namespace KazikTemelleri.Ui.Sekmeler
         /// </summary>
         private CokluCozumSonucu? cozum;
         /// <summary>
-        /// Solutions keyed by SonucAnahtari. The whole cache is dropped whenever KaziklarAnahtari
-        /// changes, so entries live only while those inputs stay the same.
+        /// Solutions keyed by SonucAnahtari. The whole cache is dropped on every Tazele and whenever
+        /// KaziklarAnahtari changes, so entries live only while those inputs stay the same.
         /// </summary>
         private readonly Dictionary<string, CokluCozumSonucu> cozumOnbellegi = new(StringComparer.Ordinal);
         private string sonKaziklarAnahtari = MetinSabitleri.bf();
@@ -124,6 +124,7 @@ namespace KazikTemelleri.Ui.Sekmeler
         public void Tazele()
         {
             if (plan is null) return;
+            cozumOnbellegi.Clear();
             var zrf = plan.SonYukZarfi;
             var rdy = plan.SonRadye;
             // The prompt is emptied once either the envelope or the raft supplies at least one
