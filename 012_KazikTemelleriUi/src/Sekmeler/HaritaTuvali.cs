@@ -146,7 +146,7 @@ public sealed class HaritaTuvali : Control
         // a square. Cell coordinates map to the left edge.
         float Ox(double x) => 40 + (float)((x - p.X0M) / p.DxM) * dx + (dugumTipi ? dx / 2 : 0);
         // Rows are flipped so that larger y is drawn higher on screen.
-        float Oy(double y) => 40 + (float)(ny - 1 - (y - p.Y0M) / p.DyM) * dy + (dugumTipi ? dy / 2 : 0);
+        float Oy(double y) => 40 + (float)(ny - 1 - (y - p.Y0M) / p.DyM) * dy + (dugumTipi ? dy / 2 : dy);
         PointF OxPoint((double X, double Y) n) => new(Ox(n.X), Oy(n.Y));
         PointF Ustu((double X, double Y) n) => new(Ox(n.X), Oy(n.Y));
 
@@ -202,8 +202,8 @@ public sealed class HaritaTuvali : Control
         {
             using var piston = new Pen(Color.Black, 2);
             foreach (var y in Yaylar)
-                g.DrawRectangle(piston, 40 + y.I * (float)(p.DxM * maxW) - 4,
-                                40 + (ny - 1 - y.J + (dugumTipi ? 0 : 0)) * dy - 4, 8, 8);
+                g.DrawRectangle(piston, 40 + y.I * (float)(p.DxM * maxW) + (dugumTipi ? dx / 2 : 0) - 4,
+                                40 + (ny - 1 - y.J + (dugumTipi ? 0.5f : 1)) * dy - 4, 8, 8);
         }
 
         // En büyük bileşke distorsiyon uzunluğu.
