@@ -94,13 +94,13 @@ public sealed partial class KazikPlanSekmesi : UserControl
         sonucGridi.Columns.Add(new DataGridViewTextBoxColumn
         { Name = "cSira", HeaderText = "#", ReadOnly = true, FillWeight = 30 });
         sonucGridi.Columns.Add(new DataGridViewTextBoxColumn
-        { Name = "cCevre", HeaderText = "Çevre (m)", FillWeight = 55 });
+        { Name = "cCevre", HeaderText = "Çap (m)", FillWeight = 55 });
         sonucGridi.Columns.Add(new DataGridViewTextBoxColumn
         { Name = "cAralik", HeaderText = "Aralık (m)", FillWeight = 55 });
         sonucGridi.Columns.Add(new DataGridViewTextBoxColumn
         { Name = "cAdet", HeaderText = "Adet", FillWeight = 45 });
         sonucGridi.Columns.Add(new DataGridViewTextBoxColumn
-        { Name = "cYarica", HeaderText = "Yarıçap", ReadOnly = true, FillWeight = 55 });
+        { Name = "cYarica", HeaderText = "Çevre (m)", ReadOnly = true, FillWeight = 55 });
         ((DataGridViewColumn)sonucGridi.Columns["cYarica"]).DefaultCellStyle.ForeColor = Color.FromArgb(118, 126, 136);
         sonucGridi.CellEndEdit += (_, e) => CemberEldenDegisti(e.RowIndex, e.ColumnIndex);
 
