@@ -944,12 +944,21 @@ public sealed class RadyeSekmesi : UserControl
 
         if (radyeSonucu == null)
         {
+            if (uyari.Length > 0)
+            {
+                notKutusu.Text = uyari;
+                durum.SonRadye = null!;
+                KazikTablosunuDoldur();
+                HaritayiTazele();
+                return;
+            }
+
             if (uyari.Length == 0)
             {
                 uyari = akr.acE();
             }
 
-            // Reached when the progress window threw, or returned nothing without being cancelled.
+            // Reached when the progress window returned nothing without being cancelled.
             // The solve is then run again directly on this thread, with no progress reporter and
             // an empty cancellation token. The lambda accepts a null reporter for this case.
             radyeSonucu = kur(null!, default);
@@ -1108,6 +1117,13 @@ public sealed class RadyeSekmesi : UserControl
 
         if (zarfSonucu == null)
         {
+            if (uyari.Length > 0)
+            {
+                notKutusu.Text = uyari;
+                durum.SonRadyeZarfi = null!;
+                return;
+            }
+
             if (uyari.Length == 0)
             {
                 uyari = akr.acM();
