@@ -636,7 +636,7 @@ public sealed class YuklerSekmesi : UserControl
         _kolonYukleri = kolonYukuSonucu;
         if (!kolonYukuSonucu.KonumVar && elemanlar != null)
         {
-            EslestirmeSonucu kolonPlaniEslestirmeSonucu = KolonPlaniEslestirme.Uygula(kolonYukuSonucu.Yukler, _cizim!.Etiketler, _cizim.TahminEdilenBirim);
+            EslestirmeSonucu kolonPlaniEslestirmeSonucu = KolonPlaniEslestirme.Uygula(kolonYukuSonucu.Yukler, _cizim!.Etiketler, SeciliBirim(_cizim));
             j.Add("");
             j.AddRange(kolonPlaniEslestirmeSonucu.Notlar);
             kolonYukuSonucu.KonumVar = kolonPlaniEslestirmeSonucu.EslesenAdet > 0;
