@@ -603,7 +603,7 @@ public sealed partial class ZeminSekmesi : UserControl
 
     {
 
-        if (altTablo.IsCurrentCellDirty)
+        if (altTablo.IsCurrentCellDirty && (altTablo.CurrentCell is DataGridViewComboBoxCell || altTablo.CurrentCell is DataGridViewCheckBoxCell))
 
         {
 
