@@ -155,9 +155,9 @@ public sealed class AyarlarFormu : Form
     {
         // Runs every registered action of every page, whichever tab is visible. A field shown on
         // two pages, such as SivilasmaGerekliFs (general and methods pages) or
-        // GerilmeYogunlasmaUstSiniri (settlement and calculation pages), is written once per page.
-        // The action that runs last decides the stored value, so after resetting only one of those
-        // pages, the other page's control can still write its old value.
+        // GerilmeYogunlasmaUstSiniri (settlement and calculation pages), has a control on each.
+        // Each of those controls writes only when its value was edited, so an unchanged control
+        // on one page does not write back over an edit or a reset made on the other page.
         foreach (var liste in _uygulamalar.Values)
         {
             foreach (var uygula in liste) uygula();
@@ -524,7 +524,8 @@ public sealed class AyarlarFormu : Form
         pb.Controls.Add(DepremAltBasligiEtiketle(Sayi(Diller.Diller.TasimaGucuGkStatikEtiketi, Diller.Diller.Birimsiz, _ayarlar.TasimaGucuGkStatik, 1, 10, 2, 0.25, deger => _ayarlar.TasimaGucuGkStatik = deger)));
         pb.Controls.Add(DepremAltBasligiEtiketle(Sayi(Diller.Diller.TasimaGucuGkDepremEtiketi, Diller.Diller.Birimsiz, _ayarlar.TasimaGucuGkDeprem, 1, 10, 2, 0.25, deger => _ayarlar.TasimaGucuGkDeprem = deger)));
         pb.Controls.Add(Sayi(Diller.Diller.KolonYapisalGkEtiketi, Diller.Diller.Birimsiz, _ayarlar.KolonYapisalGk, 1, 10, 2, 0.25, deger => _ayarlar.KolonYapisalGk = deger));
-        pb.Controls.Add(Sayi(Diller.Diller.SivilasmaGerekliFsEtiketi, Diller.Diller.Birimsiz, _ayarlar.SivilasmaGerekliFs, 1, 3, 2, 0.05, deger => _ayarlar.SivilasmaGerekliFs = deger));
+        var ilkSivilasmaFs = _ayarlar.SivilasmaGerekliFs;
+        pb.Controls.Add(Sayi(Diller.Diller.SivilasmaGerekliFsEtiketi, Diller.Diller.Birimsiz, _ayarlar.SivilasmaGerekliFs, 1, 3, 2, 0.05, deger => { if (deger != (double)(decimal)ilkSivilasmaFs) _ayarlar.SivilasmaGerekliFs = deger; }));
 
         pb.Controls.Add(Tema.BaslikYazisi(Diller.Diller.OturmaSinirlariBasligi, 10f));
         pb.Controls.Add(Sayi(Diller.Diller.IzinVerilenToplamOturmaEtiketi, Diller.Diller.BirimMm, _ayarlar.IzinVerilenToplamOturmaMm, 1, 200, 0, 5, deger => _ayarlar.IzinVerilenToplamOturmaMm = deger));
@@ -597,8 +598,9 @@ public sealed class AyarlarFormu : Form
         pb.Controls.Add(Onay(Diller.Diller.IcAgEtiketi, _ayarlar.IcAgHesabaKat, deger => _ayarlar.IcAgHesabaKat = deger));
         pb.Controls.Add(Not(Diller.Diller.ArNotu1));
         pb.Controls.Add(Not(Diller.Diller.ArNotu2));
+        var ilkSivilasmaFs = _ayarlar.SivilasmaGerekliFs;
         pb.Controls.Add(Sayi(Diller.Diller.SivilasmaGerekliFsEtiketi, Diller.Diller.Birimsiz, _ayarlar.SivilasmaGerekliFs, 1, 3, 2, 0.05,
-            deger => _ayarlar.SivilasmaGerekliFs = deger));
+            deger => { if (deger != (double)(decimal)ilkSivilasmaFs) _ayarlar.SivilasmaGerekliFs = deger; }));
 
         pb.Controls.Add(Tema.BaslikYazisi(Diller.Diller.KolonYapisalBasligi, 10f));
         pb.Controls.Add(Sayi(Diller.Diller.KolonCekmeOraniEtiketi, Diller.Diller.Birimsiz, _ayarlar.KolonCekmeOrani, 0.020, 0.300, 3, 0.01,
@@ -631,8 +633,9 @@ public sealed class AyarlarFormu : Form
         pb.Controls.Add(Onay(Diller.Diller.NKolonEtiketi, _ayarlar.NKolonKapasitesiyleSinirlansin,
             deger => _ayarlar.NKolonKapasitesiyleSinirlansin = deger));
         pb.Controls.Add(Not(Diller.Diller.NKolonNotu));
+        var ilkGerilmeUstSiniri = _ayarlar.GerilmeYogunlasmaUstSiniri;
         pb.Controls.Add(DepremAltBasligiEtiketle(Sayi(Diller.Diller.GerilmeYogunlasmaUstSiniriEtiketi, Diller.Diller.Birimsiz, _ayarlar.GerilmeYogunlasmaUstSiniri, 1, 50, 2, 0.5,
-            deger => _ayarlar.GerilmeYogunlasmaUstSiniri = deger)));
+            deger => { if (deger != (double)(decimal)ilkGerilmeUstSiniri) _ayarlar.GerilmeYogunlasmaUstSiniri = deger; })));
 
         pb.Controls.Add(Tema.BaslikYazisi(Diller.Diller.EsdegerAyakBasligi, 10f));
         pb.Controls.Add(Sayi(Diller.Diller.EsdegerAyakEtiketi, Diller.Diller.Birimsiz, _ayarlar.EsdegerAyakSekilFaktoru, 0.5, 1.5, 2, 0.01,
@@ -669,8 +672,9 @@ public sealed class AyarlarFormu : Form
             deger => _ayarlar.GerilmeYogunlasmaOrani = deger)));
         pb.Controls.Add(DepremAltBasligiEtiketle(Sayi(Diller.Diller.GerilmeYogunlasmaAltSiniriEtiketi, Diller.Diller.Birimsiz, _ayarlar.GerilmeYogunlasmaAltSiniri, 1, 10, 2, 0.5,
             deger => _ayarlar.GerilmeYogunlasmaAltSiniri = deger)));
+        var ilkGerilmeUstSiniri = _ayarlar.GerilmeYogunlasmaUstSiniri;
         pb.Controls.Add(DepremAltBasligiEtiketle(Sayi(Diller.Diller.GerilmeUstSiniriEtiketi, Diller.Diller.Birimsiz, _ayarlar.GerilmeYogunlasmaUstSiniri, 1, 50, 2, 0.5,
-            deger => _ayarlar.GerilmeYogunlasmaUstSiniri = deger)));
+            deger => { if (deger != (double)(decimal)ilkGerilmeUstSiniri) _ayarlar.GerilmeYogunlasmaUstSiniri = deger; })));
         pb.Controls.Add(Not(Diller.Diller.GerilmeYogunlasmaNotu));
     }
 
