@@ -615,7 +615,7 @@ public sealed class PlanTuvali : Panel
         // finally block below.
         Font BoyutaGoreFont(float boyu)
         {
-            int anahtar = (int)Math.Round(boyu * 2F);
+            int anahtar = Math.Max(1, (int)Math.Round(boyu * 2F));
             if (!oncekiBoyutaGoreFonts.TryGetValue(anahtar, out Font? font))
             {
                 oncekiBoyutaGoreFonts[anahtar] = font = new Font(
