@@ -98,7 +98,7 @@ public sealed partial class IyilestirmeSekmesi : UserControl
                     }
                 }
 
-                A(ua.vw.ft(), malzeme.SuM3.ToString(ua.vw.al()), ua.vw.fd(), ua.vw.fp() + (proje.Yontem == IyilestirmeYontemi.JetGrout ? proje.Jet.SuCimentoOrani : proje.Dsm.SuCimentoOrani).ToString(ua.vw.aA()));
+                A(ua.vw.ft(), malzeme.SuM3.ToString(ua.vw.al()), ua.vw.fd(), ua.vw.fp() + (proje.Yontem == IyilestirmeYontemi.JetGrout ? proje.Jet.SuCimentoOrani : proje.Yontem == IyilestirmeYontemi.Enjeksiyon ? proje.Enjeksiyon.SuCimentoOrani : proje.Dsm.SuCimentoOrani).ToString(ua.vw.aA()));
                 A(ua.vw.fU(), malzeme.SerbetM3.ToString(ua.vw.al()), ua.vw.fd(), ua.vw.fu());
             }
 
