@@ -16,14 +16,24 @@ public sealed partial class GeometryGraph
     public double NetAreaOf(Region region)
     {
         // Only strictly smaller regions are subtracted, so a region of equal area is never
-        // deducted. Every smaller region whose interior point lies inside is removed, nested ones
-        // at any depth included, hence the clamp at zero.
+        // deducted. Only smaller regions whose interior point lies inside and that sit in no
+        // intermediate region are removed, since deeper ones lie within a child's area. The
+        // result is clamped at zero.
         double area = region.Area;
         foreach (var other in _regions)
         {
             if (ReferenceEquals(other, region) || other.Area >= region.Area - 1e-9) continue;
             var p = other.InteriorPoint();
-            if (region.Contains(p.X, p.Y)) area -= other.Area;
+            if (!region.Contains(p.X, p.Y)) continue;
+            bool nested = false;
+            foreach (var mid in _regions)
+            {
+                if (ReferenceEquals(mid, region) || ReferenceEquals(mid, other)) continue;
+                if (mid.Area >= region.Area - 1e-9 || mid.Area <= other.Area + 1e-9) continue;
+                var m = mid.InteriorPoint();
+                if (region.Contains(m.X, m.Y) && mid.Contains(p.X, p.Y)) { nested = true; break; }
+            }
+            if (!nested) area -= other.Area;
         }
         return Math.Max(area, 0);
     }
