@@ -249,7 +249,7 @@ public static partial class PlaxisExport
     private static void WriteAnchor(Action<string> c, Action<string> d, string e, Anchor f)
     {
         var num = f.BondDiameterForExport();
-        d($"SetPattern YBond 25 1.5 {num:0.###}");
+        d(string.Format(Invariant, "SetPattern YBond 25 1.5 {0:0.###}", num));
         c($"Geobar {e}  Mat2ShearStrenghSlope {Num(10000000.0)}  Mat2BondStiffness {Num(25.0)}  YBond {Num(f.HorizontalSpacing)}");
         c("NodeToNode " + e + " " + Num(num) + "");
         c("NodeToNode " + e + " yes");
