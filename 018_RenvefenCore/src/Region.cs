@@ -6,7 +6,7 @@ namespace Renvefen.Core;
 /// <summary>
 /// Bir bölgenin geometrisi: çevre çokgeni, alan ve merkez.
 /// </summary>
-public sealed class Region
+public sealed partial class Region
 {
     private int _cachedVersion = -1;
     private Pt[] _points = Array.Empty<Pt>();
