@@ -360,6 +360,7 @@ public static class RegionBuilder
     {
         private readonly double _tol;
         private readonly Dictionary<(long, long), int> _grid = new();
+        private readonly Dictionary<(long, long), List<int>> _more = new();
         public readonly List<double> Xs = new(), Ys = new();
 
         /// <summary>
@@ -384,13 +385,21 @@ public static class RegionBuilder
                         if (ddx * ddx + ddy * ddy <= _tol * _tol)
                             return id;
                     }
+                    if (_more.TryGetValue((cx + dx, cy + dy), out var ids))
+                        foreach (int mid in ids)
+                            if ((Xs[mid] - x) * (Xs[mid] - x) + (Ys[mid] - y) * (Ys[mid] - y) <= _tol * _tol)
+                                return mid;
                 }
             // A new node keeps the coordinates of the first point that created it. Points welded
             // to it later do not move it.
             Xs.Add(x);
             Ys.Add(y);
             int nid = Xs.Count - 1;
-            _grid[(cx, cy)] = nid;
+            if (!_grid.TryAdd((cx, cy), nid))
+            {
+                if (!_more.TryGetValue((cx, cy), out var list)) _more[(cx, cy)] = list = new List<int>();
+                list.Add(nid);
+            }
             return nid;
         }
     }
