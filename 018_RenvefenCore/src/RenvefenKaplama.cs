@@ -305,7 +305,7 @@ public static class RenvefenKaplama
         if (!s.Girdi.Etkin) return y;
         if (s.Girdi.Cizgiler is { Count: > 0 })
             y.Add(string.Format(kültür, Diagnostics.Pick("Renvefen yüzeyi yükü kapsamı: kaplama çizgileri ({0} parçalı) üzerindeki zemin — kaplama uzunluğu {1:0.##} m.", "Wall surcharge scope: soil along cladding lines ({0} segments) — cladding length {1:0.##} m."), s.Girdi.Cizgiler.Count, s.Metraj?.YuzUzunluguM ?? double.NaN));
-        y.Add(string.Format(kültür, Diagnostics.Pick("Püskürtme beton {0} cm, {1} ({3:0.##} kN/m²), hasır {2} (D-284/D-138 tablosu 5x15 satırı); TS 500 ekman tablosu; beton sınıfı f_ck = {0:0.##} MPa.", "Shotcrete {0} cm, {1} ({3:0.##} kN/m²), mesh {2} (D-284/D-138 catalog row 5x15); TS 500 trowelled table; concrete class f_ck = {0:0.##} MPa."), s.Girdi.KalinlikCm, s.Girdi.BetonSinifi, s.Girdi.HasirTanimi, s.YukKnM2));
+        y.Add(string.Format(kültür, Diagnostics.Pick("Püskürtme beton {0} cm, {1} ({3:0.##} kN/m²), hasır {2} (D-284/D-138 tablosu 5x15 satırı); TS 500 ekman tablosu; beton sınıfı f_ck = {4:0.##} MPa.", "Shotcrete {0} cm, {1} ({3:0.##} kN/m²), mesh {2} (D-284/D-138 catalog row 5x15); TS 500 trowelled table; concrete class f_ck = {4:0.##} MPa."), s.Girdi.KalinlikCm, s.Girdi.BetonSinifi, s.Girdi.HasirTanimi, s.YukKnM2, ZeminCivisiTasarim.FckOku(s.Girdi.BetonSinifi)));
         foreach (var satir in s.Gs)
         {
             string durum;
