@@ -12,13 +12,24 @@ public sealed partial class SensitivitySettings
         SensitivityParameter.Cohesion, SensitivityParameter.FrictionAngle, SensitivityParameter.UnitWeight];
 
     /// <summary>
-    /// Only the two extremes and the reference are produced; 20 gives -20, 0 and +20.
+    /// Steps of StepPercent from -MaximumPercent to +MaximumPercent, extremes and reference included;
+    /// 20 with step 5 gives -20, -15, ..., +20. A step that is not positive or not below the maximum
+    /// gives only the two extremes and the reference.
     /// </summary>
     public IEnumerable<double> Offsets()
     {
-        yield return -MaximumPercent;
-        yield return 0;
-        yield return MaximumPercent;
+        if (StepPercent <= 0 || StepPercent >= MaximumPercent)
+        {
+            yield return -MaximumPercent;
+            yield return 0;
+            yield return MaximumPercent;
+            yield break;
+        }
+        int Count = (int)System.Math.Floor(MaximumPercent / StepPercent + 1e-9);
+        bool Partial = Count * StepPercent < MaximumPercent - 1e-9;
+        if (Partial) yield return -MaximumPercent;
+        for (int i = -Count; i <= Count; i++) yield return i * StepPercent;
+        if (Partial) yield return MaximumPercent;
     }
 }
 
