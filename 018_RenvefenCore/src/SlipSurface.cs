@@ -118,7 +118,7 @@ namespace Renvefen.Core
             public IEnumerator<double> GetEnumerator() {
                 if (o.Kind == SurfaceKind.Circular) yield break;
                 if (o.Kind == SurfaceKind.Composite) {
-                    if (o.compositePath != null) foreach (var pt in o.compositePath.Points) if (pt.X > x0 + Geometry.Eps && pt.X < x1 - Geometry.Eps) yield return pt.X;
+                    if (o.hardBoundary != null) foreach (var pt in o.hardBoundary.Points) if (pt.X > x0 + Geometry.Eps && pt.X < x1 - Geometry.Eps) yield return pt.X;
                     yield break;
                 }
                 // For a polygonal surface, the path vertices strictly inside (x0, x1) are yielded,
