@@ -27,6 +27,7 @@ public static partial class SurfaceSearch {
                         var y = P.Y+(Q.Y-P.Y)*f;
                         if (inside(xs, y, seen)) yield return (xs, y);
                     }
+                if (Q.X > xMin && Q.X < xMax && inside(Q.X, Q.Y, seen)) yield return (Q.X, Q.Y);
                 // Skips the step's second point, which has already been handled.
                 i++;
             } else if (pts[i].X > xMin && pts[i].X < xMax && inside(pts[i].X, pts[i].Y, seen))
