@@ -1752,10 +1752,10 @@ public static partial class SurfaceSearch
     }
 
     private static SlipSurface? BuildWedge(SlopeModel model, double yb, double x0, double x1, double aktifAci, double pasifAci,
-                                           double h, SearchSettings st)
+                                           double h, SearchSettings st, int yon)
     {
-        // BuildWedge only builds wedges whose active side rises to the left of x0 and passive side
-        // to the right of x1.
+        // Direction +1 builds a wedge whose active side rises to the left of x0 and passive side
+        // to the right of x1; −1 mirrors this, as in WedgeSurfaces.
         if (x1 - x0 <= 1e-6) return null;
         double phi = MeanFrictionAngle(model, x0, x1, yb);
         var (aMin, aMax, pMin, pMax) = st.WedgeAngleWindow(phi);
@@ -1765,14 +1765,18 @@ public static partial class SurfaceSearch
         double pMaxR = pMax * Math.PI / 180;
         if (aktifAci < aMinR - 1e-9 || aktifAci > aMaxR + 1e-9 || pasifAci < pMinR - 1e-9 || pasifAci > pMaxR + 1e-9)
             return null;
-        if (!RayGroundIntersection(model, x0, yb, -1, aktifAci, out double xa, out double ya)
-            || !RayGroundIntersection(model, x1, yb, 1, pasifAci, out double xp, out double yp))
+        double xAktif = yon > 0 ? x0 : x1;
+        double xPasif = yon > 0 ? x1 : x0;
+        if (!RayGroundIntersection(model, xAktif, yb, -yon, aktifAci, out double xa, out double ya)
+            || !RayGroundIntersection(model, xPasif, yb, yon, pasifAci, out double xp, out double yp))
             return null;
-        if (xa >= x0 - 1e-6 || xp <= x1 + 1e-6) return null;
+        if (yon * (xa - xAktif) >= -1e-6 || yon * (xp - xPasif) <= 1e-6) return null;
         if (aktifAci <= pasifAci + 0.08726646259971647) return null;
         double yukseklik = ya - yp;
         if (yukseklik <= 0.05 * Math.Max(h, 1e-6) || yukseklik < 0.15 * (ya - yb)) return null;
-        return SlipSurface.MakePolygonal(new[] { new Pt(xa, ya), new Pt(x0, yb), new Pt(x1, yb), new Pt(xp, yp) });
+        return SlipSurface.MakePolygonal(yon > 0
+            ? new[] { new Pt(xa, ya), new Pt(x0, yb), new Pt(x1, yb), new Pt(xp, yp) }
+            : new[] { new Pt(xp, yp), new Pt(x0, yb), new Pt(x1, yb), new Pt(xa, ya) });
     }
 
     private static void RefineWedgeCandidates(SlopeModel model, List<SearchCandidate> valid, SearchSettings st,
@@ -1808,10 +1812,12 @@ public static partial class SurfaceSearch
             double yb = p[1].Y;
             double x0 = p[1].X;
             double x1 = p[2].X;
-            // Angles are recovered from the four path points: the base runs from p[1] to p[2], the
-            // active side rises from p[0] and the passive side from p[3].
+            // Angles are recovered from the four path points: the base runs from p[1] to p[2], and
+            // the higher end is the active side (left for direction +1, right for −1).
+            int yon = p[0].Y > p[3].Y ? 1 : -1;
             double aktif = Math.Atan2(p[0].Y - yb, Math.Abs(x0 - p[0].X));
             double pasif = Math.Atan2(p[3].Y - yb, Math.Abs(p[3].X - x1));
+            if (yon < 0) (aktif, pasif) = (pasif, aktif);
             double fs = aday.FactorOfSafety;
             double dy = h * 0.05;
             double dx = genislik * 0.01;
@@ -1841,7 +1847,7 @@ public static partial class SurfaceSearch
                     // positions, and the base must keep positive width.
                     if (d.Yb < ybMin - 1e-9 || d.Yb > ybMax + 1e-9 || d.X0 < x0Min - 1e-9 || d.X0 > x0Max + 1e-9
                         || d.X1 > x1Max + 1e-9 || d.X1 <= d.X0) continue;
-                    var kama = BuildWedge(model, d.Yb, d.X0, d.X1, d.Aktif, d.Pasif, h, st);
+                    var kama = BuildWedge(model, d.Yb, d.X0, d.X1, d.Aktif, d.Pasif, h, st, yon);
                     if (kama != null)
                     {
                         komsular.Add((kama, SurfaceGenerator.Wedge));
