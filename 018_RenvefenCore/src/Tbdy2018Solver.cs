@@ -24,7 +24,7 @@ public static class Tbdy2018Solver
             return Solve(model, surface, analysisCase, cohesionTerm);
         var sliceSet = Slicer.Build(model, surface);
         if (!sliceSet.IsValid)
-            return new CircleResult { IsValid = false, Messages = sliceSet.Messages };
+            return new CircleResult { Case = analysisCase, IsValid = false, Messages = sliceSet.Messages };
         // Janbu corrected is tried first. A non-converged or NaN result is replaced by simplified
         // Janbu, and the second result is used whatever its state.
         var gle = GleSolver.Solve(model, sliceSet, surface, analysisCase,
@@ -52,6 +52,7 @@ public static class Tbdy2018Solver
         // The result is valid only if GLE converged and the factor is a number.
         return new CircleResult
         {
+            Case = analysisCase,
             IsValid = gle.Converged && !double.IsNaN(gle.FactorOfSafety),
             Converged = gle.Converged,
             FactorOfSafety = gle.FactorOfSafety,
@@ -454,9 +455,9 @@ public static class Tbdy2018Solver
         notlar?.Add(baa.bdm.aao() + (surface.Kind == SurfaceKind.Polygonal ? Ceviri.C(baa.bdm.aap()) : Ceviri.C(baa.bdm.aaP())));
         foreach (var anchor in model.Anchors)
         {
-            // Inactive elements, or those with neither tension force nor shear capacity, are
-            // skipped and do not appear in the notes.
-            if (!anchor.Active || anchor.ForcePerMetre <= 0.0 && anchor.ShearPerMetre <= 0.0) continue;
+            // Inactive elements, or those with no tension force, bond resistance or shear capacity,
+            // are skipped and do not appear in the notes.
+            if (!anchor.Active || anchor.ForcePerMetre <= 0.0 && anchor.ShearPerMetre <= 0.0 && anchor.BondResistancePerMetre <= 0.0) continue;
             var headInside = InsideSlidingMass(anchor.HeadX, anchor.HeadY, surface, xEntry, xExit, model);
             // Kök boyunun kayan kütlenin dışında kalan kısmı.
             var freeLength = anchor.BondLength > 1e-9 ? anchor.BondLength / 200.0 : 0.0;
@@ -745,7 +746,7 @@ public static class Tbdy2018Solver
             ? Math.Max(model.Settings.Factors.AnchorResistance, 1e-9) : 1.0;
         foreach (var anchor in model.Anchors)
         {
-            if (!anchor.Active || anchor.ForcePerMetre <= 0.0 && anchor.ShearPerMetre <= 0.0) continue;
+            if (!anchor.Active || anchor.ForcePerMetre <= 0.0 && anchor.ShearPerMetre <= 0.0 && anchor.BondResistancePerMetre <= 0.0) continue;
             // The first wall support, or a shear element when shear is not allowed, ends the
             // listing with uygun false and returns what was collected so far.
             if ((anchor.ShearPerMetre > 0.0 && !kesmeDahil) || !double.IsNaN(anchor.WallToeY)) { uygun = false; return list; }
