@@ -216,7 +216,7 @@ public static class GeriAnalizGrafik
             opts.Markers = nokta;
         }
         else if (double.IsFinite(ga.DenemeSolUcMin) && double.IsFinite(ga.DenemeSagUcMax))
-            opts.GroundRanges = new() {
+            opts.GroundRanges = new List<(double, double)> {
                 (ga.DenemeSolUcMin, ga.DenemeSolUcMax),
                 (ga.DenemeSagUcMin, ga.DenemeSagUcMax) };
         return SectionFigure.Render(model, opts);
