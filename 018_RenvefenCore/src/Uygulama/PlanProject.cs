@@ -70,8 +70,8 @@ namespace Renvefen.Core.Uygulama
             // Zincirleri de birbirine bağlamaya çalış (ör. bölünmüş bir çizgi)
             var birlesti = true;
             // After every merge the scan restarts from the first pair, because RemoveAt shifts the
-            // indices. The loop ends after a full pass with no merge. Joins are made only where
-            // one chain's tail meets the other's head, and no chain is reversed.
+            // indices. The loop ends after a full pass with no merge. Where two tails or two heads
+            // meet, chain j is reversed before the join.
             while (birlesti)
             {
                 birlesti = false;
@@ -87,7 +87,7 @@ namespace Renvefen.Core.Uygulama
                             parcalar[i].AddRange(parcalar[j].Skip(1));
                             parcalar.RemoveAt(j);
                             birlesti = true;
-                            // This skips the reverse test for the pair, and the loop conditions
+                            // This skips the remaining tests for the pair, and the loop conditions
                             // then end the pass.
                             continue;
                         }
@@ -100,6 +100,28 @@ namespace Renvefen.Core.Uygulama
                             // before j is removed.
                             parcalar[j].AddRange(parcalar[i].Skip(1));
                             parcalar[i] = parcalar[j];
+                            parcalar.RemoveAt(j);
+                            birlesti = true;
+                            continue;
+                        }
+                        if (SamePoint(u[u.Count - 1], t[t.Count - 1], snapTolerance))
+                        {
+                            // Tail of i meets tail of j. j is appended in reverse order.
+                            var ters = new List<Pt>(t);
+                            ters.Reverse();
+                            parcalar[i].AddRange(ters.Skip(1));
+                            parcalar.RemoveAt(j);
+                            birlesti = true;
+                            continue;
+                        }
+                        if (SamePoint(s, t[0], snapTolerance))
+                        {
+                            // Head of i meets head of j. j is reversed, i is appended to it and
+                            // the result is stored in slot i.
+                            var ters = new List<Pt>(t);
+                            ters.Reverse();
+                            ters.AddRange(parcalar[i].Skip(1));
+                            parcalar[i] = ters;
                             parcalar.RemoveAt(j);
                             birlesti = true;
                         }
