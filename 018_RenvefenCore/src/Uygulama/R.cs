@@ -208,7 +208,7 @@ namespace Renvefen.Core.Uygulama
             /// The Sm limits are written with decimal points in both texts. For example, a slope
             /// with H = 20 m falls in the 15&lt;H≤30 row, giving 0.45/0.50.
             /// </summary>
-            public static readonly Rt ToeGlobalIntro = new("Ayak taşıma göçmesi ve sığ genel kayma mekanizmaları kritik koşulda incelenir. Genel kayma şerit limiti (Sm_general), TBDY 2019 Tablo 9.1 (logaritmik) — 0.35 (5<H≤15 m), 0.45/0.50 (15<H≤30), 0.55/0.60 (H>30); H≤5 m olabilir, loglineer enterpolasyon; H≤15 ve α<45° iken H<5 m olabilir ama Sm≤0.35 uygulanır. Dik duvar Sm≥0.35 — analız programı farklı tablo kullanıyorsa karşılaştırın. 9.4.3 altıgen bloklar bu reçeteye göre üretilir.", "Ayak taşıma göçmesi ve genel kayma mekanizmaları kritik koşulda incelenir. Generic sliding block limit (Sm_general), TBDY 2019 Table 9.1 (logarithmic) — 0.35 (5<H≤15 m), 0.45/0.50 (15<H≤30), 0.55/0.60 (H>30); H≤5 m may, loglinear interpolation; for H≤15 and α<45° even H<5 m may, but Sm≤0.35 applies. Vertical wall Sm≥0.35 — compare if the analysis program uses a different table. The 9.4.3 six-sided blocks are generated per this recipe.");
+            public static readonly Rt ToeGlobalIntro = new("Ayak taşıma göçmesi ve sığ genel kayma mekanizmaları kritik koşulda incelenir. Genel kayma şerit limiti (Sm_general), TBDY 2019 Tablo 9.1 (logaritmik) — 0.35 (5<H≤15 m), 0.45/0.50 (15<H≤30), 0.55/0.60 (H>30); H≤5 m olabilir, loglineer enterpolasyon; H≤15 ve α<45° iken H<5 m olabilir ama Sm≤0.35 uygulanır. Dik duvar Sm≥0.35 — analız programı farklı tablo kullanıyorsa karşılaştırın. 9.4.3 altıgen bloklar bu reçeteye göre üretilir.", "Toe bearing failure and shallow global sliding mechanisms are examined under the critical condition. Generic sliding block limit (Sm_general), TBDY 2019 Table 9.1 (logarithmic) — 0.35 (5<H≤15 m), 0.45/0.50 (15<H≤30), 0.55/0.60 (H>30); H≤5 m may, loglinear interpolation; for H≤15 and α<45° even H<5 m may, but Sm≤0.35 applies. Vertical wall Sm≥0.35 — compare if the analysis program uses a different table. The 9.4.3 six-sided blocks are generated per this recipe.");
             public static readonly Rt ToeGoverns = new("Ayak göçmesi en düşük — topuk iksası/temel bölgesi kritik.", "Toe failure is lowest — heel retaining/foundation area is critical.");
             public static readonly Rt GlobalGoverns = new("Genel kayma en düşük — daha derin ıslah gerekebilir.", "Global sliding is lowest — deeper treatment may be needed.");
             /// <summary>
@@ -281,7 +281,7 @@ namespace Renvefen.Core.Uygulama
             /// </summary>
             public static readonly Rt SymSds        = new("Kısa Periyot Tasarım Spektral İvme Değeri (0,2 s)", "Design Spectral Acceleration at Short Periods (0.2 s)");
             public static readonly Rt SymSt         = new("Zemin Duyarlılığı Sı",  "Soil Sensitivity St");
-            public static readonly Rt SymT          = new("Drenajsız Kayma Dayanımı (örselenmiş)", "Undisturbed Undrained Shear Strength");
+            public static readonly Rt SymT          = new("Drenajsız Kayma Dayanımı (örselenmiş)", "Disturbed Undrained Shear Strength");
             public static readonly Rt SymV          = new("Vektör Kuvveti",        "Vector Force");
             public static readonly Rt SymMp         = new("Kayan Kütle Momenti",    "Sliding Mass Moment");
             public static readonly Rt SymQs         = new("Şev Ayağındaki Hareketli Dik Kuvvet", "Mobilized Normal Force at Slope Toe");
@@ -417,7 +417,7 @@ namespace Renvefen.Core.Uygulama
             public static readonly Rt CapSliceTerms = new("Şerit Denklem Terimleri Tablosu", "Slice Equation Terms Table");
             public static readonly Rt CaseSummaryLine = new("Yük durumu özeti", "Load case summary");
             public static readonly Rt ConclusionLine = new("Sonuç",             "Conclusion");
-            public static readonly Rt SlopeDim      = new("Şev kesit çizimi Şekil 2.3.1 üzerinde gösterilmiştir. Çizim deseni ve bölgelerinin olağan Fransız koordinat aksları boyutlandırılmıştır.", "Slope dimensions");
+            public static readonly Rt SlopeDim      = new("Şev boyutları", "Slope dimensions");
             /// <summary>
             /// Method names. Bishop is identical in both languages.
             /// </summary>
