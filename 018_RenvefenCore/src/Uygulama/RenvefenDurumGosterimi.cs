@@ -138,7 +138,8 @@ public static class RenvefenDurumGosterimi
         ArgumentNullException.ThrowIfNull(yuzeyler);
         if (yuzeyler.Count == 0) return;
         // Eski ya da tekrar çağrılan aynı kritik Scene'e kaçmasın; dekoratif taban çizgileri korunur.
-        sahne.Polylines.RemoveAll(p => p.Width > 2.0 && p.Argb == KritikRenk);
+        sahne.Polylines.RemoveAll(p => (p.KaymaYuzeyi || p.Width > 2.0) && p.Argb == KritikRenk);
+        sahne.Legend.RemoveAll(l => l.Argb == KritikRenk);
         foreach (var y in yuzeyler)
         {
             // Fewer than two points cannot form a line, and such an entry also gets no legend row.
