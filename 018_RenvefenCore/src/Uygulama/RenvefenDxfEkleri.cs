@@ -911,8 +911,8 @@ public static class RenvefenDxfEkleri
         dxf.Line(KatPlanCerceve, tepe.X, tepe.Y, solKanat.X, solKanat.Y);
         dxf.Line(KatPlanCerceve, tepe.X, tepe.Y, sagKanat.X, sagKanat.Y);
         var harfUzakligi = okUzunlugu / 2d + birim;
-        dxf.Text(KatPlanCerceve, merkez.X - sin * harfUzakligi - birim * 0.45,
-            merkez.Y - cos * harfUzakligi - birim * 0.6, baa.bdm.aEN(), birim * 1.2);
+        dxf.Text(KatPlanCerceve, merkez.X + sin * harfUzakligi - birim * 0.45,
+            merkez.Y + cos * harfUzakligi - birim * 0.6, baa.bdm.aEN(), birim * 1.2);
     }
 
     /// <summary>Kırık çizginin <paramref name="x"/> konumundaki y değeri; kapsam dışında NaN.</summary>
