@@ -172,7 +172,7 @@ public static class RenvefenGirdiDamgasi
             [nameof(WorkspaceState.Search)] = dugum(durum.Search, []),
             [nameof(WorkspaceState.WaterUnitWeight)] = dugum(durum.WaterUnitWeight, []),
         };
-        OrtakDamga.HerYerdenCikar(sonuc, HerYerdenCikarilanlar);
+        OrtakDamga.HerYerdenCikar(sonuc, ["Id"]);
         return sonuc;
     }
 
@@ -419,7 +419,7 @@ public static class RenvefenGirdiDamgasi
         if (eslesme.Success)
         {
             string varlik = eslesme.Groups[1].Value;
-            switch (eslesme.Groups[2].Value)
+            switch (yol[(yol.LastIndexOf('.') + 1)..])
             {
                 case nameof(AnalysisResult.TablesComplete):
                     return OrtakDil.K(nameof(OrtakDil.ky), varlik, DurumMetni(yeni), DurumMetni(eski));
