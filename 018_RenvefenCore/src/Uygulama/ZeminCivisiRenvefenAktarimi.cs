@@ -85,7 +85,10 @@ public static class ZeminCivisiRenvefenAktarimi
                 double ax = System.Math.Clamp(wl[i - 1].X, xL, xR);
                 double bx = System.Math.Clamp(wl[i].X, xL, xR);
                 if (System.Math.Abs(bx - ax) <= 1e-9) continue;
-                segmentler.Add(new DrawingSegment(ax, wl[i - 1].Y, bx, wl[i].Y, SegmentRole.Water));
+                double egim = (wl[i].Y - wl[i - 1].Y) / (wl[i].X - wl[i - 1].X);
+                double ay = wl[i - 1].Y + egim * (ax - wl[i - 1].X);
+                double by = wl[i - 1].Y + egim * (bx - wl[i - 1].X);
+                segmentler.Add(new DrawingSegment(ax, ay, bx, by, SegmentRole.Water));
             }
         }
 
