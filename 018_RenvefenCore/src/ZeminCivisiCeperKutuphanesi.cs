@@ -107,7 +107,7 @@ public static class ZeminCivisiCeperKutuphanesi
         string notu = Uygula(sira, satir);
         // The chosen value replaces the midpoint only if it is positive and differs from the
         // midpoint. Zero, negative values and NaN keep the midpoint note.
-        if (sira.Kaynak != QsKaynagi.Kutuphane || !(secilenKpa > 0) || Math.Abs(secilenKpa - satir.OrtaDeger) < 1e-9) return notu;
+        if (!AktarilabilirMi(satir) || sira.Kaynak != QsKaynagi.Kutuphane || !(secilenKpa > 0) || Math.Abs(secilenKpa - satir.OrtaDeger) < 1e-9) return notu;
         CiviCeperKutuphanesi kut = Yukle();
         // The 1e-9 margin means a choice equal to either bound still counts as inside the range.
         bool araliktanMi = secilenKpa < satir.TauBuMin!.Value - 1e-9 || secilenKpa > satir.TauBuMaks!.Value + 1e-9;
