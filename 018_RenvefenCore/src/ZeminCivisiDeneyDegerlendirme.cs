@@ -155,7 +155,7 @@ public static class ZeminCivisiDeneyDegerlendirme
                     "For the creep class, the tail elastic length at the final step is {0} mm; the sampled uncreeped region up to the pin-lock point must also be inspected{1}; decision: {2}.",
                     "Kripli sınıfta son kademedeki kuyruk elastik boyu {0} mm'dir; pim kilidine kadar olan örneklenmiş kripsiz bölge ayrıca incelenmiştir{1}; karar: {2}."),
                 double.IsFinite(sonuc.EnBuyukYukteKripMm) ? sonuc.EnBuyukYukteKripMm.ToString("F1") + " mm" : Diagnostics.Pick("none", "yok"),
-                double.IsFinite(deltaNMin) ? string.Format(Diagnostics.Pick(" (KibrisEN: DeltaN,min = {0:F1} mm, DeltaN = {1:F1} mm)", " (KibrisEN: DeltaN,min = {0:F1} mm, DeltaN = {1:F1} mm)"), deltaN, deltaNMin) : string.Empty,
+                double.IsFinite(deltaNMin) ? string.Format(Diagnostics.Pick(" (KibrisEN: DeltaN,min = {0:F1} mm, DeltaN = {1:F1} mm)", " (KibrisEN: DeltaN,min = {0:F1} mm, DeltaN = {1:F1} mm)"), deltaNMin, deltaN) : string.Empty,
                 kabul.Value ? Diagnostics.Pick("acceptable", "kabul edilebilir") : Diagnostics.Pick("insufficient", "yetersiz")));
         }
         return sonuc;
