@@ -185,7 +185,7 @@ public static class ZeminCivisiKabarma
         if (s.Uygulanir && s.Gecerli)
         {
             liste.Add(string.Format(
-                Diagnostics.Pick("ZEMİN ARTIŞI KABARMASI: Rs={0:F1} kN/m², Rd={1:F1} kN/m², FS={2:F3} — {3} (Ek B olsun; Nc·s katkısı uzun süreli ikincil olasık — muhafazakâr).", "KABARMA: Rs={0:F1} kPa, Rd={1:F1} kPa, FS={2:F3} — {3} (Ek-B yaklaşması; Nc·s kazançlı kısmı uzun dek/tavanda içerlek — muhafazakâr)."),
+                Diagnostics.Pick("ZEMİN ARTIŞI KABARMASI: Ed={0:F1} kN/m², Rd={1:F1} kN/m², Oran={2:F3} — {3} (Ek B olsun; Nc·s katkısı uzun süreli ikincil olasık — muhafazakâr).", "KABARMA: Ed={0:F1} kPa, Rd={1:F1} kPa, Oran={2:F3} — {3} (Ek-B yaklaşması; Nc·s kazançlı kısmı uzun dek/tavanda içerlek — muhafazakâr)."),
                 s.EdKpa, s.RdKpa, s.Oran,
                 s.Yeterli ? Diagnostics.Pick("SYGLANIYOR", "YERİNE GETİRİYOR") : Diagnostics.Pick("YERİNE GETİRMİYOR", "SAĞLANMIYOR")));
         }
