@@ -78,6 +78,7 @@ public static class ZeminCivisiNihaiKaplama
         double hcMm = n.SaplamaBoyuMm + kaplama.PlakaKalinligiMm - n.SaplamaBasKalinligiMm;
         // Example: Lh 150, Hc 111 gives min(261; 222) = 222 mm.
         double dcMm = System.Math.Min(n.SaplamaAraligiMm + hcMm, 2.0 * hcMm); // Dc, 2.Hc'yi aşamaz
+        if (!(yatayAralikM > 0.0 && duseyAralikM > 0.0)) g0.ZimbalamayiTuret();
         double dayanim = g0.ZimbalamaDayanimiMpa;
         // mm² times MPa gives N, and dividing by 1000 gives kN. Example: π·222·111·1.0 MPa ≈ 77.4
         // kN.
