@@ -48,17 +48,21 @@ public static class ZeminCivisiTalep
             if (!esles.Success)
                 continue;
 
-            // Tab is preferred over semicolon, and semicolon over comma. With no separator the
-            // line is split on whitespace runs.
-            char? ayrac = s.Contains('\t') ? '\t' : s.Contains(';') ? ';' : s.Contains(',') ? ',' : null;
+            // Tab is preferred over semicolon, and semicolon over comma. A space-separated line
+            // whose commas all sit between digits uses decimal commas, so comma is not its
+            // separator. With no separator the line is split on whitespace runs.
+            char? ayrac = s.Contains('\t') ? '\t' : s.Contains(';') ? ';'
+                : s.Contains(',') && !(s.Contains(' ') && !Regex.IsMatch(s, "(?<!\\d),|,(?!\\d)")) ? ',' : null;
             string[] alanlar = ayrac is null
                 ? s.Split((char[]?)null, StringSplitOptions.RemoveEmptyEntries)
                 : s.Split(ayrac.Value);
             alanlar = alanlar.Select(c => c.Trim().Trim('"', '\'')).Where(c => c.Length > 0).ToArray();
 
-            // The first field the row pattern matches is taken as the object field and is never
-            // read as a number.
-            int fazIndeksi = Array.FindIndex(alanlar, c => PlaxisSatir.IsMatch(c));
+            // The first field that the row pattern matches and that overlaps the match on the
+            // whole line is taken as the object field and is never read as a number.
+            int fazIndeksi = Array.FindIndex(alanlar, c => PlaxisSatir.IsMatch(c)
+                && (esles.Value.Contains(c, StringComparison.OrdinalIgnoreCase)
+                    || c.Contains(esles.Value.Trim(), StringComparison.OrdinalIgnoreCase)));
             var sayilar = new List<(int Index, double Deger)>();
             for (int i = 0; i < alanlar.Length; i++)
             {
@@ -85,8 +89,8 @@ public static class ZeminCivisiTalep
             // A fallback key is used when none is left.
             string faz = alanlar.Where((_, i) => i != fazIndeksi && i != kolonIndeksi).FirstOrDefault()
                          ?? "plaxis_faz_belirsiz";
-            // The row number comes from the first digit group matched on the whole line, e.g.
-            // "Plate_3" gives 3.
+            // The row number comes from the digit group after the object name on the whole line,
+            // e.g. "Plate_3" gives 3. A bare digit group is used only when no object name follows.
             int siraNo = int.Parse(esles.Groups[1].Value, CultureInfo.InvariantCulture);
 
             sonuc.Satirlar.Add(new PlaxisCiviKuvveti
@@ -113,7 +117,7 @@ public static class ZeminCivisiTalep
     // Beam-force satırı: nesne/plaka adı sıra numarasını taşır
     // (örn. Plate_1, beam-3, Line_4).
     private static readonly Regex PlaxisSatir = new(
-        "(?:plate|node|beam|ankraj|line|part)?[\\s_\\-.]*(\\d+)",
+        "(?:(?:plate|node|beam|ankraj|line|part)|(?!.*(?:plate|node|beam|ankraj|line|part)[\\s_\\-.]*\\d))[\\s_\\-.]*(\\d+)",
         RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
 
     /// <summary>
