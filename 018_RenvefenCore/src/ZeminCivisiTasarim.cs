@@ -393,8 +393,8 @@ public static class ZeminCivisiTasarim
                 dirAgirlik += t.SurtunmeAcisiDerece * kesisim;
                 kaziKesimi += kesisim;
             }
-            // Kazı tabanına ulaşan ilk tabaka asıl taban tabakasıdır; kesisim>0 koşuluna bakılmaz.
-            if (asilTaban is null && kaziDerinligi < ustTabaka + 1e-9)
+            // Kazı tabanının altına uzanan ilk tabaka asıl taban tabakasıdır; kesisim>0 koşuluna bakılmaz.
+            if (asilTaban is null && ustTabaka > kaziDerinligi + 1e-9)
             {
                 asilTaban = t;
             }
