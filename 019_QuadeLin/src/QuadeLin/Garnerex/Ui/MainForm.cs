@@ -674,12 +674,13 @@ public sealed class MainForm : Form
             return;
         }
         // The entry is popped even if it cannot be read, so an unreadable snapshot is skipped.
-        var onceki = GarnerexProjeDosyasi.MetindenOku(_geriAl.Pop()).Item1;
+        var (onceki, oncekiZarf) = GarnerexProjeDosyasi.MetindenOku(_geriAl.Pop());
         if (onceki == null)
         {
             return;
         }
         _proje = onceki;
+        _projeyeDokunulmayanZarf = oncekiZarf;
         TumunuTazele();
         // Undo replaces the model without going through ProjeDegisti, so the host is notified
         // here.
