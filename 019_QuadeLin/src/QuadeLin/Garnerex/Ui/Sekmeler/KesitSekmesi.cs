@@ -320,13 +320,24 @@ public sealed class KesitSekmesi : UserControl
         var noktalar = t.AraziNoktalari.OrderBy(x => x.X).ToList();
         if (e.RowIndex >= noktalar.Count) return;
         var satir = araziTablosu.Rows[e.RowIndex];
-        // An unreadable or empty cell gives NaN, which keeps the old coordinate. The grid is not
-        // rebuilt here, so the edited row stays where it is until the next Tazele.
+        // An unreadable or empty cell gives NaN, which keeps the old coordinate. The rows are then
+        // rewritten in ascending X order, so they keep matching the sorted list.
         double xeni = SayiOku(satir.Cells[araziXSutunu.Index].Value?.ToString());
         double yeni = SayiOku(satir.Cells[araziYSutunu.Index].Value?.ToString());
         var eski = noktalar[e.RowIndex];
         t.AraziNoktalari.Remove(eski);
         t.AraziNoktalari.Add(new Nk(double.IsNaN(xeni) ? eski.X : xeni, double.IsNaN(yeni) ? eski.Y : yeni));
+        noktalar = t.AraziNoktalari.OrderBy(x => x.X).ToList();
+        yukleniyor = true;
+        try
+        {
+            for (int i = 0; i < noktalar.Count; i++)
+            {
+                araziTablosu.Rows[i].Cells[araziXSutunu.Index].Value = noktalar[i].X.ToString("0.00", OrtakDil.Kultur);
+                araziTablosu.Rows[i].Cells[araziYSutunu.Index].Value = noktalar[i].Y.ToString("0.00", OrtakDil.Kultur);
+            }
+        }
+        finally { yukleniyor = false; }
         SonucuGecersizKil();
         degisti?.Invoke();
     }
@@ -458,7 +469,8 @@ public sealed class KesitSekmesi : UserControl
         var tabakalar = t.Tabakalar.OrderByDescending(x => x.AltKotuM).ToList();
         if (i < 0 || i >= tabakalar.Count) return;
         t.Tabakalar.Remove(tabakalar[i]);
-        KalinliklariKoru(t); SonucuGecersizKil(); Tazele(); degisti?.Invoke();
+        if (t.Tur != KesitTuru.Kazi) KalinliklariKoru(t);
+        SonucuGecersizKil(); Tazele(); degisti?.Invoke();
     }
 
     /// <summary>
@@ -510,11 +522,25 @@ public sealed class KesitSekmesi : UserControl
             }
         }
         SonucuGecersizKil();
-        // Only the read-only bottom column is rewritten here. yukleniyor is set so that writing
-        // cells does not re-enter this handler. Rows keep their current order until the next
-        // Tazele.
+        // The rows are rewritten in descending-bottom order, so they keep matching the sorted list.
+        // yukleniyor is set so that writing cells does not re-enter this handler.
+        var malzemeler = projeSaglayici.Invoke().Kesit.Malzemeler;
+        rows = t.Tabakalar.OrderByDescending(x => x.AltKotuM).ToList();
         yukleniyor = true;
-        try { for (int i = 0; i < rows.Count; i++) tabakaTablosu.Rows[i].Cells[tabakaAltKotSutunu.Index].Value = rows[i].AltKotuM.ToString("0.00", OrtakDil.Kultur); }
+        try
+        {
+            for (int i = 0; i < rows.Count; i++)
+            {
+                var c = tabakaTablosu.Rows[i].Cells; var r = rows[i];
+                c[tabakaAltKotSutunu.Index].Value = r.AltKotuM.ToString("0.00", OrtakDil.Kultur);
+                if (t.Tur != KesitTuru.Kazi) continue;
+                c[tabakaAdSutunu.Index].Value = r.Ad;
+                c[tabakaKotSutunu.Index].Value = r.AltKotuM.ToString("0.00", OrtakDil.Kultur);
+                c[tabakaMalzemeSutunu.Index].Value = r.MalzemeIndeksi >= 0 && r.MalzemeIndeksi < malzemeler.Count ? malzemeler[r.MalzemeIndeksi].Ad : Lrm.KesitGirdiMalzemeYok;
+                c[tabakaSolSuSutunu.Index].Value = double.IsNaN(r.SolSuKotuM) ? "" : r.SolSuKotuM.ToString("0.00", OrtakDil.Kultur);
+                c[tabakaSagSuSutunu.Index].Value = double.IsNaN(r.SagSuKotuM) ? "" : r.SagSuKotuM.ToString("0.00", OrtakDil.Kultur);
+            }
+        }
         finally { yukleniyor = false; }
         degisti?.Invoke();
     }
