@@ -70,10 +70,10 @@ public sealed partial class KuyuGrubuSekmesi : UserControl
             _nbKenar.Text = Fmt(g.TasarimKenarUzakligiM);
             _nbYaricap.Text = Fmt(g.TasarimYaricapM);
             _gKazi.Rows.Clear();
-            foreach (var k in g.KaziCokgeni) _gKazi.Rows.Add(Fmt(k.X), Fmt(k.Y));
+            foreach (var k in g.KaziCokgeni) _gKazi.Rows.Add(Fmt(k.X, "R"), Fmt(k.Y, "R"));
             _gKuyu.Rows.Clear();
             foreach (var k in g.Kuyular)
-                _gKuyu.Rows.Add(k.Ad, Fmt(k.XM), Fmt(k.YM), Fmt(k.DebiLs), Fmt(k.YaricapM));
+                _gKuyu.Rows.Add(k.Ad, Fmt(k.XM, "R"), Fmt(k.YM, "R"), Fmt(k.DebiLs, "R"), Fmt(k.YaricapM, "R"));
             // The combo index is the SinirTuruPlan value, so the item order must follow the enum
             // order.
             _cbSinir.SelectedIndex = (int)g.SinirTuru;

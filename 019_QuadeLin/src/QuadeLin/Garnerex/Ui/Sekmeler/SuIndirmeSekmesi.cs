@@ -218,9 +218,9 @@ public sealed class SuIndirmeSekmesi : UserControl
         Kuyu k = liste[e.RowIndex];
         DataGridViewRow row = kuyuTablosu.Rows[e.RowIndex];
         k.Ad = (row.Cells[0].Value?.ToString() ?? "").Trim();
-        // The whole row is reread, not just the edited cell. Values that Yaz shows rounded to two
-        // decimals are stored rounded. X and the filter levels keep their previous value when the
-        // cell cannot be parsed.
+        // The whole row is reread, not just the edited cell; Yaz shows up to 15 significant
+        // digits, so unedited values are not read back rounded. X and the filter levels keep their
+        // previous value when the cell cannot be parsed.
         k.XM = Oku(row.Cells[1].Value, k.XM);
         k.FiltreUstKotM = Oku(row.Cells[2].Value, k.FiltreUstKotM);
         k.FiltreAltKotM = Oku(row.Cells[3].Value, k.FiltreAltKotM);
@@ -359,7 +359,7 @@ public sealed class SuIndirmeSekmesi : UserControl
     }
 
     private static string Yaz(double v) =>
-        double.IsNaN(v) ? "" : v.ToString("0.##", OrtakDil.Kultur);
+        double.IsNaN(v) ? "" : v.ToString("G15", OrtakDil.Kultur);
 
     private static double Oku(object? v, double varsayilan = double.NaN)
     {
