@@ -112,16 +112,16 @@ public sealed class MalzemeSekmesi : UserControl
         if (e.RowIndex >= liste.Count) return;
         var m = liste[e.RowIndex];
         var satir = _dgvDoner.Rows[e.RowIndex];
-        // Every column is re-read on any single cell change; unparseable numbers are stored as
-        // NaN.
+        // Every column except Kx and Ky is re-read on any single cell change; Kx and Ky are read
+        // only when their own cell is edited. Unparseable numbers are stored as NaN.
         m.Ad = (satir.Cells["AdDoner"].Value?.ToString() ?? DilEslestirmesi.RenvefenBelirtilmemis).Trim();
         m.ZeminSinifi = ZeminSinifiCoz(satir.Cells["ZeminSinifi"].Value?.ToString());
         m.InceOraniYuzde = Cevir(satir.Cells["Ince"].Value);
         m.PlastisiteIndisi = Cevir(satir.Cells["Pi"].Value);
         m.LikitLimit = Cevir(satir.Cells["LL"].Value);
         m.D10Mm = Cevir(satir.Cells["D10"].Value);
-        m.KxMs = Cevir(satir.Cells["KxMs"].Value);
-        m.KyMs = Cevir(satir.Cells["KyMs"].Value);
+        if (e.ColumnIndex == _colKx.Index) m.KxMs = Cevir(satir.Cells["KxMs"].Value);
+        if (e.ColumnIndex == _colKy.Index) m.KyMs = Cevir(satir.Cells["KyMs"].Value);
         var aci = Cevir(satir.Cells["AciDoner"].Value);
         // Unlike the other fields, a blank or unparseable angle becomes 0 instead of NaN.
         m.AnizotropiAcisiDerece = double.IsNaN(aci) ? 0d : aci;
@@ -247,6 +247,10 @@ public sealed class MalzemeSekmesi : UserControl
             return;
         }
         liste.RemoveAt(secili);
+        foreach (var o in _proje().Kesit.Bolgeler)
+            if (o.MalzemeIndeksi > secili) o.MalzemeIndeksi--;
+        foreach (var t in _proje().Kesit.Tanim?.Tabakalar ?? new List<KesitTabakasi>())
+            t.MalzemeIndeksi = t.MalzemeIndeksi == secili ? -1 : t.MalzemeIndeksi > secili ? t.MalzemeIndeksi - 1 : t.MalzemeIndeksi;
         Tazele();
         _degisti?.Invoke();
     }
@@ -259,7 +263,7 @@ public sealed class MalzemeSekmesi : UserControl
         var m = liste[e.RowIndex];
         var satir = _dgvMalzeme.Rows[e.RowIndex];
         m.GamaNemliKnM3 = Cevir(satir.Cells["GamaNemli"].Value);
-        m.OzgulDepolama1M = Cevir(satir.Cells["Ss"].Value);
+        if (e.ColumnIndex == _colSs.Index) m.OzgulDepolama1M = Cevir(satir.Cells["Ss"].Value);
         m.EtkinGozeneklilik = Cevir(satir.Cells["Ne"].Value);
         m.EsKpa = Cevir(satir.Cells["Es"].Value);
         m.Cc = Cevir(satir.Cells["Cc"].Value);
