@@ -121,8 +121,9 @@ public sealed class SuIndirmeSekmesi : UserControl
             {
                 // Flow is shown in L/s and stored in m³/s, so 0.002 is shown as "2". A NaN flow
                 // shows as an empty cell.
-                kuyuTablosu.Rows.Add(k.Ad, Yaz(k.XM), Yaz(k.FiltreUstKotM), Yaz(k.FiltreAltKotM),
+                int satir = kuyuTablosu.Rows.Add(k.Ad, Yaz(k.XM), Yaz(k.FiltreUstKotM), Yaz(k.FiltreAltKotM),
                     Yaz(k.SuKotuM), double.IsNaN(k.DebiM3s) ? "" : Yaz(k.DebiM3s * 1000), Yaz(k.AralikM), Yaz(k.YaricapM));
+                kuyuTablosu.Rows[satir].Tag = k;
             }
 
             // Komşu yapılar.
@@ -130,14 +131,16 @@ public sealed class SuIndirmeSekmesi : UserControl
             foreach (KomsuYapi g in m.KomsuYapilar)
             {
                 // Strain is shown as a percentage, so 0.001 is shown as "0.1".
-                yapiTablosu.Rows.Add(g.Ad, Yaz(g.X1M), Yaz(g.X2M), Yaz(g.YukseklikM), Yaz(g.TemelKotuM), Yaz(g.YatayBirimSekilDegistirme * 100));
+                int satir = yapiTablosu.Rows.Add(g.Ad, Yaz(g.X1M), Yaz(g.X2M), Yaz(g.YukseklikM), Yaz(g.TemelKotuM), Yaz(g.YatayBirimSekilDegistirme * 100));
+                yapiTablosu.Rows[satir].Tag = g;
             }
 
             // İzleme noktaları.
             izlemeTablosu.Rows.Clear();
             foreach (IzlemeNoktasi n in m.IzlemeNoktalari)
             {
-                izlemeTablosu.Rows.Add(n.Ad, Yaz(n.XM), Yaz(n.YM));
+                int satir = izlemeTablosu.Rows.Add(n.Ad, Yaz(n.XM), Yaz(n.YM));
+                izlemeTablosu.Rows[satir].Tag = n;
             }
         }
         finally
@@ -192,9 +195,9 @@ public sealed class SuIndirmeSekmesi : UserControl
         {
             return;
         }
-        int i = kuyuTablosu.CurrentRow.Index;
         List<Kuyu> liste = projeGetir().Kesit.Kuyular;
-        // Rows are filled in list order, so a row index is also the list index.
+        int i = kuyuTablosu.CurrentRow.Tag is Kuyu secili ? liste.IndexOf(secili) : -1;
+        // Each row carries its well in Tag, so the list index does not depend on the row order.
         if (i >= 0 && i < liste.Count)
         {
             liste.RemoveAt(i);
@@ -215,7 +218,7 @@ public sealed class SuIndirmeSekmesi : UserControl
         {
             return;
         }
-        Kuyu k = liste[e.RowIndex];
+        Kuyu k = kuyuTablosu.Rows[e.RowIndex].Tag as Kuyu ?? liste[e.RowIndex];
         DataGridViewRow row = kuyuTablosu.Rows[e.RowIndex];
         k.Ad = (row.Cells[0].Value?.ToString() ?? "").Trim();
         // The whole row is reread, not just the edited cell; Yaz shows up to 15 significant
@@ -262,8 +265,8 @@ public sealed class SuIndirmeSekmesi : UserControl
         {
             return;
         }
-        int i = yapiTablosu.CurrentRow.Index;
         List<KomsuYapi> liste = projeGetir().KomsuYapilar;
+        int i = yapiTablosu.CurrentRow.Tag is KomsuYapi secili ? liste.IndexOf(secili) : -1;
         if (i >= 0 && i < liste.Count)
         {
             liste.RemoveAt(i);
@@ -283,7 +286,7 @@ public sealed class SuIndirmeSekmesi : UserControl
         {
             return;
         }
-        KomsuYapi g = liste[e.RowIndex];
+        KomsuYapi g = yapiTablosu.Rows[e.RowIndex].Tag as KomsuYapi ?? liste[e.RowIndex];
         DataGridViewRow row = yapiTablosu.Rows[e.RowIndex];
         g.Ad = (row.Cells[0].Value?.ToString() ?? "").Trim();
         g.X1M = Oku(row.Cells[1].Value, g.X1M);
@@ -322,8 +325,8 @@ public sealed class SuIndirmeSekmesi : UserControl
         {
             return;
         }
-        int i = izlemeTablosu.CurrentRow.Index;
         List<IzlemeNoktasi> liste = projeGetir().IzlemeNoktalari;
+        int i = izlemeTablosu.CurrentRow.Tag is IzlemeNoktasi secili ? liste.IndexOf(secili) : -1;
         if (i >= 0 && i < liste.Count)
         {
             liste.RemoveAt(i);
@@ -343,7 +346,7 @@ public sealed class SuIndirmeSekmesi : UserControl
         {
             return;
         }
-        IzlemeNoktasi n = liste[e.RowIndex];
+        IzlemeNoktasi n = izlemeTablosu.Rows[e.RowIndex].Tag as IzlemeNoktasi ?? liste[e.RowIndex];
         DataGridViewRow row = izlemeTablosu.Rows[e.RowIndex];
         n.Ad = (row.Cells[0].Value?.ToString() ?? "").Trim();
         n.XM = Oku(row.Cells[1].Value, n.XM);
