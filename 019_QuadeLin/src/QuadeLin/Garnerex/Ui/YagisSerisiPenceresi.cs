@@ -83,8 +83,8 @@ public sealed class YagisSerisiPenceresi : Form
         uret.Click += (_, _) =>
         {
             var doruk = Sayi(_kutuDoruk.Text);
-            var dorukSure = Sayi(_kutuDoruSure.Text);
-            var toplam = Sayi(_kutuSure.Text);
+            var dorukSure = Sayi(_kutuDoruSure.Text) / 1440.0;
+            var toplam = Sayi(_kutuSure.Text) / 1440.0;
             if (double.IsNaN(doruk) || double.IsNaN(dorukSure) || double.IsNaN(toplam) || doruk < 0 || dorukSure <= 0)
             { Mesaj(OrtakDil.C("Süre ve doruk şiddeti pozitif olmalı; doruk konumu 0–toplam arasında.")); return; }
 
