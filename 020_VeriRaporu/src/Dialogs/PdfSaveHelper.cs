@@ -21,17 +21,17 @@ namespace Dialogs
             // Filter pieces come in description|pattern pairs and FilterIndex is 1-based, so the
             // last pair's index is the piece count / 2. For example, 4 pieces give index 2.
             return dilimleri.Length >= 2
-                && dilimleri[dilimleri.Length - 1].Trim().Equals("PDF Files", StringComparison.OrdinalIgnoreCase)
+                && dilimleri[dilimleri.Length - 1].Trim().Equals("*.pdf", StringComparison.OrdinalIgnoreCase)
                 && sfd.FilterIndex == dilimleri.Length / 2;
         }
 
-        /// <summary>PDF seçildiyse dosya adı .pdf uzantısıyla, değilse olduğu gibi döner.</summary>
+        /// <summary>PDF seçildiyse Word belgesinin yazılacağı .docx yolu, değilse seçilen yol döner.</summary>
         public static string GetPdfFileName(SaveFileDialog sfd)
         {
             if (!HasPdfFilter(sfd)) return sfd.FileName;
-            // Only the extension is replaced, so "rapor.docx" becomes "rapor.pdf" in the same
+            // Only the extension is replaced, so "rapor.pdf" becomes "rapor.docx" in the same
             // folder.
-            return System.IO.Path.ChangeExtension(sfd.FileName, ".pdf");
+            return System.IO.Path.ChangeExtension(sfd.FileName, ".docx");
         }
 
         /// <summary>PDF seçildiyse çeviriyi yapar ve sonuç yolunu döner; değilse seçilen yolu döner.</summary>
@@ -40,7 +40,7 @@ namespace Dialogs
             if (!HasPdfFilter(sfd)) return sfd.FileName;
 
             string hedef = GetPdfFileName(sfd);
-            return ConvertDocxToPdf(sahip, hedef, System.IO.Path.ChangeExtension(sfd.FileName, ".docx"));
+            return ConvertDocxToPdf(sahip, hedef, System.IO.Path.ChangeExtension(sfd.FileName, ".pdf"));
         }
 
         /// <summary>Çeviri başarılıysa ikinci yolu, değilse uyarı gösterip ilk yolu döner.</summary>
