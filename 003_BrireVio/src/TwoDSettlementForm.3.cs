@@ -335,9 +335,10 @@ public partial class TwoDSettlementForm : Form
             {
                 var startRow = Math.Max(0, dgvSurfaceLoad.CurrentCell?.RowIndex ?? 0);
                 var startCol = Math.Max(0, dgvSurfaceLoad.CurrentCell?.ColumnIndex ?? 0);
-                // Clipboard text from Excel is tab-separated, with one line per row. Blank lines
-                // are dropped, and rows are added as needed.
-                var lines = text.Replace("\r", string.Empty).Split('\n', StringSplitOptions.RemoveEmptyEntries);
+                // Clipboard text from Excel is tab-separated, with one line per row. Trailing
+                // newlines add no row, a blank line inside the block keeps its row, and rows are
+                // added as needed.
+                var lines = text.Replace("\r", string.Empty).TrimEnd('\n').Split('\n');
                 for (var r = 0; r < lines.Length; r++)
                 {
                     while (dgvSurfaceLoad.Rows.Count <= startRow + r || dgvSurfaceLoad.Rows[startRow + r].IsNewRow) dgvSurfaceLoad.Rows.Add();

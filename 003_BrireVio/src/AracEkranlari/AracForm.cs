@@ -224,9 +224,9 @@ internal sealed class AracForm : Form
             {
                 string pano = Clipboard.GetText();
                 if (string.IsNullOrEmpty(pano)) return;
-                // CR is stripped and lines are split on LF with empty lines dropped. This lets
-                // both CRLF and LF clipboard text paste, and a trailing newline adds no row.
-                var satirlar = pano.Replace("\r", "").Split('\n', StringSplitOptions.RemoveEmptyEntries);
+                // CR is stripped and lines are split on LF, so both CRLF and LF clipboard text
+                // paste. Trailing newlines add no row; an empty line inside the block keeps its row.
+                var satirlar = pano.Replace("\r", "").TrimEnd('\n').Split('\n');
                 // Pasting starts at the current cell, or at the top-left cell if there is none.
                 // For example, "1\t2\n3\t4" pasted at row 0, column 1 of a two-column grid writes
                 // only 1 and 3, because extra columns are cut off.

@@ -113,10 +113,10 @@ public static class GridYardim
             return false;
         }
 
-        // Empty lines are dropped everywhere, so a blank line inside the pasted block moves the
-        // lines after it up one row. Whitespace-only lines in the middle are kept.
+        // Empty lines inside the pasted block are kept as empty rows, so later lines stay in
+        // their rows. Only trailing blank lines are removed.
         var satirlar = metin.Replace("\r\n", "\n").Replace('\r', '\n')
-            .Split('\n').Where(s => s.Length > 0).ToList();
+            .Split('\n').ToList();
         while (satirlar.Count > 0 && satirlar[^1].Trim().Length == 0)
         {
             satirlar.RemoveAt(satirlar.Count - 1);
