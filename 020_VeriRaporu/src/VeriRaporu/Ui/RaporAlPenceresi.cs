@@ -50,17 +50,21 @@ public sealed class RaporAlPenceresi : Form
     private void Pencere_Load(object sender, EventArgs e)
     {
         FormDecorator.um(this);
+        string? tohumMesaji = null;
         try
         {
             SablonKurucu.VarsayilaniTohumla(klasor, out var uretilen);
             if (uretilen != null)
-                denetimKutusu.Text = OrtakDil.K(Localization.UiText.fX(), uretilen);
+                tohumMesaji = OrtakDil.K(Localization.UiText.fX(), uretilen);
         }
         catch (Exception hata)
         {
-            denetimKutusu.Text = OrtakDil.Metin(Localization.UiText.fx()) + Localization.UiText.bE() + hata.Message;
+            tohumMesaji = OrtakDil.Metin(Localization.UiText.fx()) + Localization.UiText.bE() + hata.Message;
         }
         SablonlariYenile(ilkSecili);
+        // Prepended so the check text written during the refresh stays below it.
+        if (tohumMesaji != null)
+            denetimKutusu.Text = tohumMesaji + Localization.UiText.d() + denetimKutusu.Text;
     }
 
     /// <summary>
