@@ -85,6 +85,9 @@ namespace VeriRaporu.Ui.Sekmeler
 
         private int selectedPitIndex = -1;
 
+        /// <summary>Samples of the shown pit that fall in none of its shown layers.</summary>
+        private List<Numune> unshownSamples = new List<Numune>();
+
         private int selectedSeismicIndex = -1;
 
         public CukurJeofizikSekmesi()
@@ -239,6 +242,9 @@ namespace VeriRaporu.Ui.Sekmeler
             {
                 pitLayerGrid.Rows.Clear();
                 ArastirmaCukuru? cukur = SelectedPit;
+                unshownSamples = cukur == null ? new List<Numune>() : cukur.Numuneler
+                    .Where(numune => !cukur.Tabakalar.Any(tabaka => numune.UstM >= tabaka.UstM - 1e-06 && numune.UstM < tabaka.AltM - 1e-06))
+                    .ToList();
                 pitLayerGroupBox.Enabled = cukur != null;
                 pitLayerGroupBox.Text = cukur == null
                     ? QuadeLin.Ortak.OrtakDil.Metin(UiText.jv())
@@ -367,10 +373,12 @@ namespace VeriRaporu.Ui.Sekmeler
             {
                 return;
             }
-            // Samples live only as text in each layer's sample column. Every read clears them and
-            // rebuilds them from that text, row by row.
+            // Samples inside a layer live as text in that layer's sample column. Every read clears
+            // them and rebuilds them from that text, row by row. Samples that fell in no layer when
+            // the layers were shown are in no row's text, so they are kept as they are.
             cukur.Tabakalar.Clear();
             cukur.Numuneler.Clear();
+            cukur.Numuneler.AddRange(unshownSamples);
             foreach (DataGridViewRow satir in pitLayerGrid.Rows)
             {
                 if (satir.IsNewRow)
