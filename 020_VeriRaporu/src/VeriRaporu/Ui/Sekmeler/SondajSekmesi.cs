@@ -142,7 +142,9 @@ public class SondajSekmesi : SekmeTabani
                     // Only IDs that start with the old name followed by "-" are renamed, compared
                     // ordinally. Renaming "SK-1" to "SK-5" turns "SK-1-3" into "SK-5-3" but leaves
                     // "SK-10-2" alone.
-                    if (l.NumuneKimligi.StartsWith(eskiAd + "-", StringComparison.Ordinal))
+                    // IDs whose longer prefix names another borehole belong to that borehole.
+                    if (l.NumuneKimligi.StartsWith(eskiAd + "-", StringComparison.Ordinal)
+                        && !BaskaSondajaAit(l.NumuneKimligi, eskiAd.Length + 1, s))
                     {
                         l.NumuneKimligi = yeniAd + l.NumuneKimligi[eskiAd.Length..];
                     }
@@ -181,6 +183,16 @@ public class SondajSekmesi : SekmeTabani
         s.HavaDurumu = _tHava.Text.Trim();
         // Notes are not trimmed, so multiline text is kept as typed.
         s.Notlar = _tAciklama.Text;
+    }
+
+    private bool BaskaSondajaAit(string kimlik, int baslangic, Sondaj s)
+    {
+        for (int i = kimlik.IndexOf('-', baslangic); i >= 0; i = kimlik.IndexOf('-', i + 1))
+        {
+            if (_durum!.Proje.SondajBul(kimlik[..i]) is { } b && !ReferenceEquals(b, s)) return true;
+        }
+
+        return false;
     }
 
     /// <summary>GW tablosunu modele yazar.</summary>
