@@ -66,8 +66,8 @@ public sealed class LineLoadDialog : Form
         txtName.Text = existing?.Name ?? U.Pick("Line load", "Çizgi yüklemesi");
         chkActive.Checked = existing?.Active ?? true;
         chkRigid.Checked = existing?.RijitTemel ?? false;
-        // Index 0 means Dead and any other index means Surcharge. OnOk uses the same mapping.
-        cmbKind.SelectedIndex = existing is not null && existing.Kind == LoadKind.Dead ? 0 : 1;
+        // Index 1 means Dead and any other index means Surcharge. OnOk uses the same mapping.
+        cmbKind.SelectedIndex = existing is not null && existing.Kind == LoadKind.Dead ? 1 : 0;
         // A NaN TransferY shows as blank, and blank text reads back as NaN in OnOk.
         txtTransfer.Text = existing is not null && !double.IsNaN(existing.TransferY) ? existing.TransferY.ToString("N1", System.Globalization.CultureInfo.CurrentCulture) : string.Empty;
         // Stored points are in world coordinates and are shifted to table-local x by subtracting
@@ -233,7 +233,7 @@ public sealed class LineLoadDialog : Form
         if (hasReverse && MessageBox.Show(U.Pick("This load has reverse direction costs (some Q < 0). ", "Bu yüklemede ters yönlü maliyetler var (bazı Q < 0). ") + U.Pick("That is only meaningful for the live surcharge pressure calculation under the graph and is not reflected in other load effects.", "Bu, yalnızca grafiğin altındaki servis yükü basınç hesaplaması için anlamlıdır, diğer yük etkilerine yansıtılmaz.") + Environment.NewLine + Environment.NewLine + U.Pick("OK anyway?","Yine de tamam mı?"), U.Pick("Reverse direction","Ters yön"), MessageBoxButtons.YesNo, MessageBoxIcon.Warning) != DialogResult.Yes) { DialogResult = DialogResult.None; return; }
         var sg = new Surcharge
         {   Name = txtName.Text.Trim().Length > 0 ? txtName.Text.Trim() : U.Pick("Line load", "Çizgi yüklemesi"), Active = chkActive.Checked,
-            Kind = cmbKind.SelectedIndex == 0 ? LoadKind.Dead : LoadKind.Surcharge,
+            Kind = cmbKind.SelectedIndex == 1 ? LoadKind.Dead : LoadKind.Surcharge,
             TransferY = D(txtTransfer.Text, double.NaN), RijitTemel = chkRigid.Checked,
         };
         // translate table x (local) back to world coords and store as polyline
@@ -453,6 +453,7 @@ public sealed class LineLoadDialog : Form
         dgv.AllowUserToAddRows = true;
         dgv.AllowUserToDeleteRows = true;
         dgv.RowHeadersVisible = false;
+        dgv.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
         dgv.BorderStyle = BorderStyle.FixedSingle;
         dgv.Name = "dgv";
         dgv.TabIndex = 15;
