@@ -218,9 +218,9 @@ public sealed class MaterialDialog : Form
 
     private void Apply()
     {
-        // In edit mode the passed layer itself is written. MaterialEdited therefore carries no
-        // payload, because the caller already holds that object.
-        var l = editing ?? new SoilLayer();
+        // In edit mode the passed layer itself is written once the save is confirmed. MaterialEdited
+        // therefore carries no payload, because the caller already holds that object.
+        var l = new SoilLayer();
         if (!FillLayer(l)) return;
 
         var notes = MaterialSanity.Check(l);
@@ -252,6 +252,7 @@ public sealed class MaterialDialog : Form
         }
         else
         {
+            FillLayer(editing);
             materialEdited?.Invoke(this, EventArgs.Empty);
             Close();
         }
