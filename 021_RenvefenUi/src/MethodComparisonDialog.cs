@@ -32,7 +32,7 @@ public sealed class MethodComparisonDialog : Form
         convergenceColumn.Name = "Convergence"; lambdaColumn.Name = "Lambda"; messageColumn.Name = "Message";
         methodColumn.HeaderText = U.Pick(U.Pick("Yöntem", "Method"), "Method");
         equilibriumColumn.HeaderText = U.Pick("Denge", "Equilibrium");
-        convergenceColumn.HeaderText = U.Pick("Yakınsama", "Convergence");
+        convergenceColumn.HeaderText = U.Pick("Sapma (%)", "Deviation (%)");
         var validFactors = new List<double>();
         bool tbdyInaccuracyShown = false;
         // A non-circular surface needs no moment centre. A circular one counts as known only when
