@@ -25,6 +25,7 @@ public sealed class PlanView : Control
 
     private bool panning;                 // panning with middle button
     private Point panLast;             // last mouse position for pan
+    private bool spaceHeld;               // Space held down while the view has focus
 
     private Pt? sectionStart;              // first endpoint while drawing a section
     private Pt cursorWorld;               // current cursor world position
@@ -260,7 +261,7 @@ public sealed class PlanView : Control
         // The pan check comes before the tool check, so pan gestures never start or finish a
         // section.
         if (e.Button == MouseButtons.Middle ||
-            (e.Button == MouseButtons.Left && ModifierKeys.HasFlag(Keys.Space)))
+            (e.Button == MouseButtons.Left && spaceHeld))
         {
             panning = true;
             panLast = e.Location;
@@ -344,4 +345,22 @@ public sealed class PlanView : Control
     }
 
     private PointF ToScreen(Pt p) => new((float)view.ToScreenX(p.X), (float)view.ToScreenY(p.Y));
+
+    protected override void OnKeyDown(KeyEventArgs e)
+    {
+        base.OnKeyDown(e);
+        if (e.KeyCode == Keys.Space) spaceHeld = true;
+    }
+
+    protected override void OnKeyUp(KeyEventArgs e)
+    {
+        base.OnKeyUp(e);
+        if (e.KeyCode == Keys.Space) spaceHeld = false;
+    }
+
+    protected override void OnLostFocus(EventArgs e)
+    {
+        base.OnLostFocus(e);
+        spaceHeld = false;
+    }
 }
