@@ -387,7 +387,8 @@ public sealed class ReportDialog : Form {
         if (secili == null || !File.Exists(secili.Path)) return;
         try {
             using var ms = new MemoryStream(File.ReadAllBytes(secili.Path));
-            previewBox.Image = Image.FromStream(ms);
+            using var decoded = Image.FromStream(ms);
+            previewBox.Image = new Bitmap(decoded);
         } catch {
             previewBox.Image = null;
         }
