@@ -1230,6 +1230,7 @@ public sealed partial class SectionView : Control
                 {
                     _state.ExtendSegment(result.SegmentIndex, result.MovedEnd, result.X, result.Y);
                     SetStatus(result.Message);
+                    ModelChanged?.Invoke(this, EventArgs.Empty);
                     Invalidate();
                 }
                 break;
@@ -1397,10 +1398,10 @@ public sealed partial class SectionView : Control
             Invalidate();
         }
 
-        // A full repaint is needed only while the draft preview line or the empty-canvas view
-        // follows the cursor. Otherwise only the two ruler bands are invalidated for the cursor
-        // marker.
-        if (_state.Draft.Active || _state.Segments.Count == 0)
+        // A full repaint is needed only while the draft preview line, the crosshair or the
+        // empty-canvas view follows the cursor. Otherwise only the two ruler bands are invalidated
+        // for the cursor marker.
+        if (_state.Draft.Active || _state.Segments.Count == 0 || ShowCrosshair)
         {
             Invalidate();
         }
