@@ -139,7 +139,7 @@ public sealed class ShearCapacityDialog : Form
     private void OnInputChanged(object? sender, EventArgs e) => Reevaluate();
 
     /// <summary>
-    /// The combo boxes have no change handler, so this button recomputes after a class change.
+    /// Recomputes on demand; the combo boxes also recompute when their selection changes.
     /// </summary>
     private void OnCalculateClick(object? sender, EventArgs e) => Reevaluate();
 
@@ -336,6 +336,7 @@ public sealed class ShearCapacityDialog : Form
         cmbConcrete.Size = new System.Drawing.Size(120, 24);
         cmbConcrete.TabIndex = 12;
         cmbConcrete.SelectedIndex = 1;
+        cmbConcrete.SelectedIndexChanged += OnInputChanged;
 
         lblCover.Location = new System.Drawing.Point(16, 77);
         lblCover.Name = "lblCover";
@@ -369,6 +370,7 @@ public sealed class ShearCapacityDialog : Form
         cmbSteel.Size = new System.Drawing.Size(120, 24);
         cmbSteel.TabIndex = 17;
         cmbSteel.SelectedIndex = 1;
+        cmbSteel.SelectedIndexChanged += OnInputChanged;
 
         txtResult.Font = new System.Drawing.Font(System.Drawing.FontFamily.GenericMonospace, 8.5f);
         txtResult.Location = new System.Drawing.Point(16, 276);
