@@ -103,7 +103,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl
     private void OnApplyNodeCoordinates(object? sender, EventArgs e)
     {
         // Needs a graph and a selected node. SelectedNode below 0 means no node is chosen.
-        if (brf.Graph == null || brf.SelectedNode < 0)
+        if (brf.Graph == null || brf.SelectedNode < 0 || brf.SelectedNode >= brf.Graph.Nodes.Count)
         {
             MessageBox.Show(U.Pick(ama.apx.ui(), ama.apx.uJ()), U.Pick(ama.apx.uj(), ama.apx.uK()), MessageBoxButtons.OK, MessageBoxIcon.Information);
             return;
