@@ -222,8 +222,8 @@ public sealed class SupportDialog : Form
         this.tieSpacingLabel.Text = U.Pick(ama.apx.aAw(), ama.apx.aAX());
         this.shearInfoLabel.Text = U.Pick(ama.apx.aad(), ama.apx.aaE()) + U.Pick(ama.apx.aae(), ama.apx.aaF());
         this.shearSubTypeLabel.Text = U.Pick(ama.apx.aaf(), ama.apx.aAN());
-        this.shearHeadXLabel.Text = U.Pick(ama.apx.aaG(), ama.apx.aag());
-        this.shearHeadYLabel.Text = U.Pick(ama.apx.aaH(), ama.apx.aah());
+        this.shearHeadYLabel.Text = U.Pick(ama.apx.aaG(), ama.apx.aag());
+        this.shearCapacityLabel.Text = U.Pick(ama.apx.aaH(), ama.apx.aah());
         this.shearCapacityButton.Text = U.Pick(ama.apx.aaI(), ama.apx.aai());
         this.shearSpacingLabel.Text = U.Pick(ama.apx.aAw(), ama.apx.aAX());
         this.shearAnchorageLabel.Text = U.Pick(ama.apx.aaJ(), ama.apx.aaj());
@@ -556,10 +556,14 @@ public sealed class SupportDialog : Form
         {
             return;
         }
+        if (!this.ReadInto(new Anchor()))
+        {
+            return;
+        }
         var anchor = this.editing ?? new Anchor();
         // Shear is set before ReadInto so the dialog's shear inputs go with the support whatever
         // its kind.
-        anchor.Shear = this.shearInputs;
+        anchor.Shear = this.shearInputs.Clone();
         if (!this.ReadInto(anchor))
         {
             return;
