@@ -382,7 +382,7 @@ namespace Renvefen.Ui
                 using Font disYazisi = new Font(ama.apx.K(), 7.5f);
                 using SolidBrush disFircasi = new SolidBrush(Color.FromArgb(0, 120, 140));
                 (double etiketX, double etiketY) = disEgrisi.OrderBy<(double, double), double>((Func<(double, double), double>)((d) => d.Item1)).First<(double, double)>();
-                g.DrawString(string.Format(CultureInfo.CurrentCulture, U.Pick("Dış stab. g=%1.2f", "Ext. stab. FS=%1.2f"), disSonucu.GuvenlikSayisi), disYazisi, disFircasi, cizim.A(etiketX, etiketY));
+                g.DrawString(string.Format(CultureInfo.CurrentCulture, U.Pick("Dış stab. g={0:F2}", "Ext. stab. FS={0:F2}"), disSonucu.GuvenlikSayisi), disYazisi, disFircasi, cizim.A(etiketX, etiketY));
             }
         }
 
