@@ -298,8 +298,8 @@ public static class DxfCizim
             dxf.Yazi("CERCEVE", X(xKot), Y(yMin) - 6.0, 1.8, xKot.ToString("0.0", kultur), 1);
         }
 
-        dxf.Yazi("CERCEVE", X(xMin) - 16, Y(yMax) + 4, 2.0, OrtakDil.C("Numune alındığı tarih"));
-        dxf.Yazi("CERCEVE", X(xMax), Y(yMin) - 10.5, 2.0, "README.md", 2);
+        dxf.Yazi("CERCEVE", X(xMin) - 16, Y(yMax) + 4, 2.0, OrtakDil.C("Kot (m)"));
+        dxf.Yazi("CERCEVE", X(xMax), Y(yMin) - 10.5, 2.0, OrtakDil.C("Mesafe (m)"), 2);
 
         string gorunumAdi = OrtakDil.C("Piyezometre izohips haritası") + (sonucVar ? " — " + alan.Ad + " (" + alan.Birim + ")" : "") + " — 1/" + olcekPaydasi.ToString(CultureInfo.InvariantCulture);
         dxf.Yazi("CERCEVE", X(xMin), Y(yMax) + 9.0, 3.5, gorunumAdi);
@@ -317,10 +317,10 @@ public static class DxfCizim
             for (int i = 0; i < olcek.BantSayisi; i++)
             {
                 (byte r, byte g, byte b) = olcek.BantRengi(i);
-                // The corners follow the DXF SOLID order: the third lies above the first and the
-                // fourth above the second.
+                // The corners go around the outline: the third lies above the second and the
+                // fourth above the first.
                 dxf.Solid(KLejant, AciRenk(r, g, b), (lx, toplam + i * adim), (lx + 5, toplam + i * adim),
-                    (lx, toplam + (i + 1) * adim), (lx + 5, toplam + (i + 1) * adim));
+                    (lx + 5, toplam + (i + 1) * adim), (lx, toplam + (i + 1) * adim));
             }
 
             dxf.Poli(KLejant, new List<(double x, double y)> { (lx, toplam), (lx + 5, toplam), (lx + 5, toplam + ly), (lx, toplam + ly) }, true);
