@@ -191,10 +191,23 @@ namespace QuadeLin.Garnerex.Domain
                 {
                     // Kazı yok ya da bant kazı tabanının altında: tam genişlikte tek bölge.
                     var poly = new List<GT.Nk> { new GT.Nk(0, bant.Alt), new GT.Nk(u.Genislik, bant.Alt) };
-                    poly.AddRange(UstKenar(u.Genislik, 0.0, ref u));
+                    // A band whose top is the excavation base keeps the base as its own top edge.
+                    bool tabanUstte = kaziDurumu && Math.Abs(u.UstKot - u.KaziTaban) < 1e-9;
+                    if (tabanUstte)
+                    {
+                        poly.AddRange(UstKenar(u.Genislik, u.KaziSag, ref u));
+                        poly.AddRange(UstKenar(u.KaziSol, 0.0, ref u));
+                    }
+                    else
+                        poly.AddRange(UstKenar(u.Genislik, 0.0, ref u));
                     int bh = PolygonEkleOlustur(u.Model, tab, poly);
                     YanSuSartiUygula(bh, poly, true, true, ref u, ref bant);
                     HucreKenarSartiUygula(bh, poly, ref u, ref bant);
+                    int tabanKenari = tabanUstte ? KenarBul(poly, new GT.Nk(u.KaziSag, u.KaziTaban), new GT.Nk(u.KaziSol, u.KaziTaban)) : -1;
+                    if (!double.IsNaN(u.IcSu) && tabanKenari >= 0)
+                        u.Model.SinirKosullari.Add(icSabitYuk
+                            ? new SinirKosulu { BolgeIndeksi = bh, KenarIndeksi = tabanKenari, Tur = SinirTuru.SizmaYuzu, Aciklama = Metinler.KaziTabani() }
+                            : new SinirKosulu { BolgeIndeksi = bh, KenarIndeksi = tabanKenari, Tur = SinirTuru.SabitYuk, Deger = u.IcSu, Aciklama = Metinler.KaziTabani() });
                 }
                 else if (bant.Alt >= u.KaziTaban)
                 {
