@@ -203,9 +203,10 @@ public static class ZamanCozucu
                 // lets the snapshot test below match.
                 if (raporSiradaki < raporZamanlari.Count && gecen + bu > raporZamanlari[raporSiradaki] * 86400 - 1e-6)
                     bu = raporZamanlari[raporSiradaki] * 86400 - gecen;
-                // A zero or negative remainder falls back to the current step size.
+                // A zero or negative remainder falls back to the current step size, still capped
+                // by the remaining time.
                 if (bu <= 1e-9)
-                    bu = zamanAdimi;
+                    bu = Math.Min(zamanAdimi, toplam - gecen);
                 // Clipped report steps are counted in the progress denominator.
                 int hesapsalAdim = adim + raporZamanlari.Count;
 
@@ -270,9 +271,9 @@ public static class ZamanCozucu
                         }
                     }
                 }
-                // A snapshot is taken when the elapsed time lands within 1e-3 s of the pending
-                // report time.
-                if (raporSiradaki < raporZamanlari.Count && Math.Abs(gecen - raporZamanlari[raporSiradaki] * 86400) < 1e-3)
+                // A snapshot is taken for each pending report time that the elapsed time lands
+                // within 1e-3 s of.
+                while (raporSiradaki < raporZamanlari.Count && Math.Abs(gecen - raporZamanlari[raporSiradaki] * 86400) < 1e-3)
                 {
                     sonuc.Anlar.Add(new ZamanAni { ZamanGun = raporZamanlari[raporSiradaki], Sonuc = adimSonuc });
                     raporSiradaki++;
