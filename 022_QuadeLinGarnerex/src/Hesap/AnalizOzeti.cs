@@ -36,7 +36,7 @@ public static class AnalizOzeti
                 // then shows NaN.
                 double maks = son.Perdeler.Select(d => d.EnBuyukNetKpa).DefaultIfEmpty(double.NaN).Max();
                 double hydMaks = son.Perdeler.Select(d => d.EnBuyukNetHidrostatikKpa).DefaultIfEmpty(double.NaN).Max();
-                yapi.Add(new OzetKalemi(OrtakDil.C("Motor.SezyuMomentiEb"), $"{maks:F3} kNm/m",
+                yapi.Add(new OzetKalemi(OrtakDil.C("Motor.SezyuMomentiEb"), $"{maks:F3} kPa",
                     OzetDurumu.Bilgi, OrtakDil.K("Motor.EnBuyukSuYukuKpa", hydMaks)));
                 // q is per metre of excavation. With a known length, q × L × 1000 turns m³/s into
                 // a total in L/s, e.g. 2e-5 × 50 × 1000 = 1 L/s. With a NaN length, the per-metre
