@@ -303,14 +303,16 @@ public static class HasarDegerlendirmesi
 
         double I = H * H * H / 12.0;
 
+        double IHogging = H * H * H / 3.0;
+
         double eps = bina.YatayBirimSekilDegistirme;
 
         // Bending and diagonal strain from a deflection ratio, with t the neutral-axis distance.
         // Example: H = 9, L = 20 and E = 2.6 give I = 60.75. The bending divisor is 0.663 at t =
         // H/2 and the shear divisor is 2.266, so a ratio of 2.5e-4 yields 3.77e-4 and 1.10e-4.
-        double Egilme(double oran, double t) => oran / (L / (12d * t) + 3d * I * E / (2d * t * L * H));
+        double Egilme(double oran, double t, double iAtalet) => oran / (L / (12d * t) + 3d * iAtalet * E / (2d * t * L * H));
 
-        double Kesme(double oran) => oran / (1d + H * L * L / (18d * I * E));
+        double Kesme(double oran, double iAtalet) => oran / (1d + H * L * L / (18d * iAtalet * E));
 
         // Horizontal strain is added straight to the bending strain, and is combined with the
         // diagonal strain through Poisson's ratio. The larger result governs.
@@ -325,9 +327,9 @@ public static class HasarDegerlendirmesi
         double ekKesmeHogging;
 
         // Sagging puts the neutral axis at mid-height, and hogging puts it at the base.
-        double epsSagging = Birlesik(Egilme(h.SehimOraniSagging, H / 2d), Kesme(h.SehimOraniSagging), out ekEgilmeSagging, out ekKesmeSagging);
+        double epsSagging = Birlesik(Egilme(h.SehimOraniSagging, H / 2d, I), Kesme(h.SehimOraniSagging, I), out ekEgilmeSagging, out ekKesmeSagging);
 
-        double epsHogging = Birlesik(Egilme(h.SehimOraniHogging, H), Kesme(h.SehimOraniHogging), out ekEgilmeHogging, out ekKesmeHogging);
+        double epsHogging = Birlesik(Egilme(h.SehimOraniHogging, H, IHogging), Kesme(h.SehimOraniHogging, IHogging), out ekEgilmeHogging, out ekKesmeHogging);
 
         // The comparison is strict, so a tie is reported as sagging.
         bool hoggingDaha = epsHogging > epsSagging;
