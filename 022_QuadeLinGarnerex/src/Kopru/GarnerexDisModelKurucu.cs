@@ -553,8 +553,12 @@ public static class GarnerexDisModelKurucu
     {
         // X is grouped at 1e-6 m precision. For example, a vertical edge at x = 0 from 90 to 100
         // yields (0, 100).
+        // Only vertices that lie on the top of the closed outline at their X are kept.
+        var halka = disHat.Append(disHat[0]).ToList();
         return disHat.GroupBy(n => Math.Round(n.X, 6))
-            .Select(g => new Nk(g.Key, g.Max(n => n.Y)))
+            .Select(g => (x: g.Key, ust: g.MaxBy(n => n.Y)!))
+            .Where(p => p.ust.Y >= ZeminYuksekligi(halka, p.ust.X) - 1e-6)
+            .Select(p => new Nk(p.x, p.ust.Y))
             .OrderBy(n => n.X).ToList();
     }
 
