@@ -126,9 +126,9 @@ public static class OrnekProjelerSaha
         p.BaslangicSuKotuM = -1.5;
         // The building spans x 8–26 and ends 4 m short of the excavation edge at x 30.
         p.KomsuYapilar.Add(new() { Ad = "Komşu A", X1M = 8, X2M = 26, YukseklikM = 12, TemelKotuM = -1.5 });
-        p.IzlemeNoktalari.Add(new() { Ad = "Kazı içi", XM = 28, YM = -8 });
+        p.IzlemeNoktalari.Add(new() { Ad = "Kazı içi", XM = 32, YM = -12 });
         p.IzlemeNoktalari.Add(new() { Ad = "Arka", XM = 17, YM = -8 });
-        p.IzlemeNoktalari.Add(new() { Ad = "Kazı altı", XM = 28, YM = -16 });
+        p.IzlemeNoktalari.Add(new() { Ad = "Kazı altı", XM = 32, YM = -16 });
         p.IzlemeNoktalari.Add(new() { Ad = "Uzak", XM = 40, YM = -12 });
         return p;
     }
