@@ -218,7 +218,7 @@ public static class DocxSablon
                     // surrounding groups but lose their text, so nothing appears twice. For
                     // example, "|ad" and "i|" become "|adi|" in the first piece and no text in the
                     // second.
-                    return $"{r.Groups[1].Value}{uj.wa.tv()}{r.Groups[3].Value}{XmlKacis(birlesik)}{r.Groups[5].Value}";
+                    return $"{r.Groups[1].Value}{uj.wa.tv()}{r.Groups[3].Value}{birlesik}{r.Groups[5].Value}";
                 }
                 return r.Groups[1].Value + r.Groups[2].Value + r.Groups[3].Value + r.Groups[5].Value;
             });
