@@ -133,10 +133,10 @@ public static class GarnerexRaporSonIsleme
     // ---- Gercek SEQ alanlari (klasik fldChar) -----------------------------
 
     private static readonly Regex SeqOlasi = new(
-        @"(<w:r>\s*<w:t(?:\s[^>]*)?>)([^<]+?)(\s+\d+)(</w:t>)",
+        @"(<w:instrText(?:\s[^>]*)?>\s*SEQ\s+)([^\s<\\]+)([^<]*</w:instrText>(?:(?!</w:p>).)*?<w:fldChar\s+w:fldCharType=""separate""[^>]*>(?:(?!</w:p>|<w:fldChar\b).)*?<w:t(?:\s[^>]*)?>)(\s*\d+)(</w:t>)",
         RegexOptions.Compiled | RegexOptions.Singleline);
 
-    private const string Deyim = @"(\s+)\d+(\s*)";
+    private const string Deyim = @"(\s*)\d+(\s*)";
 
     /// <summary>
     /// Her etiket icin gorulme sirasini sayar ve onbellekteki numarayi bu
@@ -146,7 +146,7 @@ public static class GarnerexRaporSonIsleme
     {
         var son = new Dictionary<string, int>(
             StringComparer.Ordinal);
-        // The text before the trailing number is the label, counted per label in order. "Tablo 5",
+        // The SEQ field identifier is the label, and each cached result is counted per label in order. "Tablo 5",
         // "Sekil 8", "Tablo 9" become "Tablo 1", "Sekil 1", "Tablo 2". Labels compare ordinally,
         // so case matters.
         return SeqOlasi.Replace(xml, delegate (Match m)
@@ -159,13 +159,13 @@ public static class GarnerexRaporSonIsleme
                 // The whitespace before the digits is kept and only the digits change. Exceeding
                 // two seconds throws RegexMatchTimeoutException.
                 string yeni = Regex.Replace(
-                    m.Groups[3].Value,
+                    m.Groups[4].Value,
                     Deyim,
                     sm => sm.Groups[1].Value + son[etiket] + sm.Groups[2].Value,
                     RegexOptions.None,
                     TimeSpan.FromSeconds(2));
-                return m.Groups[1].Value + yeni +
-                    m.Groups[4].Value;
+                return m.Groups[1].Value + m.Groups[2].Value + m.Groups[3].Value + yeni +
+                    m.Groups[5].Value;
             });
     }
 
@@ -182,10 +182,10 @@ public static class GarnerexRaporSonIsleme
             // Any ordinal occurrence of "TOC" in the part skips insertion.
             if (xml.Contains("TOC", StringComparison.Ordinal))
                 return;
-            // The field goes right after the first w:sectPr start tag. A part without w:sectPr
+            // The field goes right after the w:body start tag. A part without w:body
             // gets none.
             int sbP = xml.IndexOf(
-                "<w:sectPr", StringComparison.Ordinal);
+                "<w:body", StringComparison.Ordinal);
             int kapPos = sbP < 0
                 ? -1
                 : xml.IndexOf('>', sbP);
@@ -193,7 +193,7 @@ public static class GarnerexRaporSonIsleme
                 return;
             string ekle =
                 @"<w:p><w:pPr><w:pStyle w:val=""TOCHeading"" /><w:bidi" +
-                @"w w:val=""0"" /></w:pPr><w:r><w:t xml:space=""prese" +
+                @" w:val=""0"" /></w:pPr><w:r><w:t xml:space=""prese" +
                 @"rve"">İçindekiler</w:t></w:r></w:p><w:p><w:r><w:fl" +
                 @"dChar w:fldCharType=""begin"" /><w:instrText xml:sp" +
                 @"ace=""preserve"">TOC \h \z \u</w:instrText></w:r><" +
