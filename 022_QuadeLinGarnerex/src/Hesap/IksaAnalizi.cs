@@ -173,7 +173,7 @@ public static class IksaAnalizi
     /// <summary>Kazıya giren debi (m³/s); pozitif = kazıya akış.</summary>
     public static double KaziyaDebi(SizmaSonucu s) =>
         -(s.SinirDebileri.Where(x => x.Item1.BolgeIndeksi < 0 && x.Item2 < 0).Sum(x => x.Item2)
-        + s.SinirDebileri.Where(x => x.Item1.Aciklama == KZGarnerexT.UstYuzey && x.Item2 < 0).Sum(x => x.Item2));
+        + s.SinirDebileri.Where(x => x.Item1.BolgeIndeksi >= 0 && x.Item1.Aciklama == KZGarnerexT.UstYuzey && x.Item2 < 0).Sum(x => x.Item2));
 
     /// <summary>Perde boyunca arka ve ön yüzde boşluk suyu basıncı, hidrostatik karşılığı ve etkin düşey gerilme;
     /// kotlar üstten aşağı.</summary>

@@ -324,7 +324,7 @@ public static class GarnerexRaporVeri
         alanlar.Skaler[wa.Da()] = giris > 0 ? Sayi(Math.Abs(giris - cikis) / giris * 100, wa.bH()) + wa.DB() : wa.Be();
 
         List<(SinirKosulu, double)> bolgeDisi = sizma.SinirDebileri.Where(x => x.Item1.BolgeIndeksi < 0 && x.Item2 < 0).ToList();
-        List<(SinirKosulu, double)> kaziCizgileri = sizma.SinirDebileri.Where(x => x.Item1.Aciklama == wa.qM() && x.Item2 < 0)
+        List<(SinirKosulu, double)> kaziCizgileri = sizma.SinirDebileri.Where(x => x.Item1.BolgeIndeksi >= 0 && x.Item1.Aciklama == wa.qM() && x.Item2 < 0)
             .ToList();
         // Excavation flow is the negated sum of outflows from conditions outside any region plus
         // outflows whose description matches the excavation marker.
