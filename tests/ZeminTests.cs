@@ -252,6 +252,20 @@ public sealed class ZeminTests
     }
 
     [Fact]
+    public void Oturma_KolonModuluSifirken_BolgeDogalZemindenFazlaOturmaz()
+    {
+        var p = JetProjesi();
+        p.Jet.EKpa = 0;
+
+        var o = Oturma.Hesapla(p);
+
+        Assert.True(o.Hesaplandi);
+        Assert.Equal(1.0, o.Paylasim!.OturmaAzaltimi, 9);
+        Assert.Equal(o.OncekiToplamCm, o.SonrakiToplamCm, 9);
+        Assert.Equal(Oturma.ZeminModuluKpa(p), o.EsdegerModulKpa, 9);
+    }
+
+    [Fact]
     public void KolonKapasitesi_VeGrupEtkisi()
     {
         var p = JetProjesi();
