@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
+using KazikTemelleri.Domain;
 using KazikTemelleri.Hesap;
 using KazikTemelleri.Proje;
 using KazikTemelleri.Ui;
@@ -62,6 +63,23 @@ public class KazikUiTests
         var analiz = Bul<AnalizSekmesi>(form);
         analiz.Tazele();
         return analiz;
+    }
+
+    private static void AdimCalistir(AnalizSekmesi analiz, int adim) =>
+        Yansima.Alan<FlowLayoutPanel>(analiz, "adimDugmeleri").Controls.OfType<Button>().Single(c => c.Tag is int a && a == adim).PerformClick();
+
+    /// <summary>A manual G load with horizontal parts is distributed to the piles, pile 4 being Ø1.20,
+    /// and the multi-pile solve runs.</summary>
+    private static KazikPlanSekmesi CokluCozumKur(Form form)
+    {
+        var plan = AlanVeKaziklariKur(form);
+        plan.Durum.Proje.Kaziklar[3].CapM = 1.2;
+        plan.Durum.Proje.YapiYukleri.G = new YapiYuku { VKn = 4000, HxKn = 300, HyKn = 100 };
+        var yukler = Yansima.Alan<YuklerSekmesi>(form, "yuklerSekmesi");
+        yukler.Tazele();
+        yukler.DagitKos();
+        Assert.True(Yansima.Alan<GorsellerSekmesi>(form, "gorsellerSekmesi").KosGerekirse());
+        return plan;
     }
 
     [Fact]
@@ -161,6 +179,58 @@ public class KazikUiTests
         var seriler = Yansima.Alan<List<EgriTuvali.Seri>>(Yansima.Alan<EgriTuvali>(analiz, "chartCanvas"), "seriler");
         Assert.Single(seriler);
         Assert.Equal(beklenen.KotM.Length, seriler[0].Noktalar.Count);
+    }
+
+    [Fact]
+    public void Analiz_TasarimZarfiEgrisiYonetenKazigiCizer()
+    {
+        using var kapatici = new MesajKapatici();
+        using var form = PencereAc();
+        var plan = CokluCozumKur(form);
+        var analiz = AnalizeGec(form);
+
+        AdimCalistir(analiz, 23);
+
+        var zarf = plan.Durum.SonTasarimZarfi!;
+        Assert.Equal(4, zarf.YonetenKazikNo);
+        // The last curve is the combined moment of the governing pile, whose peak is the envelope's.
+        var seriler = Yansima.Alan<List<EgriTuvali.Seri>>(Yansima.Alan<EgriTuvali>(analiz, "chartCanvas"), "seriler");
+        Assert.Equal(zarf.EnBuyukBirlesikKnM, seriler[seriler.Count - 1].Noktalar.Max(n => n.Item1), 6);
+    }
+
+    [Fact]
+    public void Gorseller_GirdiDegisinceCokluCozumYenidenKurulur()
+    {
+        using var kapatici = new MesajKapatici();
+        using var form = PencereAc();
+        var plan = CokluCozumKur(form);
+        var gorseller = Yansima.Alan<GorsellerSekmesi>(form, "gorsellerSekmesi");
+
+        // The window refreshes the tab after an input change; the next solve uses the new diameter.
+        plan.Durum.Proje.Kaziklar[3].CapM = 0.9;
+        gorseller.Tazele();
+        Yansima.Alan<TabControl>(form, "sekmeler").SelectedTab = Yansima.Alan<TabPage>(form, "gorsellerSayfasi");
+        Yansima.Alan<Button>(gorseller, "btnTablo").PerformClick();
+
+        Assert.Equal(0.9, plan.Durum.SonCokluCozum!.Kaziklar.Single(k => k.No == 4).CapM, 6);
+    }
+
+    [Fact]
+    public void Analiz_BagKirisiKomsuKazikYokkenDurur()
+    {
+        using var kapatici = new MesajKapatici();
+        using var form = PencereAc();
+        var m = AlanVeKaziklariKur(form).Durum.Proje;
+        // Two piles 6 m apart, a column combination and a nonzero SDS.
+        m.Kaziklar.RemoveRange(2, m.Kaziklar.Count - 2);
+        m.Kaziklar[1].X = m.Kaziklar[0].X + 6.0;
+        m.Kaziklar[1].Y = m.Kaziklar[0].Y;
+        m.KombinasyonYukleri.Add(new KombinasyonYuku { Kombinasyon = "G+Q", Eleman = "S1", NKn = 1200 });
+        m.SdsG = 0.4;
+        var analiz = AnalizeGec(form);
+
+        // With no pile within 5 m the step reports it and stops.
+        Assert.Null(Record.Exception(() => AdimCalistir(analiz, 21)));
     }
 
     [Fact]
