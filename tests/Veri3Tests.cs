@@ -207,6 +207,47 @@ public class Veri3Tests
     }
 
     [Fact]
+    public void CukurTabakasiDuzenlenince_TabakaDisindakiNumuneKalir()
+    {
+        using var kok = new GeciciKullaniciKoku();
+        var p = new VeriRaporuProjesi();
+        var c = new ArastirmaCukuru { Ad = "AC-1", DerinlikM = 3 };
+        c.Tabakalar.Add(new LogTabakasi { UstM = 0, AltM = 1.5, Uscs = "ML" });
+        c.Numuneler.Add(new Numune { Tur = NumuneTuru.Torba, No = 1, UstM = 2.0, AltM = 2.5 });
+        p.Cukurlar.Add(c);
+        var modul = Modul(p);
+        try
+        {
+            var sekme = Yansima.Alan<VeriRaporu.Ui.Sekmeler.CukurJeofizikSekmesi>(modul, "pitGeophysicsTab");
+            var uscs = Yansima.Alan<DataGridViewTextBoxColumn>(sekme, "layerUscsColumn");
+            Yansima.Alan<DataGridView>(sekme, "pitLayerGrid").Rows[0].Cells[uscs.Index].Value = "CL";
+            var gc = Assert.Single(Geri(modul).Cukurlar);
+            Assert.Equal("CL", Assert.Single(gc.Tabakalar).Uscs);
+            Assert.Equal(2.0, Assert.Single(gc.Numuneler).UstM);
+        }
+        finally { Kapat(modul); }
+    }
+
+    [Fact]
+    public void SondajAdiDegisince_BaskaSondajinNumuneKimligiKalir()
+    {
+        using var kok = new GeciciKullaniciKoku();
+        var p = new VeriRaporuProjesi();
+        p.Sondajlar.Add(new Sondaj { Ad = "SK", DerinlikM = 10 });
+        p.Sondajlar.Add(new Sondaj { Ad = "SK-1", DerinlikM = 10 });
+        p.LabSonuclari.Add(new LabSonucu { NumuneKimligi = "SK-UD-1" });
+        p.LabSonuclari.Add(new LabSonucu { NumuneKimligi = "SK-1-UD-1" });
+        var modul = Modul(p);
+        try
+        {
+            var sekme = Yansima.Alan<VeriRaporu.Ui.Sekmeler.SondajSekmesi>(modul, "boreholeTab");
+            Yansima.Alan<TextBox>(sekme, "_tAd").Text = "SK-2";
+            Assert.Equal(new[] { "SK-2-UD-1", "SK-1-UD-1" }, Geri(modul).LabSonuclari.Select(l => l.NumuneKimligi));
+        }
+        finally { Kapat(modul); }
+    }
+
+    [Fact]
     public void VaziyetSekmesi_Tm3DilimiVeKesitHattiKorunur()
     {
         using var kok = new GeciciKullaniciKoku();

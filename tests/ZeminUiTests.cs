@@ -404,6 +404,39 @@ public sealed class ZeminUiTests
         Assert.NotNull(plan.KesitGorseliPng());
     }
 
+    [Fact]
+    public void PlanGorseli_AyniNoktadakiKolonlarlaUretilir()
+    {
+        using var surucu = new DiyalogSurucu();
+        using var form = IceAktarilmisPencere(surucu);
+        var plan = Plan(form);
+        Tikla(plan, "yerlesimDugmesi1");
+        // Two columns on one point leave no room for a label beside them.
+        var kolonlar = plan.Durum.Proje.Kolonlar;
+        (kolonlar[1].X, kolonlar[1].Y) = (kolonlar[0].X, kolonlar[0].Y);
+        Assert.NotNull(plan.PlanGorseliPng());
+    }
+
+    [Fact]
+    public void Ayarlar_IkiSayfadakiDegerGenelSayfadanDegisir()
+    {
+        using var surucu = new DiyalogSurucu();
+        using var form = PencereAc(HostVerisi);
+        var ayarlar = Plan(form).Durum.Proje.Ayarlar;
+        decimal eski = (decimal)ayarlar.SivilasmaGerekliFs;
+        var (pencere, _) = form.AyarSayfasiOlustur();
+        using (pencere)
+        {
+            pencere.Show();
+            // The required safety factor stands on the general and the methods page; only the
+            // general page's box is edited.
+            var genel = Yansima.Alan<FlowLayoutPanel>(pencere, "_genelPanel");
+            DiyalogSurucu.Tumu(genel).OfType<NumericUpDown>().Single(n => n.Value == eski && n.Minimum == 1 && n.Maximum == 3).Value = 1.35m;
+            Yansima.Alan<Button>(pencere, "_uygulaDugmesi").PerformClick();
+        }
+        Assert.Equal(1.35, ayarlar.SivilasmaGerekliFs, 9);
+    }
+
     private static T? Bul<T>(Control kok, Func<T, bool> kosul) where T : Control
     {
         if (kok is T t && kosul(t)) return t;
