@@ -97,6 +97,51 @@ public class RenvefenTests
     }
 
     [Fact]
+    public void BondOnlyNail_RaisesFactorOnSameSurface()
+    {
+        var st = Sev();
+        var m = Model(st);
+        var kritik = SurfaceSearch.Run(m, AnalysisCase.Static, Hizli()).Critical!;
+        st.Anchors.Add(new Anchor { Number = 1, Name = "N1", HeadX = 20, HeadY = 5, AngleDeg = 15, PointsLeft = true, BondLength = 15, BondResistancePerMetre = 40 });
+        var m2 = Model(st);
+        var r = Tbdy2018Solver.Solve(m2, kritik.Surface, AnalysisCase.Static, m2.Settings.KohezyonTerimi);
+        Assert.Equal(1, r.ActiveAnchorCount);
+        Assert.True(r.FactorOfSafety > kritik.FactorOfSafety + 0.1);
+    }
+
+    [Fact]
+    public void NestedRegions_NetAreaDeductsDirectChildOnly()
+    {
+        var kareler = new List<DrawingSegment>();
+        foreach (var (a, b) in new[] { (0.0, 30.0), (5.0, 25.0), (10.0, 20.0) })
+        {
+            kareler.Add(new DrawingSegment(a, a, b, a));
+            kareler.Add(new DrawingSegment(b, a, b, b));
+            kareler.Add(new DrawingSegment(b, b, a, b));
+            kareler.Add(new DrawingSegment(a, b, a, a));
+        }
+        var s = new WorkspaceState();
+        s.AddSegments(kareler);
+        var net = s.Regions.OrderByDescending(r => r.Area).Select(r => s.Graph!.NetAreaOf(r)).ToList();
+        Assert.Equal(new[] { 500.0, 300.0, 100.0 }, net);
+    }
+
+    [Fact]
+    public void CladdingReport_ShowsConcreteStrength()
+    {
+        var girdi = new RenvefenKaplamaGirdisi { Etkin = true, KalinlikCm = 10, BetonSinifi = "C25/30" };
+        var satirlar = RenvefenKaplama.RaporSatirlari(new RenvefenKaplamaSonucu { Girdi = girdi });
+        Assert.Contains("f_ck = 25 MPa", satirlar[0]);
+    }
+
+    [Fact]
+    public void SensitivityOffsets_FollowStep()
+    {
+        var ayar = new SensitivitySettings { MaximumPercent = 20, StepPercent = 5 };
+        Assert.Equal(new[] { -20.0, -15, -10, -5, 0, 5, 10, 15, 20 }, ayar.Offsets());
+    }
+
+    [Fact]
     public void MethodComparison_GleFamilyAgreesOnCriticalSurface()
     {
         var m = Model(Sev());
