@@ -302,6 +302,30 @@ public class RenvefenTests
     }
 
     [Fact]
+    public void SoilNailPlaxisImport_DecimalCommaGoesToObjectRow()
+    {
+        var p = ZeminCivisiTalep.PlaxisOku("Phase_2  Plate_1  45,7");
+        Assert.Equal(45.7, p.EnBuyuk[1].Nmaks, 9);
+    }
+
+    [Fact]
+    public void SoilNailBondLibrary_UnverifiedLibraryKeepsRowValue()
+    {
+        var sira = new CiviSirasi { Kaynak = QsKaynagi.Kutuphane, TauBuKpa = 80 };
+        ZeminCivisiCeperKutuphanesi.Uygula(sira, new CiviCeperSatiri { TauBuMin = 100, TauBuMaks = 200 }, 170);
+        Assert.Equal(80, sira.TauBuKpa, 9);
+    }
+
+    [Fact]
+    public void InputStamp_ChangesWhenMaterialIsEdited()
+    {
+        var st = Sev();
+        string once = RenvefenGirdiDamgasi.Hesapla(st);
+        st.Materials[0].Cohesion = 20;
+        Assert.NotEqual(once, RenvefenGirdiDamgasi.Hesapla(st));
+    }
+
+    [Fact]
     public void BackAnalysis_FindsStrengthForTargetFactor()
     {
         var m = Model(Sev());
