@@ -402,4 +402,70 @@ public sealed class GarnerexTests
         Assert.True(sonuc!.Basarili, string.Join("; ", sonuc.Notlar));
         Assert.NotEmpty(sonuc.AkimCizgileri);
     }
+
+    [Fact]
+    public void MalzemeAdiDuzenleninceKucukKSifirlanmaz()
+    {
+        var p = KaziProjesi();
+        using var sekme = new QuadeLin.Garnerex.Ui.Sekmeler.MalzemeSekmesi();
+        sekme.Bagla(() => p, () => { });
+        sekme.Tazele();
+        // The clay's k of 1e-8 m/s shows as "0" in the six-decimal column.
+        Yansima.Alan<DataGridView>(sekme, "_dgvDoner").Rows[1].Cells["AdDoner"].Value = "Kil-2";
+        Assert.Equal("Kil-2", p.Kesit.Malzemeler[1].Ad);
+        Assert.Equal(1e-8, p.Kesit.Malzemeler[1].KxMs);
+        Assert.Equal(1e-8, p.Kesit.Malzemeler[1].KyMs);
+    }
+
+    [Fact]
+    public void MalzemeSilinceBolgelerVeTabakalarKendiMalzemesindeKalir()
+    {
+        var p = KaziProjesi();
+        p.Kesit.Malzemeler.Insert(0, new ZeminMalzemesi { Ad = "Kullanilmayan" });
+        foreach (var b in p.Kesit.Bolgeler) b.MalzemeIndeksi++;
+        foreach (var t in p.Kesit.Tanim!.Tabakalar) t.MalzemeIndeksi++;
+        using var form = new Form();
+        var sekme = new QuadeLin.Garnerex.Ui.Sekmeler.MalzemeSekmesi { Dock = DockStyle.Fill };
+        form.Controls.Add(sekme);
+        form.Show();
+        sekme.Bagla(() => p, () => { });
+        sekme.Tazele();
+        var tablo = Yansima.Alan<DataGridView>(sekme, "_dgvDoner");
+        tablo.CurrentCell = tablo.Rows[0].Cells[0];
+        Yansima.Alan<Button>(sekme, "_btnCikar").PerformClick();
+        Assert.Equal(2, p.Kesit.Malzemeler.Count);
+        // Regions and layers are named after the material they use.
+        Assert.All(p.Kesit.Bolgeler, b => Assert.Equal(b.Ad, p.Kesit.Malzemeler[b.MalzemeIndeksi].Ad));
+        Assert.All(p.Kesit.Tanim!.Tabakalar, t => Assert.Equal(t.Ad, p.Kesit.Malzemeler[t.MalzemeIndeksi].Ad));
+    }
+
+    [Fact]
+    public void AraziNoktasiSiraDegisinceSonrakiDuzenlemeDogruNoktayaGider()
+    {
+        var p = new GarnerexProjeModeli();
+        var t = new KesitTanimi { Tur = KesitTuru.Kazi };
+        t.AraziNoktalari.AddRange(new[] { new Nk(0, 12), new Nk(15, 12), new Nk(30, 2) });
+        p.Kesit.Tanim = t;
+        using var sekme = new QuadeLin.Garnerex.Ui.Sekmeler.KesitSekmesi();
+        sekme.Bagla(() => p, () => { });
+        sekme.Tazele();
+        var tablo = Yansima.Alan<DataGridView>(sekme, "araziTablosu");
+        // The first point moves to the right end, so the first row then shows the point at x = 15.
+        tablo.Rows[0].Cells[Yansima.Alan<DataGridViewColumn>(sekme, "araziXSutunu").Index].Value = "40";
+        tablo.Rows[0].Cells[Yansima.Alan<DataGridViewColumn>(sekme, "araziYSutunu").Index].Value = "5";
+        Assert.Equal(new[] { new Nk(15, 5), new Nk(30, 2), new Nk(40, 12) }, t.AraziNoktalari.OrderBy(n => n.X));
+    }
+
+    [Fact]
+    public void YagisBlokSerisiDakikaGirdisiniGunOlarakKurar()
+    {
+        using var pencere = new YagisSerisiPenceresi(new List<YagisNoktasi>());
+        pencere.Show();
+        static IEnumerable<Control> Tum(Control c) => c.Controls.Cast<Control>().SelectMany(a => Tum(a).Prepend(a));
+        Tum(pencere).OfType<Button>().Single(b => b.Text == "Üret").PerformClick();
+        ((Button)pencere.AcceptButton).PerformClick();
+        // The defaults are a 15-minute peak within 60 minutes.
+        Assert.Equal(15 / 1440.0, pencere.Sonuc[1].ZamanGun, 12);
+        Assert.Equal(60 / 1440.0, pencere.Sonuc.Last().ZamanGun, 12);
+    }
 }
