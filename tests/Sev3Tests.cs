@@ -302,4 +302,83 @@ public sealed class Sev3Tests
         Assert.Contains("ENTITIES", metin);
         Assert.EndsWith("EOF", metin.TrimEnd());
     }
+
+    [Fact]
+    public void LineLoadSetToDeadLoadIsStoredAsDead()
+    {
+        using var d = new Diyaloglar();
+        d.Adimlar["LineLoadListDialog"] = f =>
+        {
+            Al<ListBox>(f, "loadList").SelectedIndex = 0;
+            Al<Button>(f, "editButton").PerformClick();
+        };
+        d.Adimlar["LineLoadDialog"] = f =>
+        {
+            Al<ComboBox>(f, "cmbKind").SelectedItem = "Dead load";
+            Al<Button>(f, "btnOk").PerformClick();
+        };
+        using var modul = ModulAc();
+        var kesit = modul.Kesit;
+        kesit.Durum.LineLoads.Add(new Surcharge { Number = 1, Name = "q", StartX = 0, EndX = 5, Q1 = 10, Q2 = 10, Kind = LoadKind.Surcharge });
+
+        Al<ToolStripButton>(kesit, "bug").PerformClick();
+
+        Assert.Contains("LineLoadDialog", d.Acilanlar);
+        Assert.Equal(LoadKind.Dead, Assert.Single(kesit.Durum.LineLoads).Kind);
+    }
+
+    [Fact]
+    public void RejectedMaterialEditLeavesTheMaterialAsItWas()
+    {
+        using var d = new Diyaloglar();
+        d.Adimlar["MaterialDialog"] = f =>
+        {
+            Al<TextBox>(f, "nameBox").Text = "Yeni ad";
+            Al<TextBox>(f, "unitWeightBox").Text = "0";
+            Al<Button>(f, "saveButton").PerformClick();
+            f.Close();
+        };
+        using var modul = ModulAc();
+        var kesit = modul.Kesit;
+        Ogeler(kesit).First(o => o.Text == U.T.SampleModel.S).PerformClick();
+        var malzeme = kesit.Durum.Materials[0];
+        string ad = malzeme.Name;
+        double gamma = malzeme.UnitWeight;
+        var liste = Al<ListBox>(kesit, "bwb");
+        liste.SelectedIndex = 0;
+
+        typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance)!.Invoke(liste, new object[] { EventArgs.Empty });
+
+        Assert.Contains("MaterialDialog", d.Acilanlar);
+        Assert.Single(d.Mesajlar);
+        Assert.Equal(ad, malzeme.Name);
+        Assert.Equal(gamma, malzeme.UnitWeight);
+    }
+
+    [Fact]
+    public void ShearCapacityFollowsTheConcreteClassChosen()
+    {
+        using var d = new Diyaloglar();
+        double ilk = double.NaN;
+        string kutu = "";
+        d.Adimlar["SupportDialog"] = f =>
+        {
+            Al<ComboBox>(f, "kindCombo").SelectedIndex = 2;
+            Al<Button>(f, "shearCapacityButton").PerformClick();
+            kutu = Al<TextBox>(f, "shearCapacityBox").Text;
+            f.Close();
+        };
+        d.Adimlar["ShearCapacityDialog"] = f =>
+        {
+            ilk = ((ShearCapacityDialog)f).Capacity;
+            Al<ComboBox>(f, "cmbConcrete").SelectedItem = "C50";
+            Al<Button>(f, "btnApply").PerformClick();
+        };
+        using var modul = ModulAc();
+
+        Al<Button>(modul.Kesit, "buu").PerformClick();
+
+        Assert.True(ilk > 0, string.Join(" | ", d.Acilanlar));
+        Assert.True(double.Parse(kutu, System.Globalization.CultureInfo.CurrentCulture) > ilk, kutu + " / " + ilk);
+    }
 }
