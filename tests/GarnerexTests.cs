@@ -122,6 +122,18 @@ public sealed class GarnerexTests
     }
 
     [Fact]
+    public void KaziTabaniTabakaSinirindaysaSuKotunuAlir()
+    {
+        var k = KaziProjesi().Kesit;
+        var t = k.Tanim!;
+        t.Tabakalar[0].AltKotuM = -6;
+        t.KaziIciSuKotuM = -5;
+        KesitUretici.Uret(t, k);
+        // The upper layer ends at the excavation floor; the floor still holds the inside water.
+        Assert.Contains(k.SinirKosullari, s => s.Tur == SinirTuru.SabitYuk && Math.Abs(s.Deger - -5) < 1e-9);
+    }
+
+    [Fact]
     public void KararliCozumBarajKiyasinaUyarVeAkimCizgisiCizer()
     {
         var p = OrnekProjelerKiyas.SeepwBaraj(false);
@@ -151,6 +163,19 @@ public sealed class GarnerexTests
         Assert.NotEmpty(a.Zaman.IzlemeSerisi);
         Assert.NotNull(a.Cikti);
         Assert.NotEmpty(a.Cikti!.Alan!.Freatik);
+    }
+
+    [Fact]
+    public void TekrarlananRaporZamaniSonrakiAnlariKaybettirmez()
+    {
+        var k = KaziProjesi().Kesit;
+        k.Ayarlar.AkisRejimi = AkisRejimi.DarcyGenisletilmis;
+        k.Ayarlar.ZamanToplamGun = 10;
+        k.Ayarlar.ZamanAdimSayisi = 6;
+        k.Ayarlar.RaporZamanlariGun = new List<double> { 1, 1, 5, 10 };
+        var z = ZamanCozucu.Coz(k, -1);
+        Assert.Contains(z.Anlar, a => Math.Abs(a.ZamanGun - 5) < 1e-9);
+        Assert.True(z.DebiSerisi[^1].Item1 <= 10 + 1e-9);
     }
 
     [Fact]
@@ -212,6 +237,19 @@ public sealed class GarnerexTests
         Assert.True(Yakin(185) > Yakin(120));
         var hasar = HasarDegerlendirmesi.Degerlendir(p.KomsuYapilar[0], oturma, p.Kesit.Ayarlar.HasarOlcutu);
         Assert.NotNull(hasar);
+    }
+
+    [Fact]
+    public void HoggingSekilDegistirmesiTabandakiTarafsizEksenleHesaplanir()
+    {
+        // Ends settle 20 mm and the middle 10 mm: a hogging ratio of 0.01 / 20 = 5e-4. With the
+        // neutral axis at the base (t = H, I = H³/3) the bending divisor is 20/120 + 10·2.6/40.
+        var oturma = new OturmaSonucu { Basarili = true };
+        foreach (var (x, mm) in new[] { (0.0, 20.0), (10.0, 10.0), (20.0, 20.0) })
+            oturma.Istasyonlar.Add(new OturmaIstasyonu { X = x, SecilenMm = mm });
+        var h = HasarDegerlendirmesi.Degerlendir(new KomsuYapi { X1M = 0, X2M = 20, YukseklikM = 10 }, oturma, "Burland");
+        Assert.True(h.Hesaplandi);
+        Assert.Equal(5e-4 / (20.0 / 120 + 0.65) * 100, h.SinirCekmeYuzde, 6);
     }
 
     [Fact]
@@ -314,6 +352,18 @@ public sealed class GarnerexTests
         Assert.Equal(KKaynakTuru.AraziDeneyi, proje2.Kesit.Malzemeler[1].KaynakTuru);
         Assert.Equal(3.5, proje2.Yass.BaslangicDerinligiM);
         Assert.Equal("SK-2", proje2.Yass.SondajAdi);
+    }
+
+    [Fact]
+    public void SeqSonuclariEtiketBasinaSayilirDuzMetinKorunur()
+    {
+        const string paragraf = "<w:p><w:r><w:t>Kuyu 3</w:t></w:r><w:r><w:fldChar w:fldCharType=\"begin\"/></w:r>"
+            + "<w:r><w:instrText xml:space=\"preserve\"> SEQ Tablo \\* ARABIC </w:instrText></w:r>"
+            + "<w:r><w:fldChar w:fldCharType=\"separate\"/></w:r><w:r><w:t>7</w:t></w:r><w:r><w:fldChar w:fldCharType=\"end\"/></w:r></w:p>";
+        string xml = GarnerexRaporSonIsleme.SeqOnbellegi(paragraf + paragraf);
+        Assert.Equal(2, xml.Split(new[] { "Kuyu 3" }, StringSplitOptions.None).Length - 1);
+        Assert.Contains("<w:t>1</w:t>", xml);
+        Assert.Contains("<w:t>2</w:t>", xml);
     }
 
     [Fact]
