@@ -25,11 +25,11 @@ public sealed partial class SensitivitySettings
             yield return MaximumPercent;
             yield break;
         }
-        int Count = (int)System.Math.Floor(MaximumPercent / StepPercent + 1e-9);
-        bool Partial = Count * StepPercent < MaximumPercent - 1e-9;
-        if (Partial) yield return -MaximumPercent;
-        for (int i = -Count; i <= Count; i++) yield return i * StepPercent;
-        if (Partial) yield return MaximumPercent;
+        int count = (int)System.Math.Floor(MaximumPercent / StepPercent + 1e-9);
+        bool partial = count * StepPercent < MaximumPercent - 1e-9;
+        if (partial) yield return -MaximumPercent;
+        for (int i = -count; i <= count; i++) yield return i * StepPercent;
+        if (partial) yield return MaximumPercent;
     }
 }
 
