@@ -13,16 +13,16 @@ public static partial class RetainingDxfExport
         var yazi = p.Yazi;
         // Level texts, horizontal bar rows and their stacked labels go through the shared facade
         // helpers.
-        string KotMetni(double goreli) => new abs { wall = wall }.jxu(goreli);
+        string KotMetni(double goreli) => new CepheCizici { wall = wall }.KotYazisi(goreli);
         void YatayDonatiSira(Pafta pp, double sonX, double pasM, double y, int capMm, bool tek, bool konumI, int sira)
         {
-            var a = new abv { net = Math.Max(0, sonX - 2 * pasM), stok = Math.Max(1.0, s.DonatiTicariBoyM), pas = pasM };
-            new abs { wall = wall, p = pp, s = s, yazi = yazi }.jxx(y, capMm, tek, konumI, sira, ref a);
+            var a = new YatayDonatiDurumu { net = Math.Max(0, sonX - 2 * pasM), stok = Math.Max(1.0, s.DonatiTicariBoyM), pas = pasM };
+            new CepheCizici { wall = wall, p = pp, s = s, yazi = yazi }.YatayDonatiSirasi(y, capMm, tek, konumI, sira, ref a);
         }
         void PendekiYazi(Pafta pp, double ankX, double ankY, string metin, double etX, ref double etY)
         {
-            var a = new abv { etiketY = etY };
-            new abs { p = pp, yazi = yazi, etiketX = etX }.jxy(ankX, ankY, metin, ref a);
+            var a = new YatayDonatiDurumu { etiketY = etY };
+            new CepheCizici { p = pp, yazi = yazi, etiketX = etX }.PendeEtiket(ankX, ankY, metin, ref a);
             etY = a.etiketY;
         }
         var (_, _, fy0, _) = RetainingGeometry.WallBounds(wall);

@@ -21,7 +21,7 @@ public static partial class RetainingDxfExport
 
     private sealed record MseAsama(int No, string BaslikTr, string BaslikEn, int Panel, double Dolgu, bool Bitis, string[] Tr, string[] En);
 
-    private sealed class aak
+    private sealed class DuvarPaftalari
     {
         public RetainingDxfSecenek secenek;
         public double[] ortakAlt;
@@ -44,16 +44,16 @@ public static partial class RetainingDxfExport
         /// A size that is zero, negative or NaN falls back to 2.5 drawing units at scale 1:payda,
         /// in metres. For payda 50 that is 0.125.
         /// </summary>
-        internal double juq(int payda) { if (!(secenek.YaziBoyu > 0)) { return 2.5 * payda / 1000.0; } return secenek.YaziBoyu; }
+        internal double YaziYuksekligi(int payda) { if (!(secenek.YaziBoyu > 0)) { return 2.5 * payda / 1000.0; } return secenek.YaziBoyu; }
 
         /// <summary>
         /// Draws the sheet twice. The first pass goes to a scratch sheet at the origin only to
         /// measure its frame. The second pass writes into the shared builder, shifted so the frame
         /// starts 6 units right of the current right edge.
         /// </summary>
-        internal void jur(Action<Pafta> ciz, PaftaKimligi kimlik, int payda)
+        internal void PaftaEkle(Action<Pafta> ciz, PaftaKimligi kimlik, int payda)
         {
-            var yazi = juq(payda);
+            var yazi = YaziYuksekligi(payda);
             var pH = new Pafta(new System.Text.StringBuilder(), 0, 0, yazi, payda);
             ciz(pH);
             A1Cercevele(pH, kimlik, payda, out var _, out var cx, out var cy);
@@ -75,7 +75,7 @@ public static partial class RetainingDxfExport
         /// <summary>
         /// Blank title fields get defaults. Sheet name and number are always overwritten.
         /// </summary>
-        internal PaftaKimligi jus(string ad, string no) => secenek.Kimlik with
+        internal PaftaKimligi SayfaKimligi(string ad, string no) => secenek.Kimlik with
         {
             Konu = string.IsNullOrWhiteSpace(secenek.Kimlik.Konu) ? "DAYANMA YAPISI UYGULAMA PROJESİ" : secenek.Kimlik.Konu,
             Yonetmelik = string.IsNullOrWhiteSpace(secenek.Kimlik.Yonetmelik) ? "TBDY 2018 · TS 7994 · KGM" : secenek.Kimlik.Yonetmelik,
@@ -83,7 +83,7 @@ public static partial class RetainingDxfExport
             PaftaAdi = ad, PaftaNo = no
         };
 
-        internal void jut(Pafta p)
+        internal void OlcuPaftasi(Pafta p)
         {
             KesitCiz(p, wall, settings, secenek.ZeminTabakalari, secenek.Drenaj, false, 1.0, kranzSonuclari, true, true, mseV, null);
             OlculeriCiz(p, wall);
@@ -92,7 +92,7 @@ public static partial class RetainingDxfExport
             p.Baslik(b.Item1, baslikY, Temiz(secenek.Baslik) + " - OLCU PAFTASI", altYazi, p.OlcekSerhi("OLCULER METRE - GeoteknikPro Studio Dayanma Yapilari"));
         }
 
-        internal void juu(Pafta p)
+        internal void DetayPaftasi(Pafta p)
         {
             KesitCiz(p, wall, settings, false, false, true, 2.0, kranzSonuclari, !donatiPafta, !donatiPafta && mseV is null, mseV, null);
             var yazi = p.Yazi;
@@ -127,20 +127,20 @@ public static partial class RetainingDxfExport
             p.Baslik(metrajX, metrajY, Temiz(secenek.Baslik) + (donatiPafta ? " - DONATI PAFTASI" : " - DETAY PAFTASI"), altYazi, p.OlcekSerhi("OLCULER METRE - GeoteknikPro Studio Dayanma Yapilari"));
         }
 
-        internal void juv(Pafta p)
+        internal void DrenajPaftasi(Pafta p)
         {
             var sol = DrenajDetayiCiz(p, wall, settings);
             p.Baslik(sol.Item1, sol.Item2, Temiz(secenek.Baslik) + " - DRENAJ DETAYI", altYazi, p.OlcekSerhi("OLCULER METRE - GeoteknikPro Studio Dayanma Yapilari"));
         }
 
-        internal void juw(Pafta p)
+        internal void KademePaftasi(Pafta p)
         {
             var sol = MseKademePaftasiCiz(p, wall, settings, mseV);
             p.Baslik(sol.Item1, sol.Item2, Temiz(QuadeLin.Ortak.OrtakDil.Metin(secenek.Baslik)) + Dl(" - KADEME / INSAAT ASAMALARI", " - CONSTRUCTION STAGES"),
                 altYazi, p.OlcekSerhi("OLCULER METRE - GeoteknikPro Studio Dayanma Yapilari"));
         }
 
-        internal void jux(Pafta p)
+        internal void BitmisKesitPaftasi(Pafta p)
         {
             KesitCiz(p, wall, settings, secenek.ZeminTabakalari, false, false, 1.0, kranzSonuclari, true, true, mseV,
                 new MseAyar(false, false, true, true, true));
@@ -152,7 +152,7 @@ public static partial class RetainingDxfExport
                 altYazi, p.OlcekSerhi("OLCULER METRE - GeoteknikPro Studio Dayanma Yapilari"));
         }
 
-        internal void juy(Pafta p)
+        internal void UygulamaDetaylariPaftasi(Pafta p)
         {
             var sol = MseUygulamaDetaylariCiz(p, wall, settings, mseV);
             p.Baslik(sol.Item1, sol.Item2, Temiz(QuadeLin.Ortak.OrtakDil.Metin(secenek.Baslik)) + Dl(" - UYGULAMA DETAYLARI", " - APPLICATION DETAILS"),
@@ -163,43 +163,43 @@ public static partial class RetainingDxfExport
         }
     }
 
-    private sealed class aal
+    private sealed class PalyePaftasi
     {
         public DemirListesiSonucu dlY;
-        public aak juz;
+        public DuvarPaftalari paftalar;
 
-        internal void jva(Pafta p) {
-            var sol = PalyeDonatiPlaniCiz(p, juz.wall, juz.settings, juz.pozlar, dlY);
-            p.Baslik(sol.Item1, sol.Item2, Temiz(juz.secenek.Baslik) + " - PALYE DONATI PLANI", juz.altYazi, p.OlcekSerhi("OLCULER METRE - GeoteknikPro Studio Dayanma Yapilari"));
+        internal void Ciz(Pafta p) {
+            var sol = PalyeDonatiPlaniCiz(p, paftalar.wall, paftalar.settings, paftalar.pozlar, dlY);
+            p.Baslik(sol.Item1, sol.Item2, Temiz(paftalar.secenek.Baslik) + " - PALYE DONATI PLANI", paftalar.altYazi, p.OlcekSerhi("OLCULER METRE - GeoteknikPro Studio Dayanma Yapilari"));
         }
     }
 
-    private sealed class aam
+    private sealed class PayandaBoylariPaftasi
     {
         public DemirListesiSonucu dlP;
-        public aak jvb;
+        public DuvarPaftalari paftalar;
 
-        internal void jvc(Pafta p) {
-            var sol = PayandaDonatiBoylariCiz(p, jvb.wall, dlP);
-            p.Baslik(sol.Item1, sol.Item2, Temiz(jvb.secenek.Baslik) + " - PAYANDA DONATI BOYLARI", jvb.altYazi, p.OlcekSerhi("OLCULER METRE - GeoteknikPro Studio Dayanma Yapilari"));
+        internal void Ciz(Pafta p) {
+            var sol = PayandaDonatiBoylariCiz(p, paftalar.wall, dlP);
+            p.Baslik(sol.Item1, sol.Item2, Temiz(paftalar.secenek.Baslik) + " - PAYANDA DONATI BOYLARI", paftalar.altYazi, p.OlcekSerhi("OLCULER METRE - GeoteknikPro Studio Dayanma Yapilari"));
         }
     }
 
-    private sealed class aan
+    private sealed class CepheAcilimiPaftasi
     {
         public DemirListesiSonucu dlC;
-        public aak jvd;
-        internal void jve(Pafta p) {
-            var nok = CepheAcilimiCiz(p, jvd.wall, jvd.settings, jvd.pozlar, dlC, false, -1, 0);
+        public DuvarPaftalari paftalar;
+        internal void Ciz(Pafta p) {
+            var nok = CepheAcilimiCiz(p, paftalar.wall, paftalar.settings, paftalar.pozlar, dlC, false, -1, 0);
             var ano = nok.Item1;
             var sonAlt = nok.Item2;
             // Per-joint clipped views are added only for reinforced concrete walls with bar
             // positions.
-            if (jvd.wall.WallType == RetainingWallType.ReinforcedConcrete && jvd.pozlar is not null && jvd.pozlar.Count > 0)
+            if (paftalar.wall.WallType == RetainingWallType.ReinforcedConcrete && paftalar.pozlar is not null && paftalar.pozlar.Count > 0)
             {
-                var wt = RetainingGeometry.WallTopY(jvd.wall);
+                var wt = RetainingGeometry.WallTopY(paftalar.wall);
                 var kotsuz = Math.Max(1.6, p.Yazi * 12.0) + p.Yazi * 4.0;
-                var joints = RetainingAno.Boylar(jvd.wall, jvd.settings.DilatasyonAraligiM);
+                var joints = RetainingAno.Boylar(paftalar.wall, paftalar.settings.DilatasyonAraligiM);
                 // With no joints, one pass still runs, using index -1.
                 var n = Math.Max(1, joints.Count);
                 for (var i = 0; i < n; i++)
@@ -207,27 +207,27 @@ public static partial class RetainingDxfExport
                     // Each view is stacked below the previous one. The gap is 8 text heights plus
                     // room for level labels (at least 1.6), measured from the wall top.
                     var clipTop = sonAlt - p.Yazi * 8.0 - kotsuz - wt;
-                    sonAlt = CepheAcilimiCiz(p, jvd.wall, jvd.settings, jvd.pozlar, dlC, true, joints.Count > 0 ? i : -1, clipTop).Item2;
+                    sonAlt = CepheAcilimiCiz(p, paftalar.wall, paftalar.settings, paftalar.pozlar, dlC, true, joints.Count > 0 ? i : -1, clipTop).Item2;
                 }
             }
             // The title sits left of the origin by at least 3 units or 20 text heights.
-            p.Baslik(-Math.Max(3.0, p.Yazi * 20.0), sonAlt - p.Yazi * 3.0, Temiz(jvd.secenek.Baslik) + " - CEPHE ACILIMI", jvd.altYazi,
+            p.Baslik(-Math.Max(3.0, p.Yazi * 20.0), sonAlt - p.Yazi * 3.0, Temiz(paftalar.secenek.Baslik) + " - CEPHE ACILIMI", paftalar.altYazi,
                 p.OlcekSerhi(FormattableString.Invariant($"TEMSILI ANO {ano:0.##} m - {"OLCULER METRE - GeoteknikPro Studio Dayanma Yapilari"}")));
         }
     }
 
-    private sealed class aao
+    private sealed class IzometrikPaftasi
     {
         public bool payandaliIzo;
-        public aak jvf;
+        public DuvarPaftalari paftalar;
 
-        internal void jvg(Pafta p) {
-            var b = IzometrikCiz(p, jvf.wall, jvf.settings);
-            p.Baslik(0, b.Item2 - p.Yazi * 4.0, Temiz(jvf.secenek.Baslik) + " - 3B IZOMETRIK GORUNUS", jvf.altYazi, p.OlcekSerhi(jvf.wall.WallType == RetainingWallType.ReinforcedSoil ? Dl("DONATILI DOLGU TEL KAFES, SERIT VE PANELLER DOLU - ORBITSIZ 2B IZOMETRIK", "REINFORCED FILL AS WIREFRAME, STRIPS AND PANELS SOLID - 2D ISOMETRIC WITHOUT ORBIT") : payandaliIzo ? "YALNIZCA BETON - ORBITSIZ 2B IZOMETRIK" : Dl("YALNIZCA DUVAR GOVDESI (DONATI YOK) - ORBITSIZ 2B IZOMETRIK", "WALL BODY ONLY (NO REINFORCEMENT) - 2D ISOMETRIC WITHOUT ORBIT")));
+        internal void Ciz(Pafta p) {
+            var b = IzometrikCiz(p, paftalar.wall, paftalar.settings);
+            p.Baslik(0, b.Item2 - p.Yazi * 4.0, Temiz(paftalar.secenek.Baslik) + " - 3B IZOMETRIK GORUNUS", paftalar.altYazi, p.OlcekSerhi(paftalar.wall.WallType == RetainingWallType.ReinforcedSoil ? Dl("DONATILI DOLGU TEL KAFES, SERIT VE PANELLER DOLU - ORBITSIZ 2B IZOMETRIK", "REINFORCED FILL AS WIREFRAME, STRIPS AND PANELS SOLID - 2D ISOMETRIC WITHOUT ORBIT") : payandaliIzo ? "YALNIZCA BETON - ORBITSIZ 2B IZOMETRIK" : Dl("YALNIZCA DUVAR GOVDESI (DONATI YOK) - ORBITSIZ 2B IZOMETRIK", "WALL BODY ONLY (NO REINFORCEMENT) - 2D ISOMETRIC WITHOUT ORBIT")));
         }
     }
 
-    private sealed class aat
+    private sealed class TabanOlcuYazilari
     {
         public double tabanY;
         public (double Left, double Right, double Top, double Bottom) wb;
@@ -238,13 +238,13 @@ public static partial class RetainingDxfExport
         /// A box counts only if it is above the base and lies horizontally within the wall bounds,
         /// widened by 2 text heights on the left and 12 on the right.
         /// </summary>
-        internal bool jvi(YaziKutusu k) => k.Y1 < tabanY && k.X1 > wb.Left - yazi * 2.0 && k.X0 < wb.Right + yazi * 12.0;
+        internal bool KutuSayilir(YaziKutusu k) => k.Y1 < tabanY && k.X1 > wb.Left - yazi * 2.0 && k.X0 < wb.Right + yazi * 12.0;
         /// <summary>
         /// Estimated label width: character count × 0.72 × the 0.8·yazi label height.
         /// </summary>
-        internal double jvj(string s) => Pafta.Harf(s) * 0.72 * yazi * 0.8;
+        internal double EtiketGenisligi(string s) => Pafta.Harf(s) * 0.72 * yazi * 0.8;
 
-        internal string jvk(double goreli)
+        internal string KotYazisi(double goreli)
         {
             // Without an absolute level the relative value is shown unsigned. Absolute levels get
             // a "+" when zero or above.
@@ -254,7 +254,7 @@ public static partial class RetainingDxfExport
         }
     }
 
-    private sealed partial class aau
+    private sealed partial class DonatiCizici
     {
         public bool rc;
         public double merkezX;
@@ -274,7 +274,7 @@ public static partial class RetainingDxfExport
         public double plakUst;
         public double top;
 
-        internal void jvl(double ankX, double ankY, RetainingDonatiPoz poz) {
+        internal void PozEtiketi(double ankX, double ankY, RetainingDonatiPoz poz) {
             // Body bars take their side from the face: anything not on the back face goes left.
             // Other bars use the anchor x against the centre.
             var govde = rc && poz.Eleman.StartsWith("GÖVDE", StringComparison.Ordinal);
@@ -285,22 +285,22 @@ public static partial class RetainingDxfExport
             bekleyenEtiket.Add((ankX, ankY, etiket, sol, govde));
         }
 
-        internal void jvm(double ankX, double ankY, string metin, bool govde = false) => bekleyenEtiket.Add((ankX, ankY, metin, ankX <= merkezX, govde));
+        internal void Etiket(double ankX, double ankY, string metin, bool govde = false) => bekleyenEtiket.Add((ankX, ankY, metin, ankX <= merkezX, govde));
 
         // Toplanan poz etiketlerini her iki taraf icin yukseklige gore sirala ve birbirinden ayri yerlestir.
-        internal double jvn()
+        internal double EtiketleriYerlestir()
         {
             var enDerin = wb.Bottom;
             foreach (var solda in new[] { true, false })
             {
-                var taraf = new aav { jvu = this, solda = solda };
+                var taraf = new EtiketTarafi { cizici = this, solda = solda };
                 // Sorted top-down per side. Y is rounded to 3 decimals so near-equal heights tie
                 // and fall to the secondary key.
-                var sirali = bekleyenEtiket.Where(taraf.jvw).OrderByDescending((e) => Math.Round(e.Y, 3)).ThenBy(taraf.jvx).ToList();
+                var sirali = bekleyenEtiket.Where(taraf.BuTaraftaMi).OrderByDescending((e) => Math.Round(e.Y, 3)).ThenBy(taraf.SinirdanUzaklik).ToList();
                 var son = double.PositiveInfinity;
                 foreach (var e in sirali)
                 {
-                    var govdeSinir = taraf.jvv(e.Govde);
+                    var govdeSinir = taraf.SinirX(e.Govde);
                     // Keeps each label at least 1.9 text heights below the one placed above it.
                     var hedefY = Math.Min(e.Y, son - yazi * 1.9);
                     var x = solda ? govdeSinir - yazi * 1.1 : govdeSinir + yazi * 1.1;
@@ -322,7 +322,7 @@ public static partial class RetainingDxfExport
             return enDerin;
         }
 
-        internal List<RPoint> jvo(double x0, double y0, double x1, double y1, double aralikM, int capMm)
+        internal List<RPoint> NoktaDonatilar(double x0, double y0, double x1, double y1, double aralikM, int capMm)
         {
             var sonuc = new List<RPoint>();
             var uzunluk = Math.Sqrt((x1 - x0) * (x1 - x0) + (y1 - y0) * (y1 - y0));
@@ -348,7 +348,7 @@ public static partial class RetainingDxfExport
         /// <summary>
         /// Returns 0 when no matching foundation bar exists.
         /// </summary>
-        internal int jvp(bool ust) => pozlar.FirstOrDefault((q) => q.Eleman.StartsWith("TEMEL", StringComparison.Ordinal) && q.Dogrultu.StartsWith("YATAY-Y", StringComparison.Ordinal) && q.Yuz.StartsWith("ÜST", StringComparison.Ordinal) == ust)?.CapMm ?? 0;
-        internal int jvq(bool ust) => pozlar.FirstOrDefault((q) => q.Eleman.StartsWith("TEMEL", StringComparison.Ordinal) && q.Dogrultu.StartsWith("YATAY-X", StringComparison.Ordinal) && q.Yuz.StartsWith("ÜST", StringComparison.Ordinal) == ust)?.CapMm ?? 0;
+        internal int KarsiCapY(bool ust) => pozlar.FirstOrDefault((q) => q.Eleman.StartsWith("TEMEL", StringComparison.Ordinal) && q.Dogrultu.StartsWith("YATAY-Y", StringComparison.Ordinal) && q.Yuz.StartsWith("ÜST", StringComparison.Ordinal) == ust)?.CapMm ?? 0;
+        internal int KarsiCapX(bool ust) => pozlar.FirstOrDefault((q) => q.Eleman.StartsWith("TEMEL", StringComparison.Ordinal) && q.Dogrultu.StartsWith("YATAY-X", StringComparison.Ordinal) && q.Yuz.StartsWith("ÜST", StringComparison.Ordinal) == ust)?.CapMm ?? 0;
     }
 }

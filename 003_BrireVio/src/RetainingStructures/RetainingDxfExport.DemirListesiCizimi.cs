@@ -8,7 +8,7 @@ using QuadeLin.Cizim;
 
 public static partial class RetainingDxfExport
 {
-    private sealed class abe
+    private sealed class DemirListesiCizici
     {
         public RetainingWallAlternative wall;
         public IReadOnlyList<RetainingDonatiPoz> pozlar;
@@ -21,7 +21,7 @@ public static partial class RetainingDxfExport
         public double hB;
         public (double, double, double, double) wb;
 
-        public string jwl(DemirSatiri r)
+        public string PozYazisi(DemirSatiri r)
         {
             if (r.Ad == "Sehpa donatısı" && TasPlagi(wall))
                 return OrtakDil.Sec("SEHPA", "CHAIR");
@@ -31,19 +31,19 @@ public static partial class RetainingDxfExport
                 ? PozAdi(wall, kaynak) : r.Poz;
         }
 
-        public string jwm(DemirSatiri r)
+        public string SatirYazisi(DemirSatiri r)
             => !(r.AralikCm > 1e-9)
-            ? FormattableString.Invariant($"{jwl(r)}  Φ{r.CapMm}  {r.AdetM:0.#} ") + OrtakDil.Sec("ad/m", "pcs/m")
-            : FormattableString.Invariant($"{jwl(r)}  Φ{r.CapMm}/{r.AralikCm:0.#}");
+            ? FormattableString.Invariant($"{PozYazisi(r)}  Φ{r.CapMm}  {r.AdetM:0.#} ") + OrtakDil.Sec("ad/m", "pcs/m")
+            : FormattableString.Invariant($"{PozYazisi(r)}  Φ{r.CapMm}/{r.AralikCm:0.#}");
 
-        public bool jwn(DemirSatiri r)
+        public bool ZonluCirozMu(DemirSatiri r)
             => r.Grup == "CIROZ" && r.Ad.StartsWith("Gövde", StringComparison.Ordinal) && cirozAralik.Zonlu;
 
-        public string jwo(DemirSatiri r)
-            => !jwn(r) ? FormattableString.Invariant($"L = {r.TekBoyM * 100.0:0} cm")
+        public string BoyYazisi(DemirSatiri r)
+            => !ZonluCirozMu(r) ? FormattableString.Invariant($"L = {r.TekBoyM * 100.0:0} cm")
             : FormattableString.Invariant($"L = {cirozAralik.MaxDar * 100.0:0}-{cirozAralik.MaxUzun * 100.0:0} cm (degisken)");
 
-        public (double MinX, double MinY, double MaxX, double MaxY) jwp(DemirSatiri r, double x0, double y0)
+        public (double MinX, double MinY, double MaxX, double MaxY) KollariCiz(DemirSatiri r, double x0, double y0)
         {
             double minX = x0, minY = y0, maxX = x0, maxY = y0;
             double cx = x0, cy = y0;
@@ -95,7 +95,7 @@ public static partial class RetainingDxfExport
         }
 
         // Kanca detayı: iki ucu 135° kancalı çubuk.
-        public (double MinX, double MinY, double MaxX, double MaxY) jwq(DemirSatiri r, double x0, double y0)
+        public (double MinX, double MinY, double MaxX, double MaxY) KancaliCiz(DemirSatiri r, double x0, double y0)
         {
             double cap = r.CapMm / 1000.0;
             // A three-leg row supplies the hook tail and straight length. Otherwise the tail is 10
@@ -136,7 +136,7 @@ public static partial class RetainingDxfExport
             return (MinK, MinI, MaxK, MaxI);
         }
 
-        public void jwr(double bx, double by, string s1, string s2)
+        public void IkiSatirYaz(double bx, double by, string s1, string s2)
         {
             var k1 = Pafta.Kutu(bx, by + hB * 1.4, hB, s1, 0);
             var k2 = Pafta.Kutu(bx, by, hB * 0.9, s2, 0);
@@ -148,7 +148,7 @@ public static partial class RetainingDxfExport
             p.Text(bx, by + dy, hB * 0.9, "POZ", s2, 0, false);
         }
 
-        public double jws(DemirSatiri r)
+        public double TepeKotu(DemirSatiri r)
         {
             double y = 0, yenMin = 0;
             // Returns the base level plus the highest rise along the legs, never less than the
@@ -157,26 +157,26 @@ public static partial class RetainingDxfExport
             return (double.IsNaN(r.AltKotM) ? wb.Item3 : r.AltKotM) + yenMin;
         }
 
-        public double jwt(DemirSatiri r)
+        public double AltKotu(DemirSatiri r)
         {
             return double.IsNaN(r.AltKotM) ? wb.Item3 : r.AltKotM;
         }
     }
 
-    private sealed class abh
+    private sealed class OlcekUygunlugu
     {
         public double olc;
-        public abe jww;
+        public DemirListesiCizici cizici;
 
-        internal bool jwx(int x)
+        internal bool OlcekUygunMu(int x)
         {
-            return x >= jww.p.Payda / olc - 1e-9;
+            return x >= cizici.p.Payda / olc - 1e-9;
         }
     }
 
-    private sealed partial class aau
+    private sealed partial class DonatiCizici
     {
-        internal void jvr(RetainingDonatiPoz poz)
+        internal void PayandaCiz(RetainingDonatiPoz poz)
         {
             // Front buttress bars, and any bar of a wall without a rear buttress, take the top
             // point of the buttress outline.
@@ -215,7 +215,7 @@ public static partial class RetainingDxfExport
                     p.Line(iuc, y, irc - Math.Sign(irc - iuc) * pas, y, "DONATI");
                     ortaNok ??= new RPoint(0.5 * (iuc + irc), y);
                 }
-                if (ortaNok != null) jvl(ortaNok.X, ortaNok.Y, poz);
+                if (ortaNok != null) PozEtiketi(ortaNok.X, ortaNok.Y, poz);
                 return;
             }
             if (poz.Yuz.StartsWith("Etriye", StringComparison.Ordinal))
@@ -241,7 +241,7 @@ public static partial class RetainingDxfExport
                     // the plate.
                     if (k == n / 2) ortaC = new RPoint(x, plakUst + 0.5 * (Math.Min(ust, plakUst + 0.3) - plakUst));
                 }
-                if (ortaC != null) jvl(ortaC.X, ortaC.Y, poz);
+                if (ortaC != null) PozEtiketi(ortaC.X, ortaC.Y, poz);
                 return;
             }
             if (poz.Yuz.StartsWith("ÇEKME", StringComparison.Ordinal))
@@ -269,7 +269,7 @@ public static partial class RetainingDxfExport
                 nk.Add(new RPoint(nk[^1].X + (dik ? 1 : -1) * h, td0));
                 p.PolyLine(KoseleriYuvarla(nk, KademeKose(poz.CapMm)), "DONATI");
                 var mid = nk[Math.Max(0, nk.Count / 2)];
-                jvl(mid.X, mid.Y, poz);
+                PozEtiketi(mid.X, mid.Y, poz);
                 return;
             }
             double dx = nok[1].X - nok[0].X, dy = nok[1].Y - nok[0].Y;
@@ -303,10 +303,10 @@ public static partial class RetainingDxfExport
                 nokta.Insert(2, zirve);
             }
             p.PolyLine(KoseleriYuvarla(nokta, KademeKose(poz.CapMm)), "DONATI");
-            jvl(0.5 * (iz1.X + up.X), 0.5 * (iz1.Y + up.Y), poz);
+            PozEtiketi(0.5 * (iz1.X + up.X), 0.5 * (iz1.Y + up.Y), poz);
         }
 
-        internal double jvt(string yuz)
+        internal double YuzKalinligi(string yuz)
         {
             // Adds up to two horizontal footing bar diameters for the face, in metres. It gives 0
             // when there are none.
@@ -316,67 +316,67 @@ public static partial class RetainingDxfExport
         }
     }
 
-    private sealed class aav
+    private sealed class EtiketTarafi
     {
         public bool solda;
-        public aau jvu;
+        public DonatiCizici cizici;
 
-        internal double jvv(bool govde)
+        internal double SinirX(bool govde)
         {
             if (!solda)
-                return govde ? jvu.sagGovdeX : jvu.sagKirilmaX;
-            return govde ? jvu.solGovdeX : jvu.solKirilmaX;
+                return govde ? cizici.sagGovdeX : cizici.sagKirilmaX;
+            return govde ? cizici.solGovdeX : cizici.solKirilmaX;
         }
 
-        internal bool jvw((double, double, string, bool, bool) e)
+        internal bool BuTaraftaMi((double, double, string, bool, bool) e)
         {
             return e.Item4 == solda;
         }
 
-        internal double jvx((double, double, string, bool, bool) e)
+        internal double SinirdanUzaklik((double, double, string, bool, bool) e)
         {
-            return Math.Abs(e.Item1 - jvv(e.Item5));
+            return Math.Abs(e.Item1 - SinirX(e.Item5));
         }
     }
 
-    private sealed class abb
+    private sealed class PozKapsami
     {
         public RetainingDonatiPoz poz;
-        public aau jwd;
+        public DonatiCizici cizici;
 
-        internal bool jwe(BindirmeBolgesi x)
+        internal bool BindirmeEslesir(BindirmeBolgesi x)
         {
             return x.EkPoz == poz.Poz;
         }
     }
 
-    private sealed class abc
+    private sealed class YuzKapsami
     {
         public bool arka;
         public bool on;
         public bool ust;
-        public abb jwf;
+        public PozKapsami pozKapsami;
 
-        internal bool jwg(FilizBilgisi f)
+        internal bool FilizEslesir(FilizBilgisi f)
         {
             return f.Yuz == (arka ? "ARKA" : "ÖN");
         }
 
-        internal double jwh(double y)
+        internal double DuseyDonatiX(double y)
         {
             if (!arka)
-                return RetainingGeometry.PassiveBoundaryXAtY(jwf.jwd.wall, y) + jwf.jwd.pas;
-            return RetainingGeometry.RetainedBoundaryXAtY(jwf.jwd.wall, y) - jwf.jwd.pas;
+                return RetainingGeometry.PassiveBoundaryXAtY(pozKapsami.cizici.wall, y) + pozKapsami.cizici.pas;
+            return RetainingGeometry.RetainedBoundaryXAtY(pozKapsami.cizici.wall, y) - pozKapsami.cizici.pas;
         }
 
-        internal bool jwi(RetainingDonatiPoz q)
+        internal bool AnahtarKarsiPozu(RetainingDonatiPoz q)
         {
             return q.Eleman.StartsWith("ANAHTAR", StringComparison.Ordinal)
                 && !q.Dogrultu.StartsWith("YATAY", StringComparison.Ordinal)
                 && q.Yuz.StartsWith("ÖN", StringComparison.Ordinal) == on;
         }
 
-        internal bool jwj(RetainingDonatiPoz q)
+        internal bool YukAzaltmaKarsiPozu(RetainingDonatiPoz q)
         {
             return q.Eleman.StartsWith("YÜK AZALTMA", StringComparison.Ordinal)
                 && !q.Dogrultu.StartsWith("YATAY-Y", StringComparison.Ordinal)
@@ -384,7 +384,7 @@ public static partial class RetainingDxfExport
         }
     }
 
-    private sealed class abo
+    private sealed class IzoGorunum
     {
         public bool onden;
         public V3 c;
@@ -400,26 +400,26 @@ public static partial class RetainingDxfExport
         /// Sira outweighs depth through the 1e6 factor. The Sira order reverses when the view is
         /// not from the front.
         /// </summary>
-        internal double jxi(IzoCisim q) { return (onden ? q.Sira : 2 - q.Sira) * 1e6 + q.Merkez.Nokta(c); }
+        internal double CizimSirasi(IzoCisim q) { return (onden ? q.Sira : 2 - q.Sira) * 1e6 + q.Merkez.Nokta(c); }
         /// <summary>
         /// A face counts as visible only when its normal points toward the viewer.
         /// </summary>
-        internal bool jxj(IzoYuz y) { return y.N.Nokta(c) > 1e-6; }
-        internal double jxk(IzoYuz y) { return y.Koseler.Average(q => q.Nokta(c)); }
-        internal double jxl(V3 q) { return q.Nokta(c); }
-        internal double jxm(V3 q) { return q.Nokta(sag); }
-        internal double jxn(V3 q) { return q.Nokta(yuk); }
-        internal (double, double)[] jxo((V3[], int, List<(V3, V3)>, bool, bool) q) { return q.Item1.Select(v => (v.Nokta(sag), v.Nokta(yuk))).ToArray(); }
-        internal (double, double) jxp(V3 v) { return (v.Nokta(sag), v.Nokta(yuk)); }
+        internal bool GorunurMu(IzoYuz y) { return y.N.Nokta(c) > 1e-6; }
+        internal double OrtalamaDerinlik(IzoYuz y) { return y.Koseler.Average(q => q.Nokta(c)); }
+        internal double Derinlik(V3 q) { return q.Nokta(c); }
+        internal double EkranX(V3 q) { return q.Nokta(sag); }
+        internal double EkranY(V3 q) { return q.Nokta(yuk); }
+        internal (double, double)[] EkranKoseleri((V3[], int, List<(V3, V3)>, bool, bool) q) { return q.Item1.Select(v => (v.Nokta(sag), v.Nokta(yuk))).ToArray(); }
+        internal (double, double) EkranNoktasi(V3 v) { return (v.Nokta(sag), v.Nokta(yuk)); }
 
-        internal void jxq((double, double) a, (double, double) b, int ilkOrten, string katman, ref abl d)
+        internal void GorunurParcalariCiz((double, double) a, (double, double) b, int ilkOrten, string katman, ref IzoCizgiYazici d)
         {
             foreach (var seg in RetainingDxfExport.IzoGorunurParcalar(a, b, ekran, kutular, ilkOrten, eps))
                 d.p.Line(seg.Item1.Item1 + gx, seg.Item1.Item2 + gy, seg.Item2.Item1 + gx, seg.Item2.Item2 + gy, katman);
         }
     }
 
-    private sealed class abs
+    private sealed class CepheCizici
     {
         public RetainingWallAlternative wall;
         public double kaziY;
@@ -431,7 +431,7 @@ public static partial class RetainingDxfExport
         public double yazi;
         public double etiketX;
 
-        internal string jxu(double goreli)
+        internal string KotYazisi(double goreli)
         {
             if (!RetainingGeometry.MutlakKotVar(wall))
                 return goreli == 0 ? "±0,00" : Say(goreli, 2);
@@ -439,7 +439,7 @@ public static partial class RetainingDxfExport
             return (mutlak >= 0 ? "+" : "") + Say(mutlak, 2);
         }
 
-        internal void jxv(double y, string kat)
+        internal void KotCizgisi(double y, string kat)
         {
             // Lines at or above the excavation level are solid. Lines below it are dashed.
             if (y >= kaziY - 1e-9)
@@ -448,13 +448,13 @@ public static partial class RetainingDxfExport
                 p.Kesikli(0, y, x1, y, kat, 0, 0);
         }
 
-        internal bool jxw(double a)
+        internal bool OlcuYeriBos(double a)
         {
             // A new dimension is refused if one already lies within 0.5 of it.
             return !etOlcusu.Any(e => Math.Abs(e - a) < 0.5);
         }
 
-        internal void jxx(double y, int capMm, bool tek, bool konumI, int sira, ref abv a)
+        internal void YatayDonatiSirasi(double y, int capMm, bool tek, bool konumI, int sira, ref YatayDonatiDurumu a)
         {
             double bindirme = RetainingDemirListesi.YatayBindirme(wall, s, capMm, konumI).Item1;
             double aiA = 0;
@@ -480,7 +480,7 @@ public static partial class RetainingDxfExport
             } while (satir <= 50);
         }
 
-        internal void jxy(double ankX, double ankY, string metin, ref abv a)
+        internal void PendeEtiket(double ankX, double ankY, string metin, ref YatayDonatiDurumu a)
         {
             double yb = p.YaziYerlestir(etiketX + yazi * 0.2,
                 Math.Min(ankY, a.etiketY) - yazi * 0.35, yazi * 0.8, "POZ", metin, 0, 0, -yazi * 1.2, false).Item2;
@@ -493,43 +493,43 @@ public static partial class RetainingDxfExport
         }
     }
 
-    private sealed class abu
+    private sealed class AralikKapsami
     {
         public double x;
-        public abs jya;
+        public CepheCizici cizici;
 
-        internal bool jyb((double P0, double P1) e)
+        internal bool Kapsar((double P0, double P1) e)
         {
             // The range is widened by rB plus 5 cm on each side.
-            return x > e.P0 - jya.rB - 0.05 && x < e.P1 + jya.rB + 0.05;
+            return x > e.P0 - cizici.rB - 0.05 && x < e.P1 + cizici.rB + 0.05;
         }
     }
 
-    private sealed class acf
+    private sealed class DetayYazici
     {
         public Pafta p;
         public double yazi;
         public MseVeri v;
 
-        internal void jym(double ox, double oy, string no, string tr, string en)
+        internal void DetayBasligi(double ox, double oy, string no, string tr, string en)
         {
             p.Text(ox, oy, yazi * 1.2, "YAZI", Dl($"DETAY {no} – {tr}", $"DETAIL {no} – {en}"), 0, true);
         }
 
-        internal void jyn(double x, double y, string tr, string en, string katman = "MSE_DETAY", int hiza = 0) { p.YaziYerlestir(x, y, yazi * 0.8, katman, Dl(tr, en), hiza, 0, yazi * 1.3, false); }
+        internal void DetayYazisi(double x, double y, string tr, string en, string katman = "MSE_DETAY", int hiza = 0) { p.YaziYerlestir(x, y, yazi * 0.8, katman, Dl(tr, en), hiza, 0, yazi * 1.3, false); }
     }
 
-    private sealed class acg
+    private sealed class DetayKaydirma
     {
         public double xfA;
         public double xk;
         public double y0;
-        public acf jyo;
-        public Func<RPoint, RPoint> jyp;
+        public DetayYazici yazici;
+        public Func<RPoint, RPoint> donusum;
 
         /// <summary>
         /// Shifts the detail so that xfA and the base level TabanY land on xk and y0.
         /// </summary>
-        internal RPoint jyq(RPoint q) { return new RPoint(xk + (q.X - xfA), y0 + (q.Y - jyo.v.TabanY)); }
+        internal RPoint Kaydir(RPoint q) { return new RPoint(xk + (q.X - xfA), y0 + (q.Y - yazici.v.TabanY)); }
     }
 }

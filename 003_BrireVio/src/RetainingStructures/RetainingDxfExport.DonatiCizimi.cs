@@ -69,7 +69,7 @@ public static partial class RetainingDxfExport
         double yazi = p.Yazi;
         // Position labels are collected and placed in one pass at the end, left-hand ones on the
         // front bound and right-hand ones on the back bound.
-        var c = new aau
+        var c = new DonatiCizici
         {
             rc = rc, merkezX = merkezX, wall = wall,
             bekleyenEtiket = new List<(double X, double Y, string Text, bool Sol, bool Govde)>(),
@@ -77,14 +77,14 @@ public static partial class RetainingDxfExport
             solGovdeX = wb.Item1, solKirilmaX = wb.Item1, sagGovdeX = wb.Item2, sagKirilmaX = wb.Item2,
             yazi = yazi, p = p, pozlar = pozlar, dl = dl, tb = tb, pas = pas, plakUst = plakUst, top = top,
         };
-        void PozEtiketi(double x, double y, RetainingDonatiPoz poz) => c.jvl(x, y, poz);
-        void Etiket(double x, double y, string metin, bool govde) => c.jvm(x, y, metin, govde);
-        List<RPoint> NoktaDonatilar(double x0, double y0, double x1, double y1, double aralikM, int capMm) => c.jvo(x0, y0, x1, y1, aralikM, capMm);
-        int KarsiCapX(bool ust) => c.jvq(ust);
-        int KarsiCapY(bool ust) => c.jvp(ust);
-        double YuzKalinligi(string yuz) => c.jvt(yuz);
-        double EtiketleriYerlestir() => c.jvn();
-        void PayandaCiz(RetainingDonatiPoz poz) => c.jvr(poz);
+        void PozEtiketi(double x, double y, RetainingDonatiPoz poz) => c.PozEtiketi(x, y, poz);
+        void Etiket(double x, double y, string metin, bool govde) => c.Etiket(x, y, metin, govde);
+        List<RPoint> NoktaDonatilar(double x0, double y0, double x1, double y1, double aralikM, int capMm) => c.NoktaDonatilar(x0, y0, x1, y1, aralikM, capMm);
+        int KarsiCapX(bool ust) => c.KarsiCapX(ust);
+        int KarsiCapY(bool ust) => c.KarsiCapY(ust);
+        double YuzKalinligi(string yuz) => c.YuzKalinligi(yuz);
+        double EtiketleriYerlestir() => c.EtiketleriYerlestir();
+        void PayandaCiz(RetainingDonatiPoz poz) => c.PayandaCiz(poz);
 
         foreach (RetainingDonatiPoz poz in pozlar)
         {
@@ -97,12 +97,12 @@ public static partial class RetainingDxfExport
             // The lap is 40 diameters, capped at 45% of the base width. With a 16 mm bar it is
             // 0.64 m, which a 1.2 m base cuts to 0.54 m.
             double bindirme = Math.Min(40d * poz.CapMm / 1000d, tabanGenislik * 0.45);
-            var kapsam = new abc { arka = arka, on = on, ust = ust, jwf = new abb { poz = poz, jwd = c } };
-            bool FilizEslesir(FilizBilgisi f) => kapsam.jwg(f);
-            double DuseyDonatiX(double y) => kapsam.jwh(y);
-            bool BindirmeEslesir(BindirmeBolgesi b0) => kapsam.jwf.jwe(b0);
-            bool AnahtarKarsiPozu(RetainingDonatiPoz q) => kapsam.jwi(q);
-            bool YukAzaltmaKarsiPozu(RetainingDonatiPoz q) => kapsam.jwj(q);
+            var kapsam = new YuzKapsami { arka = arka, on = on, ust = ust, pozKapsami = new PozKapsami { poz = poz, cizici = c } };
+            bool FilizEslesir(FilizBilgisi f) => kapsam.FilizEslesir(f);
+            double DuseyDonatiX(double y) => kapsam.DuseyDonatiX(y);
+            bool BindirmeEslesir(BindirmeBolgesi b0) => kapsam.pozKapsami.BindirmeEslesir(b0);
+            bool AnahtarKarsiPozu(RetainingDonatiPoz q) => kapsam.AnahtarKarsiPozu(q);
+            bool YukAzaltmaKarsiPozu(RetainingDonatiPoz q) => kapsam.YukAzaltmaKarsiPozu(q);
 
             if (poz.Eleman.StartsWith("GÖVDE", StringComparison.Ordinal) & rc)
             {

@@ -35,7 +35,7 @@ public static partial class RetainingDxfExport
         if (wall.WallPolygon == null || wall.WallPolygon.Count < 3)
             return (dx, 0, adlar);
         int payda = DuvarPaydasi(wall);
-        var c = new aak
+        var c = new DuvarPaftalari
         {
             secenek = secenek,
             ortakAlt = ortakAlt,
@@ -46,7 +46,7 @@ public static partial class RetainingDxfExport
             wall = wall,
             settings = settings,
         };
-        double yazi = c.juq(payda);
+        double yazi = c.YaziYuksekligi(payda);
         try
         {
             c.kranzSonuclari = RetainingAnalysisService.AnalyzeAll(wall, settings)
@@ -77,31 +77,31 @@ public static partial class RetainingDxfExport
         void Sayfa(Action<Pafta> ciz, string ad, int olcek)
         {
             no++;
-            c.jur(ciz, c.jus(ad, no.ToString("00", System.Globalization.CultureInfo.InvariantCulture)), olcek);
+            c.PaftaEkle(ciz, c.SayfaKimligi(ad, no.ToString("00", System.Globalization.CultureInfo.InvariantCulture)), olcek);
             adlar.Add(ad);
         }
 
-        if (secenek.Olculer) Sayfa(c.jut, "OLCU PAFTASI", payda);
-        Sayfa(c.juu, c.donatiPafta ? "DONATI PAFTASI" : "DETAY PAFTASI", payda);
+        if (secenek.Olculer) Sayfa(c.OlcuPaftasi, "OLCU PAFTASI", payda);
+        Sayfa(c.DetayPaftasi, c.donatiPafta ? "DONATI PAFTASI" : "DETAY PAFTASI", payda);
         if (secenek.Drenaj && RetainingDonati.DrenajBorusu(wall, settings) != null)
-            Sayfa(c.juv, "DRENAJ DETAYI", Math.Max(20, payda / 2));
+            Sayfa(c.DrenajPaftasi, "DRENAJ DETAYI", Math.Max(20, payda / 2));
         if (c.mseV != null)
         {
-            Sayfa(c.juw, "KADEME / INSAAT ASAMALARI", payda);
-            Sayfa(c.jux, "BITMIS KESIT", payda);
-            if (secenek.ToprakarmeDetay) Sayfa(c.juy, "UYGULAMA DETAYLARI", 20);
+            Sayfa(c.KademePaftasi, "KADEME / INSAAT ASAMALARI", payda);
+            Sayfa(c.BitmisKesitPaftasi, "BITMIS KESIT", payda);
+            if (secenek.ToprakarmeDetay) Sayfa(c.UygulamaDetaylariPaftasi, "UYGULAMA DETAYLARI", 20);
         }
         if (c.donatiPafta)
         {
             var dl = RetainingDemirListesi.Olustur(wall, settings, pozlar);
             if (wall.HasReliefSlab)
-                Sayfa(new aal { dlY = dl, juz = c }.jva, "PALYE DONATI PLANI", payda);
+                Sayfa(new PalyePaftasi { dlY = dl, paftalar = c }.Ciz, "PALYE DONATI PLANI", payda);
             if (wall.HasFrontButtress || wall.HasRearButtress)
-                Sayfa(new aam { dlP = dl, jvb = c }.jvc, "PAYANDA DONATI BOYLARI", payda);
+                Sayfa(new PayandaBoylariPaftasi { dlP = dl, paftalar = c }.Ciz, "PAYANDA DONATI BOYLARI", payda);
             if (secenek.Cephe)
-                Sayfa(new aan { dlC = RetainingDemirListesi.TumDuvar(wall, settings, pozlar, dl), jvd = c }.jve, "CEPHE ACILIMI", payda);
+                Sayfa(new CepheAcilimiPaftasi { dlC = RetainingDemirListesi.TumDuvar(wall, settings, pozlar, dl), paftalar = c }.Ciz, "CEPHE ACILIMI", payda);
         }
-        Sayfa(new aao { payandaliIzo = IzoPayandali(wall), jvf = c }.jvg, "3B IZOMETRIK GORUNUS", payda);
+        Sayfa(new IzometrikPaftasi { payandaliIzo = IzoPayandali(wall), paftalar = c }.Ciz, "3B IZOMETRIK GORUNUS", payda);
         return (c.sagKenar, c.toplam, adlar);
     }
 }

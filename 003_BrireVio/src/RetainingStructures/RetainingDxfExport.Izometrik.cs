@@ -193,9 +193,9 @@ public static partial class RetainingDxfExport
             var kutular = ekran.Select(IzoKutu).ToList();
             double bb = Math.Max(maxx - minx, ymax - ymin), eps = Math.Max(bb * 1e-6, 1e-9), hatch = bb / 70.0;
             // Each screen segment is clipped against the faces drawn after it and written shifted.
-            var gorunum = new abo { onden = onden, c = c, sag = sag, yuk = yuk, ekran = ekran, kutular = kutular, eps = eps, gx = gx, gy = gy };
-            var cizici = new abl { p = p };
-            void Yaz((double, double) a1, (double, double) b1, int ilkOrten, string katman) => gorunum.jxq(a1, b1, ilkOrten, katman, ref cizici);
+            var gorunum = new IzoGorunum { onden = onden, c = c, sag = sag, yuk = yuk, ekran = ekran, kutular = kutular, eps = eps, gx = gx, gy = gy };
+            var cizici = new IzoCizgiYazici { p = p };
+            void Yaz((double, double) a1, (double, double) b1, int ilkOrten, string katman) => gorunum.GorunurParcalariCiz(a1, b1, ilkOrten, katman, ref cizici);
             // Donatılı dolgunun tel kafes kenarları
             foreach (var (a, b) in temel) Yaz((a.Nokta(sag), a.Nokta(yuk)), (b.Nokta(sag), b.Nokta(yuk)), 0, "IZO_DOLGU");
             for (int k = 0; k < izYuz.Count; k++)

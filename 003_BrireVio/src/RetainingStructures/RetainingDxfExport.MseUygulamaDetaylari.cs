@@ -16,9 +16,9 @@ namespace BrireVio.RetainingStructures
 
             double yazi = p.Yazi;
             // Detail titles and labels are written through the shared detail-label helper.
-            var etiket = new acf { p = p, yazi = yazi, v = v };
-            void jym(double ox, double oy, string no, string tr, string en) => etiket.jym(ox, oy, no, tr, en);
-            void jyn(double x, double y, string tr, string en, string katman = "MSE_DETAY", int hiza = 0) => etiket.jyn(x, y, tr, en, katman, hiza);
+            var etiket = new DetayYazici { p = p, yazi = yazi, v = v };
+            void DetayBasligi(double ox, double oy, string no, string tr, string en) => etiket.DetayBasligi(ox, oy, no, tr, en);
+            void DetayYazisi(double x, double y, string tr, string en, string katman = "MSE_DETAY", int hiza = 0) => etiket.DetayYazisi(x, y, tr, en, katman, hiza);
             double t = v.T, hp = v.Hp;
             double b = wall.MseSeritGenisligi;
             // Strip thickness is stored in mm. 4 mm becomes 0.004 m.
@@ -29,7 +29,7 @@ namespace BrireVio.RetainingStructures
             double x1 = 0.0, y1 = yi;
             // Details sit on a grid with columns 8.2 apart and rows 7.4 apart. A detail wider or
             // taller than that runs into its neighbour.
-            jym(x1, y1, "1", "ŞERİT – PANEL BAĞLANTISI", "STRIP – PANEL CONNECTION");
+            DetayBasligi(x1, y1, "1", "ŞERİT – PANEL BAĞLANTISI", "STRIP – PANEL CONNECTION");
             double py1 = y1 - 5.6;
             // The strip is drawn at the mid-height of the panel.
             double sy = py1 + hp / 2.0;
@@ -56,7 +56,7 @@ namespace BrireVio.RetainingStructures
             p.OlcuYatay(x1 + 1.0, legX, py1 - 0.35, py1, "t = " + CmS(t));
             p.OlcuDusey(py1, py1 + hp, x1 + 0.45, x1 + 1.0, "h = " + CmS(hp));
             double ax = legX + 0.5;
-            jyn(ax, sy + 0.85, "SERİT (şematik kalınlık büyütülmüştür)", "STRIP (thickness exaggerated for clarity)", "MSE_DETAY");
+            DetayYazisi(ax, sy + 0.85, "SERİT (şematik kalınlık büyütülmüştür)", "STRIP (thickness exaggerated for clarity)", "MSE_DETAY");
             // Every reinforcement type other than Geosentetik gets the metal b × t label. Cm(b)·10
             // gives mm rounded to 1 mm, so b = 0.05 m prints 50.
             string sartMetal = wall.MseDonatiTipi != RetainingMseDonati.Geosentetik
@@ -65,13 +65,13 @@ namespace BrireVio.RetainingStructures
                 : Dl($"GEOSENTETİK Tult = {Say(wall.MseGeoTult, 1)} t/m",
                      $"GEOSYNTHETIC Tult = {Say(wall.MseGeoTult, 1)} t/m");
             p.YaziYerlestir(ax, sy + 0.55, yazi * 0.8, "MSE_SERIT", sartMetal, 0, 0.0, yazi * 1.3, false);
-            jyn(ax, sy - 0.55, "BAĞLANTI CIVATASI / PİMİ (tip ve tork: proje şartnamesine göre)", $"CONNECTION BOLT / PIN (type and torque: {MseSartMetni})", "MSE_DETAY");
-            jyn(ax, sy - 0.95, "PANELE GÖMÜLÜ ANKRAJ / İLMEK (kesikli)", "ANCHOR / LOOP EMBEDDED IN THE PANEL (dashed)", "MSE_DETAY");
-            jyn(x1 + 0.2, py1 + hp + 0.35, "ÖN YÜZ PANELİ", "FACING PANEL", "MSE_PANEL");
+            DetayYazisi(ax, sy - 0.55, "BAĞLANTI CIVATASI / PİMİ (tip ve tork: proje şartnamesine göre)", $"CONNECTION BOLT / PIN (type and torque: {MseSartMetni})", "MSE_DETAY");
+            DetayYazisi(ax, sy - 0.95, "PANELE GÖMÜLÜ ANKRAJ / İLMEK (kesikli)", "ANCHOR / LOOP EMBEDDED IN THE PANEL (dashed)", "MSE_DETAY");
+            DetayYazisi(x1 + 0.2, py1 + hp + 0.35, "ÖN YÜZ PANELİ", "FACING PANEL", "MSE_PANEL");
 
             // ---------------------------------------------------------- 2 --
             double x2 = x1 + 8.2, y2 = yi;
-            jym(x2, y2, "2", "PANEL DERZİ", "PANEL JOINT");
+            DetayBasligi(x2, y2, "2", "PANEL DERZİ", "PANEL JOINT");
             // The lower panel tops out at py2 and the upper panel starts at py2 + genDerz, so this
             // value is the open gap.
             double genDerz = 0.040; // derz açıklığı (şematik)
@@ -96,16 +96,16 @@ namespace BrireVio.RetainingStructures
             p.OlcuYatay(fx, fx + t, py2 - 1.75, py2 - 1.4, "t = " + CmS(t));
             p.OlcuDusey(py2 - 1.4, py2, fx - 0.45, fx, "h = " + CmS(hp));
             double ax2 = fx + t + 0.6;
-            jyn(ax2, py2 + 0.9, "PANEL DERZİ – derz aralığı ve yastık: proje şartnamesine göre", $"PANEL JOINT – joint width and pad: {MseSartMetni}", "MSE_DETAY");
-            jyn(ax2, py2 + 0.5, "ELASTOMER DERZ YASTIĞI (şematik)", "ELASTOMERIC JOINT PAD (schematic)", "MSE_DETAY");
-            jyn(ax2, py2, "DERZ ARKASI GEOTEKSTİL (dolgu kaçışını önler; bindirme: proje şartnamesine göre)",
+            DetayYazisi(ax2, py2 + 0.9, "PANEL DERZİ – derz aralığı ve yastık: proje şartnamesine göre", $"PANEL JOINT – joint width and pad: {MseSartMetni}", "MSE_DETAY");
+            DetayYazisi(ax2, py2 + 0.5, "ELASTOMER DERZ YASTIĞI (şematik)", "ELASTOMERIC JOINT PAD (schematic)", "MSE_DETAY");
+            DetayYazisi(ax2, py2, "DERZ ARKASI GEOTEKSTİL (dolgu kaçışını önler; bindirme: proje şartnamesine göre)",
                 $"GEOTEXTILE BEHIND THE JOINT (prevents fill loss; overlap: {MseSartMetni})", "DRENAJ");
-            jyn(fx, py2 + genDerz + 1.7, "ÜST PANEL", "UPPER PANEL", "MSE_PANEL");
-            jyn(fx, py2 - 1.4 - 0.65, "ALT PANEL", "LOWER PANEL", "MSE_PANEL");
+            DetayYazisi(fx, py2 + genDerz + 1.7, "ÜST PANEL", "UPPER PANEL", "MSE_PANEL");
+            DetayYazisi(fx, py2 - 1.4 - 0.65, "ALT PANEL", "LOWER PANEL", "MSE_PANEL");
 
             // ---------------------------------------------------------- 3 --
             double x3 = x2 + 8.2, y3 = yi;
-            jym(x3, y3, "3", "PANEL ARKASI DRENAJ VE FİLTRE", "DRAINAGE AND FILTER BEHIND THE FACING");
+            DetayBasligi(x3, y3, "3", "PANEL ARKASI DRENAJ VE FİLTRE", "DRAINAGE AND FILTER BEHIND THE FACING");
             double py3 = y3 - 5.3;
             double ox = x3 + 1.0;
             // Yastık betonu
@@ -137,20 +137,20 @@ namespace BrireVio.RetainingStructures
             // The inner circle at 80% of the radius represents the pipe wall.
             p.Circle(fr + 0.27, py3 + 0.27, drYaricap * 0.8, "DRENAJ");
             double ax3 = filtreSonX + 0.55;
-            jyn(ax3, py3 + 1.35,
+            DetayYazisi(ax3, py3 + 1.35,
                 drMm > 1e-6 ? $"DELİKLİ DRENAJ BORUSU Φ{drMm:0}" : "DELİKLİ DRENAJ BORUSU (çap: proje şartnamesine göre)",
                 drMm > 1e-6 ? $"PERFORATED DRAIN PIPE Φ{drMm:0}" : $"PERFORATED DRAIN PIPE (diameter: {MseSartMetni})",
                 "DRENAJ", 0);
-            jyn(ax3, py3 + 0.95, "FİLTRE TAŞ DOLGU – geotekstil sarılı (ölçü: proje şartnamesine göre)", $"FILTER GRAVEL – geotextile wrapped (size: {MseSartMetni})", "DRENAJ");
-            jyn(ax3, py3 + 0.55, "Boru boyuna eğimle çıkış rögarına / yüzey hendeğine verilir", "Pipe falls longitudinally to the outlet manhole / surface ditch", "MSE_DETAY");
-            jyn(ax3, py3 + 0.15, "ÇIKIŞ KOTU VE EĞİMİ: proje şartnamesine göre", $"OUTLET LEVEL AND SLOPE: {MseSartMetni}", "MSE_DETAY");
-            jyn(ax3, py3 - 0.35, "YASTIK BETONU (şematik)", "LEVELING CONCRETE (schematic)", "MSE_YASTIK");
-            jyn(ox - 0.2, py3 + 1.85, "ÖN YÜZ PANELİ", "FACING PANEL", "MSE_PANEL");
+            DetayYazisi(ax3, py3 + 0.95, "FİLTRE TAŞ DOLGU – geotekstil sarılı (ölçü: proje şartnamesine göre)", $"FILTER GRAVEL – geotextile wrapped (size: {MseSartMetni})", "DRENAJ");
+            DetayYazisi(ax3, py3 + 0.55, "Boru boyuna eğimle çıkış rögarına / yüzey hendeğine verilir", "Pipe falls longitudinally to the outlet manhole / surface ditch", "MSE_DETAY");
+            DetayYazisi(ax3, py3 + 0.15, "ÇIKIŞ KOTU VE EĞİMİ: proje şartnamesine göre", $"OUTLET LEVEL AND SLOPE: {MseSartMetni}", "MSE_DETAY");
+            DetayYazisi(ax3, py3 - 0.35, "YASTIK BETONU (şematik)", "LEVELING CONCRETE (schematic)", "MSE_YASTIK");
+            DetayYazisi(ox - 0.2, py3 + 1.85, "ÖN YÜZ PANELİ", "FACING PANEL", "MSE_PANEL");
             p.OlcuYatay(ox, ox + t, py3 - 0.55, py3 - 0.15, "t = " + CmS(t));
 
             // ---------------------------------------------------------- 4 --
             double x4 = x1, y4 = yi - 7.4;
-            jym(x4, y4, "4", "YASTIK BETONU VE TEMEL HAZIRLIĞI", "LEVELING PAD AND FOUNDATION PREPARATION");
+            DetayBasligi(x4, y4, "4", "YASTIK BETONU VE TEMEL HAZIRLIĞI", "LEVELING PAD AND FOUNDATION PREPARATION");
             double py4 = y4 - 4.2;
             double panelX = x4 + 2.4;
             // A negative embedment is treated as zero, which puts the front ground line level with
@@ -177,16 +177,16 @@ namespace BrireVio.RetainingStructures
             if (df > 1e-6) p.OlcuDusey(py4, py4 + df, x4 + 0.9, x4 + 1.2, "Df = " + Say(df, 2) + " m");
             p.OlcuYatay(panelX, panelX + t, py4 - 0.20 - 0.75, py4 - 0.20, "t = " + CmS(t));
             double ax4 = panelX + t + 1.85;
-            jyn(ax4, py4 + 1.6, "DONATILI DOLGU", "REINFORCED FILL", "MSE_DETAY");
-            jyn(ax4, py4 - 0.45, $"TEMEL ZEMİNİ: sıkıştırılmış, kabul edilmiş (kabul ölçütü: proje şartnamesine göre)",
+            DetayYazisi(ax4, py4 + 1.6, "DONATILI DOLGU", "REINFORCED FILL", "MSE_DETAY");
+            DetayYazisi(ax4, py4 - 0.45, $"TEMEL ZEMİNİ: sıkıştırılmış, kabul edilmiş (kabul ölçütü: proje şartnamesine göre)",
                 $"FOUNDATION SOIL: compacted and approved (criterion: {MseSartMetni})", "MSE_DETAY");
-            jyn(ax4, py4 - 0.05, "YASTIK BETONU (genişlik, kalınlık, sınıf: proje şartnamesine göre)",
+            DetayYazisi(ax4, py4 - 0.05, "YASTIK BETONU (genişlik, kalınlık, sınıf: proje şartnamesine göre)",
                 $"LEVELING CONCRETE (width, thickness, class: {MseSartMetni})", "MSE_YASTIK");
-            jyn(x4 + 0.4, py4 + df + 0.3, "ÖN ZEMİN (kazı kotu)", "FRONT GROUND (excavation level)", "ZEMIN");
+            DetayYazisi(x4 + 0.4, py4 + df + 0.3, "ÖN ZEMİN (kazı kotu)", "FRONT GROUND (excavation level)", "ZEMIN");
 
             // ---------------------------------------------------------- 5 --
             double x5 = x2, y5 = yi - 7.4;
-            jym(x5, y5, "5", "KRET (ÜST BİTİRME) DETAYI", "CREST (TOP FINISH) DETAIL");
+            DetayBasligi(x5, y5, "5", "KRET (ÜST BİTİRME) DETAYI", "CREST (TOP FINISH) DETAIL");
             double py5 = y5 - 3.2;
             double cx5 = x5 + 1.0;
             double cuy = py5;
@@ -217,15 +217,15 @@ namespace BrireVio.RetainingStructures
                 "= " + Say(v.TopY - v.Seritler.Last().Y, 2) + " m");
             p.OlcuYatay(cx5, cx5 + t, py5 - 1.4 - 0.4, py5 - 1.4, "t = " + CmS(t));
             double ax5 = cx5 + 4.2;
-            jyn(ax5, py5 + 0.65, "BAŞLIK ELEMANI (şematik; tip ve ölçü: proje şartnamesine göre)", $"COPING (schematic; type and size: {MseSartMetni})", "MSE_DETAY");
-            jyn(ax5, py5 - 0.7, "ÜST ÖRTÜ / KAPLAMA (şematik band; kalınlık: proje şartnamesine göre)", $"TOP COVER / PAVEMENT (schematic band; thickness: {MseSartMetni})", "MSE_YASTIK");
-            jyn(ax5, py5 - 1.1, "YÜZEY SUYU HENDEĞİ – kret suyu donatılı bölgeye verilmez", "SURFACE DITCH – crest water must not reach the reinforced zone", "DRENAJ");
-            jyn(ax5, serOrtuY - 0.55, $"EN ÜST ŞERİT SIRASI S{v.N} ({MseKot(wall, v.Seritler.Last().Y, v.TopY)})", $"TOP STRIP ROW S{v.N} ({MseKot(wall, v.Seritler.Last().Y, v.TopY)})", "MSE_SERIT");
-            jyn(cx5 - 0.1, py5 - 1.4 - 0.9, "SON PANEL SIRASI", "LAST PANEL COURSE", "MSE_PANEL");
+            DetayYazisi(ax5, py5 + 0.65, "BAŞLIK ELEMANI (şematik; tip ve ölçü: proje şartnamesine göre)", $"COPING (schematic; type and size: {MseSartMetni})", "MSE_DETAY");
+            DetayYazisi(ax5, py5 - 0.7, "ÜST ÖRTÜ / KAPLAMA (şematik band; kalınlık: proje şartnamesine göre)", $"TOP COVER / PAVEMENT (schematic band; thickness: {MseSartMetni})", "MSE_YASTIK");
+            DetayYazisi(ax5, py5 - 1.1, "YÜZEY SUYU HENDEĞİ – kret suyu donatılı bölgeye verilmez", "SURFACE DITCH – crest water must not reach the reinforced zone", "DRENAJ");
+            DetayYazisi(ax5, serOrtuY - 0.55, $"EN ÜST ŞERİT SIRASI S{v.N} ({MseKot(wall, v.Seritler.Last().Y, v.TopY)})", $"TOP STRIP ROW S{v.N} ({MseKot(wall, v.Seritler.Last().Y, v.TopY)})", "MSE_SERIT");
+            DetayYazisi(cx5 - 0.1, py5 - 1.4 - 0.9, "SON PANEL SIRASI", "LAST PANEL COURSE", "MSE_PANEL");
 
             // ---------------------------------------------------------- 6 --
             double x6 = x3, y6 = yi - 7.4;
-            jym(x6, y6, "6", "PLAN – ŞERİT YERLEŞİMİ (bir sıra)", "PLAN – STRIP LAYOUT (one row)");
+            DetayBasligi(x6, y6, "6", "PLAN – ŞERİT YERLEŞİMİ (bir sıra)", "PLAN – STRIP LAYOUT (one row)");
             double py6 = y6 - 0.9;
             double sx0 = x6 + 0.8;
             int dg = 4; // temsili şerit sayısı
@@ -249,16 +249,16 @@ namespace BrireVio.RetainingStructures
             // Measured between the first two strip centres, which are one Sh apart.
             p.OlcuYatay(sx0 + 0.5 * v.Sh, sx0 + 1.5 * v.Sh, py6 + 0.45, py6, "Sh = " + CmS(v.Sh));
             p.OlcuDusey(py6 - t - v.L, py6 - t, O + 0.65, O + 0.30, "L = " + Say(v.L, 2) + " m");
-            jyn(sx0, py6 - t - v.L - 0.5, $"Şerit genişliği b = {Cm(b) * 10.0:0.#} mm (çizim ölçekli); sıra aralığı Sv = {CmS(v.Sv)}",
+            DetayYazisi(sx0, py6 - t - v.L - 0.5, $"Şerit genişliği b = {Cm(b) * 10.0:0.#} mm (çizim ölçekli); sıra aralığı Sv = {CmS(v.Sv)}",
                 $"Strip width b = {Cm(b) * 10.0:0.#} mm (drawn to scale); row spacing Sv = {CmS(v.Sv)}", "MSE_DETAY");
-            jyn(sx0, py6 + 1.05, "ÖN YÜZ (plan)", "FACING (plan)", "MSE_PANEL");
+            DetayYazisi(sx0, py6 + 1.05, "ÖN YÜZ (plan)", "FACING (plan)", "MSE_PANEL");
 
             // ---------------------------------------------------------- 7 (yalnız MSE) --
             double x7 = x1, y7 = yi - 14.8;
             // Block height for detail 7, never under 7.4. H = 6 m gives 10.4. It positions the
             // footnote and the returned bottom, so a taller wall pushes both down.
             double model = Max(7.4, v.H + 4.4);
-            jym(x7, y7, "7", "ÖN YÜZ GÖRÜNÜŞÜ VE ŞERİT BAĞLANTI NOKTALARI", "FACING ELEVATION AND STRIP CONNECTION POINTS");
+            DetayBasligi(x7, y7, "7", "ÖN YÜZ GÖRÜNÜŞÜ VE ŞERİT BAĞLANTI NOKTALARI", "FACING ELEVATION AND STRIP CONNECTION POINTS");
 
             // Places the wall top 1.6 below the detail heading, so the base sits H lower. Panel
             // and strip elevations are then measured from TabanY upward from this line.
@@ -305,10 +305,10 @@ namespace BrireVio.RetainingStructures
                 p.OlcuDusey(y0, y0 + pYuk, x00 - 0.45, x00, "h = " + CmS(pYuk));
             }
             p.OlcuDusey(y0, y0 + v.H, x00 - 0.95, x00, "H = " + Say(v.H, 2) + " m");
-            jyn(x00, y0 + v.H + 0.45, "ÖN YÜZ GÖRÜNÜŞÜ (temsili genişlik 4·Sh)", "FACING ELEVATION (representative width 4·Sh)", "MSE_YUZ_DETAY");
-            jyn(x00, y0 - 0.95, $"BAĞLANTI NOKTASI: {v.N} sıra × Sh = {CmS(v.Sh)} (görünüşte {cizilen} adet)",
+            DetayYazisi(x00, y0 + v.H + 0.45, "ÖN YÜZ GÖRÜNÜŞÜ (temsili genişlik 4·Sh)", "FACING ELEVATION (representative width 4·Sh)", "MSE_YUZ_DETAY");
+            DetayYazisi(x00, y0 - 0.95, $"BAĞLANTI NOKTASI: {v.N} sıra × Sh = {CmS(v.Sh)} (görünüşte {cizilen} adet)",
                 $"CONNECTION POINT: {v.N} rows × Sh = {CmS(v.Sh)} ({cizilen} shown)", "MSE_YUZ_DETAY");
-            jyn(x00, y0 - 1.35, $"Panel genişliği, düşey derz düzeni ve yüzey dokusu: proje şartnamesine göre",
+            DetayYazisi(x00, y0 - 1.35, $"Panel genişliği, düşey derz düzeni ve yüzey dokusu: proje şartnamesine göre",
                 $"Panel width, vertical joint pattern and surface texture: {MseSartMetni}", "MSE_YUZ_DETAY");
 
             // Yan görünüş: panel yüzü + dışa eğim (RetainingGeometry) + şeritler
@@ -339,9 +339,9 @@ namespace BrireVio.RetainingStructures
                 p.Circle(xg, yg, Math.Max(0.03, yazi * 0.3), "MSE_YUZ_DETAY");
             }
             p.OlcuYatay(xk, xk + t, y0 - 0.45, y0, "t = " + CmS(t));
-            jyn(xk, y0 + v.H + 0.45, $"YAN KESİT (eğim {wall.MseFacingBatterDeg:0.#}°)", $"SIDE SECTION (batter {wall.MseFacingBatterDeg:0.#}°)", "MSE_YUZ_DETAY");
+            DetayYazisi(xk, y0 + v.H + 0.45, $"YAN KESİT (eğim {wall.MseFacingBatterDeg:0.#}°)", $"SIDE SECTION (batter {wall.MseFacingBatterDeg:0.#}°)", "MSE_YUZ_DETAY");
             // Must use the same 0.8 as the drawn strip length above.
-            jyn(xk + t + 0.8 + 0.3, y0 + v.H * 0.5, $"ŞERİT BAŞLANGICI (ilk {0.8.ToString("0.0")} m gösterildi)", $"STRIP START (first {0.8.ToString("0.0")} m shown)", "MSE_YUZ_DETAY");
+            DetayYazisi(xk + t + 0.8 + 0.3, y0 + v.H * 0.5, $"ŞERİT BAŞLANGICI (ilk {0.8.ToString("0.0")} m gösterildi)", $"STRIP START (first {0.8.ToString("0.0")} m shown)", "MSE_YUZ_DETAY");
 
             // Plan altına dipnot
             p.Text(0, y7 - model + 0.6, p.Yazi * 0.8, "YAZI",

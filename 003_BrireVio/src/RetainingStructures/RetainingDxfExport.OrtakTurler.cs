@@ -85,12 +85,12 @@ public static partial class RetainingDxfExport
     /// <summary>A solid: its faces, its centre, its draw order (colour group) and whether it is a strip.</summary>
     private sealed record IzoCisim(List<IzoYuz> Yuzler, V3 Merkez, int Sira, bool Serit);
 
-    private struct abl
+    private struct IzoCizgiYazici
     {
         public Pafta p;
     }
 
-    private struct abv
+    private struct YatayDonatiDurumu
     {
         public double net;
         public double stok;

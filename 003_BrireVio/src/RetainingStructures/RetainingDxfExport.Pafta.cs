@@ -147,7 +147,7 @@ public static partial class RetainingDxfExport
     private static double YaziGenisligi(string metin, double yazi) => Pafta.Harf(metin) * 0.72 * yazi * 0.8;
 
     /// <summary>Level text of a point goreli metres above the wall top (absolute when the wall has a datum).</summary>
-    private static string KotYazisi(RetainingWallAlternative wall, double goreli) => new abs { wall = wall }.jxu(goreli);
+    private static string KotYazisi(RetainingWallAlternative wall, double goreli) => new CepheCizici { wall = wall }.KotYazisi(goreli);
 }
 
 public static partial class RetainingDxfExport
