@@ -16,124 +16,124 @@ public sealed partial class RetainingWorkspaceControl : UserControl
     {
         internal void OnBackfillDeltaChanged(object sender, EventArgs e)
         {
-            if (mpl._loading || mpl._wall == null)
+            if (owner._loading || owner._wall == null)
                 return;
 
             // Index 0 and any other index, including -1 with no selection, map to IkiBolucPhi.
-            mpl._wall.Backfill.DeltaSecim = mpl._cmbBfDelta.SelectedIndex switch
+            owner._wall.Backfill.DeltaSecim = owner._cmbBfDelta.SelectedIndex switch
             {
                 1 => RetainingDeltaSecim.BirBolucPhi,
                 2 => RetainingDeltaSecim.Sifir,
                 _ => RetainingDeltaSecim.IkiBolucPhi
             };
-            RetainingGeometry.ProjectSoils(mpl._wall);
-            mpl.Dirty();
-            mpl.RefreshAll(true);
+            RetainingGeometry.ProjectSoils(owner._wall);
+            owner.Dirty();
+            owner.RefreshAll(true);
         }
 
         internal void OnGecirimlilikChanged(object sender, EventArgs e)
         {
-            if (mpl._loading || mpl._wall == null)
+            if (owner._loading || owner._wall == null)
                 return;
 
-            mpl._wall.DinamikGecirimlilik = mpl._cmbGecirimlilik.SelectedIndex == 1
+            owner._wall.DinamikGecirimlilik = owner._cmbGecirimlilik.SelectedIndex == 1
                 ? RetainingDinamikGecirimlilik.Gecirimli
                 : RetainingDinamikGecirimlilik.Gecirimsiz;
-            mpl.Dirty();
-            mpl.RefreshAll(true);
+            owner.Dirty();
+            owner.RefreshAll(true);
         }
 
         internal void OnSahaTarihcesiChanged(object sender, EventArgs e)
         {
-            if (mpl._loading || mpl._wall == null)
+            if (owner._loading || owner._wall == null)
                 return;
 
-            mpl._wall.SahaTarihcesi = mpl._cmbSaha.SelectedIndex == 1
+            owner._wall.SahaTarihcesi = owner._cmbSaha.SelectedIndex == 1
                 ? RetainingSahaTarihcesi.Dolgu
                 : RetainingSahaTarihcesi.Yarma;
-            mpl.Dirty();
+            owner.Dirty();
         }
 
         internal void OnTabanDrenajChanged(object sender, EventArgs e)
         {
-            if (mpl._loading || mpl._wall == null)
+            if (owner._loading || owner._wall == null)
                 return;
 
-            mpl._wall.TabanDrenaji = mpl._cmbTabanDrenaj.SelectedIndex == 1
+            owner._wall.TabanDrenaji = owner._cmbTabanDrenaj.SelectedIndex == 1
                 ? RetainingTabanDrenaji.Drenajsiz
                 : RetainingTabanDrenaji.Drenajli;
-            mpl.Dirty();
-            mpl.RefreshAll(true);
+            owner.Dirty();
+            owner.RefreshAll(true);
         }
 
         internal void OnBackfillCheckedChanged(object sender, EventArgs e)
         {
-            if (mpl._loading || mpl._wall == null)
+            if (owner._loading || owner._wall == null)
                 return;
 
-            mpl._wall.HasBackfill = mpl._chkBackfill.Checked;
-            mpl.UpdateBackfillState();
-            RetainingGeometry.ProjectSoils(mpl._wall);
-            if (mpl._wall.HasBackfill
-                && RetainingAnalysisService.ArkaDolguGranuler(mpl._wall)
-                && mpl._wall.DinamikGecirimlilik != RetainingDinamikGecirimlilik.Gecirimli)
+            owner._wall.HasBackfill = owner._chkBackfill.Checked;
+            owner.UpdateBackfillState();
+            RetainingGeometry.ProjectSoils(owner._wall);
+            if (owner._wall.HasBackfill
+                && RetainingAnalysisService.ArkaDolguGranuler(owner._wall)
+                && owner._wall.DinamikGecirimlilik != RetainingDinamikGecirimlilik.Gecirimli)
             {
                 // Granular backfill forces the dynamic permeability to Gecirimli. The combo is
                 // then set with _loading raised, so OnGecirimlilikChanged returns early instead of
                 // marking dirty and refreshing a second time.
-                mpl._wall.DinamikGecirimlilik = RetainingDinamikGecirimlilik.Gecirimli;
+                owner._wall.DinamikGecirimlilik = RetainingDinamikGecirimlilik.Gecirimli;
                 // The previous _loading value is saved and restored in finally, so a caller that
                 // was already loading stays in loading mode, and an exception from the combo
                 // cannot leave the flag stuck on.
-                bool oncekiLoading = mpl._loading;
-                mpl._loading = true;
+                bool oncekiLoading = owner._loading;
+                owner._loading = true;
                 try
                 {
-                    mpl._cmbGecirimlilik.SelectedIndex = 1;
+                    owner._cmbGecirimlilik.SelectedIndex = 1;
                 }
                 finally
                 {
-                    mpl._loading = oncekiLoading;
+                    owner._loading = oncekiLoading;
                 }
             }
-            mpl.Dirty();
-            mpl.RefreshAll(true);
+            owner.Dirty();
+            owner.RefreshAll(true);
         }
 
         internal void OnTemplateChanged(object sender, EventArgs e)
         {
-            if (mpl._loading || mpl._wall == null || mpl._cmbTemplate.SelectedItem is not TemplateItem item)
+            if (owner._loading || owner._wall == null || owner._cmbTemplate.SelectedItem is not TemplateItem item)
                 return;
 
-            mpl.SablonGeometrisiniDegistir(item.Value);
-            RetainingGeometry.ApplyTemplate(mpl._wall, item.Value);
-            mpl.LoadWallToInputs(false);
-            mpl.Dirty();
-            mpl.RefreshAll(false);
+            owner.SablonGeometrisiniDegistir(item.Value);
+            RetainingGeometry.ApplyTemplate(owner._wall, item.Value);
+            owner.LoadWallToInputs(false);
+            owner.Dirty();
+            owner.RefreshAll(false);
         }
 
         internal void OnRChanged(object sender, EventArgs e)
         {
-            if (mpl._loading || mpl._wall == null)
+            if (owner._loading || owner._wall == null)
                 return;
 
             // Index 0 gives 1 and index 1 gives 1.5. Every other index, including -1, gives 2.
-            mpl._wall.R = mpl._cmbR.SelectedIndex switch
+            owner._wall.R = owner._cmbR.SelectedIndex switch
             {
                 0 => 1d,
                 1 => 1.5,
                 _ => 2d
             };
-            mpl.Dirty();
-            mpl.RefreshAll(true);
+            owner.Dirty();
+            owner.RefreshAll(true);
         }
 
         internal void OnGabionProfileChanged(object sender, EventArgs e)
         {
-            if (mpl._loading || mpl._wall == null)
+            if (owner._loading || owner._wall == null)
                 return;
 
-            mpl._wall.GabionProfileMode = mpl._cmbGabionProfile.SelectedIndex switch
+            owner._wall.GabionProfileMode = owner._cmbGabionProfile.SelectedIndex switch
             {
                 1 => RetainingGabionProfileMode.RearSlope,
                 2 => RetainingGabionProfileMode.Manual,
@@ -141,57 +141,57 @@ public sealed partial class RetainingWorkspaceControl : UserControl
             };
             // Only gabion walls on a generated template are regenerated as a gabion stack. Manual
             // and Dxf geometry is left as it is.
-            if (mpl._wall.WallType == RetainingWallType.Gabion)
+            if (owner._wall.WallType == RetainingWallType.Gabion)
             {
-                RetainingTemplate template = mpl._wall.Template;
+                RetainingTemplate template = owner._wall.Template;
                 if (template != RetainingTemplate.Manual && template != RetainingTemplate.Dxf)
                 {
-                    RetainingGeometry.ApplyTemplate(mpl._wall, RetainingTemplate.GabionStack);
-                    mpl.LoadWallToInputs(true);
+                    RetainingGeometry.ApplyTemplate(owner._wall, RetainingTemplate.GabionStack);
+                    owner.LoadWallToInputs(true);
                 }
             }
-            mpl.RefreshGabionRows();
-            mpl.UpdateWallParameterState();
-            mpl.Dirty();
-            mpl.RefreshAll(true);
+            owner.RefreshGabionRows();
+            owner.UpdateWallParameterState();
+            owner.Dirty();
+            owner.RefreshAll(true);
         }
 
         internal void OnNoGroundwaterChanged(object sender, EventArgs e)
         {
-            if (mpl._loading || mpl._wall == null)
+            if (owner._loading || owner._wall == null)
                 return;
 
-            mpl._wall.HasGroundwater = !mpl._chkNoGroundwater.Checked;
-            mpl.UpdateWaterInputState();
-            mpl.Dirty();
-            mpl.RefreshAll(true);
+            owner._wall.HasGroundwater = !owner._chkNoGroundwater.Checked;
+            owner.UpdateWaterInputState();
+            owner.Dirty();
+            owner.RefreshAll(true);
         }
 
         internal void OnStructuralOptionsChanged(object sender, EventArgs e)
         {
-            if (mpl._loading || mpl._wall == null)
+            if (owner._loading || owner._wall == null)
                 return;
 
-            mpl._wall.HasFrontButtress = mpl._chkFrontButtress.Checked;
-            mpl._wall.HasRearButtress = mpl._chkRearButtress.Checked;
-            mpl._wall.HasReliefSlab = mpl._chkRelief.Checked;
-            mpl._wall.HasBaseKey = mpl._chkBaseKey.Checked;
+            owner._wall.HasFrontButtress = owner._chkFrontButtress.Checked;
+            owner._wall.HasRearButtress = owner._chkRearButtress.Checked;
+            owner._wall.HasReliefSlab = owner._chkRelief.Checked;
+            owner._wall.HasBaseKey = owner._chkBaseKey.Checked;
             // The change is measured before the flag is overwritten, so parameter state is
             // refreshed only when Hatil is actually toggled.
-            bool hatilDegisti = mpl._wall.HatilVar != mpl._chkHatil.Checked;
-            mpl._wall.HatilVar = mpl._chkHatil.Checked;
+            bool hatilDegisti = owner._wall.HatilVar != owner._chkHatil.Checked;
+            owner._wall.HatilVar = owner._chkHatil.Checked;
             if (hatilDegisti)
-                mpl.UpdateWallParameterState();
+                owner.UpdateWallParameterState();
 
-            mpl.UpdateButtressKeyState();
-            RetainingTemplate template = mpl._wall.Template;
+            owner.UpdateButtressKeyState();
+            RetainingTemplate template = owner._wall.Template;
             // Generated templates are rebuilt so the new buttress, relief and key options take
             // effect. Manual and Dxf sections are not rebuilt.
             if (template != RetainingTemplate.Manual && template != RetainingTemplate.Dxf)
-                RetainingGeometry.ApplyTemplate(mpl._wall, mpl._wall.Template);
+                RetainingGeometry.ApplyTemplate(owner._wall, owner._wall.Template);
 
-            mpl.Dirty();
-            mpl.RefreshAll(true);
+            owner.Dirty();
+            owner.RefreshAll(true);
         }
 
         /// <summary>
@@ -200,56 +200,56 @@ public sealed partial class RetainingWorkspaceControl : UserControl
         /// </summary>
         internal void OnReliefChecked(object sender, EventArgs e)
         {
-            if (!mpl._loading && mpl._chkRelief.Checked)
-                mpl._chkRearButtress.Checked = false;
+            if (!owner._loading && owner._chkRelief.Checked)
+                owner._chkRearButtress.Checked = false;
         }
 
         internal void OnRearButtressChecked(object sender, EventArgs e)
         {
-            if (!mpl._loading && mpl._chkRearButtress.Checked)
-                mpl._chkRelief.Checked = false;
+            if (!owner._loading && owner._chkRearButtress.Checked)
+                owner._chkRelief.Checked = false;
         }
 
         internal void OnGabionCellEdited(object sender, DataGridViewCellEventArgs e)
         {
             // The commit is deferred with BeginInvoke so the grid finishes its edit cycle before
             // the rows are read back.
-            mpl.BeginInvoke(new Action(mpl.CommitGabionRows));
+            owner.BeginInvoke(new Action(owner.CommitGabionRows));
         }
 
         internal void OnGabionCurrentCellDirtyStateChanged(object sender, EventArgs e)
         {
             // Column 5 commits as soon as the cell turns dirty, so its value change is raised
             // without the user leaving the cell.
-            if (mpl._gabionRows.IsCurrentCellDirty && mpl._gabionRows.CurrentCell?.ColumnIndex == 5)
-                mpl._gabionRows.CommitEdit(DataGridViewDataErrorContexts.Commit);
+            if (owner._gabionRows.IsCurrentCellDirty && owner._gabionRows.CurrentCell?.ColumnIndex == 5)
+                owner._gabionRows.CommitEdit(DataGridViewDataErrorContexts.Commit);
         }
 
         internal void OnAnkrajRowsCellEdited(object sender, DataGridViewCellEventArgs e)
         {
-            mpl.BeginInvoke(new Action(mpl.CommitAnkrajRows));
+            owner.BeginInvoke(new Action(owner.CommitAnkrajRows));
         }
 
         internal void OnAnkrajAltCellEdited(object sender, DataGridViewCellEventArgs e)
         {
-            mpl.BeginInvoke(new Action(mpl.CommitAnkrajRows));
+            owner.BeginInvoke(new Action(owner.CommitAnkrajRows));
         }
 
         internal void OnAnkrajAltCurrentCellDirtyStateChanged(object sender, EventArgs e)
         {
-            if (mpl._ankrajAlt.IsCurrentCellDirty && mpl._ankrajAlt.CurrentCell?.ColumnIndex == 3)
-                mpl._ankrajAlt.CommitEdit(DataGridViewDataErrorContexts.Commit);
+            if (owner._ankrajAlt.IsCurrentCellDirty && owner._ankrajAlt.CurrentCell?.ColumnIndex == 3)
+                owner._ankrajAlt.CommitEdit(DataGridViewDataErrorContexts.Commit);
         }
 
         internal void OnAnkrajRowsEnter(object sender, EventArgs e)
         {
             // Remembers which anchor grid last had focus.
-            mpl._ankrajSonOdak = mpl._ankrajRows;
+            owner._ankrajSonOdak = owner._ankrajRows;
         }
 
         internal void OnAnkrajAltEnter(object sender, EventArgs e)
         {
-            mpl._ankrajSonOdak = mpl._ankrajAlt;
+            owner._ankrajSonOdak = owner._ankrajAlt;
         }
 
         internal void SatirSeciminiEsle(DataGridView kaynak, DataGridView hedef)
@@ -257,7 +257,7 @@ public sealed partial class RetainingWorkspaceControl : UserControl
             // Selecting a row in the target grid raises its own SelectionChanged, which calls back
             // here with the grids swapped. The esleniyor flag and the focus check stop that echo
             // from bouncing back and forth.
-            if (mpl._loading | esleniyor || !kaynak.Focused || kaynak.CurrentRow == null)
+            if (owner._loading | esleniyor || !kaynak.Focused || kaynak.CurrentRow == null)
                 return;
 
             int index = kaynak.CurrentRow.Index;
@@ -280,25 +280,25 @@ public sealed partial class RetainingWorkspaceControl : UserControl
 
         internal void OnAnkrajRowsSelectionChanged(object sender, EventArgs e)
         {
-            SatirSeciminiEsle(mpl._ankrajRows, mpl._ankrajAlt);
+            SatirSeciminiEsle(owner._ankrajRows, owner._ankrajAlt);
         }
 
         internal void OnAnkrajAltSelectionChanged(object sender, EventArgs e)
         {
-            SatirSeciminiEsle(mpl._ankrajAlt, mpl._ankrajRows);
+            SatirSeciminiEsle(owner._ankrajAlt, owner._ankrajRows);
         }
 
         internal void OnKuyuCellEdited(object sender, DataGridViewCellEventArgs e)
         {
-            mpl.BeginInvoke(new Action(mpl.CommitKuyuRows));
+            owner.BeginInvoke(new Action(owner.CommitKuyuRows));
         }
 
         internal void OnKuyuRowsChanged(object sender, EventArgs e)
         {
             // Row additions and removals are committed at once, except during loading and while
             // the control is disposed (Mono's DataGridView clears its columns and rows then).
-            if (!mpl._loading && !mpl.Disposing && !mpl.IsDisposed)
-                mpl.CommitKuyuRows();
+            if (!owner._loading && !owner.Disposing && !owner.IsDisposed)
+                owner.CommitKuyuRows();
         }
 
         internal void OnSoilLayerCellClick(object sender, DataGridViewCellEventArgs e)
@@ -306,98 +306,98 @@ public sealed partial class RetainingWorkspaceControl : UserControl
             // Only a click on column 0 in a data row opens the colour chooser. Header clicks have
             // a row index of -1.
             if (e.RowIndex >= 0 && e.ColumnIndex == 0)
-                mpl.ChooseSoilColor(e.RowIndex);
+                owner.ChooseSoilColor(e.RowIndex);
         }
 
         internal void OnSoilLayerCurrentCellDirtyStateChanged(object sender, EventArgs e)
         {
             // Columns 8, 11 and 12 commit as soon as they turn dirty, for the same reason as the
             // gabion column.
-            if (mpl._soilLayers.IsCurrentCellDirty && mpl._soilLayers.CurrentCell?.ColumnIndex is 8 or 11 or 12)
-                mpl._soilLayers.CommitEdit(DataGridViewDataErrorContexts.Commit);
+            if (owner._soilLayers.IsCurrentCellDirty && owner._soilLayers.CurrentCell?.ColumnIndex is 8 or 11 or 12)
+                owner._soilLayers.CommitEdit(DataGridViewDataErrorContexts.Commit);
         }
 
         internal void OnSoilLayerCellChanged(object sender, DataGridViewCellEventArgs e)
         {
-            mpl.QueueLayerCommit();
+            owner.QueueLayerCommit();
         }
 
         internal void OnLoadCellChanged(object sender, DataGridViewCellEventArgs e)
         {
-            mpl.QueueLoadCommit();
+            owner.QueueLoadCommit();
         }
 
         internal void OnProjectSoilsClick(object sender, EventArgs e)
         {
-            if (mpl._wall == null)
+            if (owner._wall == null)
                 return;
 
-            RetainingGeometry.ProjectSoils(mpl._wall);
-            mpl.LoadWallToInputs(true);
-            mpl.RefreshLayerGrids();
-            mpl.Dirty();
-            mpl.RefreshAll(true);
+            RetainingGeometry.ProjectSoils(owner._wall);
+            owner.LoadWallToInputs(true);
+            owner.RefreshLayerGrids();
+            owner.Dirty();
+            owner.RefreshAll(true);
         }
 
         internal void OnFitClick(object sender, EventArgs e)
         {
-            mpl._section.Fit();
+            owner._section.Fit();
         }
 
         internal void OnAnalyzeClick(object sender, EventArgs e)
         {
             // Pending table edits are flushed before every action, so analyses and dialogs use the
             // latest cell values.
-            mpl.BekleyenTabloDuzenlemeleriniIsle();
-            mpl.Analyze();
+            owner.BekleyenTabloDuzenlemeleriniIsle();
+            owner.Analyze();
         }
 
         internal void OnAllResultsClick(object sender, EventArgs e)
         {
-            mpl.BekleyenTabloDuzenlemeleriniIsle();
-            mpl.ShowAllResults();
+            owner.BekleyenTabloDuzenlemeleriniIsle();
+            owner.ShowAllResults();
         }
 
         internal void OnGlobalStabilityClick(object sender, EventArgs e)
         {
-            mpl.BekleyenTabloDuzenlemeleriniIsle();
-            mpl.RunGlobalStability();
+            owner.BekleyenTabloDuzenlemeleriniIsle();
+            owner.RunGlobalStability();
         }
 
         internal void OnAllWallsGlobalStabilityClick(object sender, EventArgs e)
         {
-            mpl.BekleyenTabloDuzenlemeleriniIsle();
-            mpl.TumDuvarlardaToptanGocme();
+            owner.BekleyenTabloDuzenlemeleriniIsle();
+            owner.TumDuvarlardaToptanGocme();
         }
 
         internal void OnBilancoClick(object sender, EventArgs e)
         {
-            mpl.BekleyenTabloDuzenlemeleriniIsle();
-            mpl.ShowBilanco();
+            owner.BekleyenTabloDuzenlemeleriniIsle();
+            owner.ShowBilanco();
         }
 
         internal void OnOturmaClick(object sender, EventArgs e)
         {
-            mpl.BekleyenTabloDuzenlemeleriniIsle();
-            mpl.ShowOturma();
+            owner.BekleyenTabloDuzenlemeleriniIsle();
+            owner.ShowOturma();
         }
 
         internal void OnGrafiklerClick(object sender, EventArgs e)
         {
-            mpl.BekleyenTabloDuzenlemeleriniIsle();
-            mpl.ShowGrafikler();
+            owner.BekleyenTabloDuzenlemeleriniIsle();
+            owner.ShowGrafikler();
         }
 
         internal void OnBetonarmeClick(object sender, EventArgs e)
         {
-            mpl.BekleyenTabloDuzenlemeleriniIsle();
-            mpl.ShowBetonarme();
+            owner.BekleyenTabloDuzenlemeleriniIsle();
+            owner.ShowBetonarme();
         }
 
         internal void OnPlaxisExportClick(object sender, EventArgs e)
         {
-            mpl.BekleyenTabloDuzenlemeleriniIsle();
-            mpl.ShowPlaxisExport();
+            owner.BekleyenTabloDuzenlemeleriniIsle();
+            owner.ShowPlaxisExport();
         }
     }
 

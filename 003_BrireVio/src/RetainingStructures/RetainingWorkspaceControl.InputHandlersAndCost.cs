@@ -8,12 +8,12 @@ namespace BrireVio.RetainingStructures;
 
 public sealed partial class RetainingWorkspaceControl
 {
-    /// <summary>The control's input and menu event handlers; mpl is the control they act on.</summary>
+    /// <summary>The control's input and menu event handlers; owner is the control they act on.</summary>
     private sealed partial class InputHandlers
     {
-        public InputHandlers(RetainingWorkspaceControl owner) => mpl = owner;
+        public InputHandlers(RetainingWorkspaceControl owner) => this.owner = owner;
 
-        internal readonly RetainingWorkspaceControl mpl;
+        internal readonly RetainingWorkspaceControl owner;
 
         /// <summary>Set while one anchor grid's selection is copied to the other.</summary>
         private bool esleniyor;
