@@ -493,49 +493,49 @@ namespace BrireVio.RetainingStructures
             // 0.70.
             double birimDiz = Math.Max(0.1, v.H);
             double yuLkL = v.L / birimDiz;
-            string bpm(double d, string bicim) => d.ToString(bicim, Inv);
+            string Bicim(double d, string bicim) => d.ToString(bicim, Inv);
             var k = new List<string>
             {
                 Dl(
-                    $"H = {bpm(v.H, "0.00")} m   L = {bpm(v.L, "0.00")} m   L/H = {bpm(yuLkL, "0.00")}   Sv = {bpm(v.Sv, "0.00")} m   Sh = {bpm(v.Sh, "0.00")} m   {v.N} sıra",
-                    $"H = {bpm(v.H, "0.00")} m   L = {bpm(v.L, "0.00")} m   L/H = {bpm(yuLkL, "0.00")}   Sv = {bpm(v.Sv, "0.00")} m   Sh = {bpm(v.Sh, "0.00")} m   {v.N} rows"
+                    $"H = {Bicim(v.H, "0.00")} m   L = {Bicim(v.L, "0.00")} m   L/H = {Bicim(yuLkL, "0.00")}   Sv = {Bicim(v.Sv, "0.00")} m   Sh = {Bicim(v.Sh, "0.00")} m   {v.N} sıra",
+                    $"H = {Bicim(v.H, "0.00")} m   L = {Bicim(v.L, "0.00")} m   L/H = {Bicim(yuLkL, "0.00")}   Sv = {Bicim(v.Sv, "0.00")} m   Sh = {Bicim(v.Sh, "0.00")} m   {v.N} rows"
                 )
             };
             string yuz = wall.MseFacingType == RetainingMseFacing.BlockFacing ? Dl("BLOK", "BLOCK")
                 : wall.MseFacingType == RetainingMseFacing.WrapAround ? Dl("SARMALI (WRAP-AROUND)", "WRAP-AROUND") : Dl("PANEL", "PANEL");
             k.Add(Dl(
-                $"ÖN YÜZ: {yuz}, eleman h = {bpm(v.Hp, "0.00")} m, t = {bpm(v.T, "0.00")} m, eğim = {bpm(wall.MseFacingBatterDeg, "0.0")}° (düşeyden)",
-                $"FACING: {yuz}, element h = {bpm(v.Hp, "0.00")} m, t = {bpm(v.T, "0.00")} m, batter = {bpm(wall.MseFacingBatterDeg, "0.0")}° (from vertical)"
+                $"ÖN YÜZ: {yuz}, eleman h = {Bicim(v.Hp, "0.00")} m, t = {Bicim(v.T, "0.00")} m, eğim = {Bicim(wall.MseFacingBatterDeg, "0.0")}° (düşeyden)",
+                $"FACING: {yuz}, element h = {Bicim(v.Hp, "0.00")} m, t = {Bicim(v.T, "0.00")} m, batter = {Bicim(wall.MseFacingBatterDeg, "0.0")}° (from vertical)"
             ));
             k.Add((Dl("DONATI: ", "REINFORCEMENT: ")) + MseDonatiAdi(wall));
             if (wall.MseDonatiTipi == RetainingMseDonati.Geosentetik)
                 k.Add(Dl(
-                        $"Tult = {bpm(wall.MseGeoTult, "0.0")} t/m, RFid = {bpm(wall.MseRFid, "0.00")}, RFcr = {bpm(wall.MseRFcr, "0.00")}, RFd = {bpm(wall.MseRFd, "0.00")}"
-                    , $"Tult = {bpm(wall.MseGeoTult, "0.0")} t/m, RFid = {bpm(wall.MseRFid, "0.00")}, RFcr = {bpm(wall.MseRFcr, "0.00")}, RFd = {bpm(wall.MseRFd, "0.00")}"));
+                        $"Tult = {Bicim(wall.MseGeoTult, "0.0")} t/m, RFid = {Bicim(wall.MseRFid, "0.00")}, RFcr = {Bicim(wall.MseRFcr, "0.00")}, RFd = {Bicim(wall.MseRFd, "0.00")}"
+                    , $"Tult = {Bicim(wall.MseGeoTult, "0.0")} t/m, RFid = {Bicim(wall.MseRFid, "0.00")}, RFcr = {Bicim(wall.MseRFcr, "0.00")}, RFd = {Bicim(wall.MseRFd, "0.00")}"));
             else
                 k.Add(Dl(
-                        $"fy = {bpm(wall.MseCelikFy, "0")} MPa, korozyon payı = {bpm(wall.MseKorozyonPayi, "0.0")} mm (tasarım ömrü: {MseSart})"
-                        , $"fy = {bpm(wall.MseCelikFy, "0")} MPa, corrosion allowance = {bpm(wall.MseKorozyonPayi, "0.0")} mm (design life: {MseSartMetni})"));
+                        $"fy = {Bicim(wall.MseCelikFy, "0")} MPa, korozyon payı = {Bicim(wall.MseKorozyonPayi, "0.0")} mm (tasarım ömrü: {MseSart})"
+                        , $"fy = {Bicim(wall.MseCelikFy, "0")} MPa, corrosion allowance = {Bicim(wall.MseKorozyonPayi, "0.0")} mm (design life: {MseSartMetni})"));
             k.Add(Dl(
-                $"DOLGU: γr = {bpm(s.ReinforcedFillUnitWeight, "0.00")} t/m³, φr = {bpm(s.MseDolguPhi, "0.0")}°   YÖNTEM: {wall.MseYontem}"
-                , $"FILL: γr = {bpm(s.ReinforcedFillUnitWeight, "0.00")} t/m³, φr = {bpm(s.MseDolguPhi, "0.0")}°   METHOD: {wall.MseYontem}"));
+                $"DOLGU: γr = {Bicim(s.ReinforcedFillUnitWeight, "0.00")} t/m³, φr = {Bicim(s.MseDolguPhi, "0.0")}°   YÖNTEM: {wall.MseYontem}"
+                , $"FILL: γr = {Bicim(s.ReinforcedFillUnitWeight, "0.00")} t/m³, φr = {Bicim(s.MseDolguPhi, "0.0")}°   METHOD: {wall.MseYontem}"));
             var sonuc = v.IcSonuc;
             // A governing ratio of 900 or more is treated as no usable result and falls to the
             // unavailable line.
             if (sonuc != null && sonuc.Basarili && sonuc.Siralar.Count > 0 && sonuc.EnKritikKopma < 900)
             {
                 k.Add(Dl(
-                    $"İÇ STABİLİTE (FHWA NHI-10-024): en kritik Tmax/Ta = {bpm(sonuc.EnKritikKopma, "0.00")}   Tmax/(Pr/γ) = {bpm(sonuc.EnKritikSiyrilma, "0.00")}   (1'in altı güvenli)"
-                    , $"INTERNAL STABILITY (FHWA NHI-10-024): governing Tmax/Ta = {bpm(sonuc.EnKritikKopma, "0.00")}   Tmax/(Pr/γ) = {bpm(sonuc.EnKritikSiyrilma, "0.00")}   (below 1 is safe)"));
+                    $"İÇ STABİLİTE (FHWA NHI-10-024): en kritik Tmax/Ta = {Bicim(sonuc.EnKritikKopma, "0.00")}   Tmax/(Pr/γ) = {Bicim(sonuc.EnKritikSiyrilma, "0.00")}   (1'in altı güvenli)"
+                    , $"INTERNAL STABILITY (FHWA NHI-10-024): governing Tmax/Ta = {Bicim(sonuc.EnKritikKopma, "0.00")}   Tmax/(Pr/γ) = {Bicim(sonuc.EnKritikSiyrilma, "0.00")}   (below 1 is safe)"));
                 // The shortfall warning appears only when the required L exceeds the provided L by
                 // more than 1e-6.
                 k.Add(Dl(
-                    $"Gerekli L (sıyrılma) = {bpm(sonuc.GerekliL, "0.00")} m   mevcut L = {bpm(v.L, "0.00")} m{(sonuc.GerekliL > v.L + 1e-6 ? "   !! mevcut L yetersiz" : "")}"
-                    , $"Required L (pullout) = {bpm(sonuc.GerekliL, "0.00")} m   provided L = {bpm(v.L, "0.00")} m{(sonuc.GerekliL > v.L + 1e-6 ? "   !! provided L insufficient" : "")}"));
+                    $"Gerekli L (sıyrılma) = {Bicim(sonuc.GerekliL, "0.00")} m   mevcut L = {Bicim(v.L, "0.00")} m{(sonuc.GerekliL > v.L + 1e-6 ? "   !! mevcut L yetersiz" : "")}"
+                    , $"Required L (pullout) = {Bicim(sonuc.GerekliL, "0.00")} m   provided L = {Bicim(v.L, "0.00")} m{(sonuc.GerekliL > v.L + 1e-6 ? "   !! provided L insufficient" : "")}"));
                 if (sonuc.BilesikHesaplandi)
                     k.Add(Dl(
-                        $"BİLEŞİK STABİLİTE: Fs = {bpm(sonuc.BilesikFs, "0.00")} (hedef {bpm(sonuc.BilesikHedef, "0.00")})"
-                        , $"COMPOUND STABILITY: FS = {bpm(sonuc.BilesikFs, "0.00")} (target {bpm(sonuc.BilesikHedef, "0.00")})"));
+                        $"BİLEŞİK STABİLİTE: Fs = {Bicim(sonuc.BilesikFs, "0.00")} (hedef {Bicim(sonuc.BilesikHedef, "0.00")})"
+                        , $"COMPOUND STABILITY: FS = {Bicim(sonuc.BilesikFs, "0.00")} (target {Bicim(sonuc.BilesikHedef, "0.00")})"));
             }
             else k.Add(Dl("İÇ STABİLİTE sonucu üretilemedi: " + (sonuc?.Mesaj ?? "-")
                 , "INTERNAL STABILITY result unavailable: " + (sonuc?.Mesaj ?? "-")));

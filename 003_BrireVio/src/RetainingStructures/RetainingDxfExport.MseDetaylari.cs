@@ -13,11 +13,11 @@ public static partial class RetainingDxfExport
         // The notes are numbered 1 to 8 by hand. Both branches of note 3 keep the same number, so
         // the sequence stays continuous whichever reinforcement type is chosen.
         var liste = new List<string>();
-        string bpn(double d, string bicim) => d.ToString(bicim, Inv);
+        string Bicim(double d, string bicim) => d.ToString(bicim, Inv);
         liste.Add(Dl(
-            $"1. Donatılı dolgu SEÇİLMİŞ malzemedir. Tasarım değerleri: γr = {bpn(s.ReinforcedFillUnitWeight, "0.00")} t/m³, φr = {bpn(s.MseDolguPhi, "0.0")}° " +
+            $"1. Donatılı dolgu SEÇİLMİŞ malzemedir. Tasarım değerleri: γr = {Bicim(s.ReinforcedFillUnitWeight, "0.00")} t/m³, φr = {Bicim(s.MseDolguPhi, "0.0")}° " +
             $"(kayma direnci deneyle doğrulanır; deney sayısı ve yöntemi {MseSart}).",
-            $"1. The reinforced fill is a SELECT material. Design values: γr = {bpn(s.ReinforcedFillUnitWeight, "0.00")} t/m³, φr = {bpn(s.MseDolguPhi, "0.0")}° " +
+            $"1. The reinforced fill is a SELECT material. Design values: γr = {Bicim(s.ReinforcedFillUnitWeight, "0.00")} t/m³, φr = {Bicim(s.MseDolguPhi, "0.0")}° " +
             $"(shear strength verified by testing; number and method of tests {MseSartMetni})."));
         liste.Add(Dl(
             $"2. En büyük dane boyu 100 mm; 0,075 mm elekten geçen ince tane oranı en çok %15 (raporun 2.1 bölümü ve FHWA NHI-10-024 ile aynı). " +
@@ -36,16 +36,16 @@ public static partial class RetainingDxfExport
         else
         {
             liste.Add(Dl(
-                $"3. Dayanıklılık/korozyon: pH 5–10 ve elektrik özdirenci > 3000 Ω·cm (raporla aynı); çelik donatıda {bpn(wall.MseKorozyonPayi, "0.0")} mm korozyon payı bu koşula göre alınmıştır. " +
+                $"3. Dayanıklılık/korozyon: pH 5–10 ve elektrik özdirenci > 3000 Ω·cm (raporla aynı); çelik donatıda {Bicim(wall.MseKorozyonPayi, "0.0")} mm korozyon payı bu koşula göre alınmıştır. " +
                 $"Klorür ve sülfat sınırları: {MseSart}.",
-                $"3. Durability/corrosion: pH 5–10 and electrical resistivity > 3000 Ω·cm (same as the report); the {bpn(wall.MseKorozyonPayi, "0.0")} mm corrosion allowance of the steel assumes these conditions. " +
+                $"3. Durability/corrosion: pH 5–10 and electrical resistivity > 3000 Ω·cm (same as the report); the {Bicim(wall.MseKorozyonPayi, "0.0")} mm corrosion allowance of the steel assumes these conditions. " +
                 $"Chloride and sulfate limits: {MseSartMetni}."));
         }
         liste.Add(Dl(
             $"4. Serim: en çok 30 cm gevşek tabaka; standart Proctor'un %95'i (yol dolgusunda %97) sıkılık. " +
-            $"Sıra aralığı Sv = {bpn(wall.MseStripVerticalSpacing, "0.00")} m olduğundan her şerit sırası bir tabaka kotuna denk getirilir.",
+            $"Sıra aralığı Sv = {Bicim(wall.MseStripVerticalSpacing, "0.00")} m olduğundan her şerit sırası bir tabaka kotuna denk getirilir.",
             $"4. Placement: loose lifts of at most 30 cm; compaction 95 % of standard Proctor (97 % under roads). " +
-            $"With Sv = {bpn(wall.MseStripVerticalSpacing, "0.00")} m each reinforcement row is aligned with a lift level."));
+            $"With Sv = {Bicim(wall.MseStripVerticalSpacing, "0.00")} m each reinforcement row is aligned with a lift level."));
         liste.Add(Dl(
             $"5. Ön yüzün ilk 1,5 m'lik şeridinde ağır silindir kullanılmaz; bu bölgede hafif sıkıştırma ekipmanı kullanılır (ekipman: {MseSart}).",
             $"5. No heavy roller within the first 1.5 m behind the facing; light compaction equipment is used there (equipment: {MseSartMetni})."));
@@ -140,17 +140,17 @@ public static partial class RetainingDxfExport
         else
             baslik = new[] { Dl("KALEM", "ITEM"), Dl("BİRİM", "UNIT"), Dl("1 m DUVAR", "PER 1 m WALL") };
         var satirlar = new List<string[]>();
-        string bpn(double? d, string bicim) => d is double x ? x.ToString(bicim, Inv) : "-";
+        string Bicim(double? d, string bicim) => d is double x ? x.ToString(bicim, Inv) : "-";
         // d is the number of decimals, so d = 2 builds the format "0.00". A null per-metre value
         // shows as "-".
         void Satir(string ad, string birim, double? birim1, double? toplam, int d)
         {
             if (birim1 == null) { satirlar.Add(new[] { ad, birim, "-" }); return; }
             if (duvarL is double L)
-                satirlar.Add(new[] { ad, birim, bpn(birim1, "0." + new string('0', d)),
-                                     bpn(toplam, "0." + new string('0', d)) });
+                satirlar.Add(new[] { ad, birim, Bicim(birim1, "0." + new string('0', d)),
+                                     Bicim(toplam, "0." + new string('0', d)) });
             else
-                satirlar.Add(new[] { ad, birim, bpn(birim1, "0." + new string('0', d)) });
+                satirlar.Add(new[] { ad, birim, Bicim(birim1, "0." + new string('0', d)) });
         }
 
         string birimAd = geosentetik ? Dl("geosentetik", "geosynthetic") : Dl("şerit", "strip");

@@ -214,7 +214,7 @@ internal sealed class RetainingKuvvetCizim : GrafikKontrol
             // the same colour.
             OkCiz(g, s.P(bas.X + 0.85 * (uc.X - bas.X), bas.Y + 0.85 * (uc.Y - bas.Y)), s.P(uc.X, uc.Y), ankrajRenk);
             var inv = System.Globalization.CultureInfo.CurrentCulture;   // sayılar geçerli kültürle biçimlenir
-            string izm(double v) => v.ToString("0.00", inv);
+            string IkiHane(double v) => v.ToString("0.00", inv);
             var ankSatirlar = new List<string>
             {
                 OrtakDil.Sec($"Ankraj {hukum.No} ({(hukum.Aktif ? "AKTİF" : "PASİF")})", $"Anchor {hukum.No} ({(hukum.Aktif ? "ACTIVE" : "PASSIVE")})")
@@ -223,11 +223,11 @@ internal sealed class RetainingKuvvetCizim : GrafikKontrol
                 ankSatirlar.Add(OrtakDil.Sec("serbest boy yetersiz — bütün hesaplarda 0", "free length insufficient — 0 in every check"));
             else
             {
-                ankSatirlar.Add(OrtakDil.Sec($"Stabilite (kayma/devrilme): Td = {izm(bilesen)} t/m [kapasite]  Ax = {izm(dux)}  Ay = {izm(duy)}",
-                                             $"Stability (sliding/overturning): Td = {izm(bilesen)} t/m [capacity]  Ax = {izm(dux)}  Ay = {izm(duy)}"));
+                ankSatirlar.Add(OrtakDil.Sec($"Stabilite (kayma/devrilme): Td = {IkiHane(bilesen)} t/m [kapasite]  Ax = {IkiHane(dux)}  Ay = {IkiHane(duy)}",
+                                             $"Stability (sliding/overturning): Td = {IkiHane(bilesen)} t/m [capacity]  Ax = {IkiHane(dux)}  Ay = {IkiHane(duy)}"));
                 ankSatirlar.Add(hukum.Aktif
-                    ? OrtakDil.Sec($"Taban basıncı: {izm(hukum.TabanKuvvetiTonM)} t/m (aktif: öngerme)  Ax = {izm(tux)}  Ay = {izm(tuy)}",
-                                   $"Base pressure: {izm(hukum.TabanKuvvetiTonM)} t/m (active: prestress)  Ax = {izm(tux)}  Ay = {izm(tuy)}")
+                    ? OrtakDil.Sec($"Taban basıncı: {IkiHane(hukum.TabanKuvvetiTonM)} t/m (aktif: öngerme)  Ax = {IkiHane(tux)}  Ay = {IkiHane(tuy)}",
+                                   $"Base pressure: {IkiHane(hukum.TabanKuvvetiTonM)} t/m (active: prestress)  Ax = {IkiHane(tux)}  Ay = {IkiHane(tuy)}")
                     : OrtakDil.Sec("Taban basıncı: 0 (pasif — tepki kuvveti, sayılmaz)", "Base pressure: 0 (passive — reaction force, not counted)"));
                 ankSatirlar.Add(hukum.Aktif
                     ? OrtakDil.Sec("Kesit kuvvetleri: ankrajlı/ankrajsız evre zarfı", "Section forces: envelope of anchored/unanchored stages")

@@ -141,18 +141,18 @@ public sealed partial class RetainingWorkspaceControl : UserControl
             }
         }
         // Combo boxes and check boxes take the same hint on the control and its label.
-        void cxz(string anahtar, Control[] kontroller)
+        void IpucuBagla(string anahtar, Control[] kontroller)
         {
             var ipucu = RetainingMseIpuclari.Metin(anahtar);
             if (string.IsNullOrEmpty(ipucu)) return;
             foreach (var k in kontroller) _tip.SetToolTip(k, ipucu);
         }
-        cxz("mseFacing", [_cmbMseFacing, lblCmbMseFacing]);
-        cxz("mseDonati", [_cmbMseDonati, lblCmbMseDonati]);
-        cxz("mseYontem", [_cmbMseYontem, lblMseYontem]);
-        cxz("msePolimer", [_cmbMsePolimer, lblMsePolimer]);
-        cxz("mseAB", [_chkMseAB, lblMseAB]);
-        cxz("mseYapi", [_chkMseYapi, lblMseYapi]);
+        IpucuBagla("mseFacing", [_cmbMseFacing, lblCmbMseFacing]);
+        IpucuBagla("mseDonati", [_cmbMseDonati, lblCmbMseDonati]);
+        IpucuBagla("mseYontem", [_cmbMseYontem, lblMseYontem]);
+        IpucuBagla("msePolimer", [_cmbMsePolimer, lblMsePolimer]);
+        IpucuBagla("mseAB", [_chkMseAB, lblMseAB]);
+        IpucuBagla("mseYapi", [_chkMseYapi, lblMseYapi]);
     }
 
     /// <summary>
