@@ -38,15 +38,15 @@ public static class OrtakSayfaNumarasi
     /// </summary>
     public static void Ekle(ZipArchive zip)
     {
-        ZipArchiveEntry? hamEntry = zip.GetEntry("word/document.xml");
-        if (hamEntry is null) return;
+        ZipArchiveEntry? belgeGirdisi = zip.GetEntry("word/document.xml");
+        if (belgeGirdisi is null) return;
 
         ZipArchiveEntry? iliskiGirdisi = zip.GetEntry("word/_rels/document.xml.rels");
-        XDocument ilisim = iliskiGirdisi == null ? new XDocument(new XElement(PR + "Relationships")) : Oku(iliskiGirdisi);
-        XElement kalar = ilisim.Root!;
+        XDocument iliskiBelgesi = iliskiGirdisi == null ? new XDocument(new XElement(PR + "Relationships")) : Oku(iliskiGirdisi);
+        XElement iliskiler = iliskiBelgesi.Root!;
         // Targets are normalized: "footer1.xml" and "/word/footer1.xml" both become
         // "word/footer1.xml".
-        var footerlar = kalar.Elements(PR + "Relationship")
+        var footerlar = iliskiler.Elements(PR + "Relationship")
             .Where(e => ((string?)e.Attribute("Type") ?? string.Empty) == FooterTuru)
             .Select(e => "word/" + ((string?)e.Attribute("Target") ?? string.Empty).TrimStart('/').Replace("word/", string.Empty))
             .Distinct().ToList();
@@ -54,69 +54,69 @@ public static class OrtakSayfaNumarasi
         // Belgenin altbilgileri varsa sayfa alanı içermeyenlere eklenir.
         if (footerlar.Count > 0)
         {
-            foreach (string por in footerlar)
+            foreach (string footerYolu in footerlar)
             {
-                ZipArchiveEntry? girdi = zip.GetEntry(por);
+                ZipArchiveEntry? girdi = zip.GetEntry(footerYolu);
                 if (girdi == null) continue;
-                XDocument alan = Oku(girdi);
+                XDocument footerBelgesi = Oku(girdi);
                 // Footers that already have a page field are left untouched.
-                if (alan.Root != null && !SayfaAlaniVar(alan.Root))
+                if (footerBelgesi.Root != null && !SayfaAlaniVar(footerBelgesi.Root))
                 {
-                    alan.Root.Add(SayfaParagrafi());
-                    Yaz(zip, por, alan);
+                    footerBelgesi.Root.Add(SayfaParagrafi());
+                    Yaz(zip, footerYolu, footerBelgesi);
                 }
             }
             // When footers exist, no new footer is created, even for sections that have none.
             return;
         }
 
-        XDocument alt = Oku(hamEntry);
-        XElement? govde = alt.Root?.Element(W + "body");
-        if (alt.Root == null || govde == null) return;
+        XDocument belge = Oku(belgeGirdisi);
+        XElement? govde = belge.Root?.Element(W + "body");
+        if (belge.Root == null || govde == null) return;
 
         // Descendants also picks up sectPr inside paragraphs, so every section gets the footer,
         // not only the last one.
-        var bolumler = alt.Root.Descendants(W + "sectPr").ToList();
+        var bolumler = belge.Root.Descendants(W + "sectPr").ToList();
         // With no sectPr, one is appended to the body so the footer has a section to bind to.
         if (bolumler.Count == 0) { var t = new XElement(W + "sectPr"); govde.Add(t); bolumler.Add(t); }
 
         // The chosen name is always one not yet in the archive: footer9.xml first, then
         // footer1.xml, footer2.xml and so on.
-        string fotosurum = "footer9.xml";
-        for (int i = 1; zip.GetEntry("word/" + fotosurum) != null; i++) fotosurum = "footer" + i + ".xml";
+        string footerAdi = "footer9.xml";
+        for (int i = 1; zip.GetEntry("word/" + footerAdi) != null; i++) footerAdi = "footer" + i + ".xml";
 
-        var ilsilar = kalar.Elements(PR + "Relationship").Select(e => (string?)e.Attribute("Id") ?? string.Empty).ToHashSet();
+        var mevcutIdler = iliskiler.Elements(PR + "Relationship").Select(e => (string?)e.Attribute("Id") ?? string.Empty).ToHashSet();
         // The Id is made unique: "kalolkondor", then "kalolkondor2", "kalolkondor3" and so on.
-        string hert = "kalolkondor";
-        for (int i = 2; ilsilar.Contains(hert); i++) hert = "kalolkondor" + i;
+        string iliskiId = "kalolkondor";
+        for (int i = 2; mevcutIdler.Contains(iliskiId); i++) iliskiId = "kalolkondor" + i;
 
-        Yaz(zip, "word/" + fotosurum, new XDocument(
+        Yaz(zip, "word/" + footerAdi, new XDocument(
             new XDeclaration("1.0", "UTF-8", "yes"),
             new XElement(W + "ftr",
                 new XAttribute(XNamespace.Xmlns + "w", W.NamespaceName),
                 SayfaParagrafi())));
 
         // The target is relative to word/, matching the normalization above.
-        kalar.Add(new XElement(PR + "Relationship",
-            new XAttribute("Id", hert),
+        iliskiler.Add(new XElement(PR + "Relationship",
+            new XAttribute("Id", iliskiId),
             new XAttribute("Type", FooterTuru),
-            new XAttribute("Target", fotosurum)));
-        Yaz(zip, "word/_rels/document.xml.rels", ilisim);
+            new XAttribute("Target", footerAdi)));
+        Yaz(zip, "word/_rels/document.xml.rels", iliskiBelgesi);
 
-        if (alt.Root.Attribute(XNamespace.Xmlns + "r") == null)
-            alt.Root.Add(new XAttribute(XNamespace.Xmlns + "r", R.NamespaceName));
-        foreach (var son in bolumler)
-            son.AddFirst(new XElement(W + "footerReference",
+        if (belge.Root.Attribute(XNamespace.Xmlns + "r") == null)
+            belge.Root.Add(new XAttribute(XNamespace.Xmlns + "r", R.NamespaceName));
+        foreach (var bolum in bolumler)
+            bolum.AddFirst(new XElement(W + "footerReference",
                 new XAttribute(W + "type", "default"),
-                new XAttribute(R + "id", hert)));
-        Yaz(zip, "word/document.xml", alt);
+                new XAttribute(R + "id", iliskiId)));
+        Yaz(zip, "word/document.xml", belge);
 
         // Yeni altbilginin içerik türü [Content_Types].xml'e eklenir.
         var icerikTuru = zip.GetEntry("[Content_Types].xml");
         if (icerikTuru != null)
         {
             XDocument ctTip = Oku(icerikTuru);
-            string parca = "/word/" + fotosurum;
+            string parca = "/word/" + footerAdi;
             // The override is added only once; a package without a content-types part is left as
             // is.
             if (ctTip.Root != null && !ctTip.Root.Elements(CT + "Override")
@@ -166,8 +166,8 @@ public static class OrtakSayfaNumarasi
 
     private static XDocument Oku(ZipArchiveEntry girdi)
     {
-        using var mo = girdi.Open();
-        return XDocument.Load(mo);
+        using var akis = girdi.Open();
+        return XDocument.Load(akis);
     }
 
     private static void Yaz(ZipArchive zip, string yol, XDocument xml)
@@ -175,8 +175,8 @@ public static class OrtakSayfaNumarasi
         // A zip entry cannot be rewritten in place, so the old one is deleted and recreated under
         // the same name.
         zip.GetEntry(yol)?.Delete();
-        using var korkan = zip.CreateEntry(yol, CompressionLevel.Optimal).Open();
-        using var sw = new StreamWriter(korkan, new System.Text.UTF8Encoding(false));
+        using var akis = zip.CreateEntry(yol, CompressionLevel.Optimal).Open();
+        using var sw = new StreamWriter(akis, new System.Text.UTF8Encoding(false));
         xml.Save(sw, SaveOptions.DisableFormatting);
     }
 }
