@@ -38,19 +38,19 @@ public readonly record struct PaftaBoyu(string Ad, double GenislikMm, double Yuk
     {
         // Width needs 20 + 10 = 30 mm of margin and height 2 × 10 = 20 mm. For example, 800 mm
         // wide needs 830 ≤ 841, so A1.
-        double paydasi = A1.CiltPayiMm + A1.KenarPayiMm;
-        if (gerekenGenislikMm + paydasi <= A1Boyu.GenislikMm
+        double yatayPayMm = A1.CiltPayiMm + A1.KenarPayiMm;
+        if (gerekenGenislikMm + yatayPayMm <= A1Boyu.GenislikMm
             && gerekenYukseklikMm + 2 * A1.KenarPayiMm <= A1Boyu.YukseklikMm)
             return A1Boyu;
-        if (gerekenGenislikMm + paydasi <= A0Boyu.GenislikMm
+        if (gerekenGenislikMm + yatayPayMm <= A0Boyu.GenislikMm
             && gerekenYukseklikMm + 2 * A1.KenarPayiMm <= A0Boyu.YukseklikMm)
             return A0Boyu;
         // Sığmayan çizim için genişlik A0'dan 210 mm adımlarla büyütülür, yükseklik en az A0 olur.
-        double swx = 1189;
+        double genislikMm = 1189;
         // Height never drops below the A0 height of 841.
-        double daydasi = Math.Max(841d, gerekenYukseklikMm + 2 * A1.KenarPayiMm);
-        while (swx < gerekenGenislikMm + paydasi) swx += 210;
+        double yukseklikMm = Math.Max(841d, gerekenYukseklikMm + 2 * A1.KenarPayiMm);
+        while (genislikMm < gerekenGenislikMm + yatayPayMm) genislikMm += 210;
         // The name depends only on whether the height grew past A0.
-        return new PaftaBoyu(daydasi > 841d ? ma.ox.ki() : ma.ox.kI(), swx, daydasi);
+        return new PaftaBoyu(yukseklikMm > 841d ? ma.ox.ki() : ma.ox.kI(), genislikMm, yukseklikMm);
     }
 }
