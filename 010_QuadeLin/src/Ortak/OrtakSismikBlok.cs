@@ -122,8 +122,8 @@ namespace QuadeLin.Ortak
             var r = new Utf8JsonReader(girdi, OkumaAyari);
             // The starting capacity assumes that packing shrinks the text; the buffer still grows
             // if it does not.
-            var amb = new ArrayBufferWriter<byte>(girdi.Length / 2 + 1024);
-            using (var w = new Utf8JsonWriter(amb, YazmaAyari))
+            var tampon = new ArrayBufferWriter<byte>(girdi.Length / 2 + 1024);
+            using (var w = new Utf8JsonWriter(tampon, YazmaAyari))
             {
                 var sayilar = new System.Collections.Generic.List<double>(4096);
                 while (r.Read())
@@ -154,7 +154,7 @@ namespace QuadeLin.Ortak
                 }
                 w.Flush();
             }
-            return Encoding.UTF8.GetString(amb.WrittenSpan);
+            return Encoding.UTF8.GetString(tampon.WrittenSpan);
         }
 
         /// <summary>
@@ -229,8 +229,8 @@ namespace QuadeLin.Ortak
             var r = new Utf8JsonReader(girdi, OkumaAyari);
             // Expanded arrays are longer than their base64 form, so the starting capacity is
             // larger here than in Paketle.
-            var amb = new ArrayBufferWriter<byte>(girdi.Length * 2 + 1024);
-            using (var w = new Utf8JsonWriter(amb, YazmaAyari))
+            var tampon = new ArrayBufferWriter<byte>(girdi.Length * 2 + 1024);
+            using (var w = new Utf8JsonWriter(tampon, YazmaAyari))
             {
                 while (r.Read())
                 {
@@ -256,7 +256,7 @@ namespace QuadeLin.Ortak
                 }
                 w.Flush();
             }
-            return Encoding.UTF8.GetString(amb.WrittenSpan);
+            return Encoding.UTF8.GetString(tampon.WrittenSpan);
         }
 
         /// <summary>
@@ -271,11 +271,11 @@ namespace QuadeLin.Ortak
             ulong onceki = 0;
             for (int i = 0; i < n; i++)
             {
-                ulong bic = unchecked((ulong)BitConverter.DoubleToInt64Bits(sayilar[i]));
+                ulong bitler = unchecked((ulong)BitConverter.DoubleToInt64Bits(sayilar[i]));
                 // The first difference equals the raw bits, because onceki starts at 0. Repeated
                 // values give eight zero bytes.
-                ulong fark = bic - onceki;   // taşma modüler sarılır
-                onceki = bic;
+                ulong fark = bitler - onceki;   // taşma modüler sarılır
+                onceki = bitler;
                 for (int b = 0; b < 8; b++)
                     ham[b * n + i] = (byte)(fark >> (8 * b));
             }
@@ -290,7 +290,7 @@ namespace QuadeLin.Ortak
                 throw new InvalidDataException(
                     OrtakDil.Sec("Sismik dizi bloğu bozuk.", "Seismic array block is corrupt."));
             int n = ham.Length / 8;
-            double[] ciktis = new double[n];
+            double[] degerler = new double[n];
             ulong onceki = 0;
             for (int i = 0; i < n; i++)
             {
@@ -299,9 +299,9 @@ namespace QuadeLin.Ortak
                     fark |= (ulong)ham[b * n + i] << (8 * b);
                 // kodlamadaki modüler farkın tersi
                 onceki += fark;
-                ciktis[i] = BitConverter.Int64BitsToDouble(unchecked((long)onceki));
+                degerler[i] = BitConverter.Int64BitsToDouble(unchecked((long)onceki));
             }
-            return ciktis;
+            return degerler;
         }
 
         // ---- Sınama yardımcıları --------------------------------------------------------------
