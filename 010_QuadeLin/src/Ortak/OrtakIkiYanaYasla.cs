@@ -170,30 +170,30 @@ public static class OrtakIkiYanaYasla
         var atlanacak = new HashSet<string>(StringComparer.Ordinal);
         if (bicemler?.Root == null) return atlanacak;
 
-        var bicemGov = bicemler.Root.Elements(W + "style")
+        var paragrafBicemleri = bicemler.Root.Elements(W + "style")
             .Where(s => (string?)s.Attribute(W + "type") == "paragraph")
             .Select(s => ((string?)s.Attribute(W + "styleId") ?? "", s))
             .Where(x => x.Item1.Length > 0)
             .GroupBy(x => x.Item1)
             .ToDictionary(g => g.Key, g => g.First().s, StringComparer.Ordinal);
 
-        foreach (string bid in bicemGov.Keys)
+        foreach (string bicemId in paragrafBicemleri.Keys)
         {
             var yol = new HashSet<string>(StringComparer.Ordinal);
-            string? simdikiid = bid;
+            string? simdikiId = bicemId;
             string? hizalama = null;
             bool numarali = false;
-            while (simdikiid != null
-                   && bicemGov.TryGetValue(simdikiid, out XElement? geciris)
-                   && yol.Add(simdikiid))
+            while (simdikiId != null
+                   && paragrafBicemleri.TryGetValue(simdikiId, out XElement? bicem)
+                   && yol.Add(simdikiId))
             {
-                XElement? pPr = geciris.Element(W + "pPr");
+                XElement? pPr = bicem.Element(W + "pPr");
                 if (pPr?.Element(W + "numPr") != null) numarali = true;
                 hizalama ??= (string?)pPr?.Element(W + "jc")?.Attribute(W + "val");
-                simdikiid = (string?)geciris.Element(W + "basedOn")?.Attribute(W + "val");
+                simdikiId = (string?)bicem.Element(W + "basedOn")?.Attribute(W + "val");
             }
             if (numarali || hizalama == "center" || hizalama == "right" || hizalama == "end")
-                atlanacak.Add(bid);
+                atlanacak.Add(bicemId);
         }
         return atlanacak;
     }
