@@ -502,7 +502,7 @@ public sealed class SoilLayer
     /// True only for text that is not blank and, once trimmed, is not "NP" in any letter case. For
     /// example, " np " gives false and "32" gives true.
     /// </summary>
-    internal static bool czs(string s) => !string.IsNullOrWhiteSpace(s) && !string.Equals(s.Trim(), "NP", StringComparison.OrdinalIgnoreCase);
+    internal static bool DegerGirilmis(string s) => !string.IsNullOrWhiteSpace(s) && !string.Equals(s.Trim(), "NP", StringComparison.OrdinalIgnoreCase);
 
     /// <summary>
     /// The list is created on demand because it may be null. A name is added only once, so repeated
@@ -533,9 +533,9 @@ public sealed class SoilLayer
             nameof(FineContent) => FineContent > 0 && FineContent != 5,
             nameof(ClayContent) => ClayContent > 0 && ClayContent != 50,
             nameof(WaterContent) => WaterContent > 0,
-            nameof(LiquidLimit) => czs(LiquidLimit),
-            nameof(PlasticLimit) => czs(PlasticLimit),
-            nameof(PlasticityIndex) => czs(PlasticityIndex),
+            nameof(LiquidLimit) => DegerGirilmis(LiquidLimit),
+            nameof(PlasticLimit) => DegerGirilmis(PlasticLimit),
+            nameof(PlasticityIndex) => DegerGirilmis(PlasticityIndex),
             _ => false,
         };
     }
