@@ -195,7 +195,7 @@ namespace BrireVio.Tkgm
             var alt = new List<(double x, double y)>();
             foreach (var q in p)
             {
-                while (alt.Count >= 2 && bgp(alt[^2], alt[^1], q) <= 0) alt.RemoveAt(alt.Count - 1);
+                while (alt.Count >= 2 && Capraz(alt[^2], alt[^1], q) <= 0) alt.RemoveAt(alt.Count - 1);
                 alt.Add(q);
             }
             // Üst zarf
@@ -203,7 +203,7 @@ namespace BrireVio.Tkgm
             for (int idx = p.Count - 1; idx >= 0; idx--)
             {
                 var q = p[idx];
-                while (ust.Count >= 2 && bgp(ust[^2], ust[^1], q) <= 0) ust.RemoveAt(ust.Count - 1);
+                while (ust.Count >= 2 && Capraz(ust[^2], ust[^1], q) <= 0) ust.RemoveAt(ust.Count - 1);
                 ust.Add(q);
             }
             // Her zarfın son elemanı diğerinin başlangıcı ile aynı — temizle
@@ -285,7 +285,7 @@ namespace BrireVio.Tkgm
         }
 
         /// <summary>Çarpan skaleri (2B çapraz çarpım, pozitif = sol dönüş).</summary>
-        internal static double bgp(in (double x, double y) o, in (double x, double y) a, in (double x, double y) b)
+        internal static double Capraz(in (double x, double y) o, in (double x, double y) a, in (double x, double y) b)
             => (a.x - o.x) * (b.y - o.y) - (a.y - o.y) * (b.x - o.x);
     }
 }
