@@ -424,14 +424,14 @@ public partial class TwoDSettlementForm
         var totalNormal = _structuralReactionLoads.Sum(x => x.NormalForce);
         RefreshFoundationUi();
         var foundation = FoundationGeometry();
-        var rup = StructuralRaftSelfWeightPressure();
+        var selfWeightPressure = StructuralRaftSelfWeightPressure();
         if (foundation.Area > 0m)
-            SetValue(nudUniformQ0, totalNormal / foundation.Area + rup);
+            SetValue(nudUniformQ0, totalNormal / foundation.Area + selfWeightPressure);
 
         decimal totalMx = _structuralReactionLoads.Sum(x => x.AppliedMomentX);
         decimal totalMy = _structuralReactionLoads.Sum(x => x.AppliedMomentY);
         lblPressure.Text = OrtakDil.K("Üst yapı reaksiyonları: {0} eleman | ΣN={1:0.###} tf | ΣMx(dir)={2:0.###}, ΣMy(dir)={3:0.###} tf·m | radye öz ağırlığı p={4:0.###} t/m²\r\n{5} | p haritası N/alanı gösterir; doğrudan momentler dönme DOF'larına uygulanır",
-            _structuralReactionLoads.Count, totalNormal, totalMx, totalMy, rup, _structuralReactionMomentConvention);
+            _structuralReactionLoads.Count, totalNormal, totalMx, totalMy, selfWeightPressure, _structuralReactionMomentConvention);
         pnlMap.Invalidate();
         pnlSectionBChart.Invalidate();
         pnlSectionLChart.Invalidate();
