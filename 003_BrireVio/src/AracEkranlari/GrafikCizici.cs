@@ -57,7 +57,7 @@ internal static class GrafikCizici
         g.Clear(Color.White);
         using var fBaslik = new Font("Segoe UI", 10, FontStyle.Bold);
         using var fEksen = new Font("Segoe UI", 8.5f);
-        using var fir = new SolidBrush(Color.FromArgb(40, 40, 40));
+        using var yaziFircasi = new SolidBrush(Color.FromArgb(40, 40, 40));
         using var izgara = new Pen(Color.FromArgb(225, 225, 225));
         using var eksen = new Pen(Color.FromArgb(120, 120, 120));
 
@@ -66,7 +66,7 @@ internal static class GrafikCizici
         const int solY = 64, ustY = 30, sagY = 16, altY = 48;
         var plot = new Rectangle(alan.Left + solY, alan.Top + ustY,
             Math.Max(40, alan.Width - solY - sagY), Math.Max(40, alan.Height - ustY - altY));
-        g.DrawString(t.Baslik, fBaslik, fir, alan.Left + solY, alan.Top + 5);
+        g.DrawString(t.Baslik, fBaslik, yaziFircasi, alan.Left + solY, alan.Top + 5);
 
         // Veri aralıkları
         var tumX = new List<double>();
@@ -82,7 +82,7 @@ internal static class GrafikCizici
         if (tumX.Count == 0 || tumY.Count == 0)
         {
             g.DrawRectangle(eksen, plot);
-            g.DrawString(D.T("Veri yok", "No data"), fEksen, fir, plot.Left + 10, plot.Top + 10);
+            g.DrawString(D.T("Veri yok", "No data"), fEksen, yaziFircasi, plot.Left + 10, plot.Top + 10);
             return;
         }
         var ex = Sinirla(tumX, t.XLog, t.XTers);
@@ -130,7 +130,7 @@ internal static class GrafikCizici
             // Ticks more than a pixel outside the plot are skipped, with their grid line and text.
             if (px < plot.Left - 1 || px > plot.Right + 1) continue;
             g.DrawLine(izgara, px, plot.Top, px, plot.Bottom);
-            g.DrawString(Sayi(deger), fEksen, fir, px, plot.Bottom + 3, fmt);
+            g.DrawString(Sayi(deger), fEksen, yaziFircasi, px, plot.Bottom + 3, fmt);
         }
         using var fmtSol = new StringFormat { Alignment = StringAlignment.Far, LineAlignment = StringAlignment.Center };
         foreach (var deger in yIsaret)
@@ -138,15 +138,15 @@ internal static class GrafikCizici
             float py = mY(deger);
             if (py < plot.Top - 1 || py > plot.Bottom + 1) continue;
             g.DrawLine(izgara, plot.Left, py, plot.Right, py);
-            g.DrawString(Sayi(deger), fEksen, fir, plot.Left - 4, py, fmtSol);
+            g.DrawString(Sayi(deger), fEksen, yaziFircasi, plot.Left - 4, py, fmtSol);
         }
         g.DrawRectangle(eksen, plot);
-        g.DrawString(t.XEtiket, fEksen, fir, plot.Left + plot.Width / 2f, plot.Bottom + 24, fmt);
+        g.DrawString(t.XEtiket, fEksen, yaziFircasi, plot.Left + plot.Width / 2f, plot.Bottom + 24, fmt);
         // Y etiketi (dikey)
         var st = g.Save();
         g.TranslateTransform(alan.Left + 12, plot.Top + plot.Height / 2f);
         g.RotateTransform(-90);
-        g.DrawString(t.YEtiket, fEksen, fir, 0, 0, fmt);
+        g.DrawString(t.YEtiket, fEksen, yaziFircasi, 0, 0, fmt);
         g.Restore(st);
 
         // Çizim alanı — dışarı taşan çizgileri kırp
@@ -206,7 +206,7 @@ internal static class GrafikCizici
                 using var kalem = new Pen(Renk(lejant[i].Renk), 2f);
                 if (lejant[i].Stil == SeriStili.Kesikli) kalem.DashStyle = DashStyle.Dash;
                 g.DrawLine(kalem, lx + 4, ly + 10 + i * 15, lx + 20, ly + 10 + i * 15);
-                g.DrawString(lejant[i].Ad, fEksen, fir, lx + 22, ly + 3 + i * 15);
+                g.DrawString(lejant[i].Ad, fEksen, yaziFircasi, lx + 22, ly + 3 + i * 15);
             }
         }
     }
