@@ -23,10 +23,10 @@ namespace BrireVio
                 if (_project.Boreholes.Count(b => b.PlanCoordinateSet) < 2) return string.Empty;
                 var sonuc = SondajAtamasi.Coz(_project);
                 if (!sonuc.Basarili || sonuc.SinirAlani <= 0) return string.Empty;
-                var basi = sonuc.Hucreler.FirstOrDefault(h => string.Equals(h.SondajAdi, _borehole.Name, StringComparison.OrdinalIgnoreCase));
+                var sondajHucresi = sonuc.Hucreler.FirstOrDefault(h => string.Equals(h.SondajAdi, _borehole.Name, StringComparison.OrdinalIgnoreCase));
                 // Share in percent of the boundary area. For example, a 30 m² cell in a 120 m²
                 // boundary gives 25. A borehole with no cell of its own counts as 0.
-                double pay = basi == null ? 0 : basi.Alan / sonuc.SinirAlani * 100.0;
+                double pay = sondajHucresi == null ? 0 : sondajHucresi.Alan / sonuc.SinirAlani * 100.0;
                 // Near-full coverage of 99.5% or more is treated as full, so no warning is shown.
                 if (pay >= 99.5) return string.Empty;
                 var digerleri = sonuc.Hucreler.Where(h => !string.Equals(h.SondajAdi, _borehole.Name, StringComparison.OrdinalIgnoreCase))

@@ -39,10 +39,10 @@ public partial class TwoDSettlementForm
             }
 
             var polygon = imported.Polygon;
-            var imported_area = Math.Abs(FoundationGeometryTools.PolygonArea(polygon));
+            var polygonArea = Math.Abs(FoundationGeometryTools.PolygonArea(polygon));
             // Abs is taken because the signed area depends on the winding direction. Outlines of
             // 0.01 m² or less count as degenerate and are rejected.
-            if (imported_area <= 0.01M)
+            if (polygonArea <= 0.01M)
                 throw new InvalidDataException("DXF temel sınırı geçerli bir alan oluşturmuyor.");
 
             // A boundary not picked by a RADYE method needs explicit approval of the layer and
@@ -52,7 +52,7 @@ public partial class TwoDSettlementForm
                 var autoApproval = Mesaj.Show(
                     this,
                     $"Temel sınırı '{imported.SourceLayer}' katmanındaki {imported.SelectionMethod.ToLowerInvariant()} yöntemiyle seçildi.\r\n" +
-                    $"Alan = {imported_area:0.###} m²\r\n" +
+                    $"Alan = {polygonArea:0.###} m²\r\n" +
                     "Bu sınır doğru mu?",
                     "Temel Sınırı Onayı",
                     MessageBoxButtons.YesNo,
@@ -85,7 +85,7 @@ public partial class TwoDSettlementForm
             HasChanges = true;
             Mesaj.Show(
                 this,
-                $"DXF temel sınırı alındı.\r\nAlan = {imported_area:0.###} m²\r\nKaynak = {imported.SourceEntity} / {imported.SourceLayer}\r\nSeçim = {imported.SelectionMethod}\r\nDXF birimi = {imported.UnitLabel}",
+                $"DXF temel sınırı alındı.\r\nAlan = {polygonArea:0.###} m²\r\nKaynak = {imported.SourceEntity} / {imported.SourceLayer}\r\nSeçim = {imported.SelectionMethod}\r\nDXF birimi = {imported.UnitLabel}",
                 "DXF Temel Geometrisi",
                 MessageBoxButtons.OK,
                 MessageBoxIcon.Information);

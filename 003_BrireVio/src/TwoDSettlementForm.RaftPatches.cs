@@ -228,24 +228,24 @@ public partial class TwoDSettlementForm : Form
         }
         if (total <= 0) throw new InvalidOperationException("Tanımlanan yük alanından pozitif düşey yük üretilemedi.");
         // Mindlin MITC4 plak/kabuk modeli: temel kalınlığı zorunlu.
-        decimal eConc = RadyeBetonu.EcMpa(_project); decimal h_thickness = _project.Building.FoundationThickness;
-        if (h_thickness <= 0) throw new InvalidOperationException("Sonlu rijit radye hesabı için temel kalınlığı sıfırdan büyük girilmelidir.");
+        decimal eConc = RadyeBetonu.EcMpa(_project); decimal raftThickness = _project.Building.FoundationThickness;
+        if (raftThickness <= 0) throw new InvalidOperationException("Sonlu rijit radye hesabı için temel kalınlığı sıfırdan büyük girilmelidir.");
         // Converts MPa to t/m². 1 MPa = 10⁶ N/m² ÷ 9.80665 ÷ 1000 ≈ 101.97 t/m². Example: 30000
         // MPa ≈ 3.06×10⁶ t/m².
         decimal eConcTm2 = eConc * 101.9716212978m;
         // 0.20 is the concrete Poisson ratio and 0.8333… is the 5/6 Mindlin shear correction
         // factor. The same values are passed to both consolidation solves.
-        var solution = AnalysisMath.CalculateMindlinRaftInteractionUnstructured(cells, quadNodes, plateNodes, flexibility, applied, eConcTm2, 0.20m, h_thickness, 0.8333333333333333333333333333m, null, structuralNodalLoads?.Vertical, structuralNodalLoads?.MomentX, structuralNodalLoads?.MomentY);
+        var solution = AnalysisMath.CalculateMindlinRaftInteractionUnstructured(cells, quadNodes, plateNodes, flexibility, applied, eConcTm2, 0.20m, raftThickness, 0.8333333333333333333333333333m, null, structuralNodalLoads?.Vertical, structuralNodalLoads?.MomentX, structuralNodalLoads?.MomentY);
         // Both consolidation solves start from the immediate solution and reuse the same
         // flexibility matrix.
-        var ultimateOutcome = SolveMindlinConsolidationTarget(cells, quadNodes, plateNodes, quadPolygons, _finiteUnstructuredGeometry, cellB, cellL, flexibility, applied, structuralNodalLoads, eConcTm2, 0.20m, h_thickness, 0.8333333333333333333333333333m, df, h, dzTarget, RigidCompatibilityTarget.Ultimate, timeYears, solution);
+        var ultimateOutcome = SolveMindlinConsolidationTarget(cells, quadNodes, plateNodes, quadPolygons, _finiteUnstructuredGeometry, cellB, cellL, flexibility, applied, structuralNodalLoads, eConcTm2, 0.20m, raftThickness, 0.8333333333333333333333333333m, df, h, dzTarget, RigidCompatibilityTarget.Ultimate, timeYears, solution);
         var ultimateSolution = ultimateOutcome.Solution;
         MindlinRaftInteractionResult? timeSolution = null;
         if (timeDataAvailable)
         {
             if (timeYears > 0m)
             {
-                _timeConsolidationOutcome = SolveMindlinConsolidationTarget(cells, quadNodes, plateNodes, quadPolygons, _finiteUnstructuredGeometry, cellB, cellL, flexibility, applied, structuralNodalLoads, eConcTm2, 0.20m, h_thickness, 0.8333333333333333333333333333m, df, h, dzTarget, RigidCompatibilityTarget.Time, timeYears, solution);
+                _timeConsolidationOutcome = SolveMindlinConsolidationTarget(cells, quadNodes, plateNodes, quadPolygons, _finiteUnstructuredGeometry, cellB, cellL, flexibility, applied, structuralNodalLoads, eConcTm2, 0.20m, raftThickness, 0.8333333333333333333333333333m, df, h, dzTarget, RigidCompatibilityTarget.Time, timeYears, solution);
                 timeSolution = _timeConsolidationOutcome.Solution;
             }
             else

@@ -17,12 +17,12 @@ public partial class TwoDSettlementForm : Form
         if (_borehole.Layers.Count == 0)
             throw new InvalidOperationException("Seçili sondajda zemin tabakası bulunmuyor.");
 
-        var boundsForTib = FoundationGeometry();
-        decimal footingB = boundsForTib.Item1;
-        decimal footingL = boundsForTib.Item2;
-        decimal wForTib  = boundsForTib.Item3;
+        var footingGeometry = FoundationGeometry();
+        decimal footingB = footingGeometry.Item1;
+        decimal footingL = footingGeometry.Item2;
+        decimal footingArea  = footingGeometry.Item3;
         // All three values from FoundationGeometry must be positive, including the third one.
-        if (footingB <= 0 || footingL <= 0 || wForTib <= 0)
+        if (footingB <= 0 || footingL <= 0 || footingArea <= 0)
             throw new InvalidOperationException("Temel B/L geometrisi sıfırdan büyük olmalıdır.");
         decimal df = FoundationDepth();
         // The lower bounds keep the analysis depth and both steps positive even when a control is
