@@ -541,7 +541,7 @@ public partial class TwoDSettlementForm : Form
     private decimal ElasticVerticalModulusTm2(SoilLayer layer)
     {
         // 101.9716212978 converts MPa to t/m², so 20 MPa becomes about 2039.4 t/m².
-        decimal esTm2 = Math.Max(0m, EtkinEMpa(layer)) * 101.9716212978m;
+        decimal esTm2 = Math.Max(0m, EtkinEMpa(layer)) * MpaToTm2;
         if (esTm2 <= 0m) return 0m;
         bool directEs = string.Equals(
             _project.Settings.ElasticSettlementModulusMode, "DirectEs", StringComparison.OrdinalIgnoreCase);
@@ -558,7 +558,7 @@ public partial class TwoDSettlementForm : Form
         // half-space.
         var layer = LayerAtDepth(df + 0.001m);
         if (layer is null) return 0m;
-        decimal esTm2 = Math.Max(0m, EtkinEMpa(layer)) * 101.9716212978m;
+        decimal esTm2 = Math.Max(0m, EtkinEMpa(layer)) * MpaToTm2;
         if (esTm2 <= 0m) return 0m;
         return AnalysisMath.CalculateElasticHalfSpaceRectangularPatchCompliance(
             observationX, observationY, patchX, patchY, patchB, patchL, esTm2, layer.PoissonRatio);

@@ -25,7 +25,7 @@ public partial class TwoDSettlementForm : Form
         decimal eMpa = Math.Max(0m, EtkinEMpa(layer));
         // Converts MPa to t/m² (1 MPa ≈ 101.97 tf/m²). For example, E = 20 MPa gives about 2039
         // t/m².
-        decimal eProfile = eMpa * 101.9716212978m;
+        decimal eProfile = eMpa * MpaToTm2;
         // A non-positive modulus or a quad without exactly four nodes yields zero compliance
         // instead of a division by zero or a malformed element.
         if (eProfile <= 0m || quad.Count != 4) return 0m;

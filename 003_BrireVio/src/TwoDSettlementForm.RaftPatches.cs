@@ -232,7 +232,7 @@ public partial class TwoDSettlementForm : Form
         if (raftThickness <= 0) throw new InvalidOperationException("Sonlu rijit radye hesabı için temel kalınlığı sıfırdan büyük girilmelidir.");
         // Converts MPa to t/m². 1 MPa = 10⁶ N/m² ÷ 9.80665 ÷ 1000 ≈ 101.97 t/m². Example: 30000
         // MPa ≈ 3.06×10⁶ t/m².
-        decimal eConcTm2 = eConc * 101.9716212978m;
+        decimal eConcTm2 = eConc * MpaToTm2;
         // 0.20 is the concrete Poisson ratio and 0.8333… is the 5/6 Mindlin shear correction
         // factor. The same values are passed to both consolidation solves.
         var solution = AnalysisMath.CalculateMindlinRaftInteractionUnstructured(cells, quadNodes, plateNodes, flexibility, applied, eConcTm2, 0.20m, raftThickness, 0.8333333333333333333333333333m, null, structuralNodalLoads?.Vertical, structuralNodalLoads?.MomentX, structuralNodalLoads?.MomentY);
