@@ -164,11 +164,11 @@ internal static partial class AnalysisMath
         var cr = Math.Abs(crFit.Slope);
         // Yalnızca bilgilendirme: bulunan σ'ₚ ilk yükleme kolunun basınç aralığının dışındaysa
         // çözüm yine de üretilir; kullanıcıya açık bir uyarı dönülür.
-        var loadingisMin = (double)loadingSequence.Min(point => point.PressureKpa);
-        var loadingisMax = (double)loadingSequence.Max(point => point.PressureKpa);
+        var loadingMin = (double)loadingSequence.Min(point => point.PressureKpa);
+        var loadingMax = (double)loadingSequence.Max(point => point.PressureKpa);
         // A σ'p outside the loading range does not fail the result. The warning is only appended
         // to the note.
-        var rangeWarning = (preConsolidationPressure < loadingisMin || preConsolidationPressure > loadingisMax)
+        var rangeWarning = (preConsolidationPressure < loadingMin || preConsolidationPressure > loadingMax)
             ? " UYARI: σ′p girilen ilk yükleme basınç aralığının dışındadır; seçilen doğruları kontrol edin."
             : string.Empty;
         // This is 10 to the power of the mean log pressure, which is the geometric mean of the two

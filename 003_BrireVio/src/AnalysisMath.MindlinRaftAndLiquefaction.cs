@@ -248,14 +248,14 @@ namespace BrireVio
                     for (int i = 0; i < total; i++)
                     {
                         if (active[i]) continue;
-                        decimal reQi = 0m;
+                        decimal cellSettlement = 0m;
                         for (int j = 0; j < total; j++)
                             if (active[j])
-                                reQi += soilFlexibility[i, j] * Math.Max(0m, pressures[j]);
+                                cellSettlement += soilFlexibility[i, j] * Math.Max(0m, pressures[j]);
                         // Here the settlement from positive active pressures is compared with the
                         // mean plate deflection of the released cell. A 1e-7 margin keeps
                         // round-off from re-activating it.
-                        if (shear[i] > reQi + 0.0000001m)
+                        if (shear[i] > cellSettlement + 0.0000001m)
                         {
                             active[i] = true;
                             changed = true;

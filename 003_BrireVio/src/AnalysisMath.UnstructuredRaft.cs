@@ -610,14 +610,14 @@ internal static partial class AnalysisMath
         for (int i = 0; i < n; i++)
         {
             decimal pApplied = appliedPressures[i];
-            decimal pplate = Math.Max(0m, nodalPressure[i]);
-            nodalPressure[i] = pplate;
+            decimal platePressure = Math.Max(0m, nodalPressure[i]);
+            nodalPressure[i] = platePressure;
             decimal area = cells[i].Area;
             totalApplied += pApplied * area;
             totalAppliedMomentY += pApplied * area * cells[i].Y;
             totalAppliedMomentX += pApplied * area * cells[i].X;
 
-            decimal plateLoad = pplate * area;
+            decimal plateLoad = platePressure * area;
             resultLoad += plateLoad;
             resultMomentY += plateLoad * cells[i].Y;
             resultMomentX += plateLoad * cells[i].X;
@@ -726,22 +726,22 @@ internal static partial class AnalysisMath
                     double invJ21 = -j21 / detJ;
                     double invJ22 = j11 / detJ;
 
-                    var pshiftNodesX = new double[4];
-                    var pshiftNodesY = new double[4];
+                    var dNdx = new double[4];
+                    var dNdy = new double[4];
                     for (int i = 0; i < 4; i++)
                     {
-                        pshiftNodesX[i] = invJ11 * dNdxi[i] + invJ12 * dNdeta[i];
-                        pshiftNodesY[i] = invJ21 * dNdxi[i] + invJ22 * dNdeta[i];
+                        dNdx[i] = invJ11 * dNdxi[i] + invJ12 * dNdeta[i];
+                        dNdy[i] = invJ21 * dNdxi[i] + invJ22 * dNdeta[i];
                     }
 
                     var bBending = new double[3, 12];
                     for (int i = 0; i < 4; i++)
                     {
                         int j = i * 3;
-                        bBending[0, j + 1] = pshiftNodesX[i];
-                        bBending[1, j + 2] = pshiftNodesY[i];
-                        bBending[2, j + 1] = pshiftNodesY[i];
-                        bBending[2, j + 2] = pshiftNodesX[i];
+                        bBending[0, j + 1] = dNdx[i];
+                        bBending[1, j + 2] = dNdy[i];
+                        bBending[2, j + 1] = dNdy[i];
+                        bBending[2, j + 2] = dNdx[i];
                     }
                     // detJ alone is the integration weight, because the two-point Gauss weights
                     // are 1.
