@@ -175,8 +175,8 @@ namespace BrireVio
                 : nudPmB.Value > 0 && nudPmL.Value > 0 ? nudPmW.Value / (nudPmB.Value * nudPmL.Value) : 0;
             // Only a missing manual q₀ counts as empty. A computed q₀ of 0 from zero B or L gives
             // no warning. Either way, bearing capacity is still calculated.
-            bool gammaneEmpty = manualPressure && honorPressure <= 0;
-            if (gammaneEmpty)
+            bool manualPressureMissing = manualPressure && honorPressure <= 0;
+            if (manualPressureMissing)
                 Mesaj.Show(this, "Tekil / Sürekli / Dairesel Tekil temelde q₀ girilmedi. Presiyometre taşıma gücü hesaplanacak; q₀ gerektiren Ménard oturması hesaplanmayacaktır.", "q₀ Girişi", MessageBoxButtons.OK, MessageBoxIcon.Information);
             string honorLabel = manualPressure ? "q₀ kullanıcı girişi" : "q₀=W/(B·L)";
             var calc = AnalysisMath.CalculatePressuremeter(raw, nudPmDf.Value, nudPmB.Value, nudPmL.Value,
@@ -214,7 +214,7 @@ namespace BrireVio
                 "MENARD PRESİYOMETRE ANALİZİ\r\n============================\r\n" +
                 $"Profil / sondaj                : {profile.Name} / {selectedBorehole?.Name ?? "—"}\r\n" +
                 $"Temel B×L / Df / W             : {nudPmB.Value:0.###}×{nudPmL.Value:0.###} m / {nudPmDf.Value:0.###} m / {nudPmW.Value:0.###} t\r\n" +
-                $"{honorLabel,-31}: {(gammaneEmpty ? "GİRİLMEDİ" : calc.AppliedPressure.ToString("0.00") + " t/m²")}\r\n" +
+                $"{honorLabel,-31}: {(manualPressureMissing ? "GİRİLMEDİ" : calc.AppliedPressure.ToString("0.00") + " t/m²")}\r\n" +
                 "Taşıma davranışı               : " + QuadeLin.Ortak.OrtakDil.Geri(cmbPmBehavior.Text) + "\r\n" +
                 $"Zemin / durum                  : {QuadeLin.Ortak.OrtakDil.Geri(cmbPmSoil.Text)} / {QuadeLin.Ortak.OrtakDil.Geri(cmbPmCondition.Text)}\r\n" +
                 $"PLN,1 / PLN,2 / PLN,3          : {calc.Pln1:0.00} / {calc.Pln2:0.00} / {calc.Pln3:0.00} kg/cm²\r\n" +
