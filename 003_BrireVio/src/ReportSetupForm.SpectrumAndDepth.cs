@@ -178,9 +178,9 @@ public partial class ReportSetupForm : Form
     {
         // A gross pressure entered for settlement overrides every derived value.
         if (_project.Settlement.GrossPressure > 0) return _project.Settlement.GrossPressure;
-        var foundationArea = ReportFoundationDimensions();
+        var foundationDimensions = ReportFoundationDimensions();
         // The area floor keeps the weight-per-area division from dividing by zero.
-        var area = Math.Max(0.000001m, foundationArea.Short * foundationArea.Long);
+        var area = Math.Max(0.000001m, foundationDimensions.Short * foundationDimensions.Long);
         var type = (_project.Building.FoundationType ?? string.Empty).Trim();
         // For these foundation types the average base pressure is used directly. For other types
         // the building weight is spread over the plan area when it is given.
@@ -243,8 +243,8 @@ public partial class ReportSetupForm : Form
             var diameter = Math.Max(0.01m, _project.Building.CircularFoundationDiameter);
             return (decimal)Math.PI * diameter * diameter / 4m;
         }
-        var foundationArea = ReportFoundationDimensions();
-        return Math.Max(0.000001m, foundationArea.Short * foundationArea.Long);
+        var foundationDimensions = ReportFoundationDimensions();
+        return Math.Max(0.000001m, foundationDimensions.Short * foundationDimensions.Long);
     }
 
     private decimal CalculateEffectiveDepth(BoreholeData borehole)
@@ -252,12 +252,12 @@ public partial class ReportSetupForm : Form
         decimal foundationDepth = Math.Max(0, _project.Building.FoundationDepth);
         decimal grossPressure = DepthAnalysisGrossPressure();
         if (grossPressure <= 0 || borehole.Layers.Count == 0) return 0m;
-        var foundationArea = ReportFoundationDimensions();
-        decimal foundationWidth = Math.Max(0.01m, foundationArea.Short);
+        var foundationDimensions = ReportFoundationDimensions();
+        decimal foundationWidth = Math.Max(0.01m, foundationDimensions.Short);
         // Length is raised to at least the width, so width is always the shorter side passed to
         // the search.
-        decimal foundationLength = Math.Max(foundationWidth, foundationArea.Long);
-        decimal foundationArea2 = FoundationAreaForDepthAnalysis();
+        decimal foundationLength = Math.Max(foundationWidth, foundationDimensions.Long);
+        decimal foundationArea = FoundationAreaForDepthAnalysis();
         // This limits how deep the search may go. It is at least the borehole depth or Df +
         // max(30, 10B), and never more than 300 m. For example, B = 4, Df = 2 and a 20 m borehole
         // give max(20, 42) = 42.
@@ -265,7 +265,7 @@ public partial class ReportSetupForm : Form
 
         // The 0.10 ratio is the Δσz = 0.10·σ′v criterion shown in the result label.
         return AnalysisMath.FindEffectiveDepth(
-            grossPressure, foundationWidth, foundationLength, foundationArea2,
+            grossPressure, foundationWidth, foundationLength, foundationArea,
             _project.Building.FoundationType, foundationDepth, depth => EffectiveStressAtDepth(borehole, depth),
             maxDepth, 0.10m, "Boussinesq").Depth;
     }
