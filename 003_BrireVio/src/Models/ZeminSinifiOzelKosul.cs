@@ -67,13 +67,13 @@ public static class ZeminSinifiOzelKosul
                 if (fClay || (n != null && n < 5m)) yumusakKilZeKalin += h;
         }
 
-        bool ocZK = organikKalin > 3m;
-        bool ycZK = yuksekPiKalin > 8m;
-        bool yZK = yumusakKilKalin > 35m;
-        bool yzZK = yumusakKilZeKalin > 3m;
+        bool organikUstu3m = organikKalin > 3m;
+        bool yuksekPlastisiteUstu8m = yuksekPiKalin > 8m;
+        bool yumusakKilUstu35m = yumusakKilKalin > 35m;
+        bool yumusakKilUstu3mZe = yumusakKilZeKalin > 3m;
 
         // ZeKalinlikM gets the >3 m thickness and Zf35KalinlikM gets the >35 m thickness.
-        return new Sonuc(ocZK, ycZK, yZK, yzZK, hassasKil, yumusakKilZeKalin, yumusakKilKalin);
+        return new Sonuc(organikUstu3m, yuksekPlastisiteUstu8m, yumusakKilUstu35m, yumusakKilUstu3mZe, hassasKil, yumusakKilZeKalin, yumusakKilKalin);
     }
 
     /// <summary>Profil boyunca karstik kaya (Zb) var mı?</summary>
