@@ -636,7 +636,7 @@ namespace BrireVio.Models
         };
 
         /// <summary>SPT bölümlerinin sondaj için işaretli olup olmadığı.</summary>
-        public static (bool bnvf, bool decourXanadu) SptIzni(ProjectData project, string sondaj)
+        public static (bool tasimaGucu, bool aniOturma) SptIzni(ProjectData project, string sondaj)
             => (IsaretliMi(project, sondaj, "9.1.1.1.6"),
                 IsaretliMi(project, sondaj, "9.1.1.3.4"));
 
