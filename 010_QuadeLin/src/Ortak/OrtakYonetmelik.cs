@@ -417,13 +417,13 @@ public static class SizmaRaporBolumu
                 // Durum is passed through OrtakDil.C and Kaynak is shown as stored. For example,
                 // "x" and "y" give "x — y". Either one alone is shown by itself, and neither gives
                 // a dash.
-                var dry = string.IsNullOrWhiteSpace(k.Durum) ? string.Empty : OrtakDil.C(k.Durum);
-                var dkaynak = string.IsNullOrWhiteSpace(k.Kaynak) ? dry
-                            : dry.Length == 0 ? k.Kaynak
-                            : dry + " — " + k.Kaynak;
+                var durum = string.IsNullOrWhiteSpace(k.Durum) ? string.Empty : OrtakDil.C(k.Durum);
+                var durumVeKaynak = string.IsNullOrWhiteSpace(k.Kaynak) ? durum
+                            : durum.Length == 0 ? k.Kaynak
+                            : durum + " — " + k.Kaynak;
                 tablo.Satirlar.Add([Bos(k.Ad),
                     k.KxMs.HasValue ? k.KxMs.Value.ToString("0.########E+0", kul) : "—",
-                    k.KyMs.HasValue ? k.KyMs.Value.ToString("0.########E+0", kul) : "—", Bos(dkaynak)]);
+                    k.KyMs.HasValue ? k.KyMs.Value.ToString("0.########E+0", kul) : "—", Bos(durumVeKaynak)]);
             }
             blok.Add(tablo);
         }
