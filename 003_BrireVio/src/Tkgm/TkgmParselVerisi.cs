@@ -546,8 +546,8 @@ public sealed class TkgmParselVerisi
                     if (ms.StartsWith("{"))
                     {
                         // Geometri bir JSON belgesi metni olarak gömülü geliyor.
-                        using var iskDoc = JsonDocument.Parse(ms);
-                        GeometriOku(iskDoc.RootElement.Clone(), veri);
+                        using var geometriBelgesi = JsonDocument.Parse(ms);
+                        GeometriOku(geometriBelgesi.RootElement.Clone(), veri);
                     }
                     else
                         WktOku(metin ?? "", veri);
