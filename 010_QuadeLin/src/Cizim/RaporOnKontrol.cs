@@ -12,32 +12,32 @@ public sealed record OnKontrolBulgu(
 /// <summary>Rapor ön kontrolü: bulgu ekleyen, sayan, metne döken hafif sınıf.</summary>
 public sealed class RaporOnKontrol
 {
-    private readonly List<OnKontrolBulgu> _l = new();
-    public IReadOnlyList<OnKontrolBulgu> Bulgular => _l;
+    private readonly List<OnKontrolBulgu> _bulgular = new();
+    public IReadOnlyList<OnKontrolBulgu> Bulgular => _bulgular;
 
     /// <summary>
     /// Returns the instance so calls can be chained.
     /// </summary>
     public RaporOnKontrol Hata(string bolum, string mesaj, string eksikAlan = "", string neden = "", string nereden = "")
-    { _l.Add(new(OnKontrolSeviye.Hata, bolum, mesaj, eksikAlan, neden, nereden)); return this; }
+    { _bulgular.Add(new(OnKontrolSeviye.Hata, bolum, mesaj, eksikAlan, neden, nereden)); return this; }
 
     public RaporOnKontrol Uyari(string bolum, string mesaj, string eksikAlan = "", string neden = "", string nereden = "")
-    { _l.Add(new(OnKontrolSeviye.Uyari, bolum, mesaj, eksikAlan, neden, nereden)); return this; }
+    { _bulgular.Add(new(OnKontrolSeviye.Uyari, bolum, mesaj, eksikAlan, neden, nereden)); return this; }
 
     /// <summary>EksikAlan, Neden veya Nereden alanlarından en az biri dolu bir bulgu var mı.</summary>
-    public bool EksikVeriVar => _l.Any(b => b.EksikAlan.Length > 0 || b.Neden.Length > 0 || b.Nereden.Length > 0);
+    public bool EksikVeriVar => _bulgular.Any(b => b.EksikAlan.Length > 0 || b.Neden.Length > 0 || b.Nereden.Length > 0);
 
     /// <summary>Eksik veri alanları dolu bulguların satırları; EksikAlan boşsa Mesaj kullanılır.</summary>
     public IReadOnlyList<(string Bolum, string EksikAlan, string Neden, string Nereden)> EksikVeriSatirlari
-        => _l.Where(b => b.EksikAlan.Length > 0 || b.Neden.Length > 0 || b.Nereden.Length > 0)
+        => _bulgular.Where(b => b.EksikAlan.Length > 0 || b.Neden.Length > 0 || b.Nereden.Length > 0)
             .Select(b => (b.Bolum, b.EksikAlan.Length > 0 ? b.EksikAlan : b.Mesaj, b.Neden, b.Nereden))
             .ToList();
 
-    public int HataSayisi => _l.Count(b => b.Seviye == OnKontrolSeviye.Hata);
-    public int UyariSayisi => _l.Count(b => b.Seviye == OnKontrolSeviye.Uyari);
+    public int HataSayisi => _bulgular.Count(b => b.Seviye == OnKontrolSeviye.Hata);
+    public int UyariSayisi => _bulgular.Count(b => b.Seviye == OnKontrolSeviye.Uyari);
 
     /// <summary>Hem hata hem uyarı yoksa temiz.</summary>
-    public bool Temiz => _l.Count == 0;
+    public bool Temiz => _bulgular.Count == 0;
 
     /// <summary>Özet metni: sayılar, seviyeye göre sıralı bulgular, varsa eksik veri satırları.</summary>
     public string Metin(string modulAdi)
@@ -46,7 +46,7 @@ public sealed class RaporOnKontrol
         s.Append(modulAdi).Append(": ").Append(HataSayisi).Append(" hata · ").Append(UyariSayisi).Append(" uyarı");
         // OrderBy is stable, so findings of the same level keep their insertion order; the level
         // order follows the enum values.
-        foreach (var b in _l.OrderBy(x => x.Seviye))
+        foreach (var b in _bulgular.OrderBy(x => x.Seviye))
             s.Append(b.Seviye == OnKontrolSeviye.Hata ? " · HATA[" : " · UYARI[")
              .Append(b.Bolum).Append("] ").Append(b.Mesaj).Append(';');
         // Missing-data rows repeat findings already listed above, shown with their extra fields.
