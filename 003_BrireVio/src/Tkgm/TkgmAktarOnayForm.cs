@@ -102,9 +102,9 @@ internal sealed class TkgmAktarOnayForm : Form
         var alt = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 46, FlowDirection = FlowDirection.RightToLeft, Padding = new Padding(8) };
         _tamam.Width = 200; _tamam.Height = 30;
         var iptal = new Button { Text = OrtakDil.Sec("İptal", "Cancel"), Width = 90, Height = 30, DialogResult = DialogResult.Cancel };
-        var herHangi = new Button { Text = OrtakDil.Sec("Hepsini işaretle", "Check all"), Width = 130, Height = 30 };
+        var hepsi = new Button { Text = OrtakDil.Sec("Hepsini işaretle", "Check all"), Width = 130, Height = 30 };
         var yalnizBosluk = new Button { Text = OrtakDil.Sec("Yalnız boşları", "Only empty"), Width = 130, Height = 30 };
-        herHangi.Click += (_, _) => Isaretle(_ => true);
+        hepsi.Click += (_, _) => Isaretle(_ => true);
         // Every row is set, so filled and already-same rows are unchecked as well as empty ones
         // being checked.
         yalnizBosluk.Click += (_, _) => Isaretle(s => !s.Dolu && !s.Ayni);
@@ -121,7 +121,7 @@ internal sealed class TkgmAktarOnayForm : Form
             DialogResult = DialogResult.OK; Close();
         };
         // With right-to-left flow, the first control added (_tamam) ends up rightmost.
-        alt.Controls.Add(_tamam); alt.Controls.Add(iptal); alt.Controls.Add(yalnizBosluk); alt.Controls.Add(herHangi);
+        alt.Controls.Add(_tamam); alt.Controls.Add(iptal); alt.Controls.Add(yalnizBosluk); alt.Controls.Add(hepsi);
 
         _ozet.Dock = DockStyle.Bottom; _ozet.Height = 26; _ozet.Padding = new Padding(10, 5, 10, 0); _ozet.AutoSize = false;
 
