@@ -17,11 +17,11 @@ public static class OrtakZeminKesiti
         {
             // Clip the layer to the ground top and the section bottom; a layer left thinner than
             // 1e-6 is skipped.
-            var ustn = Math.Min(t.UstKot, ust);
-            var altn = Math.Max(t.AltKot, g.AltKot);
-            if (ustn <= altn + 1e-6) continue;
+            var tabakaUst = Math.Min(t.UstKot, ust);
+            var tabakaAlt = Math.Max(t.AltKot, g.AltKot);
+            if (tabakaUst <= tabakaAlt + 1e-6) continue;
             // hariç kotlar tabakayı birden çok kot bandına böler; her bant ayrı taranır
-            foreach (var (bAlt, bUst) in KotBantlari(altn, ustn, g.HaricKotlar))
+            foreach (var (bAlt, bUst) in KotBantlari(tabakaAlt, tabakaUst, g.HaricKotlar))
             {
                 if (g.HaricKutular.Count == 0)
                 {
