@@ -700,9 +700,8 @@ namespace BrireVio.Models
             if (bolumId == "8.3" && CptRaporBolumleri.BolumVar(project, "8.3.4")) return true;
             // Kutuk creates Report and the list when they are missing, so even this check can
             // change the project.
-            var liste0 = Kutuk(project);
-            if (liste0.Count == 0) return false;
-            var liste = liste0;
+            var liste = Kutuk(project);
+            if (liste.Count == 0) return false;
             if (System.Linq.Enumerable.Contains(liste, Anahtar(bolumId, sondaj), System.StringComparer.OrdinalIgnoreCase)) return true;
             if (!SondajKapsamli(bolumId)) return false;
             // A plain id counts for every borehole of a borehole-scoped section, so marks stored
