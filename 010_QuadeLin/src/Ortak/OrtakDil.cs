@@ -253,8 +253,8 @@ public static class OrtakDil
             using var doc = System.Text.Json.JsonDocument.Parse(File.ReadAllText(AyarDosyasi));
             var kok = doc.RootElement;
             var dil = kok.TryGetProperty("Dil", out var d) && Enum.TryParse(d.GetString(), out ArayuzDili ad) ? ad : ArayuzDili.Turkce;
-            var ond = kok.TryGetProperty("Ondalik", out var o) && Enum.TryParse(o.GetString(), out OndalikTercihi ot) ? ot : OndalikTercihi.DileGore;
-            return (dil, ond);
+            var ondalik = kok.TryGetProperty("Ondalik", out var o) && Enum.TryParse(o.GetString(), out OndalikTercihi ot) ? ot : OndalikTercihi.DileGore;
+            return (dil, ondalik);
         }
         catch (Exception)
         {
