@@ -87,20 +87,20 @@ public static class Antet
         Kutu(Katman.Antet, solXMm, altYMm, sagXMm, altYMm + yukseklik);
         // The title band sits at the top of the box. This line separates the title band from the
         // first row.
-        double basligA = altYMm + yukseklik - BaslikMm;
-        Cizgi(Katman.Antet, solXMm, basligA, sagXMm, basligA);
-        Yaz(Katman.Yazi, solXMm + PadMm, basligA + 3, 5d, Etiketler.Antet_Baslik);
+        double baslikAltY = altYMm + yukseklik - BaslikMm;
+        Cizgi(Katman.Antet, solXMm, baslikAltY, sagXMm, baslikAltY);
+        Yaz(Katman.Yazi, solXMm + PadMm, baslikAltY + 3, 5d, Etiketler.Antet_Baslik);
 
-        double satirA = basligA;
+        double satirAltY = baslikAltY;
         foreach (var (etiket, deger) in satirlar)
         {
-            // The row edge is decremented before drawing, so each row spans [satirA, satirA + 7].
-            // After 15 rows satirA equals altYMm, and the last row line lies on the box bottom.
-            satirA -= SatirMm;
-            Cizgi(Katman.Antet, solXMm, satirA, sagXMm, satirA);
+            // The row edge is decremented before drawing, so each row spans [satirAltY, satirAltY + 7].
+            // After 15 rows satirAltY equals altYMm, and the last row line lies on the box bottom.
+            satirAltY -= SatirMm;
+            Cizgi(Katman.Antet, solXMm, satirAltY, sagXMm, satirAltY);
             // The label/value divider is drawn per row, so it never crosses the title band.
-            Cizgi(Katman.Antet, solXMm + EtiketGenisligiMm, satirA, solXMm + EtiketGenisligiMm, satirA + SatirMm);
-            double taban = satirA + 2.25;
+            Cizgi(Katman.Antet, solXMm + EtiketGenisligiMm, satirAltY, solXMm + EtiketGenisligiMm, satirAltY + SatirMm);
+            double taban = satirAltY + 2.25;
             Yaz(Katman.Yazi, solXMm + PadMm, taban, 2.5, etiket);
             // A zero-length value draws only its label.
             if (deger.Length > 0)
