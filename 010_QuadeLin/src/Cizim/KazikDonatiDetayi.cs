@@ -75,12 +75,12 @@ public static class KazikDonatiDetayi
         }
         double yAlt = yUst - tur * adimD;
         c.OlcuYatay(kat.Olcu, x, x + yarim, yAlt - 20 * birim, $"{kafesCapCm:0}", 1.5 * birim);
-        double a31 = 1.5 * birim; c.Metin(kat.Yazi, x, yAlt - 34 * birim, a31, c.C(KDS.kS(), adimCm));
+        double yaziBoyu = 1.5 * birim; c.Metin(kat.Yazi, x, yAlt - 34 * birim, yaziBoyu, c.C(KDS.kS(), adimCm));
         if (ekSatirlar is not null)
         {
             // Extra lines start two text heights below the caption and step down 1.8 heights each.
-            double yk = yAlt - 34 * birim - 2 * a31;
-            foreach (var satir in ekSatirlar) { c.Metin(kat.Yazi, x, yk, a31, satir); yk -= 1.8 * a31; }
+            double yk = yAlt - 34 * birim - 2 * yaziBoyu;
+            foreach (var satir in ekSatirlar) { c.Metin(kat.Yazi, x, yk, yaziBoyu, satir); yk -= 1.8 * yaziBoyu; }
         }
         return yAlt;
     }
