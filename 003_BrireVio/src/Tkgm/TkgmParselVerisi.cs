@@ -644,9 +644,9 @@ public sealed class TkgmParselVerisi
         // The swap needs both averages to fit: the first ordinate in 35.8–42.2 and the second in
         // 25.5–45.0, while the second is not itself in 35.8–42.2. Example: averages (39.9, 32.8)
         // become (32.8, 39.9). Averages (39.9, 40.1) stay as given because either order fits.
-        bool x_enlem = ortX is >= 35.8 and <= 42.2 && ortY is >= 25.5 and <= 45.0;
-        bool y_enlem = ortY is >= 35.8 and <= 42.2;
-        if (x_enlem && !y_enlem)
+        bool xEnlemMi = ortX is >= 35.8 and <= 42.2 && ortY is >= 25.5 and <= 45.0;
+        bool yEnlemMi = ortY is >= 35.8 and <= 42.2;
+        if (xEnlemMi && !yEnlemMi)
         {
             // [lat, lon] geldi → [lon, lat] yap.
             liste = liste.Select(p => (p.Item2, p.Item1)).ToList();
