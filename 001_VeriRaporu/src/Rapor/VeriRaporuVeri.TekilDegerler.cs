@@ -39,9 +39,9 @@ public static partial class VeriRaporuVeri
         r[aqa.ath.sn()] = s.BodrumAdedi.ToString();
         r[aqa.ath.Qe()] = s.TemelDerinligiM > 0d ? B(s.TemelDerinligiM) : aqa.ath.Be();
         r[aqa.ath.Qd()] = s.OturumAlaniM2 > 0d ? A(s.OturumAlaniM2) : aqa.ath.Be();
-        r[aqa.ath.pl()] = A(t.JeolojiMuhendisi, t.JeolojiOdaSicil);
-        r[aqa.ath.pm()] = A(t.JeofizikMuhendisi, t.JeofizikOdaSicil);
-        r[aqa.ath.pn()] = A(t.InsaatMuhendisi, t.InsaatOdaSicil);
+        r[aqa.ath.pl()] = MuellifAdi(t.JeolojiMuhendisi, t.JeolojiOdaSicil);
+        r[aqa.ath.pm()] = MuellifAdi(t.JeofizikMuhendisi, t.JeofizikOdaSicil);
+        r[aqa.ath.pn()] = MuellifAdi(t.InsaatMuhendisi, t.InsaatOdaSicil);
         r[aqa.ath.po()] = t.GeoteknikMuhendisi;
         r[aqa.ath.sR()] = t.KontrolMuhendisi;
         r[aqa.ath.sS()] = t.Laboratuvar;
@@ -50,30 +50,30 @@ public static partial class VeriRaporuVeri
         r[aqa.ath.st()] = u.Count.ToString();
         // Each selector delegate is created on first use and cached in a static field for later
         // calls.
-        r[aqa.ath.sV()] = B(u.Sum(VeriRaporuVeri.arm.bnx ?? (VeriRaporuVeri.arm.bnx = new Func<Sondaj, double>(VeriRaporuVeri.arm.bmy.d))));
+        r[aqa.ath.sV()] = B(u.Sum(VeriRaporuVeri.Seciciler.DerinlikSecici ?? (VeriRaporuVeri.Seciciler.DerinlikSecici = new Func<Sondaj, double>(VeriRaporuVeri.Seciciler.Ornek.ToplamDerinlik))));
         r[aqa.ath.Qn()] = p.Cukurlar.Count.ToString();
-        r[aqa.ath.sW()] = u.Sum(VeriRaporuVeri.arm.bny ?? (VeriRaporuVeri.arm.bny = new Func<Sondaj, int>(VeriRaporuVeri.arm.bmy.E))).ToString();
-        r[aqa.ath.sX()] = u.Sum(VeriRaporuVeri.arm.boa ?? (VeriRaporuVeri.arm.boa = new Func<Sondaj, int>(VeriRaporuVeri.arm.bmy.e))).ToString();
-        r[aqa.ath.sY()] = u.Sum(VeriRaporuVeri.arm.bob ?? (VeriRaporuVeri.arm.bob = new Func<Sondaj, int>(VeriRaporuVeri.arm.bmy.F))).ToString();
-        r[aqa.ath.sZ()] = u.Sum(VeriRaporuVeri.arm.boc ?? (VeriRaporuVeri.arm.boc = new Func<Sondaj, int>(VeriRaporuVeri.arm.bmy.f))).ToString();
+        r[aqa.ath.sW()] = u.Sum(VeriRaporuVeri.Seciciler.SptSayisiSecici ?? (VeriRaporuVeri.Seciciler.SptSayisiSecici = new Func<Sondaj, int>(VeriRaporuVeri.Seciciler.Ornek.SptSayisi))).ToString();
+        r[aqa.ath.sX()] = u.Sum(VeriRaporuVeri.Seciciler.KarotSayisiSecici ?? (VeriRaporuVeri.Seciciler.KarotSayisiSecici = new Func<Sondaj, int>(VeriRaporuVeri.Seciciler.Ornek.KarotSayisi))).ToString();
+        r[aqa.ath.sY()] = u.Sum(VeriRaporuVeri.Seciciler.PresiyometreSayisiSecici ?? (VeriRaporuVeri.Seciciler.PresiyometreSayisiSecici = new Func<Sondaj, int>(VeriRaporuVeri.Seciciler.Ornek.PresiyometreSayisi))).ToString();
+        r[aqa.ath.sZ()] = u.Sum(VeriRaporuVeri.Seciciler.DigerDeneySayisiSecici ?? (VeriRaporuVeri.Seciciler.DigerDeneySayisiSecici = new Func<Sondaj, int>(VeriRaporuVeri.Seciciler.Ornek.DigerDeneySayisi))).ToString();
         // The sample total counts samples from both boreholes and test pits.
-        int toplamNumune = u.Sum(VeriRaporuVeri.arm.boe ?? (VeriRaporuVeri.arm.boe = new Func<Sondaj, int>(VeriRaporuVeri.arm.bmy.G)))
-            + p.Cukurlar.Sum(VeriRaporuVeri.arm.bog ?? (VeriRaporuVeri.arm.bog = new Func<ArastirmaCukuru, int>(VeriRaporuVeri.arm.bmy.C)));
+        int toplamNumune = u.Sum(VeriRaporuVeri.Seciciler.NumuneSayisiSecici ?? (VeriRaporuVeri.Seciciler.NumuneSayisiSecici = new Func<Sondaj, int>(VeriRaporuVeri.Seciciler.Ornek.NumuneSayisi)))
+            + p.Cukurlar.Sum(VeriRaporuVeri.Seciciler.CukurNumuneSayisiSecici ?? (VeriRaporuVeri.Seciciler.CukurNumuneSayisiSecici = new Func<ArastirmaCukuru, int>(VeriRaporuVeri.Seciciler.Ornek.CukurNumuneSayisi)));
         r[aqa.ath.rh()] = toplamNumune.ToString();
-        r[aqa.ath.ra()] = string.Join(aqa.ath.BZ(), u.Select(VeriRaporuVeri.arm.boh ?? (VeriRaporuVeri.arm.boh = new Func<Sondaj, string>(VeriRaporuVeri.arm.bmy.g))));
+        r[aqa.ath.ra()] = string.Join(aqa.ath.BZ(), u.Select(VeriRaporuVeri.Seciciler.SondajAdiSecici ?? (VeriRaporuVeri.Seciciler.SondajAdiSecici = new Func<Sondaj, string>(VeriRaporuVeri.Seciciler.Ornek.SondajAdi))));
         // Each borehole contributes two optional dates, and missing ones are dropped before the
         // earliest and latest are taken across all of them.
-        List<DateTime> v = u.Select(VeriRaporuVeri.arm.boi ?? (VeriRaporuVeri.arm.boi = new Func<Sondaj, DateTime?>(VeriRaporuVeri.arm.bmy.H)))
-            .Concat(u.Select(VeriRaporuVeri.arm.boj ?? (VeriRaporuVeri.arm.boj = new Func<Sondaj, DateTime?>(VeriRaporuVeri.arm.bmy.h))))
-            .Where(VeriRaporuVeri.arm.bok ?? (VeriRaporuVeri.arm.bok = new Func<DateTime?, bool>(VeriRaporuVeri.arm.bmy.A)))
-            .Select(VeriRaporuVeri.arm.bol ?? (VeriRaporuVeri.arm.bol = new Func<DateTime?, DateTime>(VeriRaporuVeri.arm.bmy.a)))
+        List<DateTime> v = u.Select(VeriRaporuVeri.Seciciler.BaslamaTarihiSecici ?? (VeriRaporuVeri.Seciciler.BaslamaTarihiSecici = new Func<Sondaj, DateTime?>(VeriRaporuVeri.Seciciler.Ornek.BaslamaTarihi)))
+            .Concat(u.Select(VeriRaporuVeri.Seciciler.BitisTarihiSecici ?? (VeriRaporuVeri.Seciciler.BitisTarihiSecici = new Func<Sondaj, DateTime?>(VeriRaporuVeri.Seciciler.Ornek.BitisTarihi))))
+            .Where(VeriRaporuVeri.Seciciler.TarihVarSecici ?? (VeriRaporuVeri.Seciciler.TarihVarSecici = new Func<DateTime?, bool>(VeriRaporuVeri.Seciciler.Ornek.TarihVar)))
+            .Select(VeriRaporuVeri.Seciciler.TarihDegeriSecici ?? (VeriRaporuVeri.Seciciler.TarihDegeriSecici = new Func<DateTime?, DateTime>(VeriRaporuVeri.Seciciler.Ornek.TarihDegeri)))
             .ToList();
         // Min and Max throw on an empty sequence, so with no start or end dates both fields get
         // the placeholder instead.
         r[aqa.ath.TB()] = v.Count <= 0 ? aqa.ath.Be() : v.Min().ToString(aqa.ath.Vi());
         r[aqa.ath.TC()] = v.Count <= 0 ? aqa.ath.Be() : v.Max().ToString(aqa.ath.Vi());
         // Empty entries are filtered out and repeats dropped, keeping first-seen order.
-        r[aqa.ath.Qo()] = string.Join(aqa.ath.BQ(), u.Select(VeriRaporuVeri.arm.bom ?? (VeriRaporuVeri.arm.bom = new Func<Sondaj, string>(VeriRaporuVeri.arm.bmy.I))).Where(VeriRaporuVeri.arm.bon ?? (VeriRaporuVeri.arm.bon = new Func<string, bool>(VeriRaporuVeri.arm.bmy.A))).Distinct());
+        r[aqa.ath.Qo()] = string.Join(aqa.ath.BQ(), u.Select(VeriRaporuVeri.Seciciler.YontemSecici ?? (VeriRaporuVeri.Seciciler.YontemSecici = new Func<Sondaj, string>(VeriRaporuVeri.Seciciler.Ornek.YontemAdi))).Where(VeriRaporuVeri.Seciciler.YontemDoluSecici ?? (VeriRaporuVeri.Seciciler.YontemDoluSecici = new Func<string, bool>(VeriRaporuVeri.Seciciler.Ornek.YontemDolu))).Distinct());
         VeriRaporuAyarlari w = p.Ayarlar;
         r[aqa.ath.QT()] = w.SptStandardi;
         r[aqa.ath.QU()] = w.SptKuyuCapiMm;
@@ -86,21 +86,21 @@ public static partial class VeriRaporuVeri
         r[aqa.ath.Tj()] = DateTime.Now.ToString(aqa.ath.Vi());
         r[aqa.ath.TL()] = programSurumu;
         r[aqa.ath.tq()] = UygunlukAdi(s.YerlesimeUygunluk);
-        r[aqa.ath.tS()] = string.Join(aqa.ath.BQ(), s.OnlemliAlanTurleri.Where(VeriRaporuVeri.arm.boo ?? (VeriRaporuVeri.arm.boo = new Func<string, bool>(VeriRaporuVeri.arm.bmy.a))).Select(VeriRaporuVeri.arm.bop ?? (VeriRaporuVeri.arm.bop = new Func<string, string>(VeriRaporuVeri.arm.bmy.B))));
+        r[aqa.ath.tS()] = string.Join(aqa.ath.BQ(), s.OnlemliAlanTurleri.Where(VeriRaporuVeri.Seciciler.AlanTuruDoluSecici ?? (VeriRaporuVeri.Seciciler.AlanTuruDoluSecici = new Func<string, bool>(VeriRaporuVeri.Seciciler.Ornek.AlanTuruDolu))).Select(VeriRaporuVeri.Seciciler.KirpSecici ?? (VeriRaporuVeri.Seciciler.KirpSecici = new Func<string, string>(VeriRaporuVeri.Seciciler.Ornek.Kirpilmis))));
         r[aqa.ath.tT()] = s.UygunlukAciklamasi.Trim();
         double? sifirKotu = s.SifirKotuDenizM;
         r[aqa.ath.tU()] = sifirKotu.HasValue ? B(sifirKotu.GetValueOrDefault()) : aqa.ath.E();
         (string zeminSinifi, string zeminAciklamasi) = DepremSpektrumu.EtkinSinif(p);
         r[aqa.ath.tV()] = zeminSinifi;
         r[aqa.ath.tW()] = zeminAciklamasi;
-        List<double> aa = p.Jeofizik.Select(VeriRaporuVeri.arl.A ?? (VeriRaporuVeri.arl.A = new Func<JeofizikSerimi, double?>(JeofizikHesabi.Vs30))).Where(VeriRaporuVeri.arm.boq ?? (VeriRaporuVeri.arm.boq = new Func<double?, bool>(VeriRaporuVeri.arm.bmy.A))).Select(VeriRaporuVeri.arm.bor ?? (VeriRaporuVeri.arm.bor = new Func<double?, double>(VeriRaporuVeri.arm.bmy.a))).ToList();
+        List<double> aa = p.Jeofizik.Select(VeriRaporuVeri.YontemGrubuSecicileri.Vs30Secici ?? (VeriRaporuVeri.YontemGrubuSecicileri.Vs30Secici = new Func<JeofizikSerimi, double?>(JeofizikHesabi.Vs30))).Where(VeriRaporuVeri.Seciciler.Vs30VarSecici ?? (VeriRaporuVeri.Seciciler.Vs30VarSecici = new Func<double?, bool>(VeriRaporuVeri.Seciciler.Ornek.Vs30Var))).Select(VeriRaporuVeri.Seciciler.Vs30DegeriSecici ?? (VeriRaporuVeri.Seciciler.Vs30DegeriSecici = new Func<double?, double>(VeriRaporuVeri.Seciciler.Ornek.Vs30Degeri))).ToList();
         // Vs30 values within 0.5 of each other print as one number (the first in the list),
         // otherwise as a min–max range. For example, 360.2 and 360.6 print once, while 300 and 420
         // print as a range.
         r[aqa.ath.tX()] = aa.Count == 0 ? aqa.ath.E() : Math.Abs(aa.Min() - aa.Max()) < 0.5 ? A(aa[0]) : A(aa.Min()) + aqa.ath.bV() + A(aa.Max());
         // Only the first matching spectrum result is used. If none matches, ab is null and every
         // spectrum field below is formatted from a null value.
-        SpektrumSonucu ab = DepremSpektrumu.Hesapla(p).FirstOrDefault(VeriRaporuVeri.arm.bot ?? (VeriRaporuVeri.arm.bot = new Func<SpektrumSonucu, bool>(VeriRaporuVeri.arm.bmy.A)));
+        SpektrumSonucu ab = DepremSpektrumu.Hesapla(p).FirstOrDefault(VeriRaporuVeri.Seciciler.TasarimDepremiSecici ?? (VeriRaporuVeri.Seciciler.TasarimDepremiSecici = new Func<SpektrumSonucu, bool>(VeriRaporuVeri.Seciciler.Ornek.TasarimDepremi)));
         r[aqa.ath.tY()] = A(ab?.Ss);
         r[aqa.ath.tZ()] = A(ab?.S1);
         r[aqa.ath.UA()] = A(ab?.Pga);
@@ -113,7 +113,7 @@ public static partial class VeriRaporuVeri
         r[aqa.ath.UF()] = A(ab?.TbS);
         r[aqa.ath.UG()] = p.Kunye.Deprem.Kaynak.Trim();
         // Runs last on the same dictionary, so any key it writes replaces the value set above.
-        A(p, r);
+        OzetDegerleriniEkle(p, r);
         return r;
     }
 }

@@ -9,7 +9,7 @@ namespace VeriRaporu.Rapor;
 
 /// <summary>
 /// The pieces of the report data builder that the other parts of VeriRaporuVeri call and that no
-/// other part holds: the selector classes that Hazirla and TekilDegerler use (arm, arl, h, n),
+/// other part holds: the selector classes that Hazirla and TekilDegerler use (Seciciler, YontemGrubuSecicileri, HazirlaKapsami, SerimKapsami),
 /// the number formatters, the lab column readers and the plain-text paragraphs (DuzYazi).
 /// </summary>
 public static partial class VeriRaporuVeri
@@ -32,13 +32,13 @@ public static partial class VeriRaporuVeri
     private static string DegerKisa(double d) => d.ToString("0.0", bmr);
 
     /// <summary>Müellif adı ve oda sicil numarası: "Ad (sicil)".</summary>
-    private static string A(string ad, string sicil) => Parantezli(ad, sicil);
+    private static string MuellifAdi(string ad, string sicil) => Parantezli(ad, sicil);
 
     private static string SondajKimligi(Sondaj s) => s.Ad;
     private static string CukurKimligi(ArastirmaCukuru c) => c.Ad;
 
     /// <summary>Fotoğraf grubundaki (ya da kimliği verilen) görseller.</summary>
-    private static List<RaporGorseli> A(VeriRaporuProjesi p, string grup) => Gorseller(p, grup);
+    private static List<RaporGorseli> GrupGorselleri(VeriRaporuProjesi p, string grup) => Gorseller(p, grup);
 
     // ---- Lab tablosu sütunları (LabSonucu alanları, bildirim sırasıyla).
     private static string L2(double? d) => DegerYaz(d, "0.00");
@@ -84,7 +84,7 @@ public static partial class VeriRaporuVeri
     /// <summary>
     /// Künye, yapı ve sondaj özet değerleri (AthDil anahtarlarıyla) tekil değerlere eklenir.
     /// </summary>
-    private static void A(VeriRaporuProjesi r, Dictionary<string, string> s)
+    private static void OzetDegerleriniEkle(VeriRaporuProjesi r, Dictionary<string, string> s)
     {
         var k = r.Kunye;
         var sondajlar = r.Sondajlar;
@@ -116,33 +116,33 @@ public static partial class VeriRaporuVeri
     }
 
     /// <summary>Tekil değer ve tablo seçicileri (sondaj, çukur, serim ve tarih dönüşümleri).</summary>
-    private sealed class arm
+    private sealed class Seciciler
     {
-        public static readonly arm bmy = new();
-        public static Func<BekciBulgusu, Dictionary<string, string>>? bmz;
-        public static Func<Sondaj, IEnumerable<Dictionary<string, string>>>? bnb, bnd, bnf, bnh, bnk, bnm;
-        public static Func<JeofizikSerimi, Dictionary<string, string>>? bni;
-        public static Func<JeofizikSerimi, IEnumerable<Dictionary<string, string>>>? bnj;
-        public static Func<ArastirmaCukuru, IEnumerable<Dictionary<string, string>>>? bno, bnu;
-        public static Func<Sondaj, string>? bnp, boh, bom;
-        public static Func<ArastirmaCukuru, string>? bnq;
-        public static Func<ArastirmaCukuru, Dictionary<string, string>>? bnr;
-        public static Func<Sondaj, double>? bnx;
-        public static Func<Sondaj, int>? bny, boa, bob, boc, boe;
-        public static Func<ArastirmaCukuru, int>? bog;
-        public static Func<Sondaj, DateTime?>? boi, boj;
-        public static Func<DateTime?, bool>? bok;
-        public static Func<DateTime?, DateTime>? bol;
-        public static Func<string, bool>? bon, boo;
-        public static Func<string, string>? bop;
-        public static Func<double?, bool>? boq;
-        public static Func<double?, double>? bor;
-        public static Func<SpektrumSonucu, bool>? bot;
+        public static readonly Seciciler Ornek = new();
+        public static Func<BekciBulgusu, Dictionary<string, string>>? BulguSatiriSecici;
+        public static Func<Sondaj, IEnumerable<Dictionary<string, string>>>? KarotSecici, SptSecici, PresiyometreSecici, DigerDeneySecici, GarnerexSecici, NumuneSecici;
+        public static Func<JeofizikSerimi, Dictionary<string, string>>? SerimBasligiSecici;
+        public static Func<JeofizikSerimi, IEnumerable<Dictionary<string, string>>>? SerimTabakalariSecici;
+        public static Func<ArastirmaCukuru, IEnumerable<Dictionary<string, string>>>? CukurNumuneSecici, CukurTabakalariSecici;
+        public static Func<Sondaj, string>? SondajKimlikSecici, SondajAdiSecici, YontemSecici;
+        public static Func<ArastirmaCukuru, string>? CukurKimlikSecici;
+        public static Func<ArastirmaCukuru, Dictionary<string, string>>? CukurBasligiSecici;
+        public static Func<Sondaj, double>? DerinlikSecici;
+        public static Func<Sondaj, int>? SptSayisiSecici, KarotSayisiSecici, PresiyometreSayisiSecici, DigerDeneySayisiSecici, NumuneSayisiSecici;
+        public static Func<ArastirmaCukuru, int>? CukurNumuneSayisiSecici;
+        public static Func<Sondaj, DateTime?>? BaslamaTarihiSecici, BitisTarihiSecici;
+        public static Func<DateTime?, bool>? TarihVarSecici;
+        public static Func<DateTime?, DateTime>? TarihDegeriSecici;
+        public static Func<string, bool>? YontemDoluSecici, AlanTuruDoluSecici;
+        public static Func<string, string>? KirpSecici;
+        public static Func<double?, bool>? Vs30VarSecici;
+        public static Func<double?, double>? Vs30DegeriSecici;
+        public static Func<SpektrumSonucu, bool>? TasarimDepremiSecici;
 
         private static Dictionary<string, string> Satir(string kimlikAnahtari, string kimlik) => new() { [kimlikAnahtari] = kimlik };
 
         /// <summary>Denetim bulgusu satırı.</summary>
-        public Dictionary<string, string> A(BekciBulgusu b) => new()
+        public Dictionary<string, string> BulguSatiri(BekciBulgusu b) => new()
         {
             [aqa.ath.qW()] = b.Sondaj, ["kod"] = b.Kod, ["kural"] = OrtakDil.Metin(b.Kural), ["madde"] = OrtakDil.Metin(b.Madde),
             ["durum"] = BekciAdi(b.Durum), ["aciklama"] = b.Aciklama
@@ -151,7 +151,7 @@ public static partial class VeriRaporuVeri
         private static string Kimlik(string tablo) => aqa.ath.PN() + tablo + aqa.ath.VA();
 
         /// <summary>Karot manevraları.</summary>
-        public IEnumerable<Dictionary<string, string>> A(Sondaj s) =>
+        public IEnumerable<Dictionary<string, string>> KarotSatirlari(Sondaj s) =>
             s.Karotlar.OrderBy(k => k.UstM).Select(k => new Dictionary<string, string>
             {
                 [Kimlik(aqa.ath.kh())] = s.Ad, ["ust_m"] = F2o(k.UstM), ["alt_m"] = F2o(k.AltM),
@@ -159,7 +159,7 @@ public static partial class VeriRaporuVeri
             });
 
         /// <summary>SPT kayıtları.</summary>
-        public IEnumerable<Dictionary<string, string>> a(Sondaj s) =>
+        public IEnumerable<Dictionary<string, string>> SptSatirlari(Sondaj s) =>
             s.Sptler.OrderBy(k => k.DerinlikM).Select(k => new Dictionary<string, string>
             {
                 [Kimlik(aqa.ath.ki())] = s.Ad, ["derinlik_m"] = F2o(k.DerinlikM),
@@ -168,7 +168,7 @@ public static partial class VeriRaporuVeri
             });
 
         /// <summary>Presiyometre deneyleri.</summary>
-        public IEnumerable<Dictionary<string, string>> B(Sondaj s) =>
+        public IEnumerable<Dictionary<string, string>> PresiyometreSatirlari(Sondaj s) =>
             s.Presiyometreler.OrderBy(k => k.DerinlikM).Select(k => new Dictionary<string, string>
             {
                 [Kimlik(aqa.ath.kJ())] = s.Ad, ["derinlik_m"] = F2o(k.DerinlikM),
@@ -176,7 +176,7 @@ public static partial class VeriRaporuVeri
             });
 
         /// <summary>Kuyu içi diğer deneyler.</summary>
-        public IEnumerable<Dictionary<string, string>> b(Sondaj s) =>
+        public IEnumerable<Dictionary<string, string>> DigerDeneySatirlari(Sondaj s) =>
             s.DigerDeneyler.OrderBy(k => k.UstM).Select(k => new Dictionary<string, string>
             {
                 [Kimlik(aqa.ath.kj())] = s.Ad, ["tur"] = k.Tur, ["ust_m"] = F2o(k.UstM), ["alt_m"] = F2o(k.AltM),
@@ -184,7 +184,7 @@ public static partial class VeriRaporuVeri
             });
 
         /// <summary>Yeraltı suyu ölçümleri.</summary>
-        public IEnumerable<Dictionary<string, string>> C(Sondaj s) =>
+        public IEnumerable<Dictionary<string, string>> GarnerexSatirlari(Sondaj s) =>
             s.GarnerexOlcumleri.Select(k => new Dictionary<string, string>
             {
                 [Kimlik(aqa.ath.kL())] = s.Ad, ["tarih"] = k.Tarih, ["saat"] = k.Saat,
@@ -192,21 +192,21 @@ public static partial class VeriRaporuVeri
             });
 
         /// <summary>Sondaj numuneleri (kimlik: sondaj/numune).</summary>
-        public IEnumerable<Dictionary<string, string>> c(Sondaj s) =>
+        public IEnumerable<Dictionary<string, string>> NumuneSatirlari(Sondaj s) =>
             s.Numuneler.OrderBy(k => k.UstM).Select(k => new Dictionary<string, string>
             {
                 [aqa.ath.Ry()] = s.Ad + "/" + k.Kimlik(s), ["tur"] = k.TurKisaltma, ["ust_m"] = F2o(k.UstM), ["alt_m"] = F2o(k.AltM)
             });
 
         /// <summary>Çukur numuneleri.</summary>
-        public IEnumerable<Dictionary<string, string>> A(ArastirmaCukuru c) =>
+        public IEnumerable<Dictionary<string, string>> CukurNumuneSatirlari(ArastirmaCukuru c) =>
             c.Numuneler.OrderBy(k => k.UstM).Select(k => new Dictionary<string, string>
             {
                 [aqa.ath.Ry()] = c.Ad + "/" + k.KimlikCukur(c), ["tur"] = k.TurKisaltma, ["ust_m"] = F2o(k.UstM), ["alt_m"] = F2o(k.AltM)
             });
 
         /// <summary>Jeofizik serim başlığı.</summary>
-        public Dictionary<string, string> A(JeofizikSerimi j) => new()
+        public Dictionary<string, string> SerimBasligi(JeofizikSerimi j) => new()
         {
             [aqa.ath.QY()] = j.Ad, ["yontem"] = j.Yontem, ["cihaz"] = j.Cihaz, ["tarih"] = j.Tarih,
             ["boy_m"] = j.SerimBoyuM > 0 ? F2o(j.SerimBoyuM) : aqa.ath.Be(),
@@ -214,7 +214,7 @@ public static partial class VeriRaporuVeri
         };
 
         /// <summary>Jeofizik serim tabakaları (sıra 1'den).</summary>
-        public IEnumerable<Dictionary<string, string>> a(JeofizikSerimi j) =>
+        public IEnumerable<Dictionary<string, string>> SerimTabakalari(JeofizikSerimi j) =>
             j.Tabakalar.Select((t, i) => new Dictionary<string, string>
             {
                 [aqa.ath.qL()] = j.Ad, [aqa.ath.qE()] = (i + 1).ToString(CultureInfo.InvariantCulture),
@@ -222,11 +222,11 @@ public static partial class VeriRaporuVeri
                 ["vp"] = t.VpMs > 0 ? F0o(t.VpMs) : aqa.ath.Be(), ["vs"] = t.VsMs > 0 ? F0o(t.VsMs) : aqa.ath.Be()
             });
 
-        public string D(Sondaj s) => s.Ad;
-        public string a(ArastirmaCukuru c) => c.Ad;
+        public string SondajKimlikAdi(Sondaj s) => s.Ad;
+        public string CukurKimlikAdi(ArastirmaCukuru c) => c.Ad;
 
         /// <summary>Çukur başlığı.</summary>
-        public Dictionary<string, string> B(ArastirmaCukuru c) => new()
+        public Dictionary<string, string> CukurBasligi(ArastirmaCukuru c) => new()
         {
             [aqa.ath.qr()] = c.Ad, ["agiz_kotu"] = F2o(c.AgizKotuM), ["derinlik_m"] = F2o(c.DerinlikM),
             ["tarih"] = c.Tarih, ["kazici"] = c.KaziciTipi,
@@ -234,34 +234,34 @@ public static partial class VeriRaporuVeri
         };
 
         /// <summary>Çukur log tabakaları.</summary>
-        public IEnumerable<Dictionary<string, string>> b(ArastirmaCukuru c) =>
+        public IEnumerable<Dictionary<string, string>> CukurTabakalari(ArastirmaCukuru c) =>
             c.Tabakalar.OrderBy(t => t.UstM).Select(t => new Dictionary<string, string>
             {
                 [Kimlik(aqa.ath.av())] = c.Ad, ["ust_m"] = F2o(t.UstM), ["alt_m"] = F2o(t.AltM),
                 ["birim"] = TabakaAdi(t), ["tanim"] = t.Tanim, ["uscs"] = t.Uscs
             });
 
-        public double d(Sondaj s) => SondajNumuneToplamDerinligi(s);
-        public int E(Sondaj s) => s.Sptler.Count;
-        public int e(Sondaj s) => s.Karotlar.Count;
-        public int F(Sondaj s) => s.Presiyometreler.Count;
-        public int f(Sondaj s) => s.DigerDeneyler.Count;
+        public double ToplamDerinlik(Sondaj s) => SondajNumuneToplamDerinligi(s);
+        public int SptSayisi(Sondaj s) => s.Sptler.Count;
+        public int KarotSayisi(Sondaj s) => s.Karotlar.Count;
+        public int PresiyometreSayisi(Sondaj s) => s.Presiyometreler.Count;
+        public int DigerDeneySayisi(Sondaj s) => s.DigerDeneyler.Count;
         /// <summary>Alınabilmiş numuneler.</summary>
-        public int G(Sondaj s) => s.Numuneler.Count(n => !n.Alinamadi);
-        public int C(ArastirmaCukuru c) => c.Numuneler.Count(n => !n.Alinamadi);
-        public string g(Sondaj s) => s.Ad;
-        public DateTime? H(Sondaj s) => Tarih(s.BaslamaTarihi);
-        public DateTime? h(Sondaj s) => Tarih(s.BitisTarihi);
-        public bool A(DateTime? t) => t.HasValue;
-        public DateTime a(DateTime? t) => t!.Value;
-        public string I(Sondaj s) => s.Yontem.Trim();
-        public bool A(string m) => !string.IsNullOrWhiteSpace(m);
-        public bool a(string m) => !string.IsNullOrWhiteSpace(m);
-        public string B(string m) => m.Trim();
-        public bool A(double? d) => d.HasValue;
-        public double a(double? d) => d!.Value;
+        public int NumuneSayisi(Sondaj s) => s.Numuneler.Count(n => !n.Alinamadi);
+        public int CukurNumuneSayisi(ArastirmaCukuru c) => c.Numuneler.Count(n => !n.Alinamadi);
+        public string SondajAdi(Sondaj s) => s.Ad;
+        public DateTime? BaslamaTarihi(Sondaj s) => Tarih(s.BaslamaTarihi);
+        public DateTime? BitisTarihi(Sondaj s) => Tarih(s.BitisTarihi);
+        public bool TarihVar(DateTime? t) => t.HasValue;
+        public DateTime TarihDegeri(DateTime? t) => t!.Value;
+        public string YontemAdi(Sondaj s) => s.Yontem.Trim();
+        public bool YontemDolu(string m) => !string.IsNullOrWhiteSpace(m);
+        public bool AlanTuruDolu(string m) => !string.IsNullOrWhiteSpace(m);
+        public string Kirpilmis(string m) => m.Trim();
+        public bool Vs30Var(double? d) => d.HasValue;
+        public double Vs30Degeri(double? d) => d!.Value;
         /// <summary>Tasarım depremi düzeyi (DD-2) sonucu.</summary>
-        public bool A(SpektrumSonucu s) => string.Equals(s.Duzey, "DD-2", StringComparison.OrdinalIgnoreCase);
+        public bool TasarimDepremi(SpektrumSonucu s) => string.Equals(s.Duzey, "DD-2", StringComparison.OrdinalIgnoreCase);
 
         private static DateTime? Tarih(string metin)
         {
@@ -273,20 +273,20 @@ public static partial class VeriRaporuVeri
     }
 
     /// <summary>Yöntem grubu seçicileri.</summary>
-    private static class arl
+    private static class YontemGrubuSecicileri
     {
-        public static Func<JeofizikSerimi, double?>? A;
+        public static Func<JeofizikSerimi, double?>? Vs30Secici;
     }
 
     /// <summary>Hazirla'nın projeyi ve sondaj/çukur kimlik listesini taşıyan seçicileri.</summary>
-    private sealed class h
+    private sealed class HazirlaKapsami
     {
-        public VeriRaporuProjesi bug = null!;
+        public VeriRaporuProjesi Proje = null!;
         /// <summary>Sondaj adları ve ardından çukur adları.</summary>
-        public List<string> buh = new();
+        public List<string> Kimlikler = new();
 
         /// <summary>Sondaj başlık satırı.</summary>
-        public Dictionary<string, string> A(Sondaj s) => new()
+        public Dictionary<string, string> SondajBasligi(Sondaj s) => new()
         {
             [aqa.ath.qX()] = s.Ad, ["agiz_kotu"] = F2o(s.AgizKotuM), ["derinlik_m"] = F2o(SondajNumuneToplamDerinligi(s)),
             ["baslama"] = s.BaslamaTarihi, ["bitis"] = s.BitisTarihi, ["makine"] = s.MakineTipi, ["yontem"] = s.Yontem,
@@ -294,7 +294,7 @@ public static partial class VeriRaporuVeri
         };
 
         /// <summary>Sondaj log tabakaları.</summary>
-        public IEnumerable<Dictionary<string, string>> a(Sondaj s) =>
+        public IEnumerable<Dictionary<string, string>> SondajTabakalari(Sondaj s) =>
             s.Tabakalar.OrderBy(t => t.UstM).Select(t => new Dictionary<string, string>
             {
                 [aqa.ath.PN() + aqa.ath.rW() + aqa.ath.VA()] = s.Ad, ["ust_m"] = F2o(t.UstM), ["alt_m"] = F2o(t.AltM),
@@ -302,17 +302,17 @@ public static partial class VeriRaporuVeri
             });
 
         /// <summary>Lab sırası: numunenin sondaj/çukurunun proje sırası.</summary>
-        public int A(LabSonucu l)
+        public int LabSirasi(LabSonucu l)
         {
-            int i = buh.IndexOf(KimlikBol(l.NumuneKimligi).Sondaj);
+            int i = Kimlikler.IndexOf(KimlikBol(l.NumuneKimligi).Sondaj);
             return i < 0 ? int.MaxValue : i;
         }
 
         /// <summary>Lab ikinci sırası: numune üst derinliği.</summary>
-        public double a(LabSonucu l) => bug.NumuneDerinligi(l.NumuneKimligi)?.ustM ?? double.MaxValue;
+        public double LabDerinligi(LabSonucu l) => Proje.NumuneDerinligi(l.NumuneKimligi)?.ustM ?? double.MaxValue;
 
         /// <summary>Lab satırı.</summary>
-        public Dictionary<string, string> B(LabSonucu l) => new()
+        public Dictionary<string, string> LabSatiri(LabSonucu l) => new()
         {
             [aqa.ath.rl()] = l.NumuneKimligi, ["rapor_no"] = l.LabRaporNo, ["tarih"] = l.DeneyTarihi,
             ["w"] = IndeksDegeri01(l), ["ll"] = IndeksDegeri06(l), ["pl"] = IndeksDegeri07(l), ["pi"] = IndeksDegeri08(l),
@@ -320,34 +320,34 @@ public static partial class VeriRaporuVeri
         };
 
         /// <summary>Sondajın log tabakaları (çukurlarınkilerle birlikte aynı tabloda).</summary>
-        public IEnumerable<Dictionary<string, string>> B(Sondaj s) =>
+        public IEnumerable<Dictionary<string, string>> LogTabakalari(Sondaj s) =>
             s.Tabakalar.OrderBy(t => t.UstM).Select(t => new Dictionary<string, string>
             {
                 [aqa.ath.PN() + aqa.ath.av() + aqa.ath.VA()] = s.Ad, ["ust_m"] = F2o(t.UstM), ["alt_m"] = F2o(t.AltM),
                 ["birim"] = TabakaAdi(t), ["tanim"] = t.Tanim, ["uscs"] = t.Uscs
             });
 
-        public DogalTablo b(Sondaj s) => Ek5Tablosu(bug, s);
-        public DogalTablo C(Sondaj s) => SondajTutanagi(bug, s);
-        public DogalTablo A(ArastirmaCukuru c) => CukurTutanagi(bug, c);
+        public DogalTablo SondajEk5Tablosu(Sondaj s) => Ek5Tablosu(Proje, s);
+        public DogalTablo SondajTutanakTablosu(Sondaj s) => SondajTutanagi(Proje, s);
+        public DogalTablo CukurTutanakTablosu(ArastirmaCukuru c) => CukurTutanagi(Proje, c);
 
         /// <summary>Sondaj numunelerinin etiketleri.</summary>
-        public IEnumerable<DogalTablo> c(Sondaj s) =>
-            s.Numuneler.Where(n => !n.Alinamadi).Select(n => Etiket(bug, s.Ad, n.Kimlik(s), n, s.Sptler)).ToList();
+        public IEnumerable<DogalTablo> SondajEtiketleri(Sondaj s) =>
+            s.Numuneler.Where(n => !n.Alinamadi).Select(n => Etiket(Proje, s.Ad, n.Kimlik(s), n, s.Sptler)).ToList();
 
         /// <summary>Çukur numunelerinin etiketleri.</summary>
-        public IEnumerable<DogalTablo> a(ArastirmaCukuru c) =>
-            c.Numuneler.Where(n => !n.Alinamadi).Select(n => Etiket(bug, c.Ad, n.KimlikCukur(c), n, null)).ToList();
+        public IEnumerable<DogalTablo> CukurEtiketleri(ArastirmaCukuru c) =>
+            c.Numuneler.Where(n => !n.Alinamadi).Select(n => Etiket(Proje, c.Ad, n.KimlikCukur(c), n, null)).ToList();
     }
 
     /// <summary>Bir serimin tabaka satırlarını seçen kapsam.</summary>
-    private sealed class n
+    private sealed class SerimKapsami
     {
-        public JeofizikSerimi bux = null!;
-        public Func<Dictionary<string, string>, bool>? buy;
+        public JeofizikSerimi Serim = null!;
+        public Func<Dictionary<string, string>, bool>? SatirSecici;
 
-        public bool A(Dictionary<string, string> satir)
-            => satir.TryGetValue(aqa.ath.qL(), out var ad) && string.Equals(ad, bux.Ad, StringComparison.Ordinal);
+        public bool SerimSatiriMi(Dictionary<string, string> satir)
+            => satir.TryGetValue(aqa.ath.qL(), out var ad) && string.Equals(ad, Serim.Ad, StringComparison.Ordinal);
     }
 
     /// <summary>

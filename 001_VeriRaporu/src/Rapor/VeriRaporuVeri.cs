@@ -37,25 +37,25 @@ public static partial class VeriRaporuVeri
     {
         // Every optional input may be null. A null image dictionary or list is handled as having
         // no images.
-        h kapsam = new h();
-        kapsam.bug = p;
+        HazirlaKapsami kapsam = new HazirlaKapsami();
+        kapsam.Proje = p;
         VeriRaporuPaketi paket = new VeriRaporuPaketi();
-        _ = kapsam.bug.Kunye;
-        _ = kapsam.bug.Muellifler;
+        _ = kapsam.Proje.Kunye;
+        _ = kapsam.Proje.Muellifler;
         System.Collections.Generic.Dictionary<string, string> tekil = paket.Tekil;
         // Single values go in first so the token resolution below can read them. Assigning through
         // the indexer means a later write to the same key replaces the earlier one.
-        foreach (var cift in TekilDegerler(kapsam.bug, programSurumu))
+        foreach (var cift in TekilDegerler(kapsam.Proje, programSurumu))
         {
             tekil[cift.Key] = cift.Value;
         }
-        System.Collections.Generic.List<VeriRaporu.Model.Sondaj> sondajlar = kapsam.bug.Sondajlar;
+        System.Collections.Generic.List<VeriRaporu.Model.Sondaj> sondajlar = kapsam.Proje.Sondajlar;
         foreach (TokenTanimi tanim in VeriRaporuSablon.MetinTokenlari)
         {
             // tekil is passed in, so a token can draw on the single values written above and on
             // any token already resolved earlier in this loop. The lookup name drops leading and
             // trailing '|', while the stored key keeps them.
-            VeriRaporu.Metin.CozulmusMetin cozulmus = VeriRaporu.Metin.MetinKaliplari.Coz(kapsam.bug, tanim.Token.Trim('|'), firmaKaliplari, tekil);
+            VeriRaporu.Metin.CozulmusMetin cozulmus = VeriRaporu.Metin.MetinKaliplari.Coz(kapsam.Proje, tanim.Token.Trim('|'), firmaKaliplari, tekil);
             // Automatically produced text is not copied into the report, and a fixed bilingual
             // notice takes its place. One token gets a fallback notice when its text is empty or
             // whitespace. Every other token keeps its text, even if empty.
@@ -77,29 +77,29 @@ public static partial class VeriRaporuVeri
                 paket.Uyarilar.Add(QuadeLin.Ortak.OrtakDil.K(aqa.ath.uZ(), aciklama, string.Join(aqa.ath.BQ(), cozulmus.BilinmeyenTokenlar)));
             }
         }
-        System.Collections.Generic.IReadOnlyList<VeriRaporu.Hesap.BekciBulgusu> bulgular = VeriRaporu.Hesap.TebligBekcisi.Denetle(kapsam.bug);
+        System.Collections.Generic.IReadOnlyList<VeriRaporu.Hesap.BekciBulgusu> bulgular = VeriRaporu.Hesap.TebligBekcisi.Denetle(kapsam.Proje);
         (int, int, int, int) ozet = VeriRaporu.Hesap.TebligBekcisi.Ozet(bulgular);
         tekil[aqa.ath.SM()] = QuadeLin.Ortak.OrtakDil.K(aqa.ath.uz(), ozet.Item1, ozet.Item2, ozet.Item3, ozet.Item4);
         // The ?? on these static fields creates each delegate once and reuses it on later calls.
-        paket.Tablolar[aqa.ath.SN()] = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(bulgular, arm.bmz ?? (arm.bmz = new System.Func<VeriRaporu.Hesap.BekciBulgusu, System.Collections.Generic.Dictionary<string, string>>(arm.bmy.A))));
-        paket.Tablolar[aqa.ath.kH()] = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(sondajlar, new System.Func<VeriRaporu.Model.Sondaj, System.Collections.Generic.Dictionary<string, string>>(kapsam.A)));
-        paket.Tablolar[aqa.ath.kh()] = System.Linq.Enumerable.ToList(System.Linq.Enumerable.SelectMany(sondajlar, arm.bnb ?? (arm.bnb = new System.Func<VeriRaporu.Model.Sondaj, System.Collections.Generic.IEnumerable<System.Collections.Generic.Dictionary<string, string>>>(arm.bmy.A))));
-        paket.Tablolar[aqa.ath.ki()] = System.Linq.Enumerable.ToList(System.Linq.Enumerable.SelectMany(sondajlar, arm.bnd ?? (arm.bnd = new System.Func<VeriRaporu.Model.Sondaj, System.Collections.Generic.IEnumerable<System.Collections.Generic.Dictionary<string, string>>>(arm.bmy.a))));
-        paket.Tablolar[aqa.ath.kJ()] = System.Linq.Enumerable.ToList(System.Linq.Enumerable.SelectMany(sondajlar, arm.bnf ?? (arm.bnf = new System.Func<VeriRaporu.Model.Sondaj, System.Collections.Generic.IEnumerable<System.Collections.Generic.Dictionary<string, string>>>(arm.bmy.B))));
-        paket.Tablolar[aqa.ath.kj()] = System.Linq.Enumerable.ToList(System.Linq.Enumerable.SelectMany(sondajlar, arm.bnh ?? (arm.bnh = new System.Func<VeriRaporu.Model.Sondaj, System.Collections.Generic.IEnumerable<System.Collections.Generic.Dictionary<string, string>>>(arm.bmy.b))));
-        paket.Tablolar[aqa.ath.ke()] = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(kapsam.bug.Jeofizik, arm.bni ?? (arm.bni = new System.Func<VeriRaporu.Model.JeofizikSerimi, System.Collections.Generic.Dictionary<string, string>>(arm.bmy.A))));
-        paket.Tablolar[aqa.ath.kF()] = System.Linq.Enumerable.ToList(System.Linq.Enumerable.SelectMany(kapsam.bug.Jeofizik, arm.bnj ?? (arm.bnj = new System.Func<VeriRaporu.Model.JeofizikSerimi, System.Collections.Generic.IEnumerable<System.Collections.Generic.Dictionary<string, string>>>(arm.bmy.a))));
-        using (System.Collections.Generic.List<VeriRaporu.Model.JeofizikSerimi>.Enumerator serimler = kapsam.bug.Jeofizik.GetEnumerator())
+        paket.Tablolar[aqa.ath.SN()] = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(bulgular, Seciciler.BulguSatiriSecici ?? (Seciciler.BulguSatiriSecici = new System.Func<VeriRaporu.Hesap.BekciBulgusu, System.Collections.Generic.Dictionary<string, string>>(Seciciler.Ornek.BulguSatiri))));
+        paket.Tablolar[aqa.ath.kH()] = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(sondajlar, new System.Func<VeriRaporu.Model.Sondaj, System.Collections.Generic.Dictionary<string, string>>(kapsam.SondajBasligi)));
+        paket.Tablolar[aqa.ath.kh()] = System.Linq.Enumerable.ToList(System.Linq.Enumerable.SelectMany(sondajlar, Seciciler.KarotSecici ?? (Seciciler.KarotSecici = new System.Func<VeriRaporu.Model.Sondaj, System.Collections.Generic.IEnumerable<System.Collections.Generic.Dictionary<string, string>>>(Seciciler.Ornek.KarotSatirlari))));
+        paket.Tablolar[aqa.ath.ki()] = System.Linq.Enumerable.ToList(System.Linq.Enumerable.SelectMany(sondajlar, Seciciler.SptSecici ?? (Seciciler.SptSecici = new System.Func<VeriRaporu.Model.Sondaj, System.Collections.Generic.IEnumerable<System.Collections.Generic.Dictionary<string, string>>>(Seciciler.Ornek.SptSatirlari))));
+        paket.Tablolar[aqa.ath.kJ()] = System.Linq.Enumerable.ToList(System.Linq.Enumerable.SelectMany(sondajlar, Seciciler.PresiyometreSecici ?? (Seciciler.PresiyometreSecici = new System.Func<VeriRaporu.Model.Sondaj, System.Collections.Generic.IEnumerable<System.Collections.Generic.Dictionary<string, string>>>(Seciciler.Ornek.PresiyometreSatirlari))));
+        paket.Tablolar[aqa.ath.kj()] = System.Linq.Enumerable.ToList(System.Linq.Enumerable.SelectMany(sondajlar, Seciciler.DigerDeneySecici ?? (Seciciler.DigerDeneySecici = new System.Func<VeriRaporu.Model.Sondaj, System.Collections.Generic.IEnumerable<System.Collections.Generic.Dictionary<string, string>>>(Seciciler.Ornek.DigerDeneySatirlari))));
+        paket.Tablolar[aqa.ath.ke()] = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(kapsam.Proje.Jeofizik, Seciciler.SerimBasligiSecici ?? (Seciciler.SerimBasligiSecici = new System.Func<VeriRaporu.Model.JeofizikSerimi, System.Collections.Generic.Dictionary<string, string>>(Seciciler.Ornek.SerimBasligi))));
+        paket.Tablolar[aqa.ath.kF()] = System.Linq.Enumerable.ToList(System.Linq.Enumerable.SelectMany(kapsam.Proje.Jeofizik, Seciciler.SerimTabakalariSecici ?? (Seciciler.SerimTabakalariSecici = new System.Func<VeriRaporu.Model.JeofizikSerimi, System.Collections.Generic.IEnumerable<System.Collections.Generic.Dictionary<string, string>>>(Seciciler.Ornek.SerimTabakalari))));
+        using (System.Collections.Generic.List<VeriRaporu.Model.JeofizikSerimi>.Enumerator serimler = kapsam.Proje.Jeofizik.GetEnumerator())
         {
             while (serimler.MoveNext())
             {
-                n serimKapsami = new n();
-                serimKapsami.bux = serimler.Current;
-                VeriRaporu.Hesap.JeofizikSerimSonucu serimSonucu = VeriRaporu.Hesap.JeofizikParametreleri.Hesapla(serimKapsami.bux);
+                SerimKapsami serimKapsami = new SerimKapsami();
+                serimKapsami.Serim = serimler.Current;
+                VeriRaporu.Hesap.JeofizikSerimSonucu serimSonucu = VeriRaporu.Hesap.JeofizikParametreleri.Hesapla(serimKapsami.Serim);
                 // Rows of the layer table built just above are matched to this survey line by the
                 // predicate on serimKapsami, so that table must exist before this loop. Each
                 // matching row is updated in place.
-                foreach (System.Collections.Generic.Dictionary<string, string> satir in System.Linq.Enumerable.Where(paket.Tablolar[aqa.ath.kF()], serimKapsami.buy ?? (serimKapsami.buy = new System.Func<System.Collections.Generic.Dictionary<string, string>, bool>(serimKapsami.A))))
+                foreach (System.Collections.Generic.Dictionary<string, string> satir in System.Linq.Enumerable.Where(paket.Tablolar[aqa.ath.kF()], serimKapsami.SatirSecici ?? (serimKapsami.SatirSecici = new System.Func<System.Collections.Generic.Dictionary<string, string>, bool>(serimKapsami.SerimSatiriMi))))
                 {
                     // The row's sequence cell is 1-based, so a value of 3 selects Katmanlar[2].
                     // int.Parse throws if the cell is not an integer. A value of 0, or one beyond
@@ -124,17 +124,17 @@ public static partial class VeriRaporuVeri
                 }
             }
         }
-        paket.Tablolar[aqa.ath.kL()] = System.Linq.Enumerable.ToList(System.Linq.Enumerable.SelectMany(sondajlar, arm.bnk ?? (arm.bnk = new System.Func<VeriRaporu.Model.Sondaj, System.Collections.Generic.IEnumerable<System.Collections.Generic.Dictionary<string, string>>>(arm.bmy.C))));
-        paket.Tablolar[aqa.ath.rW()] = System.Linq.Enumerable.ToList(System.Linq.Enumerable.SelectMany(sondajlar, new System.Func<VeriRaporu.Model.Sondaj, System.Collections.Generic.IEnumerable<System.Collections.Generic.Dictionary<string, string>>>(kapsam.a)));
-        paket.Tablolar[aqa.ath.kK()] = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Concat(System.Linq.Enumerable.SelectMany(sondajlar, arm.bnm ?? (arm.bnm = new System.Func<VeriRaporu.Model.Sondaj, System.Collections.Generic.IEnumerable<System.Collections.Generic.Dictionary<string, string>>>(arm.bmy.c))), System.Linq.Enumerable.SelectMany(kapsam.bug.Cukurlar, arm.bno ?? (arm.bno = new System.Func<VeriRaporu.Model.ArastirmaCukuru, System.Collections.Generic.IEnumerable<System.Collections.Generic.Dictionary<string, string>>>(arm.bmy.A)))));
+        paket.Tablolar[aqa.ath.kL()] = System.Linq.Enumerable.ToList(System.Linq.Enumerable.SelectMany(sondajlar, Seciciler.GarnerexSecici ?? (Seciciler.GarnerexSecici = new System.Func<VeriRaporu.Model.Sondaj, System.Collections.Generic.IEnumerable<System.Collections.Generic.Dictionary<string, string>>>(Seciciler.Ornek.GarnerexSatirlari))));
+        paket.Tablolar[aqa.ath.rW()] = System.Linq.Enumerable.ToList(System.Linq.Enumerable.SelectMany(sondajlar, new System.Func<VeriRaporu.Model.Sondaj, System.Collections.Generic.IEnumerable<System.Collections.Generic.Dictionary<string, string>>>(kapsam.SondajTabakalari)));
+        paket.Tablolar[aqa.ath.kK()] = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Concat(System.Linq.Enumerable.SelectMany(sondajlar, Seciciler.NumuneSecici ?? (Seciciler.NumuneSecici = new System.Func<VeriRaporu.Model.Sondaj, System.Collections.Generic.IEnumerable<System.Collections.Generic.Dictionary<string, string>>>(Seciciler.Ornek.NumuneSatirlari))), System.Linq.Enumerable.SelectMany(kapsam.Proje.Cukurlar, Seciciler.CukurNumuneSecici ?? (Seciciler.CukurNumuneSecici = new System.Func<VeriRaporu.Model.ArastirmaCukuru, System.Collections.Generic.IEnumerable<System.Collections.Generic.Dictionary<string, string>>>(Seciciler.Ornek.CukurNumuneSatirlari)))));
         // This holds one string per borehole followed by one per pit. It is filled before the
         // selectors on kapsam run for the lab table and the tables after it.
-        kapsam.buh = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Concat(System.Linq.Enumerable.Select(sondajlar, arm.bnp ?? (arm.bnp = new System.Func<VeriRaporu.Model.Sondaj, string>(arm.bmy.D))), System.Linq.Enumerable.Select(kapsam.bug.Cukurlar, arm.bnq ?? (arm.bnq = new System.Func<VeriRaporu.Model.ArastirmaCukuru, string>(arm.bmy.a)))));
+        kapsam.Kimlikler = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Concat(System.Linq.Enumerable.Select(sondajlar, Seciciler.SondajKimlikSecici ?? (Seciciler.SondajKimlikSecici = new System.Func<VeriRaporu.Model.Sondaj, string>(Seciciler.Ornek.SondajKimlikAdi))), System.Linq.Enumerable.Select(kapsam.Proje.Cukurlar, Seciciler.CukurKimlikSecici ?? (Seciciler.CukurKimlikSecici = new System.Func<VeriRaporu.Model.ArastirmaCukuru, string>(Seciciler.Ornek.CukurKimlikAdi)))));
         // Lab results are ordered by an integer key, then by a numeric key, and only then turned
         // into rows.
-        paket.Tablolar[aqa.ath.rL()] = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(System.Linq.Enumerable.ThenBy(System.Linq.Enumerable.OrderBy(kapsam.bug.LabSonuclari, new System.Func<VeriRaporu.Model.LabSonucu, int>(kapsam.A)), new System.Func<VeriRaporu.Model.LabSonucu, double>(kapsam.a)), new System.Func<VeriRaporu.Model.LabSonucu, System.Collections.Generic.Dictionary<string, string>>(kapsam.B)));
-        paket.Tablolar[aqa.ath.kG()] = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(kapsam.bug.Cukurlar, arm.bnr ?? (arm.bnr = new System.Func<VeriRaporu.Model.ArastirmaCukuru, System.Collections.Generic.Dictionary<string, string>>(arm.bmy.B))));
-        paket.Tablolar[aqa.ath.av()] = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Concat(System.Linq.Enumerable.SelectMany(sondajlar, new System.Func<VeriRaporu.Model.Sondaj, System.Collections.Generic.IEnumerable<System.Collections.Generic.Dictionary<string, string>>>(kapsam.B)), System.Linq.Enumerable.SelectMany(kapsam.bug.Cukurlar, arm.bnu ?? (arm.bnu = new System.Func<VeriRaporu.Model.ArastirmaCukuru, System.Collections.Generic.IEnumerable<System.Collections.Generic.Dictionary<string, string>>>(arm.bmy.b)))));
+        paket.Tablolar[aqa.ath.rL()] = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(System.Linq.Enumerable.ThenBy(System.Linq.Enumerable.OrderBy(kapsam.Proje.LabSonuclari, new System.Func<VeriRaporu.Model.LabSonucu, int>(kapsam.LabSirasi)), new System.Func<VeriRaporu.Model.LabSonucu, double>(kapsam.LabDerinligi)), new System.Func<VeriRaporu.Model.LabSonucu, System.Collections.Generic.Dictionary<string, string>>(kapsam.LabSatiri)));
+        paket.Tablolar[aqa.ath.kG()] = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(kapsam.Proje.Cukurlar, Seciciler.CukurBasligiSecici ?? (Seciciler.CukurBasligiSecici = new System.Func<VeriRaporu.Model.ArastirmaCukuru, System.Collections.Generic.Dictionary<string, string>>(Seciciler.Ornek.CukurBasligi))));
+        paket.Tablolar[aqa.ath.av()] = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Concat(System.Linq.Enumerable.SelectMany(sondajlar, new System.Func<VeriRaporu.Model.Sondaj, System.Collections.Generic.IEnumerable<System.Collections.Generic.Dictionary<string, string>>>(kapsam.LogTabakalari)), System.Linq.Enumerable.SelectMany(kapsam.Proje.Cukurlar, Seciciler.CukurTabakalariSecici ?? (Seciciler.CukurTabakalariSecici = new System.Func<VeriRaporu.Model.ArastirmaCukuru, System.Collections.Generic.IEnumerable<System.Collections.Generic.Dictionary<string, string>>>(Seciciler.Ornek.CukurTabakalari)))));
         // These tables hold the identity in a column whose name is the table name between a fixed
         // prefix and suffix. Copying it to one common column lets the template use a single field
         // name. A row without that column throws KeyNotFoundException, so this must run after
@@ -181,29 +181,29 @@ public static partial class VeriRaporuVeri
         }
         // The same lab table builder runs twice, once with true and once with false, under two
         // keys.
-        paket.DogalTablolar[aqa.ath.aX()] = LabTablolari(kapsam.bug, true);
+        paket.DogalTablolar[aqa.ath.aX()] = LabTablolari(kapsam.Proje, true);
         System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<DogalTablo>> dogalTablolar = paket.DogalTablolar;
         string depremAnahtari = aqa.ath.QJ();
-        DogalTablo deprem = DepremTablosu(kapsam.bug);
+        DogalTablo deprem = DepremTablosu(kapsam.Proje);
         // A null table still stores an empty list, so the key is always present for the template.
         dogalTablolar[depremAnahtari] = (deprem != null) ? new System.Collections.Generic.List<DogalTablo>{ deprem } : new System.Collections.Generic.List<DogalTablo>();
         System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<DogalTablo>> mesafeTablolari = paket.DogalTablolar;
         string mesafeAnahtari = aqa.ath.Va();
-        DogalTablo mesafe = MesafeTablosu(kapsam.bug);
+        DogalTablo mesafe = MesafeTablosu(kapsam.Proje);
         // The same rule applies here: a null table gives an empty list.
         mesafeTablolari[mesafeAnahtari] = (mesafe != null) ? new System.Collections.Generic.List<DogalTablo>{ mesafe } : new System.Collections.Generic.List<DogalTablo>();
         // Each data-check message gets a bilingual prefix before it joins the warnings.
-        foreach (string uyari in VeriRaporu.Hesap.VeriDenetimi.Denetle(kapsam.bug))
+        foreach (string uyari in VeriRaporu.Hesap.VeriDenetimi.Denetle(kapsam.Proje))
         {
             paket.Uyarilar.Add(QuadeLin.Ortak.OrtakDil.Sec(aqa.ath.VB(), aqa.ath.Vb()) + uyari);
         }
-        paket.DogalTablolar[aqa.ath.ax()] = LabTablolari(kapsam.bug, false);
-        paket.DogalTablolar[aqa.ath.im()] = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(sondajlar, new System.Func<VeriRaporu.Model.Sondaj, DogalTablo>(kapsam.b)));
-        paket.HazirTablolar[aqa.ath.iN()] = VeriRaporuExcelStilli.Loglar(kapsam.bug);
-        paket.DogalTablolar[aqa.ath.Sw()] = new System.Collections.Generic.List<DogalTablo>{ LejantTablosu(kapsam.bug) };
-        paket.DogalTablolar[aqa.ath.sB()] = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(sondajlar, new System.Func<VeriRaporu.Model.Sondaj, DogalTablo>(kapsam.C)));
-        paket.DogalTablolar[aqa.ath.sb()] = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(kapsam.bug.Cukurlar, new System.Func<VeriRaporu.Model.ArastirmaCukuru, DogalTablo>(kapsam.A)));
-        paket.DogalTablolar[aqa.ath.sC()] = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Concat(System.Linq.Enumerable.SelectMany(sondajlar, new System.Func<VeriRaporu.Model.Sondaj, System.Collections.Generic.IEnumerable<DogalTablo>>(kapsam.c)), System.Linq.Enumerable.SelectMany(kapsam.bug.Cukurlar, new System.Func<VeriRaporu.Model.ArastirmaCukuru, System.Collections.Generic.IEnumerable<DogalTablo>>(kapsam.a))));
+        paket.DogalTablolar[aqa.ath.ax()] = LabTablolari(kapsam.Proje, false);
+        paket.DogalTablolar[aqa.ath.im()] = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(sondajlar, new System.Func<VeriRaporu.Model.Sondaj, DogalTablo>(kapsam.SondajEk5Tablosu)));
+        paket.HazirTablolar[aqa.ath.iN()] = VeriRaporuExcelStilli.Loglar(kapsam.Proje);
+        paket.DogalTablolar[aqa.ath.Sw()] = new System.Collections.Generic.List<DogalTablo>{ LejantTablosu(kapsam.Proje) };
+        paket.DogalTablolar[aqa.ath.sB()] = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(sondajlar, new System.Func<VeriRaporu.Model.Sondaj, DogalTablo>(kapsam.SondajTutanakTablosu)));
+        paket.DogalTablolar[aqa.ath.sb()] = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(kapsam.Proje.Cukurlar, new System.Func<VeriRaporu.Model.ArastirmaCukuru, DogalTablo>(kapsam.CukurTutanakTablosu)));
+        paket.DogalTablolar[aqa.ath.sC()] = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Concat(System.Linq.Enumerable.SelectMany(sondajlar, new System.Func<VeriRaporu.Model.Sondaj, System.Collections.Generic.IEnumerable<DogalTablo>>(kapsam.SondajEtiketleri)), System.Linq.Enumerable.SelectMany(kapsam.Proje.Cukurlar, new System.Func<VeriRaporu.Model.ArastirmaCukuru, System.Collections.Generic.IEnumerable<DogalTablo>>(kapsam.CukurEtiketleri))));
         paket.DogalTablolar[aqa.ath.SR()] = new System.Collections.Generic.List<DogalTablo>{ BekciTablosu(bulgular) };
         System.Collections.Generic.List<RaporGorseli> logListesi = new System.Collections.Generic.List<RaporGorseli>();
         foreach (VeriRaporu.Model.Sondaj sondaj in sondajlar)
@@ -226,7 +226,7 @@ public static partial class VeriRaporuVeri
         }
         paket.Gorseller[aqa.ath.il()] = logListesi;
         System.Collections.Generic.List<RaporGorseli> cukurListesi = new System.Collections.Generic.List<RaporGorseli>();
-        foreach (VeriRaporu.Model.ArastirmaCukuru cukur in kapsam.bug.Cukurlar)
+        foreach (VeriRaporu.Model.ArastirmaCukuru cukur in kapsam.Proje.Cukurlar)
         {
             System.Collections.Generic.IReadOnlyList<byte[]> gorseller;
             // Pits without images raise no warning, and their captions carry no position.
@@ -239,10 +239,10 @@ public static partial class VeriRaporuVeri
             }
         }
         paket.Gorseller[aqa.ath.Su()] = cukurListesi;
-        paket.Gorseller[aqa.ath.ay()] = A(kapsam.bug, aqa.ath.ay());
+        paket.Gorseller[aqa.ath.ay()] = GrupGorselleri(kapsam.Proje, aqa.ath.ay());
         // Three image groups are joined in this fixed order under one key.
-        paket.Gorseller[aqa.ath.SY()] = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Concat(System.Linq.Enumerable.Concat(A(kapsam.bug, aqa.ath.Vd()), A(kapsam.bug, aqa.ath.VE())), A(kapsam.bug, aqa.ath.Ve())));
-        paket.Gorseller[aqa.ath.aW()] = A(kapsam.bug, aqa.ath.aW());
+        paket.Gorseller[aqa.ath.SY()] = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Concat(System.Linq.Enumerable.Concat(GrupGorselleri(kapsam.Proje, aqa.ath.Vd()), GrupGorselleri(kapsam.Proje, aqa.ath.VE())), GrupGorselleri(kapsam.Proje, aqa.ath.Ve())));
+        paket.Gorseller[aqa.ath.aW()] = GrupGorselleri(kapsam.Proje, aqa.ath.aW());
         System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<RaporGorseli>> planTablosu = paket.Gorseller;
         string planAnahtari = aqa.ath.VF();
         // ToList copies the caller's list, so later changes to the package do not alter it. A null
@@ -258,15 +258,15 @@ public static partial class VeriRaporuVeri
             kesitListesi = new System.Collections.Generic.List<RaporGorseli>();
         kesitTablosu[kesitAnahtari] = kesitListesi;
         // This reads the section list stored just above, so it must follow that assignment.
-        if (kapsam.bug.Vaziyet.KesitHatlari.Count > 0 && paket.Gorseller[aqa.ath.Vf()].Count == 0)
+        if (kapsam.Proje.Vaziyet.KesitHatlari.Count > 0 && paket.Gorseller[aqa.ath.Vf()].Count == 0)
         {
             paket.Uyarilar.Add(QuadeLin.Ortak.OrtakDil.Sec(aqa.ath.VG(), aqa.ath.Vg()));
         }
         paket.Gorseller[aqa.ath.Sw()] = (lejantGorseli != null) ? new System.Collections.Generic.List<RaporGorseli>{ new RaporGorseli(lejantGorseli, aqa.ath.CH(), QuadeLin.Ortak.OrtakDil.Sec(aqa.ath.VH(), aqa.ath.Vh())) } : new System.Collections.Generic.List<RaporGorseli>();
         // These are called last, with every table, image list and warning above already in the
         // package.
-        DuzYazi.Ekle(kapsam.bug, paket);
-        JeofizikRaporu.PaketeEkle(paket, kapsam.bug);
+        DuzYazi.Ekle(kapsam.Proje, paket);
+        JeofizikRaporu.PaketeEkle(paket, kapsam.Proje);
         return paket;
     }
 }
