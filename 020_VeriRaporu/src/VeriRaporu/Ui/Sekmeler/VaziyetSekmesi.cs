@@ -206,25 +206,25 @@ public partial class VaziyetSekmesi : SekmeTabani
     /// </summary>
     private static List<PlanNoktasi> GridNoktalari(DataGridView grid)
     {
-        List<PlanNoktasi> list = new List<PlanNoktasi>();
-        foreach (DataGridViewRow val in grid.Rows)
+        List<PlanNoktasi> noktalar = new List<PlanNoktasi>();
+        foreach (DataGridViewRow satir in grid.Rows)
         {
-            if (!val.IsNewRow)
+            if (!satir.IsNewRow)
             {
-                double? num = GridYardim.ParseNumber(val.Cells[1].Value);
-                double? num2 = GridYardim.ParseNumber(val.Cells[2].Value);
-                if (num.HasValue && num2.HasValue)
+                double? y = GridYardim.ParseNumber(satir.Cells[1].Value);
+                double? x = GridYardim.ParseNumber(satir.Cells[2].Value);
+                if (y.HasValue && x.HasValue)
                 {
-                    list.Add(new PlanNoktasi
+                    noktalar.Add(new PlanNoktasi
                     {
-                        Ad = GridYardim.Metin(val.Cells[0].Value),
-                        Y = num.Value,
-                        X = num2.Value
+                        Ad = GridYardim.Metin(satir.Cells[0].Value),
+                        Y = y.Value,
+                        X = x.Value
                     });
                 }
             }
         }
-        return list;
+        return noktalar;
     }
 
     // ---------------------------------------------------------------- sondaj koordinatları
@@ -238,12 +238,12 @@ public partial class VaziyetSekmesi : SekmeTabani
         }
         foreach (Sondaj sondaj in _durum.Proje.Sondajlar)
         {
-            DataGridViewRow val = gSondaj.Rows[gSondaj.Rows.Add()];
-            val.Tag = sondaj;
-            val.Cells[gSondAd.Index].Value = sondaj.Ad;
+            DataGridViewRow satir = gSondaj.Rows[gSondaj.Rows.Add()];
+            satir.Tag = sondaj;
+            satir.Cells[gSondAd.Index].Value = sondaj.Ad;
             PlanKonumu? planKonumu = VaziyetHesabi.Konum(_durum.Proje, sondaj);
-            val.Cells[gSondY.Index].Value = planKonumu.HasValue ? GridYardim.FormatNumber(planKonumu.Value.Y, "0.00") : "";
-            val.Cells[gSondX.Index].Value = planKonumu.HasValue ? GridYardim.FormatNumber(planKonumu.Value.X, "0.00") : "";
+            satir.Cells[gSondY.Index].Value = planKonumu.HasValue ? GridYardim.FormatNumber(planKonumu.Value.Y, "0.00") : "";
+            satir.Cells[gSondX.Index].Value = planKonumu.HasValue ? GridYardim.FormatNumber(planKonumu.Value.X, "0.00") : "";
             string kaynak;
             if (!planKonumu.HasValue)
             {
@@ -258,37 +258,37 @@ public partial class VaziyetSekmesi : SekmeTabani
                     : k == "grid" ? OrtakDil.Sec("(asılı)", "(contoured)")
                     : "muhendis";
             }
-            val.Cells[gSondKaynak.Index].Value = kaynak;
+            satir.Cells[gSondKaynak.Index].Value = kaynak;
             // The calculation suffix is only added when a position exists.
             if (planKonumu.HasValue && VaziyetHesabi.GrHesabiMi(sondaj))
             {
-                val.Cells[gSondKaynak.Index].Value = val.Cells[gSondKaynak.Index].Value?.ToString() + " " + OrtakDil.Sec("(G.R. hesabı)", "(F/H calculation)");
+                satir.Cells[gSondKaynak.Index].Value = satir.Cells[gSondKaynak.Index].Value?.ToString() + " " + OrtakDil.Sec("(G.R. hesabı)", "(F/H calculation)");
             }
             if (!planKonumu.HasValue)
             {
                 continue;
             }
-            PlanKonumu valueOrDefault2 = planKonumu.GetValueOrDefault();
+            PlanKonumu konum = planKonumu.GetValueOrDefault();
             // When no terrain value is available for the position, the Z and difference cells stay
             // empty.
-            double? num4 = Topografya.TopoKotu(_durum.Proje.Vaziyet, valueOrDefault2.Y, valueOrDefault2.X);
-            if (num4.HasValue)
+            double? topoKotu = Topografya.TopoKotu(_durum.Proje.Vaziyet, konum.Y, konum.X);
+            if (topoKotu.HasValue)
             {
-                double valueOrDefault3 = num4.GetValueOrDefault();
+                double zeminKotu = topoKotu.GetValueOrDefault();
                 // Compares the collar level in sea-level terms with the terrain: collar depth
                 // level plus the project's zero-level elevation (0 when unset) minus terrain Z.
                 // For example, 2.00 + 100.00 − 101.40 gives +0.60. A positive value means the
                 // collar sits above the terrain.
-                double num5 = sondaj.AgizKotuM + _durum.Proje.Kunye.SifirKotuDenizM.GetValueOrDefault() - valueOrDefault3;
-                val.Cells[gSondZ.Index].Value = GridYardim.FormatNumber(valueOrDefault3, "0.00");
+                double kotFarki = sondaj.AgizKotuM + _durum.Proje.Kunye.SifirKotuDenizM.GetValueOrDefault() - zeminKotu;
+                satir.Cells[gSondZ.Index].Value = GridYardim.FormatNumber(zeminKotu, "0.00");
                 // Three sections (positive;negative;zero) so zero prints without a sign.
-                val.Cells[gSondFark.Index].Value = GridYardim.FormatNumber(num5, "+0.00;-0.00;0.00");
+                satir.Cells[gSondFark.Index].Value = GridYardim.FormatNumber(kotFarki, "+0.00;-0.00;0.00");
                 // Strictly greater, so a difference equal to the threshold is not flagged. The
                 // colour is never reset because every row is rebuilt from scratch at the top of
                 // this method.
-                if (Math.Abs(num5) > _durum.Proje.Vaziyet.KotFarkEsigiM)
+                if (Math.Abs(kotFarki) > _durum.Proje.Vaziyet.KotFarkEsigiM)
                 {
-                    val.Cells[gSondFark.Index].Style.ForeColor = Color.FromArgb(192, 57, 43);
+                    satir.Cells[gSondFark.Index].Style.ForeColor = Color.FromArgb(192, 57, 43);
                 }
             }
         }
@@ -342,30 +342,30 @@ public partial class VaziyetSekmesi : SekmeTabani
         VaziyetPlani? model = Model;
         if (model != null)
         {
-            List<TopoNoktasi> list = new List<TopoNoktasi>();
-            foreach (DataGridViewRow val in gTopo.Rows)
+            List<TopoNoktasi> noktalar = new List<TopoNoktasi>();
+            foreach (DataGridViewRow satir in gTopo.Rows)
             {
-                if (!val.IsNewRow)
+                if (!satir.IsNewRow)
                 {
-                    double? num = GridYardim.ParseNumber(val.Cells[gTopoY.Index].Value);
-                    double? num2 = GridYardim.ParseNumber(val.Cells[gTopoX.Index].Value);
-                    double? num3 = GridYardim.ParseNumber(val.Cells[gTopoZ.Index].Value);
+                    double? y = GridYardim.ParseNumber(satir.Cells[gTopoY.Index].Value);
+                    double? x = GridYardim.ParseNumber(satir.Cells[gTopoX.Index].Value);
+                    double? z = GridYardim.ParseNumber(satir.Cells[gTopoZ.Index].Value);
                     // A row is kept only when Y, X and Z all yield numbers. Other rows stay in the
                     // grid but are left out of the model.
-                    if (num.HasValue && num2.HasValue && num3.HasValue)
+                    if (y.HasValue && x.HasValue && z.HasValue)
                     {
-                        list.Add(new TopoNoktasi
+                        noktalar.Add(new TopoNoktasi
                         {
-                            Ad = GridYardim.Metin(val.Cells[gTopoAd.Index].Value),
-                            Y = num.Value,
-                            X = num2.Value,
-                            Z = num3.Value
+                            Ad = GridYardim.Metin(satir.Cells[gTopoAd.Index].Value),
+                            Y = y.Value,
+                            X = x.Value,
+                            Z = z.Value
                         });
                     }
                 }
             }
             // The whole list is replaced, so row order in the grid becomes model order.
-            model.TopoNoktalari = list;
+            model.TopoNoktalari = noktalar;
         }
     }
 
@@ -467,10 +467,10 @@ public partial class VaziyetSekmesi : SekmeTabani
         // time.
         string aciklama = Path.GetFileName(odTopoDosyasi.FileName) + " — " + string.Join(", ", topoAktarPenceresi.SeciliKatmanlar.OrderBy(k => k)) + " katmanlarından " + DateTime.Now.ToString("dd.MM.yyyy HH:mm");
         // Returns the number of lines and points added.
-        var (count, num) = Topografya.Aktar(_durum.Proje, sonuc, topoAktarPenceresi.SeciliKatmanlar, aciklama);
+        var (cizgiSayisi, noktaSayisi) = Topografya.Aktar(_durum.Proje, sonuc, topoAktarPenceresi.SeciliKatmanlar, aciklama);
         Degisti();
         Yukle();
-        MessageHelper.ShowMessage(this, OrtakDil.K("Toplam {0} çizgi ve {1} nokta zemin verisine eklendi.", count, num), "Vaziyet planı", MessageBoxButtons.OK, MessageBoxIcon.Information);
+        MessageHelper.ShowMessage(this, OrtakDil.K("Toplam {0} çizgi ve {1} nokta zemin verisine eklendi.", cizgiSayisi, noktaSayisi), "Vaziyet planı", MessageBoxButtons.OK, MessageBoxIcon.Information);
     }
 
     private void verileriTemizle_Click(object? sender, EventArgs e)
@@ -536,35 +536,35 @@ public partial class VaziyetSekmesi : SekmeTabani
             return;
         }
         VeriRaporuProjesi proje = _durum.Proje;
-        int num = VaziyetHesabi.Dilim(proje);
-        lblProjeDilimi.Text = ((num > 0) ? OrtakDil.K("Aktif TM-3 proje dilimi: {0}° — parsel koordinatları çatışmadan taşınır.", num) : OrtakDil.Metin("Henüz parsel koordinatı girilmedi.")) + OrtakDil.Metin("");
-        List<(double, double)> list = VaziyetHesabi.Noktalar(proje.Vaziyet.ParselKoseleri);
-        string text;
+        int dilim = VaziyetHesabi.Dilim(proje);
+        lblProjeDilimi.Text = ((dilim > 0) ? OrtakDil.K("Aktif TM-3 proje dilimi: {0}° — parsel koordinatları çatışmadan taşınır.", dilim) : OrtakDil.Metin("Henüz parsel koordinatı girilmedi.")) + OrtakDil.Metin("");
+        List<(double, double)> parselNoktalari = VaziyetHesabi.Noktalar(proje.Vaziyet.ParselKoseleri);
+        string parselMetni;
         // An area needs at least three corners.
-        if (list.Count >= 3)
+        if (parselNoktalari.Count >= 3)
         {
-            string text2 = OrtakDil.K("Parsel okunan alan: {0} m² · {1} köşe", GridYardim.FormatNumber(VaziyetHesabi.Alan(list), "0.0"), list.Count);
-            double? num2 = VaziyetHesabi.Sayi(proje.Kunye.AlanM2);
-            string text3 = "";
-            if (num2.HasValue)
+            string alanMetni = OrtakDil.K("Parsel okunan alan: {0} m² · {1} köşe", GridYardim.FormatNumber(VaziyetHesabi.Alan(parselNoktalari), "0.0"), parselNoktalari.Count);
+            double? beyanliAlan = VaziyetHesabi.Sayi(proje.Kunye.AlanM2);
+            string farkNotu = "";
+            if (beyanliAlan.HasValue)
             {
-                double valueOrDefault = num2.GetValueOrDefault();
+                double beyanliAlanM2 = beyanliAlan.GetValueOrDefault();
                 // Flags a mismatch above 5 % of the declared area. For example, with 1000 m²
                 // declared, a computed 1060 m² differs by 60 > 50 and shows the note.
-                if (Math.Abs(valueOrDefault - VaziyetHesabi.Alan(list)) > 0.05 * valueOrDefault)
+                if (Math.Abs(beyanliAlanM2 - VaziyetHesabi.Alan(parselNoktalari)) > 0.05 * beyanliAlanM2)
                 {
-                    text3 = OrtakDil.K(" (kunyedeki beyanlı alan {0} m² — fark >%5)", GridYardim.FormatNumber(valueOrDefault, "0.0"));
+                    farkNotu = OrtakDil.K(" (kunyedeki beyanlı alan {0} m² — fark >%5)", GridYardim.FormatNumber(beyanliAlanM2, "0.0"));
                 }
             }
-            text = text2 + text3;
+            parselMetni = alanMetni + farkNotu;
         }
         else
         {
-            text = OrtakDil.Metin("Parsel koordinat köşeleri (en az 3) tabloya girilince alan buradan okunabilir.");
+            parselMetni = OrtakDil.Metin("Parsel koordinat köşeleri (en az 3) tabloya girilince alan buradan okunabilir.");
         }
-        lblParselAlani.Text = text;
-        List<(double, double)> list2 = VaziyetHesabi.Noktalar(proje.Vaziyet.YapiKoseleri);
-        if (list2.Count < 3)
+        lblParselAlani.Text = parselMetni;
+        List<(double, double)> yapiNoktalari = VaziyetHesabi.Noktalar(proje.Vaziyet.YapiKoseleri);
+        if (yapiNoktalari.Count < 3)
         {
             lblYapiOrani.Text = OrtakDil.Metin("Yapı köşeleri (taban köşeleri) eklenince oturum alanı ve tavsiye edilen dikdörtgen kenarları burada görünür. Kan testi yoktur — başka bilgiler korunur.");
             btnOnerOrtulu.Enabled = false;
@@ -572,8 +572,8 @@ public partial class VaziyetSekmesi : SekmeTabani
         }
         // The first value is the short side and the second the long side, matching how onerOrtulu
         // fills the project header.
-        var (num3, num4) = VaziyetHesabi.SaranDikdortgen(list2);
-        lblYapiOrani.Text = OrtakDil.K("Yapı okunan taban alanı: {0} m² · çevrili dikdörtgen {1} × {2} m (kunyedeki {3} × {4} m — bu dikdörtgen {5} m²)", GridYardim.FormatNumber(VaziyetHesabi.Alan(list2), "0.0"), GridYardim.FormatNumber(num3, "0.##"), GridYardim.FormatNumber(num4, "0.##"), GridYardim.FormatNumber(proje.Kunye.KisaKenarM, "0.##"), GridYardim.FormatNumber(proje.Kunye.UzunKenarM, "0.##"), GridYardim.FormatNumber(proje.Kunye.OturumAlaniM2, "0.0"));
+        var (kisaKenar, uzunKenar) = VaziyetHesabi.SaranDikdortgen(yapiNoktalari);
+        lblYapiOrani.Text = OrtakDil.K("Yapı okunan taban alanı: {0} m² · çevrili dikdörtgen {1} × {2} m (kunyedeki {3} × {4} m — bu dikdörtgen {5} m²)", GridYardim.FormatNumber(VaziyetHesabi.Alan(yapiNoktalari), "0.0"), GridYardim.FormatNumber(kisaKenar, "0.##"), GridYardim.FormatNumber(uzunKenar, "0.##"), GridYardim.FormatNumber(proje.Kunye.KisaKenarM, "0.##"), GridYardim.FormatNumber(proje.Kunye.UzunKenarM, "0.##"), GridYardim.FormatNumber(proje.Kunye.OturumAlaniM2, "0.0"));
         btnOnerOrtulu.Enabled = true;
     }
 
@@ -651,18 +651,18 @@ public partial class VaziyetSekmesi : SekmeTabani
         {
             return;
         }
-        List<(double, double)> list = VaziyetHesabi.Noktalar(_durum.Proje.Vaziyet.YapiKoseleri);
-        if (list.Count < 3)
+        List<(double, double)> yapiNoktalari = VaziyetHesabi.Noktalar(_durum.Proje.Vaziyet.YapiKoseleri);
+        if (yapiNoktalari.Count < 3)
         {
             return;
         }
-        var (num, num2) = VaziyetHesabi.SaranDikdortgen(list);
+        var (kisaKenar, uzunKenar) = VaziyetHesabi.SaranDikdortgen(yapiNoktalari);
         ProjeKunyesi kunye = _durum.Proje.Kunye;
         // Sides are rounded to centimetres and the area to 0.1 m² before being stored in the
         // project header.
-        kunye.KisaKenarM = Math.Round(num, 2);
-        kunye.UzunKenarM = Math.Round(num2, 2);
-        kunye.OturumAlaniM2 = Math.Round(VaziyetHesabi.Alan(list), 1);
+        kunye.KisaKenarM = Math.Round(kisaKenar, 2);
+        kunye.UzunKenarM = Math.Round(uzunKenar, 2);
+        kunye.OturumAlaniM2 = Math.Round(VaziyetHesabi.Alan(yapiNoktalari), 1);
         Degisti();
         Orani();
     }
@@ -675,13 +675,13 @@ public partial class VaziyetSekmesi : SekmeTabani
         {
             return;
         }
-        DataGridViewRow val = gSondaj.Rows[e.RowIndex];
-        double? num = GridYardim.ParseNumber(val.Cells[gSondY.Index].Value);
-        double? num2 = GridYardim.ParseNumber(val.Cells[gSondX.Index].Value);
+        DataGridViewRow satir = gSondaj.Rows[e.RowIndex];
+        double? y = GridYardim.ParseNumber(satir.Cells[gSondY.Index].Value);
+        double? x = GridYardim.ParseNumber(satir.Cells[gSondX.Index].Value);
         // Coordinates are stored as invariant-culture text with two decimals, so a comma decimal
         // locale still saves "12.34". An entry with no number stores an empty string.
-        sondaj.Y = num.HasValue ? num.Value.ToString("0.00", CultureInfo.InvariantCulture) : "";
-        sondaj.X = num2.HasValue ? num2.Value.ToString("0.00", CultureInfo.InvariantCulture) : "";
+        sondaj.Y = y.HasValue ? y.Value.ToString("0.00", CultureInfo.InvariantCulture) : "";
+        sondaj.X = x.HasValue ? x.Value.ToString("0.00", CultureInfo.InvariantCulture) : "";
         Degisti();
         if (IsHandleCreated)
         {
@@ -965,10 +965,10 @@ public partial class VaziyetSekmesi : SekmeTabani
         List<int> list = new List<int>();
         foreach (DataGridViewRow row in gEslesme.Rows)
         {
-            string text = Convert.ToString(row.Cells[gESagTabaka.Index].Value) ?? _yokCizgi;
+            string hucreMetni = Convert.ToString(row.Cells[gESagTabaka.Index].Value) ?? _yokCizgi;
             // The chosen text is mapped back to a right-layer index by matching the same AdVeKot
             // text the items were built from. The "no layer" entry stores −1.
-            list.Add((text == _yokCizgi) ? (-1) : kesitKolonu.Tabakalar.Select(AdVeKot).ToList().IndexOf(text));
+            list.Add((hucreMetni == _yokCizgi) ? (-1) : kesitKolonu.Tabakalar.Select(AdVeKot).ToList().IndexOf(hucreMetni));
         }
         if (!KesitBaglama.Gecerli(list, kesitKolonu.Tabakalar.Count))
         {
@@ -1049,11 +1049,11 @@ public partial class VaziyetSekmesi : SekmeTabani
                 }
                 return;
             }
-            int num = lstHatPairs.SelectedIndex;
-            KesitKolonu kesitKolonu = kesitModeli.Kolonlar[num];
-            KesitKolonu kesitKolonu2 = kesitModeli.Kolonlar[num + 1];
+            int ciftIndeksi = lstHatPairs.SelectedIndex;
+            KesitKolonu kesitKolonu = kesitModeli.Kolonlar[ciftIndeksi];
+            KesitKolonu kesitKolonu2 = kesitModeli.Kolonlar[ciftIndeksi + 1];
             // Pair index i in kesitModeli.Ciftler is taken to correspond to columns i and i+1.
-            CiftBaglanti cift = kesitModeli.Ciftler[num];
+            CiftBaglanti cift = kesitModeli.Ciftler[ciftIndeksi];
             // A combo cell's value must be one of its Items, or the grid raises DataError. For
             // that reason the items, including the "no layer" entry, are filled before any row
             // value is set.
