@@ -118,5 +118,5 @@ public static partial class VeriRaporuVeri
     }
 
     /// <summary>Nullable değeri verilen biçimle metne çevirir; null → null (boş hücre).</summary>
-    private static string? Bicimle(double? r, string s) => r?.ToString(s, bmr);
+    private static string? Bicimle(double? r, string s) => r?.ToString(s, EtkinKultur);
 }

@@ -15,7 +15,7 @@ namespace VeriRaporu.Rapor;
 public static partial class VeriRaporuVeri
 {
     /// <summary>Sayıların biçimlendiği kültür: programın etkin dili.</summary>
-    private static CultureInfo bmr => OrtakDil.Kultur;
+    private static CultureInfo EtkinKultur => OrtakDil.Kultur;
 
     /// <summary>Katsayıların (Ss, S1, PGA, Fs …) biçimi.</summary>
     private const string KatsayiBicimi = "0.000";
@@ -23,13 +23,13 @@ public static partial class VeriRaporuVeri
     /// <summary>Değeri olmayan hücrenin yer tutucusu.</summary>
     private static string TekAtif => aqa.ath.Be();
 
-    private static string Miktar(double d) => d.ToString("0.00", bmr);
+    private static string Miktar(double d) => d.ToString("0.00", EtkinKultur);
     private static string Miktar(double? d) => d.HasValue ? Miktar(d.Value) : TekAtif;
-    private static string Miktar(double? d, string bicim) => d.HasValue ? d.Value.ToString(bicim, bmr) : TekAtif;
-    private static string F2o(double d) => d.ToString("0.00", bmr);
-    private static string F0o(double d) => d.ToString("0", bmr);
-    private static string Deger(double d) => d.ToString("0", bmr);
-    private static string DegerKisa(double d) => d.ToString("0.0", bmr);
+    private static string Miktar(double? d, string bicim) => d.HasValue ? d.Value.ToString(bicim, EtkinKultur) : TekAtif;
+    private static string F2o(double d) => d.ToString("0.00", EtkinKultur);
+    private static string F0o(double d) => d.ToString("0", EtkinKultur);
+    private static string Deger(double d) => d.ToString("0", EtkinKultur);
+    private static string DegerKisa(double d) => d.ToString("0.0", EtkinKultur);
 
     /// <summary>Müellif adı ve oda sicil numarası: "Ad (sicil)".</summary>
     private static string MuellifAdi(string ad, string sicil) => Parantezli(ad, sicil);

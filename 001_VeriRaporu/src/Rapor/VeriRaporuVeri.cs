@@ -3,33 +3,33 @@ namespace VeriRaporu.Rapor;
 public static partial class VeriRaporuVeri
 {
     /// <summary>
-    /// These helpers differ only in the format string, and all use the same bmr provider.
+    /// These helpers differ only in the format string, and all use the same EtkinKultur provider.
     /// </summary>
     private static string A(double deger)
     {
-        return deger.ToString(aqa.ath.bW(), bmr);
+        return deger.ToString(aqa.ath.bW(), EtkinKultur);
     }
 
     /// <summary>
     /// A missing value becomes a fixed placeholder. A present one uses the given format with the
-    /// bmr provider.
+    /// EtkinKultur provider.
     /// </summary>
     private static string A(double? deger, string bicim = "0.0")
     {
         if (!deger.HasValue)
             return aqa.ath.Be();
 
-        return deger.Value.ToString(bicim, bmr);
+        return deger.Value.ToString(bicim, EtkinKultur);
     }
 
     private static string a(double deger)
     {
-        return deger.ToString(aqa.ath.cH(), bmr);
+        return deger.ToString(aqa.ath.cH(), EtkinKultur);
     }
 
     private static string B(double deger)
     {
-        return deger.ToString(aqa.ath.au(), bmr);
+        return deger.ToString(aqa.ath.au(), EtkinKultur);
     }
 
     /// <summary>Modelden rapor paketini oluşturur.</summary>
