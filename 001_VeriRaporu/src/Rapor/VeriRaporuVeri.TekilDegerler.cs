@@ -106,7 +106,7 @@ public static partial class VeriRaporuVeri
         tekil[aqa.ath.UA()] = A(spektrum?.Pga);
         double? pgv = spektrum?.PgvCmS;
         // PGV uses its own format string and the EtkinKultur provider rather than the shared helper.
-        tekil[aqa.ath.UB()] = pgv.HasValue ? pgv.GetValueOrDefault().ToString(aqa.ath.cH(), (IFormatProvider)EtkinKultur) : aqa.ath.E();
+        tekil[aqa.ath.UB()] = pgv.HasValue ? pgv.GetValueOrDefault().ToString(aqa.ath.cH(), EtkinKultur) : aqa.ath.E();
         tekil[aqa.ath.UC()] = A(spektrum?.Sds);
         tekil[aqa.ath.UD()] = A(spektrum?.Sd1);
         tekil[aqa.ath.UE()] = A(spektrum?.TaS);
