@@ -430,16 +430,16 @@ namespace QuadeLin.Korelasyon
             {
                 // Function names are matched case-insensitively; the error for an unknown one
                 // shows the name as written.
-                string name3 = name.ToUpperInvariant();
+                string buyukAd = name.ToUpperInvariant();
                 // The table call is handled before ArgumanListesi because its first argument is a
                 // table id read as a bare name, not an expression. That id is never added to
                 // Degiskenler.
-                if (name3 == fm.ga.FZ())
+                if (buyukAd == fm.ga.FZ())
                 {
                     BoslukAtla();
-                    string name2 = Tanimlayici();
+                    string tabloAdi = Tanimlayici();
                     // An empty name means no letter, digit or underscore follows the '('.
-                    if (name2.Length == 0)
+                    if (tabloAdi.Length == 0)
                         throw Hata(fm.ga.Fz());
 
                     BoslukAtla();
@@ -447,7 +447,7 @@ namespace QuadeLin.Korelasyon
                         throw Hata(fm.ga.fA());
 
                     konum++;
-                    Dugum jj = Karsilastirma();
+                    Dugum arguman = Karsilastirma();
                     BoslukAtla();
                     if (konum >= girdi.Length || girdi[konum] != ')')
                         throw Hata(fm.ga.Fw());
@@ -455,97 +455,96 @@ namespace QuadeLin.Korelasyon
                     konum++;
                     // The table is resolved once, at parse time. An unknown id, or a null
                     // resolver, fails here instead of at evaluation.
-                    DogrusalTablo? dogrusalTablo = tablolar?.Invoke(name2);
+                    DogrusalTablo? dogrusalTablo = tablolar?.Invoke(tabloAdi);
                     if (dogrusalTablo == null)
-                        throw Hata(fm.ga.fa() + name2);
+                        throw Hata(fm.ga.fa() + tabloAdi);
 
-                    return (IReadOnlyDictionary<string, double> i2) => dogrusalTablo.Deger(jj(i2));
+                    return (IReadOnlyDictionary<string, double> i2) => dogrusalTablo.Deger(arguman(i2));
                 }
 
-                List<Dugum> list = ArgumanListesi();
-                string text2 = name3;
-                if (text2 == fm.ga.fB())
-                    return TekArgumanli(new Func<double, double>(Math.Sqrt), list, name3);
+                List<Dugum> argumanlar = ArgumanListesi();
+                if (buyukAd == fm.ga.fB())
+                    return TekArgumanli(new Func<double, double>(Math.Sqrt), argumanlar, buyukAd);
 
-                if (text2 == fm.ga.fc())
-                    return TekArgumanli(new Func<double, double>(Math.Log), list, name3);
+                if (buyukAd == fm.ga.fc())
+                    return TekArgumanli(new Func<double, double>(Math.Log), argumanlar, buyukAd);
 
-                if (text2 == fm.ga.fd())
-                    return TekArgumanli(new Func<double, double>(Math.Log10), list, name3);
+                if (buyukAd == fm.ga.fd())
+                    return TekArgumanli(new Func<double, double>(Math.Log10), argumanlar, buyukAd);
 
-                if (text2 == fm.ga.fE())
-                    return TekArgumanli(new Func<double, double>(Math.Exp), list, name3);
+                if (buyukAd == fm.ga.fE())
+                    return TekArgumanli(new Func<double, double>(Math.Exp), argumanlar, buyukAd);
 
-                if (text2 == fm.ga.fb())
-                    return TekArgumanli(new Func<double, double>(Math.Atan), list, name3);
+                if (buyukAd == fm.ga.fb())
+                    return TekArgumanli(new Func<double, double>(Math.Atan), argumanlar, buyukAd);
 
-                if (text2 == fm.ga.fC())
-                    return TekArgumanli(new Func<double, double>(Math.Asin), list, name3);
+                if (buyukAd == fm.ga.fC())
+                    return TekArgumanli(new Func<double, double>(Math.Asin), argumanlar, buyukAd);
 
-                if (text2 == fm.ga.fe())
-                    return TekArgumanli(new Func<double, double>(Math.Sin), list, name3);
+                if (buyukAd == fm.ga.fe())
+                    return TekArgumanli(new Func<double, double>(Math.Sin), argumanlar, buyukAd);
 
-                if (text2 == fm.ga.fF())
-                    return TekArgumanli(new Func<double, double>(Math.Cos), list, name3);
+                if (buyukAd == fm.ga.fF())
+                    return TekArgumanli(new Func<double, double>(Math.Cos), argumanlar, buyukAd);
 
-                if (text2 == fm.ga.ff())
-                    return TekArgumanli(new Func<double, double>(Math.Tan), list, name3);
+                if (buyukAd == fm.ga.ff())
+                    return TekArgumanli(new Func<double, double>(Math.Tan), argumanlar, buyukAd);
 
-                if (text2 == fm.ga.fG())
-                    return TekArgumanli(new Func<double, double>(Math.Abs), list, name3);
+                if (buyukAd == fm.ga.fG())
+                    return TekArgumanli(new Func<double, double>(Math.Abs), argumanlar, buyukAd);
 
-                if (text2 == fm.ga.fh())
-                    return TekArgumanli(new Func<double, double>(Radyana), list, name3);
+                if (buyukAd == fm.ga.fh())
+                    return TekArgumanli(new Func<double, double>(Radyana), argumanlar, buyukAd);
 
-                if (text2 == fm.ga.fI())
-                    return TekArgumanli(new Func<double, double>(Dereceye), list, name3);
+                if (buyukAd == fm.ga.fI())
+                    return TekArgumanli(new Func<double, double>(Dereceye), argumanlar, buyukAd);
 
                 // This zero-argument call yields π. The same name written without parentheses is
                 // read as a variable.
-                if (text2 == fm.ga.e())
+                if (buyukAd == fm.ga.e())
                 {
-                    if (list.Count != 0)
+                    if (argumanlar.Count != 0)
                         throw Hata(fm.ga.fi());
 
                     return (IReadOnlyDictionary<string, double> i) => Math.PI;
                 }
 
-                if (text2 == fm.ga.fg() || text2 == fm.ga.fH())
+                if (buyukAd == fm.ga.fg() || buyukAd == fm.ga.fH())
                 {
                     // At least one argument is required. Every argument is evaluated on each call,
                     // and Math.Min and Math.Max return NaN if any argument is NaN.
-                    if (list.Count < 1)
-                        throw Hata(name3 + fm.ga.fJ());
+                    if (argumanlar.Count < 1)
+                        throw Hata(buyukAd + fm.ga.fJ());
 
-                    bool min = name3 == fm.ga.fg();
-                    Dugum[] args = list.ToArray();
+                    bool min = buyukAd == fm.ga.fg();
+                    Dugum[] args = argumanlar.ToArray();
                     return delegate (IReadOnlyDictionary<string, double> i)
                     {
-                        double num = args[0](i);
+                        double sonuc = args[0](i);
                         for (int j = 1; j < args.Length; j++)
                         {
-                            double num2 = args[j](i);
-                            num = min ? Math.Min(num, num2) : Math.Max(num, num2);
+                            double deger = args[j](i);
+                            sonuc = min ? Math.Min(sonuc, deger) : Math.Max(sonuc, deger);
                         }
 
-                        return num;
+                        return sonuc;
                     };
                 }
 
-                if (text2 == fm.ga.fD())
+                if (buyukAd == fm.ga.fD())
                 {
-                    if (list.Count != 3)
+                    if (argumanlar.Count != 3)
                         throw Hata(fm.ga.fj());
 
-                    Dugum kosul = list[0];
-                    Dugum dogruysa = list[1];
-                    Dugum elseArg = list[2];
+                    Dugum kosul = argumanlar[0];
+                    Dugum dogruysa = argumanlar[1];
+                    Dugum yanlissa = argumanlar[2];
                     return delegate (IReadOnlyDictionary<string, double> i)
                     {
                         // Only the chosen branch is evaluated, so a missing variable in the other
                         // branch does not turn the result into NaN. A NaN condition counts as
                         // true, since NaN != 0.
-                        return (!(kosul(i) != 0.0)) ? elseArg(i) : dogruysa(i);
+                        return (!(kosul(i) != 0.0)) ? yanlissa(i) : dogruysa(i);
                     };
                 }
 
