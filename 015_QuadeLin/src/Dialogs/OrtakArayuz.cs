@@ -117,10 +117,10 @@ internal static class SaveFileHelper
             return true;
         }
 
-        string[] array = (c.Filter ?? string.Empty).Split('|');
+        string[] filterParts = (c.Filter ?? string.Empty).Split('|');
         // Needs the last filter pattern to match Text011 and the 1-based FilterIndex to pick that
         // last pair; three pairs split into six parts, so index 3.
-        return array.Length >= 2 && array[array.Length - 1].Trim().Equals(TextTable.Text011(), StringComparison.OrdinalIgnoreCase) && c.FilterIndex == array.Length / 2;
+        return filterParts.Length >= 2 && filterParts[filterParts.Length - 1].Trim().Equals(TextTable.Text011(), StringComparison.OrdinalIgnoreCase) && c.FilterIndex == filterParts.Length / 2;
     }
 
     public static string ResolveSavePath(SaveFileDialog c)
@@ -154,18 +154,18 @@ internal static class SaveFileHelper
         // still propagates.
         Cursor current = Cursor.Current;
         Cursor.Current = Cursors.WaitCursor;
-        bool flag;
+        bool converted;
         string message;
         try
         {
-            flag = OrtakPdf.DocxtenPdf(docx, pdf, out message);
+            converted = OrtakPdf.DocxtenPdf(docx, pdf, out message);
         }
         finally
         {
             Cursor.Current = current;
         }
 
-        if (flag)
+        if (converted)
         {
             return pdf;
         }
