@@ -194,10 +194,10 @@ public partial class VaziyetSekmesi : SekmeTabani
         grid.Rows.Clear();
         foreach (PlanNoktasi item in noktalar)
         {
-            DataGridViewRow val = grid.Rows[grid.Rows.Add()];
-            val.Cells[0].Value = item.Ad;
-            val.Cells[1].Value = GridYardim.FormatNumber(item.Y, "0.00");
-            val.Cells[2].Value = GridYardim.FormatNumber(item.X, "0.00");
+            DataGridViewRow satir = grid.Rows[grid.Rows.Add()];
+            satir.Cells[0].Value = item.Ad;
+            satir.Cells[1].Value = GridYardim.FormatNumber(item.Y, "0.00");
+            satir.Cells[2].Value = GridYardim.FormatNumber(item.X, "0.00");
         }
     }
 
@@ -325,11 +325,11 @@ public partial class VaziyetSekmesi : SekmeTabani
         // The grid shows the manually entered TopoNoktalari, not the imported Topo.Noktalar.
         foreach (TopoNoktasi topoNoktasi in vaziyetPlani.TopoNoktalari)
         {
-            DataGridViewRow val = gTopo.Rows[gTopo.Rows.Add()];
-            val.Cells[gTopoAd.Index].Value = topoNoktasi.Ad;
-            val.Cells[gTopoY.Index].Value = GridYardim.FormatNumber(topoNoktasi.Y, "0.00");
-            val.Cells[gTopoX.Index].Value = GridYardim.FormatNumber(topoNoktasi.X, "0.00");
-            val.Cells[gTopoZ.Index].Value = GridYardim.FormatNumber(topoNoktasi.Z, "0.00");
+            DataGridViewRow satir = gTopo.Rows[gTopo.Rows.Add()];
+            satir.Cells[gTopoAd.Index].Value = topoNoktasi.Ad;
+            satir.Cells[gTopoY.Index].Value = GridYardim.FormatNumber(topoNoktasi.Y, "0.00");
+            satir.Cells[gTopoX.Index].Value = GridYardim.FormatNumber(topoNoktasi.X, "0.00");
+            satir.Cells[gTopoZ.Index].Value = GridYardim.FormatNumber(topoNoktasi.Z, "0.00");
         }
         // Setting NumericUpDown.Value outside Minimum/Maximum throws, so the stored threshold is
         // clamped to 0.1–5.0 for display only. The model value is left unchanged, because
@@ -805,19 +805,19 @@ public partial class VaziyetSekmesi : SekmeTabani
         // Entries are split on , ; → or >, trimmed, and empty entries are dropped. For example,
         // "SK-1, SK-2 → SK-3" gives three entries. Each entry is then respelled as the project's
         // borehole name when one is found.
-        List<string> list = txtSondajlar.Text.Split(new char[4] { ',', ';', '→', '>' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x.Trim()).Where(x => x.Length > 0).Select(SondajdanAdaCevir).ToList();
+        List<string> sondajAdlari = txtSondajlar.Text.Split(new char[4] { ',', ';', '→', '>' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x.Trim()).Where(x => x.Length > 0).Select(SondajdanAdaCevir).ToList();
         // Order matters, so only an identical sequence is treated as unchanged.
-        if (list.SequenceEqual(kesitHatti.Sondajlar))
+        if (sondajAdlari.SequenceEqual(kesitHatti.Sondajlar))
         {
             return;
         }
         // Unknown names trigger a warning but are still stored.
-        List<string> list2 = list.Where(SondajYokMu).ToList();
-        if (list2.Count > 0)
+        List<string> eksikSondajlar = sondajAdlari.Where(SondajYokMu).ToList();
+        if (eksikSondajlar.Count > 0)
         {
-            MessageHelper.ShowMessage(this, OrtakDil.K("«{0}» adında sondaj yok — hat kullanılamaz.", string.Join(", ", list2)), "Sondajlar", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            MessageHelper.ShowMessage(this, OrtakDil.K("«{0}» adında sondaj yok — hat kullanılamaz.", string.Join(", ", eksikSondajlar)), "Sondajlar", MessageBoxButtons.OK, MessageBoxIcon.Warning);
         }
-        kesitHatti.Sondajlar = list;
+        kesitHatti.Sondajlar = sondajAdlari;
         Degisti();
         KesitSecimiDegisti();
     }
@@ -962,15 +962,15 @@ public partial class VaziyetSekmesi : SekmeTabani
             return;
         }
         KesitKolonu kesitKolonu = kesitModeli.Kolonlar[lstHatPairs.SelectedIndex + 1];
-        List<int> list = new List<int>();
+        List<int> eslesme = new List<int>();
         foreach (DataGridViewRow row in gEslesme.Rows)
         {
             string hucreMetni = Convert.ToString(row.Cells[gESagTabaka.Index].Value) ?? _yokCizgi;
             // The chosen text is mapped back to a right-layer index by matching the same AdVeKot
             // text the items were built from. The "no layer" entry stores −1.
-            list.Add((hucreMetni == _yokCizgi) ? (-1) : kesitKolonu.Tabakalar.Select(AdVeKot).ToList().IndexOf(hucreMetni));
+            eslesme.Add((hucreMetni == _yokCizgi) ? (-1) : kesitKolonu.Tabakalar.Select(AdVeKot).ToList().IndexOf(hucreMetni));
         }
-        if (!KesitBaglama.Gecerli(list, kesitKolonu.Tabakalar.Count))
+        if (!KesitBaglama.Gecerli(eslesme, kesitKolonu.Tabakalar.Count))
         {
             lblKesitCiftDurum.Text = OrtakDil.Metin("Bu eşleştirme geçersiz: iki kolonun tek bir ortak hat halinde yukarıdan aşağıya sıralanması gerekir (bkz. «x gerektiğine çocuklaştı” regle).");
             lblKesitCiftDurum.ForeColor = Color.FromArgb(192, 57, 43);
@@ -983,7 +983,7 @@ public partial class VaziyetSekmesi : SekmeTabani
         // _kesitModeli is only built while a line is selected, and the guard above ensures a pair
         // is selected, so with ekle:true a setting is always returned here.
         KesitCiftAyari kesitCiftAyari = CiftVeriKapsam(ekle: true)!;
-        kesitCiftAyari.Eslesme = list;
+        kesitCiftAyari.Eslesme = eslesme;
         kesitCiftAyari.SagTabakaSayisi = kesitKolonu.Tabakalar.Count;
         // Percent to fraction: 50 gives 0.50.
         kesitCiftAyari.KamaOrani = (double)nudKesitCiftKama.Value / 100.0;
@@ -1064,11 +1064,11 @@ public partial class VaziyetSekmesi : SekmeTabani
             }
             for (int i = 0; i < kesitKolonu.Tabakalar.Count; i++)
             {
-                DataGridViewRow val = gEslesme.Rows[gEslesme.Rows.Add()];
-                val.Cells[gESolTabaka.Index].Value = AdVeKot(kesitKolonu.Tabakalar[i]);
+                DataGridViewRow satir = gEslesme.Rows[gEslesme.Rows.Add()];
+                satir.Cells[gESolTabaka.Index].Value = AdVeKot(kesitKolonu.Tabakalar[i]);
                 // Eslesme[i] is the right-column layer index for left layer i, and a negative
                 // value means unmatched.
-                val.Cells[gESagTabaka.Index].Value = (cift.Eslesme[i] < 0) ? _yokCizgi : AdVeKot(kesitKolonu2.Tabakalar[cift.Eslesme[i]]);
+                satir.Cells[gESagTabaka.Index].Value = (cift.Eslesme[i] < 0) ? _yokCizgi : AdVeKot(kesitKolonu2.Tabakalar[cift.Eslesme[i]]);
             }
             // Fraction to percent for the 10–90 control. For example, 0.35 shows as 35.
             nudKesitCiftKama.Value = (decimal)Math.Round(cift.KamaOrani * 100.0);
