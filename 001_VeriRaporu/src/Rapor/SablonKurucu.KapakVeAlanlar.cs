@@ -9,7 +9,7 @@ public static partial class SablonKurucu
     /// Kapak: kurum başlığı (varsa), kapak bölümünün başlığı ve değer satırları büyük puntolu iki
     /// sütunlu tablo olarak; metin satırları gövde paragrafı olarak.
     /// </summary>
-    static IEnumerable<XElement> A(SablonSecimi secim, SablonBolum kapak)
+    static IEnumerable<XElement> KapakOgeleri(SablonSecimi secim, SablonBolum kapak)
     {
         var ogeler = new List<XElement>();
         if (secim.KurumBasligi.Length > 0)
@@ -27,19 +27,19 @@ public static partial class SablonKurucu
     }
 
     /// <summary>Ekler giriş listesi: seçili her ek bölümün başlığı birer gövde paragrafı.</summary>
-    static IEnumerable<XElement> A(IEnumerable<SablonBolum> ekler)
+    static IEnumerable<XElement> EkListesi(IEnumerable<SablonBolum> ekler)
         => ekler.Select(b => GovdeParagrafi(b.Baslik)).ToList();
 
     /// <summary>Ön sayfaların sonu: programın bu noktada yazdığı sayfanın içeriği bu sürümde yok.</summary>
-    static IEnumerable<XElement> A() => Array.Empty<XElement>();
+    static IEnumerable<XElement> OnSayfalarSonu() => Array.Empty<XElement>();
 
     /// <summary>Bölüm sonu eki: programın bu bölümün sonuna yazdığı içerik bu sürümde yok.</summary>
-    static IEnumerable<XElement> a() => Array.Empty<XElement>();
+    static IEnumerable<XElement> BolumSonuEki() => Array.Empty<XElement>();
 
     /// <summary>
     /// Word alanı (ör. içindekiler) taşıyan paragraf: alan belgeyi açarken güncellenir.
     /// </summary>
-    static IEnumerable<XElement> d(string talimat)
+    static IEnumerable<XElement> AlanParagrafi(string talimat)
     {
         var p = new XElement(RX.W + "p");
         p.Add(AlanKosulari(talimat, null));
@@ -47,7 +47,7 @@ public static partial class SablonKurucu
     }
 
     /// <summary>Üst/alt bilgide alan koşuları (ör. sayfa numarası), küçük puntoda verilen renkte.</summary>
-    static IEnumerable<XElement> a(string talimat, string renk) => AlanKosulari(talimat, renk);
+    static IEnumerable<XElement> UstAltAlanKosulari(string talimat, string renk) => AlanKosulari(talimat, renk);
 
     private static IEnumerable<XElement> AlanKosulari(string talimat, string? renk)
     {

@@ -332,7 +332,7 @@ public static partial class SablonKurucu
         var kapakVar = bolumler.Any(b => b.Kod == aqa.ath.pE());
         if (kapakVar)
         {
-            govde.AddRange(A(secim, bolumler.First(b => b.Kod == aqa.ath.pE())));
+            govde.AddRange(KapakOgeleri(secim, bolumler.First(b => b.Kod == aqa.ath.pE())));
             govde.Add(BolumSonu(false, true));
         }
         // The front pages are written for the full template or whenever the cover is selected. A
@@ -340,14 +340,14 @@ public static partial class SablonKurucu
         if (secim.BolumKodlari.Count == 0 || kapakVar)
         {
             govde.Add(StilliParagraf(aqa.ath.iF(), aqa.ath.@if()));
-            govde.AddRange(d(aqa.ath.iG()));
+            govde.AddRange(AlanParagrafi(aqa.ath.iG()));
             govde.Add(RX.SayfaSonu());
             govde.Add(StilliParagraf(aqa.ath.ig(), aqa.ath.@if()));
-            govde.AddRange(d(aqa.ath.iH()));
+            govde.AddRange(AlanParagrafi(aqa.ath.iH()));
             govde.Add(StilliParagraf(aqa.ath.ih(), aqa.ath.@if()));
-            govde.AddRange(d(aqa.ath.iI()));
+            govde.AddRange(AlanParagrafi(aqa.ath.iI()));
             govde.Add(RX.SayfaSonu());
-            govde.AddRange(A());
+            govde.AddRange(OnSayfalarSonu());
         }
         var eklerBasladi = false;
         var ilkBolum = true;
@@ -360,7 +360,7 @@ public static partial class SablonKurucu
                 eklerBasladi = true;
                 if (secim.EklerAyriSayfa)
                     govde.Add(RX.SayfaSonu());
-                govde.AddRange(A(bolumler.Where(b => b.Ek)));
+                govde.AddRange(EkListesi(bolumler.Where(b => b.Ek)));
             }
             // && binds tighter than ||. Every appendix section starts on a new page, and the first
             // section does so only when front pages came before it, so a partial selection does
@@ -536,7 +536,7 @@ public static partial class SablonKurucu
                 }
             }
             if (bolum.Kod == aqa.ath.iO())
-                govde.AddRange(a());
+                govde.AddRange(BolumSonuEki());
         }
         DocxYaz(yol, govde, secim, kapakVar, false);
     }
@@ -849,9 +849,9 @@ public static partial class SablonKurucu
             new XAttribute(XNamespace.Xmlns + aqa.ath.iQ(), RX.W.NamespaceName), new XElement(RX.W + aqa.ath.K()))));
         var altSol = secim.AltBilgi.Length > 0 ? secim.AltBilgi : aqa.ath.jT();
         var altSag = new List<XElement> { RX.Run(aqa.ath.jt(), false, 8, aqa.ath.jS(), false) };
-        altSag.AddRange(a(aqa.ath.jU(), aqa.ath.ju()));
+        altSag.AddRange(UstAltAlanKosulari(aqa.ath.jU(), aqa.ath.ju()));
         altSag.Add(RX.Run(aqa.ath.CJ(), false, 8, aqa.ath.jS(), false));
-        altSag.AddRange(a(aqa.ath.jV(), aqa.ath.ju()));
+        altSag.AddRange(UstAltAlanKosulari(aqa.ath.jV(), aqa.ath.ju()));
         ParcaYaz(zip, aqa.ath.jv(), new XDocument(new XElement(RX.W + aqa.ath.jW(),
             new XAttribute(XNamespace.Xmlns + aqa.ath.iQ(), RX.W.NamespaceName),
             IkiSutunTablo(new[] { RX.Run(altSol, false, 8, aqa.ath.jS(), false) }, altSag, aqa.ath.JE()),
