@@ -24,7 +24,7 @@ public static class KoordinatliDxf
     /// Invariant culture, so decimals never use a comma. Up to three places: 1234.56789 →
     /// "1234.568".
     /// </summary>
-    private static string A(double b) =>
+    private static string Sayi(double b) =>
         b.ToString("0.###", Kultur);
 
     public static DisariSonucu Uret(VeriRaporuProjesi p)
@@ -135,8 +135,8 @@ public static class KoordinatliDxf
         double kg = Math.Max(0.5, 4.0 * olcek / 1000.0);   // ölçeğe uygun kesik çizgi deseni boyu
         // Group 40 must equal the sum of the absolute dash lengths (kg + 0.5·kg = 1.5·kg). A
         // negative 49 is a gap.
-        snlar.Append("0\nLTYPE\n2\nKESIK\n70\n0\n3\n__ __ __\n72\n65\n73\n2\n40\n").Append(A(1.5 * kg))
-             .Append("\n49\n").Append(A(kg)).Append("\n49\n").Append(A(-0.5 * kg)).Append('\n');
+        snlar.Append("0\nLTYPE\n2\nKESIK\n70\n0\n3\n__ __ __\n72\n65\n73\n2\n40\n").Append(Sayi(1.5 * kg))
+             .Append("\n49\n").Append(Sayi(kg)).Append("\n49\n").Append(Sayi(-0.5 * kg)).Append('\n');
         snlar.Append("0\nENDTAB\n");
         // The count comes from the array, so adding a layer keeps the table header right.
         snlar.Append("0\nTABLE\n2\nLAYER\n70\n").Append(tabloAdlari.Length).Append('\n');
@@ -157,34 +157,34 @@ public static class KoordinatliDxf
             if (egri) varliklar.Append("\n100\nAcDb3dPolyline");
             // 66=1 means VERTEX records follow, closed by SEQEND. The whole sequence counts as one
             // entity. 70=1 closes the outline.
-            varliklar.Append("\n66\n1\n30\n").Append(A(z)).Append("\n70\n").Append(kapa ? 1 : 0).Append('\n');
+            varliklar.Append("\n66\n1\n30\n").Append(Sayi(z)).Append("\n70\n").Append(kapa ? 1 : 0).Append('\n');
             foreach (var (e, kk) in nokt)
-                varliklar.Append("0\nVERTEX\n8\n").Append(katman).Append("\n10\n").Append(A(e)).Append("\n20\n")
-                   .Append(A(kk)).Append("\n30\n").Append(A(z)).Append('\n');
+                varliklar.Append("0\nVERTEX\n8\n").Append(katman).Append("\n10\n").Append(Sayi(e)).Append("\n20\n")
+                   .Append(Sayi(kk)).Append("\n30\n").Append(Sayi(z)).Append('\n');
             varliklar.Append("0\nSEQEND\n8\n").Append(katman).Append('\n');
             varlikSayisi++;
         }
         void MetinVarlik(string katman, double e, double kk, double yukseklik, string metin, int hiza = 0)
         {
-            varliklar.Append("0\nTEXT\n8\n").Append(katman).Append("\n10\n").Append(A(e)).Append("\n20\n")
-               .Append(A(kk)).Append("\n30\n0\n40\n").Append(A(yukseklik)).Append("\n1\n")
+            varliklar.Append("0\nTEXT\n8\n").Append(katman).Append("\n10\n").Append(Sayi(e)).Append("\n20\n")
+               .Append(Sayi(kk)).Append("\n30\n0\n40\n").Append(Sayi(yukseklik)).Append("\n1\n")
                .Append(DxfLogYazici.DxfMetni(metin)).Append("\n7\nVR_STD").Append('\n');
             // With a nonzero 72 (1 centre, 2 right), readers place text by the 11/21 point, so it
             // repeats the insertion point.
             if (hiza != 0)
-                varliklar.Append("72\n").Append(hiza).Append("\n11\n").Append(A(e)).Append("\n21\n").Append(A(kk)).Append("\n31\n0\n");
+                varliklar.Append("72\n").Append(hiza).Append("\n11\n").Append(Sayi(e)).Append("\n21\n").Append(Sayi(kk)).Append("\n31\n0\n");
             varlikSayisi++;
         }
         void Nokta(string katman, double e, double kk, double z)
         {
-                    varliklar.Append("0\nPOINT\n8\n").Append(katman).Append("\n10\n").Append(A(e)).Append("\n20\n")
-               .Append(A(kk)).Append("\n30\n").Append(A(z)).Append('\n');
+                    varliklar.Append("0\nPOINT\n8\n").Append(katman).Append("\n10\n").Append(Sayi(e)).Append("\n20\n")
+               .Append(Sayi(kk)).Append("\n30\n").Append(Sayi(z)).Append('\n');
             varlikSayisi++;
         }
         void Daire(string katman, double e, double kk, double boyut)
         {
-            varliklar.Append("0\nCIRCLE\n8\n").Append(katman).Append("\n10\n").Append(A(e)).Append("\n20\n")
-               .Append(A(kk)).Append("\n30\n0\n40\n").Append(A(boyut)).Append('\n');
+            varliklar.Append("0\nCIRCLE\n8\n").Append(katman).Append("\n10\n").Append(Sayi(e)).Append("\n20\n")
+               .Append(Sayi(kk)).Append("\n30\n0\n40\n").Append(Sayi(boyut)).Append('\n');
             varlikSayisi++;
         }
     }
