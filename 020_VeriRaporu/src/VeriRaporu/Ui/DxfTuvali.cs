@@ -59,7 +59,7 @@ public sealed class DxfTuvali : Panel
     /// Y is flipped because model Y grows upward while screen Y grows downward, so maxY maps to the
     /// top edge.
     /// </summary>
-    private PointF D(double x, double y) => new((float)(_kenar + (x - _minX) * _olcek), (float)(_altKenar + (_maxY - y) * _olcek));
+    private PointF EkranNoktasi(double x, double y) => new((float)(_kenar + (x - _minX) * _olcek), (float)(_altKenar + (_maxY - y) * _olcek));
 
     protected override void OnPaint(PaintEventArgs e)
     {
@@ -75,7 +75,7 @@ public sealed class DxfTuvali : Panel
             return;
         }
         using (var pen = new Pen(Color.FromArgb(150, 150, 150), 1f))
-            foreach (var (a, b) in Cizgiler) g.DrawLine(pen, D(a.X, a.Y), D(b.X, b.Y));
+            foreach (var (a, b) in Cizgiler) g.DrawLine(pen, EkranNoktasi(a.X, a.Y), EkranNoktasi(b.X, b.Y));
         CiziMultiPoligon(g, Arsa, Color.FromArgb(40, 39, 174, 96), Color.FromArgb(39, 174, 96), 2f);
         CiziMultiPoligon(g, Yapi, Color.FromArgb(50, 230, 126, 34), Color.FromArgb(230, 126, 34), 2f);
         // A zero-alpha fill makes the candidate area an outline only, since the fill step is
@@ -85,7 +85,7 @@ public sealed class DxfTuvali : Panel
         using var font = new Font(Font.FontFamily, 9f, FontStyle.Bold);
         foreach (var (ad, x, y) in Sondajlar)
         {
-            var konum = D(x, y);
+            var konum = EkranNoktasi(x, y);
             g.FillEllipse(brush, konum.X - 5, konum.Y - 5, 10, 10);
             g.DrawString(ad, font, brush, konum.X + 7, konum.Y - 8);
         }
@@ -93,7 +93,7 @@ public sealed class DxfTuvali : Panel
         using var font2 = new Font(Font.FontFamily, 8.5f);
         foreach (var (ad, x, y) in Referanslar)
         {
-            var konum = D(x, y);
+            var konum = EkranNoktasi(x, y);
             g.DrawLine(pen2, konum.X - 7, konum.Y, konum.X + 7, konum.Y);
             g.DrawLine(pen2, konum.X, konum.Y - 7, konum.X, konum.Y + 7);
             g.DrawString(ad, font2, Brushes.Black, konum.X + 8, konum.Y + 3);
@@ -104,7 +104,7 @@ public sealed class DxfTuvali : Panel
     {
         // An area with fewer than three points is not a polygon and is not drawn.
         if (alan is null || alan.Noktalar.Count < 3) return;
-        var noktalar = alan.Noktalar.Select(D).ToArray();
+        var noktalar = alan.Noktalar.Select(EkranNoktasi).ToArray();
         if (dolgu.A > 0) using (var jj = new SolidBrush(dolgu)) g.FillPolygon(jj, noktalar);
         using var pen = new Pen(kenar, agirlik);
         g.DrawPolygon(pen, noktalar);
@@ -116,7 +116,7 @@ public sealed class DxfTuvali : Panel
         if (!IsaretModu || e.Button != MouseButtons.Left) return;
         OlaniHesapla();
         if (!_hazir) return;
-        // This is the inverse of D, using a fit recomputed for the current panel size.
+        // This is the inverse of EkranNoktasi, using a fit recomputed for the current panel size.
         var x = _minX + (e.X - _kenar) / _olcek;
         var y = _maxY - (e.Y - _altKenar) / _olcek;
         NoktaTiklandi?.Invoke(x, y);
@@ -128,5 +128,5 @@ public sealed class DxfTuvali : Panel
         Cursor = IsaretModu ? Cursors.Cross : Cursors.Default;
     }
 
-    private PointF D((double X, double Y) nokta) => D(nokta.X, nokta.Y);
+    private PointF EkranNoktasi((double X, double Y) nokta) => EkranNoktasi(nokta.X, nokta.Y);
 }
