@@ -11,7 +11,7 @@ public static partial class VeriRaporuVeri
     /// Fills the placeholder dictionary from the project; each key is assigned through the indexer,
     /// so an existing entry is overwritten, not duplicated.
     /// </summary>
-    private static void A(VeriRaporuProjesi r, Dictionary<string, string> s)
+    private static void OzetDegerleriniEkle(VeriRaporuProjesi r, Dictionary<string, string> s)
     {
         var k = r.Kunye;
         var sondajlar = r.Sondajlar;
