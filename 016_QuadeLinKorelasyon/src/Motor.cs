@@ -25,7 +25,7 @@ public static class OnIslem
     public static double Cn(CnYontemi y, double svo) => y switch
     {
         CnYontemi.Tbdy => Math.Min(1.7, 9.78 / Math.Sqrt(svo)),
-        CnYontemi.LiaoWhitman => Math.Min(2.0, Math.Sqrt(100.0 / svo)),
+        CnYontemi.LiaoWhitman => Math.Min(2.0, Math.Sqrt(Hesaplayici.Pa / svo)),
         _ => Math.Min(2.0, Math.Sqrt(98.0 / svo)),
     };
 
@@ -41,7 +41,7 @@ public static class OnIslem
 
     /// <summary>CPT gerilme üssü n (Ic ve σ'vo'dan).</summary>
     public static double CptUs(double ic, double svo) =>
-        Math.Min(1.0, 0.381 * ic + 0.05 * svo / 100.0 - 0.15);
+        Math.Min(1.0, 0.381 * ic + 0.05 * svo / Hesaplayici.Pa - 0.15);
 
     /// <summary>
     /// Both logarithms need qtn &gt; 0 and fr &gt; 0. qtn = 100 with fr = 1 gives √(1.47² + 1.22²)
@@ -67,11 +67,11 @@ public static class OnIslem
     /// </summary>
     public static void Turet(Dictionary<string, double> v, CnYontemi cn, List<TuretilenSatir> log)
     {
-        // Both entries are overwritten on every call, and the steps below use the literals 100 and
-        // 9.81 instead. Each step reads entries written by earlier steps, so the order of steps
+        // Both entries are overwritten on every call, and the steps below use the constants Pa and
+        // Gw instead. Each step reads entries written by earlier steps, so the order of steps
         // matters.
-        v["P0"] = 100.0;
-        v["Gamma_w"] = 9.81;
+        v["P0"] = Hesaplayici.Pa;
+        v["Gamma_w"] = Hesaplayici.Gw;
 
         // 1) Düşey gerilmeler (yeraltı suyu varsa efektif olana ayırır).
         if (v.TryGetValue("Z", out double z) && v.TryGetValue("Gamma", out double j))
@@ -84,7 +84,7 @@ public static class OnIslem
             // Z = 10, Zsu = 4, γ = 18 and γsat = 20 give 72 + 120 = 192, u = 9.81·6 = 58.86 and
             // σ'vo = 133.14.
             double svoT = z <= zsu ? j * z : j * zsu + jd * (z - zsu);
-            double u = z > zsu ? 9.81 * (z - zsu) : 0.0;
+            double u = z > zsu ? Hesaplayici.Gw * (z - zsu) : 0.0;
             // A given SigmaVoTotal is kept, but SigmaVo is still derived from the computed total,
             // not from the given one.
             if (!v.ContainsKey("SigmaVoTotal")) { v["SigmaVoTotal"] = svoT; Kaydet(log, "SigmaVoTotal", svoT, "türetilmiş", "γ·Z", "γ·Z"); }
@@ -183,7 +183,7 @@ public static class OnIslem
         if (!v.ContainsKey("E0") && v.TryGetValue("Gs", out double gs) && v.TryGetValue("GammaKuru", out double gd))
         {
             // Gs = 2.70 and γd = 15.2 give 26.487/15.2 − 1 ≈ 0.743.
-            double e0 = gs * 9.81 / gd - 1.0;
+            double e0 = gs * Hesaplayici.Gw / gd - 1.0;
             v["E0"] = e0;
             Kaydet(log, "E0", e0, "türetilmiş", "Gs·γw/γd − 1", "Gs·γw/γd − 1");
         }
@@ -218,7 +218,7 @@ public static class OnIslem
                     if (v.TryGetValue("Ic", out double ic0))
                     {
                         double n = CptUs(ic0, s);
-                        v["Qtn"] = qnet / 100.0 * Math.Pow(100.0 / s, n);
+                        v["Qtn"] = qnet / Hesaplayici.Pa * Math.Pow(Hesaplayici.Pa / s, n);
                         Kaydet(log, "Qtn", v["Qtn"], "türetilmiş", "Qtn, n=" + Bicim.Sayi(n) + " (Ic'den)", "Qtn, n=" + Bicim.Sayi(n) + " (from Ic)");
                     }
                     else if (v.TryGetValue("Fr", out double fr) && fr > 0)
@@ -229,14 +229,14 @@ public static class OnIslem
                         double qtn = 0.0;
                         for (int i = 0; i < 100; i++)
                         {
-                            qtn = qnet / 100.0 * Math.Pow(100.0 / s, n);
+                            qtn = qnet / Hesaplayici.Pa * Math.Pow(Hesaplayici.Pa / s, n);
                             double yeni = CptUs(IcHesapla(qtn, fr), s);
                             if (Math.Abs(yeni - n) < 1e-6) { n = yeni; break; }
                             n = yeni;
                         }
                         // Qtn is recomputed here because the last qtn inside the loop was built
                         // from the previous n.
-                        qtn = qnet / 100.0 * Math.Pow(100.0 / s, n);
+                        qtn = qnet / Hesaplayici.Pa * Math.Pow(Hesaplayici.Pa / s, n);
                         v["Qtn"] = qtn;
                         Kaydet(log, "Qtn", qtn, "türetilmiş", "Qtn, n=" + Bicim.Sayi(n) + " (iteratif)", "Qtn, n=" + Bicim.Sayi(n) + " (iterative)");
                     }
