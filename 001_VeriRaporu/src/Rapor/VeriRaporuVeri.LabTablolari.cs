@@ -91,10 +91,10 @@ public static partial class VeriRaporuVeri
             System.Collections.Generic.List<System.Collections.Generic.IReadOnlyList<DogalHucre>> satirlar = new System.Collections.Generic.List<System.Collections.Generic.IReadOnlyList<DogalHucre>>();
             System.Collections.Generic.List<DogalHucre> baslikSatiri = new System.Collections.Generic.List<DogalHucre>
             {
-                new DogalHucre(QuadeLin.Ortak.OrtakDil.IngilizceMi ? aqa.ath.nA() : aqa.ath.Nz(), baslikDolgusu, true, (string)null, 1, true),
-                new DogalHucre(QuadeLin.Ortak.OrtakDil.IngilizceMi ? aqa.ath.Xv() : aqa.ath.XV(), baslikDolgusu, true, (string)null, 1, true)
+                new DogalHucre(QuadeLin.Ortak.OrtakDil.IngilizceMi ? aqa.ath.nA() : aqa.ath.Nz(), baslikDolgusu, true, null, 1, true),
+                new DogalHucre(QuadeLin.Ortak.OrtakDil.IngilizceMi ? aqa.ath.Xv() : aqa.ath.XV(), baslikDolgusu, true, null, 1, true)
             };
-            baslikSatiri.AddRange(System.Linq.Enumerable.Select(tutulanKolonlar, (LabKolonu k) => new DogalHucre(k.Baslik, baslikDolgusu, true, (string)null, 1, true)));
+            baslikSatiri.AddRange(System.Linq.Enumerable.Select(tutulanKolonlar, (LabKolonu k) => new DogalHucre(k.Baslik, baslikDolgusu, true, null, 1, true)));
             satirlar.Add(baslikSatiri);
             // Rows alternate starting with no fill. The first data row has null fill, the second
             // gets the stripe colour, and so on.
@@ -105,10 +105,10 @@ public static partial class VeriRaporuVeri
                 seritli = !seritli;
                 System.Collections.Generic.List<DogalHucre> hucreler = new System.Collections.Generic.List<DogalHucre>
                 {
-                    new DogalHucre(KimlikBol(numune.NumuneKimligi).Item2, dolgu, false, (string)null, 1, true),
-                    new DogalHucre((!derinlik.HasValue) ? aqa.ath.Be() : (DegerYaz(derinlik.Value.Item1) + aqa.ath.bV() + DegerYaz(derinlik.Value.Item2)), dolgu, false, (string)null, 1, true)
+                    new DogalHucre(KimlikBol(numune.NumuneKimligi).Item2, dolgu, false, null, 1, true),
+                    new DogalHucre((!derinlik.HasValue) ? aqa.ath.Be() : (DegerYaz(derinlik.Value.Item1) + aqa.ath.bV() + DegerYaz(derinlik.Value.Item2)), dolgu, false, null, 1, true)
                 };
-                hucreler.AddRange(System.Linq.Enumerable.Select(tutulanKolonlar, (LabKolonu k) => new DogalHucre(k.Deger(numune), dolgu, false, (string)null, 1, true)));
+                hucreler.AddRange(System.Linq.Enumerable.Select(tutulanKolonlar, (LabKolonu k) => new DogalHucre(k.Deger(numune), dolgu, false, null, 1, true)));
                 satirlar.Add(hucreler);
             }
             // The 9 and 11 widths belong to the id and depth cells that open every row. Their
@@ -149,11 +149,11 @@ public static partial class VeriRaporuVeri
         {
             new System.Collections.Generic.List<DogalHucre>
             {
-                new DogalHucre(aqa.ath.Nt(), aqa.ath.iW(), true, (string)null, 1, false),
-                new DogalHucre(ingilizce ? aqa.ath.Nu() : aqa.ath.NU(), aqa.ath.iW(), true, (string)null, 1, false),
-                new DogalHucre(ingilizce ? aqa.ath.xD() : aqa.ath.So(), aqa.ath.iW(), true, (string)null, 1, false),
-                new DogalHucre(ingilizce ? aqa.ath.CX() : aqa.ath.Cw(), aqa.ath.iW(), true, (string)null, 1, false),
-                new DogalHucre(ingilizce ? aqa.ath.Cc() : aqa.ath.CC(), aqa.ath.iW(), true, (string)null, 1, false)
+                new DogalHucre(aqa.ath.Nt(), aqa.ath.iW(), true, null, 1, false),
+                new DogalHucre(ingilizce ? aqa.ath.Nu() : aqa.ath.NU(), aqa.ath.iW(), true, null, 1, false),
+                new DogalHucre(ingilizce ? aqa.ath.xD() : aqa.ath.So(), aqa.ath.iW(), true, null, 1, false),
+                new DogalHucre(ingilizce ? aqa.ath.CX() : aqa.ath.Cw(), aqa.ath.iW(), true, null, 1, false),
+                new DogalHucre(ingilizce ? aqa.ath.Cc() : aqa.ath.CC(), aqa.ath.iW(), true, null, 1, false)
             }
         };
         foreach (VeriRaporu.Hesap.BekciBulgusu bulgu in bulgular)
@@ -163,11 +163,11 @@ public static partial class VeriRaporuVeri
             string durum = ((bulgu.Durum == VeriRaporu.Hesap.BekciDurumu.Uygun) ? aqa.ath.xd() : ((bulgu.Durum == VeriRaporu.Hesap.BekciDurumu.Uyari) ? aqa.ath.xE() : ((bulgu.Durum == VeriRaporu.Hesap.BekciDurumu.Hata) ? aqa.ath.xe() : aqa.ath.xF())));
             satirlar.Add(new System.Collections.Generic.List<DogalHucre>
             {
-                new DogalHucre(bulgu.Kod, (string)null, false, (string)null, 1, false),
-                new DogalHucre(QuadeLin.Ortak.OrtakDil.Metin(bulgu.Kural), (string)null, false, (string)null, 1, false),
-                new DogalHucre(QuadeLin.Ortak.OrtakDil.Metin(bulgu.Madde), (string)null, false, (string)null, 1, false),
-                new DogalHucre(BekciAdi(bulgu.Durum), durum, true, (string)null, 1, true),
-                new DogalHucre(bulgu.Aciklama, (string)null, false, (string)null, 1, false)
+                new DogalHucre(bulgu.Kod, null, false, null, 1, false),
+                new DogalHucre(QuadeLin.Ortak.OrtakDil.Metin(bulgu.Kural), null, false, null, 1, false),
+                new DogalHucre(QuadeLin.Ortak.OrtakDil.Metin(bulgu.Madde), null, false, null, 1, false),
+                new DogalHucre(BekciAdi(bulgu.Durum), durum, true, null, 1, true),
+                new DogalHucre(bulgu.Aciklama, null, false, null, 1, false)
             });
         }
         // The five widths match the five cells per row and sum to 100.
