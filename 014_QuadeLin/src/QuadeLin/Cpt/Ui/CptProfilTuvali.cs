@@ -229,7 +229,7 @@ public sealed class CptProfilTuvali : Control
             foreach (Panel p in bu)
             {
                 float gin = gen2 * p.Agirlik / agir;
-                RectangleF robot = new(x, y0, gin, h);
+                RectangleF panelAlani = new(x, y0, gin, h);
                 // Seri değerleri panelin kendi x ekseninde ölçeklenir
                 // (0-600 kPa, 0-10 cm/s vb.)
                 double rs = double.MaxValue, rb = double.MinValue;
@@ -246,32 +246,32 @@ public sealed class CptProfilTuvali : Control
                 // The 5% headroom is added only when XMax is unset: 0..600 becomes 0..630.
                 if (p.XMax is { } xmB) rb = xmB; else rb = rb + ((rb - rs) * 0.05);
                 if (rb - rs < 1e-12) rb = rs + 1d;
-                float XdenPx(double deger) => robot.Left + (float)((deger - rs) / (rb - rs) * robot.Width);
+                float XdenPx(double deger) => panelAlani.Left + (float)((deger - rs) / (rb - rs) * panelAlani.Width);
                 // Panels narrower than 220 px aim at fewer value ticks.
                 double dr = NiceTickStep(rb - rs, gin < 220f ? 3 : 4);
                 float dg = 0f;
                 for (double v = Math.Ceiling(rs / dr) * dr; v <= rb + 1e-9; v += dr)
                     dg = Math.Max(dg, g.MeasureString(FormatTick(v, dr), govde).Width);
-                float da = ((float)(dr / (rb - rs) * robot.Width));
+                float da = ((float)(dr / (rb - rs) * panelAlani.Width));
                 int daUy = da > 0f ? Math.Max(1, (int)Math.Ceiling((dg + 6f) / da)) : 1;
                 // sira is reused from the depth loop and must be reset here.
                 sira = 0;
-                for (double val = Math.Ceiling(rs / dr) * dr; val <= rb + 1e-9; val += dr, sira++)
+                for (double v = Math.Ceiling(rs / dr) * dr; v <= rb + 1e-9; v += dr, sira++)
                 {
-                    float dv = XdenPx(val);
-                    g.DrawLine(izgara, dv, robot.Top, dv, robot.Bottom);
+                    float dv = XdenPx(v);
+                    g.DrawLine(izgara, dv, panelAlani.Top, dv, panelAlani.Bottom);
                     // Every grid line is drawn, and only the labels are thinned.
                     if (sira % daUy != 0) continue;
-                    string akış = FormatTick(val, dr);
-                    SizeF etiketBoyut = g.MeasureString(akış, govde);
-                    g.DrawString(akış, govde, soluk, dv - (etiketBoyut.Width / 2f), robot.Top - etiketBoyut.Height - 1f);
+                    string etiket = FormatTick(v, dr);
+                    SizeF etiketBoyut = g.MeasureString(etiket, govde);
+                    g.DrawString(etiket, govde, soluk, dv - (etiketBoyut.Width / 2f), panelAlani.Top - etiketBoyut.Height - 1f);
                 }
                 for (double d = Math.Ceiling(ust / ds) * ds; d <= alt + 1e-9; d += ds)
-                    g.DrawLine(izgara, robot.Left, ZdenY(d), robot.Right, ZdenY(d));
-                g.DrawRectangle(kalem, robot.Left, robot.Top, robot.Width, robot.Height);
-                string pb = FitLabel(g, OrtakDil.Metin(p.Baslik), baslik, robot.Width);
+                    g.DrawLine(izgara, panelAlani.Left, ZdenY(d), panelAlani.Right, ZdenY(d));
+                g.DrawRectangle(kalem, panelAlani.Left, panelAlani.Top, panelAlani.Width, panelAlani.Height);
+                string pb = FitLabel(g, OrtakDil.Metin(p.Baslik), baslik, panelAlani.Width);
                 SizeF pbBoyut = g.MeasureString(pb, baslik);
-                g.DrawString(pb, baslik, metin, robot.Left + (robot.Width / 2f) - (pbBoyut.Width / 2f), robot.Top - 30f);
+                g.DrawString(pb, baslik, metin, panelAlani.Left + (panelAlani.Width / 2f) - (pbBoyut.Width / 2f), panelAlani.Top - 30f);
 
                 foreach (YatayCizgi t in sahne.Yataylar)
                 {
@@ -281,13 +281,13 @@ public sealed class CptProfilTuvali : Control
                     if (t.Kesikli)
                         tp.DashStyle =
                         System.Drawing.Drawing2D.DashStyle.Dash;
-                    g.DrawLine(tp, robot.Left, ZdenY(t.Z), robot.Right, ZdenY(t.Z));
+                    g.DrawLine(tp, panelAlani.Left, ZdenY(t.Z), panelAlani.Right, ZdenY(t.Z));
                     // Every panel draws the line, but only the first panel of a row carries its
                     // label.
                     if (p == bu[0] && !string.IsNullOrEmpty(t.Etiket))
                     {
                         using SolidBrush yaz = new(t.Renk);
-                        g.DrawString(OrtakDil.Metin(t.Etiket), govde, yaz, robot.Left + 3f, ZdenY(t.Z) - 14f);
+                        g.DrawString(OrtakDil.Metin(t.Etiket), govde, yaz, panelAlani.Left + 3f, ZdenY(t.Z) - 14f);
                     }
                 }
                 foreach (DikeyCizgi d in p.Dikeyler)
@@ -295,20 +295,20 @@ public sealed class CptProfilTuvali : Control
                     using Pen dp = new(d.Renk, 1.2f);
                     if (d.Kesikli)
                         dp.DashStyle = System.Drawing.Drawing2D.DashStyle.Dash;
-                    g.DrawLine(dp, XdenPx(d.X), robot.Top, XdenPx(d.X), robot.Bottom);
+                    g.DrawLine(dp, XdenPx(d.X), panelAlani.Top, XdenPx(d.X), panelAlani.Bottom);
                     if (!string.IsNullOrEmpty(d.Etiket))
                     {
                         using SolidBrush yaz = new(d.Renk);
-                        g.DrawString(OrtakDil.Metin(d.Etiket), govde, yaz, XdenPx(d.X) + 2f, robot.Bottom - 16f);
+                        g.DrawString(OrtakDil.Metin(d.Etiket), govde, yaz, XdenPx(d.X) + 2f, panelAlani.Bottom - 16f);
                     }
                 }
 
-                float ie = robot.Top + 4f;
+                float ie = panelAlani.Top + 4f;
                 // Series are clipped to the panel, so values outside a fixed XMin/XMax or
                 // ZMin/ZMax do not spill onto neighbours. The clip is restored afterwards, so
                 // legends and later panels draw unclipped.
                 Region? klip = g.Clip;
-                g.SetClip(robot);
+                g.SetClip(panelAlani);
                 foreach (Seri s2 in p.Seriler)
                 {
                     if (s2.Noktalar.Count == 0) continue;
@@ -360,7 +360,7 @@ public sealed class CptProfilTuvali : Control
                         using SolidBrush ad = new(s2.Renk);
                         string a = OrtakDil.Metin(s2.Ad);
                         SizeF adBoyut = g.MeasureString(a, govde);
-                        g.DrawString(a, govde, ad, robot.Right - adBoyut.Width - 4f, ie);
+                        g.DrawString(a, govde, ad, panelAlani.Right - adBoyut.Width - 4f, ie);
                         ie += 13f;
                     }
                 // This 18 px step matches the gap taken off at the start of the row.
