@@ -160,17 +160,17 @@ public static class TebligBekcisi
     private static void NumuneBosluk(VeriRaporuProjesi p, Sondaj s, List<BekciBulgusu> l)
     {
         // Each UD sample is reduced to its midpoint, so 4.0–4.5 counts as 4.25.
-        var num = s.Numuneler.Where(x => x.Tur == NumuneTuru.UD && !x.Alinamadi).Select(x => (x.UstM + x.AltM) / 2).OrderBy(x => x).ToList();
+        var udOrtalari = s.Numuneler.Where(x => x.Tur == NumuneTuru.UD && !x.Alinamadi).Select(x => (x.UstM + x.AltM) / 2).OrderBy(x => x).ToList();
         foreach (var t in s.Tabakalar.Where(x => !x.KayaMi && UscsSiniflama.InceDaneliMi(x.Uscs)))
         {
-            var icinde = num.Where(x => x >= t.UstM - Tolerans && x <= t.AltM + Tolerans).ToList();
+            var icinde = udOrtalari.Where(x => x >= t.UstM - Tolerans && x <= t.AltM + Tolerans).ToList();
             var sorun = new List<string>();
             if (icinde.Count == 0) sorun.Add(QuadeLin.Ortak.OrtakDil.Sec(aqa.ath.aeH(), aqa.ath.aeh()));
             else { double son = t.UstM; foreach (var m in icinde) { if (m - son > 5 + Tolerans) sorun.Add(son.ToString(aqa.ath.cH()) + aqa.ath.bV() + m.ToString(aqa.ath.cH()) + aqa.ath.aeI()); son = m; } if (t.AltM - son > 5 + Tolerans) sorun.Add(son.ToString(aqa.ath.cH()) + aqa.ath.bV() + t.AltM.ToString(aqa.ath.cH()) + aqa.ath.aeI()); }
             double tm = p.Kunye.TemelDerinligiM;
             // The foundation depth inside this layer needs a UD midpoint within 1 m. The search
             // covers all UD samples, not only those inside the layer.
-            if (tm > 0 && tm >= t.UstM && tm <= t.AltM && !num.Any(m => Math.Abs(m - tm) <= 1)) sorun.Add(QuadeLin.Ortak.OrtakDil.K(aqa.ath.aei(), tm.ToString(aqa.ath.cH())));
+            if (tm > 0 && tm >= t.UstM && tm <= t.AltM && !udOrtalari.Any(m => Math.Abs(m - tm) <= 1)) sorun.Add(QuadeLin.Ortak.OrtakDil.K(aqa.ath.aei(), tm.ToString(aqa.ath.cH())));
             l.Add(new(aqa.ath.aeJ(), aqa.ath.aej(), aqa.ath.aeK(), sorun.Count == 0 ? BekciDurumu.Uygun : BekciDurumu.Hata,
                 QuadeLin.Ortak.OrtakDil.K(aqa.ath.aek(), s.Ad, t.UstM.ToString(aqa.ath.cH()), t.AltM.ToString(aqa.ath.cH()), t.Uscs) + (sorun.Count == 0 ? QuadeLin.Ortak.OrtakDil.K(aqa.ath.aeL(), icinde.Count) : string.Join(aqa.ath.BZ(), sorun)), s.Ad));
         }
@@ -242,8 +242,8 @@ public static class TebligBekcisi
     {
         if (DerinlikHedefi(s) <= 0) return;
         // Water samples and failed samples do not count. Rock layers below are exempt.
-        var num = s.Numuneler.Where(x => !x.Alinamadi && x.Tur != NumuneTuru.Su).Select(x => (x.UstM + x.AltM) / 2).OrderBy(x => x).ToList();
-        var eksik = s.Tabakalar.Where(t => !t.KayaMi && !num.Any(m => m >= t.UstM - Tolerans && m <= t.AltM + Tolerans))
+        var numuneOrtalari = s.Numuneler.Where(x => !x.Alinamadi && x.Tur != NumuneTuru.Su).Select(x => (x.UstM + x.AltM) / 2).OrderBy(x => x).ToList();
+        var eksik = s.Tabakalar.Where(t => !t.KayaMi && !numuneOrtalari.Any(m => m >= t.UstM - Tolerans && m <= t.AltM + Tolerans))
             .Select(t => t.UstM.ToString(aqa.ath.cH()) + aqa.ath.bV() + t.AltM.ToString(aqa.ath.cH())).ToList();
         l.Add(new(aqa.ath.aey(), aqa.ath.aeZ(), aqa.ath.aez(), eksik.Count == 0 ? BekciDurumu.Uygun : BekciDurumu.Hata,
             eksik.Count == 0 ? QuadeLin.Ortak.OrtakDil.K(aqa.ath.aFa(), s.Ad) : QuadeLin.Ortak.OrtakDil.K(aqa.ath.aFA(), s.Ad, string.Join(aqa.ath.BQ(), eksik)), s.Ad));
