@@ -15,9 +15,9 @@ public partial class VaziyetSekmesi
         _yukleniyor = true;
         try
         {
-            bool var = hat != null;
-            txtAd.Enabled = txtSondajlar.Enabled = chkYapiyiGoster.Enabled = var;
-            nudUzatmaBas.Enabled = nudUzatmaSon.Enabled = cboBicim.Enabled = var;
+            bool hatVar = hat != null;
+            txtAd.Enabled = txtSondajlar.Enabled = chkYapiyiGoster.Enabled = hatVar;
+            nudUzatmaBas.Enabled = nudUzatmaSon.Enabled = cboBicim.Enabled = hatVar;
             txtAd.Text = hat?.Ad ?? string.Empty;
             txtSondajlar.Text = hat == null ? string.Empty : string.Join(", ", hat.Sondajlar);
             chkYapiyiGoster.Checked = hat?.YapiyiGoster ?? false;
