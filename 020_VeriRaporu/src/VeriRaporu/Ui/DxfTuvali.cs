@@ -105,7 +105,7 @@ public sealed class DxfTuvali : Panel
         // An area with fewer than three points is not a polygon and is not drawn.
         if (alan is null || alan.Noktalar.Count < 3) return;
         var noktalar = alan.Noktalar.Select(EkranNoktasi).ToArray();
-        if (dolgu.A > 0) using (var jj = new SolidBrush(dolgu)) g.FillPolygon(jj, noktalar);
+        if (dolgu.A > 0) using (var firca = new SolidBrush(dolgu)) g.FillPolygon(firca, noktalar);
         using var pen = new Pen(kenar, agirlik);
         g.DrawPolygon(pen, noktalar);
     }
