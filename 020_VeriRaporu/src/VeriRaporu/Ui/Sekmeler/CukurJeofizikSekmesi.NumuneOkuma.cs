@@ -14,12 +14,12 @@ public partial class CukurJeofizikSekmesi : SekmeTabani
             if (!m.Success) continue;                                               // geçersiz satır sessizce atlanır
             // The index in commonTokens becomes the NumuneTuru value, so token order must follow
             // the enum. Matching ignores case.
-            int t = Array.IndexOf(commonTokens, m.Groups[1].Value.ToUpperInvariant());
+            int tur = Array.IndexOf(commonTokens, m.Groups[1].Value.ToUpperInvariant());
             double? ust = GridYardim.ParseNumber(m.Groups[3].Value);
             double? alt = GridYardim.ParseNumber(m.Groups[4].Value);
-            if (t < 0 || ust is null || alt is null) continue;
+            if (tur < 0 || ust is null || alt is null) continue;
             // An unparsable number gives No 0 rather than dropping the entry.
-            yield return new Numune { Tur = (NumuneTuru)t,
+            yield return new Numune { Tur = (NumuneTuru)tur,
                 No = int.TryParse(m.Groups[2].Value, out var n) ? n : 0,
                 UstM = ust.Value, AltM = alt.Value };
         }
