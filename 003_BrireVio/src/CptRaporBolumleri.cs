@@ -616,15 +616,15 @@ namespace BrireVio
                 var nt = new XElement(tbl);
                 // Data rows are inserted before the template row and the template row is then
                 // removed. Header rows above it and rows below it keep their place.
-                var o2 = nt.Elements(W + "tr").First(tr => Metin(tr).Contains("|*cpt", StringComparison.Ordinal));
-                foreach (var veri2 in veri)
+                var ornekSatir = nt.Elements(W + "tr").First(tr => Metin(tr).Contains("|*cpt", StringComparison.Ordinal));
+                foreach (var satirVerisi in veri)
                 {
-                    var sat = new XElement(o2);
+                    var sat = new XElement(ornekSatir);
                     foreach (var t in sat.Descendants(W + "t"))
-                        t.Value = Token.Replace(t.Value, mt => veri2.TryGetValue(mt.Value, out var sonuc) ? sonuc : mt.Value);
-                    o2.AddBeforeSelf(sat);
+                        t.Value = Token.Replace(t.Value, mt => satirVerisi.TryGetValue(mt.Value, out var sonuc) ? sonuc : mt.Value);
+                    ornekSatir.AddBeforeSelf(sat);
                 }
-                o2.Remove();
+                ornekSatir.Remove();
                 son.AddAfterSelf(nt);
                 son = nt;
             }
