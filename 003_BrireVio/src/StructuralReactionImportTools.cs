@@ -796,19 +796,19 @@ internal static class StructuralReactionImportTools
             var s = input[^1];
             foreach (var e in input)
             {
-                var sInside = IsLeftOrOn(a, b, e);
+                var currentInside = IsLeftOrOn(a, b, e);
                 var previousInside = IsLeftOrOn(a, b, s);
                 // When the current vertex is inside, the entry crossing is added first if the
                 // previous vertex was outside.
-                if (sInside)
+                if (currentInside)
                 {
-                    if (!previousInside && TryLineIntersection(s, e, a, b, out var i2))
-                        output.Add(i2);
+                    if (!previousInside && TryLineIntersection(s, e, a, b, out var entryPoint))
+                        output.Add(entryPoint);
                     output.Add(new FoundationPlanPoint { X = e.X, Y = e.Y });
                 }
-                else if (previousInside && TryLineIntersection(s, e, a, b, out var i3))
+                else if (previousInside && TryLineIntersection(s, e, a, b, out var exitPoint))
                 {
-                    output.Add(i3);
+                    output.Add(exitPoint);
                 }
 
                 s = e;
