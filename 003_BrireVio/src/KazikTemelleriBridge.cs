@@ -82,7 +82,7 @@ public static class KazikTemelleriBridge
         // records. A depth counts if it is at or below the layer top and above the layer bottom,
         // so a reading exactly on a boundary goes to the lower layer. A layer with no readings
         // gets 0.
-        double epd(SoilLayer layer)
+        double tabakaN60Ortalamasi(SoilLayer layer)
         {
             var n60Ler = n60Kayitlari
                 .Where(x => x.derinlik >= layer.TopElevation && x.derinlik < layer.BottomElevation)
@@ -167,7 +167,7 @@ public static class KazikTemelleriBridge
                 CuKpa = tabaka.UndrainedStrength > 0 ? Yuvarla(tabaka.UndrainedStrength, 2) : 0.0,
                 PhiDerece = Yuvarla(tabaka.FrictionAngle, 2),
                 EKpa = Yuvarla(tabaka.ElasticModulus * 1000m, 0),
-                N60 = epd(tabaka),
+                N60 = tabakaN60Ortalamasi(tabaka),
                 Ocr = 0.0,
                 CvM2Yil = Yuvarla(tabaka.ConsolidationCoefficientCvM2Year, 4),
                 CiftDrenaj = (tabaka.ConsolidationDrainageCondition ?? "").Contains("Çift", StringComparison.OrdinalIgnoreCase),
