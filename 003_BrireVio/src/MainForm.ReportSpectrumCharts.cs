@@ -163,13 +163,13 @@ namespace BrireVio
             // Period markers are drawn only when a single level is plotted.
             if (levels.Count == 1)
             {
-                foreach (var item4 in new[] { (item.Ta, "TA"), (item.Tb, "TB"), (item.Tl > 0 ? item.Tl : 6.0m, "TL") })
+                foreach (var periodMarker in new[] { (item.Ta, "TA"), (item.Tb, "TB"), (item.Tl > 0 ? item.Tl : 6.0m, "TL") })
                 {
-                    if (item4.Item1 <= 0 || item4.Item1 > maxT) continue;
-                    float px = X(item4.Item1);
+                    if (periodMarker.Item1 <= 0 || periodMarker.Item1 > maxT) continue;
+                    float px = X(periodMarker.Item1);
                     g.DrawLine(dashPen, px, plot.Top, px, plot.Bottom);
-                    g.DrawString(OrtakDil.Metin(item4.Item2 + "=" + FormatReportDecimal(item4.Item1) + " s"), axisFont,
-                        Brushes.Black, Math.Min(px + 5, plot.Right - 90), plot.Top + 10 + Array.IndexOf(new[] { item.Ta, item.Tb, item.Tl > 0 ? item.Tl : 6.0m }, item4.Item1) * 24);
+                    g.DrawString(OrtakDil.Metin(periodMarker.Item2 + "=" + FormatReportDecimal(periodMarker.Item1) + " s"), axisFont,
+                        Brushes.Black, Math.Min(px + 5, plot.Right - 90), plot.Top + 10 + Array.IndexOf(new[] { item.Ta, item.Tb, item.Tl > 0 ? item.Tl : 6.0m }, periodMarker.Item1) * 24);
                 }
             }
         }
