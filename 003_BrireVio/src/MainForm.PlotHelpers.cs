@@ -45,7 +45,7 @@ public partial class MainForm : Form
         public Font font;
     }
 
-    private sealed partial class mc
+    private sealed partial class BasementPressurePlot
     {
         /// <summary>
         /// Pressure runs left to right over maxPressure and depth runs downward over WallHeight. A
@@ -82,7 +82,7 @@ public partial class MainForm : Form
     private sealed class CurvePointMapper
     {
         public Func<BasementPressurePoint, decimal> selector;
-        public mc owner;
+        public BasementPressurePlot owner;
 
         public CurvePointMapper()
         {
@@ -148,7 +148,7 @@ public partial class MainForm : Form
         {
         }
 
-        internal void OnClick(object a, EventArgs b)
+        internal void OnClick(object sender, EventArgs e)
         {
             form.RaporSablonlariniAc();
         }
@@ -197,9 +197,9 @@ public partial class MainForm : Form
             {
                 adim();
             }
-            catch (Exception arg)
+            catch (Exception ex)
             {
-                notlar.Add(ad + ": " + arg.Message);
+                notlar.Add(ad + ": " + ex.Message);
             }
         }
     }
