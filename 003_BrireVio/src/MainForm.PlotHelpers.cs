@@ -206,7 +206,7 @@ public partial class MainForm : Form
 
     private sealed class RaporBolumleri
     {
-        public RaporDocx z;
+        public RaporDocx belge;
         public RaporAdimlari adimlar;
 
         public RaporBolumleri()
@@ -218,47 +218,47 @@ public partial class MainForm : Form
         /// </summary>
         internal void NgammaCumlesi()
         {
-            MainForm.NgammaYontemCumlesi(z, adimlar.project);
+            MainForm.NgammaYontemCumlesi(belge, adimlar.project);
         }
 
         internal void RdDenklemleri()
         {
-            GrRaporBelge.RdDenklemleri(z.Body, adimlar.project.Settings.LiquefactionMethod);
+            GrRaporBelge.RdDenklemleri(belge.Body, adimlar.project.Settings.LiquefactionMethod);
         }
 
         internal void AniOturma()
         {
-            GrRaporBelge.AniOturmaHParagrafi(z.Body, SikisabilirKalinlik.RaporMetni(adimlar.project));
+            GrRaporBelge.AniOturmaHParagrafi(belge.Body, SikisabilirKalinlik.RaporMetni(adimlar.project));
         }
 
         internal void Kesitler()
         {
-            MainForm.KesitleriEkle(z, adimlar.project);
+            MainForm.KesitleriEkle(belge, adimlar.project);
         }
 
         internal void LpiTablolari()
         {
-            adimlar.form.LpiTablolariEkle(z, adimlar.project, adimlar.borehole);
+            adimlar.form.LpiTablolariEkle(belge, adimlar.project, adimlar.borehole);
         }
 
         internal void VsSivilasma()
         {
-            adimlar.form.VsSivilasmaTablosuEkle(z, adimlar.project, adimlar.borehole);
+            adimlar.form.VsSivilasmaTablosuEkle(belge, adimlar.project, adimlar.borehole);
         }
 
         internal void Hidrostatik()
         {
-            MainForm.HidrostatikBolumunuKur(z, adimlar.project, adimlar.borehole);
+            MainForm.HidrostatikBolumunuKur(belge, adimlar.project, adimlar.borehole);
         }
 
         internal void IkiBOturma()
         {
-            MainForm.IkiBOturmaBolumunuKur(z, adimlar.project);
+            MainForm.IkiBOturmaBolumunuKur(belge, adimlar.project);
         }
 
         internal void Numarala()
         {
-            MainForm.YazilariNumarala(z);
+            MainForm.YazilariNumarala(belge);
         }
     }
 

@@ -159,7 +159,7 @@ public partial class MainForm : Form
     /// yapar; her tanımlayıcı ayrı sayılır. Word açılışta alanları yeniden hesaplasa da Word'süz
     /// görüntüleyicilerde doğru numara görünür.
     /// </summary>
-    private static void YazilariNumarala(RaporDocx z)
+    private static void YazilariNumarala(RaporDocx belge)
     {
         var sayaclar = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
         int Sonraki(string instr)
@@ -171,7 +171,7 @@ public partial class MainForm : Form
             return n;
         }
 
-        foreach (var el in z.Body.Descendants().ToList())
+        foreach (var el in belge.Body.Descendants().ToList())
         {
             if (el.Name == Rw + "fldSimple")
             {

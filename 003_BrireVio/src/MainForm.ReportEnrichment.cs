@@ -26,25 +26,25 @@ public partial class MainForm : Form
         {
             // If opening, saving, or anything outside Dene throws, nothing is saved and the
             // message becomes the returned note.
-            using var z = new RaporDocx(docxYolu);
+            using var belge = new RaporDocx(docxYolu);
             // A failing step is noted as "name: message" and the later steps still run.
             void Dene(string ad, Action adim)
             {
                 try { adim(); }
                 catch (Exception ex) { notlar.Add(ad + ": " + ex.Message); }
             }
-            Dene("Nγ yöntem cümlesi", () => NgammaYontemCumlesi(z, project));
-            Dene("rd denklemi", () => GrRaporBelge.RdDenklemleri(z.Body, project.Settings.LiquefactionMethod));
-            Dene("Ani oturma H gerekçesi", () => GrRaporBelge.AniOturmaHParagrafi(z.Body, SikisabilirKalinlik.RaporMetni(project)));
-            Dene("Zemin kesitleri", () => KesitleriEkle(z, project));
-            Dene("LPI tablosu", () => LpiTablolariEkle(z, project, borehole));
-            Dene("Vs sıvılaşma tablosu", () => VsSivilasmaTablosuEkle(z, project, borehole));
-            Dene("Hidrostatik kaldırma", () => HidrostatikBolumunuKur(z, project, borehole));
-            Dene("2B oturma", () => IkiBOturmaBolumunuKur(z, project));
+            Dene("Nγ yöntem cümlesi", () => NgammaYontemCumlesi(belge, project));
+            Dene("rd denklemi", () => GrRaporBelge.RdDenklemleri(belge.Body, project.Settings.LiquefactionMethod));
+            Dene("Ani oturma H gerekçesi", () => GrRaporBelge.AniOturmaHParagrafi(belge.Body, SikisabilirKalinlik.RaporMetni(project)));
+            Dene("Zemin kesitleri", () => KesitleriEkle(belge, project));
+            Dene("LPI tablosu", () => LpiTablolariEkle(belge, project, borehole));
+            Dene("Vs sıvılaşma tablosu", () => VsSivilasmaTablosuEkle(belge, project, borehole));
+            Dene("Hidrostatik kaldırma", () => HidrostatikBolumunuKur(belge, project, borehole));
+            Dene("2B oturma", () => IkiBOturmaBolumunuKur(belge, project));
             // Runs after every step that inserts captions, because they all carry the placeholder
             // number 1.
-            Dene("Şekil/tablo numaraları", () => YazilariNumarala(z));
-            z.Kaydet();
+            Dene("Şekil/tablo numaraları", () => YazilariNumarala(belge));
+            belge.Kaydet();
         }
         catch (Exception ex)
         {
@@ -54,10 +54,10 @@ public partial class MainForm : Form
         return notlar.Count > 0 ? "Rapor eklemeleri notu: " + string.Join(" · ", notlar) : string.Empty;
     }
 
-    private static void NgammaYontemCumlesi(RaporDocx z, ProjectData project)
+    private static void NgammaYontemCumlesi(RaporDocx belge, ProjectData project)
     {
         if (!TasimaGucuHesabi.NgammaYontemeGore(project.Settings)) return;
-        var p = ParagrafBul(z, "farklı yöntemler");
+        var p = ParagrafBul(belge, "farklı yöntemler");
         if (p == null || !Metni(p).Contains("16.8b", StringComparison.Ordinal)) return;
         // A null CorrectionMethod falls back to "Meyerhof".
         var bag = TasimaGucuHesabi.NgammaBagintisi(project.BearingCapacity.CorrectionMethod ?? "Meyerhof", project.Settings);
@@ -78,14 +78,14 @@ public partial class MainForm : Form
     /// </summary>
     private static string Metni(XElement e) => string.Concat(e.Descendants(Rw + "t").Select(t => t.Value));
 
-    private static XElement ParagrafBul(RaporDocx z, string metin) =>
-        z.Body.Descendants(Rw + "p").FirstOrDefault(p => Metni(p).Contains(metin, StringComparison.Ordinal));
+    private static XElement ParagrafBul(RaporDocx belge, string metin) =>
+        belge.Body.Descendants(Rw + "p").FirstOrDefault(p => Metni(p).Contains(metin, StringComparison.Ordinal));
 
     /// <summary>
     /// Every string must occur in the same table. With no strings, the first table matches.
     /// </summary>
-    private static XElement TabloBul(RaporDocx z, params string[] metinler) =>
-        z.Body.Descendants(Rw + "tbl").FirstOrDefault(t =>
+    private static XElement TabloBul(RaporDocx belge, params string[] metinler) =>
+        belge.Body.Descendants(Rw + "tbl").FirstOrDefault(t =>
         {
             var m = Metni(t);
             return metinler.All(x => m.Contains(x, StringComparison.Ordinal));
@@ -95,8 +95,8 @@ public partial class MainForm : Form
     /// Matches the drawing's docPr descr or name, ignoring case, and returns the paragraph that
     /// holds it.
     /// </summary>
-    private static XElement ResimParagrafiBul(RaporDocx z, string anahtar) =>
-        z.Body.Descendants(Rw + "p").FirstOrDefault(p =>
+    private static XElement ResimParagrafiBul(RaporDocx belge, string anahtar) =>
+        belge.Body.Descendants(Rw + "p").FirstOrDefault(p =>
             p.Descendants(Rwp + "docPr").Any(d =>
                 string.Equals((string)d.Attribute("descr"), anahtar, StringComparison.OrdinalIgnoreCase)
                 || string.Equals((string)d.Attribute("name"), anahtar, StringComparison.OrdinalIgnoreCase)));
@@ -205,9 +205,9 @@ public partial class MainForm : Form
         return tbl;
     }
 
-    private static XElement ResimParagrafi(RaporDocx z, byte[] png, double genislikCm)
+    private static XElement ResimParagrafi(RaporDocx belge, byte[] png, double genislikCm)
     {
-        var rid = z.ResimEkle(png);
+        var rid = belge.ResimEkle(png);
         using var ms = new MemoryStream(png);
         using var img = Image.FromStream(ms);
         // The height follows the image's aspect ratio. For example, 2000×1150 px at 16.5 cm gives
@@ -218,7 +218,7 @@ public partial class MainForm : Form
         if (h > 21) { w *= 21 / h; h = 21; }
         // DrawingML uses 360000 EMU per cm, so 16.5 cm becomes 5,940,000.
         long cx = (long)Math.Round(w * 360000), cy = (long)Math.Round(h * 360000);
-        int docPrId = z.YeniDocPr();
+        int docPrId = belge.YeniDocPr();
         XNamespace a = "http://schemas.openxmlformats.org/drawingml/2006/main";
         XNamespace pic = "http://schemas.openxmlformats.org/drawingml/2006/picture";
         return new XElement(Rw + "p",
@@ -257,9 +257,9 @@ public partial class MainForm : Form
         return ms.ToArray();
     }
 
-    private static void KesitleriEkle(RaporDocx z, ProjectData project)
+    private static void KesitleriEkle(RaporDocx belge, ProjectData project)
     {
-        var tutucu = ResimParagrafiBul(z, "zeminKesitss");
+        var tutucu = ResimParagrafiBul(belge, "zeminKesitss");
         if (tutucu == null) return;
         // With a single borehole and an existing attached section image, nothing is inserted and
         // the placeholder stays.
@@ -286,16 +286,16 @@ public partial class MainForm : Form
         var imlec = tutucu;
         foreach (var k in pngler)
         {
-            SonrayaEkle(ref imlec, ResimParagrafi(z, k.Png, 16.5));
+            SonrayaEkle(ref imlec, ResimParagrafi(belge, k.Png, 16.5));
             SonrayaEkle(ref imlec, Yazi("Şekil", k.Ad + " Kesiti — İdealize Zemin Profili"));
         }
         tutucu.Remove();
         son?.Remove();
     }
 
-    private void LpiTablolariEkle(RaporDocx z, ProjectData project, BoreholeData borehole)
+    private void LpiTablolariEkle(RaporDocx belge, ProjectData project, BoreholeData borehole)
     {
-        var tutucu = ParagrafBul(z, "LPI Sonuçlarının Karşılaştırılması");
+        var tutucu = ParagrafBul(belge, "LPI Sonuçlarının Karşılaştırılması");
         if (tutucu == null) return;
         var oncekiAktif = _currentBorehole;
         List<LpiInputSegment> segmentlerSpt, segmentlerVs;

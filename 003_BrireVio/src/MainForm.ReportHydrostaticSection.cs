@@ -10,9 +10,9 @@ namespace BrireVio;
 
 public partial class MainForm : Form
 {
-    private void VsSivilasmaTablosuEkle(RaporDocx z,ProjectData project,BoreholeData borehole)
+    private void VsSivilasmaTablosuEkle(RaporDocx belge,ProjectData project,BoreholeData borehole)
     {
-        var para=ParagrafBul(z,"Vs ve Düzeltilmiş Vs");if(para==null||project.Soil.VsProfile.Count==0)return;
+        var para=ParagrafBul(belge,"Vs ve Düzeltilmiş Vs");if(para==null||project.Soil.VsProfile.Count==0)return;
         var rows=new List<string[]>{new[]{"Derinlik (m)","Zemin","Vs (m/s)","σ′v (kPa)","Vs₁ (m/s)","Vs₁* (m/s)","CSR","CRR₇,₅","FS","Sonuç"}};
         // GetLayerAtDepth and CalculateVerticalStresses below are called with only a depth, so the
         // borehole is set on the form for the loop. The finally block restores the previous one,
@@ -102,10 +102,10 @@ public partial class MainForm : Form
                   : KaldirmaKurali.KisaDonemYeterli(r.ShortStabilizingPressure, r.ShortWaterPressure, r.GuvenlikSayisi))
                 ? "Risk var (olumsuz koşulların birlikte oluşması hâlinde)"
                 : "Yeterli";
-    private static void HidrostatikBolumunuKur(RaporDocx z,ProjectData project,BoreholeData borehole)
+    private static void HidrostatikBolumunuKur(RaporDocx belge,ProjectData project,BoreholeData borehole)
     {
         var uplift=project.HydrostaticUplift;
-        var para=TabloBul(z,new[]{"q stabilizan"});
+        var para=TabloBul(belge,new[]{"q stabilizan"});
         // The section is built only when the anchor table is found and the uplift result has been
         // calculated.
         if(para==null||uplift==null||!uplift.Calculated)return;
@@ -188,7 +188,7 @@ public partial class MainForm : Form
                 false, false, true, punto2: 16));
         // With no groundwater, the water table is passed as null and no water line is drawn.
         var png=KaldirmaMekanizmasiPng(uplift,gw.Item1?null:gw.Item2);
-        SonrayaEkle(ref node,ResimParagrafi(z,png,13.5));
+        SonrayaEkle(ref node,ResimParagrafi(belge,png,13.5));
         SonrayaEkle(ref node, Yazi("Şekil", "Hidrostatik kaldırma mekanizması"));
 
         var kisaYetersiz = !uplift.SuYok && !KaldirmaKurali.KisaDonemYeterli(uplift.ShortStabilizingPressure, uplift.ShortWaterPressure, gs);

@@ -10,7 +10,7 @@ namespace BrireVio;
 
 public partial class MainForm : Form
 {
-    private static void IkiBOturmaBolumunuKur(RaporDocx z, ProjectData project)
+    private static void IkiBOturmaBolumunuKur(RaporDocx belge, ProjectData project)
     {
         TwoDSettlementResult res = project.TwoDSettlement;
         // Skip the section when there is no result, when the result no longer matches the current
@@ -19,8 +19,8 @@ public partial class MainForm : Form
         if (res == null || !TwoDSettlementInputFingerprint.IsCurrent(project, res) || res.Points.Count == 0)
             return;
 
-        XElement loadTable = TabloBul(z, "Yük modu");
-        XElement settlementReportMarker = ResimParagrafiBul(z, "settlement2dReportss");
+        XElement loadTable = TabloBul(belge, "Yük modu");
+        XElement settlementReportMarker = ResimParagrafiBul(belge, "settlement2dReportss");
         // At least one anchor in the template is needed, because the table is inserted at one of
         // them.
         if (loadTable == null && settlementReportMarker == null)
@@ -162,7 +162,7 @@ public partial class MainForm : Form
             // SonrayaEkle advances the reference, so each paragraph lands after the previous one
             // and the figure order is kept.
             SonrayaEkle(ref after, Par(string.Empty));
-            SonrayaEkle(ref after, ResimParagrafi(z, png, width));
+            SonrayaEkle(ref after, ResimParagrafi(belge, png, width));
             SonrayaEkle(ref after, Yazi("Şekil", baslik));
         }
         if (settlementReportMarker != null)
