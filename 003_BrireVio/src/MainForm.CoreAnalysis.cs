@@ -227,7 +227,7 @@ public partial class MainForm : Form
                 }
             }
         }
-        decimal pore = gw.Absent ? 0m : Math.Max(0m, depth - gw.Depth) * 1.00m;
+        decimal pore = gw.Absent ? 0m : Math.Max(0m, depth - gw.Depth) * WaterUnitWeight;
         // Effective stress is never negative.
         return (totalKnPerM2, pore, Math.Max(0m, totalKnPerM2 - pore));
     }

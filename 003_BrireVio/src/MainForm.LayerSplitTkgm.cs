@@ -143,8 +143,8 @@ namespace BrireVio;
         /// 2.10–2.20 m are valid.
         /// </summary>
         private static bool IsValidLayerSplitDepth(SoilLayer layer, decimal depth)
-            => depth - layer.TopElevation >= .10m
-               && layer.BottomElevation - depth >= .10m;
+            => depth - layer.TopElevation >= LayerSplitMinimumThickness
+               && layer.BottomElevation - depth >= LayerSplitMinimumThickness;
 
         private void AskAndSplitLayer(SoilLayer layer, decimal suggestedDepth)
         {
@@ -153,12 +153,12 @@ namespace BrireVio;
                 QuadeLin.Ortak.Mesaj.Show(this, OrtakDil.K("Bu tabaka bölünemeyecek kadar ince ({0}–{1} m). Her parça en az {2} m olmalıdır.",
                         layer.TopElevation.ToString("0.00", CultureInfo.CurrentCulture),
                         layer.BottomElevation.ToString("0.00", CultureInfo.CurrentCulture),
-                        .10m.ToString("0.00", CultureInfo.CurrentCulture)),
+                        LayerSplitMinimumThickness.ToString("0.00", CultureInfo.CurrentCulture)),
                     "Tabakayı Böl", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
 
-            using var form = new LayerSplitForm(layer.TopElevation, layer.BottomElevation, .10m, suggestedDepth, GetLayerDisplayCode(layer), layer.Description);
+            using var form = new LayerSplitForm(layer.TopElevation, layer.BottomElevation, LayerSplitMinimumThickness, suggestedDepth, GetLayerDisplayCode(layer), layer.Description);
             if (form.ShowDialog(this) != DialogResult.OK)
             {
                 return;
@@ -187,9 +187,9 @@ namespace BrireVio;
             {
                 QuadeLin.Ortak.Mesaj.Show(this,
                     OrtakDil.K("Bölme derinliği {0} m ile {1} m arasında olmalı (her parça en az {2} m).",
-                        (layer.TopElevation + .10m).ToString("0.00", CultureInfo.CurrentCulture),
-                        (layer.BottomElevation - .10m).ToString("0.00", CultureInfo.CurrentCulture),
-                        .10m.ToString("0.00", CultureInfo.CurrentCulture)),
+                        (layer.TopElevation + LayerSplitMinimumThickness).ToString("0.00", CultureInfo.CurrentCulture),
+                        (layer.BottomElevation - LayerSplitMinimumThickness).ToString("0.00", CultureInfo.CurrentCulture),
+                        LayerSplitMinimumThickness.ToString("0.00", CultureInfo.CurrentCulture)),
                     "Tabakayı Böl", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return false;
             }

@@ -305,7 +305,7 @@ namespace BrireVio
             }
             // Pore pressure uses a factor of 1.00 per unit depth below the water table. For depth
             // 10 and water at 4, u is 6.
-            decimal u = noWaterTable || depth <= waterDepth ? 0 : (depth - waterDepth) * 1.00m;
+            decimal u = noWaterTable || depth <= waterDepth ? 0 : (depth - waterDepth) * WaterUnitWeight;
             // Effective stress is clamped so it never falls below zero.
             return (total, Math.Max(0, total - u));
         }
