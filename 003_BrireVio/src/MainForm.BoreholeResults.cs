@@ -222,8 +222,8 @@ public partial class MainForm : Form
         // The gross pressure is in t/m² and 9.807 turns it into kPa, so 10 t/m² gives 98.07 kPa.
         // The net pressure subtracts the effective vertical stress at Df, converted the same way,
         // and is floored at zero.
-        var grossPressureKpa = Math.Max(0m, grossPressure) * 9.807m;
-        var netPressureKpa = Math.Max(0m, grossPressureKpa - CalculateEffectiveVerticalStress(df) * 9.807m);
+        var grossPressureKpa = Math.Max(0m, grossPressure) * Birim.Gm;
+        var netPressureKpa = Math.Max(0m, grossPressureKpa - CalculateEffectiveVerticalStress(df) * Birim.Gm);
         var burlandCompressibleThickness = AnalysisMath.BurlandBurbidgeCompressibleThickness(
             borehole.Layers.Select(item => (item.TopElevation, item.BottomElevation, IsCohesiveContactForSptBearing(item.SoilCode))),
             df,

@@ -463,7 +463,7 @@ public partial class MainForm : Form
                 // The 9.807 factor converts the stress to kPa for the Vs1 and Kσ formulas. The CSR
                 // calculation still receives the unconverted stresses.
                 decimal effectiveStressKPa =
-                    effectiveStress * 9.807m;
+                    effectiveStress * Birim.Gm;
 
                 // These codes match the letters in the liquefaction legend: S is non-liquefiable
                 // soil, PI is PI ≥ 12, and Y is at or above the water table.

@@ -92,7 +92,7 @@ public partial class MainForm : Form
                 decimal finalStress = effectiveStress + stressIncrease;
                 // Rescaled by 9.807 before it is compared with the effective and final stresses in
                 // the NC/OC split. The grid shows the rescaled value.
-                decimal preconsolidation = layer.PreconsolidationPressure / 9.807m;
+                decimal preconsolidation = layer.PreconsolidationPressure / Birim.Gm;
                 var submethod = CalculateCompressionIndexSettlement(segmentThickness, effectiveStress, finalStress, preconsolidation, layer.CompressionIndex, layer.RecompressionIndex, layer.VoidRatio);
                 totalIndexSettlement += submethod.Settlement;
                 layerIndexSettlement += submethod.Settlement;

@@ -23,7 +23,7 @@ public partial class MainForm : Form
         // Stresses here are in t/m² (water weighs 1.00), so multiplying by 9.807 gives kPa.
         // Example: 10 t/m² becomes 98.07 kPa, so Cn = 9.78/√98.07 ≈ 0.99. Zero effective stress
         // takes the 1.70 cap instead of dividing by zero.
-        decimal sigmaPiAtm = effectiveStress * 9.807m;
+        decimal sigmaPiAtm = effectiveStress * Birim.Gm;
         decimal cn = sigmaPiAtm > 0m ? Math.Min(1.70m, 9.78m * (decimal)Math.Sqrt(1.0 / (double)sigmaPiAtm)) : 1.70m;
         if (layer != null && BrireVio.Models.SoilLayerRules.CnBirAlinir(layer.SoilCode)) cn = 1.0m;
         // Rod-length correction: 0.75 below 4 m, 0.85 below 6 m, 0.95 up to and including 10 m,
@@ -52,7 +52,7 @@ public partial class MainForm : Form
         {
             var bi = AnalysisMath.CalculateBoulangerIdriss2014(
                 AnalysisMath.Bi2014N60(rawN2, ce, cr, cs, cb), finesContent,
-                sigmaV * 9.807m, effectiveStress * 9.807m,
+                sigmaV * Birim.Gm, effectiveStress * Birim.Gm,
                 depth, (decimal)mwValue, 0.4m * nudSds.Value,
                 layer != null && BrireVio.Models.SoilLayerRules.CnBirAlinir(layer.SoilCode));
             // Boulanger–Idriss returns its own Cn, N1,60 and clean-sand N, replacing the values

@@ -333,7 +333,7 @@ namespace BrireVio
                 return false;
             }
 
-            decimal q = nudSettlementPressure.Value * 9.807M;          // t/m² → kN/m² = kPa
+            decimal q = nudSettlementPressure.Value * Birim.Gm;          // t/m² → kN/m² = kPa
             decimal E = nudSettlementE.Value * 1000M;                 // kN/m²
             double B = (double)nudSettlementB.Value;
             // L is likewise kept ≥ B for the influence factors.
@@ -366,7 +366,7 @@ namespace BrireVio
             // Drenajsız (JBK) ani oturma
             BrireVio.Models.SoilLayer alttakiZemin = GetLayerAtDepth(nudSoilFoundationDepth.Value);
             // The effective stress is converted from t/m² to kPa; pcKpa is read as already in kPa.
-            double sigmaZKpa = (double)CalculateEffectiveVerticalStress(nudSoilFoundationDepth.Value) * 9.807;
+            double sigmaZKpa = (double)CalculateEffectiveVerticalStress(nudSoilFoundationDepth.Value) * Birim.TonKuvvetKn;
             double pcKpa = alttakiZemin == null ? 0 : (double)alttakiZemin.PreconsolidationPressure;
 
             double ocr = DrenajsizAniOturma.Ocr(pcKpa, sigmaZKpa, out bool ocrTurendi);

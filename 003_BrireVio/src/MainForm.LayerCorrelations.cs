@@ -24,7 +24,7 @@ public partial class MainForm : Form
         var n160Mean = n160Values.Count == 0 ? 0m : n160Values.Average();
         var midElevation = (layer.TopElevation + layer.BottomElevation) / 2m;
         // Scaled by 9.807 to kPa, the same factor used below to turn Cu in kPa back into t/m².
-        var sigmaKpa = ReportEffectiveStressForLayerMidpoint(_project, borehole, layer) * 9.807m;
+        var sigmaKpa = ReportEffectiveStressForLayerMidpoint(_project, borehole, layer) * Birim.Gm;
         var pi = ParseDecimal(layer.PlasticityIndex);
         var pl = ParseDecimal(layer.PlasticLimit);
         var ll = ParseDecimal(layer.LiquidLimit);
@@ -114,7 +114,7 @@ public partial class MainForm : Form
             var cu = layer.UndrainedStrength;
             if (cu > 0)
             {
-                layer.Cohesion = 0.1m * cu / 9.807m;  // Cu(kPa) → c′ (t/m²)
+                layer.Cohesion = 0.1m * cu / Birim.Gm;  // Cu(kPa) → c′ (t/m²)
                 notes.Add($"c′={layer.Cohesion:0.###} t/m² (0,1·Cu)");
             }
             else
@@ -205,7 +205,7 @@ public partial class MainForm : Form
                     // The floor prevents division by zero. The factor 10·9.807 turns 1/kPa into
                     // cm²/kg. Example: f2 = 450 and N = 10 give 1/4500 × 98.07 ≈ 0.0218 cm²/kg.
                     var mvPerKpa = 1m / Math.Max(0.000001m, f2 * mvN);
-                    layer.VolumetricCompressibility = mvPerKpa * 10m * 9.807m;
+                    layer.VolumetricCompressibility = mvPerKpa * 10m * Birim.Gm;
                     notes.Add($"mv={layer.VolumetricCompressibility:0.####} cm²/kg (Stroud–Butler; f2={f2:0.#})");
                 }
                 else
@@ -425,7 +425,7 @@ public partial class MainForm : Form
 
         // The editor gets callbacks bound to the current borehole, so previews use the same
         // correlations and σ′v in kPa as the main form.
-        using var editor = new LayerEditorForm(_currentBorehole.Layers, source, editMode, layer => ApplyLayerCorrelations(layer, _currentBorehole), layer => ReportEffectiveStressForLayerMidpoint(_project, _currentBorehole, layer) * 9.807m);
+        using var editor = new LayerEditorForm(_currentBorehole.Layers, source, editMode, layer => ApplyLayerCorrelations(layer, _currentBorehole), layer => ReportEffectiveStressForLayerMidpoint(_project, _currentBorehole, layer) * Birim.Gm);
         if (editor.ShowDialog(this) != DialogResult.OK) return;
 
         // Clones detach the borehole's layers from the dialog's instances. Normalizing afterwards

@@ -23,7 +23,7 @@ public partial class MainForm
         var layers = borehole.Layers.OrderBy(x => x.TopElevation).ToList();
         var layer = layers.FirstOrDefault(HasAcceptedLaboratoryCompression);
         if (layer == null) return null;
-        var sigmaKpa = ReportEffectiveStressForLayerMidpoint(project, borehole, layer) * 9.807m;
+        var sigmaKpa = ReportEffectiveStressForLayerMidpoint(project, borehole, layer) * Birim.Gm;
         var mode = layer.ConsolidationLaboratorySelectionMode;
         var calculation = mode == "Manuel"
             ? AnalysisMath.CalculateManualConsolidationCurve(layer.ConsolidationLaboratoryPoints, sigmaKpa,

@@ -49,7 +49,7 @@ public partial class MainForm
 
     /// <summary>Tabaka ortasında toplam düşey gerilme (kPa).</summary>
     private static decimal ReportLayerTotalStressKpa(ProjectData project, BoreholeData borehole, SoilLayer layer) =>
-        ReportVerticalStressesAtDepth(project, borehole, (layer.TopElevation + layer.BottomElevation) / 2M).Total * 9.807M;
+        ReportVerticalStressesAtDepth(project, borehole, (layer.TopElevation + layer.BottomElevation) / 2M).Total * Birim.Gm;
 
     /// <summary>Sondajda çakıl (USCS/ESCS kodu G ile başlayan) tabaka var mı.</summary>
     private static bool ReportGravellyLayerPresent(BoreholeData borehole) =>
@@ -209,6 +209,6 @@ internal static class RaporSatirAdlari
         public decimal MoistureContent => layer.WaterContent;
 
         /// <summary>Doğal birim hacim ağırlık (kN/m³); girilmemişse null.</summary>
-        public decimal? UnitWeight => layer.NaturalUnitWeight > 0M ? layer.NaturalUnitWeight * 9.807M : null;
+        public decimal? UnitWeight => layer.NaturalUnitWeight > 0M ? layer.NaturalUnitWeight * Birim.Gm : null;
     }
 }

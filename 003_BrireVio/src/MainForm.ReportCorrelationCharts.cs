@@ -21,7 +21,7 @@ namespace BrireVio
             // points, so "K3" matches "Tabaka 3" in the parameter section.
             List<(decimal Cu, decimal CPrime, string Label)> points = ordered
                 .Where(layer => layer.AutoCohesion && layer.UndrainedStrength > 0 && layer.Cohesion > 0)
-                .Select(layer => (Cu: layer.UndrainedStrength, CPrime: layer.Cohesion * 9.807m, Label: "K" + (ordered.IndexOf(layer) + 1)))
+                .Select(layer => (Cu: layer.UndrainedStrength, CPrime: layer.Cohesion * Birim.Gm, Label: "K" + (ordered.IndexOf(layer) + 1)))
                 .ToList();
 
             // Null means no chart. This happens when no layer passes the filter.

@@ -42,7 +42,7 @@ public partial class MainForm : Form
                     // PI from null, and zero fines. The third stress value times 9.807 converts
                     // t/m² to kPa, so 10 t/m² gives 98.07 kPa. This figure is shown as σ′v and
                     // feeds Vs₁ and Kσ.
-                    var start=points[k];var end=points[k+1];if(end<=start)continue;var z0=(start+end)/2m;var layer=GetLayerAtDepth(z0);var model=layer?.SoilCode??"—";var pi=ParsePlasticityIndex(layer?.PlasticityIndex);var fines=Math.Max(0m,layer?.FineContent??0m);var (sigmaV,_,u)=CalculateVerticalStresses(z0);var sigmaKPa=u*9.807m;
+                    var start=points[k];var end=points[k+1];if(end<=start)continue;var z0=(start+end)/2m;var layer=GetLayerAtDepth(z0);var model=layer?.SoilCode??"—";var pi=ParsePlasticityIndex(layer?.PlasticityIndex);var fines=Math.Max(0m,layer?.FineContent??0m);var (sigmaV,_,u)=CalculateVerticalStresses(z0);var sigmaKPa=u*Birim.Gm;
                     // All exclusion reasons are collected, so the row lists every one of them
                     // rather than only the first.
                     var excluded = new List<string>();

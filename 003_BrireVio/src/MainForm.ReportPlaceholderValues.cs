@@ -182,7 +182,7 @@ public partial class MainForm
         if (rIceri <= 0m && yzQ0 > 0m && yzEsKpa > 0m && yzB > 0m && yzL > 0m)
         {
             // The gross pressure is converted from t/m² to kPa.
-            decimal yzQ0Kpa = yzQ0 * 9.807m;
+            decimal yzQ0Kpa = yzQ0 * Birim.Gm;
             // Together with the ×101.971621 on the line above, this ×1000 treats the stored
             // modulus in larger units than kPa.
             decimal yzEsScaled = yzEsKpa * 1000m;
@@ -200,7 +200,7 @@ public partial class MainForm
             {
                 // Effective stress at foundation depth is converted from t/m² to kPa (×9.807) for
                 // the OCR.
-                double yzEffectiveStress = (double)(TasimaGucuHesabi.EfektifGerilme(project, selectedBorehole, foundationDepth) * 9.807m);
+                double yzEffectiveStress = (double)(TasimaGucuHesabi.EfektifGerilme(project, selectedBorehole, foundationDepth) * Birim.Gm);
                 double yzOcr = DrenajsizAniOturma.Ocr((double)layer.PreconsolidationPressure, yzEffectiveStress, out _);
                 var yzUndrained = DrenajsizAniOturma.KatmandanHesapla((double)yzQ0Kpa, (double)yzB, (double)yzL, (double)yzComputedOrManualThickness, (double)foundationDepth, layer.UndrainedStrength, layer.PlasticityIndex, yzOcr);
                 if (yzUndrained.Hesaplandi) rIceri = Math.Max(0m, (decimal)yzUndrained.OturmaCm);
@@ -363,7 +363,7 @@ public partial class MainForm
             ["|tKts|"] = F(rSafety),
             ["|tQk|"] = F(qk),
             ["|tQt|"] = F(qt),
-            ["|tQtkN|"] = F(qt * 9.807m),
+            ["|tQtkN|"] = F(qt * Birim.Gm),
             ["|snc_ts_ust|"] = F(checkPressure),
             ["|snc_ts1|"] = F(qt),
             ["|snc_ts1i|"] = PressureText(qt),
@@ -423,7 +423,7 @@ public partial class MainForm
             ["|ykYontem|"] = project.Subgrade.KayaElastikKullanildi ? "Kaya — elastik (q/s)" : "Terzaghi (T*·qk)",
             ["|ykKaya|"] = project.Subgrade.YontemGerekcesi ?? string.Empty,
             ["|ykSlc|"] = rSeciliQks > 0m ? F(rSeciliQks) : "—",
-            ["|ykSlckN|"] = rSeciliQks > 0m ? F(rSeciliQks * 9.807m) : "—",
+            ["|ykSlckN|"] = rSeciliQks > 0m ? F(rSeciliQks * Birim.Gm) : "—",
             ["|ykCe|"] = F((layer?.ElasticModulus ?? 0m) * 101.971621m),
             ["|ykCv|"] = F(layer?.PoissonRatio ?? 0m),
             ["|ykCb|"] = F(foundationGeometry.B),

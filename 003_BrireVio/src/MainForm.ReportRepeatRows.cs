@@ -678,7 +678,7 @@ namespace BrireVio
                 // footings get 0, and other foundation types use the building's average pressure
                 // clamped at 0.
                 var rawPressure = project.Settlement.GrossPressure > 0M ? project.Settlement.GrossPressure : (isPoint ? 0M : Math.Max(0M, project.Building.AveragePressure));
-                var overburden = CalculateVerticalStresses(settlementFoundationDepth).Total * 9.807M;
+                var overburden = CalculateVerticalStresses(settlementFoundationDepth).Total * Birim.Gm;
                 // A positive net pressure from the settlement input wins. Otherwise it is gross
                 // pressure minus total overburden at foundation depth, never below 0. Example: 150
                 // − 36 = 114.
@@ -715,7 +715,7 @@ namespace BrireVio
                         ("|*kns1|", GetReportLayerNo(layer)),
                         ("|*kns2|", layer.SoilCode),
                         ("|*kns6|", FormatReportDecimal(thickness)),
-                        ("|*kns7|", FormatReportDecimal(midStrength.Total * 9.807M)),
+                        ("|*kns7|", FormatReportDecimal(midStrength.Total * Birim.Gm)),
                         ("|*kns10|", FormatReportDecimal(midpoint)),
                         ("|*kns9|", FormatReportDecimal(increase)),
                         ("|*kns11|", FormatReportDecimal(layer.VolumetricCompressibility)),
@@ -781,13 +781,13 @@ namespace BrireVio
                         var subBottom = Math.Min(bottom, subTop + 0.50M);
                         var subThickness = subBottom - subTop;
                         var subMidpoint = (subTop + subBottom) / 2M;
-                        var initialStress = CalculateVerticalStresses(subMidpoint).Total * 9.807M;
+                        var initialStress = CalculateVerticalStresses(subMidpoint).Total * Birim.Gm;
                         var stressIncrease = CalculateStressIncrease(effectivePressure, width, length, geometry.Area, project.Building.FoundationType, subMidpoint - settlementFoundationDepth, method);
                         var finalStress = initialStress + stressIncrease;
                         // The preconsolidation pressure is divided by 9.807 before the settlement
                         // call, while the table cell shows the stored value. Example: 196.14 is
                         // passed as 20. Cc, Cr and e₀ are read directly from the layer.
-                        var preconsolidation = layer.PreconsolidationPressure / 9.807M;
+                        var preconsolidation = layer.PreconsolidationPressure / Birim.Gm;
                         var (subSettlement, stateText) = CalculateCompressionIndexSettlement(subThickness, initialStress, finalStress, preconsolidation, layer.CompressionIndex, layer.RecompressionIndex, layer.VoidRatio);
                         consolidationDetailRows.Add(ReportCells(
                             ("|*cccrS1|", $"{GetReportLayerNo(layer)}.{subLayerNo++}"),

@@ -88,7 +88,7 @@ public partial class MainForm : Form
             decimal midDepth = (layer.TopElevation + layer.BottomElevation) / 2m;
             // Multiplying by 9.807 converts t/m² to kPa. Example: 2 t/m² becomes 19.614 kPa.
             // MvStressRow leaves the same stress unconverted.
-            decimal stressKpa = fyj.CalculateVerticalStresses(midDepth).Item3 * 9.807m;
+            decimal stressKpa = fyj.CalculateVerticalStresses(midDepth).Item3 * Birim.Gm;
             return CreateRow(new[]
             {
                 ("|*KtmNo|", LayerNumber(layer)),
@@ -109,7 +109,7 @@ public partial class MainForm : Form
                 ("|*zeminUSCS|", layer.SoilCode),
                 ("|*sptN60Ort|", FormatAverage(AverageSptN60(layer))),
                 ("|*cu|", FormatRounded(layer.UndrainedStrength)),
-                ("|*cuTm2|", FormatRounded(layer.UndrainedStrength / 9.807m)),
+                ("|*cuTm2|", FormatRounded(layer.UndrainedStrength / Birim.Gm)),
                 ("|*cuOto|", CorrelationMethodLabel(layer, "cu"))
             });
         }
@@ -121,7 +121,7 @@ public partial class MainForm : Form
                 ("|*KtmNo|", LayerNumber(layer)),
                 ("|*zeminUSCS|", layer.SoilCode),
                 ("|*cu|", FormatRounded(layer.UndrainedStrength)),
-                ("|*cKpa|", FormatRounded(layer.Cohesion * 9.807m)),
+                ("|*cKpa|", FormatRounded(layer.Cohesion * Birim.Gm)),
                 ("|*c|", FormatRounded(layer.Cohesion)),
                 ("|*cOto|", CorrelationMethodLabel(layer, "c"))
             });
@@ -279,7 +279,7 @@ public partial class MainForm : Form
         internal Dictionary<string, string> ConsolidationRow(SoilLayer layer)
         {
             decimal midDepth = (layer.TopElevation + layer.BottomElevation) / 2m;
-            decimal stressKpa = fyj.CalculateVerticalStresses(midDepth).Item3 * 9.807m;
+            decimal stressKpa = fyj.CalculateVerticalStresses(midDepth).Item3 * Birim.Gm;
             // A non-positive preconsolidation pressure means it is unknown. Otherwise it is
             // compared with the kPa stress at mid-layer, and equality counts as NC.
             string state = layer.PreconsolidationPressure <= 0m ? "Belirlenmedi" : layer.PreconsolidationPressure <= stressKpa ? "NC" : "OC";
