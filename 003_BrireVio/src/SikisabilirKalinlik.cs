@@ -376,7 +376,7 @@ public static class SikisabilirKalinlik
         // q₀ × 9.807 converts to kPa, E × 1000 converts to kPa, and × 100 converts m to cm.
         // Example: q₀ = 10, B = 2, ν = 0.3, E = 10 MPa, Is = 0.5, If = 1 gives
         // 98.07·1·0.91/10000·4·0.5 ≈ 0.0178 m ≈ 1.78 cm.
-        var sm      = q0Tm2 * 9.807m * (enKucuk / 2m) * (1m - nu * nu) / eKPa * 4m * influenceIs * influenceIf;
+        var sm      = q0Tm2 * Birim.Gm * (enKucuk / 2m) * (1m - nu * nu) / eKPa * 4m * influenceIs * influenceIf;
         return Math.Max(0m, sm * 100m);
     }
     public static (double Is, double Isf, double Sd, double X, double Y) Steinbrenner(double b, double l, double h, double poisson)

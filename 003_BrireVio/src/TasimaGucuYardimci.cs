@@ -23,7 +23,7 @@ public static class TasimaGucuYardimci
         {
             // Dividing by 9.807 gives t/m². For example, 49.035 becomes 5.0.
             return new TasarimKohezyonu(
-                layer.UndrainedStrength / 9.807m,
+                layer.UndrainedStrength / Birim.Gm,
                 Drenajsiz: true,
                 CuEksik: false);
         }

@@ -188,7 +188,7 @@ public class VsLiquefactionForm : Form
                 var stresses = VerticalStresses(borehole, depth);
                 // Stresses come out in the unit-weight units, with water taken as 1.00.
                 // Multiplying by 9.807 gives kPa, so 6.6 becomes about 64.7 kPa.
-                var effectiveStressKpa = stresses.Effective * 9.807m;
+                var effectiveStressKpa = stresses.Effective * Birim.Gm;
                 var reasons = new List<string>();
                 if (layer is null || !SoilLayerRules.IsLiquefiableSoil(soilCode, layer?.UseEscs ?? false)) reasons.Add("S");
                 if (pi >= 12m) reasons.Add("PI");
