@@ -55,7 +55,7 @@ public partial class MainForm : Form
 
         internal decimal SptN60(SptRecord record)
         {
-            return fyj.CalculateSptAtDepth(record.Elevation, record.N, record.Refusal).N60;
+            return form.CalculateSptAtDepth(record.Elevation, record.N, record.Refusal).N60;
         }
 
         internal decimal EffectiveSptN(SptRecord record)
@@ -73,7 +73,7 @@ public partial class MainForm : Form
         {
             // Stress is taken at mid-layer. Example: a layer from 2 to 5 is evaluated at 3.5.
             decimal midDepth = (layer.TopElevation + layer.BottomElevation) / 2m;
-            decimal stress = fyj.CalculateVerticalStresses(midDepth).Item3;
+            decimal stress = form.CalculateVerticalStresses(midDepth).Item3;
             return CreateRow(new[]
             {
                 ("|*mvDKN|", LayerNumber(layer)),
@@ -88,7 +88,7 @@ public partial class MainForm : Form
             decimal midDepth = (layer.TopElevation + layer.BottomElevation) / 2m;
             // Multiplying by 9.807 converts t/m² to kPa. Example: 2 t/m² becomes 19.614 kPa.
             // MvStressRow leaves the same stress unconverted.
-            decimal stressKpa = fyj.CalculateVerticalStresses(midDepth).Item3 * Birim.Gm;
+            decimal stressKpa = form.CalculateVerticalStresses(midDepth).Item3 * Birim.Gm;
             return CreateRow(new[]
             {
                 ("|*KtmNo|", LayerNumber(layer)),
@@ -208,7 +208,7 @@ public partial class MainForm : Form
 
         internal Dictionary<string, string> SptCorrectionRow(SptRecord record, int index)
         {
-            SptCalculation spt = fyj.CalculateSptAtDepth(record.Elevation, record.N, record.Refusal);
+            SptCalculation spt = form.CalculateSptAtDepth(record.Elevation, record.N, record.Refusal);
             return CreateRow(new[]
             {
                 ("|*SPTNO|", $"SPT-{index + 1}"),
@@ -228,7 +228,7 @@ public partial class MainForm : Form
 
         internal Dictionary<string, string> SptFinesCorrectionRow(SptRecord record, int index)
         {
-            SptCalculation spt = fyj.CalculateSptAtDepth(record.Elevation, record.N, record.Refusal);
+            SptCalculation spt = form.CalculateSptAtDepth(record.Elevation, record.N, record.Refusal);
             return CreateRow(new[]
             {
                 ("|*SPTNO|", $"SPT-{index + 1}"),
@@ -243,12 +243,12 @@ public partial class MainForm : Form
 
         internal decimal RecordN60(SptRecord record)
         {
-            return fyj.CalculateSptAtDepth(record.Elevation, record.N, record.Refusal).N60;
+            return form.CalculateSptAtDepth(record.Elevation, record.N, record.Refusal).N60;
         }
 
         internal Dictionary<string, string> LiquefactionRow(SptRecord record, int index)
         {
-            SptCalculation spt = fyj.CalculateSptAtDepth(record.Elevation, record.N, record.Refusal);
+            SptCalculation spt = form.CalculateSptAtDepth(record.Elevation, record.N, record.Refusal);
             // When CRR does not apply, crrM stays 0, but the CRR column shows a dash instead.
             decimal crrM = spt.CrrApplicable ? spt.Crr * spt.Cm : 0m;
             // Only the exact "Sıvılaşma riski" result is relabelled. Every other result string
@@ -271,7 +271,7 @@ public partial class MainForm : Form
                 ("|*DURUM|", status),
                 ("|*ZEMIN_CINSI|", spt.SoilCode),
                 ("|*YASS_VAR|", GroundWaterFor(project, borehole).Item1 || record.Elevation <= GroundWaterFor(project, borehole).Item2 ? "Yok" : "Var"),
-                ("|*PI|", fyj.GetLayerPlasticityIndex(record.Elevation)),
+                ("|*PI|", form.GetLayerPlasticityIndex(record.Elevation)),
                 ("|*INFO|", spt.Explanation)
             });
         }
@@ -279,7 +279,7 @@ public partial class MainForm : Form
         internal Dictionary<string, string> ConsolidationRow(SoilLayer layer)
         {
             decimal midDepth = (layer.TopElevation + layer.BottomElevation) / 2m;
-            decimal stressKpa = fyj.CalculateVerticalStresses(midDepth).Item3 * Birim.Gm;
+            decimal stressKpa = form.CalculateVerticalStresses(midDepth).Item3 * Birim.Gm;
             // A non-positive preconsolidation pressure means it is unknown. Otherwise it is
             // compared with the kPa stress at mid-layer, and equality counts as NC.
             string state = layer.PreconsolidationPressure <= 0m ? "Belirlenmedi" : layer.PreconsolidationPressure <= stressKpa ? "NC" : "OC";
