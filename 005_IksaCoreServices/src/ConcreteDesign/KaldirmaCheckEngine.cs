@@ -91,7 +91,7 @@ namespace Iksa.Core.Services.ConcreteDesign
             }
             result.SuYuksekligiM = liftHeight;
             // For example, 8 m of head over 400 m² gives 8 · 400 · 9.807 ≈ 31,380 kN.
-            result.KaldirmaKuvvetiKn = liftHeight * area * 9.807;
+            result.KaldirmaKuvvetiKn = liftHeight * area * SuBirimAgirligi;
 
             double wallHeight = section.Wall.Height;
             // Embedment is only reported. Weight and friction below use the full wall height.
@@ -132,23 +132,23 @@ namespace Iksa.Core.Services.ConcreteDesign
                 return (0d, 0d);
             }
 
-            List<(double X, double Y)> list = new List<(double, double)>();
-            foreach (PlanParcasi item in parcalar)
+            List<(double X, double Y)> points = new List<(double, double)>();
+            foreach (PlanParcasi piece in parcalar)
             {
-                list.Add((item.X1, item.Y1));
+                points.Add((piece.X1, piece.Y1));
             }
 
-            double num = 0d;
-            double num2 = 0d;
-            for (int i = 0; i < list.Count; i++)
+            double twiceArea = 0d;
+            double perimeter = 0d;
+            for (int i = 0; i < points.Count; i++)
             {
-                (double, double) tuple = list[i];
-                (double, double) tuple2 = list[(i + 1) % list.Count];
-                num += tuple.Item1 * tuple2.Item2 - tuple2.Item1 * tuple.Item2;
-                num2 += Math.Sqrt((tuple2.Item1 - tuple.Item1) * (tuple2.Item1 - tuple.Item1) + (tuple2.Item2 - tuple.Item2) * (tuple2.Item2 - tuple.Item2));
+                (double, double) point = points[i];
+                (double, double) next = points[(i + 1) % points.Count];
+                twiceArea += point.Item1 * next.Item2 - next.Item1 * point.Item2;
+                perimeter += Math.Sqrt((next.Item1 - point.Item1) * (next.Item1 - point.Item1) + (next.Item2 - point.Item2) * (next.Item2 - point.Item2));
             }
 
-            return (Math.Abs(num) / 2d, num2);
+            return (Math.Abs(twiceArea) / 2d, perimeter);
         }
 
         /// <summary>
@@ -163,8 +163,8 @@ namespace Iksa.Core.Services.ConcreteDesign
                     return wallHeight * perimeter * section.Wall.Thickness * 25d;
                 case WallType.SheetPileWall:
                     {
-                        double num = KaldirmaCheckEngine.PalplansKesitAlani(section, result);
-                        return wallHeight * perimeter * num * 78.5;
+                        double sheetArea = KaldirmaCheckEngine.PalplansKesitAlani(section, result);
+                        return wallHeight * perimeter * sheetArea * 78.5;
                     }
                 case WallType.BerlinWall:
                     result.Notlar.Add(aya.bcb.aRr());
@@ -174,24 +174,24 @@ namespace Iksa.Core.Services.ConcreteDesign
                     {
                         double pileDiameter = section.Wall.PileDiameter;
                         // Spacing is floored at 0.05 m so a zero spacing cannot divide by zero.
-                        double num2 = Math.Max(0.05d, section.Wall.PileSpacing);
-                        double num3 = Math.PI * pileDiameter * pileDiameter / 4.0 / num2;
-                        return wallHeight * perimeter * num3 * 25d;
+                        double pileSpacing = Math.Max(0.05d, section.Wall.PileSpacing);
+                        double pileAreaPerMeter = Math.PI * pileDiameter * pileDiameter / 4.0 / pileSpacing;
+                        return wallHeight * perimeter * pileAreaPerMeter * 25d;
                     }
             }
         }
 
         private static double PalplansKesitAlani(ShoringSection section, KaldirmaSonucu result)
         {
-            double num = section.Wall.SheetAreaPerMeter;
+            double sheetArea = section.Wall.SheetAreaPerMeter;
             // A missing profile area falls back to 0.016 m²/m, with a note naming the profile.
-            if (num <= 1e-9)
+            if (sheetArea <= 1e-9)
             {
                 result.Notlar.Add(Dil.C(aya.bcb.aRS(), section.Wall.SheetProfile));
                 return 0.016;
             }
 
-            return num;
+            return sheetArea;
         }
 
         /// <summary>
@@ -201,61 +201,61 @@ namespace Iksa.Core.Services.ConcreteDesign
         /// </summary>
         private static double Surtunme(ProjectModel project, ShoringSection section, double perimeter, double wallHeight, KaldirmaSonucu result)
         {
-            IReadOnlyList<SoilLayer> readOnlyList = project.SoilFor(section);
-            if (readOnlyList.Count == 0)
+            IReadOnlyList<SoilLayer> layers = project.SoilFor(section);
+            if (layers.Count == 0)
             {
                 return 0d;
             }
 
-            double num = Math.Clamp(GlobalSettings.Load().AdhesionFactor, 0d, 1d);
-            if (num <= 1E-9)
+            double adhesionFactor = Math.Clamp(GlobalSettings.Load().AdhesionFactor, 0d, 1d);
+            if (adhesionFactor <= 1E-9)
             {
                 result.Notlar.Add(aya.bcb.aRs());
                 return 0d;
             }
 
-            double num2 = 0d;
-            double num3 = 0d;
-            double num4 = 0d;
-            bool flag = false;
-            foreach (SoilLayer item in readOnlyList)
+            double cuThicknessSum = 0d;
+            double undrainedThickness = 0d;
+            double layerTop = 0d;
+            bool hasDrainedLayer = false;
+            foreach (SoilLayer layer in layers)
             {
-                double num5 = num4 + item.Thickness;
-                double num6 = Math.Max(0d, Math.Min(num5, wallHeight) - num4);
-                if (num6 > 1E-9)
+                double layerBottom = layerTop + layer.Thickness;
+                double lengthInLayer = Math.Max(0d, Math.Min(layerBottom, wallHeight) - layerTop);
+                if (lengthInLayer > 1E-9)
                 {
-                    if (item.StressState == StressState.Undrained)
+                    if (layer.StressState == StressState.Undrained)
                     {
-                        num2 += item.UndrainedShearStrength * num6;
-                        num3 += num6;
+                        cuThicknessSum += layer.UndrainedShearStrength * lengthInLayer;
+                        undrainedThickness += lengthInLayer;
                     }
                     else
                     {
-                        flag = true;
+                        hasDrainedLayer = true;
                     }
                 }
 
-                num4 = num5;
-                if (num4 >= wallHeight)
+                layerTop = layerBottom;
+                if (layerTop >= wallHeight)
                 {
                     break;
                 }
             }
 
-            if (num3 <= 1E-9)
+            if (undrainedThickness <= 1E-9)
             {
                 result.Notlar.Add(aya.bcb.aRT());
                 return 0d;
             }
 
-            if (flag)
+            if (hasDrainedLayer)
             {
                 result.Notlar.Add(aya.bcb.aRt());
             }
 
             // Example: mean cu 50 kPa, factor 0.5, perimeter 80 m and wall 20 m give 50 · 0.5 · 80
             // · 0.5 · 20 · 0.8 = 16,000 kN.
-            return num2 / num3 * num * perimeter * 0.5 * wallHeight * SurtunmeVerimi;
+            return cuThicknessSum / undrainedThickness * adhesionFactor * perimeter * 0.5 * wallHeight * SurtunmeVerimi;
         }
     }
 }
