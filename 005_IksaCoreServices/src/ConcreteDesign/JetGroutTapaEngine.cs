@@ -148,15 +148,15 @@ namespace Iksa.Core.Services.ConcreteDesign
         /// </summary>
         private static double DoygunBirimAgirlik(ProjectModel project, ShoringSection section, double derinlik)
         {
-            double num = 0d;
-            foreach (SoilLayer item in project.SoilFor(section).OrderBy<SoilLayer, int>((SoilLayer t) => t.Number))
+            double tabakaUstu = 0d;
+            foreach (SoilLayer tabaka in project.SoilFor(section).OrderBy<SoilLayer, int>((SoilLayer t) => t.Number))
             {
-                double num2 = num + item.Thickness;
-                if (derinlik <= num2)
+                double tabakaAlti = tabakaUstu + tabaka.Thickness;
+                if (derinlik <= tabakaAlti)
                 {
-                    return item.SaturatedUnitWeight;
+                    return tabaka.SaturatedUnitWeight;
                 }
-                num = num2;
+                tabakaUstu = tabakaAlti;
             }
             return 19d;
         }
@@ -168,39 +168,39 @@ namespace Iksa.Core.Services.ConcreteDesign
         /// </summary>
         private static double OrtalamaAdhezyon(ProjectModel project, ShoringSection section, double derinlik)
         {
-            double num = Math.Clamp(GlobalSettings.Load().AdhesionFactor, 0d, 1d);
-            if (num <= 1E-9)
+            double adhezyonKatsayisi = Math.Clamp(GlobalSettings.Load().AdhesionFactor, 0d, 1d);
+            if (adhezyonKatsayisi <= 1E-9)
             {
                 return 0d;
             }
 
-            double result = 0d;
-            double num2 = 0d;
-            double num3 = 0d;
-            foreach (SoilLayer item in project.SoilFor(section).OrderBy<SoilLayer, int>((SoilLayer t) => t.Number))
+            double cuKalinlikToplami = 0d;
+            double drenajsizKalinlik = 0d;
+            double tabakaUstu = 0d;
+            foreach (SoilLayer tabaka in project.SoilFor(section).OrderBy<SoilLayer, int>((SoilLayer t) => t.Number))
             {
-                double num4 = num3 + item.Thickness;
+                double tabakaAlti = tabakaUstu + tabaka.Thickness;
                 // Only the part of the layer above the wall toe counts.
-                double num5 = Math.Max(0d, Math.Min(num4, section.Wall.Height) - num3);
-                if (num5 > 1E-9 && item.StressState == StressState.Undrained)
+                double etkinKalinlik = Math.Max(0d, Math.Min(tabakaAlti, section.Wall.Height) - tabakaUstu);
+                if (etkinKalinlik > 1E-9 && tabaka.StressState == StressState.Undrained)
                 {
-                    result += item.UndrainedShearStrength * num5;
-                    num2 += num5;
+                    cuKalinlikToplami += tabaka.UndrainedShearStrength * etkinKalinlik;
+                    drenajsizKalinlik += etkinKalinlik;
                 }
 
-                num3 = num4;
-                if (num3 >= section.Wall.Height)
+                tabakaUstu = tabakaAlti;
+                if (tabakaUstu >= section.Wall.Height)
                 {
                     break;
                 }
             }
 
-            if (!(num2 > 1E-9))
+            if (!(drenajsizKalinlik > 1E-9))
             {
                 return 0d;
             }
 
-            return num * result / num2;
+            return adhezyonKatsayisi * cuKalinlikToplami / drenajsizKalinlik;
         }
 
 
@@ -216,34 +216,31 @@ namespace Iksa.Core.Services.ConcreteDesign
             /// </summary>
             internal double Kaldirma(double hjg)
             {
-                double num = UstZeminKalinligi + hjg;
-                double num2 = GammaDst * 9.807 * (SuYuksekligi + num) * Genislik;
-                double num3 = ((ZeminBirimAgirlik * UstZeminKalinligi + JetGroutBirimAgirlik * hjg) * Genislik + 50d * DuvarKesitAlani * (KaziDerinligi + num)) * GammaStb;
-                double num4 = 2d * Adhezyon * (KaziDerinligi + num) * GammaStb;
-                double num5 = num3 + num4;
-                return num5 - num2;
+                double tapaAltiDerinligi = UstZeminKalinligi + hjg;
+                double etki = GammaDst * SuBirimAgirligi * (SuYuksekligi + tapaAltiDerinligi) * Genislik;
+                double agirlikDirenci = ((ZeminBirimAgirlik * UstZeminKalinligi + JetGroutBirimAgirlik * hjg) * Genislik + 50d * DuvarKesitAlani * (KaziDerinligi + tapaAltiDerinligi)) * GammaStb;
+                double adhezyonDirenci = 2d * Adhezyon * (KaziDerinligi + tapaAltiDerinligi) * GammaStb;
+                return agirlikDirenci + adhezyonDirenci - etki;
             }
 
             internal double Kesme(double hjg)
             {
-                double num = UstZeminKalinligi + hjg;
-                double num2 = GammaDst * 9.807 * (SuYuksekligi + num) * Genislik;
+                double tapaAltiDerinligi = UstZeminKalinligi + hjg;
+                double etki = GammaDst * SuBirimAgirligi * (SuYuksekligi + tapaAltiDerinligi) * Genislik;
                 // Shear resistance acts on both sides of the plug, hence the factor 2.
-                double num3 = (ZeminBirimAgirlik * UstZeminKalinligi + JetGroutBirimAgirlik * hjg) * Genislik + 2d * Eta * Delta * BasincDayanimi * hjg;
-                double num4 = num3 * GammaStb;
-                return num4 - num2;
+                double direnc = (ZeminBirimAgirlik * UstZeminKalinligi + JetGroutBirimAgirlik * hjg) * Genislik + 2d * Eta * Delta * BasincDayanimi * hjg;
+                return direnc * GammaStb - etki;
             }
 
             internal double Egilme(double hjg)
             {
-                double num = UstZeminKalinligi + hjg;
-                double num2 = GammaDst * 9.807 * (SuYuksekligi + num) * Genislik * Genislik / 8d;
-                // num - hjg is the top soil thickness. Both the action and the resisting weight
-                // use the b²/8 span moment.
-                double num3 = (ZeminBirimAgirlik * (num - hjg) + JetGroutBirimAgirlik * hjg) * Genislik * Genislik / 8d * GammaStb;
-                double num4 = 0.1875 * Eta * BasincDayanimi * hjg * hjg * GammaStb;
-                double num5 = num3 + num4;
-                return num5 - num2;
+                double tapaAltiDerinligi = UstZeminKalinligi + hjg;
+                double etki = GammaDst * SuBirimAgirligi * (SuYuksekligi + tapaAltiDerinligi) * Genislik * Genislik / 8d;
+                // tapaAltiDerinligi - hjg is the top soil thickness. Both the action and the resisting
+                // weight use the b²/8 span moment.
+                double agirlikDirenci = (ZeminBirimAgirlik * (tapaAltiDerinligi - hjg) + JetGroutBirimAgirlik * hjg) * Genislik * Genislik / 8d * GammaStb;
+                double egilmeDirenci = 0.1875 * Eta * BasincDayanimi * hjg * hjg * GammaStb;
+                return agirlikDirenci + egilmeDirenci - etki;
             }
         }
     }
