@@ -183,16 +183,6 @@ public sealed partial class ReportBuilder
     /// <summary>The stage that governs the anchor's force; null without a solution.</summary>
     private static string? AnchorStage(DestekKuvvetiSonucu? reactions, int number)
         => reactions?.Kuvvetler.FirstOrDefault(d => d.Tur == "Ankraj" && d.No == number)?.BelirleyiciAsama;
-
-    // Chapters that Build writes, by the names it calls them.
-    private void L() => OrderedGuidance();
-    private void K() => JeoteknikBolumu();
-    private void k() => TasarimGirdileri();
-    private void j() => outputs();
-    private void g() => BuildMonitoringPlanBlocks();
-    private void h() => BuildAnchorTestBlocks();
-    private void G() => ComlekMuadiliZeminCivisi();
-    private void D() => BuildDossier();
 }
 
 public sealed partial class ReportBuilder

@@ -9,7 +9,7 @@ namespace Iksa.Core.Services.Reporting
 {
     public sealed partial class ReportBuilder
     {
-        private void i()
+        private void AddProofLoadBlock()
         {
             GlobalSettings gs = GlobalSettings.Load();
             AnkrajDeneyTuru tur = gs.AnkrajDeneyTuruSecimi;
@@ -88,11 +88,11 @@ namespace Iksa.Core.Services.Reporting
             this.C(Tr.PyYukLitMetin4);
         }
 
-        private void J()
+        private void AddAppendix()
         {
             // The appendix always starts on a new page.
             this.A(ReportBlock.Break());
-            h();
+            BuildAnchorTestBlocks();
             this.a(Tr.Po);
             if (this.photoEntries.Count > 0)
             {
@@ -155,7 +155,7 @@ namespace Iksa.Core.Services.Reporting
             this.C(Tr.FOekOteduOiT);
         }
 
-        private void a(int madde, ShoringSection tabaka)
+        private void AddNewmarkSection(int madde, ShoringSection tabaka)
         {
             // Without a Newmark result nothing is written, not even the heading.
             IksaNewmarkSonucu? n = this.newmarkResolver(tabaka);
@@ -244,7 +244,7 @@ namespace Iksa.Core.Services.Reporting
             }
         }
 
-        private void A(int madde, Iksa.Core.Domain.ShoringSection tabaka, Iksa.Core.Domain.SectionReinforcement secim,
+        private void AddBoredPileDesign(int madde, Iksa.Core.Domain.ShoringSection tabaka, Iksa.Core.Domain.SectionReinforcement secim,
                        double asilFlcGerekliCm2, double kalanGerekliCm2, double kalanFlckMm2, StagedAnalysisResult staged)
         {
             int donati_sirasi = madde;

@@ -52,19 +52,19 @@ namespace Iksa.Core.Services.Reporting
             };
             // WriteIdentitySection and WriteInventorySection take their numbers from this._sectionIdx in call
             // order, so moving these calls renumbers them.
-            L();
+            OrderedGuidance();
             if (this.opts.IncludeIdentity) WriteIdentitySection();
             if (this.opts.IncludeInventory) WriteInventorySection();
-            if (this.opts.IncludeSoil) K();
-            if (this.opts.IncludeAssumptions) k();
-            j();
-            if (this.opts.IncludeConcreteDesign) this.C();
-            if (this.opts.IncludeTakeoff) c();
-            if (this.opts.IncludeMonitoring) g();
-            if (this.opts.IncludeAppendix) J();
-            G();
+            if (this.opts.IncludeSoil) JeoteknikBolumu();
+            if (this.opts.IncludeAssumptions) TasarimGirdileri();
+            outputs();
+            if (this.opts.IncludeConcreteDesign) AddConcreteDesignChapter();
+            if (this.opts.IncludeTakeoff) AddQuantitySummary();
+            if (this.opts.IncludeMonitoring) BuildMonitoringPlanBlocks();
+            if (this.opts.IncludeAppendix) AddAppendix();
+            ComlekMuadiliZeminCivisi();
             // This needs both the report option and the dossier flag.
-            if (this.opts.IncludeEk2A && this.project.Dossier.Ek2AIncluded) D();
+            if (this.opts.IncludeEk2A && this.project.Dossier.Ek2AIncluded) BuildDossier();
             content.Blocks.AddRange(this.blocks);
             return content;
         }

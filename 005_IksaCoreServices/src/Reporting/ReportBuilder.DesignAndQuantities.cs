@@ -11,7 +11,7 @@ public sealed partial class ReportBuilder
     /// and a nonzero main bar area. If no section qualifies, nothing is written, not even the
     /// heading.
     /// </summary>
-    private void b()
+    private void AddStrutBucklingBlock()
     {
         // The 1e-12 floor treats a zero or rounding-level bar area as no reinforcement.
         List<ShoringSection> bucklingSections = this.project.Sections
@@ -75,7 +75,7 @@ public sealed partial class ReportBuilder
         }
     }
 
-    private void C()
+    private void AddConcreteDesignChapter()
     {
         A(ReportBlock.Break());
         a(aya.bcb.Ro());
@@ -96,7 +96,7 @@ public sealed partial class ReportBuilder
             aya.bcb.t()
         }), aya.bcb.al());
         // The buckling block sits between the section summary table and the per-section chapters.
-        b();
+        AddStrutBucklingBlock();
         A(aya.bcb.RU(), aya.bcb.Ru());
         int sectionNumber = 1;
         foreach (ShoringSection section in this.project.Sections)
@@ -104,7 +104,7 @@ public sealed partial class ReportBuilder
             // Incremented before use, so the first section's chapter is numbered 2, the second 3,
             // and so on.
             sectionNumber++;
-            A(sectionNumber, section, forceFactor);
+            AddSectionDesignChapter(sectionNumber, section, forceFactor);
         }
     }
 
@@ -112,7 +112,7 @@ public sealed partial class ReportBuilder
     /// Writes one section's design chapter: a wall-type-specific design block, then the blocks
     /// common to all types.
     /// </summary>
-    private void A(int sectionNumber, ShoringSection section, double forceFactor)
+    private void AddSectionDesignChapter(int sectionNumber, ShoringSection section, double forceFactor)
     {
         A(ReportBlock.Break());
         B(Dil.C(aya.bcb.RV(), sectionNumber, section.Name));
@@ -128,13 +128,13 @@ public sealed partial class ReportBuilder
         switch (section.WallType)
         {
         case WallType.Diaphragm:
-            A(sectionNumber, section, reinforcement, maxNegativeMoment, maxPositiveMoment, forceFactor);
+            AddDiaphragmDesign(sectionNumber, section, reinforcement, maxNegativeMoment, maxPositiveMoment, forceFactor);
             break;
         case WallType.BoredPileWall:
-            A(sectionNumber, section, reinforcement, maxNegativeMoment, maxPositiveMoment, forceFactor, outcome?.Result);
+            AddBoredPileDesign(sectionNumber, section, reinforcement, maxNegativeMoment, maxPositiveMoment, forceFactor, outcome?.Result);
             break;
         default:
-            A(sectionNumber, section, maxNegativeMoment, maxPositiveMoment, forceFactor);
+            AddSteelWallDesign(sectionNumber, section, maxNegativeMoment, maxPositiveMoment, forceFactor);
             break;
         }
 
@@ -146,7 +146,7 @@ public sealed partial class ReportBuilder
     /// Writes the quantity summary. The subsection counter advances only for blocks actually
     /// written, so numbering stays consecutive when a wall type is absent.
     /// </summary>
-    private void c()
+    private void AddQuantitySummary()
     {
         A(ReportBlock.Break());
         a(aya.bcb.RX());
@@ -401,7 +401,7 @@ public sealed partial class ReportBuilder
     /// Turkish language, returns the label unchanged, with null becoming an empty string. Unmatched
     /// labels are also returned unchanged.
     /// </summary>
-    internal static string d(string ad)
+    internal static string TranslateCombinationLabel(string ad)
     {
         if (string.IsNullOrEmpty(ad) || Dil.Aktif == ProgramDili.Turkce)
         {

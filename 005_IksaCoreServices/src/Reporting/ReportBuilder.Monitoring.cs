@@ -303,7 +303,7 @@ public sealed partial class ReportBuilder
             heightRows,
             aya.bcb.uE());
         C(Dil.C(aya.bcb.ue(), new object[] { totalAnchors, totalTests }));
-        i();
+        AddProofLoadBlock();
         // Corrosion protection is only reached through this method, so it is also skipped when no
         // section has an active anchor.
         BuildCorrosionProtectionBlocks();

@@ -372,7 +372,7 @@ public sealed partial class ReportBuilder
             }), result.AllCases.OrderBy((kv => kv.Value)).Select((kv => (IReadOnlyList<string>)new[] { kv.Key, kv.Value.ToString("0.000"), kv.Value < 1.0 ? "-" : "+", string.Empty })).ToArray(), aya.bcb.al());
         }
 
-        a(sectionNumber, section);
+        AddNewmarkSection(sectionNumber, section);
 
         if (result.Slices.Count > 0)
         {

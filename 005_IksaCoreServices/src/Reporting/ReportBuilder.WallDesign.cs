@@ -19,7 +19,7 @@ public sealed partial class ReportBuilder
     /// Writes the diaphragm-wall pages: reinforcement layout, bending capacity from the concrete
     /// engine, then shear.
     /// </summary>
-    private void A(int sectionNo, ShoringSection section, SectionReinforcement reinforcement, double moment, double shear, double factor)
+    private void AddDiaphragmDesign(int sectionNo, ShoringSection section, SectionReinforcement reinforcement, double moment, double shear, double factor)
     {
         double durKisim = section.Wall.Thickness;
         // Design actions are the characteristic values times the load factor. Every table and
@@ -142,7 +142,7 @@ public sealed partial class ReportBuilder
     /// Writes the steel-wall pages. Sheet-pile walls are checked per metre. Every other wall type
     /// takes the soldier-pile path, where actions are checked per soldier.
     /// </summary>
-    private void A(int sectionNo, ShoringSection section, double moment, double shear, double factor)
+    private void AddSteelWallDesign(int sectionNo, ShoringSection section, double moment, double shear, double factor)
     {
         b(Dil.C(aya.bcb.Wn(), sectionNo));
         bool isSheetPile = section.WallType == WallType.SheetPileWall;
