@@ -319,7 +319,7 @@ public class IksaUiTests
         proje.ActiveSection.RebuildStages(proje.AnalysisOptions);
         var sonuclar = MultiSectionAnalysis.RunAll(proje);
 
-        // ReportBuilder.13.cs:85 — string.Replace with the empty hidden text aya.bcb.ab().
+        // ReportBuilder.PileCaseRows.cs:85 — string.Replace with the empty hidden text aya.bcb.ab().
         var hata = Assert.ThrowsAny<ArgumentException>(() => new ReportBuilder(proje, sonuclar).Build());
         Assert.Contains("String.Replace", hata.StackTrace);
     }
