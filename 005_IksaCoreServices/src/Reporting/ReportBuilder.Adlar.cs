@@ -14,17 +14,17 @@ public sealed partial class ReportBuilder
 {
     // State read under other names by the chapter files.
     /// <summary>True while the dossier (Ek-2A) is written: its photos are queued apart.</summary>
-    private bool cgq;
-    private int cgu;
-    private int cgv;
-    private int cgw;
-    private int cgx;
+    private bool writingDossier;
+    private int outputSectionNumber;
+    private int envelopeSubsection;
+    private int checksSubsection;
+    private int stabilitySubsection;
     /// <summary>Guidance items listed by <c>OrderedGuidance</c>, in print order.</summary>
-    private static readonly string[] cgt = Array.Empty<string>();
+    private static readonly string[] guidanceItems = Array.Empty<string>();
     /// <summary>A combination label holding one factor ("… 1,5 …").</summary>
-    private static readonly Regex cgr = new(@"^\D*?(\d+(?:[.,]\d+)?)\D*$");
+    private static readonly Regex singleFactorLabelPattern = new(@"^\D*?(\d+(?:[.,]\d+)?)\D*$");
     /// <summary>A combination label of two parts joined by a plus sign.</summary>
-    private static readonly Regex cgs = new(@"^(.+?)\s*\+\s*(.+)$");
+    private static readonly Regex twoPartLabelPattern = new(@"^(.+?)\s*\+\s*(.+)$");
 
     // Blocks.
     private void A(ReportBlock block) => AddBlock(block);

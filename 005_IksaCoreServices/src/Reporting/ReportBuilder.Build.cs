@@ -240,9 +240,9 @@ namespace Iksa.Core.Services.Reporting
 
         private void QueuePhoto(SitePhoto o, string p)
         {
-            // Each photo goes to one of two queues, depending on cgq, and leaves a text line
+            // Each photo goes to one of two queues, depending on writingDossier, and leaves a text line
             // naming it where it was mentioned.
-            if (cgq) { this.extraPhotoEntries.Add((o, p)); this.C(Dil.C(aya.bcb.Rf(), p)); return; }
+            if (writingDossier) { this.extraPhotoEntries.Add((o, p)); this.C(Dil.C(aya.bcb.Rf(), p)); return; }
             this.photoEntries.Add((o, p)); this.C(Dil.C(aya.bcb.RG(), p));
         }
 

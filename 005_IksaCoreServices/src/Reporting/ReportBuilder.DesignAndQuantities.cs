@@ -413,7 +413,7 @@ public sealed partial class ReportBuilder
             return Dil.C(aya.bcb.rP());
         }
 
-        Match match = cgr.Match(ad);
+        Match match = singleFactorLabelPattern.Match(ad);
         // The comma is swapped for a dot and the value parsed invariantly, so "1,5" and "1.5" both
         // give 1.5.
         if (match.Success && double.TryParse(match.Groups[1].Value.Replace(',', '.'), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double result))
@@ -421,7 +421,7 @@ public sealed partial class ReportBuilder
             return Dil.C(aya.bcb.rp(), result);
         }
 
-        Match match2 = cgs.Match(ad);
+        Match match2 = twoPartLabelPattern.Match(ad);
         if (match2.Success)
         {
             // Only the first captured group is translated; the second is inserted as it stands.

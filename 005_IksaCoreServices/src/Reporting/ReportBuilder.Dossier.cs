@@ -8,14 +8,14 @@ namespace Iksa.Core.Services.Reporting
     public sealed partial class ReportBuilder
     {
         /// <summary>
-        /// Lays out the whole dossier in print order. cgq is set true for the duration of the build
+        /// Lays out the whole dossier in print order. writingDossier is set true for the duration of the build
         /// and cleared only on the last line, so an early return would leave it set.
         /// </summary>
         private void BuildDossier()
         {
             var d = this.project.Dossier;
-            // Set before any block is added so every block below is produced while cgq is true.
-            cgq = true;
+            // Set before any block is added so every block below is produced while writingDossier is true.
+            writingDossier = true;
             Add(ReportBlock.Break());
 
             Title(aya.bcb.rq());
@@ -192,7 +192,7 @@ namespace Iksa.Core.Services.Reporting
                 PhotoFigures(this.extraPhotoEntries);
             }
             
-            cgq = false;
+            writingDossier = false;
         }
 
         /// <summary>
@@ -343,9 +343,9 @@ namespace Iksa.Core.Services.Reporting
         private void OrderedGuidance()
         {
             Title(aya.bcb.Tf());
-            // Guidance is numbered from 1 in the order of cgt.
+            // Guidance is numbered from 1 in the order of guidanceItems.
             var n = 1;
-            foreach (var p in cgt)
+            foreach (var p in guidanceItems)
                 Paragraph(aya.bcb.TG() + (n++) + aya.bcb.Tg() + Dil.C(p));
         }
     }

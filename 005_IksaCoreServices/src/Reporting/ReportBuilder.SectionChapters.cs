@@ -145,15 +145,15 @@ public sealed partial class ReportBuilder
     {
         // Numbering continues from this._sectionIdx. The counter is incremented before use, so the first
         // section is numbered this._sectionIdx + 1.
-        cgu = this._sectionIdx;
+        outputSectionNumber = this._sectionIdx;
 
         foreach (var ps in this.project.Sections)
         {
-            cgu++;
-            var index = cgu;
-            cgv = this.opts.IncludeStageResults ? 6 : 5;
-            cgw = cgv + 1;
-            cgx = cgw + (this.opts.IncludeChecks ? 1 : 0);
+            outputSectionNumber++;
+            var index = outputSectionNumber;
+            envelopeSubsection = this.opts.IncludeStageResults ? 6 : 5;
+            checksSubsection = envelopeSubsection + 1;
+            stabilitySubsection = checksSubsection + (this.opts.IncludeChecks ? 1 : 0);
             // The outcome is matched by reference, so a section with no outcome object is reported
             // as failed.
             var outcome = this.outcomes.FirstOrDefault(o => ReferenceEquals(o.Section, ps));

@@ -145,7 +145,7 @@ public sealed partial class ReportBuilder
             sec.SizmaSu!.Kullan);
         if (blokyon.Count == 0) return;
         // The seepage heading number moves up by one when stability is included.
-        var numara = cgx + (this.opts.IncludeStability ? 1 : 0);
+        var numara = stabilitySubsection + (this.opts.IncludeStability ? 1 : 0);
         A(new ReportBlock
         {
             Kind = BlockKind.Heading2,
