@@ -14,14 +14,14 @@ public partial class ConcreteSteelDesignSectionControl
     private void BoreCapDiameter_SelectedIndexChanged(object? sender, EventArgs e) => SaveBoreCapUi();
     private void BoreCapInterval_ValueChanged(object? sender, EventArgs e) => SaveBoreCapUi();
 
-    /// <summary>Steel sheet-pile wall check (its design runs in <c>cxp</c>).</summary>
-    private void SacLangiDuvar(object? sender, EventArgs e) => cxp();
+    /// <summary>Steel sheet-pile wall check (its design runs in <c>RunSheetPileCheck</c>).</summary>
+    private void SacLangiDuvar(object? sender, EventArgs e) => RunSheetPileCheck();
 
     /// <summary>Diaphragm wall check: the section design, then the steel waler beside it.</summary>
     private void DgmtKapasitesi(object? sender, EventArgs e)
     {
-        cxo();
-        cxq();
+        RunDiaphragmDesign();
+        RunWalerBucklingCheck();
     }
 }
 

@@ -7,7 +7,7 @@ namespace Iksa.Ui.DesignerPilot;
 
 public sealed partial class ConcreteSteelDesignSectionControl : UserControl {
 
-    private void cxo() {
+    private void RunDiaphragmDesign() {
         // The first tuple holds the positive design loads and the second the negative (suction)
         // ones. Both are analysed separately below.
         var ((positiveMxx, positiveMyy, positiveNz), (negativeMxx, negativeMyy, negativeNz)) = DiaphragmSourceDemand();
@@ -129,15 +129,15 @@ public sealed partial class ConcreteSteelDesignSectionControl : UserControl {
     };
 
     /// <summary>
-    /// This handler reruns the steel wall and waler checks only. The diaphragm design in cxo is not
+    /// This handler reruns the steel wall and waler checks only. The diaphragm design in RunDiaphragmDesign is not
     /// refreshed here.
     /// </summary>
     private void sectionLoadSourceChange(object? sender, EventArgs exception) {
-        cxp();
-        cxq();
+        RunSheetPileCheck();
+        RunWalerBucklingCheck();
     }
 
-    private void cxp() {
+    private void RunSheetPileCheck() {
         var (demandMoment, demandShear, _) = SteelWallSourceDemand();
         // The third demand component is ignored, so a wall with only that load nonzero shows the
         // no-demand text.
@@ -185,7 +185,7 @@ public sealed partial class ConcreteSteelDesignSectionControl : UserControl {
         DonatiliLockOnChanged(ReinforcementSolutionTrLanguage.ReinforcementReasoning, sheetPileResultBox.Text);
     }
 
-    private void cxq() {
+    private void RunWalerBucklingCheck() {
         // Anchors contribute their prestress and struts the force the staged solution gives them
         // (their preload when it gives none). Excluded items are dropped from both.
         var kuvvetler = DestekKuvvetleri.Hesapla(project, project.ActiveSection, getStagedResult?.Invoke());
