@@ -2042,11 +2042,11 @@ public sealed partial class SettingsForm
         this.btnKaydet.Text = Strings.Gl();
         this.btnKaydet.Location = new(1000, 636);
         this.btnKaydet.Size = new(110, 32);
-        this.btnKaydet.Click += this.A;
+        this.btnKaydet.Click += this.btnKaydet_Click;
         this.btnIptal.Text = Strings.GM();
         this.btnIptal.Location = new(1120, 636);
         this.btnIptal.Size = new(110, 32);
-        this.btnIptal.Click += this.a;
+        this.btnIptal.Click += this.btnIptal_Click;
         this.ClientSize = new Size(1250, 680);
         this.Controls.Add(this.tabAyarlar);
         this.Controls.Add(this.btnKaydet);

@@ -11,7 +11,7 @@ namespace Iksa.Ui
 {
     public sealed partial class SettingsForm : Form
     {
-        (DataGridView Grid, string Category)[] C()
+        (DataGridView Grid, string Category)[] DiameterGrids()
         {
             return new[]
             {
@@ -21,14 +21,14 @@ namespace Iksa.Ui
             };
         }
 
-        void A(GlobalSettings settings)
+        void FillDiameterGrids(GlobalSettings settings)
         {
-            var diameters = a(settings);
-            foreach (var (gridItem, categoryItem) in C())
+            var diameters = DiameterLists(settings);
+            foreach (var (gridItem, categoryItem) in DiameterGrids())
             {
                 var grid = gridItem;
                 var category = categoryItem;
-                // The columns and rows numZRotLf cleared first so that filling the grid again does not
+                // The columns and rows are cleared first so that filling the grid again does not
                 // add duplicate columns or rows.
                 grid.Columns.Clear();
                 grid.Columns.Add("C", "Çap");
@@ -37,7 +37,7 @@ namespace Iksa.Ui
                     var key = option.Key;
                     var label = option.Label;
                     // Only options whose Category matches the grid's category text exactly get a
-                    // column. The text must match the strings in C.
+                    // column. The text must match the strings in DiameterGrids.
                     if (option.Category != category)
                     {
                         continue;
@@ -71,7 +71,7 @@ namespace Iksa.Ui
             }
         }
 
-        static Dictionary<string, List<int>> a(GlobalSettings settings)
+        static Dictionary<string, List<int>> DiameterLists(GlobalSettings settings)
         {
             return new Dictionary<string, List<int>>
             {
@@ -88,10 +88,10 @@ namespace Iksa.Ui
             };
         }
 
-        void A(object sender, EventArgs e)
+        void btnKaydet_Click(object sender, EventArgs e)
         {
-            // The stored settings numZRotLf loaded first so that values this dialog has no control for
-            // (bar locks, sheet layout, Plaxis options, the soil library acknowledgement) numZRotLf
+            // The stored settings are loaded first so that values this dialog has no control for
+            // (bar locks, sheet layout, Plaxis options, the soil library acknowledgement) are
             // copied over unchanged instead of being reset.
             var stored = GlobalSettings.Load();
             var settings = new GlobalSettings
@@ -165,11 +165,11 @@ namespace Iksa.Ui
                 SeismicAnchorForceMultiplier = (double)numSeismicMul.Value,
                 UseOuSurchargeMethodDefault = chkOuSurchargeDefault.Checked,
             };
-            // The lists in this map numZRotLf edited in place below. Nothing assigns them back to
+            // The lists in this map are edited in place below. Nothing assigns them back to
             // settings afterwards.
-            var selections = a(settings);
+            var selections = DiameterLists(settings);
 
-            foreach (var (gridItem, categoryItem) in C())
+            foreach (var (gridItem, categoryItem) in DiameterGrids())
             {
                 var grid = gridItem;
                 var category = categoryItem;
@@ -202,8 +202,8 @@ namespace Iksa.Ui
                 }
             }
 
-            // This covers all ten keys, including the Baslik ones that no grid in C edits. Those
-            // numZRotLf only filled and sorted here. An emptied list falls back to every diameter in
+            // This covers all ten keys, including the Baslik ones that no grid in DiameterGrids edits. Those
+            // are only filled and sorted here. An emptied list falls back to every diameter in
             // apj, so no saved list is ever empty, and each is stored in ascending order.
             foreach (var list in selections.Values)
             {
@@ -256,9 +256,9 @@ namespace Iksa.Ui
             Close();
         }
 
-        void a(object sender, EventArgs e)
+        void btnIptal_Click(object sender, EventArgs e)
         {
-            // Closing here saves nothing. Edits in the grids and controls numZRotLf dropped.
+            // Closing here saves nothing. Edits in the grids and controls are dropped.
             Close();
         }
 
