@@ -11,9 +11,9 @@ public sealed partial class SettingsForm : Form
     /// </summary>
     internal static int GerekliDeneySayisi(int toplam, double yuzde, int enAz) => Math.Min(toplam, Math.Max(enAz, (int)Math.Ceiling(toplam * yuzde / 100.0)));
 
-    private static readonly int[] apj = { 8, 10, 12, 14, 16, 18, 20, 22, 25, 28, 32 };
+    private static readonly int[] barDiametersMm = { 8, 10, 12, 14, 16, 18, 20, 22, 25, 28, 32 };
 
-    private static readonly (string Key, string Label, string Category)[] apo =
+    private static readonly (string Key, string Label, string Category)[] diameterOptions =
     {
         ("Tümsek A", Iksa.Core.Localization.Strings.adz, Iksa.Core.Localization.Strings.adv),
         ("Tümsek B", Iksa.Core.Localization.Strings.ady, Iksa.Core.Localization.Strings.adv),
@@ -48,8 +48,8 @@ public sealed partial class SettingsForm : Form
     private void cmbAnkDeney_SelectedIndexChanged(object? sender, EventArgs e) => AnkrajDeneyProgramiOzetiniCiz();
     private void cmbAnkKokZemin_SelectedIndexChanged(object? sender, EventArgs e) => AnkrajDeneyProgramiOzetiniCiz();
 
-    private static readonly double[] app = { 10, 15, 20, 25 };
-    private static readonly double[] apq = { 1, 2, 3, 4, 5 };
+    private static readonly double[] ustSinirYuzdeleri = { 10, 15, 20, 25 };
+    private static readonly double[] enAzOranYuzdeleri = { 1, 2, 3, 4, 5 };
 
     private void cmbIzlence_SelectedIndexChanged(object? sender, EventArgs e) => AnkrajDeneyProgramiOzetiniCiz();
 

@@ -32,7 +32,7 @@ namespace Iksa.Ui
                 // add duplicate columns or rows.
                 grid.Columns.Clear();
                 grid.Columns.Add("C", "Çap");
-                foreach (var option in apo)
+                foreach (var option in diameterOptions)
                 {
                     var key = option.Key;
                     var label = option.Label;
@@ -50,12 +50,12 @@ namespace Iksa.Ui
                 }
 
                 grid.Rows.Clear();
-                foreach (var diameter in apj)
+                foreach (var diameter in barDiametersMm)
                 {
                     var cells = new List<object> { diameter };
                     // This uses the same filter and order as the column loop above, so the
                     // checkbox values line up with the columns after "C".
-                    foreach (var rowOption in apo)
+                    foreach (var rowOption in diameterOptions)
                     {
                         var rowKey = rowOption.Key;
                         if (rowOption.Category != category)
@@ -102,8 +102,8 @@ namespace Iksa.Ui
                 StrutIsilKuvvetiHesabaKatilsin = chkStrutIsil.Checked,
                 StrutSicaklikFarkiC = (double)numStrutMedyan.Value,
                 StrutKisitlanmaYuzdesi = (double)numStrutKisit.Value,
-                AnkrajDeneyYukuUstSiniriYuzde = app[System.Math.Max(0, cmbIzlence.SelectedIndex)],
-                AnkrajDeneyEnAzOranYuzde = apq[System.Math.Max(0, cmbStaytasKati.SelectedIndex)],
+                AnkrajDeneyYukuUstSiniriYuzde = ustSinirYuzdeleri[System.Math.Max(0, cmbIzlence.SelectedIndex)],
+                AnkrajDeneyEnAzOranYuzde = enAzOranYuzdeleri[System.Math.Max(0, cmbStaytasKati.SelectedIndex)],
                 AnkrajDeneyEnAzAdet = (int)numAnkAdet.Value,
                 AnkrajDeneyTuruSecimi = (AnkrajDeneyTuru)System.Math.Max(0, cmbAnkDeney.SelectedIndex),
                 AnkrajKokZeminiSecimi = (AnkrajKokZemini)System.Math.Max(0, cmbAnkKokZemin.SelectedIndex),
@@ -175,10 +175,10 @@ namespace Iksa.Ui
                 var category = categoryItem;
                 foreach (DataGridViewRow row in grid.Rows)
                 {
-                    // The "C" cells hold the ints from apj, added when the grid was filled. Any
+                    // The "C" cells hold the ints from barDiametersMm, added when the grid was filled. Any
                     // other value type here makes the cast throw.
                     var diameter = (int)row.Cells["C"].Value;
-                    foreach (var option in apo)
+                    foreach (var option in diameterOptions)
                     {
                         var key = option.Key;
                         if (option.Category != category)
@@ -204,12 +204,12 @@ namespace Iksa.Ui
 
             // This covers all ten keys, including the Baslik ones that no grid in DiameterGrids edits. Those
             // are only filled and sorted here. An emptied list falls back to every diameter in
-            // apj, so no saved list is ever empty, and each is stored in ascending order.
+            // barDiametersMm, so no saved list is ever empty, and each is stored in ascending order.
             foreach (var list in selections.Values)
             {
                 if (list.Count == 0)
                 {
-                    list.AddRange(apj);
+                    list.AddRange(barDiametersMm);
                 }
                 list.Sort();
             }

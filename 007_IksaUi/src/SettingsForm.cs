@@ -276,9 +276,9 @@ public sealed partial class SettingsForm : Form
     private void AnkrajDeneyProgramiOzetiniCiz()
     {
         // An index of -1 (nothing selected) falls back to entry 0. The combo items are built from
-        // app and apq in the same order, so a combo index is also an array index.
-        double sapma = app[Math.Max(0, cmbIzlence.SelectedIndex)];
-        double oran = apq[Math.Max(0, cmbStaytasKati.SelectedIndex)];
+        // ustSinirYuzdeleri and enAzOranYuzdeleri in the same order, so a combo index is also an array index.
+        double sapma = ustSinirYuzdeleri[Math.Max(0, cmbIzlence.SelectedIndex)];
+        double oran = enAzOranYuzdeleri[Math.Max(0, cmbStaytasKati.SelectedIndex)];
         int enAz = (int)numAnkAdet.Value;
         lblAnkSayiOzeti.Text =
             $"300 kN tasarım yükü için deney yükü: {300.0 * (1.0 + sapma / 100.0):0} kN. " +
@@ -387,9 +387,9 @@ public sealed partial class SettingsForm : Form
         numVersiyonAsgari.Enabled = !chkBindeVersiyon.Checked;
         chkBindeVersiyon.CheckedChanged += chkBindeVersiyon_CheckedChanged;
         // Items are added in array order and formatted with no decimals, so 25.0 shows as "%25".
-        foreach (double yuzde in app)
+        foreach (double yuzde in ustSinirYuzdeleri)
             cmbIzlence.Items.Add($"%{yuzde:0}");
-        foreach (double yuzde in apq)
+        foreach (double yuzde in enAzOranYuzdeleri)
             cmbStaytasKati.Items.Add($"%{yuzde:0}");
         cmbAnkDeney.SelectedIndexChanged += cmbAnkDeney_SelectedIndexChanged;
         cmbAnkKokZemin.SelectedIndexChanged += cmbAnkKokZemin_SelectedIndexChanged;
@@ -459,12 +459,12 @@ public sealed partial class SettingsForm : Form
         numEta.Value = (decimal)Math.Clamp(cur.JetGroutEtaAzaltma, 0.10, 1.00);
         numDeltaKar.Value = (decimal)Math.Clamp(cur.JetGroutDeltaKaymaOrani, 0.10, 1.00);
         numUstZeminKal.Value = (decimal)Math.Clamp(cur.JetGroutUstZeminKalinligiM, 0, 10);
-        // The saved percentage is matched to an entry of app within 0.01, so a stored 24.999 still
+        // The saved percentage is matched to an entry of ustSinirYuzdeleri within 0.01, so a stored 24.999 still
         // selects the 25 entry. With no match, FindIndex returns -1 and the first entry is
         // selected.
-        cmbIzlence.SelectedIndex = Math.Max(0, Array.FindIndex(app, v => Math.Abs(v - cur.AnkrajDeneyYukuUstSiniriYuzde) < 0.01));
+        cmbIzlence.SelectedIndex = Math.Max(0, Array.FindIndex(ustSinirYuzdeleri, v => Math.Abs(v - cur.AnkrajDeneyYukuUstSiniriYuzde) < 0.01));
 
-        cmbStaytasKati.SelectedIndex = Math.Max(0, Array.FindIndex(apq, v => Math.Abs(v - cur.AnkrajDeneyEnAzOranYuzde) < 0.01));
+        cmbStaytasKati.SelectedIndex = Math.Max(0, Array.FindIndex(enAzOranYuzdeleri, v => Math.Abs(v - cur.AnkrajDeneyEnAzOranYuzde) < 0.01));
         numAnkAdet.Value = (decimal)Math.Clamp(cur.AnkrajDeneyEnAzAdet, 1, 50);
         cmbAnkDeney.SelectedIndex = (int)cur.AnkrajDeneyTuruSecimi;
         cmbAnkKokZemin.SelectedIndex = (int)cur.AnkrajKokZeminiSecimi;
