@@ -5,11 +5,6 @@ namespace Iksa.Ui.DesignerPilot;
 /// <summary>Controls that the designer code of this section creates; their field declarations.</summary>
 public partial class DossierSectionControl
 {
-    // Older names of the section's state, read by the road, utility and parcel editors.
-    private ProjectModel? bih { get => project; set => project = value; }
-    private Action? bii { get => markDirty; set => markDirty = value; }
-    private bool bik { get => loading; set => loading = value; }
-
     private Button addFourthItemButton = null!;
     private Button addSecondItemButton = null!;
     private Button addThirdItemButton = null!;

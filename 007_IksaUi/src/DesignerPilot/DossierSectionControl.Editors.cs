@@ -142,12 +142,12 @@ public sealed partial class DossierSectionControl : UserControl
 
     private void ParcelAdd()
     {
-        if (bih is null)
+        if (project is null)
         {
             return;
         }
 
-        var parcels = bih.Dossier.Parcels;
+        var parcels = project.Dossier.Parcels;
         // New numbers are one above the highest existing number, not Count + 1. For example,
         // numbers 1, 2, 5 give 6, and an empty list gives 1. Removing the top parcel lets its
         // number be reused.
@@ -156,7 +156,7 @@ public sealed partial class DossierSectionControl : UserControl
         {
             Number = number,
             Name = number + ". Malik",
-            SectionNumber = bih.Sections.FirstOrDefault()?.Number ?? 1,
+            SectionNumber = project.Sections.FirstOrDefault()?.Number ?? 1,
         });
         LoadParcelList();
         if (fourthItemsGrid.Rows.Count > 0)
@@ -166,36 +166,36 @@ public sealed partial class DossierSectionControl : UserControl
             fourthItemsGrid.CurrentCell = fourthItemsGrid.Rows[fourthItemsGrid.Rows.Count - 1].Cells[1];
         }
 
-        bii?.Invoke();
+        markDirty?.Invoke();
     }
 
     private void ParcelRemove()
     {
-        // SelectedParcel is consulted only when bih is set. Removing the selected parcel rebuilds
+        // SelectedParcel is consulted only when project is set. Removing the selected parcel rebuilds
         // the whole list.
-        var parcel = (bih is not null) ? SelectedParcel() : null;
-        if (bih is null || parcel is null)
+        var parcel = (project is not null) ? SelectedParcel() : null;
+        if (project is null || parcel is null)
         {
             return;
         }
 
-        bih.Dossier.Parcels.Remove(parcel);
+        project.Dossier.Parcels.Remove(parcel);
         LoadParcelList();
-        bii?.Invoke();
+        markDirty?.Invoke();
     }
 
     private void LoadParcelList()
     {
-        if (bih is null)
+        if (project is null)
         {
             return;
         }
 
-        // While bik is set, ParcelDetailChanged returns at once, so the row rebuild below does not
+        // While loading is set, ParcelDetailChanged returns at once, so the row rebuild below does not
         // copy the grid or form back into a parcel.
-        bik = true;
+        loading = true;
         fourthItemsGrid.Rows.Clear();
-        foreach (var parcel in bih.Dossier.Parcels)
+        foreach (var parcel in project.Dossier.Parcels)
         {
             // Numbers are written with the invariant culture, so 1234.5 shows as "1234.5" in every
             // locale. This matches the refresh in ParcelDetailChanged. Block "12" and parcel "7"
@@ -210,7 +210,7 @@ public sealed partial class DossierSectionControl : UserControl
             // through this Tag.
             fourthItemsGrid.Rows[row].Tag = parcel;
         }
-        bik = false;
+        loading = false;
         // This is called after the rebuild so the form matches the current row. With no row
         // selected, fourthItemDetailPanel is disabled and the fields keep their old text.
         ParcelSelectedChanged();
@@ -225,9 +225,9 @@ public sealed partial class DossierSectionControl : UserControl
             return;
         }
 
-        // The writes below raise the parcel change events. The bik check in ParcelDetailChanged
+        // The writes below raise the parcel change events. The loading check in ParcelDetailChanged
         // keeps them from overwriting the parcel while it is being shown.
-        bik = true;
+        loading = true;
         fourthField1TextBox.Text = parcel.Name;
         fourthField2TextBox.Text = parcel.Block;
         fourthField3TextBox.Text = parcel.Parcel;
@@ -239,12 +239,12 @@ public sealed partial class DossierSectionControl : UserControl
         fourthField8Numeric.Value = (decimal)Math.Clamp(parcel.DistanceToExcavation, 0, 1000);
         fourthField9Numeric.Value = (decimal)Math.Clamp(parcel.DistanceFar, 0, 1000);
         fourthPhotoPanel.Load(parcel.Photo);
-        bik = false;
+        loading = false;
     }
 
     private void ParcelDetailChanged()
     {
-        if (bik)
+        if (loading)
         {
             return;
         }
@@ -288,7 +288,7 @@ public sealed partial class DossierSectionControl : UserControl
             fourthItemsGrid.Rows[i].Cells["Photo"].Value = parcel.Photo.HasImage ? "Var" : "Yok";
             break;
         }
-        bii?.Invoke();
+        markDirty?.Invoke();
     }
 
     private void WireEk2AEvents()
@@ -307,15 +307,15 @@ public sealed partial class DossierSectionControl : UserControl
 
     private void LoadEk2AHeaderForm()
     {
-        if (bih is null)
+        if (project is null)
         {
             return;
         }
 
-        // The text and check handlers test bik, so loading the header does not write a half-filled
+        // The text and check handlers test loading, so loading the header does not write a half-filled
         // form back into the dossier.
-        bik = true;
-        var dossier = bih.Dossier;
+        loading = true;
+        var dossier = project.Dossier;
         extraEnabledCheckBox.Checked = dossier.Ek2AIncluded;
         extraField1TextBox.Text = dossier.InspectionDate;
         extraField2TextBox.Text = dossier.PreparedBy;
@@ -331,7 +331,7 @@ public sealed partial class DossierSectionControl : UserControl
         extraGrid.Rows.Clear();
         // Sections are listed by Number. The Tag lets SectionSlopeEdited find the section without
         // relying on row order.
-        foreach (var section in bih.Sections.OrderBy(s => s.Number))
+        foreach (var section in project.Sections.OrderBy(s => s.Number))
         {
             var row = extraGrid.Rows.Add(section.Number, section.Name,
                 section.Length.ToString(CultureInfo.InvariantCulture),
@@ -339,21 +339,21 @@ public sealed partial class DossierSectionControl : UserControl
                 section.LineSlope);
             extraGrid.Rows[row].Tag = section;
         }
-        bik = false;
+        loading = false;
     }
 
     /// <summary>
     /// This copies the whole header and the site plan image on every call, not only the field that
-    /// changed. It has no bik check of its own; the text and check handlers test it before calling.
+    /// changed. It has no loading check of its own; the text and check handlers test it before calling.
     /// </summary>
     private void Ek2AFlagsChanged()
     {
-        if (bih is null)
+        if (project is null)
         {
             return;
         }
 
-        var dossier = bih.Dossier;
+        var dossier = project.Dossier;
         dossier.Ek2AIncluded = extraEnabledCheckBox.Checked;
         dossier.InspectionDate = extraField1TextBox.Text;
         dossier.PreparedBy = extraField2TextBox.Text;
@@ -370,7 +370,7 @@ public sealed partial class DossierSectionControl : UserControl
     {
         // A row index of -1 or one past the last row is ignored. Edits are also ignored while the
         // grid is being filled.
-        if (bik || rowIndex < 0 || rowIndex >= extraGrid.Rows.Count)
+        if (loading || rowIndex < 0 || rowIndex >= extraGrid.Rows.Count)
         {
             return;
         }
@@ -383,13 +383,13 @@ public sealed partial class DossierSectionControl : UserControl
         // Only the LineSlope cell is copied back to the section. An emptied cell is stored as an
         // empty string, not null.
         section.LineSlope = Convert.ToString(extraGrid.Rows[rowIndex].Cells["LineSlope"].Value) ?? string.Empty;
-        bii?.Invoke();
+        markDirty?.Invoke();
     }
 
     private void OnBuildingEdited()
     {
         ApplyBuildingEditor();
-        bii?.Invoke();
+        markDirty?.Invoke();
     }
 
     private void BuildingFieldChangedA(object sender, EventArgs e)
@@ -415,7 +415,7 @@ public sealed partial class DossierSectionControl : UserControl
     private void OnRoadEdited()
     {
         OnRoadChanged();
-        bii?.Invoke();
+        markDirty?.Invoke();
     }
 
     private void RoadFieldChangedA(object sender, EventArgs e)
@@ -441,7 +441,7 @@ public sealed partial class DossierSectionControl : UserControl
     private void OnUtilityEdited()
     {
         OnUtilityChanged();
-        bii?.Invoke();
+        markDirty?.Invoke();
     }
 
     private void UtilityFieldChangedA(object sender, EventArgs e)
@@ -515,13 +515,13 @@ public sealed partial class DossierSectionControl : UserControl
     }
 
     /// <summary>
-    /// bii runs here even when ParcelDetailChanged returns early because no parcel is selected or
-    /// bik is set.
+    /// markDirty runs here even when ParcelDetailChanged returns early because no parcel is selected or
+    /// loading is set.
     /// </summary>
     private void OnParcelPhotoChanged()
     {
         ParcelDetailChanged();
-        bii?.Invoke();
+        markDirty?.Invoke();
     }
 
     private void ParcelTextChanged(object sender, EventArgs e)
@@ -542,7 +542,7 @@ public sealed partial class DossierSectionControl : UserControl
     private void OnSitePlanChanged()
     {
         Ek2AFlagsChanged();
-        bii?.Invoke();
+        markDirty?.Invoke();
     }
 
     private void SectionCellEndEdit(object sender, DataGridViewCellEventArgs e)
@@ -552,46 +552,46 @@ public sealed partial class DossierSectionControl : UserControl
 
     private void InspectionDateChanged(object sender, EventArgs e)
     {
-        if (!bik)
+        if (!loading)
         {
             Ek2AFlagsChanged();
-            bii?.Invoke();
+            markDirty?.Invoke();
         }
     }
 
     private void PreparedByChanged(object sender, EventArgs e)
     {
-        if (!bik)
+        if (!loading)
         {
             Ek2AFlagsChanged();
-            bii?.Invoke();
+            markDirty?.Invoke();
         }
     }
 
     private void PreparedByTitleChanged(object sender, EventArgs e)
     {
-        if (!bik)
+        if (!loading)
         {
             Ek2AFlagsChanged();
-            bii?.Invoke();
+            markDirty?.Invoke();
         }
     }
 
     private void FindingsChanged(object sender, EventArgs e)
     {
-        if (!bik)
+        if (!loading)
         {
             Ek2AFlagsChanged();
-            bii?.Invoke();
+            markDirty?.Invoke();
         }
     }
 
     private void Ek2AFlagChanged(object sender, EventArgs e)
     {
-        if (!bik)
+        if (!loading)
         {
             Ek2AFlagsChanged();
-            bii?.Invoke();
+            markDirty?.Invoke();
         }
     }
 }

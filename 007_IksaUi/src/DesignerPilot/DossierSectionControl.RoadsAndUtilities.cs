@@ -36,25 +36,25 @@ public sealed partial class DossierSectionControl : UserControl
 
     private void AddRoad()
     {
-        if (bih is null) return;
-        var list = bih.Dossier.Roads;
+        if (project is null) return;
+        var list = project.Dossier.Roads;
         // Numbers continue from the highest in use, so gaps are not reused. For 1, 2 and 5 the
         // next is 6, and an empty list starts at 1.
         int num = list.Count == 0 ? 1 : list.Max(r => r.Number) + 1;
         // If there are no sections yet, the road points at section 1.
-        list.Add(new NeighbouringRoad { Number = num, Name = num + afx.ajt.qf(), SectionNumber = bih.Sections.FirstOrDefault()?.Number ?? 1 });
+        list.Add(new NeighbouringRoad { Number = num, Name = num + afx.ajt.qf(), SectionNumber = project.Sections.FirstOrDefault()?.Number ?? 1 });
         RefreshRoads();
         // Moving to the new last row makes it current, so the editor shows it.
         if (secondItemsGrid.Rows.Count > 0) secondItemsGrid.CurrentCell = secondItemsGrid.Rows[^1].Cells[1];
-        bii?.Invoke();
+        markDirty?.Invoke();
     }
 
     private void RemoveRoad()
     {
-        if (bih is null || SelectedRoad is not { } road) return;
-        bih.Dossier.Roads.Remove(road);
+        if (project is null || SelectedRoad is not { } road) return;
+        project.Dossier.Roads.Remove(road);
         RefreshRoads();
-        bii?.Invoke();
+        markDirty?.Invoke();
     }
 
     /// <summary>
@@ -72,12 +72,12 @@ public sealed partial class DossierSectionControl : UserControl
 
     private void RefreshRoads()
     {
-        if (bih is null) return;
+        if (project is null) return;
         // The flag stays set while rows are rebuilt and is cleared before the editor reloads,
         // since that reload sets the flag itself.
-        bik = true;
+        loading = true;
         secondItemsGrid.Rows.Clear();
-        foreach (var r in bih.Dossier.Roads)
+        foreach (var r in project.Dossier.Roads)
         {
             int row = secondItemsGrid.Rows.Add(r.Number, r.Name, DossierText.RoadMaterial(r.Material),
                 r.Width.ToString(afx.ajt.hB()), DossierText.Traffic(r.Traffic), r.Slope.ToString(afx.ajt.hB()),
@@ -85,7 +85,7 @@ public sealed partial class DossierSectionControl : UserControl
                 r.DistanceToExcavation.ToString(afx.ajt.hB()), r.Photo.HasImage ? afx.ajt.qA() : afx.ajt.hh());
             secondItemsGrid.Rows[row].Tag = r;
         }
-        bik = false;
+        loading = false;
         RefreshRoadEditor();
     }
 
@@ -98,7 +98,7 @@ public sealed partial class DossierSectionControl : UserControl
         // Loading the controls raises their change events, which would run OnRoadChanged and write
         // half-loaded values back into this road. The flag makes that handler return early until
         // every control holds this road's values.
-        bik = true;
+        loading = true;
         secondField1TextBox.Text = r.Name;
         SelectIndex(secondField2ComboBox, (int)r.Material);
         // The value is clamped before assignment. A stored width of 250 shows as 200, and the next
@@ -114,13 +114,13 @@ public sealed partial class DossierSectionControl : UserControl
         secondField7Numeric.Value = (decimal)Math.Clamp(r.DistanceToExcavation, 0, 1000);
         secondPhotoPanel.Load(r.Photo);
         ShowRoad(r);
-        bik = false;
+        loading = false;
     }
 
     private void OnRoadChanged()
     {
         // Changes made by the code while loading are ignored. Only user edits reach the model.
-        if (bik) return;
+        if (loading) return;
         var r = SelectedRoad;
         if (r is null) return;
         r.Name = secondField1TextBox.Text;
@@ -155,7 +155,7 @@ public sealed partial class DossierSectionControl : UserControl
                 row.Cells[afx.ajt.qd()].Value = r.Photo.HasImage ? afx.ajt.qA() : afx.ajt.hh();
                 break;
             }
-        bii?.Invoke();
+        markDirty?.Invoke();
     }
     #endregion
 
@@ -182,37 +182,37 @@ public sealed partial class DossierSectionControl : UserControl
 
     private void AddUtility()
     {
-        if (bih is null) return;
-        var list = bih.Dossier.Utilities;
+        if (project is null) return;
+        var list = project.Dossier.Utilities;
         // Same numbering rule as roads: the highest existing number plus one, starting at 1.
         int num = list.Count == 0 ? 1 : list.Max(u => u.Number) + 1;
-        list.Add(new UtilityLine { Number = num, Name = num + afx.ajt.qj(), SectionNumber = bih.Sections.FirstOrDefault()?.Number ?? 1 });
+        list.Add(new UtilityLine { Number = num, Name = num + afx.ajt.qj(), SectionNumber = project.Sections.FirstOrDefault()?.Number ?? 1 });
         RefreshUtilities();
         if (thirdItemsGrid.Rows.Count > 0) thirdItemsGrid.CurrentCell = thirdItemsGrid.Rows[^1].Cells[1];
-        bii?.Invoke();
+        markDirty?.Invoke();
     }
 
     private void RemoveUtility()
     {
-        if (bih is null || SelectedUtility is not { } utility) return;
-        bih.Dossier.Utilities.Remove(utility);
+        if (project is null || SelectedUtility is not { } utility) return;
+        project.Dossier.Utilities.Remove(utility);
         RefreshUtilities();
-        bii?.Invoke();
+        markDirty?.Invoke();
     }
 
     private void RefreshUtilities()
     {
-        if (bih is null) return;
-        bik = true;
+        if (project is null) return;
+        loading = true;
         thirdItemsGrid.Rows.Clear();
-        foreach (var u in bih.Dossier.Utilities)
+        foreach (var u in project.Dossier.Utilities)
         {
             int row = thirdItemsGrid.Rows.Add(u.Number, u.Name, DossierText.Utility(u.Type),
                 u.EstimatedDepth.ToString(afx.ajt.hB()), SectionName(u.SectionNumber),
                 u.DistanceToExcavation.ToString(afx.ajt.hB()), u.Photo.HasImage ? afx.ajt.qA() : afx.ajt.hh());
             thirdItemsGrid.Rows[row].Tag = u;
         }
-        bik = false;
+        loading = false;
         RefreshUtilityEditor();
     }
 
@@ -221,7 +221,7 @@ public sealed partial class DossierSectionControl : UserControl
         var u = SelectedUtility;
         thirdItemDetailPanel.Enabled = u is not null;
         if (u is null) return;
-        bik = true;
+        loading = true;
         thirdField1TextBox.Text = u.Name;
         SelectIndex(thirdField2ComboBox, (int)u.Type);
         // Depth is clamped to 0–100 and distance to 0–1000. Any edit writes the clamped values
@@ -231,7 +231,7 @@ public sealed partial class DossierSectionControl : UserControl
         thirdField5Numeric.Value = (decimal)Math.Clamp(u.DistanceToExcavation, 0, 1000);
         thirdPhotoPanel.Load(u.Photo);
         ShowUtility(u);
-        bik = false;
+        loading = false;
     }
 
     /// <summary>
@@ -240,7 +240,7 @@ public sealed partial class DossierSectionControl : UserControl
     /// </summary>
     private void OnUtilityChanged()
     {
-        if (bik) return;
+        if (loading) return;
         var u = SelectedUtility;
         if (u is null) return;
         u.Name = thirdField1TextBox.Text;
@@ -262,7 +262,7 @@ public sealed partial class DossierSectionControl : UserControl
                 row.Cells[afx.ajt.qd()].Value = u.Photo.HasImage ? afx.ajt.qA() : afx.ajt.hh();
                 break;
             }
-        bii?.Invoke();
+        markDirty?.Invoke();
     }
     #endregion
 }
