@@ -34,12 +34,10 @@ public sealed partial class ReportBuilder
     private void A(IReadOnlyList<string> headers, IEnumerable<IReadOnlyList<string>> rows, string caption = "") => AddTable(headers, rows, caption);
 
     // Headings.
-    private void a(string text) => AddHeading1(text);
-    private void a(int sectionNumber, string text) => AddHeading3($"{sectionNumber}.{stabilityChapterNumber}.{++_calcCounterInSection} {text}");
+    private void AddCalculationHeading(int sectionNumber, string text) => AddHeading3($"{sectionNumber}.{stabilityChapterNumber}.{++_calcCounterInSection} {text}");
     private void Title(string text) => AddHeading1(text);
     private void Heading(string text) => AddHeading1(text);
     private void AddHeading(string text) => AddHeading1(text);
-    private void B(string text) => AddHeading2(text);
     private void SubHeading(string text) => AddHeading2(text);
     private void Subheading(string text) => AddHeading2(text);
     private void AddSubHeading(string text) => AddHeading2(text);
@@ -48,22 +46,17 @@ public sealed partial class ReportBuilder
     private void AltBaslik(string text) => AddHeading3(text);
 
     // Text.
-    private void C(string text) => AddParagraph(text);
     private void Paragraph(string text) => AddParagraph(text);
     private void paragraph(string text) => AddParagraph(text);
     private void Paragraf(string text) => AddParagraph(text);
-    private void c(string text) => AddListItem(text);
-    private void b(string text) => AddFormula(text);
     private void AddEquation(string text) => AddFormula(text);
     private void AddCode(string text) => AddFormula(text);
     private void reportFormula(string text) => AddFormula(text);
 
     // Notes and warnings.
-    private void B(string title, string text) => AddNote(title, text);
     private void note(string title, string text) => AddNote(title, text);
     private void Bilgi(string title, string text) => AddNote(title, text);
     private void ReplaceableNote(string title, string text) => AddNote(title, text);
-    private void b(string title, string text) => AddWarning(title, text);
     private void warning(string title, string text) => AddWarning(title, text);
     private void Uyari(string title, string text) => AddWarning(title, text);
     private void Callout(string title, string text) => AddWarning(title, text);
@@ -95,8 +88,7 @@ public sealed partial class ReportBuilder
 
 public sealed partial class ReportBuilder
 {
-    private void D(string text) => AddListItem(text);
-    private void AddSubSectionForAdditionalStage(int sectionNumber, string text) => a(sectionNumber, text);
+    private void AddSubSectionForAdditionalStage(int sectionNumber, string text) => AddCalculationHeading(sectionNumber, text);
     private static string Format(double value) => value.ToString("0.00", CultureInfo.InvariantCulture);
     private static string FormatAxialForce(double value) => value.ToString("0.0", CultureInfo.InvariantCulture);
     private static string SafeStageName(string name) => OrDash(name);
@@ -142,7 +134,7 @@ public sealed partial class ReportBuilder
 public sealed partial class ReportBuilder
 {
     /// <summary>Inclinometer row of one section: name, excavation height, count and pile numbers, wall height.</summary>
-    private static IReadOnlyList<string> C(ShoringSection s) => new[]
+    private static IReadOnlyList<string> InclinometerRow(ShoringSection s) => new[]
     {
         s.Name,
         s.Excavation.Height.ToString("F2", CultureInfo.InvariantCulture),
@@ -188,7 +180,7 @@ public sealed partial class ReportBuilder
 public sealed partial class ReportBuilder
 {
     /// <summary>A displacement in mm; NaN (no result) shows the dash.</summary>
-    private static string B(double mm) => double.IsNaN(mm) ? Tr.Tire : mm.ToString("0.#", CultureInfo.InvariantCulture);
+    private static string DisplacementText(double mm) => double.IsNaN(mm) ? Tr.Tire : mm.ToString("0.#", CultureInfo.InvariantCulture);
 
     /// <summary>One pile design case (the pile chapter calls it with the forces, zone flag, stirrup spacing and label).</summary>
     private void A(string name, PileDesignLoads.Forces forces, bool isGradeBeam, double helixContactAreaPerLegM2, string bicim,

@@ -19,17 +19,17 @@ namespace Iksa.Core.Services.Reporting
                 : tur == AnkrajDeneyTuru.Arastirma ? Tr.DeneyTuruArastirma : Tr.DeneyTuruStandart;
             string kokAd = Dil.C(kok == AnkrajKokZemini.Siksistirilmis
                 ? Tr.PyYukKokSiksistirilmis : Tr.PyYukKokSiksmayan);
-            this.B(turAd);
+            this.AddHeading2(turAd);
             double carpan = AnkrajDeneyProgrami.IspatYukuCarpani(tur);
             // A multiplier of zero or less means there is no proof-load factor, so the text
             // without a factor is used.
             if (carpan > 0)
             {
-                this.C(Dil.C(Tr.PyYukCarpanliMetin, carpan, kokAd));
+                this.AddParagraph(Dil.C(Tr.PyYukCarpanliMetin, carpan, kokAd));
             }
             else
             {
-                this.C(Dil.C(Tr.PyYukCarpansiz, kokAd));
+                this.AddParagraph(Dil.C(Tr.PyYukCarpansiz, kokAd));
             }
 
             IReadOnlyList<DeneyKademesi> kademeler = AnkrajDeneyProgrami.Kademeler(tur, kok);
@@ -44,7 +44,7 @@ namespace Iksa.Core.Services.Reporting
 
             this.A(A(new[] { Tr.PyYukHeDongu, Tr.PyYukHeKademe, Tr.PyYukHeBekleme }), satirlar,
                 Dil.C(Tr.PyYukBaslikFormat, kokAd));
-            this.C(Dil.C(Tr.PyYukAraBeklemeFormat, AnkrajDeneyProgrami.AraKademeBeklemeDk(tur)));
+            this.AddParagraph(Dil.C(Tr.PyYukAraBeklemeFormat, AnkrajDeneyProgrami.AraKademeBeklemeDk(tur)));
             // The note is added only when the stage durations are not fixed for this test type and
             // root soil.
             if (!surelerBelli)
@@ -57,7 +57,7 @@ namespace Iksa.Core.Services.Reporting
             // The reading-times line is left out when the list is empty.
             if (okumaZamanlari.Count > 0)
             {
-                this.C(Dil.C(Tr.PyYukOkumaZamanlariFormat,
+                this.AddParagraph(Dil.C(Tr.PyYukOkumaZamanlariFormat,
                     string.Join(Tr.PyYukOkumaAyraci, okumaZamanlari.Select(t => t.ToString(Tr.K0)))));
             }
 
@@ -80,12 +80,12 @@ namespace Iksa.Core.Services.Reporting
             };
             this.A(A(new[] { Tr.Oaa, Tr.PyYukGozBekleme, Tr.PyYukUcGoz }), gozlem,
                 Tr.PyYukGozlemTablo);
-            c(Tr.PyYukBoruKoprusu);
-            this.C(Dil.C(Tr.PyYukGozDevamMetin, goz.KripSiniriMm));
-            this.B(Tr.PyYukLitMetin1);
-            c(Tr.PyYukLitMetin2);
-            c(Tr.PyYukLitMetin3);
-            this.C(Tr.PyYukLitMetin4);
+            AddListItem(Tr.PyYukBoruKoprusu);
+            this.AddParagraph(Dil.C(Tr.PyYukGozDevamMetin, goz.KripSiniriMm));
+            this.AddHeading2(Tr.PyYukLitMetin1);
+            AddListItem(Tr.PyYukLitMetin2);
+            AddListItem(Tr.PyYukLitMetin3);
+            this.AddParagraph(Tr.PyYukLitMetin4);
         }
 
         private void AddAppendix()
@@ -93,10 +93,10 @@ namespace Iksa.Core.Services.Reporting
             // The appendix always starts on a new page.
             this.A(ReportBlock.Break());
             BuildAnchorTestBlocks();
-            this.a(Tr.Po);
+            this.AddHeading1(Tr.Po);
             if (this.photoEntries.Count > 0)
             {
-                this.B(Tr.FOekKut);
+                this.AddHeading2(Tr.FOekKut);
                 foreach ((SitePhoto photo, string key) in this.photoEntries)
                 {
                     // Photos without an image are skipped without any message.
@@ -125,7 +125,7 @@ namespace Iksa.Core.Services.Reporting
                 }
             }
 
-            this.B(Tr.Av);
+            this.AddHeading2(Tr.Av);
             this.A(A(new[] { Tr.VH, Tr.VQ }),
                 new[]
                 {
@@ -142,17 +142,17 @@ namespace Iksa.Core.Services.Reporting
                     A(new[] { Tr.SuV, Tr.AF }),
                 },
                 Tr.Av);
-            this.B(Tr.FOekOtdt);
-            this.C(Tr.FOekGirilenVeriDogruHesaplanmisDeger);
-            D(Tr.FOekOtdtTdps);
-            D(Tr.FOekSgey);
-            D(Tr.FOekAkad);
-            D(Tr.FOekAsilo);
-            D(Tr.FOekM);
-            D(Tr.FOekFevk);
-            this.B(Tr.FOekOteduO);
-            this.C(Tr.FOekGirilenVeriDogruHesaplanmisDeger);
-            this.C(Tr.FOekOteduOiT);
+            this.AddHeading2(Tr.FOekOtdt);
+            this.AddParagraph(Tr.FOekGirilenVeriDogruHesaplanmisDeger);
+            AddListItem(Tr.FOekOtdtTdps);
+            AddListItem(Tr.FOekSgey);
+            AddListItem(Tr.FOekAkad);
+            AddListItem(Tr.FOekAsilo);
+            AddListItem(Tr.FOekM);
+            AddListItem(Tr.FOekFevk);
+            this.AddHeading2(Tr.FOekOteduO);
+            this.AddParagraph(Tr.FOekGirilenVeriDogruHesaplanmisDeger);
+            this.AddParagraph(Tr.FOekOteduOiT);
         }
 
         private void AddNewmarkSection(int madde, ShoringSection tabaka)
@@ -164,21 +164,21 @@ namespace Iksa.Core.Services.Reporting
                 return;
             }
 
-            this.a(madde, Tr.FOekShNewmark);
+            this.AddCalculationHeading(madde, Tr.FOekShNewmark);
             Ortak.OrtakDepremSonucu? data = n.Deprem;
             // A missing or failed seismic result prints only the heading and the stated reason.
             if (data is null || !data.Basarili)
             {
-                this.C(Dil.C(n.Gerekce));
+                this.AddParagraph(Dil.C(n.Gerekce));
                 return;
             }
 
             // The integer search counts only when it ran at least once and on fewer cases than the
             // full solution count.
             bool tamAramali = n.TamAramaSayisi > 0 && n.TamAramaSayisi < n.CozumSayisi;
-            this.C((tamAramali ? Tr.FOekShTamsayiliMetin : Tr.FOekShSurekliGarantiMetin) + Tr.FOekShOveryada);
-            c(Tr.FOekShMetin1);
-            c(Tr.FOekShMetin2);
+            this.AddParagraph((tamAramali ? Tr.FOekShTamsayiliMetin : Tr.FOekShSurekliGarantiMetin) + Tr.FOekShOveryada);
+            AddListItem(Tr.FOekShMetin1);
+            AddListItem(Tr.FOekShMetin2);
 
             // An infinite design displacement would give an infinite ratio, so a fixed text
             // replaces the percentage.
@@ -193,9 +193,9 @@ namespace Iksa.Core.Services.Reporting
                 A(new[] { Tr.FOekShMaksimumFrekans, $"{data.Kmax:0.###}" }),
                 A(new[] { Tr.FOekShOran, $"{data.Oran:0.###}" }),
                 A(new[] { Tr.FOekShH, $"{data.KhTasarim:0.###}" }),
-                A(new[] { Tr.FOekShA, B(data.AmbraseysMm) }),
-                A(new[] { Tr.FOekShJ, B(data.JibsonMm) }),
-                A(new[] { Tr.FOekShT, B(data.TasarimMm) }),
+                A(new[] { Tr.FOekShA, DisplacementText(data.AmbraseysMm) }),
+                A(new[] { Tr.FOekShJ, DisplacementText(data.JibsonMm) }),
+                A(new[] { Tr.FOekShT, DisplacementText(data.TasarimMm) }),
                 A(new[] { Tr.FOekShO, $"{data.IzinVerilenMm:0.###}" }),
                 A(new[] { Tr.FOekShKkullanimOrani, sinirsiz ? Tr.PpKullanimOraniSinirsiz : $"{Tr.K9}{(data.KullanimOrani * 100.0).ToString(Tr.K1)}" }),
                 A(new[] { Tr.FOekShE, n.CozumSayisi.ToString() }),
@@ -205,7 +205,7 @@ namespace Iksa.Core.Services.Reporting
             this.A(header, params_, Tr.Av);
             if (tamAramali && !string.IsNullOrWhiteSpace(n.KcYontemi))
             {
-                this.C(n.KcYontemi);
+                this.AddParagraph(n.KcYontemi);
             }
 
             // The branches are checked in order and only the first match prints. Kc at or below
@@ -213,21 +213,21 @@ namespace Iksa.Core.Services.Reporting
             // of a positive Kmax counts as the upper bound.
             if (data.Kc <= 1E-12)
             {
-                this.C(Tr.PpKcIstemYok);
+                this.AddParagraph(Tr.PpKcIstemYok);
             }
             else if (data.Kc >= 1.999999999)
             {
-                this.C(Tr.PpKcAsimi);
+                this.AddParagraph(Tr.PpKcAsimi);
             }
             else if (data.Kmax > 1E-9 && data.Kc >= data.Kmax - 1E-9)
             {
-                this.C(Tr.PpKcUstSinir);
+                this.AddParagraph(Tr.PpKcUstSinir);
             }
 
             // A PGA violation takes precedence over the zero allowed-displacement message.
             if (data.RAykiri)
             {
-                b(Tr.FOekShOtPga0aIn, Dil.C(Tr.PpZeminSinifi, string.Join(Tr.AcMayiSetirAraligi, n.RiskliTabakalar), n.R));
+                AddWarning(Tr.FOekShOtPga0aIn, Dil.C(Tr.PpZeminSinifi, string.Join(Tr.AcMayiSetirAraligi, n.RiskliTabakalar), n.R));
             }
             else if (data.IzinVerilenMm <= 1E-9 && data.TasarimMm > 1E-9)
             {
@@ -252,15 +252,15 @@ namespace Iksa.Core.Services.Reporting
             // Spacing is clamped to at least 0.1 so that zero or negative input never reaches the
             // tables or the load scaling.
             double aralik = Math.Max(0.1, tabaka.DonatiliKazikAraligi);
-            b(Dil.C(Tr.FOekKGotdT, donati_sirasi));
+            AddFormula(Dil.C(Tr.FOekKGotdT, donati_sirasi));
 
             if (tabaka.SekantSasirtmaliEtkin)
             {
-                this.C(Dil.C(Tr.FOekKGqqkl, aralik));
+                this.AddParagraph(Dil.C(Tr.FOekKGqqkl, aralik));
             }
 
-            this.C(Tr.FOekKGpjvp);
-            c(Dil.C(Tr.FOekKGjVyOtde, aralik, kalanFlckMm2));
+            this.AddParagraph(Tr.FOekKGpjvp);
+            AddListItem(Dil.C(Tr.FOekKGjVyOtde, aralik, kalanFlckMm2));
             IReadOnlyList<string> baslik = A(new[] { Tr.Bc, Tr.AG, Tr.ATe });
             IReadOnlyList<IReadOnlyList<string>> params_ = new IReadOnlyList<string>[]
             {
@@ -285,7 +285,7 @@ namespace Iksa.Core.Services.Reporting
             this.A(SemaKimlik.EgilmeMafsal);
             this.A(SemaKimlik.KesmeGocmesi);
 
-            b(Dil.C(Tr.FOekKGbjhuLye, donati_sirasi));
+            AddFormula(Dil.C(Tr.FOekKGbjhuLye, donati_sirasi));
             AddReinfSection(secim);
 
             IReadOnlyList<string> baslikLe = A(new[] { Tr.Bc, Tr.AG, Tr.ATe });
@@ -304,14 +304,14 @@ namespace Iksa.Core.Services.Reporting
             };
             this.A(baslikLe, pozisyonlarLe, Tr.Av);
 
-            c($"{Tr.FOekKGkkS}{secim.PileBarCount}{YUTE_CATISI}{barAlani * 10000.0:0.#}{Tr.FOekKGyln}{toplamDonatiAlani * 10000.0:0.#}{Tr.FOekKGwzCm2}");
-            c($"{Tr.FOekKGynSgkkS}{toplamDonatiAlani * 10000.0:0.#}{Tr.FOekKGmCm2}{kesitAlani * 10000.0:0.#}{Tr.FOekKGyln}{donatiOrani * 100.0:0.##}{Tr.K9}");
+            AddListItem($"{Tr.FOekKGkkS}{secim.PileBarCount}{YUTE_CATISI}{barAlani * 10000.0:0.#}{Tr.FOekKGyln}{toplamDonatiAlani * 10000.0:0.#}{Tr.FOekKGwzCm2}");
+            AddListItem($"{Tr.FOekKGynSgkkS}{toplamDonatiAlani * 10000.0:0.#}{Tr.FOekKGmCm2}{kesitAlani * 10000.0:0.#}{Tr.FOekKGyln}{donatiOrani * 100.0:0.##}{Tr.K9}");
             // The limit sits just below 0.01 so that a ratio of exactly 1 % that comes out
             // slightly low from floating-point rounding still passes. The same threshold decides
             // the pass text in the table.
             if (donatiOrani < 0.009999999999)
             {
-                b(Tr.FOekKGwlpJolog, Dil.C(Tr.FOekKGkkSiet, donatiOrani * 100.0, 1.0));
+                AddWarning(Tr.FOekKGwlpJolog, Dil.C(Tr.FOekKGkkSiet, donatiOrani * 100.0, 1.0));
             }
 
             // With a confinement zone, the first pair item gets confinement stirrup spacing and
@@ -319,7 +319,7 @@ namespace Iksa.Core.Services.Reporting
             // general spacing only.
             if (secim.PileCreateConfinementZone)
             {
-                this.C(Tr.FOekKGscgvgOckesf);
+                this.AddParagraph(Tr.FOekKGscgvgOckesf);
                 System.ValueTuple<Iksa.Core.Services.ConcreteDesign.PileDesignLoads.Forces, Iksa.Core.Services.ConcreteDesign.PileDesignLoads.Forces> fvyrq =
                     Iksa.Core.Services.ConcreteDesign.PileDesignLoads.Zoned(this.project, tabaka, staged);
                 Iksa.Core.Services.ConcreteDesign.PileDesignLoads.Forces yukGozGucluk = fvyrq.Item1;
@@ -333,7 +333,7 @@ namespace Iksa.Core.Services.Reporting
             }
             else
             {
-                this.C(Tr.FOekKGdduNaanAsgcvv);
+                this.AddParagraph(Tr.FOekKGdduNaanAsgcvv);
                 this.A(Dil.C(Tr.FOekKGpDa, donati_sirasi),
                     Iksa.Core.Services.ConcreteDesign.PileDesignLoads.Scale(
                         Iksa.Core.Services.ConcreteDesign.PileDesignLoads.WholePile(this.project, tabaka, staged), aralik, kalanFlckMm2),

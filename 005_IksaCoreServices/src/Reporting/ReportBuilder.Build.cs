@@ -89,8 +89,8 @@ namespace Iksa.Core.Services.Reporting
 
         private void WriteIdentitySection() { ProjectDossier d = this.project.Dossier;
             int n = ++this._sectionIdx;
-            a(Dil.C(aya.bcb.QS(), n));
-            B(Dil.C(aya.bcb.Qs(), n));
+            AddHeading1(Dil.C(aya.bcb.QS(), n));
+            AddHeading2(Dil.C(aya.bcb.Qs(), n));
             AddTable(Row(aya.bcb.QT(), aya.bcb.mQ()),
                 new[]
                 {
@@ -111,7 +111,7 @@ namespace Iksa.Core.Services.Reporting
                 },
                 aya.bcb.al());
 
-            B(Dil.C(aya.bcb.qA(), n));
+            AddHeading2(Dil.C(aya.bcb.qA(), n));
             NeighbouringBuilding x = d.OwnBuilding;
             AddTable(Row(aya.bcb.QT(), aya.bcb.mQ()),
                 new[]
@@ -125,10 +125,10 @@ namespace Iksa.Core.Services.Reporting
                 },
                 aya.bcb.al());
             // The owner's building photo is not queued as a figure. Only a text line is written.
-            if (x.Photo.HasImage) { C(aya.bcb.qE()); }
+            if (x.Photo.HasImage) { AddParagraph(aya.bcb.qE()); }
 
-            B(Dil.C(aya.bcb.qe(), n));
-            C(Dil.C(aya.bcb.qF(), this.project.Sections.Count));
+            AddHeading2(Dil.C(aya.bcb.qe(), n));
+            AddParagraph(Dil.C(aya.bcb.qF(), this.project.Sections.Count));
             AddTable(Row(aya.bcb.In(), aya.bcb.qf(), aya.bcb.qG(), aya.bcb.qg(), aya.bcb.qH(), aya.bcb.qh(), aya.bcb.qI()),
               this.project.Sections.Select(s =>
                   Row(Dil.C(s.Name), DisplayText.WallType(s.WallType), SurchargeSummary(s.Surcharges), s.Excavation.Height.ToString("0.00", TrTemel.Kultur), WallWidth(s).ToString("0.00", TrTemel.Kultur), $"{s.Wall.PileSpacing.ToString("0.00", TrTemel.Kultur)} / {(s.Anchors.Count > 0 ? s.Anchors[0].Spacing.ToString("0.00", TrTemel.Kultur) : OrDash(string.Empty))}", OrDash(string.Empty))),
@@ -137,16 +137,16 @@ namespace Iksa.Core.Services.Reporting
             // Max throws on an empty sequence, hence the guard. Sum above already yields 0 when
             // there are no sections.
             double maxWidth = this.project.Sections.Count > 0 ? this.project.Sections.Max(WallWidth) : 0;
-            C(Dil.C(aya.bcb.qi(), totalHeight, maxWidth));
+            AddParagraph(Dil.C(aya.bcb.qi(), totalHeight, maxWidth));
         }
 
         private void WriteInventorySection() { ProjectDossier d = this.project.Dossier;
             int n = ++this._sectionIdx;
-            a(Dil.C(aya.bcb.qJ(), n));
+            AddHeading1(Dil.C(aya.bcb.qJ(), n));
             // Sub-numbers count only the tables actually written, so with no buildings the roads
             // become n.1.
             int sub = 0;
-            C(aya.bcb.qj());
+            AddParagraph(aya.bcb.qj());
             // Without an inventory, only the introduction and a warning appear, and no sub-tables
             // follow.
             if (!d.HasInventory)
@@ -156,14 +156,14 @@ namespace Iksa.Core.Services.Reporting
             }
             if (d.Buildings.Count > 0)
             {
-                B(Dil.C(aya.bcb.qL(), n, ++sub));
+                AddHeading2(Dil.C(aya.bcb.qL(), n, ++sub));
                 AddTable(Row(aya.bcb.ql(), aya.bcb.qM(), aya.bcb.qm(), aya.bcb.qN(), aya.bcb.qa(), aya.bcb.qn(), aya.bcb.qO(), aya.bcb.In(), aya.bcb.qo()),
                     d.Buildings.Select(ab => KomsuYapiSatiri(ab)),
                     aya.bcb.al());
                 foreach (NeighbouringBuilding building in d.Buildings)
                 {
                     // The heading reads section.sub.buildingNumber followed by the building name.
-                    b($"{n}{aya.bcb.x()}{sub}{aya.bcb.x()}{building.Number}{aya.bcb.ab()}{building.Name}");
+                    AddFormula($"{n}{aya.bcb.x()}{sub}{aya.bcb.x()}{building.Number}{aya.bcb.ab()}{building.Name}");
                     AddTable(Row(aya.bcb.QT(), aya.bcb.mQ()),
                         new[]
                         {
@@ -201,17 +201,17 @@ namespace Iksa.Core.Services.Reporting
                             if (building.DistanceToExcavation < unsafeLimit)
                                 AddWarning(aya.bcb.qR(), Dil.C(aya.bcb.qr(), building.Name, building.DistanceToExcavation, excavationH - building.FoundationDepth) + aya.bcb.qS() + Dil.C(aya.bcb.qs(), unsafeLimit));
                             else
-                                C(aya.bcb.qT() + Dil.C(aya.bcb.qt(), building.DistanceToExcavation, unsafeLimit));
+                                AddParagraph(aya.bcb.qT() + Dil.C(aya.bcb.qt(), building.DistanceToExcavation, unsafeLimit));
                         }
                         else
-                            C(Dil.C(aya.bcb.qU(), building.FoundationDepth, excavationH));
+                            AddParagraph(Dil.C(aya.bcb.qU(), building.FoundationDepth, excavationH));
                     }
                     if (building.Photo.HasImage) QueuePhoto(building.Photo, Dil.C(aya.bcb.qu(), building.Name));
                 }
             }
             if (d.Roads.Count > 0)
             {
-                B(Dil.C(aya.bcb.qV(), n, ++sub));
+                AddHeading2(Dil.C(aya.bcb.qV(), n, ++sub));
                 AddTable(Row(aya.bcb.ql(), aya.bcb.qv(), aya.bcb.qW(), aya.bcb.Qf(), aya.bcb.qw(), aya.bcb.qX(), aya.bcb.qx(), aya.bcb.qY(), aya.bcb.qy(), aya.bcb.qZ(), aya.bcb.In(), aya.bcb.qo()),
                     d.Roads.Select(r => KomsuYolSatiri(r)),
                     aya.bcb.al());
@@ -228,7 +228,7 @@ namespace Iksa.Core.Services.Reporting
             }
             if (d.Utilities.Count > 0)
             {
-                B(Dil.C(aya.bcb.Rd(), n, ++sub));
+                AddHeading2(Dil.C(aya.bcb.Rd(), n, ++sub));
                 AddTable(Row(aya.bcb.ql(), aya.bcb.qv(), aya.bcb.RE(), aya.bcb.ob(), aya.bcb.In(), aya.bcb.qo()),
                     d.Utilities.Select(u => AltyapiHattiSatiri(u)),
                     aya.bcb.al());
@@ -242,8 +242,8 @@ namespace Iksa.Core.Services.Reporting
         {
             // Each photo goes to one of two queues, depending on writingDossier, and leaves a text line
             // naming it where it was mentioned.
-            if (writingDossier) { this.extraPhotoEntries.Add((o, p)); this.C(Dil.C(aya.bcb.Rf(), p)); return; }
-            this.photoEntries.Add((o, p)); this.C(Dil.C(aya.bcb.RG(), p));
+            if (writingDossier) { this.extraPhotoEntries.Add((o, p)); this.AddParagraph(Dil.C(aya.bcb.Rf(), p)); return; }
+            this.photoEntries.Add((o, p)); this.AddParagraph(Dil.C(aya.bcb.RG(), p));
         }
 
         private void AppendPhotoFigures(System.Collections.Generic.IReadOnlyList<(Iksa.Core.Domain.SitePhoto Photo, string Label)> liste)

@@ -23,19 +23,19 @@ public sealed partial class ReportBuilder
         }
 
         GlobalSettings settings = GlobalSettings.Load();
-        B(aya.bcb.RH());
+        AddHeading2(aya.bcb.RH());
         // With load combinations off, the heading gets only an explanatory note and no table.
         if (!settings.YukKombinasyonlariUygulansin)
         {
-            C(aya.bcb.Rh());
+            AddParagraph(aya.bcb.Rh());
             return;
         }
 
-        c(aya.bcb.RI());
-        c(aya.bcb.Ri());
-        c(aya.bcb.RJ());
-        c(aya.bcb.Rj());
-        C(Dil.C(aya.bcb.RK(), settings.TesadufiCizgiselYukKnM, settings.GammaSdGecerli));
+        AddListItem(aya.bcb.RI());
+        AddListItem(aya.bcb.Ri());
+        AddListItem(aya.bcb.RJ());
+        AddListItem(aya.bcb.Rj());
+        AddParagraph(Dil.C(aya.bcb.RK(), settings.TesadufiCizgiselYukKnM, settings.GammaSdGecerli));
 
         List<IReadOnlyList<string>> rows = new List<IReadOnlyList<string>>();
         foreach (ShoringSection section in bucklingSections)
@@ -78,15 +78,15 @@ public sealed partial class ReportBuilder
     private void AddConcreteDesignChapter()
     {
         A(ReportBlock.Break());
-        a(aya.bcb.Ro());
-        C(aya.bcb.RP());
+        AddHeading1(aya.bcb.Ro());
+        AddParagraph(aya.bcb.RP());
         GlobalSettings settings = GlobalSettings.Load();
         // Clamped so the factor is never below 1.0. For example, 0.9 is reported as 1.0 and 1.35
         // stays 1.35.
         double forceFactor = Math.Max(1.0, settings.PartialFactorSectionForce);
-        B(aya.bcb.Rp());
-        C(Dil.C(aya.bcb.RQ(), forceFactor));
-        c($"{aya.bcb.Rq()}{forceFactor.ToString(aya.bcb.K())}{aya.bcb.RR()}{forceFactor.ToString(aya.bcb.K())}{aya.bcb.Rr()}");
+        AddHeading2(aya.bcb.Rp());
+        AddParagraph(Dil.C(aya.bcb.RQ(), forceFactor));
+        AddListItem($"{aya.bcb.Rq()}{forceFactor.ToString(aya.bcb.K())}{aya.bcb.RR()}{forceFactor.ToString(aya.bcb.K())}{aya.bcb.Rr()}");
         A(A(new string[5] { aya.bcb.In(), aya.bcb.RS(), aya.bcb.Rs(), aya.bcb.RT(), aya.bcb.Rt() }), this.project.Sections.Select((ShoringSection section) => new string[5]
         {
             section.Name,
@@ -115,14 +115,14 @@ public sealed partial class ReportBuilder
     private void AddSectionDesignChapter(int sectionNumber, ShoringSection section, double forceFactor)
     {
         A(ReportBlock.Break());
-        B(Dil.C(aya.bcb.RV(), sectionNumber, section.Name));
+        AddHeading2(Dil.C(aya.bcb.RV(), sectionNumber, section.Name));
         SectionAnalysisOutcome outcome = this.outcomes.FirstOrDefault((SectionAnalysisOutcome item) => ReferenceEquals(item.Section, section));
         IReadOnlyList<EnvelopeNodeResult> envelope = outcome?.Result?.Envelope;
         // With no envelope, both extreme moments fall back to 0.0.
         double maxNegativeMoment = ((envelope != null && envelope.Count > 0) ? envelope.Max((EnvelopeNodeResult n) => n.MaximumMoment) : 0.0);
         double maxPositiveMoment = ((envelope != null && envelope.Count > 0) ? envelope.Max((EnvelopeNodeResult n) => n.MaximumShear) : 0.0);
         SectionReinforcement reinforcement = section.Reinforcement;
-        C(Dil.C(aya.bcb.Rv(), DisplayText.WallType(section.WallType)) + Dil.C(reinforcement.ManuallyAdjusted ? aya.bcb.Rw() : aya.bcb.RW()));
+        AddParagraph(Dil.C(aya.bcb.Rv(), DisplayText.WallType(section.WallType)) + Dil.C(reinforcement.ManuallyAdjusted ? aya.bcb.Rw() : aya.bcb.RW()));
         // Diaphragm and bored pile walls get the reinforcement overloads, and bored piles also get
         // the analysis result. Every other type gets moments only.
         switch (section.WallType)
@@ -149,10 +149,10 @@ public sealed partial class ReportBuilder
     private void AddQuantitySummary()
     {
         A(ReportBlock.Break());
-        a(aya.bcb.RX());
-        C(aya.bcb.Rx());
+        AddHeading1(aya.bcb.RX());
+        AddParagraph(aya.bcb.Rx());
         int subsection = 0;
-        B(Dil.C(aya.bcb.RY(), ++subsection));
+        AddHeading2(Dil.C(aya.bcb.RY(), ++subsection));
         List<IReadOnlyList<string>> wallRows = new List<IReadOnlyList<string>>();
         double totalLength = 0.0;
         double totalPileLength = 0.0;
@@ -209,11 +209,11 @@ public sealed partial class ReportBuilder
             aya.bcb.QJ()
         }), wallRows, aya.bcb.al());
         // Pile totals are appended only when at least one pile was counted.
-        C(Dil.C(aya.bcb.ra(), totalLength) + ((totalPileCount > 0) ? Dil.C(aya.bcb.rB(), totalPileCount, totalPileLength) : string.Empty));
+        AddParagraph(Dil.C(aya.bcb.ra(), totalLength) + ((totalPileCount > 0) ? Dil.C(aya.bcb.rB(), totalPileCount, totalPileLength) : string.Empty));
         List<ShoringSection> pileSections = this.project.Sections.Where((ShoringSection section) => section.WallType == WallType.BoredPileWall).ToList();
         if (pileSections.Count > 0)
         {
-            B(Dil.C(aya.bcb.rb(), ++subsection));
+            AddHeading2(Dil.C(aya.bcb.rb(), ++subsection));
             List<IReadOnlyList<string>> concreteRows = new List<IReadOnlyList<string>>();
             double totalConcrete = 0.0;
             foreach (ShoringSection section in pileSections)
@@ -250,13 +250,13 @@ public sealed partial class ReportBuilder
                 aya.bcb.rd(),
                 aya.bcb.rE()
             }), concreteRows, aya.bcb.al());
-            C(Dil.C(aya.bcb.re(), totalConcrete));
+            AddParagraph(Dil.C(aya.bcb.re(), totalConcrete));
         }
 
         List<ShoringSection> diaphragmSections = this.project.Sections.Where((ShoringSection section) => section.WallType == WallType.Diaphragm).ToList();
         if (diaphragmSections.Count > 0)
         {
-            B(Dil.C(aya.bcb.rF(), ++subsection));
+            AddHeading2(Dil.C(aya.bcb.rF(), ++subsection));
             A(A(new string[6]
             {
                 aya.bcb.In(),
@@ -285,7 +285,7 @@ public sealed partial class ReportBuilder
         List<ShoringSection> anchoredSections = this.project.Sections.Where((ShoringSection section) => section.WallType == WallType.MultiAnchor && section.Anchors.Count > 0).ToList();
         if (anchoredSections.Count > 0)
         {
-            B(Dil.C(aya.bcb.rH(), ++subsection));
+            AddHeading2(Dil.C(aya.bcb.rH(), ++subsection));
             List<IReadOnlyList<string>> anchorRows = new List<IReadOnlyList<string>>();
             double totalDrillLength = 0.0;
             double passiveDrillLength = 0.0;
@@ -346,8 +346,8 @@ public sealed partial class ReportBuilder
                 aya.bcb.rA(),
                 aya.bcb.rj()
             }), anchorRows, aya.bcb.al());
-            C(Dil.C(aya.bcb.rK(), totalAnchorCount, totalDrillLength));
-            C(Dil.C(aya.bcb.rk(), 0.5));
+            AddParagraph(Dil.C(aya.bcb.rK(), totalAnchorCount, totalDrillLength));
+            AddParagraph(Dil.C(aya.bcb.rk(), 0.5));
             // Collision warnings come in a second pass, ordered by depth only, after the table and
             // totals.
             foreach (ShoringSection section in anchoredSections)
@@ -359,7 +359,7 @@ public sealed partial class ReportBuilder
                         AnkrajYerlesimi.Cakisma? cakisma = AnkrajYerlesimi.KazikCakismasi(this.project, section, anchor);
                         if (cakisma.HasValue)
                         {
-                            b(Dil.C(aya.bcb.rL()), section.Name + aya.bcb.Rg() + AnkrajYerlesimi.CakismaMesaji(section, anchor, cakisma.Value));
+                            AddWarning(Dil.C(aya.bcb.rL()), section.Name + aya.bcb.Rg() + AnkrajYerlesimi.CakismaMesaji(section, anchor, cakisma.Value));
                         }
                     }
                 }
@@ -367,14 +367,14 @@ public sealed partial class ReportBuilder
 
             if (passiveAnchorCount > 0)
             {
-                C(Dil.C(aya.bcb.rl(), passiveAnchorCount, passiveDrillLength));
+                AddParagraph(Dil.C(aya.bcb.rl(), passiveAnchorCount, passiveDrillLength));
             }
         }
 
         List<ShoringSection> berlinSections = this.project.Sections.Where((ShoringSection section) => section.WallType == WallType.BerlinWall).ToList();
         if (berlinSections.Count > 0)
         {
-            B(Dil.C(aya.bcb.rM(), ++subsection));
+            AddHeading2(Dil.C(aya.bcb.rM(), ++subsection));
             A(A(new string[5]
             {
                 aya.bcb.In(),
@@ -390,7 +390,7 @@ public sealed partial class ReportBuilder
                 Dil.C(aya.bcb.Nw(), section.Length),
                 Dil.C(aya.bcb.Nx(), section.Length * 2.0)
             }), aya.bcb.al());
-            C(aya.bcb.rn());
+            AddParagraph(aya.bcb.rn());
         }
 
         A(aya.bcb.rO(), aya.bcb.ro());

@@ -12,13 +12,13 @@ public sealed partial class ReportBuilder
     private void BuildMonitoringPlanBlocks()
     {
         A(ReportBlock.Break());
-        a(aya.bcb.TH());
-        C(aya.bcb.Th());
-        B(aya.bcb.TI());
-        D(aya.bcb.Ti());
-        D(aya.bcb.TJ());
-        D(aya.bcb.Tj());
-        B(aya.bcb.TK());
+        AddHeading1(aya.bcb.TH());
+        AddParagraph(aya.bcb.Th());
+        AddHeading2(aya.bcb.TI());
+        AddListItem(aya.bcb.Ti());
+        AddListItem(aya.bcb.TJ());
+        AddListItem(aya.bcb.Tj());
+        AddHeading2(aya.bcb.TK());
         A(A(new[] { aya.bcb.Tk(), aya.bcb.TL(), aya.bcb.oa() }),
             new[]
             {
@@ -32,46 +32,46 @@ public sealed partial class ReportBuilder
             },
             aya.bcb.al());
 
-        B(aya.bcb.TW());
+        AddHeading2(aya.bcb.TW());
         // Sections with zero monitoring points are collected here so they can be named after the
         // total.
         var flaggedSections = this.project.Sections.Where(s => IzlemeDuzeni.Adet(s) == 0).ToList();
-        D(aya.bcb.Tw());
-        D(aya.bcb.TX());
-        D(aya.bcb.Tx());
-        D(aya.bcb.TY());
-        D(aya.bcb.Ty());
-        b(aya.bcb.TZ());
+        AddListItem(aya.bcb.Tw());
+        AddListItem(aya.bcb.TX());
+        AddListItem(aya.bcb.Tx());
+        AddListItem(aya.bcb.TY());
+        AddListItem(aya.bcb.Ty());
+        AddFormula(aya.bcb.TZ());
         A(A(new[] { aya.bcb.In(), aya.bcb.Ry(), aya.bcb.NF(), aya.bcb.Tz(), aya.bcb.tA() }),
             this.project.Sections.Select(s => A(new[] { s.Name, DisplayText.WallType(s.WallType), $"{s.Excavation.Height:F2}", IzlemeDuzeni.Adet(s).ToString(), aya.bcb.t() })),
             aya.bcb.al());
         int totalPoints = this.project.Sections.Sum(s => IzlemeDuzeni.Adet(s));
-        C(Dil.C(aya.bcb.ta(), new object[] { totalPoints }));
+        AddParagraph(Dil.C(aya.bcb.ta(), new object[] { totalPoints }));
         // The warning appears only when at least one section has no points.
         if (flaggedSections.Count > 0)
         {
             A(aya.bcb.tB(), string.Join(aya.bcb.Hy(), flaggedSections.Select(s => s.Name)) + aya.bcb.tb());
         }
 
-        b(aya.bcb.tC());
+        AddFormula(aya.bcb.tC());
         A(A(new[] { aya.bcb.In(), aya.bcb.tc(), aya.bcb.tD(), aya.bcb.td() }),
             this.project.Sections.Select(s => A(new[] { s.Name, KotBicimi.Yaz(s.DuvarUstKotu), KotBicimi.Yaz(s.DuvarUstKotu - s.Excavation.Height), IzlemeDuzeni.Adet(s).ToString() })),
             aya.bcb.al());
-        C(aya.bcb.tE());
-        C(aya.bcb.te());
+        AddParagraph(aya.bcb.tE());
+        AddParagraph(aya.bcb.te());
 
-        b(aya.bcb.tF());
-        C(aya.bcb.tf());
-        C(aya.bcb.tG());
+        AddFormula(aya.bcb.tF());
+        AddParagraph(aya.bcb.tf());
+        AddParagraph(aya.bcb.tG());
         A(A(new[] { aya.bcb.In(), aya.bcb.NF(), aya.bcb.tg(), aya.bcb.tH(), aya.bcb.th() }),
-            this.project.Sections.Select<ShoringSection, IReadOnlyList<string>>(C),
+            this.project.Sections.Select<ShoringSection, IReadOnlyList<string>>(InclinometerRow),
             aya.bcb.al());
         string ratios = string.Join(aya.bcb.X(), IzlemeDuzeni.DiziOranlari.Select(r => r.ToString("0.##")));
-        C(Dil.C(aya.bcb.tI(), new object[] { IzlemeDuzeni.DiziOranlari.Length, ratios, 20.0 }));
+        AddParagraph(Dil.C(aya.bcb.tI(), new object[] { IzlemeDuzeni.DiziOranlari.Length, ratios, 20.0 }));
         A(aya.bcb.ti(), aya.bcb.tJ());
-        C(aya.bcb.tj());
+        AddParagraph(aya.bcb.tj());
 
-        B(aya.bcb.tK());
+        AddHeading2(aya.bcb.tK());
         A(A(new[] { aya.bcb.tk(), aya.bcb.tL(), aya.bcb.tA() }),
             new[]
             {
@@ -84,9 +84,9 @@ public sealed partial class ReportBuilder
             },
             aya.bcb.al());
 
-        B(aya.bcb.tu());
+        AddHeading2(aya.bcb.tu());
         A(SemaKimlik.OturmaProfili);
-        C(aya.bcb.tV());
+        AddParagraph(aya.bcb.tV());
         foreach (var s in this.project.Sections)
         {
             var limit = SeismicDesignFactors.CalculateDisplacementLimit(this.project, s);
@@ -105,39 +105,39 @@ public sealed partial class ReportBuilder
                     A(new[] { aya.bcb.Ua(), aya.bcb.UB() + (limitM * 1000).ToString(format), aya.bcb.Ub() })
                 },
                 aya.bcb.al());
-            C(Dil.C(aya.bcb.UC(), new object[] { limit.SystemLabel, limit.Basis, limitM * 1000 }));
+            AddParagraph(Dil.C(aya.bcb.UC(), new object[] { limit.SystemLabel, limit.Basis, limitM * 1000 }));
         }
 
         // Strut, anchor and piezometer alarm tables follow the settlement bands.
         BuildInstrumentThresholdBlocks();
         A(aya.bcb.Uc(), aya.bcb.UD());
 
-        B(aya.bcb.Ud());
-        b(aya.bcb.UE());
-        D(Dil.C(aya.bcb.Ue(), new object[] { this.project.AnalysisOptions.ExcavationBelowSupport }));
-        D(aya.bcb.UF());
-        D(aya.bcb.Uf());
-        D(aya.bcb.UG());
-        b(aya.bcb.Ug());
-        D(aya.bcb.UH());
-        D(aya.bcb.Uh());
-        D(aya.bcb.UI());
-        b(aya.bcb.Ui());
+        AddHeading2(aya.bcb.Ud());
+        AddFormula(aya.bcb.UE());
+        AddListItem(Dil.C(aya.bcb.Ue(), new object[] { this.project.AnalysisOptions.ExcavationBelowSupport }));
+        AddListItem(aya.bcb.UF());
+        AddListItem(aya.bcb.Uf());
+        AddListItem(aya.bcb.UG());
+        AddFormula(aya.bcb.Ug());
+        AddListItem(aya.bcb.UH());
+        AddListItem(aya.bcb.Uh());
+        AddListItem(aya.bcb.UI());
+        AddFormula(aya.bcb.Ui());
         // Building and utility notes appear only when the dossier lists such items.
         if (this.project.Dossier.Buildings.Count > 0)
         {
-            D(aya.bcb.UJ());
-            D(aya.bcb.Uj());
+            AddListItem(aya.bcb.UJ());
+            AddListItem(aya.bcb.Uj());
         }
         if (this.project.Dossier.Utilities.Count > 0)
         {
-            D(aya.bcb.UK());
-            D(aya.bcb.Uk());
+            AddListItem(aya.bcb.UK());
+            AddListItem(aya.bcb.Uk());
         }
-        b(aya.bcb.UL());
-        D(aya.bcb.Ul());
-        D(aya.bcb.UM());
-        D(aya.bcb.Um());
+        AddFormula(aya.bcb.UL());
+        AddListItem(aya.bcb.Ul());
+        AddListItem(aya.bcb.UM());
+        AddListItem(aya.bcb.Um());
     }
 
     /// <summary>
@@ -153,7 +153,7 @@ public sealed partial class ReportBuilder
 
         if (withBraces.Count > 0)
         {
-            b(aya.bcb.UN());
+            AddFormula(aya.bcb.UN());
             var strutRows = new List<IReadOnlyList<string>>();
             foreach (var s in withBraces)
             {
@@ -181,7 +181,7 @@ public sealed partial class ReportBuilder
             A(A(new[] { aya.bcb.In(), aya.bcb.UO(), aya.bcb.ob(), aya.bcb.Uo(), Dil.C(aya.bcb.UP(), new object[] { settings.YukHucresiSariYuzde }), Dil.C(aya.bcb.Up(), new object[] { settings.YukHucresiKirmiziYuzde }) }),
                 strutRows,
                 aya.bcb.UQ());
-            C(aya.bcb.Uq());
+            AddParagraph(aya.bcb.Uq());
             A(aya.bcb.UR(), aya.bcb.Ur());
         }
 
@@ -189,7 +189,7 @@ public sealed partial class ReportBuilder
         var anchoredSections = this.project.Sections.Where(s => s.Anchors.Any(a => !a.Passive)).ToList();
         if (anchoredSections.Count > 0)
         {
-            b(aya.bcb.US());
+            AddFormula(aya.bcb.US());
             var testRows = new List<IReadOnlyList<string>>();
             foreach (var s in anchoredSections)
             {
@@ -210,14 +210,14 @@ public sealed partial class ReportBuilder
             A(A(new[] { aya.bcb.In(), aya.bcb.UO(), aya.bcb.UT(), Dil.C(aya.bcb.Ut(), new object[] { settings.AnkrajYukSapmaSariYuzde }), Dil.C(aya.bcb.UU(), new object[] { settings.AnkrajYukSapmaKirmiziYuzde }) }),
                 testRows,
                 aya.bcb.Uu());
-            C(aya.bcb.UV());
+            AddParagraph(aya.bcb.UV());
         }
 
         // Only braced-type sections with a slope angle above 0.1 get piezometer rows.
         var withSlopeStab = this.project.Sections.Where(s => s.Excavation.GroundSlope > 0.1 && (s.WallType.ToString().Contains("ZS", StringComparison.OrdinalIgnoreCase) || s.WallType.ToString().Contains("MODERN", StringComparison.OrdinalIgnoreCase))).ToList();
         if (withSlopeStab.Count > 0)
         {
-            b(aya.bcb.Uv());
+            AddFormula(aya.bcb.Uv());
             var piezoRows = new List<IReadOnlyList<string>>();
             // Piezometer numbering runs on across sections, one piezometer per section.
             int pi = 1;
@@ -231,7 +231,7 @@ public sealed partial class ReportBuilder
             A(A(new[] { aya.bcb.In(), aya.bcb.TT(), aya.bcb.Uw(), Dil.C(aya.bcb.UX(), new object[] { settings.PiyezometreSariYukselmeM }), Dil.C(aya.bcb.Ux(), new object[] { settings.PiyezometreKirmiziYukselmeM }) }),
                 piezoRows,
                 aya.bcb.UY());
-            C(aya.bcb.Uy());
+            AddParagraph(aya.bcb.Uy());
         }
     }
 
@@ -247,11 +247,11 @@ public sealed partial class ReportBuilder
         if (anchoredPrestressSections.Count == 0) return;
 
         var settings = GlobalSettings.Load();
-        a(aya.bcb.UZ());
+        AddHeading1(aya.bcb.UZ());
         double proofFactor = AnkrajDeneyProgrami.IspatYukuCarpani(settings.AnkrajDeneyTuruSecimi);
         // A factor of zero or less selects the text without a proof load. The upper bound is
         // written as a multiplier: 10 % becomes 1.1.
-        C(proofFactor > 0
+        AddParagraph(proofFactor > 0
             ? Dil.C(aya.bcb.uA(), new object[] { proofFactor, settings.AnkrajDeneyYukuUstSiniriYuzde, 1.0 + settings.AnkrajDeneyYukuUstSiniriYuzde / 100.0, settings.AnkrajDeneyEnAzOranYuzde, settings.AnkrajDeneyEnAzAdet })
             : Dil.C(aya.bcb.Uz(), new object[] { settings.AnkrajDeneyYukuUstSiniriYuzde, 1.0 + settings.AnkrajDeneyYukuUstSiniriYuzde / 100.0, settings.AnkrajDeneyEnAzOranYuzde, settings.AnkrajDeneyEnAzAdet }));
 
@@ -302,12 +302,12 @@ public sealed partial class ReportBuilder
         A(A(new[] { aya.bcb.In(), aya.bcb.ri(), aya.bcb.ub(), aya.bcb.uC(), aya.bcb.UT(), aya.bcb.uc(), aya.bcb.uD(), aya.bcb.ud() }),
             heightRows,
             aya.bcb.uE());
-        C(Dil.C(aya.bcb.ue(), new object[] { totalAnchors, totalTests }));
+        AddParagraph(Dil.C(aya.bcb.ue(), new object[] { totalAnchors, totalTests }));
         AddProofLoadBlock();
         // Corrosion protection is only reached through this method, so it is also skipped when no
         // section has an active anchor.
         BuildCorrosionProtectionBlocks();
-        C(aya.bcb.uF());
+        AddParagraph(aya.bcb.uF());
     }
 
     private void BuildCorrosionProtectionBlocks()
@@ -316,10 +316,10 @@ public sealed partial class ReportBuilder
         // Returns before the heading when the engine yields no rows.
         if (corrosion.Satirlar.Count == 0) return;
 
-        B(aya.bcb.uf());
+        AddHeading2(aya.bcb.uf());
         // Any setting other than Agresif falls to the second label.
         string environment = GlobalSettings.Load().OrtamAgresifligiSecimi == Iksa.Core.Services.ConcreteDesign.OrtamAgresifligi.Agresif ? aya.bcb.ug() : aya.bcb.uG();
-        C(Dil.C(aya.bcb.uH(), new object[] { environment }));
+        AddParagraph(Dil.C(aya.bcb.uH(), new object[] { environment }));
         A(A(new[] { aya.bcb.In(), aya.bcb.y(), aya.bcb.rJ(), aya.bcb.Tk(), aya.bcb.uh(), aya.bcb.uI() }),
             corrosion.Satirlar.Select(r => A(new[] { r.CepheAdi, r.AnkrajNo.ToString(), r.GerekenSistemAdedi.ToString(), r.Agresiflik.ToString(), r.Duzey.ToString(), string.Join(", ", r.UygunSistemler) })).ToList(),
             aya.bcb.ui());

@@ -138,7 +138,7 @@ public sealed partial class ReportBuilder
             AddNote(aya.bcb.PR(), diagnostic);
         }
 
-        a(sectionNumber, aya.bcb.Pr());
+        AddCalculationHeading(sectionNumber, aya.bcb.Pr());
         // A null governing case is treated as empty and never matches. The comparison ignores
         // case.
         var caseMatches = (result.GoverningCase ?? string.Empty).Contains(aya.bcb.PS(), StringComparison.OrdinalIgnoreCase);
@@ -170,7 +170,7 @@ public sealed partial class ReportBuilder
         AddNote(aya.bcb.Pw(), aya.bcb.PX());
         if (result.MethodResults.Count > 0)
         {
-            a(sectionNumber, aya.bcb.Px());
+            AddCalculationHeading(sectionNumber, aya.bcb.Px());
             AddParagraph(aya.bcb.PY());
             AddNote(aya.bcb.Py(), Dil.C(aya.bcb.PZ(), result.GoverningMethod));
             A(A(new[]
@@ -191,7 +191,7 @@ public sealed partial class ReportBuilder
                 AddParagraph(Dil.C(aya.bcb.pb(), factors.Min(), factors.Max(), spreadPercent));
                 if (spreadPercent > 20.0)
                 {
-                    b(aya.bcb.pC(), Dil.C(aya.bcb.pc(), spreadPercent));
+                    AddWarning(aya.bcb.pC(), Dil.C(aya.bcb.pc(), spreadPercent));
                 }
             }
         }
@@ -212,7 +212,7 @@ public sealed partial class ReportBuilder
             var wallShear = result.WallShearContribution;
             if (surfaceCutsWall)
             {
-                a(sectionNumber, aya.bcb.pD());
+                AddCalculationHeading(sectionNumber, aya.bcb.pD());
                 // The toe level is negated so a positive depth is printed. The shear wording is
                 // used only when the contribution exceeds 1e-6.
                 AddParagraph(wallShear > 1e-6 ? Dil.C(aya.bcb.pE(), -toeLevel, wallShear) : Dil.C(aya.bcb.pd(), -toeLevel));
@@ -224,7 +224,7 @@ public sealed partial class ReportBuilder
         // other generator skips this subsection.
         if (result.Generator == aya.bcb.pf() || result.Generator == aya.bcb.pG())
         {
-            a(sectionNumber, aya.bcb.pg());
+            AddCalculationHeading(sectionNumber, aya.bcb.pg());
             var generatorName = result.Generator == aya.bcb.pf() ? aya.bcb.ph() : aya.bcb.pH();
             var methodMatches = (result.GoverningMethod ?? string.Empty).Contains(aya.bcb.pI(), StringComparison.OrdinalIgnoreCase);
             AddNote(aya.bcb.pi(), methodMatches ? Dil.C(aya.bcb.pj(), generatorName) : Dil.C(aya.bcb.pJ(), generatorName));
@@ -240,10 +240,10 @@ public sealed partial class ReportBuilder
         // 1.8 times it. For example, 2.0 against 1.0 triggers it, and 1.7 against 1.0 does not.
         if (embedment.Available && embedment.FactorOfSafety > 1e-9 && result.FactorOfSafety > 1.8 * embedment.FactorOfSafety)
         {
-            b(aya.bcb.pL(), Dil.C(aya.bcb.pl(), result.FactorOfSafety, embedment.FactorOfSafety));
+            AddWarning(aya.bcb.pL(), Dil.C(aya.bcb.pl(), result.FactorOfSafety, embedment.FactorOfSafety));
         }
 
-        a(sectionNumber, aya.bcb.pM());
+        AddCalculationHeading(sectionNumber, aya.bcb.pM());
         AddFigure(SlipSurfaceRenderer.Render(result, section.Excavation.Height, section.Wall.Height, Dil.C(aya.bcb.pm(), section.Name) + aya.bcb.pN() + result.FactorOfSafety.ToString(aya.bcb.mW()) + aya.bcb.Hy() + result.Generator + aya.bcb.HZ(), Dil.C(aya.bcb.pn(), section.Number), true));
         var detailHeader = A(new[]
         {
@@ -361,7 +361,7 @@ public sealed partial class ReportBuilder
         AddParagraph(Dil.C(aya.bcb.pz(), result.TotalGenerated, result.TotalValid));
         if (result.AllCases.Count > 0)
         {
-            a(sectionNumber, aya.bcb.QA());
+            AddCalculationHeading(sectionNumber, aya.bcb.QA());
             AddParagraph(aya.bcb.Qa());
             A(A(new[]
             {
@@ -376,7 +376,7 @@ public sealed partial class ReportBuilder
 
         if (result.Slices.Count > 0)
         {
-            a(sectionNumber, aya.bcb.QC());
+            AddCalculationHeading(sectionNumber, aya.bcb.QC());
             AddParagraph(aya.bcb.Qc());
             AddFormula(aya.bcb.QD());
             AddParagraph(aya.bcb.Qd());
@@ -448,7 +448,7 @@ public sealed partial class ReportBuilder
 
         if (result.Diagnostics.Count > 0)
         {
-            a(sectionNumber, aya.bcb.QO());
+            AddCalculationHeading(sectionNumber, aya.bcb.QO());
             AddParagraph(aya.bcb.Qo());
             // At most 40 diagnostics are listed, and any beyond that are left out of the report.
             // Filtered diagnostics were already added as notes above, so those can appear twice.

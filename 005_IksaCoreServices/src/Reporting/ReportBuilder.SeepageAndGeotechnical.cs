@@ -98,16 +98,16 @@ public sealed partial class ReportBuilder
         var ankrajlar = o.Anchors.Where(a => !a.Passive).OrderBy(a => a.Number).ToList();
         if (ankrajlar.Count == 0) return;
 
-        C(Dil.C(Metin.cB, ayarlar.AnkrajHalatEGpaGecerli, ayarlar.AnkrajSerbetEGpaGecerli,
+        AddParagraph(Dil.C(Metin.cB, ayarlar.AnkrajHalatEGpaGecerli, ayarlar.AnkrajSerbetEGpaGecerli,
             ayarlar.AnkrajSerbetBirimAgirlikGecerli, this.project.Materials.RebarE));
         // The formula text is built from the first anchor only, so it describes the settings
         // rather than each row.
         var aciklama = AnkrajRijitligi.YayHesapla(ankrajlar[0], ayarlar);
-        c(AnkrajRijitligi.FormulMetni(aciklama, ayarlar));
+        AddListItem(AnkrajRijitligi.FormulMetni(aciklama, ayarlar));
         if (ayarlar.AnkrajYayindaKokUzamasiDahil)
-            C(Dil.C(Metin.cC, ayarlar.AnkrajKokEtkinBoyOraniGecerli));
+            AddParagraph(Dil.C(Metin.cC, ayarlar.AnkrajKokEtkinBoyOraniGecerli));
         if (ayarlar.AnkrajKokEsdegerEKullan)
-            C(Metin.em);
+            AddParagraph(Metin.em);
 
         var satirlar = new List<IReadOnlyList<string>>();
         foreach (var a in ankrajlar)
@@ -129,9 +129,9 @@ public sealed partial class ReportBuilder
         }
         A(A(new[] { Metin.C, Metin.ht, Metin.M, Metin.hs, Metin.iIa, Metin.hr, Metin.cJ, Metin.hT, Metin.rg, Metin.cD }),
             satirlar, Metin.dbM);
-        C(Metin.yz);
+        AddParagraph(Metin.yz);
         if (ankrajlar.Any(AnkrajRijitligi.KokEDosyadanOzel))
-            C(Metin.AO);
+            AddParagraph(Metin.AO);
     }
 
     private void SizmaBolumu(int bolumNo, ShoringSection sec)
@@ -219,8 +219,8 @@ public sealed partial class ReportBuilder
         var dosyacık = this.project.Dossier;
         this._sectionIdx++;
         var bolum = this._sectionIdx;
-        a(Dil.C(Metin.Oq, bolum));
-        B(Dil.C(Metin.im, bolum));
+        AddHeading1(Dil.C(Metin.Oq, bolum));
+        AddHeading2(Dil.C(Metin.im, bolum));
         var jeoteknik = A(new[] { Metin.QT, Metin.mQ });
         var jtsatirlar = new IReadOnlyList<string>[]
         {
@@ -236,51 +236,51 @@ public sealed partial class ReportBuilder
         // A borehole depth of 0 is taken as unknown, so the warning only fires when a known depth
         // is shallower than the deepest excavation.
         if (dosyacık.MaximumBoreholeDepth > 0 && dosyacık.MaximumBoreholeDepth < enDerinSu)
-            B(Metin.mT, Dil.C(Metin.bh, dosyacık.MaximumBoreholeDepth, enDerinSu));
+            AddNote(Metin.mT, Dil.C(Metin.bh, dosyacık.MaximumBoreholeDepth, enDerinSu));
         if (!EngineeringLibrary.SoilLibraryLoadedFromFile)
-            B(Metin.Oo, Metin.xg + EngineeringLibrary.SoilLibraryFallbackReason + Metin.Wb);
+            AddNote(Metin.Oo, Metin.xg + EngineeringLibrary.SoilLibraryFallbackReason + Metin.Wb);
 
-        B(Dil.C(Metin.Hu, bolum));
+        AddHeading2(Dil.C(Metin.Hu, bolum));
         var bolumKatmanlari = this.project.Sections
             .Select(s => (Bolum: s, Katmanlar: (IReadOnlyList<SoilLayer>)this.project.SoilFor(s).ToList()))
             .ToList();
         var tüm = bolumKatmanlari.Count > 0 && bolumKatmanlari.All(t => t.Katmanlar.Count > 0);
-        C(tüm ? Metin.bS : Metin.Ma);
+        AddParagraph(tüm ? Metin.bS : Metin.Ma);
         // When every section has layers, only the first section's table is printed as a shared
         // one; otherwise each section gets its own subheading.
         foreach (var (s, katmanlar) in tüm ? bolumKatmanlari.Take(1) : bolumKatmanlari)
         {
-            if (!tüm) b(Dil.C(Metin.bX, bolum, s.Number, s.Name));
+            if (!tüm) AddFormula(Dil.C(Metin.bX, bolum, s.Number, s.Name));
             if (katmanlar.Count == 0)
             {
-                B(Metin.dI, Dil.C(Metin.bl, s.Name));
+                AddNote(Metin.dI, Dil.C(Metin.bl, s.Name));
             }
             else
             {
                 A(A(new[] { Metin.C, Metin.eI, Metin.ja, Metin.mP, Metin.dJ, Metin.fw, Metin.W, Metin.P, Metin.q, Metin.ORH, Metin.rJV, Metin.J1d, Metin.WvJ }),
                    katmanlar.Select(KatmanSatiri),
                    Metin.al);
-                C(Dil.C(Metin.kp, katmanlar.Sum(KatmanKalinligi)) + (tüm ? string.Empty : Metin.hX + s.Name + Metin.HZ));
-                C(Dil.C(Metin.Iu));
+                AddParagraph(Dil.C(Metin.kp, katmanlar.Sum(KatmanKalinligi)) + (tüm ? string.Empty : Metin.hX + s.Name + Metin.HZ));
+                AddParagraph(Dil.C(Metin.Iu));
             }
         }
 
-        B(Dil.C(Metin.iQ, bolum));
+        AddHeading2(Dil.C(Metin.iQ, bolum));
         var parçalar = this.project.Sections.Where(s => s.Number > 0).ToList();
         // With no reported sections the chapter ends here, and the closing paragraphs below are
         // not written.
         if (parçalar.Count == 0)
         {
-            C(Metin.om);
+            AddParagraph(Metin.om);
             A(Metin.jR, Metin.kY);
             return;
         }
         A(A(new[] { Metin.ir, Metin.iN, Metin.zC, Metin.JA }),
            parçalar.Select(BolumOzetSatiri),
            Metin.al);
-        C(Metin.CF);
-        c(Metin.zb);
-        B(Metin.kq, Metin.ke);
+        AddParagraph(Metin.CF);
+        AddListItem(Metin.zb);
+        AddNote(Metin.kq, Metin.ke);
     }
 
 }

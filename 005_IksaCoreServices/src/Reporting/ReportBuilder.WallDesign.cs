@@ -27,8 +27,8 @@ public sealed partial class ReportBuilder
         double istMomentKnm = moment * factor;
         double istSheardaMkm = shear * factor;
 
-        b(Dil.C(aya.bcb.vY(), sectionNo));
-        C(aya.bcb.vy());
+        AddFormula(Dil.C(aya.bcb.vY(), sectionNo));
+        AddParagraph(aya.bcb.vy());
         // Bar area in m² from a diameter in mm, π·(d/1000)²/4. For example, a 16 mm bar gives
         // about 2.011e-4 m².
         double vertikalCetveltSm = Math.PI * Math.Pow(reinforcement.DiaphragmVerticalBarDiameterMm / 1000d, 2) / 4d;
@@ -43,7 +43,7 @@ public sealed partial class ReportBuilder
         // Ratio over the gross section, thickness × 1 m strip. A zero or near-zero thickness gives
         // 0 rather than a division error.
         double vertOranTum = vertOranTumden > 1e-9 ? (vertCetveltAlani / vertOranTumden) : 0d;
-        b(Dil.C(aya.bcb.vZ(), sectionNo));
+        AddFormula(Dil.C(aya.bcb.vZ(), sectionNo));
         IReadOnlyList<string> header = A(new[] { aya.bcb.mp(), aya.bcb.mQ(), aya.bcb.mq() });
         IReadOnlyList<string>[] rows =
         {
@@ -77,7 +77,7 @@ public sealed partial class ReportBuilder
             })
         };
         A(header, rows, aya.bcb.al());
-        c(string.Concat(
+        AddListItem(string.Concat(
             aya.bcb.WG(),
             reinforcement.DiaphragmVerticalSpacingCm.ToString(aya.bcb.au()),
             aya.bcb.Wg(),
@@ -86,7 +86,7 @@ public sealed partial class ReportBuilder
             (vertCetveltAlani * 10_000d).ToString(aya.bcb.Ib()),
             aya.bcb.WH()));
         A(SemaKimlik.EgilmeMafsal);
-        b(Dil.C(aya.bcb.Wh(), sectionNo));
+        AddFormula(Dil.C(aya.bcb.Wh(), sectionNo));
         // Any exception from building the input or running the engine only replaces the capacity
         // table with a message. The shear page below is still written.
         try
@@ -115,7 +115,7 @@ public sealed partial class ReportBuilder
                 })
             };
             A(capacityHeader, capacityRows, aya.bcb.al());
-            c(string.Concat(
+            AddListItem(string.Concat(
                 aya.bcb.WL(),
                 istMomentKnm.ToString(aya.bcb.au()),
                 aya.bcb.Ia(),
@@ -124,15 +124,15 @@ public sealed partial class ReportBuilder
                 diaFlexMoranPozPozitifMoment.ToString(aya.bcb.mW())));
             if (macPozitifMomentKnm < istMomentKnm)
             {
-                b(aya.bcb.iK(), aya.bcb.Wl());
+                AddWarning(aya.bcb.iK(), aya.bcb.Wl());
             }
         }
         catch
         {
-            C(aya.bcb.WM());
+            AddParagraph(aya.bcb.WM());
         }
         A(SemaKimlik.KesmeGocmesi);
-        b(Dil.C(aya.bcb.Wm(), sectionNo));
+        AddFormula(Dil.C(aya.bcb.Wm(), sectionNo));
         // Effective depth in m is thickness minus cover (cm → m) minus a further 0.02 m. For
         // example, 0.80 − 0.05 − 0.02 = 0.73 m, on a 1 m strip width.
         ShearCapacitySection(istSheardaMkm, 1d, durKisim - reinforcement.DiaphragmCoverCm / 100d - 0.02, reinforcement.DiaphragmStirrupDiameterMm, 2, reinforcement.DiaphragmStirrupSpacingCm, Dil.C(aya.bcb.WN()));
@@ -144,7 +144,7 @@ public sealed partial class ReportBuilder
     /// </summary>
     private void AddSteelWallDesign(int sectionNo, ShoringSection section, double moment, double shear, double factor)
     {
-        b(Dil.C(aya.bcb.Wn(), sectionNo));
+        AddFormula(Dil.C(aya.bcb.Wn(), sectionNo));
         bool isSheetPile = section.WallType == WallType.SheetPileWall;
         double adim = this.project.Materials.SteelFy;
         double istMomentKnm = moment * factor;
@@ -156,7 +156,7 @@ public sealed partial class ReportBuilder
             SheetPileSection sheetPileSection = EngineeringLibrary.SheetPileSections.FirstOrDefault((SheetPileSection item) => string.Equals(item.Name, section.Wall.SheetProfile, StringComparison.OrdinalIgnoreCase));
             if (sheetPileSection == null)
             {
-                C(aya.bcb.WO());
+                AddParagraph(aya.bcb.WO());
                 return;
             }
             double arSpiralGenisligiM3XM = EngineeringLibrary.SheetPileSectionModulusPerMeter(sheetPileSection);
@@ -190,7 +190,7 @@ public sealed partial class ReportBuilder
                 })
             };
             A(header, rows, aya.bcb.al());
-            c(string.Concat(
+            AddListItem(string.Concat(
                 aya.bcb.WU(),
                 istMomentKnm.ToString(aya.bcb.au()),
                 aya.bcb.Ia(),
@@ -199,7 +199,7 @@ public sealed partial class ReportBuilder
                 sheetPileWallM2M3Governing.ToString(aya.bcb.au()),
                 aya.bcb.Wu(),
                 adim.ToString(aya.bcb.CD())));
-            c(string.Concat(
+            AddListItem(string.Concat(
                 aya.bcb.WV(),
                 istSheardaMkm.ToString(aya.bcb.au()),
                 aya.bcb.Ia(),
@@ -213,14 +213,14 @@ public sealed partial class ReportBuilder
             // verdict row.
             if (sheetPileWallM2M3Governing > adim)
             {
-                b(aya.bcb.iK(), aya.bcb.Ww());
+                AddWarning(aya.bcb.iK(), aya.bcb.Ww());
             }
             return;
         }
         SteelBeamSection steelBeamSection = EngineeringLibrary.SoldierProfileSections.FirstOrDefault((SteelBeamSection item) => string.Equals(item.Name, section.Wall.SheetProfile, StringComparison.OrdinalIgnoreCase));
         if (steelBeamSection == null)
         {
-            C(aya.bcb.WX());
+            AddParagraph(aya.bcb.WX());
             return;
         }
         // Spacing is floored at 0.1 so the per-soldier actions never collapse to zero.
@@ -235,8 +235,8 @@ public sealed partial class ReportBuilder
         double webArea = steelBeamSection.Height * steelBeamSection.WebThickness;
         double soldierWebM2M3Governing = (webArea > 1E-12) ? (soldierShear / webArea) : 0.0;
         double soldierWebM2M3ShearAllowable = adim / Math.Sqrt(3.0);
-        C(aya.bcb.Wx());
-        c(Dil.C(aya.bcb.WY(), istMomentKnm, soldierSpacing, soldierMoment));
+        AddParagraph(aya.bcb.Wx());
+        AddListItem(Dil.C(aya.bcb.WY(), istMomentKnm, soldierSpacing, soldierMoment));
         IReadOnlyList<string> soldierHeader = A(new[] { aya.bcb.mp(), aya.bcb.mQ(), aya.bcb.mq() });
         IReadOnlyList<string>[] soldierRows =
         {
@@ -262,7 +262,7 @@ public sealed partial class ReportBuilder
         // in the verdict row.
         if (bendingStress > adim)
         {
-            b(aya.bcb.iJ(), aya.bcb.wB());
+            AddWarning(aya.bcb.iJ(), aya.bcb.wB());
         }
     }
 }

@@ -30,13 +30,13 @@ namespace Iksa.Core.Services.Reporting
             // The counter is raised before formatting, so the first figure caption ends in 1, not
             // 0.
             _figureCounter++;
-            b($"{figNum}.{checksSubsection}.{_figureCounter} – {Dil.C(anch)}");
+            AddFormula($"{figNum}.{checksSubsection}.{_figureCounter} – {Dil.C(anch)}");
         }
         private void AppendTableCaption(int tabNum, string anch)
         {
             // Same order as figures: the first table caption ends in 1.
             _tableCounter++;
-            b($"{tabNum}.{stabilitySubsection}.{_tableCounter} – {Dil.C(anch)}");
+            AddFormula($"{tabNum}.{stabilitySubsection}.{_tableCounter} – {Dil.C(anch)}");
         }
     }
 }
