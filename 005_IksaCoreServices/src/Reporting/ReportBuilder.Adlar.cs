@@ -27,11 +27,7 @@ public sealed partial class ReportBuilder
     private static readonly Regex twoPartLabelPattern = new(@"^(.+?)\s*\+\s*(.+)$");
 
     // Blocks.
-    private void A(ReportBlock block) => AddBlock(block);
     private void Add(ReportBlock block) => AddBlock(block);
-    private void A(SemaKimlik kimlik) => AddMechanismFigure(kimlik);
-    private void A(string title, string text) => AddNote(title, text);
-    private void A(IReadOnlyList<string> headers, IEnumerable<IReadOnlyList<string>> rows, string caption = "") => AddTable(headers, rows, caption);
 
     // Headings.
     private void AddCalculationHeading(int sectionNumber, string text) => AddHeading3($"{sectionNumber}.{stabilityChapterNumber}.{++_calcCounterInSection} {text}");
@@ -63,7 +59,6 @@ public sealed partial class ReportBuilder
     private void AddCriticalWarning(string title, string text) => AddWarning(title, text);
 
     // Tables and rows.
-    private static IReadOnlyList<string> A(string[] cells) => cells;
     private static IReadOnlyList<string> Satir(params string[] cells) => cells;
     private static IReadOnlyList<string> Cells(params string[] cells) => cells;
     private static IReadOnlyList<string> row(params string[] cells) => cells;
@@ -183,7 +178,7 @@ public sealed partial class ReportBuilder
     private static string DisplacementText(double mm) => double.IsNaN(mm) ? Tr.Tire : mm.ToString("0.#", CultureInfo.InvariantCulture);
 
     /// <summary>One pile design case (the pile chapter calls it with the forces, zone flag, stirrup spacing and label).</summary>
-    private void A(string name, PileDesignLoads.Forces forces, bool isGradeBeam, double helixContactAreaPerLegM2, string bicim,
+    private void AddPileCase(string name, PileDesignLoads.Forces forces, bool isGradeBeam, double helixContactAreaPerLegM2, string bicim,
         ShoringSection kesit, SectionReinforcement ayarlar, double cap, double aralik, double carpan)
     {
         var ctx = new KazikBaglami { Kesit = kesit, Ayarlar = ayarlar, Cap = cap, Aralik = aralik, Carpan = carpan };

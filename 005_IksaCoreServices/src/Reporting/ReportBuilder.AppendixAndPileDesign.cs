@@ -38,18 +38,18 @@ namespace Iksa.Core.Services.Reporting
             foreach (DeneyKademesi k in kademeler)
             {
                 // A NaN hold time means the stage has no fixed hold and is shown as a dash.
-                satirlar.Add(A(new[] { k.No.ToString(), k.YukOrani.ToString("0.##"),
+                satirlar.Add(Row(new[] { k.No.ToString(), k.YukOrani.ToString("0.##"),
                     double.IsNaN(k.BeklemeDk) ? Tr.Tire : k.BeklemeDk.ToString(Tr.K0) }));
             }
 
-            this.A(A(new[] { Tr.PyYukHeDongu, Tr.PyYukHeKademe, Tr.PyYukHeBekleme }), satirlar,
+            this.AddTable(Row(new[] { Tr.PyYukHeDongu, Tr.PyYukHeKademe, Tr.PyYukHeBekleme }), satirlar,
                 Dil.C(Tr.PyYukBaslikFormat, kokAd));
             this.AddParagraph(Dil.C(Tr.PyYukAraBeklemeFormat, AnkrajDeneyProgrami.AraKademeBeklemeDk(tur)));
             // The note is added only when the stage durations are not fixed for this test type and
             // root soil.
             if (!surelerBelli)
             {
-                this.A(Tr.PpBilgi, Dil.C(Tr.PyYukSureBelirsiz, kokAd));
+                this.AddNote(Tr.PpBilgi, Dil.C(Tr.PyYukSureBelirsiz, kokAd));
             }
 
             GozlemOlcutu goz = AnkrajDeneyProgrami.Gozlem(tur, kok);
@@ -65,20 +65,20 @@ namespace Iksa.Core.Services.Reporting
             // number. The displacement-limit row always has a dash in its last column.
             List<IReadOnlyList<string>> gozlem = new List<IReadOnlyList<string>>
             {
-                A(new[] { Tr.PyYukGozTaaDk,
+                Row(new[] { Tr.PyYukGozTaaDk,
                     double.IsNaN(goz.TaDk) ? Tr.Tire : goz.TaDk.ToString(Tr.K0),
                     double.IsNaN(goz.UzatilmisTaDk) ? Tr.Tire : goz.UzatilmisTaDk.ToString(Tr.K0) }),
-                A(new[] { Tr.PyYukGozTbbDk,
+                Row(new[] { Tr.PyYukGozTbbDk,
                     double.IsNaN(goz.TbDk) ? Tr.Tire : goz.TbDk.ToString(Tr.K0),
                     double.IsNaN(goz.UzatilmisTbDk) ? Tr.Tire
                         : $"{Tr.PyYukGozUzaTbbOnEk}{goz.UzatilmisTbDk.ToString(Tr.K0)}" }),
-                A(new[] { Tr.PyYukGozDeplasmanSiniri, double.IsNaN(goz.DeplasmanSiniriMm) ? Tr.Tire
+                Row(new[] { Tr.PyYukGozDeplasmanSiniri, double.IsNaN(goz.DeplasmanSiniriMm) ? Tr.Tire
                     : $"{Tr.PyYukUcGozDeplasmanSiniri}{goz.DeplasmanSiniriMm.ToString(Tr.K2)}",
                     Tr.Tire }),
-                A(new[] { Tr.PyYukGozKripSiniri, Tr.Tire,
+                Row(new[] { Tr.PyYukGozKripSiniri, Tr.Tire,
                     $"{Tr.PyYukUcGozDeplasmanSiniri}{goz.KripSiniriMm.ToString(Tr.K1)}" }),
             };
-            this.A(A(new[] { Tr.Oaa, Tr.PyYukGozBekleme, Tr.PyYukUcGoz }), gozlem,
+            this.AddTable(Row(new[] { Tr.Oaa, Tr.PyYukGozBekleme, Tr.PyYukUcGoz }), gozlem,
                 Tr.PyYukGozlemTablo);
             AddListItem(Tr.PyYukBoruKoprusu);
             this.AddParagraph(Dil.C(Tr.PyYukGozDevamMetin, goz.KripSiniriMm));
@@ -91,7 +91,7 @@ namespace Iksa.Core.Services.Reporting
         private void AddAppendix()
         {
             // The appendix always starts on a new page.
-            this.A(ReportBlock.Break());
+            this.AddBlock(ReportBlock.Break());
             BuildAnchorTestBlocks();
             this.AddHeading1(Tr.Po);
             if (this.photoEntries.Count > 0)
@@ -113,7 +113,7 @@ namespace Iksa.Core.Services.Reporting
                         // With a blank caption the key alone is the caption; otherwise it is key,
                         // separator, caption.
                         string caption = string.IsNullOrWhiteSpace(photo.Caption) ? key : key + Tr.EslemeAyraci + photo.Caption;
-                        this.A(ReportBlock.Figure(new ReportImage
+                        this.AddBlock(ReportBlock.Figure(new ReportImage
                         {
                             Key = key, Caption = caption, Png = png, Width = 0, Height = 0
                         }));
@@ -126,20 +126,20 @@ namespace Iksa.Core.Services.Reporting
             }
 
             this.AddHeading2(Tr.Av);
-            this.A(A(new[] { Tr.VH, Tr.VQ }),
+            this.AddTable(Row(new[] { Tr.VH, Tr.VQ }),
                 new[]
                 {
-                    A(new[] { Tr.FOekKagitakdenci, Tr.H }),
-                    A(new[] { Tr.FOekZemsekmeyakos, Tr.S }),
-                    A(new[] { Tr.SaarliOyunluCivcivfetroller, Tr.V }),
-                    A(new[] { Tr.SzKolonunZItasiyla, Tr.Y }),
-                    A(new[] { Tr.En, Tr.Z }),
-                    A(new[] { Tr.SekantSasirtali, Tr.X }),
-                    A(new[] { Tr.Nnov, Tr.AA }),
-                    A(new[] { Tr.H, Tr.AC }),
-                    A(new[] { Tr.N, Tr.AD }),
-                    A(new[] { Tr.Sv, Tr.AE }),
-                    A(new[] { Tr.SuV, Tr.AF }),
+                    Row(new[] { Tr.FOekKagitakdenci, Tr.H }),
+                    Row(new[] { Tr.FOekZemsekmeyakos, Tr.S }),
+                    Row(new[] { Tr.SaarliOyunluCivcivfetroller, Tr.V }),
+                    Row(new[] { Tr.SzKolonunZItasiyla, Tr.Y }),
+                    Row(new[] { Tr.En, Tr.Z }),
+                    Row(new[] { Tr.SekantSasirtali, Tr.X }),
+                    Row(new[] { Tr.Nnov, Tr.AA }),
+                    Row(new[] { Tr.H, Tr.AC }),
+                    Row(new[] { Tr.N, Tr.AD }),
+                    Row(new[] { Tr.Sv, Tr.AE }),
+                    Row(new[] { Tr.SuV, Tr.AF }),
                 },
                 Tr.Av);
             this.AddHeading2(Tr.FOekOtdt);
@@ -183,26 +183,26 @@ namespace Iksa.Core.Services.Reporting
             // An infinite design displacement would give an infinite ratio, so a fixed text
             // replaces the percentage.
             bool sinirsiz = double.IsInfinity(data.TasarimMm);
-            IReadOnlyList<string> header = A(new[] { Tr.Bc, Tr.AG });
+            IReadOnlyList<string> header = Row(new[] { Tr.Bc, Tr.AG });
             IReadOnlyList<IReadOnlyList<string>> params_ = new IReadOnlyList<string>[]
             {
-                A(new[] { Tr.FOekShSdsGirilenVeri, $"{n.Sds:0.###}" }),
-                A(new[] { Tr.FOekShOtPgaGenlik, $"{n.R:0.###}" }),
-                A(new[] { Tr.FOekShOgerekliGamma, $"{n.GerekliGammaRk:0.###}" }),
-                A(new[] { Tr.FOekShMaksimumDaireselFrekans, $"{data.Kc:0.###}" }),
-                A(new[] { Tr.FOekShMaksimumFrekans, $"{data.Kmax:0.###}" }),
-                A(new[] { Tr.FOekShOran, $"{data.Oran:0.###}" }),
-                A(new[] { Tr.FOekShH, $"{data.KhTasarim:0.###}" }),
-                A(new[] { Tr.FOekShA, DisplacementText(data.AmbraseysMm) }),
-                A(new[] { Tr.FOekShJ, DisplacementText(data.JibsonMm) }),
-                A(new[] { Tr.FOekShT, DisplacementText(data.TasarimMm) }),
-                A(new[] { Tr.FOekShO, $"{data.IzinVerilenMm:0.###}" }),
-                A(new[] { Tr.FOekShKkullanimOrani, sinirsiz ? Tr.PpKullanimOraniSinirsiz : $"{Tr.K9}{(data.KullanimOrani * 100.0).ToString(Tr.K1)}" }),
-                A(new[] { Tr.FOekShE, n.CozumSayisi.ToString() }),
-                A(new[] { Tr.FOekShIPQ, tamAramali ? n.TamAramaSayisi.ToString() : n.CozumSayisi.ToString() }),
-                A(new[] { Tr.FOekShTanimSonucu, data.Gecti ? Tr.FOekShYucgj : Tr.L }),
+                Row(new[] { Tr.FOekShSdsGirilenVeri, $"{n.Sds:0.###}" }),
+                Row(new[] { Tr.FOekShOtPgaGenlik, $"{n.R:0.###}" }),
+                Row(new[] { Tr.FOekShOgerekliGamma, $"{n.GerekliGammaRk:0.###}" }),
+                Row(new[] { Tr.FOekShMaksimumDaireselFrekans, $"{data.Kc:0.###}" }),
+                Row(new[] { Tr.FOekShMaksimumFrekans, $"{data.Kmax:0.###}" }),
+                Row(new[] { Tr.FOekShOran, $"{data.Oran:0.###}" }),
+                Row(new[] { Tr.FOekShH, $"{data.KhTasarim:0.###}" }),
+                Row(new[] { Tr.FOekShA, DisplacementText(data.AmbraseysMm) }),
+                Row(new[] { Tr.FOekShJ, DisplacementText(data.JibsonMm) }),
+                Row(new[] { Tr.FOekShT, DisplacementText(data.TasarimMm) }),
+                Row(new[] { Tr.FOekShO, $"{data.IzinVerilenMm:0.###}" }),
+                Row(new[] { Tr.FOekShKkullanimOrani, sinirsiz ? Tr.PpKullanimOraniSinirsiz : $"{Tr.K9}{(data.KullanimOrani * 100.0).ToString(Tr.K1)}" }),
+                Row(new[] { Tr.FOekShE, n.CozumSayisi.ToString() }),
+                Row(new[] { Tr.FOekShIPQ, tamAramali ? n.TamAramaSayisi.ToString() : n.CozumSayisi.ToString() }),
+                Row(new[] { Tr.FOekShTanimSonucu, data.Gecti ? Tr.FOekShYucgj : Tr.L }),
             };
-            this.A(header, params_, Tr.Av);
+            this.AddTable(header, params_, Tr.Av);
             if (tamAramali && !string.IsNullOrWhiteSpace(n.KcYontemi))
             {
                 this.AddParagraph(n.KcYontemi);
@@ -231,16 +231,16 @@ namespace Iksa.Core.Services.Reporting
             }
             else if (data.IzinVerilenMm <= 1E-9 && data.TasarimMm > 1E-9)
             {
-                this.A(Tr.FOekShOdPgaOl, Tr.FOekShHedKjtm);
+                this.AddNote(Tr.FOekShOdPgaOl, Tr.FOekShHedKjtm);
             }
 
             if (tamAramali)
             {
-                this.A(Tr.Khe, Tr.FOekShEActst);
+                this.AddNote(Tr.Khe, Tr.FOekShEActst);
             }
             else
             {
-                this.A(Tr.Khe, Tr.FOekShKTanm);
+                this.AddNote(Tr.Khe, Tr.FOekShKTanm);
             }
         }
 
@@ -261,15 +261,15 @@ namespace Iksa.Core.Services.Reporting
 
             this.AddParagraph(Tr.FOekKGpjvp);
             AddListItem(Dil.C(Tr.FOekKGjVyOtde, aralik, kalanFlckMm2));
-            IReadOnlyList<string> baslik = A(new[] { Tr.Bc, Tr.AG, Tr.ATe });
+            IReadOnlyList<string> baslik = Row(new[] { Tr.Bc, Tr.AG, Tr.ATe });
             IReadOnlyList<IReadOnlyList<string>> params_ = new IReadOnlyList<string>[]
             {
-                A(new[] { Tr.FOekKGtVSd, $"{aralik:0.##}", Tr.GmD }),
-                A(new[] { Tr.FOekKGumP, $"{kalanFlckMm2:0.##}", Tr.Tire }),
-                A(new[] { Tr.FOekKGtgVOtdp, $"{asilFlcGerekliCm2:0.#}", Tr.FOekKGvfKlope }),
-                A(new[] { Tr.FOekKGwyOtp, $"{kalanGerekliCm2:0.#}", Tr.FOekKGfdLlaakN }),
+                Row(new[] { Tr.FOekKGtVSd, $"{aralik:0.##}", Tr.GmD }),
+                Row(new[] { Tr.FOekKGumP, $"{kalanFlckMm2:0.##}", Tr.Tire }),
+                Row(new[] { Tr.FOekKGtgVOtdp, $"{asilFlcGerekliCm2:0.#}", Tr.FOekKGvfKlope }),
+                Row(new[] { Tr.FOekKGwyOtp, $"{kalanGerekliCm2:0.#}", Tr.FOekKGfdLlaakN }),
             };
-            this.A(baslik, params_, Tr.Av);
+            this.AddTable(baslik, params_, Tr.Av);
 
             // Bar diameter goes from mm to m, so the area is in m². A 25 mm bar gives π·0.025²/4 ≈
             // 4.909E-4 m², which prints as 4.9 cm² after ×10000.
@@ -282,27 +282,27 @@ namespace Iksa.Core.Services.Reporting
             // above the ratio is ≈ 0.0098, printed as 0.98 %.
             double donatiOrani = kesitAlani > 1E-9 ? toplamDonatiAlani / kesitAlani : 0.0;
 
-            this.A(SemaKimlik.EgilmeMafsal);
-            this.A(SemaKimlik.KesmeGocmesi);
+            this.AddMechanismFigure(SemaKimlik.EgilmeMafsal);
+            this.AddMechanismFigure(SemaKimlik.KesmeGocmesi);
 
             AddFormula(Dil.C(Tr.FOekKGbjhuLye, donati_sirasi));
             AddReinfSection(secim);
 
-            IReadOnlyList<string> baslikLe = A(new[] { Tr.Bc, Tr.AG, Tr.ATe });
+            IReadOnlyList<string> baslikLe = Row(new[] { Tr.Bc, Tr.AG, Tr.ATe });
             IReadOnlyList<IReadOnlyList<string>> pozisyonlarLe = new IReadOnlyList<string>[]
             {
-                A(new[] { Tr.FOekKGmVTbFni, $"{cap:0.##}", Tr.GmD }),
-                A(new[] { Tr.FOekKGtVSd, $"{aralik:0.##}", Tr.GmD }),
-                A(new[] { Tr.FOekKGskgvOtp, $"{kesitAlani:0.###}", Tr.M2 }),
-                A(new[] { Tr.FOekKGfkkfip, $"{secim.PileCoverCm:0.#}", Tr.FOekKGsklnzkfdfip }),
-                A(new[] { Tr.FOekKGzfKmeOop, Dil.C(Tr.FOekKGifvFeeUsttipp, secim.PileBarCount, secim.PileBarDiameterMm), Tr.T }),
-                A(new[] { Tr.FOekKGaVCkyup, $"{barAlani * 10000.0:0.#}", Tr.Cm2 }),
-                A(new[] { Tr.FOekKGftgVCkyup, $"{toplamDonatiAlani * 10000.0:0.#}", Tr.Cm2 }),
-                A(new[] { Tr.FOekKGstg0057, $"{donatiOrani * 100.0:0.##}", Tr.K9 }),
-                A(new[] { Tr.FOekKGstg0057, "1", Tr.K9 }),
-                A(new[] { Tr.FOekKGFedutgVdegll, donatiOrani >= 0.009999999999 ? Tr.FOekKGtg0057 : Tr.FOekzn, Tr.T }),
+                Row(new[] { Tr.FOekKGmVTbFni, $"{cap:0.##}", Tr.GmD }),
+                Row(new[] { Tr.FOekKGtVSd, $"{aralik:0.##}", Tr.GmD }),
+                Row(new[] { Tr.FOekKGskgvOtp, $"{kesitAlani:0.###}", Tr.M2 }),
+                Row(new[] { Tr.FOekKGfkkfip, $"{secim.PileCoverCm:0.#}", Tr.FOekKGsklnzkfdfip }),
+                Row(new[] { Tr.FOekKGzfKmeOop, Dil.C(Tr.FOekKGifvFeeUsttipp, secim.PileBarCount, secim.PileBarDiameterMm), Tr.T }),
+                Row(new[] { Tr.FOekKGaVCkyup, $"{barAlani * 10000.0:0.#}", Tr.Cm2 }),
+                Row(new[] { Tr.FOekKGftgVCkyup, $"{toplamDonatiAlani * 10000.0:0.#}", Tr.Cm2 }),
+                Row(new[] { Tr.FOekKGstg0057, $"{donatiOrani * 100.0:0.##}", Tr.K9 }),
+                Row(new[] { Tr.FOekKGstg0057, "1", Tr.K9 }),
+                Row(new[] { Tr.FOekKGFedutgVdegll, donatiOrani >= 0.009999999999 ? Tr.FOekKGtg0057 : Tr.FOekzn, Tr.T }),
             };
-            this.A(baslikLe, pozisyonlarLe, Tr.Av);
+            this.AddTable(baslikLe, pozisyonlarLe, Tr.Av);
 
             AddListItem($"{Tr.FOekKGkkS}{secim.PileBarCount}{YUTE_CATISI}{barAlani * 10000.0:0.#}{Tr.FOekKGyln}{toplamDonatiAlani * 10000.0:0.#}{Tr.FOekKGwzCm2}");
             AddListItem($"{Tr.FOekKGynSgkkS}{toplamDonatiAlani * 10000.0:0.#}{Tr.FOekKGmCm2}{kesitAlani * 10000.0:0.#}{Tr.FOekKGyln}{donatiOrani * 100.0:0.##}{Tr.K9}");
@@ -324,17 +324,17 @@ namespace Iksa.Core.Services.Reporting
                     Iksa.Core.Services.ConcreteDesign.PileDesignLoads.Zoned(this.project, tabaka, staged);
                 Iksa.Core.Services.ConcreteDesign.PileDesignLoads.Forces yukGozGucluk = fvyrq.Item1;
                 Iksa.Core.Services.ConcreteDesign.PileDesignLoads.Forces yukKarsiTarafk = fvyrq.Item2;
-                this.A(Dil.C(Tr.FOekKGry0025, donati_sirasi),
+                this.AddPileCase(Dil.C(Tr.FOekKGry0025, donati_sirasi),
                     Iksa.Core.Services.ConcreteDesign.PileDesignLoads.Scale(yukGozGucluk, aralik, kalanFlckMm2), true,
                     secim.PileStirrupSpacingConfinementCm, Tr.FOekKGtg0026, tabaka, secim, cap, aralik, kalanFlckMm2);
-                this.A(Dil.C(Tr.FOekKGry0010, donati_sirasi),
+                this.AddPileCase(Dil.C(Tr.FOekKGry0010, donati_sirasi),
                     Iksa.Core.Services.ConcreteDesign.PileDesignLoads.Scale(yukKarsiTarafk, aralik, kalanFlckMm2), false,
                     secim.PileStirrupSpacingGeneralCm, Tr.FOekKGtg0009, tabaka, secim, cap, aralik, kalanFlckMm2);
             }
             else
             {
                 this.AddParagraph(Tr.FOekKGdduNaanAsgcvv);
-                this.A(Dil.C(Tr.FOekKGpDa, donati_sirasi),
+                this.AddPileCase(Dil.C(Tr.FOekKGpDa, donati_sirasi),
                     Iksa.Core.Services.ConcreteDesign.PileDesignLoads.Scale(
                         Iksa.Core.Services.ConcreteDesign.PileDesignLoads.WholePile(this.project, tabaka, staged), aralik, kalanFlckMm2),
                     false, secim.PileStirrupSpacingGeneralCm, string.Empty, tabaka, secim, cap, aralik, kalanFlckMm2);

@@ -13,16 +13,16 @@ namespace Iksa.Core.Services.Reporting
     public sealed partial class ReportBuilder
     {
         private void AddWarning(string o, string p)
-            => A(ReportBlock.Warn(o, p));
+            => AddBlock(ReportBlock.Warn(o, p));
 
 
         private void AddTable(System.Collections.Generic.IReadOnlyList<string> o, System.Collections.Generic.IEnumerable<System.Collections.Generic.IReadOnlyList<string>> p, string q = "")
-            => A(ReportBlock.Table(o, p, q));
+            => AddBlock(ReportBlock.Table(o, p, q));
 
         private void AddFigure(ReportImage o)
         {
             // A null image adds no block.
-            if (o != null) A(ReportBlock.Figure(o));
+            if (o != null) AddBlock(ReportBlock.Figure(o));
         }
 
         private void AddMechanismFigure(SemaKimlik o)
@@ -31,7 +31,7 @@ namespace Iksa.Core.Services.Reporting
             if (!this.opts.IncludeMechanismFigures) return;
             SemaTanim p = MekanizmaSemasi.Al(o);
             AddFigure(SemaPng.Uret(o));
-            A(aya.bcb.QP(), Dil.C(p.Aciklama) + aya.bcb.Qp() + Dil.C(p.Kaynak) + aya.bcb.GQ());
+            AddNote(aya.bcb.QP(), Dil.C(p.Aciklama) + aya.bcb.Qp() + Dil.C(p.Kaynak) + aya.bcb.GQ());
         }
 
         private static System.Collections.Generic.IReadOnlyList<string> Row(params string[] cells) => cells;
@@ -217,14 +217,14 @@ namespace Iksa.Core.Services.Reporting
                     aya.bcb.al());
                 // Mitigation: a PASSING connection between a split carriageway and a side ditch.
                 List<NeighbouringRoad> passable = d.Roads.Where(r => r.Carriageway == CarriagewayType.Passing).ToList();
-                if (passable.Count > 0) this.A(aya.bcb.qz(), System.String.Join(aya.bcb.Hy(), passable.Select(r => $"{r.Name} ( {r.DistanceToExcavation:0.0} {aya.bcb.RE()} )")) + aya.bcb.RA());
+                if (passable.Count > 0) this.AddNote(aya.bcb.qz(), System.String.Join(aya.bcb.Hy(), passable.Select(r => $"{r.Name} ( {r.DistanceToExcavation:0.0} {aya.bcb.RE()} )")) + aya.bcb.RA());
                 List<NeighbouringRoad> mid = d.Roads.Where(r => r.Carriageway == CarriagewayType.Middle && r.Sidewalk == SidewalkType.MiddleWithStaircase).ToList();
-                if (mid.Count > 0) this.A(aya.bcb.Ra(), System.String.Join(aya.bcb.Hy(), mid.Select(r => $"{r.Name} ( {r.DistanceToExcavation:0.0} {aya.bcb.RE()} )")) + aya.bcb.RB());
+                if (mid.Count > 0) this.AddNote(aya.bcb.Ra(), System.String.Join(aya.bcb.Hy(), mid.Select(r => $"{r.Name} ( {r.DistanceToExcavation:0.0} {aya.bcb.RE()} )")) + aya.bcb.RB());
                 List<NeighbouringRoad> side = d.Roads.Where(r => r.Carriageway == CarriagewayType.Side && r.Sidewalk == SidewalkType.MiddleWithStaircase).ToList();
-                if (side.Count > 0) this.A(aya.bcb.Rb(), System.String.Join(aya.bcb.Hy(), side.Select(r => $"{r.Name} ( {r.DistanceToExcavation:0.0} {aya.bcb.RE()} )")) + aya.bcb.RC());
+                if (side.Count > 0) this.AddNote(aya.bcb.Rb(), System.String.Join(aya.bcb.Hy(), side.Select(r => $"{r.Name} ( {r.DistanceToExcavation:0.0} {aya.bcb.RE()} )")) + aya.bcb.RC());
                 foreach (NeighbouringRoad r in d.Roads.Where(r => r.Photo.HasImage)) { this.QueuePhoto(r.Photo, Dil.C(aya.bcb.qu(), r.Name)); }
                 List<NeighbouringRoad> merdiven = d.Roads.Where(r => r.Photo.HasImage && r.Sidewalk == SidewalkType.MiddleWithStaircase).ToList();
-                if (merdiven.Count > 0) this.A(aya.bcb.Rc(), System.String.Join(aya.bcb.Hy(), merdiven.Select(r => r.Name)) + aya.bcb.RD());
+                if (merdiven.Count > 0) this.AddNote(aya.bcb.Rc(), System.String.Join(aya.bcb.Hy(), merdiven.Select(r => r.Name)) + aya.bcb.RD());
             }
             if (d.Utilities.Count > 0)
             {
@@ -259,7 +259,7 @@ namespace Iksa.Core.Services.Reporting
                     byte[] jpeg = System.Convert.FromBase64String(p.Base64Jpeg);
                     // The caption falls back to the label alone when the photo has no caption of
                     // its own.
-                    A(ReportBlock.Figure(new ReportImage { Key = q, Caption = string.IsNullOrWhiteSpace(p.Caption) ? q : q + aya.bcb.Rg() + p.Caption, Png = jpeg, Width = 0, Height = 0 }));
+                    AddBlock(ReportBlock.Figure(new ReportImage { Key = q, Caption = string.IsNullOrWhiteSpace(p.Caption) ? q : q + aya.bcb.Rg() + p.Caption, Png = jpeg, Width = 0, Height = 0 }));
                 }
                 catch { /* a bad photo must not take down the whole report */ }
             }

@@ -52,7 +52,7 @@ public sealed partial class ReportBuilder
                     // The random term is shown only for the combination named by kv(); other rows
                     // get the placeholder. The governing combination's total carries the Rk()
                     // marker.
-                    rows.Add(A(new string[8]
+                    rows.Add(Row(new string[8]
                     {
                         section.Name,
                         row.StrutNumber.ToString(),
@@ -71,13 +71,13 @@ public sealed partial class ReportBuilder
         // dropped.
         if (rows.Count > 0)
         {
-            A(A(new string[8] { aya.bcb.In(), aya.bcb.gS(), aya.bcb.RL(), aya.bcb.Rl(), aya.bcb.RM(), aya.bcb.Rm(), aya.bcb.RN(), aya.bcb.Rn() }), rows, aya.bcb.RO());
+            AddTable(Row(new string[8] { aya.bcb.In(), aya.bcb.gS(), aya.bcb.RL(), aya.bcb.Rl(), aya.bcb.RM(), aya.bcb.Rm(), aya.bcb.RN(), aya.bcb.Rn() }), rows, aya.bcb.RO());
         }
     }
 
     private void AddConcreteDesignChapter()
     {
-        A(ReportBlock.Break());
+        AddBlock(ReportBlock.Break());
         AddHeading1(aya.bcb.Ro());
         AddParagraph(aya.bcb.RP());
         GlobalSettings settings = GlobalSettings.Load();
@@ -87,7 +87,7 @@ public sealed partial class ReportBuilder
         AddHeading2(aya.bcb.Rp());
         AddParagraph(Dil.C(aya.bcb.RQ(), forceFactor));
         AddListItem($"{aya.bcb.Rq()}{forceFactor.ToString(aya.bcb.K())}{aya.bcb.RR()}{forceFactor.ToString(aya.bcb.K())}{aya.bcb.Rr()}");
-        A(A(new string[5] { aya.bcb.In(), aya.bcb.RS(), aya.bcb.Rs(), aya.bcb.RT(), aya.bcb.Rt() }), this.project.Sections.Select((ShoringSection section) => new string[5]
+        AddTable(Row(new string[5] { aya.bcb.In(), aya.bcb.RS(), aya.bcb.Rs(), aya.bcb.RT(), aya.bcb.Rt() }), this.project.Sections.Select((ShoringSection section) => new string[5]
         {
             section.Name,
             $"{section.Wall.Height:N2}",
@@ -97,7 +97,7 @@ public sealed partial class ReportBuilder
         }), aya.bcb.al());
         // The buckling block sits between the section summary table and the per-section chapters.
         AddStrutBucklingBlock();
-        A(aya.bcb.RU(), aya.bcb.Ru());
+        AddNote(aya.bcb.RU(), aya.bcb.Ru());
         int sectionNumber = 1;
         foreach (ShoringSection section in this.project.Sections)
         {
@@ -114,7 +114,7 @@ public sealed partial class ReportBuilder
     /// </summary>
     private void AddSectionDesignChapter(int sectionNumber, ShoringSection section, double forceFactor)
     {
-        A(ReportBlock.Break());
+        AddBlock(ReportBlock.Break());
         AddHeading2(Dil.C(aya.bcb.RV(), sectionNumber, section.Name));
         SectionAnalysisOutcome outcome = this.outcomes.FirstOrDefault((SectionAnalysisOutcome item) => ReferenceEquals(item.Section, section));
         IReadOnlyList<EnvelopeNodeResult> envelope = outcome?.Result?.Envelope;
@@ -148,7 +148,7 @@ public sealed partial class ReportBuilder
     /// </summary>
     private void AddQuantitySummary()
     {
-        A(ReportBlock.Break());
+        AddBlock(ReportBlock.Break());
         AddHeading1(aya.bcb.RX());
         AddParagraph(aya.bcb.Rx());
         int subsection = 0;
@@ -170,7 +170,7 @@ public sealed partial class ReportBuilder
                 double pileLength = ((double)pileCount * section.Wall.Height);
                 totalPileCount += pileCount;
                 totalPileLength += pileLength;
-                wallRows.Add(A(new string[7]
+                wallRows.Add(Row(new string[7]
                 {
                     section.Name,
                     DisplayText.WallType(section.WallType),
@@ -185,7 +185,7 @@ public sealed partial class ReportBuilder
             {
                 // Spacing and count show the placeholder. The last column is length × height with
                 // the area unit, e.g. 25 m × 10 m = 250.
-                wallRows.Add(A(new string[7]
+                wallRows.Add(Row(new string[7]
                 {
                     section.Name,
                     DisplayText.WallType(section.WallType),
@@ -198,7 +198,7 @@ public sealed partial class ReportBuilder
             }
         }
 
-        A(A(new string[7]
+        AddTable(Row(new string[7]
         {
             aya.bcb.In(),
             aya.bcb.RE(),
@@ -229,7 +229,7 @@ public sealed partial class ReportBuilder
                     // Uses EtkinBaslikB and EtkinBaslikH over the full section length.
                     double capBeamVolume = (section.Length * section.Wall.EtkinBaslikB * section.Wall.EtkinBaslikH);
                     totalConcrete += pileVolume + capBeamVolume;
-                    concreteRows.Add(A(new string[6]
+                    concreteRows.Add(Row(new string[6]
                     {
                         section.Name,
                         $"{pileCount}",
@@ -241,7 +241,7 @@ public sealed partial class ReportBuilder
                 }
             }
 
-            A(A(new string[6]
+            AddTable(Row(new string[6]
             {
                 aya.bcb.In(),
                 aya.bcb.rC(),
@@ -257,7 +257,7 @@ public sealed partial class ReportBuilder
         if (diaphragmSections.Count > 0)
         {
             AddHeading2(Dil.C(aya.bcb.rF(), ++subsection));
-            A(A(new string[6]
+            AddTable(Row(new string[6]
             {
                 aya.bcb.In(),
                 aya.bcb.Ry(),
@@ -321,7 +321,7 @@ public sealed partial class ReportBuilder
                         passiveDrillLength += drillLength;
                     }
 
-                    anchorRows.Add(A(new string[8]
+                    anchorRows.Add(Row(new string[8]
                     {
                         section.Name,
                         $"{anchor.Number}",
@@ -335,7 +335,7 @@ public sealed partial class ReportBuilder
                 }
             }
 
-            A(A(new string[8]
+            AddTable(Row(new string[8]
             {
                 aya.bcb.In(),
                 aya.bcb.ri(),
@@ -375,7 +375,7 @@ public sealed partial class ReportBuilder
         if (berlinSections.Count > 0)
         {
             AddHeading2(Dil.C(aya.bcb.rM(), ++subsection));
-            A(A(new string[5]
+            AddTable(Row(new string[5]
             {
                 aya.bcb.In(),
                 aya.bcb.rm(),
@@ -393,7 +393,7 @@ public sealed partial class ReportBuilder
             AddParagraph(aya.bcb.rn());
         }
 
-        A(aya.bcb.rO(), aya.bcb.ro());
+        AddNote(aya.bcb.rO(), aya.bcb.ro());
     }
 
     /// <summary>

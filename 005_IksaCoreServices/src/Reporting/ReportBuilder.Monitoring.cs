@@ -11,7 +11,7 @@ public sealed partial class ReportBuilder
     /// </summary>
     private void BuildMonitoringPlanBlocks()
     {
-        A(ReportBlock.Break());
+        AddBlock(ReportBlock.Break());
         AddHeading1(aya.bcb.TH());
         AddParagraph(aya.bcb.Th());
         AddHeading2(aya.bcb.TI());
@@ -19,16 +19,16 @@ public sealed partial class ReportBuilder
         AddListItem(aya.bcb.TJ());
         AddListItem(aya.bcb.Tj());
         AddHeading2(aya.bcb.TK());
-        A(A(new[] { aya.bcb.Tk(), aya.bcb.TL(), aya.bcb.oa() }),
+        AddTable(Row(new[] { aya.bcb.Tk(), aya.bcb.TL(), aya.bcb.oa() }),
             new[]
             {
-                A(new[] { aya.bcb.Tl(), aya.bcb.TM(), aya.bcb.Tm() }),
-                A(new[] { aya.bcb.TN(), aya.bcb.Tn(), aya.bcb.TO() }),
-                A(new[] { aya.bcb.To(), aya.bcb.TP(), aya.bcb.Tp() }),
-                A(new[] { aya.bcb.TQ(), aya.bcb.Tq(), aya.bcb.TR() }),
-                A(new[] { aya.bcb.Tr(), aya.bcb.TS(), aya.bcb.Ts() }),
-                A(new[] { aya.bcb.TT(), aya.bcb.Tt(), aya.bcb.TU() }),
-                A(new[] { aya.bcb.Tu(), aya.bcb.TV(), aya.bcb.Tv() })
+                Row(new[] { aya.bcb.Tl(), aya.bcb.TM(), aya.bcb.Tm() }),
+                Row(new[] { aya.bcb.TN(), aya.bcb.Tn(), aya.bcb.TO() }),
+                Row(new[] { aya.bcb.To(), aya.bcb.TP(), aya.bcb.Tp() }),
+                Row(new[] { aya.bcb.TQ(), aya.bcb.Tq(), aya.bcb.TR() }),
+                Row(new[] { aya.bcb.Tr(), aya.bcb.TS(), aya.bcb.Ts() }),
+                Row(new[] { aya.bcb.TT(), aya.bcb.Tt(), aya.bcb.TU() }),
+                Row(new[] { aya.bcb.Tu(), aya.bcb.TV(), aya.bcb.Tv() })
             },
             aya.bcb.al());
 
@@ -42,20 +42,20 @@ public sealed partial class ReportBuilder
         AddListItem(aya.bcb.TY());
         AddListItem(aya.bcb.Ty());
         AddFormula(aya.bcb.TZ());
-        A(A(new[] { aya.bcb.In(), aya.bcb.Ry(), aya.bcb.NF(), aya.bcb.Tz(), aya.bcb.tA() }),
-            this.project.Sections.Select(s => A(new[] { s.Name, DisplayText.WallType(s.WallType), $"{s.Excavation.Height:F2}", IzlemeDuzeni.Adet(s).ToString(), aya.bcb.t() })),
+        AddTable(Row(new[] { aya.bcb.In(), aya.bcb.Ry(), aya.bcb.NF(), aya.bcb.Tz(), aya.bcb.tA() }),
+            this.project.Sections.Select(s => Row(new[] { s.Name, DisplayText.WallType(s.WallType), $"{s.Excavation.Height:F2}", IzlemeDuzeni.Adet(s).ToString(), aya.bcb.t() })),
             aya.bcb.al());
         int totalPoints = this.project.Sections.Sum(s => IzlemeDuzeni.Adet(s));
         AddParagraph(Dil.C(aya.bcb.ta(), new object[] { totalPoints }));
         // The warning appears only when at least one section has no points.
         if (flaggedSections.Count > 0)
         {
-            A(aya.bcb.tB(), string.Join(aya.bcb.Hy(), flaggedSections.Select(s => s.Name)) + aya.bcb.tb());
+            AddNote(aya.bcb.tB(), string.Join(aya.bcb.Hy(), flaggedSections.Select(s => s.Name)) + aya.bcb.tb());
         }
 
         AddFormula(aya.bcb.tC());
-        A(A(new[] { aya.bcb.In(), aya.bcb.tc(), aya.bcb.tD(), aya.bcb.td() }),
-            this.project.Sections.Select(s => A(new[] { s.Name, KotBicimi.Yaz(s.DuvarUstKotu), KotBicimi.Yaz(s.DuvarUstKotu - s.Excavation.Height), IzlemeDuzeni.Adet(s).ToString() })),
+        AddTable(Row(new[] { aya.bcb.In(), aya.bcb.tc(), aya.bcb.tD(), aya.bcb.td() }),
+            this.project.Sections.Select(s => Row(new[] { s.Name, KotBicimi.Yaz(s.DuvarUstKotu), KotBicimi.Yaz(s.DuvarUstKotu - s.Excavation.Height), IzlemeDuzeni.Adet(s).ToString() })),
             aya.bcb.al());
         AddParagraph(aya.bcb.tE());
         AddParagraph(aya.bcb.te());
@@ -63,29 +63,29 @@ public sealed partial class ReportBuilder
         AddFormula(aya.bcb.tF());
         AddParagraph(aya.bcb.tf());
         AddParagraph(aya.bcb.tG());
-        A(A(new[] { aya.bcb.In(), aya.bcb.NF(), aya.bcb.tg(), aya.bcb.tH(), aya.bcb.th() }),
+        AddTable(Row(new[] { aya.bcb.In(), aya.bcb.NF(), aya.bcb.tg(), aya.bcb.tH(), aya.bcb.th() }),
             this.project.Sections.Select<ShoringSection, IReadOnlyList<string>>(InclinometerRow),
             aya.bcb.al());
         string ratios = string.Join(aya.bcb.X(), IzlemeDuzeni.DiziOranlari.Select(r => r.ToString("0.##")));
         AddParagraph(Dil.C(aya.bcb.tI(), new object[] { IzlemeDuzeni.DiziOranlari.Length, ratios, 20.0 }));
-        A(aya.bcb.ti(), aya.bcb.tJ());
+        AddNote(aya.bcb.ti(), aya.bcb.tJ());
         AddParagraph(aya.bcb.tj());
 
         AddHeading2(aya.bcb.tK());
-        A(A(new[] { aya.bcb.tk(), aya.bcb.tL(), aya.bcb.tA() }),
+        AddTable(Row(new[] { aya.bcb.tk(), aya.bcb.tL(), aya.bcb.tA() }),
             new[]
             {
-                A(new[] { aya.bcb.tl(), aya.bcb.tM(), aya.bcb.tm() }),
-                A(new[] { aya.bcb.tN(), aya.bcb.tn(), aya.bcb.tO() }),
-                A(new[] { aya.bcb.to(), aya.bcb.tP(), aya.bcb.tp() }),
-                A(new[] { aya.bcb.tQ(), aya.bcb.tq(), aya.bcb.tR() }),
-                A(new[] { aya.bcb.tr(), aya.bcb.tS(), aya.bcb.ts() }),
-                A(new[] { aya.bcb.tT(), aya.bcb.tt(), aya.bcb.tU() })
+                Row(new[] { aya.bcb.tl(), aya.bcb.tM(), aya.bcb.tm() }),
+                Row(new[] { aya.bcb.tN(), aya.bcb.tn(), aya.bcb.tO() }),
+                Row(new[] { aya.bcb.to(), aya.bcb.tP(), aya.bcb.tp() }),
+                Row(new[] { aya.bcb.tQ(), aya.bcb.tq(), aya.bcb.tR() }),
+                Row(new[] { aya.bcb.tr(), aya.bcb.tS(), aya.bcb.ts() }),
+                Row(new[] { aya.bcb.tT(), aya.bcb.tt(), aya.bcb.tU() })
             },
             aya.bcb.al());
 
         AddHeading2(aya.bcb.tu());
-        A(SemaKimlik.OturmaProfili);
+        AddMechanismFigure(SemaKimlik.OturmaProfili);
         AddParagraph(aya.bcb.tV());
         foreach (var s in this.project.Sections)
         {
@@ -96,13 +96,13 @@ public sealed partial class ReportBuilder
             string format = aya.bcb.au();
             // The four bands run below 50 %, 50 to 75 %, 75 to 100 % and above 100 % of the limit.
             // Values are converted from metres to millimetres.
-            A(A(new[] { Dil.C(aya.bcb.tv(), new object[] { s.Name }), aya.bcb.NG(), aya.bcb.tW() }),
+            AddTable(Row(new[] { Dil.C(aya.bcb.tv(), new object[] { s.Name }), aya.bcb.NG(), aya.bcb.tW() }),
                 new[]
                 {
-                    A(new[] { aya.bcb.tw(), aya.bcb.tX() + (limitM * 0.5 * 1000).ToString(format), aya.bcb.tx() }),
-                    A(new[] { aya.bcb.tY(), (limitM * 0.5 * 1000).ToString(format) + aya.bcb.ty() + (limitM * 0.75 * 1000).ToString(format), aya.bcb.tZ() }),
-                    A(new[] { aya.bcb.tz(), (limitM * 0.75 * 1000).ToString(format) + aya.bcb.ty() + (limitM * 1000).ToString(format), aya.bcb.UA() }),
-                    A(new[] { aya.bcb.Ua(), aya.bcb.UB() + (limitM * 1000).ToString(format), aya.bcb.Ub() })
+                    Row(new[] { aya.bcb.tw(), aya.bcb.tX() + (limitM * 0.5 * 1000).ToString(format), aya.bcb.tx() }),
+                    Row(new[] { aya.bcb.tY(), (limitM * 0.5 * 1000).ToString(format) + aya.bcb.ty() + (limitM * 0.75 * 1000).ToString(format), aya.bcb.tZ() }),
+                    Row(new[] { aya.bcb.tz(), (limitM * 0.75 * 1000).ToString(format) + aya.bcb.ty() + (limitM * 1000).ToString(format), aya.bcb.UA() }),
+                    Row(new[] { aya.bcb.Ua(), aya.bcb.UB() + (limitM * 1000).ToString(format), aya.bcb.Ub() })
                 },
                 aya.bcb.al());
             AddParagraph(Dil.C(aya.bcb.UC(), new object[] { limit.SystemLabel, limit.Basis, limitM * 1000 }));
@@ -110,7 +110,7 @@ public sealed partial class ReportBuilder
 
         // Strut, anchor and piezometer alarm tables follow the settlement bands.
         BuildInstrumentThresholdBlocks();
-        A(aya.bcb.Uc(), aya.bcb.UD());
+        AddNote(aya.bcb.Uc(), aya.bcb.UD());
 
         AddHeading2(aya.bcb.Ud());
         AddFormula(aya.bcb.UE());
@@ -167,7 +167,7 @@ public sealed partial class ReportBuilder
                     // Alarm loads are percentages of the design load. For example, 500 kN with 80
                     // % and 100 % gives 400 and 500 kN.
                     double q = r.DesignLoadKn;
-                    strutRows.Add(A(new[]
+                    strutRows.Add(Row(new[]
                     {
                         s.Name,
                         $"{aya.bcb.Un()}{r.StrutNumber}",
@@ -178,11 +178,11 @@ public sealed partial class ReportBuilder
                     }));
                 }
             }
-            A(A(new[] { aya.bcb.In(), aya.bcb.UO(), aya.bcb.ob(), aya.bcb.Uo(), Dil.C(aya.bcb.UP(), new object[] { settings.YukHucresiSariYuzde }), Dil.C(aya.bcb.Up(), new object[] { settings.YukHucresiKirmiziYuzde }) }),
+            AddTable(Row(new[] { aya.bcb.In(), aya.bcb.UO(), aya.bcb.ob(), aya.bcb.Uo(), Dil.C(aya.bcb.UP(), new object[] { settings.YukHucresiSariYuzde }), Dil.C(aya.bcb.Up(), new object[] { settings.YukHucresiKirmiziYuzde }) }),
                 strutRows,
                 aya.bcb.UQ());
             AddParagraph(aya.bcb.Uq());
-            A(aya.bcb.UR(), aya.bcb.Ur());
+            AddNote(aya.bcb.UR(), aya.bcb.Ur());
         }
 
         // Ankraj Test Yüke Dayanımı Tablosu
@@ -204,10 +204,10 @@ public sealed partial class ReportBuilder
                     string overYellow = $"{(tF * (1.0 - p1)).ToString(aya.bcb.au())}{aya.bcb.ty()}{(tF * (1.0 + p1)).ToString(aya.bcb.au())}";
                     string overRed = $"{(tF * (1.0 - p2)).ToString(aya.bcb.au())}{aya.bcb.ty()}{(tF * (1.0 + p2)).ToString(aya.bcb.au())}";
 
-                    testRows.Add(A(new[] { s.Name, $"{aya.bcb.Us()}{a.Number}", tF.ToString(aya.bcb.au()), overYellow, overRed }));
+                    testRows.Add(Row(new[] { s.Name, $"{aya.bcb.Us()}{a.Number}", tF.ToString(aya.bcb.au()), overYellow, overRed }));
                 }
             }
-            A(A(new[] { aya.bcb.In(), aya.bcb.UO(), aya.bcb.UT(), Dil.C(aya.bcb.Ut(), new object[] { settings.AnkrajYukSapmaSariYuzde }), Dil.C(aya.bcb.UU(), new object[] { settings.AnkrajYukSapmaKirmiziYuzde }) }),
+            AddTable(Row(new[] { aya.bcb.In(), aya.bcb.UO(), aya.bcb.UT(), Dil.C(aya.bcb.Ut(), new object[] { settings.AnkrajYukSapmaSariYuzde }), Dil.C(aya.bcb.UU(), new object[] { settings.AnkrajYukSapmaKirmiziYuzde }) }),
                 testRows,
                 aya.bcb.Uu());
             AddParagraph(aya.bcb.UV());
@@ -226,9 +226,9 @@ public sealed partial class ReportBuilder
                 // Water level elevation is the wall top minus the water depth behind the wall.
                 // Alarm elevations add the configured rise to it.
                 double wt = s.DuvarUstKotu - s.Excavation.BackWaterDepth;
-                piezoRows.Add(A(new[] { s.Name, $"{aya.bcb.UW()}{pi++}", KotBicimi.Yaz(wt), KotBicimi.Yaz(wt + settings.PiyezometreSariYukselmeM), KotBicimi.Yaz(wt + settings.PiyezometreKirmiziYukselmeM) }));
+                piezoRows.Add(Row(new[] { s.Name, $"{aya.bcb.UW()}{pi++}", KotBicimi.Yaz(wt), KotBicimi.Yaz(wt + settings.PiyezometreSariYukselmeM), KotBicimi.Yaz(wt + settings.PiyezometreKirmiziYukselmeM) }));
             }
-            A(A(new[] { aya.bcb.In(), aya.bcb.TT(), aya.bcb.Uw(), Dil.C(aya.bcb.UX(), new object[] { settings.PiyezometreSariYukselmeM }), Dil.C(aya.bcb.Ux(), new object[] { settings.PiyezometreKirmiziYukselmeM }) }),
+            AddTable(Row(new[] { aya.bcb.In(), aya.bcb.TT(), aya.bcb.Uw(), Dil.C(aya.bcb.UX(), new object[] { settings.PiyezometreSariYukselmeM }), Dil.C(aya.bcb.Ux(), new object[] { settings.PiyezometreKirmiziYukselmeM }) }),
                 piezoRows,
                 aya.bcb.UY());
             AddParagraph(aya.bcb.Uy());
@@ -284,7 +284,7 @@ public sealed partial class ReportBuilder
                 int layer = AnkrajYerlesimi.Adet(this.project, s, a, null);
                 double prestDesign = DestekKuvvetleri.AnkrajTasarimYuku(a, supF).Item1;
 
-                heightRows.Add(A(new[]
+                heightRows.Add(Row(new[]
                 {
                     s.Name,
                     a.Number.ToString(),
@@ -297,9 +297,9 @@ public sealed partial class ReportBuilder
                 }));
             }
             // Summary row for the section, placed after its anchor rows.
-            heightRows.Add(A(new[] { s.Name, aya.bcb.t(), aya.bcb.t(), secAnchors.ToString(), aya.bcb.ua(), aya.bcb.t(), Dil.C(aya.bcb.uB(), new object[] { secTests }), aya.bcb.t() }));
+            heightRows.Add(Row(new[] { s.Name, aya.bcb.t(), aya.bcb.t(), secAnchors.ToString(), aya.bcb.ua(), aya.bcb.t(), Dil.C(aya.bcb.uB(), new object[] { secTests }), aya.bcb.t() }));
         }
-        A(A(new[] { aya.bcb.In(), aya.bcb.ri(), aya.bcb.ub(), aya.bcb.uC(), aya.bcb.UT(), aya.bcb.uc(), aya.bcb.uD(), aya.bcb.ud() }),
+        AddTable(Row(new[] { aya.bcb.In(), aya.bcb.ri(), aya.bcb.ub(), aya.bcb.uC(), aya.bcb.UT(), aya.bcb.uc(), aya.bcb.uD(), aya.bcb.ud() }),
             heightRows,
             aya.bcb.uE());
         AddParagraph(Dil.C(aya.bcb.ue(), new object[] { totalAnchors, totalTests }));
@@ -320,12 +320,12 @@ public sealed partial class ReportBuilder
         // Any setting other than Agresif falls to the second label.
         string environment = GlobalSettings.Load().OrtamAgresifligiSecimi == Iksa.Core.Services.ConcreteDesign.OrtamAgresifligi.Agresif ? aya.bcb.ug() : aya.bcb.uG();
         AddParagraph(Dil.C(aya.bcb.uH(), new object[] { environment }));
-        A(A(new[] { aya.bcb.In(), aya.bcb.y(), aya.bcb.rJ(), aya.bcb.Tk(), aya.bcb.uh(), aya.bcb.uI() }),
-            corrosion.Satirlar.Select(r => A(new[] { r.CepheAdi, r.AnkrajNo.ToString(), r.GerekenSistemAdedi.ToString(), r.Agresiflik.ToString(), r.Duzey.ToString(), string.Join(", ", r.UygunSistemler) })).ToList(),
+        AddTable(Row(new[] { aya.bcb.In(), aya.bcb.y(), aya.bcb.rJ(), aya.bcb.Tk(), aya.bcb.uh(), aya.bcb.uI() }),
+            corrosion.Satirlar.Select(r => Row(new[] { r.CepheAdi, r.AnkrajNo.ToString(), r.GerekenSistemAdedi.ToString(), r.Agresiflik.ToString(), r.Duzey.ToString(), string.Join(", ", r.UygunSistemler) })).ToList(),
             aya.bcb.ui());
         foreach (var note in corrosion.Notlar)
         {
-            A(aya.bcb.uJ(), note);
+            AddNote(aya.bcb.uJ(), note);
         }
     }
 }

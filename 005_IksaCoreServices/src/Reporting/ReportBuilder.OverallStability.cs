@@ -55,7 +55,7 @@ public sealed partial class ReportBuilder
         // The heading combines the section number with the stability chapter number, which
         // defaults to 8.
         AddHeading2(Dil.C(aya.bcb.Pk(), sectionNumber, stabilityChapterNumber));
-        A(SemaKimlik.ToptanGocme);
+        AddMechanismFigure(SemaKimlik.ToptanGocme);
         // A null result ends the chapter after a single paragraph, so none of the tables or the
         // figure are written.
         var result = this.stabilityResolver(section);
@@ -67,44 +67,44 @@ public sealed partial class ReportBuilder
 
         AddParagraph(aya.bcb.Pl());
         AddFormula(aya.bcb.PM());
-        var header = A(new[]
+        var header = Row(new[]
         {
             aya.bcb.mp(),
             aya.bcb.mQ()
         });
         var rows = new IReadOnlyList<string>[7]
         {
-            A(new[]
+            Row(new[]
             {
                 aya.bcb.Pm(),
                 "" + result.FactorOfSafety.ToString(aya.bcb.mW())
             }),
-            A(new[]
+            Row(new[]
             {
                 aya.bcb.mw(),
                 "" + result.RequiredFactor.ToString(aya.bcb.K())
             }),
-            A(new[]
+            Row(new[]
             {
                 aya.bcb.PN(),
                 result.GoverningCase
             }),
-            A(new[]
+            Row(new[]
             {
                 aya.bcb.Pn(),
                 result.Generator
             }),
-            A(new[]
+            Row(new[]
             {
                 aya.bcb.PO(),
                 result.GoverningMethod
             }),
-            A(new[]
+            Row(new[]
             {
                 aya.bcb.Po(),
                 double.IsFinite(result.TbdyFactorOfSafety) ? "" + result.TbdyFactorOfSafety.ToString(aya.bcb.mW()) : aya.bcb.t()
             }),
-            A(new[]
+            Row(new[]
             {
                 aya.bcb.mX(),
                 result.Passed ? aya.bcb.mx() : aya.bcb.ig()
@@ -113,9 +113,9 @@ public sealed partial class ReportBuilder
 
         // The jet-block row is appended only when the block is active. Otherwise an empty array
         // keeps the table at its seven fixed rows.
-        A(header, rows.Concat(JetGroutBlokModeli.Etkin(section) ? new[]
+        AddTable(header, rows.Concat(JetGroutBlokModeli.Etkin(section) ? new[]
         {
-            A(new[]
+            Row(new[]
             {
                 aya.bcb.PP(),
                 Dil.C(aya.bcb.Pp(), section.JetBlok.GenislikM, section.JetBlok.DerinlikM)
@@ -173,7 +173,7 @@ public sealed partial class ReportBuilder
             AddCalculationHeading(sectionNumber, aya.bcb.Px());
             AddParagraph(aya.bcb.PY());
             AddNote(aya.bcb.Py(), Dil.C(aya.bcb.PZ(), result.GoverningMethod));
-            A(A(new[]
+            AddTable(Row(new[]
             {
                 aya.bcb.Pz(),
                 aya.bcb.pA(),
@@ -245,7 +245,7 @@ public sealed partial class ReportBuilder
 
         AddCalculationHeading(sectionNumber, aya.bcb.pM());
         AddFigure(SlipSurfaceRenderer.Render(result, section.Excavation.Height, section.Wall.Height, Dil.C(aya.bcb.pm(), section.Name) + aya.bcb.pN() + result.FactorOfSafety.ToString(aya.bcb.mW()) + aya.bcb.Hy() + result.Generator + aya.bcb.HZ(), Dil.C(aya.bcb.pn(), section.Number), true));
-        var detailHeader = A(new[]
+        var detailHeader = Row(new[]
         {
             aya.bcb.mp(),
             aya.bcb.mQ(),
@@ -253,81 +253,81 @@ public sealed partial class ReportBuilder
         });
         var detailRows = new IReadOnlyList<string>[11]
         {
-            A(new[]
+            Row(new[]
             {
                 aya.bcb.pO(),
                 "" + result.XEntry.ToString(aya.bcb.Ib()),
                 aya.bcb.mr()
             }),
-            A(new[]
+            Row(new[]
             {
                 aya.bcb.po(),
                 "" + result.XExit.ToString(aya.bcb.Ib()),
                 aya.bcb.mr()
             }),
-            A(new[]
+            Row(new[]
             {
                 aya.bcb.pP(),
                 "" + Math.Abs(result.XExit - result.XEntry).ToString(aya.bcb.Ib()),
                 aya.bcb.mr()
             }),
-            A(new[]
+            Row(new[]
             {
                 aya.bcb.pp(),
                 "" + result.MaxDepth.ToString(aya.bcb.Ib()),
                 aya.bcb.mr()
             }),
-            A(new[]
+            Row(new[]
             {
                 aya.bcb.pQ(),
                 "" + result.SliceCount.ToString(),
                 aya.bcb.pq()
             }),
-            A(new[]
+            Row(new[]
             {
                 aya.bcb.pR(),
                 "" + result.TotalGenerated.ToString(),
                 aya.bcb.pq()
             }),
-            A(new[]
+            Row(new[]
             {
                 aya.bcb.pr(),
                 "" + result.TotalValid.ToString(),
                 aya.bcb.pq()
             }),
-            A(new[]
+            Row(new[]
             {
                 aya.bcb.pS(),
                 result.Generator,
                 aya.bcb.t()
             }),
-            A(new[]
+            Row(new[]
             {
                 aya.bcb.ps(),
                 "" + result.ActiveAnchorCount.ToString(),
                 aya.bcb.pq()
             }),
-            A(new[]
+            Row(new[]
             {
                 result.SupportCriterionIsForce ? aya.bcb.pt() : aya.bcb.pT(),
                 "" + result.SupportContributionUsed.ToString(aya.bcb.au()),
                 aya.bcb.mT()
             }),
-            A(new[]
+            Row(new[]
             {
                 aya.bcb.pU(),
                 "" + result.InfiniteSlopeFactor.ToString(aya.bcb.at()),
                 aya.bcb.t()
             })
         };
-        A(detailHeader, detailRows, aya.bcb.al());
+        AddTable(detailHeader, detailRows, aya.bcb.al());
         // An unknown cut flag is taken as cutting the wall here, unlike the geometric fallback
         // used for the wall-cut subsection above.
         var pileCutsWall = result.CriticalCutsWall ?? true;
         // A NaN intact-pile factor skips the pile table and its paragraphs.
         if (!double.IsNaN(result.PileIntactFactor))
         {
-            var pileHeader = A(new[]
+            var pileHeader = Row(new[]
             {
                 aya.bcb.pu(),
                 aya.bcb.pV(),
@@ -335,20 +335,20 @@ public sealed partial class ReportBuilder
             });
             var pileRows = new IReadOnlyList<string>[2]
             {
-                A(new[]
+                Row(new[]
                 {
                     pileCutsWall ? aya.bcb.pw() : aya.bcb.pW(),
                     "" + result.PileCutCount.ToString(),
                     pileCutsWall ? "" + result.FactorOfSafety.ToString(aya.bcb.mW()) : aya.bcb.t()
                 }),
-                A(new[]
+                Row(new[]
                 {
                     Dil.C(aya.bcb.pX(), result.WallToeY) + (pileCutsWall ? string.Empty : Dil.C(aya.bcb.px())),
                     "" + result.PileIntactCount.ToString(),
                     "" + result.PileIntactFactor.ToString(aya.bcb.mW())
                 })
             };
-            A(pileHeader, pileRows, aya.bcb.al());
+            AddTable(pileHeader, pileRows, aya.bcb.al());
             if (pileCutsWall)
             {
                 // A factor equal to the required factor counts as passing.
@@ -363,7 +363,7 @@ public sealed partial class ReportBuilder
         {
             AddCalculationHeading(sectionNumber, aya.bcb.QA());
             AddParagraph(aya.bcb.Qa());
-            A(A(new[]
+            AddTable(Row(new[]
             {
                 aya.bcb.QB(),
                 aya.bcb.Qb(),
@@ -383,7 +383,7 @@ public sealed partial class ReportBuilder
             var sumFirst = result.Slices.Sum((s => s.Weight));
             var sumSecond = result.Slices.Sum((s => s.DrivingForce));
             var sumThird = result.Slices.Sum((s => s.ResistingForce));
-            A(A(new[]
+            AddTable(Row(new[]
             {
                 aya.bcb.QE(),
                 aya.bcb.Qe(),
@@ -396,7 +396,7 @@ public sealed partial class ReportBuilder
                 aya.bcb.QI(),
                 aya.bcb.Qi()
             }), result.Slices.Select((s => (IReadOnlyList<string>)new[] { s.Number.ToString(), (s.X2 - s.X1).ToString("0.00"), s.Weight.ToString("0.0"), (s.AlphaRad * 180.0 / Math.PI).ToString("0.0"), s.BaseLength.ToString("0.00"), s.Cohesion.ToString("0.0"), s.TanPhi.ToString("0.000"), s.PoreWaterPressure.ToString("0.0"), s.DrivingForce.ToString("0.0"), s.ResistingForce.ToString("0.0") })).ToArray(), aya.bcb.al());
-            var summaryHeader = A(new[]
+            var summaryHeader = Row(new[]
             {
                 aya.bcb.QJ(),
                 aya.bcb.mQ(),
@@ -404,38 +404,38 @@ public sealed partial class ReportBuilder
             });
             var summaryRows = new IReadOnlyList<string>[5]
             {
-                A(new[]
+                Row(new[]
                 {
                     aya.bcb.Qj(),
                     "" + sumFirst.ToString(aya.bcb.au()),
                     aya.bcb.mT()
                 }),
-                A(new[]
+                Row(new[]
                 {
                     aya.bcb.QK(),
                     "" + sumSecond.ToString(aya.bcb.au()),
                     aya.bcb.mT()
                 }),
-                A(new[]
+                Row(new[]
                 {
                     aya.bcb.Qk(),
                     "" + sumThird.ToString(aya.bcb.au()),
                     aya.bcb.mT()
                 }),
-                A(new[]
+                Row(new[]
                 {
                     result.SupportCriterionIsForce ? aya.bcb.Ql() : aya.bcb.QL(),
                     "" + result.SupportContributionUsed.ToString(aya.bcb.au()),
                     aya.bcb.mT()
                 }),
-                A(new[]
+                Row(new[]
                 {
                     aya.bcb.QM(),
                     "" + result.FactorOfSafety.ToString(aya.bcb.mW()),
                     aya.bcb.t()
                 })
             };
-            A(summaryHeader, summaryRows, aya.bcb.al());
+            AddTable(summaryHeader, summaryRows, aya.bcb.al());
             // The ratio is only formed when the divisor sum is above zero. Sums of 500 and 400
             // print 1.25.
             if (sumSecond > 1e-9)

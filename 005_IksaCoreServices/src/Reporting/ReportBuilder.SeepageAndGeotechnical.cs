@@ -113,7 +113,7 @@ public sealed partial class ReportBuilder
         foreach (var a in ankrajlar)
         {
             var y = AnkrajRijitligi.YayHesapla(a, ayarlar);
-            satirlar.Add(A(new[]
+            satirlar.Add(Row(new[]
             {
                 a.Number.ToString(),
                 $"{y.HalatE / 1e6:F0}",
@@ -127,7 +127,7 @@ public sealed partial class ReportBuilder
                 $"{y.ToplamYay:F0}"
             }));
         }
-        A(A(new[] { Metin.C, Metin.ht, Metin.M, Metin.hs, Metin.iIa, Metin.hr, Metin.cJ, Metin.hT, Metin.rg, Metin.cD }),
+        AddTable(Row(new[] { Metin.C, Metin.ht, Metin.M, Metin.hs, Metin.iIa, Metin.hr, Metin.cJ, Metin.hT, Metin.rg, Metin.cD }),
             satirlar, Metin.dbM);
         AddParagraph(Metin.yz);
         if (ankrajlar.Any(AnkrajRijitligi.KokEDosyadanOzel))
@@ -146,7 +146,7 @@ public sealed partial class ReportBuilder
         if (blokyon.Count == 0) return;
         // The seepage heading number moves up by one when stability is included.
         var numara = stabilitySubsection + (this.opts.IncludeStability ? 1 : 0);
-        A(new ReportBlock
+        AddBlock(new ReportBlock
         {
             Kind = BlockKind.Heading2,
             Text = $"{bolumNo}.{numara}. {QuadeLin.Ortak.SizmaRaporBolumu.BolumBasligi()}"
@@ -160,20 +160,20 @@ public sealed partial class ReportBuilder
             {
                 case QuadeLin.Ortak.SizmaBlokTuru.AltBaslik:
                     altlik = kazik.Baslik;
-                    A(new ReportBlock
+                    AddBlock(new ReportBlock
                     {
                         Kind = BlockKind.Heading3,
                         Text = $"{bolumNo}.{numara}.{++altyn}. {kazik.Baslik}"
                     });
                     break;
                 case QuadeLin.Ortak.SizmaBlokTuru.Paragraf:
-                    A(new ReportBlock { Kind = BlockKind.Paragraph, Text = kazik.Metin });
+                    AddBlock(new ReportBlock { Kind = BlockKind.Paragraph, Text = kazik.Metin });
                     break;
                 case QuadeLin.Ortak.SizmaBlokTuru.Madde:
-                    A(new ReportBlock { Kind = BlockKind.Bullet, Text = kazik.Metin });
+                    AddBlock(new ReportBlock { Kind = BlockKind.Bullet, Text = kazik.Metin });
                     break;
                 case QuadeLin.Ortak.SizmaBlokTuru.Uyari:
-                    A(new ReportBlock
+                    AddBlock(new ReportBlock
                     {
                         Kind = BlockKind.Warning,
                         Title = kazik.Baslik,
@@ -181,7 +181,7 @@ public sealed partial class ReportBuilder
                     });
                     break;
                 case QuadeLin.Ortak.SizmaBlokTuru.Tablo:
-                    A(new ReportBlock
+                    AddBlock(new ReportBlock
                     {
                         Kind = BlockKind.Table,
                         Title = altlik,
@@ -199,7 +199,7 @@ public sealed partial class ReportBuilder
                         Width = boyut.Genislik,
                         Height = boyut.Yukseklik
                     };
-                    A(new ReportBlock { Kind = BlockKind.Image, Image = gorsel, Text = kazik.Metin });
+                    AddBlock(new ReportBlock { Kind = BlockKind.Image, Image = gorsel, Text = kazik.Metin });
                     break;
             }
         }
@@ -221,16 +221,16 @@ public sealed partial class ReportBuilder
         var bolum = this._sectionIdx;
         AddHeading1(Dil.C(Metin.Oq, bolum));
         AddHeading2(Dil.C(Metin.im, bolum));
-        var jeoteknik = A(new[] { Metin.QT, Metin.mQ });
+        var jeoteknik = Row(new[] { Metin.QT, Metin.mQ });
         var jtsatirlar = new IReadOnlyList<string>[]
         {
-            A(new[] { Metin.kg, OrDash(dosyacık.SoilReportCompany, Metin.t) }),
-            A(new[] { Metin.QZ, OrDash(dosyacık.SoilReportNumber, Metin.t) }),
-            A(new[] { Metin.Qz, OrDash(dosyacık.SoilReportDate, Metin.t) }),
-            A(new[] { Metin.lh, dosyacık.BoreholeCount > 0 ? $"{dosyacık.BoreholeCount}" : Metin.t }),
-            A(new[] { Metin.jj, dosyacık.MaximumBoreholeDepth > 0 ? $"{dosyacık.MaximumBoreholeDepth:F2}{Metin.T}" : Metin.t })
+            Row(new[] { Metin.kg, OrDash(dosyacık.SoilReportCompany, Metin.t) }),
+            Row(new[] { Metin.QZ, OrDash(dosyacık.SoilReportNumber, Metin.t) }),
+            Row(new[] { Metin.Qz, OrDash(dosyacık.SoilReportDate, Metin.t) }),
+            Row(new[] { Metin.lh, dosyacık.BoreholeCount > 0 ? $"{dosyacık.BoreholeCount}" : Metin.t }),
+            Row(new[] { Metin.jj, dosyacık.MaximumBoreholeDepth > 0 ? $"{dosyacık.MaximumBoreholeDepth:F2}{Metin.T}" : Metin.t })
         };
-        A(jeoteknik, jtsatirlar, Metin.al);
+        AddTable(jeoteknik, jtsatirlar, Metin.al);
 
         var enDerinSu = this.project.Sections.Count > 0 ? this.project.Sections.Max(s => s.Excavation.Height) : 0d;
         // A borehole depth of 0 is taken as unknown, so the warning only fires when a known depth
@@ -257,7 +257,7 @@ public sealed partial class ReportBuilder
             }
             else
             {
-                A(A(new[] { Metin.C, Metin.eI, Metin.ja, Metin.mP, Metin.dJ, Metin.fw, Metin.W, Metin.P, Metin.q, Metin.ORH, Metin.rJV, Metin.J1d, Metin.WvJ }),
+                AddTable(Row(new[] { Metin.C, Metin.eI, Metin.ja, Metin.mP, Metin.dJ, Metin.fw, Metin.W, Metin.P, Metin.q, Metin.ORH, Metin.rJV, Metin.J1d, Metin.WvJ }),
                    katmanlar.Select(KatmanSatiri),
                    Metin.al);
                 AddParagraph(Dil.C(Metin.kp, katmanlar.Sum(KatmanKalinligi)) + (tüm ? string.Empty : Metin.hX + s.Name + Metin.HZ));
@@ -272,10 +272,10 @@ public sealed partial class ReportBuilder
         if (parçalar.Count == 0)
         {
             AddParagraph(Metin.om);
-            A(Metin.jR, Metin.kY);
+            AddNote(Metin.jR, Metin.kY);
             return;
         }
-        A(A(new[] { Metin.ir, Metin.iN, Metin.zC, Metin.JA }),
+        AddTable(Row(new[] { Metin.ir, Metin.iN, Metin.zC, Metin.JA }),
            parçalar.Select(BolumOzetSatiri),
            Metin.al);
         AddParagraph(Metin.CF);

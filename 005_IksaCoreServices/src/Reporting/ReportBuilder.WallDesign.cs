@@ -44,13 +44,13 @@ public sealed partial class ReportBuilder
         // 0 rather than a division error.
         double vertOranTum = vertOranTumden > 1e-9 ? (vertCetveltAlani / vertOranTumden) : 0d;
         AddFormula(Dil.C(aya.bcb.vZ(), sectionNo));
-        IReadOnlyList<string> header = A(new[] { aya.bcb.mp(), aya.bcb.mQ(), aya.bcb.mq() });
+        IReadOnlyList<string> header = Row(new[] { aya.bcb.mp(), aya.bcb.mQ(), aya.bcb.mq() });
         IReadOnlyList<string>[] rows =
         {
-            A(new[] { aya.bcb.vz(), durKisim.ToString(aya.bcb.at()), aya.bcb.mr() }),
-            A(new[] { aya.bcb.WA(), aya.bcb.Wa(), aya.bcb.mr() }),
-            A(new[] { aya.bcb.vm(), reinforcement.DiaphragmCoverCm.ToString(aya.bcb.au()), aya.bcb.vN() }),
-            A(new[]
+            Row(new[] { aya.bcb.vz(), durKisim.ToString(aya.bcb.at()), aya.bcb.mr() }),
+            Row(new[] { aya.bcb.WA(), aya.bcb.Wa(), aya.bcb.mr() }),
+            Row(new[] { aya.bcb.vm(), reinforcement.DiaphragmCoverCm.ToString(aya.bcb.au()), aya.bcb.vN() }),
+            Row(new[]
             {
                 aya.bcb.WB(),
                 string.Concat(
@@ -61,10 +61,10 @@ public sealed partial class ReportBuilder
                     aya.bcb.Wc()),
                 aya.bcb.t()
             }),
-            A(new[] { aya.bcb.WD(), vertikalCetveltAdimi.ToString(aya.bcb.Ib()), aya.bcb.Wd() }),
-            A(new[] { aya.bcb.WE(), (vertCetveltAlani * 10_000d).ToString(aya.bcb.Ib()), aya.bcb.We() }),
-            A(new[] { aya.bcb.WF(), (vertOranTum * 100d).ToString(aya.bcb.at()), aya.bcb.NB() }),
-            A(new[]
+            Row(new[] { aya.bcb.WD(), vertikalCetveltAdimi.ToString(aya.bcb.Ib()), aya.bcb.Wd() }),
+            Row(new[] { aya.bcb.WE(), (vertCetveltAlani * 10_000d).ToString(aya.bcb.Ib()), aya.bcb.We() }),
+            Row(new[] { aya.bcb.WF(), (vertOranTum * 100d).ToString(aya.bcb.at()), aya.bcb.NB() }),
+            Row(new[]
             {
                 aya.bcb.Wf(),
                 string.Concat(
@@ -76,7 +76,7 @@ public sealed partial class ReportBuilder
                 aya.bcb.t()
             })
         };
-        A(header, rows, aya.bcb.al());
+        AddTable(header, rows, aya.bcb.al());
         AddListItem(string.Concat(
             aya.bcb.WG(),
             reinforcement.DiaphragmVerticalSpacingCm.ToString(aya.bcb.au()),
@@ -85,7 +85,7 @@ public sealed partial class ReportBuilder
             aya.bcb.OV(),
             (vertCetveltAlani * 10_000d).ToString(aya.bcb.Ib()),
             aya.bcb.WH()));
-        A(SemaKimlik.EgilmeMafsal);
+        AddMechanismFigure(SemaKimlik.EgilmeMafsal);
         AddFormula(Dil.C(aya.bcb.Wh(), sectionNo));
         // Any exception from building the input or running the engine only replaces the capacity
         // table with a message. The shear page below is still written.
@@ -97,24 +97,24 @@ public sealed partial class ReportBuilder
             // Utilisation is shown as 0 when the capacity is zero. The check at the insufficiency
             // note still fires in that case whenever the design moment is positive.
             double diaFlexMoranPozPozitifMoment = macPozitifMomentKnm > 1e-9 ? istMomentKnm / macPozitifMomentKnm : 0d;
-            IReadOnlyList<string> capacityHeader = A(new[] { aya.bcb.mp(), aya.bcb.mQ(), aya.bcb.mq() });
+            IReadOnlyList<string> capacityHeader = Row(new[] { aya.bcb.mp(), aya.bcb.mQ(), aya.bcb.mq() });
             IReadOnlyList<string>[] capacityRows =
             {
-                A(new[] { aya.bcb.WI(), istMomentKnm.ToString(aya.bcb.au()), aya.bcb.mu() }),
-                A(new[] { aya.bcb.Wi(), diaResult.Capacity.NeutralAxisCm.ToString(aya.bcb.Ib()), aya.bcb.vN() }),
-                A(new[] { aya.bcb.WJ(), macPozitifMomentKnm.ToString(aya.bcb.au()), aya.bcb.mu() }),
-                A(new[] { aya.bcb.nN(), diaFlexMoranPozPozitifMoment.ToString(aya.bcb.mW()), aya.bcb.t() }),
-                A(new[] { aya.bcb.Wj(), diaResult.MinimumVerticalTotalCm2PerM.ToString(aya.bcb.Ib()), aya.bcb.We() }),
-                A(new[] { aya.bcb.WK(), diaResult.MinimumHorizontalTotalCm2PerM.ToString(aya.bcb.Ib()), aya.bcb.We() }),
-                A(new[] { aya.bcb.Wk(), diaResult.MaximumCodeSpacingCm.ToString(aya.bcb.au()), aya.bcb.vN() }),
-                A(new[]
+                Row(new[] { aya.bcb.WI(), istMomentKnm.ToString(aya.bcb.au()), aya.bcb.mu() }),
+                Row(new[] { aya.bcb.Wi(), diaResult.Capacity.NeutralAxisCm.ToString(aya.bcb.Ib()), aya.bcb.vN() }),
+                Row(new[] { aya.bcb.WJ(), macPozitifMomentKnm.ToString(aya.bcb.au()), aya.bcb.mu() }),
+                Row(new[] { aya.bcb.nN(), diaFlexMoranPozPozitifMoment.ToString(aya.bcb.mW()), aya.bcb.t() }),
+                Row(new[] { aya.bcb.Wj(), diaResult.MinimumVerticalTotalCm2PerM.ToString(aya.bcb.Ib()), aya.bcb.We() }),
+                Row(new[] { aya.bcb.WK(), diaResult.MinimumHorizontalTotalCm2PerM.ToString(aya.bcb.Ib()), aya.bcb.We() }),
+                Row(new[] { aya.bcb.Wk(), diaResult.MaximumCodeSpacingCm.ToString(aya.bcb.au()), aya.bcb.vN() }),
+                Row(new[]
                 {
                     aya.bcb.mX(),
                     macPozitifMomentKnm >= istMomentKnm ? aya.bcb.mx() : aya.bcb.ig(),
                     aya.bcb.t()
                 })
             };
-            A(capacityHeader, capacityRows, aya.bcb.al());
+            AddTable(capacityHeader, capacityRows, aya.bcb.al());
             AddListItem(string.Concat(
                 aya.bcb.WL(),
                 istMomentKnm.ToString(aya.bcb.au()),
@@ -131,7 +131,7 @@ public sealed partial class ReportBuilder
         {
             AddParagraph(aya.bcb.WM());
         }
-        A(SemaKimlik.KesmeGocmesi);
+        AddMechanismFigure(SemaKimlik.KesmeGocmesi);
         AddFormula(Dil.C(aya.bcb.Wm(), sectionNo));
         // Effective depth in m is thickness minus cover (cm → m) minus a further 0.02 m. For
         // example, 0.80 − 0.05 − 0.02 = 0.73 m, on a 1 m strip width.
@@ -167,29 +167,29 @@ public sealed partial class ReportBuilder
             double sheetPileWallM2M3ShearGoverning = shearArea > 1e-12 ? istSheardaMkm / shearArea : 0d;
             // Allowable shear stress is fy/√3. For example, fy = 355 gives about 205.0.
             double sheetPileWallM2M3ShearAllowable = adim / Math.Sqrt(3.0);
-            IReadOnlyList<string> header = A(new[] { aya.bcb.mp(), aya.bcb.mQ(), aya.bcb.mq() });
+            IReadOnlyList<string> header = Row(new[] { aya.bcb.mp(), aya.bcb.mQ(), aya.bcb.mq() });
             IReadOnlyList<string>[] rows =
             {
-                A(new[] { aya.bcb.rm(), sheetPileSection.Name, aya.bcb.t() }),
-                A(new[] { aya.bcb.Wo(), (sheetPileSection.Height * 1000d).ToString(aya.bcb.CD()), aya.bcb.oU() }),
-                A(new[] { aya.bcb.WP(), (sheetPileSection.WidthPerElement * 1000d).ToString(aya.bcb.CD()), aya.bcb.oU() }),
-                A(new[] { aya.bcb.Wp(), (arSpiralGenisligiM3XM * 1000000.0).ToString(aya.bcb.CD()), aya.bcb.WQ() }),
-                A(new[] { aya.bcb.WI(), istMomentKnm.ToString(aya.bcb.au()), aya.bcb.mu() }),
-                A(new[] { aya.bcb.Wq(), sheetPileWallM2M3Governing.ToString(aya.bcb.au()), aya.bcb.f() }),
-                A(new[] { aya.bcb.WR(), adim.ToString(aya.bcb.CD()), aya.bcb.f() }),
-                A(new[] { aya.bcb.Wr(), ((adim > 1e-9) ? (sheetPileWallM2M3Governing / adim) : 0.0).ToString(aya.bcb.mW()), aya.bcb.t() }),
-                A(new[] { aya.bcb.WS(), (shearArea * 10000.0).ToString(aya.bcb.au()), aya.bcb.We() }),
-                A(new[] { aya.bcb.Ws(), sheetPileWallM2M3ShearGoverning.ToString(aya.bcb.au()), aya.bcb.f() }),
-                A(new[] { aya.bcb.WT(), sheetPileWallM2M3ShearAllowable.ToString(aya.bcb.au()), aya.bcb.f() }),
-                A(new[] { aya.bcb.Wt(), ((sheetPileWallM2M3ShearAllowable > 1e-9) ? (sheetPileWallM2M3ShearGoverning / sheetPileWallM2M3ShearAllowable) : 0.0).ToString(aya.bcb.mW()), aya.bcb.t() }),
-                A(new[]
+                Row(new[] { aya.bcb.rm(), sheetPileSection.Name, aya.bcb.t() }),
+                Row(new[] { aya.bcb.Wo(), (sheetPileSection.Height * 1000d).ToString(aya.bcb.CD()), aya.bcb.oU() }),
+                Row(new[] { aya.bcb.WP(), (sheetPileSection.WidthPerElement * 1000d).ToString(aya.bcb.CD()), aya.bcb.oU() }),
+                Row(new[] { aya.bcb.Wp(), (arSpiralGenisligiM3XM * 1000000.0).ToString(aya.bcb.CD()), aya.bcb.WQ() }),
+                Row(new[] { aya.bcb.WI(), istMomentKnm.ToString(aya.bcb.au()), aya.bcb.mu() }),
+                Row(new[] { aya.bcb.Wq(), sheetPileWallM2M3Governing.ToString(aya.bcb.au()), aya.bcb.f() }),
+                Row(new[] { aya.bcb.WR(), adim.ToString(aya.bcb.CD()), aya.bcb.f() }),
+                Row(new[] { aya.bcb.Wr(), ((adim > 1e-9) ? (sheetPileWallM2M3Governing / adim) : 0.0).ToString(aya.bcb.mW()), aya.bcb.t() }),
+                Row(new[] { aya.bcb.WS(), (shearArea * 10000.0).ToString(aya.bcb.au()), aya.bcb.We() }),
+                Row(new[] { aya.bcb.Ws(), sheetPileWallM2M3ShearGoverning.ToString(aya.bcb.au()), aya.bcb.f() }),
+                Row(new[] { aya.bcb.WT(), sheetPileWallM2M3ShearAllowable.ToString(aya.bcb.au()), aya.bcb.f() }),
+                Row(new[] { aya.bcb.Wt(), ((sheetPileWallM2M3ShearAllowable > 1e-9) ? (sheetPileWallM2M3ShearGoverning / sheetPileWallM2M3ShearAllowable) : 0.0).ToString(aya.bcb.mW()), aya.bcb.t() }),
+                Row(new[]
                 {
                     aya.bcb.mX(),
                     (sheetPileWallM2M3Governing <= adim && sheetPileWallM2M3ShearGoverning <= sheetPileWallM2M3ShearAllowable) ? aya.bcb.mx() : aya.bcb.ig(),
                     aya.bcb.t()
                 })
             };
-            A(header, rows, aya.bcb.al());
+            AddTable(header, rows, aya.bcb.al());
             AddListItem(string.Concat(
                 aya.bcb.WU(),
                 istMomentKnm.ToString(aya.bcb.au()),
@@ -237,27 +237,27 @@ public sealed partial class ReportBuilder
         double soldierWebM2M3ShearAllowable = adim / Math.Sqrt(3.0);
         AddParagraph(aya.bcb.Wx());
         AddListItem(Dil.C(aya.bcb.WY(), istMomentKnm, soldierSpacing, soldierMoment));
-        IReadOnlyList<string> soldierHeader = A(new[] { aya.bcb.mp(), aya.bcb.mQ(), aya.bcb.mq() });
+        IReadOnlyList<string> soldierHeader = Row(new[] { aya.bcb.mp(), aya.bcb.mQ(), aya.bcb.mq() });
         IReadOnlyList<string>[] soldierRows =
         {
-            A(new[] { aya.bcb.rm(), steelBeamSection.Name, aya.bcb.t() }),
-            A(new[] { aya.bcb.Wy(), soldierSpacing.ToString(aya.bcb.Ib()), aya.bcb.mr() }),
-            A(new[] { aya.bcb.Wp(), (steelBeamSection.ElasticSectionModulus * 1000000.0).ToString(aya.bcb.CD()), aya.bcb.WZ() }),
-            A(new[] { aya.bcb.WI(), soldierMoment.ToString(aya.bcb.au()), aya.bcb.Nm() }),
-            A(new[] { aya.bcb.Wz(), bendingStress.ToString(aya.bcb.au()), aya.bcb.f() }),
-            A(new[] { aya.bcb.WR(), adim.ToString(aya.bcb.CD()), aya.bcb.f() }),
-            A(new[] { aya.bcb.Wr(), ((adim > 1e-9) ? (bendingStress / adim) : 0.0).ToString(aya.bcb.mW()), aya.bcb.t() }),
-            A(new[] { aya.bcb.WS(), (webArea * 10000.0).ToString(aya.bcb.au()), aya.bcb.vP() }),
-            A(new[] { aya.bcb.wA(), soldierWebM2M3Governing.ToString(aya.bcb.au()), aya.bcb.f() }),
-            A(new[] { aya.bcb.wa(), soldierWebM2M3ShearAllowable.ToString(aya.bcb.au()), aya.bcb.f() }),
-            A(new[]
+            Row(new[] { aya.bcb.rm(), steelBeamSection.Name, aya.bcb.t() }),
+            Row(new[] { aya.bcb.Wy(), soldierSpacing.ToString(aya.bcb.Ib()), aya.bcb.mr() }),
+            Row(new[] { aya.bcb.Wp(), (steelBeamSection.ElasticSectionModulus * 1000000.0).ToString(aya.bcb.CD()), aya.bcb.WZ() }),
+            Row(new[] { aya.bcb.WI(), soldierMoment.ToString(aya.bcb.au()), aya.bcb.Nm() }),
+            Row(new[] { aya.bcb.Wz(), bendingStress.ToString(aya.bcb.au()), aya.bcb.f() }),
+            Row(new[] { aya.bcb.WR(), adim.ToString(aya.bcb.CD()), aya.bcb.f() }),
+            Row(new[] { aya.bcb.Wr(), ((adim > 1e-9) ? (bendingStress / adim) : 0.0).ToString(aya.bcb.mW()), aya.bcb.t() }),
+            Row(new[] { aya.bcb.WS(), (webArea * 10000.0).ToString(aya.bcb.au()), aya.bcb.vP() }),
+            Row(new[] { aya.bcb.wA(), soldierWebM2M3Governing.ToString(aya.bcb.au()), aya.bcb.f() }),
+            Row(new[] { aya.bcb.wa(), soldierWebM2M3ShearAllowable.ToString(aya.bcb.au()), aya.bcb.f() }),
+            Row(new[]
             {
                 aya.bcb.mX(),
                 (bendingStress <= adim && soldierWebM2M3Governing <= soldierWebM2M3ShearAllowable) ? aya.bcb.mx() : aya.bcb.ig(),
                 aya.bcb.t()
             })
         };
-        A(soldierHeader, soldierRows, aya.bcb.al());
+        AddTable(soldierHeader, soldierRows, aya.bcb.al());
         // As on the sheet-pile path, only bending adds the note. A shear exceedance appears only
         // in the verdict row.
         if (bendingStress > adim)
