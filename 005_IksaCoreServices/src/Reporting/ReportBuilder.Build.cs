@@ -12,26 +12,26 @@ namespace Iksa.Core.Services.Reporting
     /// </summary>
     public sealed partial class ReportBuilder
     {
-        private void AddWarning(string o, string p)
-            => AddBlock(ReportBlock.Warn(o, p));
+        private void AddWarning(string title, string text)
+            => AddBlock(ReportBlock.Warn(title, text));
 
 
-        private void AddTable(System.Collections.Generic.IReadOnlyList<string> o, System.Collections.Generic.IEnumerable<System.Collections.Generic.IReadOnlyList<string>> p, string q = "")
-            => AddBlock(ReportBlock.Table(o, p, q));
+        private void AddTable(System.Collections.Generic.IReadOnlyList<string> headers, System.Collections.Generic.IEnumerable<System.Collections.Generic.IReadOnlyList<string>> rows, string caption = "")
+            => AddBlock(ReportBlock.Table(headers, rows, caption));
 
-        private void AddFigure(ReportImage o)
+        private void AddFigure(ReportImage image)
         {
             // A null image adds no block.
-            if (o != null) AddBlock(ReportBlock.Figure(o));
+            if (image != null) AddBlock(ReportBlock.Figure(image));
         }
 
-        private void AddMechanismFigure(SemaKimlik o)
+        private void AddMechanismFigure(SemaKimlik kimlik)
         {
             // When mechanism figures are turned off, nothing is looked up or drawn.
             if (!this.opts.IncludeMechanismFigures) return;
-            SemaTanim p = MekanizmaSemasi.Al(o);
-            AddFigure(SemaPng.Uret(o));
-            AddNote(aya.bcb.QP(), Dil.C(p.Aciklama) + aya.bcb.Qp() + Dil.C(p.Kaynak) + aya.bcb.GQ());
+            SemaTanim sema = MekanizmaSemasi.Al(kimlik);
+            AddFigure(SemaPng.Uret(kimlik));
+            AddNote(aya.bcb.QP(), Dil.C(sema.Aciklama) + aya.bcb.Qp() + Dil.C(sema.Kaynak) + aya.bcb.GQ());
         }
 
         private static System.Collections.Generic.IReadOnlyList<string> Row(params string[] cells) => cells;
@@ -73,8 +73,8 @@ namespace Iksa.Core.Services.Reporting
         /// Null, empty and whitespace-only values all fall back to the dash or to the given
         /// default.
         /// </summary>
-        private static string OrDash(string o, string p = "—") =>
-            string.IsNullOrWhiteSpace(o) ? p : o;
+        private static string OrDash(string value, string fallback = "—") =>
+            string.IsNullOrWhiteSpace(value) ? fallback : value;
 
         private string BuildSubtitle() { ProjectDossier d = this.project.Dossier;
             var bits = new List<string>();
@@ -238,28 +238,28 @@ namespace Iksa.Core.Services.Reporting
             }
         }
 
-        private void QueuePhoto(SitePhoto o, string p)
+        private void QueuePhoto(SitePhoto photo, string label)
         {
             // Each photo goes to one of two queues, depending on writingDossier, and leaves a text line
             // naming it where it was mentioned.
-            if (writingDossier) { this.extraPhotoEntries.Add((o, p)); this.AddParagraph(Dil.C(aya.bcb.Rf(), p)); return; }
-            this.photoEntries.Add((o, p)); this.AddParagraph(Dil.C(aya.bcb.RG(), p));
+            if (writingDossier) { this.extraPhotoEntries.Add((photo, label)); this.AddParagraph(Dil.C(aya.bcb.Rf(), label)); return; }
+            this.photoEntries.Add((photo, label)); this.AddParagraph(Dil.C(aya.bcb.RG(), label));
         }
 
         private void AppendPhotoFigures(System.Collections.Generic.IReadOnlyList<(Iksa.Core.Domain.SitePhoto Photo, string Label)> liste)
         {
-            foreach ((Iksa.Core.Domain.SitePhoto p, string q) in liste)
+            foreach ((Iksa.Core.Domain.SitePhoto photo, string label) in liste)
             {
                 // Entries without an image are skipped silently.
-                if (!p.HasImage) continue;
+                if (!photo.HasImage) continue;
                 try
                 {
                     // A string that is not valid base64 throws here. The catch below drops that
                     // one photo and keeps the rest.
-                    byte[] jpeg = System.Convert.FromBase64String(p.Base64Jpeg);
+                    byte[] jpeg = System.Convert.FromBase64String(photo.Base64Jpeg);
                     // The caption falls back to the label alone when the photo has no caption of
                     // its own.
-                    AddBlock(ReportBlock.Figure(new ReportImage { Key = q, Caption = string.IsNullOrWhiteSpace(p.Caption) ? q : q + aya.bcb.Rg() + p.Caption, Png = jpeg, Width = 0, Height = 0 }));
+                    AddBlock(ReportBlock.Figure(new ReportImage { Key = label, Caption = string.IsNullOrWhiteSpace(photo.Caption) ? label : label + aya.bcb.Rg() + photo.Caption, Png = jpeg, Width = 0, Height = 0 }));
                 }
                 catch { /* a bad photo must not take down the whole report */ }
             }
@@ -269,28 +269,28 @@ namespace Iksa.Core.Services.Reporting
         /// An unknown section number shows the placeholder text. With duplicates, the first section
         /// wins.
         /// </summary>
-        private string SectionName(int o)
-            => this.project.Sections.FirstOrDefault(s => s.Number == o)?.Name ?? aya.bcb.t();
+        private string SectionName(int number)
+            => this.project.Sections.FirstOrDefault(s => s.Number == number)?.Name ?? aya.bcb.t();
 
         /// <summary>
-        /// Thickness-weighted friction angle over the top p metres of the section's soil, in layer
-        /// order. With layers of 2 m at 25° and 5 m at 35° and p = 6, it is (2·25 + 4·35) / 6 ≈
+        /// Thickness-weighted friction angle over the top depth metres of the section's soil, in layer
+        /// order. With layers of 2 m at 25° and 5 m at 35° and depth = 6, it is (2·25 + 4·35) / 6 ≈
         /// 31.7.
         /// </summary>
-        private double AverageFrictionAngle(ShoringSection o, double p) { double sum = 0, thick = 0, cursor = 0;
-            foreach (SoilLayer l in this.project.SoilFor(o).OrderBy(l => l.Number))
+        private double AverageFrictionAngle(ShoringSection section, double depth) { double sum = 0, thick = 0, cursor = 0;
+            foreach (SoilLayer l in this.project.SoilFor(section).OrderBy(l => l.Number))
             {
                 // A negative thickness counts as zero, so the cursor never moves upward.
                 double bottom = cursor + Math.Max(0, l.Thickness);
-                double part = Math.Min(bottom, p) - cursor;
+                double part = Math.Min(bottom, depth) - cursor;
                 // Angles are held to 0–60 before weighting, and only the part of a layer above
-                // depth p counts.
+                // depth counts.
                 if (part > 0) { sum += Math.Clamp(l.FrictionAngle, 0, 60) * part; thick += part; }
                 cursor = bottom;
                 // Layers wholly below the averaging depth are never read.
-                if (cursor >= p) break;
+                if (cursor >= depth) break;
             }
-            // With no layers, or none with thickness above depth p, the result is 30 rather than a
+            // With no layers, or none with thickness above depth, the result is 30 rather than a
             // division by zero.
             return thick > 1e-9 ? sum / thick : 30;
         } }}
