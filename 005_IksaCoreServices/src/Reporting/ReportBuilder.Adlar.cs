@@ -43,7 +43,6 @@ public sealed partial class ReportBuilder
 
     // Text.
     private void Paragraph(string text) => AddParagraph(text);
-    private void paragraph(string text) => AddParagraph(text);
     private void Paragraf(string text) => AddParagraph(text);
     private void AddEquation(string text) => AddFormula(text);
     private void AddCode(string text) => AddFormula(text);
@@ -55,7 +54,6 @@ public sealed partial class ReportBuilder
     private void ReplaceableNote(string title, string text) => AddNote(title, text);
     private void warning(string title, string text) => AddWarning(title, text);
     private void Uyari(string title, string text) => AddWarning(title, text);
-    private void Callout(string title, string text) => AddWarning(title, text);
     private void AddCriticalWarning(string title, string text) => AddWarning(title, text);
 
     // Tables and rows.
@@ -70,7 +68,6 @@ public sealed partial class ReportBuilder
 
     // Figures.
     private void AddImage(ReportImage? image) => AddFigure(image!);
-    private void AddDesignStageCharts(SemaKimlik kimlik) => AddMechanismFigure(kimlik);
     private void PhotoFigures(IReadOnlyList<(SitePhoto Photo, string Label)> photos) => AppendPhotoFigures(photos);
     private void PhotoBlock(SitePhoto photo, string label) => QueuePhoto(photo, label);
 
@@ -104,10 +101,6 @@ public sealed partial class ReportBuilder
 public sealed partial class ReportBuilder
 {
     private void AddNote(string text) => AddNote(string.Empty, text);
-    private void Not(string text) => AddNote(string.Empty, text);
-    private void AddKeyVal(string title, string text) => AddNote(title, text);
-    private void Callout(string text) => AddHeading3(text);
-    private void Reporting(string title, string text) => AddWarning(title, text);
     private void BosluksuzTablo(IReadOnlyList<string> headers, IEnumerable<IReadOnlyList<string>> rows, string caption = "") => AddTable(headers, rows, caption);
     private void GorselEkle(ReportImage? image) => AddFigure(image!);
     private void KesmeVeMinDonatiRaporu(double vEdKn, double b, double d, double barDiaMm, int legs, double s, string locationLabel)
@@ -142,23 +135,7 @@ public sealed partial class ReportBuilder
 /// <summary>The per-section chapter (<c>outputs</c>) calls its parts by these names.</summary>
 public sealed partial class ReportBuilder
 {
-    private void rule(ReportBlock block) => AddBlock(block);
-    private void rule(int sectionNo, ShoringSection section) => AddMechanismFigures(sectionNo, section);
-    private void heading(string text) => AddHeading1(text);
-    private void addHeading(string text) => AddHeading2(text);
-    private void paragraph(string title, string text) => AddWarning(title, text);
     private void reportImage(ReportImage? image) => AddFigure(image!);
-    private static string describe(ExcavationGeometry g) => Json(g);
-    private static string describe(GroundGeometry g) => Json(g);
-    private static string profile(string name, string fallback) => OrDash(name, fallback);
-    private void soil(int sectionNo, ShoringSection section) => AddInputSectionTables(sectionNo, section);
-    private void stages(int sectionNo, ShoringSection section) => AddConstructionStageTable(sectionNo, section);
-    private void solution(int sectionNo, ShoringSection section, StagedAnalysisResult result) => AddStageSteps(sectionNo, section, result);
-    private void stageResults(int sectionNo, ShoringSection section, StagedAnalysisResult result) => AddAnalysisStage(sectionNo, section, result);
-    private void envelope(int sectionNo, ShoringSection section, StagedAnalysisResult result) => AddSummaryTable(sectionNo, section, result);
-    private void checks(int sectionNo, ShoringSection section, StagedAnalysisResult result) => AddDesignInputs(sectionNo, section, result);
-    private void stability(int sectionNo, ShoringSection section) => AddOverallStabilitySection(sectionNo, section);
-    private void supportSystem(int sectionNo, ShoringSection section) => AnkrajRijitlikTablosu(section);
 
     /// <summary>The anchor's force from the support-force solution (ULS when solved, else SLS); null without one.</summary>
     private static double? AnchorForce(DestekKuvvetiSonucu? reactions, int number)

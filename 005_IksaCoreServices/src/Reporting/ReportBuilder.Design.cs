@@ -27,7 +27,7 @@ namespace Iksa.Core.Services.Reporting
             // A section counts as supported if it has any anchor or strut at all, whatever stage
             // it is installed in. This choice only picks which chart set is drawn.
             var hasSupport = section.Anchors.Count > 0 || section.Struts.Count > 0;
-            AddDesignStageCharts(hasSupport ? SemaKimlik.OtelemeAnkrajli : SemaKimlik.DonmeKonsol);
+            AddMechanismFigure(hasSupport ? SemaKimlik.OtelemeAnkrajli : SemaKimlik.DonmeKonsol);
             Paragraph(aya.bcb.mO());
             AddCode(aya.bcb.mo());
             AddCode(aya.bcb.mP());
@@ -66,7 +66,7 @@ namespace Iksa.Core.Services.Reporting
                 if (embedment.MobilisedPassiveKnPerM > 1e-9)
                 {
                     AddSubSectionForAdditionalStage(sectionNumber, aya.bcb.lD());
-                    AddDesignStageCharts(SemaKimlik.PasifSeferberlik);
+                    AddMechanismFigure(SemaKimlik.PasifSeferberlik);
                     Paragraph(aya.bcb.mZ());
                     var passiveRows = new[]
                     {
@@ -96,7 +96,7 @@ namespace Iksa.Core.Services.Reporting
             }
 
             AddSubSectionForAdditionalStage(sectionNumber, aya.bcb.ND());
-            AddDesignStageCharts(SemaKimlik.DeformasyonBicimleri);
+            AddMechanismFigure(SemaKimlik.DeformasyonBicimleri);
             Paragraph(aya.bcb.Nd());
             // The reference height is declared outside the loop, so it is a running maximum across
             // stages and never decreases. A later stage with a deeper support still uses the
@@ -205,9 +205,9 @@ namespace Iksa.Core.Services.Reporting
             var sandBoiling = SandBoilingEngine.Calculate(this.project, section, new SandBoilingInput());
             if (sandBoiling.IsApplicable)
             {
-                AddDesignStageCharts(SemaKimlik.Borulanma);
-                AddDesignStageCharts(SemaKimlik.SuAkisiDuvarHareketi);
-                AddDesignStageCharts(SemaKimlik.Kaldirma);
+                AddMechanismFigure(SemaKimlik.Borulanma);
+                AddMechanismFigure(SemaKimlik.SuAkisiDuvarHareketi);
+                AddMechanismFigure(SemaKimlik.Kaldirma);
                 Paragraph(aya.bcb.Ns());
                 AddCode(aya.bcb.NT());
                 var headers = Row(aya.bcb.mp(), aya.bcb.mQ(), aya.bcb.mq());
@@ -401,7 +401,7 @@ namespace Iksa.Core.Services.Reporting
             var baseHeave = BaseHeaveEngine.Calculate(this.project, section, new BaseHeaveInput());
             if (baseHeave.IsApplicable)
             {
-                AddDesignStageCharts(SemaKimlik.TabanKabarmasi);
+                AddMechanismFigure(SemaKimlik.TabanKabarmasi);
                 Paragraph(aya.bcb.OI());
                 AddCode(aya.bcb.Oi());
                 var headers = Row(aya.bcb.mp(), aya.bcb.mQ(), aya.bcb.mq());
@@ -436,7 +436,7 @@ namespace Iksa.Core.Services.Reporting
             if (section.Anchors.Any(a => a.Present(null)))
             {
                 AddSubSectionForAdditionalStage(sectionNumber, aya.bcb.OO());
-                AddDesignStageCharts(SemaKimlik.AnkrajGocmeBicimleri);
+                AddMechanismFigure(SemaKimlik.AnkrajGocmeBicimleri);
                 Paragraph(aya.bcb.Oo());
                 AddCode(aya.bcb.OP());
                 AddCode(aya.bcb.Op());
@@ -544,7 +544,7 @@ namespace Iksa.Core.Services.Reporting
             if (section.WallType == WallType.BoredPileWall && finalStage != null)
             {
                 AddSubSectionForAdditionalStage(sectionNumber, aya.bcb.ok());
-                AddDesignStageCharts(SemaKimlik.EksenelTasima);
+                AddMechanismFigure(SemaKimlik.EksenelTasima);
                 // The intro text depends on whether any anchor counts as present.
                 Paragraph(section.Anchors.Any(a => a.Present(null)) ? aya.bcb.ol() : aya.bcb.oL());
                 AddCode(aya.bcb.oM());
@@ -627,7 +627,7 @@ namespace Iksa.Core.Services.Reporting
             if (section.WallType == WallType.BerlinWall && finalStage != null)
             {
                 AddSubSectionForAdditionalStage(sectionNumber, aya.bcb.PA());
-                AddDesignStageCharts(SemaKimlik.KaplamaTahtasi);
+                AddMechanismFigure(SemaKimlik.KaplamaTahtasi);
                 var lagging = LaggingDesignEngine.Calculate(this.project, section, finalStage.Analysis, LaggingMaterial.Timber, 80.0, null);
                 if (lagging.Available)
                 {

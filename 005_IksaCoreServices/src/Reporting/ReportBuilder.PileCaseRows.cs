@@ -50,7 +50,7 @@ public sealed partial class ReportBuilder
         {
             // Any exception while building or analysing the section becomes a note. The analysis
             // stays null, so the table and diagram are skipped, but the shear report still runs.
-            Not(aya.bcb.aCg());
+            AddNote(aya.bcb.aCg());
         }
         if (analysis != null)
         {

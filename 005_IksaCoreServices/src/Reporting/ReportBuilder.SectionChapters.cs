@@ -50,11 +50,11 @@ public sealed partial class ReportBuilder
         var walerCapacity = 0.9 * d * fyd * longitudinalArea;
 
         addColonHeading(Dil.C(Rap.Ankraj, sectionNo));
-        paragraph(Rap.Sy);
+        AddParagraph(Rap.Sy);
         reportFormula(
             $"{Rap.Fk}{force.ToString(Rap.ValueFormat)}{Rap.Yi}{s.ToString(LanguagePreference.T())}" +
             $"{Rap.Fl}{lineLoad.ToString(Rap.ValueFormat)}{Rap.Ff}");
-        paragraph(Dil.C(Rap.Ks, anchor.Number) + critical.Stage);
+        AddParagraph(Dil.C(Rap.Ks, anchor.Number) + critical.Stage);
         table(row(Rap.Tg, Rap.Q, Rap.P), new[]
         {
             row(Rap.Fg, force.ToString(Rap.ValueFormat), Rap.Kn),
@@ -87,10 +87,10 @@ public sealed partial class ReportBuilder
         if (!check.Available) return;
 
         addColonHeading(Dil.C(Rap.Yg, sectionNo));
-        paragraph(Rap.Sz);
+        AddParagraph(Rap.Sz);
 
         addColonHeading(Dil.C(Rap.Pz, sectionNo));
-        paragraph(Rap.Ru);
+        AddParagraph(Rap.Ru);
         reportFormula(Rap.Pf);
         table(
             row(Rap.Y, Rap.Yj, Rap.Yh, Rap.Yv, Rap.Yc, Rap.Yz, Rap.Cd),
@@ -101,7 +101,7 @@ public sealed partial class ReportBuilder
         );
 
         addColonHeading(Dil.C(Rap.Yb, sectionNo));
-        paragraph(Rap.Ui);
+        AddParagraph(Rap.Ui);
         reportFormula(Rap.Uf);
         table(
             row(Rap.Y, Rap.M, Rap.Mh, Rap.Ma, Rap.Mm, Rap.Cd),
@@ -113,7 +113,7 @@ public sealed partial class ReportBuilder
         );
 
         addColonHeading(Dil.C(Rap.Gz, sectionNo));
-        paragraph(Rap.Si);
+        AddParagraph(Rap.Si);
         reportFormula(Rap.Sf);
         table(
             row(Rap.Y, Rap.Km, Rap.Kh, Rap.Ka, Rap.Kc, Rap.Cd),
@@ -158,39 +158,39 @@ public sealed partial class ReportBuilder
             // as failed.
             var outcome = this.outcomes.FirstOrDefault(o => ReferenceEquals(o.Section, ps));
 
-            rule(ReportBlock.Break());
-            heading($"{index}. {ps.Name.ToUpperInvariant()}");
+            AddBlock(ReportBlock.Break());
+            AddHeading1($"{index}. {ps.Name.ToUpperInvariant()}");
             geometry(index, ps);
-            soil(index, ps);
-            stages(index, ps);
+            AddInputSectionTables(index, ps);
+            AddConstructionStageTable(index, ps);
 
             // Geometry, soil and stages are always written. On failure, the results, checks,
             // stability and support system are all skipped.
             if (outcome is null || !outcome.Succeeded || outcome.Result is null)
             {
                 // A blank error message falls back to a generic text.
-                paragraph(Rap.Pk, string.IsNullOrWhiteSpace(outcome?.Error)
+                AddWarning(Rap.Pk, string.IsNullOrWhiteSpace(outcome?.Error)
                     ? Rap.Ng
                     : outcome.Error);
                 continue;
             }
 
-            solution(index, ps, outcome.Result);
+            AddStageSteps(index, ps, outcome.Result);
             if (this.opts.IncludeStageResults)
-                stageResults(index, ps, outcome.Result);
-            envelope(index, ps, outcome.Result);
+                AddAnalysisStage(index, ps, outcome.Result);
+            AddSummaryTable(index, ps, outcome.Result);
             if (this.opts.IncludeChecks)
-                checks(index, ps, outcome.Result);
+                AddDesignInputs(index, ps, outcome.Result);
             if (this.opts.IncludeStability)
-                stability(index, ps);
-            supportSystem(index, ps);
+                AddOverallStabilitySection(index, ps);
+            AnkrajRijitlikTablosu(ps);
         }
     }
 
     /// <summary>Bölüm geometrisi tablosu.</summary>
     private void geometry(int sectionNo, ShoringSection section)
     {
-        addHeading(Dil.C(Rap.Dw, sectionNo));
+        AddHeading2(Dil.C(Rap.Dw, sectionNo));
 
         // This is the part of the wall below the excavation height. For example, 12 − 8 = 4,
         // giving a ratio of 4 / 8 = 0.50.
@@ -238,10 +238,10 @@ public sealed partial class ReportBuilder
                 rows.Add(row(Rap.Mk, $"{section.Wall.Thickness.ToString(LanguagePreference.T())}{Rap.T}"));
                 break;
             case WallType.SheetPileWall:
-                rows.Add(row(Rap.Cc, $"{profile(section.Wall.SheetProfile, Rap.t)}"));
+                rows.Add(row(Rap.Cc, $"{OrDash(section.Wall.SheetProfile, Rap.t)}"));
                 break;
             case WallType.BerlinWall:
-                rows.Add(row(Rap.De, $"{profile(section.Wall.SoldierProfile, Rap.t)}"));
+                rows.Add(row(Rap.De, $"{OrDash(section.Wall.SoldierProfile, Rap.t)}"));
                 rows.Add(row(Rap.Dh, $"{section.Wall.SoldierSpacing.ToString(LanguagePreference.T())}{Rap.T}"));
                 break;
         }
@@ -258,14 +258,14 @@ public sealed partial class ReportBuilder
             row(Rap.Dv, $"{data.FlexuralRigidityPerMeter:N0}", Rap.U3),
             row(Rap.Ea, $"{data.AxialRigidityPerMeter:N0}", Rap.U4),
         }, Rap.Al);
-        paragraph(data.Description);
+        AddParagraph(data.Description);
 
         // Kazı, zemin ve veri bilgileri
         addColonHeading(Dil.C(Rap.Ky, sectionNo));
         table(row(Rap.p, Rap.Q), new[]
         {
-            row(Rap.Mz, describe(section.Excavation.ExcavationGeometry)),
-            row(Rap.Yo, describe(section.Excavation.GroundGeometry)),
+            row(Rap.Mz, Json(section.Excavation.ExcavationGeometry)),
+            row(Rap.Yo, Json(section.Excavation.GroundGeometry)),
             row(Rap.Fc, section.Excavation.HasGroundwater ? Rap.Ee : Rap.Bi),
             row(Rap.Mc, section.Excavation.TensionCrackEnabled
                 ? Rap.Id : Rap.X),
@@ -275,6 +275,6 @@ public sealed partial class ReportBuilder
 
         reportImage(ReportImageBuilder.SectionDrawing(this.project, section, false));
         reportImage(ReportImageBuilder.PerspectiveDrawing(this.project, section));
-        rule(sectionNo, section);
+        AddMechanismFigures(sectionNo, section);
     }
 }

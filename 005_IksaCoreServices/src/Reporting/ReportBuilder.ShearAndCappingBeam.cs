@@ -55,9 +55,9 @@ public sealed partial class ReportBuilder
         // The vRdMax limit is tested first, so that failure takes precedence and only one callout
         // is written.
         if (vEdKn > vRdMax)
-            Callout(TP().FailDmCaption, Dil.C(TP().FailVedVrdMax, vEdKn, vRdMax));
+            AddWarning(TP().FailDmCaption, Dil.C(TP().FailVedVrdMax, vEdKn, vRdMax));
         else if (vEdKn > vRd)
-            Callout(TP().FailStPerdCaption, Dil.C(TP().FailVedVrd3, vRd, vEdKn));
+            AddWarning(TP().FailStPerdCaption, Dil.C(TP().FailVedVrd3, vRd, vEdKn));
     }
 
     private void AddReinfSection(SectionReinforcement i)
@@ -65,7 +65,7 @@ public sealed partial class ReportBuilder
         // A manually adjusted section shows only the note and skips the design-force table.
         if (i.ManuallyAdjusted)
         {
-            AddKeyVal(TP().ManualOptCaption, TP().ManualOptText);
+            AddNote(TP().ManualOptCaption, TP().ManualOptText);
             return;
         }
 
@@ -116,7 +116,7 @@ public sealed partial class ReportBuilder
         var ts500 = ReinforcementDesigner.BaslikKirisiTs500(
             this.project, section, r.CappingCoverCm, r.CappingStirrupDiameterMm, r.CappingStirrupSpacingCm);
 
-        Callout(Dil.C(TP().IndividualCapCaption, i));
+        AddHeading3(Dil.C(TP().IndividualCapCaption, i));
         Subheading(TP().CapSectionCaption);
         Paragraph(TP().DesignPointText);
         AddTable1(new[] { TP().ParamHeader, TP().ValueHeader, TP().UnitHeader },
@@ -150,7 +150,7 @@ public sealed partial class ReportBuilder
         if (section.Wall.HasCappingBeam)
         {
             if (!ts500.EtriyeAlanUygun || !ts500.EtriyeAralikUygun)
-                Reporting(
+                AddWarning(
                     TP().EtriyeWarn,
                     Dil.C(TP().EtriyeWarnLine2,
                         r.CappingStirrupDiameterMm, r.CappingStirrupSpacingCm,
@@ -159,7 +159,7 @@ public sealed partial class ReportBuilder
         if (section.Wall.HasCappingBeam)
         {
             if (!ts500.GenislikUygun || !ts500.YukseklikUygun)
-                Reporting(
+                AddWarning(
                     TP().BaslikKirisiG,
                     Dil.C(TP().BaslikGenislik,
                         bEff, hEff, 0.20, 0.30, bwMin, hMin));
@@ -173,10 +173,10 @@ public sealed partial class ReportBuilder
         // When the pile-derived minimum governs, the message reports the combined minimum.
         // Otherwise it names the rule source and its value.
         if (!areaOk)
-            Reporting(TP().Uyari, minKaynak == Dil.C(TP().MinRuleSargin) || asSargin >= asMin - 1e-12
+            AddWarning(TP().Uyari, minKaynak == Dil.C(TP().MinRuleSargin) || asSargin >= asMin - 1e-12
                 ? Dil.C(TP().AsGrossCheck, asMevcut * 10000, topMin * 10000)
                 : Dil.C(TP().AsCapacityCheck, asMevcut * 10000, asMin * 10000, minKaynak));
         if (!flexOk)
-            Reporting(TP().DiUy, Dil.C(TP().MrdCapacityCheck, mRdMevcut, mRdGereken));
+            AddWarning(TP().DiUy, Dil.C(TP().MrdCapacityCheck, mRdMevcut, mRdGereken));
     }
 }
