@@ -68,11 +68,8 @@ public sealed partial class ReportBuilder
 
     // Figures.
     private void AddImage(ReportImage? image) => AddFigure(image!);
-    private void PhotoFigures(IReadOnlyList<(SitePhoto Photo, string Label)> photos) => AppendPhotoFigures(photos);
-    private void PhotoBlock(SitePhoto photo, string label) => QueuePhoto(photo, label);
 
     // Cell texts.
-    private static string Stamp(string value, string fallback) => OrDash(value, fallback);
     private static string VeyaVarsayilan(string value, string fallback) => OrDash(value, fallback);
     private string SectionLabel(int number) => SectionName(number);
     private string KesitAdi(int number) => SectionName(number);

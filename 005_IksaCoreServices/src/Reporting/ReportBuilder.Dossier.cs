@@ -21,8 +21,8 @@ namespace Iksa.Core.Services.Reporting
             Title(aya.bcb.rq());
             Table(Cells(new[] { aya.bcb.QT(), aya.bcb.mQ() }), new[] {
                 Cells(new[] { aya.bcb.rR(), PlotRef() }),
-                Cells(new[] { aya.bcb.rr(), Stamp(d.InspectionDate, aya.bcb.t()) }),
-                Cells(new[] { aya.bcb.rS(), Stamp(d.ReportDate, aya.bcb.t()) }),
+                Cells(new[] { aya.bcb.rr(), OrDash(d.InspectionDate, aya.bcb.t()) }),
+                Cells(new[] { aya.bcb.rS(), OrDash(d.ReportDate, aya.bcb.t()) }),
                 Cells(new[] { aya.bcb.rs(), Inspector() }) }, aya.bcb.rT());
 
             // The fixed introductory text comes before the first heading; the text filled from
@@ -44,8 +44,8 @@ namespace Iksa.Core.Services.Reporting
                 Cells(new[] { aya.bcb.rY(), DossierText.Foundation(own.Foundation) }),
                 Cells(new[] { aya.bcb.ry(), own.ImportanceFactor > 0 ? own.ImportanceFactor.ToString(aya.bcb.Ib()) : aya.bcb.t() }),
                 Cells(new[] { aya.bcb.rZ(), Area(own.FoundationArea) }),
-                Cells(new[] { aya.bcb.rz(), Stamp(own.DesignYear, aya.bcb.t()) }),
-                Cells(new[] { aya.bcb.SA(), Stamp(own.ConstructionYear, aya.bcb.t()) }),
+                Cells(new[] { aya.bcb.rz(), OrDash(own.DesignYear, aya.bcb.t()) }),
+                Cells(new[] { aya.bcb.SA(), OrDash(own.ConstructionYear, aya.bcb.t()) }),
                 Cells(new[] { aya.bcb.Sa(), Lvl(own.DistanceToExcavation) }),
                 Cells(new[] { aya.bcb.SB(), Lvl(own.DistanceFar) }) }, aya.bcb.Sb());
 
@@ -57,7 +57,7 @@ namespace Iksa.Core.Services.Reporting
             // only a replaceable note is shown.
             if (d.SitePlanImage.HasImage)
             {
-                PhotoBlock(d.SitePlanImage, Dil.C(aya.bcb.Sd()));
+                QueuePhoto(d.SitePlanImage, Dil.C(aya.bcb.Sd()));
                 Paragraph(aya.bcb.SE());
             }
             else
@@ -81,25 +81,25 @@ namespace Iksa.Core.Services.Reporting
                     Cells(new[] { aya.bcb.rV(), b.FloorDescription }),
                     Cells(new[] { aya.bcb.rv(), b.HasBasement ? aya.bcb.rw() : aya.bcb.rW() }),
                     Cells(new[] { aya.bcb.rX(), Lvl(b.FoundationLevel) }),
-                    Cells(new[] { aya.bcb.SI(), Stamp(b.StructuralDescription, aya.bcb.t()) }),
+                    Cells(new[] { aya.bcb.SI(), OrDash(b.StructuralDescription, aya.bcb.t()) }),
                     Cells(new[] { aya.bcb.rx(), StructuralBlob(b) }),
                     Cells(new[] { aya.bcb.rY(), DossierText.Foundation(b.Foundation) }),
                     Cells(new[] { aya.bcb.ry(), b.ImportanceFactor > 0 ? b.ImportanceFactor.ToString(aya.bcb.Ib()) : aya.bcb.t() }),
                     Cells(new[] { aya.bcb.rZ(), Area(b.FoundationArea) }),
-                    Cells(new[] { aya.bcb.Si(), Stamp(b.DamageState, aya.bcb.t()) }),
-                    Cells(new[] { aya.bcb.rz(), Stamp(b.DesignYear, aya.bcb.t()) }),
-                    Cells(new[] { aya.bcb.SJ(), Stamp(b.ConstructionYear, aya.bcb.t()) }),
+                    Cells(new[] { aya.bcb.Si(), OrDash(b.DamageState, aya.bcb.t()) }),
+                    Cells(new[] { aya.bcb.rz(), OrDash(b.DesignYear, aya.bcb.t()) }),
+                    Cells(new[] { aya.bcb.SJ(), OrDash(b.ConstructionYear, aya.bcb.t()) }),
                     Cells(new[] { aya.bcb.Sj(), SectionLabel(b.SectionNumber) }),
                     Cells(new[] { aya.bcb.Sa(), Gap(b.DistanceToExcavation, b.SectionNumber) }),
                     Cells(new[] { aya.bcb.SB(), Gap(b.DistanceFar, b.SectionNumber) }),
                     Cells(new[] { aya.bcb.SK(), b.HasStructuralProject ? aya.bcb.rw() : aya.bcb.rW() }),
                     Cells(new[] { aya.bcb.Sk(), b.HasArchitecturalProject ? aya.bcb.rw() : aya.bcb.rW() }),
-                    Cells(new[] { aya.bcb.SL(), Stamp(b.Notes, aya.bcb.t()) }) }, Dil.C(aya.bcb.Sl(), b.Name));
+                    Cells(new[] { aya.bcb.SL(), OrDash(b.Notes, aya.bcb.t()) }) }, Dil.C(aya.bcb.Sl(), b.Name));
                 // A blank damage state still gets a table row with the placeholder, and also a
                 // replaceable note asking for it.
                 if (string.IsNullOrWhiteSpace(b.DamageState))
                     ReplaceableNote(aya.bcb.SM(), Dil.C(aya.bcb.Sm(), b.Name) + aya.bcb.SN());
-                if (b.Photo.HasImage) PhotoBlock(b.Photo, Dil.C(aya.bcb.qu(), b.Name));
+                if (b.Photo.HasImage) QueuePhoto(b.Photo, Dil.C(aya.bcb.qu(), b.Name));
             }
 
             // ---- utilities -----------------------------------------------------
@@ -113,7 +113,7 @@ namespace Iksa.Core.Services.Reporting
                 SubHeading(Dil.C(aya.bcb.SP(), u.Number, u.Name));
                 Table(Cells(new[] { aya.bcb.QT(), aya.bcb.mQ() }), new[] {
                     Cells(new[] { aya.bcb.Sp(), DossierText.Utility(u.Type) }),
-                    Cells(new[] { aya.bcb.SQ(), Stamp(u.Authority, aya.bcb.t()) }),
+                    Cells(new[] { aya.bcb.SQ(), OrDash(u.Authority, aya.bcb.t()) }),
                     Cells(new[] { aya.bcb.Sj(), SectionLabel(u.SectionNumber) }),
                     Cells(new[] { aya.bcb.Sq(), Lvl(u.InvertLevel) }),
                     Cells(new[] { aya.bcb.SR(), Lvl(u.EstimatedDepth) }),
@@ -121,12 +121,12 @@ namespace Iksa.Core.Services.Reporting
                     Cells(new[] { aya.bcb.Ss(), u.HasCulvert ? aya.bcb.rw() : aya.bcb.rW() }),
                     Cells(new[] { aya.bcb.Sa(), Gap(u.DistanceToExcavation, u.SectionNumber) }),
                     Cells(new[] { aya.bcb.SB(), Gap(u.DistanceFar, u.SectionNumber) }),
-                    Cells(new[] { aya.bcb.SL(), Stamp(u.Notes, aya.bcb.t()) }) }, Dil.C(aya.bcb.ST(), u.Name));
+                    Cells(new[] { aya.bcb.SL(), OrDash(u.Notes, aya.bcb.t()) }) }, Dil.C(aya.bcb.ST(), u.Name));
                 // Same pattern as damage state: a blank authority gets the placeholder in the
                 // table plus a note after it.
                 if (string.IsNullOrWhiteSpace(u.Authority))
                     ReplaceableNote(aya.bcb.St(), Dil.C(aya.bcb.SU(), u.Name) + aya.bcb.Su());
-                if (u.Photo.HasImage) PhotoBlock(u.Photo, Dil.C(aya.bcb.qu(), u.Name));
+                if (u.Photo.HasImage) QueuePhoto(u.Photo, Dil.C(aya.bcb.qu(), u.Name));
             }
 
             // ---- roads ---------------------------------------------------------
@@ -143,15 +143,15 @@ namespace Iksa.Core.Services.Reporting
                     Cells(new[] { aya.bcb.Sx(), Lvl(r.Width) }),
                     Cells(new[] { aya.bcb.SY(), DossierText.Traffic(r.Traffic) }),
                     Cells(new[] { aya.bcb.Sy(), r.Slope.ToString(aya.bcb.Ib()) + aya.bcb.SS() }),
-                    Cells(new[] { aya.bcb.SZ(), Stamp(r.LevelDescription, aya.bcb.t()) }),
+                    Cells(new[] { aya.bcb.SZ(), OrDash(r.LevelDescription, aya.bcb.t()) }),
                     Cells(new[] { aya.bcb.Sz(), r.HasLighting ? aya.bcb.rw() : aya.bcb.rW() }),
                     Cells(new[] { aya.bcb.sA(), aya.bcb.sa() + (r.HasOverpass ? aya.bcb.sb() : aya.bcb.sB()) + aya.bcb.sC() + (r.HasUnderpass ? aya.bcb.sb() : aya.bcb.sB()) }),
                     Cells(new[] { aya.bcb.sc(), r.HasUtilities ? aya.bcb.rw() : aya.bcb.rW() }),
                     Cells(new[] { aya.bcb.Sj(), SectionLabel(r.SectionNumber) }),
                     Cells(new[] { aya.bcb.Sa(), Gap(r.DistanceToExcavation, r.SectionNumber) }),
                     Cells(new[] { aya.bcb.SB(), Gap(r.DistanceFar, r.SectionNumber) }),
-                    Cells(new[] { aya.bcb.SL(), Stamp(r.Notes, aya.bcb.t()) }) }, Dil.C(aya.bcb.sD(), r.Name));
-                if (r.Photo.HasImage) PhotoBlock(r.Photo, Dil.C(aya.bcb.qu(), r.Name));
+                    Cells(new[] { aya.bcb.SL(), OrDash(r.Notes, aya.bcb.t()) }) }, Dil.C(aya.bcb.sD(), r.Name));
+                if (r.Photo.HasImage) QueuePhoto(r.Photo, Dil.C(aya.bcb.qu(), r.Name));
             }
 
             // ---- neighbouring parcels ------------------------------------------
@@ -164,15 +164,15 @@ namespace Iksa.Core.Services.Reporting
             {
                 SubHeading(Dil.C(aya.bcb.sF(), p.Number, p.Name));
                 Table(Cells(new[] { aya.bcb.QT(), aya.bcb.mQ() }), new[] {
-                    Cells(new[] { aya.bcb.qP(), Stamp(p.Block, aya.bcb.t()) + aya.bcb.Ia() + Stamp(p.Parcel, aya.bcb.t()) }),
+                    Cells(new[] { aya.bcb.qP(), OrDash(p.Block, aya.bcb.t()) + aya.bcb.Ia() + OrDash(p.Parcel, aya.bcb.t()) }),
                     Cells(new[] { aya.bcb.sf(), Area(p.Area) }),
-                    Cells(new[] { aya.bcb.sG(), Stamp(p.Usage, aya.bcb.t()) }),
-                    Cells(new[] { aya.bcb.sg(), Stamp(p.Owner, aya.bcb.t()) }),
+                    Cells(new[] { aya.bcb.sG(), OrDash(p.Usage, aya.bcb.t()) }),
+                    Cells(new[] { aya.bcb.sg(), OrDash(p.Owner, aya.bcb.t()) }),
                     Cells(new[] { aya.bcb.Sj(), SectionLabel(p.SectionNumber) }),
                     Cells(new[] { aya.bcb.Sa(), Gap(p.DistanceToExcavation, p.SectionNumber) }),
                     Cells(new[] { aya.bcb.SB(), Gap(p.DistanceFar, p.SectionNumber) }),
-                    Cells(new[] { aya.bcb.SL(), Stamp(p.Notes, aya.bcb.t()) }) }, Dil.C(aya.bcb.sH(), p.Name));
-                if (p.Photo.HasImage) PhotoBlock(p.Photo, Dil.C(aya.bcb.qu(), p.Name));
+                    Cells(new[] { aya.bcb.SL(), OrDash(p.Notes, aya.bcb.t()) }) }, Dil.C(aya.bcb.sH(), p.Name));
+                if (p.Photo.HasImage) QueuePhoto(p.Photo, Dil.C(aya.bcb.qu(), p.Name));
             }
 
             Heading(aya.bcb.sh());
@@ -180,16 +180,16 @@ namespace Iksa.Core.Services.Reporting
             if (!string.IsNullOrWhiteSpace(d.FindingsAndEvaluation)) Paragraph(d.FindingsAndEvaluation);
             else ReplaceableNote(aya.bcb.sI(), aya.bcb.si());
 
-            Paragraph(Dil.C(aya.bcb.sJ()) + aya.bcb.sj() + Stamp(d.InspectionDate, aya.bcb.sK()));
+            Paragraph(Dil.C(aya.bcb.sJ()) + aya.bcb.sj() + OrDash(d.InspectionDate, aya.bcb.sK()));
             Table(Cells(new[] { aya.bcb.sk(), aya.bcb.sL() }), new[] {
-                Cells(new[] { Stamp(d.PreparedBy, Stamp(d.DesignerName, aya.bcb.t())) + aya.bcb.sl() + Stamp(d.PreparedByTitle, Stamp(d.DesignerTitle, string.Empty)), aya.bcb.al() }) }, aya.bcb.sM());
+                Cells(new[] { OrDash(d.PreparedBy, OrDash(d.DesignerName, aya.bcb.t())) + aya.bcb.sl() + OrDash(d.PreparedByTitle, OrDash(d.DesignerTitle, string.Empty)), aya.bcb.al() }) }, aya.bcb.sM());
 
             // The photo heading is emitted only when at least one photo exists, so there is never
             // an empty photo section.
             if (this.extraPhotoEntries.Count > 0)
             {
                 Heading(aya.bcb.sm());
-                PhotoFigures(this.extraPhotoEntries);
+                AppendPhotoFigures(this.extraPhotoEntries);
             }
             
             writingDossier = false;
@@ -247,7 +247,7 @@ namespace Iksa.Core.Services.Reporting
             // The plot line is printed when neighbourhood or block is filled. Parcel alone does
             // not trigger it.
             if (!string.IsNullOrWhiteSpace(d.Neighbourhood) || !string.IsNullOrWhiteSpace(d.Block))
-                Paragraph(Dil.C(aya.bcb.st(), Stamp(d.Neighbourhood,aya.bcb.t()), Stamp(d.Block,aya.bcb.t()), Stamp(d.Parcel,aya.bcb.t())));
+                Paragraph(Dil.C(aya.bcb.st(), OrDash(d.Neighbourhood,aya.bcb.t()), OrDash(d.Block,aya.bcb.t()), OrDash(d.Parcel,aya.bcb.t())));
         }
 
         /// <summary>
@@ -300,7 +300,7 @@ namespace Iksa.Core.Services.Reporting
             if (!string.IsNullOrWhiteSpace(d.Block))         parts.Add(Dil.C(aya.bcb.sZ(), d.Block));
             if (!string.IsNullOrWhiteSpace(d.Parcel))        parts.Add(Dil.C(aya.bcb.sz(), d.Parcel));
             var addr = parts.Count > 0 ? string.Join(aya.bcb.ab(), parts) : Dil.C(aya.bcb.TA());
-            var proj = Stamp(d.ProjectTitle, Dil.C(aya.bcb.Ta()));
+            var proj = OrDash(d.ProjectTitle, Dil.C(aya.bcb.Ta()));
             return Dil.C(aya.bcb.TB(), addr, proj);
         }
 
@@ -309,17 +309,17 @@ namespace Iksa.Core.Services.Reporting
             var d = this.project.Dossier;
             // PreparedBy is passed first, with DesignerName as its fallback argument; the title
             // follows the same order.
-            var n = Stamp(d.PreparedBy, Stamp(d.DesignerName,aya.bcb.t()));
-            var t = Stamp(d.PreparedByTitle, Stamp(d.DesignerTitle, string.Empty));
+            var n = OrDash(d.PreparedBy, OrDash(d.DesignerName,aya.bcb.t()));
+            var t = OrDash(d.PreparedByTitle, OrDash(d.DesignerTitle, string.Empty));
             return t == aya.bcb.t() ? n : n + aya.bcb.hX() + t + aya.bcb.HZ();
         }
 
         private string GeneralInfoPredetermined()
         {
             var d = this.project.Dossier;
-            var firm = Stamp(d.CompanyName, Dil.C(aya.bcb.Tb()));
-            var by   = Stamp(d.InspectionDate, Dil.C(aya.bcb.TC()));
-            return Dil.C(aya.bcb.Tc(), Stamp(d.ProjectTitle, aya.bcb.TD()), by, firm);
+            var firm = OrDash(d.CompanyName, Dil.C(aya.bcb.Tb()));
+            var by   = OrDash(d.InspectionDate, Dil.C(aya.bcb.TC()));
+            return Dil.C(aya.bcb.Tc(), OrDash(d.ProjectTitle, aya.bcb.TD()), by, firm);
         }
 
         private string GeneralInfoInserted()
@@ -329,7 +329,7 @@ namespace Iksa.Core.Services.Reporting
             // would throw.
             var depth = this.project.Sections.Count > 0 ? this.project.Sections.Max(s => s.Excavation.Height) : 0;
             return Dil.C(aya.bcb.Td(),
-                Stamp(d.Block,aya.bcb.t()), Stamp(d.Parcel,aya.bcb.t()), Stamp(d.ProjectTitle, Dil.C(aya.bcb.TE())), depth, 2 * depth);
+                OrDash(d.Block,aya.bcb.t()), OrDash(d.Parcel,aya.bcb.t()), OrDash(d.ProjectTitle, Dil.C(aya.bcb.TE())), depth, 2 * depth);
         }
 
         private static string Lvl(double v) => Dil.C(aya.bcb.Te(), v);
