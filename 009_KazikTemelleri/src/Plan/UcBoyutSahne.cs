@@ -5,7 +5,7 @@ using QuadeLin.Ortak;
 namespace KazikTemelleri.Plan;
 
 /// <summary>
-/// Grup sonucunun 3B kurulumu (v0.2.1). Üretilen SAHNE bir illüstrasyondur: deplasmanlar abartılı
+/// Grup sonucunun 3B kurulumu. Üretilen SAHNE bir illüstrasyondur: deplasmanlar abartılı
 /// ölçeklenir, tabla çıplak silüet olarak TEMSİL edilir, bütünlük serhi raporla AYNI koşulla
 /// yazılır. Çözüm/renklendirme değildir.
 /// </summary>
@@ -13,7 +13,7 @@ public static class UcBoyutSahne
 {
     public const string BütünlükSerhi = "ŞERH: bu görüntü 1B YAY MODELİNİN (p-y · t-z · q-z) 3B ÇİZİMİDİR — 3B sürekli ortam sonlu eleman çözümü DEĞİLDİR. Zemin çözülmez ve boyanmaz; kazıklar arası etkileşim yalnız p-çarpanı ve βG ile temsil edilir. Deplasmanlar görünür olsun diye ABARTILMIŞTIR.";
 
-    /// <param name="kip">Ne boyanır (v0.4.0 "d"). <see cref="SahneKipi.BetaGHaritasi"/> verilirse
+    /// <param name="kip">Ne boyanır. <see cref="SahneKipi.BetaGHaritasi"/> verilirse
     /// <paramref name="renkBandi"/> 5'e indirilir.</param>
     public static UcBoyutSahnesi Kur(
         IReadOnlyList<KazikCozumu> kaziklar,

@@ -7,7 +7,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler;
 public sealed partial class IyilestirmeSekmesi : UserControl
 {
     /// <summary>
-    /// v0.14: kompozit zemin sonuçlarını DataGridView'e yazar.
+    /// Kompozit zemin sonuçlarını DataGridView'e yazar.
     /// </summary>
     private void D(ProjeModeli p)
     {
@@ -109,7 +109,7 @@ public sealed partial class IyilestirmeSekmesi : UserControl
         foreach (string cakisma in cakisan.Take(10))
             ustListe.Items.Add(Ceviri.AkisSembol + cakisma);
 
-        // v0.15 BÖLÜM 1.3: küçük çap rehavetini ÖNLE.
+        // Küçük çap rehavetini ÖNLE.
         if (p.Ayarlar.CapBekcisiAcik && p.Zemin.Var)
         {
             // The diameter guard runs only when its setting is on, soil data exists and at least
@@ -146,7 +146,7 @@ public sealed partial class IyilestirmeSekmesi : UserControl
             ustListe.Items.Add(Ceviri.KontrolTasKolonNot);
         }
 
-        // v0.6: grup etkisi.
+        // Grup etkisi.
         var gruplar = GrupEtkisi.Hesapla(p);
         if (gruplar.Count > 0)
         {

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 namespace ZeminIyilestirme.Ui.Sekmeler;
 
-// Designer code of the improvement tab, joined from IyilestirmeSekmesi.5.cs (the other version of
+// Designer code of the improvement tab, joined from IyilestirmeSekmesi.FrpSurumu.cs (the other version of
 // this tab) with its controls renamed to the fields that IyilestirmeSekmesi.cs declares.
 public sealed partial class IyilestirmeSekmesi
 {

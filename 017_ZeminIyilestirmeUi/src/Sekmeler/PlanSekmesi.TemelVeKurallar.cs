@@ -8,7 +8,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler;
 /// <summary>
 /// Plan sekmesi: sol araç paneli (temel geometrisi, alan, kurallar, eleman
 /// listesi ve işlemler) + sağ geliştirilmiş 2B plan tuvali. Temelin oturduğu
-/// arazi yüzeyi kesiti aynı anda gösterilir (#20/#22/#24).
+/// arazi yüzeyi kesiti aynı anda gösterilir.
 /// </summary>
 public sealed partial class PlanSekmesi : UserControl
 {
@@ -40,7 +40,7 @@ public sealed partial class PlanSekmesi : UserControl
         ProjeDegisti?.Invoke(this, EventArgs.Empty);
     }
 
-    /// <summary>Şablon kapısı (D3 #G17): "Kolonlardan Tahmin Et" / "Manuel Şablon".</summary>
+    /// <summary>Şablon kapısı: "Kolonlardan Tahmin Et" / "Manuel Şablon".</summary>
     private void SablondanKusakAl(bool tahminEt)
     {
         using TemelSablonDialog diyalog = new(tahminEt);
@@ -130,7 +130,7 @@ public sealed partial class PlanSekmesi : UserControl
 
     #region Temel sekmesi — arazi kesiti
 
-    /// <summary>Temel geometrisi denetimleri değişince modeli ve kural kotlarını yeniler; ölçüler anında etkilenir (#24).</summary>
+    /// <summary>Temel geometrisi denetimleri değişince modeli ve kural kotlarını yeniler; ölçüler anında etkilenir.</summary>
     private void TemelDegisti()
     {
         if (sayisalAyarlariGuncelleniyor)
@@ -399,7 +399,7 @@ public sealed partial class PlanSekmesi : UserControl
         return indeks >= 0 && indeks < tipKartlari.Count ? tipKartlari[indeks] : YerlesimTipi.EnjeksiyonKademeli;
     }
 
-    /// <summary>Seçili yerleşim tipine göre satır/alan görünürlüğü (#18).</summary>
+    /// <summary>Seçili yerleşim tipine göre satır/alan görünürlüğü.</summary>
     private void ModuUygula()
     {
         YerlesimTipi tip = SeciliTip();
