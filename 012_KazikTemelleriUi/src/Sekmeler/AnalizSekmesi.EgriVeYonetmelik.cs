@@ -26,8 +26,8 @@ namespace KazikTemelleri.Ui.Sekmeler
 
             var z = bagliPlan.SonYukZarfi;
             double Pet_kN = (z?.Kaziklar?.Count > 0) ? z.EnBuyukServisNKn : 0.0;
-            // Without an envelope or a positive service load, the load comes from c().
-            double pd = Pet_kN > 1e-9 ? Pet_kN : c();
+            // Without an envelope or a positive service load, the load comes from EksenelYukKn().
+            double pd = Pet_kN > 1e-9 ? Pet_kN : EksenelYukKn();
 
             // Yük–oturma eğrisi (yük × oturma), Pd altında
             var sonuc = EksenelYukOturma.Hesapla(a, pd, bagliPlan.Proje.Ayarlar.KilKaliciOran, 20, bagliPlan.Proje.Ayarlar.KayaZKritM);
@@ -43,7 +43,7 @@ namespace KazikTemelleri.Ui.Sekmeler
                 egriTuvali.SeriEkle(new EgriTuvali.Seri("Yük–oturma (15 seg.)", ysPts, bjv[1]));
             }
 
-            var notlar = new List<string> { "Eksenel yük – derinlik (seg. çözüm) + yük–oturma eğrisi (H→Pd).", f() };
+            var notlar = new List<string> { "Eksenel yük – derinlik (seg. çözüm) + yük–oturma eğrisi (H→Pd).", YukKaynagiOzeti() };
             notlar.AddRange(sonuc.Notlar);
             notlar.Add("");
             notlar.Add("Deplasman (mm)");
@@ -100,7 +100,7 @@ namespace KazikTemelleri.Ui.Sekmeler
                 double oran = 0;
                 try
                 {
-                    var yanal = YanalYukCozucu.Coz(projPb, k.HKn, 0, d(), k.PCarpani, 0, 0);
+                    var yanal = YanalYukCozucu.Coz(projPb, k.HKn, 0, BasKosulu(), k.PCarpani, 0, 0);
                     if (yanal.Hesaplandi)
                     {
                         var bet = KazikBetonarme.Coz(projPb.Kazik, k.NKn, yanal.MaksMomentKnM, Math.Abs((yanal.KesmeKn.Length != 0) ? yanal.KesmeKn[0] : 0.0), true);
@@ -174,9 +174,9 @@ namespace KazikTemelleri.Ui.Sekmeler
 
             if (yanalSonuc == null || !yanalSonuc.Hesaplandi)
             {
-                // Uses the p-multiplier from bju when it is computed, otherwise 1.0.
+                // Uses the p-multiplier from grupSonuc when it is computed, otherwise 1.0.
                 double kat = (grupSonuc?.Hesaplandi ?? false) ? grupSonuc.PCarpani : 1.0;
-                yanalSonuc = YanalYukCozucu.Coz(proje, (double) momentKutusu.Value, (double) derinlikKutusu.Value, d(), kat, 0, 0);
+                yanalSonuc = YanalYukCozucu.Coz(proje, (double) momentKutusu.Value, (double) derinlikKutusu.Value, BasKosulu(), kat, 0, 0);
             }
 
             // Checked again because the solve above can still fail to compute.

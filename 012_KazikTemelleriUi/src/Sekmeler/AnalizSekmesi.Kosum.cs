@@ -44,7 +44,7 @@ public sealed partial class AnalizSekmesi : UserControl
     /// Runs every section into one report. The summary comes first, followed by the details, and
     /// the ground-condition notes always open the details.
     /// </summary>
-    private void D()
+    private void HepsiniRaporla()
     {
         if (bagliPlan is null)
         {
@@ -55,7 +55,7 @@ public sealed partial class AnalizSekmesi : UserControl
         // A non-null notSatirlari puts the string overload of A into collect mode for the whole loop.
         notSatirlari = [];
         bjp.Clear();
-        // bjr is reset here, so H() at the end runs only if a section in this batch set it again.
+        // yanalSonuc is reset here, so YpEgrileriniCiz() at the end runs only if a section in this batch set it again.
         yanalSonuc = null;
         var durum = bagliPlan.Proje.DurumZemini();
         notSatirlari.Add(new string('━', 64));
@@ -119,18 +119,18 @@ public sealed partial class AnalizSekmesi : UserControl
         raporBasligi.Text = OrtakDil.K("Tüm hesaplar çalıştırıldı: {0} bölüm kuruldu.", new object[] { bjp.Count });
         if (yanalSonuc is not null)
         {
-            H();
+            YpEgrileriniCiz();
         }
     }
 
     public void HepsiniKos()
     {
-        D();
+        HepsiniRaporla();
     }
 
     /// <summary>
     /// Runs one section. Without toplu it drops any batch buffer and summary, so the section writes
-    /// straight to the text box. Numbers with no case, such as 8, fall to K().
+    /// straight to the text box. Numbers with no case, such as 8, fall to GrupOturmasiCalistir().
     /// </summary>
     private void A(int bolum, bool toplu = false)
     {
@@ -148,16 +148,16 @@ public sealed partial class AnalizSekmesi : UserControl
         switch (bolum)
         {
             case 0:
-                F();
+                KuvvetOzeti();
                 return;
             case 1:
-                G();
+                CekmeAnalizi();
                 return;
             case 2:
-                g();
+                PyYanalAnalizi();
                 return;
             case 3:
-                h();
+                BromsAnalizi();
                 return;
             case 4:
                 Yontem3Calistir();
@@ -172,37 +172,37 @@ public sealed partial class AnalizSekmesi : UserControl
                 TarafsizDuzlemCalistir();
                 return;
             case 9:
-                M();
+                KinematikMomentAnalizi();
                 return;
             case 10:
-                m();
+                GrupKazikAnalizi();
                 return;
             case 11:
-                N();
+                YapisalKosulDenetimi();
                 return;
             case 12:
-                n();
+                BodrumPerdesiAnalizi();
                 return;
             case 13:
-                O();
+                BasRijitligiAnalizi();
                 return;
             case 14:
-                o();
+                BetonarmeKesitAnalizi();
                 return;
             case 15:
-                P();
+                ZarfOzeti();
                 return;
             case 16:
                 A(false);
                 return;
             case 17:
-                p();
+                YanalYayilmaAnalizi();
                 return;
             case 18:
-                Q();
+                KazikRadyeBirlesimi();
                 return;
             case 19:
-                q();
+                GrupluOturmaAnalizi();
                 return;
             case 20:
                 YanalPaneliGos();
@@ -222,7 +222,7 @@ public sealed partial class AnalizSekmesi : UserControl
         }
     }
 
-    private double c()
+    private double EksenelYukKn()
     {
         return (double)yukKutusu.Value;
     }
@@ -265,7 +265,7 @@ public sealed partial class AnalizSekmesi : UserControl
         }
 
         kaynak = "Elle girilen N";
-        return c();
+        return EksenelYukKn();
     }
 
     /// <summary>
@@ -273,7 +273,7 @@ public sealed partial class AnalizSekmesi : UserControl
     /// fields. Loads are clamped into fixed ranges before assignment, so tension (negative N)
     /// becomes 0.
     /// </summary>
-    private void C()
+    private void YukGirdileriniDoldur()
     {
         var secim = yanalYontemKutusu.SelectedIndex;
         yukKutusu.Enabled = secim == 2;
@@ -397,7 +397,7 @@ public sealed partial class AnalizSekmesi : UserControl
             new object[] { enYuk.No, enYuk.NKn, radyeSonucu.EnKucukNKn, radyeSonucu.KazikYukleri.Count, radyeSonucu.ToplamNKn });
     }
 
-    private void E()
+    private void SuruklemeNedenleriniAktar()
     {
         if (bagliPlan is null)
         {
@@ -417,9 +417,9 @@ public sealed partial class AnalizSekmesi : UserControl
     /// Project inputs are refreshed from the form first, so the recalculation uses what is on
     /// screen. A surface settlement of 0.0125 m is shown as 12.50 mm.
     /// </summary>
-    private Hesap.NegatifSurtunmeSonucu e()
+    private Hesap.NegatifSurtunmeSonucu NegatifSurtunmeyiHesapla()
     {
-        E();
+        SuruklemeNedenleriniAktar();
         var sonuc = bagliPlan.Proje.NegatifSurtunmeyiTazele();
         kestirimOzeti.Text = sonuc.KararVerildi
             ? $"{sonuc.NegatifTabakaSayisi}" + " katman negatif sürtünme / " + $"{sonuc.UcTabakaAdi}" + " " + (sonuc.UcSert ? "(sert)" : "(yumuşak)") + (sonuc.ProfilUretildi
@@ -447,7 +447,7 @@ public sealed partial class AnalizSekmesi : UserControl
     /// Three-state choice: index 1 gives false, index 2 gives true, and any other index, including
     /// no selection, gives null.
     /// </summary>
-    private bool? d()
+    private bool? BasKosulu()
     {
         return basKosuluKutusu.SelectedIndex switch
         {

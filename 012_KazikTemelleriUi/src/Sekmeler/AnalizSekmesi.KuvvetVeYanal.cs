@@ -10,17 +10,17 @@ namespace KazikTemelleri.Ui.Sekmeler;
 public sealed partial class AnalizSekmesi : UserControl
 {
     #region Kuvvet özetleri
-    private void F()
+    private void KuvvetOzeti()
     {
-        NegatifSurtunmeSonucu ns = e();
+        NegatifSurtunmeSonucu ns = NegatifSurtunmeyiHesapla();
         KazikProjesi kp = bagliPlan!.Proje.HesapProjesi();
-        double kayitliQnKn = c();
+        double kayitliQnKn = EksenelYukKn();
         double varsayilanQnKn;
         string kaynak;
         varsayilanQnKn = A(out kaynak);
 
         var satirlar = new List<string> { ahl.akr.Mj() };
-        satirlar.Add(f());
+        satirlar.Add(YukKaynagiOzeti());
         // A 1.0 kN margin keeps rounding noise out. A default of 501 against a recorded 500 adds
         // no line, but 502 does.
         if (varsayilanQnKn > kayitliQnKn + 1.0)
@@ -121,7 +121,7 @@ public sealed partial class AnalizSekmesi : UserControl
         A(kupruMesaji + oturmaSayisal, satirlar);
     }
 
-    private string f()
+    private string YukKaynagiOzeti()
     {
         // The branches are checked in the order 0, 3, 1. Any other index, or an empty envelope,
         // falls through to the final line.
@@ -153,10 +153,10 @@ public sealed partial class AnalizSekmesi : UserControl
             return $"{ahl.akr.ml()}{ky.No}{ahl.akr.BZ()}{ahl.akr.mB()}{ky.X.ToString(ahl.akr.ai())}{ahl.akr.mb()}{ky.Y.ToString(ahl.akr.ai())}{ahl.akr.mC()}"
                 + $"{ky.NKn.ToString(ahl.akr.BM())}{ahl.akr.mM()}{ahl.akr.mm()}{(ky.OturmaM * 1000).ToString(ahl.akr.BM())}{ahl.akr.mN()}";
         }
-        return $"{ahl.akr.mn()}{c().ToString(ahl.akr.BM())}{ahl.akr.le()}" + ahl.akr.mO();
+        return $"{ahl.akr.mn()}{EksenelYukKn().ToString(ahl.akr.BM())}{ahl.akr.le()}" + ahl.akr.mO();
     }
 
-    private void G()
+    private void CekmeAnalizi()
     {
         DuseyKapasiteSonucu cekme = DuseyKapasite.Cekme(bagliPlan!.Proje.HesapProjesi());
         var satirlar = new List<string> { ahl.akr.mo() };
@@ -196,15 +196,15 @@ public sealed partial class AnalizSekmesi : UserControl
     #endregion
 
     #region P–y yanal analizi
-    private void g()
+    private void PyYanalAnalizi()
     {
         KazikProjesi kp = bagliPlan!.Proje.HesapProjesi();
         PCarpaniKarari karar = PCarpaniSecimi.Sec(kazikDurumu, grupSonuc);
         double pCarpani = karar.PCarpani;
         YanalSonucu pySonuc = YanalYukCozucu.Coz(kp, (double)momentKutusu.Value,
             (double)derinlikKutusu.Value,
-            d(), pCarpani, 0, 0);
-        // A failed run stores null, so H draws nothing rather than showing stale results.
+            BasKosulu(), pCarpani, 0, 0);
+        // A failed run stores null, so YpEgrileriniCiz draws nothing rather than showing stale results.
         yanalSonuc = pySonuc.Hesaplandi ? pySonuc : null;
 
         List<string> satirlar = new() { ahl.akr.mw() };
@@ -233,12 +233,12 @@ public sealed partial class AnalizSekmesi : UserControl
                 + $"{(pySonuc.BasSabit ? ahl.akr.Nb() : ahl.akr.NB())}{ahl.akr.NC()}"
             : ahl.akr.mY();
         A(ozetPy, satirlar.Concat(pySonuc.Notlar));
-        // This must run after bjr is assigned, since H reads only bjr.
-        H();
+        // This must run after yanalSonuc is assigned, since YpEgrileriniCiz reads only yanalSonuc.
+        YpEgrileriniCiz();
     }
 
     /// <summary>Analiz sekmesi — y–p çizimi ayrı eğrilerle.</summary>
-    private void H()
+    private void YpEgrileriniCiz()
     {
         if (this.yanalSonuc is null) return;
         YanalSonucu sonuc = this.yanalSonuc;
@@ -287,13 +287,13 @@ public sealed partial class AnalizSekmesi : UserControl
     #endregion
 
     #region A2 Broms
-    private void h()
+    private void BromsAnalizi()
     {
         KazikProjesi kp = bagliPlan!.Proje.HesapProjesi();
 
         string malz = KazikBetonarme.MyUygula(kp.Kazik,
-            c());
-        BromsSonucu bs = Broms.Hesapla(kp, 0, d());
+            EksenelYukKn());
+        BromsSonucu bs = Broms.Hesapla(kp, 0, BasKosulu());
         var satirlar = new List<string>
         {
             ahl.akr.NG(), malz

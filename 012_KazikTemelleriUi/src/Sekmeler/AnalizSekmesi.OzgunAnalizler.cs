@@ -118,7 +118,7 @@ public sealed partial class AnalizSekmesi : UserControl
             vx = sonuc / System.Math.Sqrt(2.0); vy = sonuc / System.Math.Sqrt(2.0);
             aciklama = string.Format(AppÇeviri.YanalElYatay, sonuc) + AppÇeviri.YanalElDenge5;
         }
-        var iki = IkiEksenliYanal.Coz(hesap, vx, vy, 0.0, 0.0, d(), capMult, etriyeMult, 0);
+        var iki = IkiEksenliYanal.Coz(hesap, vx, vy, 0.0, 0.0, BasKosulu(), capMult, etriyeMult, 0);
         var notlar = new List<string> { AppÇeviri.YanalYonteh, AppÇeviri.YanalKaynak + aciklama + AppÇeviri.YanalH302 };
         notlar.Add($"alt zincir kazığı: Vx={vx:0.####} kN, Vy={vy:0.####} kN, çapraz çarpanı={capMult:0.####}, etriye çarpanı={etriyeMult:0.####}{AppÇeviri.YanalH302}");
         notlar.AddRange(iki.Notlar);
@@ -126,7 +126,7 @@ public sealed partial class AnalizSekmesi : UserControl
         {
             // A single-axis solve under the resultant load uses the smaller of the two
             // multipliers. It serves only as a comparison line against the biaxial result.
-            var hView = KazikTemelleri.Hesap.YanalYukCozucu.Coz(hesap, System.Math.Sqrt(vx * vx + vy * vy), 0.0, d(), System.Math.Min(capMult, etriyeMult), 0);
+            var hView = KazikTemelleri.Hesap.YanalYukCozucu.Coz(hesap, System.Math.Sqrt(vx * vx + vy * vy), 0.0, BasKosulu(), System.Math.Min(capMult, etriyeMult), 0);
             if (hView.Hesaplandi)
             {
                 notlar.Add(AppÇeviri.Bos);

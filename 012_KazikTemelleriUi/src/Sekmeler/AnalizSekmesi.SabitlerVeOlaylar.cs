@@ -13,17 +13,17 @@ public sealed partial class AnalizSekmesi : UserControl
     private static readonly Color[] bjv = new[] { Color.FromArgb(28, 86, 148), Color.FromArgb(180, 90, 20), Color.FromArgb(30, 120, 70), Color.FromArgb(150, 60, 160), Color.FromArgb(160, 40, 40) };
 
     /// <summary>
-    /// These handlers ignore sender and arguments and only forward; G and h both run C.
+    /// These handlers ignore sender and arguments and only forward; BasKosuluDegisti and YanalYontemDegisti both run YukGirdileriniDoldur.
     /// </summary>
-    private void f(object x, EventArgs y) { YonetmelikGuvenliginiGuncelle(); }
+    private void KinematikSecimiDegisti(object x, EventArgs y) { YonetmelikGuvenliginiGuncelle(); }
 
-    private void G(object x, EventArgs y) { C(); }
+    private void BasKosuluDegisti(object x, EventArgs y) { YukGirdileriniDoldur(); }
 
-    private void g(object x, EventArgs y) { DurumuUygula(); }
+    private void DurumSecimiDegisti(object x, EventArgs y) { DurumuUygula(); }
 
-    private void H(object x, EventArgs y) { CsKatsayisiniUygula(); }
+    private void YayilmaSecimiDegisti(object x, EventArgs y) { CsKatsayisiniUygula(); }
 
-    private void h(object x, EventArgs y) { C(); }
+    private void YanalYontemDegisti(object x, EventArgs y) { YukGirdileriniDoldur(); }
 
-    private void I(object x, EventArgs y) { H(); }
+    private void GrafikSecimiDegisti(object x, EventArgs y) { YpEgrileriniCiz(); }
 }

@@ -110,7 +110,7 @@ public sealed partial class AnalizSekmesi : UserControl
     }
 
     /// <summary>Kestirimli kinematik momenti hesaplar, kesit kapasitesini denetler ve analiz notlarını günceller.</summary>
-    private void M()
+    private void KinematikMomentAnalizi()
     {
         KazikProjesi kazikProjesi = bagliPlan.Proje.HesapProjesi();
         // Beta falls back to 1.0 when there is no governing kinematic result.
@@ -153,7 +153,7 @@ public sealed partial class AnalizSekmesi : UserControl
     }
 
     /// <summary>Grup kazık hesabını yapar, sonuçları analiz notlarına yansıtır.</summary>
-    private void m()
+    private void GrupKazikAnalizi()
     {
         KazikProjeModeli proje = bagliPlan.Proje;
         KazikProjesi kazikProjesi = proje.HesapProjesi();
@@ -230,7 +230,7 @@ public sealed partial class AnalizSekmesi : UserControl
     }
 
     /// <summary>Yapısal koşul denetimlerini çalıştırır, uyarı ve bilgileri analiz notlarına yazar.</summary>
-    private void N()
+    private void YapisalKosulDenetimi()
     {
         KosulSonucu kosulSonucu = YapisalKosullar.Denetle(bagliPlan.Proje.HesapProjesi());
         List<string> list = new List<string> { ahl.akr.oQ() };
@@ -269,7 +269,7 @@ public sealed partial class AnalizSekmesi : UserControl
     }
 
     /// <summary>Zemin profilinden bodrum perdesi hesabı yapar; sonuçları tabloya basar, Pp ve efektif gerilme diyagramlarını çizer.</summary>
-    private void n()
+    private void BodrumPerdesiAnalizi()
     {
         KazikTemelleri.Proje.KazikProjeModeli p = bagliPlan.Proje!;
         // Without a soil profile, a message is shown and the chart is left as it was.
@@ -365,7 +365,7 @@ public sealed partial class AnalizSekmesi : UserControl
     }
 
     /// <summary>Kazık başı rijitliklerini hesaplar ve analiz notlarına yazar.</summary>
-    private void O()
+    private void BasRijitligiAnalizi()
     {
         BasRijitligiSonucu basRijitligiSonucu = BasRijitligi.Hesapla(bagliPlan.Proje.HesapProjesi(), 0.0, 0);
         List<string> list = new List<string>
@@ -408,7 +408,7 @@ public sealed partial class AnalizSekmesi : UserControl
     }
 
     /// <summary>Kazığın betonarme kesit hesabını yapar, yapısal koşulları denetler, notları ve etkileşim diyagramını günceller.</summary>
-    private void o()
+    private void BetonarmeKesitAnalizi()
     {
         KazikProjeModeli x = bagliPlan.Proje!;
         // The moment comes from the lateral analysis when one exists, otherwise from the manual
@@ -418,13 +418,13 @@ public sealed partial class AnalizSekmesi : UserControl
         // the manual input is used instead.
         double num2 = (yanalSonuc != null && yanalSonuc.KesmeKn.Length != 0) ? Math.Abs(yanalSonuc.KesmeKn.Max(k => Math.Abs(k))) : (double)momentKutusu.Value;
         string kaynak = (yanalSonuc != null) ? ahl.akr.PL() : ahl.akr.Pk();
-        BetonarmeSonucu betonarmeSonucu = KazikBetonarme.Coz(x.Kazik, c(), num, num2, true);
+        BetonarmeSonucu betonarmeSonucu = KazikBetonarme.Coz(x.Kazik, EksenelYukKn(), num, num2, true);
         List<string> list = new List<string> { ahl.akr.Pl() };
         DefaultInterpolatedStringHandler defaultInterpolatedStringHandler = new DefaultInterpolatedStringHandler(37, 4);
         defaultInterpolatedStringHandler.AppendLiteral(ahl.akr.PM());
         defaultInterpolatedStringHandler.AppendFormatted(kaynak);
         defaultInterpolatedStringHandler.AppendLiteral(ahl.akr.Pm());
-        defaultInterpolatedStringHandler.AppendFormatted(c(), ahl.akr.BM());
+        defaultInterpolatedStringHandler.AppendFormatted(EksenelYukKn(), ahl.akr.BM());
         defaultInterpolatedStringHandler.AppendLiteral(ahl.akr.PN());
         defaultInterpolatedStringHandler.AppendFormatted(num, ahl.akr.BM());
         defaultInterpolatedStringHandler.AppendLiteral(ahl.akr.Pn());
@@ -500,6 +500,6 @@ public sealed partial class AnalizSekmesi : UserControl
                                                         select (d.Item2, d.Item1)).ToList(), bjv[0], false, EgriTuvali.Bicim.Cizgi, 8f));
         // The demand point uses the absolute moment, so a negative moment is plotted on the same
         // side as the diagram.
-        egriTuvali.SeriEkle(new EgriTuvali.Seri(ahl.akr.Pt(), new List<(double, double)> { (Math.Abs(num), c()) }, bjv[4], false, EgriTuvali.Bicim.Cizgi, 8f));
+        egriTuvali.SeriEkle(new EgriTuvali.Seri(ahl.akr.Pt(), new List<(double, double)> { (Math.Abs(num), EksenelYukKn()) }, bjv[4], false, EgriTuvali.Bicim.Cizgi, 8f));
     }
 }

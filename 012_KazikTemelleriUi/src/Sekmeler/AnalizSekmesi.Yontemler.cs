@@ -31,7 +31,7 @@ public sealed partial class AnalizSekmesi : UserControl
         KazikProjesi proje = bagliPlan.Proje.HesapProjesi();
         List<string> notlar = new List<string> { akr.NO() };
         notlar.AddRange(YonetmelikGuvenliginiGuncelleListe());
-        // A null bju counts as not calculated. The kinematic settings are applied to proje before
+        // A null grupSonuc counts as not calculated. The kinematic settings are applied to proje before
         // Yontem3Coklu.Kos so the run sees them.
         if (grupSonuc?.Hesaplandi ?? false)
         {
@@ -81,7 +81,7 @@ public sealed partial class AnalizSekmesi : UserControl
 
     private void TarafsizDuzlemCalistir()
     {
-        NegatifSurtunmeSonucu negatifSonuc = e();
+        NegatifSurtunmeSonucu negatifSonuc = NegatifSurtunmeyiHesapla();
         List<OturmaNokta> oturmaProfili = bagliPlan.Proje.ZeminOturmaProfili;
         string kaynak = akr.bf();
         List<(double N, double Sag)> profil = null;
@@ -118,12 +118,12 @@ public sealed partial class AnalizSekmesi : UserControl
         }
 
         proje = bagliPlan.Proje.HesapProjesi();
-        tarafsiz = EksenelYukOturma.TarafsizDuzlem(proje, c(), profil, bagliPlan.Proje.Ayarlar.KilKaliciOran, 0, bagliPlan.Proje.Ayarlar.KayaZKritM);
+        tarafsiz = EksenelYukOturma.TarafsizDuzlem(proje, EksenelYukKn(), profil, bagliPlan.Proje.Ayarlar.KilKaliciOran, 0, bagliPlan.Proje.Ayarlar.KayaZKritM);
         notlar = new List<string> { akr.Nu() };
         notlar.AddRange(negatifSonuc.Notlar);
         // Settlements are multiplied by 1000 for display, e.g. 0.012 is shown as 12.
         notlar.Add(akr.NX() + kaynak + akr.KE() + profil.Count + akr.Nx() + akr.NY() + (profil[0].Sag * 1000).ToString(akr.BM()) + akr.Ny() + profil[profil.Count - 1].N.ToString(akr.BM()) + akr.lA() + (profil[profil.Count - 1].Sag * 1000).ToString(akr.BM()) + akr.la());
-        notlar.Add(f());
+        notlar.Add(YukKaynagiOzeti());
         if (!tarafsiz.Hesaplandi)
         {
             A(akr.NZ(), notlar.Concat(tarafsiz.Notlar));
@@ -143,7 +143,7 @@ public sealed partial class AnalizSekmesi : UserControl
             eksenelEgri.Add((tarafsiz.NKn[i], ustKot - ((tarafsiz.KotM[i] + tarafsiz.KotM[i + 1]) / 2)));
         }
         egriTuvali.SeriEkle(new EgriTuvali.Seri(akr.nA(), eksenelEgri, bjv[3], false, EgriTuvali.Bicim.Cizgi, 8f, null));
-        ValueTuple<List<(double N, double Sag)>, List<(double N, double Sag)>> egriler = YansizDuzlemEgrileri.Ciz(proje, c(), bagliPlan.Proje.Ayarlar.KilKaliciOran, bagliPlan.Proje.Ayarlar.KayaZKritM);
+        ValueTuple<List<(double N, double Sag)>, List<(double N, double Sag)>> egriler = YansizDuzlemEgrileri.Ciz(proje, EksenelYukKn(), bagliPlan.Proje.Ayarlar.KilKaliciOran, bagliPlan.Proje.Ayarlar.KayaZKritM);
         momentEgrisi = egriler.Item1;
         oturmaEgrisi = egriler.Item2;
         // A series needs at least two points to draw a line.
@@ -175,8 +175,8 @@ public sealed partial class AnalizSekmesi : UserControl
         double grupB = kaziklar.Max(b => b.X) - kaziklar.Min(b => b.X) + cap;
         double grupL = kaziklar.Max(c => c.Y) - kaziklar.Min(c => c.Y) + cap;
         KazikProjesi proje = bagliPlan.Proje.HesapProjesi();
-        NegatifSurtunmeSonucu negatifSonuc = e();
-        SuruklemeSonucu surukleme = SuruklemeKoprusu.GercekQn(proje, c(),
+        NegatifSurtunmeSonucu negatifSonuc = NegatifSurtunmeyiHesapla();
+        SuruklemeSonucu surukleme = SuruklemeKoprusu.GercekQn(proje, EksenelYukKn(),
             bagliPlan.Proje.ZeminOturmaProfili.Count >= 2
                 ? bagliPlan.Proje.ZeminOturmaProfili.Select(n => (n.DerinlikM, n.OturmaM)).ToList()
                 : null,

@@ -9,7 +9,7 @@ namespace KazikTemelleri.Ui.Sekmeler;
 public sealed partial class AnalizSekmesi : UserControl
 {
     // ---------- kazık başı yük zarfı ----------
-    private void P()
+    private void ZarfOzeti()
     {
         ZarfSonucu? zarf = bagliPlan.SonYukZarfi;
         // With no envelope or no piles, only guidance notes are shown.
@@ -45,7 +45,7 @@ public sealed partial class AnalizSekmesi : UserControl
             ? Math.Abs(yanalSonuc.KesmeKn.Max(Math.Abs))
             : (double)momentKutusu.Value;
         // -- donatı seçimi
-        DonatiSecimSonucu secim = DonatiSecimi.Sec(proje.Kazik, c(), moment, kesme, proje.Dts, proje.Ayarlar.PaspayiCm,
+        DonatiSecimSonucu secim = DonatiSecimi.Sec(proje.Kazik, EksenelYukKn(), moment, kesme, proje.Dts, proje.Ayarlar.PaspayiCm,
             proje.Kazik.Donati.CelikSinifi, proje.Ayarlar.IcHalkaAdedi, proje.Ayarlar.IcHalkaCapiMm);
         List<string> notlar = new() { bci.bkf() };
         notlar.AddRange(secim.Notlar);
@@ -81,7 +81,7 @@ public sealed partial class AnalizSekmesi : UserControl
                 if (panel != null && kot != null && kot.Length > 1 && panel.MomentKnM.Length == panel.KotM.Length)
                 {
                     (double boyu, _, string hNotu) = KazikBetonarme.IcHalkaBolgesi(
-                        proje.Kazik, c(), kot.Select(k => Math.Max(0d, panel.KotM[0] - k)).ToArray(),
+                        proje.Kazik, EksenelYukKn(), kot.Select(k => Math.Max(0d, panel.KotM[0] - k)).ToArray(),
                         panel.MomentKnM);
                     // If the computed inner-ring region is effectively zero, two pile diameters
                     // are used instead.
@@ -90,7 +90,7 @@ public sealed partial class AnalizSekmesi : UserControl
                     notlar.Add(hNotu);
                     // iç halka kesim kontrolü
                     KazikBetonarme.IcHalkaKesimSonucu kesim = KazikBetonarme.IcHalkaKesimKontrolu(
-                        proje.Kazik, c(), kot.Select(k => Math.Max(0d, panel.KotM[0] - k)).ToArray(), panel.MomentKnM);
+                        proje.Kazik, EksenelYukKn(), kot.Select(k => Math.Max(0d, panel.KotM[0] - k)).ToArray(), panel.MomentKnM);
                     notlar.AddRange(kesim.Notlar);
                 }
                 else
@@ -105,7 +105,7 @@ public sealed partial class AnalizSekmesi : UserControl
             donati.Kaynak = DonatiKaynagi.Secim;
             // This runs only after every bar field is set, so the yield moment read below reflects
             // the new reinforcement.
-            KazikBetonarme.MyUygula(proje.Kazik, c());
+            KazikBetonarme.MyUygula(proje.Kazik, EksenelYukKn());
             notlar.Add("");
             notlar.Add(OrtakDil.K("{0} çözümleme donatısı olarak atandı. Akma momenti: {1} kN·m.", secim.Oneri.Ad, proje.Kazik.AkmaMomentiKnM));
         }
@@ -116,7 +116,7 @@ public sealed partial class AnalizSekmesi : UserControl
     }
 
     /// <summary>Yanal yayılma (+ donatı varsa taban momentinde kesit çözümü).</summary>
-    private void p()
+    private void YanalYayilmaAnalizi()
     {
         KazikProjeModeli proje = bagliPlan.Proje;
         YayilmaSonucu sonuc = YanalYayilma.Hesapla(proje.HesapProjesi(), proje.YayilmaCsKatsayisi);
@@ -131,7 +131,7 @@ public sealed partial class AnalizSekmesi : UserControl
         }
         if (sonuc.Hesaplandi && proje.Kazik.Donati.Var)
         {
-            BetonarmeSonucu betonarme = KazikBetonarme.Coz(proje.Kazik, c(), sonuc.TabanMomentiKnM, 0d, true);
+            BetonarmeSonucu betonarme = KazikBetonarme.Coz(proje.Kazik, EksenelYukKn(), sonuc.TabanMomentiKnM, 0d, true);
             notlar.Add("");
             notlar.Add(bci.bkc());
             // Only the first four section notes are added.
@@ -150,14 +150,14 @@ public sealed partial class AnalizSekmesi : UserControl
     }
 
     /// <summary>Kazık–radye birleşimi: zımbalama ve çekme ankrajı denetimi.</summary>
-    private void Q()
+    private void KazikRadyeBirlesimi()
     {
         KazikProjeModeli proje = bagliPlan.Proje;
         ZarfSonucu? zarf = bagliPlan.SonYukZarfi;
         bool zarfVar = zarf?.Kaziklar != null && zarf.Kaziklar.Count > 0;
-        // Without an envelope, the compression design load comes from c() and tension is taken as
+        // Without an envelope, the compression design load comes from EksenelYukKn() and tension is taken as
         // zero.
-        double nTasarim = zarfVar ? zarf!.EnBuyukNKn : c();
+        double nTasarim = zarfVar ? zarf!.EnBuyukNKn : EksenelYukKn();
         // Tension is carried as negative N, so T is the negated envelope minimum, floored at zero.
         // For example, Nmin = -120 kN gives T = 120 kN, and Nmin = 50 kN gives T = 0.
         double nCekme = zarfVar ? Math.Max(0d, -zarf!.EnKucukNKn) : 0d;
@@ -171,7 +171,7 @@ public sealed partial class AnalizSekmesi : UserControl
     }
 
     /// <summary>Gruplu oturma ve oturmanın zamana bağlı gelişimi.</summary>
-    private void q()
+    private void GrupluOturmaAnalizi()
     {
         KazikProjeModeli proje = bagliPlan.Proje;
         KazikProjesi hesapProjesi = proje.HesapProjesi();

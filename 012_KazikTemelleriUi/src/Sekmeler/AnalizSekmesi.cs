@@ -232,15 +232,15 @@ public sealed partial class AnalizSekmesi : UserControl
         yayilmaKutusu.SelectedIndex = 0;
         durumKutusu.SelectedIndex = 0;
         kinematikKutusu.SelectedIndex = 0;
-        kinematikKutusu.SelectedIndexChanged += new EventHandler(f);
+        kinematikKutusu.SelectedIndexChanged += new EventHandler(KinematikSecimiDegisti);
         basKosuluKutusu.SelectedIndex = 0;
-        basKosuluKutusu.SelectedIndexChanged += new EventHandler(G);
-        durumKutusu.SelectedIndexChanged += new EventHandler(g);
-        yayilmaKutusu.SelectedIndexChanged += new EventHandler(H);
+        basKosuluKutusu.SelectedIndexChanged += new EventHandler(BasKosuluDegisti);
+        durumKutusu.SelectedIndexChanged += new EventHandler(DurumSecimiDegisti);
+        yayilmaKutusu.SelectedIndexChanged += new EventHandler(YayilmaSecimiDegisti);
         yanalYontemKutusu.SelectedIndex = 0;
-        yanalYontemKutusu.SelectedIndexChanged += new EventHandler(h);
+        yanalYontemKutusu.SelectedIndexChanged += new EventHandler(YanalYontemDegisti);
         grafikKutusu.SelectedIndex = 0;
-        grafikKutusu.SelectedIndexChanged += new EventHandler(I);
+        grafikKutusu.SelectedIndexChanged += new EventHandler(GrafikSecimiDegisti);
         durumAciklamasi.Text = QuadeLin.Ortak.OrtakDil.K(durumAciklamasi.Text);
         secenekAciklamasi.Text = QuadeLin.Ortak.OrtakDil.K(secenekAciklamasi.Text);
         yanalAciklamasi.Text = QuadeLin.Ortak.OrtakDil.K(yanalAciklamasi.Text);
@@ -255,7 +255,7 @@ public sealed partial class AnalizSekmesi : UserControl
         // strings.
         Tema.AciklamaOlcer(durumAciklamasi, secenekAciklamasi, yanalAciklamasi, grupAciklamasi, grupNotu, kinematikAciklamasi, kinematikUyarisi, zarfAciklamasi, kestirimAciklamasi, kestirimNotu, calistirAciklamasi);
         SenaryoDugmeleriniKur(KazikSenaryo.Hareketsiz);
-        C();
+        YukGirdileriniDoldur();
     }
     private void BolmeleriAyarla(object sender, EventArgs e)
     {
@@ -278,7 +278,7 @@ public sealed partial class AnalizSekmesi : UserControl
     }
     private void IkinciKomut(object sender, EventArgs e)
     {
-        D();
+        HepsiniRaporla();
     }
     private void AlanTazelemeIstendi(object sender, EventArgs e)
     {
@@ -299,7 +299,7 @@ public sealed partial class AnalizSekmesi : UserControl
     }
     private void AltinciKomut(object sender, EventArgs e)
     {
-        E();
+        SuruklemeNedenleriniAktar();
     }
     private void AdimGorunurluguDegisti(object sender, EventArgs e)
     {
@@ -428,7 +428,7 @@ public sealed partial class AnalizSekmesi : UserControl
         grupSonuc = GrupOtomatik.Coz((IReadOnlyList<KazikYeri>)kazikProjeModeli.Kaziklar, kazikProjeModeli.Kazik.CapM);
 
         grupOzeti.Text = grupSonuc.Hesaplandi ? ahl.akr.Lr() + grupSonuc.Ozet : ahl.akr.LR();
-        C();
+        YukGirdileriniDoldur();
 
         // The kinematic card is hidden when the scenario is the zero value, and the acceleration
         // row appears only for Dairesel7.
