@@ -3,10 +3,10 @@ namespace KazikTemelleri.Ui.Sekmeler;
 public sealed partial class AnalizSekmesi
 {
     /// <summary>Adım düğmesinin kapanışı: tıklanınca kendi adım numarasını koşturur.</summary>
-    private sealed class ajc
+    private sealed class AdimKapanisi
     {
-        public AnalizSekmesi bqv = null!;
-        public int bqu;
-        public void A(object? sender, EventArgs e) => bqv.A(bqu);
+        public AnalizSekmesi Sekme = null!;
+        public int Adim;
+        public void Kostur(object? sender, EventArgs e) => Sekme.A(Adim);
     }
 }

@@ -10,10 +10,10 @@ namespace KazikTemelleri.Ui.Sekmeler;
 public sealed partial class AnalizSekmesi
 {
     /// <summary>Section titles of the batch report, one per section.</summary>
-    private readonly List<string> bjp = new();
+    private readonly List<string> ozetBasliklari = new();
 
     /// <summary>Source note shown before the governing pile's line.</summary>
-    private string bjy = "";
+    private string kaynakNotu = "";
 
     private void U()
     {
@@ -151,9 +151,9 @@ public sealed partial class AnalizSekmesi
     private void Option3CheckBox_CheckedChanged(object sender, EventArgs e) => AdimGorunurluguDegisti(sender, e);
 
     /// <summary>Predicate of the spreading row: a layer marked as liquefied.</summary>
-    private sealed class aiv
+    private sealed class SivilasmaKosulu
     {
-        public static readonly aiv bnv = new();
-        public bool A(ZeminTabakasi t) => t.Sivilasmis;
+        public static readonly SivilasmaKosulu Ornek = new();
+        public bool SivilasmisMi(ZeminTabakasi t) => t.Sivilasmis;
     }
 }

@@ -33,14 +33,14 @@ namespace KazikTemelleri.Ui.Sekmeler
             var sonuc = EksenelYukOturma.Hesapla(a, pd, bagliPlan.Proje.Ayarlar.KilKaliciOran, 20, bagliPlan.Proje.Ayarlar.KayaZKritM);
             // Metres become millimetres, e.g. 0.0125 m is shown as 12.5 mm.
             var depPts = sonuc.Egri.Select(p => (p.Item2 * 1000.0, p.Item1)).ToList(); // m → mm
-            egriTuvali.SeriEkle(new EgriTuvali.Seri("Yük–oturma Pd =", depPts, bjv[0]));
+            egriTuvali.SeriEkle(new EgriTuvali.Seri("Yük–oturma Pd =", depPts, seriRenkleri[0]));
 
             // Yük–oturma eğrisi (yük × oturma)
             var (ysEgri, ysN) = EksenelYukOturma.DeplasmanEgrisi(a, 0, 30, bagliPlan.Proje.Ayarlar.KilKaliciOran, bagliPlan.Proje.Ayarlar.KayaZKritM);
             if (ysEgri.Count > 0)
             {
                 var ysPts = ysEgri.Select(p => (p.Item2 * 1000.0, p.Item1)).ToList(); // m → mm
-                egriTuvali.SeriEkle(new EgriTuvali.Seri("Yük–oturma (15 seg.)", ysPts, bjv[1]));
+                egriTuvali.SeriEkle(new EgriTuvali.Seri("Yük–oturma (15 seg.)", ysPts, seriRenkleri[1]));
             }
 
             var notlar = new List<string> { "Eksenel yük – derinlik (seg. çözüm) + yük–oturma eğrisi (H→Pd).", YukKaynagiOzeti() };
@@ -114,7 +114,7 @@ namespace KazikTemelleri.Ui.Sekmeler
                 if (oran > enKotuOran) { enKotuOran = oran; enKotu = k; }
             }
 
-            bjy = enKotu != null
+            kaynakNotu = enKotu != null
                 ? $"En büyük yük nedeniyle eşdeğer grupta {adaylar.Count} kazık aday var; büyükler arasından beton oranı en yüksek olan analiz edildi: case {enKotu.No} {enKotu.Ad}, {enKotu.Kombinasyon}  (oran={enKotuOran:g4})."
                 : "";
 
@@ -253,9 +253,9 @@ namespace KazikTemelleri.Ui.Sekmeler
                 egriTuvali.BaslikX = "Moment (kN·m)";
                 egriTuvali.BaslikY = "Derinlik e (m) — pozitif aşağı";
                 egriTuvali.YAsagiPozitif = true;
-                egriTuvali.SeriEkle(new EgriTuvali.Seri("Atalet (śi)", Egri(birlesik.MAtaletKnM), bjv[0]));
-                egriTuvali.SeriEkle(new EgriTuvali.Seri("Kinematik (śj)", Egri(birlesik.MKinematikKnM), bjv[1]));
-                egriTuvali.SeriEkle(new EgriTuvali.Seri("Toplam (|śi+śj|)", Egri(birlesik.MKnM), bjv[3]));
+                egriTuvali.SeriEkle(new EgriTuvali.Seri("Atalet (śi)", Egri(birlesik.MAtaletKnM), seriRenkleri[0]));
+                egriTuvali.SeriEkle(new EgriTuvali.Seri("Kinematik (śj)", Egri(birlesik.MKinematikKnM), seriRenkleri[1]));
+                egriTuvali.SeriEkle(new EgriTuvali.Seri("Toplam (|śi+śj|)", Egri(birlesik.MKnM), seriRenkleri[3]));
             }
             string ozet = birlesik.Hesaplandi
                 ? $"Mmax = {birlesik.EnBuyukKnM:0.0} kN·m (kot {birlesik.EnBuyukDerinlikM:0.00} m, {(birlesik.Kural == BirlesimKurali.SrssDogrulanabilir ? "SRSS" : "taraflı toplam")})"

@@ -16,7 +16,7 @@ public sealed partial class AnalizSekmesi : UserControl
 
     /// <summary>
     /// Report sink for one section. During a batch run (notSatirlari not null) the title goes to the summary
-    /// list bjp and the lines to notSatirlari. Otherwise both are written straight to w and bnq.
+    /// list ozetBasliklari and the lines to notSatirlari. Otherwise both are written straight to w and bnq.
     /// </summary>
     private void A(string baslik, IEnumerable<string> satirlar)
     {
@@ -30,7 +30,7 @@ public sealed partial class AnalizSekmesi : UserControl
 
         if (notSatirlari is not null)
         {
-            bjp.Add(baslik);
+            ozetBasliklari.Add(baslik);
             notSatirlari.AddRange(satirlar);
         }
         else
@@ -54,7 +54,7 @@ public sealed partial class AnalizSekmesi : UserControl
         Tazele();
         // A non-null notSatirlari puts the string overload of A into collect mode for the whole loop.
         notSatirlari = [];
-        bjp.Clear();
+        ozetBasliklari.Clear();
         // yanalSonuc is reset here, so YpEgrileriniCiz() at the end runs only if a section in this batch set it again.
         yanalSonuc = null;
         var durum = bagliPlan.Proje.DurumZemini();
@@ -75,11 +75,11 @@ public sealed partial class AnalizSekmesi : UserControl
         foreach (var kazik in gosterilenAdimlar)
         {
             notSatirlari.Add(new string('━', 64));
-            notSatirlari.Add($"  ▣  {bjl[kazik]}");
+            notSatirlari.Add($"  ▣  {bolumBasliklari[kazik]}");
             notSatirlari.Add(new string('━', 64));
-            // A section that adds no title to bjp still gets a summary line ("ÇALIŞTIRILMADI"), so
+            // A section that adds no title to ozetBasliklari still gets a summary line ("ÇALIŞTIRILMADI"), so
             // the summary keeps one entry per section.
-            var baslangic = bjp.Count;
+            var baslangic = ozetBasliklari.Count;
             // Each section is isolated. A throw writes its message into the details and "HATA"
             // into the summary, and the remaining sections still run.
             try
@@ -89,12 +89,12 @@ public sealed partial class AnalizSekmesi : UserControl
             catch (Exception ex)
             {
                 notSatirlari.Add($"  !! Hata: {ex.Message}");
-                bjp.Add($"{bjl[kazik]}: HATA");
+                ozetBasliklari.Add($"{bolumBasliklari[kazik]}: HATA");
             }
 
-            if (bjp.Count == baslangic)
+            if (ozetBasliklari.Count == baslangic)
             {
-                bjp.Add($"{bjl[kazik]}: ÇALIŞTIRILMADI");
+                ozetBasliklari.Add($"{bolumBasliklari[kazik]}: ÇALIŞTIRILMADI");
             }
 
             notSatirlari.Add("");
@@ -105,9 +105,9 @@ public sealed partial class AnalizSekmesi : UserControl
         // instead of appending to a finished report.
         notSatirlari = null;
         var ozet = new List<string> { "  ━━━━━  RAPOR ÖZETİ  ━━━━━" };
-        for (var i = 0; i < bjp.Count; i++)
+        for (var i = 0; i < ozetBasliklari.Count; i++)
         {
-            ozet.Add($"  {i + 1}. {bjp[i]}");
+            ozet.Add($"  {i + 1}. {ozetBasliklari[i]}");
         }
 
         ozet.Add("");
@@ -116,7 +116,7 @@ public sealed partial class AnalizSekmesi : UserControl
         raporKutusu.Text = string.Join(Environment.NewLine, ozet.Concat(cikti));
         raporKutusu.SelectionStart = 0;
         raporKutusu.ScrollToCaret();
-        raporBasligi.Text = OrtakDil.K("Tüm hesaplar çalıştırıldı: {0} bölüm kuruldu.", new object[] { bjp.Count });
+        raporBasligi.Text = OrtakDil.K("Tüm hesaplar çalıştırıldı: {0} bölüm kuruldu.", new object[] { ozetBasliklari.Count });
         if (yanalSonuc is not null)
         {
             YpEgrileriniCiz();
@@ -142,7 +142,7 @@ public sealed partial class AnalizSekmesi : UserControl
         if (!toplu)
         {
             notSatirlari = null;
-            bjp.Clear();
+            ozetBasliklari.Clear();
         }
 
         switch (bolum)
@@ -352,7 +352,7 @@ public sealed partial class AnalizSekmesi : UserControl
 
                 yukBirimi.Text = OrtakDil.K("Bu değerler {0} hesabı {1} mesnedi için önerilir./ Kullanılan: N={3:N1} kN · İksi={4:N1} · η={5:N1}",
                     new object[] { kar.Ad, kar.No, kar.Kombinasyon, kar.NKn, kar.HKn, kar.AciDerece, kar.SiraNo, kar.ToplamSira, kar.PCarpani });
-                basKosuluAciklamasi.Text = (bjy.Length > 0 ? bjy + " · " : "") + "Karar veren " + kar.Ad + " (" + kar.Kombinasyon + ")"
+                basKosuluAciklamasi.Text = (kaynakNotu.Length > 0 ? kaynakNotu + " · " : "") + "Karar veren " + kar.Ad + " (" + kar.Kombinasyon + ")"
                            + $" · En yüklü kazık No{kar.No} · P grubu: "
                            + $"{kar.PCarpani:N2} çarpanı"
                            + $" · η={kar.AciDerece:N1}°"

@@ -258,7 +258,7 @@ public sealed partial class AnalizSekmesi : UserControl
         }
 
         // Index 1 plots moment and 2 plots shear. Any other index plots displacement, with its
-        // colour taken from bjv by the same position.
+        // colour taken from seriRenkleri by the same position.
         switch (grafikKutusu.SelectedIndex)
         {
             case 1:
@@ -266,21 +266,21 @@ public sealed partial class AnalizSekmesi : UserControl
                 this.egriTuvali.SeriEkle(
                     new EgriTuvali.Seri(ahl.akr.Nd(),
                         Egri(i => sonuc.MomentKnM[i]),
-                        bjv[1], false, EgriTuvali.Bicim.Cizgi, 8f, null));
+                        seriRenkleri[1], false, EgriTuvali.Bicim.Cizgi, 8f, null));
                 break;
             case 2:
                 this.egriTuvali.BaslikX = ahl.akr.NE();
                 this.egriTuvali.SeriEkle(
                     new EgriTuvali.Seri(ahl.akr.Ne(),
                         Egri(i => sonuc.KesmeKn[i]),
-                        bjv[2], false, EgriTuvali.Bicim.Cizgi, 8f, null));
+                        seriRenkleri[2], false, EgriTuvali.Bicim.Cizgi, 8f, null));
                 break;
             default:
                 this.egriTuvali.BaslikX = ahl.akr.NF();
                 this.egriTuvali.SeriEkle(
                     new EgriTuvali.Seri(ahl.akr.Nf(),
                         Egri(i => sonuc.YM[i] * 1000),
-                        bjv[0], false, EgriTuvali.Bicim.Cizgi, 8f, null));
+                        seriRenkleri[0], false, EgriTuvali.Bicim.Cizgi, 8f, null));
                 break;
         }
     }

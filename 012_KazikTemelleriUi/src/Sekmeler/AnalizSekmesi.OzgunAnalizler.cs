@@ -66,11 +66,11 @@ public sealed partial class AnalizSekmesi : UserControl
         double crmKot = enBuyuk.KotM.Length > 0 ? enBuyuk.KotM[0] : 0;
         // Moments against depth below the pile top, one point per level of the governing pile.
         List<(double, double)> Pts(double[] m) => m.Select((v, i) => (v, crmKot - enBuyuk.KotM[i])).ToList();
-        egriTuvali.SeriEkle(new EgriTuvali.Seri(AppÇeviri.TMEgriAtalet, Pts(enBuyuk.MAtaletKnM), bjv[0]));
+        egriTuvali.SeriEkle(new EgriTuvali.Seri(AppÇeviri.TMEgriAtalet, Pts(enBuyuk.MAtaletKnM), seriRenkleri[0]));
         // The kinematic curve is drawn only when the pile carries a nonzero kinematic moment.
         if (enBuyuk.MaksKinematikKnM > 1e-9)
-            egriTuvali.SeriEkle(new EgriTuvali.Seri(AppÇeviri.TMEgriKinematik, Pts(enBuyuk.MKinematikKnM), bjv[1]));
-        egriTuvali.SeriEkle(new EgriTuvali.Seri(AppÇeviri.TMEgriBirlesik, Pts(enBuyuk.MBirlesikKnM), bjv[3]));
+            egriTuvali.SeriEkle(new EgriTuvali.Seri(AppÇeviri.TMEgriKinematik, Pts(enBuyuk.MKinematikKnM), seriRenkleri[1]));
+        egriTuvali.SeriEkle(new EgriTuvali.Seri(AppÇeviri.TMEgriBirlesik, Pts(enBuyuk.MBirlesikKnM), seriRenkleri[3]));
 
         notlar.Add(AppÇeviri.Bos); notlar.Add(OrtakDil.K(AppÇeviri.TMSatirKafMesnetli, enBuyuk.No));
         var kesit = KesitKapasitesi.Hesapla(hesap.Kazik);
@@ -149,9 +149,9 @@ public sealed partial class AnalizSekmesi : UserControl
         if (!iki.Hesaplandi) return;
         egriTuvali.Temizle(); egriTuvali.BaslikX = AppÇeviri.TMEgriYanalKot; egriTuvali.BaslikY = AppÇeviri.YanalBaslikEksenY;
         egriTuvali.YAsagiPozitif = false;
-        egriTuvali.SeriEkle(new EgriTuvali.Seri(AppÇeviri.YanalEgriLineXM, iki.KotM.Select((k, i) => (k, iki.YxM[i] * 1000.0)).ToList(), bjv[0]));
-        egriTuvali.SeriEkle(new EgriTuvali.Seri(AppÇeviri.TMEgriLineYMm, iki.KotM.Select((k, i) => (k, iki.YyM[i] * 1000.0)).ToList(), bjv[1]));
-        egriTuvali.SeriEkle(new EgriTuvali.Seri(AppÇeviri.TMEgriLineRmm, iki.KotM.Select((k, i) => (k, iki.RM[i] * 1000.0)).ToList(), bjv[2]));
+        egriTuvali.SeriEkle(new EgriTuvali.Seri(AppÇeviri.YanalEgriLineXM, iki.KotM.Select((k, i) => (k, iki.YxM[i] * 1000.0)).ToList(), seriRenkleri[0]));
+        egriTuvali.SeriEkle(new EgriTuvali.Seri(AppÇeviri.TMEgriLineYMm, iki.KotM.Select((k, i) => (k, iki.YyM[i] * 1000.0)).ToList(), seriRenkleri[1]));
+        egriTuvali.SeriEkle(new EgriTuvali.Seri(AppÇeviri.TMEgriLineRmm, iki.KotM.Select((k, i) => (k, iki.RM[i] * 1000.0)).ToList(), seriRenkleri[2]));
     }
 
     private void S_Saglamlastirma()

@@ -60,10 +60,10 @@ public sealed partial class AnalizSekmesi : UserControl
             // least as long as the elevation array.
             List<(double, double)> list = (from i in Enumerable.Range(0, derinlikler.Length)
                                            select (yanalSonuc.MomentKnM[i], derinlikler[i])).ToList();
-            egriTuvali.SeriEkle(new EgriTuvali.Seri(ahl.akr.oc(), list, bjv[0], false, EgriTuvali.Bicim.Cizgi, 8f));
+            egriTuvali.SeriEkle(new EgriTuvali.Seri(ahl.akr.oc(), list, seriRenkleri[0], false, EgriTuvali.Bicim.Cizgi, 8f));
             // A single point marks the kinematic design moment at the interface depth.
-            egriTuvali.SeriEkle(new EgriTuvali.Seri(OrtakDil.K(ahl.akr.oH()), new List<(double, double)> { (birlesim.KinematikTasarimKnM, birlesim.AraYuzeyDerinlikM) }, bjv[1], false, EgriTuvali.Bicim.Nokta, 9f));
-            egriTuvali.SeriEkle(new EgriTuvali.Seri(OrtakDil.K(ahl.akr.oh()), new List<(double, double)> { (birlesim.BirlesikAraYuzeydeKnM, birlesim.AraYuzeyDerinlikM) }, bjv[3], false, EgriTuvali.Bicim.Nokta, 11f));
+            egriTuvali.SeriEkle(new EgriTuvali.Seri(OrtakDil.K(ahl.akr.oH()), new List<(double, double)> { (birlesim.KinematikTasarimKnM, birlesim.AraYuzeyDerinlikM) }, seriRenkleri[1], false, EgriTuvali.Bicim.Nokta, 9f));
+            egriTuvali.SeriEkle(new EgriTuvali.Seri(OrtakDil.K(ahl.akr.oh()), new List<(double, double)> { (birlesim.BirlesikAraYuzeydeKnM, birlesim.AraYuzeyDerinlikM) }, seriRenkleri[3], false, EgriTuvali.Bicim.Nokta, 11f));
         }
         // The rule label distinguishes KareToplamKok from every other combination rule.
         A(birlesim.Hesaplandi ? OrtakDil.K(ahl.akr.oI(), birlesim.AraYuzeyDerinlikM, birlesim.BirlesikAraYuzeydeKnM, birlesim.TasarimKnM, birlesim.TasarimDerinlikM, (birlesim.Kural == BirlesimKurali.KareToplamKok) ? ahl.akr.oG() : ahl.akr.of()) : ahl.akr.oE(), notlar);
@@ -359,9 +359,9 @@ public sealed partial class AnalizSekmesi : UserControl
         egriTuvali.BaslikY = ahl.akr.PB();
         egriTuvali.YAsagiPozitif = true;
         egriTuvali.SeriEkle(new EgriTuvali.Seri(ahl.akr.Pb(),
-            sonuc.Satirlar.Select(s => (s.PpKpa, s.DerinlikM)).ToList(), bjv[1], false, EgriTuvali.Bicim.Cizgi, 8f));
+            sonuc.Satirlar.Select(s => (s.PpKpa, s.DerinlikM)).ToList(), seriRenkleri[1], false, EgriTuvali.Bicim.Cizgi, 8f));
         egriTuvali.SeriEkle(new EgriTuvali.Seri(ahl.akr.PC(),
-            sonuc.Satirlar.Select(s => (s.SvEfKpa, s.DerinlikM)).ToList(), bjv[0], false, EgriTuvali.Bicim.Cizgi, 8f));
+            sonuc.Satirlar.Select(s => (s.SvEfKpa, s.DerinlikM)).ToList(), seriRenkleri[0], false, EgriTuvali.Bicim.Cizgi, 8f));
     }
 
     /// <summary>Kazık başı rijitliklerini hesaplar ve analiz notlarına yazar.</summary>
@@ -497,9 +497,9 @@ public sealed partial class AnalizSekmesi : UserControl
         // Each diagram point is swapped so that Item2 goes on the horizontal axis and Item1 on the
         // vertical axis.
         egriTuvali.SeriEkle(new EgriTuvali.Seri(ahl.akr.PT(), (from d in betonarmeSonucu.Diyagram
-                                                        select (d.Item2, d.Item1)).ToList(), bjv[0], false, EgriTuvali.Bicim.Cizgi, 8f));
+                                                        select (d.Item2, d.Item1)).ToList(), seriRenkleri[0], false, EgriTuvali.Bicim.Cizgi, 8f));
         // The demand point uses the absolute moment, so a negative moment is plotted on the same
         // side as the diagram.
-        egriTuvali.SeriEkle(new EgriTuvali.Seri(ahl.akr.Pt(), new List<(double, double)> { (Math.Abs(num), EksenelYukKn()) }, bjv[4], false, EgriTuvali.Bicim.Cizgi, 8f));
+        egriTuvali.SeriEkle(new EgriTuvali.Seri(ahl.akr.Pt(), new List<(double, double)> { (Math.Abs(num), EksenelYukKn()) }, seriRenkleri[4], false, EgriTuvali.Bicim.Cizgi, 8f));
     }
 }

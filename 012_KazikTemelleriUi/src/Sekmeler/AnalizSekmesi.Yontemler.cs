@@ -142,18 +142,18 @@ public sealed partial class AnalizSekmesi : UserControl
         {
             eksenelEgri.Add((tarafsiz.NKn[i], ustKot - ((tarafsiz.KotM[i] + tarafsiz.KotM[i + 1]) / 2)));
         }
-        egriTuvali.SeriEkle(new EgriTuvali.Seri(akr.nA(), eksenelEgri, bjv[3], false, EgriTuvali.Bicim.Cizgi, 8f, null));
+        egriTuvali.SeriEkle(new EgriTuvali.Seri(akr.nA(), eksenelEgri, seriRenkleri[3], false, EgriTuvali.Bicim.Cizgi, 8f, null));
         ValueTuple<List<(double N, double Sag)>, List<(double N, double Sag)>> egriler = YansizDuzlemEgrileri.Ciz(proje, EksenelYukKn(), bagliPlan.Proje.Ayarlar.KilKaliciOran, bagliPlan.Proje.Ayarlar.KayaZKritM);
         momentEgrisi = egriler.Item1;
         oturmaEgrisi = egriler.Item2;
         // A series needs at least two points to draw a line.
         if (momentEgrisi.Count > 1)
         {
-            egriTuvali.SeriEkle(new EgriTuvali.Seri(akr.na(), momentEgrisi, bjv[0], false, EgriTuvali.Bicim.Cizgi, 8f, null));
+            egriTuvali.SeriEkle(new EgriTuvali.Seri(akr.na(), momentEgrisi, seriRenkleri[0], false, EgriTuvali.Bicim.Cizgi, 8f, null));
         }
         if (oturmaEgrisi.Count > 1)
         {
-            egriTuvali.SeriEkle(new EgriTuvali.Seri(akr.nB(), oturmaEgrisi, bjv[1], false, EgriTuvali.Bicim.Cizgi, 8f, null));
+            egriTuvali.SeriEkle(new EgriTuvali.Seri(akr.nB(), oturmaEgrisi, seriRenkleri[1], false, EgriTuvali.Bicim.Cizgi, 8f, null));
         }
         notlar.Add(akr.nb() + akr.aV() + tarafsiz.TarafsizDerinlikM.ToString(akr.BM()) + akr.nC() + tarafsiz.MaksNKn.ToString(akr.gn()) + akr.nc() + akr.nD());
         A(akr.nd() + tarafsiz.TarafsizDerinlikM.ToString(akr.BM()) + akr.nE() + akr.ne() + tarafsiz.MaksNKn.ToString(akr.gn()) + akr.nF(), notlar.Concat(tarafsiz.Notlar));
@@ -211,7 +211,7 @@ public sealed partial class AnalizSekmesi : UserControl
         egriTuvali.BaslikY = akr.nN();
         egriTuvali.YAsagiPozitif = true;
         // Stress of each slice against its bottom depth.
-        egriTuvali.SeriEkle(new EgriTuvali.Seri(akr.nn(), sonuc.Dilimler.Select(b => (b.GerilmeKpa, b.AltDerinlikM)).ToList(), bjv[4], false, EgriTuvali.Bicim.Cizgi, 8f, null));
+        egriTuvali.SeriEkle(new EgriTuvali.Seri(akr.nn(), sonuc.Dilimler.Select(b => (b.GerilmeKpa, b.AltDerinlikM)).ToList(), seriRenkleri[4], false, EgriTuvali.Bicim.Cizgi, 8f, null));
     }
 
     private string ToplamYukAciklamasi(double toplamYuk)
@@ -276,9 +276,9 @@ public sealed partial class AnalizSekmesi : UserControl
             double hesapDerinligi = Math.Max(0.01, EsdegerDerinlik.HesapDerinligi(zemin, esdegerDerinlikler, kot));
             onerilenYMaks = Math.Max(onerilenYMaks, PyEgrisi.OnerilenYMaksM(tabaka, hesapDerinligi, proje.Kazik.CapM));
             double efektifGerilme = zemin.EfektifGerilmeKpa(kot);
-            // Colours cycle through bjv. The reduced curve reuses its full curve's colour so the
+            // Colours cycle through seriRenkleri. The reduced curve reuses its full curve's colour so the
             // pair reads together.
-            Color renk = bjv[egriSayisi++ % bjv.Length];
+            Color renk = seriRenkleri[egriSayisi++ % seriRenkleri.Length];
             (double Sag, double N)[] egri = PyEgrisi.Egri(tabaka, hesapDerinligi, efektifGerilme, proje.Kazik.CapM, 1, 0, 60);
             egriTuvali.SeriEkle(new EgriTuvali.Seri(akr.nw() + derinlik.ToString(akr.BM()) + akr.Na() + sebep + akr.nX(), egri, renk, false, EgriTuvali.Bicim.Cizgi, 8f, null));
             ValueTuple<double, double> tepe = PyEgrisi.Tepe(tabaka, hesapDerinligi, efektifGerilme, proje.Kazik.CapM);

@@ -145,7 +145,7 @@ public sealed partial class AnalizSekmesi : UserControl
             egriTuvali.BaslikX = bci.bko();
             egriTuvali.BaslikY = bci.bkp();
             egriTuvali.YAsagiPozitif = true;
-            egriTuvali.SeriEkle(new EgriTuvali.Seri(bci.bkk(), sonuc.Satirlar.Select(k => (k.DerinlikM, k.QKnM)).ToList(), bjv[4], false, EgriTuvali.Bicim.Cizgi, 8f, null));
+            egriTuvali.SeriEkle(new EgriTuvali.Seri(bci.bkk(), sonuc.Satirlar.Select(k => (k.DerinlikM, k.QKnM)).ToList(), seriRenkleri[4], false, EgriTuvali.Bicim.Cizgi, 8f, null));
         }
     }
 
@@ -211,6 +211,6 @@ public sealed partial class AnalizSekmesi : UserControl
         egriTuvali.BaslikX = bci.blg();
         egriTuvali.BaslikY = bci.blh();
         egriTuvali.YAsagiPozitif = true;
-        egriTuvali.SeriEkle(new EgriTuvali.Seri(bci.bmp(), zaman.Egri.Select(a => (a.Yil, a.YuzdeU)).ToList(), bjv[2], false, EgriTuvali.Bicim.Cizgi, 8f, null));
+        egriTuvali.SeriEkle(new EgriTuvali.Seri(bci.bmp(), zaman.Egri.Select(a => (a.Yil, a.YuzdeU)).ToList(), seriRenkleri[2], false, EgriTuvali.Bicim.Cizgi, 8f, null));
     }
 }

@@ -360,20 +360,20 @@ public sealed partial class AnalizSekmesi : UserControl
         gosterilenAdimlar.Clear();
         adimDugmeleri.Controls.Clear();
 
-        foreach (int num in SenaryoAdimlari(senaryo))
+        foreach (int adim in SenaryoAdimlari(senaryo))
         {
             // Each button gets its own closure object holding this step number, so every click
             // reports the step it was built for.
-            ajc kapanis = new ajc();
-            kapanis.bqv = this;
-            gosterilenAdimlar.Add(num);
-            kapanis.bqu = num;
-            Button button = Tema.Dugme(bjl[num], new EventHandler(kapanis.A), 250);
+            AdimKapanisi kapanis = new AdimKapanisi();
+            kapanis.Sekme = this;
+            gosterilenAdimlar.Add(adim);
+            kapanis.Adim = adim;
+            Button button = Tema.Dugme(bolumBasliklari[adim], new EventHandler(kapanis.Kostur), 250);
             button.Height = 26;
             button.TextAlign = ContentAlignment.MiddleLeft;
             // GizliAdimlariGuncelle finds the step through Tag and skips controls whose Tag is not
             // an int.
-            button.Tag = num;
+            button.Tag = adim;
             adimDugmeleri.Controls.Add(button);
         }
 
@@ -484,7 +484,7 @@ public sealed partial class AnalizSekmesi : UserControl
 
         // The spreading-coefficient row is shown only when the design-state soil profile has a
         // layer matching this predicate.
-        bool durumTabakasiVar = kazikProjeModeli.DurumZemini().Profil.Tabakalar.Any(aiv.bnv.A);
+        bool durumTabakasiVar = kazikProjeModeli.DurumZemini().Profil.Tabakalar.Any(SivilasmaKosulu.Ornek.SivilasmisMi);
         if (yayilmaSatiri != null)
         {
             yayilmaSatiri.Visible = durumTabakasiVar;
