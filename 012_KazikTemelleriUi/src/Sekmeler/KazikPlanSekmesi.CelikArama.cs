@@ -5,9 +5,9 @@ namespace KazikTemelleri.Ui.Sekmeler;
 public sealed partial class KazikPlanSekmesi
 {
     /// <summary>Çelik sınıfı aramasının kapanışı: bulunan sınıfın listedeki sırasını arar.</summary>
-    private sealed class ajw
+    private sealed class CelikSinifiAramasi
     {
-        public CelikSinifi? chs;
-        public bool A(CelikSinifi s) => s == chs;
+        public CelikSinifi? Aranan;
+        public bool AynisiMi(CelikSinifi s) => s == Aranan;
     }
 }

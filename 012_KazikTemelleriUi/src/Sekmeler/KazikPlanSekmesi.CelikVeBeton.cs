@@ -10,10 +10,10 @@ public sealed partial class KazikPlanSekmesi : UserControl
 {
     private void CelikAlanlariniYukle(KazikProjeModeli model)
     {
-        ajw arama = new ajw();
-        arama.chs = CelikSinifleri.Bul(model.Kazik.CelikSinifi);
+        CelikSinifiAramasi arama = new CelikSinifiAramasi();
+        arama.Aranan = CelikSinifleri.Bul(model.Kazik.CelikSinifi);
         // An unknown steel class selects the last list entry.
-        donatiSinifCb.SelectedIndex = ((arama.chs == null) ? (donatiSinifCb.Items.Count - 1) : CelikSinifleri.Hepsi.ToList().FindIndex(arama.A));
+        donatiSinifCb.SelectedIndex = ((arama.Aranan == null) ? (donatiSinifCb.Items.Count - 1) : CelikSinifleri.Hepsi.ToList().FindIndex(arama.AynisiMi));
         gizliNum1.Value = 0m;
         gizliNum2.Value = 0m;
         // Thickness is clamped to 0–200 mm, so 250 mm shows as 200.
