@@ -478,90 +478,90 @@ public static partial class ToplamPafta
     /// </summary>
     private static (double XMin, double XMax, double YMin, double YMax) PlanSinirlari(KazikProjeModeli m)
     {
-        List<double> num = m.Kaziklar.Select(k => k.X).ToList();
-        List<double> num2 = m.Kaziklar.Select(k => k.Y).ToList();
+        List<double> xler = m.Kaziklar.Select(k => k.X).ToList();
+        List<double> yler = m.Kaziklar.Select(k => k.Y).ToList();
         if (m.Alan.Var && m.Alan.Koseler.Count > 2)
         {
-            num.AddRange(from p in m.Alan.Koseler
+            xler.AddRange(from p in m.Alan.Koseler
                          select p.X);
-            num2.AddRange(from p in m.Alan.Koseler
+            yler.AddRange(from p in m.Alan.Koseler
                           select p.Y);
         }
 
-        double d8 = m.Kazik.CapM;
-        return (num.Min() - d8, num.Max() + d8, num2.Min() - d8, num2.Max() + d8);
+        double cap = m.Kazik.CapM;
+        return (xler.Min() - cap, xler.Max() + cap, yler.Min() - cap, yler.Max() + cap);
     }
 
     private static KesitVerisi? KesitVerisiKur(KazikProjeModeli m, bool ust)
     {
         if (m.Kaziklar.Count == 0) return null;
-        KazikTanimi d = m.Kazik;
-        if (d.CapM <= 1e-09) return null;
-        double s7 = m.Kaziklar.Max((KazikYeri k) => k.X) - m.Kaziklar.Min((KazikYeri k) => k.X);
-        double t = m.Kaziklar.Max((KazikYeri k) => k.Y) - m.Kaziklar.Min((KazikYeri k) => k.Y);
+        KazikTanimi kazik = m.Kazik;
+        if (kazik.CapM <= 1e-09) return null;
+        double xYayilimi = m.Kaziklar.Max((KazikYeri k) => k.X) - m.Kaziklar.Min((KazikYeri k) => k.X);
+        double yYayilimi = m.Kaziklar.Max((KazikYeri k) => k.Y) - m.Kaziklar.Min((KazikYeri k) => k.Y);
         // The first section runs along the direction of larger spread and the second along the
         // other. With equal spreads the first gets X and the second Y, so the two never coincide.
-        bool xEkseni = ust ? s7 >= t : s7 < t;
+        bool xEkseni = ust ? xYayilimi >= yYayilimi : xYayilimi < yYayilimi;
         // Grouping tolerance is 0.35 pile diameters, never under 5 cm. Example: a 0.8 m pile gives
         // 0.28 m.
-        double num = Math.Max(0.05, d.CapM * 0.35);
-        List<(double Aks, List<KazikYeri> Kaziklar)> list = new List<(double Aks, List<KazikYeri> Kaziklar)>();
+        double tolerans = Math.Max(0.05, kazik.CapM * 0.35);
+        List<(double Aks, List<KazikYeri> Kaziklar)> gruplar = new List<(double Aks, List<KazikYeri> Kaziklar)>();
         foreach (KazikYeri item in m.Kaziklar.OrderBy(k => xEkseni ? k.X : k.Y))
         {
-            double d10 = xEkseni ? item.X : item.Y;
-            (double Aks, List<KazikYeri> Kaziklar) grup = list.FirstOrDefault(g => Math.Abs(g.Aks - d10) <= num);
+            double konum = xEkseni ? item.X : item.Y;
+            (double Aks, List<KazikYeri> Kaziklar) grup = gruplar.FirstOrDefault(g => Math.Abs(g.Aks - konum) <= tolerans);
             // A default value tuple has a null list, which is how "no group found" shows.
             if (grup.Kaziklar == null)
             {
-                list.Add((d10, new List<KazikYeri> { item }));
+                gruplar.Add((konum, new List<KazikYeri> { item }));
             }
             else
             {
-                // The tuple is a copy, but its list is shared with the entry in list, so this adds
+                // The tuple is a copy, but its list is shared with the entry in gruplar, so this adds
                 // to the stored group.
                 grup.Kaziklar.Add(item);
             }
         }
 
-        if (list.Count == 0) return null;
-        double num25 = d.UstKotM;
+        if (gruplar.Count == 0) return null;
+        double ustKot = kazik.UstKotM;
         // Without a soil profile, ground level is taken as pile top plus foundation depth.
-        double n3 = m.Zemin.Var ? m.Zemin.UstKotM : num25 + m.TemelDerinligiM;
+        double zeminUst = m.Zemin.Var ? m.Zemin.UstKotM : ustKot + m.TemelDerinligiM;
         RadyeKademeHesabi.Uygula(m);
-        double enAltKot = m.Kaziklar.Min((KazikYeri k) => RadyeKademeHesabi.KazikKotlari(k, num25, d.BoyM).Item2);
+        double enAltKot = m.Kaziklar.Min((KazikYeri k) => RadyeKademeHesabi.KazikKotlari(k, ustKot, kazik.BoyM).Item2);
         // The section spans one diameter beyond the outer groups and 1.2 m beyond the lowest toe
         // and the higher of ground or raft top.
-        return new KesitVerisi(xEkseni, list, num25, n3, enAltKot,
-            list.Min(g => g.Aks) - d.CapM,
-            list.Max(g => g.Aks) + d.CapM,
+        return new KesitVerisi(xEkseni, gruplar, ustKot, zeminUst, enAltKot,
+            gruplar.Min(g => g.Aks) - kazik.CapM,
+            gruplar.Max(g => g.Aks) + kazik.CapM,
             enAltKot - 1.2,
-            Math.Max(n3, num25 + m.RadyeKalinlikM) + 1.2);
+            Math.Max(zeminUst, ustKot + m.RadyeKalinlikM) + 1.2);
     }
 
-    private static bool KesitCiz(DxfYazici P, KazikProjeModeli m, (double, double, double, double) K, KesitVerisi? q, double olcek)
+    private static bool KesitCiz(DxfYazici P, KazikProjeModeli m, (double, double, double, double) kutu, KesitVerisi? veri, double olcek)
     {
-        if (q is null)
+        if (veri is null)
         {
             return false;
         }
 
         KazikTanimi kazik = m.Kazik;
-        Ortala(q.XMin, q.XMax, q.YMin, q.YMax, K, olcek, out double x0, out double y0);
-        List<(double Aks, List<KazikYeri> Kaziklar)> list = q.Gruplar;
-        double ustKot = q.UstKotM;
-        double zeminUst = q.ZeminUstKotM;
-        double altKot = q.AltKotM;
-        bool xEkseni = q.XEkseni;
-        double xMin = q.XMin;
-        double xMax = q.XMax;
+        Ortala(veri.XMin, veri.XMax, veri.YMin, veri.YMax, kutu, olcek, out double x0, out double y0);
+        List<(double Aks, List<KazikYeri> Kaziklar)> gruplar = veri.Gruplar;
+        double ustKot = veri.UstKotM;
+        double zeminUst = veri.ZeminUstKotM;
+        double altKot = veri.AltKotM;
+        bool xEkseni = veri.XEkseni;
+        double xMin = veri.XMin;
+        double xMax = veri.XMax;
         double yari = kazik.CapM / 2 * olcek;
-        List<(double, double)> list2 = list.Select(g => (X(g.Aks) - yari, X(g.Aks) + yari)).OrderBy(x => x.Item1).ToList();
+        List<(double, double)> govdeAraliklari = gruplar.Select(g => (X(g.Aks) - yari, X(g.Aks) + yari)).OrderBy(x => x.Item1).ToList();
         // Lean concrete thickness is converted from cm to m, with negative input treated as 0.
-        double u = Math.Max(0, m.Ayarlar.PaftaGrobetonCm) / 100;
+        double grobetonM = Math.Max(0, m.Ayarlar.PaftaGrobetonCm) / 100;
         ZeminProfili zemin = m.Zemin;
         // Soil layers are passed only when the profile has at most 16; otherwise the section is
         // drawn without them.
-        List<ZeminTabakaCizimi> list3 = zemin.Var && zemin.Tabakalar.Count <= 16 ? zemin.Tabakalar.Select((ZeminTabakasi t6) => new ZeminTabakaCizimi(t6.Ad, t6.UstKotM, t6.AltKotM, ZeminDeseni(t6.Sinif))).ToList() : new List<ZeminTabakaCizimi>();
+        List<ZeminTabakaCizimi> tabakalar = zemin.Var && zemin.Tabakalar.Count <= 16 ? zemin.Tabakalar.Select((ZeminTabakasi t) => new ZeminTabakaCizimi(t.Ad, t.UstKotM, t.AltKotM, ZeminDeseni(t.Sinif))).ToList() : new List<ZeminTabakaCizimi>();
         DxfPaftaYuzeyi izleyici = new DxfPaftaYuzeyi(P);
         OrtakZeminKesiti.Ciz(izleyici, new ZeminKesitiGirdisi
         {
@@ -570,9 +570,9 @@ public static partial class ToplamPafta
             KotY = Y,
             ZeminUstKot = zeminUst,
             AltKot = altKot - 1,
-            Tabakalar = list3,
-            GovdeAraliklari = list2,
-            HaricKotlar = u > 1e-09 ? new (double, double)[] { (ustKot - u, ustKot) } : Array.Empty<(double, double)>(),
+            Tabakalar = tabakalar,
+            GovdeAraliklari = govdeAraliklari,
+            HaricKotlar = grobetonM > 1e-09 ? new (double, double)[] { (ustKot - grobetonM, ustKot) } : Array.Empty<(double, double)>(),
             SuKotu = zemin.SuKotuM,
             KotMetni = v => Sayi(v, DilKatmani.Metin("bicimKot"))
         });
@@ -588,101 +588,100 @@ public static partial class ToplamPafta
             P.Tarama(DxfKatmanlari.Tarama, X(xMin), Y(ustKot), X(xMax), Y(ustKot + radye), m.Ayarlar.PaftaBetonDeseni, m.Ayarlar.PaftaTaramaOlcegi, 0);
         }
 
-        bool num4 = radye > 1e-09 && m.Ayarlar.PaftaSuYalitimi;
-        bool num3 = radye > 1e-09 && u > 1e-09;
-        if (num3)
+        bool suYalitimiVar = radye > 1e-09 && m.Ayarlar.PaftaSuYalitimi;
+        bool grobetonVar = radye > 1e-09 && grobetonM > 1e-09;
+        if (grobetonVar)
         {
-            double num5 = X(xMin - 0.1);
-            double num6 = X(xMax + 0.1);
-            double num7 = Y(ustKot - u);
-            double num8 = Y(ustKot);
-            P.Cizgi(DxfKatmanlari.Grobeton, num5, num7, num5, num8);
-            P.Cizgi(DxfKatmanlari.Grobeton, num6, num7, num6, num8);
-            BoslukluCizgi(DxfKatmanlari.Grobeton, num7, num5, num6);
-            double bas = num5;
+            double solX = X(xMin - 0.1);
+            double sagX = X(xMax + 0.1);
+            double grobetonAltY = Y(ustKot - grobetonM);
+            double grobetonUstY = Y(ustKot);
+            P.Cizgi(DxfKatmanlari.Grobeton, solX, grobetonAltY, solX, grobetonUstY);
+            P.Cizgi(DxfKatmanlari.Grobeton, sagX, grobetonAltY, sagX, grobetonUstY);
+            BoslukluCizgi(DxfKatmanlari.Grobeton, grobetonAltY, solX, sagX);
+            double bas = solX;
             // The appended zero-width interval closes the last gap up to the right edge. bas only
             // moves forward, so overlapping pile intervals cannot open a backward gap.
-            foreach ((double, double) govde in list2.Append((num6, num6)))
+            foreach ((double, double) govde in govdeAraliklari.Append((sagX, sagX)))
             {
                 // Gravel hatch fills only gaps wider than 1 paper unit between pile bodies.
                 if (govde.Item1 - bas > 1)
                 {
-                    P.Tarama(DxfKatmanlari.Grobeton, bas, num7, Math.Min(govde.Item1, num6), num8, DilKatmani.Metin("cakilDeseni"), 0.3, 0);
+                    P.Tarama(DxfKatmanlari.Grobeton, bas, grobetonAltY, Math.Min(govde.Item1, sagX), grobetonUstY, DilKatmani.Metin("cakilDeseni"), 0.3, 0);
                 }
 
                 bas = Math.Max(bas, govde.Item2);
             }
         }
 
-        if (num4)
+        if (suYalitimiVar)
         {
-            double num9 = Y(ustKot);
-            BoslukluCizgi(DxfKatmanlari.SuYalitimi, num9, X(xMin - 0.1), X(xMax + 0.1));
-            BoslukluCizgi(DxfKatmanlari.SuYalitimi, num9 + 0.5, X(xMin - 0.1), X(xMax + 0.1));
+            double yalitimY = Y(ustKot);
+            BoslukluCizgi(DxfKatmanlari.SuYalitimi, yalitimY, X(xMin - 0.1), X(xMax + 0.1));
+            BoslukluCizgi(DxfKatmanlari.SuYalitimi, yalitimY + 0.5, X(xMin - 0.1), X(xMax + 0.1));
         }
 
-        int num10 = 0;
-        foreach (RadyeKademesi p4 in m.RadyeKademeleri.Where((RadyeKademesi k) => k.Var))
+        int kademeSira = 0;
+        foreach (RadyeKademesi kademe in m.RadyeKademeleri.Where((RadyeKademesi k) => k.Var))
         {
-            double num12 = p4.Koseler.Min(p => xEkseni ? p.X : p.Y);
-            double num13 = p4.Koseler.Max(p => xEkseni ? p.X : p.Y);
-            double num14 = ustKot - p4.DususM;
-            double num15 = radye;
-            P.Cizgi(DxfKatmanlari.Beton, X(num12), Y(ustKot), X(num12), Y(num14));
-            P.Cizgi(DxfKatmanlari.Beton, X(num12), Y(num14), X(num13), Y(num14));
-            P.Cizgi(DxfKatmanlari.Beton, X(num13), Y(num14), X(num13), Y(ustKot));
+            double kademeMin = kademe.Koseler.Min(p => xEkseni ? p.X : p.Y);
+            double kademeMax = kademe.Koseler.Max(p => xEkseni ? p.X : p.Y);
+            double kademeAltKot = ustKot - kademe.DususM;
+            double kademeKalinligi = radye;
+            P.Cizgi(DxfKatmanlari.Beton, X(kademeMin), Y(ustKot), X(kademeMin), Y(kademeAltKot));
+            P.Cizgi(DxfKatmanlari.Beton, X(kademeMin), Y(kademeAltKot), X(kademeMax), Y(kademeAltKot));
+            P.Cizgi(DxfKatmanlari.Beton, X(kademeMax), Y(kademeAltKot), X(kademeMax), Y(ustKot));
             // The dashed raft line inside a step is inset by the raft thickness, capped at half
             // the step width less 5 cm. It is drawn only while it stays below the raft top.
-            double num16 = Math.Min(radye, Math.Max(0.0, (num13 - num12) / 2 - 0.05));
-            double num17 = num14 + num15;
-            if (num16 > 1e-06 && num15 > 1e-09 && num17 < ustKot + radye - 1e-06)
+            double icPay = Math.Min(radye, Math.Max(0.0, (kademeMax - kademeMin) / 2 - 0.05));
+            double kesikCizgiY = kademeAltKot + kademeKalinligi;
+            if (icPay > 1e-06 && kademeKalinligi > 1e-09 && kesikCizgiY < ustKot + radye - 1e-06)
             {
-                P.KesikCizgi(DxfKatmanlari.Beton, X(num12 + num16), Y(num17), X(num13 - num16), Y(num17), 1.5);
-                P.KesikCizgi(DxfKatmanlari.Beton, X(num12 + num16), Y(num17), X(num12 + num16), Y(ustKot + radye), 1.5);
-                P.KesikCizgi(DxfKatmanlari.Beton, X(num13 - num16), Y(num17), X(num13 - num16), Y(ustKot + radye), 1.5);
+                P.KesikCizgi(DxfKatmanlari.Beton, X(kademeMin + icPay), Y(kesikCizgiY), X(kademeMax - icPay), Y(kesikCizgiY), 1.5);
+                P.KesikCizgi(DxfKatmanlari.Beton, X(kademeMin + icPay), Y(kesikCizgiY), X(kademeMin + icPay), Y(ustKot + radye), 1.5);
+                P.KesikCizgi(DxfKatmanlari.Beton, X(kademeMax - icPay), Y(kesikCizgiY), X(kademeMax - icPay), Y(ustKot + radye), 1.5);
             }
 
             // Step labels alternate between two heights 2.6 apart so neighbouring steps don't
             // overlap.
-            P.Metin(DxfKatmanlari.Yazi, X(num12), Y(num14) - 3 - num10++ % 2 * 2.6, 1.8, RadyeKademeHesabi.Etiket(p4, radye) + DilKatmani.Metin("kademeKotOn") + Sayi(num14, DilKatmani.Metin("bicimKot")) + DilKatmani.Metin("kademeKotSon"));
+            P.Metin(DxfKatmanlari.Yazi, X(kademeMin), Y(kademeAltKot) - 3 - kademeSira++ % 2 * 2.6, 1.8, RadyeKademeHesabi.Etiket(kademe, radye) + DilKatmani.Metin("kademeKotOn") + Sayi(kademeAltKot, DilKatmani.Metin("bicimKot")) + DilKatmani.Metin("kademeKotSon"));
         }
 
-        double ixx = kazik.CapM / 2 * olcek;
-        int num18 = 0;
-        foreach ((double num11, List<KazikYeri> list4) in list)
+        int grupSira = 0;
+        foreach ((double aks, List<KazikYeri> kaziklar) in gruplar)
         {
             // Piles of one group with equal top and toe levels, rounded to mm, are drawn once. The
             // highest top is first.
-            List<IGrouping<(double, double), (KazikYeri Kazik, (double, double) Kotlar)>> kotGruplari = list4
+            List<IGrouping<(double, double), (KazikYeri Kazik, (double, double) Kotlar)>> kotGruplari = kaziklar
                 .Select(k => (Kazik: k, Kotlar: RadyeKademeHesabi.KazikKotlari(k, ustKot, kazik.BoyM)))
                 .GroupBy(x => (Math.Round(x.Kotlar.Item1, 3), Math.Round(x.Kotlar.Item2, 3)))
                 .OrderByDescending(g => g.Key.Item1)
                 .ToList();
             int etiketSira = 0;
-            foreach (IGrouping<(double, double), (KazikYeri Kazik, (double, double) Kotlar)> item4 in kotGruplari)
+            foreach (IGrouping<(double, double), (KazikYeri Kazik, (double, double) Kotlar)> kotGrubu in kotGruplari)
             {
-                (double top, double bottom) = item4.Key;
-                P.Dikdortgen(DxfKatmanlari.Beton, X(num11) - ixx, Y(bottom), X(num11) + ixx, Y(top));
-                GovdeDonatisiCiz(P, m, X(num11), ixx, Y(bottom), Y(top), olcek);
+                (double top, double bottom) = kotGrubu.Key;
+                P.Dikdortgen(DxfKatmanlari.Beton, X(aks) - yari, Y(bottom), X(aks) + yari, Y(top));
+                GovdeDonatisiCiz(P, m, X(aks), yari, Y(bottom), Y(top), olcek);
                 if (m.Ayarlar.PaftaBetonTaramasi && DxfYazici.DesenVar(m.Ayarlar.PaftaBetonDeseni))
                 {
-                    P.Tarama(DxfKatmanlari.Tarama, X(num11) - ixx, Y(bottom), X(num11) + ixx, Y(top), m.Ayarlar.PaftaBetonDeseni, m.Ayarlar.PaftaTaramaOlcegi, 0);
+                    P.Tarama(DxfKatmanlari.Tarama, X(aks) - yari, Y(bottom), X(aks) + yari, Y(top), m.Ayarlar.PaftaBetonDeseni, m.Ayarlar.PaftaTaramaOlcegi, 0);
                 }
 
-                P.MetinOrta(DxfKatmanlari.Yazi, X(num11), Y(bottom) - 3 - etiketSira++ * 2.6, 2, Sayi(bottom, DilKatmani.Metin("bicimKot")) + DilKatmani.Metin("metre"));
+                P.MetinOrta(DxfKatmanlari.Yazi, X(aks), Y(bottom) - 3 - etiketSira++ * 2.6, 2, Sayi(bottom, DilKatmani.Metin("bicimKot")) + DilKatmani.Metin("metre"));
                 // Piles whose top is below the common pile top (stepped raft) get their top level
                 // and names listed.
                 if (top < ustKot - 1e-06)
                 {
-                    P.MetinOrta(DxfKatmanlari.Yazi, X(num11), Y(top) - 2.6, 1.8, DilKatmani.Metin("ustKotOn") + Sayi(top, DilKatmani.Metin("bicimKot")) + DilKatmani.Metin("kazikListesiOn") + string.Join(DilKatmani.Metin("listeAyraci"), item4.OrderBy(x => x.Kazik.No).Select(x => KazikAdi.Ad(x.Kazik.No))));
+                    P.MetinOrta(DxfKatmanlari.Yazi, X(aks), Y(top) - 2.6, 1.8, DilKatmani.Metin("ustKotOn") + Sayi(top, DilKatmani.Metin("bicimKot")) + DilKatmani.Metin("kazikListesiOn") + string.Join(DilKatmani.Metin("listeAyraci"), kotGrubu.OrderBy(x => x.Kazik.No).Select(x => KazikAdi.Ad(x.Kazik.No))));
                 }
             }
 
-            string text = string.Join(DilKatmani.Metin("listeAyraci"), list4.OrderBy((KazikYeri k) => k.No).Select((KazikYeri k) => KazikAdi.Ad(k.No)));
+            string kazikAdlari = string.Join(DilKatmani.Metin("listeAyraci"), kaziklar.OrderBy((KazikYeri k) => k.No).Select((KazikYeri k) => KazikAdi.Ad(k.No)));
             // Group names alternate between 2 and 5 above the pile-top line so adjacent groups
             // don't collide.
-            double y = Y(ustKot) + 2 + num18++ % 2 * 3.0;
-            P.MetinOrta(DxfKatmanlari.Yazi, X(num11), y, 2.2, text);
+            double y = Y(ustKot) + 2 + grupSira++ % 2 * 3.0;
+            P.MetinOrta(DxfKatmanlari.Yazi, X(aks), y, 2.2, kazikAdlari);
         }
 
         KotIsareti(Y(ustKot), ustKot, DilKatmani.Metin("kazikUstKotu"));
@@ -698,14 +697,14 @@ public static partial class ToplamPafta
             NotYaz(Y(ustKot + radye / 2), DilKatmani.Metin("radyeNotuOn") + m.RadyeBetonSinifi + DilKatmani.Metin("radyeKalinlikOn") + Sayi(radye, DilKatmani.Metin("bicimKot")) + DilKatmani.Metin("metre"));
         }
 
-        if (num4)
+        if (suYalitimiVar)
         {
             NotYaz(Y(ustKot) + 0.8, OrtakDil.Metin(DilKatmani.Metin("suYalitimiNotu")));
         }
 
-        if (num3)
+        if (grobetonVar)
         {
-            NotYaz(Y(ustKot - u / 2), OrtakDil.K(DilKatmani.Metin("grobetonNotu"), Sayi(u * 100, DilKatmani.Metin("bicimCm")), Sayi(ustKot - u, DilKatmani.Metin("bicimKot"))));
+            NotYaz(Y(ustKot - grobetonM / 2), OrtakDil.K(DilKatmani.Metin("grobetonNotu"), Sayi(grobetonM * 100, DilKatmani.Metin("bicimCm")), Sayi(ustKot - grobetonM, DilKatmani.Metin("bicimKot"))));
         }
 
         double notY = Y((ustKot + altKot) / 2);
@@ -714,7 +713,7 @@ public static partial class ToplamPafta
             ? DilKatmani.Metin("bosMetin")
             : DilKatmani.Metin("ayrac") + kazik.Donati.CubukAdedi + DilKatmani.Metin("donatiAdetAyrac") + Sayi(kazik.Donati.CubukCapiMm, DilKatmani.Metin("bicimTam")) + DilKatmani.Metin("fretOn") + Sayi(kazik.Donati.FretCapiMm, DilKatmani.Metin("bicimTam")) + DilKatmani.Metin("fretAralikOn") + Sayi(kazik.Donati.FretAraligiCm, DilKatmani.Metin("bicimCm"));
         NotYaz(notY, kazikNotu + donatiNotu);
-        P.Metin(DxfKatmanlari.Yazi, X(xMin), Y(altKot) - 7, 2.4, (xEkseni ? DilKatmani.Metin("kesitXAdi") : DilKatmani.Metin("kesitYAdi")) + DilKatmani.Metin("kesitNotuOn") + list.Count + DilKatmani.Metin("kesitNotuAyrac") + m.Kaziklar.Count + DilKatmani.Metin("kesitCapOn") + Sayi(kazik.CapM * 100, DilKatmani.Metin("bicimTam")) + DilKatmani.Metin("cmSonEki"));
+        P.Metin(DxfKatmanlari.Yazi, X(xMin), Y(altKot) - 7, 2.4, (xEkseni ? DilKatmani.Metin("kesitXAdi") : DilKatmani.Metin("kesitYAdi")) + DilKatmani.Metin("kesitNotuOn") + gruplar.Count + DilKatmani.Metin("kesitNotuAyrac") + m.Kaziklar.Count + DilKatmani.Metin("kesitCapOn") + Sayi(kazik.CapM * 100, DilKatmani.Metin("bicimTam")) + DilKatmani.Metin("cmSonEki"));
         return true;
 
         double X(double deger) => x0 + deger * olcek;
@@ -724,7 +723,7 @@ public static partial class ToplamPafta
         void BoslukluCizgi(string katman, double cizgiY, double x1, double x2)
         {
             double bas = x1;
-            foreach ((double, double) govde in list2.Append((x2, x2)))
+            foreach ((double, double) govde in govdeAraliklari.Append((x2, x2)))
             {
                 if (govde.Item1 - bas > 0.3)
                 {
@@ -778,61 +777,61 @@ public static partial class ToplamPafta
         }
     }
 
-    private static (KesitPencereleri Pencereler, List<(double, double)> Bindirmeler, (int, int, double, double) Plan) BoyunaPlan(KazikProjeModeli m, double ustY, double olcek, KancaAcilimSonucu? h)
+    private static (KesitPencereleri Pencereler, List<(double, double)> Bindirmeler, (int, int, double, double) Plan) BoyunaPlan(KazikProjeModeli m, double ustY, double olcek, KancaAcilimSonucu? kanca)
     {
-        KazikTanimi d = m.Kazik;
-        KazikDonatisi u = d.Donati;
-        double start = Math.Max(0.1, d.BoyM);
+        KazikTanimi kazik = m.Kazik;
+        KazikDonatisi donati = kazik.Donati;
+        double kazikBoyu = Math.Max(0.1, kazik.BoyM);
         double ustRadye = m.RadyeKalinlikM > 1e-09 ? m.RadyeKalinlikM : 0;
-        double f7 = KazikMetraji.BoyunaBindirmeCapKati(m.Ayarlar, d).Item1;
-        (int, int, double, double) plan = KazikDonatiHesabi.BoyunaBindirmePlani(AnkrajGeometrisi(m, h).NetBoyM(start), u.CubukCapiMm, m.Ayarlar.StokCubukBoyuM, f7);
+        double capKati = KazikMetraji.BoyunaBindirmeCapKati(m.Ayarlar, kazik).Item1;
+        (int, int, double, double) plan = KazikDonatiHesabi.BoyunaBindirmePlani(AnkrajGeometrisi(m, kanca).NetBoyM(kazikBoyu), donati.CubukCapiMm, m.Ayarlar.StokCubukBoyuM, capKati);
         // Piece pitch is at least lap + 1 m, so a short stock length cannot give pieces shorter
         // than their own lap.
-        double qq3 = Math.Max(plan.Item3 + 1, m.Ayarlar.StokCubukBoyuM);
+        double parcaAraligi = Math.Max(plan.Item3 + 1, m.Ayarlar.StokCubukBoyuM);
 
-        List<(double, double)> list = new List<(double, double)>();
-        for (int num3 = 1; num3 < plan.Item1; num3++)
+        List<(double, double)> bindirmeler = new List<(double, double)>();
+        for (int parca = 1; parca < plan.Item1; parca++)
         {
-            // Bars are laid from the toe upward, each piece spanning qq3 and overlapping the next
+            // Bars are laid from the toe upward, each piece spanning parcaAraligi and overlapping the next
             // by the lap. Example: pile 20 m, stock 12 m, lap 1 m gives a lap from depth 8 to 9.
-            double num4 = start - num3 * qq3 + (num3 - 1) * plan.Item3;
-            if (num4 > 0)
+            double bindirmeBas = kazikBoyu - parca * parcaAraligi + (parca - 1) * plan.Item3;
+            if (bindirmeBas > 0)
             {
-                double item5 = num4 + plan.Item3;
-                list.Add((num4, Math.Min(start, item5)));
+                double bindirmeSon = bindirmeBas + plan.Item3;
+                bindirmeler.Add((bindirmeBas, Math.Min(kazikBoyu, bindirmeSon)));
             }
         }
 
-        List<(double, double)> list2 = new List<(double, double)>();
+        List<(double, double)> pencereler = new List<(double, double)>();
         // Piles up to 4 m are shown whole from raft top to toe. Longer ones show the top 1 m, the
         // uppermost lap ±0.1 m and the bottom 0.6 m.
-        if (start <= 4)
+        if (kazikBoyu <= 4)
         {
-            list2.Add((-ustRadye, start));
+            pencereler.Add((-ustRadye, kazikBoyu));
         }
         else
         {
-            list2.Add((-ustRadye, Math.Min(start, 1)));
-            if (list.Count > 0)
+            pencereler.Add((-ustRadye, Math.Min(kazikBoyu, 1)));
+            if (bindirmeler.Count > 0)
             {
-                var (num5, num6) = list.OrderBy(((double, double) p) => p.Item1).First();
-                list2.Add((Math.Max(0, num5 - 0.1), Math.Min(start, num6 + 0.1)));
+                var (ilkBas, ilkSon) = bindirmeler.OrderBy(((double, double) p) => p.Item1).First();
+                pencereler.Add((Math.Max(0, ilkBas - 0.1), Math.Min(kazikBoyu, ilkSon + 0.1)));
             }
 
-            list2.Add((Math.Max(0, start - 0.6), start));
+            pencereler.Add((Math.Max(0, kazikBoyu - 0.6), kazikBoyu));
         }
 
-        return (new KesitPencereleri(list2, ustY, olcek), list, plan);
+        return (new KesitPencereleri(pencereler, ustY, olcek), bindirmeler, plan);
     }
 
-    private static RadyeAnkrajGeometrisi AnkrajGeometrisi(KazikProjeModeli m, KancaAcilimSonucu? h)
+    private static RadyeAnkrajGeometrisi AnkrajGeometrisi(KazikProjeModeli m, KancaAcilimSonucu? kanca)
     {
-        if (h == null || !h.Hesaplandi || h.Geometri == null)
+        if (kanca == null || !kanca.Hesaplandi || kanca.Geometri == null)
         {
             return RadyeAnkrajGeometrisi.Kur(m);
         }
 
-        return h.Geometri;
+        return kanca.Geometri;
     }
 
     /// <summary>
@@ -853,51 +852,51 @@ public static partial class ToplamPafta
         return (Math.Max(DetayEn, w), Math.Max(DonatiEn, h2));
     }
 
-    private static void AcilimCiz(DxfYazici P, KazikProjeModeli m, KancaAcilimSonucu? h, MetrajSonucu? k, (double, double, double, double) K, int olcek)
+    private static void AcilimCiz(DxfYazici P, KazikProjeModeli m, KancaAcilimSonucu? kanca, MetrajSonucu? metraj, (double, double, double, double) kutu, int olcek)
     {
-        KazikTanimi d = m.Kazik;
-        KazikDonatisi u = d.Donati;
-        if (!u.Var || d.BoyM <= 1e-09)
+        KazikTanimi kazik = m.Kazik;
+        KazikDonatisi donati = kazik.Donati;
+        if (!donati.Var || kazik.BoyM <= 1e-09)
         {
-            P.Metin(DxfKatmanlari.Yazi, K.Item1 + 5, (K.Item2 + K.Item4) / 2, 3, DilKatmani.Metin("donatiYokDetay"));
+            P.Metin(DxfKatmanlari.Yazi, kutu.Item1 + 5, (kutu.Item2 + kutu.Item4) / 2, 3, DilKatmani.Metin("donatiYokDetay"));
             return;
         }
 
-        double f7 = OlcekCarpani(olcek);
-        double num = f7 / 100;
-        RadyeAnkrajGeometrisi i = AnkrajGeometrisi(m, h);
-        double num2 = i.KirilmaDerinligiCm;
-        double num3 = m.RadyeKalinlikM;
-        bool timsahPabuclu = i.Kanca;
-        double num4 = i.KuyrukCm;
-        double num5 = i.YayCm;
-        double num6 = i.RadyeIciDuzCm;
-        double num7 = K.Item1 + 58;
-        double num8 = K.Item4 - 22;
-        (KesitPencereleri pencereler, List<(double, double)> bindirmeler, (int, int, double, double) plan) = BoyunaPlan(m, num8, f7, h);
-        double num11 = d.BoyM;
-        double yari = d.CapM / 2 * f7;
+        double olcekCarpani = OlcekCarpani(olcek);
+        double cmCarpani = olcekCarpani / 100;
+        RadyeAnkrajGeometrisi ankraj = AnkrajGeometrisi(m, kanca);
+        double kirilmaCm = ankraj.KirilmaDerinligiCm;
+        double radye = m.RadyeKalinlikM;
+        bool timsahPabuclu = ankraj.Kanca;
+        double kuyrukCm = ankraj.KuyrukCm;
+        double yayCm = ankraj.YayCm;
+        double duzCm = ankraj.RadyeIciDuzCm;
+        double eksenX = kutu.Item1 + 58;
+        double radyeUstY = kutu.Item4 - 22;
+        (KesitPencereleri pencereler, List<(double, double)> bindirmeler, (int, int, double, double) plan) = BoyunaPlan(m, radyeUstY, olcekCarpani, kanca);
+        double kazikBoyu = kazik.BoyM;
+        double yari = kazik.CapM / 2 * olcekCarpani;
         KafesDuzeni kafes = KafesDuzeni.Kur(m, null);
-        // Window depth -raft thickness maps to num8, so depth 0 falls one raft thickness lower, at
+        // Window depth -raft thickness maps to radyeUstY, so depth 0 falls one raft thickness lower, at
         // the pile top.
         double kazikUstY = pencereler.Y(0);
-        if (num3 > 1e-09)
+        if (radye > 1e-09)
         {
-            P.Dikdortgen(DxfKatmanlari.Beton, num7 - yari - 8, kazikUstY, num7 + yari + 8, num8);
+            P.Dikdortgen(DxfKatmanlari.Beton, eksenX - yari - 8, kazikUstY, eksenX + yari + 8, radyeUstY);
             if (m.Ayarlar.PaftaBetonTaramasi && DxfYazici.DesenVar(m.Ayarlar.PaftaBetonDeseni))
             {
-                P.Tarama(DxfKatmanlari.Tarama, num7 - yari - 8, kazikUstY, num7 + yari + 8, num8, m.Ayarlar.PaftaBetonDeseni, m.Ayarlar.PaftaTaramaOlcegi, 0);
+                P.Tarama(DxfKatmanlari.Tarama, eksenX - yari - 8, kazikUstY, eksenX + yari + 8, radyeUstY, m.Ayarlar.PaftaBetonDeseni, m.Ayarlar.PaftaTaramaOlcegi, 0);
             }
         }
 
         // Raft top bar axis sits cover plus half a bar diameter below the raft top; mm/20 is half
         // the diameter in cm.
-        double radyeDonatiY = num8 - (m.Ayarlar.RadyePaspayiCm + m.Ayarlar.RadyeUstDonatiCapiMm / 20) * num;
-        P.Cizgi(DxfKatmanlari.Donati, num7 - yari - 8, radyeDonatiY, num7 + yari + 8, radyeDonatiY);
-        P.Metin(DxfKatmanlari.Yazi, num7 + yari + 10, radyeDonatiY - 1, 2, DilKatmani.Metin("radyeUstDonatiOn") + Sayi(m.Ayarlar.RadyeUstDonatiCapiMm, DilKatmani.Metin("bicimTam")));
-        // Kink line num2 cm below the raft top; the hook is drawn at this level.
-        double num15 = num8 - num2 * num;
-        P.KesikCizgi(DxfKatmanlari.Olcu, num7 - yari - 12, num15, num7 + yari + 12, num15, 1.5);
+        double radyeDonatiY = radyeUstY - (m.Ayarlar.RadyePaspayiCm + m.Ayarlar.RadyeUstDonatiCapiMm / 20) * cmCarpani;
+        P.Cizgi(DxfKatmanlari.Donati, eksenX - yari - 8, radyeDonatiY, eksenX + yari + 8, radyeDonatiY);
+        P.Metin(DxfKatmanlari.Yazi, eksenX + yari + 10, radyeDonatiY - 1, 2, DilKatmani.Metin("radyeUstDonatiOn") + Sayi(m.Ayarlar.RadyeUstDonatiCapiMm, DilKatmani.Metin("bicimTam")));
+        // Kink line kirilmaCm below the raft top; the hook is drawn at this level.
+        double kirilmaY = radyeUstY - kirilmaCm * cmCarpani;
+        P.KesikCizgi(DxfKatmanlari.Olcu, eksenX - yari - 12, kirilmaY, eksenX + yari + 12, kirilmaY, 1.5);
         foreach (var (top, bottom) in pencereler.Liste)
         {
             double ustY = pencereler.Y(Math.Max(0, top));
@@ -905,94 +904,94 @@ public static partial class ToplamPafta
             // Windows that end at or above the pile top lie inside the raft and get no pile sides.
             if (!(bottom <= 0))
             {
-                P.Cizgi(DxfKatmanlari.Beton, num7 - yari, altY, num7 - yari, ustY);
-                P.Cizgi(DxfKatmanlari.Beton, num7 + yari, altY, num7 + yari, ustY);
+                P.Cizgi(DxfKatmanlari.Beton, eksenX - yari, altY, eksenX - yari, ustY);
+                P.Cizgi(DxfKatmanlari.Beton, eksenX + yari, altY, eksenX + yari, ustY);
             }
         }
 
-        P.Cizgi(DxfKatmanlari.Beton, num7 - yari, pencereler.Y(num11), num7 + yari, pencereler.Y(num11));
-        foreach (var (num16, num17) in pencereler.Kiriklar())
+        P.Cizgi(DxfKatmanlari.Beton, eksenX - yari, pencereler.Y(kazikBoyu), eksenX + yari, pencereler.Y(kazikBoyu));
+        foreach (var (oncekiAltY, sonrakiUstY) in pencereler.Kiriklar())
         {
-            foreach (double y in new[] { num16, num17 })
+            foreach (double y in new[] { oncekiAltY, sonrakiUstY })
             {
                 P.Poligon(DxfKatmanlari.Olcu, new List<(double, double)>
                 {
-                    (num7 - yari - 4, y),
-                    (num7 - yari / 3, y),
-                    (num7 - yari / 6, y + 1.6),
-                    (num7 + yari / 6, y - 1.6),
-                    (num7 + yari / 3, y),
-                    (num7 + yari + 4, y)
+                    (eksenX - yari - 4, y),
+                    (eksenX - yari / 3, y),
+                    (eksenX - yari / 6, y + 1.6),
+                    (eksenX + yari / 6, y - 1.6),
+                    (eksenX + yari / 3, y),
+                    (eksenX + yari + 4, y)
                 }, false);
             }
         }
 
-        double num18 = u.PaspayiCm / 100;
+        double paspayiM = donati.PaspayiCm / 100;
         // Bar centre radius on paper: outer radius less cover, spiral diameter and half a bar.
-        double num19 = yari - (num18 + u.FretCapiMm / 1000 + u.CubukCapiMm / 2000) * f7;
+        double cubukYariCapi = yari - (paspayiM + donati.FretCapiMm / 1000 + donati.CubukCapiMm / 2000) * olcekCarpani;
         // Lap offset is 1.6 bar diameters on paper, but never under 0.8, so thin bars still
         // separate visibly.
-        double num20 = Math.Max(0.8, u.CubukCapiMm / 1000 * f7 * 1.6);
-        // Top end of the uppermost bars as a depth: negative inside the raft, num2 cm below raft
+        double bindirmeKaymasi = Math.Max(0.8, donati.CubukCapiMm / 1000 * olcekCarpani * 1.6);
+        // Top end of the uppermost bars as a depth: negative inside the raft, kirilmaCm below raft
         // top.
-        double num21 = -num3 + num2 / 100;
-        double num22 = Math.Max(plan.Item3 + 1, m.Ayarlar.StokCubukBoyuM);
-        List<(double, double)> list = new List<(double, double)>();
+        double ustUcDerinlik = -radye + kirilmaCm / 100;
+        double parcaBoyu = Math.Max(plan.Item3 + 1, m.Ayarlar.StokCubukBoyuM);
+        List<(double, double)> parcalar = new List<(double, double)>();
         // Pieces start at the toe less cover. Each next piece starts one lap length above the
-        // previous start, and the last piece runs up to num21 inside the raft.
-        double num23 = num11 - num18;
-        for (int i3 = 0; i3 < plan.Item1; i3++)
+        // previous start, and the last piece runs up to ustUcDerinlik inside the raft.
+        double parcaBasi = kazikBoyu - paspayiM;
+        for (int parca = 0; parca < plan.Item1; parca++)
         {
-            double num24 = i3 == plan.Item1 - 1 ? num21 : num23 - num22;
-            list.Add((num24, num23));
-            num23 = num24 + plan.Item3;
+            double parcaSonu = parca == plan.Item1 - 1 ? ustUcDerinlik : parcaBasi - parcaBoyu;
+            parcalar.Add((parcaSonu, parcaBasi));
+            parcaBasi = parcaSonu + plan.Item3;
         }
 
-        foreach (double num25 in new double[2] { -1, 1 })
+        foreach (double taraf in new double[2] { -1, 1 })
         {
-            for (int j = 0; j < list.Count; j++)
+            for (int j = 0; j < parcalar.Count; j++)
             {
-                (double num26, double num27) = list[j];
-                // Alternate pieces are pulled inward by num20 so lapped bars sit side by side.
-                // num25 mirrors the pattern to both faces.
-                double num28 = num7 + num25 * (num19 - j % 2 * num20);
-                foreach (var (num29, num30) in pencereler.Liste)
+                (double parcaUst, double parcaAlt) = parcalar[j];
+                // Alternate pieces are pulled inward by bindirmeKaymasi so lapped bars sit side by side.
+                // taraf mirrors the pattern to both faces.
+                double cubukX = eksenX + taraf * (cubukYariCapi - j % 2 * bindirmeKaymasi);
+                foreach (var (pencereUst, pencereAlt) in pencereler.Liste)
                 {
                     // Each bar is clipped to the visible windows; parts in gaps are not drawn.
-                    double num31 = Math.Max(num26, num29);
-                    double num32 = Math.Min(num27, num30);
-                    if (num32 > num31)
+                    double gorunurUst = Math.Max(parcaUst, pencereUst);
+                    double gorunurAlt = Math.Min(parcaAlt, pencereAlt);
+                    if (gorunurAlt > gorunurUst)
                     {
-                        P.Cizgi(DxfKatmanlari.Donati, num28, pencereler.Y(num31), num28, pencereler.Y(num32));
+                        P.Cizgi(DxfKatmanlari.Donati, cubukX, pencereler.Y(gorunurUst), cubukX, pencereler.Y(gorunurAlt));
                     }
                 }
 
-                if (pencereler.Gorunur(num27))
+                if (pencereler.Gorunur(parcaAlt))
                 {
-                    P.Cizgi(DxfKatmanlari.Donati, num28 - 0.8, pencereler.Y(num27), num28 + 0.8, pencereler.Y(num27));
+                    P.Cizgi(DxfKatmanlari.Donati, cubukX - 0.8, pencereler.Y(parcaAlt), cubukX + 0.8, pencereler.Y(parcaAlt));
                 }
 
                 // The top tick is left off the last piece because that end carries the hook
                 // instead.
-                if (j < list.Count - 1 && pencereler.Gorunur(num26))
+                if (j < parcalar.Count - 1 && pencereler.Gorunur(parcaUst))
                 {
-                    P.Cizgi(DxfKatmanlari.Donati, num28 - 0.8, pencereler.Y(num26), num28 + 0.8, pencereler.Y(num26));
+                    P.Cizgi(DxfKatmanlari.Donati, cubukX - 0.8, pencereler.Y(parcaUst), cubukX + 0.8, pencereler.Y(parcaUst));
                 }
             }
         }
 
-        double num33 = num7 - num19;
+        double kancaX = eksenX - cubukYariCapi;
         if (timsahPabuclu)
         {
-            P.Cizgi(DxfKatmanlari.Kanca, num33, num15, num33 + num4 * num, num15);
-            double dis = Math.Min(2.4, Math.Max(1.2, num4 * num * 0.12));
-            P.Cizgi(DxfKatmanlari.Kanca, num33, num15 - dis, num33 + dis, num15 - dis);
-            P.Cizgi(DxfKatmanlari.Kanca, num33 + dis, num15 - dis, num33 + dis, num15);
-            P.Metin(DxfKatmanlari.Yazi, num33 + dis + 1, num15 - dis - 3, 2, i.BukumAcisiDerece >= 179 ? DilKatmani.Metin("kanca180Notu") : DilKatmani.Metin("kanca90Notu"));
+            P.Cizgi(DxfKatmanlari.Kanca, kancaX, kirilmaY, kancaX + kuyrukCm * cmCarpani, kirilmaY);
+            double dis = Math.Min(2.4, Math.Max(1.2, kuyrukCm * cmCarpani * 0.12));
+            P.Cizgi(DxfKatmanlari.Kanca, kancaX, kirilmaY - dis, kancaX + dis, kirilmaY - dis);
+            P.Cizgi(DxfKatmanlari.Kanca, kancaX + dis, kirilmaY - dis, kancaX + dis, kirilmaY);
+            P.Metin(DxfKatmanlari.Yazi, kancaX + dis + 1, kirilmaY - dis - 3, 2, ankraj.BukumAcisiDerece >= 179 ? DilKatmani.Metin("kanca180Notu") : DilKatmani.Metin("kanca90Notu"));
             if (m.Ayarlar.KancaYonu360)
             {
                 // With 360° hooks the opposite bar also gets a tail, pointing inward.
-                P.Cizgi(DxfKatmanlari.Kanca, num7 + num19, num15, num7 + num19 - num4 * num, num15);
+                P.Cizgi(DxfKatmanlari.Kanca, eksenX + cubukYariCapi, kirilmaY, eksenX + cubukYariCapi - kuyrukCm * cmCarpani, kirilmaY);
             }
         }
 
@@ -1008,7 +1007,7 @@ public static partial class ToplamPafta
                 double sonraki = Math.Min(bolge.AltM, derinlik + adim);
                 if (pencereler.Gorunur(derinlik) && pencereler.Gorunur(sonraki))
                 {
-                    P.Cizgi(DxfKatmanlari.Spiral, num7 + (soldan ? -num19 : num19), pencereler.Y(derinlik), num7 + (soldan ? num19 : -num19), pencereler.Y(sonraki));
+                    P.Cizgi(DxfKatmanlari.Spiral, eksenX + (soldan ? -cubukYariCapi : cubukYariCapi), pencereler.Y(derinlik), eksenX + (soldan ? cubukYariCapi : -cubukYariCapi), pencereler.Y(sonraki));
                 }
 
                 soldan = !soldan;
@@ -1018,58 +1017,58 @@ public static partial class ToplamPafta
 
         foreach (double ringDerinligi in kafes.RingDerinlikleriM.Where(pencereler.Gorunur))
         {
-            P.Cizgi(DxfKatmanlari.Ring, num7 - num19 + num20, pencereler.Y(ringDerinligi), num7 + num19 - num20, pencereler.Y(ringDerinligi));
-            P.Metin(DxfKatmanlari.Yazi, num7 + yari + 1.5, pencereler.Y(ringDerinligi) - 1, 2, DilKatmani.Metin("ringEtiketi"));
+            P.Cizgi(DxfKatmanlari.Ring, eksenX - cubukYariCapi + bindirmeKaymasi, pencereler.Y(ringDerinligi), eksenX + cubukYariCapi - bindirmeKaymasi, pencereler.Y(ringDerinligi));
+            P.Metin(DxfKatmanlari.Yazi, eksenX + yari + 1.5, pencereler.Y(ringDerinligi) - 1, 2, DilKatmani.Metin("ringEtiketi"));
         }
 
-        P.Metin(DxfKatmanlari.Yazi, num7 - yari - 30, num8 + 4, 2.4, OrtakDil.Metin(DilKatmani.Metin("radyeUstKotu")) + DilKatmani.Metin("ekAyrac") + KotBayragi.Yaz(d.UstKotM + num3, false));
-        P.OlcuHizali(DxfKatmanlari.Olcu, num7 - yari - 14, num8, num7 - yari - 14, num15, 0, Sayi(num2, DilKatmani.Metin("bicimCm")) + DilKatmani.Metin("cmSonEki"), 2.2);
+        P.Metin(DxfKatmanlari.Yazi, eksenX - yari - 30, radyeUstY + 4, 2.4, OrtakDil.Metin(DilKatmani.Metin("radyeUstKotu")) + DilKatmani.Metin("ekAyrac") + KotBayragi.Yaz(kazik.UstKotM + radye, false));
+        P.OlcuHizali(DxfKatmanlari.Olcu, eksenX - yari - 14, radyeUstY, eksenX - yari - 14, kirilmaY, 0, Sayi(kirilmaCm, DilKatmani.Metin("bicimCm")) + DilKatmani.Metin("cmSonEki"), 2.2);
         foreach ((double bindirmeBas, double bindirmeSon) in bindirmeler.Where(b => pencereler.Gorunur(b.Item1) && pencereler.Gorunur(b.Item2)))
         {
-            P.OlcuHizali(DxfKatmanlari.Olcu, num7 - yari - 6, pencereler.Y(bindirmeSon), num7 - yari - 6, pencereler.Y(bindirmeBas), 0, DilKatmani.Metin("bindirmeOn") + CmMetni(plan.Item3), 2);
+            P.OlcuHizali(DxfKatmanlari.Olcu, eksenX - yari - 6, pencereler.Y(bindirmeSon), eksenX - yari - 6, pencereler.Y(bindirmeBas), 0, DilKatmani.Metin("bindirmeOn") + CmMetni(plan.Item3), 2);
         }
 
         if (kafes.RingAdedi > 0 && pencereler.Gorunur(kafes.RingDerinlikleriM[0]))
         {
-            P.OlcuHizali(DxfKatmanlari.Olcu, num7 - yari - 24, pencereler.Y(kafes.RingDerinlikleriM[0]), num7 - yari - 24, pencereler.Y(0), 0, DilKatmani.Metin("ringBaslangicOn") + CmMetni(kafes.RingDerinlikleriM[0]), 2);
+            P.OlcuHizali(DxfKatmanlari.Olcu, eksenX - yari - 24, pencereler.Y(kafes.RingDerinlikleriM[0]), eksenX - yari - 24, pencereler.Y(0), 0, DilKatmani.Metin("ringBaslangicOn") + CmMetni(kafes.RingDerinlikleriM[0]), 2);
         }
 
         foreach (KazikDonatiHesabi.SpiralBolgesi bolge in kafes.Bolgeler)
         {
             double bolgeUst = pencereler.Y(bolge.UstM);
             double bolgeAlt = pencereler.Y(bolge.AltM);
-            P.Cizgi(DxfKatmanlari.Olcu, num7 + yari + 7, bolgeAlt, num7 + yari + 7, bolgeUst);
-            P.Cizgi(DxfKatmanlari.Olcu, num7 + yari + 5.5, bolgeUst, num7 + yari + 8.5, bolgeUst);
-            P.Cizgi(DxfKatmanlari.Olcu, num7 + yari + 5.5, bolgeAlt, num7 + yari + 8.5, bolgeAlt);
-            P.Metin(DxfKatmanlari.Yazi, num7 + yari + 10, (bolgeUst + bolgeAlt) / 2 - 1, 2, OrtakDil.Metin(bolge.Ad) + DilKatmani.Metin("bolumAyrac") + CmMetni(bolge.BoyM) + DilKatmani.Metin("spiralOn") + Sayi(u.FretCapiMm, DilKatmani.Metin("bicimTam")) + DilKatmani.Metin("fretAralikOn") + Sayi(bolge.AdimCm, DilKatmani.Metin("bicimCm")));
+            P.Cizgi(DxfKatmanlari.Olcu, eksenX + yari + 7, bolgeAlt, eksenX + yari + 7, bolgeUst);
+            P.Cizgi(DxfKatmanlari.Olcu, eksenX + yari + 5.5, bolgeUst, eksenX + yari + 8.5, bolgeUst);
+            P.Cizgi(DxfKatmanlari.Olcu, eksenX + yari + 5.5, bolgeAlt, eksenX + yari + 8.5, bolgeAlt);
+            P.Metin(DxfKatmanlari.Yazi, eksenX + yari + 10, (bolgeUst + bolgeAlt) / 2 - 1, 2, OrtakDil.Metin(bolge.Ad) + DilKatmani.Metin("bolumAyrac") + CmMetni(bolge.BoyM) + DilKatmani.Metin("spiralOn") + Sayi(donati.FretCapiMm, DilKatmani.Metin("bicimTam")) + DilKatmani.Metin("fretAralikOn") + Sayi(bolge.AdimCm, DilKatmani.Metin("bicimCm")));
         }
 
-        P.OlcuHizali(DxfKatmanlari.Olcu, K.Item3 - 6, pencereler.Y(num11), K.Item3 - 6, pencereler.Y(0), 0, DilKatmani.Metin("kazikBoyuOn") + Sayi(d.BoyM, DilKatmani.Metin("bicimKot")) + DilKatmani.Metin("metre"), 2.4);
+        P.OlcuHizali(DxfKatmanlari.Olcu, kutu.Item3 - 6, pencereler.Y(kazikBoyu), kutu.Item3 - 6, pencereler.Y(0), 0, DilKatmani.Metin("kazikBoyuOn") + Sayi(kazik.BoyM, DilKatmani.Metin("bicimKot")) + DilKatmani.Metin("metre"), 2.4);
         if (kafes.RingVar)
         {
-            P.Metin(DxfKatmanlari.Yazi, num7 + yari + 10, pencereler.Y(num11) - 4, 2, OrtakDil.K(DilKatmani.Metin("ringNotu"), Sayi(kafes.RingCapMm, DilKatmani.Metin("bicimTam")), CmMetni(kafes.RingAraligiM), kafes.RingAdedi));
+            P.Metin(DxfKatmanlari.Yazi, eksenX + yari + 10, pencereler.Y(kazikBoyu) - 4, 2, OrtakDil.K(DilKatmani.Metin("ringNotu"), Sayi(kafes.RingCapMm, DilKatmani.Metin("bicimTam")), CmMetni(kafes.RingAraligiM), kafes.RingAdedi));
         }
 
-        P.Metin(DxfKatmanlari.Yazi, num7 + yari + 10, pencereler.Y(num11) - 7.5, 2, OrtakDil.K(DilKatmani.Metin("boyunaNotu"), u.CubukAdedi, Sayi(u.CubukCapiMm, DilKatmani.Metin("bicimTam")), plan.Item1)
+        P.Metin(DxfKatmanlari.Yazi, eksenX + yari + 10, pencereler.Y(kazikBoyu) - 7.5, 2, OrtakDil.K(DilKatmani.Metin("boyunaNotu"), donati.CubukAdedi, Sayi(donati.CubukCapiMm, DilKatmani.Metin("bicimTam")), plan.Item1)
             + (plan.Item2 > 0
-                ? OrtakDil.K(DilKatmani.Metin("bindirmeNotu"), plan.Item2, CmMetni(plan.Item3)) + DilKatmani.Metin("parantezAc") + OrtakDil.Metin(KazikMetraji.BindirmeEtiketi(m.Ayarlar, d)) + DilKatmani.Metin("parantezKapa")
+                ? OrtakDil.K(DilKatmani.Metin("bindirmeNotu"), plan.Item2, CmMetni(plan.Item3)) + DilKatmani.Metin("parantezAc") + OrtakDil.Metin(KazikMetraji.BindirmeEtiketi(m.Ayarlar, kazik)) + DilKatmani.Metin("parantezKapa")
                 : OrtakDil.K(DilKatmani.Metin("tekParcaNotu"))));
-        double semaY = K.Item2 + 30;
-        double semaX = K.Item1 + 12;
+        double semaY = kutu.Item2 + 30;
+        double semaX = kutu.Item1 + 12;
         // The schematic is shrunk to fit the box width less 30, never enlarged. Max(1, …) avoids
         // dividing by zero when all lengths are 0.
-        double semaOlcek = Math.Min(1, (K.Item3 - K.Item1 - 30) / Math.Max(1, num6 + num5 + num4));
-        double duzUzunluk = num6 * semaOlcek;
-        double yayUzunluk = num5 * semaOlcek;
-        double kuyrukUzunluk = num4 * semaOlcek;
+        double semaOlcek = Math.Min(1, (kutu.Item3 - kutu.Item1 - 30) / Math.Max(1, duzCm + yayCm + kuyrukCm));
+        double duzUzunluk = duzCm * semaOlcek;
+        double yayUzunluk = yayCm * semaOlcek;
+        double kuyrukUzunluk = kuyrukCm * semaOlcek;
         P.Cizgi(DxfKatmanlari.Donati, semaX, semaY, semaX + duzUzunluk, semaY);
         P.Cizgi(DxfKatmanlari.Kanca, semaX + duzUzunluk, semaY, semaX + duzUzunluk + yayUzunluk, semaY);
         P.Cizgi(DxfKatmanlari.Kanca, semaX + duzUzunluk + yayUzunluk, semaY, semaX + duzUzunluk + yayUzunluk + kuyrukUzunluk, semaY);
         P.Cizgi(DxfKatmanlari.Olcu, semaX + duzUzunluk, semaY - 2, semaX + duzUzunluk, semaY + 2);
         P.Cizgi(DxfKatmanlari.Olcu, semaX + duzUzunluk + yayUzunluk, semaY - 2, semaX + duzUzunluk + yayUzunluk, semaY + 2);
-        P.Olcu(DxfKatmanlari.Olcu, semaX, semaX + duzUzunluk + yayUzunluk + kuyrukUzunluk, semaY - 8, 2.5, OrtakDil.K(DilKatmani.Metin("acilimToplam"), Sayi(num6 + num5 + num4, DilKatmani.Metin("bicimCm"))), 2.4);
-        P.Metin(DxfKatmanlari.Yazi, semaX, semaY + 5, 2.2, DilKatmani.Metin("acilimRadyeIciOn") + Sayi(num6, DilKatmani.Metin("bicimCm")) + DilKatmani.Metin("acilimYayOn") + Sayi(num5, DilKatmani.Metin("bicimCm")) + DilKatmani.Metin("acilimAyrac") + DilKatmani.Metin("acilimKuyrukOn") + Sayi(num4, DilKatmani.Metin("bicimCm")) + DilKatmani.Metin("acilimCapOn") + Sayi(u.CubukCapiMm, DilKatmani.Metin("bicimTam")));
-        P.Metin(DxfKatmanlari.Yazi, semaX, semaY - 14, 2.2, OrtakDil.K(DilKatmani.Metin("kirilmaNotu"), Sayi(num2, DilKatmani.Metin("bicimCm")), Sayi(i.MevcutDuzBoyM, DilKatmani.Metin("bicimOran"))));
+        P.Olcu(DxfKatmanlari.Olcu, semaX, semaX + duzUzunluk + yayUzunluk + kuyrukUzunluk, semaY - 8, 2.5, OrtakDil.K(DilKatmani.Metin("acilimToplam"), Sayi(duzCm + yayCm + kuyrukCm, DilKatmani.Metin("bicimCm"))), 2.4);
+        P.Metin(DxfKatmanlari.Yazi, semaX, semaY + 5, 2.2, DilKatmani.Metin("acilimRadyeIciOn") + Sayi(duzCm, DilKatmani.Metin("bicimCm")) + DilKatmani.Metin("acilimYayOn") + Sayi(yayCm, DilKatmani.Metin("bicimCm")) + DilKatmani.Metin("acilimAyrac") + DilKatmani.Metin("acilimKuyrukOn") + Sayi(kuyrukCm, DilKatmani.Metin("bicimCm")) + DilKatmani.Metin("acilimCapOn") + Sayi(donati.CubukCapiMm, DilKatmani.Metin("bicimTam")));
+        P.Metin(DxfKatmanlari.Yazi, semaX, semaY - 14, 2.2, OrtakDil.K(DilKatmani.Metin("kirilmaNotu"), Sayi(kirilmaCm, DilKatmani.Metin("bicimCm")), Sayi(ankraj.MevcutDuzBoyM, DilKatmani.Metin("bicimOran"))));
         P.Metin(DxfKatmanlari.Yazi, semaX, semaY - 18, 2.2, m.Ayarlar.KancaYonu360 ? DilKatmani.Metin("kancaYonu360") : DilKatmani.Metin("kancaTekYon"));
         if (!timsahPabuclu)
         {
@@ -1084,22 +1083,22 @@ public static partial class ToplamPafta
         }
     }
 
-    private static void EnKesitCiz(DxfYazici P, KazikProjeModeli m, KancaAcilimSonucu? h, BirlesimSonucu? j, MetrajSonucu? k, (double, double, double, double) K, int olcek)
+    private static void EnKesitCiz(DxfYazici P, KazikProjeModeli m, KancaAcilimSonucu? kanca, BirlesimSonucu? birlesim, MetrajSonucu? metraj, (double, double, double, double) kutu, int olcek)
     {
-        KazikTanimi d = m.Kazik;
-        KazikDonatisi u = d.Donati;
-        if (!u.Var || d.CapM <= 1e-09)
+        KazikTanimi kazik = m.Kazik;
+        KazikDonatisi donati = kazik.Donati;
+        if (!donati.Var || kazik.CapM <= 1e-09)
         {
-            P.Metin(DxfKatmanlari.Yazi, K.Item1 + 6, (K.Item2 + K.Item4) / 2, 5, DilKatmani.Metin("donatiYokKesit"));
+            P.Metin(DxfKatmanlari.Yazi, kutu.Item1 + 6, (kutu.Item2 + kutu.Item4) / 2, 5, DilKatmani.Metin("donatiYokKesit"));
             return;
         }
 
-        double f7 = OlcekCarpani(olcek);
-        double num = f7 / 100;
-        double yari = d.CapM / 2 * f7;
+        double olcekCarpani = OlcekCarpani(olcek);
+        double cmCarpani = olcekCarpani / 100;
+        double yari = kazik.CapM / 2 * olcekCarpani;
         // The centre is at least 30 in from the left so text under a small pile still fits.
-        double mx = K.Item1 + 14 + Math.Max(yari, 30);
-        double my = K.Item4 - 24 - yari;
+        double mx = kutu.Item1 + 14 + Math.Max(yari, 30);
+        double my = kutu.Item4 - 24 - yari;
         KafesDuzeni kafes = KafesDuzeni.Kur(m, null);
         if (m.Ayarlar.PaftaBetonTaramasi && DxfYazici.DesenVar(m.Ayarlar.PaftaBetonDeseni))
         {
@@ -1107,24 +1106,24 @@ public static partial class ToplamPafta
         }
 
         P.Daire(DxfKatmanlari.Beton, mx, my, yari);
-        double paspayiYari = yari - u.PaspayiCm / 100 * f7;
+        double paspayiYari = yari - donati.PaspayiCm / 100 * olcekCarpani;
         P.Daire(DxfKatmanlari.Olcu, mx, my, Math.Max(1, paspayiYari));
-        double cubukYaricap = DaireKesitPM.CubukYaricapCm(d.CapM, u.PaspayiCm, u.FretCapiMm, u.CubukCapiMm) / 100 * f7;
-        double spiralYaricap = cubukYaricap + u.CubukCapiMm / 2000 * f7 + u.FretCapiMm / 2000 * f7;
+        double cubukYaricap = DaireKesitPM.CubukYaricapCm(kazik.CapM, donati.PaspayiCm, donati.FretCapiMm, donati.CubukCapiMm) / 100 * olcekCarpani;
+        double spiralYaricap = cubukYaricap + donati.CubukCapiMm / 2000 * olcekCarpani + donati.FretCapiMm / 2000 * olcekCarpani;
         P.Daire(DxfKatmanlari.Spiral, mx, my, Math.Max(1, spiralYaricap));
         if (kafes.RingVar)
         {
-            P.Daire(DxfKatmanlari.Ring, mx, my, Math.Max(0.8, kafes.RingMerkezCapCm / 2 * num));
+            P.Daire(DxfKatmanlari.Ring, mx, my, Math.Max(0.8, kafes.RingMerkezCapCm / 2 * cmCarpani));
         }
 
         // At least one bar, so the angle division below never divides by zero.
-        int adet = Math.Max(1, u.CubukAdedi);
-        double cubukR = Math.Max(0.35, u.CubukCapiMm / 2000 * f7);
+        int adet = Math.Max(1, donati.CubukAdedi);
+        double cubukR = Math.Max(0.35, donati.CubukCapiMm / 2000 * olcekCarpani);
         // Tail uses the computed hook when one is required, else 12 bar diameters (12·mm/10 cm).
-        double kancaBoyu = (h != null && h.Hesaplandi && h.KancaGerekli ? h.KuyrukCm : 12 * u.CubukCapiMm / 10) / 100 * f7;
+        double kancaBoyu = (kanca != null && kanca.Hesaplandi && kanca.KancaGerekli ? kanca.KuyrukCm : 12 * donati.CubukCapiMm / 10) / 100 * olcekCarpani;
         for (int l = 0; l < adet; l++)
         {
-            double aci = 6.283185307179586 * l / adet;
+            double aci = 2 * Math.PI * l / adet;
             double cx = mx + cubukYaricap * Math.Cos(aci);
             double cy = my + cubukYaricap * Math.Sin(aci);
             P.DoluDaire(DxfKatmanlari.Donati, cx, cy, cubukR);
@@ -1139,63 +1138,63 @@ public static partial class ToplamPafta
             }
         }
 
-        double num44 = mx - Math.Max(yari, 30);
-        P.Metin(DxfKatmanlari.Yazi, num44, my + yari + 5, 2.4, m.Ayarlar.KancaYonu360 ? DilKatmani.Metin("kanca360On") + Sayi(kancaBoyu / f7 * 100, DilKatmani.Metin("bicimCm")) + DilKatmani.Metin("cmSonEki") : DilKatmani.Metin("kancaTekYonKesit"));
-        string? uyari = u.YerlesimUyarisi(d.CapM, 4);
-        P.Metin(DxfKatmanlari.Yazi, num44, my - yari - 7, 3, DilKatmani.Metin("enKesitBaslikOn") + StandartOlcek.Metin(olcek) + DilKatmani.Metin("enKesitCapOn") + Sayi(d.CapM * 100, DilKatmani.Metin("bicimTam")) + DilKatmani.Metin("enKesitAyrac") + u.Ad);
-        P.Metin(DxfKatmanlari.Yazi, num44, my - yari - 12, 2.6, DilKatmani.Metin("asOn") + Sayi(u.AsCm2, DilKatmani.Metin("bicimCm")) + DilKatmani.Metin("oranOn") + Sayi(u.Oran(d.CapM) * 100, DilKatmani.Metin("bicimOran")) + DilKatmani.Metin("paspayiOn") + Sayi(u.PaspayiCm, DilKatmani.Metin("bicimCm")) + DilKatmani.Metin("enKesitAyrac") + u.CelikSinifi + (kafes.RingVar ? DilKatmani.Metin("ringOn") + Sayi(kafes.RingCapMm, DilKatmani.Metin("bicimTam")) : DilKatmani.Metin("bosMetin")));
-        P.Metin(uyari == null ? DxfKatmanlari.Yazi : DxfKatmanlari.Kanca, num44, my - yari - 17, 2.6, uyari == null ? DilKatmani.Metin("yerlesimUygun") : DilKatmani.Metin("yerlesimUyarisiOn") + uyari);
+        double yaziX = mx - Math.Max(yari, 30);
+        P.Metin(DxfKatmanlari.Yazi, yaziX, my + yari + 5, 2.4, m.Ayarlar.KancaYonu360 ? DilKatmani.Metin("kanca360On") + Sayi(kancaBoyu / olcekCarpani * 100, DilKatmani.Metin("bicimCm")) + DilKatmani.Metin("cmSonEki") : DilKatmani.Metin("kancaTekYonKesit"));
+        string? uyari = donati.YerlesimUyarisi(kazik.CapM, 4);
+        P.Metin(DxfKatmanlari.Yazi, yaziX, my - yari - 7, 3, DilKatmani.Metin("enKesitBaslikOn") + StandartOlcek.Metin(olcek) + DilKatmani.Metin("enKesitCapOn") + Sayi(kazik.CapM * 100, DilKatmani.Metin("bicimTam")) + DilKatmani.Metin("enKesitAyrac") + donati.Ad);
+        P.Metin(DxfKatmanlari.Yazi, yaziX, my - yari - 12, 2.6, DilKatmani.Metin("asOn") + Sayi(donati.AsCm2, DilKatmani.Metin("bicimCm")) + DilKatmani.Metin("oranOn") + Sayi(donati.Oran(kazik.CapM) * 100, DilKatmani.Metin("bicimOran")) + DilKatmani.Metin("paspayiOn") + Sayi(donati.PaspayiCm, DilKatmani.Metin("bicimCm")) + DilKatmani.Metin("enKesitAyrac") + donati.CelikSinifi + (kafes.RingVar ? DilKatmani.Metin("ringOn") + Sayi(kafes.RingCapMm, DilKatmani.Metin("bicimTam")) : DilKatmani.Metin("bosMetin")));
+        P.Metin(uyari == null ? DxfKatmanlari.Yazi : DxfKatmanlari.Kanca, yaziX, my - yari - 17, 2.6, uyari == null ? DilKatmani.Metin("yerlesimUygun") : DilKatmani.Metin("yerlesimUyarisiOn") + uyari);
 
         KazikDonatiKalemi kalem = new KazikDonatiKalemi(P, 1);
         double acilimY = my - yari - 34;
-        double acilimX = K.Item1 + 30;
+        double acilimX = kutu.Item1 + 30;
         double spiralCapCm = kafes.SpiralMerkezCapM * 100;
-        double num34 = kafes.Bolgeler.Count > 0 ? kafes.Bolgeler.Max((KazikDonatiHesabi.SpiralBolgesi p) => p.AdimCm) : u.FretAraligiCm;
-        List<string> list2 = new List<string>();
+        double enBuyukAdimCm = kafes.Bolgeler.Count > 0 ? kafes.Bolgeler.Max((KazikDonatiHesabi.SpiralBolgesi p) => p.AdimCm) : donati.FretAraligiCm;
+        List<string> spiralSatirlari = new List<string>();
         for (int b = 0; b < kafes.Bolgeler.Count; b++)
         {
             // Labels are indexed by b, so BolgeSpiralleri is read in the same order and count as
             // Bolgeler.
             KazikDonatiHesabi.SpiralBolgesi spiralBolgesi = kafes.Bolgeler[b];
-            list2.Add(OrtakDil.Metin(spiralBolgesi.Ad) + DilKatmani.Metin("bolumAyrac") + CmMetni(spiralBolgesi.UstM) + DilKatmani.Metin("araligi") + CmMetni(spiralBolgesi.AltM) + DilKatmani.Metin("bolgeAdimOn") + Sayi(spiralBolgesi.AdimCm, DilKatmani.Metin("bicimCm")) + DilKatmani.Metin("satirAyrac")
+            spiralSatirlari.Add(OrtakDil.Metin(spiralBolgesi.Ad) + DilKatmani.Metin("bolumAyrac") + CmMetni(spiralBolgesi.UstM) + DilKatmani.Metin("araligi") + CmMetni(spiralBolgesi.AltM) + DilKatmani.Metin("bolgeAdimOn") + Sayi(spiralBolgesi.AdimCm, DilKatmani.Metin("bicimCm")) + DilKatmani.Metin("satirAyrac")
                 + OrtakDil.K(DilKatmani.Metin("bolgeSpiralNotu"), kafes.BolgeSpiralleri[b].Item1, Sayi(kafes.BolgeSpiralleri[b].Item2, DilKatmani.Metin("bicimOran"))));
         }
 
-        list2.Add(OrtakDil.K(DilKatmani.Metin("spiralNotu"), Sayi(u.FretCapiMm, DilKatmani.Metin("bicimTam")), kafes.SpiralTur) + DilKatmani.Metin("spiralCapOn") + Sayi(kafes.SpiralMerkezCapM, DilKatmani.Metin("bicimMetre")) + DilKatmani.Metin("spiralBoyOn") + Sayi(kafes.SpiralBoyuM, DilKatmani.Metin("bicimOran")) + DilKatmani.Metin("metreSon"));
-        KazikDonatiDetayi.SpiralAcilimi(kalem, Katmanlar, acilimX, acilimY, spiralCapCm, num34, u.FretCapiMm, num, 6, list2);
+        spiralSatirlari.Add(OrtakDil.K(DilKatmani.Metin("spiralNotu"), Sayi(donati.FretCapiMm, DilKatmani.Metin("bicimTam")), kafes.SpiralTur) + DilKatmani.Metin("spiralCapOn") + Sayi(kafes.SpiralMerkezCapM, DilKatmani.Metin("bicimMetre")) + DilKatmani.Metin("spiralBoyOn") + Sayi(kafes.SpiralBoyuM, DilKatmani.Metin("bicimOran")) + DilKatmani.Metin("metreSon"));
+        KazikDonatiDetayi.SpiralAcilimi(kalem, Katmanlar, acilimX, acilimY, spiralCapCm, enBuyukAdimCm, donati.FretCapiMm, cmCarpani, 6, spiralSatirlari);
         if (kafes.RingVar)
         {
             // The ring detail sits 32 right of the spiral detail; the Z detail goes after the ring
             // when there is one.
-            double ringX = acilimX + spiralCapCm * num + 32;
-            double ringY = KazikDonatiDetayi.RingAcilimi(kalem, Katmanlar, ringX, acilimY, kafes.RingMerkezCapCm, kafes.RingCapMm, kafes.RingBindirmeCm, kafes.RingAraligiM * 100, num, DilKatmani.Metin("ringEtiketi"));
+            double ringX = acilimX + spiralCapCm * cmCarpani + 32;
+            double ringY = KazikDonatiDetayi.RingAcilimi(kalem, Katmanlar, ringX, acilimY, kafes.RingMerkezCapCm, kafes.RingCapMm, kafes.RingBindirmeCm, kafes.RingAraligiM * 100, cmCarpani, DilKatmani.Metin("ringEtiketi"));
             P.Metin(DxfKatmanlari.Yazi, ringX, ringY - 52, 2, kafes.RingAdedi + DilKatmani.Metin("ringAdetOn") + CmMetni(m.Ayarlar.RingBaslangicM) + DilKatmani.Metin("satirAyrac") + DilKatmani.Metin("aralikOn") + CmMetni(kafes.RingAraligiM) + DilKatmani.Metin("bindirmeCmOn") + Sayi(kafes.RingBindirmeCm, DilKatmani.Metin("bicimTam")) + DilKatmani.Metin("cmSonEki"));
         }
 
         if (kafes.ZVar && kafes.ZBolgeSayisi > 0)
         {
-            double zX = acilimX + spiralCapCm * num + 32 + (kafes.RingVar ? kafes.RingMerkezCapCm * num + 32 : 0);
+            double zX = acilimX + spiralCapCm * cmCarpani + 32 + (kafes.RingVar ? kafes.RingMerkezCapCm * cmCarpani + 32 : 0);
             double zAralikCm = kafes.ZAraligiM * 100;
             double zKol = Math.Min(zAralikCm, kafes.ZKafesCapM * 100 * 0.55);
-            double zY = KazikDonatiDetayi.ZRotAcilimi(kalem, Katmanlar, zX, acilimY, kafes.ZKafesCapM * 100, zAralikCm, kafes.ZKolCm, kafes.ZCapMm, zKol, num, DilKatmani.Metin("zEtiketi"), kafes.ZBolgeBasiAdet);
+            double zY = KazikDonatiDetayi.ZRotAcilimi(kalem, Katmanlar, zX, acilimY, kafes.ZKafesCapM * 100, zAralikCm, kafes.ZKolCm, kafes.ZCapMm, zKol, cmCarpani, DilKatmani.Metin("zEtiketi"), kafes.ZBolgeBasiAdet);
             P.Metin(DxfKatmanlari.Yazi, zX, zY - 52, 2, kafes.ZBolgeSayisi + DilKatmani.Metin("zAdetOn") + CmMetni(kafes.ZBaslangicM) + DilKatmani.Metin("satirAyrac") + DilKatmani.Metin("aralikOn") + CmMetni(kafes.ZAraligiM) + DilKatmani.Metin("satirAyrac") + Sayi(kafes.ZBoyKazikM, DilKatmani.Metin("bicimOran")) + DilKatmani.Metin("metreSon"));
         }
 
-        double kx = K.Item1 + 215;
-        double ky = K.Item2 + 160;
+        double kx = kutu.Item1 + 215;
+        double ky = kutu.Item2 + 160;
         P.Metin(DxfKatmanlari.Yazi, kx - 15, ky + 70, 3.2, OrtakDil.K(DilKatmani.Metin("kancaDetayBasligi"), OrtakDil.Metin(StandartOlcek.Metin(olcek))));
-        RadyeAnkrajGeometrisi ankraj = AnkrajGeometrisi(m, h);
+        RadyeAnkrajGeometrisi ankraj = AnkrajGeometrisi(m, kanca);
         if (ankraj.Kanca)
         {
             // Straight part and tail get minimum paper lengths of 4 and 2 so the hook stays
             // readable.
-            double duz = Math.Max(4, ankraj.RadyeIciDuzCm * num);
-            double kuyruk = Math.Max(2, ankraj.KuyrukCm * num);
+            double duz = Math.Max(4, ankraj.RadyeIciDuzCm * cmCarpani);
+            double kuyruk = Math.Max(2, ankraj.KuyrukCm * cmCarpani);
             P.Cizgi(DxfKatmanlari.Kanca, kx, ky + duz / 2, kx, ky - duz / 2);
             // Angles of 179° or more are drawn as a 180° hook.
             if (ankraj.BukumAcisiDerece >= 179)
             {
-                double icBukum = Math.Max(1.5, ankraj.IcBukumCapiMm / 10 * num);
+                double icBukum = Math.Max(1.5, ankraj.IcBukumCapiMm / 10 * cmCarpani);
                 P.Cizgi(DxfKatmanlari.Kanca, kx, ky - duz / 2, kx - icBukum, ky - duz / 2);
                 P.Cizgi(DxfKatmanlari.Kanca, kx - icBukum, ky - duz / 2, kx - icBukum, ky - duz / 2 + kuyruk);
                 P.Metin(DxfKatmanlari.Yazi, kx - icBukum - 2, ky - duz / 2 - 5, 2.2, DilKatmani.Metin("kanca180Notu"));
@@ -1210,34 +1209,33 @@ public static partial class ToplamPafta
             }
 
             P.OlcuHizali(DxfKatmanlari.Olcu, kx - 4, ky - duz / 2, kx - 4, ky + duz / 2, 0, Sayi(ankraj.RadyeIciDuzCm, DilKatmani.Metin("bicimCm")), 2);
-            double cubukCapi = u.CubukCapiMm;
-            List<string> list3 = new List<string>();
-            list3.Add(DilKatmani.Metin("donatiAdetAyrac") + Sayi(cubukCapi, DilKatmani.Metin("bicimTam")) + DilKatmani.Metin("bukumAciOn") + Sayi(ankraj.BukumAcisiDerece, DilKatmani.Metin("bicimTam")) + DilKatmani.Metin("derece"));
-            list3.Add(DilKatmani.Metin("icBukumOn") + Sayi(ankraj.IcBukumCapiMm, DilKatmani.Metin("bicimTam")) + DilKatmani.Metin("mmSonEki") + DilKatmani.Metin("capKatiOn") + Sayi(KancaAcilimi.IcBukumCapiCapKati(cubukCapi), DilKatmani.Metin("bicimTam")) + DilKatmani.Metin("capKatiSon"));
-            list3.Add(DilKatmani.Metin("radyeIciDuzOn") + Sayi(ankraj.RadyeIciDuzCm, DilKatmani.Metin("bicimCm")) + DilKatmani.Metin("cmSonEki"));
-            list3.Add(DilKatmani.Metin("yayOn") + Sayi(ankraj.YayCm, DilKatmani.Metin("bicimCm")) + DilKatmani.Metin("yaySon"));
-            list3.Add(DilKatmani.Metin("kuyrukOn") + Sayi(ankraj.KuyrukCm, DilKatmani.Metin("bicimCm")) + DilKatmani.Metin("cmSonEki"));
-            list3.Add(DilKatmani.Metin("acilimOn") + Sayi(ankraj.AcilimCm, DilKatmani.Metin("bicimCm")) + DilKatmani.Metin("cmSonEki"));
-            list3.Add(DilKatmani.Metin("bosMetin"));
-            list3.Add(OrtakDil.K(DilKatmani.Metin("mevcutDuzBoyNotu"), Sayi(ankraj.MevcutDuzBoyM, DilKatmani.Metin("bicimMetre")), Sayi(ankraj.KirilmaDerinligiCm, DilKatmani.Metin("bicimCm"))));
-            List<string> list4 = list3;
-            if (h != null && h.Hesaplandi)
+            double cubukCapi = donati.CubukCapiMm;
+            List<string> ankrajNotlari = new List<string>();
+            ankrajNotlari.Add(DilKatmani.Metin("donatiAdetAyrac") + Sayi(cubukCapi, DilKatmani.Metin("bicimTam")) + DilKatmani.Metin("bukumAciOn") + Sayi(ankraj.BukumAcisiDerece, DilKatmani.Metin("bicimTam")) + DilKatmani.Metin("derece"));
+            ankrajNotlari.Add(DilKatmani.Metin("icBukumOn") + Sayi(ankraj.IcBukumCapiMm, DilKatmani.Metin("bicimTam")) + DilKatmani.Metin("mmSonEki") + DilKatmani.Metin("capKatiOn") + Sayi(KancaAcilimi.IcBukumCapiCapKati(cubukCapi), DilKatmani.Metin("bicimTam")) + DilKatmani.Metin("capKatiSon"));
+            ankrajNotlari.Add(DilKatmani.Metin("radyeIciDuzOn") + Sayi(ankraj.RadyeIciDuzCm, DilKatmani.Metin("bicimCm")) + DilKatmani.Metin("cmSonEki"));
+            ankrajNotlari.Add(DilKatmani.Metin("yayOn") + Sayi(ankraj.YayCm, DilKatmani.Metin("bicimCm")) + DilKatmani.Metin("yaySon"));
+            ankrajNotlari.Add(DilKatmani.Metin("kuyrukOn") + Sayi(ankraj.KuyrukCm, DilKatmani.Metin("bicimCm")) + DilKatmani.Metin("cmSonEki"));
+            ankrajNotlari.Add(DilKatmani.Metin("acilimOn") + Sayi(ankraj.AcilimCm, DilKatmani.Metin("bicimCm")) + DilKatmani.Metin("cmSonEki"));
+            ankrajNotlari.Add(DilKatmani.Metin("bosMetin"));
+            ankrajNotlari.Add(OrtakDil.K(DilKatmani.Metin("mevcutDuzBoyNotu"), Sayi(ankraj.MevcutDuzBoyM, DilKatmani.Metin("bicimMetre")), Sayi(ankraj.KirilmaDerinligiCm, DilKatmani.Metin("bicimCm"))));
+            if (kanca != null && kanca.Hesaplandi)
             {
-                list4.Add(OrtakDil.K(DilKatmani.Metin("ankrajNotu"), Sayi(h.LbTamM, DilKatmani.Metin("bicimMetre")), Sayi(h.AnkrajCarpani, DilKatmani.Metin("bicimOran")), Sayi(h.GerekenBoyM, DilKatmani.Metin("bicimMetre")), OrtakDil.Metin(h.Sagliyor ? DilKatmani.Metin("oranYeterli") : DilKatmani.Metin("oranYetersiz"))));
-                if (h.KritikKazikNo > 0)
+                ankrajNotlari.Add(OrtakDil.K(DilKatmani.Metin("ankrajNotu"), Sayi(kanca.LbTamM, DilKatmani.Metin("bicimMetre")), Sayi(kanca.AnkrajCarpani, DilKatmani.Metin("bicimOran")), Sayi(kanca.GerekenBoyM, DilKatmani.Metin("bicimMetre")), OrtakDil.Metin(kanca.Sagliyor ? DilKatmani.Metin("oranYeterli") : DilKatmani.Metin("oranYetersiz"))));
+                if (kanca.KritikKazikNo > 0)
                 {
-                    list4.Add(OrtakDil.K(DilKatmani.Metin("kritikKazikNotu"), KazikAdi.Ad(h.KritikKazikNo)) + (string.IsNullOrWhiteSpace(h.KritikKombinasyon) ? DilKatmani.Metin("bosMetin") : DilKatmani.Metin("ayrac") + h.KritikKombinasyon));
+                    ankrajNotlari.Add(OrtakDil.K(DilKatmani.Metin("kritikKazikNotu"), KazikAdi.Ad(kanca.KritikKazikNo)) + (string.IsNullOrWhiteSpace(kanca.KritikKombinasyon) ? DilKatmani.Metin("bosMetin") : DilKatmani.Metin("ayrac") + kanca.KritikKombinasyon));
                 }
 
-                list4.Add(OrtakDil.K(DilKatmani.Metin("cubukCekmesiNotu"), OrtakDil.Metin(h.TalepKaynagi), Sayi(h.CubukCekmesiKn, DilKatmani.Metin("bicimCm"))));
+                ankrajNotlari.Add(OrtakDil.K(DilKatmani.Metin("cubukCekmesiNotu"), OrtakDil.Metin(kanca.TalepKaynagi), Sayi(kanca.CubukCekmesiKn, DilKatmani.Metin("bicimCm"))));
             }
 
-            string[] satirlar = list4.Select(s => OrtakDil.Metin(s)).ToArray();
-            double num63 = ky + 58;
+            string[] satirlar = ankrajNotlari.Select(s => OrtakDil.Metin(s)).ToArray();
+            double satirY = ky + 58;
             foreach (string satir in satirlar)
             {
-                P.Metin(DxfKatmanlari.Yazi, kx + 30, num63, 2.6, satir);
-                num63 -= 5;
+                P.Metin(DxfKatmanlari.Yazi, kx + 30, satirY, 2.6, satir);
+                satirY -= 5;
             }
         }
         else
@@ -1245,81 +1243,81 @@ public static partial class ToplamPafta
             P.Metin(DxfKatmanlari.Yazi, kx - 15, ky + 40, 3, OrtakDil.Metin(DilKatmani.Metin("kancasizDetayNotu")));
         }
 
-        double capKati = KazikMetraji.BoyunaBindirmeCapKati(m.Ayarlar, d).Item1;
-        RadyeAnkrajGeometrisi geometri = AnkrajGeometrisi(m, h);
+        double capKati = KazikMetraji.BoyunaBindirmeCapKati(m.Ayarlar, kazik).Item1;
+        RadyeAnkrajGeometrisi geometri = AnkrajGeometrisi(m, kanca);
         double kuyrukCm = geometri.KuyrukCm;
-        double netBoyCm = geometri.NetBoyM(d.BoyM) * 100;
-        (int, int, double, double) plan = KazikDonatiHesabi.BoyunaBindirmePlani(netBoyCm / 100, u.CubukCapiMm, m.Ayarlar.StokCubukBoyuM, capKati);
-        List<KazikDonatiDetayi.CubukSekli> list5 = new List<KazikDonatiDetayi.CubukSekli>();
+        double netBoyCm = geometri.NetBoyM(kazik.BoyM) * 100;
+        (int, int, double, double) plan = KazikDonatiHesabi.BoyunaBindirmePlani(netBoyCm / 100, donati.CubukCapiMm, m.Ayarlar.StokCubukBoyuM, capKati);
+        List<KazikDonatiDetayi.CubukSekli> sekiller = new List<KazikDonatiDetayi.CubukSekli>();
         // One piece with the hook tail split off, or stock pieces plus a last piece taking what of
         // plan.Item4 the stock pieces leave.
         if (plan.Item1 <= 1)
         {
-            list5.Add(new KazikDonatiDetayi.CubukSekli(DilKatmani.Metin("boyunaPoz"), DilKatmani.Metin("tekParcaCubuk"), u.CubukCapiMm, u.CubukAdedi, netBoyCm - kuyrukCm, kuyrukCm, geometri.Kanca ? DilKatmani.Metin("kancaliSekil") + Sayi(geometri.YayCm, DilKatmani.Metin("bicimCm")) + DilKatmani.Metin("kancaliSekilSon") : DilKatmani.Metin("duzSekil")));
+            sekiller.Add(new KazikDonatiDetayi.CubukSekli(DilKatmani.Metin("boyunaPoz"), DilKatmani.Metin("tekParcaCubuk"), donati.CubukCapiMm, donati.CubukAdedi, netBoyCm - kuyrukCm, kuyrukCm, geometri.Kanca ? DilKatmani.Metin("kancaliSekil") + Sayi(geometri.YayCm, DilKatmani.Metin("bicimCm")) + DilKatmani.Metin("kancaliSekilSon") : DilKatmani.Metin("duzSekil")));
         }
         else
         {
-            double num67 = Math.Max(plan.Item3 + 1, m.Ayarlar.StokCubukBoyuM) * 100;
-            double num68 = plan.Item4 * 100 - (plan.Item1 - 1) * num67;
-            list5.Add(new KazikDonatiDetayi.CubukSekli(DilKatmani.Metin("boyunaPoz"), DilKatmani.Metin("ekCubukOn") + (plan.Item1 - 1), u.CubukCapiMm, u.CubukAdedi * (plan.Item1 - 1), num67, 0, DilKatmani.Metin("stokCubuk")));
-            list5.Add(new KazikDonatiDetayi.CubukSekli(DilKatmani.Metin("boyunaPoz"), DilKatmani.Metin("sonParca"), u.CubukCapiMm, u.CubukAdedi, num68 - kuyrukCm, kuyrukCm, DilKatmani.Metin("bindirmeliSekilOn") + CmMetni(plan.Item3) + DilKatmani.Metin("cmSonEki") + (geometri.Kanca ? DilKatmani.Metin("kancaEki") + Sayi(geometri.YayCm, DilKatmani.Metin("bicimCm")) + DilKatmani.Metin("kancaliSekilSon") : DilKatmani.Metin("bosMetin"))));
+            double parcaBoyuCm = Math.Max(plan.Item3 + 1, m.Ayarlar.StokCubukBoyuM) * 100;
+            double sonParcaBoyuCm = plan.Item4 * 100 - (plan.Item1 - 1) * parcaBoyuCm;
+            sekiller.Add(new KazikDonatiDetayi.CubukSekli(DilKatmani.Metin("boyunaPoz"), DilKatmani.Metin("ekCubukOn") + (plan.Item1 - 1), donati.CubukCapiMm, donati.CubukAdedi * (plan.Item1 - 1), parcaBoyuCm, 0, DilKatmani.Metin("stokCubuk")));
+            sekiller.Add(new KazikDonatiDetayi.CubukSekli(DilKatmani.Metin("boyunaPoz"), DilKatmani.Metin("sonParca"), donati.CubukCapiMm, donati.CubukAdedi, sonParcaBoyuCm - kuyrukCm, kuyrukCm, DilKatmani.Metin("bindirmeliSekilOn") + CmMetni(plan.Item3) + DilKatmani.Metin("cmSonEki") + (geometri.Kanca ? DilKatmani.Metin("kancaEki") + Sayi(geometri.YayCm, DilKatmani.Metin("bicimCm")) + DilKatmani.Metin("kancaliSekilSon") : DilKatmani.Metin("bosMetin"))));
         }
 
-        if (u.IcHalkaVar && u.IcHalkaBoyuM > 1e-6)
+        if (donati.IcHalkaVar && donati.IcHalkaBoyuM > 1e-6)
         {
             // Inner ring bar length is taken over the shorter of pile length and inner ring
             // length.
-            list5.Add(new KazikDonatiDetayi.CubukSekli(DilKatmani.Metin("icHalkaPoz"), DilKatmani.Metin("icHalkaAdi"), u.IcHalkaCapiEtkin, u.IcHalkaAdedi, geometri.NetBoyM(Math.Min(d.BoyM, u.IcHalkaBoyuM), d.BoyM) * 100 - kuyrukCm, kuyrukCm, DilKatmani.Metin("icHalkaSekli")));
+            sekiller.Add(new KazikDonatiDetayi.CubukSekli(DilKatmani.Metin("icHalkaPoz"), DilKatmani.Metin("icHalkaAdi"), donati.IcHalkaCapiEtkin, donati.IcHalkaAdedi, geometri.NetBoyM(Math.Min(kazik.BoyM, donati.IcHalkaBoyuM), kazik.BoyM) * 100 - kuyrukCm, kuyrukCm, DilKatmani.Metin("icHalkaSekli")));
         }
 
-        KazikDonatiDetayi.CubukSekilleri(kalem, Katmanlar, kx - 15, K.Item2 + 75, MetrajEn, list5);
-        if (j != null && j.Hesaplandi)
+        KazikDonatiDetayi.CubukSekilleri(kalem, Katmanlar, kx - 15, kutu.Item2 + 75, MetrajEn, sekiller);
+        if (birlesim != null && birlesim.Hesaplandi)
         {
-            P.Metin(DxfKatmanlari.Yazi, K.Item1 + 4, K.Item2 + 4, 2.4, DilKatmani.Metin("zimbalamaOn") + Sayi(j.ZimbalamaDayanimiKn, DilKatmani.Metin("bicimTam")) + DilKatmani.Metin("knSonEki") + DilKatmani.Metin("zimbalamaOranOn") + Sayi(j.ZimbalamaOrani, DilKatmani.Metin("bicimOran")) + DilKatmani.Metin("ekAyrac") + (j.ZimbalamaSagliyor ? DilKatmani.Metin("zimbalamaYeterli") : DilKatmani.Metin("zimbalamaYetersiz")));
+            P.Metin(DxfKatmanlari.Yazi, kutu.Item1 + 4, kutu.Item2 + 4, 2.4, DilKatmani.Metin("zimbalamaOn") + Sayi(birlesim.ZimbalamaDayanimiKn, DilKatmani.Metin("bicimTam")) + DilKatmani.Metin("knSonEki") + DilKatmani.Metin("zimbalamaOranOn") + Sayi(birlesim.ZimbalamaOrani, DilKatmani.Metin("bicimOran")) + DilKatmani.Metin("ekAyrac") + (birlesim.ZimbalamaSagliyor ? DilKatmani.Metin("zimbalamaYeterli") : DilKatmani.Metin("zimbalamaYetersiz")));
         }
     }
 
-    private static void MetrajCiz(DxfYazici P, KazikProjeModeli m, MetrajSonucu? h, KancaAcilimSonucu? j, (double, double, double, double) K)
+    private static void MetrajCiz(DxfYazici P, KazikProjeModeli m, MetrajSonucu? metraj, KancaAcilimSonucu? kanca, (double, double, double, double) kutu)
     {
-        double satirX = K.Item1 + 4;
-        double satirY = K.Item4 - 10;
-        if (h == null || !h.Hesaplandi)
+        double satirX = kutu.Item1 + 4;
+        double satirY = kutu.Item4 - 10;
+        if (metraj == null || !metraj.Hesaplandi)
         {
             Satir(DilKatmani.Metin("metrajYok"), 3.2);
             return;
         }
 
         Satir(DilKatmani.Metin("donatiListesiBasligi"), 3.6);
-        P.Cizgi(DxfKatmanlari.Tablo, satirX, satirY + 3, K.Item3 - 4, satirY + 3);
+        P.Cizgi(DxfKatmanlari.Tablo, satirX, satirY + 3, kutu.Item3 - 4, satirY + 3);
         Satir(string.Format(CultureInfo.InvariantCulture, DilKatmani.Metin("metrajSatirBicimi"), DilMetni(DilKatmani.Metin("pozBaslik")), DilMetni(DilKatmani.Metin("adBaslik")), DilKatmani.Metin("capBaslik"), DilMetni(DilKatmani.Metin("adetBaslik")), DilMetni(DilKatmani.Metin("boyBaslik")), DilKatmani.Metin("birimAgirlikBaslik"), DilMetni(DilKatmani.Metin("agirlikBaslik"))), 2.8);
-        foreach (MetrajKalemi item in h.Kalemler)
+        foreach (MetrajKalemi item in metraj.Kalemler)
         {
             // Names are cut to 27 characters so the column format holds.
             Satir(string.Format(CultureInfo.InvariantCulture, DilKatmani.Metin("metrajSatirBicimi"), item.PozNo, Kisalt(DilMetni(item.Ad), 27), Sayi(item.CapMm, DilKatmani.Metin("bicimTam")), item.Adet.ToString(CultureInfo.InvariantCulture), Sayi(item.ToplamBoyM, DilKatmani.Metin("bicimCm")), Sayi(item.BirimAgirlikKgM, DilKatmani.Metin("bicimTon")), Sayi(item.AgirlikKg, DilKatmani.Metin("bicimTam"))), 2.8);
         }
 
-        P.Cizgi(DxfKatmanlari.Tablo, satirX, satirY + 3, K.Item3 - 4, satirY + 3);
-        Satir(string.Format(CultureInfo.InvariantCulture, DilKatmani.Metin("metrajSatirBicimi"), DilKatmani.Metin("bosMetin"), DilMetni(DilKatmani.Metin("toplamCelik")), DilKatmani.Metin("bosMetin"), DilKatmani.Metin("bosMetin"), DilKatmani.Metin("bosMetin"), DilKatmani.Metin("bosMetin"), Sayi(h.CelikTeorikKg, DilKatmani.Metin("bicimTam"))), 2.8);
+        P.Cizgi(DxfKatmanlari.Tablo, satirX, satirY + 3, kutu.Item3 - 4, satirY + 3);
+        Satir(string.Format(CultureInfo.InvariantCulture, DilKatmani.Metin("metrajSatirBicimi"), DilKatmani.Metin("bosMetin"), DilMetni(DilKatmani.Metin("toplamCelik")), DilKatmani.Metin("bosMetin"), DilKatmani.Metin("bosMetin"), DilKatmani.Metin("bosMetin"), DilKatmani.Metin("bosMetin"), Sayi(metraj.CelikTeorikKg, DilKatmani.Metin("bicimTam"))), 2.8);
         satirY -= 2;
-        if (j != null && j.Hesaplandi && j.KancaGerekli)
+        if (kanca != null && kanca.Hesaplandi && kanca.KancaGerekli)
         {
             Satir(DilKatmani.Metin("kancaBasligi"), 3.6);
             Satir(string.Format(CultureInfo.InvariantCulture, DilKatmani.Metin("kancaSatirBicimi"), DilMetni(DilKatmani.Metin("pozBaslik")), DilKatmani.Metin("capBaslik"), DilMetni(DilKatmani.Metin("duzBoyBaslik")), DilMetni(DilKatmani.Metin("aciBaslik")), DilMetni(DilKatmani.Metin("icCapBaslik")), DilMetni(DilKatmani.Metin("yayBaslik")), DilMetni(DilKatmani.Metin("kuyrukBaslik")), DilMetni(DilKatmani.Metin("acilimBaslik"))), 2.8);
-            Satir(string.Format(CultureInfo.InvariantCulture, DilKatmani.Metin("kancaSatirBicimi"), DilKatmani.Metin("boyunaPoz"), Sayi(j.CubukCapiMm, DilKatmani.Metin("bicimTam")), Sayi(j.DuzBoyCm, DilKatmani.Metin("bicimCm")), Sayi(j.BukumAcisiDerece, DilKatmani.Metin("bicimTam")), Sayi(j.IcBukumCapiMm, DilKatmani.Metin("bicimTam")), Sayi(j.YayBoyuCm, DilKatmani.Metin("bicimCm")), Sayi(j.KuyrukCm, DilKatmani.Metin("bicimCm")), Sayi(j.AcilimBoyuCm, DilKatmani.Metin("bicimCm"))), 2.8);
+            Satir(string.Format(CultureInfo.InvariantCulture, DilKatmani.Metin("kancaSatirBicimi"), DilKatmani.Metin("boyunaPoz"), Sayi(kanca.CubukCapiMm, DilKatmani.Metin("bicimTam")), Sayi(kanca.DuzBoyCm, DilKatmani.Metin("bicimCm")), Sayi(kanca.BukumAcisiDerece, DilKatmani.Metin("bicimTam")), Sayi(kanca.IcBukumCapiMm, DilKatmani.Metin("bicimTam")), Sayi(kanca.YayBoyuCm, DilKatmani.Metin("bicimCm")), Sayi(kanca.KuyrukCm, DilKatmani.Metin("bicimCm")), Sayi(kanca.AcilimBoyuCm, DilKatmani.Metin("bicimCm"))), 2.8);
             satirY -= 2;
         }
 
         Satir(DilKatmani.Metin("ozetBasligi"), 3.6);
-        Satir(DilKatmani.Metin("kazikAdediOn") + h.KazikAdedi, 2.8);
-        Satir(DilKatmani.Metin("toplamBoyOn") + Sayi(h.ToplamKazikBoyuM, DilKatmani.Metin("bicimCm")) + DilKatmani.Metin("metre"), 2.8);
-        Satir(DilKatmani.Metin("betonOn") + Sayi(h.BetonNetM3, DilKatmani.Metin("bicimKot")) + DilKatmani.Metin("betonAyrac") + Sayi(h.BetonSiparisM3, DilKatmani.Metin("bicimKot")) + DilKatmani.Metin("betonSon"), 2.8);
-        Satir(DilKatmani.Metin("delgiOn") + Sayi(h.DelgiM, DilKatmani.Metin("bicimCm")) + DilKatmani.Metin("metre"), 2.8);
-        Satir(DilKatmani.Metin("celikOn") + Sayi(h.CelikTeorikKg, DilKatmani.Metin("bicimTam")) + DilKatmani.Metin("celikAyrac") + Sayi(h.CelikSiparisTon, DilKatmani.Metin("bicimTon")) + DilKatmani.Metin("celikSon"), 2.8);
-        Satir(DilKatmani.Metin("celikOraniOn") + Sayi(h.KgCelikM3Beton, DilKatmani.Metin("bicimCm")) + DilKatmani.Metin("celikOraniSon"), 2.8);
-        if (h.MaliyetVar)
+        Satir(DilKatmani.Metin("kazikAdediOn") + metraj.KazikAdedi, 2.8);
+        Satir(DilKatmani.Metin("toplamBoyOn") + Sayi(metraj.ToplamKazikBoyuM, DilKatmani.Metin("bicimCm")) + DilKatmani.Metin("metre"), 2.8);
+        Satir(DilKatmani.Metin("betonOn") + Sayi(metraj.BetonNetM3, DilKatmani.Metin("bicimKot")) + DilKatmani.Metin("betonAyrac") + Sayi(metraj.BetonSiparisM3, DilKatmani.Metin("bicimKot")) + DilKatmani.Metin("betonSon"), 2.8);
+        Satir(DilKatmani.Metin("delgiOn") + Sayi(metraj.DelgiM, DilKatmani.Metin("bicimCm")) + DilKatmani.Metin("metre"), 2.8);
+        Satir(DilKatmani.Metin("celikOn") + Sayi(metraj.CelikTeorikKg, DilKatmani.Metin("bicimTam")) + DilKatmani.Metin("celikAyrac") + Sayi(metraj.CelikSiparisTon, DilKatmani.Metin("bicimTon")) + DilKatmani.Metin("celikSon"), 2.8);
+        Satir(DilKatmani.Metin("celikOraniOn") + Sayi(metraj.KgCelikM3Beton, DilKatmani.Metin("bicimCm")) + DilKatmani.Metin("celikOraniSon"), 2.8);
+        if (metraj.MaliyetVar)
         {
-            Satir(DilKatmani.Metin("maliyetOn") + Sayi(h.ToplamMaliyetTl, DilKatmani.Metin("bicimTam")) + DilKatmani.Metin("maliyetSon"), 3);
-            Satir(DilKatmani.Metin("maliyetDetayOn") + Sayi(h.CelikMaliyetTl, DilKatmani.Metin("bicimTam")) + DilKatmani.Metin("maliyetAyrac1") + Sayi(h.BetonMaliyetTl, DilKatmani.Metin("bicimTam")) + DilKatmani.Metin("maliyetAyrac2") + Sayi(h.DelgiMaliyetTl, DilKatmani.Metin("bicimTam")) + DilKatmani.Metin("maliyetSon2"), 2.4);
+            Satir(DilKatmani.Metin("maliyetOn") + Sayi(metraj.ToplamMaliyetTl, DilKatmani.Metin("bicimTam")) + DilKatmani.Metin("maliyetSon"), 3);
+            Satir(DilKatmani.Metin("maliyetDetayOn") + Sayi(metraj.CelikMaliyetTl, DilKatmani.Metin("bicimTam")) + DilKatmani.Metin("maliyetAyrac1") + Sayi(metraj.BetonMaliyetTl, DilKatmani.Metin("bicimTam")) + DilKatmani.Metin("maliyetAyrac2") + Sayi(metraj.DelgiMaliyetTl, DilKatmani.Metin("bicimTam")) + DilKatmani.Metin("maliyetSon2"), 2.4);
             Satir(DilKatmani.Metin("maliyetNotu"), 2.4);
         }
         else
