@@ -9,7 +9,7 @@ public sealed partial class IyilestirmeSekmesi : UserControl
     /// <summary>
     /// Kompozit zemin sonuçlarını DataGridView'e yazar.
     /// </summary>
-    private void D(ProjeModeli p)
+    private void KompozitTablosunuDoldur(ProjeModeli p)
     {
         // Rows are cleared first so that repeated calls replace the grid instead of appending to
         // it.
@@ -47,7 +47,7 @@ public sealed partial class IyilestirmeSekmesi : UserControl
             }
         }
     }
-    private void b(ProjeModeli p)
+    private void UyariListesiniDoldur(ProjeModeli p)
     {
         // The list is rebuilt from empty each time, and the count header is added at the end.
         ustListe.Items.Clear();

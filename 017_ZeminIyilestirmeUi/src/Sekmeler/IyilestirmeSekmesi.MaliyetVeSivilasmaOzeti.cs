@@ -13,7 +13,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler;
 /// </summary>
 public sealed partial class IyilestirmeSekmesi : UserControl
 {
-    private void e(ProjeModeli proje)
+    private void ImalatTablosunuDoldur(ProjeModeli proje)
     {
         // Rows are cleared first so every call rebuilds the table from scratch. Without this, rows
         // from earlier calls would pile up.
@@ -135,7 +135,7 @@ public sealed partial class IyilestirmeSekmesi : UserControl
         }
     }
 
-    private void F(ProjeModeli proje)
+    private void BilgiEtiketiniYaz(ProjeModeli proje)
     {
         // With no columns, the label shows a muted message and the check is not consulted.
         if (proje.Kolonlar.Count == 0)

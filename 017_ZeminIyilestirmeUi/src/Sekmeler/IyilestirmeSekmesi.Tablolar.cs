@@ -10,7 +10,7 @@ namespace ZeminIyilestirme.Ui.Sekmeler;
 /// </summary>
 public sealed partial class IyilestirmeSekmesi : UserControl
 {
-    void a()
+    void SivilasmaSatirlariniDoldur()
     {
         ustTablo2.Rows.Clear();
         var r = SonSivilasma;
@@ -42,7 +42,7 @@ public sealed partial class IyilestirmeSekmesi : UserControl
         }
     }
 
-    void B()
+    void YapisalKolonTablosunuDoldur()
     {
         ustTablo8.Rows.Clear();
         var k = SonFinalZemin?.YapisalKontrol;
@@ -67,7 +67,7 @@ public sealed partial class IyilestirmeSekmesi : UserControl
     }
 
 
-    void b()
+    void OturmaAyrintisiniDoldur()
     {
         ustTablo9.Rows.Clear();
         var o = SonFinalZemin?.OturmaAyrinti;
@@ -104,7 +104,7 @@ public sealed partial class IyilestirmeSekmesi : UserControl
         t.DefaultCellStyle.Font = Tema.Baslik(8.5f);
     }
 
-    void d(ProjeModeli m)
+    void KapasiteTabakaTablosunuDoldur(ProjeModeli m)
     {
         ustTablo4.Rows.Clear();
         ustTablo5.Rows.Clear();
@@ -156,7 +156,7 @@ public sealed partial class IyilestirmeSekmesi : UserControl
         }
     }
 
-    void E(ProjeModeli m)
+    void KolonKapasiteOzetiniDoldur(ProjeModeli m)
     {
         alt1Tablo1.Rows.Clear();
 
@@ -250,7 +250,7 @@ public sealed partial class IyilestirmeSekmesi : UserControl
         }
     }
 
-    void C()
+    void FinalOzetiDoldur()
     {
         alt1Tablo2.Rows.Clear();
         if (durum is null) return;
@@ -355,7 +355,7 @@ public sealed partial class IyilestirmeSekmesi : UserControl
             a(S.BI(), notMetni, S.BI());
     }
 
-    void C(ProjeModeli m)
+    void KolonListesiniDoldur(ProjeModeli m)
     {
         alt2Tablo1.Rows.Clear();
         foreach (var k in m.Kolonlar)
@@ -373,7 +373,7 @@ public sealed partial class IyilestirmeSekmesi : UserControl
         }
     }
 
-    void c(ProjeModeli m)
+    void TabakaListesiniDoldur(ProjeModeli m)
     {
         alt2Tablo2.Rows.Clear();
         foreach (var t in m.Zemin.Tabakalar)

@@ -467,21 +467,21 @@ public sealed partial class IyilestirmeSekmesi : UserControl
 		// previous refresh's result.
 		SonSivilasma = Sivilasma.Hesapla(proje);
 		SivilasmaTablosunuDoldur();
-		a();
+		SivilasmaSatirlariniDoldur();
 		OturmaTablosunuDoldur(proje);
 		TasKolonTablosunuDoldur(proje);
 		VsHedefiTablosunuDoldur(proje);
-		B();
-		b();
-		b(proje);
-		E(proje);
-		C();
-		C(proje);
-		c(proje);
-		D(proje);
-		d(proje);
-		e(proje);
-		F(proje);
+		YapisalKolonTablosunuDoldur();
+		OturmaAyrintisiniDoldur();
+		UyariListesiniDoldur(proje);
+		KolonKapasiteOzetiniDoldur(proje);
+		FinalOzetiDoldur();
+		KolonListesiniDoldur(proje);
+		TabakaListesiniDoldur(proje);
+		KompozitTablosunuDoldur(proje);
+		KapasiteTabakaTablosunuDoldur(proje);
+		ImalatTablosunuDoldur(proje);
+		BilgiEtiketiniYaz(proje);
 	}
 
 	private static string Bicim(double deger, string bicim = "0.###")
@@ -504,14 +504,14 @@ public sealed partial class IyilestirmeSekmesi : UserControl
 		// The table is cleared before the null check, so a missing or unchecked result leaves it
 		// empty instead of showing stale rows.
 		sivilasmaTablosu.Rows.Clear();
-		SivilasmaSonucu a = SonSivilasma;
+		SivilasmaSonucu sivilasma = SonSivilasma;
 		// Unlike the other tables, an unchecked result gets no message row here; the table just
 		// stays empty.
-		if (a == null || !a.Denetlendi)
+		if (sivilasma == null || !sivilasma.Denetlendi)
 		{
 			return;
 		}
-		foreach (SivilasmaSatiri satir in a.Satirlar)
+		foreach (SivilasmaSatiri satir in sivilasma.Satirlar)
 		{
 			var dataGridViewRow = Yeni(sivilasmaTablosu);
 			dataGridViewRow.Cells[vw.DA()].Value = Bicim(satir.DerinlikM, vw.aA());
@@ -542,18 +542,18 @@ public sealed partial class IyilestirmeSekmesi : UserControl
 		}
 	}
 
-	private void OturmaTablosunuDoldur(ProjeModeli A_0)
+	private void OturmaTablosunuDoldur(ProjeModeli proje)
 	{
 		oturmaTablosu.Rows.Clear();
-		SivilasmaSonucu a = SonSivilasma;
-		if (a == null || !a.Denetlendi)
+		SivilasmaSonucu sivilasma = SonSivilasma;
+		if (sivilasma == null || !sivilasma.Denetlendi)
 		{
 			A(vw.cj());
 			return;
 		}
 		// Settlement is derived from the liquefaction result of this same refresh, not recomputed
 		// from the project alone.
-		var sonuc = SivilasmaOturmasi.Hesapla(A_0, a);
+		var sonuc = SivilasmaOturmasi.Hesapla(proje, sivilasma);
 		// A failed calculation and an empty row list both end in a single message row that lists
 		// the calculation notes.
 		if (!sonuc.Hesaplandi || sonuc.Satirlar.Count == 0)
@@ -566,7 +566,7 @@ public sealed partial class IyilestirmeSekmesi : UserControl
 			var dataGridViewRow = Yeni(oturmaTablosu);
 			// Rows carry elevation, and depth is obtained through the soil model's conversion so
 			// it matches the other tables.
-			dataGridViewRow.Cells[vw.ck()].Value = Bicim(A_0.Zemin.Derinlik(satir.KotM), vw.aA());
+			dataGridViewRow.Cells[vw.ck()].Value = Bicim(proje.Zemin.Derinlik(satir.KotM), vw.aA());
 			dataGridViewRow.Cells[vw.bA()].Value = satir.Tabaka;
 			dataGridViewRow.Cells[vw.cL()].Value = Bicim(satir.N, vw.al());
 			dataGridViewRow.Cells[vw.cl()].Value = Bicim(satir.KalinlikM, vw.aA());
@@ -619,17 +619,17 @@ public sealed partial class IyilestirmeSekmesi : UserControl
 		((DataGridViewBand)dataGridViewRow2).DefaultCellStyle.Font = Tema.Baslik(8.5f);
 	}
 
-	private void TasKolonTablosunuDoldur(ProjeModeli A_0)
+	private void TasKolonTablosunuDoldur(ProjeModeli proje)
 	{
 		tasKolonTablosu.Rows.Clear();
 		// Drainage consolidation applies only to the stone-column drain method. Any other method
 		// gets an explanatory message row.
-		if (A_0.Yontem != IyilestirmeYontemi.TasKolon)
+		if (proje.Yontem != IyilestirmeYontemi.TasKolon)
 		{
 			a(vw.cs());
 			return;
 		}
-		var sonuc = TasKolonDren.Hesapla(A_0);
+		var sonuc = TasKolonDren.Hesapla(proje);
 		if (!sonuc.Hesaplandi)
 		{
 			a(vw.cK() + string.Join(vw.aZ(), sonuc.Notlar));
@@ -659,16 +659,16 @@ public sealed partial class IyilestirmeSekmesi : UserControl
 		((DataGridViewBand)dataGridViewRow3).DefaultCellStyle.Font = Tema.Baslik(8.5f);
 	}
 
-	private void VsHedefiTablosunuDoldur(ProjeModeli A_0)
+	private void VsHedefiTablosunuDoldur(ProjeModeli proje)
 	{
 		vsHedefiTablosu.Rows.Clear();
 		// Shear-wave targets are produced only under the VsHedefi method.
-		if (A_0.Yontem != IyilestirmeYontemi.Enjeksiyon)
+		if (proje.Yontem != IyilestirmeYontemi.Enjeksiyon)
 		{
 			B(vw.cz());
 			return;
 		}
-		var sonuc = VsHedefi.Hesapla(A_0);
+		var sonuc = VsHedefi.Hesapla(proje);
 		if (!sonuc.Hesaplandi || sonuc.Satirlar.Count == 0)
 		{
 			B(vw.cK() + string.Join(vw.aZ(), sonuc.Notlar));
