@@ -4,7 +4,7 @@ namespace KazikTemelleri.Ui;
 public sealed partial class AyarlarPenceresi
 {
     private System.Windows.Forms.TextBox a;
-    private System.Windows.Forms.TextBox anu;
-    private System.Windows.Forms.CheckBox anv;
-    private Iksa.Ui.YonetmelikAnlasmasiPaneli anw;
+    private System.Windows.Forms.TextBox kazikAdiOnekKutusu;
+    private System.Windows.Forms.CheckBox paftaSuYalitimiSecenegi;
+    private Iksa.Ui.YonetmelikAnlasmasiPaneli yonetmelikPaneli;
 }
