@@ -67,7 +67,7 @@ public sealed partial class KazikPlanSekmesi : UserControl
     /// back.
     /// </summary>
     private static double? DoubleOku(object? o) =>
-        ZeminSekmesi.a(Convert.ToString(o, CultureInfo.CurrentCulture) ?? "");
+        ZeminSekmesi.SayiOku(Convert.ToString(o, CultureInfo.CurrentCulture) ?? "");
     /// <summary>
     /// Values read back from the grid carry only these two decimals.
     /// </summary>
@@ -271,8 +271,8 @@ public sealed partial class KazikPlanSekmesi : UserControl
             if (i >= alan.Kenarlar.Count) break;
             var k = alan.Kenarlar[i++];
             // Blank or unreadable values store 0, which loading shows again as a blank cell.
-            k.CekmeMesafesiM = ZeminSekmesi.a(r.Cells[2].Value?.ToString() ?? "") ?? 0;
-            k.DisariTasirmaM = ZeminSekmesi.a(r.Cells[3].Value?.ToString() ?? "") ?? 0;
+            k.CekmeMesafesiM = ZeminSekmesi.SayiOku(r.Cells[2].Value?.ToString() ?? "") ?? 0;
+            k.DisariTasirmaM = ZeminSekmesi.SayiOku(r.Cells[3].Value?.ToString() ?? "") ?? 0;
             k.BitisikNizam = r.Cells[4].Value as bool? ?? false;
             k.YolaSifir = r.Cells[5].Value as bool? ?? false;
         }
@@ -296,7 +296,7 @@ public sealed partial class KazikPlanSekmesi : UserControl
 
     // ---- O.13 Plan düzenle ----
 
-    private double DoubleOku(TextBox k, double vars) => ZeminSekmesi.a(k.Text) ?? vars;
+    private double DoubleOku(TextBox k, double vars) => ZeminSekmesi.SayiOku(k.Text) ?? vars;
 
     /// <summary>
     /// The sign of the typed step is dropped, and an unreadable step becomes 0.25. Example: dx = −1

@@ -276,8 +276,8 @@ public sealed partial class KazikPlanSekmesi : UserControl
         donati.Var = cizimAyarChk.Checked;
         donati.CubukAdedi = (int)cizimAyarDeger1Num.Value;
         // If the selected text does not parse, 20 is used for bars and 10 for ties.
-        donati.CubukCapiMm = ZeminSekmesi.a(autoCb.SelectedItem?.ToString() ?? ahl.akr.UW()).GetValueOrDefault(20.0);
-        donati.FretCapiMm = ZeminSekmesi.a(designerCb.SelectedItem?.ToString() ?? ahl.akr.uE()).GetValueOrDefault(10.0);
+        donati.CubukCapiMm = ZeminSekmesi.SayiOku(autoCb.SelectedItem?.ToString() ?? ahl.akr.UW()).GetValueOrDefault(20.0);
+        donati.FretCapiMm = ZeminSekmesi.SayiOku(designerCb.SelectedItem?.ToString() ?? ahl.akr.uE()).GetValueOrDefault(10.0);
         donati.FretAraligiCm = (double)cizimAyarDeger2Num.Value;
         donati.PaspayiCm = proje.Ayarlar.PaspayiCm;
         donati.CelikSinifi = ekSecimCb.SelectedItem?.ToString() ?? ahl.akr.sX();
@@ -311,7 +311,7 @@ public sealed partial class KazikPlanSekmesi : UserControl
     {
         KazikProjeModeli proje = durum.Proje;
         double cap = (double)kritikDonatiTopNum.Value / 100.0;
-        double fretCapi = ZeminSekmesi.a(designerCb.SelectedItem?.ToString() ?? ahl.akr.uE()).GetValueOrDefault(10.0);
+        double fretCapi = ZeminSekmesi.SayiOku(designerCb.SelectedItem?.ToString() ?? ahl.akr.uE()).GetValueOrDefault(10.0);
         string dts = proje.Dts;
         bool yuksekOran = dts == ahl.akr.af() || dts == ahl.akr.To() || dts == ahl.akr.TP() || dts == ahl.akr.Tp();
         // Minimum ratio is 1% for the four listed Dts values and 0.8% for any other.
@@ -359,8 +359,8 @@ public sealed partial class KazikPlanSekmesi : UserControl
         {
             Var = true,
             CubukAdedi = (int)cizimAyarDeger1Num.Value,
-            CubukCapiMm = ZeminSekmesi.a(autoCb.SelectedItem?.ToString() ?? ahl.akr.UW()).GetValueOrDefault(20.0),
-            FretCapiMm = ZeminSekmesi.a(designerCb.SelectedItem?.ToString() ?? ahl.akr.uE()).GetValueOrDefault(10.0),
+            CubukCapiMm = ZeminSekmesi.SayiOku(autoCb.SelectedItem?.ToString() ?? ahl.akr.UW()).GetValueOrDefault(20.0),
+            FretCapiMm = ZeminSekmesi.SayiOku(designerCb.SelectedItem?.ToString() ?? ahl.akr.uE()).GetValueOrDefault(10.0),
             FretAraligiCm = (double)cizimAyarDeger2Num.Value,
             PaspayiCm = durum.Proje.Ayarlar.PaspayiCm,
         };

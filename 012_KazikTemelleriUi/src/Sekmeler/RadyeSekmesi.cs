@@ -442,7 +442,7 @@ public sealed class RadyeSekmesi : UserControl
         }
 
         double rapor = p.RaporRadyeKalinligiM;
-        double form = ZeminSekmesi.a(kalinlikKutusu.Text) ?? 0;
+        double form = ZeminSekmesi.SayiOku(kalinlikKutusu.Text) ?? 0;
         // The report thickness counts as matching the form when the two differ by less than 5 mm.
         // Example: 0.800 and 0.803 match.
         raporKalinlikBilgisi.Text = rapor <= 1e-9
@@ -461,7 +461,7 @@ public sealed class RadyeSekmesi : UserControl
             ? akr.bf()
             : akr.abj() + p.TabanBasinciKpa.ToString(akr.ai()) + akr.abK()
               + akr.abk();
-        double gercekH = ZeminSekmesi.a(kalinlikKutusu.Text) ?? 0;
+        double gercekH = ZeminSekmesi.SayiOku(kalinlikKutusu.Text) ?? 0;
         // The self-weight line is thickness × unit weight. Example: 0.8 m × 25 kN/m³ = 20 kPa. The
         // next block replaces it when a lower-plate pressure exists.
         ozAgirlikBilgisi.Text = gercekH <= 0.05
@@ -593,7 +593,7 @@ public sealed class RadyeSekmesi : UserControl
         double hakim = Math.Min(maxX - minX, maxY - minY);
         double dil = Math.Max(maxX - minX, maxY - minY);
         // An unparsable thickness counts as 0.8 m.
-        double h = ZeminSekmesi.a(kalinlikKutusu.Text) ?? 0.8;
+        double h = ZeminSekmesi.SayiOku(kalinlikKutusu.Text) ?? 0.8;
         // The spring is evaluated at the slab underside, that is the soil top level minus the
         // thickness.
         double posKotu = p.Zemin.UstKotM - h;
@@ -692,11 +692,11 @@ public sealed class RadyeSekmesi : UserControl
         }
 
         YayiGerekirseOner();
-        double kalinlik = ZeminSekmesi.a(kalinlikKutusu.Text) ?? p.RadyeKalinlikM;
+        double kalinlik = ZeminSekmesi.SayiOku(kalinlikKutusu.Text) ?? p.RadyeKalinlikM;
         double ec = Beton.EKpa(betonKutusu.SelectedItem?.ToString() ?? akr.Xa());
-        double yataklanma = ZeminSekmesi.a(yatakKutusu.Text) ?? 0;
-        double pasternak = ZeminSekmesi.a(pasternakKutusu.Text) ?? 0;
-        double fc = ZeminSekmesi.a(ekYukKutusu.Text) ?? 0;
+        double yataklanma = ZeminSekmesi.SayiOku(yatakKutusu.Text) ?? 0;
+        double pasternak = ZeminSekmesi.SayiOku(pasternakKutusu.Text) ?? 0;
+        double fc = ZeminSekmesi.SayiOku(ekYukKutusu.Text) ?? 0;
         double ozagirlik = kalinlik * BetonBirimAgirligi();
         double ek = CiftTemelUstTemel.AltPlagaEkKpa(p);
         // The triangular mesh receives one uniform pressure. Example: 10 kPa extra load, plus 0.8
@@ -873,7 +873,7 @@ public sealed class RadyeSekmesi : UserControl
 
         YayiGerekirseOner();
         List<IReadOnlyList<Nk>>? delikler = Delikler();
-        double kalinlik = ZeminSekmesi.a(kalinlikKutusu.Text) ?? 0.8;
+        double kalinlik = ZeminSekmesi.SayiOku(kalinlikKutusu.Text) ?? 0.8;
         if (kalinlik > 0.05)
         {
             durum.Proje.RadyeKalinlikM = kalinlik;
@@ -881,8 +881,8 @@ public sealed class RadyeSekmesi : UserControl
 
         KazikProjeModeli p = durum.Proje;
         double ec = Beton.EKpa(betonKutusu.SelectedItem?.ToString() ?? akr.Xa());
-        double yataklanma = ZeminSekmesi.a(yatakKutusu.Text) ?? 0;
-        double pasternak = ZeminSekmesi.a(pasternakKutusu.Text) ?? 0;
+        double yataklanma = ZeminSekmesi.SayiOku(yatakKutusu.Text) ?? 0;
+        double pasternak = ZeminSekmesi.SayiOku(pasternakKutusu.Text) ?? 0;
         // Pasternak is stored in the project before the mesh check. A rejected mesh size still
         // keeps the new value.
         p.PasternakGpKnM = pasternak;
@@ -892,7 +892,7 @@ public sealed class RadyeSekmesi : UserControl
             return;
         }
 
-        double fc = ZeminSekmesi.a(ekYukKutusu.Text) ?? 0;
+        double fc = ZeminSekmesi.SayiOku(ekYukKutusu.Text) ?? 0;
         bool digerYuklerDahil = kolonYukleriDahil.Checked;
         // The previous Enabled state is restored afterwards rather than forced to true, because
         // Tazele may have disabled the button for an unreachable step.
@@ -1003,7 +1003,7 @@ public sealed class RadyeSekmesi : UserControl
     /// </summary>
     private bool AgBoyutunuDenetle(out double r)
     {
-        r = ZeminSekmesi.a(agKutusu.Text) ?? 1;
+        r = ZeminSekmesi.SayiOku(agKutusu.Text) ?? 1;
         if (RadyeAgSinirlari.Reddedilir(r))
         {
             const double onerilen = 0.25;
@@ -1057,21 +1057,21 @@ public sealed class RadyeSekmesi : UserControl
             return;
         }
 
-        double kalinlik = ZeminSekmesi.a(kalinlikKutusu.Text) ?? 0.8;
+        double kalinlik = ZeminSekmesi.SayiOku(kalinlikKutusu.Text) ?? 0.8;
         if (kalinlik > 0.05)
         {
             p.RadyeKalinlikM = kalinlik;
         }
 
         double ec = Beton.EKpa(betonKutusu.SelectedItem?.ToString() ?? akr.Xa());
-        double yataklanma = ZeminSekmesi.a(yatakKutusu.Text) ?? 0;
-        double pasternak = ZeminSekmesi.a(pasternakKutusu.Text) ?? 0;
+        double yataklanma = ZeminSekmesi.SayiOku(yatakKutusu.Text) ?? 0;
+        double pasternak = ZeminSekmesi.SayiOku(pasternakKutusu.Text) ?? 0;
         if (!AgBoyutunuDenetle(out double agBoyutu))
         {
             return;
         }
 
-        double fc = ZeminSekmesi.a(ekYukKutusu.Text) ?? 0;
+        double fc = ZeminSekmesi.SayiOku(ekYukKutusu.Text) ?? 0;
         List<IReadOnlyList<Nk>>? delikler = Delikler();
         bool vardi = zarfButonu?.Enabled == true;
         if (zarfButonu != null)
@@ -1228,10 +1228,10 @@ public sealed class RadyeSekmesi : UserControl
             string[] parca = satir.Split(';');
             if (parca.Length == 4)
             {
-                double? minX = ZeminSekmesi.a(parca[0]);
-                double? minY = ZeminSekmesi.a(parca[1]);
-                double? maxX = ZeminSekmesi.a(parca[2]);
-                double? maxY = ZeminSekmesi.a(parca[3]);
+                double? minX = ZeminSekmesi.SayiOku(parca[0]);
+                double? minY = ZeminSekmesi.SayiOku(parca[1]);
+                double? maxX = ZeminSekmesi.SayiOku(parca[2]);
+                double? maxY = ZeminSekmesi.SayiOku(parca[3]);
                 if (minX.HasValue && minY.HasValue && maxX.HasValue && maxY.HasValue)
                 {
                     delikler.Add(new[]

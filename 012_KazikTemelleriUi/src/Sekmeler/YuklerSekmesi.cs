@@ -1571,6 +1571,6 @@ public sealed class YuklerSekmesi : UserControl
     private double HucreDegeri(string i, int j)
     {
         // An empty cell is read as the initial placeholder text, and a null result counts as 0.0.
-        return ZeminSekmesi.a(_yukTablosu.Rows[j].Cells[i].Value?.ToString() ?? Sabitler.Bq) ?? 0.0;
+        return ZeminSekmesi.SayiOku(_yukTablosu.Rows[j].Cells[i].Value?.ToString() ?? Sabitler.Bq) ?? 0.0;
     }
 }

@@ -5,7 +5,7 @@ namespace KazikTemelleri.Ui.Sekmeler;
 public sealed partial class ZeminSekmesi
 {
     /// <summary>Kutudaki sayı: nokta ya da virgül ondalıklı; boş ya da okunamazsa null.</summary>
-    internal static double? a(string? metin)
+    internal static double? SayiOku(string? metin)
     {
         if (string.IsNullOrWhiteSpace(metin)) return null;
         string m = metin!.Trim();
