@@ -117,7 +117,7 @@ public sealed partial class AnalizSekmesi : UserControl
         double beta = grupSonuc?.YonetenKinematik?.BetaG ?? 1.0;
         KestirimSonucu kestirimSonucu = KestirimliKinematik.Hesapla(kazikProjesi, (double)ivmeKutusu.Value, beta);
         kestirimSonuc = kestirimSonucu;
-        List<string> list =
+        List<string> satirlar =
         [
             ahl.akr.oi(),
             .. YonetmelikGuvenliginiGuncelleListe(),
@@ -126,16 +126,16 @@ public sealed partial class AnalizSekmesi : UserControl
         if (kestirimSonucu.Hesaplandi)
         {
             KesitKapasitesiSonucu a = KesitKapasitesi.Hesapla(kazikProjesi.Kazik);
-            list.Add(ahl.akr.bf());
-            list.Add(ahl.akr.mx());
-            list.AddRange(a.Notlar);
+            satirlar.Add(ahl.akr.bf());
+            satirlar.Add(ahl.akr.mx());
+            satirlar.AddRange(a.Notlar);
             // The estimate gives only a moment, so the section is checked with zero shear.
-            list.AddRange(KesitKapasitesi.Denetle(a, kestirimSonucu.TasarimMomentKnM, 0.0));
+            satirlar.AddRange(KesitKapasitesi.Denetle(a, kestirimSonucu.TasarimMomentKnM, 0.0));
         }
-        string text;
+        string baslik;
         if (!kestirimSonucu.Hesaplandi)
         {
-            text = ahl.akr.oJ();
+            baslik = ahl.akr.oJ();
         }
         else
         {
@@ -147,9 +147,9 @@ public sealed partial class AnalizSekmesi : UserControl
             defaultInterpolatedStringHandler.AppendLiteral(ahl.akr.oF());
             defaultInterpolatedStringHandler.AppendFormatted(kestirimSonucu.AraYuzeyDerinlikM, ahl.akr.BM());
             defaultInterpolatedStringHandler.AppendLiteral(ahl.akr.ok());
-            text = defaultInterpolatedStringHandler.ToStringAndClear();
+            baslik = defaultInterpolatedStringHandler.ToStringAndClear();
         }
-        A(text, list);
+        A(baslik, satirlar);
     }
 
     /// <summary>Grup kazık hesabını yapar, sonuçları analiz notlarına yansıtır.</summary>
@@ -178,14 +178,13 @@ public sealed partial class AnalizSekmesi : UserControl
             }
         }
         GrupSonucu grupSonucu = GrupKazik.Hesapla(kazikProjesi, grupBbM, grupHM);
-        List<string> list = new List<string> { ahl.akr.oL(), ahl.akr.ol() };
+        List<string> satirlar = new List<string> { ahl.akr.oL(), ahl.akr.ol() };
         int num = 22;
         DefaultInterpolatedStringHandler defaultInterpolatedStringHandler = new DefaultInterpolatedStringHandler(num, 1);
         defaultInterpolatedStringHandler.AppendLiteral(ahl.akr.oM());
         defaultInterpolatedStringHandler.AppendFormatted(kaziklar.Count);
-        List<string> list2 = list;
-        string value = defaultInterpolatedStringHandler.ToStringAndClear();
-        string value2;
+        string adetMetni = defaultInterpolatedStringHandler.ToStringAndClear();
+        string yayilimMetni;
         if (kaziklar.Count >= 2)
         {
             num = 31;
@@ -195,17 +194,16 @@ public sealed partial class AnalizSekmesi : UserControl
             defaultInterpolatedStringHandler.AppendLiteral(ahl.akr.ap());
             defaultInterpolatedStringHandler.AppendFormatted(grupHM, ahl.akr.ai());
             defaultInterpolatedStringHandler.AppendLiteral(ahl.akr.on());
-            value2 = defaultInterpolatedStringHandler.ToStringAndClear();
+            yayilimMetni = defaultInterpolatedStringHandler.ToStringAndClear();
         }
         else
         {
-            value2 = ahl.akr.om();
+            yayilimMetni = ahl.akr.om();
         }
         // The pile count and the extent text form one line.
-        list2.Add(value + value2);
-        List<string> list3 = list;
-        list3.AddRange(grupSonucu.Notlar);
-        string text;
+        satirlar.Add(adetMetni + yayilimMetni);
+        satirlar.AddRange(grupSonucu.Notlar);
+        string baslik;
         if (grupSonucu.Hesaplandi)
         {
             num = 48;
@@ -220,38 +218,38 @@ public sealed partial class AnalizSekmesi : UserControl
             defaultInterpolatedStringHandler.AppendLiteral(ahl.akr.op());
             defaultInterpolatedStringHandler.AppendFormatted(grupSonucu.BlokTasarimKn, ahl.akr.gn());
             defaultInterpolatedStringHandler.AppendLiteral(ahl.akr.BR());
-            text = defaultInterpolatedStringHandler.ToStringAndClear();
+            baslik = defaultInterpolatedStringHandler.ToStringAndClear();
         }
         else
         {
-            text = ahl.akr.oO();
+            baslik = ahl.akr.oO();
         }
-        A(text, list3);
+        A(baslik, satirlar);
     }
 
     /// <summary>Yapısal koşul denetimlerini çalıştırır, uyarı ve bilgileri analiz notlarına yazar.</summary>
     private void YapisalKosulDenetimi()
     {
         KosulSonucu kosulSonucu = YapisalKosullar.Denetle(bagliPlan.Proje.HesapProjesi());
-        List<string> list = new List<string> { ahl.akr.oQ() };
+        List<string> satirlar = new List<string> { ahl.akr.oQ() };
         // Each heading is added only when its list is not empty, so empty sections leave no stray
         // headings.
         if (kosulSonucu.Uyari.Count > 0)
         {
-            list.Add(ahl.akr.oq());
-            list.AddRange(from u in kosulSonucu.Uyari
+            satirlar.Add(ahl.akr.oq());
+            satirlar.AddRange(from u in kosulSonucu.Uyari
                           select ahl.akr.oR() + u);
         }
         if (kosulSonucu.Bilgi.Count > 0)
         {
-            list.Add(ahl.akr.bf());
-            list.Add(ahl.akr.@or());
-            list.AddRange(from u in kosulSonucu.Bilgi
+            satirlar.Add(ahl.akr.bf());
+            satirlar.Add(ahl.akr.@or());
+            satirlar.AddRange(from u in kosulSonucu.Bilgi
                           select ahl.akr.oS() + u);
         }
-        list.Add(ahl.akr.bf());
-        list.Add(OrtakDil.K(ahl.akr.os()));
-        string text;
+        satirlar.Add(ahl.akr.bf());
+        satirlar.Add(OrtakDil.K(ahl.akr.os()));
+        string baslik;
         // When the checks are not clean, the summary reports the number of warnings.
         if (!kosulSonucu.Temiz)
         {
@@ -259,13 +257,13 @@ public sealed partial class AnalizSekmesi : UserControl
             defaultInterpolatedStringHandler.AppendLiteral(ahl.akr.oT());
             defaultInterpolatedStringHandler.AppendFormatted(kosulSonucu.Uyari.Count);
             defaultInterpolatedStringHandler.AppendLiteral(ahl.akr.ot());
-            text = defaultInterpolatedStringHandler.ToStringAndClear();
+            baslik = defaultInterpolatedStringHandler.ToStringAndClear();
         }
         else
         {
-            text = ahl.akr.oU();
+            baslik = ahl.akr.oU();
         }
-        A(text, list);
+        A(baslik, satirlar);
     }
 
     /// <summary>Zemin profilinden bodrum perdesi hesabı yapar; sonuçları tabloya basar, Pp ve efektif gerilme diyagramlarını çizer.</summary>
@@ -306,7 +304,6 @@ public sealed partial class AnalizSekmesi : UserControl
             satirlar.Add(ahl.akr.oY());
             foreach (var s in sonuc.Satirlar)
             {
-                List<string> list = satirlar;
                 v = 12;
                 // Columns are fixed-width: depth 9, layer 16 left-aligned, then 8 and 9 wide. This
                 // keeps the rows aligned under the heading.
@@ -323,7 +320,7 @@ public sealed partial class AnalizSekmesi : UserControl
                 defaultInterpolatedStringHandler.AppendFormatted(s.DeltaMaksMm, 9, ahl.akr.BM());
                 defaultInterpolatedStringHandler.AppendLiteral(ahl.akr.B());
                 defaultInterpolatedStringHandler.AppendFormatted(s.PKpa, 9, ahl.akr.BM());
-                list.Add(defaultInterpolatedStringHandler.ToStringAndClear());
+                satirlar.Add(defaultInterpolatedStringHandler.ToStringAndClear());
             }
         }
 
@@ -368,7 +365,7 @@ public sealed partial class AnalizSekmesi : UserControl
     private void BasRijitligiAnalizi()
     {
         BasRijitligiSonucu basRijitligiSonucu = BasRijitligi.Hesapla(bagliPlan.Proje.HesapProjesi(), 0.0, 0);
-        List<string> list = new List<string>
+        List<string> satirlar = new List<string>
         {
             ahl.akr.Pc(),
             ahl.akr.PD(),
@@ -377,34 +374,31 @@ public sealed partial class AnalizSekmesi : UserControl
             ahl.akr.Pe(),
             ahl.akr.PF()
         };
-        list.AddRange(basRijitligiSonucu.Notlar);
+        satirlar.AddRange(basRijitligiSonucu.Notlar);
         if (basRijitligiSonucu.Hesaplandi)
         {
-            list.Add(ahl.akr.bf());
-            List<string> list2 = list;
+            satirlar.Add(ahl.akr.bf());
             DefaultInterpolatedStringHandler defaultInterpolatedStringHandler = new DefaultInterpolatedStringHandler(14, 1);
             defaultInterpolatedStringHandler.AppendLiteral(ahl.akr.Pf());
             defaultInterpolatedStringHandler.AppendFormatted(basRijitligiSonucu.KyyKnM, ahl.akr.gn());
             defaultInterpolatedStringHandler.AppendLiteral(ahl.akr.PG());
-            list2.Add(defaultInterpolatedStringHandler.ToStringAndClear());
-            List<string> list3 = list;
+            satirlar.Add(defaultInterpolatedStringHandler.ToStringAndClear());
             defaultInterpolatedStringHandler = new DefaultInterpolatedStringHandler(16, 1);
             defaultInterpolatedStringHandler.AppendLiteral(ahl.akr.Pg());
             defaultInterpolatedStringHandler.AppendFormatted(basRijitligiSonucu.KytKn, ahl.akr.gn());
             defaultInterpolatedStringHandler.AppendLiteral(ahl.akr.PH());
-            list3.Add(defaultInterpolatedStringHandler.ToStringAndClear());
-            List<string> list4 = list;
+            satirlar.Add(defaultInterpolatedStringHandler.ToStringAndClear());
             defaultInterpolatedStringHandler = new DefaultInterpolatedStringHandler(17, 1);
             defaultInterpolatedStringHandler.AppendLiteral(ahl.akr.Ph());
             defaultInterpolatedStringHandler.AppendFormatted(basRijitligiSonucu.KttKnM, ahl.akr.gn());
             defaultInterpolatedStringHandler.AppendLiteral(ahl.akr.PI());
-            list4.Add(defaultInterpolatedStringHandler.ToStringAndClear());
-            list.Add(ahl.akr.bf());
-            list.Add(OrtakDil.K(ahl.akr.Pi()));
+            satirlar.Add(defaultInterpolatedStringHandler.ToStringAndClear());
+            satirlar.Add(ahl.akr.bf());
+            satirlar.Add(OrtakDil.K(ahl.akr.Pi()));
         }
         // The summary line shows the lateral and rotational stiffnesses only when they were
         // computed.
-        A(basRijitligiSonucu.Hesaplandi ? (ahl.akr.Pj() + basRijitligiSonucu.KyyKnM.ToString(ahl.akr.gn()) + ahl.akr.PK() + basRijitligiSonucu.KttKnM.ToString(ahl.akr.gn()) + ahl.akr.PI()) : ahl.akr.PJ(), list);
+        A(basRijitligiSonucu.Hesaplandi ? (ahl.akr.Pj() + basRijitligiSonucu.KyyKnM.ToString(ahl.akr.gn()) + ahl.akr.PK() + basRijitligiSonucu.KttKnM.ToString(ahl.akr.gn()) + ahl.akr.PI()) : ahl.akr.PJ(), satirlar);
     }
 
     /// <summary>Kazığın betonarme kesit hesabını yapar, yapısal koşulları denetler, notları ve etkileşim diyagramını günceller.</summary>
