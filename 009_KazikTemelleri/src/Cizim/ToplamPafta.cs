@@ -435,22 +435,22 @@ public static partial class ToplamPafta
     /// </summary>
     private static List<double> Kumele(IEnumerable<double> degerler, double tol)
     {
-        List<double> list = degerler.OrderBy(e => e).ToList();
-        List<double> list2 = new();
+        List<double> sirali = degerler.OrderBy(e => e).ToList();
+        List<double> kumeler = new();
         int n = 0;
-        while (n < list.Count)
+        while (n < sirali.Count)
         {
-            int j2 = n;
-            while (j2 + 1 < list.Count && list[j2 + 1] - list[j2] <= tol)
+            int son = n;
+            while (son + 1 < sirali.Count && sirali[son + 1] - sirali[son] <= tol)
             {
-                j2++;
+                son++;
             }
 
-            list2.Add(list.Skip(n).Take(j2 - n + 1).Average());
-            n = j2 + 1;
+            kumeler.Add(sirali.Skip(n).Take(son - n + 1).Average());
+            n = son + 1;
         }
 
-        return list2;
+        return kumeler;
     }
 
     /// <summary>
