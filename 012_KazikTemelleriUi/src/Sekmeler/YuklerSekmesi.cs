@@ -669,7 +669,7 @@ public sealed class YuklerSekmesi : UserControl
             action();
         }
     }
-    private void KolonYukleriniHallerdenKur(KolonHalSonucu i, List<UstYapiElemani>? elemanlar, List<string> j)
+    private void KolonYukleriniHallerdenKur(KolonHalSonucu halSonucu, List<UstYapiElemani>? elemanlar, List<string> notlar)
     {
         if (_durum == null)
         {
@@ -678,7 +678,7 @@ public sealed class YuklerSekmesi : UserControl
         // Only the reachable maximum and minimum cases are used. Entries are grouped by exact
         // (case-sensitive) name. NKn is the sum over every entry in the group, and the position
         // comes from the group's first entry.
-        List<KolonYuku> list = i.Yukler.Where((KolonHalYuku y) => y.Hal == YukHali.UlasilabilirMaksimum || y.Hal == YukHali.UlasilabilirMinimum).GroupBy((KolonHalYuku y) => y.Ad).Select(
+        List<KolonYuku> kolonYukleri = halSonucu.Yukler.Where((KolonHalYuku y) => y.Hal == YukHali.UlasilabilirMaksimum || y.Hal == YukHali.UlasilabilirMinimum).GroupBy((KolonHalYuku y) => y.Ad).Select(
             (IGrouping<string, KolonHalYuku> g) => new KolonYuku
             {
                 Ad = g.Key,
@@ -689,23 +689,23 @@ public sealed class YuklerSekmesi : UserControl
             }).ToList();
         // Plan elements are matched by name case-insensitively, taking the first match. Unmatched
         // columns keep their table position, and a zero position is dropped by the filter below.
-        if (!i.KonumVar && elemanlar != null)
+        if (!halSonucu.KonumVar && elemanlar != null)
         {
-            var j2 = 0;
-            foreach (KolonYuku kolon in list)
+            var eslesen = 0;
+            foreach (KolonYuku kolon in kolonYukleri)
             {
                 UstYapiElemani? ustYapiElemani = elemanlar.FirstOrDefault((UstYapiElemani x) => string.Equals(x.Ad, kolon.Ad, StringComparison.OrdinalIgnoreCase));
                 if (ustYapiElemani != null)
                 {
                     kolon.XM = ustYapiElemani.XM;
                     kolon.YM = ustYapiElemani.YM;
-                    j2++;
+                    eslesen++;
                 }
             }
-            j.Add(Sabitler.afr + j2 + Sabitler.lq + list.Count + Sabitler.afS + Sabitler.afs + (j2 < list.Count ? Sabitler.afT : ""));
+            notlar.Add(Sabitler.afr + eslesen + Sabitler.lq + kolonYukleri.Count + Sabitler.afS + Sabitler.afs + (eslesen < kolonYukleri.Count ? Sabitler.afT : ""));
         }
-        _durum.Proje.KolonYukleri = list.Where((KolonYuku x) => Math.Abs(x.XM) + Math.Abs(x.YM) > 1e-12).ToList();
-        j.Add(OrtakDil.K(Sabitler.aft, _durum.Proje.KolonYukleri.Count));
+        _durum.Proje.KolonYukleri = kolonYukleri.Where((KolonYuku x) => Math.Abs(x.XM) + Math.Abs(x.YM) > 1e-12).ToList();
+        notlar.Add(OrtakDil.K(Sabitler.aft, _durum.Proje.KolonYukleri.Count));
     }
     private void YatayKoluAyarla()
     {
@@ -793,10 +793,10 @@ public sealed class YuklerSekmesi : UserControl
         }
         // The grid is written into the model first, so the distribution uses what is on screen.
         YukleriModeleYaz();
-        List<KazikYeri> list = _durum.Proje.Kaziklar;
+        List<KazikYeri> kaziklar = _durum.Proje.Kaziklar;
         // With no piles, only the summary changes, and the table and cached envelope stay as they
         // were.
-        if (list.Count == 0)
+        if (kaziklar.Count == 0)
         {
             _ozetEtiketi.Text = Sabitler.afz;
             return;
@@ -808,7 +808,7 @@ public sealed class YuklerSekmesi : UserControl
             // The mean service vertical load per pile is (|G.V| + |Q.V|) / pile count. For
             // example, 12000 and 4000 kN over 20 piles give 800 kN. Near-zero totals pass 0.
             double num = Math.Abs(_durum.Proje.YapiYukleri.G.VKn) + Math.Abs(_durum.Proje.YapiYukleri.Q.VKn);
-            GrupRijitligiSonucu grupRijitligiSonucu = GrupRijitligi.Hesapla(_durum.Proje.HesapProjesi(), list, (num > 1e-9) ? (num / (double)list.Count) : 0.0, _durum.Proje.Ayarlar.KilKaliciOran, _durum.Proje.Ayarlar.KayaZKritM);
+            GrupRijitligiSonucu grupRijitligiSonucu = GrupRijitligi.Hesapla(_durum.Proje.HesapProjesi(), kaziklar, (num > 1e-9) ? (num / (double)kaziklar.Count) : 0.0, _durum.Proje.Ayarlar.KilKaliciOran, _durum.Proje.Ayarlar.KayaZKritM);
             if (grupRijitligiSonucu.Hesaplandi)
             {
                 // When stiffness is not computed, yuk stays null and Zarf runs without per-pile
@@ -823,45 +823,45 @@ public sealed class YuklerSekmesi : UserControl
             _rijitlikEtiketi.Text = _durum.Proje.Zemin.Var ? Sabitler.aGc : Sabitler.aGC;
             _grupRijitligi = null;
         }
-        ZarfSonucu zarfSonucu = YukKombinasyonlari.Zarf(list, _durum.Proje.YapiYukleri, yuk);
+        ZarfSonucu zarfSonucu = YukKombinasyonlari.Zarf(kaziklar, _durum.Proje.YapiYukleri, yuk);
         // A failed envelope is stored as null both here and on the shared state, so SonZarf never
         // returns an uncomputed result.
         _zarf = (zarfSonucu.Hesaplandi ? zarfSonucu : null);
         _durum.SonYukZarfi = _zarf;
-        List<string> list2 = [Sabitler.aGD];
+        List<string> notlar = [Sabitler.aGD];
         if (_grupRijitligi != null)
         {
-            list2.Add(Sabitler.aGd);
-            list2.AddRange(_grupRijitligi.Notlar);
-            list2.Add("");
+            notlar.Add(Sabitler.aGd);
+            notlar.AddRange(_grupRijitligi.Notlar);
+            notlar.Add("");
         }
-        list2.AddRange(zarfSonucu.Notlar);
+        notlar.AddRange(zarfSonucu.Notlar);
         RadyeRijitlikSonucu? radyeRijitlikSonucu = _durum.SonRadye?.Rijitlik;
         if (radyeRijitlikSonucu != null && radyeRijitlikSonucu.Hesaplandi)
         {
-            list2.Add("");
-            list2.Add(Sabitler.aGE);
-            list2.AddRange(radyeRijitlikSonucu.Notlar);
+            notlar.Add("");
+            notlar.Add(Sabitler.aGE);
+            notlar.AddRange(radyeRijitlikSonucu.Notlar);
             // The warning is added only when the rigid-cap check failed with a positive spacing.
             if (!radyeRijitlikSonucu.RijitBaslikGecerli && radyeRijitlikSonucu.AralikM > 1e-9)
             {
-                list2.Add(OrtakDil.K(Sabitler.aGe));
+                notlar.Add(OrtakDil.K(Sabitler.aGe));
             }
             RadyeKurulumSonucu? sonRadye = _durum.SonRadye;
             List<KazikYuku>? list3 = sonRadye?.KazikYukleri;
             // Results are compared with the raft solution only when both sides have pile loads.
             if (sonRadye != null && list3 != null && list3.Count > 0 && zarfSonucu.Kaziklar.Count > 0)
             {
-                list2.AddRange(RadyeRijitligi.SonuclariKarsilastir((from x in zarfSonucu.Kaziklar
+                notlar.AddRange(RadyeRijitligi.SonuclariKarsilastir((from x in zarfSonucu.Kaziklar
                                                                     select (x.No, x.NServisKn)).ToList(), (from x in sonRadye.KazikYukleri
                                                                                                            select (x.No, x.NKn)).ToList()));
             }
         }
         else
         {
-            list2.Add(OrtakDil.K(Sabitler.aGF));
+            notlar.Add(OrtakDil.K(Sabitler.aGF));
         }
-        _notKutusu.Text = string.Join(Environment.NewLine, list2);
+        _notKutusu.Text = string.Join(Environment.NewLine, notlar);
         // This refills the pile table in every mode, replacing what RadyeZarfiniGoster wrote in B
         // mode.
         _kazikTablosu.Rows.Clear();
