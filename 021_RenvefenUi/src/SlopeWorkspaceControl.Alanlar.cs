@@ -2,7 +2,7 @@ using Renvefen.Core;
 using Renvefen.Core.Uygulama;
 namespace Renvefen.Ui;
 
-// Designer fields of the section workspace: SlopeWorkspaceControl.9.cs creates and lays out these
+// Designer fields of the section workspace: SlopeWorkspaceControl.Denetimler.cs creates and lays out these
 // controls; their declarations are here.
 public sealed partial class SlopeWorkspaceControl
 {
