@@ -475,7 +475,7 @@ public sealed class ReportDialog : Form {
         SaveFields();
         using var dialog = new SaveFileDialog {
             Title    = OrtakDil.Metin("RaporuKaydet"),
-            Filter   = global::A.b.A("docx"),
+            Filter   = global::A.DosyaDiyalogu.Suzgec("docx"),
             FileName = SuggestFileName(".docx"),
         };
         if (dialog.ShowDialog() != DialogResult.OK) return;
@@ -495,12 +495,12 @@ public sealed class ReportDialog : Form {
             content.Photos.AddRange(_photos);
             if (Asamalar != null) content.Asamalar.AddRange(Asamalar);
             content.GeriAnaliz = GeriAnaliz;
-            Core.Uygulama.ReportBuilder.Write(global::A.b.a(dialog), content, null);
+            Core.Uygulama.ReportBuilder.Write(global::A.DosyaDiyalogu.SecilenYol(dialog), content, null);
             // The progress window is closed before any message box so it does not stay over it.
             // The catch block closes it as well.
             progress.Close();
 
-            string path = global::A.b.A(this, dialog);
+            string path = global::A.DosyaDiyalogu.GosterilecekYol(this, dialog);
             statusLabel.Text = U.English ? "Report saved: " + Path.GetFileName(path) : "Rapor kaydedildi: " + Path.GetFileName(path);
 
             string text =

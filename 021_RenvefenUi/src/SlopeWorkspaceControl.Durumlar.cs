@@ -120,7 +120,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl
         using var kaydet = new SaveFileDialog
         {
             Title = U.Pick(ama.apx.zN(), ama.apx.zn()),
-            Filter = global::A.b.A(ama.apx.Mj()),
+            Filter = global::A.DosyaDiyalogu.Suzgec(ama.apx.Mj()),
             FileName = dosyaAdi + ama.apx.G(),
         };
         if (kaydet.ShowDialog(FindForm()) != DialogResult.OK) return;
@@ -142,11 +142,11 @@ public sealed partial class SlopeWorkspaceControl : UserControl
             if (sonuclar.Count == 0)
                 throw new InvalidOperationException(string.Join(ama.apx.Nx(), uyarilar));
 
-            ReportBuilder.WriteStaged(global::A.b.a(kaydet), sonuclar);
+            ReportBuilder.WriteStaged(global::A.DosyaDiyalogu.SecilenYol(kaydet), sonuclar);
             // The progress dialog is closed before the result message box opens.
             ilerleme.Close();
 
-            string konum = global::A.b.A(this, kaydet);
+            string konum = global::A.DosyaDiyalogu.GosterilecekYol(this, kaydet);
             string uyariMetni = uyarilar.Count > 0
                 ? Environment.NewLine + Environment.NewLine + U.Pick(ama.apx.zP(), ama.apx.zp()) + Environment.NewLine
                   + string.Join(Environment.NewLine, uyarilar.Select(u => ama.apx.all() + u))

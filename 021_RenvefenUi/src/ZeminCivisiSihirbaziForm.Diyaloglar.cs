@@ -404,7 +404,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
 
         using SaveFileDialog file = new()
         {
-            Filter = global::A.b.A(ama.apx.aKI()),
+            Filter = global::A.DosyaDiyalogu.Suzgec(ama.apx.aKI()),
             FileName = (string.IsNullOrWhiteSpace(girdi!.Ad) ? ama.apx.aKi() : girdi.Ad) + ama.apx.G(),
             RestoreDirectory = true,
         };
@@ -421,10 +421,10 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         {
             kesitPngYolu = KesitPngYolu();
             ZeminCivisiRaporu.Yaz(
-                global::A.b.a(file), girdi, sonuc, kosumSonucu, tasarimCiktisi, kesitPngYolu,
+                global::A.DosyaDiyalogu.SecilenYol(file), girdi, sonuc, kosumSonucu, tasarimCiktisi, kesitPngYolu,
                 Path.ChangeExtension(Path.GetFileName(file.FileName), ama.apx.rY()),
                 AyarKaynagi?.Invoke()?.TasarimYonetmeligi ?? TasarimYonetmeligi, paftaKimligi);
-            string raporDosyasi = global::A.b.A(this, file);
+            string raporDosyasi = global::A.DosyaDiyalogu.GosterilecekYol(this, file);
             Mesaj.Goster(U.Pick(ama.apx.eS(), ama.apx.es()) + raporDosyasi, Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
         catch (Exception ex)
