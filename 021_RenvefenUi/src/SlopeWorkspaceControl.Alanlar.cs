@@ -189,9 +189,9 @@ public sealed partial class SlopeWorkspaceControl
     private System.ComponentModel.IContainer? bsf;
     private Font? bym;
 
-    private sealed partial class aoh
+    private sealed partial class AnchorCreatedHandler
     {
-        public SlopeWorkspaceControl caj = null!;
-        public int cak;
+        public SlopeWorkspaceControl Owner = null!;
+        public int SegmentIndex;
     }
 }

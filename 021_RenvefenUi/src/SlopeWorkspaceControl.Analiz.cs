@@ -228,7 +228,7 @@ namespace Renvefen.Ui
                 if (kaplamaCap?.Etkin == true)
                 {
                     ilerlemeDialog.SetTitle(U.Pick("EN 124-2021 §8.8 indeksi...", "EN 124-2021 §8.8 index..."));
-                    bsd = a(model);
+                    bsd = KaplamaHesapla(model);
                 }
 
                 ilerlemeDialog.SetTitle(U.Pick("Sonuçlar hazırlanıyor...", "Preparing results..."));
@@ -302,9 +302,9 @@ namespace Renvefen.Ui
             if (bsd is not null)
             {
                 // Notes are appended only when a cladding index was computed in this run.
-                bxd.Text += a(AnalysisCase.Static);
-                bxe.Text += a(AnalysisCase.SeismicPlusKv);
-                bxf.Text += a(AnalysisCase.SeismicMinusKv);
+                bxd.Text += KaplamaliGsMetni(AnalysisCase.Static);
+                bxe.Text += KaplamaliGsMetni(AnalysisCase.SeismicPlusKv);
+                bxf.Text += KaplamaliGsMetni(AnalysisCase.SeismicMinusKv);
             }
 
             SearchResult? sonuc = FindMostCriticalResult();

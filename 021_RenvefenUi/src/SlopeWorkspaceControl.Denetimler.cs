@@ -14,7 +14,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
     /// anything references it, so a new control must also be created in the first block before it
     /// is configured or added to a parent.
     /// </summary>
-    private void P(){
+    private void DenetimleriKur(){
         bsg = new FlowLayoutPanel();
         bsh = new GroupBox();
         bsi = new GroupBox();
@@ -293,7 +293,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
         btn.ToolTipText = Pick(Lst.btnSettingsTipTr, Lst.btnSettingsTipEn);
         btn.DisplayStyle = ToolStripItemDisplayStyle.Text;
         btn.Visible = false;
-        btn.Click += I;
+        btn.Click += AyarlarButonu_Click;
 
         btm.Name = Lst.btnAnalyze;
         btm.Text = T.Analyze.S;
@@ -342,7 +342,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
 
         buh.Name = Lst.miRemapMaterials;
         buh.Text = Pick(Lst.miRemapMaterialsTr, Lst.miRemapMaterialsEn);
-        buh.Click += e;
+        buh.Click += YinelenenCizgileriSil_Click;
 
         buf.Name = Lst.btnAddSurcharge;
         buf.Text = T.AddSurcharge.S;
@@ -353,39 +353,39 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
         bug.Text = T.SurchargeList.S;
         bug.ToolTipText = Pick(Lst.btnSurchargeListTipTr, Lst.btnSurchargeListTipEn);
         bug.DisplayStyle = ToolStripItemDisplayStyle.Text;
-        bug.Click += f;
+        bug.Click += CizgiYukleri_Click;
 
         buf.DisplayStyle = ToolStripItemDisplayStyle.Text;
-        buf.Click += F;
+        buf.Click += YukModu_Click;
 
         bub.Name = Lst.btnVoid;
         bub.Text = Lst.btnVoidTr;
         bub.ToolTipText = Pick(Lst.btnVoidTipTr, Lst.btnVoidTipEn);
         bub.DisplayStyle = ToolStripItemDisplayStyle.Text;
-        bub.Click += G;
+        bub.Click += PlaxisAktar_Click;
 
         buc.Name = Lst.btnProfile;
         buc.Text = Lst.btnProfileTr;
         buc.ToolTipText = Lst.btnProfileTipTr;
         buc.DisplayStyle = ToolStripItemDisplayStyle.Text;
-        buc.Click += K;
+        buc.Click += Duyarlilik_Click;
 
         bud.Name = Lst.btnReport;
         bud.Text = Lst.btnReportTr;
         bud.ToolTipText = Lst.btnReportTipTr;
         bud.DisplayStyle = ToolStripItemDisplayStyle.Text;
-        bud.Click += i;
+        bud.Click += ZeminCivisi_Click;
 
         bue.Name = Lst.btnCritical;
         bue.Text = Lst.btnCriticalTr;
         bue.ToolTipText = Lst.btnCriticalTipTr;
         bue.DisplayStyle = ToolStripItemDisplayStyle.Text;
-        bue.Click += j;
+        bue.Click += Kaplama_Click;
 
         bsx.Name = Lst.btnPdf;
         bsx.Text = Pick(Lst.btnPdfTr, Lst.btnPdfEn);
         bsx.DisplayStyle = ToolStripItemDisplayStyle.Text;
-        bsx.Click += J;
+        bsx.Click += GeriAnaliz_Click;
 
         bua.Name = Lst.btnExportBundle;
         bua.Text = T.ReportButton.S;
@@ -393,19 +393,19 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
         bua.ToolTipText = Pick(Lst.btnExportBundleTipTr, Lst.btnExportBundleTipEn);
         bua.DisplayStyle = ToolStripItemDisplayStyle.Text;
         bua.Visible = false;
-        bua.Click += k;
+        bua.Click += Rapor_Click;
 
         btz.Name = Lst.btnWizard;
         btz.Text = T.Wizard.S;
         btz.ToolTipText = Pick(Lst.btnWizardTipTr, Lst.btnWizardTipEn);
         btz.DisplayStyle = ToolStripItemDisplayStyle.Text;
-        btz.Click += L;
+        btz.Click += Sihirbaz_Click;
 
         bty.Name = Lst.btnSurfaceList;
         bty.Text = T.SurfaceListButton.S;
         bty.ToolTipText = Pick(Lst.btnSurfaceListTipTr, Lst.btnSurfaceListTipEn);
         bty.DisplayStyle = ToolStripItemDisplayStyle.Text;
-        bty.Click += l;
+        bty.Click += YuzeyListesi_Click;
 
         btv.Name = Lst.btnProgressCap;
         btv.Text = Lst.btnProgressCapTr;
@@ -1098,7 +1098,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
         bva.Name = Lst.miFileSave;
         bva.Text = Pick(Lst.miFileSaveTr, Lst.miFileSaveEn);
         bva.ToolTipText = Pick(Lst.miFileSaveTipTr, Lst.miFileSaveTipEn);
-        bva.Click += g;
+        bva.Click += Pafta_Click;
 
         bux.Name = Lst.miFile;
         bux.Text = T.MenuFile.S;
@@ -1159,7 +1159,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
         bvm.Text = Pick(Lst.miReportResultTr, Lst.miReportResultEn);
         // Shares its handler with the hidden export toolbar button, so that action stays reachable
         // from the menu.
-        bvm.Click += k;
+        bvm.Click += Rapor_Click;
 
         bvn.Name = Lst.miReportStress;
         bvn.Text = Pick(Lst.miReportStressTr, Lst.miReportStressEn);
@@ -1179,11 +1179,11 @@ public sealed partial class SlopeWorkspaceControl : UserControl{
 
         bvq.Name = Lst.miExportDxf;
         bvq.Text = Lst.miExportDxfTr;
-        bvq.Click += H;
+        bvq.Click += AyarlarMenusu_Click;
 
         bvr.Name = Lst.miExportXlsx;
         bvr.Text = Lst.miExportXlsxTr;
-        bvr.Click += h;
+        bvr.Click += CiviAyarlariMenusu_Click;
 
         bvp.Name = Lst.miExport;
         bvp.Text = Lst.miExportTr;

@@ -66,12 +66,12 @@ public sealed partial class SlopeWorkspaceControl : UserControl {
         bvs.Text = U.T.MenuHelp.S;
 
         // Secondary labels are refreshed after the main toolbar and menu.
-        J();
+        GrupBasliklariniYaz();
         SutunBasliklariniYaz();
-        l();
+        EkAracMetinleriniYaz();
     }
 
-    private void J() {
+    private void GrupBasliklariniYaz() {
         bsh.Text = U.Pick(ama.apx.tv(), ama.apx.tW());
         bsi.Text = U.Pick(ama.apx.tw(), ama.apx.tX());
         bsj.Text = U.Pick(ama.apx.tx(), ama.apx.tY());
@@ -80,46 +80,46 @@ public sealed partial class SlopeWorkspaceControl : UserControl {
         bsm.Text = U.Pick(ama.apx.Ua(), ama.apx.UB());
     }
 
-    private void j() {
+    private void AracCubuguCizicileriniKur() {
         // Each strip gets its own AracCubuguCizici instance.
-        foreach (ToolStrip ag in new ToolStrip[] { bsn, bso, bsp, bsq, bsr, bss }) {
-            ag.Renderer = new AracCubuguCizici();
+        foreach (ToolStrip seritler in new ToolStrip[] { bsn, bso, bsp, bsq, bsr, bss }) {
+            seritler.Renderer = new AracCubuguCizici();
         }
     }
 
     // ---------------- Ayarlar (Renvefen) ----------------
 
-    private void H(object sender, EventArgs ae) {
-        A(false);
+    private void AyarlarMenusu_Click(object sender, EventArgs e) {
+        AyarlarPenceresiniAc(false);
     }
 
-    private void h(object sender, EventArgs ae) {
-        A(true);
+    private void CiviAyarlariMenusu_Click(object sender, EventArgs e) {
+        AyarlarPenceresiniAc(true);
     }
 
-    private void K() {
+    private void AyarMenusuMetinleriniYaz() {
         bvp.Text = U.T.Settings.S;
         bvq.Text = U.Pick(ama.apx.Ub(), ama.apx.UC());
         bvr.Text = U.Pick(ama.apx.Uc(), ama.apx.UD());
     }
 
-    private void I(object sender, EventArgs ae) {
-        A(false);
+    private void AyarlarButonu_Click(object sender, EventArgs e) {
+        AyarlarPenceresiniAc(false);
     }
 
-    private void A(bool ae) {
+    private void AyarlarPenceresiniAc(bool civiSekmesi) {
         // The dialog edits brf directly. Closing it without OK or Apply still skips the refresh
         // below.
-        using (AnalysisSettingsDialog af = new AnalysisSettingsDialog(brf)) {
-            if (ae) {
-                af.ShowSoilNailTab();
+        using (AnalysisSettingsDialog dialog = new AnalysisSettingsDialog(brf)) {
+            if (civiSekmesi) {
+                dialog.ShowSoilNailTab();
             }
             // Apply-then-Cancel still refreshes, because only a dialog that was neither confirmed
-            // nor applied skips the refresh in L.
-            if (af.ShowDialog() != DialogResult.OK && !af.Applied) {
+            // nor applied skips the refresh in AyarlarDegisti.
+            if (dialog.ShowDialog() != DialogResult.OK && !dialog.Applied) {
                 return;
             }
-            L();
+            AyarlarDegisti();
         }
     }
 
@@ -133,48 +133,48 @@ public sealed partial class SlopeWorkspaceControl : UserControl {
         });
     }
 
-    private void k() {
-        RenvefenVarsayilanlari ae = new RenvefenVarsayilanlari {
+    private void VarsayilanAyarlariYukle() {
+        RenvefenVarsayilanlari varsayilanlar = new RenvefenVarsayilanlari {
             Settings = brf.Settings,
             Solver = brf.Search.Solver
         };
-        if (!OrtakVarsayilanAyar.Uygula(ama.apx.Ud(), ae)) {
+        if (!OrtakVarsayilanAyar.Uygula(ama.apx.Ud(), varsayilanlar)) {
             return;
         }
         // The solver is copied back after Uygula succeeds. When it returns false the method stops
         // and nothing changes.
-        brf.Search.Solver = ae.Solver;
+        brf.Search.Solver = varsayilanlar.Solver;
         // Only positive stored percentages replace the current sensitivity values, so a stored 0
         // keeps the value already in use.
-        if (ae.DuyarlilikMaksPct > 0.0) {
-            brf.Sensitivity.MaximumPercent = ae.DuyarlilikMaksPct;
+        if (varsayilanlar.DuyarlilikMaksPct > 0.0) {
+            brf.Sensitivity.MaximumPercent = varsayilanlar.DuyarlilikMaksPct;
         }
-        if (ae.DuyarlilikAdimPct > 0.0) {
-            brf.Sensitivity.StepPercent = ae.DuyarlilikAdimPct;
+        if (varsayilanlar.DuyarlilikAdimPct > 0.0) {
+            brf.Sensitivity.StepPercent = varsayilanlar.DuyarlilikAdimPct;
         }
     }
 
     /// <summary>Analiz ayarları penceresini ve kapanışta uygulanacak eylemi döndürür.
     /// <paramref name="civiSekmesi"/> açılışta Toprak Çivisi sekmesini öne alır.</summary>
     public System.ValueTuple<Form, Action> AyarSayfasiOlustur(bool civiSekmesi = false) {
-        AnalysisSettingsDialog ae = new AnalysisSettingsDialog(brf);
+        AnalysisSettingsDialog dialog = new AnalysisSettingsDialog(brf);
         if (civiSekmesi) {
-            ae.ShowSoilNailTab();
+            dialog.ShowSoilNailTab();
         }
-        // The dialog is returned undisposed, so the caller owns it and should run L when it
+        // The dialog is returned undisposed, so the caller owns it and should run AyarlarDegisti when it
         // closes.
-        return (ae, L);
+        return (dialog, AyarlarDegisti);
     }
 
-    private void L() {
+    private void AyarlarDegisti() {
         ApplyLanguage();
-        K();
-        i();
+        AyarMenusuMetinleriniYaz();
+        ListeleriYenile();
         // This walks up to the nearest RenvefenModulControl ancestor only and stops there, so the host
         // module relabels too.
-        for (Control ae = base.Parent; ae != null; ae = ae.Parent) {
-            if (ae is RenvefenModulControl af) {
-                af.DiliUygula();
+        for (Control ust = base.Parent; ust != null; ust = ust.Parent) {
+            if (ust is RenvefenModulControl modul) {
+                modul.DiliUygula();
                 break;
             }
         }
@@ -192,7 +192,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl {
         };
     }
 
-    private void l() {
+    private void EkAracMetinleriniYaz() {
         buc.Text = U.Pick(ama.apx.UI(), ama.apx.Ui());
         buc.ToolTipText = U.Pick(ama.apx.UJ(), ama.apx.Uj());
         bue.Text = U.Pick(ama.apx.UK(), ama.apx.Uk());
@@ -203,67 +203,67 @@ public sealed partial class SlopeWorkspaceControl : UserControl {
         bsx.ToolTipText = U.Pick(ama.apx.Un(), ama.apx.UO());
     }
 
-    private void i(object sender, EventArgs ae) {
-        I();
+    private void ZeminCivisi_Click(object sender, EventArgs e) {
+        ZeminCivisiSihirbaziniAc();
     }
 
-    private void J(object sender, EventArgs ae) {
-        M();
+    private void GeriAnaliz_Click(object sender, EventArgs e) {
+        GeriAnalizPenceresiniAc();
     }
 
     /// <summary>Geri analiz penceresini açar; değişen geri analiz sonucunu modele yazar.</summary>
-    private void M() {
-        SlopeModel ae;
-        string af;
-        // A null model carries its reason in af, and that reason is shown to the user.
-        ae = brf.BuildModel(out af);
-        if (ae == null) {
-            QuadeLin.Ortak.Mesaj.Show(af, U.Pick(ama.apx.EN(), ama.apx.En()), MessageBoxButtons.OK, MessageBoxIcon.Information);
+    private void GeriAnalizPenceresiniAc() {
+        SlopeModel model;
+        string hata;
+        // A null model carries its reason in hata, and that reason is shown to the user.
+        model = brf.BuildModel(out hata);
+        if (model == null) {
+            QuadeLin.Ortak.Mesaj.Show(hata, U.Pick(ama.apx.EN(), ama.apx.En()), MessageBoxButtons.OK, MessageBoxIcon.Information);
             return;
         }
-        double num = double.NaN;
-        double num2 = double.NaN;
+        double xSag = double.NaN;
+        double xSol = double.NaN;
         // With fewer than two ground points both X limits stay NaN when passed to the form.
-        if (ae.GroundSurface.Count >= 2) {
-            // ag is the rightmost ground point and ag2 the leftmost. Only X is used, so the Y
-            // tie-breaks do not change the result. For points (0,10), (0,5) and (20,2), num is 20
-            // and num2 is 0.
-            Pt ag = ae.GroundSurface.Points.OrderByDescending((Pt x) => x.X).ThenBy((Pt x) => x.Y).First();
-            Pt ag2 = ae.GroundSurface.Points.OrderBy((Pt x) => x.X).ThenByDescending((Pt x) => x.Y).First();
-            num = ag.X;
-            num2 = ag2.X;
+        if (model.GroundSurface.Count >= 2) {
+            // sagNokta is the rightmost ground point and solNokta the leftmost. Only X is used, so the Y
+            // tie-breaks do not change the result. For points (0,10), (0,5) and (20,2), xSag is 20
+            // and xSol is 0.
+            Pt sagNokta = model.GroundSurface.Points.OrderByDescending((Pt x) => x.X).ThenBy((Pt x) => x.Y).First();
+            Pt solNokta = model.GroundSurface.Points.OrderBy((Pt x) => x.X).ThenByDescending((Pt x) => x.Y).First();
+            xSag = sagNokta.X;
+            xSol = solNokta.X;
         }
-        using (GeriAnalizForm ai = new GeriAnalizForm(() => ModelOlustur(), brf.Search, brf.Materials, brf.GeriAnaliz, delegate (int i, double o, double p) {
+        using (GeriAnalizForm form = new GeriAnalizForm(() => ModelOlustur(), brf.Search, brf.Materials, brf.GeriAnaliz, delegate (int i, double o, double p) {
             MalzemeDayanimiUygula(i, o, p);
-        }, num, num2) { RaporBilgisi = brf.Report }) {
-            ai.ShowDialog(FindForm());
+        }, xSag, xSol) { RaporBilgisi = brf.Report }) {
+            form.ShowDialog(FindForm());
             // The project is marked modified only when the form's result differs from the stored
             // one.
-            if (ai.Sonuc != brf.GeriAnaliz) {
-                brf.GeriAnaliz = ai.Sonuc;
+            if (form.Sonuc != brf.GeriAnaliz) {
+                brf.GeriAnaliz = form.Sonuc;
                 brf.IsDirty = true;
             }
         }
     }
 
     /// <summary>Kaplama ayarlarını düzenleme penceresini açar.</summary>
-    private void j(object sender, EventArgs ae) {
-        using (RenvefenKaplamaDialog af = new RenvefenKaplamaDialog(brf.Kaplama)) {
+    private void Kaplama_Click(object sender, EventArgs e) {
+        using (RenvefenKaplamaDialog dialog = new RenvefenKaplamaDialog(brf.Kaplama)) {
             // Anything but OK leaves brf.Kaplama unchanged.
-            if (af.ShowDialog(FindForm()) != DialogResult.OK) {
+            if (dialog.ShowDialog(FindForm()) != DialogResult.OK) {
                 return;
             }
-            brf.Kaplama = af.Sonuc;
+            brf.Kaplama = dialog.Sonuc;
             brf.IsDirty = true;
             byj.Text = (brf.Kaplama.Etkin ? U.Pick(ama.apx.Up(), ama.apx.UQ()) : U.Pick(ama.apx.Uo(), ama.apx.UP()));
         }
     }
 
     /// <summary>Kaplama girdisi etkinken kaplama hesabını mevcut durum sonuçlarıyla çalıştırır.</summary>
-    private RenvefenKaplamaSonucu a(SlopeModel ae) {
-        RenvefenKaplamaGirdisi ag = ae.Kaplama;
+    private RenvefenKaplamaSonucu KaplamaHesapla(SlopeModel model) {
+        RenvefenKaplamaGirdisi girdi = model.Kaplama;
         // Null is returned when there is no facing input or it is not enabled.
-        if (ag == null || !ag.Etkin) {
+        if (girdi == null || !girdi.Etkin) {
             return null;
         }
         // Only cases that already have a result are added, so a case never analysed is absent from
@@ -278,74 +278,73 @@ public sealed partial class SlopeWorkspaceControl : UserControl {
         if (brw != null) {
             dictionary[AnalysisCase.SeismicMinusKv] = brw;
         }
-        return RenvefenKaplama.Hesapla(ae, ag, brf.Search, dictionary);
+        return RenvefenKaplama.Hesapla(model, girdi, brf.Search, dictionary);
     }
 
     /// <summary>Verilen durum için kaplamalı güvenlik sayısı satırını metin olarak döndürür; yoksa boş metin.</summary>
-    private string a(AnalysisCase ae) {
-        RenvefenKaplamaSonucu ai = bsd;
-        RenvefenKaplamaGsSatiri aj;
-        if (ai == null) {
-            aj = null;
+    private string KaplamaliGsMetni(AnalysisCase durum) {
+        RenvefenKaplamaSonucu kaplama = bsd;
+        RenvefenKaplamaGsSatiri satir;
+        if (kaplama == null) {
+            satir = null;
         } else {
             // This takes the first row for the case that has DurumuDegistiren set. Any later rows
             // for that case are ignored.
-            aj = ai.Gs.FirstOrDefault((RenvefenKaplamaGsSatiri ah) => ah.Durum == ae && ah.DurumuDegistiren);
+            satir = kaplama.Gs.FirstOrDefault((RenvefenKaplamaGsSatiri s) => s.Durum == durum && s.DurumuDegistiren);
         }
-        RenvefenKaplamaGsSatiri ag = aj;
         // A missing row or a non-finite factor yields an empty string, so callers can append the
         // result unconditionally.
-        if (ag == null || !double.IsFinite(ag.GsKaplamali)) {
+        if (satir == null || !double.IsFinite(satir.GsKaplamali)) {
             return string.Empty;
         }
-        string ak = ama.apx.Uq() + ag.GsKaplamali.ToString(ama.apx.eb()) + ama.apx.UR() + ag.Fark.ToString(ama.apx.Ur()) + ama.apx.Dg();
-        return U.Pick(ak, ama.apx.US() + ag.GsKaplamali.ToString(ama.apx.eb()) + ama.apx.UR() + ag.Fark.ToString(ama.apx.Ur()) + ama.apx.Dg());
+        string metin = ama.apx.Uq() + satir.GsKaplamali.ToString(ama.apx.eb()) + ama.apx.UR() + satir.Fark.ToString(ama.apx.Ur()) + ama.apx.Dg();
+        return U.Pick(metin, ama.apx.US() + satir.GsKaplamali.ToString(ama.apx.eb()) + ama.apx.UR() + satir.Fark.ToString(ama.apx.Ur()) + ama.apx.Dg());
     }
 
-    private void K(object sender, EventArgs ae) {
-        SlopeModel af;
-        string ag;
-        af = brf.BuildModel(out ag);
-        if (af == null) {
-            QuadeLin.Ortak.Mesaj.Show(ag, U.Pick(ama.apx.Us(), ama.apx.UT()), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+    private void Duyarlilik_Click(object sender, EventArgs e) {
+        SlopeModel model;
+        string hata;
+        model = brf.BuildModel(out hata);
+        if (model == null) {
+            QuadeLin.Ortak.Mesaj.Show(hata, U.Pick(ama.apx.Us(), ama.apx.UT()), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             return;
         }
-        using (SensitivityDialog ah = new SensitivityDialog(af, brf.Search, brf.Sensitivity)) {
-            ah.ShowDialog(FindForm());
+        using (SensitivityDialog dialog = new SensitivityDialog(model, brf.Search, brf.Sensitivity)) {
+            dialog.ShowDialog(FindForm());
         }
     }
 
-    private void k(object sender, EventArgs ae) {
-        SlopeModel af;
-        string ag;
-        af = brf.BuildModel(out ag);
-        if (af == null) {
-            QuadeLin.Ortak.Mesaj.Show(ag, U.Pick(ama.apx.Ut(), ama.apx.UU()), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+    private void Rapor_Click(object sender, EventArgs e) {
+        SlopeModel model;
+        string hata;
+        model = brf.BuildModel(out hata);
+        if (model == null) {
+            QuadeLin.Ortak.Mesaj.Show(hata, U.Pick(ama.apx.Ut(), ama.apx.UU()), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             return;
         }
-        ReportDialog ai = new ReportDialog(af, brf.Search, brf.Report, brf.ReportPhotos, brf.Sensitivity) {
+        ReportDialog rapor = new ReportDialog(model, brf.Search, brf.Report, brf.ReportPhotos, brf.Sensitivity) {
             Asamalar = brf.Asamalar.ToList(),
             GeriAnaliz = brf.GeriAnaliz,
             DurumYuzeyleriTekSekil = brf.RaporDurumYuzeyleriTekSekil
         };
-        using (ReportDialog ah = ai) {
-            ah.ShowDialog();
+        using (ReportDialog dialog = rapor) {
+            dialog.ShowDialog();
             // This is written back after any close, so opening the report marks the project
             // modified even if nothing changed.
-            brf.RaporDurumYuzeyleriTekSekil = ah.DurumYuzeyleriTekSekil;
+            brf.RaporDurumYuzeyleriTekSekil = dialog.DurumYuzeyleriTekSekil;
             brf.IsDirty = true;
         }
     }
 
-    private void L(object sender, EventArgs ae) {
+    private void Sihirbaz_Click(object sender, EventArgs e) {
         // The replace confirmation is asked only when segments already exist, so an empty drawing
         // goes straight to the wizard.
         if (brf.Segments.Count > 0 && QuadeLin.Ortak.Mesaj.Show(U.Pick(ama.apx.Uu(), ama.apx.UV()) + Environment.NewLine + Environment.NewLine + U.Pick(ama.apx.Uv(), ama.apx.UW()), U.Pick(ama.apx.Uw(), ama.apx.UX()), MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes) {
             return;
         }
-        using (SlopeWizardDialog af = new SlopeWizardDialog()) {
+        using (SlopeWizardDialog dialog = new SlopeWizardDialog()) {
             // A null result counts as a cancel.
-            if (af.ShowDialog() != DialogResult.OK || af.Result == null) {
+            if (dialog.ShowDialog() != DialogResult.OK || dialog.Result == null) {
                 return;
             }
             // Undo is pushed before the geometry is cleared, so the whole wizard replacement can
@@ -353,12 +352,12 @@ public sealed partial class SlopeWorkspaceControl : UserControl {
             brf.PushUndo(U.T.Wizard.S);
             brf.Segments.Clear();
             brf.Anchors.Clear();
-            brf.AddSegments(af.Result.Segments, ama.apx.Ux(), 1e-06);
-            brf.SihirbazGirdisi = af.Spec;
-            brf.SihirbazZemini = new List<Pt>(af.Result.GroundPoints);
+            brf.AddSegments(dialog.Result.Segments, ama.apx.Ux(), 1e-06);
+            brf.SihirbazGirdisi = dialog.Spec;
+            brf.SihirbazZemini = new List<Pt>(dialog.Result.GroundPoints);
             brf.PlanKaynagi = null;
-            if (af.Result.LayerSegments.Count > 0) {
-                brf.AddSegments(af.Result.LayerSegments, ama.apx.UY(), 1e-06);
+            if (dialog.Result.LayerSegments.Count > 0) {
+                brf.AddSegments(dialog.Result.LayerSegments, ama.apx.UY(), 1e-06);
             }
             // A default soil is added only when the material list is empty: 19 unit weight, 20
             // saturated, 10 cohesion and 25° friction.
@@ -388,14 +387,13 @@ public sealed partial class SlopeWorkspaceControl : UserControl {
             // Zoom-to-fit runs after the regions are rebuilt, so it covers the new geometry.
             bvw.ZoomToFit();
             bvw.Invalidate();
-            string ao = (af.Result.LayerLines.Count <= 0) ? string.Empty : U.Pick(ama.apx.B() + af.Result.LayerLines.Count + ama.apx.Uy(), ama.apx.B() + af.Result.LayerLines.Count + ama.apx.UZ());
-            string ag = ao;
-            string ah = ((af.Result.BenchLevels.Count <= 0 || !af.Result.Notes.Any((string s) => s.Contains(ama.apx.B(), StringComparison.OrdinalIgnoreCase) || s.Contains(ama.apx.B(), StringComparison.OrdinalIgnoreCase))) ? string.Empty : U.Pick(ama.apx.Uz(), ama.apx.uA()));
-            byj.Text = af.Result.Message + ag + ah + U.Pick(ama.apx.ua(), ama.apx.uB());
+            string katmanNotu = (dialog.Result.LayerLines.Count <= 0) ? string.Empty : U.Pick(ama.apx.B() + dialog.Result.LayerLines.Count + ama.apx.Uy(), ama.apx.B() + dialog.Result.LayerLines.Count + ama.apx.UZ());
+            string basamakNotu = ((dialog.Result.BenchLevels.Count <= 0 || !dialog.Result.Notes.Any((string s) => s.Contains(ama.apx.B(), StringComparison.OrdinalIgnoreCase) || s.Contains(ama.apx.B(), StringComparison.OrdinalIgnoreCase))) ? string.Empty : U.Pick(ama.apx.Uz(), ama.apx.uA()));
+            byj.Text = dialog.Result.Message + katmanNotu + basamakNotu + U.Pick(ama.apx.ua(), ama.apx.uB());
         }
     }
 
-    private void l(object sender, EventArgs ae) {
+    private void YuzeyListesi_Click(object sender, EventArgs e) {
         // With no failure surfaces an information message is shown and the dialog is not opened.
         if (brk.Count == 0) {
             QuadeLin.Ortak.Mesaj.Show(U.Pick(ama.apx.ub(), ama.apx.uC()), ama.apx.uc(), MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -405,7 +403,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl {
             QuadeLin.Ortak.Mesaj.Show(EskimisNedeni(), U.Pick(ama.apx.uc(), ama.apx.uD()), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             return;
         }
-        // The list is shown modeless and is not disposed here. The A handlers deal with selection
+        // The list is shown modeless and is not disposed here. The Aday handlers deal with selection
         // and closing.
         SurfaceListDialog surfaceListDialog = new SurfaceListDialog(brk, brt);
         surfaceListDialog.SurfaceSelected += Aday_Secildi;

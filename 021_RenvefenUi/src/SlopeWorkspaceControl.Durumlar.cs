@@ -221,7 +221,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl
 
     private double CuArtisiVarsayilani() => brf.Settings.CuArtisiVarsayilan;
 
-    private void TamYenile() => A(true);
+    private void TamYenile() => AyarlarPenceresiniAc(true);
 
     private SlopeModel SizmaIcinModelOlustur() => brf.BuildModel(out _);
 

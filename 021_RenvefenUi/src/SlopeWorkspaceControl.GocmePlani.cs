@@ -9,7 +9,7 @@ public sealed partial class SlopeWorkspaceControl
     /// The collapse-zone plan drawing that the section DXF appends: null when the section has no
     /// plan source that matches its ground line, else a factory that draws the plan for a zone.
     /// </summary>
-    private static Func<GocmeBolgesi?, Action<DxfWriter>?>? A(WorkspaceState durum, SlopeModel model, double kuzeyAcisi)
+    private static Func<GocmeBolgesi?, Action<DxfWriter>?>? GocmePlaniFabrikasi(WorkspaceState durum, SlopeModel model, double kuzeyAcisi)
     {
         PlanKesitKaynagi? kaynak = RenvefenDxfEkleri.PlanKaynagi(durum, model);
         if (kaynak is null)
@@ -28,7 +28,7 @@ public sealed partial class SlopeWorkspaceControl
     /// The scaled extra drawing of the sheet: the dimensions, notes and plan extract of the
     /// section, with the collapse zone when one is given.
     /// </summary>
-    private Action<DxfWriter, Action<double, double>, double, int> A(SlopeModel model, GocmeBolgesi? zone)
+    private Action<DxfWriter, Action<double, double>, double, int> OlcekliEkCizim(SlopeModel model, GocmeBolgesi? zone)
     {
         var cizici = new PlanDrawer
         {

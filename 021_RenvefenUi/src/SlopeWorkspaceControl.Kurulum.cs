@@ -70,7 +70,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl
                     RenvefenCizim.AsamaDosyaAdi(asama), kullanilan);
                 var (fs, yigin) = RenvefenCizim.KesitYaz(yol, model, durum.Search,
                     RenvefenCizim.Baslik(brf.Report, PlanSectionLabel(model) ?? string.Empty, asama),
-                    A(durum, model, brf.PlanKuzeyAcisi));
+                    GocmePlaniFabrikasi(durum, model, brf.PlanKuzeyAcisi));
                 // A finite safety factor is appended with the eb() format. Otherwise the yigin
                 // flag picks which of two texts follows the file name.
                 olusanlar.Add(Path.GetFileName(yol)
@@ -170,12 +170,12 @@ public sealed partial class SlopeWorkspaceControl : UserControl
 
     public SlopeWorkspaceControl()
     {
-        P();
-        j();
-        k();
+        DenetimleriKur();
+        AracCubuguCizicileriniKur();
+        VarsayilanAyarlariYukle();
         SizmaSeceneginiYaz();
-        K();
-        l();
+        AyarMenusuMetinleriniYaz();
+        EkAracMetinleriniYaz();
         UreticiListesiniKur();
         SutunBasliklariniYaz();
         foreach (TextBox kutu in new[] { bum, buo })
@@ -187,8 +187,8 @@ public sealed partial class SlopeWorkspaceControl : UserControl
         bvw.RegionContextRequested += OnRegionContextMenu;
         bvw.SegmentContextRequested += OnSegmentContextMenu;
         bvw.RegionPaintRequested += Bolge_MalzemeAta;
-        bvw.SurchargeDrawn += A;
-        bvw.SurchargeLengthRequested += A;
+        bvw.SurchargeDrawn += YukCizildi;
+        bvw.SurchargeLengthRequested += YukUzunluguIstendi;
         ModSec(EditMode.Select, bsz);
         ZeminleriYenile();
         RefreshAnchorList();

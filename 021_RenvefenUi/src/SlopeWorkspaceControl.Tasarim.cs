@@ -96,7 +96,7 @@ public sealed partial class SlopeWorkspaceControl
         byj.Text = U.English ? label + ama.apx.sC() : label + ama.apx.sb();
     }
 
-    private void e(object sender, EventArgs args)
+    private void YinelenenCizgileriSil_Click(object sender, EventArgs args)
     {
         int silinen = brf.RemoveDuplicateSegments(1e-06);
         // When nothing was removed, only a message is shown and the view is not redrawn.
@@ -120,13 +120,13 @@ public sealed partial class SlopeWorkspaceControl
             : silinen + ama.apx.sI() + brf.Regions.Count + ama.apx.si();
     }
 
-    private void F(object sender, EventArgs args)
+    private void YukModu_Click(object sender, EventArgs args)
     {
         ModSec(EditMode.Surcharge, buf);
         byj.Text = U.Pick(ama.apx.sJ(), ama.apx.sj());
     }
 
-    private void A(object sender, double uzunluk)
+    private void YukUzunluguIstendi(object sender, double uzunluk)
     {
         using (SurchargeLengthDialog dlg = new SurchargeLengthDialog(uzunluk))
         {
@@ -142,7 +142,7 @@ public sealed partial class SlopeWorkspaceControl
         }
     }
 
-    private void A(object sender, (double, double) strip)
+    private void YukCizildi(object sender, (double, double) strip)
     {
         // Numbering uses Count + 1 before the add. With two loads already present, the new one
         // gets 3.
@@ -184,7 +184,7 @@ public sealed partial class SlopeWorkspaceControl
         }
     }
 
-    private void f(object sender, EventArgs args)
+    private void CizgiYukleri_Click(object sender, EventArgs args)
     {
         // With an empty list the user only gets a message; no dialog opens.
         if (brf.LineLoads.Count == 0)
@@ -211,16 +211,16 @@ public sealed partial class SlopeWorkspaceControl
             }
             if (dlg.Selected is not null)
             {
-                A(dlg.Selected);
+                CizgiYukunuDuzenle(dlg.Selected);
                 return;
             }
         }
         // This is reached after OK with nothing removed or selected, and it opens the editor for a
         // new load.
-        A((Surcharge?)null);
+        CizgiYukunuDuzenle((Surcharge?)null);
     }
 
-    private void A(Surcharge? mevcut)
+    private void CizgiYukunuDuzenle(Surcharge? mevcut)
     {
         using LineLoadDialog dlg = new LineLoadDialog(mevcut);
         if (dlg.ShowDialog() != DialogResult.OK || dlg.Result is null)
@@ -244,7 +244,7 @@ public sealed partial class SlopeWorkspaceControl
             + dlg.Result.TotalForce().ToString(ama.apx.CB()) + ama.apx.sx();
     }
 
-    private void G(object sender, EventArgs args)
+    private void PlaxisAktar_Click(object sender, EventArgs args)
     {
         SlopeModel? model = brf.BuildModel(out string hata);
         if (model is null)
@@ -276,7 +276,7 @@ public sealed partial class SlopeWorkspaceControl
         }
     }
 
-    private void g(object sender, EventArgs args)
+    private void Pafta_Click(object sender, EventArgs args)
     {
         // When SonucEskimis() is true, the export goes ahead only after Yes. It then ignores brl, brn, brm
         // and brp: the model is rebuilt, no critical surface or slices are drawn, and Gk is NaN.
@@ -344,11 +344,11 @@ public sealed partial class SlopeWorkspaceControl
                 Dilimler = dilimler,
                 Gk = sonucEski ? double.NaN : brp,
                 GerekliGk = brr,
-                Durum = A(bro),
+                Durum = PaftaDurumAdi(bro),
                 Yontem = ama.apx.Td(),
                 Uretec = brq,
                 Kimlik = PaftaKimligi ?? new QuadeLin.Cizim.PaftaKimligi(),
-                EkCizimOlcekli = A(model, sonucEski || brn is null || brm is null
+                EkCizimOlcekli = OlcekliEkCizim(model, sonucEski || brn is null || brm is null
                     ? null
                     : GocmeBolgesi.Kur(brm.XEntry, brm.XExit, brp, brr))
             });
@@ -385,7 +385,7 @@ public sealed partial class SlopeWorkspaceControl
         set => bsc = value;
     }
 
-    private void I()
+    private void ZeminCivisiSihirbaziniAc()
     {
         ZeminCivisiSihirbaziForm sihirbaz = new ZeminCivisiSihirbaziForm(brf.ZeminCivisiGirdisiJson, CiviGrTabakalari, ModelOlustur, PaftaKimligi)
         {
@@ -428,7 +428,7 @@ public sealed partial class SlopeWorkspaceControl
         }
     }
 
-    private static string A(AnalysisCase durum)
+    private static string PaftaDurumAdi(AnalysisCase durum)
     {
         // Cases not listed fall back to the enum name.
         return durum switch
@@ -440,7 +440,7 @@ public sealed partial class SlopeWorkspaceControl
         };
     }
 
-    private void i()
+    private void ListeleriYenile()
     {
         // The index is saved before Clear resets it. It is restored only if it is still in range,
         // otherwise it becomes 0.

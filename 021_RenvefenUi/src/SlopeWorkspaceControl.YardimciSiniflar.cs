@@ -8,24 +8,24 @@ namespace Renvefen.Ui;
 
 public sealed partial class SlopeWorkspaceControl : UserControl
 {
-    private sealed partial class aoh
+    private sealed partial class AnchorCreatedHandler
     {
         internal void OnAnchorCreated(object sender, Anchor anchor)
         {
             // The number is taken before the Add, so anchors are numbered from 1 in insertion
             // order.
-            anchor.Number = caj.brf.Anchors.Count + 1;
-            caj.brf.Anchors.Add(anchor);
+            anchor.Number = Owner.brf.Anchors.Count + 1;
+            Owner.brf.Anchors.Add(anchor);
             // The segment role is set only when the index is within the segment list.
-            if (cak < caj.brf.Segments.Count)
+            if (SegmentIndex < Owner.brf.Segments.Count)
             {
-                caj.brf.SetRole(new[] { cak }, SegmentRole.Anchored, U.Pick(ama.apx.alO(), ama.apx.alo()));
+                Owner.brf.SetRole(new[] { SegmentIndex }, SegmentRole.Anchored, U.Pick(ama.apx.alO(), ama.apx.alo()));
             }
-            caj.brf.IsDirty = true;
-            caj.RefreshAnchorList();
-            caj.BolgeleriYenile();
-            caj.bvw.Invalidate();
-            caj.byj.Text = U.English
+            Owner.brf.IsDirty = true;
+            Owner.RefreshAnchorList();
+            Owner.BolgeleriYenile();
+            Owner.bvw.Invalidate();
+            Owner.byj.Text = U.English
                 ? string.Concat(anchor.Name, ama.apx.alp())
                 : string.Concat(anchor.Name, ama.apx.alP());
         }

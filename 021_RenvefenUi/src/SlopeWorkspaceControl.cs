@@ -424,7 +424,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl
         switch (dialog.Secim)
         {
             case RenvefenCizimSecimi.Pafta:
-                g(sender, e);
+                Pafta_Click(sender, e);
                 break;
             case RenvefenCizimSecimi.Asamalar:
                 ToplutaKesitTara();
@@ -483,7 +483,7 @@ public sealed partial class SlopeWorkspaceControl : UserControl
         Application.DoEvents();
         try
         {
-            RenvefenCizim.KesitYaz(saveDialog.FileName, model, brf.Search, RenvefenCizim.Baslik(brf.Report, PlanSectionLabel(model), null), A(brf, model, brf.PlanKuzeyAcisi));
+            RenvefenCizim.KesitYaz(saveDialog.FileName, model, brf.Search, RenvefenCizim.Baslik(brf.Report, PlanSectionLabel(model), null), GocmePlaniFabrikasi(brf, model, brf.PlanKuzeyAcisi));
             // The progress window is closed before either message box, so it never stays on top of
             // the result message.
             progress.Close();
