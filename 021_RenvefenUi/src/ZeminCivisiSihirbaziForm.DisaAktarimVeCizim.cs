@@ -16,7 +16,7 @@ namespace Renvefen.Ui
     /// <summary>Sınıra kurulan zemin çivisi razi için: önizleme + plan + Renvefen'e aktarma.</summary>
     public sealed partial class ZeminCivisiSihirbaziForm : Form
     {
-        private void Z()
+        private void ExcelAktar()
         {
             ZeminCivisiSihirbazSonucu? sonuc = this.sonuc;
             // Without a valid result, the command does nothing and shows no message.
@@ -66,7 +66,7 @@ namespace Renvefen.Ui
             }
         }
 
-        private void z()
+        private void OnizlemePenceresiniAc()
         {
             ZeminCivisiSihirbaziForm.apr kapsam = new ZeminCivisiSihirbaziForm.apr();
             ZeminCivisiSihirbazSonucu? sonuc = this.sonuc;
@@ -121,7 +121,7 @@ namespace Renvefen.Ui
         }
 
         /// <summary>Hesaplanmış tasarımı Renvefen'e aktarma sinyaliyle formu kapatır.</summary>
-        private void aA()
+        private void SeveAktar()
         {
             ZeminCivisiSihirbazSonucu? sonuc = this.sonuc;
             if (sonuc == null || !sonuc.Gecerli)
@@ -136,12 +136,12 @@ namespace Renvefen.Ui
             this.Close();
         }
 
-        private void a(Graphics g)
+        private void SonucCiz(Graphics g)
         {
-            ZeminCivisiSihirbaziForm.A(g, this.cht.ClientSize, this.sonuc, this.kosumSonucu, ZeminCivisiSihirbaziForm.aov.A);
+            ZeminCivisiSihirbaziForm.DuvarKesitiniCiz(g, this.cht.ClientSize, this.sonuc, this.kosumSonucu, ZeminCivisiSihirbaziForm.OnizlemeVurgusu.A);
         }
 
-        private static void A(Graphics g, Size boyut, ZeminCivisiSihirbazSonucu? sonuc, ZeminCivisiKosumSonucu? kosum, ZeminCivisiSihirbaziForm.aov gorunum)
+        private static void DuvarKesitiniCiz(Graphics g, Size boyut, ZeminCivisiSihirbazSonucu? sonuc, ZeminCivisiKosumSonucu? kosum, ZeminCivisiSihirbaziForm.OnizlemeVurgusu gorunum)
         {
             ZeminCivisiSihirbaziForm.aps cizim = new ZeminCivisiSihirbaziForm.aps();
             cizim.cos = gorunum;
@@ -206,8 +206,8 @@ namespace Renvefen.Ui
                 }
             }
 
-            // Margin is 20 px in view aov.A and 8 px in the others.
-            cizim.coq = ((gorunum == ZeminCivisiSihirbaziForm.aov.A) ? 20 : 8);
+            // Margin is 20 px in view OnizlemeVurgusu.A and 8 px in the others.
+            cizim.coq = ((gorunum == ZeminCivisiSihirbaziForm.OnizlemeVurgusu.A) ? 20 : 8);
             int genislik = boyut.Width - 2 * cizim.coq;
             int yukseklik = boyut.Height - 2 * cizim.coq;
             // Under 50 px of usable area, only the white clear is left on screen.
@@ -219,7 +219,7 @@ namespace Renvefen.Ui
             // One scale serves both axes so the section keeps its true proportions. For example,
             // 600 px over 21.8 m gives 27.5 and 400 px over 13 m gives 30.8, so 27.5 px/m is used.
             cizim.a = Math.Min(genislik / (xMax - cizim.cor), yukseklik / (cizim.B - yMin));
-            if (gorunum == ZeminCivisiSihirbaziForm.aov.B)
+            if (gorunum == ZeminCivisiSihirbaziForm.OnizlemeVurgusu.B)
             {
                 Color[] renkler = new Color[4]
                 {
@@ -251,7 +251,7 @@ namespace Renvefen.Ui
                     }
                 }
             }
-            using Pen tabakaKalemi = new Pen(Color.FromArgb(160, 140, 110), cizim.A(1f, ZeminCivisiSihirbaziForm.aov.B))
+            using Pen tabakaKalemi = new Pen(Color.FromArgb(160, 140, 110), cizim.A(1f, ZeminCivisiSihirbaziForm.OnizlemeVurgusu.B))
             {
                 DashStyle = DashStyle.Dash
             };
@@ -273,13 +273,13 @@ namespace Renvefen.Ui
             }
 
             Polyline kaziYuzeyi = ZeminCivisiKurucu.KademeYuzeyi(cizim.cop.GroundSurface, duvar, duvar.TabanKotu);
-            using Pen kaziKalemi = new Pen(Color.FromArgb(60, 60, 60), cizim.A(2f, ZeminCivisiSihirbaziForm.aov.a));
+            using Pen kaziKalemi = new Pen(Color.FromArgb(60, 60, 60), cizim.A(2f, ZeminCivisiSihirbaziForm.OnizlemeVurgusu.a));
             for (int i = 1; i < kaziYuzeyi.Count; i++)
             {
                 g.DrawLine(kaziKalemi, cizim.A(kaziYuzeyi.Points[i - 1].X, kaziYuzeyi.Points[i - 1].Y), cizim.A(kaziYuzeyi.Points[i].X, kaziYuzeyi.Points[i].Y));
             }
 
-            using Pen yuzKalemi = new Pen((gorunum == ZeminCivisiSihirbaziForm.aov.D) ? Color.FromArgb(30, 90, 200) : Color.FromArgb(90, 110, 140), cizim.A(4f, ZeminCivisiSihirbaziForm.aov.D));
+            using Pen yuzKalemi = new Pen((gorunum == ZeminCivisiSihirbaziForm.OnizlemeVurgusu.D) ? Color.FromArgb(30, 90, 200) : Color.FromArgb(90, 110, 140), cizim.A(4f, ZeminCivisiSihirbaziForm.OnizlemeVurgusu.D));
             for (int i = 1; i < duvar.Yuz.Count; i++)
             {
                 g.DrawLine(yuzKalemi, cizim.A(duvar.Yuz.Points[i - 1].X, duvar.Yuz.Points[i - 1].Y), cizim.A(duvar.Yuz.Points[i].X, duvar.Yuz.Points[i].Y));
@@ -287,7 +287,7 @@ namespace Renvefen.Ui
 
             if (cizim.cop.Water.Enabled && cizim.cop.Water.Level.Count > 1)
             {
-                using Pen suKalemi = new Pen(Color.FromArgb(40, 120, 200), cizim.A(1.4f, ZeminCivisiSihirbaziForm.aov.c));
+                using Pen suKalemi = new Pen(Color.FromArgb(40, 120, 200), cizim.A(1.4f, ZeminCivisiSihirbaziForm.OnizlemeVurgusu.c));
                 IReadOnlyList<Pt> suNoktalari = cizim.cop.Water.Level.Points;
                 for (int i = 1; i < suNoktalari.Count; i++)
                 {
@@ -302,11 +302,11 @@ namespace Renvefen.Ui
                 // EndX still give a positive width.
                 PointF baslangic = cizim.A(sarj.StartX, 0.0);
                 PointF bitis = cizim.A(sarj.EndX, 0.0);
-                int sarjYuksekligi = ((gorunum == ZeminCivisiSihirbaziForm.aov.c) ? 12 : 6);
+                int sarjYuksekligi = ((gorunum == ZeminCivisiSihirbaziForm.OnizlemeVurgusu.c) ? 12 : 6);
                 g.FillRectangle(sarjFircasi, Math.Min(baslangic.X, bitis.X), baslangic.Y - (float)sarjYuksekligi - 2f, Math.Abs(bitis.X - baslangic.X), sarjYuksekligi);
             }
 
-            using Pen kotKalemi = new Pen(Color.FromArgb(200, 170, 60), cizim.A(1f, ZeminCivisiSihirbaziForm.aov.C))
+            using Pen kotKalemi = new Pen(Color.FromArgb(200, 170, 60), cizim.A(1f, ZeminCivisiSihirbaziForm.OnizlemeVurgusu.C))
             {
                 DashStyle = DashStyle.DashDot
             };
@@ -320,7 +320,7 @@ namespace Renvefen.Ui
                 g.DrawString(kot.ToString(ama.apx.aKr(), CultureInfo.CurrentCulture), kotYazisi, kotFircasi, cizim.A(yuzX + yon * 0.5 * derinlik, kot));
             }
 
-            using Pen civiKalemi = new Pen(Color.FromArgb(180, 40, 40), cizim.A(2f, ZeminCivisiSihirbaziForm.aov.b));
+            using Pen civiKalemi = new Pen(Color.FromArgb(180, 40, 40), cizim.A(2f, ZeminCivisiSihirbaziForm.OnizlemeVurgusu.b));
             foreach (CiviSirasi sira in duvar.Siralar)
             {
                 double baslikX = duvar.YuzXKotta(sira.BaslikKotu);
@@ -356,7 +356,7 @@ namespace Renvefen.Ui
 
                     // The curve is clipped against the stage surface when one exists, and
                     // otherwise against the ground.
-                    A(g, egriKalemi, kademeEgrisi, kademeSonucu.Kademe?.Yuzey ?? cizim.cop.GroundSurface, cizim.A);
+                    ZeminAltiEgriyiCiz(g, egriKalemi, kademeEgrisi, kademeSonucu.Kademe?.Yuzey ?? cizim.cop.GroundSurface, cizim.A);
                     if (kademeSonucu.CatlakDerinligiM > 0.0 && kademeEgrisi.Count > 1)
                     {
                         (double catlakX, double catlakY) = ((yon > 0.0) ? kademeEgrisi[0] : kademeEgrisi[kademeEgrisi.Count - 1]);
@@ -378,7 +378,7 @@ namespace Renvefen.Ui
                     DashStyle = DashStyle.Dash
                 };
                 using Pen disKalemi = yeniDisKalemi;
-                A(g, disKalemi, disEgrisi, disSonucu.Kademe?.Yuzey ?? cizim.cop.GroundSurface, cizim.A);
+                ZeminAltiEgriyiCiz(g, disKalemi, disEgrisi, disSonucu.Kademe?.Yuzey ?? cizim.cop.GroundSurface, cizim.A);
                 using Font disYazisi = new Font(ama.apx.K(), 7.5f);
                 using SolidBrush disFircasi = new SolidBrush(Color.FromArgb(0, 120, 140));
                 (double etiketX, double etiketY) = disEgrisi.OrderBy<(double, double), double>((Func<(double, double), double>)((d) => d.Item1)).First<(double, double)>();
@@ -393,21 +393,21 @@ namespace Renvefen.Ui
         /// cut falls three quarters of the way along. The denominator cannot be zero in that
         /// branch, because the two values lie on opposite sides of 0.001.
         /// </summary>
-        private static void A(Graphics g, Pen kalem, IReadOnlyList<(double, double)> egri, Polyline yuzey, Func<double, double, PointF> donustur)
+        private static void ZeminAltiEgriyiCiz(Graphics g, Pen kalem, IReadOnlyList<(double, double)> egri, Polyline yuzey, Func<double, double, PointF> donustur)
         {
-            ZeminCivisiSihirbaziForm.apt kesim = default;
-            kesim.A = egri;
-            kesim.cot = yuzey;
-            for (int i = 1; i < kesim.A.Count; i++)
+            ZeminCivisiSihirbaziForm.EgriKesimi kesim = default;
+            kesim.Egri = egri;
+            kesim.Yuzey = yuzey;
+            for (int i = 1; i < kesim.Egri.Count; i++)
             {
-                double onceki = A(i - 1, ref kesim);
-                double sonraki = A(i, ref kesim);
+                double onceki = ZeminUstuYukseklik(i - 1, ref kesim);
+                double sonraki = ZeminUstuYukseklik(i, ref kesim);
                 if (onceki > 0.001 && sonraki > 0.001)
                 {
                     continue;
                 }
-                ValueTuple<double, double> baslangic = kesim.A[i - 1];
-                ValueTuple<double, double> bitis = kesim.A[i];
+                ValueTuple<double, double> baslangic = kesim.Egri[i - 1];
+                ValueTuple<double, double> bitis = kesim.Egri[i];
                 if (onceki > 0.001 || sonraki > 0.001)
                 {
                     // The ratio stays within 0 to 1 because exactly one end value is above the

@@ -367,8 +367,8 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         CultureInfo ci = CultureInfo.CurrentCulture;
         // SPT rows are sorted by depth so that results are written in depth order.
         List<DataGridViewRow> sptSatirlari = cfz.Rows.Cast<DataGridViewRow>()
-            .Where(aox.cjz.D)
-            .OrderBy(aox.cjz.d)
+            .Where(SuzgecVeDonusumler.Ornek.D)
+            .OrderBy(SuzgecVeDonusumler.Ornek.d)
             .ToList();
         if (sptSatirlari.Count > 0)
         {
@@ -445,7 +445,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         // written.
         using (Graphics grafik = Graphics.FromImage(bitmap))
         {
-            A(grafik, bitmap.Size, sonuc, kosumSonucu, aov.A);
+            DuvarKesitiniCiz(grafik, bitmap.Size, sonuc, kosumSonucu, OnizlemeVurgusu.A);
         }
 
         bitmap.Save(dosya, ImageFormat.Png);

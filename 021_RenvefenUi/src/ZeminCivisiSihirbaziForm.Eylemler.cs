@@ -12,15 +12,15 @@ namespace Renvefen.Ui;
 public sealed partial class ZeminCivisiSihirbaziForm
 {
     /// <summary>Captured state of the curve-below-surface cut (curve points and ground surface).</summary>
-    private struct apt
+    private struct EgriKesimi
     {
-        public IReadOnlyList<(double, double)> A;
-        public Polyline cot;
+        public IReadOnlyList<(double, double)> Egri;
+        public Polyline Yuzey;
     }
 
     /// <summary>Height of curve point i above the ground surface (≤ 0: at or below ground).</summary>
-    private static double A(int i, ref apt kesim) =>
-        kesim.A[i].Item2 - kesim.cot.YAt(kesim.A[i].Item1);
+    private static double ZeminUstuYukseklik(int i, ref EgriKesimi kesim) =>
+        kesim.Egri[i].Item2 - kesim.Yuzey.YAt(kesim.Egri[i].Item1);
 
     private void DurumYaz(string metin)
     {

@@ -15,10 +15,10 @@ namespace Renvefen.Ui;
 
 public sealed partial class ZeminCivisiSihirbaziForm : Form
 {
-    private sealed partial class aox
+    private sealed partial class SuzgecVeDonusumler
     {
         /// <summary>The one instance whose methods the form passes as list filters and maps.</summary>
-        internal static readonly aox cjz = new();
+        internal static readonly SuzgecVeDonusumler Ornek = new();
 
         /// <summary>Cached delegate of <see cref="f"/>.</summary>
         private static Func<string, bool>? cle;
@@ -52,7 +52,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
             + string.Join(
                 ama.apx.XO(),
                 metinler
-                    .Where(cle ??= cjz.f)
+                    .Where(cle ??= Ornek.f)
                     .Select(OrtakDil.Metin));
 
         internal bool f(string metin) => !string.IsNullOrWhiteSpace(metin);
@@ -162,7 +162,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
 
         internal void A(object? sender, PaintEventArgs e)
         {
-            this.cmn.a(e.Graphics);
+            this.cmn.SonucCiz(e.Graphics);
         }
 
         internal void A(object? sender, EventArgs e) => this.cmn.cht.Invalidate();
@@ -728,7 +728,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         public double cor;
         public double a;
         public double B;
-        public ZeminCivisiSihirbaziForm.aov cos;
+        public ZeminCivisiSihirbaziForm.OnizlemeVurgusu cos;
 
         /// <summary>
         /// Ground surface height at the x value of the pair.
@@ -749,7 +749,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         /// <summary>
         /// The highlighted kind is drawn 2.2 times thicker, so a thickness of 1.5 becomes 3.3.
         /// </summary>
-        internal float A(float kalinlik, ZeminCivisiSihirbaziForm.aov tur) =>
+        internal float A(float kalinlik, ZeminCivisiSihirbaziForm.OnizlemeVurgusu tur) =>
             this.cos != tur ? kalinlik : kalinlik * 2.2f;
     }
 

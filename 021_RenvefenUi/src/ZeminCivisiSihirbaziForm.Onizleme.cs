@@ -12,7 +12,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
 
         cht.Dock = DockStyle.Fill;
         cht.BackColor = Color.White;
-        cht.Paint += (_, e) => a(e.Graphics);
+        cht.Paint += (_, e) => SonucCiz(e.Graphics);
         // Resize uses the same handler as Paint, so the chart is redrawn at its new size.
         cht.Resize += (_, _) => cht.Invalidate();
         sc.Panel1.Controls.Add(cht);
@@ -40,9 +40,9 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         var result = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, WrapContents = true };
         ButonHazirla(civ, U.Pick("Özet Raporu…", "Summary Report…"), RaporuKaydet, 150);
         ButonHazirla(ciw, U.Pick("Ayrıntılı Rapor…", "Detailed Report…"), RaporuKaydet, 120);
-        ButonHazirla(cix, U.Pick("Excel'e Aktar…", "Export to Excel…"), Z, 120);
-        ButonHazirla(ciy, U.Pick("Önizleme…", "Preview…"), z, 150);
-        ButonHazirla(ciz, U.Pick("Test Raporu (dev)…", "Test Report (dev)…"), aA, 160);
+        ButonHazirla(cix, U.Pick("Excel'e Aktar…", "Export to Excel…"), ExcelAktar, 120);
+        ButonHazirla(ciy, U.Pick("Önizleme…", "Preview…"), OnizlemePenceresiniAc, 150);
+        ButonHazirla(ciz, U.Pick("Test Raporu (dev)…", "Test Report (dev)…"), SeveAktar, 160);
         foreach (var b in new[] { civ, ciw, cix, ciy, ciz })
             result.Controls.Add(b);
 
@@ -290,15 +290,15 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
     }
 
     /// <summary>Secili sekmeye gore onizleme modunu verir.</summary>
-    private ZeminCivisiSihirbaziForm.aov OnizlemeModu() => sekmeler.SelectedIndex switch
+    private ZeminCivisiSihirbaziForm.OnizlemeVurgusu OnizlemeModu() => sekmeler.SelectedIndex switch
     {
-        1 => ZeminCivisiSihirbaziForm.aov.a,
-        2 => ZeminCivisiSihirbaziForm.aov.B,
-        3 => ZeminCivisiSihirbaziForm.aov.b,
-        4 => ZeminCivisiSihirbaziForm.aov.C,
-        5 => ZeminCivisiSihirbaziForm.aov.c,
-        6 => ZeminCivisiSihirbaziForm.aov.D,
-        _ => ZeminCivisiSihirbaziForm.aov.a
+        1 => ZeminCivisiSihirbaziForm.OnizlemeVurgusu.a,
+        2 => ZeminCivisiSihirbaziForm.OnizlemeVurgusu.B,
+        3 => ZeminCivisiSihirbaziForm.OnizlemeVurgusu.b,
+        4 => ZeminCivisiSihirbaziForm.OnizlemeVurgusu.C,
+        5 => ZeminCivisiSihirbaziForm.OnizlemeVurgusu.c,
+        6 => ZeminCivisiSihirbaziForm.OnizlemeVurgusu.D,
+        _ => ZeminCivisiSihirbaziForm.OnizlemeVurgusu.a
     };
 
     private void OnizlemeyiGuncelle()
@@ -345,7 +345,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
     }
 
     private void OnizlemeyiCiz(Graphics g) =>
-        A(g, cizimPaneli.ClientSize, chv, (ZeminCivisiKosumSonucu?)null, OnizlemeModu());
+        DuvarKesitiniCiz(g, cizimPaneli.ClientSize, chv, (ZeminCivisiKosumSonucu?)null, OnizlemeModu());
 
     /// <summary>Tabaka tablosuna iki ornek satir ekler.</summary>
     private void OrnekTabakalariEkle()

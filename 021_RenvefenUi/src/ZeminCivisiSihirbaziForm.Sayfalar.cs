@@ -32,7 +32,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         cew.Text = Renvefen.Core.Uygulama.U.Pick(ama.apx.adJ(), ama.apx.adj());
         cew.AutoSize = true;
         cew.CheckedChanged += CewDegisti;
-        // Starts disabled until cew is checked through handler e.
+        // Starts disabled until cew is checked through CewDegisti.
         cex.Enabled = false;
         SatirEkle(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adK(), ama.apx.adk()), YanYana(cew, cex));
         AciklamaEkle(layout, Renvefen.Core.Uygulama.U.Pick(ama.apx.adL(), ama.apx.adl()));
@@ -124,7 +124,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         cfh.Text = Renvefen.Core.Uygulama.U.Pick(ama.apx.aEf(), ama.apx.aEG());
         cfh.AutoSize = true;
         cfh.CheckedChanged += CfhDegisti;
-        // Starts disabled until cfh is checked through handler F.
+        // Starts disabled until cfh is checked through CfhDegisti.
         cfi.Enabled = false;
         SatirEkle(layout, ama.apx.aEg(), YanYana(cfh, cfi));
         return layout;
@@ -192,7 +192,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         cfk.Text = Renvefen.Core.Uygulama.U.Pick(ama.apx.aeE(), ama.apx.aee());
         cfk.AutoSize = true;
         cfk.CheckedChanged += CfkDegisti;
-        // Starts disabled until cfk is checked through handler G.
+        // Starts disabled until cfk is checked through CfkDegisti.
         cfl.Enabled = false;
         flowLayoutPanel.Controls.Add(cfk);
         flowLayoutPanel.Controls.Add(cfl);
@@ -277,7 +277,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
             return;
         }
         string text = string.Join(ama.apx.Vi(), from satir in list
-            select aox.cjz.d(satir));
+            select SuzgecVeDonusumler.Ornek.d(satir));
         // Rows are removed only on an explicit Yes. Closing the box or answering No leaves the
         // table untouched.
         if (QuadeLin.Ortak.Mesaj.Show(Renvefen.Core.Uygulama.U.Pick(ama.apx.aeT(), ama.apx.aet()) + text + ama.apx.ER(), Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)

@@ -103,7 +103,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         cin.Text = tasarimCiktisi == null
             ? string.Empty
             : string.Join(Environment.NewLine,
-                tasarimCiktisi.Notlar.Select(aox.cjz.d)
+                tasarimCiktisi.Notlar.Select(SuzgecVeDonusumler.Ornek.d)
                     .Concat(tasarimCiktisi.RaporOzeti.Replace(" ; ", "; ").Split('\n').Select(OrtakDil.Metin)));
     }
 
@@ -117,9 +117,9 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
     {
         CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
         List<string> satirlar = new();
-        satirlar.AddRange(sonuc.Hatalar.Select(aox.cjz.E));
+        satirlar.AddRange(sonuc.Hatalar.Select(SuzgecVeDonusumler.Ornek.E));
 
-        foreach (KademeKosumSonucu kademe in sonuc.Kademeler.Where(aox.cjz.A))
+        foreach (KademeKosumSonucu kademe in sonuc.Kademeler.Where(SuzgecVeDonusumler.Ornek.A))
         {
             string satir;
             if (kademe.Gecerli)
@@ -137,13 +137,13 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
             satirlar.Add(satir);
         }
 
-        foreach (CiviSirasiSonucu sira in (sonuc.Belirleyen?.SiraSonuclari ?? new List<CiviSirasiSonucu>()).Where(aox.cjz.A))
+        foreach (CiviSirasiSonucu sira in (sonuc.Belirleyen?.SiraSonuclari ?? new List<CiviSirasiSonucu>()).Where(SuzgecVeDonusumler.Ornek.A))
             satirlar.Add($"{Renvefen.Ui.Dil.Dil.cbQ()}{sira.No}{Renvefen.Ui.Dil.Dil.cbR()}" + OrtakDil.Metin(sira.KdyyHukumMetni));
 
         GerekliCiviKuvveti? gerekliKuvvet = tasarimCiktisi?.GerekliKuvvet;
         if (gerekliKuvvet != null)
         {
-            foreach (KademeGerekliKuvvet kademe in gerekliKuvvet.Kademeler.Where(aox.cjz.A))
+            foreach (KademeGerekliKuvvet kademe in gerekliKuvvet.Kademeler.Where(SuzgecVeDonusumler.Ornek.A))
                 satirlar.Add(U.Pick(
                     $"{Renvefen.Ui.Dil.Dil.cbS()}{kademe.Etiket}{Renvefen.Ui.Dil.Dil.cbT()}{kademe.Lambda.ToString(Fmt, culture)}{Renvefen.Ui.Dil.Dil.cbV()}",
                     $"{Renvefen.Ui.Dil.Dil.cbS()}{kademe.Etiket}{Renvefen.Ui.Dil.Dil.cbU()}{kademe.Lambda.ToString(Fmt, culture)}{Renvefen.Ui.Dil.Dil.cbV()}"));
@@ -152,7 +152,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         if (tasarimCiktisi != null && kosumSonucu != null)
         {
             ZeminCivisiGenelHukum hukum = ZeminCivisiTablolari.GenelHukum(girdi, kosumSonucu, tasarimCiktisi);
-            satirlar.AddRange(hukum.Yetersizler.Select(aox.cjz.e));
+            satirlar.AddRange(hukum.Yetersizler.Select(SuzgecVeDonusumler.Ornek.e));
         }
 
         // The same failure can arrive from several sources, such as a run error and the overall
@@ -198,7 +198,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
         }
         foreach (string[] satir in satirlar.Skip(1))
         {
-            tablo.Rows.Add(satir.Select(aox.cjz.F).Cast<object>().ToArray());
+            tablo.Rows.Add(satir.Select(SuzgecVeDonusumler.Ornek.F).Cast<object>().ToArray());
         }
     }
 
@@ -206,7 +206,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
     /// Skips the header entry, so only data rows become text.
     /// </summary>
     private static string SatirlariMetneDok(List<string[]> satirlar)
-        => string.Join(Environment.NewLine, satirlar.Skip(1).Select(aox.cjz.A));
+        => string.Join(Environment.NewLine, satirlar.Skip(1).Select(SuzgecVeDonusumler.Ornek.A));
 
 
     // ---------- §10 Tablo Güvenliği ----------
@@ -258,7 +258,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
                 satirlar.Add(QuadeLin.Ortak.OrtakDil.Metin(yaklasim.Gerekce));
                 satirlar.AddRange(yaklasim.Uyarilar.Select(QuadeLin.Ortak.OrtakDil.Metin));
             }
-            satirlar.AddRange(uls.Notlar.Where(aox.cjz.f).Select(QuadeLin.Ortak.OrtakDil.Metin));
+            satirlar.AddRange(uls.Notlar.Where(SuzgecVeDonusumler.Ornek.f).Select(QuadeLin.Ortak.OrtakDil.Metin));
             cip.Text = string.Join(Environment.NewLine, satirlar);
         }
 
@@ -270,7 +270,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
             gerilme.Add(U.Pick(Renvefen.Ui.Dil.Dil.ca2(), Renvefen.Ui.Dil.Dil.cac()));
             gerilme.Add(SatirlariMetneDok(ZeminCivisiTablolari.KaymaAyrintilari(
                 kayma, tasarimCiktisi.TabandaKaymaGirdisi, culture)));
-            gerilme.AddRange(kayma.Notlar.Select(aox.cjz.G));
+            gerilme.AddRange(kayma.Notlar.Select(SuzgecVeDonusumler.Ornek.G));
             // A "; " line separates this section from the next one in the same text box.
             gerilme.Add("; ");
         }
@@ -284,7 +284,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
                 "HEAVE CHECK (KCİ) — CTAN 017 Appendix 2 — τₘₐₓ along arc"));
             gerilme.Add(SatirlariMetneDok(ZeminCivisiTablolari.KabarmaAyrintilari(
                 kabarma, tasarimCiktisi.KabarmaGirdisi, culture)));
-            gerilme.AddRange(kabarma.Notlar.Select(aox.cjz.g));
+            gerilme.AddRange(kabarma.Notlar.Select(SuzgecVeDonusumler.Ornek.g));
             gerilme.Add("; ");
         }
 
@@ -294,7 +294,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
             gerilme.Add(U.Pick(Renvefen.Ui.Dil.Dil.caB(), Renvefen.Ui.Dil.Dil.caj()));
             gerilme.Add(SatirlariMetneDok(ZeminCivisiTablolari.SlsSatirlari(
                 sls2, tasarimCiktisi.Yaklasim, culture)));
-            gerilme.AddRange(sls2.Notlar.Select(aox.cjz.H));
+            gerilme.AddRange(sls2.Notlar.Select(SuzgecVeDonusumler.Ornek.H));
         }
         ciq.Text = string.Join(Environment.NewLine, gerilme);
 
@@ -306,7 +306,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
 
             cit.Text = SatirlariMetneDok(ZeminCivisiTablolari.DeneySayimi(deney, culture))
                 + Environment.NewLine
-                + string.Join(Environment.NewLine, deney.Notlar.Select(aox.cjz.h));
+                + string.Join(Environment.NewLine, deney.Notlar.Select(SuzgecVeDonusumler.Ornek.h));
             // The load schedule depends on the test-programme grid filled just above, so it runs
             // after that grid is populated.
             CizelgeyiGuncelle();
@@ -318,7 +318,7 @@ public sealed partial class ZeminCivisiSihirbaziForm : Form
                 ? U.Pick(Renvefen.Ui.Dil.Dil.caw(), Renvefen.Ui.Dil.Dil.cap())
                 : SatirlariMetneDok(ZeminCivisiTablolari.NihaiKaplamaSatirlari(nihai, girdi.Kaplama, culture))
                   + Environment.NewLine
-                  + string.Join(Environment.NewLine, nihai.Notlar.Select(aox.cjz.I)))
+                  + string.Join(Environment.NewLine, nihai.Notlar.Select(SuzgecVeDonusumler.Ornek.I)))
             : U.Pick(Renvefen.Ui.Dil.Dil.cce(), Renvefen.Ui.Dil.Dil.cav());
     }
 

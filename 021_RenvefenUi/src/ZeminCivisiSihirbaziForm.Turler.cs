@@ -7,7 +7,7 @@ namespace Renvefen.Ui;
 public partial class ZeminCivisiSihirbaziForm
 {
     /// <summary>Önizleme çiziminde vurgulanan öğe (önizleme kipleri listesinin sırası).</summary>
-    internal enum aov
+    internal enum OnizlemeVurgusu
     {
         A,
         a,

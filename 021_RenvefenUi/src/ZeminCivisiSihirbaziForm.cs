@@ -259,7 +259,7 @@ private Button ileriDugmesi;
             TumunuYenile;
         gecikmeZamanlayicisi.Tick +=
             GecikmeZamanlayicisiTik;
-        // The loop stops one short of TabCount, so the last tab is never passed to A(Control).
+        // The loop stops one short of TabCount, so the last tab is never passed to DegisiklikOlaylariniBagla.
         for (var sekmeIndeksi =
             0;
             sekmeIndeksi <
@@ -282,7 +282,7 @@ private Button ileriDugmesi;
             // form from opening.
             try
             {
-                // girdi is replaced before A(girdi) runs. If A(girdi) then throws, kayitYuklendi
+                // girdi is replaced before GirdiyiYukle(girdi) runs. If it then throws, kayitYuklendi
                 // stays false, and the block below overwrites girdi with defaults again.
                 girdi =
                     ZeminCivisiTasarim.KayitOku(
