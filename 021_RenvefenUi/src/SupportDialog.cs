@@ -336,13 +336,13 @@ public sealed class SupportDialog : Form
         var destekAltTipi = this.SelectedSubType;
         // For a locked-spacing sub type the spacing is fixed at 1 and made read-only. ReadInto
         // forces 1 again, whatever the box says.
-        var num = DestekKesme.AralikKilitli(destekAltTipi);
-        if (num)
+        var spacingLocked = DestekKesme.AralikKilitli(destekAltTipi);
+        if (spacingLocked)
         {
             this.shearSpacingBox.Text = FormatNumber(1.0);
         }
         // Read-only is cleared again when an unlocked sub type is chosen.
-        this.shearSpacingBox.ReadOnly = num;
+        this.shearSpacingBox.ReadOnly = spacingLocked;
         this.shearCapacityButton.Text = DestekKesme.KesitTuru(destekAltTipi) switch
         {
             KesmeKesitTuru.DaireselBetonarme => U.Pick(ama.apx.aaR(), ama.apx.aaR()),
@@ -596,12 +596,12 @@ public sealed class SupportDialog : Form
         {
             case SupportKind.PassiveTie:
             {
-                var num5 = ParseNumber(this.tieBondLengthBox.Text, 0.0);
-                var num6 = ParseNumber(this.tieBondResistanceBox.Text, 0.0);
-                var num7 = ParseNumber(this.tieSpacingBox.Text, 0.0);
+                var bondLength = ParseNumber(this.tieBondLengthBox.Text, 0.0);
+                var bondResistance = ParseNumber(this.tieBondResistanceBox.Text, 0.0);
+                var spacing = ParseNumber(this.tieSpacingBox.Text, 0.0);
                 // Unparsable text reads as 0 and is rejected, as are zero and negative values.
                 // Design force is not checked.
-                if (num5 <= 0.0 || num6 <= 0.0 || num7 <= 0.0)
+                if (bondLength <= 0.0 || bondResistance <= 0.0 || spacing <= 0.0)
                 {
                     ShowWarning(U.Pick(ama.apx.aBN(), ama.apx.aBn()));
                     return false;
@@ -613,24 +613,24 @@ public sealed class SupportDialog : Form
                 anlage.PointsLeft = this.tieDirectionCombo.SelectedIndex == 1;
                 // A passive tie has no free length; its whole length is bonded.
                 anlage.FreeLength = 0.0;
-                anlage.BondLength = num5;
-                anlage.BondResistancePerMetre = num6;
+                anlage.BondLength = bondLength;
+                anlage.BondResistancePerMetre = bondResistance;
                 anlage.DesignForce = ParseNumber(this.tieDesignForceBox.Text, 0.0);
-                anlage.HorizontalSpacing = num7;
+                anlage.HorizontalSpacing = spacing;
                 break;
             }
             case SupportKind.Shear:
             {
-                var num = ParseNumber(this.shearLengthBox.Text, 0.0);
-                var num2 = ParseNumber(this.shearCapacityBox.Text, 0.0);
-                var num3 = ParseNumber(this.shearSpacingBox.Text, 0.0);
+                var pileLength = ParseNumber(this.shearLengthBox.Text, 0.0);
+                var shearCapacity = ParseNumber(this.shearCapacityBox.Text, 0.0);
+                var spacing = ParseNumber(this.shearSpacingBox.Text, 0.0);
                 // Forced to 1 for locked sub types even if the box text differs, matching
                 // UpdateShearSubType.
                 if (DestekKesme.AralikKilitli(this.SelectedSubType))
                 {
-                    num3 = 1.0;
+                    spacing = 1.0;
                 }
-                if (num <= 0.0 || num2 <= 0.0 || num3 <= 0.0)
+                if (pileLength <= 0.0 || shearCapacity <= 0.0 || spacing <= 0.0)
                 {
                     ShowWarning(U.Pick(ama.apx.aBO(), ama.apx.aBo()));
                     return false;
@@ -645,22 +645,22 @@ public sealed class SupportDialog : Form
                 anlage.AngleDeg = 90.0;
                 anlage.PointsLeft = false;
                 anlage.FreeLength = 0.0;
-                anlage.BondLength = num;
+                anlage.BondLength = pileLength;
                 anlage.DesignForce = 0.0;
-                anlage.ShearCapacity = num2;
+                anlage.ShearCapacity = shearCapacity;
                 anlage.ShearAnchorageLength = ParseNumber(this.shearAnchorageBox.Text, 0.0);
                 anlage.MomentCapacity = ParseNumber(this.momentCapacityBox.Text, 0.0);
                 anlage.HingeSpacing = ParseNumber(this.hingeSpacingBox.Text, 0.0);
-                anlage.HorizontalSpacing = num3;
+                anlage.HorizontalSpacing = spacing;
                 break;
             }
             default:
             {
-                var num = ParseNumber(this.anchorBondLengthBox.Text, 0.0);
-                var num2 = ParseNumber(this.anchorDesignForceBox.Text, 0.0);
-                var num3 = ParseNumber(this.anchorSpacingBox.Text, 0.0);
+                var bondLength = ParseNumber(this.anchorBondLengthBox.Text, 0.0);
+                var designForce = ParseNumber(this.anchorDesignForceBox.Text, 0.0);
+                var spacing = ParseNumber(this.anchorSpacingBox.Text, 0.0);
                 // Free length is not checked, so zero is accepted.
-                if (num <= 0.0 || num2 <= 0.0 || num3 <= 0.0)
+                if (bondLength <= 0.0 || designForce <= 0.0 || spacing <= 0.0)
                 {
                     ShowWarning(U.Pick(ama.apx.aBP(), ama.apx.aBp()));
                     return false;
@@ -670,9 +670,9 @@ public sealed class SupportDialog : Form
                 anlage.AngleDeg = ParseNumber(this.anchorAngleBox.Text, 15.0);
                 anlage.PointsLeft = this.anchorDirectionCombo.SelectedIndex == 1;
                 anlage.FreeLength = ParseNumber(this.anchorFreeLengthBox.Text, 0.0);
-                anlage.BondLength = num;
-                anlage.DesignForce = num2;
-                anlage.HorizontalSpacing = num3;
+                anlage.BondLength = bondLength;
+                anlage.DesignForce = designForce;
+                anlage.HorizontalSpacing = spacing;
                 break;
             }
         }
