@@ -199,111 +199,110 @@ public static partial class PlaxisExport
             ? !(e.OedometricModulusMpa > 1e-9) && !e.HasElasticModulus
             : !e.HasElasticStiffness).ToList();
 
-    private static Dictionary<SoilLayer, string> UniqueLayerNames(IReadOnlyList<SoilLayer> c)
+    private static Dictionary<SoilLayer, string> UniqueLayerNames(IReadOnlyList<SoilLayer> layers)
     {
-        var d = new Dictionary<SoilLayer, string>();
-        var e = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-        foreach (var layer in c)
+        var names = new Dictionary<SoilLayer, string>();
+        var used = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+        foreach (var layer in layers)
         {
             var baslangic = Identifier(layer.Name);
             var name = baslangic;
             // Names are compared case-insensitively. Two "Kil" layers become "Kil" and "Kil_2",
             // and a later "kil" becomes "Kil_3". The input order decides which layer keeps the
             // bare name.
-            for (int num = 2; !e.Add(name); num++)
+            for (int suffix = 2; !used.Add(name); suffix++)
             {
-                name = $"{baslangic}_{num}";
+                name = $"{baslangic}_{suffix}";
             }
 
-            d[layer] = name;
+            names[layer] = name;
         }
 
-        return d;
+        return names;
     }
 
     /// <summary>
     /// PLAXIS komut dosyasına yazılacak ASCII dize hazırlığı: Türkçe ve tipografik
     /// karakterler ASCII karşılıklarına çevrilir.
     /// </summary>
-    private static string ToAscii(string c)
+    private static string ToAscii(string text)
     {
-        var stringBuilder = new StringBuilder(c.Length);
-        foreach (var c2 in c)
+        var stringBuilder = new StringBuilder(text.Length);
+        foreach (var ch in text)
         {
             // Unlisted characters above '~' become '?'. Characters at or below '~', including
             // control characters, pass through unchanged.
-            stringBuilder.Append(c2 switch
+            stringBuilder.Append(ch switch
             {
                 'ç' => 'c', 'Ç' => 'C', 'ğ' => 'g', 'Ğ' => 'G',
                 'ı' => 'i', 'İ' => 'I', 'ö' => 'o', 'Ö' => 'O',
                 'ş' => 's', 'Ş' => 'S', 'ü' => 'u', 'Ü' => 'U',
                 'â' => 'a', 'î' => 'i', 'û' => 'u',
                 '—' or '–' => '-', '’' or '‘' => '\'', '“' or '”' => '"',
-                _ => c2 > '~' ? '?' : c2
+                _ => ch > '~' ? '?' : ch
             });
         }
 
         return stringBuilder.ToString();
     }
 
-    private static void WriteAnchor(Action<string> c, Action<string> d, string e, Anchor f)
+    private static void WriteAnchor(Action<string> write, Action<string> writePattern, string lineName, Anchor anchor)
     {
-        var num = f.BondDiameterForExport();
-        d(string.Format(Invariant, "SetPattern YBond 25 1.5 {0:0.###}", num));
-        c($"Geobar {e}  Mat2ShearStrenghSlope {Num(10000000.0)}  Mat2BondStiffness {Num(25.0)}  YBond {Num(f.HorizontalSpacing)}");
-        c("NodeToNode " + e + " " + Num(num) + "");
-        c("NodeToNode " + e + " yes");
+        var bondDiameter = anchor.BondDiameterForExport();
+        writePattern(string.Format(Invariant, "SetPattern YBond 25 1.5 {0:0.###}", bondDiameter));
+        write($"Geobar {lineName}  Mat2ShearStrenghSlope {Num(10000000.0)}  Mat2BondStiffness {Num(25.0)}  YBond {Num(anchor.HorizontalSpacing)}");
+        write("NodeToNode " + lineName + " " + Num(bondDiameter) + "");
+        write("NodeToNode " + lineName + " yes");
     }
 
-    private static double AnchorStiffness(Anchor c)
+    private static double AnchorStiffness(Anchor anchor)
     {
         // Example: DesignForce 558000 gives 0.5, so the stiffness is 97500000. A zero or negative
         // force uses 0.0015, which gives 292500.
-        var num = c.DesignForce > 1e-9 ? c.DesignForce / 1116000.0 : 0.0015;
-        return 195000000.0 * num;
+        var factor = anchor.DesignForce > 1e-9 ? anchor.DesignForce / 1116000.0 : 0.0015;
+        return 195000000.0 * factor;
     }
 
-    private static SoilLayer? NearestSoilLayer(Region c, List<Region> d, RegionProfile e, List<SoilLayer> f)
+    private static SoilLayer? NearestSoilLayer(Region target, List<Region> regions, RegionProfile profile, List<SoilLayer> layers)
     {
         SoilLayer? layer = null;
-        double num = double.MaxValue;
-        List<Region> list = d;
-        for (int i = 0; i < list.Count; i++)
+        double nearest = double.MaxValue;
+        for (int i = 0; i < regions.Count; i++)
         {
-            Region region = list[i];
-            if (region == c || region.MaterialIndex < 0 || region.MaterialIndex >= e.Materials.Count)
+            Region region = regions[i];
+            if (region == target || region.MaterialIndex < 0 || region.MaterialIndex >= profile.Materials.Count)
             {
                 continue;
             }
 
-            SoilLayer soilLayer = e.Materials[region.MaterialIndex];
+            SoilLayer soilLayer = profile.Materials[region.MaterialIndex];
             if (soilLayer.Kind == MaterialKind.Soil)
             {
                 // The distance is measured between bounding-box centres. Squared distances are
                 // enough for the comparison.
-                double num2 = (region.MinX + region.MaxX) / 2.0 - (c.MinX + c.MaxX) / 2.0;
-                double num3 = (region.MinY + region.MaxY) / 2.0 - (c.MinY + c.MaxY) / 2.0;
-                double num4 = num2 * num2 + num3 * num3;
-                if (num4 < num)
+                double dx = (region.MinX + region.MaxX) / 2.0 - (target.MinX + target.MaxX) / 2.0;
+                double dy = (region.MinY + region.MaxY) / 2.0 - (target.MinY + target.MaxY) / 2.0;
+                double distance = dx * dx + dy * dy;
+                if (distance < nearest)
                 {
-                    num = num4;
+                    nearest = distance;
                     layer = soilLayer;
                 }
             }
         }
 
-        // With no soil region found, the first layer of f is used, or null if f is empty.
-        return layer ?? ((f.Count <= 0) ? null : f[0]);
+        // With no soil region found, the first layer of layers is used, or null if layers is empty.
+        return layer ?? ((layers.Count <= 0) ? null : layers[0]);
     }
 
     /// <summary>
     /// Bölge sınırını, art arda yinelenen ve kapanış noktaları atılmış bir köşe
     /// dizisi olarak PLAXIS koordinat metnine çevirir.
     /// </summary>
-    private static string PolygonCoordinates(Region c)
+    private static string PolygonCoordinates(Region region)
     {
         List<Pt> list = new List<Pt>();
-        foreach (Pt point in c.Points)
+        foreach (Pt point in region.Points)
         {
             if (list.Count > 0)
             {
@@ -336,21 +335,19 @@ public static partial class PlaxisExport
         return string.Join("  ", list.Select((Pt p) => $"({Num(p.X)}, {Num(p.Y)})"));
     }
 
-    private static string Num(double c)
+    private static string Num(double value)
     {
         // Magnitudes below 1e-9 are written as "0". Other values get up to eight decimals with '.'
         // as the separator.
-        return (Math.Abs(c) < 1E-09) ? "0" : c.ToString("0.########", Invariant);
+        return (Math.Abs(value) < 1E-09) ? "0" : value.ToString("0.########", Invariant);
     }
 
-    private static string Identifier(string c)
+    private static string Identifier(string name)
     {
         StringBuilder stringBuilder = new StringBuilder();
-        string text = c;
-        char[] array = text.ToCharArray();
-        foreach (char c2 in array)
+        foreach (char ch in name.ToCharArray())
         {
-            char c3 = c2 switch
+            char mapped = ch switch
             {
                 'ç' => 'c',
                 'Ç' => 'C',
@@ -364,46 +361,46 @@ public static partial class PlaxisExport
                 'Ş' => 'S',
                 'ü' => 'u',
                 'Ü' => 'U',
-                _ => c2
+                _ => ch
             };
             // Spaces and punctuation are dropped. IsLetterOrDigit also keeps non-ASCII letters
             // that are not mapped above, such as 'â'.
-            if (char.IsLetterOrDigit(c3) || c3 == '_')
+            if (char.IsLetterOrDigit(mapped) || mapped == '_')
             {
-                stringBuilder.Append(c3);
+                stringBuilder.Append(mapped);
             }
         }
 
-        string text2 = stringBuilder.ToString();
-        if (text2.Length == 0)
+        string identifier = stringBuilder.ToString();
+        if (identifier.Length == 0)
         {
             // A name with no usable characters falls back to "Katman". Duplicates of it are
             // suffixed by UniqueLayerNames.
             return "Katman";
         }
 
-        if (!char.IsDigit(text2[0]))
+        if (!char.IsDigit(identifier[0]))
         {
-            return text2;
+            return identifier;
         }
 
         // A leading digit gets a "K" prefix, so "2A" becomes "K2A".
-        return "K" + text2;
+        return "K" + identifier;
     }
 
     /// <summary>
     /// Yüzey ve tabaka üst sınırı noktalarının x-konumlarını sıralı, tekil bir liste olarak verir.
     /// </summary>
-    private static List<double> XPositions(SlopeModel c)
+    private static List<double> XPositions(SlopeModel model)
     {
         var sortedSet = new SortedSet<double>();
-        foreach (var point in c.GroundSurface.Points)
+        foreach (var point in model.GroundSurface.Points)
         {
             // Rounding to 6 decimals merges x positions that differ only by floating-point noise.
             sortedSet.Add(Math.Round(point.X, 6));
         }
 
-        foreach (var layer in c.Layers)
+        foreach (var layer in model.Layers)
         {
             foreach (var point in layer.TopBoundary.Points)
             {

@@ -473,20 +473,20 @@ public static class ZeminCivisiKosum
     }
 
     /// <summary>Duvar tepesinin hemen arkasında, yüzeyin biraz altındaki zemin.</summary>
-    private static SoilLayer? TepeZemini(SlopeModel c, ZeminCivisiDuvari d)
+    private static SoilLayer? TepeZemini(SlopeModel model, ZeminCivisiDuvari duvar)
     {
-        if (d.Yuz.Count == 0) return null;
-        var tepe = d.Yuz.Points.OrderByDescending(p => p.Y).First();
-        int yon = d.YonuCoz() == KaziYonu.Solda ? 1 : -1;
+        if (duvar.Yuz.Count == 0) return null;
+        var tepe = duvar.Yuz.Points.OrderByDescending(p => p.Y).First();
+        int yon = duvar.YonuCoz() == KaziYonu.Solda ? 1 : -1;
         double x = tepe.X + yon * 0.5;
         // The surface read here is the stage model's ground surface, not the base model's.
-        double yz = c.GroundSurface.YAt(x);
+        double yz = model.GroundSurface.YAt(x);
         // The probe tries 0.01, 0.1 and 0.5 m below the surface; the first depth that finds a
         // material wins. If none does, null is returned and the crack depth becomes 0.
         foreach (double ofset in new[] { 0.01, 0.1, 0.5 })
         {
-            int mi = c.Profile.MaterialAt(x, yz - ofset);
-            if (mi >= 0) return c.Profile.Materials[mi];
+            int mi = model.Profile.MaterialAt(x, yz - ofset);
+            if (mi >= 0) return model.Profile.Materials[mi];
         }
         return null;
     }

@@ -222,5 +222,5 @@ public static class ZeminCivisiUls
     /// <summary>
     /// Text longer than d is cut to its first d characters with no ellipsis.
     /// </summary>
-    private static string Kisalt(string c, int d) => c.Length <= d ? c : c.Substring(0, d);
+    private static string Kisalt(string metin, int uzunluk) => metin.Length <= uzunluk ? metin : metin.Substring(0, uzunluk);
 }
