@@ -18,50 +18,50 @@ public static class Cst
     /// </summary>
     public static (double Txx, double Txy, double Tyy) Tensor(double kx, double ky, double aciDerece)
     {
-		double num = aciDerece * Math.PI / 180.0;
-		double a = Math.Cos(num);
-		double b = Math.Sin(num);
+		double teta = aciDerece * Math.PI / 180.0;
+		double a = Math.Cos(teta);
+		double b = Math.Sin(teta);
 		// θ = 0 gives (kx, 0, ky) and θ = 90 gives (ky, 0, kx). Any angle keeps Txx + Tyy = kx +
 		// ky.
-		double num2 = kx * a * a + ky * b * b;
-		double num3 = (kx - ky) * b * a;
-		double num4 = kx * b * b + ky * a * a;
-		return new ValueTuple<double, double, double>(num2, num3, num4);
+		double txx = kx * a * a + ky * b * b;
+		double txy = (kx - ky) * b * a;
+		double tyy = kx * b * b + ky * a * a;
+		return new ValueTuple<double, double, double>(txx, txy, tyy);
 	}
 
     /// <summary>Eleman rijitlik matrisi: K = ∫ Bᵀ·T·B dA (sızma, ∇·(k∇h)=0).</summary>
     public static double[,] Matris(Nk p1, Nk p2, Nk p3, double kxx, double kxy, double kyy)
 	{
 		// The absolute area makes the matrix independent of node order. Areas below 1E-14 throw.
-		double num = Math.Abs(Alan(p1, p2, p3));
-		if (num < 1E-14)
+		double alan = Math.Abs(Alan(p1, p2, p3));
+		if (alan < 1E-14)
 		{
 			throw new InvalidOperationException(uj.wa.pC());
 		}
-		double[] array = new double[3]
+		double[] bKatsayilari = new double[3]
 		{
 			p2.Y - p3.Y,
 			p3.Y - p1.Y,
 			p1.Y - p2.Y
 		};
-		double[] array2 = new double[3]
+		double[] cKatsayilari = new double[3]
 		{
 			p3.X - p2.X,
 			p1.X - p3.X,
 			p2.X - p1.X
 		};
-		double[,] array3 = new double[3, 3];
+		double[,] k = new double[3, 3];
 		// Both coefficient arrays sum to zero, so every row sums to zero and a uniform head gives
 		// no flux.
-		double num2 = 1.0 / (4.0 * num);
+		double katsayi = 1.0 / (4.0 * alan);
 		for (int i = 0; i < 3; i++)
 		{
 			for (int j = 0; j < 3; j++)
 			{
-				array3[i, j] = num2 * (kxx * array[i] * array[j] + kxy * (array[i] * array2[j] + array2[i] * array[j]) + kyy * array2[i] * array2[j]);
+				k[i, j] = katsayi * (kxx * bKatsayilari[i] * bKatsayilari[j] + kxy * (bKatsayilari[i] * cKatsayilari[j] + cKatsayilari[i] * bKatsayilari[j]) + kyy * cKatsayilari[i] * cKatsayilari[j]);
 			}
 		}
-		return array3;
+		return k;
 	}
 
     /// <summary>Eleman yük gradyanı: (∂h/∂x, ∂h/∂y).</summary>
@@ -69,9 +69,9 @@ public static class Cst
 	{
 		// The signed area makes node order cancel, because reversing the order flips numerator and
 		// denominator together.
-		double num = 2.0 * Alan(p1, p2, p3);
-		double item = ((p2.Y - p3.Y) * h1 + (p3.Y - p1.Y) * h2 + (p1.Y - p2.Y) * h3) / num;
-		double item2 = ((p3.X - p2.X) * h1 + (p1.X - p3.X) * h2 + (p2.X - p1.X) * h3) / num;
-		return new ValueTuple<double, double>(item, item2);
+		double ikiAlan = 2.0 * Alan(p1, p2, p3);
+		double dhdx = ((p2.Y - p3.Y) * h1 + (p3.Y - p1.Y) * h2 + (p1.Y - p2.Y) * h3) / ikiAlan;
+		double dhdy = ((p3.X - p2.X) * h1 + (p1.X - p3.X) * h2 + (p2.X - p1.X) * h3) / ikiAlan;
+		return new ValueTuple<double, double>(dhdx, dhdy);
 	}
 }

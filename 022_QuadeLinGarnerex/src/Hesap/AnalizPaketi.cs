@@ -206,10 +206,10 @@ public sealed class AnalizPaketi
         List<double> vkr = new List<double>(s.Ag.Ucgenler.Count);
         for (int u = 0; u < s.Ag.Ucgenler.Count; u++)
         {
-            int num = ((u < s.Ag.UcgenMalzeme.Count) ? s.Ag.UcgenMalzeme[u] : (-1));
+            int malzeme = ((u < s.Ag.UcgenMalzeme.Count) ? s.Ag.UcgenMalzeme[u] : (-1));
             // -1 marks triangles whose material index is out of range or whose material has no
             // factor.
-            vkr.Add(num >= 0 && num < m.Malzemeler.Count && m.Malzemeler[num].EtkinRenvefenEmmeCarpani is double a ? a : -1);
+            vkr.Add(malzeme >= 0 && malzeme < m.Malzemeler.Count && m.Malzemeler[malzeme].EtkinRenvefenEmmeCarpani is double a ? a : -1);
         }
         return vkr;
     }
@@ -234,63 +234,63 @@ public sealed class AnalizPaketi
         {
             // The x is kept 1 mm inside the outline so that UstKot and UKpa never sample exactly
             // on the vertical side edges.
-            double yuhmasi = Math.Clamp(minX + (maxX - minX) * (double)i / (double)adim, minX + 0.001, maxX - 0.001);
-            double num = UstKot(d, yuhmasi);
-            if (double.IsNaN(num))
+            double x = Math.Clamp(minX + (maxX - minX) * (double)i / (double)adim, minX + 0.001, maxX - 0.001);
+            double ustKot = UstKot(d, x);
+            if (double.IsNaN(ustKot))
             {
                 continue;
             }
-            double num2 = num - 0.001;
-            double num3 = s.UKpa(yuhmasi, num2);
-            if (double.IsNaN(num3))
+            double kot = ustKot - 0.001;
+            double ustBasinc = s.UKpa(x, kot);
+            if (double.IsNaN(ustBasinc))
             {
                 continue;
             }
             // A non-negative pressure 1 mm below the top means the surface is saturated, so the
             // phreatic point is the top itself.
-            if (num3 >= 0.0)
+            if (ustBasinc >= 0.0)
             {
-                vkr.Add((yuhmasi, num));
+                vkr.Add((x, ustKot));
                 continue;
             }
-            double num4 = num2;
-            // Coarse downward search in 0.1 m steps, ending at the outline's lowest point. num4
+            double negatifKot = kot;
+            // Coarse downward search in 0.1 m steps, ending at the outline's lowest point. negatifKot
             // keeps the last level that was negative or NaN, which is the upper end of the
             // bracket. If no level reaches u ≥ 0, this x gets no point.
-            num2 = num - 0.1;
+            kot = ustKot - 0.1;
             double uKpa;
-            while (num2 > h)
+            while (kot > h)
             {
-                uKpa = s.UKpa(yuhmasi, num2);
+                uKpa = s.UKpa(x, kot);
                 if (double.IsNaN(uKpa))
                 {
-                    num2 -= 0.1;
+                    kot -= 0.1;
                     continue;
                 }
                 if (uKpa >= 0.0)
                 {
-                    double num5 = num2;
-                    double num6 = num4;
+                    double alt = kot;
+                    double ust = negatifKot;
                     // Twenty halvings narrow the 0.1 m bracket to about 1e-7 m. A NaN pressure is
                     // treated as negative, so the bracket stays inside the mesh.
                     for (int j = 0; j < 20; j++)
                     {
-                        double num7 = (num5 + num6) / 2.0;
-                        double num8 = s.UKpa(yuhmasi, num7);
-                        if (double.IsNaN(num8) || num8 < 0.0)
+                        double orta = (alt + ust) / 2.0;
+                        double ortaBasinc = s.UKpa(x, orta);
+                        if (double.IsNaN(ortaBasinc) || ortaBasinc < 0.0)
                         {
-                            num6 = num7;
+                            ust = orta;
                         }
                         else
                         {
-                            num5 = num7;
+                            alt = orta;
                         }
                     }
-                    vkr.Add((yuhmasi, (num5 + num6) / 2.0));
+                    vkr.Add((x, (alt + ust) / 2.0));
                     break;
                 }
-                num4 = num2;
-                num2 -= 0.1;
+                negatifKot = kot;
+                kot -= 0.1;
             }
         }
         return vkr;
@@ -322,12 +322,12 @@ public sealed class AnalizPaketi
     /// geçirimliyse (çizgiler geçirimsiz tabakaya gömülüyse) true.</summary>
     private static bool GecirimsizlerleKapali(SizmaModeli m, SizmaSonucu s, double x, double y)
     {
-        double num = NoktaKx(x + 0.001, y);
-        if (double.IsNaN(num))
+        double noktaKx = NoktaKx(x + 0.001, y);
+        if (double.IsNaN(noktaKx))
         {
-            num = NoktaKx(x - 0.001, y);
+            noktaKx = NoktaKx(x - 0.001, y);
         }
-        if (double.IsNaN(num))
+        if (double.IsNaN(noktaKx))
         {
             return false;
         }
@@ -337,8 +337,8 @@ public sealed class AnalizPaketi
             // Each cutoff is checked 0.3 m below its lower end. Every cutoff must reach soil with
             // kx at most 1% of the point's kx. One failure, or a sample outside the mesh, returns
             // false.
-            double num2 = NoktaKx(k.X, k.Y - 0.3);
-            if (double.IsNaN(num2) || num2 > 0.01 * num)
+            double uctaKx = NoktaKx(k.X, k.Y - 0.3);
+            if (double.IsNaN(uctaKx) || uctaKx > 0.01 * noktaKx)
             {
                 return false;
             }
