@@ -70,7 +70,7 @@ public sealed partial class AyarlarPenceresi : Form
         // This must run after every combo is filled, because it reads their selected items.
         KaynaklariGuncelle();
 
-        a(mevcut);
+        ZamanBaslangiciPaneliniKur(mevcut);
         VarsayimPaneliniEkle(mevcut);
         DilPaneliniEkle();
     }
@@ -153,7 +153,7 @@ public sealed partial class AyarlarPenceresi : Form
     /// Zamana bağlı çözümün başlangıç koşulu paneli: düzgün (başlangıç su kotu) ya da su tablası
     /// başlangıcı; su tablası kotu ve emme sınırı isteğe bağlı verilir.
     /// </summary>
-    private void a(HesapAyarlari ayarlar)
+    private void ZamanBaslangiciPaneliniKur(HesapAyarlari ayarlar)
     {
         FlowLayoutPanel panel = new()
         {
