@@ -256,7 +256,7 @@ public class SeisBTests
         try
         {
             var modul = SismikModul(form);
-            // The import also saves the profiles file, whose name is a hidden text (MainForm.42.cs:357);
+            // The import also saves the profiles file, whose name is a hidden text (MainForm.CiftSeriCizimiVeProfilKaydi.cs:357);
             // the message that save shows is answered here.
             using (new Diyaloglar { Kayit = kayit })
                 Tikla(Komut(modul, "OnImportRecordClick"));

@@ -1,4 +1,4 @@
-// Text table read by the record import job (MainForm.14). Its texts are in no file of this
+// Text table read by the record import job (MainForm.KayitIceAktarma). Its texts are in no file of this
 // repository; as with the other hidden tables, every slot is empty.
 namespace GarbeRia.AcceptanceTests;
 

@@ -46,7 +46,7 @@ namespace Estimating
         /// Defaults come only from the property initializers. These match the designer values, such
         /// as RangeMin 0.20 and RangeMax 1.50.
         /// </summary>
-        // Short accessors the analysis run reads (MainForm.72), one per property in declaration
+        // Short accessors the analysis run reads (MainForm.DurumMakineleri), one per property in declaration
         // order: a MethodIndex, B Damping, b Frequency, hjd Depth, c LayerCount, D Tolerance,
         // d IterationCount, E Seed, e Strain, F MaxSteps, f UseDamping, G UseSecondary.
         public int a() => MethodIndex;
