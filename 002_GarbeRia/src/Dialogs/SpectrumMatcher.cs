@@ -14,132 +14,132 @@ namespace Dialogs
             /// Both values must be within their limits; the 1e-12 slack keeps a value equal to its
             /// limit inside.
             /// </summary>
-            public static bool IsBelowBounds(double aa, double ab, double ac, double ad) {
-                return aa <= ac + 1e-12 && ab <= ad + 1e-12;
+            public static bool IsBelowBounds(double maxRelative, double meanRelative, double maxLimit, double meanLimit) {
+                return maxRelative <= maxLimit + 1e-12 && meanRelative <= meanLimit + 1e-12;
             }
 
             public static string FormatPair(bool aa, double ab, double ac, IFormatProvider ad) {
                 return (aa ? Messages.cm() : Messages.cM()) + Messages.cN() + ab.ToString(Messages.cK(), ad) + Messages.cn() + ac.ToString(Messages.cK(), ad) + Messages.cO();
             }
 
-            public static double Quadruple(double aa) {
-                return 4.0 * aa;
+            public static double Quadruple(double value) {
+                return 4.0 * value;
             }
 
             /// <summary>
-            /// Log-spaced periods from max(aa, 4·ac) to ab, plus breakpoints strictly inside, all
-            /// rounded to 10 decimals so equal values merge. The count is ceil(decades·max(5, ad))
-            /// + 1, capped at max(10, ae); 0.05 to 4 with ad 10 spans 1.903 decades and gives 21
-            /// points. The grid is empty when ab does not exceed the start.
+            /// Log-spaced periods from max(minPeriod, 4·dt) to maxPeriod, plus breakpoints strictly inside, all
+            /// rounded to 10 decimals so equal values merge. The count is ceil(decades·max(5, pointsPerDecade))
+            /// + 1, capped at max(10, maxCount); 0.05 to 4 with pointsPerDecade 10 spans 1.903 decades and gives 21
+            /// points. The grid is empty when maxPeriod does not exceed the start.
             /// </summary>
-            public static List<double> BuildBreakpointGrid(double aa, double ab, double ac, int ad, int ae, IEnumerable<double> kirilmaNoktalari = null) {
-                double num = Math.Max(aa, Quadruple(ac));
+            public static List<double> BuildBreakpointGrid(double minPeriod, double maxPeriod, double dt, int pointsPerDecade, int maxCount, IEnumerable<double> kirilmaNoktalari = null) {
+                double start = Math.Max(minPeriod, Quadruple(dt));
                 SortedSet<double> sortedSet = new SortedSet<double>();
-                if (!(ab > num)) {
+                if (!(maxPeriod > start)) {
                     return sortedSet.ToList();
                 }
 
-                int num2 = Math.Max(5, ad);
-                double num3 = Math.Log10(ab / num);
-                int num4 = Math.Max(2, (int)Math.Ceiling(num3 * num2) + 1);
-                num4 = Math.Min(num4, Math.Max(10, ae));
-                for (int i = 0; i < num4; i++) {
-                    sortedSet.Add(Math.Round(num * Math.Pow(ab / num, (double)i / (double)(num4 - 1)), 10));
+                int perDecade = Math.Max(5, pointsPerDecade);
+                double decades = Math.Log10(maxPeriod / start);
+                int count = Math.Max(2, (int)Math.Ceiling(decades * perDecade) + 1);
+                count = Math.Min(count, Math.Max(10, maxCount));
+                for (int i = 0; i < count; i++) {
+                    sortedSet.Add(Math.Round(start * Math.Pow(maxPeriod / start, (double)i / (double)(count - 1)), 10));
                 }
 
                 if (kirilmaNoktalari != null) {
                     foreach (double item in kirilmaNoktalari) {
-                        if (item > num + 1E-10 && item < ab - 1E-10) {
+                        if (item > start + 1E-10 && item < maxPeriod - 1E-10) {
                             sortedSet.Add(Math.Round(item, 10));
                         }
                     }
                 }
 
-                sortedSet.Add(Math.Round(num, 10));
-                sortedSet.Add(Math.Round(ab, 10));
+                sortedSet.Add(Math.Round(start, 10));
+                sortedSet.Add(Math.Round(maxPeriod, 10));
                 return sortedSet.ToList();
             }
 
             /// <summary>
-            /// Periods with natural-log step ad (floored at 0.001) from max(aa, 4·ac) to ab, ends
-            /// included and unrounded. The count is floor(ln ratio / ad) + 1, clamped to 2..max(2,
-            /// ae); 0.05 to 4 with step 0.1 gives 44 points.
+            /// Periods with natural-log step logStep (floored at 0.001) from max(minPeriod, 4·dt) to maxPeriod, ends
+            /// included and unrounded. The count is floor(ln ratio / logStep) + 1, clamped to 2..max(2,
+            /// maxCount); 0.05 to 4 with step 0.1 gives 44 points.
             /// </summary>
-            public static List<double> BuildExponentialGrid(double aa, double ab, double ac, double ad, int ae) {
-                double num = Math.Max(aa, Quadruple(ac));
+            public static List<double> BuildExponentialGrid(double minPeriod, double maxPeriod, double dt, double logStep, int maxCount) {
+                double start = Math.Max(minPeriod, Quadruple(dt));
                 List<double> list = new List<double>();
-                if (!(ab > num)) {
+                if (!(maxPeriod > start)) {
                     return list;
                 }
 
-                double num2 = Math.Log(ab / num);
-                int num3 = (int)Math.Floor(num2 / Math.Max(0.001, ad)) + 1;
-                num3 = Math.Clamp(num3, 2, Math.Max(2, ae));
-                for (int i = 0; i < num3; i++) {
-                    list.Add(num * Math.Exp(num2 * (double)i / (double)(num3 - 1)));
+                double logRatio = Math.Log(maxPeriod / start);
+                int count = (int)Math.Floor(logRatio / Math.Max(0.001, logStep)) + 1;
+                count = Math.Clamp(count, 2, Math.Max(2, maxCount));
+                for (int i = 0; i < count; i++) {
+                    list.Add(start * Math.Exp(logRatio * (double)i / (double)(count - 1)));
                 }
 
                 return list;
             }
 
             /// <summary>
-            /// aa holds targets and ab computed values, compared over the shorter length. Relative
+            /// targets holds the targets and values the computed values, compared over the shorter length. Relative
             /// errors are percentages, and targets at or below 1e-12 are skipped there but still
             /// add to SumSquared. Target 0.5 with value 0.55 gives 10. Averages are zero when no
             /// target counts.
             /// </summary>
-            public static (double SumSquared, double RmsAbsolute, double RmsRelative, double MeanRelative, double MaxRelative) ComputeErrorMetrics(IReadOnlyList<double> aa, IReadOnlyList<double> ab) {
-                int num = Math.Min(aa.Count, ab.Count);
-                double num2 = 0.0;
-                double num3 = 0.0;
-                double num4 = 0.0;
-                double num5 = 0.0;
-                int num6 = 0;
-                for (int i = 0; i < num; i++) {
-                    double num7 = ab[i] - aa[i];
-                    num2 += num7 * num7;
-                    if (aa[i] > 1E-12) {
-                        double num8 = Math.Abs(num7) / aa[i] * 100.0;
-                        num3 += num8 * num8;
-                        num4 += num8;
-                        num5 = Math.Max(num5, num8);
-                        num6++;
+            public static (double SumSquared, double RmsAbsolute, double RmsRelative, double MeanRelative, double MaxRelative) ComputeErrorMetrics(IReadOnlyList<double> targets, IReadOnlyList<double> values) {
+                int count = Math.Min(targets.Count, values.Count);
+                double sumSquared = 0.0;
+                double sumSquaredRelative = 0.0;
+                double sumRelative = 0.0;
+                double maxRelative = 0.0;
+                int relativeCount = 0;
+                for (int i = 0; i < count; i++) {
+                    double error = values[i] - targets[i];
+                    sumSquared += error * error;
+                    if (targets[i] > 1E-12) {
+                        double relativeError = Math.Abs(error) / targets[i] * 100.0;
+                        sumSquaredRelative += relativeError * relativeError;
+                        sumRelative += relativeError;
+                        maxRelative = Math.Max(maxRelative, relativeError);
+                        relativeCount++;
                     }
                 }
 
-                return (num2, (num6 > 0) ? Math.Sqrt(num2 / (double)num6) : 0.0, (num6 > 0) ? Math.Sqrt(num3 / (double)num6) : 0.0, (num6 > 0) ? (num4 / (double)num6) : 0.0, num5);
+                return (sumSquared, (relativeCount > 0) ? Math.Sqrt(sumSquared / (double)relativeCount) : 0.0, (relativeCount > 0) ? Math.Sqrt(sumSquaredRelative / (double)relativeCount) : 0.0, (relativeCount > 0) ? (sumRelative / (double)relativeCount) : 0.0, maxRelative);
             }
 
-            private static List<double> ComputeSpectrum(double[] aa, double ab, IReadOnlyList<double> ac, double ad) {
-                return ResponseSpectra.ComputeResponseSpectrum(aa, ab, ac, ad);
+            private static List<double> ComputeSpectrum(double[] input, double dt, IReadOnlyList<double> periods, double dampingPercent) {
+                return ResponseSpectra.ComputeResponseSpectrum(input, dt, periods, dampingPercent);
             }
 
-            public static OptimizationModel MatchSpectrum(IReadOnlyList<double> aa, double ab, Func<double, double> ac, double ad, double ae, double af, OptimizerSettings ag, IEnumerable<double> hedefKirilmaNoktalari = null, CancellationToken ah = default(CancellationToken)) {
-                // Targets are scaled by ag.InitialStep, and all fit errors are measured against
+            public static OptimizationModel MatchSpectrum(IReadOnlyList<double> acceleration, double dt, Func<double, double> targetSpectrum, double minPeriod, double maxPeriod, double dampingPercent, OptimizerSettings settings, IEnumerable<double> hedefKirilmaNoktalari = null, CancellationToken cancellationToken = default(CancellationToken)) {
+                // Targets are scaled by settings.InitialStep, and all fit errors are measured against
                 // the scaled values.
-                Func<double, double> evaluateScaled = (double period) => ac(period) * ag.InitialStep;
-                Func<double, double> evaluateClamped = (double period) => ac(Math.Clamp(period, ad, ae)) * ag.InitialStep;
-                if (aa.Count < 2 || !(ab > 0.0)) {
+                Func<double, double> evaluateScaled = (double period) => targetSpectrum(period) * settings.InitialStep;
+                Func<double, double> evaluateClamped = (double period) => targetSpectrum(Math.Clamp(period, minPeriod, maxPeriod)) * settings.InitialStep;
+                if (acceleration.Count < 2 || !(dt > 0.0)) {
                     throw new InvalidOperationException(Messages.co());
                 }
 
-                List<double> list = BuildBreakpointGrid(ad, ae, ab, ag.WarmupCount, ag.MaxEvaluations, hedefKirilmaNoktalari);
-                if (list.Count < 2) {
-                    throw new InvalidOperationException(Messages.cP() + Quadruple(ab).ToString(Messages.Cw()) + Messages.cp());
+                List<double> periods = BuildBreakpointGrid(minPeriod, maxPeriod, dt, settings.WarmupCount, settings.MaxEvaluations, hedefKirilmaNoktalari);
+                if (periods.Count < 2) {
+                    throw new InvalidOperationException(Messages.cP() + Quadruple(dt).ToString(Messages.Cw()) + Messages.cp());
                 }
 
-                // With UseCache, the correction grid reaches beyond [ad, ae] by
+                // With UseCache, the correction grid reaches beyond [minPeriod, maxPeriod] by
                 // exp(Offset·LearningRate) at each end, that is Offset log steps. Offset 2 with
                 // step 0.1 widens by 1.221. evaluateClamped holds the target flat outside the
                 // range.
-                double num2 = (ag.UseCache
-                    ? Math.Exp(ag.Offset * ag.LearningRate)
+                double gridWidening = (settings.UseCache
+                    ? Math.Exp(settings.Offset * settings.LearningRate)
                     : 1.0);
-                List<double> list2 = BuildExponentialGrid(ad / num2, ae * num2, ab, ag.LearningRate, ag.PopulationSize);
-                double[] targets = list.Select(evaluateScaled).ToArray();
-                double[] array = list2.Select(evaluateClamped).ToArray();
-                double maxErrorLimit = ag.MaxStep;
-                double meanErrorLimit = ag.MinStep;
+                List<double> correctionPeriods = BuildExponentialGrid(minPeriod / gridWidening, maxPeriod * gridWidening, dt, settings.LearningRate, settings.PopulationSize);
+                double[] targets = periods.Select(evaluateScaled).ToArray();
+                double[] correctionTargets = correctionPeriods.Select(evaluateClamped).ToArray();
+                double maxErrorLimit = settings.MaxStep;
+                double meanErrorLimit = settings.MinStep;
 
                 // Being within both limits wins outright; otherwise the lower worst ratio to its
                 // limit wins. Example: max 12 against 10 and mean 4 against 5 score max(1.2, 0.8)
@@ -156,106 +156,106 @@ namespace Dialogs
                     return candidateScore < referenceScore - 1E-12;
                 }
 
-                double[] V_old = aa.ToArray();
-                Dictionary<long, double> dictionary = new Dictionary<long, double>();
-                double num4 = 0.0;
-                int num5 = 0;
-                int num6 = 0;
-                string item = Messages.cQ();
-                var item2 = ComputeErrorMetrics(targets, ComputeSpectrum(V_old, ab, list, af));
-                var currentFit = item2;
-                int num12 = 0;
-                bool ai = IsBelowBounds(item2.MaxRelative, item2.MeanRelative, maxErrorLimit, meanErrorLimit);
+                double[] workingRecord = acceleration.ToArray();
+                Dictionary<long, double> shiftCache = new Dictionary<long, double>();
+                double paddingTime = 0.0;
+                int restartCount = 0;
+                int lastIteration = 0;
+                string statusLabel = Messages.cQ();
+                var initialFit = ComputeErrorMetrics(targets, ComputeSpectrum(workingRecord, dt, periods, dampingPercent));
+                var currentFit = initialFit;
+                int fallbackCount = 0;
+                bool withinLimits = IsBelowBounds(initialFit.MaxRelative, initialFit.MeanRelative, maxErrorLimit, meanErrorLimit);
                 // Already within limits, so the loop is skipped.
-                if (ai) {
-                    item = Messages.cq();
+                if (withinLimits) {
+                    statusLabel = Messages.cq();
                 }
 
                 // Halvings per line search are 2 + BatchSize/4, clamped to 3..8; BatchSize 12
                 // tries steps 1 down to 1/16.
-                int num13 = Math.Clamp(2 + ag.BatchSize / 4, 3, 8);
-                double[] V_old2 = V_old;
-                var bestFit = item2;
-                for (int i = 1; i <= ag.DegenerateLimit && !ai; i++) {
-                    ah.ThrowIfCancellationRequested();
-                    int count = list2.Count;
-                    double[] array2 = new double[count];
-                    double num14 = 0.0;
+                int maxHalvings = Math.Clamp(2 + settings.BatchSize / 4, 3, 8);
+                double[] bestRecord = workingRecord;
+                var bestFit = initialFit;
+                for (int i = 1; i <= settings.DegenerateLimit && !withinLimits; i++) {
+                    cancellationToken.ThrowIfCancellationRequested();
+                    int count = correctionPeriods.Count;
+                    double[] centreTimes = new double[count];
+                    double maxLead = 0.0;
                     for (int j = 0; j < count; j++) {
-                        double gamma = list2[j];
-                        double num15 = ComputePeakTime(V_old, ab, gamma, af);
-                        double num16 = 1.0 / gamma;
-                        double num17 = ((ag.BaseIndex == 1)
-                                ? ComputeScaleFactor(num16)
-                                : (1.178 * Math.Pow(num16, -0.93)));
+                        double gamma = correctionPeriods[j];
+                        double peakTime = ComputePeakTime(workingRecord, dt, gamma, dampingPercent);
+                        double frequency = 1.0 / gamma;
+                        double width = ((settings.BaseIndex == 1)
+                                ? ComputeScaleFactor(frequency)
+                                : (1.178 * Math.Pow(frequency, -0.93)));
                         // BaseIndex goes in the top byte and the period in millionths below it, so
                         // the two wavelet families never share a cached shift. Periods equal to
                         // six decimals share one entry.
-                        long num18 = ((long)ag.BaseIndex << 56) ^ (long)Math.Round(gamma * 1000000.0);
+                        long cacheKey = ((long)settings.BaseIndex << 56) ^ (long)Math.Round(gamma * 1000000.0);
                         double value;
-                        if (!dictionary.TryGetValue(num18, out value)) {
-                            value = ((ag.BaseIndex == 1)
-                                ? ComputeShiftForPeriod(gamma, af, ab)
-                                : ComputeBaselineShift(gamma, af, ab));
-                            dictionary[num18] = value;
+                        if (!shiftCache.TryGetValue(cacheKey, out value)) {
+                            value = ((settings.BaseIndex == 1)
+                                ? ComputeShiftForPeriod(gamma, dampingPercent, dt)
+                                : ComputeBaselineShift(gamma, dampingPercent, dt));
+                            shiftCache[cacheKey] = value;
                         }
 
                         // Centres each wavelet so its own response peak falls at the current
                         // record's peak time for that period.
-                        array2[j] = num15 - value;
-                        // num14 is the largest lead any wavelet needs: four widths minus its
+                        centreTimes[j] = peakTime - value;
+                        // maxLead is the largest lead any wavelet needs: four widths minus its
                         // centre time.
-                        num14 = Math.Max(num14, 4.0 * num17 - array2[j]);
+                        maxLead = Math.Max(maxLead, 4.0 * width - centreTimes[j]);
                     }
 
                     // Prepends zeros when the earliest wavelet would start before time zero. Total
-                    // padding num4 stays below 30 plus one step. i is stepped back so padding does
+                    // paddingTime stays below 30 plus one step. i is stepped back so padding does
                     // not use up an iteration, and peak times are recomputed on the longer record.
-                    // Example: ab 0.01 and a need of 0.235 add 24 samples and 0.24 to num4.
-                    if (ag.EnableLogging && num14 > ab && num4 < 30.0) {
-                        double num19 = Math.Min(num14, 30.0 - num4);
-                        if (num19 > ab) {
-                            int num20 = (int)Math.Ceiling(num19 / ab);
-                            double[] array3 = new double[num20 + V_old.Length];
-                            Array.Copy(V_old, 0, array3, num20, V_old.Length);
-                            if (V_old2 == V_old) {
-                                V_old2 = array3;
+                    // Example: dt 0.01 and a need of 0.235 add 24 samples and 0.24 to paddingTime.
+                    if (settings.EnableLogging && maxLead > dt && paddingTime < 30.0) {
+                        double padding = Math.Min(maxLead, 30.0 - paddingTime);
+                        if (padding > dt) {
+                            int padSamples = (int)Math.Ceiling(padding / dt);
+                            double[] paddedRecord = new double[padSamples + workingRecord.Length];
+                            Array.Copy(workingRecord, 0, paddedRecord, padSamples, workingRecord.Length);
+                            if (bestRecord == workingRecord) {
+                                bestRecord = paddedRecord;
                             } else {
-                                double[] paddedBest = new double[num20 + V_old2.Length];
-                                Array.Copy(V_old2, 0, paddedBest, num20, V_old2.Length);
-                                V_old2 = paddedBest;
+                                double[] paddedBest = new double[padSamples + bestRecord.Length];
+                                Array.Copy(bestRecord, 0, paddedBest, padSamples, bestRecord.Length);
+                                bestRecord = paddedBest;
                             }
 
-                            V_old = array3;
-                            num4 += (double)num20 * ab;
+                            workingRecord = paddedRecord;
+                            paddingTime += (double)padSamples * dt;
                             i--;
                             continue;
                         }
                     }
 
-                    int num21 = V_old.Length;
+                    int recordLength = workingRecord.Length;
                     double[][] array4 = new double[count][];
                     for (int k = 0; k < count; k++) {
-                        array4[k] = ((ag.BaseIndex == 1)
-                                ? BuildDampedKernel(num21, ab, list2[k], af, array2[k])
-                                : BuildGaussianKernel(num21, ab, list2[k], af, array2[k]));
+                        array4[k] = ((settings.BaseIndex == 1)
+                                ? BuildDampedKernel(recordLength, dt, correctionPeriods[k], dampingPercent, centreTimes[k])
+                                : BuildGaussianKernel(recordLength, dt, correctionPeriods[k], dampingPercent, centreTimes[k]));
                     }
 
                     // With UseCache, the fit runs on the breakpoint grid with residuals and
                     // sensitivities divided by the target. Otherwise it fits absolute residuals on
                     // the correction grid.
-                    bool flag = ag.UseCache;
-                    IReadOnlyList<double> readOnlyList = ((!flag) ? ((IReadOnlyList<double>)list2) : ((IReadOnlyList<double>)list));
-                    double[] array5 = ((!flag) ? array : targets);
+                    bool useCache = settings.UseCache;
+                    IReadOnlyList<double> readOnlyList = ((!useCache) ? ((IReadOnlyList<double>)correctionPeriods) : ((IReadOnlyList<double>)periods));
+                    double[] array5 = ((!useCache) ? correctionTargets : targets);
                     int count2 = readOnlyList.Count;
-                    List<double> list3 = ComputeSpectrum(V_old, ab, readOnlyList, af);
+                    List<double> list3 = ComputeSpectrum(workingRecord, dt, readOnlyList, dampingPercent);
                     // Nearest fit-grid index in log period for each wavelet. For example, 0.5
                     // against 0.55 gives |ln 0.909| = 0.095.
                     int[] array6 = new int[count];
                     for (int l = 0; l < count; l++) {
                         double num22 = double.MaxValue;
                         for (int m = 0; m < count2; m++) {
-                            double num23 = Math.Abs(Math.Log(readOnlyList[m] / list2[l]));
+                            double num23 = Math.Abs(Math.Log(readOnlyList[m] / correctionPeriods[l]));
                             if (num23 < num22) {
                                 num22 = num23;
                                 array6[l] = m;
@@ -266,24 +266,24 @@ namespace Dialogs
                     // Sensitivities come from a forward difference: each wavelet is added with
                     // step num24 and the spectrum change is divided by it. This costs one spectrum
                     // evaluation per wavelet per iteration. Entries away from the wavelet's
-                    // nearest fit period are scaled by ag.Weight.
+                    // nearest fit period are scaled by settings.Weight.
                     double[,] array7 = new double[count2, count];
                     double num24 = 0.09807;
-                    double[] array8 = new double[num21];
+                    double[] array8 = new double[recordLength];
                     for (int n = 0; n < count; n++) {
                         double[] array9 = array4[n];
-                        for (int num25 = 0; num25 < num21; num25++) {
-                            array8[num25] = V_old[num25] + num24 * array9[num25];
+                        for (int num25 = 0; num25 < recordLength; num25++) {
+                            array8[num25] = workingRecord[num25] + num24 * array9[num25];
                         }
 
-                        List<double> list4 = ComputeSpectrum(array8, ab, readOnlyList, af);
+                        List<double> list4 = ComputeSpectrum(array8, dt, readOnlyList, dampingPercent);
                         for (int num26 = 0; num26 < count2; num26++) {
                             double num27 = (list4[num26] - list3[num26]) / num24;
                             if (num26 != array6[n]) {
-                                num27 *= ag.Weight;
+                                num27 *= settings.Weight;
                             }
 
-                            if (flag) {
+                            if (useCache) {
                                 num27 /= Math.Max(1E-12, array5[num26]);
                             }
 
@@ -293,27 +293,27 @@ namespace Dialogs
 
                     double[] array10 = new double[count2];
                     for (int num28 = 0; num28 < count2; num28++) {
-                        array10[num28] = (flag ? ((array5[num28] - list3[num28]) / Math.Max(1E-12, array5[num28])) : (array5[num28] - list3[num28]));
+                        array10[num28] = (useCache ? ((array5[num28] - list3[num28]) / Math.Max(1E-12, array5[num28])) : (array5[num28] - list3[num28]));
                     }
 
                     // num29, the peak absolute value of the record, sets both the coefficient
                     // clamp and the correction cap.
                     double num29 = 0.0;
-                    for (int num30 = 0; num30 < num21; num30++) {
-                        num29 = Math.Max(num29, Math.Abs(V_old[num30]));
+                    for (int num30 = 0; num30 < recordLength; num30++) {
+                        num29 = Math.Max(num29, Math.Abs(workingRecord[num30]));
                     }
 
                     int[] all = Enumerable.Range(0, count).ToArray();
-                    List<double> arg = (flag ? ComputeSpectrum(V_old, ab, list2, af) : list3);
+                    List<double> arg = (useCache ? ComputeSpectrum(workingRecord, dt, correctionPeriods, dampingPercent) : list3);
                     // Anchors are ranked by correction-grid misfit. In relative mode list3 is on
                     // the other grid, so the spectrum is recomputed.
-                    int[] anchors = SelectAnchorIndices(list2, array, arg, Math.Max(3, count / 4));
+                    int[] anchors = SelectAnchorIndices(correctionPeriods, correctionTargets, arg, Math.Max(3, count / 4));
                     (int[], double)[] array11 = new (int[], double)[4]
                     {
-                        (all, ag.ConvergenceTolerance),
-                        (all, Math.Max(1E-06, ag.ConvergenceTolerance * 0.1)),
-                        (all, Math.Min(0.5, ag.ConvergenceTolerance * 10.0)),
-                        (anchors, ag.ConvergenceTolerance)
+                        (all, settings.ConvergenceTolerance),
+                        (all, Math.Max(1E-06, settings.ConvergenceTolerance * 0.1)),
+                        (all, Math.Min(0.5, settings.ConvergenceTolerance * 10.0)),
+                        (anchors, settings.ConvergenceTolerance)
                     };
                     // The four attempts in array11 run in order until one is accepted: all
                     // wavelets at the base tolerance, a tenfold finer one (floor 1e-6), a tenfold
@@ -325,14 +325,14 @@ namespace Dialogs
                     for (int num31 = 0; num31 < array11.Length && array12 == null; num31++) {
                         if (num31 > 0) {
                             // Counts attempts after the first; reported as Restarts.
-                            num5++;
+                            restartCount++;
                         }
 
                         var (array14, num32) = array11[num31];
                         int num33 = array14.Length;
                         // In absolute mode rows equal the column set, which relies on the fit grid
-                        // being list2 so that count2 equals count.
-                        int[] array15 = ((!flag) ? array14 : Enumerable.Range(0, count2).ToArray());
+                        // being correctionPeriods so that count2 equals count.
+                        int[] array15 = ((!useCache) ? array14 : Enumerable.Range(0, count2).ToArray());
                         double[,] array16 = new double[array15.Length, num33];
                         double[] arg2 = new double[array15.Length];
                         for (int num34 = 0; num34 < array15.Length; num34++) {
@@ -346,41 +346,41 @@ namespace Dialogs
                         // Each coefficient is clamped to ±num36. The summed correction is then
                         // scaled as a whole so its peak stays under num42, which keeps its shape.
                         double num36 = Math.Max(2.45175, 0.75 * num29);
-                        double[] array18 = new double[num21];
+                        double[] array18 = new double[recordLength];
                         for (int num37 = 0; num37 < num33; num37++) {
                             double num38 = Math.Clamp(array17[num37], -num36, num36);
                             if (num38 != 0.0) {
                                 double[] array19 = array4[array14[num37]];
-                                for (int num39 = 0; num39 < num21; num39++) {
+                                for (int num39 = 0; num39 < recordLength; num39++) {
                                     array18[num39] += num38 * array19[num39];
                                 }
                             }
                         }
 
                         double num40 = 0.0;
-                        for (int num41 = 0; num41 < num21; num41++) {
+                        for (int num41 = 0; num41 < recordLength; num41++) {
                             num40 = Math.Max(num40, Math.Abs(array18[num41]));
                         }
 
                         double num42 = Math.Max(3.43245, 0.9 * num29);
                         if (num40 > num42 && num40 > 0.0) {
                             double num43 = num42 / num40;
-                            for (int num44 = 0; num44 < num21; num44++) {
+                            for (int num44 = 0; num44 < recordLength; num44++) {
                                 array18[num44] *= num43;
                             }
                         }
 
-                        // Line search from the full step, halving up to num13 times. A step is
+                        // Line search from the full step, halving up to maxHalvings times. A step is
                         // accepted if the max relative error drops by over 1e-6, or if the RMS
                         // drops by over 1e-6 while the max grows by at most 1e-9.
                         double num45 = 1.0;
-                        for (int num46 = 0; num46 < num13; num46++) {
-                            double[] array20 = new double[num21];
-                            for (int num47 = 0; num47 < num21; num47++) {
-                                array20[num47] = V_old[num47] + num45 * array18[num47];
+                        for (int num46 = 0; num46 < maxHalvings; num46++) {
+                            double[] array20 = new double[recordLength];
+                            for (int num47 = 0; num47 < recordLength; num47++) {
+                                array20[num47] = workingRecord[num47] + num45 * array18[num47];
                             }
 
-                            var item3 = ComputeErrorMetrics(targets, ComputeSpectrum(array20, ab, list, af));
+                            var item3 = ComputeErrorMetrics(targets, ComputeSpectrum(array20, dt, periods, dampingPercent));
                             bool flag2 = item3.MaxRelative < currentFit.MaxRelative - 1E-06;
                             bool flag3 = item3.RmsRelative < currentFit.RmsRelative - 1E-06 && item3.MaxRelative <= currentFit.MaxRelative + 1E-09;
                             if (flag2 || flag3) {
@@ -390,8 +390,8 @@ namespace Dialogs
                             }
 
                             // Only in the first attempt, the lowest-RMS step whose max error grows
-                            // by at most ag.Multiplier is kept as a fallback.
-                            if (num31 == 0 && item3.RmsRelative < currentFit.RmsRelative - 1E-06 && item3.MaxRelative <= currentFit.MaxRelative + ag.Multiplier && (array13 == null || item3.RmsRelative < value3.RmsRelative)) {
+                            // by at most settings.Multiplier is kept as a fallback.
+                            if (num31 == 0 && item3.RmsRelative < currentFit.RmsRelative - 1E-06 && item3.MaxRelative <= currentFit.MaxRelative + settings.Multiplier && (array13 == null || item3.RmsRelative < value3.RmsRelative)) {
                                 array13 = array20;
                                 value3 = item3;
                             }
@@ -400,67 +400,67 @@ namespace Dialogs
                         }
                     }
 
-                    // num12 is never reset, so fallbacks are taken at most ag.RetryCount times in
+                    // fallbackCount is never reset, so fallbacks are taken at most settings.RetryCount times in
                     // the whole run.
-                    if (array12 == null && array13 != null && num12 < ag.RetryCount) {
-                        num12++;
+                    if (array12 == null && array13 != null && fallbackCount < settings.RetryCount) {
+                        fallbackCount++;
                         array12 = array13;
                         value2 = value3;
                     }
 
-                    // With no step accepted, the run stops and V_old keeps the last accepted
+                    // With no step accepted, the run stops and workingRecord keeps the last accepted
                     // record.
                     if (array12 == null) {
-                        item = Messages.cR();
+                        statusLabel = Messages.cR();
                         break;
                     }
 
-                    V_old = array12;
+                    workingRecord = array12;
                     currentFit = value2;
                     // Last iteration with an accepted step; reported as VariableCount.
-                    num6 = i;
+                    lastIteration = i;
                     // A fallback can raise the max error, so the accepted record is not always the
                     // best; bestFit follows IsBetterThan instead.
                     if (IsBetterThan(currentFit, bestFit)) {
-                        V_old2 = V_old;
+                        bestRecord = workingRecord;
                         bestFit = currentFit;
                     }
 
-                    ai = IsBelowBounds(currentFit.MaxRelative, currentFit.MeanRelative, maxErrorLimit, meanErrorLimit);
-                    if (ai) {
-                        item = Messages.cr();
+                    withinLimits = IsBelowBounds(currentFit.MaxRelative, currentFit.MeanRelative, maxErrorLimit, meanErrorLimit);
+                    if (withinLimits) {
+                        statusLabel = Messages.cr();
                     }
                 }
 
-                if (V_old != V_old2 && IsBetterThan(bestFit, currentFit)) {
-                    V_old = V_old2;
+                if (workingRecord != bestRecord && IsBetterThan(bestFit, currentFit)) {
+                    workingRecord = bestRecord;
                 }
 
                 // Final metrics are recomputed on the returned record, and Converged reflects that
                 // record.
-                List<double> list5 = ComputeSpectrum(V_old, ab, list, af);
-                var finalFit = ComputeErrorMetrics(targets, list5);
-                ai = IsBelowBounds(finalFit.MaxRelative, finalFit.MeanRelative, maxErrorLimit, meanErrorLimit);
-                var num59 = new OptimizationModel();
-                // Can be longer than aa by the padding, whose total time goes in Target.
-                num59.Coefficients = V_old;
-                num59.VariableCount = num6;
-                num59.Converged = ai;
-                num59.Objective = item2.MaxRelative;
-                num59.LowerBound = item2.MeanRelative;
-                num59.UpperBound = finalFit.MaxRelative;
-                num59.Gap = finalFit.MeanRelative;
-                num59.Penalty = finalFit.RmsRelative;
-                num59.Slack = finalFit.SumSquared;
-                num59.Budget = finalFit.RmsAbsolute;
-                num59.Target = num4;
-                num59.Iterations = list2.Count;
-                num59.Restarts = num5;
-                num59.Label = item;
-                num59.Costs = list;
-                num59.History = targets.ToList();
-                num59.Bounds = list5;
-                return num59;
+                List<double> finalSpectrum = ComputeSpectrum(workingRecord, dt, periods, dampingPercent);
+                var finalFit = ComputeErrorMetrics(targets, finalSpectrum);
+                withinLimits = IsBelowBounds(finalFit.MaxRelative, finalFit.MeanRelative, maxErrorLimit, meanErrorLimit);
+                var result = new OptimizationModel();
+                // Can be longer than acceleration by the padding, whose total time goes in Target.
+                result.Coefficients = workingRecord;
+                result.VariableCount = lastIteration;
+                result.Converged = withinLimits;
+                result.Objective = initialFit.MaxRelative;
+                result.LowerBound = initialFit.MeanRelative;
+                result.UpperBound = finalFit.MaxRelative;
+                result.Gap = finalFit.MeanRelative;
+                result.Penalty = finalFit.RmsRelative;
+                result.Slack = finalFit.SumSquared;
+                result.Budget = finalFit.RmsAbsolute;
+                result.Target = paddingTime;
+                result.Iterations = correctionPeriods.Count;
+                result.Restarts = restartCount;
+                result.Label = statusLabel;
+                result.Costs = periods;
+                result.History = targets.ToList();
+                result.Bounds = finalSpectrum;
+                return result;
             }
 
             /// <summary>
