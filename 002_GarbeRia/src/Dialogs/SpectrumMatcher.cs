@@ -464,88 +464,88 @@ namespace Dialogs
             }
 
             /// <summary>
-            /// Picks up to ad indices with the largest relative misfit, skipping any within 0.12 in
+            /// Picks up to maxCount indices with the largest relative misfit, skipping any within 0.12 in
             /// natural-log period (a ratio of about 1.13) of one already chosen. Targets at or
             /// below 1e-12 are left out, and the result is ascending.
             /// </summary>
-            private static int[] SelectAnchorIndices(IReadOnlyList<double> aa, IReadOnlyList<double> ab, IReadOnlyList<double> ac, int ad) {
-                List<int> list = (from index in Enumerable.Range(0, aa.Count)
-                                  where ab[index] > 1E-12
-                                  orderby Math.Abs(ac[index] - ab[index]) / ab[index] descending
+            private static int[] SelectAnchorIndices(IReadOnlyList<double> periods, IReadOnlyList<double> targets, IReadOnlyList<double> values, int maxCount) {
+                List<int> ranked = (from index in Enumerable.Range(0, periods.Count)
+                                  where targets[index] > 1E-12
+                                  orderby Math.Abs(values[index] - targets[index]) / targets[index] descending
                                   select index).ToList();
-                List<int> list2 = new List<int>();
-                foreach (int item in list) {
-                    if (!list2.Any((int other) => Math.Abs(Math.Log(aa[item] / aa[other])) < 0.12)) {
-                        list2.Add(item);
-                        if (list2.Count >= ad) {
+                List<int> anchors = new List<int>();
+                foreach (int item in ranked) {
+                    if (!anchors.Any((int other) => Math.Abs(Math.Log(periods[item] / periods[other])) < 0.12)) {
+                        anchors.Add(item);
+                        if (anchors.Count >= maxCount) {
                             break;
                         }
                     }
                 }
 
-                if (list2.Count == 0 && list.Count > 0) {
-                    list2.Add(list[0]);
+                if (anchors.Count == 0 && ranked.Count > 0) {
+                    anchors.Add(ranked[0]);
                 }
 
-                list2.Sort();
-                return list2.ToArray();
+                anchors.Sort();
+                return anchors.ToArray();
             }
 
             /// <summary>
-            /// Time of the largest absolute relative displacement of an oscillator with period ac
-            /// and damping ad percent (clamped to 0.01%..99%) under ground acceleration aa sampled
-            /// at ab, starting at rest. Uses Newmark average acceleration (γ 0.5, β 0.25), with
-            /// input interpolated over substeps of at most 0.02·ac; ab 0.01 and ac 0.1 give 5
+            /// Time of the largest absolute relative displacement of an oscillator of the given period
+            /// and damping dampingPercent percent (clamped to 0.01%..99%) under the ground acceleration sampled
+            /// at dt, starting at rest. Uses Newmark average acceleration (γ 0.5, β 0.25), with
+            /// input interpolated over substeps of at most 0.02·period; dt 0.01 and period 0.1 give 5
             /// substeps of 0.002. A period up to 1e-12 returns the time of the largest |sample|.
-            /// The first of equal peaks wins, and aa needs at least one sample.
+            /// The first of equal peaks wins, and acceleration needs at least one sample.
             /// </summary>
-            public static double ComputePeakTime(double[] aa, double ab, double ac, double ad) {
-                if (ac <= 1E-12) {
-                    int num = 0;
-                    double num2 = 0.0;
-                    for (int i = 0; i < aa.Length; i++) {
-                        double num3 = Math.Abs(aa[i]);
-                        if (num3 > num2) {
-                            num2 = num3;
-                            num = i;
+            public static double ComputePeakTime(double[] acceleration, double dt, double period, double dampingPercent) {
+                if (period <= 1E-12) {
+                    int peakIndex = 0;
+                    double peakValue = 0.0;
+                    for (int i = 0; i < acceleration.Length; i++) {
+                        double magnitude = Math.Abs(acceleration[i]);
+                        if (magnitude > peakValue) {
+                            peakValue = magnitude;
+                            peakIndex = i;
                         }
                     }
 
-                    return (double)num * ab;
+                    return (double)peakIndex * dt;
                 }
 
-                double num4 = Math.Clamp(ad / 100.0, 0.0001, 0.99);
-                double num5 = 6.2831853071795862 / ac;
-                double num6 = num5 * num5;
-                double num7 = 2.0 * num4 * num5;
-                int num8 = Math.Max(1, (int)Math.Ceiling(ab / (0.02 * ac)));
-                double num9 = ab / (double)num8;
-                double num10 = 1.0 / (0.25 * num9 * num9);
-                double num11 = 0.5 / (0.25 * num9);
-                double num12 = 1.0 / (0.25 * num9);
+                double damping = Math.Clamp(dampingPercent / 100.0, 0.0001, 0.99);
+                double omega = 6.2831853071795862 / period;
+                double num6 = omega * omega;
+                double num7 = 2.0 * damping * omega;
+                int substeps = Math.Max(1, (int)Math.Ceiling(dt / (0.02 * period)));
+                double subStep = dt / (double)substeps;
+                double num10 = 1.0 / (0.25 * subStep * subStep);
+                double num11 = 0.5 / (0.25 * subStep);
+                double num12 = 1.0 / (0.25 * subStep);
                 double num13 = 1.0;
                 double num14 = 1.0;
                 // The Newmark term dt·(γ/2β − 1) is zero for these γ and β.
-                double num15 = num9 * 0.0;
+                double num15 = subStep * 0.0;
                 double num16 = num6 + num10 + num11 * num7;
-                double num17 = 0.0;
-                double num18 = 0.0;
-                double num19 = 0.0 - aa[0];
-                double num20 = 0.0;
+                double displacement = 0.0;
+                double velocity = 0.0;
+                double relativeAcceleration = 0.0 - acceleration[0];
+                double peakDisplacement = 0.0;
                 double result = 0.0;
-                for (int j = 1; j < aa.Length; j++) {
-                    double num21 = aa[j - 1];
-                    double num22 = aa[j];
-                    for (int k = 1; k <= num8; k++) {
-                        double num23 = (0.0 - (num21 + (num22 - num21) * ((double)k / (double)num8)) + (num10 * num17 + num12 * num18 + num13 * num19) + num7 * (num11 * num17 + num14 * num18 + num15 * num19)) / num16;
-                        double num24 = num10 * (num23 - num17) - num12 * num18 - num13 * num19;
-                        double num25 = num18 + num9 * (0.5 * num19 + 0.5 * num24);
-                        num17 = num23;
-                        num18 = num25;
-                        num19 = num24;
-                        if (Math.Abs(num17) > num20) {
-                            num20 = Math.Abs(num17);
-                            result = (double)(j - 1) * ab + (double)k * num9;
+                for (int j = 1; j < acceleration.Length; j++) {
+                    double num21 = acceleration[j - 1];
+                    double num22 = acceleration[j];
+                    for (int k = 1; k <= substeps; k++) {
+                        double num23 = (0.0 - (num21 + (num22 - num21) * ((double)k / (double)substeps)) + (num10 * displacement + num12 * velocity + num13 * relativeAcceleration) + num7 * (num11 * displacement + num14 * velocity + num15 * relativeAcceleration)) / num16;
+                        double num24 = num10 * (num23 - displacement) - num12 * velocity - num13 * relativeAcceleration;
+                        double num25 = velocity + subStep * (0.5 * relativeAcceleration + 0.5 * num24);
+                        displacement = num23;
+                        velocity = num25;
+                        relativeAcceleration = num24;
+                        if (Math.Abs(displacement) > peakDisplacement) {
+                            peakDisplacement = Math.Abs(displacement);
+                            result = (double)(j - 1) * dt + (double)k * subStep;
                         }
                     }
                 }
@@ -554,45 +554,45 @@ namespace Dialogs
             }
 
             /// <summary>
-            /// Offset from a Gaussian wavelet's centre to its response peak for period aa. The
+            /// Offset from a Gaussian wavelet's centre to its response peak for the given period. The
             /// wavelet is centred 4.5 widths in, on at least 64 samples covering the centre plus
             /// 4.5 widths and 3 periods, or 10 periods if longer. Example: period 1 gives width
             /// 1.178, centre 5.301, length 13.602.
             /// </summary>
-            public static double ComputeBaselineShift(double aa, double ab, double ac) {
-                double num = 1.0 / aa;
-                double num2 = 1.178 * Math.Pow(num, -0.93);
-                double num3 = 4.5 * num2;
-                double num4 = Math.Max(num3 + 4.5 * num2 + 3.0 * aa, 10.0 * aa);
-                return ComputePeakTime(BuildGaussianKernel(Math.Max(64, (int)Math.Ceiling(num4 / ac) + 1), ac, aa, ab, num3), ac, aa, ab) - num3;
+            public static double ComputeBaselineShift(double period, double dampingPercent, double dt) {
+                double frequency = 1.0 / period;
+                double width = 1.178 * Math.Pow(frequency, -0.93);
+                double centre = 4.5 * width;
+                double duration = Math.Max(centre + 4.5 * width + 3.0 * period, 10.0 * period);
+                return ComputePeakTime(BuildGaussianKernel(Math.Max(64, (int)Math.Ceiling(duration / dt) + 1), dt, period, dampingPercent, centre), dt, period, dampingPercent) - centre;
             }
 
             /// <summary>
             /// Cosine at the damped frequency 2πf·√(1−ξ²) times a Gaussian of width 1.178·f^-0.93
-            /// centred at ae, with f = 1/ac; the result is trend-corrected.
+            /// centred at centre, with f = 1/period; the result is trend-corrected.
             /// </summary>
-            public static double[] BuildGaussianKernel(int aa, double ab, double ac, double ad, double ae) {
-                double num = 1.0 / ac;
-                double num2 = Math.Clamp(ad / 100.0, 0.0001, 0.99);
-                double num3 = 6.2831853071795862 * num * Math.Sqrt(Math.Max(1E-12, 1.0 - num2 * num2));
-                double num4 = 1.178 * Math.Pow(num, -0.93);
-                double[] array = new double[aa];
-                for (int i = 0; i < aa; i++) {
-                    double num5 = (double)i * ab - ae;
-                    double num6 = num5 / num4;
-                    array[i] = Math.Cos(num3 * num5) * Math.Exp(0.0 - num6 * num6);
+            public static double[] BuildGaussianKernel(int length, double dt, double period, double dampingPercent, double centre) {
+                double frequency = 1.0 / period;
+                double damping = Math.Clamp(dampingPercent / 100.0, 0.0001, 0.99);
+                double omega = 6.2831853071795862 * frequency * Math.Sqrt(Math.Max(1E-12, 1.0 - damping * damping));
+                double width = 1.178 * Math.Pow(frequency, -0.93);
+                double[] kernel = new double[length];
+                for (int i = 0; i < length; i++) {
+                    double time = (double)i * dt - centre;
+                    double num6 = time / width;
+                    kernel[i] = Math.Cos(omega * time) * Math.Exp(0.0 - num6 * num6);
                 }
 
-                RemoveLeastSquaresTrend(array, ab, ae, num4);
-                return array;
+                RemoveLeastSquaresTrend(kernel, dt, centre, width);
+                return kernel;
             }
 
             /// <summary>
-            /// aa is a frequency. The coefficient is 1.25 up to 1, falls linearly to 0.25 at 4 and
+            /// The coefficient is 1.25 up to 1, falls linearly to 0.25 at 4 and
             /// stays there, and is divided by the frequency; 2 gives 0.9167/2 = 0.458.
             /// </summary>
-            public static double ComputeScaleFactor(double aa) {
-                double num = Math.Max(1E-06, aa);
+            public static double ComputeScaleFactor(double frequency) {
+                double num = Math.Max(1E-06, frequency);
                 double num2 = ((!(num <= 1.0)) ? ((!(num >= 4.0)) ? (1.25 + -1.0 * (num - 1.0) / 3.0) : 0.25) : 1.25);
                 return Math.Max(0.15 / num, num2 / num);
             }
@@ -601,31 +601,31 @@ namespace Dialogs
             /// Same offset as ComputeBaselineShift for the damped wavelet, centred five decay
             /// constants plus a quarter period in.
             /// </summary>
-            public static double ComputeShiftForPeriod(double aa, double ab, double ac) {
-                double num = ComputeScaleFactor(1.0 / aa);
-                double num2 = 5.0 * num + 0.25 * aa;
-                double num3 = Math.Max(num2 + 5.0 * num + 3.0 * aa, 10.0 * aa);
-                return ComputePeakTime(BuildDampedKernel(Math.Max(64, (int)Math.Ceiling(num3 / ac) + 1), ac, aa, ab, num2), ac, aa, ab) - num2;
+            public static double ComputeShiftForPeriod(double period, double dampingPercent, double dt) {
+                double decay = ComputeScaleFactor(1.0 / period);
+                double centre = 5.0 * decay + 0.25 * period;
+                double duration = Math.Max(centre + 5.0 * decay + 3.0 * period, 10.0 * period);
+                return ComputePeakTime(BuildDampedKernel(Math.Max(64, (int)Math.Ceiling(duration / dt) + 1), dt, period, dampingPercent, centre), dt, period, dampingPercent) - centre;
             }
 
             /// <summary>
-            /// Two-sided exponential envelope with decay num4. Time is shifted by a quarter period,
-            /// so the envelope peak and the trend correction sit at ae − 0.25·ac.
+            /// Two-sided exponential envelope with the decay constant from ComputeScaleFactor. Time is shifted by a quarter period,
+            /// so the envelope peak and the trend correction sit at centre − 0.25·period.
             /// </summary>
-            public static double[] BuildDampedKernel(int aa, double ab, double ac, double ad, double ae) {
-                double num = 1.0 / ac;
-                double num2 = Math.Clamp(ad / 100.0, 0.0001, 0.99);
-                double num3 = 6.2831853071795862 * num * Math.Sqrt(Math.Max(1E-12, 1.0 - num2 * num2));
-                double num4 = ComputeScaleFactor(num);
-                double num5 = 0.25 * ac;
-                double[] array = new double[aa];
-                for (int i = 0; i < aa; i++) {
-                    double num6 = (double)i * ab - ae + num5;
-                    array[i] = Math.Cos(num3 * num6) * Math.Exp(0.0 - Math.Abs(num6) / num4);
+            public static double[] BuildDampedKernel(int length, double dt, double period, double dampingPercent, double centre) {
+                double frequency = 1.0 / period;
+                double damping = Math.Clamp(dampingPercent / 100.0, 0.0001, 0.99);
+                double omega = 6.2831853071795862 * frequency * Math.Sqrt(Math.Max(1E-12, 1.0 - damping * damping));
+                double decay = ComputeScaleFactor(frequency);
+                double quarterPeriod = 0.25 * period;
+                double[] kernel = new double[length];
+                for (int i = 0; i < length; i++) {
+                    double time = (double)i * dt - centre + quarterPeriod;
+                    kernel[i] = Math.Cos(omega * time) * Math.Exp(0.0 - Math.Abs(time) / decay);
                 }
 
-                RemoveLeastSquaresTrend(array, ab, ae - num5, num4);
-                return array;
+                RemoveLeastSquaresTrend(kernel, dt, centre - quarterPeriod, decay);
+                return kernel;
             }
 
             /// <summary>
