@@ -629,50 +629,50 @@ namespace Dialogs
             }
 
             /// <summary>
-            /// Subtracts c1·g + c2·(t−ac)·g, where g is a Gaussian of width ad centred at ac. c1
-            /// and c2 make the rectangle-rule sums of aa·ab and (T−t)·aa·ab zero, with T the last
+            /// Subtracts c1·g + c2·(t−centre)·g, where g is a Gaussian of the given width centred at centre. c1
+            /// and c2 make the rectangle-rule sums of series·dt and (T−t)·series·dt zero, with T the last
             /// sample time. These sums are the end velocity and end displacement, so an added
-            /// wavelet leaves neither drift. aa is left unchanged for fewer than 3 samples, a
+            /// wavelet leaves neither drift. series is left unchanged for fewer than 3 samples, a
             /// non-positive step or width, or a near-singular 2×2 system.
             /// </summary>
-            public static void RemoveLeastSquaresTrend(double[] aa, double ab, double ac, double ad) {
-                int num = aa.Length;
-                if (num < 3 || ab <= 0.0 || ad <= 0.0) {
+            public static void RemoveLeastSquaresTrend(double[] series, double dt, double centre, double width) {
+                int count = series.Length;
+                if (count < 3 || dt <= 0.0 || width <= 0.0) {
                     return;
                 }
 
-                double num2 = (double)(num - 1) * ab;
+                double endTime = (double)(count - 1) * dt;
                 double num3 = 0.0;
                 double num4 = 0.0;
                 double num5 = 0.0;
                 double num6 = 0.0;
                 double num7 = 0.0;
                 double num8 = 0.0;
-                double[] array = new double[num];
-                double[] array2 = new double[num];
-                for (int i = 0; i < num; i++) {
-                    double num9 = (double)i * ab;
-                    double num10 = num9 - ac;
-                    double num11 = Math.Exp(0.0 - Math.Pow(num10 / ad, 2.0));
-                    array[i] = num11;
-                    array2[i] = num10 * num11;
-                    double num12 = aa[i];
-                    double num13 = num2 - num9;
-                    num3 += num12 * ab;
-                    num4 += num13 * num12 * ab;
-                    num5 += array[i] * ab;
-                    num6 += array2[i] * ab;
-                    num7 += num13 * array[i] * ab;
-                    num8 += num13 * array2[i] * ab;
+                double[] array = new double[count];
+                double[] array2 = new double[count];
+                for (int i = 0; i < count; i++) {
+                    double time = (double)i * dt;
+                    double offset = time - centre;
+                    double gaussian = Math.Exp(0.0 - Math.Pow(offset / width, 2.0));
+                    array[i] = gaussian;
+                    array2[i] = offset * gaussian;
+                    double sample = series[i];
+                    double timeToEnd = endTime - time;
+                    num3 += sample * dt;
+                    num4 += timeToEnd * sample * dt;
+                    num5 += array[i] * dt;
+                    num6 += array2[i] * dt;
+                    num7 += timeToEnd * array[i] * dt;
+                    num8 += timeToEnd * array2[i] * dt;
                 }
 
                 // Cramer's rule on [num5 num6; num7 num8]·(c1, c2) = (num3, num4).
-                double num14 = num5 * num8 - num6 * num7;
-                if (!(Math.Abs(num14) < 1E-14)) {
-                    double num15 = (num3 * num8 - num6 * num4) / num14;
-                    double num16 = (num5 * num4 - num3 * num7) / num14;
-                    for (int j = 0; j < num; j++) {
-                        aa[j] -= num15 * array[j] + num16 * array2[j];
+                double determinant = num5 * num8 - num6 * num7;
+                if (!(Math.Abs(determinant) < 1E-14)) {
+                    double c1 = (num3 * num8 - num6 * num4) / determinant;
+                    double c2 = (num5 * num4 - num3 * num7) / determinant;
+                    for (int j = 0; j < count; j++) {
+                        series[j] -= c1 * array[j] + c2 * array2[j];
                     }
                 }
             }
