@@ -7,7 +7,7 @@ namespace BrireVio;
 
 /// <summary>
 /// Tekrarlı rapor satırlarının (|*Ad| yer tutuculu tablo satırları) yardımcıları:
-/// BuildReportRepeatRowData'nın (MainForm.15) çağırdığı hücre, biçim ve katman yardımcıları ve
+/// BuildReportRepeatRowData'nın (MainForm.ReportRepeatRows) çağırdığı hücre, biçim ve katman yardımcıları ve
 /// satırları DOCX tablosuna basan ExpandReportRepeatingTableRows.
 /// </summary>
 public partial class MainForm
@@ -86,7 +86,7 @@ public partial class MainForm
 
     /// <summary>
     /// Laboratuvar e–log(p) kabulü olmayan tabakanın yedek Cc/Cr/e₀'ı: e₀ doğal su içeriğinden
-    /// (MainForm.9'daki Azzouz bağıntısı), Cc PI'dan (PI/74), PI yoksa Azzouz'un wn terimleri;
+    /// (MainForm.LayerCorrelations'daki Azzouz bağıntısı), Cc PI'dan (PI/74), PI yoksa Azzouz'un wn terimleri;
     /// Cr = 0,1·Cc.
     /// </summary>
     private static (decimal CompressionIndex, decimal RecompressionIndex, decimal InitialVoidRatio)
@@ -200,7 +200,7 @@ public partial class MainForm
     }
 }
 
-/// <summary>Rapor satırlarının eski model adları, bugünkü alanlara bağlı (MainForm.15).</summary>
+/// <summary>Rapor satırlarının eski model adları, bugünkü alanlara bağlı (MainForm.ReportRepeatRows).</summary>
 internal static class RaporSatirAdlari
 {
     extension(SoilLayer layer)
