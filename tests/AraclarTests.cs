@@ -10,7 +10,7 @@ using Xunit;
 
 namespace BrireVio.Tests;
 
-/// <summary>Lab test tools (part 006) and the Tools menu screens (003 AracEkranlari).</summary>
+/// <summary>Lab test tools and the Tools menu screens (BrireVio.AracEkranlari).</summary>
 [Collection("Genel")]
 public class AraclarTests
 {

@@ -14,7 +14,7 @@ using Xunit;
 
 namespace BrireVio.Tests;
 
-/// <summary>CPT module (parts 013 and 014): GEF, interpretation, liquefaction, foundation,
+/// <summary>CPT module: GEF, interpretation, liquefaction, foundation,
 /// acceptance, report, project file and the window's host bridge.</summary>
 [Collection("Genel")]
 public sealed class CptTests
@@ -382,7 +382,7 @@ public sealed class CptTests
         XDocument belge;
         using (var s = cikti.GetEntry("word/document.xml")!.Open()) belge = XDocument.Load(s);
         Assert.NotNull(belge.Root);
-        // The filler (022 DocxSablon) names the package parts it fills through its hidden table
+        // The filler (QuadeLin.Garnerex's DocxSablon) names the package parts it fills through its hidden table
         // (uj.wa, empty here), so the fields stay as the template holds them.
         Assert.True(File.Exists(sablon));
     }

@@ -9,7 +9,7 @@ using Xunit;
 namespace BrireVio.Tests;
 
 /// <summary>
-/// Veri raporu (001/020) and the seismic workbench (002) as the main window joins them: the module
+/// Veri raporu and the seismic workbench as the main window joins them: the module
 /// tabs, the host data they receive, save and reload through the project file, and the data they
 /// hand back; then jobs of the two modules that no other test runs.
 /// </summary>

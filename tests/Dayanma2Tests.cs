@@ -6,7 +6,7 @@ using Xunit;
 
 namespace BrireVio.Tests;
 
-/// <summary>Retaining walls (003): the shipped Word templates and the retaining-wall jobs not tested elsewhere.</summary>
+/// <summary>Retaining walls: the shipped Word templates and the retaining-wall jobs not tested elsewhere.</summary>
 [Collection("Genel")]
 public sealed class Dayanma2Tests
 {

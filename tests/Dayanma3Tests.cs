@@ -10,7 +10,7 @@ using Xunit;
 namespace BrireVio.Tests;
 
 /// <summary>
-/// Retaining walls (003, with the 018 stability and PLAXIS engines) driven from the Dayanma
+/// Retaining walls (with the slope module's stability and PLAXIS engines) driven from the Dayanma
 /// Yapıları tab of the main window, with the soils of a three-layer borehole.
 /// </summary>
 [Collection("Genel")]

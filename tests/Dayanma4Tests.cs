@@ -9,7 +9,7 @@ using Xunit;
 namespace BrireVio.Tests;
 
 /// <summary>
-/// Retaining walls (003, with the 018 stability engine) driven from the Dayanma Yapıları tab of the
+/// Retaining walls (with the slope module's stability engine) driven from the Dayanma Yapıları tab of the
 /// main window: deleting an alternative, the overall-stability case picker, the case keys in
 /// English and the required factors of overall stability.
 /// </summary>

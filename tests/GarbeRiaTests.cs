@@ -5,7 +5,7 @@ using Xunit;
 
 namespace BrireVio.Tests;
 
-/// <summary>Seismic site-response workbench (part 002): the computations the jobs run on.</summary>
+/// <summary>Seismic site-response workbench: the computations the jobs run on.</summary>
 [Collection("Genel")]
 public class GarbeRiaTests
 {

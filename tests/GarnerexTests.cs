@@ -14,7 +14,7 @@ using Xunit;
 
 namespace BrireVio.Tests;
 
-/// <summary>Seepage module (part 022): soils, section, FEM, results, wall water, wells, reports, host bridge.</summary>
+/// <summary>Seepage module: soils, section, FEM, results, wall water, wells, reports, host bridge.</summary>
 [Collection("Genel")]
 public sealed class GarnerexTests
 {

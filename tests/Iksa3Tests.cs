@@ -17,7 +17,7 @@ using Xunit;
 namespace BrireVio.Tests;
 
 /// <summary>
-/// More jobs of the excavation support workspace (007) as the main window's İksa tab joins them:
+/// More jobs of the excavation support workspace as the main window's İksa tab joins them:
 /// sections, surcharges, seismic stage factors, jet-grout block, quantities, plan layout from DXF,
 /// dossier photo, borehole layers into the soil page, strut buckling on the checks page.
 /// </summary>

@@ -14,7 +14,7 @@ using Xunit;
 namespace BrireVio.Tests;
 
 /// <summary>
-/// The waler designs of the excavation support's concrete and steel design page (007) as the main
+/// The waler designs of the excavation support's concrete and steel design page as the main
 /// window's İksa tab joins them, after the staged analysis of a strutted excavation.
 /// </summary>
 [Collection("Genel")]

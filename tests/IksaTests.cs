@@ -12,7 +12,7 @@ using Xunit;
 
 namespace BrireVio.Tests;
 
-/// <summary>Jobs of the excavation support module (parts 005 and 007), through the module's own code.</summary>
+/// <summary>Jobs of the excavation support module, through the module's own code.</summary>
 public class IksaTests
 {
     private static ProjectModel Proje(WallType tip = WallType.BoredPile)

@@ -18,7 +18,7 @@ using Xunit;
 namespace BrireVio.Tests;
 
 /// <summary>
-/// Jobs of the excavation support workspace (007) as the main window (003) joins it: the İksa tab
+/// Jobs of the excavation support workspace as the main window joins it: the İksa tab
 /// behind the licence gate, the staged analysis and what follows it, the project file, the settings page.
 /// </summary>
 [Collection("Genel")]

@@ -10,7 +10,7 @@ using KazikPlanSekmesi = KazikTemelleri.Ui.Sekmeler.KazikPlanSekmesi;
 namespace BrireVio.Tests;
 
 /// <summary>
-/// The pile tab of the main window (009/012): the report's smallest spacing of the laid layout and
+/// The pile tab of the main window: the report's smallest spacing of the laid layout and
 /// the analysis tab's axial load–settlement curve.
 /// </summary>
 [Collection("Genel")]

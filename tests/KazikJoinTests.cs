@@ -5,8 +5,8 @@ using Xunit;
 namespace BrireVio.Tests;
 
 /// <summary>
-/// The pile part (009) runs its reinforced-concrete check and moment–curvature curve through the
-/// shared concrete-section kernel of 005 (Iksa.Core): inner-ring bars and strain profiles.
+/// The pile module runs its reinforced-concrete check and moment–curvature curve through the
+/// shared concrete-section kernel of Iksa.Core: inner-ring bars and strain profiles.
 /// </summary>
 public class KazikJoinTests
 {

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace BrireVio.Tests;
 
-/// <summary>Kazıklı temeller (009): hesap, plan, çıktı ve kayıt işleri.</summary>
+/// <summary>Kazıklı temeller: hesap, plan, çıktı ve kayıt işleri.</summary>
 public class KazikTests
 {
     private static KazikProjeModeli Ornek() => KiyaslamaOrnekleri.MustangIsland().Model;

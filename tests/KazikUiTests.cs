@@ -13,7 +13,7 @@ using Xunit;
 namespace BrireVio.Tests;
 
 /// <summary>
-/// Kazıklı temeller penceresi (012): pencere 003 gibi GomuluOlarakOlustur ile açılır; plan,
+/// Kazıklı temeller penceresi: pencere ana pencerenin açtığı gibi GomuluOlarakOlustur ile açılır; plan,
 /// zemin ve analiz sekmelerinin işleri düğmeleriyle yürütülür.
 /// </summary>
 [Collection("Genel")]

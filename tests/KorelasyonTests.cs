@@ -15,7 +15,7 @@ using Xunit;
 namespace BrireVio.Tests;
 
 /// <summary>
-/// Correlations module (parts 016 and 015): the engine, its report, the form and the back-analysis
+/// Correlations module: the engine, its report, the form and the back-analysis
 /// band of 018. Tests that switch OrtakDil's language share one collection so they do not run at
 /// the same time.
 /// </summary>

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace BrireVio.Tests;
 
-/// <summary>The main window (003) opened behind the licence gate with a signed-in session.</summary>
+/// <summary>The main window opened behind the licence gate with a signed-in session.</summary>
 [Collection("Genel")]
 public class MainWindowTests
 {

@@ -14,7 +14,7 @@ using SizmaModulu = QuadeLin.Garnerex.Ui.MainForm;
 namespace BrireVio.Tests;
 
 /// <summary>
-/// Piles (009/012), excavation support (005/007) and seepage (022/019) from their tabs in the main
+/// Piles, excavation support and seepage from their tabs in the main
 /// window, with a host project of two boreholes: the load grid, the strut and surcharge grids, the
 /// pile report and its workbook, the flow regime.
 /// </summary>

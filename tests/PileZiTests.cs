@@ -13,7 +13,7 @@ using ZiPlanSekmesi = ZeminIyilestirme.Ui.Sekmeler.PlanSekmesi;
 namespace BrireVio.Tests;
 
 /// <summary>
-/// The pile (009/012) and ground improvement (011/017) modules as the main window (003) joins them:
+/// The pile and ground improvement modules as the main window joins them:
 /// its tabs build the modules with the host's transfer, its project file keeps their state and its
 /// settings centre embeds their settings pages.
 /// </summary>
@@ -219,7 +219,7 @@ public sealed class PileZiTests
         using (var z = ZipFile.OpenRead(dosya.Yol))
             Assert.NotNull(z.GetEntry("word/document.xml"));
         // The workbook beside the report takes its name ending, extension included, from the hidden
-        // text UiMetin.ExcelEki (012 MainForm.RaporSihirbaz), so it is not checked.
+        // text UiMetin.ExcelEki (KazikTemelleri.Ui MainForm.RaporSihirbaz), so it is not checked.
     }
 
     /// <summary>The improvement tab of the main window with the host's layers imported and jet grout columns laid out by the plan's rule.</summary>

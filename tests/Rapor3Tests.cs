@@ -8,7 +8,7 @@ using Xunit;
 namespace BrireVio.Tests;
 
 /// <summary>
-/// The Soil tab and its reports (part 003) with two boreholes of three layers and 7–8 SPT rows:
+/// The Soil tab and its reports with two boreholes of three layers and 7–8 SPT rows:
 /// the report window's PDF, the stand-alone SPT and rock reports, the calculated flag across a save
 /// and the SPT rows of an opened project. Driven from the main window behind the licence gate.
 /// </summary>

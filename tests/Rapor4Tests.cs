@@ -8,7 +8,7 @@ using Xunit;
 namespace BrireVio.Tests;
 
 /// <summary>
-/// The full geotechnical report (part 003) of a raft on two boreholes with pressuremeter rows and
+/// The full geotechnical report of a raft on two boreholes with pressuremeter rows and
 /// no rock calculation, built from the main window's report menu behind the licence gate.
 /// </summary>
 [Collection("Genel")]

@@ -6,7 +6,7 @@ using Xunit;
 namespace BrireVio.Tests;
 
 /// <summary>
-/// The slope module's window (021): the module control the main window embeds, its section
+/// The slope module's window: the module control the main window embeds, its section
 /// workspace driven through its own menu and toolbar items, and its project text.
 /// </summary>
 [Collection("Genel")]

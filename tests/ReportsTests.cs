@@ -7,7 +7,7 @@ using Xunit;
 
 namespace BrireVio.Tests;
 
-/// <summary>The main window's report jobs (part 003), opened behind the licence gate.</summary>
+/// <summary>The main window's report jobs, opened behind the licence gate.</summary>
 [Collection("Genel")]
 public class ReportsTests
 {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace BrireVio.Tests;
 
-/// <summary>Retaining walls (003 RetainingStructures): analysis, design, outputs, saving.</summary>
+/// <summary>Retaining walls (BrireVio.RetainingStructures): analysis, design, outputs, saving.</summary>
 [Collection("Genel")]
 public sealed class RetainingTests
 {

@@ -6,7 +6,7 @@ using Xunit;
 namespace BrireVio.Tests;
 
 /// <summary>
-/// Seismic workbench (002) in the main window's tab: suite selection against the target
+/// Seismic workbench in the main window's tab: suite selection against the target
 /// spectrum, scaling and envelopes, the record spectrum and the validation runner.
 /// </summary>
 [Collection("Genel")]

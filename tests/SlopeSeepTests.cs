@@ -9,7 +9,7 @@ using Xunit;
 namespace BrireVio.Tests;
 
 /// <summary>
-/// Slope (018/021), seepage (022/019) and retaining walls (003) as the main window joins them:
+/// Slope, seepage and retaining walls as the main window joins them:
 /// the module tabs, the host data, the way back to excavation support and the project file.
 /// </summary>
 [Collection("Genel")]

@@ -7,7 +7,7 @@ using ZeminIyilestirme.Rapor;
 namespace BrireVio.Tests;
 
 /// <summary>
-/// Part 003's engineering outside the main window: the Modules menu forms and the
+/// The program's own engineering outside the main window: the Modules menu forms and the
 /// calculators they run, each driven through the project's own code.
 /// </summary>
 [Collection("Genel")]

@@ -11,7 +11,7 @@ namespace BrireVio.Tests;
 
 /// <summary>
 /// The Tools menu, the correlations item and Modules › CPT as the
-/// main window (003) joins them, behind the licence gate.
+/// main window joins them, behind the licence gate.
 /// </summary>
 [Collection("Genel")]
 public class ToolsTests
@@ -320,7 +320,7 @@ public class ToolsTests
     /// Report › Standalone reports › CPT report: refused until the CPT window has calculated, then
     /// it asks where to write the report. Writing stops on hidden texts:
     /// the built-in template's part names (im.jl, CptSablon.cs:84–90) and, with a selected
-    /// template, the figure inserter's content-type texts (uj.wa, 022 DocxResimEkle.cs:55).
+    /// template, the figure inserter's content-type texts (uj.wa, DocxResimEkle.cs:55).
     /// </summary>
     [Fact]
     public void CptRaporu_HesapsizReddedilir_HesaptanSonraDosyaSorar()

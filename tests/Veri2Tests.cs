@@ -6,7 +6,7 @@ using Xunit;
 namespace BrireVio.Tests;
 
 /// <summary>
-/// Veri raporu (001/020) jobs run through the module as the main window builds it
+/// Veri raporu jobs run through the module as the main window builds it
 /// (<c>GomuluOlarakOlustur</c>, then <c>ProjeyiMetindenOku</c> with the stored project text).
 /// </summary>
 [Collection("Genel")]

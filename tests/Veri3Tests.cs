@@ -12,7 +12,7 @@ using Xunit;
 namespace BrireVio.Tests;
 
 /// <summary>
-/// Veri raporu (001/020) jobs not yet covered, run through the module as the main window builds it
+/// Veri raporu jobs not yet covered, run through the module as the main window builds it
 /// (<c>GomuluOlarakOlustur</c>) or through the engines the way the module calls them.
 /// </summary>
 [Collection("Genel")]

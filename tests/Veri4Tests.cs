@@ -10,7 +10,7 @@ using Xunit;
 namespace BrireVio.Tests;
 
 /// <summary>
-/// The data report module (001/020) in the main window (003) once it holds boreholes: File › New,
+/// The data report module in the main window once it holds boreholes: File › New,
 /// File › Open and Veri › Veri Raporundan Aktar rebuild or read it; its own edits refresh the log,
 /// the findings list, undo/redo and the title.
 /// </summary>

@@ -15,7 +15,7 @@ using Xunit;
 
 namespace BrireVio.Tests;
 
-/// <summary>Veri raporu (001/020): model, hesap, çizim, dışa aktarım, rapor ve pencere işleri.</summary>
+/// <summary>Veri raporu: model, hesap, çizim, dışa aktarım, rapor ve pencere işleri.</summary>
 [Collection("Genel")]
 public class VeriRaporuTests
 {

@@ -12,7 +12,7 @@ using ZeminIyilestirme.Rapor;
 
 namespace BrireVio.Tests;
 
-/// <summary>Ground improvement module (parts 011/017): its jobs through the module's own code.</summary>
+/// <summary>Ground improvement module: its jobs through the module's own code.</summary>
 [Collection("Genel")]
 public sealed class ZeminTests
 {

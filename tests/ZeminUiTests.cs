@@ -8,7 +8,7 @@ using ZeminIyilestirme.Ui.Sekmeler;
 namespace BrireVio.Tests;
 
 /// <summary>
-/// Ground improvement window (part 017), opened as the main window's tab opens it
+/// Ground improvement window, opened as the main window's tab opens it
 /// (<c>ZeminIyilestirme.Ui.MainForm.GomuluOlarakOlustur</c>), driven through its plan tab.
 /// </summary>
 [Collection("Genel")]
@@ -27,7 +27,7 @@ public sealed class ZeminUiTests
         return form;
     }
 
-    /// <summary>The host's data as 003's bridge hands it over: two layers, SPT, water, a 10 × 20 m foundation.</summary>
+    /// <summary>The host's data as the main window's bridge hands it over: two layers, SPT, water, a 10 × 20 m foundation.</summary>
     private static DisVeri HostVerisi()
     {
         var v = new DisVeri
@@ -381,7 +381,7 @@ public sealed class ZeminUiTests
         Tikla(plan, "yerlesimDugmesi1");
         Yansima.Alan<ToolStripMenuItem>(form, "dxfMenuOgesi").PerformClick();
         // The sheet is offered under a .dxf name and written where the dialog points. Its entity
-        // types and section keywords are hidden texts (rn.sz, 011 DxfYazici), so its content is not
+        // types and section keywords are hidden texts (rn.sz, ZeminIyilestirme's DxfYazici), so its content is not
         // checked as a DXF.
         Assert.EndsWith(".dxf", onerilen);
         Assert.True(File.Exists(yol));

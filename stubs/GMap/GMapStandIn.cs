@@ -1,4 +1,4 @@
-// Stand-in for GMap.NET (the map control part 023 embeds), with the members 023 calls: a control that
+// Stand-in for GMap.NET (the map control the dashboard embeds), with the members it calls: a control that
 // draws its overlays' markers on a plain background in Web-Mercator position. No tiles, no network.
 using System.Collections.ObjectModel;
 

@@ -1,4 +1,4 @@
-// Stand-in: .NET 8 framework members that part 022 calls and net48 lacks (called members only).
+// Stand-in: .NET 8 framework members that the seepage module calls and net48 lacks (called members only).
 // C# 14 extension members on the framework types; the comparer is a small class of the same name.
 using System.Runtime.CompilerServices;
 

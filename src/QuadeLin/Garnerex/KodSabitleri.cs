@@ -1,4 +1,4 @@
-// Codes and texts of part 022. Option codes come from
+// Codes and texts of the seepage module. Option codes come from
 // the option table (AyarKaydi, whose codes are read from the hidden table uj.wa); codes that the code
 // needs as compile-time constants (switch arms, `is` patterns) hold their own name. Texts are in no
 // file of this repository and are empty.

@@ -1,6 +1,6 @@
 namespace QuadeLin.Korelasyon;
 
-// Enums and small types that the correlation engine, its form and the back analysis (018) use.
+// Enums and small types that the correlation engine, its form and the slope module's back analysis use.
 // Members under a second name (Kil, Kum, Cptu, Dmt, SptKohezyonsuz, ...) are that same value, so
 // each caller keeps its own spelling.
 

@@ -10,7 +10,7 @@ public sealed class XlsxSayfa
     /// </summary>
     public void Satir(params object?[] hucreler) => Satirlar.Add(hucreler);
 
-    /// <summary>Charts described on this sheet (the pile report adds them); the record is 001's.</summary>
+    /// <summary>Charts described on this sheet (the pile report adds them); the record is the data report's.</summary>
     public List<VeriRaporu.Rapor.XlsxGrafik> Grafikler { get; } = [];
 
     public void GrafikEkle(string baslik, string xBaslik, string yBaslik, int kategoriSutun, params int[] seriSutunlari)

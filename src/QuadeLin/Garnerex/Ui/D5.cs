@@ -1,4 +1,4 @@
-// Text table of part 022/019: its texts are in no file of this repository, so every
+// Text table of the seepage module: its texts are in no file of this repository, so every
 // accessor serves an empty string. Members that the code uses as codes in
 // switch patterns or comparisons are constants holding their own name, so that they stay distinct.
 namespace QuadeLin.Garnerex.Ui;
