@@ -9,7 +9,7 @@ using KazikTemelleri.Rapor;
 
 namespace BrireVio
 {
-    /// Saha fotoğraflarını KLASÖR/NOKTA ADINA GÖRE bölüm içine yerleştirir (A4B-v4 / E1.7 #4):
+    /// Saha fotoğraflarını KLASÖR/NOKTA ADINA GÖRE bölüm içine yerleştirir:
     /// Excel «5.3. SPT Deney – Yönteme Uygun ZK-1» ise o bölümün İÇİNE; eşleşen bölüm yoksa
     /// o fotoğraflar eklenmez ve bölüm adı sonuç mesajında bildirilir.
     ///

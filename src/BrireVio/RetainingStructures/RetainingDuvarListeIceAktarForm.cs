@@ -5,7 +5,7 @@ using BrireVio.RetainingStructures;
 
 namespace BrireVio.RetainingStructures;
 
-/// <summary>Excel'den okunmuş istinat-duvarı listesinin (v1.40) aktarım önizlemesi.
+/// <summary>Excel'den okunmuş istinat-duvarı listesinin aktarım önizlemesi.
 /// İçe Aktar ile açılır: kullanıcı hangi satırların aktarılacağını seçer; seçilenler dar
 /// arayüzün <see cref="RetainingInputControl.DuvarlariIceAktar"/> akışından sihirbazla
 /// çözülür ve hesap koşulur.</summary>

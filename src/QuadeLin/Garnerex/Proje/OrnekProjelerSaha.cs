@@ -4,7 +4,7 @@ using QuadeLin.Garnerex.Hesap;
 
 namespace QuadeLin.Garnerex.Proje;
 
-/// <summary>Saha v0.3 örnek senaryoları.</summary>
+/// <summary>Saha örnek senaryoları.</summary>
 public static class OrnekProjelerSaha
 {
     /// <summary>
