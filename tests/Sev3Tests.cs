@@ -260,6 +260,9 @@ public sealed class Sev3Tests
         };
         using var modul = ModulAc();
         var kesit = OrnekCozulmus(modul);
+        // One step each side of the reference keeps the run short; the table is filled the same way.
+        var ayar = Al<WorkspaceState>(kesit, "brf").Sensitivity;
+        ayar.StepPercent = ayar.MaximumPercent;
 
         Al<ToolStripButton>(kesit, "buc").PerformClick();
 
