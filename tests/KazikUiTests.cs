@@ -234,6 +234,17 @@ public class KazikUiTests
     }
 
     [Fact]
+    public void Kesit_NotuRadyeAlaniniVeBodrumKotunuVerir()
+    {
+        using var kapatici = new MesajKapatici();
+        using var form = PencereAc();
+        var durum = AlanVeKaziklariKur(form).Durum;
+        var m = durum.Proje;
+        string not = durum.Kesit().Notlar.Single(n => n.StartsWith("Radye alanı"));
+        Assert.StartsWith("Radye alanı 48 m² · bodrum +" + m.Zemin.UstKotM.ToString("f1", QuadeLin.Ortak.OrtakDil.Kultur) + " /", not);
+    }
+
+    [Fact]
     public void Durum_ProjeMetniyleKaydedilipYenidenYuklenir()
     {
         using var kapatici = new MesajKapatici();

@@ -120,7 +120,7 @@ public static class KazikKesitKurucu
         }
         sahne.Notlar.Add(gosterimdekiler.Count > 0 ? $"Kesit ekseni y={bagimliMerkezY:f1} m. {gosterimdekiler.Count} kazık gösteriliyor (toplam {m.Kaziklar.Count})." : "Bu eksende gösterilecek yerleştirilmiş kazık yok (kriter/kapalı alan, kütle veya alüvyon koruması nedeniyle tüm adaylar elendi).");
 
-        sahne.Notlar.Add(QuadeLin.Ortak.OrtakDil.K("Radye alanı {0} m² · bodrum +{1:f1} / yükseklik {2:f1} m · kazık kotu −{3:f1} m (boy {4:f1} m) — çalışma şaftı/kuyu kazı.", bodrumYuksekligi, m.RadyeKalinlikM, aralık - radyeUstM, aralık - kazikAltM, m.Kazik.BoyM));
+        sahne.Notlar.Add(QuadeLin.Ortak.OrtakDil.K("Radye alanı {0} m² · bodrum +{1:f1} / yükseklik {2:f1} m · kazık kotu −{3:f1} m (boy {4:f1} m) — çalışma şaftı/kuyu kazı.", m.Alan.AlanM2, aralık, aralık - radyeUstM, aralık - kazikAltM, m.Kazik.BoyM));
         sahne.Yazilar.Add((solM + 0.3, radyeUstM - 0.4, $"↔ {aralık - radyeUstM:f1} m → Radye üst kotu +{radyeUstM:f1}"));
         sahne.Yazilar.Add((solM + 0.3, kazikAltM - 0.5, $"Kazık alt kotu −{aralık - kazikAltM:f1} m · {kazikAltM:f1} m"));
         return sahne;
