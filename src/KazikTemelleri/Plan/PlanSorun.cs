@@ -16,6 +16,6 @@ public sealed class EslemeliPlanSonucu
     /// </summary>
     public UstYapiPlanSonucu Plan { get; } = new();
     public List<PlanSorunu> Sorunlar { get; } = new();
-    public List<(double x, double y, double kn)> Kaziklar { get; } = new();
+    public List<(double x, double y, double cap)> Kaziklar { get; } = new();
     public List<List<Nk>> RadyeBosluklari { get; } = new();
 }
