@@ -341,4 +341,19 @@ public class IksaUiTests
         using var zip = System.IO.Compression.ZipFile.OpenRead(yol);
         Assert.NotNull(zip.GetEntry("word/document.xml"));
     }
+
+    [Fact]
+    public void StageStepsProfileTableOfADiaphragmSectionIsAtQuarterPointsOfTheExcavation()
+    {
+        using var kok = new GeciciKullaniciKoku();
+        var proje = ProjectModel.CreateDefault(WallType.DiaphragmWall);
+        proje.ActiveSection.Excavation.Height = 6.0;
+        proje.ActiveSection.Wall.Height = 12.0;
+        proje.ActiveSection.RebuildStages(proje.AnalysisOptions);
+        var icerik = new ReportBuilder(proje, MultiSectionAnalysis.RunAll(proje)).Build();
+
+        // The profile rows sit at a quarter, half, three quarters and the full excavation height.
+        Assert.Contains(icerik.Blocks, b => b.Kind == BlockKind.Table && b.Rows.Count == 4 && b.Rows.All(r => r.Count == 4)
+            && b.Rows.Select(r => r[0]).SequenceEqual(new[] { "1.50", "3.00", "4.50", "6.00" }));
+    }
 }

@@ -313,8 +313,7 @@ public sealed partial class ReportBuilder
         if (retained.Count > 0)
         {
             List<double>
-                ratios = new[] { 0.25d, 0.5d, 0.75d, 1d }.Select(item =>
-                    ProfileValueAt(retained, item, static node => node.Depth)).ToList();
+                ratios = new[] { 0.25d, 0.5d, 0.75d, 1d }.ToList();
             AddTable
             (
                 Values
