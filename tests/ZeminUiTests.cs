@@ -212,6 +212,30 @@ public sealed class ZeminUiTests
     }
 
     [Fact]
+    public void TasKolon_DrenajHesabiKontrolListesindeGorunur()
+    {
+        using var surucu = new DiyalogSurucu();
+        surucu.Ekle<Form>(f => f.GetType().Name == "BekciFormu", f => f.Close());
+        using var form = IceAktarilmisPencere(surucu);
+        var yontem = Yansima.Alan<ComboBox>(Yansima.Alan<ZeminProfiliSekmesi>(form, "zeminProfiliSekmesi"), "cmbYontem");
+        OneGetir(yontem);
+        yontem.SelectedIndex = (int)IyilestirmeYontemi.TasKolon;
+        var plan = Plan(form);
+        var proje = plan.Durum.Proje;
+        Assert.Equal(IyilestirmeYontemi.TasKolon, proje.Yontem);
+        proje.Zemin.Tabakalar[1].Sinif = ZeminSinifi.Kil;
+        proje.Zemin.Tabakalar[1].CvM2Yil = 2.0;
+        Araliklar(plan, 200);
+        Tikla(plan, "yerlesimDugmesi1");
+        Tikla(plan, "yerlesimDugmesi2");
+        var dren = ZeminIyilestirme.Iyilestirme.TasKolonDren.Hesapla(proje);
+        Assert.True(dren.Hesaplandi);
+        // The stone columns' drainage times stand in the check list.
+        var liste = Yansima.Alan<ListBox>(Yansima.Alan<IyilestirmeSekmesi>(form, "iyilestirmeSekmesi"), "ustListe");
+        Assert.Contains(liste.Items.Cast<object>(), o => o.ToString()!.Contains(dren.T90KolonluYil.ToString()));
+    }
+
+    [Fact]
     public void AcikCizimdenAlan_ReddedilirVeNotYazilir()
     {
         using var surucu = new DiyalogSurucu();

@@ -236,7 +236,7 @@ public sealed partial class IyilestirmeSekmesi : UserControl
             }
         }
 
-        if (p.Yontem == IyilestirmeYontemi.JetGrout)
+        if (p.Yontem == IyilestirmeYontemi.TasKolon)
         {
             if (p.Kurallar.Any(kr => kr.Aktif))
             {
