@@ -303,6 +303,39 @@ public sealed class ZeminTests
     }
 
     [Fact]
+    public void VsGrafigi_MevcutCizgiTabakaVsDegeriniGosterir()
+    {
+        var p = new ProjeModeli();
+        DisVeriUygula.Uygula(p, HostVerisi());
+        p.Yontem = IyilestirmeYontemi.Enjeksiyon;
+        var kural = p.KuralEkle();
+        kural.AltKotM = -8.0;
+        p.Zemin.Tabakalar[0].VsMs = 60.0;
+        var vs = VsHedefi.Hesapla(p);
+        var kapsamIci = vs.Satirlar.Where(s => s.Durum == VsHedefi.SatirDurumu.Hedefli).ToList();
+        Assert.True(kapsamIci.Count >= 2);
+
+        byte[]? png = ZeminIyilestirme.Ui.VsGrafik.Png(p);
+        Assert.NotNull(png);
+        using var resim = new Bitmap(new MemoryStream(png!));
+        // The chart's plot area: 1500 × 1100 with margins 110 left, 40 right, 70 top, 80 bottom.
+        double xMax = Math.Max(100, kapsamIci.Max(s => s.HedefVsMs) * 1.15);
+        double yMax = Math.Max(2, vs.Satirlar.Max(s => s.DerinlikM) + 1);
+        int x = 110 + (int)Math.Round(60.0 / xMax * 1350);
+        int ust = 70 + (int)(kapsamIci.Min(s => s.DerinlikM) / yMax * 950);
+        int alt = 70 + (int)(kapsamIci.Max(s => s.DerinlikM) / yMax * 950);
+        // The existing profile's dashed blue line runs down the sand's 60 m/s.
+        int mavi = 0;
+        for (int y = ust; y <= alt; y++)
+            for (int dx = -2; dx <= 2; dx++)
+            {
+                var c = resim.GetPixel(x + dx, y);
+                if (c.B > 150 && c.R < 140 && c.B - c.R > 60) { mavi++; break; }
+            }
+        Assert.True(mavi > (alt - ust) / 2, $"blue rows {mavi} of {alt - ust}");
+    }
+
+    [Fact]
     public void BekciDenetimleri_JetCapVeDsmEnerjiBulgusuUretir()
     {
         var p = JetProjesi();

@@ -73,7 +73,7 @@ public static class VsGrafik
                 { DashStyle = System.Drawing.Drawing2D.DashStyle.Dash };
             using var penHedef = new System.Drawing.Pen(System.Drawing.Color.FromArgb(200, 45, 45), 3.6f);
 
-            Cizgi(Satir => Satir.GerekliVsMs, penMevcut);
+            Cizgi(Satir => p.Zemin.Tabakalar.First(t => t.Icinde(Satir.KotM)).VsMs, penMevcut);
             Cizgi(Satir => Satir.HedefVsMs, penHedef);
 
             using (var sNokta = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(200, 45, 45)))
