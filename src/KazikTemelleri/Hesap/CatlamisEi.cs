@@ -50,7 +50,7 @@ public static class CatlamisEi
         var oran = Math.Abs(maksMKnM) / mr;
         // eiCarpani < 1: kullanıcı azaltılmış EI verdi; uyarı çarpanla birlikte raporlanır.
         if (eiCarpani < 0.999999999)
-            return K(Dil.DzcAtlSeciliXMEdG, Math.Abs(maksMKnM), mr, oran, eiCarpani);
+            return $"{Dil.DzcAtlSeciliXMEdG}{Math.Abs(maksMKnM):F2}{Dil.DzcAtlSeciliXMEdIc}{mr:F2}{Dil.DzcAtlSeciliXMEdKati}{oran:F2} (EI × {eiCarpani:F2}){Dil.DzcAtlSeciliXMEdSon}";
         return ataletElleGirildi
             ? $"{Dil.DzcAtlSeciliXMEdG}{Math.Abs(maksMKnM):F2}{Dil.DzcAtlSeciliXMEdIc}{mr:F2}{Dil.DzcAtlSeciliXMEdKati}{oran:F2}{Dil.DzcAtlSeciliXMEdElleGirildi}{kazik.AtaletElleM4:F5}{Dil.DzcAtlSeciliXMEdSon}"
             : $"{Dil.DzcAtlSeciliXMEdOt}{Math.Abs(maksMKnM):F2}{Dil.DzcAtlSeciliXMEdY}{mr:F2}{Dil.DzcAtlSeciliXMEdSag}{oran:F2}{Dil.DzcAtlSeciliXMEdLikkat}{kazik.AtaletM4:F5}{Dil.DzcAtlSeciliXMEdDusu}{TipikOranAlt:F2}{Dil.DzcAtlSeciliXMEdArasi}{TipikOranUst:F2}{Dil.DzcAtlMcrIilgisine}{TipikOranAlt * kazik.AtaletM4:F5}{Dil.DzcAtlSeciliXMEdArasi}{TipikOranUst * kazik.AtaletM4:F5}{Dil.DzcAtlSeciliXMEdDevam}";
