@@ -119,8 +119,8 @@ public static class TzQz
         };
     }
 
-    /// <summary>Uç direnci oranı: z/D ≥ 0.1 için 1, altında tablo; kaya ucunda etkin yerdeğiştirmeye göre doğrusal.</summary>
-    public static double UcOran(double zOverB, bool ucKaya = false)
+    /// <summary>Uç direnci oranı: z/D ≥ 0.1 için 1, altında tablo; kaya ucunda z = (z/D)·D etkin yerdeğiştirmeye göre doğrusal.</summary>
+    public static double UcOran(double zOverB, bool ucKaya = false, double capM = 1.0)
     {
         if (zOverB <= 0)
         {
@@ -128,7 +128,7 @@ public static class TzQz
         }
         if (ucKaya)
         {
-            return Math.Min(1.0, zOverB * 1.0 / KayaUcZMEtkin);
+            return Math.Min(1.0, zOverB * capM / KayaUcZMEtkin);
         }
         if (zOverB >= 0.10)
         {
