@@ -205,6 +205,25 @@ public class KazikTests
     }
 
     [Fact]
+    public void Yanal_AzaltilmisRijitliktekiCatlamaUyarisiMomentiVeCarpaniGosterir()
+    {
+        var p = Ornek().HesapProjesi();
+        p.Ayarlar.RijitlikAzaltmaCarpani = 0.5;
+        var s = YanalYukCozucu.Coz(p, 1000);
+        Assert.True(s.Hesaplandi);
+        Assert.True(Math.Abs(s.MaksMomentKnM) > CatlamisEi.McrKnM(p.Kazik, 0));
+        Assert.Contains(s.Notlar, n => n.Contains(Math.Abs(s.MaksMomentKnM).ToString("F2")) && n.Contains(0.5.ToString("F2")));
+    }
+
+    [Fact]
+    public void TzQz_KayaUcOraniZBoluDCapIleYerdegistirmeyeCevrilir()
+    {
+        // z/D = 0.0002 on a 2 m pile is 0.4 mm, below the 0.5 mm full-resistance displacement.
+        Assert.Equal(0.0004 / TzQz.KayaUcZMEtkin, TzQz.UcOran(0.0002, true, 2.0), 9);
+        Assert.Equal(TzQz.UcOranZ(0.0004, 2.0, true), TzQz.UcOran(0.0002, true, 2.0), 9);
+    }
+
+    [Fact]
     public void GrupGolgelenmesi_HizaliOnKazikSirayiArttirir()
     {
         var k = new List<KazikYeri>
