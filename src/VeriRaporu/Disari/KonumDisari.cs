@@ -51,8 +51,8 @@ public static class KonumDisari
                 (KonumDil.AlanTur, KonumDil.SondajTur),
                 (KonumDil.AlanAgiz, Sayi(s.AgizKotuM)),
                 (KonumDil.AlanDerinlik, Sayi(s.DerinlikM)),
-                (KonumDil.AlanKot, Sayi(q.Y)),
-                (KonumDil.AlanDogu, Sayi(q.X)),
+                (KonumDil.AlanKot, Sayi(s.AgizKotuM)),
+                (KonumDil.AlanDogu, Sayi(q.Y)),
             };
             // SonGarnerexM is written only when it has a value, so readers must not expect it on every
             // borehole.
