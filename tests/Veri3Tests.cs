@@ -165,6 +165,42 @@ public class Veri3Tests
     }
 
     [Fact]
+    public void KonumDisari_SondajKotVeDoguNitelikleriKotVeSagaDegeriTasir()
+    {
+        var p = OrnekProje.Kur();
+        var s = p.Sondajlar[0];
+        var q = VaziyetHesabi.Konum(p, s)!.Value;
+        XNamespace ns = "http://www.opengis.net/kml/2.2";
+        var yer = XDocument.Parse(KonumDisari.Kml(p).Icerik!).Descendants(ns + "Placemark")
+            .First(x => (string)x.Element(ns + "name")! == s.Ad);
+        var degerler = yer.Descendants(ns + "value").Select(v => v.Value).ToList();
+        Assert.Equal(KonumDisari.Sayi(s.AgizKotuM), degerler[3]);
+        Assert.Equal(KonumDisari.Sayi(q.Y), degerler[4]);
+    }
+
+    [Fact]
+    public void LabSekmesi_GerilimCevirmeDugmesi9_80665IleCarpar()
+    {
+        using var kok = new GeciciKullaniciKoku();
+        using var mesaj = new MesajKapatici();
+        var p = new VeriRaporuProjesi();
+        p.LabSonuclari.Add(new LabSonucu { NumuneKimligi = "SK-1-UD-1", SerbestBasincQuKpa = 10 });
+        var modul = Modul(p);
+        try
+        {
+            Yansima.Alan<TabControl>(modul, "mainTabs").SelectedTab = Yansima.Alan<TabPage>(modul, "labTabPage");
+            var sekme = Yansima.Alan<VeriRaporu.Ui.Sekmeler.LabSekmesi>(modul, "labTab");
+            var izgara = Yansima.Alan<DataGridView>(sekme, "tgvVeri");
+            izgara.ClearSelection();
+            izgara.Rows[0].Cells[Yansima.Alan<DataGridViewTextBoxColumn>(sekme, "kQu").Index].Selected = true;
+            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance)!
+                .Invoke(Yansima.Alan<Button>(sekme, "uCuKPa"), new object[] { EventArgs.Empty });
+            Assert.Equal(98.1, Assert.Single(Geri(modul).LabSonuclari).SerbestBasincQuKpa);
+        }
+        finally { Kapat(modul); }
+    }
+
+    [Fact]
     public void VaziyetDxf_DosyadanParselVeSondajNoktalariOkunurEslenir()
     {
         string yol = Path.Combine(Path.GetTempPath(), "vr3_" + Guid.NewGuid().ToString("N") + ".dxf");

@@ -106,7 +106,7 @@ public class LabSekmesi : SekmeTabani
             int degisen = 0;
             // Cells whose value does not parse as a number are left as they are and not counted.
             // Converted values are rounded to one decimal.
-            try { foreach (DataGridViewCell c in sec) { double? d = GridYardim.ParseNumber(c.Value); if (d.HasValue) { c.Value = GridYardim.FormatNumber(Math.Round(d.Value * 98.0665, 1), BicimOndalik1); degisen++; } } } finally { _yukleniyor = false; }
+            try { foreach (DataGridViewCell c in sec) { double? d = GridYardim.ParseNumber(c.Value); if (d.HasValue) { c.Value = GridYardim.FormatNumber(Math.Round(d.Value * 9.80665, 1), BicimOndalik1); degisen++; } } } finally { _yukleniyor = false; }
             // If nothing changed, the model is not touched and no change is reported.
             if (degisen > 0) { TabloyuModeleAktar(); Degisti(); }
         };
