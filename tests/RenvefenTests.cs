@@ -302,6 +302,32 @@ public class RenvefenTests
     }
 
     [Fact]
+    public void SoilNailApproach_Category2SensitiveNeighbourTakesG2()
+    {
+        var g = new ZeminCivisiSihirbazGirdisi { Ad = "Duvar", KaziDerinligiM = 6, BoyM = 6, DuvarUzunluguM = 20, Yontem = SolverChoice.WallWedge,
+            Kategori = KaziKategorisi.Kategori2, DeplasmanaHassasYapi = true };
+        g.Tabakalar.Add(new SihirbazTabakasi { Ad = "Kum", KalinlikM = 20, GammaKnM3 = 19, GammaDoygunKnM3 = 20, KohezyonKpa = 5,
+            SurtunmeAcisiDerece = 32, TauBuKpa = 100, Kaynak = QsKaynagi.Elle, KaynakNotu = "elle", Model = StrengthModel.MohrCoulomb, EoedKpa = 20000 });
+        var kurulan = ZeminCivisiSihirbazi.Kur(g);
+        var kosum = ZeminCivisiKosum.Kos(kurulan.Taban, kurulan.Duvar, AnalysisCase.Static, Hizli(), disStabilite: false);
+        var hassas = ZeminCivisiTasarim.Hazirla(g, kurulan, kosum, AnalysisCase.Static, Hizli(), gerekliKuvvetHesapla: false);
+        Assert.Equal(HesapYaklasimi.G2UlsVeGda, hassas.Yaklasim.Yaklasim);
+        kurulan.Duvar.DeplasmanaHassasYapi = false;
+        var serbest = ZeminCivisiTasarim.Hazirla(g, kurulan, kosum, AnalysisCase.Static, Hizli(), gerekliKuvvetHesapla: false);
+        Assert.Equal(HesapYaklasimi.G1StandartUyg, serbest.Yaklasim.Yaklasim);
+    }
+
+    [Fact]
+    public void SoilNailVerdict_UndeterminedTransferStabilityIsListedUnchecked()
+    {
+        var uls = new UlsOzeti();
+        uls.Satirlar.Add(new UlsSatiri { No = 1, Mod = "Akma", Yeterli = true, Hukum = "VAR" });
+        uls.Satirlar.Add(new UlsSatiri { No = 2, Mod = "Geçiş stabilitesi", Yeterli = null, Hukum = "BELİRSİZ" });
+        var hukum = ZeminCivisiTablolari.GenelHukum(new ZeminCivisiSihirbazGirdisi(), new ZeminCivisiKosumSonucu(), new ZeminCivisiTasarimCiktisi { Uls = uls });
+        Assert.Contains("Geçiş stabilitesi", hukum.Edilmeyenler);
+    }
+
+    [Fact]
     public void SoilNailPlaxisImport_DecimalCommaGoesToObjectRow()
     {
         var p = ZeminCivisiTalep.PlaxisOku("Phase_2  Plate_1  45,7");

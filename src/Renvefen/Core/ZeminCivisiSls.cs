@@ -176,16 +176,16 @@ public static class ZeminCivisiSls
     /// <summary>
     /// BSTMR Madde 7.3.7: kazı kategorisi, komşu yapı hassasiyeti ve maksimum deplasmanın
     /// sınırla karşılaştırmasından Ahm,y hesap yaklaşımı seçimi. Kategori 2'de hassas yapı
-    /// yoksa ya da maksimum deplasman sınırı aşıyorsa G2 (UYGM+GDA), aksi halde G1 seçilir.
+    /// varsa ya da maksimum deplasman sınırı aşıyorsa G2 (UYGM+GDA), aksi halde G1 seçilir.
     /// </summary>
     public static HesapYaklasimiSonucu Yaklasim(KaziKategorisi kategori, double maksimumDeplasmanM, double sinirlayiciM, bool hassas, TmaksKaynagi tmaks)
     {
         // A non-finite maximum displacement never counts as exceeding the limit. The limit itself
         // is used as given, with a 1e-12 tolerance.
         bool deplasmanAsiyor = double.IsFinite(maksimumDeplasmanM) && maksimumDeplasmanM > sinirlayiciM + 1e-12;
-        // G2 is possible only in Category 2. There it is chosen when no structure is sensitive or
+        // G2 is possible only in Category 2. There it is chosen when a structure is sensitive or
         // when the displacement exceeds the limit. Every other category always yields G1.
-        bool g2 = kategori == KaziKategorisi.Kategori2 && (!hassas || deplasmanAsiyor);
+        bool g2 = kategori == KaziKategorisi.Kategori2 && (hassas || deplasmanAsiyor);
 
         // Belirtilmedi and Kategori3 get fixed texts. Every other category takes the g2-dependent
         // branch, whose wording depends on hassas and on whether a finite displacement was

@@ -448,8 +448,8 @@ public static class ZeminCivisiTablolari
                     if (!hukum.Yetersizler.Contains(satir.Mod)) hukum.Yetersizler.Add(satir.Mod);
                 }
                 else if (satir.Yeterli == null && satir.Hukum != UlsOzeti.OlmadanBicimlendir() && !hukum.Edilmeyenler.Contains(satir.Mod)
-                    && (satir.No != 2 || !uls.Satirlar.Any(t => t.Yeterli == false
-                        || (t.Yeterli == null && t.Hukum != UlsOzeti.OlmadanBicimlendir())))) hukum.Edilmeyenler.Add(satir.Mod);
+                    && (satir.No != 2 || !uls.Satirlar.Any(t => t.No != 2 && (t.Yeterli == false
+                        || (t.Yeterli == null && t.Hukum != UlsOzeti.OlmadanBicimlendir()))))) hukum.Edilmeyenler.Add(satir.Mod);
             }
         }
         else
