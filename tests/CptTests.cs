@@ -168,7 +168,9 @@ public sealed class CptTests
         p2.Sondajlar.Add(new CptSondaj { Ad = "PANO" });
         form.ProjeyiMetindenOku(CptProjeDosyasi.MetneYaz(p2));
         Clipboard.SetText("0.5\t2.5\t12\n0.6\t2.7\t13\t1\n");
-        Cagir(veri, "btnYapistir_Click", null, EventArgs.Empty);
+        // The button the user reads as paste runs the paste.
+        var yapistir = Alan<Panel>(veri, "panelSonuc").Controls.OfType<Button>().Single(b => b.Text == "Panodan yapıştır");
+        Cagir(yapistir, "OnClick", EventArgs.Empty);
         var yapisan = CptProjeDosyasi.MetindenOku(form.ProjeyiMetneYaz()).Sondajlar[0].Okumalar;
         Assert.Equal(2, yapisan.Count);
         Assert.Equal(2.7, yapisan[1].QcMPa);
@@ -367,6 +369,8 @@ public sealed class CptTests
                 + "<w:p><w:r><w:t>|sondaj:bas|</w:t></w:r></w:p>"
                 + "<w:p><w:r><w:t>Sondaj |CptSondaj|</w:t></w:r></w:p>"
                 + "<w:p><w:r><w:t>|sondaj:son|</w:t></w:r></w:p>"
+                + "<w:p><w:pPr><w:widowControl/><w:spacing w:after=\"120\"/><w:ind w:firstLine=\"567\"/></w:pPr><w:r><w:t>Zemin profili okumalardan çizildi.</w:t></w:r></w:p>"
+                + "<w:p><w:pPr><w:spacing w:after=\"60\"/><w:outlineLvl w:val=\"9\"/></w:pPr><w:r><w:t>Kaynaklar listelendi.</w:t></w:r></w:p>"
                 + "</w:body></w:document>");
         }
         var p = Model();
@@ -378,13 +382,30 @@ public sealed class CptTests
         var sonuc = CptRapor.Uret(p, paket, hedef, sablon);
 
         Assert.True(sonuc.Basarili, string.Join(" | ", sonuc.Notlar));
+        // The report flow justifies the body text next; jc keeps its schema place in pPr.
+        Assert.True(QuadeLin.Ortak.OrtakIkiYanaYasla.Dosya(hedef) > 0);
         using var cikti = ZipFile.OpenRead(hedef);
         XDocument belge;
         using (var s = cikti.GetEntry("word/document.xml")!.Open()) belge = XDocument.Load(s);
         Assert.NotNull(belge.Root);
+        var yaslananlar = belge.Descendants(XName.Get("pPr", W)).Where(x => x.Elements().Count() > 1).ToList();
+        Assert.Equal(new[] { "widowControl spacing ind jc", "spacing jc outlineLvl" },
+            yaslananlar.Select(x => string.Join(" ", x.Elements().Select(e => e.Name.LocalName))));
         // The filler (QuadeLin.Garnerex's DocxSablon) names the package parts it fills through its hidden table
         // (uj.wa, empty here), so the fields stay as the template holds them.
         Assert.True(File.Exists(sablon));
+    }
+
+    [Fact]
+    public void IkiYanaYaslamaHizalamasiOlmayanBelgeyiYaslar()
+    {
+        const string W = "http://schemas.openxmlformats.org/wordprocessingml/2006/main";
+        string belge = "<w:document xmlns:w=\"" + W + "\"><w:body><w:p><w:r><w:t>Zemin profili okumalardan çizildi.</w:t></w:r></w:p></w:body></w:document>";
+
+        string? yaslanan = QuadeLin.Ortak.OrtakIkiYanaYasla.Xml(belge);
+
+        var jc = XDocument.Parse(yaslanan!).Descendants(XName.Get("jc", W)).Single();
+        Assert.Equal("both", (string?)jc.Attribute(XName.Get("val", W)));
     }
 
     // ---- Project file, export package, host data ----

@@ -13,8 +13,8 @@ public static class OrtakIkiYanaYasla
     /// jc is appended last.
     /// </summary>
     private static readonly string[] JcSonrasi =
-        { "sectPr", "framePr", "widowControl", "numPr", "cnfStyle", "rPr",
-          "tcW", "tblPr", "trPr" };
+        { "textDirection", "textAlignment", "textboxTightWrap", "outlineLvl", "divId", "cnfStyle",
+          "rPr", "sectPr", "pPrChange", "tcW", "tblPr", "trPr" };
 
     /// <summary>
     /// Matched with StartsWith against the lowercased style id, so entries must be lowercase;
@@ -58,9 +58,8 @@ public static class OrtakIkiYanaYasla
 
     public static string? Xml(string? documentXml, string? stylesXml = null)
     {
-        // Input is returned unchanged when empty, without any "w:jc", unparsable, or when no
-        // paragraph qualifies.
-        if (string.IsNullOrEmpty(documentXml) || documentXml.IndexOf("w:jc", StringComparison.Ordinal) < 0)
+        // Input is returned unchanged when empty, unparsable, or when no paragraph qualifies.
+        if (string.IsNullOrEmpty(documentXml))
             return documentXml;
         XDocument doc;
         try { doc = XDocument.Parse(documentXml, LoadOptions.PreserveWhitespace); }

@@ -282,7 +282,7 @@ partial class VeriSekmesi
         this.btnYentenidenOrnekle.Location = new System.Drawing.Point(12, 550);
         this.btnYentenidenOrnekle.Name = "btnYentenidenOrnekle";
         this.btnYentenidenOrnekle.Size = new System.Drawing.Size(330, 30);
-        this.btnYentenidenOrnekle.Text = "Yeni profil olustur";
+        this.btnYentenidenOrnekle.Text = "Panodan yapıştır";
         this.btnYentenidenOrnekle.UseVisualStyleBackColor = false;
         this.btnYentenidenOrnekle.Click += new System.EventHandler(this.btnYapistir_Click);
         this.btnTemizle.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
