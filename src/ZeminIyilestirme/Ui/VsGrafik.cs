@@ -4,7 +4,7 @@ using ZeminIyilestirme.Iyilestirme;
 
 namespace ZeminIyilestirme.Ui;
 
-/// <summary>Rapor için Vs profili + gerekli Vs + hedef Vs grafiği (System.Drawing ile PNG).</summary>
+/// <summary>Rapor için mevcut Vs profili + hedef Vs grafiği (System.Drawing ile PNG).</summary>
 public static class VsGrafik
 {
     public static byte[]? Png(ProjeModeli p)
