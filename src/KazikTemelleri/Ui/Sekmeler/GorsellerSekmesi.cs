@@ -35,10 +35,11 @@ namespace KazikTemelleri.Ui.Sekmeler
         /// </summary>
         private CokluCozumSonucu? cozum;
         /// <summary>
-        /// Solutions keyed by SonucAnahtari. The whole cache is dropped on every Tazele and whenever
-        /// KaziklarAnahtari changes, so entries live only while those inputs stay the same.
+        /// Solutions keyed by SonucAnahtari, each with its summary text. The whole cache is dropped
+        /// on every Tazele and whenever KaziklarAnahtari changes, so entries live only while those
+        /// inputs stay the same.
         /// </summary>
-        private readonly Dictionary<string, CokluCozumSonucu> cozumOnbellegi = new(StringComparer.Ordinal);
+        private readonly Dictionary<string, (CokluCozumSonucu Cozum, string Ozet)> cozumOnbellegi = new(StringComparer.Ordinal);
         private string sonKaziklarAnahtari = MetinSabitleri.bf();
         private string cozumOzeti = MetinSabitleri.bf();
 
@@ -231,10 +232,10 @@ namespace KazikTemelleri.Ui.Sekmeler
             var anahtar = SonucAnahtari();
             if (cozumOnbellegi.TryGetValue(anahtar, out var onbellekten))
             {
-                cozum = onbellekten;
+                (cozum, cozumOzeti) = onbellekten;
                 // On a cache hit the report text in mlkRapor is left as it is. Only the header
                 // label and the views are rebuilt.
-                plan.SonCokluCozum = onbellekten.Hesaplandi ? onbellekten : null;
+                plan.SonCokluCozum = cozum.Hesaplandi ? cozum : null;
                 TabloYenile();
                 DiyagramYenile();
                 UcBoyutSahnesiYenile();
@@ -382,9 +383,6 @@ namespace KazikTemelleri.Ui.Sekmeler
             DiyagramYenile();
             UcBoyutSahnesiYenile();
             HaritaYenile();
-            // The key is read after the solve. Failed results are not stored, so the same
-            // selection is solved again next time.
-            if (cozum.Hesaplandi) cozumOnbellegi[SonucAnahtari()] = cozum;
             var enYuklu = cozum.EnYuklu;
             var enCok = cozum.EnCokOturan;
             var ekSi = MetinSabitleri.bf();
@@ -402,6 +400,9 @@ namespace KazikTemelleri.Ui.Sekmeler
                   enYuklu?.No + MetinSabitleri.vK() + enYuklu?.NKn.ToString(MetinSabitleri.gn()) + MetinSabitleri.vk() +
                   enCok?.No + MetinSabitleri.BZ() + MetinSabitleri.aV() + (enCok?.OturmaBasM * 1000)?.ToString(MetinSabitleri.ai()) + MetinSabitleri.pX() +
                   (cozum.YanalHepsiAyni ? MetinSabitleri.vL() : MetinSabitleri.bf());
+            // The key is read after the solve. Failed results are not stored, so the same
+            // selection is solved again next time.
+            if (cozum.Hesaplandi) cozumOnbellegi[SonucAnahtari()] = (cozum, cozumOzeti);
             lblSeciliKazik.Text = cozumOzeti;
         }
 
