@@ -102,6 +102,21 @@ public class RenvefenUiTests
     }
 
     [Fact]
+    public void DeletingAMaterialMarksTheSectionChanged()
+    {
+        using var kapatici = new MesajKapatici();
+        using var modul = ModulAc();
+        var kesit = modul.Kesit;
+        Oge(kesit, U.T.SampleModel.S).PerformClick();
+        kesit.Durum.IsDirty = false;
+
+        Yansima.Alan<ListBox>(kesit, "bwb").SelectedIndex = 0;
+        Yansima.Alan<Button>(kesit, "bwe").PerformClick();
+
+        Assert.True(kesit.Durum.IsDirty);
+    }
+
+    [Fact]
     public void SettingsPageOpensOnTheWorkspaceSettingsAndAppliesThem()
     {
         using var modul = ModulAc();

@@ -369,6 +369,7 @@ namespace Renvefen.Ui
             }
 
             this.brf.Materials.RemoveAt(index);
+            brf.IsDirty = true;
             this.ZeminleriYenile();
             this.BolgeleriYenile();
         }
