@@ -33,18 +33,9 @@ public sealed partial class Region
 
     public IEnumerable<double> BreakXsBetween(double x0, double x1)
     {
-        foreach (var (a, b) in VerticalSpansAt((x0 + x1) / 2))
-        {
-            if (b >= MinY - 1e-12 && a <= MaxY + 1e-12)
-            {
-                if (a > MinY + 1e-12)
-                    yield return MinY + (a - MinY) / (x1 - x0) * (b - MinY);
-                if (b < MaxY - 1e-12)
-                    yield return MinY + (b - MinY) / (x1 - x0) * (x1 - a);
-            }
-            if (b > MaxY)
-                break;
-        }
+        foreach (var p in Points)
+            if (p.X > x0 + 1e-9 && p.X < x1 - 1e-9)
+                yield return p.X;
     }
 
     /// <summary>

@@ -45,10 +45,10 @@ public static class ZeminCivisiRenvefenAktarimi
         System.Collections.Generic.List<double> tabanKotlari =
             model.Layers.Skip(1).Select(d => d.TopBoundary.Points[0].Y).ToList();
         // Example: surface low point 10, lowest layer top 4, depth 12 gives an offset of max(5, 6)
-        // = 6, so the base is at -2. With no lower layers, 0.0 enters the minimum, so the base is
-        // never above -5.
+        // = 6, so the base is at -2. With no lower layers, only the surface low point enters the
+        // minimum.
         double tabanKotu = System.Math.Min(ysp.Min(d => d.Y),
-            tabanKotlari.Count > 0 ? tabanKotlari.Min() : 0.0)
+            tabanKotlari.Count > 0 ? tabanKotlari.Min() : double.PositiveInfinity)
             - System.Math.Max(5.0, 0.5 * kaziDerinligi);
         var segmentler = new System.Collections.Generic.List<DrawingSegment>();
         for (int i = 1; i < ysp.Count; i++)
