@@ -249,6 +249,25 @@ public sealed class Soil003Tests : IDisposable
         Assert.False(MomentAxisResolver.Resolve(tablo.Rows.Select(r => r with { Combination = "EX" }).ToList()).Resolved);
     }
 
+    [Fact]
+    public void ReaksiyonPlani_UzaktakiEtiketBaskaKolonunPoligonunuAlmaz()
+    {
+        using var kok = new GeciciKullaniciKoku();
+        string yol = Path.Combine(kok.Kok, "plan.dxf");
+        static string Kapali(string katman, params double[] xy) =>
+            $"0\nLWPOLYLINE\n8\n{katman}\n70\n1\n" + string.Concat(Enumerable.Range(0, xy.Length / 2)
+                .Select(i => FormattableString.Invariant($"10\n{xy[2 * i]}\n20\n{xy[2 * i + 1]}\n")));
+        static string Yazi(string metin, double x, double y) =>
+            FormattableString.Invariant($"0\nTEXT\n8\nYAZI\n10\n{x}\n20\n{y}\n1\n{metin}\n");
+        // S09 comes first in the file and stands 4 m away from the only column, drawn around S01.
+        File.WriteAllText(yol, "0\nSECTION\n2\nENTITIES\n"
+            + Kapali("RADYE", 0, 0, 10, 0, 10, 10, 0, 10) + Kapali("KOLON", 2, 2, 2.5, 2, 2.5, 2.5, 2, 2.5)
+            + Yazi("S09", 6, 6) + Yazi("S01", 2.25, 2.25) + "0\nENDSEC\n0\nEOF\n");
+
+        var plan = StructuralReactionImportTools.ReadPlan(yol);
+        Assert.Equal("S01", Assert.Single(plan.Elements).Name);
+    }
+
     // ── Liquefaction risk map (LiquefactionSectionForm) ──────────────────────
 
     [Fact]

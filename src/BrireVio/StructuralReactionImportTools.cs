@@ -158,7 +158,7 @@ internal static class StructuralReactionImportTools
         // Etikette kesit ölçüsü (Bx/By cm) varsa ve etikete yakın, alanı bu ölçüyle
         // uyuşan kapalı bir poligon yoksa eleman, etiket ölçüsünde ve aynı katmanın
         // gerçek dikey/yatay kenarlarına oturtulmuş bir dikdörtgen olarak kurulur.
-        // Aksi halde etikete en yakın kapalı poligon kullanılır.
+        // Aksi halde etikete 0.75 m'den yakın en yakın kapalı poligon kullanılır.
         var notes = new List<string>();
         var sectionBuiltCount = 0;
         var layerSegments = segments
@@ -216,7 +216,7 @@ internal static class StructuralReactionImportTools
                 continue;
             }
 
-            // Çizimden uygun poligonu seç — etikete en yakın eleman.
+            // Çizimden uygun poligonu seç — etikete 0.75 m'den yakın olanların en yakını.
             var bestI = -1;
             var bestD = double.MaxValue;
             for (var i = 0; i < structuralPolygons.Count; i++)
@@ -224,14 +224,14 @@ internal static class StructuralReactionImportTools
                 if (usedIndex.Contains(i)) continue;
                 if (!string.Equals(structuralPolygons[i].Type, type, StringComparison.OrdinalIgnoreCase)) continue;
                 var dist = DistanceToPolygonBounds(label.X, label.Y, structuralPolygons[i].Points);
-                if (dist < bestD)
+                if (dist < bestD && dist < 0.75)
                 {
                     bestD = dist;
                     bestI = i;
                 }
             }
-            // If no unused polygon of this type is left, the label gets no element. It then shows
-            // up in the skipped-label note.
+            // If no unused polygon of this type is left within 0.75 m, the label gets no element.
+            // It then shows up in the skipped-label note.
             if (bestI < 0) continue;
             // usedIndex grows only here, so each drawn polygon goes to at most one label.
             // Rectangles built from a section size never use up a polygon.
