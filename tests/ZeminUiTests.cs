@@ -461,6 +461,22 @@ public sealed class ZeminUiTests
         Assert.Equal(1.35, ayarlar.SivilasmaGerekliFs, 9);
     }
 
+    [Fact]
+    public void Dsm_KaristirmaKutusuSaniyeTutar()
+    {
+        using var surucu = new DiyalogSurucu();
+        using var form = IceAktarilmisPencere(surucu);
+        var sekme = Yansima.Alan<ZeminProfiliSekmesi>(form, "zeminProfiliSekmesi");
+        var yontem = Yansima.Alan<ComboBox>(sekme, "cmbYontem");
+        OneGetir(yontem);
+        yontem.SelectedIndex = (int)IyilestirmeYontemi.Dsm;
+        var satir = Bul<Label>(sekme, l => l.Text == "Karıştırma")!.Parent;
+        satir.Controls.OfType<NumericUpDown>().Single().Value = 120;
+        // The box writes seconds per metre, and its unit label says so.
+        Assert.Equal(120.0, Plan(form).Durum.Proje.Dsm.KaristirmaSuresiSnM, 9);
+        Assert.Contains(satir.Controls.OfType<Label>(), l => l.Text == "sn/m");
+    }
+
     private static T? Bul<T>(Control kok, Func<T, bool> kosul) where T : Control
     {
         if (kok is T t && kosul(t)) return t;

@@ -474,7 +474,7 @@ public sealed partial class ZeminProfiliSekmesi : UserControl
         pnlYontemAralar.Controls.Add(YontemSatiri("Pb", "bar", Birimler.KpaToBar(dsm.EnjeksiyonBasinciKpa), 1, 100, 0, 1, v => dsm.EnjeksiyonBasinciKpa = Birimler.BarToKpa(v)));
         pnlYontemAralar.Controls.Add(YontemSatiri("Devir (ωb)", "rpm", Birimler.RpsToRpm(dsm.DevirSayisiRps), 5, 200, 0, 5, v => dsm.DevirSayisiRps = Birimler.RpmToRps(v)));
         pnlYontemAralar.Controls.Add(YontemSatiri("Tork", "kN.m", dsm.TorkKnm, 5, 500, 0, 5, v => dsm.TorkKnm = v));
-        pnlYontemAralar.Controls.Add(YontemSatiri("Karıştırma", "dk", dsm.KaristirmaSuresiSnM, 5, 600, 0, 5, v => dsm.KaristirmaSuresiSnM = v));
+        pnlYontemAralar.Controls.Add(YontemSatiri("Karıştırma", "sn/m", dsm.KaristirmaSuresiSnM, 5, 600, 0, 5, v => dsm.KaristirmaSuresiSnM = v));
         pnlYontemAralar.Controls.Add(YontemSatiri("İlerleme hızı", "m/dk", Birimler.MsToMDk(dsm.IlerlemeHiziMs), 0.05, 10, 2, 0.05, v => dsm.IlerlemeHiziMs = Birimler.MDkToMs(v)));
         pnlYontemAralar.Controls.Add(OnaySatiri("Çekmede karıştırma var", dsm.CekmedeKaristirma, v => dsm.CekmedeKaristirma = v));
         pnlYontemAralar.Controls.Add(YontemSatiri("Su/çimento", "-", dsm.SuCimentoOrani, 0.3, 3, 2, 0.05, v => dsm.SuCimentoOrani = v));
